@@ -1,0 +1,11 @@
+namespace CybeVio
+{
+    /// <summary>
+    /// Automatic or Manual sizing of bars.
+    /// </summary>
+    public enum BarChartSizeMode
+    {
+        Automatic,
+        Manual,
+    }
+}

@@ -1,0 +1,13 @@
+namespace caltaVan;
+
+/// <summary>
+/// Column kind, which chooses how cell values are formatted and compared.
+/// </summary>
+public enum ColumnType
+{
+    Text,
+    Time,
+    Numeric,
+    NumericChange,
+    NumericPctChange
+}

@@ -1,0 +1,11 @@
+namespace caltaVan.Entities
+{
+    /// <summary>
+    /// How an order was started, from a regular entry or a hotkey.
+    /// </summary>
+    public enum OrderMethod
+    { 
+        Regular,
+        Hotkey
+    }
+}

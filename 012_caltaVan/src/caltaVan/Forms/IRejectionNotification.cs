@@ -1,0 +1,10 @@
+namespace caltaVan.Forms
+{
+    /// <summary>
+    /// Implemented by forms that can show an order rejection message.
+    /// </summary>
+    public interface IRejectionNotification
+    {
+        void ShowRejectedMessage(string message);
+    }
+}

@@ -1,0 +1,23 @@
+using BaseUtils;
+using Microsoft.Extensions.DependencyInjection;
+using caltaVan.AlarmManager;
+
+namespace caltaVan.Services.Alarms
+{
+    public static class ServiceCollectionExtensions
+    {
+        public static IServiceCollection ConfigureAlarms(this IServiceCollection services)
+        {
+            // Persistence is registered only for the WPF host; otherwise only the WinForms popup
+            // presenter is added.
+            bool isWpfHost = ConfigUtils.GetConfigBoolean("IsWpfHost", false);
+            if (!isWpfHost)
+                return services.AddSingleton<IAlarmPopupPresenter, WinFormsAlarmPopupPresenter>();
+
+            return services
+                .AddSingleton<IAlarmPopupPresenter, WpfAlarmPopupPresenter>()
+                .AddSingleton<IAlarmPersistenceService, AlarmPersistenceService>()
+                .AddHostedService<AlarmPersistenceHostedService>();
+        }
+    }
+}

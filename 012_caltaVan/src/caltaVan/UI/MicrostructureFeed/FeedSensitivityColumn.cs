@@ -1,0 +1,11 @@
+namespace caltaVan.UI.MicrostructureFeed;
+
+public enum FeedSensitivityColumn
+{
+    /// <summary>
+    /// Sensitivity levels used as columns.
+    /// </summary>
+    Low,
+    Mid,
+    High
+}

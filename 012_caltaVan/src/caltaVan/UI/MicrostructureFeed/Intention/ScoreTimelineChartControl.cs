@@ -1,0 +1,1334 @@
+using System.Collections.Specialized;
+using System.Globalization;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using System.Windows.Threading;
+using caltaVan.Behaviors;
+using caltaVan.UI.MicrostructureFeed.Absorption;
+using caltaVan.UI.MicrostructureFeed.Flow;
+using caltaVan.UI.MicrostructureFeed.Skia;
+namespace caltaVan.UI.MicrostructureFeed.Intention;
+public sealed class ScoreTimelineChartControl : FrameworkElement
+{
+	private static readonly Brush BackgroundBrush=Freeze(new SolidColorBrush(Color.FromRgb(0x1E,0x1E,0x1E)));
+	private static readonly Brush ZeroBrush=Freeze(new SolidColorBrush(Color.FromRgb(0x90,0x90,0x90)));
+	private static readonly Brush GuideBrush=Freeze(new SolidColorBrush(Color.FromRgb(0x3A,0x3A,0x3A)));
+	private static readonly Brush AxisTextBrush=Freeze(new SolidColorBrush(Color.FromRgb(0xA0,0xA0,0xA0)));
+	private static readonly Brush BullBrush=Freeze(new SolidColorBrush(Color.FromRgb(0x33,0xC7,0x55)));
+	private static readonly Brush BearBrush=Freeze(new SolidColorBrush(Color.FromRgb(0xE0,0x5A,0x3E)));
+	private static readonly Brush FlowBrush=Freeze(new SolidColorBrush(Color.FromRgb(0xFF,0xA6,0x3D)));
+	private static readonly Brush AbsorptionBrush=Freeze(new SolidColorBrush(Color.FromRgb(0xC7,0x4D,0xD2)));
+	private static readonly Brush CrosshairLabelBg=Freeze(new SolidColorBrush(Color.FromArgb(0xE8,0x26,0x26,0x26)));
+	private static readonly Pen LinePen=Freeze(new Pen(new SolidColorBrush(Color.FromRgb(0xE0,0xE0,0xE0)),1.4));
+	private static readonly Pen FlowLinePen=Freeze(new Pen(FlowBrush,1.2));
+	private static readonly Pen AbsorptionLinePen=Freeze(new Pen(AbsorptionBrush,1.2));
+	private static readonly Brush AbsorptionStrengthBrush=Freeze(new SolidColorBrush(Color.FromRgb(0x6E,0xD4,0xE8)));
+	private static readonly Pen AbsorptionStrengthLinePen=Freeze(new Pen(AbsorptionStrengthBrush,1)
+	{
+		DashStyle=new DashStyle(new double[2]
+		{
+			4.0,
+			3.0
+		},0.0)
+	});
+	private static readonly Pen ZeroPen=Freeze(new Pen(ZeroBrush,1.0));
+	private static readonly Pen GuidePen=Freeze(new Pen(GuideBrush,1)
+	{
+		DashStyle=new DashStyle(new double[2]
+		{
+			3.0,
+			3.0
+		},0.0)
+	});
+	private static readonly Pen AxisFramePen=Freeze(new Pen(Freeze(new SolidColorBrush(Color.FromRgb(0x3A,0x3A,0x3A))),0.5));
+	private static readonly Pen CrosshairPen=Freeze(new Pen(Freeze(new SolidColorBrush(Color.FromArgb(0xA0,0xE0,0xE0,0xE0))),0.8)
+	{
+		DashStyle=new DashStyle(new double[2]
+		{
+			2.0,
+			3.0
+		},0.0)
+	});
+	private static readonly Pen CrosshairLabelBorderPen=Freeze(new Pen(Freeze(new SolidColorBrush(Color.FromRgb(0x55,0x55,0x55))),1.0));
+	private static GlyphRunHelper? _glyphs;
+	private const double PlotLeftPad=0.0;
+	private const double PlotRightPad=72.0;
+	private const double PlotTopPad=0.0;
+	private const double PlotBottomPad=4.0;
+	private const double AxisFontSize=11.0;
+	private const double DefaultYHalfRange=100.0;
+	private const double MinYHalfRange=5.0;
+	private const double MaxYHalfRange=100.0;
+	private const double YZoomStep=1.15;
+	private const double MinWindowSeconds=10.0;
+	private const double MaxWindowSeconds=3600.0;
+	private static GlyphRunHelper Glyphs=>_glyphs??=new GlyphRunHelper(TypographyBehaviors.BaselGroteskBookGlyphTypeface,1.0,stemDarkening: true);
+	/// <summary>
+	/// Bold rows use the same regular glyph helper.
+	/// </summary>
+	private static GlyphRunHelper GlyphsBold=>Glyphs;
+	public static readonly DependencyProperty PointsProperty=DependencyProperty.Register("Points",typeof(System.Collections.IEnumerable),typeof(ScoreTimelineChartControl),new FrameworkPropertyMetadata(null,FrameworkPropertyMetadataOptions.AffectsRender,OnPointsChanged));
+	public static readonly DependencyProperty FlowPointsProperty=DependencyProperty.Register("FlowPoints",typeof(System.Collections.IEnumerable),typeof(ScoreTimelineChartControl),new FrameworkPropertyMetadata(null,FrameworkPropertyMetadataOptions.AffectsRender,OnFlowPointsChanged));
+	public static readonly DependencyProperty AbsorptionPointsProperty=DependencyProperty.Register("AbsorptionPoints",typeof(System.Collections.IEnumerable),typeof(ScoreTimelineChartControl),new FrameworkPropertyMetadata(null,FrameworkPropertyMetadataOptions.AffectsRender,OnAbsorptionPointsChanged));
+	public static readonly DependencyProperty AbsorptionStrengthPointsProperty=DependencyProperty.Register("AbsorptionStrengthPoints",typeof(System.Collections.IEnumerable),typeof(ScoreTimelineChartControl),new FrameworkPropertyMetadata(null,FrameworkPropertyMetadataOptions.AffectsRender,OnAbsorptionStrengthPointsChanged));
+	public static readonly DependencyProperty WindowDurationProperty=DependencyProperty.Register("WindowDuration",typeof(TimeSpan),typeof(ScoreTimelineChartControl),new FrameworkPropertyMetadata(TimeSpan.FromMinutes(3.0),FrameworkPropertyMetadataOptions.AffectsRender|FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,delegate(DependencyObject d,DependencyPropertyChangedEventArgs _)
+	{
+		((ScoreTimelineChartControl)d).ScheduleRender();
+	}));
+	public static readonly DependencyProperty ManualXEndProperty=DependencyProperty.Register("ManualXEnd",typeof(DateTime?),typeof(ScoreTimelineChartControl),new FrameworkPropertyMetadata(null,FrameworkPropertyMetadataOptions.AffectsRender|FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,delegate(DependencyObject d,DependencyPropertyChangedEventArgs _)
+	{
+		((ScoreTimelineChartControl)d).ScheduleRender();
+	}));
+	public static readonly DependencyProperty HomeSignalProperty=DependencyProperty.Register("HomeSignal",typeof(int),typeof(ScoreTimelineChartControl),new PropertyMetadata(0,OnHomeSignalChanged));
+	public static readonly DependencyProperty CrosshairTimeProperty=DependencyProperty.Register("CrosshairTime",typeof(DateTime?),typeof(ScoreTimelineChartControl),new FrameworkPropertyMetadata(null,FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,delegate(DependencyObject d,DependencyPropertyChangedEventArgs _)
+	{
+		((ScoreTimelineChartControl)d).RenderOverlay();
+	}));
+	public System.Collections.IEnumerable? Points
+	{
+		get
+		{
+			return (System.Collections.IEnumerable?)GetValue(PointsProperty);
+		}
+		set
+		{
+			SetValue(PointsProperty,value);
+		}
+	}
+	public System.Collections.IEnumerable? FlowPoints
+	{
+		get
+		{
+			return (System.Collections.IEnumerable?)GetValue(FlowPointsProperty);
+		}
+		set
+		{
+			SetValue(FlowPointsProperty,value);
+		}
+	}
+	public System.Collections.IEnumerable? AbsorptionPoints
+	{
+		get
+		{
+			return (System.Collections.IEnumerable?)GetValue(AbsorptionPointsProperty);
+		}
+		set
+		{
+			SetValue(AbsorptionPointsProperty,value);
+		}
+	}
+	public System.Collections.IEnumerable? AbsorptionStrengthPoints
+	{
+		get
+		{
+			return (System.Collections.IEnumerable?)GetValue(AbsorptionStrengthPointsProperty);
+		}
+		set
+		{
+			SetValue(AbsorptionStrengthPointsProperty,value);
+		}
+	}
+	public TimeSpan WindowDuration
+	{
+		get
+		{
+			return (TimeSpan)GetValue(WindowDurationProperty);
+		}
+		set
+		{
+			SetValue(WindowDurationProperty,value);
+		}
+	}
+	public DateTime? ManualXEnd
+	{
+		get
+		{
+			return (DateTime?)GetValue(ManualXEndProperty);
+		}
+		set
+		{
+			SetValue(ManualXEndProperty,value);
+		}
+	}
+	public int HomeSignal
+	{
+		get
+		{
+			return (int)GetValue(HomeSignalProperty);
+		}
+		set
+		{
+			SetValue(HomeSignalProperty,value);
+		}
+	}
+	private static void OnHomeSignalChanged(DependencyObject d,DependencyPropertyChangedEventArgs e)
+	{
+		ScoreTimelineChartControl scoreTimelineChartControl=(ScoreTimelineChartControl)d;
+		// Any change to HomeSignal resets the value zoom to the default ±100. The value itself is
+		// only used as a trigger.
+		scoreTimelineChartControl._yHalfRange=100.0;
+		scoreTimelineChartControl.ScheduleRender();
+	}
+	public DateTime? CrosshairTime
+	{
+		get
+		{
+			return (DateTime?)GetValue(CrosshairTimeProperty);
+		}
+		set
+		{
+			SetValue(CrosshairTimeProperty,value);
+		}
+	}
+	private readonly SmoothTextDrawingVisual _visual;
+	private readonly SmoothTextDrawingVisual _overlayVisual;
+	private readonly DispatcherTimer _liveTicker;
+	private DispatcherOperation? _pendingFlush;
+	private bool _insideFlush;
+	private double _pixelsPerDip;
+	private double _plotLeft;
+	private double _plotTop;
+	private double _plotWidth;
+	private double _plotHeight;
+	private double _plotMid;
+	private double _plotHalf;
+	private DateTime _windowStart;
+	private DateTime _windowEnd;
+	private bool _hasPlot;
+	private double _axisCacheYHalfRange;
+	private double _axisCacheRight;
+	private double _axisCacheTop;
+	private double _axisCacheMid;
+	private double _axisCacheBottom;
+	private (GlyphRun? Run,Brush Brush)[]? _axisLabelCache;
+	private List<IntentionPoint>? _renderedPoints;
+	private List<FlowPoint>? _renderedFlowPoints;
+	private List<AbsorptionPoint>? _renderedAbsorptionPoints;
+	private List<AbsorptionStrengthPoint>? _renderedAbsorptionStrengthPoints;
+	private bool _isSettingCrosshairLocally;
+	private const double CrosshairLabelCursorClearance=12.0;
+	private Point _lastPointerPos;
+	private double _yHalfRange;
+	public ScoreTimelineChartControl()
+	{
+		// Only the main layer is bitmap-cached. The overlay redraws on every pointer move, so
+		// those redraws never invalidate the cached chart.
+		_visual=new SmoothTextDrawingVisual
+		{
+			CacheMode=new BitmapCache()
+		};
+		_overlayVisual=new SmoothTextDrawingVisual();
+		_pixelsPerDip=1.0;
+		_axisCacheYHalfRange=double.NaN;
+		_axisCacheRight=double.NaN;
+		_axisCacheTop=double.NaN;
+		_axisCacheMid=double.NaN;
+		_axisCacheBottom=double.NaN;
+		_lastPointerPos=new Point(double.NegativeInfinity,double.NegativeInfinity);
+		_yHalfRange=100.0;
+		AddVisualChild(_visual);
+		AddVisualChild(_overlayVisual);
+		base.SnapsToDevicePixels=true;
+		base.UseLayoutRounding=true;
+		_liveTicker=new DispatcherTimer(DispatcherPriority.Render)
+		{
+			Interval=TimeSpan.FromMilliseconds(250.0)
+		};
+		// While the chart is following live time, this tick scrolls it every 250 ms. When
+		// ManualXEnd is set, the view is frozen and the tick does nothing.
+		_liveTicker.Tick+=delegate
+		{
+			if (!ManualXEnd.HasValue)
+			{
+				ScheduleRender();
+			}
+		};
+		base.Loaded+=delegate
+		{
+			// DPI is read on load, so glyph runs built before then use 1.0 pixels per dip.
+			_pixelsPerDip=VisualTreeHelper.GetDpi(this).PixelsPerDip;
+			_liveTicker.Start();
+		};
+		base.Unloaded+=delegate
+		{
+			_liveTicker.Stop();
+		};
+	}
+	protected override int VisualChildrenCount=>2;
+	/// <summary>
+	/// Index 0 is the chart and any other index is the overlay, so the overlay draws on top.
+	/// </summary>
+	protected override Visual GetVisualChild(int index)
+	{
+		if (index!=0)
+		{
+			return _overlayVisual;
+		}
+		return _visual;
+	}
+	protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
+	{
+		base.OnRenderSizeChanged(sizeInfo);
+		ScheduleRender();
+	}
+	private static void OnPointsChanged(DependencyObject d,DependencyPropertyChangedEventArgs e)
+	{
+		ScoreTimelineChartControl scoreTimelineChartControl=(ScoreTimelineChartControl)d;
+		// The collection subscription moves from the old value to the new one, so a replaced
+		// collection no longer triggers renders.
+		if (e.OldValue is INotifyCollectionChanged notifyCollectionChanged)
+		{
+			notifyCollectionChanged.CollectionChanged-=scoreTimelineChartControl.OnCollectionChanged;
+		}
+		if (e.NewValue is INotifyCollectionChanged notifyCollectionChanged2)
+		{
+			notifyCollectionChanged2.CollectionChanged+=scoreTimelineChartControl.OnCollectionChanged;
+		}
+		scoreTimelineChartControl.ScheduleRender();
+	}
+	private static void OnFlowPointsChanged(DependencyObject d,DependencyPropertyChangedEventArgs e)
+	{
+		ScoreTimelineChartControl scoreTimelineChartControl=(ScoreTimelineChartControl)d;
+		if (e.OldValue is INotifyCollectionChanged notifyCollectionChanged)
+		{
+			notifyCollectionChanged.CollectionChanged-=scoreTimelineChartControl.OnFlowCollectionChanged;
+		}
+		if (e.NewValue is INotifyCollectionChanged notifyCollectionChanged2)
+		{
+			notifyCollectionChanged2.CollectionChanged+=scoreTimelineChartControl.OnFlowCollectionChanged;
+		}
+		scoreTimelineChartControl.ScheduleRender();
+	}
+	private static void OnAbsorptionPointsChanged(DependencyObject d,DependencyPropertyChangedEventArgs e)
+	{
+		ScoreTimelineChartControl scoreTimelineChartControl=(ScoreTimelineChartControl)d;
+		if (e.OldValue is INotifyCollectionChanged notifyCollectionChanged)
+		{
+			notifyCollectionChanged.CollectionChanged-=scoreTimelineChartControl.OnAbsorptionCollectionChanged;
+		}
+		if (e.NewValue is INotifyCollectionChanged notifyCollectionChanged2)
+		{
+			notifyCollectionChanged2.CollectionChanged+=scoreTimelineChartControl.OnAbsorptionCollectionChanged;
+		}
+		scoreTimelineChartControl.ScheduleRender();
+	}
+	private static void OnAbsorptionStrengthPointsChanged(DependencyObject d,DependencyPropertyChangedEventArgs e)
+	{
+		ScoreTimelineChartControl scoreTimelineChartControl=(ScoreTimelineChartControl)d;
+		if (e.OldValue is INotifyCollectionChanged notifyCollectionChanged)
+		{
+			notifyCollectionChanged.CollectionChanged-=scoreTimelineChartControl.OnAbsorptionStrengthCollectionChanged;
+		}
+		if (e.NewValue is INotifyCollectionChanged notifyCollectionChanged2)
+		{
+			notifyCollectionChanged2.CollectionChanged+=scoreTimelineChartControl.OnAbsorptionStrengthCollectionChanged;
+		}
+		scoreTimelineChartControl.ScheduleRender();
+	}
+	private void OnCollectionChanged(object? sender,System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+	{
+		ScheduleRender();
+	}
+	private void OnFlowCollectionChanged(object? sender,System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+	{
+		ScheduleRender();
+	}
+	private void OnAbsorptionCollectionChanged(object? sender,System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+	{
+		ScheduleRender();
+	}
+	private void OnAbsorptionStrengthCollectionChanged(object? sender,System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
+	{
+		ScheduleRender();
+	}
+	private void ScheduleRender()
+	{
+		// Renders are coalesced: while one flush is queued or running, further requests are
+		// dropped, so a burst of collection changes, ticks and size changes costs one Render plus
+		// one RenderOverlay at Render priority.
+		if (!_insideFlush&&_pendingFlush==null)
+		{
+			_pendingFlush=base.Dispatcher.BeginInvoke(new Action(Flush),DispatcherPriority.Render);
+		}
+	}
+	private void Flush()
+	{
+		// The pending handle is cleared before drawing, so a change raised after this point queues
+		// a fresh flush instead of being lost.
+		_pendingFlush=null;
+		// While this flag is set, ScheduleRender ignores requests, so anything Render itself
+		// triggers cannot queue a second flush.
+		_insideFlush=true;
+		try
+		{
+			Render();
+			RenderOverlay();
+		}
+		finally
+		{
+			_insideFlush=false;
+		}
+	}
+	private void Render()
+	{
+		using var frameScope=ChartRenderProfiler.BeginFrame("ScoreTimelineChart.WPF.Render");
+		Glyphs.PixelsPerDip=_pixelsPerDip;
+		double actualWidth=base.ActualWidth;
+		double actualHeight=base.ActualHeight;
+		using DrawingContext drawingContext=_visual.RenderOpen();
+		_hasPlot=false;
+		_renderedPoints=null;
+		_renderedFlowPoints=null;
+		_renderedAbsorptionPoints=null;
+		_renderedAbsorptionStrengthPoints=null;
+		// The cached rendered lists and _hasPlot are reset before any early return, so a plot too
+		// small to draw leaves the crosshair and nearest-point lookups with nothing to act on.
+		if (actualWidth<=4.0||actualHeight<=4.0)
+		{
+			return;
+		}
+		drawingContext.DrawRectangle(BackgroundBrush,null,new Rect(0.0,0.0,actualWidth,actualHeight));
+		double num=0.0;
+		double num2=actualWidth-72.0;
+		double num3=0.0;
+		double num4=actualHeight-4.0;
+		double num5=num2-num;
+		double num6=num4-num3;
+		if (num5<=4.0||num6<=4.0)
+		{
+			return;
+		}
+		// A set ManualXEnd freezes the right edge. Otherwise the window trails DateTime.Now and
+		// the 250 ms ticker keeps it scrolling.
+		DateTime now=ManualXEnd??DateTime.Now;
+		DateTime dateTime2=now-WindowDuration;
+		double num7=dateTime2.Ticks;
+		double ticks=now.Ticks;
+		// Span in ticks is kept at least 1, so a zero or negative WindowDuration cannot make the
+		// time ticks divide by zero.
+		double num8=Math.Max(1.0,ticks-num7);
+		double num9=(num3+num4)/2.0;
+		double num10=num6/2.0;
+		List<IntentionPoint> list=new List<IntentionPoint>(64);
+		if (Points!=null)
+		{
+			foreach (object? point in Points)
+			{
+				// Points outside [start, end] are dropped and the rest are sorted by Time. The
+				// nearest-point binary searches depend on this order.
+				if (point is IntentionPoint intentionPoint&&intentionPoint.Time>=dateTime2&&intentionPoint.Time<=now)
+				{
+					list.Add(intentionPoint);
+				}
+			}
+			list.Sort((IntentionPoint a,IntentionPoint b)=>a.Time.CompareTo(b.Time));
+		}
+		List<FlowPoint> list2=new List<FlowPoint>(64);
+		if (FlowPoints!=null)
+		{
+			foreach (object? flowPoint in FlowPoints)
+			{
+				if (flowPoint is FlowPoint flowPoint2&&flowPoint2.Time>=dateTime2&&flowPoint2.Time<=now)
+				{
+					list2.Add(flowPoint2);
+				}
+			}
+			list2.Sort((FlowPoint a,FlowPoint b)=>a.Time.CompareTo(b.Time));
+		}
+		List<AbsorptionPoint> list3=new List<AbsorptionPoint>(64);
+		if (AbsorptionPoints!=null)
+		{
+			foreach (object? absorptionPoint in AbsorptionPoints)
+			{
+				if (absorptionPoint is AbsorptionPoint absorptionPoint2&&absorptionPoint2.Time>=dateTime2&&absorptionPoint2.Time<=now)
+				{
+					list3.Add(absorptionPoint2);
+				}
+			}
+			list3.Sort((AbsorptionPoint a,AbsorptionPoint b)=>a.Time.CompareTo(b.Time));
+		}
+		List<AbsorptionStrengthPoint> list4=new List<AbsorptionStrengthPoint>(64);
+		if (AbsorptionStrengthPoints!=null)
+		{
+			foreach (object? absorptionStrengthPoint in AbsorptionStrengthPoints)
+			{
+				if (absorptionStrengthPoint is AbsorptionStrengthPoint absorptionStrengthPoint2&&absorptionStrengthPoint2.Time>=dateTime2&&absorptionStrengthPoint2.Time<=now)
+				{
+					list4.Add(absorptionStrengthPoint2);
+				}
+			}
+			list4.Sort((AbsorptionStrengthPoint a,AbsorptionStrengthPoint b)=>a.Time.CompareTo(b.Time));
+		}
+		_plotLeft=num;
+		_plotTop=num3;
+		_plotWidth=num5;
+		_plotHeight=num6;
+		_plotMid=num9;
+		_plotHalf=num10;
+		_windowStart=dateTime2;
+		_windowEnd=now;
+		_renderedPoints=list;
+		_renderedFlowPoints=list2;
+		_renderedAbsorptionPoints=list3;
+		_renderedAbsorptionStrengthPoints=list4;
+		_hasPlot=true;
+		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(num,num3,num5,num6));
+		Freeze(rectangleGeometry);
+		drawingContext.PushClip(rectangleGeometry);
+		try
+		{
+			TimeAxisGridPainter.DrawVerticalTimeTicks(drawingContext,num,num3,num4,num5,num7,num8,dateTime2,now);
+			// Dashed guides sit at half the visible range, for example at ±50 when the range is
+			// ±100.
+			drawingContext.DrawLine(GuidePen,new Point(num,num9-num10*0.5),new Point(num2,num9-num10*0.5));
+			drawingContext.DrawLine(GuidePen,new Point(num,num9+num10*0.5),new Point(num2,num9+num10*0.5));
+			drawingContext.DrawLine(ZeroPen,new Point(num,num9),new Point(num2,num9));
+			// Value mapping: y = mid - value / halfRange * halfHeight. With halfRange 100 and a
+			// half height of 150 px, a value of +50 sits 75 px above the zero line. Out-of-range
+			// values are left to the clip.
+			double num11=((_yHalfRange>0.0) ? _yHalfRange : 100.0);
+			// Series are drawn back to front (absorption, strength, flow, then intention), so the
+			// intention line is always on top.
+			if (list3.Count>0)
+			{
+				StreamGeometry streamGeometry=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
+				{
+					bool flag=false;
+					foreach (AbsorptionPoint item in list3)
+					{
+						double x=TimeToX(item.Time);
+						double y=num9-item.Value/num11*num10;
+						if (!flag)
+						{
+							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
+							flag=true;
+						}
+						else
+						{
+							streamGeometryContext.LineTo(new Point(x,y),isStroked: true,isSmoothJoin: false);
+						}
+					}
+				}
+				Freeze(streamGeometry);
+				drawingContext.DrawGeometry(null,AbsorptionLinePen,streamGeometry);
+			}
+			if (list4.Count>0)
+			{
+				StreamGeometry streamGeometry2=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext2=streamGeometry2.Open())
+				{
+					bool flag2=false;
+					foreach (AbsorptionStrengthPoint item2 in list4)
+					{
+						double x2=TimeToX(item2.Time);
+						// Strength is clamped to 0..100, so this line is always drawn at or above
+						// the zero line.
+						double strength=Math.Clamp(item2.Strength,0.0,100.0);
+						double y2=num9-strength/num11*num10;
+						if (!flag2)
+						{
+							streamGeometryContext2.BeginFigure(new Point(x2,y2),isFilled: false,isClosed: false);
+							flag2=true;
+						}
+						else
+						{
+							streamGeometryContext2.LineTo(new Point(x2,y2),isStroked: true,isSmoothJoin: false);
+						}
+					}
+				}
+				Freeze(streamGeometry2);
+				drawingContext.DrawGeometry(null,AbsorptionStrengthLinePen,streamGeometry2);
+			}
+			if (list2.Count>0)
+			{
+				StreamGeometry streamGeometry3=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext3=streamGeometry3.Open())
+				{
+					bool flag3=false;
+					foreach (FlowPoint item3 in list2)
+					{
+						double x3=TimeToX(item3.Time);
+						double y3=num9-item3.Value/num11*num10;
+						if (!flag3)
+						{
+							streamGeometryContext3.BeginFigure(new Point(x3,y3),isFilled: false,isClosed: false);
+							flag3=true;
+						}
+						else
+						{
+							streamGeometryContext3.LineTo(new Point(x3,y3),isStroked: true,isSmoothJoin: false);
+						}
+					}
+				}
+				Freeze(streamGeometry3);
+				drawingContext.DrawGeometry(null,FlowLinePen,streamGeometry3);
+			}
+			if (list.Count>0)
+			{
+				StreamGeometry streamGeometry4=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext4=streamGeometry4.Open())
+				{
+					bool flag4=false;
+					foreach (IntentionPoint item4 in list)
+					{
+						double x4=TimeToX(item4.Time);
+						double y4=num9-item4.Value/num11*num10;
+						if (!flag4)
+						{
+							streamGeometryContext4.BeginFigure(new Point(x4,y4),isFilled: false,isClosed: false);
+							flag4=true;
+						}
+						else
+						{
+							streamGeometryContext4.LineTo(new Point(x4,y4),isStroked: true,isSmoothJoin: false);
+						}
+					}
+				}
+				Freeze(streamGeometry4);
+				drawingContext.DrawGeometry(null,LinePen,streamGeometry4);
+			}
+		}
+		finally
+		{
+			drawingContext.Pop();
+		}
+		drawingContext.DrawLine(AxisFramePen,new Point(num2,num3),new Point(num2,num4));
+		drawingContext.DrawLine(AxisFramePen,new Point(num,num4),new Point(num2,num4));
+		double num12=num2+4.0;
+		// Axis labels are rebuilt only when the range or plot geometry changes. The NaN seed
+		// values set in the constructor never compare equal, which forces the first build.
+		if (_axisLabelCache==null||_axisCacheYHalfRange!=_yHalfRange||_axisCacheRight!=num2||_axisCacheTop!=num3||_axisCacheMid!=num9||_axisCacheBottom!=num4)
+		{
+			string text=_yHalfRange.ToString("0",CultureInfo.InvariantCulture);
+			double baselineOffset=Glyphs.GetBaselineOffset(11.0);
+			_axisLabelCache=new(GlyphRun?, Brush)[3]
+			{
+				(BuildAxisGlyph("+"+text,num12,num3+1.0,baselineOffset),AxisTextBrush),
+				(BuildAxisGlyph("0",num12,num9-5.5,baselineOffset),AxisTextBrush),
+				(BuildAxisGlyph("-"+text,num12,num4-11.0-2.0,baselineOffset),AxisTextBrush)
+			};
+			_axisCacheYHalfRange=_yHalfRange;
+			_axisCacheRight=num2;
+			_axisCacheTop=num3;
+			_axisCacheMid=num9;
+			_axisCacheBottom=num4;
+		}
+		for (int i=0;i<_axisLabelCache.Length;i++)
+		{
+			(GlyphRun? Run, Brush Brush)=_axisLabelCache[i];
+			if (Run!=null)
+			{
+				drawingContext.DrawGlyphRun(Brush,Run);
+			}
+		}
+	}
+	/// <summary>
+	/// Maps a time to x using the current WindowDuration rather than the span Render stored. The
+	/// result is clamped to the plot, and the function returns the left edge when the duration is
+	/// not positive.
+	/// </summary>
+	private double TimeToX(DateTime t)
+	{
+		double totalSeconds=WindowDuration.TotalSeconds;
+		if (totalSeconds<=0.0)
+		{
+			return _plotLeft;
+		}
+		double num=(t-_windowStart).TotalSeconds/totalSeconds;
+		if (num<0.0)
+		{
+			num=0.0;
+		}
+		else if (num>1.0)
+		{
+			num=1.0;
+		}
+		return _plotLeft+num*_plotWidth;
+	}
+	private void RenderOverlay()
+	{
+		Glyphs.PixelsPerDip=_pixelsPerDip;
+		using DrawingContext drawingContext=_overlayVisual.RenderOpen();
+		if (!_hasPlot)
+		{
+			return;
+		}
+		DateTime? crosshairTime=CrosshairTime;
+		if (!crosshairTime.HasValue)
+		{
+			return;
+		}
+		DateTime t=crosshairTime.Value;
+		double num=TimeToX(t);
+		// Because TimeToX clamps, this test never rejects a time. A crosshair outside the window
+		// is drawn at the nearest edge.
+		if (num<_plotLeft||num>_plotLeft+_plotWidth)
+		{
+			return;
+		}
+		IntentionPoint? intentionPoint=FindNearestPoint(t);
+		FlowPoint? flowPoint=FindNearestFlowPoint(t);
+		AbsorptionPoint? absorptionPoint=FindNearestAbsorptionPoint(t);
+		AbsorptionStrengthPoint? absorptionStrengthPoint=FindNearestAbsorptionStrengthPoint(t);
+		double num2=_plotTop+_plotHeight;
+		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(_plotLeft,_plotTop,_plotWidth,_plotHeight));
+		Freeze(rectangleGeometry);
+		drawingContext.PushClip(rectangleGeometry);
+		try
+		{
+			drawingContext.DrawLine(CrosshairPen,new Point(num,_plotTop),new Point(num,num2));
+			double num3=((_yHalfRange>0.0) ? _yHalfRange : 100.0);
+			if (absorptionPoint.HasValue)
+			{
+				AbsorptionPoint value=absorptionPoint.Value;
+				double num4=_plotMid-value.Value/num3*_plotHalf;
+				if (num4<_plotTop)
+				{
+					num4=_plotTop;
+				}
+				else if (num4>_plotTop+_plotHeight)
+				{
+					num4=_plotTop+_plotHeight;
+				}
+				drawingContext.DrawEllipse(AbsorptionBrush,null,new Point(num,num4),2.5,2.5);
+			}
+			if (absorptionStrengthPoint.HasValue)
+			{
+				AbsorptionStrengthPoint value2=absorptionStrengthPoint.Value;
+				double num5=Math.Clamp(value2.Strength,0.0,100.0);
+				double num6=_plotMid-num5/num3*_plotHalf;
+				if (num6<_plotTop)
+				{
+					num6=_plotTop;
+				}
+				else if (num6>_plotTop+_plotHeight)
+				{
+					num6=_plotTop+_plotHeight;
+				}
+				drawingContext.DrawEllipse(AbsorptionStrengthBrush,null,new Point(num,num6),2.2,2.2);
+			}
+			if (flowPoint.HasValue)
+			{
+				FlowPoint value3=flowPoint.Value;
+				double num7=_plotMid-value3.Value/num3*_plotHalf;
+				if (num7<_plotTop)
+				{
+					num7=_plotTop;
+				}
+				else if (num7>_plotTop+_plotHeight)
+				{
+					num7=_plotTop+_plotHeight;
+				}
+				drawingContext.DrawEllipse(FlowBrush,null,new Point(num,num7),2.5,2.5);
+			}
+			if (intentionPoint.HasValue)
+			{
+				IntentionPoint value4=intentionPoint.Value;
+				double num8=_plotMid-value4.Value/num3*_plotHalf;
+				if (num8<_plotTop)
+				{
+					num8=_plotTop;
+				}
+				else if (num8>_plotTop+_plotHeight)
+				{
+					num8=_plotTop+_plotHeight;
+				}
+				Brush brush=((!(value4.Value>=0.0)) ? BearBrush : BullBrush);
+				drawingContext.DrawEllipse(brush,null,new Point(num,num8),3.0,3.0);
+			}
+		}
+		finally
+		{
+			drawingContext.Pop();
+		}
+		if (!intentionPoint.HasValue&&!flowPoint.HasValue&&!absorptionPoint.HasValue&&!absorptionStrengthPoint.HasValue)
+		{
+			return;
+		}
+		// The pointer position only matters while the mouse is over the control. Otherwise no
+		// avoidance is applied and the label keeps its default placement.
+		Point? pointerAvoid=(IsMouseOver ? new Point?(_lastPointerPos) : ((Point?)null));
+		DrawCrosshairLabel(drawingContext,num,intentionPoint,flowPoint,absorptionPoint,absorptionStrengthPoint,pointerAvoid);
+	}
+	private void DrawCrosshairLabel(DrawingContext dc,double cx,IntentionPoint? pt,FlowPoint? flowAtT,AbsorptionPoint? absAtT,AbsorptionStrengthPoint? strAtT,Point? pointerAvoid)
+	{
+		LabelRow? value=null;
+		LabelRow? value2=null;
+		LabelRow? value3=null;
+		LabelRow? value4=null;
+		LabelRow? value5=null;
+		// The first series present in the order intention, flow, absorption, strength becomes the
+		// headline row: bold at size 11 and followed by the time row. The flags mark which
+		// fallback is the headline.
+		bool flag=!pt.HasValue&&flowAtT.HasValue;
+		bool flag2=!pt.HasValue&&!flowAtT.HasValue&&absAtT.HasValue;
+		bool flag3=!pt.HasValue&&!flowAtT.HasValue&&!absAtT.HasValue&&strAtT.HasValue;
+		if (pt.HasValue)
+		{
+			IntentionPoint value6=pt.Value;
+			string text="int "+((value6.Value>=0.0) ? "+" : "")+value6.Value.ToString("0",CultureInfo.InvariantCulture);
+			Brush brush=((value6.Value>=0.0) ? BullBrush : BearBrush);
+			value=new LabelRow(text,11.0,brush,true);
+			// Confidence is scaled by 100 for display, so 0.73 shows as "73%". The value is
+			// assumed to be a fraction.
+			string text2=(value6.Confidence*100.0).ToString("0",CultureInfo.InvariantCulture)+"%";
+			string text3=value6.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+			value2=new LabelRow("conf "+text2+"  "+text3,10.0,AxisTextBrush,false);
+		}
+		if (flowAtT.HasValue)
+		{
+			FlowPoint value7=flowAtT.Value;
+			string text4="flow "+((value7.Value>=0.0) ? "+" : "")+value7.Value.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize=(flag ? 11.0 : 10.0);
+			value3=new LabelRow(text4,fontSize,FlowBrush,flag);
+			if (flag)
+			{
+				string text5=value7.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				value2=new LabelRow(text5,10.0,AxisTextBrush,false);
+			}
+		}
+		if (absAtT.HasValue)
+		{
+			AbsorptionPoint value8=absAtT.Value;
+			string text6="abs "+((value8.Value>=0.0) ? "+" : "")+value8.Value.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize2=(flag2 ? 11.0 : 10.0);
+			value4=new LabelRow(text6,fontSize2,AbsorptionBrush,flag2);
+			if (flag2)
+			{
+				string text7=value8.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				value2=new LabelRow(text7,10.0,AxisTextBrush,false);
+			}
+		}
+		if (strAtT.HasValue)
+		{
+			AbsorptionStrengthPoint value9=strAtT.Value;
+			string text8="str "+value9.Strength.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize3=(flag3 ? 11.0 : 10.0);
+			value5=new LabelRow(text8,fontSize3,AbsorptionStrengthBrush,flag3);
+			if (flag3)
+			{
+				string text9=value9.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				value2=new LabelRow(text9,10.0,AxisTextBrush,false);
+			}
+		}
+		List<LabelRow> list=new List<LabelRow>(5);
+		if (flag3)
+		{
+			if (value5.HasValue)
+			{
+				list.Add(value5.Value);
+			}
+			if (value2.HasValue)
+			{
+				list.Add(value2.Value);
+			}
+		}
+		else if (flag2)
+		{
+			if (value4.HasValue)
+			{
+				list.Add(value4.Value);
+			}
+			if (value2.HasValue)
+			{
+				list.Add(value2.Value);
+			}
+			if (value5.HasValue)
+			{
+				list.Add(value5.Value);
+			}
+		}
+		else if (flag)
+		{
+			if (value3.HasValue)
+			{
+				list.Add(value3.Value);
+			}
+			if (value2.HasValue)
+			{
+				list.Add(value2.Value);
+			}
+			if (value4.HasValue)
+			{
+				list.Add(value4.Value);
+			}
+			if (value5.HasValue)
+			{
+				list.Add(value5.Value);
+			}
+		}
+		else
+		{
+			if (value.HasValue)
+			{
+				list.Add(value.Value);
+			}
+			if (value2.HasValue)
+			{
+				list.Add(value2.Value);
+			}
+			if (value3.HasValue)
+			{
+				list.Add(value3.Value);
+			}
+			if (value4.HasValue)
+			{
+				list.Add(value4.Value);
+			}
+			if (value5.HasValue)
+			{
+				list.Add(value5.Value);
+			}
+		}
+		double num=0.0;
+		// Height starts at 8 px for padding, then adds each row's line height plus 2 px between
+		// rows. The width gets 12 px for 6 px side padding.
+		double num2=8.0;
+		for (int i=0;i<list.Count;i++)
+		{
+			num=Math.Max(num,list[i].Width);
+			num2+=list[i].Height+((i==0) ? 0 : 2);
+		}
+		double num3=num+12.0;
+		double num4=_plotLeft+_plotWidth;
+		double num5=_plotTop+_plotHeight;
+		bool flag4=false;
+		if (pointerAvoid.HasValue)
+		{
+			Point value10=pointerAvoid.Value;
+			flag4=value10.X>=_plotLeft&&value10.X<=num4&&value10.Y>=_plotTop&&value10.Y<=num5;
+		}
+		// The label sits 8 px right of the crosshair and flips to the left side when it would
+		// cross the plot's right edge. It is then pinned to plotLeft if it would start before it.
+		double num7=cx+8.0;
+		if (num7+num3>num4)
+		{
+			num7=cx-8.0-num3;
+		}
+		if (num7<_plotLeft)
+		{
+			num7=_plotLeft;
+		}
+		double num8=_plotTop+2.0;
+		if (flag4)
+		{
+			// Candidate spots are tried in order: top beside the line, bottom beside the line,
+			// just below or above the pointer, then the top corners. Each spot is clamped inside
+			// the plot, and the first whose rect misses the 24x24 box around the pointer is used.
+			Point value11=pointerAvoid!.Value;
+			(double, double)[] array=new(double, double)[10]
+			{
+				(cx+8.0,_plotTop+2.0),
+				(cx-8.0-num3,_plotTop+2.0),
+				(cx+8.0,num5-num2-2.0),
+				(cx-8.0-num3,num5-num2-2.0),
+				(cx+8.0,value11.Y+12.0),
+				(cx+8.0,value11.Y-num2-12.0),
+				(cx-8.0-num3,value11.Y+12.0),
+				(cx-8.0-num3,value11.Y-num2-12.0),
+				(_plotLeft+2.0,_plotTop+2.0),
+				(num4-num3-2.0,_plotTop+2.0)
+			};
+			bool flag5=false;
+			(double, double)[] array2=array;
+			for (int j=0;j<array2.Length;j++)
+			{
+				(double, double) tuple=array2[j];
+				double item=tuple.Item1;
+				double item2=tuple.Item2;
+				double num9=item;
+				double num10=item2;
+				if (num9<_plotLeft)
+				{
+					num9=_plotLeft;
+				}
+				if (num10<_plotTop)
+				{
+					num10=_plotTop;
+				}
+				if (num9+num3>num4)
+				{
+					num9=num4-num3;
+				}
+				if (num10+num2>num5)
+				{
+					num10=num5-num2;
+				}
+				if (!LabelHitsCursorBox(new Rect(num9,num10,num3,num2),value11))
+				{
+					num7=num9;
+					num8=num10;
+					flag5=true;
+					break;
+				}
+			}
+			// If every candidate overlaps the pointer box, the label goes to the corner diagonally
+			// opposite the pointer's quadrant.
+			if (!flag5)
+			{
+				num7=((value11.X<_plotLeft+_plotWidth/2.0) ? (num4-num3-2.0) : (_plotLeft+2.0));
+				num8=((value11.Y<_plotTop+_plotHeight/2.0) ? (num5-num2-2.0) : (_plotTop+2.0));
+			}
+		}
+		Rect rect=new Rect(num7,num8,num3,num2);
+		dc.DrawRectangle(CrosshairLabelBg,CrosshairLabelBorderPen,rect);
+		double num11=num8+3.0;
+		for (int k=0;k<list.Count;k++)
+		{
+			if (k>0)
+			{
+				num11+=2.0;
+			}
+			LabelRow labelRow=list[k];
+			GlyphRunHelper glyphRunHelper=(labelRow.Bold ? GlyphsBold : Glyphs);
+			GlyphRun? glyphRun=glyphRunHelper.Create(labelRow.Text,labelRow.FontSize,new Point(num7+6.0,num11+glyphRunHelper.GetBaselineOffset(labelRow.FontSize)));
+			if (glyphRun!=null)
+			{
+				dc.DrawGlyphRun(labelRow.Brush,glyphRun);
+			}
+			num11+=labelRow.Height;
+		}
+	}
+	/// <summary>
+	/// Cursor clearance box is 24x24 px centred on the pointer, which is
+	/// CrosshairLabelCursorClearance on each side.
+	/// </summary>
+	private static bool LabelHitsCursorBox(Rect label,Point cursor)
+	{
+		Rect rect=new Rect(cursor.X-12.0,cursor.Y-12.0,24.0,24.0);
+		return label.IntersectsWith(rect);
+	}
+	protected override void OnMouseMove(MouseEventArgs e)
+	{
+		base.OnMouseMove(e);
+		_lastPointerPos=e.GetPosition(this);
+		UpdateCrosshair(_lastPointerPos);
+	}
+	protected override void OnMouseLeave(MouseEventArgs e)
+	{
+		base.OnMouseLeave(e);
+		_lastPointerPos=new Point(double.NegativeInfinity,double.NegativeInfinity);
+		ClearCrosshair();
+	}
+	protected override void OnMouseWheel(MouseWheelEventArgs e)
+	{
+		base.OnMouseWheel(e);
+		if (e.Delta==0)
+		{
+			return;
+		}
+		double actualWidth=base.ActualWidth;
+		double actualHeight=base.ActualHeight;
+		if (actualWidth<=4.0||actualHeight<=4.0)
+		{
+			return;
+		}
+		Point position=e.GetPosition(this);
+		// One wheel notch scales by 1.15, or by 1/1.15 when zooming in. Over the right-hand 72 px
+		// axis strip the value range zooms; elsewhere the time window zooms.
+		double num=((e.Delta>0) ? 0.8695652173913044 : 1.15);
+		if (position.X>actualWidth-72.0)
+		{
+			double num2=_yHalfRange*num;
+			if (num2<5.0)
+			{
+				num2=5.0;
+			}
+			if (num2>100.0)
+			{
+				num2=100.0;
+			}
+			// Rounding can turn a sub-unit step into no change. For example, 5 × 1.15 = 5.75
+			// rounds to 6, but 6 / 1.15 = 5.2 rounds back to 5. Equal results return early without
+			// a re-render.
+			num2=Math.Round(num2);
+			if (num2<5.0)
+			{
+				num2=5.0;
+			}
+			if (Math.Abs(num2-_yHalfRange)<1E-09)
+			{
+				e.Handled=true;
+				return;
+			}
+			_yHalfRange=num2;
+			ScheduleRender();
+		}
+		else
+		{
+			double num3=WindowDuration.TotalSeconds*num;
+			if (num3<10.0)
+			{
+				num3=10.0;
+			}
+			if (num3>3600.0)
+			{
+				num3=3600.0;
+			}
+			// Setting WindowDuration re-renders through its property callback. It also flows back
+			// to any two-way binding.
+			WindowDuration=TimeSpan.FromSeconds(num3);
+		}
+		e.Handled=true;
+	}
+	protected override void OnMouseLeftButtonDown(MouseButtonEventArgs e)
+	{
+		base.OnMouseLeftButtonDown(e);
+		// Double-click resets the value range to ±100 and returns to live-following by clearing
+		// ManualXEnd. The click is handled even when nothing changed.
+		if (e.ClickCount>=2)
+		{
+			bool flag=false;
+			if (Math.Abs(_yHalfRange-100.0)>1E-09)
+			{
+				_yHalfRange=100.0;
+				flag=true;
+			}
+			if (ManualXEnd.HasValue)
+			{
+				ManualXEnd=null;
+				flag=true;
+			}
+			if (flag)
+			{
+				ScheduleRender();
+			}
+			e.Handled=true;
+		}
+	}
+	private void UpdateCrosshair(Point pos)
+	{
+		if (!_hasPlot||pos.X<_plotLeft||pos.X>_plotLeft+_plotWidth||pos.Y<_plotTop||pos.Y>_plotTop+_plotHeight)
+		{
+			ClearCrosshair();
+			return;
+		}
+		double totalSeconds=WindowDuration.TotalSeconds;
+		if (totalSeconds<=0.0||_plotWidth<=0.0)
+		{
+			ClearCrosshair();
+			return;
+		}
+		double num=(pos.X-_plotLeft)/_plotWidth;
+		if (num<0.0)
+		{
+			num=0.0;
+		}
+		else if (num>1.0)
+		{
+			num=1.0;
+		}
+		DateTime dateTime=_windowStart+TimeSpan.FromSeconds(num*totalSeconds);
+		IntentionPoint? intentionPoint=FindNearestPoint(dateTime);
+		// The crosshair snaps to the nearest intention point's time when one exists. The other
+		// series' markers are then looked up against that snapped time, not the raw pointer time.
+		DateTime value=(intentionPoint.HasValue ? intentionPoint.Value.Time : dateTime);
+		// Guards the two-way CrosshairTime write. The property callback still redraws the overlay,
+		// so this write and the explicit call below both draw it.
+		_isSettingCrosshairLocally=true;
+		try
+		{
+			CrosshairTime=value;
+		}
+		finally
+		{
+			_isSettingCrosshairLocally=false;
+		}
+		RenderOverlay();
+	}
+	/// <summary>
+	/// Binary search over the list kept by the last Render, so it relies on that list being sorted
+	/// by Time. Returns null when nothing fell inside the window.
+	/// </summary>
+	private IntentionPoint? FindNearestPoint(DateTime t)
+	{
+		List<IntentionPoint>? renderedPoints=_renderedPoints;
+		if (renderedPoints==null||renderedPoints.Count==0)
+		{
+			return null;
+		}
+		int num=0;
+		int num2=renderedPoints.Count-1;
+		while (num<num2)
+		{
+			// Lower-bound search: the loop stops at the first point whose Time is not earlier than
+			// t, or at the last index if every point is earlier.
+			int num3=num+num2>>1;
+			if (renderedPoints[num3].Time<t)
+			{
+				num=num3+1;
+			}
+			else
+			{
+				num2=num3;
+			}
+		}
+		int index=num;
+		// The point just before the lower bound may be closer. On a tie the later point wins,
+		// because only a strictly smaller distance moves the index back. With points at 10s and
+		// 20s and t at 15s, 20s is returned.
+		if (index>0)
+		{
+			IntentionPoint intentionPoint=renderedPoints[index-1];
+			IntentionPoint intentionPoint2=renderedPoints[index];
+			if ((t-intentionPoint.Time).Duration()<(intentionPoint2.Time-t).Duration())
+			{
+				index--;
+			}
+		}
+		return renderedPoints[index];
+	}
+	private FlowPoint? FindNearestFlowPoint(DateTime t)
+	{
+		List<FlowPoint>? renderedFlowPoints=_renderedFlowPoints;
+		if (renderedFlowPoints==null||renderedFlowPoints.Count==0)
+		{
+			return null;
+		}
+		int num=0;
+		int num2=renderedFlowPoints.Count-1;
+		while (num<num2)
+		{
+			int num3=num+num2>>1;
+			if (renderedFlowPoints[num3].Time<t)
+			{
+				num=num3+1;
+			}
+			else
+			{
+				num2=num3;
+			}
+		}
+		int index=num;
+		if (index>0)
+		{
+			FlowPoint flowPoint=renderedFlowPoints[index-1];
+			FlowPoint flowPoint2=renderedFlowPoints[index];
+			if ((t-flowPoint.Time).Duration()<(flowPoint2.Time-t).Duration())
+			{
+				index--;
+			}
+		}
+		return renderedFlowPoints[index];
+	}
+	private AbsorptionPoint? FindNearestAbsorptionPoint(DateTime t)
+	{
+		List<AbsorptionPoint>? renderedAbsorptionPoints=_renderedAbsorptionPoints;
+		if (renderedAbsorptionPoints==null||renderedAbsorptionPoints.Count==0)
+		{
+			return null;
+		}
+		int num=0;
+		int num2=renderedAbsorptionPoints.Count-1;
+		while (num<num2)
+		{
+			int num3=num+num2>>1;
+			if (renderedAbsorptionPoints[num3].Time<t)
+			{
+				num=num3+1;
+			}
+			else
+			{
+				num2=num3;
+			}
+		}
+		int index=num;
+		if (index>0)
+		{
+			AbsorptionPoint absorptionPoint=renderedAbsorptionPoints[index-1];
+			AbsorptionPoint absorptionPoint2=renderedAbsorptionPoints[index];
+			if ((t-absorptionPoint.Time).Duration()<(absorptionPoint2.Time-t).Duration())
+			{
+				index--;
+			}
+		}
+		return renderedAbsorptionPoints[index];
+	}
+	private AbsorptionStrengthPoint? FindNearestAbsorptionStrengthPoint(DateTime t)
+	{
+		List<AbsorptionStrengthPoint>? renderedAbsorptionStrengthPoints=_renderedAbsorptionStrengthPoints;
+		if (renderedAbsorptionStrengthPoints==null||renderedAbsorptionStrengthPoints.Count==0)
+		{
+			return null;
+		}
+		int num=0;
+		int num2=renderedAbsorptionStrengthPoints.Count-1;
+		while (num<num2)
+		{
+			int num3=num+num2>>1;
+			if (renderedAbsorptionStrengthPoints[num3].Time<t)
+			{
+				num=num3+1;
+			}
+			else
+			{
+				num2=num3;
+			}
+		}
+		int index=num;
+		if (index>0)
+		{
+			AbsorptionStrengthPoint absorptionStrengthPoint=renderedAbsorptionStrengthPoints[index-1];
+			AbsorptionStrengthPoint absorptionStrengthPoint2=renderedAbsorptionStrengthPoints[index];
+			if ((t-absorptionStrengthPoint.Time).Duration()<(absorptionStrengthPoint2.Time-t).Duration())
+			{
+				index--;
+			}
+		}
+		return renderedAbsorptionStrengthPoints[index];
+	}
+	private void ClearCrosshair()
+	{
+		if (CrosshairTime.HasValue)
+		{
+			_isSettingCrosshairLocally=true;
+			try
+			{
+				CrosshairTime=null;
+			}
+			finally
+			{
+				_isSettingCrosshairLocally=false;
+			}
+			RenderOverlay();
+		}
+	}
+	private void DrawAxisLabel(DrawingContext dc,string text,double x,double y)
+	{
+		double num=Glyphs.MeasureWidth(text,11.0);
+		double num2=Math.Min(x,base.ActualWidth-num-2.0);
+		if (num2<x)
+		{
+			num2=x;
+		}
+		GlyphRun? glyphRun=Glyphs.Create(text,11.0,new Point(num2,y+Glyphs.GetBaselineOffset(11.0)));
+		if (glyphRun!=null)
+		{
+			dc.DrawGlyphRun(AxisTextBrush,glyphRun);
+		}
+	}
+	private GlyphRun? BuildAxisGlyph(string text,double x,double y,double baselineOffset)
+	{
+		double num=Glyphs.MeasureWidth(text,11.0);
+		// The label is pulled left to fit inside the control width, but never left of x. When
+		// there is too little room, it overflows to the right instead.
+		double num2=Math.Min(x,base.ActualWidth-num-2.0);
+		if (num2<x)
+		{
+			num2=x;
+		}
+		return Glyphs.Create(text,11.0,new Point(num2,y+baselineOffset));
+	}
+	private static T Freeze<T>(T f) where T : Freezable
+	{
+		f.Freeze();
+		return f;
+	}
+	private readonly record struct LabelRow(string Text,double FontSize,Brush Brush,bool Bold)
+	{
+		public double Width=>(Bold ? GlyphsBold : Glyphs).MeasureWidth(Text,FontSize);
+		public double Height=>(Bold ? GlyphsBold : Glyphs).GetLineHeight(FontSize);
+	}
+}

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtils.Extensions;
+using caltaVan.Core.Columns;
+using caltaVan.UI.Enums;
+
+namespace caltaVan.UI.OptionChain;
+
+/// <summary>
+/// Preset layouts and the mapping from metrics to headers, cell fields and kinds for the call and
+/// put sides of the chain.
+/// </summary>
+internal static class OptionChainColumnLayouts
+{
+    public static readonly OptionChainColumnMetric[] QuoteMetrics =
+    [
+        OptionChainColumnMetric.Bid,
+        OptionChainColumnMetric.Ask,
+        OptionChainColumnMetric.Last,
+        OptionChainColumnMetric.High,
+        OptionChainColumnMetric.Low,
+        OptionChainColumnMetric.Change,
+        OptionChainColumnMetric.Volume
+    ];
+
+    public static readonly OptionChainColumnMetric[] GreekMetrics =
+    [
+        OptionChainColumnMetric.Delta,
+        OptionChainColumnMetric.Gamma,
+        OptionChainColumnMetric.Vega,
+        OptionChainColumnMetric.Theta,
+        OptionChainColumnMetric.Rho,
+        OptionChainColumnMetric.Iv
+    ];
+
+	/// <summary>
+	/// Canonical order used for metrics a preset does not list. A metric added to the enum must be
+	/// added here, or it can never appear as an extra.
+	/// </summary>
+	public static readonly OptionChainColumnMetric[] AllMetrics = [.. QuoteMetrics, .. GreekMetrics];
+	
+	private static readonly OptionChainColumnMetric[] FullViewCallColumns = [
+		OptionChainColumnMetric.Bid,
+		OptionChainColumnMetric.Ask,
+		OptionChainColumnMetric.Last,
+		OptionChainColumnMetric.High,
+		OptionChainColumnMetric.Low,
+		OptionChainColumnMetric.Change,
+		OptionChainColumnMetric.Volume,
+		OptionChainColumnMetric.Delta,
+		OptionChainColumnMetric.Gamma,
+		OptionChainColumnMetric.Vega,
+		OptionChainColumnMetric.Theta,
+		OptionChainColumnMetric.Rho,
+		OptionChainColumnMetric.Iv
+	];
+
+	/// <summary>
+	/// This matches the full view except Volume comes before Change. After reversal, the put side
+	/// ends ...Change, Volume.
+	/// </summary>
+	private static readonly OptionChainColumnMetric[] FullViewMirroredCallColumns = [
+		OptionChainColumnMetric.Bid,
+		OptionChainColumnMetric.Ask,
+		OptionChainColumnMetric.Last,
+		OptionChainColumnMetric.High,
+		OptionChainColumnMetric.Low,
+		OptionChainColumnMetric.Volume,
+		OptionChainColumnMetric.Change,
+		OptionChainColumnMetric.Delta,
+		OptionChainColumnMetric.Gamma,
+		OptionChainColumnMetric.Vega,
+		OptionChainColumnMetric.Theta,
+		OptionChainColumnMetric.Rho,
+		OptionChainColumnMetric.Iv
+	];
+	private static readonly OptionChainColumnMetric[] GreeksCallColumns = [
+		OptionChainColumnMetric.Bid,
+		OptionChainColumnMetric.Ask,
+		OptionChainColumnMetric.Delta,
+		OptionChainColumnMetric.Gamma,
+		OptionChainColumnMetric.Vega,
+		OptionChainColumnMetric.Theta,
+		OptionChainColumnMetric.Rho,
+		OptionChainColumnMetric.Iv
+	];	
+	/// <summary>
+	/// MontageColumns values missing here fall back to FullViewAIO in LayoutFor.
+	/// </summary>
+	private static readonly Dictionary<MontageColumns, Layout> Layouts = new()
+	{
+		[MontageColumns.FullViewAIO] = Layout.FromCallColumns(FullViewCallColumns, false),
+		[MontageColumns.FullViewAIOMirrored] = Layout.FromCallColumns(FullViewMirroredCallColumns, true),
+		[MontageColumns.BidAskLastChange] = Layout.FromCallColumns(QuoteMetrics, false),
+		[MontageColumns.DeltaGammaThetaVega] = Layout.FromCallColumns(GreeksCallColumns, false),
+		[MontageColumns.DeltaGammaThetaVegaMirrored] = Layout.FromCallColumns(GreeksCallColumns, true),
+	};
+	
+	internal readonly record struct Layout(
+		OptionChainColumnMetric[] CallColumns,
+		OptionChainColumnMetric[] PutColumns,
+		bool Mirrored = false)
+	{
+		/// <summary>
+		/// Unmirrored layouts share the call array for puts. A mirrored layout reverses a copy, so
+		/// the call array stays as it is. For example, Bid, Ask, Delta becomes Delta, Ask, Bid on
+		/// the put side.
+		/// </summary>
+		public static Layout FromCallColumns(OptionChainColumnMetric[] callColumns, bool mirrored)
+		{
+			if (!mirrored)
+			{
+				return new(callColumns, callColumns, false);
+			}
+
+			var putColumns = callColumns.ToArray();
+			Array.Reverse(putColumns);
+
+			return new(callColumns, putColumns, true);
+		}
+	}
+	
+	public static Layout LayoutFor(this MontageColumns montageColumns)
+	{
+		return Layouts.TryGetValue(montageColumns, out var layout)
+			? layout
+			: Layouts[MontageColumns.FullViewAIO];
+	}
+
+	public static IReadOnlyList<OptionChainColumnDescriptor> CreateCallColumns(this Layout layout,
+		IReadOnlySet<OptionChainColumnMetric> visibleMetrics,
+		ColumnDefinitionViewModel columnDefinition)
+	{
+		return OrderMetrics(layout.CallColumns, visibleMetrics)
+			.Select(m => m.CreateDescriptor(isCall: true, columnDefinition))
+			.ToReadOnlyList();
+	}
+
+	/// <summary>
+	/// Builds the put-side columns. For mirrored layouts the metrics outside the
+	/// preset are reversed so the put side mirrors the call side.
+	/// </summary>
+	public static IReadOnlyList<OptionChainColumnDescriptor> CreatePutColumns(this Layout layout,
+		IReadOnlySet<OptionChainColumnMetric> visibleMetrics,
+		ColumnDefinitionViewModel columnDefinition)
+	{
+		// ToArray rather than ToReadOnlyList. Both give an IReadOnlyList to the caller.
+		return OrderMetrics(layout.PutColumns, visibleMetrics, reverseExtras: layout.Mirrored)
+			.Select(m => m.CreateDescriptor(isCall: false, columnDefinition))
+			.ToArray();
+	}
+
+	/// <summary>
+	/// Orders visible metrics for column placement. Entries of
+	/// <paramref name="preferredOrder"/> come first in their own order. Visible
+	/// metrics outside that preset follow in canonical order, reversed when
+	/// <paramref name="reverseExtras"/> is set.
+	/// </summary>
+	public static IReadOnlyList<OptionChainColumnMetric> OrderMetrics(
+		IReadOnlyList<OptionChainColumnMetric> preferredOrder,
+		IReadOnlySet<OptionChainColumnMetric> visibleMetrics,
+		bool reverseExtras = false)
+	{
+		// One set shared by both passes, so a metric kept from the preset is never added again as
+		// an extra, and duplicates in the preset collapse to the first.
+		var seen = new HashSet<OptionChainColumnMetric>();
+		var result = preferredOrder
+			.Where(metric => visibleMetrics.Contains(metric) && seen.Add(metric))
+			.ToList();
+		// Example: preset Bid, Ask with Ask, Iv, High visible gives Ask, High, Iv, or Ask, Iv,
+		// High when reversed.
+		var extras = AllMetrics
+			.Where(metric => visibleMetrics.Contains(metric) && seen.Add(metric))
+			.ToList();
+		if (reverseExtras)
+		{
+			extras.Reverse();
+		}
+		result.AddRange(extras);
+		return result;
+	}
+
+	public static string GetHeader(this OptionChainColumnMetric metric) => metric.ToHeader();
+
+	private static OptionChainColumnDescriptor CreateDescriptor(this OptionChainColumnMetric metric,
+		bool isCall,
+		ColumnDefinitionViewModel columnDefinition)
+	{
+		// The field name both binds the cell and finds the saved column layout, so both sides must
+		// use the same naming.
+		var fieldName = isCall ? metric.ToCallField() : metric.ToPutField();
+
+		return new OptionChainColumnDescriptor
+		{
+			FieldName = fieldName,
+			Header = metric.ToHeader(),
+			Kind = metric.ToKind(isCall),
+			Layout = columnDefinition.ColumnByField(fieldName)
+		};
+	}
+
+	private static string ToHeader(this OptionChainColumnMetric metric)
+	{
+		return metric switch
+		{
+			OptionChainColumnMetric.Bid => "Bid",
+			OptionChainColumnMetric.Ask => "Ask",
+			OptionChainColumnMetric.Last => "Last",
+			OptionChainColumnMetric.High => "High",
+			OptionChainColumnMetric.Low => "Low",
+			OptionChainColumnMetric.Change => "Change",
+			OptionChainColumnMetric.Volume => "Volume",
+			OptionChainColumnMetric.Delta => "Delta",
+			OptionChainColumnMetric.Gamma => "Gamma",
+			OptionChainColumnMetric.Vega => "Vega",
+			OptionChainColumnMetric.Theta => "Theta",
+			OptionChainColumnMetric.Rho => "Rho",
+			OptionChainColumnMetric.Iv => "IV",
+			_ => throw new ArgumentOutOfRangeException(nameof(metric), metric, null)
+		};
+	}
+
+	/// <summary>
+	/// Only bid, ask, last and volume get their own kinds. High, low and change fall into the Greek
+	/// kind along with the Greeks.
+	/// </summary>
+	private static OptionChainColumnKind ToKind(this OptionChainColumnMetric metric, bool isCall)
+	{
+		return metric switch
+		{
+			OptionChainColumnMetric.Bid => isCall ? OptionChainColumnKind.CallBid : OptionChainColumnKind.PutBid,
+			OptionChainColumnMetric.Ask => isCall ? OptionChainColumnKind.CallAsk : OptionChainColumnKind.PutAsk,
+			OptionChainColumnMetric.Last => isCall ? OptionChainColumnKind.CallLast : OptionChainColumnKind.PutLast,
+			OptionChainColumnMetric.Volume => isCall ? OptionChainColumnKind.CallVolume : OptionChainColumnKind.PutVolume,
+			_ => isCall ? OptionChainColumnKind.CallGreek : OptionChainColumnKind.PutGreek
+		};
+	}
+
+	public static string ToCallField(this OptionChainColumnMetric metric)
+	{
+		return metric switch
+		{
+			OptionChainColumnMetric.Bid => nameof(OptionChainCell.CBid),
+			OptionChainColumnMetric.Ask => nameof(OptionChainCell.CAsk),
+			OptionChainColumnMetric.Last => nameof(OptionChainCell.CLast),
+			OptionChainColumnMetric.High => nameof(OptionChainCell.CHigh),
+			OptionChainColumnMetric.Low => nameof(OptionChainCell.CLow),
+			OptionChainColumnMetric.Change => nameof(OptionChainCell.CChange),
+			OptionChainColumnMetric.Volume => nameof(OptionChainCell.CVolume),
+			OptionChainColumnMetric.Delta => nameof(OptionChainCell.CDelta),
+			OptionChainColumnMetric.Gamma => nameof(OptionChainCell.CGamma),
+			OptionChainColumnMetric.Vega => nameof(OptionChainCell.CVega),
+			OptionChainColumnMetric.Theta => nameof(OptionChainCell.CTheta),
+			OptionChainColumnMetric.Rho => nameof(OptionChainCell.CRho),
+			OptionChainColumnMetric.Iv => nameof(OptionChainCell.CIv),
+			_ => throw new ArgumentOutOfRangeException(nameof(metric), metric, null)
+		};
+	}
+
+	public static string ToPutField(this OptionChainColumnMetric metric)
+	{
+		return metric switch
+		{
+			OptionChainColumnMetric.Bid => nameof(OptionChainCell.PBid),
+			OptionChainColumnMetric.Ask => nameof(OptionChainCell.PAsk),
+			OptionChainColumnMetric.Last => nameof(OptionChainCell.PLast),
+			OptionChainColumnMetric.High => nameof(OptionChainCell.PHigh),
+			OptionChainColumnMetric.Low => nameof(OptionChainCell.PLow),
+			OptionChainColumnMetric.Change => nameof(OptionChainCell.PChange),
+			OptionChainColumnMetric.Volume => nameof(OptionChainCell.PVolume),
+			OptionChainColumnMetric.Delta => nameof(OptionChainCell.PDelta),
+			OptionChainColumnMetric.Gamma => nameof(OptionChainCell.PGamma),
+			OptionChainColumnMetric.Vega => nameof(OptionChainCell.PVega),
+			OptionChainColumnMetric.Theta => nameof(OptionChainCell.PTheta),
+			OptionChainColumnMetric.Rho => nameof(OptionChainCell.PRho),
+			OptionChainColumnMetric.Iv => nameof(OptionChainCell.PIv),
+			_ => throw new ArgumentOutOfRangeException(nameof(metric), metric, null)
+		};
+	}
+}

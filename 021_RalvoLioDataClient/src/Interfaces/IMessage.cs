@@ -1,0 +1,14 @@
+using RalvoLio.DataClient.Types;
+
+namespace RalvoLio.DataClient.Interfaces
+{
+    /// <summary>
+    /// The header common to every protocol message: its length, type and symbol code.
+    /// </summary>
+    public interface IMessage
+    {
+        int Len { get; }
+        MessageType MsgType { get; }
+        uint SymbolCode { get; }
+    }
+}

@@ -1,0 +1,18 @@
+namespace RalvoLio.DataClient.Interfaces
+{
+    /// <summary>
+    /// Daily and yearly price limits for one symbol, read-only.
+    /// </summary>
+    public interface ISymbolLimits
+    {
+        double Open { get; }
+        double High { get; }
+        double Low { get; }
+        double Close { get; }
+        double YeahHigh { get; }
+        double YeahLow { get; }
+        double PrevClose { get; }
+        double PreMktHigh { get; }
+        double PreMktLow { get; }
+    }
+}

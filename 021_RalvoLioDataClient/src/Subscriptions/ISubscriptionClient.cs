@@ -1,0 +1,34 @@
+using BaseUtils.Interfaces;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using RalvoLio.DataClient.Interfaces;
+using RalvoLio.DataClient.Sessions;
+
+namespace RalvoLio.DataClient.Subscriptions
+{
+    /// <summary>
+    /// Subscription client contract: Login comes before any subscribe or chart request.
+    /// </summary>
+    public interface ISubscriptionClient
+    {
+        void Login(IConnectionConfig config);
+        void SubscribeSymbolLevel1(string symbol);
+        void SubscribeSymbolLevel2(string symbol);
+        void UnsubscribeSymbolLevel1(string symbol);
+        void UnsubscribeSymbolLevel2(string symbol);
+        void Disconnect();
+        /// <summary>
+        /// Asynchronous so chart loading does not block the caller; barsToLoad sets how many bars
+        /// are requested.
+        /// </summary>
+        Task<List<IChartBar>> LoadChartBars(string symbol, Period chartPeriod, int barsToLoad);
+        bool Connected { get; }
+        /// <summary>
+        /// Settable so the clock can follow the server time rather than the local one.
+        /// </summary>
+        DateTime CurrentTime { get; set; }
+        string GetExchange(uint exchId);
+        void DoRiskServerBranchesReceived();
+    }
+}

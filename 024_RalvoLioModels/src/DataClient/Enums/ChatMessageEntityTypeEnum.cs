@@ -1,0 +1,10 @@
+namespace RalvoLio.Models.DataClient.Enums
+{
+    public enum ChatMessageEntityTypeEnum
+    {
+        User,
+        Branch,
+        Firm,
+        All
+    }
+}

@@ -1,0 +1,8 @@
+namespace RalvoLio.Models.DataClient.Enums
+{
+    public enum ChatMessagePriorityEnum
+    {
+        ChatMessage,
+        PopoutAlert
+    }
+}
