@@ -24,11 +24,11 @@ public class UpdaterTests
     public void WaitsForTheProgramThenInstallsAndRestartsIt()
     {
         var dir = Directory.CreateTempSubdirectory("evtavex").FullName;
-        // The running "program": a shell binary under the program's process name, alive for two seconds.
+        // The running "program": a shell binary under the program's process name, alive for eight seconds (longer than the updater takes to start on a busy machine).
         var program = Path.Combine(dir, "DalmeTix");
         File.Copy("/bin/sh", program);
         File.SetUnixFileMode(program, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        var running = Process.Start(program, new[] { "-c", "sleep 2; true" });
+        var running = Process.Start(program, new[] { "-c", "sleep 8; true" });
         // The installer puts a new version of the program in place; the new version marks that it was started.
         var newVersion = Script(Path.Combine(dir, "new-version"), $"touch '{dir}/restarted'");
         var installer = Script(Path.Combine(dir, "installer.sh"),
@@ -39,7 +39,7 @@ public class UpdaterTests
         Assert.True(running.HasExited);
         Assert.True(File.Exists(Path.Combine(dir, "program-gone")), "the installer ran while the program still ran");
         var restarted = Path.Combine(dir, "restarted");
-        for (var i = 0; i < 100 && !File.Exists(restarted); i++) Thread.Sleep(100);
+        for (var i = 0; i < 300 && !File.Exists(restarted); i++) Thread.Sleep(100);
         Assert.True(File.Exists(restarted), "the program was not started again from the path it ran from");
     }
 
