@@ -2,7 +2,6 @@ using System;
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.Interfaces;
 using CybeVio.Attribute;
-using BaseUtils;
 
 namespace CybeVio.Indicators.UsingMA
 {

@@ -1,7 +1,6 @@
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.Interfaces;
 using CybeVio.Attribute;
-using BaseUtils;
 
 namespace CybeVio.Indicators.UsingMA
 {

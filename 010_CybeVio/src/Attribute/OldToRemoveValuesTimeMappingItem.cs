@@ -1,6 +1,5 @@
 using System;
 
-using BaseUtils;
 
 namespace CybeVio.Attribute
 {

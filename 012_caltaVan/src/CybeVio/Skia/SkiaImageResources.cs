@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using CybeVio.ChartControl.ChartRenderer;
 
@@ -32,7 +33,7 @@ public class SkiaImageResources
             return null;
 
         var assembly = typeof(SkiaImageResources).Assembly;
-        string manifestName = $"{nameof(CybeVio)}.{nameof(Skia)}.{nameof(Resources)}.{resourceFileName}";
+        string manifestName = $"{nameof(CybeVio)}.{nameof(Skia)}.Resources.{resourceFileName}";
 
         using var stream = assembly.GetManifestResourceStream(manifestName);
         if (stream is not null)

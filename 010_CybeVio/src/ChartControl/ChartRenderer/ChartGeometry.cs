@@ -1,0 +1,111 @@
+using System;
+
+namespace CybeVio.ChartControl.ChartRenderer
+{
+    public struct ChartPoint : IEquatable<ChartPoint>
+    {
+        public ChartPoint(int x, int y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public int X { get; set; }
+        public int Y { get; set; }
+
+        public bool Equals(ChartPoint other) => X == other.X && Y == other.Y;
+        public override bool Equals(object obj) => obj is ChartPoint other && Equals(other);
+        public override int GetHashCode() => HashCode.Combine(X, Y);
+        public static bool operator ==(ChartPoint a, ChartPoint b) => a.Equals(b);
+        public static bool operator !=(ChartPoint a, ChartPoint b) => !a.Equals(b);
+        public override string ToString() => $"{{X={X},Y={Y}}}";
+    }
+
+    public struct ChartPointF
+    {
+        public ChartPointF(float x, float y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+    }
+
+    public struct ChartSizeF
+    {
+        public static readonly ChartSizeF Empty = new ChartSizeF(0, 0);
+
+        public ChartSizeF(float width, float height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public float Width { get; set; }
+        public float Height { get; set; }
+    }
+
+    public struct ChartRectangle : IEquatable<ChartRectangle>
+    {
+        public static readonly ChartRectangle Empty = new ChartRectangle(0, 0, 0, 0);
+
+        public ChartRectangle(int x, int y, int width, int height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+
+        public int X { get; set; }
+        public int Y { get; set; }
+        public int Width { get; set; }
+        public int Height { get; set; }
+
+        public int Left => X;
+        public int Top => Y;
+        public int Right => X + Width;
+        public int Bottom => Y + Height;
+
+        public static ChartRectangle FromLTRB(int left, int top, int right, int bottom) => new ChartRectangle(left, top, right - left, bottom - top);
+
+        /// <summary>
+        /// The right and bottom edges are outside, as with System.Drawing.Rectangle.
+        /// </summary>
+        public bool Contains(ChartPoint point) => X <= point.X && point.X < Right && Y <= point.Y && point.Y < Bottom;
+
+        public bool Contains(int x, int y) => Contains(new ChartPoint(x, y));
+
+        public bool Equals(ChartRectangle other) => X == other.X && Y == other.Y && Width == other.Width && Height == other.Height;
+        public override bool Equals(object obj) => obj is ChartRectangle other && Equals(other);
+        public override int GetHashCode() => HashCode.Combine(X, Y, Width, Height);
+        public static bool operator ==(ChartRectangle a, ChartRectangle b) => a.Equals(b);
+        public static bool operator !=(ChartRectangle a, ChartRectangle b) => !a.Equals(b);
+        public override string ToString() => $"{{X={X},Y={Y},Width={Width},Height={Height}}}";
+    }
+
+    public struct ChartRectangleF
+    {
+        public ChartRectangleF(float x, float y, float width, float height)
+        {
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
+        }
+
+        public float X { get; set; }
+        public float Y { get; set; }
+        public float Width { get; set; }
+        public float Height { get; set; }
+
+        public float Left => X;
+        public float Top => Y;
+        public float Right => X + Width;
+        public float Bottom => Y + Height;
+
+        public static ChartRectangleF FromLTRB(float left, float top, float right, float bottom) => new ChartRectangleF(left, top, right - left, bottom - top);
+    }
+}

@@ -1,0 +1,12 @@
+namespace CybeVio.Interfaces
+{
+    /// <summary>
+    /// What an indicator is computed for: the securities of the chart and their bar values.
+    /// </summary>
+    public interface IStrategy
+    {
+        int SecurityCount { get; }
+
+        IInternalChartValues GetSourceValues(int securityIndex, IndicatorSourceType sourceType);
+    }
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Linq;
+using CybeVio;
+using CybeVio.Attribute;
+using CybeVio.Indicators;
+using CybeVio.Indicators.UsingMA;
+using CybeVio.Interfaces;
+
+namespace DalmeTix.Tests.Chart;
+
+public class MovingAverageIndicatorTests
+{
+    // One security whose work price and close are the bars the test gives.
+    private sealed class Bars : IStrategy
+    {
+        private readonly double[] _values;
+        public Bars(params double[] values) => _values = values;
+        public int SecurityCount => 1;
+        public IInternalChartValues GetSourceValues(int securityIndex, IndicatorSourceType sourceType) => new ChartValues(_values);
+    }
+
+    private static Indicator Create(string name, IStrategy bars, params (string Attribute, object Value)[] settings)
+    {
+        var type = typeof(BollingerBands).Assembly.GetType("CybeVio.Indicators.UsingMA." + name, true);
+        var indicator = (Indicator)Activator.CreateInstance(type, bars);
+        indicator.Initialize();
+        foreach (var (attribute, value) in settings)
+        {
+            switch (indicator.Attributes.Single(a => a.Name == attribute))
+            {
+                case IntegerAttribute i: i.Value = (int)value; break;
+                case FloatAttribute f: f.Value = (double)value; break;
+                case PickEnumAttribute<MovingAverageStyle> s: s.Value = (MovingAverageStyle)value; break;
+                case PickEnumAttribute<MovingAverageStyleEx> s: s.Value = (MovingAverageStyleEx)value; break;
+            }
+        }
+        indicator.Calculate();
+        return indicator;
+    }
+
+    private static double Value(Indicator indicator, string series, int bar) => indicator.GetValues(series)[0, bar];
+
+    [Fact]
+    public void BollingerBands_are_the_mean_plus_and_minus_deviations_of_the_window()
+    {
+        var bb = Create("BollingerBands", new Bars(1, 2, 3, 4, 6),
+            ("Period", 3), ("Deviation", 2.0), ("MA Style", MovingAverageStyleEx.Simple));
+
+        // Last window 3, 4, 6: mean 13/3, population deviation sqrt(14/9).
+        double mean = 13 / 3d, sd = Math.Sqrt(14 / 9d);
+        Assert.Equal(mean, Value(bb, "Mean", 4), 10);
+        Assert.Equal(mean + 2 * sd, Value(bb, "Upper", 4), 10);
+        Assert.Equal(mean - 2 * sd, Value(bb, "Lower", 4), 10);
+        Assert.Equal(ChartBandType.Price, bb.BandType);
+        Assert.Equal(3, bb.GetValues("Mean")[0].BeginValidOffset);
+    }
+
+    [Fact]
+    public void MACD_is_fast_minus_slow_average_with_trigger_and_histogram()
+    {
+        double[] bars = { 10, 11, 13, 12, 15 };
+        var macd = Create("MACD", new Bars(bars), ("Fast Period", 2), ("Slow Period", 3), ("Trigger Line Period", 2));
+
+        static double[] Ema(double[] x, int p)
+        {
+            var e = new double[x.Length];
+            e[0] = x[0];
+            for (int i = 1; i < x.Length; i++) e[i] = e[i - 1] + 2d / (p + 1) * (x[i] - e[i - 1]);
+            return e;
+        }
+        var fast = Ema(bars, 2);
+        var slow = Ema(bars, 3);
+        var line = fast.Zip(slow, (f, s) => f - s).ToArray();
+        var trigger = Ema(line, 2);
+
+        Assert.Equal(line[4], Value(macd, "MACD", 4), 10);
+        Assert.Equal(trigger[4], Value(macd, "Trigger Line", 4), 10);
+        Assert.Equal(line[4] - trigger[4], Value(macd, "Histogram", 4), 10);
+        Assert.Equal(ChartBandType.Secondary, macd.BandType);
+        Assert.Single(macd.StaticLines);
+
+        // Other styles wait for the longer period before any value is written.
+        var simple = Create("MACD", new Bars(bars), ("Fast Period", 2), ("Slow Period", 3), ("MA Style", MovingAverageStyle.Simple));
+        Assert.Equal(0, Value(simple, "MACD", 2));
+        Assert.Equal((13 + 12) / 2d - (11 + 13 + 12) / 3d, Value(simple, "MACD", 3), 10);
+        Assert.Equal(3, simple.GetValues("MACD")[0].BeginValidOffset);
+    }
+
+    [Fact]
+    public void Envelopes_time_series_and_adaptive_averages_follow_their_formulas()
+    {
+        var env = Create("MAEnvelopes", new Bars(10, 20, 30), ("Period", 2), ("Deviance", 0.1));
+        Assert.Equal(25, Value(env, "Mean", 2), 10);
+        Assert.Equal(27.5, Value(env, "Upper", 2), 10);
+        Assert.Equal(22.5, Value(env, "Lower", 2), 10);
+
+        // The least-squares line through 1, 3, 2 is 1.5 + 0.5x, which ends at 2.5.
+        var ts = Create("MATimeSeries", new Bars(1, 3, 2), ("Period", 3));
+        Assert.Equal(2.5, Value(ts, "MA Time Series", 2), 10);
+
+        // A steady rise has efficiency 1, so the step is the fast constant squared: (2/3)^2.
+        var ama = Create("MAAdaptive", new Bars(1, 2, 3, 4), ("Eff. Ratio Period", 2), ("Fast Avg Period", 2), ("Slow Avg Period", 30));
+        double step = Math.Pow(2 / 3d, 2);
+        double bar2 = 2 + step * (3 - 2);
+        Assert.Equal(bar2, Value(ama, "MA Adaptive", 2), 10);
+        Assert.Equal(bar2 + step * (4 - bar2), Value(ama, "MA Adaptive", 3), 10);
+    }
+}
