@@ -1,0 +1,55 @@
+using System;
+using CybeVio.Configuration;
+using CybeVio.Services;
+
+namespace DalmeTix.Tests.Chart;
+
+public class ChartServicesTests
+{
+    [Fact]
+    public void FpsLimiter_draws_once_per_frame_and_always_without_a_rate()
+    {
+        var limiter = new FpsLimiter();
+        Assert.True(limiter.ShouldDraw());
+        Assert.True(limiter.ShouldDraw());
+        Assert.Equal(TimeSpan.MaxValue, limiter.GetFrameInterval());
+
+        limiter.SetFps(1);
+        Assert.Equal(TimeSpan.FromSeconds(1), limiter.GetFrameInterval());
+        Assert.True(limiter.ShouldDraw());
+        Assert.False(limiter.ShouldDraw());
+        limiter.ForceNext();
+        Assert.True(limiter.ShouldDraw());
+    }
+
+    [Fact]
+    public void LogoCache_keeps_only_non_empty_logos()
+    {
+        var cache = new LogoCacheService();
+        cache.Set("AAPL", new byte[] { 1, 2 });
+        Assert.True(cache.TryGet("AAPL", out var data));
+        Assert.Equal(new byte[] { 1, 2 }, data);
+
+        cache.Set("AAPL", Array.Empty<byte>());
+        Assert.False(cache.TryGet("AAPL", out _));
+
+        cache.Set("MSFT", new byte[] { 3 });
+        cache.Clear();
+        Assert.False(cache.TryGet("MSFT", out _));
+    }
+
+    [Fact]
+    public void GlobalSettings_answer_stored_values_or_the_default()
+    {
+        GlobalSettings.Settings[GlobalParameter.LabelsSeparation] = 80;
+        Assert.Equal(80, GlobalSettings.Get(GlobalParameter.LabelsSeparation, 40));
+        Assert.Equal(7, GlobalSettings.Get(GlobalParameter.FixedHeightOffset, () => 7));
+        Assert.False(GlobalSettings.Get<bool>(GlobalParameter.GluePointsEnabled));
+
+        // A value stored as uint cannot be read as int.
+        GlobalSettings.Settings[GlobalParameter.ChartBandTitlePadding] = 4u;
+        Assert.Throws<InvalidCastException>(() => GlobalSettings.Get(GlobalParameter.ChartBandTitlePadding, 0));
+        GlobalSettings.Settings.Remove(GlobalParameter.LabelsSeparation);
+        GlobalSettings.Settings.Remove(GlobalParameter.ChartBandTitlePadding);
+    }
+}
