@@ -1,0 +1,32 @@
+using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.Skia;
+using SkiaSharp;
+
+namespace DalmeTix.Tests.Chart;
+
+public class SkiaImageResourcesTests
+{
+    [Fact]
+    public void Trade_arrows_are_drawn_as_scaled_triangles()
+    {
+        var resources = new SkiaImageResources();
+
+        var (up, rect) = resources.Get(ChartImageAsset.LongArrow, 2f);
+        Assert.Equal(new ChartRectangle(0, 0, 18, 18), rect);
+        // Tip at the top: the base row is filled green, the top corners stay clear.
+        Assert.Equal(new SKColor(0, 170, 70), up.GetPixel(9, 15));
+        Assert.Equal(0, up.GetPixel(1, 1).Alpha);
+        Assert.Same(up, resources.Get(ChartImageAsset.LongArrow, 2f).Bitmap);
+
+        // An entry tick has no image file here, so it falls back to a white triangle; below
+        // scale 0.78 the side stays at 7 pixels, and a scale of 0 counts as 1.
+        var (tick, tickRect) = resources.Get(ChartImageAsset.EntryTick, 0.5f);
+        Assert.Equal(7, tickRect.Width);
+        Assert.Equal(SKColors.White, tick.GetPixel(3, 5));
+        Assert.Equal(9, resources.Get(ChartImageAsset.ShortArrow, 0f).Rect.Width);
+
+        // Assets with neither a file nor a drawing give no bitmap and an empty rectangle.
+        Assert.Null(resources.Get(ChartImageAsset.EntryArrowTriangle).Bitmap);
+        Assert.Equal(ChartRectangle.Empty, resources.Get(ChartImageAsset.EntryArrowTriangle).Rect);
+    }
+}
