@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using BaseUtils.Maths;
 using CybeVio.ChartControl.ChartRenderer;
 
 namespace CybeVio.Extensions

@@ -31,6 +31,34 @@ namespace CybeVio.ChartControl.ChartRenderer
 
         public float X { get; set; }
         public float Y { get; set; }
+
+        /// <summary>
+        /// Distance from the origin.
+        /// </summary>
+        public double Length => Math.Sqrt((double)X * X + (double)Y * Y);
+
+        public static ChartPointF Subtract(ChartPointF point, ChartSizeF size) => new ChartPointF(point.X - size.Width, point.Y - size.Height);
+
+        public static explicit operator ChartPointF(ChartPoint point) => new ChartPointF(point.X, point.Y);
+    }
+
+    /// <summary>
+    /// A difference of two chart points.
+    /// </summary>
+    public struct ChartVector
+    {
+        public static readonly ChartVector Empty = new ChartVector(0, 0);
+
+        public ChartVector(double x, double y)
+        {
+            X = x;
+            Y = y;
+        }
+
+        public double X { get; set; }
+        public double Y { get; set; }
+
+        public double Length => Math.Sqrt(X * X + Y * Y);
     }
 
     public struct ChartSizeF
@@ -63,6 +91,8 @@ namespace CybeVio.ChartControl.ChartRenderer
         public int Y { get; set; }
         public int Width { get; set; }
         public int Height { get; set; }
+
+        public ChartPoint Location => new ChartPoint(X, Y);
 
         public int Left => X;
         public int Top => Y;
@@ -107,5 +137,10 @@ namespace CybeVio.ChartControl.ChartRenderer
         public float Bottom => Y + Height;
 
         public static ChartRectangleF FromLTRB(float left, float top, float right, float bottom) => new ChartRectangleF(left, top, right - left, bottom - top);
+
+        /// <summary>
+        /// The right and bottom edges are outside, as with System.Drawing.RectangleF.
+        /// </summary>
+        public bool Contains(ChartPointF point) => X <= point.X && point.X < Right && Y <= point.Y && point.Y < Bottom;
     }
 }
