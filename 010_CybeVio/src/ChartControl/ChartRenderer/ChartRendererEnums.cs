@@ -3,17 +3,6 @@ using System.ComponentModel;
 
 namespace CybeVio.ChartControl.ChartRenderer
 {
-    public enum PenStyle
-    {
-        Solid,
-        Dash,
-        Dot,
-        DashDot,
-        DashDotDot,
-        Dash11,
-        SmallDots
-    }
-
     [Flags]
     public enum ChartFontStyle
     {
@@ -86,5 +75,19 @@ namespace CybeVio.ChartControl.ChartRenderer
         [Description("Axis Mono")] AxisMono,
         [Description("Chart")] Chart,
         [Description("Time")] Time
+    }
+}
+
+namespace CybeVio
+{
+    public enum PenStyle
+    {
+        Solid,
+        Dash,
+        Dot,
+        DashDot,
+        DashDotDot,
+        Dash11,
+        SmallDots
     }
 }
