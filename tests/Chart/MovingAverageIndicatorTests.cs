@@ -105,4 +105,23 @@ public class MovingAverageIndicatorTests
         Assert.Equal(bar2, Value(ama, "MA Adaptive", 2), 10);
         Assert.Equal(bar2 + step * (4 - bar2), Value(ama, "MA Adaptive", 3), 10);
     }
+
+    [Fact]
+    public void Attribute_text_is_parsed_kept_in_range_and_set_per_security()
+    {
+        var bb = Create("BollingerBands", new Bars(1, 2, 3));
+        var period = (IntegerAttribute)bb.Attributes.Single(a => a.Name == "Period");
+        int changes = 0;
+        period.Changed += (_, _) => changes++;
+
+        Assert.False(period.ValueAsString(0, "twenty"));
+        Assert.True(period.ValueAsString(1, "0"));
+        Assert.Equal("1", period.ValueAsString(1));
+        Assert.Equal("20", period.ValueAsString(0));
+        Assert.Equal(1, changes);
+
+        var style = (PickEnumAttribute<MovingAverageStyleEx>)bb.Attributes.Single(a => a.Name == "MA Style");
+        Assert.True(style.ValueAsString(0, "Triangular"));
+        Assert.False(style.ValueAsString(0, "7"));
+    }
 }

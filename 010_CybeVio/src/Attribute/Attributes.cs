@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace CybeVio.Attribute
 {
@@ -42,6 +43,38 @@ namespace CybeVio.Attribute
         public string Name { get; }
         public string ID { get; }
         public int HelpID { get; }
+
+        public event EventHandler Changed;
+
+        /// <summary>
+        /// The value for the given security as the attribute editor shows it.
+        /// </summary>
+        public abstract string ValueAsString(int securityIndex);
+
+        /// <summary>
+        /// Sets the value for the given security from editor text; false when the text is refused.
+        /// </summary>
+        public abstract bool ValueAsString(int securityIndex, string value);
+
+        protected void OnChanged()
+        {
+            Changed?.Invoke(this, EventArgs.Empty);
+        }
+    }
+
+    /// <summary>
+    /// A heading that groups the attributes below it; it holds no value.
+    /// </summary>
+    public class GroupingAttribute : AttributeItem
+    {
+        public GroupingAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID)
+            : base(owner, parent, name, id, helpID)
+        {
+        }
+
+        public override string ValueAsString(int securityIndex) => string.Empty;
+
+        public override bool ValueAsString(int securityIndex, string value) => false;
     }
 
     /// <summary>
@@ -65,16 +98,90 @@ namespace CybeVio.Attribute
         public T Value
         {
             get => _value;
-            set => _value = Limit(value);
+            set
+            {
+                T limited = Limit(value);
+                if (EqualityComparer<T>.Default.Equals(_value, limited))
+                    return;
+                _value = limited;
+                OnChanged();
+            }
         }
 
         public T this[int securityIndex]
         {
             get => _perSecurity.TryGetValue(securityIndex, out var value) ? value : _value;
-            set => _perSecurity[securityIndex] = Limit(value);
+            set
+            {
+                T limited = Limit(value);
+                if (_perSecurity.TryGetValue(securityIndex, out var old) && EqualityComparer<T>.Default.Equals(old, limited))
+                    return;
+                _perSecurity[securityIndex] = limited;
+                OnChanged();
+            }
         }
 
         protected virtual T Limit(T value) => value;
+
+        public override string ValueAsString(int securityIndex) => Format(this[securityIndex]);
+
+        public override bool ValueAsString(int securityIndex, string value)
+        {
+            if (!TryParse(value, out T parsed))
+                return false;
+            this[securityIndex] = parsed;
+            return true;
+        }
+
+        protected virtual string Format(T value) => Convert.ToString(value, CultureInfo.InvariantCulture);
+
+        protected abstract bool TryParse(string text, out T value);
+    }
+
+    /// <summary>
+    /// A yes/no value, written as 1 or 0.
+    /// </summary>
+    public class BoolAttribute : SecurityValueAttribute<bool>
+    {
+        public BoolAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID, bool defaultValue)
+            : base(owner, parent, name, id, helpID, defaultValue)
+        {
+        }
+
+        protected override string Format(bool value) => value ? "1" : "0";
+
+        protected override bool TryParse(string text, out bool value)
+        {
+            value = text == "1";
+            return text == "1" || text == "0";
+        }
+    }
+
+    /// <summary>
+    /// A colour held as its ARGB value.
+    /// </summary>
+    public class ColorAttribute : SecurityValueAttribute<int>
+    {
+        public ColorAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID, int defaultValue)
+            : base(owner, parent, name, id, helpID, defaultValue)
+        {
+        }
+
+        protected override bool TryParse(string text, out int value) => int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
+    }
+
+    public class FontFamilyAttribute : SecurityValueAttribute<string>
+    {
+        public FontFamilyAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID, string defaultValue)
+            : base(owner, parent, name, id, helpID, defaultValue)
+        {
+        }
+
+        protected override bool TryParse(string text, out string value)
+        {
+            value = text;
+            return !string.IsNullOrWhiteSpace(text);
+        }
     }
 
     public class IntegerAttribute : SecurityValueAttribute<int>
@@ -91,6 +198,8 @@ namespace CybeVio.Attribute
         public int MaxValue { get; }
 
         protected override int Limit(int value) => MaxValue < MinValue ? value : Math.Clamp(value, MinValue, MaxValue);
+
+        protected override bool TryParse(string text, out int value) => int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
     }
 
     public class FloatAttribute : SecurityValueAttribute<double>
@@ -107,6 +216,8 @@ namespace CybeVio.Attribute
         public double MaxValue { get; }
 
         protected override double Limit(double value) => MaxValue < MinValue ? value : Math.Clamp(value, MinValue, MaxValue);
+
+        protected override bool TryParse(string text, out double value) => double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
     public class PickEnumAttribute<T> : SecurityValueAttribute<T> where T : struct, Enum
@@ -117,5 +228,7 @@ namespace CybeVio.Attribute
         }
 
         public T[] Choices => Enum.GetValues<T>();
+
+        protected override bool TryParse(string text, out T value) => Enum.TryParse(text, true, out value) && Enum.IsDefined(value);
     }
 }
