@@ -125,3 +125,21 @@ public class MovingAverageIndicatorTests
         Assert.False(style.ValueAsString(0, "7"));
     }
 }
+
+public class IndicatorFactoryTests
+{
+    [Fact]
+    public void Moving_average_indicators_are_offered_in_their_menu_category()
+    {
+        var byCategory = CybeVio.IndicatorFactory.GetRegisteredExtensiblesByCategories(ExtensibleType.Indicator);
+
+        var names = byCategory["Moving Average Based"].Select(a => a.Name).ToList();
+        Assert.Contains("Bollinger Bands", names);
+        Assert.Contains("MACD", names);
+        Assert.Contains("Mov Avg Envelopes", names);
+        Assert.Contains("Mov Avg Time Series", names);
+        Assert.Equal(names.OrderBy(n => n, StringComparer.OrdinalIgnoreCase), names);
+        Assert.All(byCategory["Moving Average Based"], a => Assert.False(a.SingleInstance));
+        Assert.Equal(byCategory.Keys, CybeVio.IndicatorFactory.GetRegisteredExtensiblesByCategories(ExtensibleType.IndicatorOrStrategy).Keys);
+    }
+}

@@ -2,27 +2,33 @@ using System;
 
 namespace CybeVio.Interfaces
 {
+    /// <summary>
+    /// Kinds of chart extensions. A custom extension is an indicator, so asking for indicators (or
+    /// for indicators or strategies) finds it.
+    /// </summary>
+    [Flags]
     public enum ExtensibleType
     {
-        Custom,
-        Indicator,
-        IndicatorOrStrategy
+        Indicator = 1,
+        IndicatorOrStrategy = Indicator | 2,
+        Custom = Indicator | 4
     }
 
     /// <summary>
-    /// Marks an indicator class with its id, names and menu category.
+    /// Marks an indicator class with its id, names, menu category and whether a chart holds at
+    /// most one of it.
     /// </summary>
     [AttributeUsage(AttributeTargets.Class, Inherited = false)]
     public class StrategyExtensibleAttribute : System.Attribute
     {
-        public StrategyExtensibleAttribute(ExtensibleType type, string objectID, string name, string friendlyName, string category, bool hidden)
+        public StrategyExtensibleAttribute(ExtensibleType type, string objectID, string name, string friendlyName, string category, bool singleInstance)
         {
             Type = type;
             ObjectID = objectID;
             Name = name;
             FriendlyName = friendlyName;
             Category = category;
-            Hidden = hidden;
+            SingleInstance = singleInstance;
         }
 
         public ExtensibleType Type { get; }
@@ -30,6 +36,6 @@ namespace CybeVio.Interfaces
         public string Name { get; }
         public string FriendlyName { get; }
         public string Category { get; }
-        public bool Hidden { get; }
+        public bool SingleInstance { get; }
     }
 }
