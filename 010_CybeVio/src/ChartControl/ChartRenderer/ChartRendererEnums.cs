@@ -61,20 +61,23 @@ namespace CybeVio.ChartControl.ChartRenderer
     }
 
     /// <summary>
-    /// The chart's font slots; the descriptions are the names shown to the user.
+    /// The chart's five font slots; the descriptions are the names shown to the user. The other
+    /// names are the slots the drawing code asks for by use: Chart text, Time labels and the Axis
+    /// values (set in the monospace axis font).
     /// </summary>
     public enum FontItemType
     {
-        [Description("Chart Text")] ChartText,
-        [Description("Date/Time Text")] DateTimeText,
-        [Description("Axis Text")] AxisText,
-        [Description("Symbol Text")] SymbolText,
-        [Description("Bold Text")] BoldText,
-        [Description("Axis Value")] AxisValue1,
-        [Description("Axis")] Axis,
-        [Description("Axis Mono")] AxisMono,
-        [Description("Chart")] Chart,
-        [Description("Time")] Time
+        [Description("Chart Text")] ChartText = 0,
+        [Description("Date/Time Text")] DateTimeText = 1,
+        [Description("Axis Text")] AxisText = 2,
+        [Description("Symbol Text")] SymbolText = 3,
+        [Description("Bold Text")] BoldText = 4,
+
+        Chart = ChartText,
+        Time = DateTimeText,
+        Axis = AxisText,
+        AxisMono = AxisText,
+        AxisValue1 = AxisText
     }
 }
 
