@@ -33,7 +33,7 @@ namespace CybeVio.WinControl.ChartRenderer.Winforms {
             // Fonts are shared by every canvas and are never disposed here. Each distinct family,
             // size and style stays in memory for the life of the process.
             string cacheKey = $"{family}+{size}+{style}";
-            return Fonts.GetOrAdd(cacheKey, (k) => new Font(family, size, style));
+            return Fonts.GetOrAdd(cacheKey, (k) => new Font(family, size, (FontStyle)style));
         }
 
         /// <summary>

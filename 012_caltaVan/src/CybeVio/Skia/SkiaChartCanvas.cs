@@ -503,7 +503,7 @@ public class SkiaChartCanvas : IChartCanvas
         textRect = textRect.Standardized;
 
         // Horizontal alignment within the layout rectangle.
-        var xPos = layoutRectangle.X;
+        float xPos = layoutRectangle.X;
         switch (stringFormat)
         {
             case ChartStringFormat.TopCenter:
