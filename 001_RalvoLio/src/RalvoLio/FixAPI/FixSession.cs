@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using RalvoLio.FixAPI.Enums;
+using RalvoLio.DataClient.Interfaces;
 
 namespace RalvoLio.FixAPI
 {

@@ -1,5 +1,4 @@
 using RalvoLio.FixAPI.Enums;
-using BaseUtils.STP;
 using BaseUtils;
 
 

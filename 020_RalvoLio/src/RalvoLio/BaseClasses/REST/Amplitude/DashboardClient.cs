@@ -9,6 +9,11 @@ namespace RalvoLio.BaseClasses.REST.Amplitude
 {
     public class DashboardClient
     {
+        /// <summary>
+        /// The API's address; a setting can point it elsewhere.
+        /// </summary>
+        public static string BaseUrl { get; set; } = "https://amplitude.com/api/2";
+
         private string AuthKey { get; }
         private RestClient Client { get; }
         private JsonSerializerSettings JsonSerializeSettings { get; }
@@ -26,7 +31,7 @@ namespace RalvoLio.BaseClasses.REST.Amplitude
         {
             var base64KeyPair = Convert.ToBase64String (Encoding.UTF8.GetBytes (keyPair));
             AuthKey = "Basic " + base64KeyPair;
-            Client = new RestClient ("https://amplitude.com/api/2");
+            Client = new RestClient (BaseUrl);
             // Snake-case naming maps JSON keys such as user_id onto UserId. Properties with an
             // explicit JsonProperty keep the name they give.
             JsonSerializeSettings = new JsonSerializerSettings () { ContractResolver = new DefaultContractResolver () { NamingStrategy = new SnakeCaseNamingStrategy () } };
@@ -34,7 +39,7 @@ namespace RalvoLio.BaseClasses.REST.Amplitude
 
         public UserSearchResult SearchUser (string query)
         {
-            var request = new RestRequest ("usersearch", Method.GET);
+            var request = new RestRequest ("usersearch", Method.Get);
             request.AddQueryParameter ("user", query);
             request.AddHeader ("Authorization", AuthKey);
 
@@ -49,7 +54,7 @@ namespace RalvoLio.BaseClasses.REST.Amplitude
 
         public UserActivityResult GetUserActivity (string user)
         {
-            var request = new RestRequest ("useractivity", Method.GET);
+            var request = new RestRequest ("useractivity", Method.Get);
             request.AddQueryParameter ("user", user);
             request.AddHeader ("Authorization", AuthKey);
 

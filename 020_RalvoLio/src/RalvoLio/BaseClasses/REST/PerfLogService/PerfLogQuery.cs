@@ -17,7 +17,7 @@ namespace RalvoLio.BaseClasses.REST.PerfLogService
         {
             var client = new RestClient (job.SplunkServiceUrl);
 
-            var request1 = new RestRequest (job.EndPoint, Method.GET);
+            var request1 = new RestRequest (job.EndPoint, Method.Get);
 
             var result1 = await client.ExecuteAsync (request1);
 

@@ -7,7 +7,7 @@ namespace RalvoLio.BaseClasses.REST.SlackNotification
 {
     public static class SlackNotification
     {
-        public static string BaseUrl { get; } = "http://192.168.210.183:8082";
+        public static string BaseUrl { get; set; } = "http://192.168.210.183:8082";
         public static string EndPoint { get; } = "/do/notification/sendNotification";
 
         /// <summary>
@@ -17,7 +17,7 @@ namespace RalvoLio.BaseClasses.REST.SlackNotification
         public static async void Notify (ApplicationId applicationId, NotificationLevel level, string instance, string category, string message)
         {
             var client = new RestClient (BaseUrl);
-            var request = new RestRequest (EndPoint, Method.POST);
+            var request = new RestRequest (EndPoint, Method.Post);
 
             // The fields below go in the POST body as form-encoded values.
             request.AddHeader ("content-Type", "application/x-www-form-urlencoded");
@@ -35,11 +35,11 @@ namespace RalvoLio.BaseClasses.REST.SlackNotification
             // Both outcomes are only logged. Nothing is returned or thrown to the caller.
             if (result == null || result.StatusCode != HttpStatusCode.OK)
             {
-                Logging.Log ("SlackNotification", $"Failed: [{(int) result.StatusCode}]{result.StatusCode}", $"applicationId:{applicationId}  level:{level}  instance:{instance}  category:{category}  message:{message}");
+                BaseUtils.Logging.Log ("SlackNotification", $"Failed: [{(int) result.StatusCode}]{result.StatusCode}", $"applicationId:{applicationId}  level:{level}  instance:{instance}  category:{category}  message:{message}");
             }
             else
             {
-                Logging.Log ("SlackNotification", $"Success: [{(int) result.StatusCode}]{result.StatusCode}", $"applicationId:{applicationId}  level:{level}  instance:{instance}  category:{category}  message:{message}");
+                BaseUtils.Logging.Log ("SlackNotification", $"Success: [{(int) result.StatusCode}]{result.StatusCode}", $"applicationId:{applicationId}  level:{level}  instance:{instance}  category:{category}  message:{message}");
             }
         }
     }
