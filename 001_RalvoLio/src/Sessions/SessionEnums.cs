@@ -1,0 +1,48 @@
+namespace Sessions
+{
+    /// <summary>
+    /// The phase of the trading day: before the regular session, in it, after it, and once the
+    /// after-hours session has ended.
+    /// </summary>
+    public enum SessionType
+    {
+        None = 0,
+        PreSession = 1,
+        PreMarket = PreSession,
+        SessionStart = 2,
+        PostSessionStart = 3,
+        PostSessionEnded = 4,
+    }
+
+    /// <summary>
+    /// The length unit of a chart bar or a session calculation. The names the charts use for the
+    /// same unit ("Daily", "Min", the "...Count..." forms of the chart settings) share its value.
+    /// </summary>
+    public enum Period
+    {
+        none = 0,
+        Tick = 1,
+        TAS = Tick,
+        TicksCountNone = Tick,
+        Second = 2,
+        Seconds = Second,
+        Sec = Second,
+        MinuteCountSeconds = Second,
+        Minute = 3,
+        Minutes = Minute,
+        Min = Minute,
+        MINUTES = Minute,
+        MinuteCountMinutes = Minute,
+        Hour = 4,
+        Day = 5,
+        Daily = Day,
+        Days = Day,
+        DailyCountNone = Day,
+        Everyday = Day,
+        Week = 6,
+        WeeklyCountNone = Week,
+        Month = 7,
+        Monthly = Month,
+        MonthlyCountNone = Month,
+    }
+}
