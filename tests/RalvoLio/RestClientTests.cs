@@ -1,6 +1,7 @@
 using System.Configuration;
 using System.Text;
 using System.Web;
+using BaseUtils.RestHelpers;
 using RalvoLio.BaseClasses.REST.Amplitude;
 using RalvoLio.BaseClasses.REST.PerfLogService;
 using RalvoLio.BaseClasses.REST.SlackNotification;
@@ -65,5 +66,36 @@ public class RestClientTests
         var form = HttpUtility.ParseQueryString(call.Body);
         Assert.Equal(("5", "3", "os-1", "Orders", "Order server down"), (form["applicationId"], form["levelId"], form["instance"], form["notificationId"], form["message"]));
         Assert.InRange(long.Parse(form["notificationTimeMillis"]!), before, before + 60_000);
+    }
+
+    private sealed record Position(string Symbol, int Shares);
+
+    [Fact]
+    public async Task RestHelperSendsQueryBodyAndTokenAndReadsTheAnswer()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/positions" => (200, """[{"Symbol":"AAPL","Shares":100}]"""),
+            "/api/orders" => (200, "accepted"),
+            _ => (404, "no such route"),
+        });
+        var options = new RestOptions(server.Url, new RestOptionsParameters(TimeSpan.FromSeconds(5), false));
+
+        var positions = await RestHelper.GetAsync<List<Position>>(options, "api/positions", [("account", "A1"), ("ids", new[] { 1, 2 })], token: "jwt1");
+        var get = server.Requests.Take();
+        Assert.Equal(("/api/positions?account=A1&ids=1&ids=2", "Bearer jwt1"), (get.PathAndQuery, get.Authorization));
+        Assert.True(positions.IsSuccessful);
+        Assert.Equal(ResponseStatus.Completed, positions.ResponseStatus);
+        Assert.Equal(new Position("AAPL", 100), positions.Result.Single());
+
+        var placed = await RestHelper.PostAsyncJson<string>(options, "api/orders", new Position("MSFT", 5), authToken: "jwt2");
+        var post = server.Requests.Take();
+        Assert.Equal(("POST", """{"Symbol":"MSFT","Shares":5}"""), (post.Method, post.Body));
+        Assert.Equal("accepted", placed.Result);
+
+        var missing = await RestHelper.GetAsync<List<Position>>(options, "api/unknown");
+        Assert.False(missing.IsSuccessful);
+        Assert.Equal((System.Net.HttpStatusCode.NotFound, "no such route"), (missing.StatusCode, missing.Content));
+        Assert.Null(missing.Result);
     }
 }
