@@ -11,6 +11,14 @@ namespace BaseUtils
         {
             return denominator == 0d ? 0d : numerator / denominator;
         }
+
+        /// <summary>
+        /// The whole part, cut toward zero: 2.9 gives 2, -0.5 gives 0.
+        /// </summary>
+        public static int Trunc(double value)
+        {
+            return (int)Math.Truncate(value);
+        }
     }
 
     public static class DateTimeExtensions
@@ -21,6 +29,35 @@ namespace BaseUtils
         public static long ToEpochMillisFromDate(this DateTime date)
         {
             return (long)(date - DateTime.UnixEpoch).TotalMilliseconds;
+        }
+
+        /// <summary>
+        /// The UTC time as New York (US Eastern) local time with its offset that day.
+        /// </summary>
+        public static DateTimeOffset GetNewYorkDateTimeOffsetFromDateTimeInUtc(this DateTime utc)
+        {
+            TimeZoneInfo newYork = TimeZoneConverter.TZConvert.GetTimeZoneInfo("Eastern Standard Time");
+            DateTime asUtc = DateTime.SpecifyKind(utc, DateTimeKind.Utc);
+            return new DateTimeOffset(asUtc).ToOffset(newYork.GetUtcOffset(asUtc));
+        }
+    }
+
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// The enum member the text names; text that names none throws.
+        /// </summary>
+        public static T AsEnum<T>(this string value, bool ignoreCase) where T : struct, Enum
+        {
+            return Enum.Parse<T>(value, ignoreCase);
+        }
+
+        /// <summary>
+        /// The enum member the text names, or the default when it names none.
+        /// </summary>
+        public static T AsEnum<T>(this string value, T defaultValue) where T : struct, Enum
+        {
+            return Enum.TryParse(value, out T result) ? result : defaultValue;
         }
     }
 
