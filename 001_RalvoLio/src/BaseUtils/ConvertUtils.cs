@@ -1,0 +1,63 @@
+using System;
+using System.Globalization;
+using BaseUtils.Version;
+
+namespace BaseUtils
+{
+    /// <summary>
+    /// Lenient number reads of user and settings text: text that is no number gives the default.
+    /// </summary>
+    public static class ConvertUtils
+    {
+        public static int ToInt(string value, int defaultValue = 0)
+        {
+            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int result) ? result : defaultValue;
+        }
+
+        public static double ToDouble(string value, double defaultValue = 0d)
+        {
+            return double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double result) ? result : defaultValue;
+        }
+
+        public static decimal ToDecimal(string value, decimal defaultValue = 0m)
+        {
+            return decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result) ? result : defaultValue;
+        }
+    }
+
+    /// <summary>
+    /// Exceptions go to the program's log, with an optional note.
+    /// </summary>
+    public static class ExceptionLogging
+    {
+        public static void LogException(Exception ex, string message = null)
+        {
+            Logging.LogException(ex, message);
+        }
+    }
+
+    public static class RuntimeInfo
+    {
+        /// <summary>
+        /// True when the program runs as one of the mobile runtime types.
+        /// </summary>
+        public static bool IsMobile
+        {
+            get
+            {
+                switch (ApplicationVersion.RuntimeType)
+                {
+                    case RuntimeType.Mobile:
+                    case RuntimeType.MobileWeb:
+                    case RuntimeType.MobileHandset:
+                    case RuntimeType.IOSMobile:
+                    case RuntimeType.AndroidMobile:
+                    case RuntimeType.iPhoneSimulatorMobile:
+                        return true;
+                    default:
+                        return false;
+                }
+            }
+        }
+    }
+}
