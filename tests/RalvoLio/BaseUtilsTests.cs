@@ -1,6 +1,8 @@
 using BaseUtils;
 using BaseUtils.Algorithms;
 using BaseUtils.Markets;
+using BaseUtils.Options;
+using RalvoLio.FixAPI.Enums;
 using Sessions;
 
 namespace DalmeTix.Tests.RalvoLio;
@@ -60,5 +62,17 @@ public class BaseUtilsTests
         Assert.Equal((10.01, 300u, (byte)7), (quote.Bid, quote.BidSize, quote.BidMk));
         Assert.Equal((10.03, 200u, (byte)7), (quote.Ask, quote.AskSize, quote.AskMk));
         Assert.Equal(SourceFeed.NasdaqTotalView, quote.SourceFeed);
+    }
+
+    [Fact]
+    public void OsiSymbolsAreWrittenAndReadBack()
+    {
+        var symbol = OptionsUtils.GenerateOsiSymbol("AAPL", FixPutCall.Call, new DateTime(2026, 1, 16), 152.5m, true);
+        Assert.Equal("AAPL  260116C00152500", symbol);
+        Assert.True(OptionsUtils.ParseOsiOptionSymbol("%SPXW260320P05800000", out var root, out var putCall, out var expiry, out var strike));
+        Assert.Equal(("SPXW", FixPutCall.Put, new DateTime(2026, 3, 20), 5800m), (root, putCall, expiry, strike));
+        Assert.Equal("AAPL", OptionsUtils.GetUnderlying(symbol));
+        Assert.Equal("MSFT", OptionsUtils.GetUnderlying("MSFT"));
+        Assert.False(OptionsUtils.IsOSISymbol("AAPL  261316C00152500"));   // month 13
     }
 }
