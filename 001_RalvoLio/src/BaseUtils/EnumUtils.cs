@@ -1,0 +1,53 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Reflection;
+
+namespace BaseUtils
+{
+    /// <summary>
+    /// One enum member as a list entry: its value and the name shown for it.
+    /// </summary>
+    public class EnumData
+    {
+        public EnumData(Enum value, string name)
+        {
+            Value = value;
+            Name = name;
+        }
+
+        public Enum Value { get; }
+        public string Name { get; }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    public static class EnumUtils
+    {
+        /// <summary>
+        /// Every member of the enum in declaration order, named by its [Description] when it has
+        /// one, for combo boxes and value lists.
+        /// </summary>
+        public static List<EnumData> GetDataSource<T>() where T : struct, Enum
+        {
+            List<EnumData> items = new List<EnumData>();
+            foreach (FieldInfo field in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Static))
+            {
+                string name = field.GetCustomAttribute<DescriptionAttribute>()?.Description ?? field.Name;
+                items.Add(new EnumData((Enum)field.GetValue(null), name));
+            }
+            return items;
+        }
+
+        /// <summary>
+        /// The member the text names (case ignored); empty or unknown text gives the enum's default.
+        /// </summary>
+        public static T ParseEnum<T>(this string value) where T : struct, Enum
+        {
+            return Enum.TryParse(value, true, out T result) ? result : default;
+        }
+    }
+}
