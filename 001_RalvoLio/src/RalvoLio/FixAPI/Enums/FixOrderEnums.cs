@@ -274,3 +274,22 @@ namespace RalvoLio.FixAPI.Enums
         PrimaryOffset = 6,
     }
 }
+
+namespace BaseUtils.FixAPI.Enums
+{
+    /// <summary>
+    /// The trading session an order is meant for, carried as one signed byte; the values are the
+    /// session characters also used by RalvoLio.FixAPI.Enums.FixTradingSessionID (a space for
+    /// none).
+    /// </summary>
+    public enum FixTradingSession : sbyte
+    {
+        Unknown = (sbyte)' ',
+        Regular = (sbyte)'1',
+        Pre = (sbyte)'2',
+        PreRegular = (sbyte)'3',
+        Post = (sbyte)'4',
+        PostRegular = (sbyte)'5',
+        AllSessions = (sbyte)'7',
+    }
+}
