@@ -23,6 +23,14 @@ namespace BaseUtils
         {
             return decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result) ? result : defaultValue;
         }
+
+        /// <summary>
+        /// A time of day or span such as "09:30:00.125"; text that is none gives zero.
+        /// </summary>
+        public static TimeSpan ToTimeSpan(string value)
+        {
+            return TimeSpan.TryParse(value, CultureInfo.InvariantCulture, out TimeSpan result) ? result : TimeSpan.Zero;
+        }
     }
 
     /// <summary>

@@ -204,6 +204,17 @@ namespace RalvoLio.FixAPI.Enums
         CALL = Call,
     }
 
+    public static class FixPutCallExtensions
+    {
+        /// <summary>
+        /// 'C' for a call, 'P' for a put, a space otherwise.
+        /// </summary>
+        public static char GetPutCallToChar(this FixPutCall putCall)
+        {
+            return putCall == FixPutCall.Call ? 'C' : putCall == FixPutCall.Put ? 'P' : ' ';
+        }
+    }
+
     /// <summary>
     /// OpenClose (tag 77).
     /// </summary>
