@@ -1,0 +1,80 @@
+using System;
+
+namespace BaseUtils
+{
+    public static class MathUtils
+    {
+        /// <summary>
+        /// Division that gives 0 instead of infinity or NaN when the divisor is 0.
+        /// </summary>
+        public static double SafeDiv(this double numerator, double denominator)
+        {
+            return denominator == 0d ? 0d : numerator / denominator;
+        }
+
+        /// <summary>
+        /// The whole part, cut toward zero: 2.9 gives 2, -0.5 gives 0.
+        /// </summary>
+        public static int Trunc(double value)
+        {
+            return (int)Math.Truncate(value);
+        }
+    }
+
+    public static class DateTimeExtensions
+    {
+        /// <summary>
+        /// Milliseconds since 1970-01-01 UTC; the date is taken as UTC.
+        /// </summary>
+        public static long ToEpochMillisFromDate(this DateTime date)
+        {
+            return (long)(date - DateTime.UnixEpoch).TotalMilliseconds;
+        }
+
+        /// <summary>
+        /// The UTC time as New York (US Eastern) local time with its offset that day.
+        /// </summary>
+        public static DateTimeOffset GetNewYorkDateTimeOffsetFromDateTimeInUtc(this DateTime utc)
+        {
+            TimeZoneInfo newYork = TimeZoneConverter.TZConvert.GetTimeZoneInfo("Eastern Standard Time");
+            DateTime asUtc = DateTime.SpecifyKind(utc, DateTimeKind.Utc);
+            return new DateTimeOffset(asUtc).ToOffset(newYork.GetUtcOffset(asUtc));
+        }
+    }
+
+    public static class StringExtensions
+    {
+        /// <summary>
+        /// The enum member the text names; text that names none throws.
+        /// </summary>
+        public static T AsEnum<T>(this string value, bool ignoreCase) where T : struct, Enum
+        {
+            return Enum.Parse<T>(value, ignoreCase);
+        }
+
+        /// <summary>
+        /// The enum member the text names, or the default when it names none.
+        /// </summary>
+        public static T AsEnum<T>(this string value, T defaultValue) where T : struct, Enum
+        {
+            return Enum.TryParse(value, out T result) ? result : defaultValue;
+        }
+    }
+
+    /// <summary>
+    /// Shared separator sets for string.Split/Trim.
+    /// </summary>
+    public static class CharArrayConst
+    {
+        public static readonly char[] Comma = { ',' };
+        public static readonly char[] Plus = { '+' };
+        public static readonly char[] Equal = { '=' };
+        public static readonly char[] Tab = { '\t' };
+        public static readonly char[] Underscore = { '_' };
+        public static readonly char[] DashOrMinus = { '-' };
+        public static readonly char[] ControlChar2 = { '\u0002' };
+        public static readonly char[] Digits = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
+        public static readonly char[] PutOrCall = { 'P', 'C' };
+        public static readonly char[] EmailDelimiters = { ',', ';', ' ' };
+    }
+}
