@@ -1,0 +1,925 @@
+// Stands in for the DevExpress WPF library (DevExpress.Xpf.Docking and its Base, VisualElements and
+// Platform namespaces, and DevExpress.Xpf.Layout.Core): the dock layout manager, its layout items
+// (panels, groups, tabbed groups, float groups) and the controller the project docks, activates and
+// closes them through. Written from the project's calls only; the manager lays its groups out in
+// rows/columns/tabs and shows each float group in a window of its own.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+using System.Windows.Media;
+using DevExpress.Xpf.Docking.Base;
+using DevExpress.Xpf.Docking.Platform;
+using DevExpress.Xpf.Layout.Core;
+using Control = System.Windows.Controls.Control;
+using Size = System.Windows.Size;
+using Point = System.Windows.Point;
+using Orientation = System.Windows.Controls.Orientation;
+using Rect = System.Windows.Rect;
+using Border = System.Windows.Controls.Border;
+using DockPanel = System.Windows.Controls.DockPanel;
+using Dock = System.Windows.Controls.Dock;
+
+namespace DevExpress.Xpf.Layout.Core
+{
+    public enum DockType
+    {
+        None,
+        Left,
+        Top,
+        Right,
+        Bottom,
+        Fill,
+    }
+}
+
+namespace DevExpress.Xpf.Docking
+{
+    public enum AutoHideExpandMode
+    {
+        Default,
+        MouseHover,
+        MouseDown,
+    }
+
+    public enum GroupBorderStyle
+    {
+        NoBorder,
+        Group,
+        GroupBox,
+        Tabbed,
+    }
+
+    /// <summary>Base of everything the dock layout manager lays out.</summary>
+    public abstract class BaseLayoutItem : Control
+    {
+        private static DependencyProperty Reg<T>(string name, T defaultValue)
+            => DependencyProperty.Register(name, typeof(T), typeof(BaseLayoutItem),
+                new FrameworkPropertyMetadata(defaultValue, (d, e) => ((BaseLayoutItem)d).OnItemPropertyChanged(e)));
+
+        public static readonly DependencyProperty CaptionProperty = Reg<object>(nameof(Caption), null);
+        public static readonly DependencyProperty CaptionTemplateProperty = Reg<DataTemplate>(nameof(CaptionTemplate), null);
+        public static readonly DependencyProperty CaptionTemplateSelectorProperty = Reg<DataTemplateSelector>(nameof(CaptionTemplateSelector), null);
+        public static readonly DependencyProperty TabCaptionTemplateProperty = Reg<DataTemplate>(nameof(TabCaptionTemplate), null);
+        public static readonly DependencyProperty TabCaptionTemplateSelectorProperty = Reg<DataTemplateSelector>(nameof(TabCaptionTemplateSelector), null);
+        public static readonly DependencyProperty ShowCaptionProperty = Reg(nameof(ShowCaption), true);
+        public static readonly DependencyProperty ShowControlBoxProperty = Reg(nameof(ShowControlBox), true);
+        public static readonly DependencyProperty ControlBoxContentProperty = Reg<object>(nameof(ControlBoxContent), null);
+        public static readonly DependencyProperty ControlBoxContentTemplateProperty = Reg<DataTemplate>(nameof(ControlBoxContentTemplate), null);
+        public static readonly DependencyProperty AllowDragProperty = Reg(nameof(AllowDrag), true);
+        public static readonly DependencyProperty AllowDockProperty = Reg(nameof(AllowDock), true);
+        public static readonly DependencyProperty AllowDockToCurrentItemProperty = Reg(nameof(AllowDockToCurrentItem), true);
+        public static readonly DependencyProperty AllowFloatProperty = Reg(nameof(AllowFloat), true);
+        public static readonly DependencyProperty AllowHideProperty = Reg(nameof(AllowHide), true);
+        public static readonly DependencyProperty AllowCloseProperty = Reg(nameof(AllowClose), true);
+        public static readonly DependencyProperty AllowMoveProperty = Reg(nameof(AllowMove), true);
+        public static readonly DependencyProperty AllowSizingProperty = Reg(nameof(AllowSizing), true);
+        public static readonly DependencyProperty FloatOnDoubleClickProperty = Reg(nameof(FloatOnDoubleClick), true);
+        public static readonly DependencyProperty FloatSizeProperty = Reg(nameof(FloatSize), new Size(400, 300));
+        public static readonly DependencyProperty IsClosedProperty = Reg(nameof(IsClosed), false);
+        public static readonly DependencyProperty IsActiveProperty = Reg(nameof(IsActive), false);
+        public static readonly DependencyProperty IsAutoHiddenProperty = Reg(nameof(IsAutoHidden), false);
+        public static readonly DependencyProperty BindableNameProperty = Reg<string>(nameof(BindableName), null);
+        public static readonly DependencyProperty ItemWidthProperty = Reg(nameof(ItemWidth), new GridLength(1, GridUnitType.Star));
+        public static readonly DependencyProperty ItemHeightProperty = Reg(nameof(ItemHeight), new GridLength(1, GridUnitType.Star));
+        public static readonly DependencyProperty GlyphProperty = Reg<ImageSource>(nameof(Glyph), null);
+        public static readonly DependencyProperty LargeGlyphProperty = Reg<ImageSource>(nameof(LargeGlyph), null);
+
+        public object Caption { get => GetValue(CaptionProperty); set => SetValue(CaptionProperty, value); }
+        public DataTemplate CaptionTemplate { get => (DataTemplate)GetValue(CaptionTemplateProperty); set => SetValue(CaptionTemplateProperty, value); }
+        public DataTemplateSelector CaptionTemplateSelector { get => (DataTemplateSelector)GetValue(CaptionTemplateSelectorProperty); set => SetValue(CaptionTemplateSelectorProperty, value); }
+        public DataTemplate TabCaptionTemplate { get => (DataTemplate)GetValue(TabCaptionTemplateProperty); set => SetValue(TabCaptionTemplateProperty, value); }
+        public DataTemplateSelector TabCaptionTemplateSelector { get => (DataTemplateSelector)GetValue(TabCaptionTemplateSelectorProperty); set => SetValue(TabCaptionTemplateSelectorProperty, value); }
+        public bool ShowCaption { get => (bool)GetValue(ShowCaptionProperty); set => SetValue(ShowCaptionProperty, value); }
+        public bool ShowControlBox { get => (bool)GetValue(ShowControlBoxProperty); set => SetValue(ShowControlBoxProperty, value); }
+        public object ControlBoxContent { get => GetValue(ControlBoxContentProperty); set => SetValue(ControlBoxContentProperty, value); }
+        public DataTemplate ControlBoxContentTemplate { get => (DataTemplate)GetValue(ControlBoxContentTemplateProperty); set => SetValue(ControlBoxContentTemplateProperty, value); }
+        public bool AllowDrag { get => (bool)GetValue(AllowDragProperty); set => SetValue(AllowDragProperty, value); }
+        public bool AllowDock { get => (bool)GetValue(AllowDockProperty); set => SetValue(AllowDockProperty, value); }
+        public bool AllowDockToCurrentItem { get => (bool)GetValue(AllowDockToCurrentItemProperty); set => SetValue(AllowDockToCurrentItemProperty, value); }
+        public bool AllowFloat { get => (bool)GetValue(AllowFloatProperty); set => SetValue(AllowFloatProperty, value); }
+        public bool AllowHide { get => (bool)GetValue(AllowHideProperty); set => SetValue(AllowHideProperty, value); }
+        public bool AllowClose { get => (bool)GetValue(AllowCloseProperty); set => SetValue(AllowCloseProperty, value); }
+        public bool AllowMove { get => (bool)GetValue(AllowMoveProperty); set => SetValue(AllowMoveProperty, value); }
+        public bool AllowSizing { get => (bool)GetValue(AllowSizingProperty); set => SetValue(AllowSizingProperty, value); }
+        public bool FloatOnDoubleClick { get => (bool)GetValue(FloatOnDoubleClickProperty); set => SetValue(FloatOnDoubleClickProperty, value); }
+        public Size FloatSize { get => (Size)GetValue(FloatSizeProperty); set => SetValue(FloatSizeProperty, value); }
+        public bool IsClosed { get => (bool)GetValue(IsClosedProperty); internal set => SetValue(IsClosedProperty, value); }
+        public bool IsActive { get => (bool)GetValue(IsActiveProperty); internal set => SetValue(IsActiveProperty, value); }
+        public bool IsAutoHidden { get => (bool)GetValue(IsAutoHiddenProperty); internal set => SetValue(IsAutoHiddenProperty, value); }
+        public string BindableName { get => (string)GetValue(BindableNameProperty); set => SetValue(BindableNameProperty, value); }
+        public GridLength ItemWidth { get => (GridLength)GetValue(ItemWidthProperty); set => SetValue(ItemWidthProperty, value); }
+        public GridLength ItemHeight { get => (GridLength)GetValue(ItemHeightProperty); set => SetValue(ItemHeightProperty, value); }
+        public ImageSource Glyph { get => (ImageSource)GetValue(GlyphProperty); set => SetValue(GlyphProperty, value); }
+        public ImageSource LargeGlyph { get => (ImageSource)GetValue(LargeGlyphProperty); set => SetValue(LargeGlyphProperty, value); }
+
+        /// <summary>The group that holds this item (null for a root or a closed item).</summary>
+        public new LayoutGroup Parent { get; internal set; }
+
+        /// <summary>The manager the item belongs to: found through its groups.</summary>
+        public DockLayoutManager Manager
+        {
+            get
+            {
+                BaseLayoutItem item = this;
+                while (item.Parent != null) item = item.Parent;
+                return item.OwnerManager;
+            }
+        }
+
+        internal DockLayoutManager OwnerManager { get; set; }
+
+        internal virtual void OnItemPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            if (e.Property == CaptionProperty || e.Property == ShowCaptionProperty || e.Property == CaptionTemplateProperty
+                || e.Property == ItemWidthProperty || e.Property == ItemHeightProperty)
+                Parent?.Rebuild();
+        }
+
+        /// <summary>The element that shows this item: the item itself, a derived item may wrap it.</summary>
+        internal abstract FrameworkElement Presenter { get; }
+
+        protected override int VisualChildrenCount => 1;
+
+        protected override Visual GetVisualChild(int index) => Presenter;
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            Presenter.Measure(constraint);
+            return Presenter.DesiredSize;
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            Presenter.Arrange(new Rect(arrangeBounds));
+            return arrangeBounds;
+        }
+    }
+
+    /// <summary>An item that shows one piece of content.</summary>
+    [ContentProperty(nameof(Content))]
+    public abstract class ContentItem : BaseLayoutItem
+    {
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register(
+            nameof(Content), typeof(object), typeof(ContentItem),
+            new PropertyMetadata(null, (d, e) => ((ContentItem)d).OnContentChanged(e.OldValue, e.NewValue)));
+
+        private readonly DockPanel _frame = new DockPanel();
+        private readonly ContentPresenter _caption = new ContentPresenter();
+        private readonly ContentPresenter _controlBox = new ContentPresenter();
+        private readonly ContentPresenter _body = new ContentPresenter();
+
+        protected ContentItem()
+        {
+            var header = new DockPanel();
+            DockPanel.SetDock(_controlBox, Dock.Right);
+            header.Children.Add(_controlBox);
+            header.Children.Add(_caption);
+            DockPanel.SetDock(header, Dock.Top);
+            _frame.Children.Add(header);
+            _frame.Children.Add(_body);
+            AddVisualChild(_frame);
+            UpdateHeader();
+        }
+
+        public object Content
+        {
+            get => GetValue(ContentProperty);
+            set => SetValue(ContentProperty, value);
+        }
+
+        internal override FrameworkElement Presenter => _frame;
+
+        protected override IEnumerator LogicalChildren =>
+            Content == null ? Enumerable.Empty<object>().GetEnumerator() : new[] { Content }.GetEnumerator();
+
+        protected virtual void OnContentChanged(object oldValue, object newValue)
+        {
+            if (oldValue != null) RemoveLogicalChild(oldValue);
+            _body.Content = null;
+            if (newValue != null) AddLogicalChild(newValue);
+            _body.Content = newValue;
+        }
+
+        internal override void OnItemPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnItemPropertyChanged(e);
+            UpdateHeader();
+        }
+
+        private void UpdateHeader()
+        {
+            _caption.Content = Caption;
+            _caption.ContentTemplate = CaptionTemplate;
+            _caption.ContentTemplateSelector = CaptionTemplateSelector;
+            _controlBox.Content = ControlBoxContent;
+            _controlBox.ContentTemplate = ControlBoxContentTemplate;
+            _controlBox.Visibility = ShowControlBox ? Visibility.Visible : Visibility.Collapsed;
+            ((FrameworkElement)_caption.Parent).Visibility = ShowCaption ? Visibility.Visible : Visibility.Collapsed;
+        }
+    }
+
+    /// <summary>A dockable panel.</summary>
+    public class LayoutPanel : ContentItem
+    {
+    }
+
+    /// <summary>The items of a group.</summary>
+    public class BaseLayoutItemCollection : ObservableCollection<BaseLayoutItem>
+    {
+    }
+
+    /// <summary>A group of items laid out side by side (Orientation) or, for a tabbed group, one at a time.</summary>
+    [ContentProperty(nameof(Items))]
+    public class LayoutGroup : BaseLayoutItem
+    {
+        public static readonly DependencyProperty OrientationProperty = DependencyProperty.Register(
+            nameof(Orientation), typeof(Orientation), typeof(LayoutGroup),
+            new PropertyMetadata(Orientation.Horizontal, (d, e) => ((LayoutGroup)d).Rebuild()));
+
+        public static readonly DependencyProperty GroupBorderStyleProperty = DependencyProperty.Register(
+            nameof(GroupBorderStyle), typeof(GroupBorderStyle), typeof(LayoutGroup), new PropertyMetadata(GroupBorderStyle.NoBorder));
+
+        public static readonly DependencyProperty SelectedTabIndexProperty = DependencyProperty.Register(
+            nameof(SelectedTabIndex), typeof(int), typeof(LayoutGroup),
+            new PropertyMetadata(0, (d, e) => ((LayoutGroup)d).Rebuild()));
+
+        private readonly System.Windows.Controls.Grid _layout = new System.Windows.Controls.Grid();
+
+        public LayoutGroup()
+        {
+            Items = new BaseLayoutItemCollection();
+            Items.CollectionChanged += (_, e) =>
+            {
+                if (e.OldItems != null)
+                    foreach (BaseLayoutItem item in e.OldItems)
+                        if (item.Parent == this) item.Parent = null;
+                if (e.NewItems != null)
+                    foreach (BaseLayoutItem item in e.NewItems)
+                    {
+                        item.Parent?.Items.Remove(item);
+                        item.Parent = this;
+                        item.IsClosed = false;
+                    }
+                Rebuild();
+            };
+            AddVisualChild(_layout);
+        }
+
+        public BaseLayoutItemCollection Items { get; }
+
+        public Orientation Orientation
+        {
+            get => (Orientation)GetValue(OrientationProperty);
+            set => SetValue(OrientationProperty, value);
+        }
+
+        public GroupBorderStyle GroupBorderStyle
+        {
+            get => (GroupBorderStyle)GetValue(GroupBorderStyleProperty);
+            set => SetValue(GroupBorderStyleProperty, value);
+        }
+
+        public int SelectedTabIndex
+        {
+            get => (int)GetValue(SelectedTabIndexProperty);
+            set => SetValue(SelectedTabIndexProperty, value);
+        }
+
+        public BaseLayoutItem SelectedItem
+        {
+            get => SelectedTabIndex >= 0 && SelectedTabIndex < Items.Count ? Items[SelectedTabIndex] : null;
+            set => SelectedTabIndex = Items.IndexOf(value);
+        }
+
+        internal override FrameworkElement Presenter => _layout;
+
+        protected override IEnumerator LogicalChildren => Items.ToList().GetEnumerator();
+
+        /// <summary>Every layout item below this group, depth first.</summary>
+        internal IEnumerable<BaseLayoutItem> Descendants()
+        {
+            foreach (var item in Items)
+            {
+                yield return item;
+                if (item is LayoutGroup group)
+                    foreach (var inner in group.Descendants()) yield return inner;
+            }
+        }
+
+        internal virtual void Rebuild()
+        {
+            foreach (var child in _layout.Children.OfType<BaseLayoutItem>().ToList()) RemoveLogicalChild(child);
+            _layout.Children.Clear();
+            _layout.RowDefinitions.Clear();
+            _layout.ColumnDefinitions.Clear();
+            var horizontal = Orientation == Orientation.Horizontal;
+            var shown = Items.Where(i => !i.IsClosed).ToList();
+            for (int i = 0; i < shown.Count; i++)
+            {
+                var item = shown[i];
+                if (horizontal)
+                {
+                    _layout.ColumnDefinitions.Add(new ColumnDefinition { Width = item.ItemWidth });
+                    System.Windows.Controls.Grid.SetColumn(item, i);
+                    System.Windows.Controls.Grid.SetRow(item, 0);
+                }
+                else
+                {
+                    _layout.RowDefinitions.Add(new RowDefinition { Height = item.ItemHeight });
+                    System.Windows.Controls.Grid.SetRow(item, i);
+                    System.Windows.Controls.Grid.SetColumn(item, 0);
+                }
+                AddLogicalChild(item);
+                _layout.Children.Add(item);
+            }
+        }
+    }
+
+    /// <summary>A group that shows one of its items at a time, with a tab strip to choose.</summary>
+    public class TabbedGroup : LayoutGroup
+    {
+        private readonly DockPanel _frame = new DockPanel();
+        private readonly StackPanel _tabs = new StackPanel { Orientation = Orientation.Horizontal };
+        private readonly Border _body = new Border();
+
+        public TabbedGroup()
+        {
+            DockPanel.SetDock(_tabs, Dock.Bottom);
+            _frame.Children.Add(_tabs);
+            _frame.Children.Add(_body);
+            RemoveVisualChild(base.Presenter);
+            AddVisualChild(_frame);
+        }
+
+        internal override FrameworkElement Presenter => _frame ?? base.Presenter;
+
+        internal override void Rebuild()
+        {
+            if (_frame == null) return;
+            if (_body.Child is BaseLayoutItem old) RemoveLogicalChild(old);
+            _body.Child = null;
+            _tabs.Children.Clear();
+            var shown = Items.Where(i => !i.IsClosed).ToList();
+            var selected = SelectedItem ?? shown.FirstOrDefault();
+            foreach (var item in shown)
+            {
+                var tab = new ToggleButton
+                {
+                    Content = item.Caption,
+                    ContentTemplate = item.TabCaptionTemplate ?? item.CaptionTemplate,
+                    ContentTemplateSelector = item.TabCaptionTemplateSelector,
+                    IsChecked = item == selected,
+                };
+                var target = item;
+                tab.Click += (_, _) => SelectedItem = target;
+                _tabs.Children.Add(tab);
+            }
+            if (selected != null && !selected.IsClosed)
+            {
+                AddLogicalChild(selected);
+                _body.Child = selected;
+            }
+        }
+    }
+
+    /// <summary>Items the manager keeps hidden at its edges.</summary>
+    public class AutoHideGroup : LayoutGroup
+    {
+    }
+
+    /// <summary>A group shown in a window of its own, at FloatLocation with FloatSize.</summary>
+    public class FloatGroup : LayoutGroup
+    {
+        public static readonly DependencyProperty FloatLocationProperty = DependencyProperty.Register(
+            nameof(FloatLocation), typeof(Point), typeof(FloatGroup),
+            new PropertyMetadata(new Point(), (d, e) => ((FloatGroup)d).MoveWindow()));
+
+        public static readonly DependencyProperty IsOpenProperty = DependencyProperty.Register(
+            nameof(IsOpen), typeof(bool), typeof(FloatGroup), new PropertyMetadata(false));
+
+        public Point FloatLocation
+        {
+            get => (Point)GetValue(FloatLocationProperty);
+            set => SetValue(FloatLocationProperty, value);
+        }
+
+        public bool IsOpen
+        {
+            get => (bool)GetValue(IsOpenProperty);
+            internal set => SetValue(IsOpenProperty, value);
+        }
+
+        internal FloatingPaneWindow Window { get; set; }
+
+        internal override void OnItemPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnItemPropertyChanged(e);
+            if (e.Property == FloatSizeProperty) MoveWindow();
+        }
+
+        private void MoveWindow()
+        {
+            if (Window == null) return;
+            Window.Left = FloatLocation.X;
+            Window.Top = FloatLocation.Y;
+            Window.Width = FloatSize.Width;
+            Window.Height = FloatSize.Height;
+        }
+    }
+
+    /// <summary>Docks, activates and closes the items of one manager.</summary>
+    public class DockController
+    {
+        private readonly DockLayoutManager _manager;
+
+        internal DockController(DockLayoutManager manager) { _manager = manager; }
+
+        public bool Activate(BaseLayoutItem item)
+        {
+            if (item == null) return false;
+            if (item.IsClosed) Restore(item);
+            foreach (var other in _manager.AllItems()) other.IsActive = false;
+            for (BaseLayoutItem current = item; current != null; current = current.Parent)
+            {
+                current.IsActive = true;
+                if (current.Parent is TabbedGroup tabs) tabs.SelectedItem = current;
+            }
+            if (item.Manager is { } && FindFloatGroup(item)?.Window is { } window) window.Activate();
+            item.Focus();
+            _manager.RaiseDockOperationCompleted(item, DockOperation.Activate);
+            return true;
+        }
+
+        public bool Close(BaseLayoutItem item)
+        {
+            if (item == null || item.IsClosed) return false;
+            var closing = new ItemCancelEventArgs(item);
+            _manager.RaiseDockItemClosing(closing);
+            if (closing.Cancel) return false;
+            RemoveFromParent(item);
+            if (item is FloatGroup floatGroup) _manager.FloatGroups.Remove(floatGroup);
+            else if (item is AutoHideGroup autoHide) _manager.AutoHideGroups.Remove(autoHide);
+            item.IsClosed = true;
+            item.IsActive = false;
+            if (item is LayoutPanel panel && !_manager.ClosedPanels.Contains(panel)) _manager.ClosedPanels.Add(panel);
+            _manager.RaiseDockItemClosed(item);
+            _manager.RaiseDockOperationCompleted(item, DockOperation.Close);
+            return true;
+        }
+
+        public bool RemovePanel(LayoutPanel panel)
+        {
+            if (panel == null) return false;
+            RemoveFromParent(panel);
+            _manager.ClosedPanels.Remove(panel);
+            panel.IsClosed = true;
+            _manager.RaiseDockOperationCompleted(panel, DockOperation.Close);
+            return true;
+        }
+
+        public bool Restore(BaseLayoutItem item)
+        {
+            if (item == null || !item.IsClosed) return false;
+            if (item is LayoutPanel panel) _manager.ClosedPanels.Remove(panel);
+            item.IsClosed = false;
+            if (item.Parent == null && item is not FloatGroup)
+            {
+                if (_manager.LayoutRoot == null) _manager.LayoutRoot = new LayoutGroup();
+                _manager.LayoutRoot.Items.Add(item);
+            }
+            _manager.RaiseDockOperationCompleted(item, DockOperation.Restore);
+            return true;
+        }
+
+        /// <summary>Docks item at the side of target (Fill makes them tabs of one group).</summary>
+        public bool Dock(BaseLayoutItem item, BaseLayoutItem target, DockType type)
+        {
+            if (item == null || target == null || item == target) return false;
+            var docking = new DockItemDockingEventArgs(item, target, type);
+            _manager.RaiseDockItemDocking(docking);
+            if (docking.Cancel) return false;
+            RemoveFromParent(item);
+            if (item is LayoutPanel closed) _manager.ClosedPanels.Remove(closed);
+            item.IsClosed = false;
+            if (type == DockType.Fill || type == DockType.None)
+            {
+                if (target is TabbedGroup tabs) tabs.Items.Add(item);
+                else if (target is LayoutGroup group && target is not FloatGroup) group.Items.Add(item);
+                else Wrap(target, new TabbedGroup(), target, item);
+            }
+            else
+            {
+                var orientation = type == DockType.Left || type == DockType.Right ? Orientation.Horizontal : Orientation.Vertical;
+                var before = type == DockType.Left || type == DockType.Top;
+                var parent = target.Parent;
+                if (parent != null && parent is not TabbedGroup && parent.Orientation == orientation)
+                {
+                    var index = parent.Items.IndexOf(target);
+                    parent.Items.Insert(before ? index : index + 1, item);
+                }
+                else
+                {
+                    var group = new LayoutGroup { Orientation = orientation };
+                    if (before) Wrap(target, group, item, target);
+                    else Wrap(target, group, target, item);
+                }
+            }
+            _manager.RaiseDockItemEndDocking(new DockItemDockingEventArgs(item, target, type));
+            _manager.RaiseDockOperationCompleted(item, DockOperation.Dock);
+            return true;
+        }
+
+        /// <summary>Puts group where target stood (or in the float window / root), holding first and second.</summary>
+        private void Wrap(BaseLayoutItem target, LayoutGroup group, BaseLayoutItem first, BaseLayoutItem second)
+        {
+            var parent = target.Parent;
+            if (parent != null)
+            {
+                var index = parent.Items.IndexOf(target);
+                parent.Items.RemoveAt(index);
+                parent.Items.Insert(index, group);
+            }
+            else if (_manager.LayoutRoot == target)
+            {
+                _manager.LayoutRoot = group;
+            }
+            group.Items.Add(first);
+            group.Items.Add(second);
+        }
+
+        private static void RemoveFromParent(BaseLayoutItem item) => item.Parent?.Items.Remove(item);
+
+        private static FloatGroup FindFloatGroup(BaseLayoutItem item)
+        {
+            while (item != null && item is not FloatGroup) item = item.Parent;
+            return item as FloatGroup;
+        }
+    }
+
+    /// <summary>Lays out the root group, shows the float groups in their windows and raises the docking events.</summary>
+    [ContentProperty(nameof(LayoutRoot))]
+    public class DockLayoutManager : Control
+    {
+        public static readonly DependencyProperty LayoutRootProperty = DependencyProperty.Register(
+            nameof(LayoutRoot), typeof(LayoutGroup), typeof(DockLayoutManager),
+            new PropertyMetadata(null, (d, e) => ((DockLayoutManager)d).OnLayoutRootChanged((LayoutGroup)e.OldValue, (LayoutGroup)e.NewValue)));
+
+        public static readonly DependencyProperty AutoHideExpandModeProperty = DependencyProperty.Register(
+            nameof(AutoHideExpandMode), typeof(AutoHideExpandMode), typeof(DockLayoutManager), new PropertyMetadata(AutoHideExpandMode.Default));
+
+        public static readonly DependencyProperty LayoutItemProperty = DependencyProperty.RegisterAttached(
+            "LayoutItem", typeof(BaseLayoutItem), typeof(DockLayoutManager),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        public static readonly DependencyProperty DockLayoutManagerProperty = DependencyProperty.RegisterAttached(
+            "DockLayoutManager", typeof(DockLayoutManager), typeof(DockLayoutManager),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.Inherits));
+
+        private readonly Border _host = new Border();
+        private int _updateDepth;
+
+        public DockLayoutManager()
+        {
+            DockController = new DockController(this);
+            FloatGroups = new ObservableCollection<FloatGroup>();
+            AutoHideGroups = new ObservableCollection<AutoHideGroup>();
+            ClosedPanels = new ObservableCollection<LayoutPanel>();
+            FloatGroups.CollectionChanged += (_, e) =>
+            {
+                if (e.OldItems != null) foreach (FloatGroup group in e.OldItems) CloseWindow(group);
+                if (e.NewItems != null) foreach (FloatGroup group in e.NewItems) { group.OwnerManager = this; if (IsLoaded) OpenWindow(group); }
+            };
+            AutoHideGroups.CollectionChanged += (_, e) =>
+            {
+                if (e.NewItems != null) foreach (AutoHideGroup group in e.NewItems) { group.OwnerManager = this; group.IsAutoHidden = true; }
+            };
+            SetDockLayoutManager(this, this);
+            AddVisualChild(_host);
+            Loaded += (_, _) => { foreach (var group in FloatGroups) OpenWindow(group); };
+            Unloaded += (_, _) => { foreach (var group in FloatGroups) CloseWindow(group); };
+        }
+
+        public LayoutGroup LayoutRoot
+        {
+            get => (LayoutGroup)GetValue(LayoutRootProperty);
+            set => SetValue(LayoutRootProperty, value);
+        }
+
+        public AutoHideExpandMode AutoHideExpandMode
+        {
+            get => (AutoHideExpandMode)GetValue(AutoHideExpandModeProperty);
+            set => SetValue(AutoHideExpandModeProperty, value);
+        }
+
+        public ObservableCollection<FloatGroup> FloatGroups { get; }
+        public ObservableCollection<AutoHideGroup> AutoHideGroups { get; }
+        public ObservableCollection<LayoutPanel> ClosedPanels { get; }
+        public DockController DockController { get; }
+
+        public bool IsUpdateLocked => _updateDepth > 0;
+
+        public event DockItemCancelEventHandler DockItemClosing;
+        public event DockItemClosedEventHandler DockItemClosed;
+        public event DockItemDockingEventHandler DockItemDocking;
+        public event DockItemDockingEventHandler DockItemEndDocking;
+        public event DockItemDraggingEventHandler DockItemDragging;
+        public event DockOperationCompletedEventHandler DockOperationCompleted;
+        public event ShowingDockHintsEventHandler ShowingDockHints;
+        public event ShowingMenuEventHandler ShowingMenu;
+
+        public static BaseLayoutItem GetLayoutItem(DependencyObject element) => (BaseLayoutItem)element.GetValue(LayoutItemProperty);
+        public static void SetLayoutItem(DependencyObject element, BaseLayoutItem value) => element.SetValue(LayoutItemProperty, value);
+        public static DockLayoutManager GetDockLayoutManager(DependencyObject element) => (DockLayoutManager)element.GetValue(DockLayoutManagerProperty);
+        public static void SetDockLayoutManager(DependencyObject element, DockLayoutManager value) => element.SetValue(DockLayoutManagerProperty, value);
+
+        /// <summary>The root group, the float groups and the auto-hide groups, with every item below them.</summary>
+        internal IEnumerable<BaseLayoutItem> AllItems()
+        {
+            var roots = new List<LayoutGroup>();
+            if (LayoutRoot != null) roots.Add(LayoutRoot);
+            roots.AddRange(FloatGroups);
+            roots.AddRange(AutoHideGroups);
+            foreach (var root in roots)
+            {
+                yield return root;
+                foreach (var item in root.Descendants()) yield return item;
+            }
+        }
+
+        public IEnumerable<LayoutPanel> GetItems() => AllItems().OfType<LayoutPanel>();
+
+        /// <summary>Writes the layout (items by name, with their group, orientation and float placement).</summary>
+        public void SaveLayoutToStream(Stream stream)
+        {
+            var writer = new StreamWriter(stream);
+            foreach (var item in AllItems())
+                writer.WriteLine(string.Join("\t", item.GetType().Name, item.Name, item.Parent?.Name ?? "",
+                    (item as LayoutGroup)?.Orientation.ToString() ?? "",
+                    item is FloatGroup f ? $"{f.FloatLocation.X},{f.FloatLocation.Y},{f.FloatSize.Width},{f.FloatSize.Height}" : ""));
+            writer.Flush();
+        }
+
+        /// <summary>Reads a layout written by SaveLayoutToStream: items found by name take its orientation and float placement.</summary>
+        public void RestoreLayoutFromStream(Stream stream)
+        {
+            var byName = AllItems().Where(i => !string.IsNullOrEmpty(i.Name)).GroupBy(i => i.Name).ToDictionary(g => g.Key, g => g.First());
+            var reader = new StreamReader(stream);
+            string line;
+            while ((line = reader.ReadLine()) != null)
+            {
+                var parts = line.Split('\t');
+                if (parts.Length < 5 || !byName.TryGetValue(parts[1], out var item)) continue;
+                if (item is LayoutGroup group && Enum.TryParse(parts[3], out Orientation orientation)) group.Orientation = orientation;
+                var placement = parts[4].Split(',');
+                if (item is FloatGroup floatGroup && placement.Length == 4
+                    && double.TryParse(placement[0], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var x)
+                    && double.TryParse(placement[1], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var y)
+                    && double.TryParse(placement[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var w)
+                    && double.TryParse(placement[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var h))
+                {
+                    floatGroup.FloatLocation = new Point(x, y);
+                    floatGroup.FloatSize = new Size(w, h);
+                }
+            }
+        }
+
+        internal void BeginUpdate() => _updateDepth++;
+
+        internal void EndUpdate()
+        {
+            if (_updateDepth > 0 && --_updateDepth == 0) LayoutRoot?.Rebuild();
+        }
+
+        internal void RaiseDockItemClosing(ItemCancelEventArgs e) => DockItemClosing?.Invoke(this, e);
+        internal void RaiseDockItemClosed(BaseLayoutItem item) => DockItemClosed?.Invoke(this, new DockItemClosedEventArgs(item));
+        internal void RaiseDockItemDocking(DockItemDockingEventArgs e) => DockItemDocking?.Invoke(this, e);
+        internal void RaiseDockItemEndDocking(DockItemDockingEventArgs e) => DockItemEndDocking?.Invoke(this, e);
+        internal void RaiseDockItemDragging(DockItemDraggingEventArgs e) => DockItemDragging?.Invoke(this, e);
+        internal void RaiseDockOperationCompleted(BaseLayoutItem item, DockOperation operation)
+            => DockOperationCompleted?.Invoke(this, new DockOperationCompletedEventArgs(item, operation));
+        internal void RaiseShowingDockHints(ShowingDockHintsEventArgs e) => ShowingDockHints?.Invoke(this, e);
+        internal void RaiseShowingMenu(ShowingMenuEventArgs e) => ShowingMenu?.Invoke(this, e);
+
+        private void OnLayoutRootChanged(LayoutGroup oldRoot, LayoutGroup newRoot)
+        {
+            if (oldRoot != null) { oldRoot.OwnerManager = null; RemoveLogicalChild(oldRoot); }
+            _host.Child = null;
+            if (newRoot != null)
+            {
+                newRoot.Parent?.Items.Remove(newRoot);
+                newRoot.OwnerManager = this;
+                AddLogicalChild(newRoot);
+                _host.Child = newRoot;
+            }
+        }
+
+        private void OpenWindow(FloatGroup group)
+        {
+            if (group.Window != null) return;
+            var window = new FloatingPaneWindow
+            {
+                Owner = Window.GetWindow(this),
+                Left = group.FloatLocation.X,
+                Top = group.FloatLocation.Y,
+                Width = group.FloatSize.Width,
+                Height = group.FloatSize.Height,
+                ShowInTaskbar = false,
+                Content = group,
+            };
+            SetDockLayoutManager(window, this);
+            window.LocationChanged += (_, _) => group.FloatLocation = new Point(window.Left, window.Top);
+            window.SizeChanged += (_, e) => group.FloatSize = e.NewSize;
+            window.Closed += (_, _) =>
+            {
+                group.Window = null;
+                group.IsOpen = false;
+                if (FloatGroups.Contains(group)) DockController.Close(group);
+            };
+            group.Window = window;
+            group.IsOpen = true;
+            window.Show();
+        }
+
+        private static void CloseWindow(FloatGroup group)
+        {
+            var window = group.Window;
+            group.Window = null;
+            group.IsOpen = false;
+            if (window != null)
+            {
+                window.Content = null;
+                window.Close();
+            }
+        }
+
+        protected override IEnumerator LogicalChildren =>
+            LayoutRoot == null ? Enumerable.Empty<object>().GetEnumerator() : new object[] { LayoutRoot }.GetEnumerator();
+
+        protected override int VisualChildrenCount => 1;
+
+        protected override Visual GetVisualChild(int index) => _host;
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            _host.Measure(constraint);
+            return _host.DesiredSize;
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            _host.Arrange(new Rect(arrangeBounds));
+            return arrangeBounds;
+        }
+    }
+
+    /// <summary>Holds back relayout of a manager while several changes are made.</summary>
+    public static class DockLayoutManagerExtension
+    {
+        public static void BeginUpdate(DockLayoutManager manager) => manager?.BeginUpdate();
+
+        public static void EndUpdate(DockLayoutManager manager) => manager?.EndUpdate();
+    }
+}
+
+namespace DevExpress.Xpf.Docking.Base
+{
+    public enum DockOperation
+    {
+        Dock,
+        Float,
+        Close,
+        Restore,
+        Activate,
+        Move,
+        Resize,
+    }
+
+    public class ItemEventArgs : RoutedEventArgs
+    {
+        public ItemEventArgs(BaseLayoutItem item) { Item = item; }
+
+        public BaseLayoutItem Item { get; }
+    }
+
+    public class ItemCancelEventArgs : ItemEventArgs
+    {
+        public ItemCancelEventArgs(BaseLayoutItem item) : base(item) { }
+
+        public bool Cancel { get; set; }
+    }
+
+    public delegate void DockItemCancelEventHandler(object sender, ItemCancelEventArgs e);
+
+    public class DockItemClosedEventArgs : ItemEventArgs
+    {
+        public DockItemClosedEventArgs(BaseLayoutItem item) : base(item) { }
+    }
+
+    public delegate void DockItemClosedEventHandler(object sender, DockItemClosedEventArgs e);
+
+    public class DockItemDockingEventArgs : ItemCancelEventArgs
+    {
+        public DockItemDockingEventArgs(BaseLayoutItem item, BaseLayoutItem dockTarget, DockType dockType) : base(item)
+        {
+            DockTarget = dockTarget;
+            DockType = dockType;
+        }
+
+        public BaseLayoutItem DockTarget { get; }
+        public DockType DockType { get; }
+        public bool IsHiding { get; set; }
+    }
+
+    public delegate void DockItemDockingEventHandler(object sender, DockItemDockingEventArgs e);
+
+    public class DockItemDraggingEventArgs : ItemCancelEventArgs
+    {
+        public DockItemDraggingEventArgs(BaseLayoutItem item, Point screenPoint) : base(item) { ScreenPoint = screenPoint; }
+
+        public Point ScreenPoint { get; }
+    }
+
+    public delegate void DockItemDraggingEventHandler(object sender, DockItemDraggingEventArgs e);
+
+    public class DockOperationCompletedEventArgs : ItemEventArgs
+    {
+        public DockOperationCompletedEventArgs(BaseLayoutItem item, DockOperation operation) : base(item) { DockOperation = operation; }
+
+        public DockOperation DockOperation { get; }
+    }
+
+    public delegate void DockOperationCompletedEventHandler(object sender, DockOperationCompletedEventArgs e);
+
+    public class ShowingDockHintsEventArgs : RoutedEventArgs
+    {
+        private readonly HashSet<DockGuide> _hidden = new HashSet<DockGuide>();
+
+        public ShowingDockHintsEventArgs(BaseLayoutItem draggingSource, BaseLayoutItem draggingTarget)
+        {
+            DraggingSource = draggingSource;
+            DraggingTarget = draggingTarget;
+        }
+
+        public BaseLayoutItem DraggingSource { get; }
+        public BaseLayoutItem DraggingTarget { get; }
+        public bool AllHidden { get; private set; }
+
+        public void Hide(DockGuide guide) => _hidden.Add(guide);
+        public void Show(DockGuide guide) => _hidden.Remove(guide);
+        public void HideAll() { AllHidden = true; _hidden.Clear(); }
+        public bool IsHidden(DockGuide guide) => AllHidden || _hidden.Contains(guide);
+    }
+
+    public delegate void ShowingDockHintsEventHandler(object sender, ShowingDockHintsEventArgs e);
+
+    public enum DockGuide
+    {
+        Left,
+        Top,
+        Right,
+        Bottom,
+        Center,
+    }
+
+    public class ShowingMenuEventArgs : RoutedEventArgs
+    {
+        public ShowingMenuEventArgs(object menu, BaseLayoutItem item)
+        {
+            Menu = menu;
+            Item = item;
+        }
+
+        public object Menu { get; }
+        public BaseLayoutItem Item { get; }
+        public bool Cancel { get; set; }
+    }
+
+    public delegate void ShowingMenuEventHandler(object sender, ShowingMenuEventArgs e);
+}
+
+namespace DevExpress.Xpf.Docking.VisualElements
+{
+    /// <summary>The border and title bar drawn around a floating group.</summary>
+    public class FormBorderControl : ContentControl
+    {
+    }
+}
+
+namespace DevExpress.Xpf.Docking.Platform
+{
+    /// <summary>The window a floating group is shown in.</summary>
+    public class FloatingPaneWindow : Window
+    {
+        public FloatingPaneWindow()
+        {
+            WindowStyle = WindowStyle.ToolWindow;
+        }
+    }
+}

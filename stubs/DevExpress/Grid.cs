@@ -1,0 +1,727 @@
+// Stands in for the DevExpress WPF library (DevExpress.Xpf.Grid): the data grid, its columns and
+// bands, and the table and tree views that show its rows. Written from the project's calls only;
+// the grid shows its ItemsSource rows in a WPF DataGrid built from its visible columns.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+using DevExpress.Data;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Editors.Settings;
+using Control = System.Windows.Controls.Control;
+using Size = System.Windows.Size;
+using DataGrid = System.Windows.Controls.DataGrid;
+using Binding = System.Windows.Data.Binding;
+using Rect = System.Windows.Rect;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>The columns of a grid or a band.</summary>
+    public class GridColumnCollection : ObservableCollectionCore<GridColumn>
+    {
+        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
+    }
+
+    /// <summary>The bands of a grid.</summary>
+    public class GridControlBandCollection : ObservableCollectionCore<GridControlBand>
+    {
+    }
+
+    /// <summary>Base of the grid control: rows come from ItemsSource, columns from Columns, and the View shows them.</summary>
+    public abstract class DataControlBase : Control
+    {
+        public const int InvalidRowHandle = int.MinValue;
+
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(object), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnItemsSourceChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
+            nameof(SelectedItem), typeof(object), typeof(DataControlBase),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((DataControlBase)d).OnSelectedItemChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty CurrentItemProperty = DependencyProperty.Register(
+            nameof(CurrentItem), typeof(object), typeof(DataControlBase),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((DataControlBase)d).RaiseCurrentItemChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register(
+            nameof(View), typeof(DataViewBase), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnViewChanged((DataViewBase)e.OldValue, (DataViewBase)e.NewValue)));
+
+        private readonly GridColumnCollection _columns = new GridColumnCollection();
+
+        protected DataControlBase()
+        {
+            _columns.CollectionChanged += (_, e) =>
+            {
+                if (e.NewItems != null)
+                    foreach (GridColumn column in e.NewItems) column.Owner = this;
+                View?.RefreshColumns();
+            };
+        }
+
+        public object ItemsSource
+        {
+            get => GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public object SelectedItem
+        {
+            get => GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+
+        public object CurrentItem
+        {
+            get => GetValue(CurrentItemProperty);
+            set => SetValue(CurrentItemProperty, value);
+        }
+
+        public DataViewBase View
+        {
+            get => (DataViewBase)GetValue(ViewProperty);
+            set => SetValue(ViewProperty, value);
+        }
+
+        public GridColumnCollection Columns => _columns;
+
+        public event EventHandler ItemsSourceChanged;
+        public event EventHandler SelectedItemChanged;
+        public event EventHandler CurrentItemChanged;
+
+        /// <summary>The rows of ItemsSource, in source order.</summary>
+        internal IList<object> Rows
+        {
+            get
+            {
+                var rows = new List<object>();
+                if (ItemsSource is IEnumerable items)
+                    foreach (var item in items) rows.Add(item);
+                return rows;
+            }
+        }
+
+        public int VisibleRowCount => View?.VisibleRows.Count ?? 0;
+
+        public object GetRow(int rowHandle)
+        {
+            var rows = View?.VisibleRows ?? Rows;
+            return rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
+        }
+
+        public int GetRowHandleByListIndex(int listIndex) => listIndex;
+
+        public int GetListIndexByRowHandle(int rowHandle) => rowHandle;
+
+        public int GetRowVisibleIndexByHandle(int rowHandle) => rowHandle;
+
+        public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
+
+        public object GetCellValue(int rowHandle, string fieldName) => ReadField(GetRow(rowHandle), fieldName);
+
+        public object GetCellValue(int rowHandle, ColumnBase column) => GetCellValue(rowHandle, column?.FieldName);
+
+        public int FindRow(object row) => View?.VisibleRows.IndexOf(row) ?? Rows.IndexOf(row);
+
+        public void RefreshData() => View?.RefreshRows();
+
+        public void RefreshRow(int rowHandle) => View?.RefreshRows();
+
+        public void BeginDataUpdate() => _dataUpdateDepth++;
+
+        public void EndDataUpdate()
+        {
+            if (_dataUpdateDepth > 0 && --_dataUpdateDepth == 0) View?.RefreshRows();
+        }
+
+        private int _dataUpdateDepth;
+
+        internal bool IsDataUpdateLocked => _dataUpdateDepth > 0;
+
+        internal static object ReadField(object row, string fieldName)
+        {
+            if (row == null || string.IsNullOrEmpty(fieldName)) return null;
+            object current = row;
+            foreach (var part in fieldName.Split('.'))
+            {
+                if (current == null) return null;
+                var property = TypeDescriptor.GetProperties(current)[part];
+                if (property == null) return null;
+                current = property.GetValue(current);
+            }
+            return current;
+        }
+
+        protected virtual void OnItemsSourceChanged(object oldValue, object newValue)
+        {
+            if (oldValue is INotifyCollectionChanged oldCollection) oldCollection.CollectionChanged -= OnSourceCollectionChanged;
+            if (newValue is INotifyCollectionChanged newCollection) newCollection.CollectionChanged += OnSourceCollectionChanged;
+            View?.RefreshRows();
+            ItemsSourceChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (!IsDataUpdateLocked) View?.RefreshRows();
+        }
+
+        protected virtual void OnSelectedItemChanged(object oldValue, object newValue)
+        {
+            View?.SyncSelection(newValue);
+            SelectedItemChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void RaiseCurrentItemChanged(object oldValue, object newValue) => CurrentItemChanged?.Invoke(this, EventArgs.Empty);
+
+        protected virtual void OnViewChanged(DataViewBase oldView, DataViewBase newView)
+        {
+            if (oldView != null)
+            {
+                oldView.Grid = null;
+                RemoveVisualChild(oldView);
+                RemoveLogicalChild(oldView);
+            }
+            if (newView != null)
+            {
+                newView.Grid = this;
+                AddLogicalChild(newView);
+                AddVisualChild(newView);
+                newView.RefreshColumns();
+                newView.RefreshRows();
+            }
+            InvalidateMeasure();
+        }
+
+        protected override int VisualChildrenCount => View == null ? 0 : 1;
+
+        protected override Visual GetVisualChild(int index) => View;
+
+        protected override IEnumerator LogicalChildren =>
+            View == null ? Enumerable.Empty<object>().GetEnumerator() : new object[] { View }.GetEnumerator();
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            if (View == null) return new Size();
+            View.Measure(constraint);
+            return View.DesiredSize;
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            View?.Arrange(new Rect(arrangeBounds));
+            return arrangeBounds;
+        }
+    }
+
+    /// <summary>The data grid. Without a View set it shows its rows in a TableView.</summary>
+    public class GridControl : DataControlBase
+    {
+        private readonly GridControlBandCollection _bands = new GridControlBandCollection();
+
+        public GridControl()
+        {
+            _bands.CollectionChanged += (_, e) =>
+            {
+                if (e.NewItems != null)
+                    foreach (GridControlBand band in e.NewItems) band.Owner = this;
+                View?.RefreshColumns();
+            };
+            Loaded += (_, _) => { if (View == null) View = new TableView(); };
+        }
+
+        public GridControlBandCollection Bands => _bands;
+    }
+
+    /// <summary>Common part of the grid's columns and bands.</summary>
+    public abstract class BaseColumn : FrameworkContentElement
+    {
+        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
+            nameof(Header), typeof(object), typeof(BaseColumn), new PropertyMetadata(null, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register(
+            nameof(Visible), typeof(bool), typeof(BaseColumn), new PropertyMetadata(true, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty VisibleIndexProperty = DependencyProperty.Register(
+            nameof(VisibleIndex), typeof(int), typeof(BaseColumn), new PropertyMetadata(-1, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty WidthProperty = DependencyProperty.Register(
+            nameof(Width), typeof(double), typeof(BaseColumn), new PropertyMetadata(double.NaN, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty ActualWidthProperty = DependencyProperty.Register(
+            nameof(ActualWidth), typeof(double), typeof(BaseColumn), new PropertyMetadata(0d));
+
+        public object Header
+        {
+            get => GetValue(HeaderProperty);
+            set => SetValue(HeaderProperty, value);
+        }
+
+        public bool Visible
+        {
+            get => (bool)GetValue(VisibleProperty);
+            set => SetValue(VisibleProperty, value);
+        }
+
+        public int VisibleIndex
+        {
+            get => (int)GetValue(VisibleIndexProperty);
+            set => SetValue(VisibleIndexProperty, value);
+        }
+
+        public double Width
+        {
+            get => (double)GetValue(WidthProperty);
+            set => SetValue(WidthProperty, value);
+        }
+
+        public double ActualWidth
+        {
+            get => (double)GetValue(ActualWidthProperty);
+            internal set => SetValue(ActualWidthProperty, value);
+        }
+
+        internal DataControlBase Owner { get; set; }
+
+        private static void OnLayoutPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+            => ((BaseColumn)d).Owner?.View?.RefreshColumns();
+    }
+
+    /// <summary>A column: which field of the row it shows and how.</summary>
+    public abstract class ColumnBase : BaseColumn
+    {
+        public static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register(
+            nameof(FieldName), typeof(string), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty EditSettingsProperty = DependencyProperty.Register(
+            nameof(EditSettings), typeof(BaseEditSettings), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellTemplateProperty = DependencyProperty.Register(
+            nameof(CellTemplate), typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellTemplateSelectorProperty = DependencyProperty.Register(
+            nameof(CellTemplateSelector), typeof(DataTemplateSelector), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty ReadOnlyProperty = DependencyProperty.Register(
+            nameof(ReadOnly), typeof(bool), typeof(ColumnBase), new PropertyMetadata(false, OnColumnChanged));
+
+        public static readonly DependencyProperty SortOrderProperty = DependencyProperty.Register(
+            nameof(SortOrder), typeof(ColumnSortOrder), typeof(ColumnBase), new PropertyMetadata(ColumnSortOrder.None, OnSortChanged));
+
+        public static readonly DependencyProperty SortIndexProperty = DependencyProperty.Register(
+            nameof(SortIndex), typeof(int), typeof(ColumnBase), new PropertyMetadata(-1, OnSortChanged));
+
+        public string FieldName
+        {
+            get => (string)GetValue(FieldNameProperty);
+            set => SetValue(FieldNameProperty, value);
+        }
+
+        public BaseEditSettings EditSettings
+        {
+            get => (BaseEditSettings)GetValue(EditSettingsProperty);
+            set => SetValue(EditSettingsProperty, value);
+        }
+
+        public DataTemplate CellTemplate
+        {
+            get => (DataTemplate)GetValue(CellTemplateProperty);
+            set => SetValue(CellTemplateProperty, value);
+        }
+
+        public DataTemplateSelector CellTemplateSelector
+        {
+            get => (DataTemplateSelector)GetValue(CellTemplateSelectorProperty);
+            set => SetValue(CellTemplateSelectorProperty, value);
+        }
+
+        public bool ReadOnly
+        {
+            get => (bool)GetValue(ReadOnlyProperty);
+            set => SetValue(ReadOnlyProperty, value);
+        }
+
+        public ColumnSortOrder SortOrder
+        {
+            get => (ColumnSortOrder)GetValue(SortOrderProperty);
+            set => SetValue(SortOrderProperty, value);
+        }
+
+        public int SortIndex
+        {
+            get => (int)GetValue(SortIndexProperty);
+            set => SetValue(SortIndexProperty, value);
+        }
+
+        private static void OnColumnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+            => ((ColumnBase)d).Owner?.View?.RefreshColumns();
+
+        private static void OnSortChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+            => ((ColumnBase)d).Owner?.View?.RefreshRows();
+    }
+
+    public class GridColumn : ColumnBase
+    {
+    }
+
+    /// <summary>A band: a header over a group of columns.</summary>
+    [ContentProperty(nameof(Columns))]
+    public class GridControlBand : BaseColumn
+    {
+        private readonly GridColumnCollection _columns = new GridColumnCollection();
+
+        public GridControlBand()
+        {
+            _columns.CollectionChanged += (_, e) =>
+            {
+                if (e.NewItems != null)
+                    foreach (GridColumn column in e.NewItems) column.Owner = Owner;
+                Owner?.View?.RefreshColumns();
+            };
+        }
+
+        public GridColumnCollection Columns => _columns;
+    }
+
+    /// <summary>Base of the views: shows the grid's rows and raises the editing and click events.</summary>
+    public abstract class DataViewBase : Control
+    {
+        private readonly DataGrid _table;
+        private List<object> _visibleRows = new List<object>();
+        private bool _syncingSelection;
+
+        protected DataViewBase()
+        {
+            _table = new DataGrid
+            {
+                AutoGenerateColumns = false,
+                CanUserAddRows = false,
+                CanUserDeleteRows = false,
+                HeadersVisibility = DataGridHeadersVisibility.Column,
+                SelectionUnit = DataGridSelectionUnit.FullRow,
+            };
+            _table.SelectionChanged += (_, _) =>
+            {
+                if (_syncingSelection || Grid == null) return;
+                _syncingSelection = true;
+                try
+                {
+                    Grid.SelectedItem = _table.SelectedItem;
+                    Grid.CurrentItem = _table.SelectedItem;
+                    FocusedRowHandle = _table.SelectedIndex;
+                }
+                finally { _syncingSelection = false; }
+            };
+            _table.MouseDoubleClick += (_, e) => OnRowDoubleClick(e);
+            _table.BeginningEdit += (_, e) =>
+            {
+                var column = ColumnOf(e.Column);
+                if (!RaiseShowingEditor(e.Row.GetIndex(), column)) e.Cancel = true;
+            };
+            _table.PreparingCellForEdit += (_, e) => RaiseShownEditor(e.Row.GetIndex(), ColumnOf(e.Column), e.EditingElement);
+            AddVisualChild(_table);
+            AddLogicalChild(_table);
+        }
+
+        public DataControlBase Grid { get; internal set; }
+
+        public DataControlBase DataControl => Grid;
+
+        public static readonly DependencyProperty FocusedRowHandleProperty = DependencyProperty.Register(
+            nameof(FocusedRowHandle), typeof(int), typeof(DataViewBase),
+            new PropertyMetadata(DataControlBase.InvalidRowHandle, (d, e) => ((DataViewBase)d).OnFocusedRowHandleChanged((int)e.NewValue)));
+
+        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register(
+            nameof(AllowEditing), typeof(bool), typeof(DataViewBase), new PropertyMetadata(true, (d, e) => ((DataViewBase)d).RefreshColumns()));
+
+        public static readonly DependencyProperty ShowColumnHeadersProperty = DependencyProperty.Register(
+            nameof(ShowColumnHeaders), typeof(bool), typeof(DataViewBase), new PropertyMetadata(true,
+                (d, e) => ((DataViewBase)d)._table.HeadersVisibility = (bool)e.NewValue ? DataGridHeadersVisibility.Column : DataGridHeadersVisibility.None));
+
+        public int FocusedRowHandle
+        {
+            get => (int)GetValue(FocusedRowHandleProperty);
+            set => SetValue(FocusedRowHandleProperty, value);
+        }
+
+        public bool AllowEditing
+        {
+            get => (bool)GetValue(AllowEditingProperty);
+            set => SetValue(AllowEditingProperty, value);
+        }
+
+        public bool ShowColumnHeaders
+        {
+            get => (bool)GetValue(ShowColumnHeadersProperty);
+            set => SetValue(ShowColumnHeadersProperty, value);
+        }
+
+        /// <summary>The rows as shown: sorted by the sorted columns.</summary>
+        internal IList<object> VisibleRows => _visibleRows;
+
+        internal DataGrid Table => _table;
+
+        public void ScrollIntoView(object row)
+        {
+            if (row != null) _table.ScrollIntoView(row);
+        }
+
+        public void ScrollIntoView(int rowHandle)
+        {
+            if (rowHandle >= 0 && rowHandle < _visibleRows.Count) _table.ScrollIntoView(_visibleRows[rowHandle]);
+        }
+
+        public void CloseEditor() => _table.CommitEdit();
+
+        public void PostEditor() => _table.CommitEdit(DataGridEditingUnit.Cell, true);
+
+        public void ShowEditor() => _table.BeginEdit();
+
+        public void HideEditor() => _table.CancelEdit();
+
+        private void OnFocusedRowHandleChanged(int rowHandle)
+        {
+            if (_syncingSelection) return;
+            if (rowHandle >= 0 && rowHandle < _visibleRows.Count)
+                SyncSelection(_visibleRows[rowHandle]);
+        }
+
+        internal void SyncSelection(object row)
+        {
+            if (_syncingSelection) return;
+            _syncingSelection = true;
+            try { _table.SelectedItem = row; }
+            finally { _syncingSelection = false; }
+        }
+
+        protected virtual IEnumerable<object> ShapeRows(IList<object> rows) => rows;
+
+        internal void RefreshRows()
+        {
+            if (Grid == null) return;
+            IEnumerable<object> rows = ShapeRows(Grid.Rows);
+            var sorted = Grid.Columns.Concat(BandColumns())
+                .Where(c => c.SortOrder != ColumnSortOrder.None)
+                .OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex)
+                .ToList();
+            IOrderedEnumerable<object> ordered = null;
+            foreach (var column in sorted)
+            {
+                Func<object, object> key = r => DataControlBase.ReadField(RowOf(r), column.FieldName);
+                var comparer = Comparer<object>.Create(CompareValues);
+                ordered = ordered == null
+                    ? (column.SortOrder == ColumnSortOrder.Descending ? rows.OrderByDescending(key, comparer) : rows.OrderBy(key, comparer))
+                    : (column.SortOrder == ColumnSortOrder.Descending ? ordered.ThenByDescending(key, comparer) : ordered.ThenBy(key, comparer));
+            }
+            _visibleRows = (ordered ?? rows).ToList();
+            var selected = Grid.SelectedItem;
+            _table.ItemsSource = _visibleRows;
+            SyncSelection(selected);
+        }
+
+        /// <summary>The data row behind a shown row (the node's content for a tree).</summary>
+        protected virtual object RowOf(object shownRow) => shownRow;
+
+        internal static int CompareValues(object a, object b)
+        {
+            if (a == null) return b == null ? 0 : -1;
+            if (b == null) return 1;
+            if (a is IComparable comparable && a.GetType() == b.GetType()) return comparable.CompareTo(b);
+            return string.Compare(a.ToString(), b.ToString(), StringComparison.CurrentCulture);
+        }
+
+        private IEnumerable<GridColumn> BandColumns()
+            => Grid is GridControl grid ? grid.Bands.SelectMany(b => b.Columns) : Enumerable.Empty<GridColumn>();
+
+        internal IEnumerable<GridColumn> ShownColumns()
+        {
+            if (Grid == null) return Enumerable.Empty<GridColumn>();
+            var bands = Grid is GridControl grid ? grid.Bands.Where(b => b.Visible).OrderBy(b => b.VisibleIndex) : Enumerable.Empty<GridControlBand>();
+            return Grid.Columns.Concat(bands.SelectMany(b => b.Columns))
+                .Where(c => c.Visible)
+                .Select((c, i) => (c, i))
+                .OrderBy(t => t.c.VisibleIndex < 0 ? int.MaxValue : t.c.VisibleIndex)
+                .ThenBy(t => t.i)
+                .Select(t => t.c);
+        }
+
+        private readonly Dictionary<DataGridColumn, GridColumn> _columnMap = new Dictionary<DataGridColumn, GridColumn>();
+
+        private GridColumn ColumnOf(DataGridColumn column) => column != null && _columnMap.TryGetValue(column, out var c) ? c : null;
+
+        protected virtual string BindingPathOf(GridColumn column) => column.FieldName;
+
+        internal void RefreshColumns()
+        {
+            _table.Columns.Clear();
+            _columnMap.Clear();
+            _table.IsReadOnly = !AllowEditing;
+            foreach (var column in ShownColumns())
+            {
+                DataGridColumn shown;
+                var path = BindingPathOf(column);
+                if (column.CellTemplate != null || column.CellTemplateSelector != null)
+                {
+                    shown = new DataGridTemplateColumn
+                    {
+                        CellTemplate = column.CellTemplate,
+                        CellTemplateSelector = column.CellTemplateSelector,
+                    };
+                }
+                else
+                {
+                    var binding = new Binding(path) { Mode = column.ReadOnly || !AllowEditing ? BindingMode.OneWay : BindingMode.TwoWay };
+                    if (column.EditSettings?.DisplayFormat is string format && format.Length > 0) binding.StringFormat = format;
+                    shown = new DataGridTextColumn { Binding = binding };
+                }
+                shown.Header = column.Header ?? column.FieldName;
+                shown.IsReadOnly = column.ReadOnly;
+                if (!double.IsNaN(column.Width)) shown.Width = column.Width;
+                _columnMap[shown] = column;
+                _table.Columns.Add(shown);
+            }
+        }
+
+        protected virtual bool RaiseShowingEditor(int rowHandle, GridColumn column) => true;
+
+        protected virtual void RaiseShownEditor(int rowHandle, GridColumn column, FrameworkElement editor) { }
+
+        protected virtual void OnRowDoubleClick(MouseButtonEventArgs e) { }
+
+        protected override int VisualChildrenCount => 1;
+
+        protected override Visual GetVisualChild(int index) => _table;
+
+        protected override IEnumerator LogicalChildren => new object[] { _table }.GetEnumerator();
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            _table.Measure(constraint);
+            return _table.DesiredSize;
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            _table.Arrange(new Rect(arrangeBounds));
+            return arrangeBounds;
+        }
+    }
+
+    /// <summary>Base of the flat (table) views.</summary>
+    public abstract class GridViewBase : DataViewBase
+    {
+    }
+
+    /// <summary>Shows the grid's rows as a table.</summary>
+    public class TableView : GridViewBase
+    {
+        public event ShowingEditorEventHandler ShowingEditor;
+        public event EditorEventHandler ShownEditor;
+        public event RowDoubleClickEventHandler RowDoubleClick;
+        public event CustomFilterDisplayTextEventHandler CustomFilterDisplayText;
+
+        protected override bool RaiseShowingEditor(int rowHandle, GridColumn column)
+        {
+            var args = new ShowingEditorEventArgs(this, rowHandle, column);
+            ShowingEditor?.Invoke(this, args);
+            return !args.Cancel;
+        }
+
+        protected override void RaiseShownEditor(int rowHandle, GridColumn column, FrameworkElement editor)
+            => ShownEditor?.Invoke(this, new EditorEventArgs(this, rowHandle, column, editor));
+
+        protected override void OnRowDoubleClick(MouseButtonEventArgs e)
+        {
+            var args = new RowDoubleClickEventArgs(this, FocusedRowHandle, e);
+            RowDoubleClick?.Invoke(this, args);
+            if (args.Handled) e.Handled = true;
+        }
+
+        internal string RaiseCustomFilterDisplayText(object filter, string text)
+        {
+            var args = new CustomFilterDisplayTextEventArgs(filter, text);
+            CustomFilterDisplayText?.Invoke(this, args);
+            return args.Value as string ?? text;
+        }
+    }
+
+    public class RowEventArgs : RoutedEventArgs
+    {
+        public RowEventArgs(DataViewBase source, int rowHandle)
+        {
+            Source = source;
+            RowHandle = rowHandle;
+        }
+
+        public int RowHandle { get; }
+    }
+
+    public class ShowingEditorEventArgs : RowEventArgs
+    {
+        public ShowingEditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column) : base(source, rowHandle)
+        {
+            Column = column;
+            Row = source.Grid?.GetRow(rowHandle);
+        }
+
+        public ColumnBase Column { get; }
+        public object Row { get; }
+        public bool Cancel { get; set; }
+    }
+
+    public delegate void ShowingEditorEventHandler(object sender, ShowingEditorEventArgs e);
+
+    public class EditorEventArgs : RowEventArgs
+    {
+        public EditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column, FrameworkElement editor) : base(source, rowHandle)
+        {
+            Column = column;
+            Editor = editor;
+            Row = source.Grid?.GetRow(rowHandle);
+        }
+
+        public ColumnBase Column { get; }
+        public FrameworkElement Editor { get; }
+        public object Row { get; }
+    }
+
+    public delegate void EditorEventHandler(object sender, EditorEventArgs e);
+
+    public class RowDoubleClickEventArgs : RowEventArgs
+    {
+        public RowDoubleClickEventArgs(DataViewBase source, int rowHandle, MouseButtonEventArgs mouse) : base(source, rowHandle)
+        {
+            ChangedButton = mouse?.ChangedButton ?? MouseButton.Left;
+            MouseArgs = mouse;
+        }
+
+        public MouseButton ChangedButton { get; }
+        public MouseButtonEventArgs MouseArgs { get; }
+    }
+
+    public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
+
+    public class CustomFilterDisplayTextEventArgs : RoutedEventArgs
+    {
+        public CustomFilterDisplayTextEventArgs(object filter, object value)
+        {
+            Filter = filter;
+            Value = value;
+        }
+
+        public object Filter { get; }
+        public object Value { get; set; }
+    }
+
+    public delegate void CustomFilterDisplayTextEventHandler(object sender, CustomFilterDisplayTextEventArgs e);
+}

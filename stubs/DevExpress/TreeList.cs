@@ -1,0 +1,457 @@
+// Stands in for the DevExpress WPF library (the tree list of DevExpress.Xpf.Grid and its data layer in
+// DevExpress.Data.TreeList): the tree view of the grid, its nodes, and the data provider, controller,
+// nodes info and data helpers a derived view can replace. Written from the project's calls only.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using DevExpress.Data;
+using DevExpress.Data.TreeList;
+using DevExpress.Xpf.Grid.TreeList;
+
+namespace DevExpress.Xpf.Grid
+{
+    public enum TreeDerivationMode
+    {
+        Selfreference,
+        ChildNodesSelector,
+        HierarchicalDataTemplate,
+    }
+
+    /// <summary>A node of the tree: one row of the source and the nodes below it.</summary>
+    public abstract class TreeListNodeBase
+    {
+        public object Content { get; set; }
+        public int Id { get; internal set; }
+        public int Level { get; internal set; }
+        public int RowHandle { get; internal set; } = DataControlBase.InvalidRowHandle;
+        public bool IsExpanded { get; set; }
+    }
+
+    public class TreeListNode : TreeListNodeBase
+    {
+        public TreeListNode() { Nodes = new TreeListNodeCollection(this); }
+
+        public TreeListNode(object content) : this() { Content = content; }
+
+        public TreeListNodeCollection Nodes { get; }
+
+        public TreeListNode ParentNode { get; internal set; }
+
+        public bool HasChildren => Nodes.Count > 0;
+
+        public bool IsExpandButtonVisible => HasChildren;
+
+        public void ExpandAll()
+        {
+            IsExpanded = true;
+            foreach (var child in Nodes) child.ExpandAll();
+        }
+
+        public void CollapseAll()
+        {
+            IsExpanded = false;
+            foreach (var child in Nodes) child.CollapseAll();
+        }
+    }
+
+    public class TreeListNodeCollection : System.Collections.ObjectModel.Collection<TreeListNode>
+    {
+        private readonly TreeListNode _owner;
+
+        public TreeListNodeCollection(TreeListNode owner) { _owner = owner; }
+
+        protected override void InsertItem(int index, TreeListNode item)
+        {
+            item.ParentNode = _owner;
+            item.Level = _owner == null ? 0 : _owner.Level + 1;
+            base.InsertItem(index, item);
+        }
+    }
+
+    /// <summary>Walks nodes depth first; with visibleOnly, it does not enter collapsed nodes.</summary>
+    public class TreeListNodeIterator : IEnumerable<TreeListNode>
+    {
+        private readonly IEnumerable<TreeListNode> _roots;
+        private readonly bool _visibleOnly;
+
+        public TreeListNodeIterator(TreeListNodeCollection nodes, bool visibleOnly)
+        {
+            _roots = nodes;
+            _visibleOnly = visibleOnly;
+        }
+
+        public TreeListNodeIterator(TreeListNode node, bool visibleOnly = false)
+        {
+            _roots = new[] { node };
+            _visibleOnly = visibleOnly;
+        }
+
+        public IEnumerator<TreeListNode> GetEnumerator()
+        {
+            var stack = new Stack<TreeListNode>(_roots.Reverse());
+            while (stack.Count > 0)
+            {
+                var node = stack.Pop();
+                yield return node;
+                if (_visibleOnly && !node.IsExpanded) continue;
+                for (int i = node.Nodes.Count - 1; i >= 0; i--) stack.Push(node.Nodes[i]);
+            }
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    /// <summary>Shows the grid's rows as a tree of nodes.</summary>
+    public class TreeListView : DataViewBase
+    {
+        private TreeListDataProvider _provider;
+        private List<TreeListNode> _shownNodes = new List<TreeListNode>();
+
+        public static readonly DependencyProperty TreeDerivationModeProperty = DependencyProperty.Register(
+            nameof(TreeDerivationMode), typeof(TreeDerivationMode), typeof(TreeListView),
+            new PropertyMetadata(TreeDerivationMode.Selfreference, (d, e) => ((TreeListView)d).RefreshRows()));
+
+        public static readonly DependencyProperty KeyFieldNameProperty = DependencyProperty.Register(
+            nameof(KeyFieldName), typeof(string), typeof(TreeListView), new PropertyMetadata(null, (d, e) => ((TreeListView)d).RefreshRows()));
+
+        public static readonly DependencyProperty ParentFieldNameProperty = DependencyProperty.Register(
+            nameof(ParentFieldName), typeof(string), typeof(TreeListView), new PropertyMetadata(null, (d, e) => ((TreeListView)d).RefreshRows()));
+
+        public static readonly DependencyProperty ChildNodesPathProperty = DependencyProperty.Register(
+            nameof(ChildNodesPath), typeof(string), typeof(TreeListView), new PropertyMetadata(null, (d, e) => ((TreeListView)d).RefreshRows()));
+
+        public TreeDerivationMode TreeDerivationMode
+        {
+            get => (TreeDerivationMode)GetValue(TreeDerivationModeProperty);
+            set => SetValue(TreeDerivationModeProperty, value);
+        }
+
+        public string KeyFieldName
+        {
+            get => (string)GetValue(KeyFieldNameProperty);
+            set => SetValue(KeyFieldNameProperty, value);
+        }
+
+        public string ParentFieldName
+        {
+            get => (string)GetValue(ParentFieldNameProperty);
+            set => SetValue(ParentFieldNameProperty, value);
+        }
+
+        public string ChildNodesPath
+        {
+            get => (string)GetValue(ChildNodesPathProperty);
+            set => SetValue(ChildNodesPathProperty, value);
+        }
+
+        public event TreeListShowingEditorEventHandler ShowingEditor;
+        public event TreeListEditorEventHandler ShownEditor;
+        public event RowDoubleClickEventHandler RowDoubleClick;
+
+        /// <summary>The data provider, created on first use through CreateDataProvider.</summary>
+        internal TreeListDataProvider DataProvider => _provider ??= CreateDataProvider();
+
+        protected virtual TreeListDataProvider CreateDataProvider() => new TreeListDataProvider(this);
+
+        public TreeListNodeCollection Nodes => DataProvider.Controller.Nodes;
+
+        public TreeListNode GetNodeByRowHandle(int rowHandle)
+            => rowHandle >= 0 && rowHandle < _shownNodes.Count ? _shownNodes[rowHandle] : null;
+
+        public TreeListNode GetNodeByContent(object content)
+            => new TreeListNodeIterator(Nodes, false).FirstOrDefault(n => Equals(n.Content, content));
+
+        public void ExpandNode(int rowHandle) => SetExpanded(GetNodeByRowHandle(rowHandle), true);
+
+        public void CollapseNode(int rowHandle) => SetExpanded(GetNodeByRowHandle(rowHandle), false);
+
+        public void ExpandAllNodes()
+        {
+            foreach (var node in Nodes) node.ExpandAll();
+            RefreshRows();
+        }
+
+        public void CollapseAllNodes()
+        {
+            foreach (var node in Nodes) node.CollapseAll();
+            RefreshRows();
+        }
+
+        private void SetExpanded(TreeListNode node, bool expanded)
+        {
+            if (node == null || node.IsExpanded == expanded) return;
+            node.IsExpanded = expanded;
+            RefreshRows();
+        }
+
+        protected override IEnumerable<object> ShapeRows(IList<object> rows)
+        {
+            DataProvider.Controller.Rebuild(Grid?.ItemsSource);
+            _shownNodes = new TreeListNodeIterator(Nodes, true).ToList();
+            for (int i = 0; i < _shownNodes.Count; i++) _shownNodes[i].RowHandle = i;
+            return _shownNodes.Select(n => n.Content);
+        }
+
+        protected override bool RaiseShowingEditor(int rowHandle, GridColumn column)
+        {
+            var args = new TreeListShowingEditorEventArgs(this, rowHandle, column, GetNodeByRowHandle(rowHandle));
+            ShowingEditor?.Invoke(this, args);
+            return !args.Cancel;
+        }
+
+        protected override void RaiseShownEditor(int rowHandle, GridColumn column, FrameworkElement editor)
+            => ShownEditor?.Invoke(this, new TreeListEditorEventArgs(this, rowHandle, column, editor, GetNodeByRowHandle(rowHandle)));
+
+        protected override void OnRowDoubleClick(MouseButtonEventArgs e)
+        {
+            var args = new RowDoubleClickEventArgs(this, FocusedRowHandle, e);
+            RowDoubleClick?.Invoke(this, args);
+            if (args.Handled) e.Handled = true;
+        }
+    }
+}
+
+namespace DevExpress.Xpf.Grid.TreeList
+{
+    public class TreeListShowingEditorEventArgs : ShowingEditorEventArgs
+    {
+        public TreeListShowingEditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column, TreeListNode node)
+            : base(source, rowHandle, column) { Node = node; }
+
+        public TreeListNode Node { get; }
+    }
+
+    public delegate void TreeListShowingEditorEventHandler(object sender, TreeListShowingEditorEventArgs e);
+
+    public class TreeListEditorEventArgs : EditorEventArgs
+    {
+        public TreeListEditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column, FrameworkElement editor, TreeListNode node)
+            : base(source, rowHandle, column, editor) { Node = node; }
+
+        public TreeListNode Node { get; }
+    }
+
+    public delegate void TreeListEditorEventHandler(object sender, TreeListEditorEventArgs e);
+
+    /// <summary>Connects a tree view with the controller that builds its nodes.</summary>
+    public class TreeListDataProvider
+    {
+        private TreeListDataController _controller;
+
+        public TreeListDataProvider(TreeListView view) { View = view; }
+
+        public TreeListView View { get; }
+
+        public TreeListDataController Controller => _controller ??= CreateDataController();
+
+        protected virtual TreeListDataController CreateDataController() => new TreeListDataController(this);
+    }
+
+    /// <summary>Builds the nodes from a data source through a data helper, and keeps the nodes info.</summary>
+    public abstract class TreeListDataControllerBase
+    {
+        private TreeListNodesInfo _nodesInfo;
+        private int _nextId;
+
+        protected TreeListDataControllerBase()
+        {
+            Nodes = new TreeListNodeCollection(null);
+        }
+
+        public object DataSource { get; private set; }
+
+        public TreeListNodeCollection Nodes { get; }
+
+        internal TreeListNodesInfo NodesInfo => _nodesInfo ??= CreateNodesInfo();
+
+        protected abstract TreeListNodesInfo CreateNodesInfo();
+
+        protected abstract TreeListDataHelperBase CreateDataHelper();
+
+        internal TreeListNode NewNode(object content) => new TreeListNode(content) { Id = _nextId++ };
+
+        internal void Rebuild(object dataSource)
+        {
+            var expanded = new HashSet<object>(new TreeListNodeIterator(Nodes, false).Where(n => n.IsExpanded && n.Content != null).Select(n => n.Content));
+            DataSource = dataSource;
+            Nodes.Clear();
+            _nextId = 0;
+            CreateDataHelper().BuildNodes(Nodes);
+            foreach (var node in new TreeListNodeIterator(Nodes, false))
+                if (node.Content != null && expanded.Contains(node.Content)) node.IsExpanded = true;
+            NodesInfo.CreateCache();
+        }
+    }
+
+    public class TreeListDataController : TreeListDataControllerBase
+    {
+        public TreeListDataController(TreeListDataProvider dataProvider) { DataProvider = dataProvider; }
+
+        public TreeListDataProvider DataProvider { get; }
+
+        protected override TreeListNodesInfo CreateNodesInfo() => new TreeListNodesInfo(this);
+
+        protected override TreeListDataHelperBase CreateDataHelper()
+        {
+            if (DataSource == null) return new TreeListUnboundDataHelper(this);
+            switch (DataProvider.View.TreeDerivationMode)
+            {
+                case TreeDerivationMode.ChildNodesSelector:
+                    return new TreeListHierarchicalDataHelper(this, DataSource);
+                case TreeDerivationMode.HierarchicalDataTemplate:
+                    return new TreeListHierarchicalDataTemplateHelper(this, DataSource);
+                default:
+                    return new TreeListSelfReferenceDataHelper(this, DataSource);
+            }
+        }
+    }
+
+    /// <summary>The shown nodes of a controller, recreated after each rebuild.</summary>
+    public class TreeListNodesInfo
+    {
+        public TreeListNodesInfo(TreeListDataController controller) { Controller = controller; }
+
+        public TreeListDataController Controller { get; }
+
+        public IReadOnlyList<TreeListNode> ShownNodes { get; private set; } = Array.Empty<TreeListNode>();
+
+        internal void CreateCache()
+        {
+            ShownNodes = CollectNodes();
+            OnCacheCreated();
+        }
+
+        protected virtual IReadOnlyList<TreeListNode> CollectNodes() => new TreeListNodeIterator(Controller.Nodes, true).ToList();
+
+        protected virtual void OnCacheCreated() { }
+    }
+
+    /// <summary>Nodes info of a scrolled view; with allNodes it keeps collapsed nodes too.</summary>
+    public class TreeListScrollNodesInfo : TreeListNodesInfo
+    {
+        private readonly bool _allNodes;
+
+        public TreeListScrollNodesInfo(TreeListDataController controller, bool allNodes) : base(controller) { _allNodes = allNodes; }
+
+        protected override IReadOnlyList<TreeListNode> CollectNodes() => new TreeListNodeIterator(Controller.Nodes, !_allNodes).ToList();
+    }
+
+    /// <summary>Turns a data source into nodes.</summary>
+    public abstract class TreeListDataHelperBase
+    {
+        protected TreeListDataHelperBase(TreeListDataControllerBase controller) { Controller = controller; }
+
+        public TreeListDataControllerBase Controller { get; }
+
+        internal abstract void BuildNodes(TreeListNodeCollection roots);
+
+        protected virtual TreeListUnboundPropertyDescriptor CreateUnboundPropertyDescriptor(UnboundColumnInfo info)
+            => new TreeListUnboundPropertyDescriptor(Controller, info);
+
+        protected static IEnumerable<object> Items(object dataSource)
+            => dataSource is IEnumerable items ? items.Cast<object>() : Enumerable.Empty<object>();
+    }
+
+    /// <summary>No data source: the nodes are whatever the code adds to the view's Nodes.</summary>
+    public class TreeListUnboundDataHelper : TreeListDataHelperBase
+    {
+        public TreeListUnboundDataHelper(TreeListDataControllerBase controller) : base(controller) { }
+
+        internal override void BuildNodes(TreeListNodeCollection roots) { }
+    }
+
+    /// <summary>Rows name their parent by key (KeyFieldName/ParentFieldName); without keys every row is a root.</summary>
+    public class TreeListSelfReferenceDataHelper : TreeListDataHelperBase
+    {
+        private readonly object _dataSource;
+
+        public TreeListSelfReferenceDataHelper(TreeListDataControllerBase controller, object dataSource) : base(controller) { _dataSource = dataSource; }
+
+        internal override void BuildNodes(TreeListNodeCollection roots)
+        {
+            var view = (Controller as TreeListDataController)?.DataProvider.View;
+            string keyField = view?.KeyFieldName, parentField = view?.ParentFieldName;
+            var nodes = Items(_dataSource).Select(item => Controller.NewNode(item)).ToList();
+            if (string.IsNullOrEmpty(keyField) || string.IsNullOrEmpty(parentField))
+            {
+                foreach (var node in nodes) roots.Add(node);
+                return;
+            }
+            var byKey = new Dictionary<object, TreeListNode>();
+            foreach (var node in nodes)
+            {
+                var key = DataControlBase.ReadField(node.Content, keyField);
+                if (key != null) byKey[key] = node;
+            }
+            foreach (var node in nodes)
+            {
+                var parentKey = DataControlBase.ReadField(node.Content, parentField);
+                if (parentKey != null && byKey.TryGetValue(parentKey, out var parent) && parent != node) parent.Nodes.Add(node);
+                else roots.Add(node);
+            }
+        }
+    }
+
+    /// <summary>Each row lists its children in the property ChildNodesPath names.</summary>
+    public class TreeListHierarchicalDataHelper : TreeListDataHelperBase
+    {
+        private readonly object _dataSource;
+
+        public TreeListHierarchicalDataHelper(TreeListDataControllerBase controller, object dataSource) : base(controller) { _dataSource = dataSource; }
+
+        internal override void BuildNodes(TreeListNodeCollection roots)
+        {
+            var path = (Controller as TreeListDataController)?.DataProvider.View.ChildNodesPath;
+            foreach (var item in Items(_dataSource)) roots.Add(Build(item, path));
+        }
+
+        private TreeListNode Build(object item, string path)
+        {
+            var node = Controller.NewNode(item);
+            if (!string.IsNullOrEmpty(path))
+                foreach (var child in Items(DataControlBase.ReadField(item, path))) node.Nodes.Add(Build(child, path));
+            return node;
+        }
+    }
+
+    /// <summary>Children come from the items source of the row's hierarchical data template, else from ChildNodesPath.</summary>
+    public class TreeListHierarchicalDataTemplateHelper : TreeListHierarchicalDataHelper
+    {
+        public TreeListHierarchicalDataTemplateHelper(TreeListDataControllerBase controller, object dataSource) : base(controller, dataSource) { }
+    }
+
+    /// <summary>Reads an unbound column's value for a node through its evaluator.</summary>
+    public class TreeListUnboundPropertyDescriptor : PropertyDescriptor
+    {
+        protected internal TreeListUnboundPropertyDescriptor(TreeListDataControllerBase controller, UnboundColumnInfo unboundInfo)
+            : base(unboundInfo.Name, null)
+        {
+            Controller = controller;
+            UnboundInfo = unboundInfo;
+            if (!string.IsNullOrEmpty(unboundInfo.Expression)) Evaluator = new ExpressionEvaluator(unboundInfo.Expression);
+        }
+
+        public TreeListDataControllerBase Controller { get; }
+
+        public UnboundColumnInfo UnboundInfo { get; }
+
+        protected ExpressionEvaluator Evaluator { get; }
+
+        protected object GetEvaluatorValue(TreeListNodeBase node) => Evaluator?.Evaluate(node?.Content);
+
+        public override object GetValue(object component)
+            => Evaluator == null ? null : GetEvaluatorValue(component as TreeListNodeBase) ?? UnboundErrorObject.Value;
+
+        public override Type ComponentType => typeof(TreeListNodeBase);
+        public override bool IsReadOnly => true;
+        public override Type PropertyType => UnboundInfo.DataType ?? typeof(object);
+        public override bool CanResetValue(object component) => false;
+        public override void ResetValue(object component) { }
+        public override void SetValue(object component, object value) => throw new NotSupportedException();
+        public override bool ShouldSerializeValue(object component) => false;
+    }
+}

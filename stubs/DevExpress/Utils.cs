@@ -1,0 +1,17 @@
+// Stands in for the DevExpress utility library (DevExpress.Utils) and the DevExpress.DataProcessing
+// namespace the project imports. Written from the project's calls only.
+namespace DevExpress.Utils
+{
+    /// <summary>A three-way switch: set on, set off, or left to the default.</summary>
+    public enum DefaultBoolean
+    {
+        True,
+        False,
+        Default,
+    }
+}
+
+namespace DevExpress.DataProcessing
+{
+    internal static class NamespaceMarker { }
+}
