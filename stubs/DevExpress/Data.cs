@@ -3,6 +3,7 @@
 // expressions. Written from the project's calls only.
 using System;
 using System.ComponentModel;
+using System.Linq;
 
 namespace DevExpress.Data
 {
@@ -98,7 +99,83 @@ namespace DevExpress.Data.Helpers
 
 namespace DevExpress.Data.Filtering
 {
-    internal static class NamespaceMarker { }
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Text.RegularExpressions;
+
+    /// <summary>
+    /// A row filter written as text: comparisons "[Field] op value" (op one of = <> != > >= < <=,
+    /// value a number, 'text', True/False or Null) joined by And / Or (And binds first).
+    /// </summary>
+    public sealed class CriteriaOperator
+    {
+        private static readonly Regex Comparison = new Regex(
+            @"^\s*\[(?<field>[^\]]+)\]\s*(?<op><>|!=|>=|<=|=|>|<)\s*(?<value>'(?:[^']|'')*'|[^\s]+)\s*$", RegexOptions.Compiled);
+
+        private readonly string _text;
+        private readonly List<List<(string Field, string Op, object Value)>> _anyOf;
+
+        private CriteriaOperator(string text, List<List<(string, string, object)>> anyOf)
+        {
+            _text = text;
+            _anyOf = anyOf;
+        }
+
+        public static CriteriaOperator Parse(string text)
+        {
+            if (string.IsNullOrWhiteSpace(text)) return null;
+            var anyOf = new List<List<(string, string, object)>>();
+            foreach (var orPart in Regex.Split(text, @"\s+or\s+", RegexOptions.IgnoreCase))
+            {
+                var allOf = new List<(string, string, object)>();
+                foreach (var andPart in Regex.Split(orPart, @"\s+and\s+", RegexOptions.IgnoreCase))
+                {
+                    var m = Comparison.Match(andPart.Trim().TrimStart('(').TrimEnd(')'));
+                    if (!m.Success) throw new FormatException("Cannot read the filter part: " + andPart);
+                    allOf.Add((m.Groups["field"].Value, m.Groups["op"].Value, ReadValue(m.Groups["value"].Value)));
+                }
+                anyOf.Add(allOf);
+            }
+            return new CriteriaOperator(text, anyOf);
+        }
+
+        private static object ReadValue(string text)
+        {
+            if (text.StartsWith("'")) return text.Substring(1, text.Length - 2).Replace("''", "'");
+            if (string.Equals(text, "null", StringComparison.OrdinalIgnoreCase)) return null;
+            if (bool.TryParse(text, out var b)) return b;
+            if (decimal.TryParse(text.TrimEnd('m', 'M'), NumberStyles.Float, CultureInfo.InvariantCulture, out var d)) return d;
+            return text;
+        }
+
+        /// <summary>Whether row passes the filter.</summary>
+        public bool Fit(object row)
+            => _anyOf.Any(allOf => allOf.All(c => Holds(new ExpressionEvaluator(c.Field).Evaluate(row), c.Op, c.Value)));
+
+        private static bool Holds(object actual, string op, object expected)
+        {
+            int? cmp;
+            if (actual == null || expected == null) cmp = actual == null && expected == null ? 0 : (int?)null;
+            else if (expected is decimal e && actual is IConvertible && !(actual is string))
+            {
+                try { cmp = Convert.ToDecimal(actual, CultureInfo.InvariantCulture).CompareTo(e); }
+                catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is OverflowException) { cmp = null; }
+            }
+            else cmp = string.Compare(Convert.ToString(actual, CultureInfo.InvariantCulture), Convert.ToString(expected, CultureInfo.InvariantCulture), StringComparison.OrdinalIgnoreCase);
+            return op switch
+            {
+                "=" => cmp == 0,
+                "<>" or "!=" => cmp != 0,
+                ">" => cmp > 0,
+                ">=" => cmp >= 0,
+                "<" => cmp < 0,
+                "<=" => cmp <= 0,
+                _ => false,
+            };
+        }
+
+        public override string ToString() => _text;
+    }
 }
 
 namespace DevExpress.XtraGrid

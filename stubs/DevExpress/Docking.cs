@@ -83,6 +83,7 @@ namespace DevExpress.Xpf.Docking
         public static readonly DependencyProperty FloatOnDoubleClickProperty = Reg(nameof(FloatOnDoubleClick), true);
         public static readonly DependencyProperty FloatSizeProperty = Reg(nameof(FloatSize), new Size(400, 300));
         public static readonly DependencyProperty IsClosedProperty = Reg(nameof(IsClosed), false);
+        public static readonly DependencyProperty ClosedProperty = Reg(nameof(Closed), false);
         public static readonly DependencyProperty IsActiveProperty = Reg(nameof(IsActive), false);
         public static readonly DependencyProperty IsAutoHiddenProperty = Reg(nameof(IsAutoHidden), false);
         public static readonly DependencyProperty BindableNameProperty = Reg<string>(nameof(BindableName), null);
@@ -111,6 +112,8 @@ namespace DevExpress.Xpf.Docking
         public bool FloatOnDoubleClick { get => (bool)GetValue(FloatOnDoubleClickProperty); set => SetValue(FloatOnDoubleClickProperty, value); }
         public Size FloatSize { get => (Size)GetValue(FloatSizeProperty); set => SetValue(FloatSizeProperty, value); }
         public bool IsClosed { get => (bool)GetValue(IsClosedProperty); internal set => SetValue(IsClosedProperty, value); }
+        /// <summary>Set to close the item (it stays in its group, hidden) or to show it again.</summary>
+        public bool Closed { get => (bool)GetValue(ClosedProperty); set => SetValue(ClosedProperty, value); }
         public bool IsActive { get => (bool)GetValue(IsActiveProperty); internal set => SetValue(IsActiveProperty, value); }
         public bool IsAutoHidden { get => (bool)GetValue(IsAutoHiddenProperty); internal set => SetValue(IsAutoHiddenProperty, value); }
         public string BindableName { get => (string)GetValue(BindableNameProperty); set => SetValue(BindableNameProperty, value); }
@@ -137,6 +140,8 @@ namespace DevExpress.Xpf.Docking
 
         internal virtual void OnItemPropertyChanged(DependencyPropertyChangedEventArgs e)
         {
+            if (e.Property == ClosedProperty) IsClosed = (bool)e.NewValue;
+            if (e.Property == IsClosedProperty || e.Property == ClosedProperty) Parent?.Rebuild();
             if (e.Property == CaptionProperty || e.Property == ShowCaptionProperty || e.Property == CaptionTemplateProperty
                 || e.Property == ItemWidthProperty || e.Property == ItemHeightProperty)
                 Parent?.Rebuild();

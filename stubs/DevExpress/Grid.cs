@@ -14,9 +14,13 @@ using System.Windows.Input;
 using System.Windows.Markup;
 using System.Windows.Media;
 using DevExpress.Data;
+using DevExpress.Data.Filtering;
+using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors.Settings;
 using Control = System.Windows.Controls.Control;
+using Point = System.Windows.Point;
+using DataGridCell = System.Windows.Controls.DataGridCell;
 using Size = System.Windows.Size;
 using DataGrid = System.Windows.Controls.DataGrid;
 using Binding = System.Windows.Data.Binding;
@@ -95,6 +99,60 @@ namespace DevExpress.Xpf.Grid
         }
 
         public GridColumnCollection Columns => _columns;
+
+        public static readonly DependencyProperty CurrentColumnProperty = DependencyProperty.Register(
+            nameof(CurrentColumn), typeof(GridColumn), typeof(DataControlBase), new PropertyMetadata(null));
+
+        /// <summary>The column of the focused cell.</summary>
+        public GridColumn CurrentColumn
+        {
+            get => (GridColumn)GetValue(CurrentColumnProperty);
+            set => SetValue(CurrentColumnProperty, value);
+        }
+
+        private CriteriaOperator _filterCriteria;
+
+        /// <summary>The filter of the rows; a SubstituteFilter handler may replace it before it applies.</summary>
+        public CriteriaOperator FilterCriteria
+        {
+            get => _filterCriteria;
+            set
+            {
+                var args = new SubstituteFilterEventArgs(value);
+                SubstituteFilter?.Invoke(this, args);
+                _filterCriteria = args.Filter;
+                View?.RefreshRows();
+            }
+        }
+
+        public string FilterString
+        {
+            get => _filterCriteria?.ToString() ?? string.Empty;
+            set => FilterCriteria = string.IsNullOrEmpty(value) ? null : CriteriaOperator.Parse(value);
+        }
+
+        public event EventHandler<SubstituteFilterEventArgs> SubstituteFilter;
+
+        /// <summary>Sorts by column alone (or adds it after the sorted columns when keep is true).</summary>
+        public void SortBy(ColumnBase column, ColumnSortOrder sortOrder = ColumnSortOrder.Ascending)
+        {
+            if (column == null) return;
+            int next = AllColumns().Count(c => c != column && c.SortOrder != ColumnSortOrder.None);
+            column.SortIndex = sortOrder == ColumnSortOrder.None ? -1 : next;
+            column.SortOrder = sortOrder;
+        }
+
+        public void ClearSorting()
+        {
+            foreach (var column in AllColumns())
+            {
+                column.SortOrder = ColumnSortOrder.None;
+                column.SortIndex = -1;
+            }
+        }
+
+        internal IEnumerable<GridColumn> AllColumns()
+            => this is GridControl grid ? Columns.Concat(grid.Bands.SelectMany(b => b.Columns)) : Columns;
 
         public event EventHandler ItemsSourceChanged;
         public event EventHandler SelectedItemChanged;
@@ -423,12 +481,24 @@ namespace DevExpress.Xpf.Grid
                 finally { _syncingSelection = false; }
             };
             _table.MouseDoubleClick += (_, e) => OnRowDoubleClick(e);
+            _table.LoadingRow += (_, e) => OnLoadingRow(e.Row);
+            _table.AddHandler(ContextMenuOpeningEvent, new ContextMenuEventHandler((_, e) =>
+            {
+                for (var d = e.OriginalSource as DependencyObject; d != null; d = VisualTreeHelper.GetParent(d))
+                    if (d is System.Windows.Controls.Primitives.DataGridColumnHeader header) { OnHeaderMenu(header, e); break; }
+            }));
+            _table.CellEditEnding += (_, _) => { IsEditing = false; ActiveEditor = null; };
             _table.BeginningEdit += (_, e) =>
             {
                 var column = ColumnOf(e.Column);
                 if (!RaiseShowingEditor(e.Row.GetIndex(), column)) e.Cancel = true;
             };
-            _table.PreparingCellForEdit += (_, e) => RaiseShownEditor(e.Row.GetIndex(), ColumnOf(e.Column), e.EditingElement);
+            _table.PreparingCellForEdit += (_, e) =>
+            {
+                IsEditing = true;
+                ActiveEditor = e.EditingElement;
+                RaiseShownEditor(e.Row.GetIndex(), ColumnOf(e.Column), e.EditingElement);
+            };
             AddVisualChild(_table);
             AddLogicalChild(_table);
         }
@@ -447,6 +517,123 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ShowColumnHeadersProperty = DependencyProperty.Register(
             nameof(ShowColumnHeaders), typeof(bool), typeof(DataViewBase), new PropertyMetadata(true,
                 (d, e) => ((DataViewBase)d)._table.HeadersVisibility = (bool)e.NewValue ? DataGridHeadersVisibility.Column : DataGridHeadersVisibility.None));
+
+        public static readonly DependencyProperty TopRowIndexProperty = DependencyProperty.Register(
+            nameof(TopRowIndex), typeof(int), typeof(DataViewBase),
+            new PropertyMetadata(0, (d, e) => ((DataViewBase)d).ScrollIntoView((int)e.NewValue)));
+
+        public static readonly DependencyProperty RowStyleProperty = DependencyProperty.Register(
+            nameof(RowStyle), typeof(Style), typeof(DataViewBase),
+            new PropertyMetadata(null, (d, e) => ((DataViewBase)d)._table.RowStyle = (Style)e.NewValue));
+
+        public static readonly DependencyProperty EditorShowModeProperty = DependencyProperty.Register(
+            nameof(EditorShowMode), typeof(EditorShowMode), typeof(DataViewBase), new PropertyMetadata(EditorShowMode.Default));
+
+        public static readonly DependencyProperty NavigationStyleProperty = DependencyProperty.Register(
+            nameof(NavigationStyle), typeof(GridViewNavigationStyle), typeof(DataViewBase),
+            new PropertyMetadata(GridViewNavigationStyle.Row, (d, e) => ((DataViewBase)d)._table.SelectionUnit =
+                (GridViewNavigationStyle)e.NewValue == GridViewNavigationStyle.Cell ? DataGridSelectionUnit.CellOrRowHeader : DataGridSelectionUnit.FullRow));
+
+        /// <summary>The first shown row (scrolls it into view when set).</summary>
+        public int TopRowIndex
+        {
+            get => (int)GetValue(TopRowIndexProperty);
+            set => SetValue(TopRowIndexProperty, value);
+        }
+
+        public Style RowStyle
+        {
+            get => (Style)GetValue(RowStyleProperty);
+            set => SetValue(RowStyleProperty, value);
+        }
+
+        public EditorShowMode EditorShowMode
+        {
+            get => (EditorShowMode)GetValue(EditorShowModeProperty);
+            set => SetValue(EditorShowModeProperty, value);
+        }
+
+        public GridViewNavigationStyle NavigationStyle
+        {
+            get => (GridViewNavigationStyle)GetValue(NavigationStyleProperty);
+            set => SetValue(NavigationStyleProperty, value);
+        }
+
+        /// <summary>Conditions that color the cells or rows whose value matches.</summary>
+        public FormatConditionCollection FormatConditions { get; } = new FormatConditionCollection();
+
+        /// <summary>Lets handlers set a row's Background/Foreground.</summary>
+        public event CustomRowAppearanceEventHandler CustomRowAppearance;
+
+        /// <summary>Raised before a column header menu opens; customizations change its items.</summary>
+        public event GridMenuEventHandler ShowGridMenu;
+
+        public bool IsEditing { get; private set; }
+
+        public FrameworkElement ActiveEditor { get; private set; }
+
+        /// <summary>Commits the open editor; false when the row's value did not take it.</summary>
+        public bool CommitEditing()
+        {
+            if (!IsEditing) return true;
+            return _table.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        /// <summary>What is under point (in the view's coordinates).</summary>
+        public GridViewHitInfoBase CalcHitInfo(Point point) => CalcHitInfo(InputHitTest(point) as DependencyObject);
+
+        /// <summary>What element d (inside the view) belongs to: row, cell, header or data area.</summary>
+        public GridViewHitInfoBase CalcHitInfo(DependencyObject d)
+        {
+            DataGridRow row = null;
+            DataGridCell cell = null;
+            System.Windows.Controls.Primitives.DataGridColumnHeader header = null;
+            for (var current = d; current != null && current != this; current = VisualTreeHelper.GetParent(current) ?? LogicalTreeHelper.GetParent(current))
+            {
+                cell ??= current as DataGridCell;
+                row ??= current as DataGridRow;
+                header ??= current as System.Windows.Controls.Primitives.DataGridColumnHeader;
+            }
+            var column = ColumnOf(cell?.Column ?? header?.Column);
+            int rowHandle = row == null ? DataControlBase.InvalidRowHandle : row.GetIndex();
+            var hit = header != null ? HitArea.ColumnHeader : cell != null ? HitArea.RowCell : row != null ? HitArea.Row : d != null ? HitArea.DataArea : HitArea.None;
+            return CreateHitInfo(rowHandle, column, hit);
+        }
+
+        internal enum HitArea { None, DataArea, Row, RowCell, ColumnHeader }
+
+        internal abstract GridViewHitInfoBase CreateHitInfo(int rowHandle, GridColumn column, HitArea area);
+
+        private void OnLoadingRow(DataGridRow row)
+        {
+            int handle = row.GetIndex();
+            object data = handle >= 0 && handle < _visibleRows.Count ? RowOf(_visibleRows[handle]) : null;
+            row.ClearValue(Control.BackgroundProperty);
+            row.ClearValue(Control.ForegroundProperty);
+            foreach (var condition in FormatConditions)
+            {
+                if (!condition.ApplyToRow || condition.Format == null) continue;
+                if (!condition.Matches(DataControlBase.ReadField(data, condition.FieldName))) continue;
+                if (condition.Format.Background != null) row.Background = condition.Format.Background;
+                if (condition.Format.Foreground != null) row.Foreground = condition.Format.Foreground;
+            }
+            if (CustomRowAppearance == null) return;
+            foreach (var property in new[] { Control.BackgroundProperty, Control.ForegroundProperty })
+            {
+                var args = new CustomRowAppearanceEventArgs(handle, data, property, row.GetValue(property));
+                CustomRowAppearance(this, args);
+                if (args.Handled) row.SetValue(property, args.Result);
+            }
+        }
+
+        private void OnHeaderMenu(System.Windows.Controls.Primitives.DataGridColumnHeader header, ContextMenuEventArgs e)
+        {
+            var column = ColumnOf(header.Column);
+            if (column == null || header.ContextMenu == null) return;
+            var args = new GridMenuEventArgs(GridMenuType.Column, new ColumnMenuInfoBase(column));
+            ShowGridMenu?.Invoke(this, args);
+            foreach (var action in args.Customizations) action.Apply(header.ContextMenu);
+        }
 
         public int FocusedRowHandle
         {
@@ -510,8 +697,9 @@ namespace DevExpress.Xpf.Grid
         {
             if (Grid == null) return;
             IEnumerable<object> rows = ShapeRows(Grid.Rows);
-            var sorted = Grid.Columns.Concat(BandColumns())
-                .Where(c => c.SortOrder != ColumnSortOrder.None)
+            if (Grid.FilterCriteria != null) rows = rows.Where(r => Grid.FilterCriteria.Fit(RowOf(r))).ToList();
+            var sorted = Grid.AllColumns()
+                .Where(c => SortsFlat && c.SortOrder != ColumnSortOrder.None)
                 .OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex)
                 .ToList();
             IOrderedEnumerable<object> ordered = null;
@@ -529,6 +717,9 @@ namespace DevExpress.Xpf.Grid
             SyncSelection(selected);
         }
 
+        /// <summary>Whether the shown rows are sorted as one list (a tree sorts its nodes itself).</summary>
+        protected virtual bool SortsFlat => true;
+
         /// <summary>The data row behind a shown row (the node's content for a tree).</summary>
         protected virtual object RowOf(object shownRow) => shownRow;
 
@@ -539,9 +730,6 @@ namespace DevExpress.Xpf.Grid
             if (a is IComparable comparable && a.GetType() == b.GetType()) return comparable.CompareTo(b);
             return string.Compare(a.ToString(), b.ToString(), StringComparison.CurrentCulture);
         }
-
-        private IEnumerable<GridColumn> BandColumns()
-            => Grid is GridControl grid ? grid.Bands.SelectMany(b => b.Columns) : Enumerable.Empty<GridColumn>();
 
         internal IEnumerable<GridColumn> ShownColumns()
         {
@@ -647,12 +835,97 @@ namespace DevExpress.Xpf.Grid
             if (args.Handled) e.Handled = true;
         }
 
+        internal override GridViewHitInfoBase CreateHitInfo(int rowHandle, GridColumn column, HitArea area)
+            => new TableViewHitInfo(rowHandle, column, area switch
+            {
+                HitArea.RowCell => TableViewHitTest.RowCell,
+                HitArea.Row => TableViewHitTest.Row,
+                HitArea.ColumnHeader => TableViewHitTest.ColumnHeader,
+                HitArea.DataArea => TableViewHitTest.DataArea,
+                _ => TableViewHitTest.None,
+            });
+
         internal string RaiseCustomFilterDisplayText(object filter, string text)
         {
             var args = new CustomFilterDisplayTextEventArgs(filter, text);
             CustomFilterDisplayText?.Invoke(this, args);
             return args.Value as string ?? text;
         }
+    }
+
+    public enum EditorShowMode
+    {
+        Default,
+        MouseDown,
+        MouseDownFocused,
+        MouseUp,
+        MouseUpFocused,
+    }
+
+    public enum GridViewNavigationStyle
+    {
+        None,
+        Row,
+        Cell,
+    }
+
+    public enum TableViewHitTest
+    {
+        None,
+        DataArea,
+        Row,
+        RowCell,
+        ColumnHeader,
+    }
+
+    public enum TreeListViewHitTest
+    {
+        None,
+        DataArea,
+        Row,
+        RowCell,
+        ColumnHeader,
+    }
+
+    /// <summary>What a point of a view is over.</summary>
+    public abstract class GridViewHitInfoBase
+    {
+        protected GridViewHitInfoBase(int rowHandle, ColumnBase column)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+        }
+
+        public int RowHandle { get; }
+        public ColumnBase Column { get; }
+        public abstract bool InRowCell { get; }
+        public abstract bool InRow { get; }
+    }
+
+    public class TableViewHitInfo : GridViewHitInfoBase
+    {
+        public TableViewHitInfo(int rowHandle, ColumnBase column, TableViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
+
+        public TableViewHitTest HitTest { get; }
+        public override bool InRowCell => HitTest == TableViewHitTest.RowCell;
+        public override bool InRow => HitTest == TableViewHitTest.Row || InRowCell;
+    }
+
+    public class TreeListViewHitInfo : GridViewHitInfoBase
+    {
+        public TreeListViewHitInfo(int rowHandle, ColumnBase column, TreeListViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
+
+        public TreeListViewHitTest HitTest { get; }
+        public override bool InRowCell => HitTest == TreeListViewHitTest.RowCell;
+        public override bool InRow => HitTest == TreeListViewHitTest.Row || InRowCell;
+    }
+
+    /// <summary>The filter about to be applied; a handler may replace it.</summary>
+    public class SubstituteFilterEventArgs : EventArgs
+    {
+        public SubstituteFilterEventArgs(CriteriaOperator filter) { Filter = filter; }
+
+        public CriteriaOperator Filter { get; set; }
     }
 
     public class RowEventArgs : RoutedEventArgs

@@ -8,6 +8,8 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using DragEventArgs = System.Windows.DragEventArgs;
+using DragDropEffects = System.Windows.DragDropEffects;
 using DevExpress.Data;
 using DevExpress.Data.TreeList;
 using DevExpress.Xpf.Grid.TreeList;
@@ -43,7 +45,8 @@ namespace DevExpress.Xpf.Grid
 
         public bool HasChildren => Nodes.Count > 0;
 
-        public bool IsExpandButtonVisible => HasChildren;
+        /// <summary>Whether the expand button shows: Default shows it for nodes with children.</summary>
+        public DevExpress.Utils.DefaultBoolean IsExpandButtonVisible { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
 
         public void ExpandAll()
         {
@@ -151,6 +154,33 @@ namespace DevExpress.Xpf.Grid
         public event TreeListShowingEditorEventHandler ShowingEditor;
         public event TreeListEditorEventHandler ShownEditor;
         public event RowDoubleClickEventHandler RowDoubleClick;
+        public event TreeListNodeEventHandler NodeExpanded;
+        public event TreeListNodeEventHandler NodeCollapsed;
+        public event TreeListNodeAllowEventHandler NodeExpanding;
+        public event TreeListNodeAllowEventHandler NodeCollapsing;
+        public event TreeListNodeChangedEventHandler NodeChanged;
+        public event TreeListCustomColumnSortEventHandler CustomColumnSort;
+        public event RoutedEventHandler StartSorting;
+        public event RoutedEventHandler EndSorting;
+        public event DragRecordOverEventHandler DragRecordOver;
+
+        internal override GridViewHitInfoBase CreateHitInfo(int rowHandle, GridColumn column, HitArea area)
+            => new TreeListViewHitInfo(rowHandle, column, area switch
+            {
+                HitArea.RowCell => TreeListViewHitTest.RowCell,
+                HitArea.Row => TreeListViewHitTest.Row,
+                HitArea.ColumnHeader => TreeListViewHitTest.ColumnHeader,
+                HitArea.DataArea => TreeListViewHitTest.DataArea,
+                _ => TreeListViewHitTest.None,
+            });
+
+        /// <summary>Raises DragRecordOver for a record dragged over target; returns the effects handlers allow.</summary>
+        internal DragDropEffects RaiseDragRecordOver(object target, DropPosition position, DragEventArgs e)
+        {
+            var args = new DragRecordOverEventArgs(target, position, e);
+            DragRecordOver?.Invoke(this, args);
+            return args.Effects;
+        }
 
         /// <summary>The data provider, created on first use through CreateDataProvider.</summary>
         internal TreeListDataProvider DataProvider => _provider ??= CreateDataProvider();
@@ -184,13 +214,53 @@ namespace DevExpress.Xpf.Grid
         private void SetExpanded(TreeListNode node, bool expanded)
         {
             if (node == null || node.IsExpanded == expanded) return;
+            var allow = new TreeListNodeAllowEventArgs(node);
+            (expanded ? NodeExpanding : NodeCollapsing)?.Invoke(this, allow);
+            if (!allow.Allow) return;
             node.IsExpanded = expanded;
             RefreshRows();
+            (expanded ? NodeExpanded : NodeCollapsed)?.Invoke(this, new TreeListNodeEventArgs(node));
         }
+
+        /// <summary>Orders sibling nodes by the sorted columns, asking CustomColumnSort first.</summary>
+        private void SortNodes(TreeListNodeCollection nodes, List<GridColumn> sorted)
+        {
+            if (nodes.Count > 1)
+            {
+                var ordered = nodes.ToList();
+                ordered.Sort((a, b) =>
+                {
+                    foreach (var column in sorted)
+                    {
+                        object v1 = DataControlBase.ReadField(a.Content, column.FieldName), v2 = DataControlBase.ReadField(b.Content, column.FieldName);
+                        var args = new TreeListCustomColumnSortEventArgs(column, a, b, v1, v2, column.SortOrder);
+                        CustomColumnSort?.Invoke(this, args);
+                        int result = args.Handled ? args.Result : CompareValues(v1, v2);
+                        if (column.SortOrder == ColumnSortOrder.Descending) result = -result;
+                        if (result != 0) return result;
+                    }
+                    return a.Id.CompareTo(b.Id);
+                });
+                nodes.Clear();
+                foreach (var node in ordered) nodes.Add(node);
+            }
+            foreach (var node in nodes) SortNodes(node.Nodes, sorted);
+        }
+
+        protected override bool SortsFlat => false;
 
         protected override IEnumerable<object> ShapeRows(IList<object> rows)
         {
             DataProvider.Controller.Rebuild(Grid?.ItemsSource);
+            var sorted = Grid == null ? new List<GridColumn>() : Grid.AllColumns()
+                .Where(c => c.SortOrder != ColumnSortOrder.None).OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex).ToList();
+            if (sorted.Count > 0)
+            {
+                StartSorting?.Invoke(this, new RoutedEventArgs());
+                SortNodes(Nodes, sorted);
+                EndSorting?.Invoke(this, new RoutedEventArgs());
+            }
+            foreach (var node in new TreeListNodeIterator(Nodes, false)) NodeChanged?.Invoke(this, new TreeListNodeChangedEventArgs(node, NodeChangeType.Add));
             _shownNodes = new TreeListNodeIterator(Nodes, true).ToList();
             for (int i = 0; i < _shownNodes.Count; i++) _shownNodes[i].RowHandle = i;
             return _shownNodes.Select(n => n.Content);
