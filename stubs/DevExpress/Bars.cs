@@ -24,6 +24,8 @@ using Button = System.Windows.Controls.Button;
 using MenuItem = System.Windows.Controls.MenuItem;
 using DockPanel = System.Windows.Controls.DockPanel;
 using Dock = System.Windows.Controls.Dock;
+using Brush = System.Windows.Media.Brush;
+using Control = System.Windows.Controls.Control;
 
 namespace DevExpress.Xpf.Bars
 {
@@ -50,11 +52,46 @@ namespace DevExpress.Xpf.Bars
         internal Bar Bar { get; set; }
         private BarContainerType _containerType = BarContainerType.Top;
 
+        /// <summary>The row within the container (bars of a lower row come first).</summary>
+        public int Row
+        {
+            get => _row;
+            set { _row = value; Bar?.Manager?.Relayout(); }
+        }
+
+        private int _row;
+
         public BarContainerType ContainerType
         {
             get => _containerType;
             set { _containerType = value; Bar?.Manager?.Relayout(); }
         }
+    }
+
+    /// <summary>Something a handler asks a menu to do: add an item, remove one.</summary>
+    public interface IControllerAction
+    {
+        void Apply(PopupMenu menu);
+    }
+
+    public enum ElementMergingBehavior
+    {
+        Undefined,
+        None,
+        InternalWithInternal,
+        InternalWithExternal,
+        All,
+    }
+
+    /// <summary>Whether an element's bars and menus are merged with those of its host.</summary>
+    public static class MergingProperties
+    {
+        public static readonly DependencyProperty ElementMergingBehaviorProperty = DependencyProperty.RegisterAttached(
+            "ElementMergingBehavior", typeof(ElementMergingBehavior), typeof(MergingProperties),
+            new FrameworkPropertyMetadata(ElementMergingBehavior.Undefined, FrameworkPropertyMetadataOptions.Inherits));
+
+        public static ElementMergingBehavior GetElementMergingBehavior(DependencyObject d) => (ElementMergingBehavior)d.GetValue(ElementMergingBehaviorProperty);
+        public static void SetElementMergingBehavior(DependencyObject d, ElementMergingBehavior value) => d.SetValue(ElementMergingBehaviorProperty, value);
     }
 
     public class ItemClickEventArgs : RoutedEventArgs
@@ -72,8 +109,25 @@ namespace DevExpress.Xpf.Bars
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
     /// <summary>A command of a bar: shown wherever a link to it is placed.</summary>
-    public abstract class BarItem : FrameworkContentElement
+    public abstract class BarItem : FrameworkContentElement, IControllerAction
     {
+        public static readonly DependencyProperty BackgroundProperty = DependencyProperty.Register(nameof(Background), typeof(Brush), typeof(BarItem), new PropertyMetadata(null, OnShownChanged));
+        public static readonly DependencyProperty ForegroundProperty = DependencyProperty.Register(nameof(Foreground), typeof(Brush), typeof(BarItem), new PropertyMetadata(null, OnShownChanged));
+        public static readonly DependencyProperty ContentTemplateProperty = DependencyProperty.Register(nameof(ContentTemplate), typeof(DataTemplate), typeof(BarItem), new PropertyMetadata(null, OnShownChanged));
+
+        public Brush Background { get => (Brush)GetValue(BackgroundProperty); set => SetValue(BackgroundProperty, value); }
+        public Brush Foreground { get => (Brush)GetValue(ForegroundProperty); set => SetValue(ForegroundProperty, value); }
+        public DataTemplate ContentTemplate { get => (DataTemplate)GetValue(ContentTemplateProperty); set => SetValue(ContentTemplateProperty, value); }
+
+        /// <summary>As an action: adds a link to the item at its ItemLinkIndex (or at the end).</summary>
+        public void Apply(PopupMenu menu)
+        {
+            int index = BarItemLinkActionBase.GetItemLinkIndex(this);
+            var link = CreateLink();
+            if (index >= 0 && index <= menu.ItemLinks.Count) menu.ItemLinks.Insert(index, link);
+            else menu.ItemLinks.Add(link);
+        }
+
         public static readonly DependencyProperty ContentProperty = DependencyProperty.Register(nameof(Content), typeof(object), typeof(BarItem), new PropertyMetadata(null, OnShownChanged));
         public static readonly DependencyProperty GlyphProperty = DependencyProperty.Register(nameof(Glyph), typeof(ImageSource), typeof(BarItem), new PropertyMetadata(null, OnShownChanged));
         public static readonly DependencyProperty LargeGlyphProperty = DependencyProperty.Register(nameof(LargeGlyph), typeof(ImageSource), typeof(BarItem), new PropertyMetadata(null, OnShownChanged));
@@ -139,6 +193,11 @@ namespace DevExpress.Xpf.Bars
 
         internal void Decorate(FrameworkElement element)
         {
+            if (element is Control control)
+            {
+                if (Background != null) control.Background = Background;
+                if (Foreground != null) control.Foreground = Foreground;
+            }
             element.ToolTip = Hint;
             element.Visibility = IsVisible ? Visibility.Visible : Visibility.Collapsed;
             element.IsEnabled = IsEnabled;
@@ -153,13 +212,13 @@ namespace DevExpress.Xpf.Bars
             FrameworkElement element;
             if (inMenu)
             {
-                var menuItem = new MenuItem { Header = Content, Icon = Glyph == null ? null : new Image { Source = Glyph, Width = 16, Height = 16 } };
+                var menuItem = new MenuItem { Header = Content, HeaderTemplate = ContentTemplate, Icon = Glyph == null ? null : new Image { Source = Glyph, Width = 16, Height = 16 } };
                 menuItem.Click += (_, e) => { e.Handled = true; PerformClick(link); };
                 element = menuItem;
             }
             else
             {
-                var button = new Button { Content = ShownContent() };
+                var button = new Button { Content = ContentTemplate != null ? Content : ShownContent(), ContentTemplate = ContentTemplate };
                 button.Click += (_, _) => PerformClick(link);
                 element = button;
             }
@@ -296,6 +355,15 @@ namespace DevExpress.Xpf.Bars
     {
         public BarItem Item { get; protected set; }
 
+        private bool _isVisible = true;
+
+        /// <summary>Hides this link only (other links to the item stay).</summary>
+        public bool IsVisible
+        {
+            get => _isVisible;
+            set { _isVisible = value; if (Element != null) Element.Visibility = value ? Visibility.Visible : Visibility.Collapsed; }
+        }
+
         internal FrameworkElement Element { get; set; }
         internal Action Changed { get; set; }
 
@@ -325,8 +393,11 @@ namespace DevExpress.Xpf.Bars
         public BarDockInfo DockInfo { get; }
         public BarItemLinkCollection ItemLinks { get; }
         public bool IsMainMenu { get; set; }
-        public bool UseWholeRow { get; set; }
-        public bool AllowQuickCustomization { get; set; } = true;
+        public DevExpress.Utils.DefaultBoolean UseWholeRow { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public DevExpress.Utils.DefaultBoolean AllowQuickCustomization { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public DevExpress.Utils.DefaultBoolean AllowHide { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public bool AllowCustomizationMenu { get; set; } = true;
+        public bool AllowRemove { get; set; } = true;
         public bool ShowDragWidget { get; set; } = true;
 
         public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register(
@@ -342,6 +413,7 @@ namespace DevExpress.Xpf.Bars
             foreach (var link in ItemLinks.OfType<BarItemLink>())
             {
                 var element = link.Item.CreateElement(link, false);
+                if (!link.IsVisible) element.Visibility = Visibility.Collapsed;
                 link.Element = element;
                 link.Changed = () => Manager?.Relayout();
                 toolBar.Items.Add(element);
@@ -397,7 +469,7 @@ namespace DevExpress.Xpf.Bars
             {
                 _relayoutQueued = false;
                 _layout.Children.Clear();
-                foreach (var bar in Bars)
+                foreach (var bar in Bars.OrderBy(b => b.DockInfo.Row))
                 {
                     var toolBar = bar.CreateToolBar();
                     DockPanel.SetDock(toolBar, bar.DockInfo.ContainerType switch
@@ -428,16 +500,27 @@ namespace DevExpress.Xpf.Bars
             Opened += (_, _) => Fill();
         }
 
+        /// <summary>Raised before the menu opens; Cancel keeps it closed.</summary>
+        public event System.ComponentModel.CancelEventHandler Opening;
+
         public BarItemLinkCollection ItemLinks { get; }
 
         public void ShowPopup(UIElement placementTarget)
         {
+            var opening = new System.ComponentModel.CancelEventArgs();
+            Opening?.Invoke(this, opening);
+            if (opening.Cancel) return;
             PlacementTarget = placementTarget;
             Placement = PlacementMode.MousePoint;
             IsOpen = true;
         }
 
         public void ClosePopup() => IsOpen = false;
+
+        protected override void OnOpened(RoutedEventArgs e)
+        {
+            base.OnOpened(e);
+        }
 
         private void Fill()
         {

@@ -14,10 +14,14 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Markup;
 using System.Windows.Media;
+using System.Windows.Documents;
 using DevExpress.Xpf.Docking.Base;
 using DevExpress.Xpf.Docking.Platform;
 using DevExpress.Xpf.Layout.Core;
 using Control = System.Windows.Controls.Control;
+using Brush = System.Windows.Media.Brush;
+using FontFamily = System.Windows.Media.FontFamily;
+using Panel = System.Windows.Controls.Panel;
 using Size = System.Windows.Size;
 using Point = System.Windows.Point;
 using Orientation = System.Windows.Controls.Orientation;
@@ -46,6 +50,58 @@ namespace DevExpress.Xpf.Docking
         Default,
         MouseHover,
         MouseDown,
+    }
+
+    public enum FloatingMode
+    {
+        Window,
+        Desktop,
+    }
+
+    public enum CaptionLocation
+    {
+        Default,
+        Top,
+        Bottom,
+        Left,
+        Right,
+    }
+
+    /// <summary>The look of an item's caption in one state.</summary>
+    public class AppearanceObject : DependencyObject
+    {
+        public FontFamily FontFamily { get; set; }
+        public Brush Background { get; set; }
+        public Brush Foreground { get; set; }
+        public FontWeight? FontWeight { get; set; }
+    }
+
+    /// <summary>The look of an item's caption when it is not active (Normal) and when it is (Active).</summary>
+    public class Appearance : DependencyObject
+    {
+        public AppearanceObject Normal { get; set; }
+        public AppearanceObject Active { get; set; }
+    }
+
+    /// <summary>Options read when a layout is restored into a manager.</summary>
+    public static class RestoreLayoutOptions
+    {
+        public static readonly DependencyProperty AddNewPanelsProperty = DependencyProperty.RegisterAttached(
+            "AddNewPanels", typeof(bool), typeof(RestoreLayoutOptions), new PropertyMetadata(false));
+
+        public static readonly DependencyProperty RemoveOldPanelsProperty = DependencyProperty.RegisterAttached(
+            "RemoveOldPanels", typeof(bool), typeof(RestoreLayoutOptions), new PropertyMetadata(true));
+
+        public static bool GetAddNewPanels(DependencyObject d) => (bool)d.GetValue(AddNewPanelsProperty);
+        public static void SetAddNewPanels(DependencyObject d, bool value) => d.SetValue(AddNewPanelsProperty, value);
+        public static bool GetRemoveOldPanels(DependencyObject d) => (bool)d.GetValue(RemoveOldPanelsProperty);
+        public static void SetRemoveOldPanels(DependencyObject d, bool value) => d.SetValue(RemoveOldPanelsProperty, value);
+    }
+
+    /// <summary>The context menu of a layout item's caption.</summary>
+    public class ItemContextMenu : DevExpress.Xpf.Bars.PopupMenu
+    {
+        public BaseLayoutItem Item { get; internal set; }
     }
 
     public enum GroupBorderStyle
@@ -90,6 +146,8 @@ namespace DevExpress.Xpf.Docking
         public static readonly DependencyProperty ItemWidthProperty = Reg(nameof(ItemWidth), new GridLength(1, GridUnitType.Star));
         public static readonly DependencyProperty ItemHeightProperty = Reg(nameof(ItemHeight), new GridLength(1, GridUnitType.Star));
         public static readonly DependencyProperty GlyphProperty = Reg<ImageSource>(nameof(Glyph), null);
+        public static readonly DependencyProperty CaptionImageProperty = Reg<ImageSource>(nameof(CaptionImage), null);
+        public static readonly DependencyProperty AppearanceProperty = Reg<Appearance>(nameof(Appearance), null);
         public static readonly DependencyProperty LargeGlyphProperty = Reg<ImageSource>(nameof(LargeGlyph), null);
 
         public object Caption { get => GetValue(CaptionProperty); set => SetValue(CaptionProperty, value); }
@@ -119,6 +177,8 @@ namespace DevExpress.Xpf.Docking
         public string BindableName { get => (string)GetValue(BindableNameProperty); set => SetValue(BindableNameProperty, value); }
         public GridLength ItemWidth { get => (GridLength)GetValue(ItemWidthProperty); set => SetValue(ItemWidthProperty, value); }
         public GridLength ItemHeight { get => (GridLength)GetValue(ItemHeightProperty); set => SetValue(ItemHeightProperty, value); }
+        public ImageSource CaptionImage { get => (ImageSource)GetValue(CaptionImageProperty); set => SetValue(CaptionImageProperty, value); }
+        public Appearance Appearance { get => (Appearance)GetValue(AppearanceProperty); set => SetValue(AppearanceProperty, value); }
         public ImageSource Glyph { get => (ImageSource)GetValue(GlyphProperty); set => SetValue(GlyphProperty, value); }
         public ImageSource LargeGlyph { get => (ImageSource)GetValue(LargeGlyphProperty); set => SetValue(LargeGlyphProperty, value); }
 
@@ -220,6 +280,11 @@ namespace DevExpress.Xpf.Docking
 
         private void UpdateHeader()
         {
+            var look = IsActive ? Appearance?.Active ?? Appearance?.Normal : Appearance?.Normal;
+            var header = (Panel)_caption.Parent;
+            if (look?.FontFamily != null) TextElement.SetFontFamily(header, look.FontFamily); else header.ClearValue(TextElement.FontFamilyProperty);
+            if (look?.Foreground != null) TextElement.SetForeground(header, look.Foreground); else header.ClearValue(TextElement.ForegroundProperty);
+            header.Background = look?.Background;
             _caption.Content = Caption;
             _caption.ContentTemplate = CaptionTemplate;
             _caption.ContentTemplateSelector = CaptionTemplateSelector;
@@ -290,6 +355,11 @@ namespace DevExpress.Xpf.Docking
             get => (GroupBorderStyle)GetValue(GroupBorderStyleProperty);
             set => SetValue(GroupBorderStyleProperty, value);
         }
+
+        public CaptionLocation CaptionLocation { get; set; }
+
+        /// <summary>Whether the group is removed when its last child closes.</summary>
+        public bool DestroyOnClosingChildren { get; set; } = true;
 
         public int SelectedTabIndex
         {
@@ -394,6 +464,11 @@ namespace DevExpress.Xpf.Docking
         }
     }
 
+    /// <summary>A tabbed group of documents.</summary>
+    public class DocumentGroup : TabbedGroup
+    {
+    }
+
     /// <summary>Items the manager keeps hidden at its edges.</summary>
     public class AutoHideGroup : LayoutGroup
     {
@@ -468,7 +543,10 @@ namespace DevExpress.Xpf.Docking
             var closing = new ItemCancelEventArgs(item);
             _manager.RaiseDockItemClosing(closing);
             if (closing.Cancel) return false;
+            var parent = item.Parent;
             RemoveFromParent(item);
+            if (parent != null && parent.DestroyOnClosingChildren && parent.Items.Count == 0 && parent.Parent != null)
+                RemoveFromParent(parent);
             if (item is FloatGroup floatGroup) _manager.FloatGroups.Remove(floatGroup);
             else if (item is AutoHideGroup autoHide) _manager.AutoHideGroups.Remove(autoHide);
             item.IsClosed = true;
@@ -607,6 +685,11 @@ namespace DevExpress.Xpf.Docking
             };
             SetDockLayoutManager(this, this);
             AddVisualChild(_host);
+            AddHandler(PreviewMouseRightButtonUpEvent, new System.Windows.Input.MouseButtonEventHandler((_, e) =>
+            {
+                var item = GetLayoutItem(e.OriginalSource as DependencyObject) ?? FindItem(e.OriginalSource as DependencyObject);
+                if (item != null && ShowItemMenu(item, e.OriginalSource as UIElement)) e.Handled = true;
+            }));
             Loaded += (_, _) => { foreach (var group in FloatGroups) OpenWindow(group); };
             Unloaded += (_, _) => { foreach (var group in FloatGroups) CloseWindow(group); };
         }
@@ -629,6 +712,24 @@ namespace DevExpress.Xpf.Docking
         public DockController DockController { get; }
 
         public bool IsUpdateLocked => _updateDepth > 0;
+
+        /// <summary>Window: float windows belong to the main window; Desktop: they are free top-level windows.</summary>
+        public FloatingMode FloatingMode { get; set; }
+
+        public bool OwnsFloatWindows { get; set; } = true;
+
+        public bool ShowFloatWindowsInTaskbar { get; set; }
+
+        /// <summary>Raises the float window that shows item above the others.</summary>
+        public void BringToFront(BaseLayoutItem item)
+        {
+            for (var current = item; current != null; current = current.Parent)
+                if (current is FloatGroup group && group.Window != null)
+                {
+                    group.Window.Activate();
+                    return;
+                }
+        }
 
         public event DockItemCancelEventHandler DockItemClosing;
         public event DockItemClosedEventHandler DockItemClosed;
@@ -695,6 +796,25 @@ namespace DevExpress.Xpf.Docking
             }
         }
 
+        private static BaseLayoutItem FindItem(DependencyObject d)
+        {
+            while (d != null && d is not BaseLayoutItem) d = VisualTreeHelper.GetParent(d) ?? LogicalTreeHelper.GetParent(d);
+            return d as BaseLayoutItem;
+        }
+
+        /// <summary>Opens the item's context menu after ShowingMenu handlers had their say.</summary>
+        internal bool ShowItemMenu(BaseLayoutItem item, UIElement target)
+        {
+            var menu = new ItemContextMenu { Item = item };
+            var args = new ShowingMenuEventArgs(menu, item, target);
+            RaiseShowingMenu(args);
+            if (!args.Show) return false;
+            foreach (var action in args.ActionList) action.Apply(menu);
+            if (menu.ItemLinks.Count == 0) return false;
+            menu.ShowPopup(target ?? this);
+            return true;
+        }
+
         internal void BeginUpdate() => _updateDepth++;
 
         internal void EndUpdate()
@@ -730,12 +850,12 @@ namespace DevExpress.Xpf.Docking
             if (group.Window != null) return;
             var window = new FloatingPaneWindow
             {
-                Owner = Window.GetWindow(this),
+                Owner = OwnsFloatWindows && FloatingMode == FloatingMode.Window ? Window.GetWindow(this) : null,
                 Left = group.FloatLocation.X,
                 Top = group.FloatLocation.Y,
                 Width = group.FloatSize.Width,
                 Height = group.FloatSize.Height,
-                ShowInTaskbar = false,
+                ShowInTaskbar = ShowFloatWindowsInTaskbar,
                 Content = group,
             };
             SetDockLayoutManager(window, this);
@@ -864,7 +984,7 @@ namespace DevExpress.Xpf.Docking.Base
 
     public class ShowingDockHintsEventArgs : RoutedEventArgs
     {
-        private readonly HashSet<DockGuide> _hidden = new HashSet<DockGuide>();
+        private readonly HashSet<DockHint> _hidden = new HashSet<DockHint>();
 
         public ShowingDockHintsEventArgs(BaseLayoutItem draggingSource, BaseLayoutItem draggingTarget)
         {
@@ -876,34 +996,45 @@ namespace DevExpress.Xpf.Docking.Base
         public BaseLayoutItem DraggingTarget { get; }
         public bool AllHidden { get; private set; }
 
-        public void Hide(DockGuide guide) => _hidden.Add(guide);
-        public void Show(DockGuide guide) => _hidden.Remove(guide);
+        public void Hide(DockHint hint) => _hidden.Add(hint);
+        public void Show(DockHint hint) => _hidden.Remove(hint);
         public void HideAll() { AllHidden = true; _hidden.Clear(); }
-        public bool IsHidden(DockGuide guide) => AllHidden || _hidden.Contains(guide);
+        public bool IsHidden(DockHint hint) => AllHidden || _hidden.Contains(hint);
     }
 
     public delegate void ShowingDockHintsEventHandler(object sender, ShowingDockHintsEventArgs e);
 
-    public enum DockGuide
+    public enum DockHint
     {
-        Left,
-        Top,
-        Right,
-        Bottom,
+        GuideLeft,
+        GuideTop,
+        GuideRight,
+        GuideBottom,
         Center,
+        AutoHideLeft,
+        AutoHideTop,
+        AutoHideRight,
+        AutoHideBottom,
     }
 
     public class ShowingMenuEventArgs : RoutedEventArgs
     {
-        public ShowingMenuEventArgs(object menu, BaseLayoutItem item)
+        public ShowingMenuEventArgs(DevExpress.Xpf.Bars.PopupMenu menu, BaseLayoutItem item, UIElement targetElement)
         {
             Menu = menu;
             Item = item;
+            TargetElement = targetElement;
         }
 
-        public object Menu { get; }
+        public DevExpress.Xpf.Bars.PopupMenu Menu { get; }
         public BaseLayoutItem Item { get; }
-        public bool Cancel { get; set; }
+        public UIElement TargetElement { get; }
+
+        /// <summary>False keeps the menu closed.</summary>
+        public bool Show { get; set; } = true;
+
+        /// <summary>Items to add and changes to make to the menu, applied in order.</summary>
+        public List<DevExpress.Xpf.Bars.IControllerAction> ActionList { get; } = new List<DevExpress.Xpf.Bars.IControllerAction>();
     }
 
     public delegate void ShowingMenuEventHandler(object sender, ShowingMenuEventArgs e);
@@ -914,6 +1045,41 @@ namespace DevExpress.Xpf.Docking.VisualElements
     /// <summary>The border and title bar drawn around a floating group.</summary>
     public class FormBorderControl : ContentControl
     {
+        public static readonly DependencyProperty BorderStyleProperty = DependencyProperty.Register(
+            nameof(BorderStyle), typeof(FloatGroupBorderStyle), typeof(FormBorderControl), new PropertyMetadata(FloatGroupBorderStyle.Form));
+
+        public FloatGroupBorderStyle BorderStyle
+        {
+            get => (FloatGroupBorderStyle)GetValue(BorderStyleProperty);
+            set => SetValue(BorderStyleProperty, value);
+        }
+    }
+
+    public enum FloatGroupBorderStyle
+    {
+        Form,
+        Empty,
+    }
+
+    /// <summary>The tab header of a panel in a tabbed group.</summary>
+    public class TabbedPaneItem : ContentControl
+    {
+    }
+
+    /// <summary>Lays out the items of a split group side by side.</summary>
+    public class DockingSplitLayoutPanel : StackPanel
+    {
+    }
+
+    /// <summary>The strip at a manager's edge that holds the auto-hidden panels' headers.</summary>
+    public class AutoHidePane : StackPanel
+    {
+    }
+
+    /// <summary>The header of one auto-hidden panel.</summary>
+    public class AutoHidePaneHeaderItem : ContentControl
+    {
+        public BaseLayoutItem LayoutItem { get; internal set; }
     }
 }
 

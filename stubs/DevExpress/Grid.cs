@@ -151,6 +151,25 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
+        /// <summary>The sorted columns, in sort order.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<GridSortInfo> SortInfo { get; } = new System.Collections.ObjectModel.ObservableCollection<GridSortInfo>();
+
+        public event RoutedEventHandler StartSorting;
+        public event RoutedEventHandler EndSorting;
+
+        internal void RaiseStartSorting() => StartSorting?.Invoke(this, new RoutedEventArgs());
+        internal void RaiseEndSorting() => EndSorting?.Invoke(this, new RoutedEventArgs());
+
+        internal void SyncSortInfo()
+        {
+            var sorted = AllColumns().Where(c => c.SortOrder != ColumnSortOrder.None)
+                .OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex)
+                .Select(c => new GridSortInfo(c.FieldName, c.SortOrder)).ToList();
+            if (sorted.SequenceEqual(SortInfo)) return;
+            SortInfo.Clear();
+            foreach (var info in sorted) SortInfo.Add(info);
+        }
+
         internal IEnumerable<GridColumn> AllColumns()
             => this is GridControl grid ? Columns.Concat(grid.Bands.SelectMany(b => b.Columns)) : Columns;
 
@@ -314,7 +333,13 @@ namespace DevExpress.Xpf.Grid
             nameof(VisibleIndex), typeof(int), typeof(BaseColumn), new PropertyMetadata(-1, OnLayoutPropertyChanged));
 
         public static readonly DependencyProperty WidthProperty = DependencyProperty.Register(
-            nameof(Width), typeof(double), typeof(BaseColumn), new PropertyMetadata(double.NaN, OnLayoutPropertyChanged));
+            nameof(Width), typeof(GridColumnWidth), typeof(BaseColumn), new PropertyMetadata(GridColumnWidth.Auto, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty MinWidthProperty = DependencyProperty.Register(
+            nameof(MinWidth), typeof(double), typeof(BaseColumn), new PropertyMetadata(0d, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty FixedProperty = DependencyProperty.Register(
+            nameof(Fixed), typeof(FixedStyle), typeof(BaseColumn), new PropertyMetadata(FixedStyle.None, OnLayoutPropertyChanged));
 
         public static readonly DependencyProperty ActualWidthProperty = DependencyProperty.Register(
             nameof(ActualWidth), typeof(double), typeof(BaseColumn), new PropertyMetadata(0d));
@@ -337,11 +362,29 @@ namespace DevExpress.Xpf.Grid
             set => SetValue(VisibleIndexProperty, value);
         }
 
-        public double Width
+        public GridColumnWidth Width
         {
-            get => (double)GetValue(WidthProperty);
+            get => (GridColumnWidth)GetValue(WidthProperty);
             set => SetValue(WidthProperty, value);
         }
+
+        public double MinWidth
+        {
+            get => (double)GetValue(MinWidthProperty);
+            set => SetValue(MinWidthProperty, value);
+        }
+
+        /// <summary>Pins the column to the left or right edge (shown first or last).</summary>
+        public FixedStyle Fixed
+        {
+            get => (FixedStyle)GetValue(FixedProperty);
+            set => SetValue(FixedProperty, value);
+        }
+
+        public bool FixedWidth { get; set; }
+        public DevExpress.Utils.DefaultBoolean AllowMoving { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public DevExpress.Utils.DefaultBoolean AllowResizing { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public bool ShowInColumnChooser { get; set; } = true;
 
         public double ActualWidth
         {
@@ -409,6 +452,53 @@ namespace DevExpress.Xpf.Grid
             set => SetValue(ReadOnlyProperty, value);
         }
 
+        public static readonly DependencyProperty CellDisplayTemplateProperty = DependencyProperty.Register(
+            nameof(CellDisplayTemplate), typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellDisplayTemplateSelectorProperty = DependencyProperty.Register(
+            nameof(CellDisplayTemplateSelector), typeof(DataTemplateSelector), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellEditTemplateProperty = DependencyProperty.Register(
+            nameof(CellEditTemplate), typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register(
+            nameof(AllowEditing), typeof(DevExpress.Utils.DefaultBoolean), typeof(ColumnBase),
+            new PropertyMetadata(DevExpress.Utils.DefaultBoolean.Default, OnColumnChanged));
+
+        public DataTemplate CellDisplayTemplate
+        {
+            get => (DataTemplate)GetValue(CellDisplayTemplateProperty);
+            set => SetValue(CellDisplayTemplateProperty, value);
+        }
+
+        public DataTemplateSelector CellDisplayTemplateSelector
+        {
+            get => (DataTemplateSelector)GetValue(CellDisplayTemplateSelectorProperty);
+            set => SetValue(CellDisplayTemplateSelectorProperty, value);
+        }
+
+        public DataTemplate CellEditTemplate
+        {
+            get => (DataTemplate)GetValue(CellEditTemplateProperty);
+            set => SetValue(CellEditTemplateProperty, value);
+        }
+
+        public DevExpress.Utils.DefaultBoolean AllowEditing
+        {
+            get => (DevExpress.Utils.DefaultBoolean)GetValue(AllowEditingProperty);
+            set => SetValue(AllowEditingProperty, value);
+        }
+
+        public DevExpress.Utils.DefaultBoolean AllowSorting { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+
+        /// <summary>Custom: the tree's CustomColumnSort handler decides the order.</summary>
+        public ColumnSortMode SortMode { get; set; }
+
+        /// <summary>The type of the values of a column that has no field in the row.</summary>
+        public Type UnboundDataType { get; set; }
+
+        public string UnboundExpression { get; set; }
+
         public ColumnSortOrder SortOrder
         {
             get => (ColumnSortOrder)GetValue(SortOrderProperty);
@@ -425,7 +515,11 @@ namespace DevExpress.Xpf.Grid
             => ((ColumnBase)d).Owner?.View?.RefreshColumns();
 
         private static void OnSortChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
-            => ((ColumnBase)d).Owner?.View?.RefreshRows();
+        {
+            var owner = ((ColumnBase)d).Owner;
+            owner?.SyncSortInfo();
+            owner?.View?.RefreshRows();
+        }
     }
 
     public class GridColumn : ColumnBase
@@ -437,6 +531,9 @@ namespace DevExpress.Xpf.Grid
     public class GridControlBand : BaseColumn
     {
         private readonly GridColumnCollection _columns = new GridColumnCollection();
+
+        /// <summary>Bands nested under this one.</summary>
+        public GridControlBandCollection Bands { get; } = new GridControlBandCollection();
 
         public GridControlBand()
         {
@@ -559,6 +656,9 @@ namespace DevExpress.Xpf.Grid
             set => SetValue(NavigationStyleProperty, value);
         }
 
+        /// <summary>The shown columns, in the order shown.</summary>
+        public IList<GridColumn> VisibleColumns => ShownColumns().ToList();
+
         /// <summary>Conditions that color the cells or rows whose value matches.</summary>
         public FormatConditionCollection FormatConditions { get; } = new FormatConditionCollection();
 
@@ -626,13 +726,27 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
+        /// <summary>The column header menu: sort items, changed by ShowGridMenu handlers.</summary>
         private void OnHeaderMenu(System.Windows.Controls.Primitives.DataGridColumnHeader header, ContextMenuEventArgs e)
         {
             var column = ColumnOf(header.Column);
-            if (column == null || header.ContextMenu == null) return;
+            if (column == null || Grid == null) return;
+            var menu = new DevExpress.Xpf.Bars.PopupMenu();
+            void Add(string name, string caption, Action click)
+            {
+                var item = new DevExpress.Xpf.Bars.BarButtonItem { Name = name, Content = caption };
+                item.ItemClick += (_, _) => click();
+                menu.ItemLinks.Add(item.CreateLink());
+            }
+            Add("ItemSortAscending", "Sort Ascending", () => { Grid.ClearSorting(); Grid.SortBy(column, ColumnSortOrder.Ascending); });
+            Add("ItemSortDescending", "Sort Descending", () => { Grid.ClearSorting(); Grid.SortBy(column, ColumnSortOrder.Descending); });
+            Add("ItemClearSorting", "Clear Sorting", () => Grid.ClearSorting());
             var args = new GridMenuEventArgs(GridMenuType.Column, new ColumnMenuInfoBase(column));
             ShowGridMenu?.Invoke(this, args);
-            foreach (var action in args.Customizations) action.Apply(header.ContextMenu);
+            foreach (var action in args.Customizations) action.Apply(menu);
+            if (menu.ItemLinks.Count == 0) return;
+            e.Handled = true;
+            menu.ShowPopup(header);
         }
 
         public int FocusedRowHandle
@@ -703,6 +817,7 @@ namespace DevExpress.Xpf.Grid
                 .OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex)
                 .ToList();
             IOrderedEnumerable<object> ordered = null;
+            if (sorted.Count > 0) Grid.RaiseStartSorting();
             foreach (var column in sorted)
             {
                 Func<object, object> key = r => DataControlBase.ReadField(RowOf(r), column.FieldName);
@@ -712,6 +827,7 @@ namespace DevExpress.Xpf.Grid
                     : (column.SortOrder == ColumnSortOrder.Descending ? ordered.ThenByDescending(key, comparer) : ordered.ThenBy(key, comparer));
             }
             _visibleRows = (ordered ?? rows).ToList();
+            if (sorted.Count > 0) Grid.RaiseEndSorting();
             var selected = Grid.SelectedItem;
             _table.ItemsSource = _visibleRows;
             SyncSelection(selected);
@@ -738,7 +854,8 @@ namespace DevExpress.Xpf.Grid
             return Grid.Columns.Concat(bands.SelectMany(b => b.Columns))
                 .Where(c => c.Visible)
                 .Select((c, i) => (c, i))
-                .OrderBy(t => t.c.VisibleIndex < 0 ? int.MaxValue : t.c.VisibleIndex)
+                .OrderBy(t => t.c.Fixed == FixedStyle.Left ? 0 : t.c.Fixed == FixedStyle.Right ? 2 : 1)
+                .ThenBy(t => t.c.VisibleIndex < 0 ? int.MaxValue : t.c.VisibleIndex)
                 .ThenBy(t => t.i)
                 .Select(t => t.c);
         }
@@ -758,12 +875,16 @@ namespace DevExpress.Xpf.Grid
             {
                 DataGridColumn shown;
                 var path = BindingPathOf(column);
-                if (column.CellTemplate != null || column.CellTemplateSelector != null)
+                var display = column.CellDisplayTemplate ?? column.CellTemplate;
+                var displaySelector = column.CellDisplayTemplateSelector ?? column.CellTemplateSelector;
+                if (display != null || displaySelector != null || column.CellEditTemplate != null)
                 {
                     shown = new DataGridTemplateColumn
                     {
-                        CellTemplate = column.CellTemplate,
-                        CellTemplateSelector = column.CellTemplateSelector,
+                        CellTemplate = display,
+                        CellTemplateSelector = displaySelector,
+                        CellEditingTemplate = column.CellEditTemplate,
+                        SortMemberPath = column.FieldName,
                     };
                 }
                 else
@@ -774,7 +895,13 @@ namespace DevExpress.Xpf.Grid
                 }
                 shown.Header = column.Header ?? column.FieldName;
                 shown.IsReadOnly = column.ReadOnly;
-                if (!double.IsNaN(column.Width)) shown.Width = column.Width;
+                shown.Width = column.Width.ToDataGridLength();
+                shown.MinWidth = column.MinWidth;
+                shown.CanUserResize = !column.FixedWidth && column.AllowResizing != DevExpress.Utils.DefaultBoolean.False;
+                shown.CanUserReorder = column.AllowMoving != DevExpress.Utils.DefaultBoolean.False;
+                shown.CanUserSort = column.AllowSorting != DevExpress.Utils.DefaultBoolean.False;
+                if (column.AllowEditing == DevExpress.Utils.DefaultBoolean.False) shown.IsReadOnly = true;
+                if (column.AllowEditing == DevExpress.Utils.DefaultBoolean.True) shown.IsReadOnly = false;
                 _columnMap[shown] = column;
                 _table.Columns.Add(shown);
             }
@@ -845,12 +972,112 @@ namespace DevExpress.Xpf.Grid
                 _ => TableViewHitTest.None,
             });
 
+        public new TableViewHitInfo CalcHitInfo(Point point) => (TableViewHitInfo)base.CalcHitInfo(point);
+
+        public new TableViewHitInfo CalcHitInfo(DependencyObject d) => (TableViewHitInfo)base.CalcHitInfo(d);
+
         internal string RaiseCustomFilterDisplayText(object filter, string text)
         {
             var args = new CustomFilterDisplayTextEventArgs(filter, text);
             CustomFilterDisplayText?.Invoke(this, args);
             return args.Value as string ?? text;
         }
+    }
+
+    public enum FixedStyle
+    {
+        None,
+        Left,
+        Right,
+    }
+
+    public enum ColumnSortMode
+    {
+        Default,
+        Value,
+        DisplayText,
+        Custom,
+    }
+
+    public enum GridColumnUnitType
+    {
+        Auto,
+        Pixel,
+        Star,
+    }
+
+    /// <summary>A column width: pixels, a star share of the free width, or automatic.</summary>
+    public readonly struct GridColumnWidth : IEquatable<GridColumnWidth>
+    {
+        public static readonly GridColumnWidth Auto = new GridColumnWidth(1, GridColumnUnitType.Auto);
+
+        public GridColumnWidth(double value, GridColumnUnitType unitType = GridColumnUnitType.Pixel)
+        {
+            Value = value;
+            UnitType = unitType;
+        }
+
+        public double Value { get; }
+        public GridColumnUnitType UnitType { get; }
+
+        public static implicit operator GridColumnWidth(double pixels) => new GridColumnWidth(pixels);
+
+        internal DataGridLength ToDataGridLength() => UnitType switch
+        {
+            GridColumnUnitType.Pixel => new DataGridLength(Value),
+            GridColumnUnitType.Star => new DataGridLength(Value, DataGridLengthUnitType.Star),
+            _ => DataGridLength.Auto,
+        };
+
+        public bool Equals(GridColumnWidth other) => Value.Equals(other.Value) && UnitType == other.UnitType;
+        public override bool Equals(object obj) => obj is GridColumnWidth other && Equals(other);
+        public override int GetHashCode() => HashCode.Combine(Value, UnitType);
+    }
+
+    /// <summary>One sorted field of a grid.</summary>
+    public sealed class GridSortInfo : IEquatable<GridSortInfo>
+    {
+        public GridSortInfo(string fieldName, ColumnSortOrder sortOrder)
+        {
+            FieldName = fieldName;
+            SortOrder = sortOrder;
+        }
+
+        public string FieldName { get; }
+        public ColumnSortOrder SortOrder { get; }
+
+        public bool Equals(GridSortInfo other) => other != null && other.FieldName == FieldName && other.SortOrder == SortOrder;
+        public override bool Equals(object obj) => Equals(obj as GridSortInfo);
+        public override int GetHashCode() => HashCode.Combine(FieldName, SortOrder);
+    }
+
+    /// <summary>What a row element is bound to: the row of the grid behind it.</summary>
+    public class RowData : DependencyObject
+    {
+        public RowData(object row, int rowHandle)
+        {
+            Row = row;
+            RowHandle = rowHandle;
+        }
+
+        public object Row { get; }
+        public int RowHandle { get; }
+    }
+
+    /// <summary>What a cell element is bound to: its row, column and value.</summary>
+    public class EditGridCellData : DependencyObject
+    {
+        public EditGridCellData(RowData rowData, GridColumn column)
+        {
+            RowData = rowData;
+            Column = column;
+            Value = DataControlBase.ReadField(rowData?.Row, column?.FieldName);
+        }
+
+        public RowData RowData { get; }
+        public object Row => RowData?.Row;
+        public GridColumn Column { get; }
+        public object Value { get; }
     }
 
     public enum EditorShowMode
@@ -881,6 +1108,7 @@ namespace DevExpress.Xpf.Grid
     public enum TreeListViewHitTest
     {
         None,
+        ExpandButton,
         DataArea,
         Row,
         RowCell,
@@ -890,21 +1118,23 @@ namespace DevExpress.Xpf.Grid
     /// <summary>What a point of a view is over.</summary>
     public abstract class GridViewHitInfoBase
     {
-        protected GridViewHitInfoBase(int rowHandle, ColumnBase column)
+        protected GridViewHitInfoBase(int rowHandle, GridColumn column)
         {
             RowHandle = rowHandle;
             Column = column;
         }
 
         public int RowHandle { get; }
-        public ColumnBase Column { get; }
+        public GridColumn Column { get; }
+
+        public virtual bool InNodeExpandButton => false;
         public abstract bool InRowCell { get; }
         public abstract bool InRow { get; }
     }
 
     public class TableViewHitInfo : GridViewHitInfoBase
     {
-        public TableViewHitInfo(int rowHandle, ColumnBase column, TableViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
+        public TableViewHitInfo(int rowHandle, GridColumn column, TableViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
 
         public TableViewHitTest HitTest { get; }
         public override bool InRowCell => HitTest == TableViewHitTest.RowCell;
@@ -913,9 +1143,10 @@ namespace DevExpress.Xpf.Grid
 
     public class TreeListViewHitInfo : GridViewHitInfoBase
     {
-        public TreeListViewHitInfo(int rowHandle, ColumnBase column, TreeListViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
+        public TreeListViewHitInfo(int rowHandle, GridColumn column, TreeListViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
 
         public TreeListViewHitTest HitTest { get; }
+        public override bool InNodeExpandButton => HitTest == TreeListViewHitTest.ExpandButton;
         public override bool InRowCell => HitTest == TreeListViewHitTest.RowCell;
         public override bool InRow => HitTest == TreeListViewHitTest.Row || InRowCell;
     }
@@ -941,13 +1172,13 @@ namespace DevExpress.Xpf.Grid
 
     public class ShowingEditorEventArgs : RowEventArgs
     {
-        public ShowingEditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column) : base(source, rowHandle)
+        public ShowingEditorEventArgs(DataViewBase source, int rowHandle, GridColumn column) : base(source, rowHandle)
         {
             Column = column;
             Row = source.Grid?.GetRow(rowHandle);
         }
 
-        public ColumnBase Column { get; }
+        public GridColumn Column { get; }
         public object Row { get; }
         public bool Cancel { get; set; }
     }
@@ -956,14 +1187,14 @@ namespace DevExpress.Xpf.Grid
 
     public class EditorEventArgs : RowEventArgs
     {
-        public EditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column, FrameworkElement editor) : base(source, rowHandle)
+        public EditorEventArgs(DataViewBase source, int rowHandle, GridColumn column, FrameworkElement editor) : base(source, rowHandle)
         {
             Column = column;
             Editor = editor;
             Row = source.Grid?.GetRow(rowHandle);
         }
 
-        public ColumnBase Column { get; }
+        public GridColumn Column { get; }
         public FrameworkElement Editor { get; }
         public object Row { get; }
     }
@@ -976,7 +1207,10 @@ namespace DevExpress.Xpf.Grid
         {
             ChangedButton = mouse?.ChangedButton ?? MouseButton.Left;
             MouseArgs = mouse;
+            HitInfo = mouse == null ? null : source.CalcHitInfo(mouse.OriginalSource as DependencyObject);
         }
+
+        public GridViewHitInfoBase HitInfo { get; }
 
         public MouseButton ChangedButton { get; }
         public MouseButtonEventArgs MouseArgs { get; }

@@ -110,7 +110,7 @@ namespace DevExpress.Xpf.Grid
 
         public GridMenuType MenuType { get; }
         public GridMenuInfo MenuInfo { get; }
-        public List<BarItemLinkActionBase> Customizations { get; } = new List<BarItemLinkActionBase>();
+        public List<IControllerAction> Customizations { get; } = new List<IControllerAction>();
     }
 
     public delegate void GridMenuEventHandler(object sender, GridMenuEventArgs e);
@@ -212,7 +212,7 @@ namespace DevExpress.Xpf.Grid
 namespace DevExpress.Xpf.Bars
 {
     /// <summary>A change a handler makes to a menu or bar: applied to its links in order.</summary>
-    public abstract class BarItemLinkActionBase : FrameworkContentElement
+    public abstract class BarItemLinkActionBase : FrameworkContentElement, IControllerAction
     {
         public static readonly DependencyProperty ItemLinkIndexProperty = DependencyProperty.RegisterAttached(
             "ItemLinkIndex", typeof(int), typeof(BarItemLinkActionBase), new PropertyMetadata(-1));
@@ -221,20 +221,33 @@ namespace DevExpress.Xpf.Bars
 
         public static void SetItemLinkIndex(DependencyObject element, int value) => element.SetValue(ItemLinkIndexProperty, value);
 
-        /// <summary>Applies the change to a menu's items.</summary>
-        public abstract void Apply(ItemsControl menu);
+        /// <summary>Applies the change to a menu's links.</summary>
+        public abstract void Apply(PopupMenu menu);
     }
 
-    /// <summary>Removes the menu item named ElementName.</summary>
+    /// <summary>Removes the links whose item is named ElementName.</summary>
     public class RemoveAction : BarItemLinkActionBase
     {
         public string ElementName { get; set; }
 
-        public override void Apply(ItemsControl menu)
+        public override void Apply(PopupMenu menu)
         {
-            for (int i = menu.Items.Count - 1; i >= 0; i--)
-                if (menu.Items[i] is FrameworkElement element && element.Name == ElementName)
-                    menu.Items.RemoveAt(i);
+            for (int i = menu.ItemLinks.Count - 1; i >= 0; i--)
+                if (menu.ItemLinks[i].Item?.Name == ElementName || menu.ItemLinks[i].Name == ElementName)
+                    menu.ItemLinks.RemoveAt(i);
+        }
+    }
+
+    /// <summary>Removes the item named ItemName and every link to it.</summary>
+    public class RemoveBarItemAndLinkAction : BarItemLinkActionBase
+    {
+        public string ItemName { get; set; }
+
+        public override void Apply(PopupMenu menu)
+        {
+            for (int i = menu.ItemLinks.Count - 1; i >= 0; i--)
+                if (menu.ItemLinks[i].Item?.Name == ItemName)
+                    menu.ItemLinks.RemoveAt(i);
         }
     }
 }

@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
+using Point = System.Windows.Point;
 using DragEventArgs = System.Windows.DragEventArgs;
 using DragDropEffects = System.Windows.DragDropEffects;
 using DevExpress.Data;
@@ -174,6 +175,10 @@ namespace DevExpress.Xpf.Grid
                 _ => TreeListViewHitTest.None,
             });
 
+        public new TreeListViewHitInfo CalcHitInfo(Point point) => (TreeListViewHitInfo)base.CalcHitInfo(point);
+
+        public new TreeListViewHitInfo CalcHitInfo(DependencyObject d) => (TreeListViewHitInfo)base.CalcHitInfo(d);
+
         /// <summary>Raises DragRecordOver for a record dragged over target; returns the effects handlers allow.</summary>
         internal DragDropEffects RaiseDragRecordOver(object target, DropPosition position, DragEventArgs e)
         {
@@ -289,7 +294,7 @@ namespace DevExpress.Xpf.Grid.TreeList
 {
     public class TreeListShowingEditorEventArgs : ShowingEditorEventArgs
     {
-        public TreeListShowingEditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column, TreeListNode node)
+        public TreeListShowingEditorEventArgs(DataViewBase source, int rowHandle, GridColumn column, TreeListNode node)
             : base(source, rowHandle, column) { Node = node; }
 
         public TreeListNode Node { get; }
@@ -299,7 +304,7 @@ namespace DevExpress.Xpf.Grid.TreeList
 
     public class TreeListEditorEventArgs : EditorEventArgs
     {
-        public TreeListEditorEventArgs(DataViewBase source, int rowHandle, ColumnBase column, FrameworkElement editor, TreeListNode node)
+        public TreeListEditorEventArgs(DataViewBase source, int rowHandle, GridColumn column, FrameworkElement editor, TreeListNode node)
             : base(source, rowHandle, column, editor) { Node = node; }
 
         public TreeListNode Node { get; }
