@@ -97,20 +97,34 @@ namespace DevExpress.Xpf.Core
         public void ShowOnStartup()
         {
             if (_dispatcher != null) return;
+            Exception failure = null;
             using var ready = new ManualResetEventSlim();
             var thread = new Thread(() =>
             {
-                _dispatcher = Dispatcher.CurrentDispatcher;
-                _window = _createWindow();
-                _window.Closed += (_, _) => _dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
-                _window.Show();
-                ready.Set();
-                Dispatcher.Run();
+                var dispatcher = Dispatcher.CurrentDispatcher;
+                try
+                {
+                    _window = _createWindow();
+                    _window.Closed += (_, _) => dispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
+                    _window.Show();
+                    _dispatcher = dispatcher;
+                }
+                catch (Exception e)
+                {
+                    failure = e;
+                    _window = null;
+                }
+                finally
+                {
+                    ready.Set();
+                }
+                if (failure == null) Dispatcher.Run();
             });
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
             ready.Wait();
+            if (failure != null) throw new InvalidOperationException("The splash screen could not be shown.", failure);
             lock (Open) Open.Add(this);
         }
 

@@ -339,6 +339,7 @@ namespace DevExpress.Xpf.Docking
                     }
                 Rebuild();
             };
+            AddLogicalChild(_layout);
             AddVisualChild(_layout);
         }
 
@@ -375,7 +376,8 @@ namespace DevExpress.Xpf.Docking
 
         internal override FrameworkElement Presenter => _layout;
 
-        protected override IEnumerator LogicalChildren => Items.ToList().GetEnumerator();
+        /// <summary>The panel that holds the shown items (their logical and visual parent).</summary>
+        protected override IEnumerator LogicalChildren => new object[] { Presenter }.GetEnumerator();
 
         /// <summary>Every layout item below this group, depth first.</summary>
         internal IEnumerable<BaseLayoutItem> Descendants()
@@ -390,7 +392,6 @@ namespace DevExpress.Xpf.Docking
 
         internal virtual void Rebuild()
         {
-            foreach (var child in _layout.Children.OfType<BaseLayoutItem>().ToList()) RemoveLogicalChild(child);
             _layout.Children.Clear();
             _layout.RowDefinitions.Clear();
             _layout.ColumnDefinitions.Clear();
@@ -411,7 +412,6 @@ namespace DevExpress.Xpf.Docking
                     System.Windows.Controls.Grid.SetRow(item, i);
                     System.Windows.Controls.Grid.SetColumn(item, 0);
                 }
-                AddLogicalChild(item);
                 _layout.Children.Add(item);
             }
         }
@@ -430,6 +430,8 @@ namespace DevExpress.Xpf.Docking
             _frame.Children.Add(_tabs);
             _frame.Children.Add(_body);
             RemoveVisualChild(base.Presenter);
+            RemoveLogicalChild(base.Presenter);
+            AddLogicalChild(_frame);
             AddVisualChild(_frame);
         }
 
@@ -438,7 +440,6 @@ namespace DevExpress.Xpf.Docking
         internal override void Rebuild()
         {
             if (_frame == null) return;
-            if (_body.Child is BaseLayoutItem old) RemoveLogicalChild(old);
             _body.Child = null;
             _tabs.Children.Clear();
             var shown = Items.Where(i => !i.IsClosed).ToList();
@@ -458,7 +459,6 @@ namespace DevExpress.Xpf.Docking
             }
             if (selected != null && !selected.IsClosed)
             {
-                AddLogicalChild(selected);
                 _body.Child = selected;
             }
         }
@@ -684,6 +684,7 @@ namespace DevExpress.Xpf.Docking
                 if (e.NewItems != null) foreach (AutoHideGroup group in e.NewItems) { group.OwnerManager = this; group.IsAutoHidden = true; }
             };
             SetDockLayoutManager(this, this);
+            AddLogicalChild(_host);
             AddVisualChild(_host);
             AddHandler(PreviewMouseRightButtonUpEvent, new System.Windows.Input.MouseButtonEventHandler((_, e) =>
             {
@@ -834,13 +835,12 @@ namespace DevExpress.Xpf.Docking
 
         private void OnLayoutRootChanged(LayoutGroup oldRoot, LayoutGroup newRoot)
         {
-            if (oldRoot != null) { oldRoot.OwnerManager = null; RemoveLogicalChild(oldRoot); }
+            if (oldRoot != null) oldRoot.OwnerManager = null;
             _host.Child = null;
             if (newRoot != null)
             {
                 newRoot.Parent?.Items.Remove(newRoot);
                 newRoot.OwnerManager = this;
-                AddLogicalChild(newRoot);
                 _host.Child = newRoot;
             }
         }
@@ -884,8 +884,7 @@ namespace DevExpress.Xpf.Docking
             }
         }
 
-        protected override IEnumerator LogicalChildren =>
-            LayoutRoot == null ? Enumerable.Empty<object>().GetEnumerator() : new object[] { LayoutRoot }.GetEnumerator();
+        protected override IEnumerator LogicalChildren => new object[] { _host }.GetEnumerator();
 
         protected override int VisualChildrenCount => 1;
 

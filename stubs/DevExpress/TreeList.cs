@@ -353,9 +353,16 @@ namespace DevExpress.Xpf.Grid.TreeList
         {
             var expanded = new HashSet<object>(new TreeListNodeIterator(Nodes, false).Where(n => n.IsExpanded && n.Content != null).Select(n => n.Content));
             DataSource = dataSource;
+            var helper = CreateDataHelper();
+            if (helper is TreeListUnboundDataHelper)
+            {
+                // Unbound: the nodes are the ones the code added; they are kept as they are.
+                NodesInfo.CreateCache();
+                return;
+            }
             Nodes.Clear();
             _nextId = 0;
-            CreateDataHelper().BuildNodes(Nodes);
+            helper.BuildNodes(Nodes);
             foreach (var node in new TreeListNodeIterator(Nodes, false))
                 if (node.Content != null && expanded.Contains(node.Content)) node.IsExpanded = true;
             NodesInfo.CreateCache();
