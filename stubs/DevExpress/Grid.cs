@@ -133,7 +133,7 @@ namespace DevExpress.Xpf.Grid
 
         public event EventHandler<SubstituteFilterEventArgs> SubstituteFilter;
 
-        /// <summary>Sorts by column alone (or adds it after the sorted columns when keep is true).</summary>
+        /// <summary>Sorts by column, after the columns already sorted (sortOrder None takes it out of the sort).</summary>
         public void SortBy(ColumnBase column, ColumnSortOrder sortOrder = ColumnSortOrder.Ascending)
         {
             if (column == null) return;
@@ -171,7 +171,7 @@ namespace DevExpress.Xpf.Grid
         }
 
         internal IEnumerable<GridColumn> AllColumns()
-            => this is GridControl grid ? Columns.Concat(grid.Bands.SelectMany(b => b.Columns)) : Columns;
+            => this is GridControl grid ? Columns.Concat(grid.Bands.SelectMany(b => b.AllBandColumns())) : Columns;
 
         public event EventHandler ItemsSourceChanged;
         public event EventHandler SelectedItemChanged;
@@ -311,7 +311,7 @@ namespace DevExpress.Xpf.Grid
             _bands.CollectionChanged += (_, e) =>
             {
                 if (e.NewItems != null)
-                    foreach (GridControlBand band in e.NewItems) band.Owner = this;
+                    foreach (GridControlBand band in e.NewItems) band.SetOwner(this);
                 View?.RefreshColumns();
             };
             Loaded += (_, _) => { if (View == null) View = new TableView(); };
@@ -546,6 +546,16 @@ namespace DevExpress.Xpf.Grid
         }
 
         public GridColumnCollection Columns => _columns;
+
+        /// <summary>The columns of this band and of the bands nested under it.</summary>
+        internal IEnumerable<GridColumn> AllBandColumns() => _columns.Concat(Bands.SelectMany(b => b.AllBandColumns()));
+
+        internal void SetOwner(DataControlBase owner)
+        {
+            Owner = owner;
+            foreach (var column in _columns) column.Owner = owner;
+            foreach (var band in Bands) band.SetOwner(owner);
+        }
     }
 
     /// <summary>Base of the views: shows the grid's rows and raises the editing and click events.</summary>
@@ -578,6 +588,13 @@ namespace DevExpress.Xpf.Grid
                 finally { _syncingSelection = false; }
             };
             _table.MouseDoubleClick += (_, e) => OnRowDoubleClick(e);
+            _table.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((_, e) =>
+            {
+                // Rows scroll by item, so the vertical offset is the index of the first shown row.
+                _trackingScroll = true;
+                try { TopRowIndex = (int)e.VerticalOffset; }
+                finally { _trackingScroll = false; }
+            }));
             _table.LoadingRow += (_, e) => OnLoadingRow(e.Row);
             _table.AddHandler(ContextMenuOpeningEvent, new ContextMenuEventHandler((_, e) =>
             {
@@ -617,7 +634,25 @@ namespace DevExpress.Xpf.Grid
 
         public static readonly DependencyProperty TopRowIndexProperty = DependencyProperty.Register(
             nameof(TopRowIndex), typeof(int), typeof(DataViewBase),
-            new PropertyMetadata(0, (d, e) => ((DataViewBase)d).ScrollIntoView((int)e.NewValue)));
+            new PropertyMetadata(0, (d, e) => ((DataViewBase)d).OnTopRowIndexChanged((int)e.NewValue)));
+
+        private bool _trackingScroll;
+
+        private void OnTopRowIndexChanged(int index)
+        {
+            if (_trackingScroll) return;
+            var viewer = FindScrollViewer(_table);
+            if (viewer != null) viewer.ScrollToVerticalOffset(index);
+            else ScrollIntoView(index);
+        }
+
+        private static ScrollViewer FindScrollViewer(DependencyObject d)
+        {
+            if (d is ScrollViewer viewer) return viewer;
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(d); i++)
+                if (FindScrollViewer(VisualTreeHelper.GetChild(d, i)) is { } found) return found;
+            return null;
+        }
 
         public static readonly DependencyProperty RowStyleProperty = DependencyProperty.Register(
             nameof(RowStyle), typeof(Style), typeof(DataViewBase),
@@ -688,19 +723,27 @@ namespace DevExpress.Xpf.Grid
             DataGridRow row = null;
             DataGridCell cell = null;
             System.Windows.Controls.Primitives.DataGridColumnHeader header = null;
+            bool expandButton = false;
             for (var current = d; current != null && current != this; current = VisualTreeHelper.GetParent(current) ?? LogicalTreeHelper.GetParent(current))
             {
+                expandButton |= current is FrameworkElement { Name: ExpandButtonName };
                 cell ??= current as DataGridCell;
                 row ??= current as DataGridRow;
                 header ??= current as System.Windows.Controls.Primitives.DataGridColumnHeader;
             }
             var column = ColumnOf(cell?.Column ?? header?.Column);
             int rowHandle = row == null ? DataControlBase.InvalidRowHandle : row.GetIndex();
-            var hit = header != null ? HitArea.ColumnHeader : cell != null ? HitArea.RowCell : row != null ? HitArea.Row : d != null ? HitArea.DataArea : HitArea.None;
+            var hit = header != null ? HitArea.ColumnHeader : expandButton && row != null ? HitArea.ExpandButton : cell != null && column != null ? HitArea.RowCell : row != null ? HitArea.Row : d != null ? HitArea.DataArea : HitArea.None;
             return CreateHitInfo(rowHandle, column, hit);
         }
 
-        internal enum HitArea { None, DataArea, Row, RowCell, ColumnHeader }
+        internal enum HitArea { None, DataArea, Row, RowCell, ColumnHeader, ExpandButton }
+
+        /// <summary>The name of the expand button a tree view puts in front of each row.</summary>
+        internal const string ExpandButtonName = "PART_ExpandButton";
+
+        /// <summary>Columns a view shows before the grid's columns (the tree's expand column).</summary>
+        protected virtual IEnumerable<DataGridColumn> LeadingColumns() => Enumerable.Empty<DataGridColumn>();
 
         internal abstract GridViewHitInfoBase CreateHitInfo(int rowHandle, GridColumn column, HitArea area);
 
@@ -851,7 +894,7 @@ namespace DevExpress.Xpf.Grid
         {
             if (Grid == null) return Enumerable.Empty<GridColumn>();
             var bands = Grid is GridControl grid ? grid.Bands.Where(b => b.Visible).OrderBy(b => b.VisibleIndex) : Enumerable.Empty<GridControlBand>();
-            return Grid.Columns.Concat(bands.SelectMany(b => b.Columns))
+            return Grid.Columns.Concat(bands.SelectMany(b => b.AllBandColumns()))
                 .Where(c => c.Visible)
                 .Select((c, i) => (c, i))
                 .OrderBy(t => t.c.Fixed == FixedStyle.Left ? 0 : t.c.Fixed == FixedStyle.Right ? 2 : 1)
@@ -871,6 +914,7 @@ namespace DevExpress.Xpf.Grid
             _table.Columns.Clear();
             _columnMap.Clear();
             _table.IsReadOnly = !AllowEditing;
+            foreach (var leading in LeadingColumns()) _table.Columns.Add(leading);
             foreach (var column in ShownColumns())
             {
                 DataGridColumn shown;
@@ -957,7 +1001,9 @@ namespace DevExpress.Xpf.Grid
 
         protected override void OnRowDoubleClick(MouseButtonEventArgs e)
         {
-            var args = new RowDoubleClickEventArgs(this, FocusedRowHandle, e);
+            var hit = CalcHitInfo(e.OriginalSource as DependencyObject);
+            if (!hit.InRow) return;
+            var args = new RowDoubleClickEventArgs(this, hit.RowHandle, e);
             RowDoubleClick?.Invoke(this, args);
             if (args.Handled) e.Handled = true;
         }
@@ -966,7 +1012,7 @@ namespace DevExpress.Xpf.Grid
             => new TableViewHitInfo(rowHandle, column, area switch
             {
                 HitArea.RowCell => TableViewHitTest.RowCell,
-                HitArea.Row => TableViewHitTest.Row,
+                HitArea.Row or HitArea.ExpandButton => TableViewHitTest.Row,
                 HitArea.ColumnHeader => TableViewHitTest.ColumnHeader,
                 HitArea.DataArea => TableViewHitTest.DataArea,
                 _ => TableViewHitTest.None,

@@ -170,6 +170,7 @@ namespace DevExpress.Xpf.Grid
             {
                 HitArea.RowCell => TreeListViewHitTest.RowCell,
                 HitArea.Row => TreeListViewHitTest.Row,
+                HitArea.ExpandButton => TreeListViewHitTest.ExpandButton,
                 HitArea.ColumnHeader => TreeListViewHitTest.ColumnHeader,
                 HitArea.DataArea => TreeListViewHitTest.DataArea,
                 _ => TreeListViewHitTest.None,
@@ -198,7 +199,13 @@ namespace DevExpress.Xpf.Grid
             => rowHandle >= 0 && rowHandle < _shownNodes.Count ? _shownNodes[rowHandle] : null;
 
         public TreeListNode GetNodeByContent(object content)
-            => new TreeListNodeIterator(Nodes, false).FirstOrDefault(n => Equals(n.Content, content));
+        {
+            if (content == null) return null;
+            if (_shownByContent.TryGetValue(content, out var shown)) return shown;
+            return new TreeListNodeIterator(Nodes, false).FirstOrDefault(n => Equals(n.Content, content));
+        }
+
+        private Dictionary<object, TreeListNode> _shownByContent = new Dictionary<object, TreeListNode>();
 
         public void ExpandNode(int rowHandle) => SetExpanded(GetNodeByRowHandle(rowHandle), true);
 
@@ -254,6 +261,54 @@ namespace DevExpress.Xpf.Grid
 
         protected override bool SortsFlat => false;
 
+        /// <summary>A column with each row's expand button, indented by the node's level.</summary>
+        protected override IEnumerable<System.Windows.Controls.DataGridColumn> LeadingColumns()
+        {
+            var button = new FrameworkElementFactory(typeof(System.Windows.Controls.Primitives.ToggleButton));
+            button.Name = ExpandButtonName;
+            button.SetValue(FrameworkElement.WidthProperty, 16d);
+            button.SetValue(FrameworkElement.HeightProperty, 16d);
+            button.SetBinding(FrameworkElement.MarginProperty, new System.Windows.Data.Binding { Converter = new NodeConverter(this, n => new Thickness(n.Level * 12, 0, 0, 0)) });
+            button.SetBinding(UIElement.VisibilityProperty, new System.Windows.Data.Binding { Converter = new NodeConverter(this, n =>
+                n.IsExpandButtonVisible == DevExpress.Utils.DefaultBoolean.True || (n.IsExpandButtonVisible == DevExpress.Utils.DefaultBoolean.Default && n.HasChildren)
+                    ? Visibility.Visible : Visibility.Hidden) });
+            button.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, new System.Windows.Data.Binding { Mode = System.Windows.Data.BindingMode.OneWay, Converter = new NodeConverter(this, n => n.IsExpanded) });
+            button.AddHandler(System.Windows.Controls.Primitives.ButtonBase.ClickEvent, new RoutedEventHandler((sender, _) =>
+            {
+                var node = GetNodeByContent(((FrameworkElement)sender).DataContext);
+                if (node != null) SetExpanded(node, !node.IsExpanded);
+            }));
+            yield return new System.Windows.Controls.DataGridTemplateColumn
+            {
+                CellTemplate = new DataTemplate { VisualTree = button },
+                CanUserResize = false,
+                CanUserReorder = false,
+                CanUserSort = false,
+            };
+        }
+
+        /// <summary>Reads a value of the node behind a shown row.</summary>
+        private sealed class NodeConverter : System.Windows.Data.IValueConverter
+        {
+            private readonly TreeListView _view;
+            private readonly Func<TreeListNode, object> _read;
+
+            public NodeConverter(TreeListView view, Func<TreeListNode, object> read)
+            {
+                _view = view;
+                _read = read;
+            }
+
+            public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            {
+                var node = _view.GetNodeByContent(value);
+                return node == null ? DependencyProperty.UnsetValue : _read(node);
+            }
+
+            public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+                => throw new NotSupportedException();
+        }
+
         protected override IEnumerable<object> ShapeRows(IList<object> rows)
         {
             DataProvider.Controller.Rebuild(Grid?.ItemsSource);
@@ -267,7 +322,12 @@ namespace DevExpress.Xpf.Grid
             }
             foreach (var node in new TreeListNodeIterator(Nodes, false)) NodeChanged?.Invoke(this, new TreeListNodeChangedEventArgs(node, NodeChangeType.Add));
             _shownNodes = new TreeListNodeIterator(Nodes, true).ToList();
-            for (int i = 0; i < _shownNodes.Count; i++) _shownNodes[i].RowHandle = i;
+            _shownByContent = new Dictionary<object, TreeListNode>();
+            for (int i = 0; i < _shownNodes.Count; i++)
+            {
+                _shownNodes[i].RowHandle = i;
+                if (_shownNodes[i].Content != null) _shownByContent.TryAdd(_shownNodes[i].Content, _shownNodes[i]);
+            }
             return _shownNodes.Select(n => n.Content);
         }
 
@@ -283,7 +343,9 @@ namespace DevExpress.Xpf.Grid
 
         protected override void OnRowDoubleClick(MouseButtonEventArgs e)
         {
-            var args = new RowDoubleClickEventArgs(this, FocusedRowHandle, e);
+            var hit = CalcHitInfo(e.OriginalSource as DependencyObject);
+            if (!hit.InRow) return;
+            var args = new RowDoubleClickEventArgs(this, hit.RowHandle, e);
             RowDoubleClick?.Invoke(this, args);
             if (args.Handled) e.Handled = true;
         }
