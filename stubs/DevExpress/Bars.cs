@@ -152,8 +152,6 @@ namespace DevExpress.Xpf.Bars
 
         public event ItemClickEventHandler ItemClick;
 
-        public IReadOnlyList<BarItemLinkBase> Links => _links;
-
         public BarItemLink CreateLink()
         {
             var link = new BarItemLink(this);
@@ -392,13 +390,11 @@ namespace DevExpress.Xpf.Bars
         public string Caption { get; set; }
         public BarDockInfo DockInfo { get; }
         public BarItemLinkCollection ItemLinks { get; }
-        public bool IsMainMenu { get; set; }
         public DevExpress.Utils.DefaultBoolean UseWholeRow { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
         public DevExpress.Utils.DefaultBoolean AllowQuickCustomization { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
         public DevExpress.Utils.DefaultBoolean AllowHide { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
         public bool AllowCustomizationMenu { get; set; } = true;
         public bool AllowRemove { get; set; } = true;
-        public bool ShowDragWidget { get; set; } = true;
 
         public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register(
             nameof(Visible), typeof(bool), typeof(Bar), new PropertyMetadata(true, (d, e) => ((Bar)d).Manager?.Relayout()));

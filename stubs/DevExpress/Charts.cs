@@ -1,4 +1,4 @@
-// Stands in for the DevExpress WPF charts (DevExpress.Xpf.Charts): the chart control, its XY diagram,
+// Stands in for the DevExpress WPF library (charts: DevExpress.Xpf.Charts): the chart control, its XY diagram,
 // axes and the range an axis shows. Written from the project's calls only.
 using System.Windows;
 using System.Windows.Controls;

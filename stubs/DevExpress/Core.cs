@@ -20,7 +20,6 @@ namespace DevExpress.Xpf.Core
     public class LightweightTheme
     {
         public static readonly LightweightTheme Win11Dark = new LightweightTheme("Win11Dark");
-        public static readonly LightweightTheme Win11Light = new LightweightTheme("Win11Light");
 
         public LightweightTheme(string name) { Name = name; }
 
@@ -34,17 +33,10 @@ namespace DevExpress.Xpf.Core
     {
         private static string _applicationThemeName;
 
-        public static event EventHandler ApplicationThemeChanged;
-
         public static string ApplicationThemeName
         {
             get => _applicationThemeName;
-            set
-            {
-                if (_applicationThemeName == value) return;
-                _applicationThemeName = value;
-                ApplicationThemeChanged?.Invoke(null, EventArgs.Empty);
-            }
+            set => _applicationThemeName = value;
         }
     }
 

@@ -1,4 +1,4 @@
-// Stands in for the DevExpress data library (DevExpress.Data and its TreeList/Helpers/Filtering
+// Stands in for the DevExpress WPF library (data layer: DevExpress.Data and its TreeList/Helpers/Filtering
 // namespaces, and DevExpress.XtraGrid): sort orders, unbound column info and the evaluator of unbound
 // expressions. Written from the project's calls only.
 using System;

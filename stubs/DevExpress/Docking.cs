@@ -115,6 +115,12 @@ namespace DevExpress.Xpf.Docking
     /// <summary>Base of everything the dock layout manager lays out.</summary>
     public abstract class BaseLayoutItem : Control
     {
+        protected BaseLayoutItem()
+        {
+            // Elements inside the item inherit it, so they can find the item that hosts them.
+            DockLayoutManager.SetLayoutItem(this, this);
+        }
+
         private static DependencyProperty Reg<T>(string name, T defaultValue)
             => DependencyProperty.Register(name, typeof(T), typeof(BaseLayoutItem),
                 new FrameworkPropertyMetadata(defaultValue, (d, e) => ((BaseLayoutItem)d).OnItemPropertyChanged(e)));
@@ -251,6 +257,38 @@ namespace DevExpress.Xpf.Docking
             _frame.Children.Add(_body);
             AddVisualChild(_frame);
             UpdateHeader();
+            header.MouseLeftButtonDown += (_, e) =>
+            {
+                if (!AllowDrag) return;
+                _dragStart = e.GetPosition(this);
+                header.CaptureMouse();
+            };
+            header.MouseMove += (_, e) =>
+            {
+                if (_dragStart == null || e.LeftButton != System.Windows.Input.MouseButtonState.Pressed) return;
+                var delta = e.GetPosition(this) - _dragStart.Value;
+                if (!_dragging && Math.Abs(delta.X) < SystemParameters.MinimumHorizontalDragDistance && Math.Abs(delta.Y) < SystemParameters.MinimumVerticalDragDistance) return;
+                _dragging = true;
+                var dragging = new DockItemDraggingEventArgs(this, PointToScreen(e.GetPosition(this)));
+                Manager?.RaiseDockItemDragging(dragging);
+                if (dragging.Cancel) EndDrag(header);
+            };
+            header.MouseLeftButtonUp += (_, e) =>
+            {
+                var dropped = _dragging;
+                EndDrag(header);
+                if (dropped) Manager?.DropItem(this, PointToScreen(e.GetPosition(this)));
+            };
+        }
+
+        private Point? _dragStart;
+        private bool _dragging;
+
+        private void EndDrag(UIElement header)
+        {
+            _dragStart = null;
+            _dragging = false;
+            if (header.IsMouseCaptured) header.ReleaseMouseCapture();
         }
 
         public object Content
@@ -712,8 +750,6 @@ namespace DevExpress.Xpf.Docking
         public ObservableCollection<LayoutPanel> ClosedPanels { get; }
         public DockController DockController { get; }
 
-        public bool IsUpdateLocked => _updateDepth > 0;
-
         /// <summary>Window: float windows belong to the main window; Desktop: they are free top-level windows.</summary>
         public FloatingMode FloatingMode { get; set; }
 
@@ -760,16 +796,23 @@ namespace DevExpress.Xpf.Docking
             }
         }
 
-        public IEnumerable<LayoutPanel> GetItems() => AllItems().OfType<LayoutPanel>();
-
         /// <summary>Writes the layout (items by name, with their group, orientation and float placement).</summary>
         public void SaveLayoutToStream(Stream stream)
         {
             var writer = new StreamWriter(stream);
+            var invariant = System.Globalization.CultureInfo.InvariantCulture;
             foreach (var item in AllItems())
+            {
+                // Each property is written only when no AllowProperty handler vetoes it.
+                bool orientation = item is LayoutGroup && DevExpress.Xpf.Core.Serialization.DXSerializer.IsPropertyAllowed(this, LayoutGroup.OrientationProperty);
+                bool placement = item is FloatGroup
+                    && DevExpress.Xpf.Core.Serialization.DXSerializer.IsPropertyAllowed(this, FloatGroup.FloatLocationProperty)
+                    && DevExpress.Xpf.Core.Serialization.DXSerializer.IsPropertyAllowed(this, BaseLayoutItem.FloatSizeProperty);
+                var f = item as FloatGroup;
                 writer.WriteLine(string.Join("\t", item.GetType().Name, item.Name, item.Parent?.Name ?? "",
-                    (item as LayoutGroup)?.Orientation.ToString() ?? "",
-                    item is FloatGroup f ? $"{f.FloatLocation.X},{f.FloatLocation.Y},{f.FloatSize.Width},{f.FloatSize.Height}" : ""));
+                    orientation ? ((LayoutGroup)item).Orientation.ToString() : "",
+                    placement ? string.Format(invariant, "{0},{1},{2},{3}", f.FloatLocation.X, f.FloatLocation.Y, f.FloatSize.Width, f.FloatSize.Height) : ""));
+            }
             writer.Flush();
         }
 
@@ -795,6 +838,36 @@ namespace DevExpress.Xpf.Docking
                     floatGroup.FloatSize = new Size(w, h);
                 }
             }
+        }
+
+        /// <summary>
+        /// Docks a dragged item at the item under screenPoint: near an edge of the target it docks
+        /// beside it, in the middle it joins it as a tab; ShowingDockHints handlers may hide either.
+        /// </summary>
+        internal void DropItem(BaseLayoutItem item, Point screenPoint)
+        {
+            if (!item.AllowDock || !IsLoaded) return;
+            var local = PointFromScreen(screenPoint);
+            var target = FindItem(InputHitTest(local) as DependencyObject);
+            if (target == null || target == item || IsInside(target, item) || !target.AllowDockToCurrentItem) return;
+            var bounds = target.TransformToAncestor(this).TransformBounds(new Rect(target.RenderSize));
+            double fx = (local.X - bounds.Left) / Math.Max(1, bounds.Width), fy = (local.Y - bounds.Top) / Math.Max(1, bounds.Height);
+            var (type, hint) = fx < 0.25 ? (DockType.Left, DockHint.GuideLeft)
+                : fx > 0.75 ? (DockType.Right, DockHint.GuideRight)
+                : fy < 0.25 ? (DockType.Top, DockHint.GuideTop)
+                : fy > 0.75 ? (DockType.Bottom, DockHint.GuideBottom)
+                : (DockType.Fill, DockHint.Center);
+            var hints = new ShowingDockHintsEventArgs(item, target);
+            RaiseShowingDockHints(hints);
+            if (hints.IsHidden(hint)) return;
+            DockController.Dock(item, target, type);
+        }
+
+        private static bool IsInside(BaseLayoutItem item, BaseLayoutItem group)
+        {
+            for (var current = item.Parent; current != null; current = current.Parent)
+                if (current == group) return true;
+            return false;
         }
 
         private static BaseLayoutItem FindItem(DependencyObject d)
@@ -998,7 +1071,7 @@ namespace DevExpress.Xpf.Docking.Base
         public void Hide(DockHint hint) => _hidden.Add(hint);
         public void Show(DockHint hint) => _hidden.Remove(hint);
         public void HideAll() { AllHidden = true; _hidden.Clear(); }
-        public bool IsHidden(DockHint hint) => AllHidden || _hidden.Contains(hint);
+        internal bool IsHidden(DockHint hint) => AllHidden || _hidden.Contains(hint);
     }
 
     public delegate void ShowingDockHintsEventHandler(object sender, ShowingDockHintsEventArgs e);

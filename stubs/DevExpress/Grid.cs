@@ -125,12 +125,6 @@ namespace DevExpress.Xpf.Grid
             }
         }
 
-        public string FilterString
-        {
-            get => _filterCriteria?.ToString() ?? string.Empty;
-            set => FilterCriteria = string.IsNullOrEmpty(value) ? null : CriteriaOperator.Parse(value);
-        }
-
         public event EventHandler<SubstituteFilterEventArgs> SubstituteFilter;
 
         /// <summary>Sorts by column, after the columns already sorted (sortOrder None takes it out of the sort).</summary>
@@ -197,13 +191,7 @@ namespace DevExpress.Xpf.Grid
             return rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
         }
 
-        public int GetRowHandleByListIndex(int listIndex) => listIndex;
-
-        public int GetListIndexByRowHandle(int rowHandle) => rowHandle;
-
         public int GetRowVisibleIndexByHandle(int rowHandle) => rowHandle;
-
-        public int GetRowHandleByVisibleIndex(int visibleIndex) => visibleIndex;
 
         public object GetCellValue(int rowHandle, string fieldName) => ReadField(GetRow(rowHandle), fieldName);
 
@@ -214,17 +202,6 @@ namespace DevExpress.Xpf.Grid
         public void RefreshData() => View?.RefreshRows();
 
         public void RefreshRow(int rowHandle) => View?.RefreshRows();
-
-        public void BeginDataUpdate() => _dataUpdateDepth++;
-
-        public void EndDataUpdate()
-        {
-            if (_dataUpdateDepth > 0 && --_dataUpdateDepth == 0) View?.RefreshRows();
-        }
-
-        private int _dataUpdateDepth;
-
-        internal bool IsDataUpdateLocked => _dataUpdateDepth > 0;
 
         internal static object ReadField(object row, string fieldName)
         {
@@ -250,7 +227,7 @@ namespace DevExpress.Xpf.Grid
 
         private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            if (!IsDataUpdateLocked) View?.RefreshRows();
+            View?.RefreshRows();
         }
 
         protected virtual void OnSelectedItemChanged(object oldValue, object newValue)
@@ -497,7 +474,6 @@ namespace DevExpress.Xpf.Grid
         /// <summary>The type of the values of a column that has no field in the row.</summary>
         public Type UnboundDataType { get; set; }
 
-        public string UnboundExpression { get; set; }
 
         public ColumnSortOrder SortOrder
         {
@@ -618,8 +594,6 @@ namespace DevExpress.Xpf.Grid
         }
 
         public DataControlBase Grid { get; internal set; }
-
-        public DataControlBase DataControl => Grid;
 
         public static readonly DependencyProperty FocusedRowHandleProperty = DependencyProperty.Register(
             nameof(FocusedRowHandle), typeof(int), typeof(DataViewBase),

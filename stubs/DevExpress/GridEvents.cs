@@ -276,7 +276,7 @@ namespace DevExpress.Xpf.Core.Serialization
             "AllowProperty", RoutingStrategy.Bubble, typeof(AllowPropertyEventHandler), typeof(DXSerializer));
 
         /// <summary>Raises AllowProperty on element for property; true when no handler vetoes it.</summary>
-        public static bool IsPropertyAllowed(UIElement element, DependencyProperty property)
+        internal static bool IsPropertyAllowed(UIElement element, DependencyProperty property)
         {
             var args = new AllowPropertyEventArgs(AllowPropertyEvent, element, property);
             element.RaiseEvent(args);

@@ -1,4 +1,4 @@
-// Stands in for the DevExpress MVVM library (DevExpress.Mvvm.UI, DevExpress.Mvvm.Native): the
+// Stands in for the DevExpress WPF library (MVVM part: DevExpress.Mvvm.UI, DevExpress.Mvvm.Native): the
 // notification service that shows custom toast windows, and the collection helpers the project
 // calls. Written from the project's calls only.
 using System;

@@ -42,24 +42,12 @@ namespace DevExpress.Xpf.Grid
 
         public TreeListNodeCollection Nodes { get; }
 
-        public TreeListNode ParentNode { get; internal set; }
+        internal TreeListNode ParentNode { get; set; }
 
-        public bool HasChildren => Nodes.Count > 0;
+        internal bool HasChildren => Nodes.Count > 0;
 
         /// <summary>Whether the expand button shows: Default shows it for nodes with children.</summary>
         public DevExpress.Utils.DefaultBoolean IsExpandButtonVisible { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
-
-        public void ExpandAll()
-        {
-            IsExpanded = true;
-            foreach (var child in Nodes) child.ExpandAll();
-        }
-
-        public void CollapseAll()
-        {
-            IsExpanded = false;
-            foreach (var child in Nodes) child.CollapseAll();
-        }
     }
 
     public class TreeListNodeCollection : System.Collections.ObjectModel.Collection<TreeListNode>
@@ -210,18 +198,6 @@ namespace DevExpress.Xpf.Grid
         public void ExpandNode(int rowHandle) => SetExpanded(GetNodeByRowHandle(rowHandle), true);
 
         public void CollapseNode(int rowHandle) => SetExpanded(GetNodeByRowHandle(rowHandle), false);
-
-        public void ExpandAllNodes()
-        {
-            foreach (var node in Nodes) node.ExpandAll();
-            RefreshRows();
-        }
-
-        public void CollapseAllNodes()
-        {
-            foreach (var node in Nodes) node.CollapseAll();
-            RefreshRows();
-        }
 
         private void SetExpanded(TreeListNode node, bool expanded)
         {

@@ -1,4 +1,4 @@
-// Stands in for the DevExpress utility library (DevExpress.Utils) and the DevExpress.DataProcessing
+// Stands in for the DevExpress WPF library (utilities: DevExpress.Utils) and the DevExpress.DataProcessing
 // namespace the project imports. Written from the project's calls only.
 namespace DevExpress.Utils
 {
