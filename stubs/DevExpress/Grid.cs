@@ -21,6 +21,7 @@ using DevExpress.Xpf.Editors.Settings;
 using Control = System.Windows.Controls.Control;
 using Point = System.Windows.Point;
 using DataGridCell = System.Windows.Controls.DataGridCell;
+using Brush = System.Windows.Media.Brush;
 using Size = System.Windows.Size;
 using DataGrid = System.Windows.Controls.DataGrid;
 using Binding = System.Windows.Data.Binding;
@@ -578,6 +579,7 @@ namespace DevExpress.Xpf.Grid
                     if (d is System.Windows.Controls.Primitives.DataGridColumnHeader header) { OnHeaderMenu(header, e); break; }
             }));
             _table.CellEditEnding += (_, _) => { IsEditing = false; ActiveEditor = null; };
+            FormatConditions.CollectionChanged += (_, _) => { RefreshColumns(); RefreshRows(); };
             _table.BeginningEdit += (_, e) =>
             {
                 var column = ColumnOf(e.Column);
@@ -670,6 +672,52 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>Conditions that color the cells or rows whose value matches.</summary>
         public FormatConditionCollection FormatConditions { get; } = new FormatConditionCollection();
+
+        /// <summary>Cell style that colors a cell by the conditions on its column's field.</summary>
+        private Style CellStyleFor(GridColumn column)
+        {
+            if (string.IsNullOrEmpty(column.FieldName)) return null;
+            var style = new Style(typeof(DataGridCell));
+            foreach (var (property, pick) in new (DependencyProperty, Func<Format, Brush>)[]
+            {
+                (Control.BackgroundProperty, f => f.Background),
+                (Control.ForegroundProperty, f => f.Foreground),
+            })
+            {
+                var binding = new MultiBinding { Converter = new CellConditionConverter(this, column.FieldName, pick) };
+                binding.Bindings.Add(new Binding(BindingPathOf(column)));
+                binding.Bindings.Add(new Binding());
+                style.Setters.Add(new Setter(property, binding));
+            }
+            return style;
+        }
+
+        /// <summary>The brush of the last matching cell condition of a field (or no value, to keep the default).</summary>
+        private sealed class CellConditionConverter : IMultiValueConverter
+        {
+            private readonly DataViewBase _view;
+            private readonly string _fieldName;
+            private readonly Func<Format, Brush> _pick;
+
+            public CellConditionConverter(DataViewBase view, string fieldName, Func<Format, Brush> pick)
+            {
+                _view = view;
+                _fieldName = fieldName;
+                _pick = pick;
+            }
+
+            public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            {
+                Brush result = null;
+                foreach (var condition in _view.FormatConditions)
+                    if (!condition.ApplyToRow && condition.Format != null && condition.FieldName == _fieldName && condition.Matches(values[0]))
+                        result = _pick(condition.Format) ?? result;
+                return result ?? DependencyProperty.UnsetValue;
+            }
+
+            public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+                => throw new NotSupportedException();
+        }
 
         /// <summary>Lets handlers set a row's Background/Foreground.</summary>
         public event CustomRowAppearanceEventHandler CustomRowAppearance;
@@ -912,6 +960,7 @@ namespace DevExpress.Xpf.Grid
                     shown = new DataGridTextColumn { Binding = binding };
                 }
                 shown.Header = column.Header ?? column.FieldName;
+                if (FormatConditions.Any(c => !c.ApplyToRow && c.FieldName == column.FieldName)) shown.CellStyle = CellStyleFor(column);
                 shown.IsReadOnly = column.ReadOnly;
                 shown.Width = column.Width.ToDataGridLength();
                 shown.MinWidth = column.MinWidth;
