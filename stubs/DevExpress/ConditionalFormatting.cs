@@ -41,8 +41,8 @@ namespace DevExpress.Xpf.Core.ConditionalFormatting
         public Format Format { get; set; }
         public bool IsEnabled { get; set; } = true;
 
-        /// <summary>Whether the condition holds for value.</summary>
-        public abstract bool Matches(object value);
+        /// <summary>Whether the condition holds for a cell's value in row.</summary>
+        public abstract bool Matches(object value, object row);
     }
 
     /// <summary>Compares the field's value with Value1 (and Value2 for a range).</summary>
@@ -53,9 +53,23 @@ namespace DevExpress.Xpf.Core.ConditionalFormatting
         public object Value2 { get; set; }
         public string Expression { get; set; }
 
-        public override bool Matches(object value)
+        private string _parsedText;
+        private DevExpress.Data.Filtering.CriteriaOperator _parsed;
+
+        /// <summary>A non-blank Expression ("[Field] op value" criteria) decides alone; else the field's value is compared by ValueRule.</summary>
+        public override bool Matches(object value, object row)
         {
             if (!IsEnabled) return false;
+            if (!string.IsNullOrWhiteSpace(Expression))
+            {
+                if (_parsedText != Expression)
+                {
+                    _parsedText = Expression;
+                    try { _parsed = DevExpress.Data.Filtering.CriteriaOperator.Parse(Expression); }
+                    catch (FormatException) { _parsed = null; }
+                }
+                return _parsed != null && _parsed.Fit(row);
+            }
             int? c1 = Compare(value, Value1), c2 = Compare(value, Value2);
             return ValueRule switch
             {

@@ -710,7 +710,7 @@ namespace DevExpress.Xpf.Grid
             {
                 Brush result = null;
                 foreach (var condition in _view.FormatConditions)
-                    if (!condition.ApplyToRow && condition.Format != null && condition.FieldName == _fieldName && condition.Matches(values[0]))
+                    if (!condition.ApplyToRow && condition.Format != null && condition.FieldName == _fieldName && condition.Matches(values[0], values[1]))
                         result = _pick(condition.Format) ?? result;
                 return result ?? DependencyProperty.UnsetValue;
             }
@@ -778,7 +778,7 @@ namespace DevExpress.Xpf.Grid
             foreach (var condition in FormatConditions)
             {
                 if (!condition.ApplyToRow || condition.Format == null) continue;
-                if (!condition.Matches(DataControlBase.ReadField(data, condition.FieldName))) continue;
+                if (!condition.Matches(DataControlBase.ReadField(data, condition.FieldName), data)) continue;
                 if (condition.Format.Background != null) row.Background = condition.Format.Background;
                 if (condition.Format.Foreground != null) row.Foreground = condition.Format.Foreground;
             }
