@@ -493,35 +493,37 @@ namespace DevExpress.Xpf.Bars
         public PopupMenu()
         {
             ItemLinks = new BarItemLinkCollection();
-            Opened += (_, _) => Fill();
+            Opened += (_, _) =>
+            {
+                var opening = new System.ComponentModel.CancelEventArgs();
+                Opening?.Invoke(this, opening);
+                if (opening.Cancel)
+                {
+                    IsOpen = false;
+                    return;
+                }
+                Fill();
+            };
         }
-
-        /// <summary>Raised before the menu opens; Cancel keeps it closed.</summary>
-        public event System.ComponentModel.CancelEventHandler Opening;
 
         public BarItemLinkCollection ItemLinks { get; }
 
+        /// <summary>Raised as the menu opens; Cancel closes it again.</summary>
+        public event System.ComponentModel.CancelEventHandler Opening;
+
         public void ShowPopup(UIElement placementTarget)
         {
-            var opening = new System.ComponentModel.CancelEventArgs();
-            Opening?.Invoke(this, opening);
-            if (opening.Cancel) return;
             PlacementTarget = placementTarget;
-            Placement = PlacementMode.MousePoint;
+            if (Placement != PlacementMode.Mouse) Placement = PlacementMode.MousePoint;
             IsOpen = true;
         }
 
         public void ClosePopup() => IsOpen = false;
 
-        protected override void OnOpened(RoutedEventArgs e)
-        {
-            base.OnOpened(e);
-        }
-
         private void Fill()
         {
             Items.Clear();
-            foreach (var link in ItemLinks.OfType<BarItemLink>())
+            foreach (var link in ItemLinks.OfType<BarItemLink>().Where(l => l.IsVisible))
                 Items.Add(link.Item.CreateElement(link, true));
         }
     }
