@@ -1,0 +1,1303 @@
+// Stands in for the DevExpress WPF library (DevExpress.Xpf.Grid): the data grid, its columns and
+// bands, and the table and tree views that show its rows. Written from the project's calls only;
+// the grid shows its ItemsSource rows in a WPF DataGrid built from its visible columns.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using System.Windows.Input;
+using System.Windows.Markup;
+using System.Windows.Media;
+using DevExpress.Data;
+using DevExpress.Data.Filtering;
+using DevExpress.Xpf.Core.ConditionalFormatting;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Editors.Settings;
+using Control = System.Windows.Controls.Control;
+using Point = System.Windows.Point;
+using DataGridCell = System.Windows.Controls.DataGridCell;
+using Brush = System.Windows.Media.Brush;
+using Size = System.Windows.Size;
+using DataGrid = System.Windows.Controls.DataGrid;
+using Binding = System.Windows.Data.Binding;
+using Rect = System.Windows.Rect;
+
+namespace DevExpress.Xpf.Grid
+{
+    /// <summary>The columns of a grid or a band.</summary>
+    public class GridColumnCollection : ObservableCollectionCore<GridColumn>
+    {
+        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
+    }
+
+    /// <summary>The bands of a grid.</summary>
+    public class GridControlBandCollection : ObservableCollectionCore<GridControlBand>
+    {
+    }
+
+    /// <summary>Base of the grid control: rows come from ItemsSource, columns from Columns, and the View shows them.</summary>
+    public abstract class DataControlBase : Control
+    {
+        public const int InvalidRowHandle = int.MinValue;
+
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            nameof(ItemsSource), typeof(object), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnItemsSourceChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty SelectedItemProperty = DependencyProperty.Register(
+            nameof(SelectedItem), typeof(object), typeof(DataControlBase),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((DataControlBase)d).OnSelectedItemChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty CurrentItemProperty = DependencyProperty.Register(
+            nameof(CurrentItem), typeof(object), typeof(DataControlBase),
+            new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault,
+                (d, e) => ((DataControlBase)d).RaiseCurrentItemChanged(e.OldValue, e.NewValue)));
+
+        public static readonly DependencyProperty ViewProperty = DependencyProperty.Register(
+            nameof(View), typeof(DataViewBase), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).OnViewChanged((DataViewBase)e.OldValue, (DataViewBase)e.NewValue)));
+
+        private readonly GridColumnCollection _columns = new GridColumnCollection();
+
+        protected DataControlBase()
+        {
+            _columns.CollectionChanged += (_, e) =>
+            {
+                if (e.NewItems != null)
+                    foreach (GridColumn column in e.NewItems) column.Owner = this;
+                View?.RefreshColumns();
+            };
+        }
+
+        public object ItemsSource
+        {
+            get => GetValue(ItemsSourceProperty);
+            set => SetValue(ItemsSourceProperty, value);
+        }
+
+        public object SelectedItem
+        {
+            get => GetValue(SelectedItemProperty);
+            set => SetValue(SelectedItemProperty, value);
+        }
+
+        public object CurrentItem
+        {
+            get => GetValue(CurrentItemProperty);
+            set => SetValue(CurrentItemProperty, value);
+        }
+
+        public DataViewBase View
+        {
+            get => (DataViewBase)GetValue(ViewProperty);
+            set => SetValue(ViewProperty, value);
+        }
+
+        public GridColumnCollection Columns => _columns;
+
+        public static readonly DependencyProperty CurrentColumnProperty = DependencyProperty.Register(
+            nameof(CurrentColumn), typeof(GridColumn), typeof(DataControlBase), new PropertyMetadata(null));
+
+        /// <summary>The column of the focused cell.</summary>
+        public GridColumn CurrentColumn
+        {
+            get => (GridColumn)GetValue(CurrentColumnProperty);
+            set => SetValue(CurrentColumnProperty, value);
+        }
+
+        private CriteriaOperator _filterCriteria;
+
+        /// <summary>The filter of the rows; a SubstituteFilter handler may replace it before it applies.</summary>
+        public CriteriaOperator FilterCriteria
+        {
+            get => _filterCriteria;
+            set
+            {
+                var args = new SubstituteFilterEventArgs(value);
+                SubstituteFilter?.Invoke(this, args);
+                _filterCriteria = args.Filter;
+                View?.RefreshRows();
+            }
+        }
+
+        public event EventHandler<SubstituteFilterEventArgs> SubstituteFilter;
+
+        /// <summary>Sorts by column, after the columns already sorted (sortOrder None takes it out of the sort).</summary>
+        public void SortBy(ColumnBase column, ColumnSortOrder sortOrder = ColumnSortOrder.Ascending)
+        {
+            if (column == null) return;
+            int next = AllColumns().Count(c => c != column && c.SortOrder != ColumnSortOrder.None);
+            column.SortIndex = sortOrder == ColumnSortOrder.None ? -1 : next;
+            column.SortOrder = sortOrder;
+        }
+
+        public void ClearSorting()
+        {
+            foreach (var column in AllColumns())
+            {
+                column.SortOrder = ColumnSortOrder.None;
+                column.SortIndex = -1;
+            }
+        }
+
+        /// <summary>The sorted columns, in sort order.</summary>
+        public System.Collections.ObjectModel.ObservableCollection<GridSortInfo> SortInfo { get; } = new System.Collections.ObjectModel.ObservableCollection<GridSortInfo>();
+
+        public event RoutedEventHandler StartSorting;
+        public event RoutedEventHandler EndSorting;
+
+        internal void RaiseStartSorting() => StartSorting?.Invoke(this, new RoutedEventArgs());
+        internal void RaiseEndSorting() => EndSorting?.Invoke(this, new RoutedEventArgs());
+
+        internal void SyncSortInfo()
+        {
+            var sorted = AllColumns().Where(c => c.SortOrder != ColumnSortOrder.None)
+                .OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex)
+                .Select(c => new GridSortInfo(c.FieldName, c.SortOrder)).ToList();
+            if (sorted.SequenceEqual(SortInfo)) return;
+            SortInfo.Clear();
+            foreach (var info in sorted) SortInfo.Add(info);
+        }
+
+        internal IEnumerable<GridColumn> AllColumns()
+            => this is GridControl grid ? Columns.Concat(grid.Bands.SelectMany(b => b.AllBandColumns())) : Columns;
+
+        public event EventHandler ItemsSourceChanged;
+        public event EventHandler SelectedItemChanged;
+        public event EventHandler CurrentItemChanged;
+
+        /// <summary>The rows of ItemsSource, in source order.</summary>
+        internal IList<object> Rows
+        {
+            get
+            {
+                var rows = new List<object>();
+                if (ItemsSource is IEnumerable items)
+                    foreach (var item in items) rows.Add(item);
+                return rows;
+            }
+        }
+
+        public int VisibleRowCount => View?.VisibleRows.Count ?? 0;
+
+        public object GetRow(int rowHandle)
+        {
+            var rows = View?.VisibleRows ?? Rows;
+            return rowHandle >= 0 && rowHandle < rows.Count ? rows[rowHandle] : null;
+        }
+
+        public int GetRowVisibleIndexByHandle(int rowHandle) => rowHandle;
+
+        public object GetCellValue(int rowHandle, string fieldName) => ReadField(GetRow(rowHandle), fieldName);
+
+        public object GetCellValue(int rowHandle, ColumnBase column) => GetCellValue(rowHandle, column?.FieldName);
+
+        public int FindRow(object row) => View?.VisibleRows.IndexOf(row) ?? Rows.IndexOf(row);
+
+        public void RefreshData() => View?.RefreshRows();
+
+        public void RefreshRow(int rowHandle) => View?.RefreshRows();
+
+        internal static object ReadField(object row, string fieldName)
+        {
+            if (row == null || string.IsNullOrEmpty(fieldName)) return null;
+            object current = row;
+            foreach (var part in fieldName.Split('.'))
+            {
+                if (current == null) return null;
+                var property = TypeDescriptor.GetProperties(current)[part];
+                if (property == null) return null;
+                current = property.GetValue(current);
+            }
+            return current;
+        }
+
+        protected virtual void OnItemsSourceChanged(object oldValue, object newValue)
+        {
+            if (oldValue is INotifyCollectionChanged oldCollection) oldCollection.CollectionChanged -= OnSourceCollectionChanged;
+            if (newValue is INotifyCollectionChanged newCollection) newCollection.CollectionChanged += OnSourceCollectionChanged;
+            View?.RefreshRows();
+            ItemsSourceChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            View?.RefreshRows();
+        }
+
+        protected virtual void OnSelectedItemChanged(object oldValue, object newValue)
+        {
+            View?.SyncSelection(newValue);
+            SelectedItemChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void RaiseCurrentItemChanged(object oldValue, object newValue) => CurrentItemChanged?.Invoke(this, EventArgs.Empty);
+
+        protected virtual void OnViewChanged(DataViewBase oldView, DataViewBase newView)
+        {
+            if (oldView != null)
+            {
+                oldView.Grid = null;
+                RemoveVisualChild(oldView);
+                RemoveLogicalChild(oldView);
+            }
+            if (newView != null)
+            {
+                newView.Grid = this;
+                AddLogicalChild(newView);
+                AddVisualChild(newView);
+                newView.RefreshColumns();
+                newView.RefreshRows();
+            }
+            InvalidateMeasure();
+        }
+
+        protected override int VisualChildrenCount => View == null ? 0 : 1;
+
+        protected override Visual GetVisualChild(int index) => View;
+
+        protected override IEnumerator LogicalChildren =>
+            View == null ? Enumerable.Empty<object>().GetEnumerator() : new object[] { View }.GetEnumerator();
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            if (View == null) return new Size();
+            View.Measure(constraint);
+            return View.DesiredSize;
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            View?.Arrange(new Rect(arrangeBounds));
+            return arrangeBounds;
+        }
+    }
+
+    /// <summary>The data grid. Without a View set it shows its rows in a TableView.</summary>
+    public class GridControl : DataControlBase
+    {
+        private readonly GridControlBandCollection _bands = new GridControlBandCollection();
+
+        public GridControl()
+        {
+            _bands.CollectionChanged += (_, e) =>
+            {
+                if (e.NewItems != null)
+                    foreach (GridControlBand band in e.NewItems) band.SetOwner(this);
+                View?.RefreshColumns();
+            };
+            Loaded += (_, _) => { if (View == null) View = new TableView(); };
+        }
+
+        public GridControlBandCollection Bands => _bands;
+    }
+
+    /// <summary>Common part of the grid's columns and bands.</summary>
+    public abstract class BaseColumn : FrameworkContentElement
+    {
+        public static readonly DependencyProperty HeaderProperty = DependencyProperty.Register(
+            nameof(Header), typeof(object), typeof(BaseColumn), new PropertyMetadata(null, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty VisibleProperty = DependencyProperty.Register(
+            nameof(Visible), typeof(bool), typeof(BaseColumn), new PropertyMetadata(true, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty VisibleIndexProperty = DependencyProperty.Register(
+            nameof(VisibleIndex), typeof(int), typeof(BaseColumn), new PropertyMetadata(-1, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty WidthProperty = DependencyProperty.Register(
+            nameof(Width), typeof(GridColumnWidth), typeof(BaseColumn), new PropertyMetadata(GridColumnWidth.Auto, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty MinWidthProperty = DependencyProperty.Register(
+            nameof(MinWidth), typeof(double), typeof(BaseColumn), new PropertyMetadata(0d, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty FixedProperty = DependencyProperty.Register(
+            nameof(Fixed), typeof(FixedStyle), typeof(BaseColumn), new PropertyMetadata(FixedStyle.None, OnLayoutPropertyChanged));
+
+        public static readonly DependencyProperty ActualWidthProperty = DependencyProperty.Register(
+            nameof(ActualWidth), typeof(double), typeof(BaseColumn), new PropertyMetadata(0d));
+
+        public object Header
+        {
+            get => GetValue(HeaderProperty);
+            set => SetValue(HeaderProperty, value);
+        }
+
+        public bool Visible
+        {
+            get => (bool)GetValue(VisibleProperty);
+            set => SetValue(VisibleProperty, value);
+        }
+
+        public int VisibleIndex
+        {
+            get => (int)GetValue(VisibleIndexProperty);
+            set => SetValue(VisibleIndexProperty, value);
+        }
+
+        public GridColumnWidth Width
+        {
+            get => (GridColumnWidth)GetValue(WidthProperty);
+            set => SetValue(WidthProperty, value);
+        }
+
+        public double MinWidth
+        {
+            get => (double)GetValue(MinWidthProperty);
+            set => SetValue(MinWidthProperty, value);
+        }
+
+        /// <summary>Pins the column to the left or right edge (shown first or last).</summary>
+        public FixedStyle Fixed
+        {
+            get => (FixedStyle)GetValue(FixedProperty);
+            set => SetValue(FixedProperty, value);
+        }
+
+        public bool FixedWidth { get; set; }
+        public DevExpress.Utils.DefaultBoolean AllowMoving { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public DevExpress.Utils.DefaultBoolean AllowResizing { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+        public bool ShowInColumnChooser { get; set; } = true;
+
+        public double ActualWidth
+        {
+            get => (double)GetValue(ActualWidthProperty);
+            internal set => SetValue(ActualWidthProperty, value);
+        }
+
+        internal DataControlBase Owner { get; set; }
+
+        private static void OnLayoutPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+            => ((BaseColumn)d).Owner?.View?.RefreshColumns();
+    }
+
+    /// <summary>A column: which field of the row it shows and how.</summary>
+    public abstract class ColumnBase : BaseColumn
+    {
+        public static readonly DependencyProperty FieldNameProperty = DependencyProperty.Register(
+            nameof(FieldName), typeof(string), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty EditSettingsProperty = DependencyProperty.Register(
+            nameof(EditSettings), typeof(BaseEditSettings), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellTemplateProperty = DependencyProperty.Register(
+            nameof(CellTemplate), typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellTemplateSelectorProperty = DependencyProperty.Register(
+            nameof(CellTemplateSelector), typeof(DataTemplateSelector), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty ReadOnlyProperty = DependencyProperty.Register(
+            nameof(ReadOnly), typeof(bool), typeof(ColumnBase), new PropertyMetadata(false, OnColumnChanged));
+
+        public static readonly DependencyProperty SortOrderProperty = DependencyProperty.Register(
+            nameof(SortOrder), typeof(ColumnSortOrder), typeof(ColumnBase), new PropertyMetadata(ColumnSortOrder.None, OnSortChanged));
+
+        public static readonly DependencyProperty SortIndexProperty = DependencyProperty.Register(
+            nameof(SortIndex), typeof(int), typeof(ColumnBase), new PropertyMetadata(-1, OnSortChanged));
+
+        public string FieldName
+        {
+            get => (string)GetValue(FieldNameProperty);
+            set => SetValue(FieldNameProperty, value);
+        }
+
+        public BaseEditSettings EditSettings
+        {
+            get => (BaseEditSettings)GetValue(EditSettingsProperty);
+            set => SetValue(EditSettingsProperty, value);
+        }
+
+        public DataTemplate CellTemplate
+        {
+            get => (DataTemplate)GetValue(CellTemplateProperty);
+            set => SetValue(CellTemplateProperty, value);
+        }
+
+        public DataTemplateSelector CellTemplateSelector
+        {
+            get => (DataTemplateSelector)GetValue(CellTemplateSelectorProperty);
+            set => SetValue(CellTemplateSelectorProperty, value);
+        }
+
+        public bool ReadOnly
+        {
+            get => (bool)GetValue(ReadOnlyProperty);
+            set => SetValue(ReadOnlyProperty, value);
+        }
+
+        public static readonly DependencyProperty CellDisplayTemplateProperty = DependencyProperty.Register(
+            nameof(CellDisplayTemplate), typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellDisplayTemplateSelectorProperty = DependencyProperty.Register(
+            nameof(CellDisplayTemplateSelector), typeof(DataTemplateSelector), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty CellEditTemplateProperty = DependencyProperty.Register(
+            nameof(CellEditTemplate), typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+
+        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register(
+            nameof(AllowEditing), typeof(DevExpress.Utils.DefaultBoolean), typeof(ColumnBase),
+            new PropertyMetadata(DevExpress.Utils.DefaultBoolean.Default, OnColumnChanged));
+
+        public DataTemplate CellDisplayTemplate
+        {
+            get => (DataTemplate)GetValue(CellDisplayTemplateProperty);
+            set => SetValue(CellDisplayTemplateProperty, value);
+        }
+
+        public DataTemplateSelector CellDisplayTemplateSelector
+        {
+            get => (DataTemplateSelector)GetValue(CellDisplayTemplateSelectorProperty);
+            set => SetValue(CellDisplayTemplateSelectorProperty, value);
+        }
+
+        public DataTemplate CellEditTemplate
+        {
+            get => (DataTemplate)GetValue(CellEditTemplateProperty);
+            set => SetValue(CellEditTemplateProperty, value);
+        }
+
+        public DevExpress.Utils.DefaultBoolean AllowEditing
+        {
+            get => (DevExpress.Utils.DefaultBoolean)GetValue(AllowEditingProperty);
+            set => SetValue(AllowEditingProperty, value);
+        }
+
+        public DevExpress.Utils.DefaultBoolean AllowSorting { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
+
+        /// <summary>Custom: the tree's CustomColumnSort handler decides the order.</summary>
+        public ColumnSortMode SortMode { get; set; }
+
+        /// <summary>The type of the values of a column that has no field in the row.</summary>
+        public Type UnboundDataType { get; set; }
+
+
+        public ColumnSortOrder SortOrder
+        {
+            get => (ColumnSortOrder)GetValue(SortOrderProperty);
+            set => SetValue(SortOrderProperty, value);
+        }
+
+        public int SortIndex
+        {
+            get => (int)GetValue(SortIndexProperty);
+            set => SetValue(SortIndexProperty, value);
+        }
+
+        private static void OnColumnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+            => ((ColumnBase)d).Owner?.View?.RefreshColumns();
+
+        private static void OnSortChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var owner = ((ColumnBase)d).Owner;
+            owner?.SyncSortInfo();
+            owner?.View?.RefreshRows();
+        }
+    }
+
+    public class GridColumn : ColumnBase
+    {
+    }
+
+    /// <summary>A band: a header over a group of columns.</summary>
+    [ContentProperty(nameof(Columns))]
+    public class GridControlBand : BaseColumn
+    {
+        private readonly GridColumnCollection _columns = new GridColumnCollection();
+
+        /// <summary>Bands nested under this one.</summary>
+        public GridControlBandCollection Bands { get; } = new GridControlBandCollection();
+
+        public GridControlBand()
+        {
+            _columns.CollectionChanged += (_, e) =>
+            {
+                if (e.NewItems != null)
+                    foreach (GridColumn column in e.NewItems) column.Owner = Owner;
+                Owner?.View?.RefreshColumns();
+            };
+        }
+
+        public GridColumnCollection Columns => _columns;
+
+        /// <summary>The columns of this band and of the bands nested under it.</summary>
+        internal IEnumerable<GridColumn> AllBandColumns() => _columns.Concat(Bands.SelectMany(b => b.AllBandColumns()));
+
+        internal void SetOwner(DataControlBase owner)
+        {
+            Owner = owner;
+            foreach (var column in _columns) column.Owner = owner;
+            foreach (var band in Bands) band.SetOwner(owner);
+        }
+    }
+
+    /// <summary>Base of the views: shows the grid's rows and raises the editing and click events.</summary>
+    public abstract class DataViewBase : Control
+    {
+        private readonly DataGrid _table;
+        private List<object> _visibleRows = new List<object>();
+        private bool _syncingSelection;
+
+        protected DataViewBase()
+        {
+            _table = new DataGrid
+            {
+                AutoGenerateColumns = false,
+                CanUserAddRows = false,
+                CanUserDeleteRows = false,
+                HeadersVisibility = DataGridHeadersVisibility.Column,
+                SelectionUnit = DataGridSelectionUnit.FullRow,
+            };
+            _table.SelectionChanged += (_, _) =>
+            {
+                if (_syncingSelection || Grid == null) return;
+                _syncingSelection = true;
+                try
+                {
+                    Grid.SelectedItem = _table.SelectedItem;
+                    Grid.CurrentItem = _table.SelectedItem;
+                    FocusedRowHandle = _table.SelectedIndex;
+                }
+                finally { _syncingSelection = false; }
+            };
+            _table.MouseDoubleClick += (_, e) => OnRowDoubleClick(e);
+            _table.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((_, e) =>
+            {
+                // Rows scroll by item, so the vertical offset is the index of the first shown row.
+                _trackingScroll = true;
+                try { TopRowIndex = (int)e.VerticalOffset; }
+                finally { _trackingScroll = false; }
+            }));
+            _table.LoadingRow += (_, e) => OnLoadingRow(e.Row);
+            _table.AddHandler(ContextMenuOpeningEvent, new ContextMenuEventHandler((_, e) =>
+            {
+                for (var d = e.OriginalSource as DependencyObject; d != null; d = VisualTreeHelper.GetParent(d))
+                    if (d is System.Windows.Controls.Primitives.DataGridColumnHeader header) { OnHeaderMenu(header, e); break; }
+            }));
+            _table.CellEditEnding += (_, _) => { IsEditing = false; ActiveEditor = null; };
+            FormatConditions.CollectionChanged += (_, _) => { RefreshColumns(); RefreshRows(); };
+            _table.BeginningEdit += (_, e) =>
+            {
+                var column = ColumnOf(e.Column);
+                if (!RaiseShowingEditor(e.Row.GetIndex(), column)) e.Cancel = true;
+            };
+            _table.PreparingCellForEdit += (_, e) =>
+            {
+                IsEditing = true;
+                ActiveEditor = e.EditingElement;
+                RaiseShownEditor(e.Row.GetIndex(), ColumnOf(e.Column), e.EditingElement);
+            };
+            AddVisualChild(_table);
+            AddLogicalChild(_table);
+        }
+
+        public DataControlBase Grid { get; internal set; }
+
+        public static readonly DependencyProperty FocusedRowHandleProperty = DependencyProperty.Register(
+            nameof(FocusedRowHandle), typeof(int), typeof(DataViewBase),
+            new PropertyMetadata(DataControlBase.InvalidRowHandle, (d, e) => ((DataViewBase)d).OnFocusedRowHandleChanged((int)e.NewValue)));
+
+        public static readonly DependencyProperty AllowEditingProperty = DependencyProperty.Register(
+            nameof(AllowEditing), typeof(bool), typeof(DataViewBase), new PropertyMetadata(true, (d, e) => ((DataViewBase)d).RefreshColumns()));
+
+        public static readonly DependencyProperty ShowColumnHeadersProperty = DependencyProperty.Register(
+            nameof(ShowColumnHeaders), typeof(bool), typeof(DataViewBase), new PropertyMetadata(true,
+                (d, e) => ((DataViewBase)d)._table.HeadersVisibility = (bool)e.NewValue ? DataGridHeadersVisibility.Column : DataGridHeadersVisibility.None));
+
+        public static readonly DependencyProperty TopRowIndexProperty = DependencyProperty.Register(
+            nameof(TopRowIndex), typeof(int), typeof(DataViewBase),
+            new PropertyMetadata(0, (d, e) => ((DataViewBase)d).OnTopRowIndexChanged((int)e.NewValue)));
+
+        private bool _trackingScroll;
+
+        private void OnTopRowIndexChanged(int index)
+        {
+            if (_trackingScroll) return;
+            var viewer = FindScrollViewer(_table);
+            if (viewer != null) viewer.ScrollToVerticalOffset(index);
+            else ScrollIntoView(index);
+        }
+
+        private static ScrollViewer FindScrollViewer(DependencyObject d)
+        {
+            if (d is ScrollViewer viewer) return viewer;
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(d); i++)
+                if (FindScrollViewer(VisualTreeHelper.GetChild(d, i)) is { } found) return found;
+            return null;
+        }
+
+        public static readonly DependencyProperty RowStyleProperty = DependencyProperty.Register(
+            nameof(RowStyle), typeof(Style), typeof(DataViewBase),
+            new PropertyMetadata(null, (d, e) => ((DataViewBase)d)._table.RowStyle = (Style)e.NewValue));
+
+        public static readonly DependencyProperty EditorShowModeProperty = DependencyProperty.Register(
+            nameof(EditorShowMode), typeof(EditorShowMode), typeof(DataViewBase), new PropertyMetadata(EditorShowMode.Default));
+
+        public static readonly DependencyProperty NavigationStyleProperty = DependencyProperty.Register(
+            nameof(NavigationStyle), typeof(GridViewNavigationStyle), typeof(DataViewBase),
+            new PropertyMetadata(GridViewNavigationStyle.Row, (d, e) => ((DataViewBase)d)._table.SelectionUnit =
+                (GridViewNavigationStyle)e.NewValue == GridViewNavigationStyle.Cell ? DataGridSelectionUnit.CellOrRowHeader : DataGridSelectionUnit.FullRow));
+
+        /// <summary>The first shown row (scrolls it into view when set).</summary>
+        public int TopRowIndex
+        {
+            get => (int)GetValue(TopRowIndexProperty);
+            set => SetValue(TopRowIndexProperty, value);
+        }
+
+        public Style RowStyle
+        {
+            get => (Style)GetValue(RowStyleProperty);
+            set => SetValue(RowStyleProperty, value);
+        }
+
+        public EditorShowMode EditorShowMode
+        {
+            get => (EditorShowMode)GetValue(EditorShowModeProperty);
+            set => SetValue(EditorShowModeProperty, value);
+        }
+
+        public GridViewNavigationStyle NavigationStyle
+        {
+            get => (GridViewNavigationStyle)GetValue(NavigationStyleProperty);
+            set => SetValue(NavigationStyleProperty, value);
+        }
+
+        /// <summary>The shown columns, in the order shown.</summary>
+        public IList<GridColumn> VisibleColumns => ShownColumns().ToList();
+
+        /// <summary>Conditions that color the cells or rows whose value matches.</summary>
+        public FormatConditionCollection FormatConditions { get; } = new FormatConditionCollection();
+
+        /// <summary>Cell style that colors a cell by the conditions on its column's field.</summary>
+        private Style CellStyleFor(GridColumn column)
+        {
+            if (string.IsNullOrEmpty(column.FieldName)) return null;
+            var style = new Style(typeof(DataGridCell));
+            foreach (var (property, pick) in new (DependencyProperty, Func<Format, Brush>)[]
+            {
+                (Control.BackgroundProperty, f => f.Background),
+                (Control.ForegroundProperty, f => f.Foreground),
+            })
+            {
+                var binding = new MultiBinding { Converter = new CellConditionConverter(this, column.FieldName, pick) };
+                binding.Bindings.Add(new Binding(BindingPathOf(column)));
+                binding.Bindings.Add(new Binding());
+                style.Setters.Add(new Setter(property, binding));
+            }
+            return style;
+        }
+
+        /// <summary>The brush of the last matching cell condition of a field (or no value, to keep the default).</summary>
+        private sealed class CellConditionConverter : IMultiValueConverter
+        {
+            private readonly DataViewBase _view;
+            private readonly string _fieldName;
+            private readonly Func<Format, Brush> _pick;
+
+            public CellConditionConverter(DataViewBase view, string fieldName, Func<Format, Brush> pick)
+            {
+                _view = view;
+                _fieldName = fieldName;
+                _pick = pick;
+            }
+
+            public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+            {
+                Brush result = null;
+                foreach (var condition in _view.FormatConditions)
+                    if (!condition.ApplyToRow && condition.Format != null && condition.FieldName == _fieldName && condition.Matches(values[0], values[1]))
+                        result = _pick(condition.Format) ?? result;
+                return result ?? DependencyProperty.UnsetValue;
+            }
+
+            public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
+                => throw new NotSupportedException();
+        }
+
+        /// <summary>Lets handlers set a row's Background/Foreground.</summary>
+        public event CustomRowAppearanceEventHandler CustomRowAppearance;
+
+        /// <summary>Raised before a column header menu opens; customizations change its items.</summary>
+        public event GridMenuEventHandler ShowGridMenu;
+
+        public bool IsEditing { get; private set; }
+
+        public FrameworkElement ActiveEditor { get; private set; }
+
+        /// <summary>Commits the open editor; false when the row's value did not take it.</summary>
+        public bool CommitEditing()
+        {
+            if (!IsEditing) return true;
+            return _table.CommitEdit(DataGridEditingUnit.Row, true);
+        }
+
+        /// <summary>What is under point (in the view's coordinates).</summary>
+        public GridViewHitInfoBase CalcHitInfo(Point point) => CalcHitInfo(InputHitTest(point) as DependencyObject);
+
+        /// <summary>What element d (inside the view) belongs to: row, cell, header or data area.</summary>
+        public GridViewHitInfoBase CalcHitInfo(DependencyObject d)
+        {
+            DataGridRow row = null;
+            DataGridCell cell = null;
+            System.Windows.Controls.Primitives.DataGridColumnHeader header = null;
+            bool expandButton = false;
+            for (var current = d; current != null && current != this; current = VisualTreeHelper.GetParent(current) ?? LogicalTreeHelper.GetParent(current))
+            {
+                expandButton |= current is FrameworkElement { Name: ExpandButtonName };
+                cell ??= current as DataGridCell;
+                row ??= current as DataGridRow;
+                header ??= current as System.Windows.Controls.Primitives.DataGridColumnHeader;
+            }
+            var column = ColumnOf(cell?.Column ?? header?.Column);
+            int rowHandle = row == null ? DataControlBase.InvalidRowHandle : row.GetIndex();
+            var hit = header != null ? HitArea.ColumnHeader : expandButton && row != null ? HitArea.ExpandButton : cell != null && column != null ? HitArea.RowCell : row != null ? HitArea.Row : d != null ? HitArea.DataArea : HitArea.None;
+            return CreateHitInfo(rowHandle, column, hit);
+        }
+
+        internal enum HitArea { None, DataArea, Row, RowCell, ColumnHeader, ExpandButton }
+
+        /// <summary>The name of the expand button a tree view puts in front of each row.</summary>
+        internal const string ExpandButtonName = "PART_ExpandButton";
+
+        /// <summary>Columns a view shows before the grid's columns (the tree's expand column).</summary>
+        protected virtual IEnumerable<DataGridColumn> LeadingColumns() => Enumerable.Empty<DataGridColumn>();
+
+        internal abstract GridViewHitInfoBase CreateHitInfo(int rowHandle, GridColumn column, HitArea area);
+
+        private void OnLoadingRow(DataGridRow row)
+        {
+            int handle = row.GetIndex();
+            object data = handle >= 0 && handle < _visibleRows.Count ? RowOf(_visibleRows[handle]) : null;
+            row.ClearValue(Control.BackgroundProperty);
+            row.ClearValue(Control.ForegroundProperty);
+            foreach (var condition in FormatConditions)
+            {
+                if (!condition.ApplyToRow || condition.Format == null) continue;
+                if (!condition.Matches(DataControlBase.ReadField(data, condition.FieldName), data)) continue;
+                if (condition.Format.Background != null) row.Background = condition.Format.Background;
+                if (condition.Format.Foreground != null) row.Foreground = condition.Format.Foreground;
+            }
+            if (CustomRowAppearance == null) return;
+            foreach (var property in new[] { Control.BackgroundProperty, Control.ForegroundProperty })
+            {
+                var args = new CustomRowAppearanceEventArgs(handle, data, property, row.GetValue(property));
+                CustomRowAppearance(this, args);
+                if (args.Handled) row.SetValue(property, args.Result);
+            }
+        }
+
+        /// <summary>The column header menu: sort items, changed by ShowGridMenu handlers.</summary>
+        private void OnHeaderMenu(System.Windows.Controls.Primitives.DataGridColumnHeader header, ContextMenuEventArgs e)
+        {
+            var column = ColumnOf(header.Column);
+            if (column == null || Grid == null) return;
+            var menu = new DevExpress.Xpf.Bars.PopupMenu();
+            void Add(string name, string caption, Action click)
+            {
+                var item = new DevExpress.Xpf.Bars.BarButtonItem { Name = name, Content = caption };
+                item.ItemClick += (_, _) => click();
+                menu.ItemLinks.Add(item.CreateLink());
+            }
+            Add("ItemSortAscending", "Sort Ascending", () => { Grid.ClearSorting(); Grid.SortBy(column, ColumnSortOrder.Ascending); });
+            Add("ItemSortDescending", "Sort Descending", () => { Grid.ClearSorting(); Grid.SortBy(column, ColumnSortOrder.Descending); });
+            Add("ItemClearSorting", "Clear Sorting", () => Grid.ClearSorting());
+            var args = new GridMenuEventArgs(GridMenuType.Column, new ColumnMenuInfoBase(column));
+            ShowGridMenu?.Invoke(this, args);
+            foreach (var action in args.Customizations) action.Apply(menu);
+            if (menu.ItemLinks.Count == 0) return;
+            e.Handled = true;
+            menu.ShowPopup(header);
+        }
+
+        public int FocusedRowHandle
+        {
+            get => (int)GetValue(FocusedRowHandleProperty);
+            set => SetValue(FocusedRowHandleProperty, value);
+        }
+
+        public bool AllowEditing
+        {
+            get => (bool)GetValue(AllowEditingProperty);
+            set => SetValue(AllowEditingProperty, value);
+        }
+
+        public bool ShowColumnHeaders
+        {
+            get => (bool)GetValue(ShowColumnHeadersProperty);
+            set => SetValue(ShowColumnHeadersProperty, value);
+        }
+
+        /// <summary>The rows as shown: sorted by the sorted columns.</summary>
+        internal IList<object> VisibleRows => _visibleRows;
+
+        internal DataGrid Table => _table;
+
+        public void ScrollIntoView(object row)
+        {
+            if (row != null) _table.ScrollIntoView(row);
+        }
+
+        public void ScrollIntoView(int rowHandle)
+        {
+            if (rowHandle >= 0 && rowHandle < _visibleRows.Count) _table.ScrollIntoView(_visibleRows[rowHandle]);
+        }
+
+        public void CloseEditor() => _table.CommitEdit();
+
+        public void PostEditor() => _table.CommitEdit(DataGridEditingUnit.Cell, true);
+
+        public void ShowEditor() => _table.BeginEdit();
+
+        public void HideEditor() => _table.CancelEdit();
+
+        private void OnFocusedRowHandleChanged(int rowHandle)
+        {
+            if (_syncingSelection) return;
+            if (rowHandle >= 0 && rowHandle < _visibleRows.Count)
+                SyncSelection(_visibleRows[rowHandle]);
+        }
+
+        internal void SyncSelection(object row)
+        {
+            if (_syncingSelection) return;
+            _syncingSelection = true;
+            try { _table.SelectedItem = row; }
+            finally { _syncingSelection = false; }
+        }
+
+        protected virtual IEnumerable<object> ShapeRows(IList<object> rows) => rows;
+
+        internal void RefreshRows()
+        {
+            if (Grid == null) return;
+            IEnumerable<object> rows = ShapeRows(Grid.Rows);
+            if (Grid.FilterCriteria != null) rows = rows.Where(r => Grid.FilterCriteria.Fit(RowOf(r))).ToList();
+            var sorted = Grid.AllColumns()
+                .Where(c => SortsFlat && c.SortOrder != ColumnSortOrder.None)
+                .OrderBy(c => c.SortIndex < 0 ? int.MaxValue : c.SortIndex)
+                .ToList();
+            IOrderedEnumerable<object> ordered = null;
+            if (sorted.Count > 0) Grid.RaiseStartSorting();
+            foreach (var column in sorted)
+            {
+                Func<object, object> key = r => DataControlBase.ReadField(RowOf(r), column.FieldName);
+                var comparer = Comparer<object>.Create(CompareValues);
+                ordered = ordered == null
+                    ? (column.SortOrder == ColumnSortOrder.Descending ? rows.OrderByDescending(key, comparer) : rows.OrderBy(key, comparer))
+                    : (column.SortOrder == ColumnSortOrder.Descending ? ordered.ThenByDescending(key, comparer) : ordered.ThenBy(key, comparer));
+            }
+            _visibleRows = (ordered ?? rows).ToList();
+            if (sorted.Count > 0) Grid.RaiseEndSorting();
+            var selected = Grid.SelectedItem;
+            _table.ItemsSource = _visibleRows;
+            SyncSelection(selected);
+        }
+
+        /// <summary>Whether the shown rows are sorted as one list (a tree sorts its nodes itself).</summary>
+        protected virtual bool SortsFlat => true;
+
+        /// <summary>The data row behind a shown row (the node's content for a tree).</summary>
+        protected virtual object RowOf(object shownRow) => shownRow;
+
+        internal static int CompareValues(object a, object b)
+        {
+            if (a == null) return b == null ? 0 : -1;
+            if (b == null) return 1;
+            if (a is IComparable comparable && a.GetType() == b.GetType()) return comparable.CompareTo(b);
+            return string.Compare(a.ToString(), b.ToString(), StringComparison.CurrentCulture);
+        }
+
+        internal IEnumerable<GridColumn> ShownColumns()
+        {
+            if (Grid == null) return Enumerable.Empty<GridColumn>();
+            var bands = Grid is GridControl grid ? grid.Bands.Where(b => b.Visible).OrderBy(b => b.VisibleIndex) : Enumerable.Empty<GridControlBand>();
+            return Grid.Columns.Concat(bands.SelectMany(b => b.AllBandColumns()))
+                .Where(c => c.Visible)
+                .Select((c, i) => (c, i))
+                .OrderBy(t => t.c.Fixed == FixedStyle.Left ? 0 : t.c.Fixed == FixedStyle.Right ? 2 : 1)
+                .ThenBy(t => t.c.VisibleIndex < 0 ? int.MaxValue : t.c.VisibleIndex)
+                .ThenBy(t => t.i)
+                .Select(t => t.c);
+        }
+
+        private readonly Dictionary<DataGridColumn, GridColumn> _columnMap = new Dictionary<DataGridColumn, GridColumn>();
+
+        private GridColumn ColumnOf(DataGridColumn column) => column != null && _columnMap.TryGetValue(column, out var c) ? c : null;
+
+        protected virtual string BindingPathOf(GridColumn column) => column.FieldName;
+
+        internal void RefreshColumns()
+        {
+            _table.Columns.Clear();
+            _columnMap.Clear();
+            _table.IsReadOnly = !AllowEditing;
+            foreach (var leading in LeadingColumns()) _table.Columns.Add(leading);
+            foreach (var column in ShownColumns())
+            {
+                DataGridColumn shown;
+                var path = BindingPathOf(column);
+                var display = column.CellDisplayTemplate ?? column.CellTemplate;
+                var displaySelector = column.CellDisplayTemplateSelector ?? column.CellTemplateSelector;
+                if (display != null || displaySelector != null || column.CellEditTemplate != null)
+                {
+                    shown = new DataGridTemplateColumn
+                    {
+                        CellTemplate = display,
+                        CellTemplateSelector = displaySelector,
+                        CellEditingTemplate = column.CellEditTemplate,
+                        SortMemberPath = column.FieldName,
+                    };
+                }
+                else
+                {
+                    var binding = new Binding(path) { Mode = column.ReadOnly || !AllowEditing ? BindingMode.OneWay : BindingMode.TwoWay };
+                    if (column.EditSettings?.DisplayFormat is string format && format.Length > 0) binding.StringFormat = format;
+                    shown = new DataGridTextColumn { Binding = binding };
+                }
+                shown.Header = column.Header ?? column.FieldName;
+                if (FormatConditions.Any(c => !c.ApplyToRow && c.FieldName == column.FieldName)) shown.CellStyle = CellStyleFor(column);
+                shown.IsReadOnly = column.ReadOnly;
+                shown.Width = column.Width.ToDataGridLength();
+                shown.MinWidth = column.MinWidth;
+                shown.CanUserResize = !column.FixedWidth && column.AllowResizing != DevExpress.Utils.DefaultBoolean.False;
+                shown.CanUserReorder = column.AllowMoving != DevExpress.Utils.DefaultBoolean.False;
+                shown.CanUserSort = column.AllowSorting != DevExpress.Utils.DefaultBoolean.False;
+                if (column.AllowEditing == DevExpress.Utils.DefaultBoolean.False) shown.IsReadOnly = true;
+                if (column.AllowEditing == DevExpress.Utils.DefaultBoolean.True) shown.IsReadOnly = false;
+                _columnMap[shown] = column;
+                _table.Columns.Add(shown);
+            }
+        }
+
+        protected virtual bool RaiseShowingEditor(int rowHandle, GridColumn column) => true;
+
+        protected virtual void RaiseShownEditor(int rowHandle, GridColumn column, FrameworkElement editor) { }
+
+        protected virtual void OnRowDoubleClick(MouseButtonEventArgs e) { }
+
+        protected override int VisualChildrenCount => 1;
+
+        protected override Visual GetVisualChild(int index) => _table;
+
+        protected override IEnumerator LogicalChildren => new object[] { _table }.GetEnumerator();
+
+        protected override Size MeasureOverride(Size constraint)
+        {
+            _table.Measure(constraint);
+            return _table.DesiredSize;
+        }
+
+        protected override Size ArrangeOverride(Size arrangeBounds)
+        {
+            _table.Arrange(new Rect(arrangeBounds));
+            return arrangeBounds;
+        }
+    }
+
+    /// <summary>Base of the flat (table) views.</summary>
+    public abstract class GridViewBase : DataViewBase
+    {
+    }
+
+    /// <summary>Shows the grid's rows as a table.</summary>
+    public class TableView : GridViewBase
+    {
+        public event ShowingEditorEventHandler ShowingEditor;
+        public event EditorEventHandler ShownEditor;
+        public event RowDoubleClickEventHandler RowDoubleClick;
+        public event CustomFilterDisplayTextEventHandler CustomFilterDisplayText;
+
+        protected override bool RaiseShowingEditor(int rowHandle, GridColumn column)
+        {
+            var args = new ShowingEditorEventArgs(this, rowHandle, column);
+            ShowingEditor?.Invoke(this, args);
+            return !args.Cancel;
+        }
+
+        protected override void RaiseShownEditor(int rowHandle, GridColumn column, FrameworkElement editor)
+            => ShownEditor?.Invoke(this, new EditorEventArgs(this, rowHandle, column, editor));
+
+        protected override void OnRowDoubleClick(MouseButtonEventArgs e)
+        {
+            var hit = CalcHitInfo(e.OriginalSource as DependencyObject);
+            if (!hit.InRow) return;
+            var args = new RowDoubleClickEventArgs(this, hit.RowHandle, e);
+            RowDoubleClick?.Invoke(this, args);
+            if (args.Handled) e.Handled = true;
+        }
+
+        internal override GridViewHitInfoBase CreateHitInfo(int rowHandle, GridColumn column, HitArea area)
+            => new TableViewHitInfo(rowHandle, column, area switch
+            {
+                HitArea.RowCell => TableViewHitTest.RowCell,
+                HitArea.Row or HitArea.ExpandButton => TableViewHitTest.Row,
+                HitArea.ColumnHeader => TableViewHitTest.ColumnHeader,
+                HitArea.DataArea => TableViewHitTest.DataArea,
+                _ => TableViewHitTest.None,
+            });
+
+        public new TableViewHitInfo CalcHitInfo(Point point) => (TableViewHitInfo)base.CalcHitInfo(point);
+
+        public new TableViewHitInfo CalcHitInfo(DependencyObject d) => (TableViewHitInfo)base.CalcHitInfo(d);
+
+        internal string RaiseCustomFilterDisplayText(object filter, string text)
+        {
+            var args = new CustomFilterDisplayTextEventArgs(filter, text);
+            CustomFilterDisplayText?.Invoke(this, args);
+            return args.Value as string ?? text;
+        }
+    }
+
+    public enum FixedStyle
+    {
+        None,
+        Left,
+        Right,
+    }
+
+    public enum ColumnSortMode
+    {
+        Default,
+        Value,
+        DisplayText,
+        Custom,
+    }
+
+    public enum GridColumnUnitType
+    {
+        Auto,
+        Pixel,
+        Star,
+    }
+
+    /// <summary>A column width: pixels, a star share of the free width, or automatic.</summary>
+    public readonly struct GridColumnWidth : IEquatable<GridColumnWidth>
+    {
+        public static readonly GridColumnWidth Auto = new GridColumnWidth(1, GridColumnUnitType.Auto);
+
+        public GridColumnWidth(double value, GridColumnUnitType unitType = GridColumnUnitType.Pixel)
+        {
+            Value = value;
+            UnitType = unitType;
+        }
+
+        public double Value { get; }
+        public GridColumnUnitType UnitType { get; }
+
+        public static implicit operator GridColumnWidth(double pixels) => new GridColumnWidth(pixels);
+
+        internal DataGridLength ToDataGridLength() => UnitType switch
+        {
+            GridColumnUnitType.Pixel => new DataGridLength(Value),
+            GridColumnUnitType.Star => new DataGridLength(Value, DataGridLengthUnitType.Star),
+            _ => DataGridLength.Auto,
+        };
+
+        public bool Equals(GridColumnWidth other) => Value.Equals(other.Value) && UnitType == other.UnitType;
+        public override bool Equals(object obj) => obj is GridColumnWidth other && Equals(other);
+        public override int GetHashCode() => HashCode.Combine(Value, UnitType);
+    }
+
+    /// <summary>One sorted field of a grid.</summary>
+    public sealed class GridSortInfo : IEquatable<GridSortInfo>
+    {
+        public GridSortInfo(string fieldName, ColumnSortOrder sortOrder)
+        {
+            FieldName = fieldName;
+            SortOrder = sortOrder;
+        }
+
+        public string FieldName { get; }
+        public ColumnSortOrder SortOrder { get; }
+
+        public bool Equals(GridSortInfo other) => other != null && other.FieldName == FieldName && other.SortOrder == SortOrder;
+        public override bool Equals(object obj) => Equals(obj as GridSortInfo);
+        public override int GetHashCode() => HashCode.Combine(FieldName, SortOrder);
+    }
+
+    /// <summary>What a row element is bound to: the row of the grid behind it.</summary>
+    public class RowData : DependencyObject
+    {
+        public RowData(object row, int rowHandle)
+        {
+            Row = row;
+            RowHandle = rowHandle;
+        }
+
+        public object Row { get; }
+        public int RowHandle { get; }
+    }
+
+    /// <summary>What a cell element is bound to: its row, column and value.</summary>
+    public class EditGridCellData : DependencyObject
+    {
+        public EditGridCellData(RowData rowData, GridColumn column)
+        {
+            RowData = rowData;
+            Column = column;
+            Value = DataControlBase.ReadField(rowData?.Row, column?.FieldName);
+        }
+
+        public RowData RowData { get; }
+        public object Row => RowData?.Row;
+        public GridColumn Column { get; }
+        public object Value { get; }
+    }
+
+    public enum EditorShowMode
+    {
+        Default,
+        MouseDown,
+        MouseDownFocused,
+        MouseUp,
+        MouseUpFocused,
+    }
+
+    public enum GridViewNavigationStyle
+    {
+        None,
+        Row,
+        Cell,
+    }
+
+    public enum TableViewHitTest
+    {
+        None,
+        DataArea,
+        Row,
+        RowCell,
+        ColumnHeader,
+    }
+
+    public enum TreeListViewHitTest
+    {
+        None,
+        ExpandButton,
+        DataArea,
+        Row,
+        RowCell,
+        ColumnHeader,
+    }
+
+    /// <summary>What a point of a view is over.</summary>
+    public abstract class GridViewHitInfoBase
+    {
+        protected GridViewHitInfoBase(int rowHandle, GridColumn column)
+        {
+            RowHandle = rowHandle;
+            Column = column;
+        }
+
+        public int RowHandle { get; }
+        public GridColumn Column { get; }
+
+        public virtual bool InNodeExpandButton => false;
+        public abstract bool InRowCell { get; }
+        public abstract bool InRow { get; }
+    }
+
+    public class TableViewHitInfo : GridViewHitInfoBase
+    {
+        public TableViewHitInfo(int rowHandle, GridColumn column, TableViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
+
+        public TableViewHitTest HitTest { get; }
+        public override bool InRowCell => HitTest == TableViewHitTest.RowCell;
+        public override bool InRow => HitTest == TableViewHitTest.Row || InRowCell;
+    }
+
+    public class TreeListViewHitInfo : GridViewHitInfoBase
+    {
+        public TreeListViewHitInfo(int rowHandle, GridColumn column, TreeListViewHitTest hitTest) : base(rowHandle, column) { HitTest = hitTest; }
+
+        public TreeListViewHitTest HitTest { get; }
+        public override bool InNodeExpandButton => HitTest == TreeListViewHitTest.ExpandButton;
+        public override bool InRowCell => HitTest == TreeListViewHitTest.RowCell;
+        public override bool InRow => HitTest == TreeListViewHitTest.Row || InRowCell;
+    }
+
+    /// <summary>The filter about to be applied; a handler may replace it.</summary>
+    public class SubstituteFilterEventArgs : EventArgs
+    {
+        public SubstituteFilterEventArgs(CriteriaOperator filter) { Filter = filter; }
+
+        public CriteriaOperator Filter { get; set; }
+    }
+
+    public class RowEventArgs : RoutedEventArgs
+    {
+        public RowEventArgs(DataViewBase source, int rowHandle)
+        {
+            Source = source;
+            RowHandle = rowHandle;
+        }
+
+        public int RowHandle { get; }
+    }
+
+    public class ShowingEditorEventArgs : RowEventArgs
+    {
+        public ShowingEditorEventArgs(DataViewBase source, int rowHandle, GridColumn column) : base(source, rowHandle)
+        {
+            Column = column;
+            Row = source.Grid?.GetRow(rowHandle);
+        }
+
+        public GridColumn Column { get; }
+        public object Row { get; }
+        public bool Cancel { get; set; }
+    }
+
+    public delegate void ShowingEditorEventHandler(object sender, ShowingEditorEventArgs e);
+
+    public class EditorEventArgs : RowEventArgs
+    {
+        public EditorEventArgs(DataViewBase source, int rowHandle, GridColumn column, FrameworkElement editor) : base(source, rowHandle)
+        {
+            Column = column;
+            Editor = editor;
+            Row = source.Grid?.GetRow(rowHandle);
+        }
+
+        public GridColumn Column { get; }
+        public FrameworkElement Editor { get; }
+        public object Row { get; }
+    }
+
+    public delegate void EditorEventHandler(object sender, EditorEventArgs e);
+
+    public class RowDoubleClickEventArgs : RowEventArgs
+    {
+        public RowDoubleClickEventArgs(DataViewBase source, int rowHandle, MouseButtonEventArgs mouse) : base(source, rowHandle)
+        {
+            ChangedButton = mouse?.ChangedButton ?? MouseButton.Left;
+            MouseArgs = mouse;
+            HitInfo = mouse == null ? null : source.CalcHitInfo(mouse.OriginalSource as DependencyObject);
+        }
+
+        public GridViewHitInfoBase HitInfo { get; }
+
+        public MouseButton ChangedButton { get; }
+        public MouseButtonEventArgs MouseArgs { get; }
+    }
+
+    public delegate void RowDoubleClickEventHandler(object sender, RowDoubleClickEventArgs e);
+
+    public class CustomFilterDisplayTextEventArgs : RoutedEventArgs
+    {
+        public CustomFilterDisplayTextEventArgs(object filter, object value)
+        {
+            Filter = filter;
+            Value = value;
+        }
+
+        public object Filter { get; }
+        public object Value { get; set; }
+    }
+
+    public delegate void CustomFilterDisplayTextEventHandler(object sender, CustomFilterDisplayTextEventArgs e);
+}
