@@ -1,4 +1,3 @@
-using Infragistics.Collections;
 using System.Reflection;
 using System.Resources;
 using System.Runtime.CompilerServices;
