@@ -1,0 +1,396 @@
+// Stands in for the Infragistics library: Infragistics.Win.UltraWinEditors (text, numeric, check,
+// combo, color, option-set, date, picture and track-bar editors) as the WinForms controls they
+// stand for, keeping their settings and raising their value events.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Globalization;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public enum NumericType { Integer, Double, Decimal }
+    public enum SpinWrapBehavior { Default, Never, Disallow, Wrap, WrapAlways }
+    public enum SpinButtonItem { NextItem, PreviousItem, NextPage, PreviousPage, First, Last }
+    public enum EnterEditModeMouseBehavior { Default, EnterEditMode, EnterEditModeAndClick }
+
+    /// <summary>A button shown at an editor's edge.</summary>
+    public class EditorButton
+    {
+        public EditorButton() { }
+        public EditorButton(string key) { Key = key; }
+
+        public string Key { get; set; }
+        public string Text { get; set; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public object Tag { get; set; }
+        public bool Visible { get; set; } = true;
+    }
+
+    public class SpinEditorButton : EditorButton
+    {
+        public SpinEditorButton() { }
+        public SpinEditorButton(string key) : base(key) { }
+    }
+
+    public class EditorButtonsCollection : Collection<EditorButton>
+    {
+        public EditorButton this[string key]
+        {
+            get { foreach (var b in this) if (b.Key == key) return b; return null; }
+        }
+    }
+
+    public class EditorButtonEventArgs : EventArgs
+    {
+        public EditorButtonEventArgs(EditorButton button, object context) { Button = button; Context = context; }
+        public EditorButton Button { get; }
+        public object Context { get; }
+    }
+
+    public delegate void EditorButtonEventHandler(object sender, EditorButtonEventArgs e);
+
+    public class SpinButtonClickEventArgs : EventArgs
+    {
+        public SpinButtonClickEventArgs(SpinButtonItem buttonType) { ButtonType = buttonType; }
+        public SpinButtonItem ButtonType { get; }
+        public bool Handled { get; set; }
+    }
+
+    public delegate void SpinButtonClickEventHandler(object sender, SpinButtonClickEventArgs e);
+
+    public class UltraTextEditor : TextBox
+    {
+        private Appearance _appearance = new Appearance();
+
+        public event EditorButtonEventHandler EditorButtonClick;
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public string NullText { get; set; }
+        public EditorButtonsCollection ButtonsLeft { get; } = new EditorButtonsCollection();
+        public EditorButtonsCollection ButtonsRight { get; } = new EditorButtonsCollection();
+        public DefaultableBoolean AlwaysInEditMode { get; set; }
+        public UIElementBorderStyle BorderStyle2 { get; set; }
+        public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
+
+        public object Value { get => Text; set => Text = value?.ToString() ?? string.Empty; }
+
+        public void PerformEditorButtonClick(EditorButton button) => EditorButtonClick?.Invoke(this, new EditorButtonEventArgs(button, null));
+    }
+
+    /// <summary>A text box that holds a number of its NumericType within MinValue..MaxValue.</summary>
+    public class UltraNumericEditor : TextBox
+    {
+        private Appearance _appearance = new Appearance();
+        private object _value;
+
+        public event EventHandler ValueChanged;
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public NumericType NumericType { get; set; }
+        public SpinWrapBehavior SpinWrapBehavior { get; set; }
+        public object SpinIncrement { get; set; } = 1;
+        public bool ShowSpinButton { get; set; } = true;
+        public object MinValue { get; set; }
+        public object MaxValue { get; set; }
+        public string MaskInput { get; set; }
+        public string FormatString { get; set; }
+        public char PromptChar { get; set; } = '_';
+        public bool Nullable { get; set; }
+        public string NullText { get; set; }
+
+        public object Value
+        {
+            get => _value ?? (Nullable ? null : (object)Convert(0));
+            set
+            {
+                var v = value == null || value == DBNull.Value ? null : Clamp(Convert(value));
+                if (Equals(v, _value)) return;
+                _value = v;
+                Text = v == null ? NullText ?? string.Empty : ((IFormattable)v).ToString(FormatString, CultureInfo.CurrentCulture);
+                ValueChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        private object Convert(object value) => NumericType switch
+        {
+            NumericType.Integer => System.Convert.ToInt32(value, CultureInfo.CurrentCulture),
+            NumericType.Decimal => System.Convert.ToDecimal(value, CultureInfo.CurrentCulture),
+            _ => (object)System.Convert.ToDouble(value, CultureInfo.CurrentCulture),
+        };
+
+        private object Clamp(object value)
+        {
+            var d = System.Convert.ToDecimal(value);
+            if (MinValue != null && d < System.Convert.ToDecimal(MinValue)) return Convert(MinValue);
+            if (MaxValue != null && d > System.Convert.ToDecimal(MaxValue)) return Convert(MaxValue);
+            return value;
+        }
+
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            base.OnValidating(e);
+            if (string.IsNullOrWhiteSpace(Text)) { Value = Nullable ? null : (object)0; return; }
+            if (decimal.TryParse(Text, NumberStyles.Any, CultureInfo.CurrentCulture, out var d)) Value = d;
+            else Value = _value;
+        }
+    }
+
+    public class UltraCheckEditor : CheckBox
+    {
+        private Appearance _appearance = new Appearance();
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public GlyphStyle GlyphStyle { get; set; }
+        public TextRenderingMode TextRenderingMode { get; set; }
+    }
+
+    public enum GlyphStyle { Default, Standard, Office2007 }
+
+    public class UltraRadioButton : RadioButton
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+    }
+
+    /// <summary>A combo box whose items are value-list items: each shows its text and carries its data value.</summary>
+    public class UltraComboEditor : ComboBox
+    {
+        private Appearance _appearance = new Appearance();
+
+        public UltraComboEditor()
+        {
+            Items = new ValueListItemsCollection();
+            Items.Changed += (s, e) => SyncItems();
+        }
+
+        public event EventHandler ValueChanged;
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public new ValueListItemsCollection Items { get; }
+        public new DropDownStyle DropDownStyle
+        {
+            get => base.DropDownStyle == ComboBoxStyle.DropDownList ? Win.DropDownStyle.DropDownList : Win.DropDownStyle.DropDown;
+            set => base.DropDownStyle = value == Win.DropDownStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown;
+        }
+        public string NullText { get; set; }
+        public AutoCompleteMode AutoCompleteMode { get; set; }
+        public AutoSuggestFilterMode AutoSuggestFilterMode { get; set; }
+
+        public new ValueListItem SelectedItem
+        {
+            get => SelectedIndex >= 0 && SelectedIndex < Items.Count ? Items[SelectedIndex] : null;
+            set => SelectedIndex = value == null ? -1 : Items.IndexOf(value);
+        }
+
+        /// <summary>The data value of the selected item; setting it selects the item holding it.</summary>
+        public object Value
+        {
+            get => SelectedItem?.DataValue;
+            set
+            {
+                var item = Items.ValueListItemFromDataValue(value);
+                SelectedIndex = item == null ? -1 : Items.IndexOf(item);
+            }
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            ValueChanged?.Invoke(this, EventArgs.Empty);
+        }
+
+        private void SyncItems()
+        {
+            var selected = SelectedItem;
+            base.Items.Clear();
+            foreach (var i in Items) base.Items.Add(i);
+            if (selected != null) SelectedIndex = Items.IndexOf(selected);
+        }
+    }
+
+    /// <summary>A button showing a color; clicking it lets the user pick another.</summary>
+    public class UltraColorPicker : Button
+    {
+        private Color _color = Color.Black;
+
+        public event EventHandler ColorChanged;
+
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+
+        public Color Color
+        {
+            get => _color;
+            set
+            {
+                if (_color == value) return;
+                _color = value;
+                BackColor = value;
+                ColorChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public object Value { get => Color; set => Color = value is Color c ? c : Color.Empty; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            using var dialog = new ColorDialog { Color = Color };
+            if (dialog.ShowDialog(FindForm()) == DialogResult.OK) Color = dialog.Color;
+        }
+    }
+
+    /// <summary>A set of radio buttons, one per item; the checked one gives the value.</summary>
+    public class UltraOptionSet : FlowLayoutPanel
+    {
+        private int _checkedIndex = -1;
+
+        public UltraOptionSet()
+        {
+            Items = new ValueListItemsCollection();
+            Items.Changed += (s, e) => Rebuild();
+        }
+
+        public event EventHandler ValueChanged;
+
+        public ValueListItemsCollection Items { get; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public Appearance ItemAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public int ItemSpacingHorizontal { get; set; }
+        public int ItemSpacingVertical { get; set; }
+
+        public int CheckedIndex
+        {
+            get => _checkedIndex;
+            set
+            {
+                if (_checkedIndex == value) return;
+                _checkedIndex = value;
+                for (int i = 0; i < Controls.Count; i++) ((RadioButton)Controls[i]).Checked = i == value;
+                ValueChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public ValueListItem CheckedItem
+        {
+            get => _checkedIndex >= 0 && _checkedIndex < Items.Count ? Items[_checkedIndex] : null;
+            set => CheckedIndex = value == null ? -1 : Items.IndexOf(value);
+        }
+
+        public object Value
+        {
+            get => CheckedItem?.DataValue;
+            set => CheckedItem = Items.ValueListItemFromDataValue(value);
+        }
+
+        private void Rebuild()
+        {
+            Controls.Clear();
+            for (int i = 0; i < Items.Count; i++)
+            {
+                int index = i;
+                var radio = new RadioButton { Text = Items[i].ToString(), AutoSize = true, Checked = i == _checkedIndex };
+                radio.CheckedChanged += (s, e) => { if (radio.Checked) CheckedIndex = index; };
+                Controls.Add(radio);
+            }
+        }
+    }
+
+    public class UltraDateTimeEditor : DateTimePicker
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public string MaskInput { get; set; }
+        public string FormatString { get; set; }
+        public object DateTime { get => Value; set => Value = value is DateTime d ? d : System.DateTime.Now; }
+    }
+
+    public class UltraTimeSpanEditor : TextBox
+    {
+        private TimeSpan _value;
+
+        public event EventHandler ValueChanged;
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public TimeSpan Value
+        {
+            get => _value;
+            set { if (_value == value) return; _value = value; Text = value.ToString(); ValueChanged?.Invoke(this, EventArgs.Empty); }
+        }
+
+        protected override void OnValidating(CancelEventArgs e)
+        {
+            base.OnValidating(e);
+            Value = TimeSpan.TryParse(Text, CultureInfo.CurrentCulture, out var t) ? t : _value;
+        }
+    }
+
+    public class UltraCurrencyEditor : UltraNumericEditor
+    {
+        public UltraCurrencyEditor() { NumericType = NumericType.Decimal; FormatString = "C"; }
+    }
+
+    /// <summary>A combo box listing the installed font names.</summary>
+    public class UltraFontNameEditor : ComboBox
+    {
+        public UltraFontNameEditor()
+        {
+            foreach (var family in FontFamily.Families) Items.Add(family.Name);
+        }
+
+        public Appearance Appearance { get; set; } = new Appearance();
+        public object Value { get => SelectedItem; set => SelectedItem = value; }
+    }
+
+    public class UltraPictureBox : PictureBox
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public UIElementBorderStyle BorderShadowColor { get; set; }
+        public new UIElementBorderStyle BorderStyle { get; set; }
+    }
+
+    public class UltraTrackBar : TrackBar
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+    }
+
+    /// <summary>An editor that shows a control of the program's own inside a grid cell or editor.</summary>
+    public class UltraControlContainerEditor : Component
+    {
+        public UltraControlContainerEditor() { }
+        public UltraControlContainerEditor(IContainer container) { container.Add(this); }
+
+        public Control RenderingControl { get; set; }
+        public Control EditingControl { get; set; }
+        public string RenderingControlPropertyName { get; set; }
+        public string EditingControlPropertyName { get; set; }
+        public EnterEditModeMouseBehavior EnterEditModeMouseBehavior { get; set; }
+    }
+}
+
+namespace Infragistics.Win.UltraWinEditors.UltraWinCalc
+{
+    /// <summary>A drop-down calculator: a text box whose value is the result of the expression typed.</summary>
+    public class UltraCalculatorDropDown : TextBox { }
+}

@@ -1,0 +1,535 @@
+// Stands in for the Infragistics library: the Infragistics.Win.UltraWinGrid controls (UltraGrid,
+// UltraCombo) and their events. The grid draws its header and rows itself, scrolls by wheel and
+// scroll bar, and raises the row, cell and selection events on mouse and key input.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    public class InitializeLayoutEventArgs : EventArgs
+    {
+        public InitializeLayoutEventArgs(UltraGridLayout layout) { Layout = layout; }
+        public UltraGridLayout Layout { get; }
+    }
+
+    public class InitializeRowEventArgs : EventArgs
+    {
+        public InitializeRowEventArgs(UltraGridRow row, bool reInitialize) { Row = row; ReInitialize = reInitialize; }
+        public UltraGridRow Row { get; }
+        public bool ReInitialize { get; }
+    }
+
+    public class RowEventArgs : EventArgs
+    {
+        public RowEventArgs(UltraGridRow row) { Row = row; }
+        public UltraGridRow Row { get; }
+    }
+
+    public class DoubleClickRowEventArgs : RowEventArgs
+    {
+        public DoubleClickRowEventArgs(UltraGridRow row, RowArea rowArea) : base(row) { RowArea = rowArea; }
+        public RowArea RowArea { get; }
+        public bool Cancel { get; set; }
+    }
+
+    public enum RowArea { Cells, RowSelectorArea, Other }
+
+    public class CellEventArgs : EventArgs
+    {
+        public CellEventArgs(UltraGridCell cell) { Cell = cell; }
+        public UltraGridCell Cell { get; }
+    }
+
+    public class CancelableCellEventArgs : CancelEventArgs
+    {
+        public CancelableCellEventArgs(UltraGridCell cell) { Cell = cell; }
+        public UltraGridCell Cell { get; }
+    }
+
+    public class ClickCellEventArgs : CellEventArgs
+    {
+        public ClickCellEventArgs(UltraGridCell cell) : base(cell) { }
+    }
+
+    public class BeforeCellUpdateEventArgs : CancelEventArgs
+    {
+        public BeforeCellUpdateEventArgs(UltraGridCell cell, object newValue) { Cell = cell; NewValue = newValue; }
+        public UltraGridCell Cell { get; }
+        public object NewValue { get; }
+    }
+
+    public class CellDataErrorEventArgs : EventArgs
+    {
+        public CellDataErrorEventArgs(bool forceExit) { ForceExit = forceExit; }
+        public bool ForceExit { get; }
+        public bool RaiseErrorEvent { get; set; } = true;
+        public bool RestoreOriginalValue { get; set; }
+        public bool StayInEditMode { get; set; }
+    }
+
+    public class AfterSelectChangeEventArgs : EventArgs
+    {
+        public AfterSelectChangeEventArgs(Type type) { Type = type; }
+        public Type Type { get; }
+    }
+
+    public class BeforeSortChangeEventArgs : CancelEventArgs
+    {
+        public BeforeSortChangeEventArgs(UltraGridBand band, SortedColumnsCollection sortedColumns) { Band = band; SortedColumns = sortedColumns; }
+        public UltraGridBand Band { get; }
+        public SortedColumnsCollection SortedColumns { get; }
+    }
+
+    public class BeforeRowsDeletedEventArgs : CancelEventArgs
+    {
+        public BeforeRowsDeletedEventArgs(UltraGridRow[] rows, bool displayPromptMsg) { Rows = rows; DisplayPromptMsg = displayPromptMsg; }
+        public UltraGridRow[] Rows { get; }
+        public bool DisplayPromptMsg { get; set; }
+    }
+
+    public class BandEventArgs : EventArgs
+    {
+        public BandEventArgs(UltraGridBand band) { Band = band; }
+        public UltraGridBand Band { get; }
+    }
+
+    public class RowSelectedEventArgs : EventArgs
+    {
+        public RowSelectedEventArgs(UltraGridRow row) { Row = row; }
+        public UltraGridRow Row { get; }
+    }
+
+    public class InitializeTemplateAddRowEventArgs : EventArgs
+    {
+        public InitializeTemplateAddRowEventArgs(UltraGridRow templateAddRow) { TemplateAddRow = templateAddRow; }
+        public UltraGridRow TemplateAddRow { get; }
+    }
+
+    public delegate void InitializeLayoutEventHandler(object sender, InitializeLayoutEventArgs e);
+    public delegate void InitializeRowEventHandler(object sender, InitializeRowEventArgs e);
+    public delegate void RowEventHandler(object sender, RowEventArgs e);
+    public delegate void DoubleClickRowEventHandler(object sender, DoubleClickRowEventArgs e);
+    public delegate void CellEventHandler(object sender, CellEventArgs e);
+    public delegate void CancelableCellEventHandler(object sender, CancelableCellEventArgs e);
+    public delegate void ClickCellEventHandler(object sender, ClickCellEventArgs e);
+    public delegate void BeforeCellUpdateEventHandler(object sender, BeforeCellUpdateEventArgs e);
+    public delegate void CellDataErrorEventHandler(object sender, CellDataErrorEventArgs e);
+    public delegate void AfterSelectChangeEventHandler(object sender, AfterSelectChangeEventArgs e);
+    public delegate void BeforeSortChangeEventHandler(object sender, BeforeSortChangeEventArgs e);
+    public delegate void BeforeRowsDeletedEventHandler(object sender, BeforeRowsDeletedEventArgs e);
+    public delegate void BandEventHandler(object sender, BandEventArgs e);
+    public delegate void RowSelectedEventHandler(object sender, RowSelectedEventArgs e);
+    public delegate void InitializeTemplateAddRowEventHandler(object sender, InitializeTemplateAddRowEventArgs e);
+
+    /// <summary>What the grid and the combo share: the layout, data binding and row events.</summary>
+    public abstract class UltraGridBase : Control, ISupportInitialize
+    {
+        private object _dataSource;
+        private string _dataMember;
+        private UltraGridRow _activeRow;
+        private UltraGridCell _activeCell;
+        private bool _initializing;
+
+        protected UltraGridBase()
+        {
+            DisplayLayout = new UltraGridLayout { Grid = this };
+        }
+
+        public event InitializeLayoutEventHandler InitializeLayout;
+        public event InitializeRowEventHandler InitializeRow;
+        public event AfterSelectChangeEventHandler AfterSelectChange;
+        public event EventHandler AfterRowActivate;
+        public event BeforeRowsDeletedEventHandler BeforeRowsDeleted;
+
+        public UltraGridLayout DisplayLayout { get; }
+        public RowsCollection Rows => DisplayLayout.Rows;
+        public Selected Selected => DisplayLayout.Selected;
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public UpdateMode UpdateMode { get; set; }
+        public TextRenderingMode TextRenderingMode { get; set; }
+        public bool SyncWithCurrencyManager { get; set; } = true;
+
+        public object DataSource
+        {
+            get => _dataSource;
+            set { _dataSource = value; if (!_initializing) DisplayLayout.Bind(_dataSource, _dataMember); }
+        }
+
+        public string DataMember
+        {
+            get => _dataMember;
+            set { _dataMember = value; if (!_initializing && _dataSource != null) DisplayLayout.Bind(_dataSource, _dataMember); }
+        }
+
+        public void SetDataBinding(object dataSource, string dataMember)
+        {
+            _dataSource = dataSource;
+            _dataMember = dataMember;
+            DisplayLayout.Bind(dataSource, dataMember);
+        }
+
+        public UltraGridRow ActiveRow
+        {
+            get => _activeRow;
+            set
+            {
+                if (_activeRow == value) return;
+                _activeRow = value;
+                if (_activeCell != null && _activeCell.Row != value) _activeCell = null;
+                Invalidate();
+                AfterRowActivate?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public UltraGridCell ActiveCell
+        {
+            get => _activeCell;
+            set
+            {
+                _activeCell = value;
+                if (value != null) ActiveRow = value.Row;
+                Invalidate();
+            }
+        }
+
+        public void BeginInit() { _initializing = true; }
+
+        public void EndInit()
+        {
+            _initializing = false;
+            if (_dataSource != null) DisplayLayout.Bind(_dataSource, _dataMember);
+        }
+
+        public void BeginUpdate() => SuspendLayout();
+        public void EndUpdate() { ResumeLayout(); Invalidate(); }
+
+        internal void RaiseInitializeLayout() => OnInitializeLayout(new InitializeLayoutEventArgs(DisplayLayout));
+        internal void RaiseInitializeRow(UltraGridRow row, bool reInitialize) => OnInitializeRow(new InitializeRowEventArgs(row, reInitialize));
+        internal void RaiseAfterSelectChange(Type type) => AfterSelectChange?.Invoke(this, new AfterSelectChangeEventArgs(type));
+
+        internal bool RaiseBeforeRowsDeleted(UltraGridRow[] rows, bool displayPrompt)
+        {
+            var e = new BeforeRowsDeletedEventArgs(rows, displayPrompt);
+            BeforeRowsDeleted?.Invoke(this, e);
+            if (e.Cancel) return false;
+            return !e.DisplayPromptMsg
+                || MessageBox.Show(this, $"Delete {rows.Length} row(s)?", Text, MessageBoxButtons.YesNo) == DialogResult.Yes;
+        }
+
+        protected virtual void OnInitializeLayout(InitializeLayoutEventArgs e) => InitializeLayout?.Invoke(this, e);
+        protected virtual void OnInitializeRow(InitializeRowEventArgs e) => InitializeRow?.Invoke(this, e);
+    }
+
+    /// <summary>The grid: a header line and one line per visible row, drawn by the control.</summary>
+    public class UltraGrid : UltraGridBase
+    {
+        private readonly VScrollBar _scroll = new VScrollBar { Dock = DockStyle.Right };
+        private int _firstRow;
+
+        public UltraGrid()
+        {
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
+            Controls.Add(_scroll);
+            _scroll.Scroll += (s, e) => { _firstRow = _scroll.Value; Invalidate(); };
+        }
+
+        public event DoubleClickRowEventHandler DoubleClickRow;
+        public event ClickCellEventHandler ClickCell;
+        public event CellEventHandler ClickCellButton;
+        public event CellEventHandler AfterCellUpdate;
+        public event CellEventHandler CellChange;
+        public event CancelableCellEventHandler BeforeCellActivate;
+        public event BeforeCellUpdateEventHandler BeforeCellUpdate;
+        public event CellDataErrorEventHandler CellDataError;
+        public event BeforeSortChangeEventHandler BeforeSortChange;
+        public event BandEventHandler AfterSortChange;
+        public event RowEventHandler AfterRowInsert;
+        public event InitializeTemplateAddRowEventHandler InitializeTemplateAddRow;
+
+        private int RowHeight => Math.Max(Font.Height + 4, DisplayLayout.Override.DefaultRowHeight);
+        private IList<UltraGridRow> VisibleRows => Rows.Where(r => !r.Hidden).ToList();
+        private IList<UltraGridColumn> Columns => DisplayLayout.Bands.Count > 0 ? DisplayLayout.Bands[0].VisibleColumns : new List<UltraGridColumn>();
+        private bool HeaderShown => DisplayLayout.Bands.Count > 0 && DisplayLayout.Bands[0].ColHeadersVisible;
+        private int Top0 => HeaderShown ? RowHeight : 0;
+
+        /// <summary>The row at the point, or null.</summary>
+        public UltraGridRow RowFromPoint(Point p)
+        {
+            if (p.Y < Top0) return null;
+            int i = _firstRow + (p.Y - Top0) / RowHeight;
+            var rows = VisibleRows;
+            return i >= 0 && i < rows.Count ? rows[i] : null;
+        }
+
+        private UltraGridColumn ColumnFromX(int x)
+        {
+            int left = 0;
+            foreach (var c in Columns)
+            {
+                if (x >= left && x < left + c.Width) return c;
+                left += c.Width;
+            }
+            return null;
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            var g = e.Graphics;
+            var back = DisplayLayout.Appearance.BackColor.IsEmpty ? SystemColors.Window : DisplayLayout.Appearance.BackColor;
+            g.Clear(back);
+            var columns = Columns;
+            int h = RowHeight, y = 0;
+            if (HeaderShown)
+            {
+                int x = 0;
+                foreach (var c in columns)
+                {
+                    var r = new Rectangle(x, 0, c.Width, h);
+                    g.FillRectangle(SystemBrushes.Control, r);
+                    g.DrawRectangle(SystemPens.ControlDark, r);
+                    var caption = c.Header.Caption + (c.SortIndicator == SortIndicator.Ascending ? " ▲" : c.SortIndicator == SortIndicator.Descending ? " ▼" : "");
+                    TextRenderer.DrawText(g, caption, Font, r, SystemColors.ControlText, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+                    x += c.Width;
+                }
+                y = h;
+            }
+            var rows = VisibleRows;
+            _scroll.Maximum = Math.Max(0, rows.Count - 1);
+            _scroll.LargeChange = Math.Max(1, (ClientSize.Height - y) / h);
+            for (int i = _firstRow; i < rows.Count && y < ClientSize.Height; i++, y += h)
+            {
+                var row = rows[i];
+                int x = 0;
+                foreach (var c in columns)
+                {
+                    var cell = row.Cells[c];
+                    var r = new Rectangle(x, y, c.Width, h);
+                    Color bg = Pick(cell.Appearance.BackColor, row.Appearance.BackColor, c.CellAppearance.BackColor, back);
+                    Color fg = Pick(cell.Appearance.ForeColor, row.Appearance.ForeColor, c.CellAppearance.ForeColor, ForeColor);
+                    if (row.Selected || row == ActiveRow) { bg = SystemColors.Highlight; fg = SystemColors.HighlightText; }
+                    using (var b = new SolidBrush(bg)) g.FillRectangle(b, r);
+                    g.DrawRectangle(SystemPens.ControlLight, r);
+                    var align = Pick(cell.Appearance.TextHAlign, c.CellAppearance.TextHAlign);
+                    var flags = TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis
+                        | (align == HAlign.Right ? TextFormatFlags.Right : align == HAlign.Center ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left);
+                    TextRenderer.DrawText(g, cell.Text, Font, r, fg, flags);
+                    x += c.Width;
+                }
+            }
+        }
+
+        private static Color Pick(params Color[] colors) => colors.FirstOrDefault(c => !c.IsEmpty);
+        private static HAlign Pick(params HAlign[] aligns) => aligns.FirstOrDefault(a => a != HAlign.Default);
+
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            _firstRow = Math.Max(0, Math.Min(_scroll.Maximum, _firstRow - Math.Sign(e.Delta) * 3));
+            _scroll.Value = Math.Min(_firstRow, _scroll.Maximum);
+            Invalidate();
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            Focus();
+            if (HeaderShown && e.Y < RowHeight)
+            {
+                var column = ColumnFromX(e.X);
+                var action = DisplayLayout.Override.HeaderClickAction;
+                if (column != null && (action == HeaderClickAction.SortSingle || action == HeaderClickAction.SortMulti))
+                    ToggleSort(column, action == HeaderClickAction.SortMulti && (ModifierKeys & Keys.Control) != 0);
+                return;
+            }
+            var row = RowFromPoint(e.Location);
+            if (row == null) return;
+            var col = ColumnFromX(e.X);
+            if (col != null)
+            {
+                var cell = row.Cells[col];
+                var before = new CancelableCellEventArgs(cell);
+                BeforeCellActivate?.Invoke(this, before);
+                if (!before.Cancel) ActiveCell = cell;
+            }
+            else ActiveRow = row;
+            if (DisplayLayout.Override.SelectTypeRow != SelectType.None)
+            {
+                bool extend = DisplayLayout.Override.SelectTypeRow == SelectType.Extended && (ModifierKeys & Keys.Control) != 0;
+                if (!extend) foreach (var r in Selected.Rows.ToList()) if (r != row) r.Selected = false;
+                row.Selected = !extend || !row.Selected;
+            }
+            if (col != null)
+            {
+                ClickCell?.Invoke(this, new ClickCellEventArgs(row.Cells[col]));
+                if (col.Style == ColumnStyle.Button || col.Style == ColumnStyle.EditButton)
+                    ClickCellButton?.Invoke(this, new CellEventArgs(row.Cells[col]));
+            }
+        }
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            base.OnMouseDoubleClick(e);
+            var row = RowFromPoint(e.Location);
+            if (row != null) DoubleClickRow?.Invoke(this, new DoubleClickRowEventArgs(row, RowArea.Cells));
+        }
+
+        protected override bool IsInputKey(Keys keyData) => keyData == Keys.Up || keyData == Keys.Down || base.IsInputKey(keyData);
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled || (e.KeyCode != Keys.Up && e.KeyCode != Keys.Down)) return;
+            var rows = VisibleRows;
+            if (rows.Count == 0) return;
+            int i = ActiveRow == null ? -1 : rows.IndexOf(ActiveRow);
+            i = Math.Max(0, Math.Min(rows.Count - 1, i + (e.KeyCode == Keys.Down ? 1 : -1)));
+            ActiveRow = rows[i];
+            if (i < _firstRow) _firstRow = i;
+            e.Handled = true;
+        }
+
+        private void ToggleSort(UltraGridColumn column, bool keepOthers)
+        {
+            var band = column.Band;
+            var e = new BeforeSortChangeEventArgs(band, band.SortedColumns);
+            BeforeSortChange?.Invoke(this, e);
+            if (e.Cancel) return;
+            bool descending = column.SortIndicator == SortIndicator.Ascending;
+            if (!keepOthers) foreach (var c in band.Columns) if (c != column) c.SortIndicator = SortIndicator.None;
+            band.SortedColumns.Add(column, descending);
+            AfterSortChange?.Invoke(this, new BandEventArgs(band));
+        }
+
+        /// <summary>Sets a cell's value as an edit would: BeforeCellUpdate may refuse it, AfterCellUpdate follows.</summary>
+        public bool UpdateCell(UltraGridCell cell, object newValue)
+        {
+            var before = new BeforeCellUpdateEventArgs(cell, newValue);
+            BeforeCellUpdate?.Invoke(this, before);
+            if (before.Cancel) return false;
+            try
+            {
+                cell.Value = newValue;
+            }
+            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException)
+            {
+                CellDataError?.Invoke(this, new CellDataErrorEventArgs(false));
+                return false;
+            }
+            CellChange?.Invoke(this, new CellEventArgs(cell));
+            AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
+            return true;
+        }
+    }
+
+    /// <summary>A combo box over the grid's rows: it lists each row by its DisplayMember and gives the ValueMember of the chosen one.</summary>
+    public class UltraCombo : UltraGridBase
+    {
+        private readonly ComboBox _box = new ComboBox { Dock = DockStyle.Fill, DropDownStyle = ComboBoxStyle.DropDownList };
+        private UltraComboStyle _style = UltraComboStyle.DropDownList;
+
+        public UltraCombo()
+        {
+            Controls.Add(_box);
+            _box.SelectedIndexChanged += (s, e) =>
+            {
+                var row = _box.SelectedIndex >= 0 && _box.SelectedIndex < Rows.Count ? Rows[_box.SelectedIndex] : null;
+                ActiveRow = row;
+                RowSelected?.Invoke(this, new RowSelectedEventArgs(row));
+                ValueChanged?.Invoke(this, EventArgs.Empty);
+            };
+            _box.TextChanged += (s, e) => base.Text = _box.Text;
+        }
+
+        public event RowSelectedEventHandler RowSelected;
+        public event EventHandler ValueChanged;
+
+        public string DisplayMember { get; set; }
+        public string ValueMember { get; set; }
+        public string NullText { get; set; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public AutoCompleteMode AutoCompleteMode { get; set; }
+
+        public UltraComboStyle DropDownStyle
+        {
+            get => _style;
+            set { _style = value; _box.DropDownStyle = value == UltraComboStyle.DropDownList ? ComboBoxStyle.DropDownList : ComboBoxStyle.DropDown; }
+        }
+
+        public UltraGridRow SelectedRow
+        {
+            get => ActiveRow;
+            set => _box.SelectedIndex = value == null ? -1 : Rows.IndexOf(value);
+        }
+
+        public object Value
+        {
+            get => SelectedRow == null ? null : MemberValue(SelectedRow, ValueMember);
+            set => _box.SelectedIndex = Rows.ToList().FindIndex(r => Equals(MemberValue(r, ValueMember), value));
+        }
+
+        public override string Text { get => _box.Text; set => _box.Text = value; }
+
+        private object MemberValue(UltraGridRow row, string member) =>
+            string.IsNullOrEmpty(member) || !row.Band.Columns.Exists(member) ? row.ListObject : row.Cells[member].Value;
+
+        protected override void OnInitializeRow(InitializeRowEventArgs e)
+        {
+            base.OnInitializeRow(e);
+            BeginInvokeSync();
+        }
+
+        private bool _syncPending;
+        private void BeginInvokeSync()
+        {
+            if (_syncPending) return;
+            _syncPending = true;
+            if (IsHandleCreated) BeginInvoke(new Action(SyncItems)); else SyncItems();
+        }
+
+        private void SyncItems()
+        {
+            _syncPending = false;
+            var selected = SelectedRow;
+            _box.Items.Clear();
+            foreach (var r in Rows) _box.Items.Add(Convert.ToString(MemberValue(r, DisplayMember)) ?? string.Empty);
+            if (selected != null) _box.SelectedIndex = Rows.IndexOf(selected);
+        }
+    }
+
+    /// <summary>Prints the grid's rows as text lines, one per row, cells separated by tabs.</summary>
+    public class UltraGridPrintDocument : System.Drawing.Printing.PrintDocument
+    {
+        private int _next;
+
+        public UltraGridPrintDocument() { }
+        public UltraGridPrintDocument(IContainer container) { container.Add(this); }
+
+        public UltraGrid Grid { get; set; }
+
+        protected override void OnBeginPrint(System.Drawing.Printing.PrintEventArgs e) { base.OnBeginPrint(e); _next = 0; }
+
+        protected override void OnPrintPage(System.Drawing.Printing.PrintPageEventArgs e)
+        {
+            base.OnPrintPage(e);
+            if (Grid == null) return;
+            var font = Grid.Font;
+            float y = e.MarginBounds.Top;
+            var rows = Grid.Rows.Where(r => !r.Hidden).ToList();
+            var columns = Grid.DisplayLayout.Bands.Count > 0 ? Grid.DisplayLayout.Bands[0].VisibleColumns : new List<UltraGridColumn>();
+            while (_next < rows.Count && y + font.Height <= e.MarginBounds.Bottom)
+            {
+                var line = string.Join("\t", columns.Select(c => rows[_next].Cells[c].Text));
+                e.Graphics.DrawString(line, font, Brushes.Black, e.MarginBounds.Left, y);
+                y += font.Height;
+                _next++;
+            }
+            e.HasMorePages = _next < rows.Count;
+        }
+    }
+}

@@ -1,0 +1,142 @@
+// Stands in for the Infragistics library: Infragistics.Win.Misc (buttons, labels, panels, group
+// boxes, splitter) as the WinForms controls they stand for, keeping their appearance settings.
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.Misc
+{
+    public enum GroupBoxHeaderPosition { Default, TopInsideBorder, TopOnBorder, BottomInsideBorder, BottomOnBorder }
+    public enum GroupBoxHeaderClickAction { Default, None, ToggleExpansion }
+    public enum GroupBoxExpansionIndicator { Default, None, Near, Far }
+    public enum GroupBoxBorderStyle { Default, None, Header, Rectangular3D, RectangularSolid, Rounded }
+
+    public class UltraButton : Button
+    {
+        private Appearance _appearance = new Appearance();
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance HotTrackAppearance { get; set; } = new Appearance();
+        public Appearance PressedAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public bool UseHotTracking { get; set; }
+        public DefaultableBoolean UseFlatMode { get; set; }
+        public UIElementButtonStyle ButtonStyle { get; set; }
+        public bool ShowFocusRect { get; set; } = true;
+        public bool ShowOutline { get; set; } = true;
+        public Size ImageSize { get; set; }
+        public TextRenderingMode TextRenderingMode { get; set; }
+    }
+
+    public class UltraDropDownButton : UltraButton
+    {
+        /// <summary>The control shown below the button when it is clicked.</summary>
+        public Control PopupItem { get; set; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            if (PopupItem is ContextMenuStrip menu) menu.Show(this, new Point(0, Height));
+        }
+    }
+
+    public class UltraLabel : Label
+    {
+        private Appearance _appearance = new Appearance();
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance HotTrackAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public bool UseHotTracking { get; set; }
+        public bool WrapText { get; set; } = true;
+        public UIElementBorderStyle BorderStyleOuter { get; set; }
+        public UIElementBorderStyle BorderStyleInner { get; set; }
+        public TextRenderingMode TextRenderingMode { get; set; }
+    }
+
+    /// <summary>A panel whose children go into its ClientArea.</summary>
+    public class UltraPanel : Panel
+    {
+        private Appearance _appearance = new Appearance();
+
+        public UltraPanel()
+        {
+            ClientArea = new Panel { Dock = DockStyle.Fill };
+            Controls.Add(ClientArea);
+        }
+
+        public Panel ClientArea { get; }
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public UIElementBorderStyle BorderStyle { get; set; }
+    }
+
+    public class UltraGroupBox : GroupBox
+    {
+        private Appearance _appearance = new Appearance();
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance HeaderAppearance { get; set; } = new Appearance();
+        public Appearance ContentAreaAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public GroupBoxBorderStyle BorderStyle { get; set; }
+        public GroupBoxHeaderPosition HeaderPosition { get; set; }
+        public TextRenderingMode TextRenderingMode { get; set; }
+    }
+
+    /// <summary>A group box whose content can be folded away to its header.</summary>
+    public class UltraExpandableGroupBox : UltraGroupBox
+    {
+        private bool _expanded = true;
+        private int _expandedHeight;
+
+        public event EventHandler ExpandedStateChanged;
+
+        public bool Expanded
+        {
+            get => _expanded;
+            set
+            {
+                if (_expanded == value) return;
+                _expanded = value;
+                if (!value) { _expandedHeight = Height; Height = Font.Height + Padding.Vertical + 4; }
+                else if (_expandedHeight > 0) Height = _expandedHeight;
+                foreach (Control c in Controls) c.Visible = value;
+                ExpandedStateChanged?.Invoke(this, EventArgs.Empty);
+            }
+        }
+
+        public Size ExpandedSize { get; set; }
+        public GroupBoxHeaderClickAction HeaderClickAction { get; set; }
+        public GroupBoxExpansionIndicator ExpansionIndicator { get; set; }
+
+        protected override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            if (HeaderClickAction == GroupBoxHeaderClickAction.ToggleExpansion
+                && PointToClient(Cursor.Position).Y <= Font.Height + 4)
+                Expanded = !Expanded;
+        }
+    }
+
+    public class UltraExpandableGroupBoxPanel : Panel { }
+
+    public class UltraSplitter : Splitter
+    {
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public Control RestoreExtent { get; set; }
+    }
+
+    /// <summary>A panel that lays out its children by the grid-bag constraints set on them.</summary>
+    public partial class UltraGridBagLayoutPanel : Panel
+    {
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+    }
+}

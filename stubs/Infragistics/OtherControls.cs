@@ -1,0 +1,438 @@
+// Stands in for the Infragistics library: Infragistics.Win.UltraWinStatusBar, .UltraWinListView,
+// .UltraWinTree, .UltraWinProgressBar, .UltraWinMaskedEdit, .FormattedLinkLabel, .AppStyling and
+// the grid's Excel exporter, each as the WinForms control or component it stands for.
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Security;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+
+namespace Infragistics.Win.UltraWinStatusBar
+{
+    public enum PanelStyle { Text, AutoStatusText, Button, StateButton, ControlContainer, Progress, Date, Time, KeyState, MDIList, Marquee }
+    public enum PanelSizing { Default, Fixed, Automatic, Spring }
+
+    public class UltraStatusPanel
+    {
+        private string _text;
+
+        public UltraStatusPanel() { }
+        public UltraStatusPanel(string key) { Key = key; }
+
+        public string Key { get; set; }
+        public PanelStyle Style { get; set; }
+        public PanelSizing SizingMode { get; set; }
+        public int Width { get; set; } = 100;
+        public int MinWidth { get; set; }
+        public bool Visible { get; set; } = true;
+        public Control Control { get; set; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public string ToolTipText { get; set; }
+        public UltraStatusBar StatusBar { get; internal set; }
+        internal ToolStripItem Item { get; set; }
+
+        public string Text
+        {
+            get => _text;
+            set { _text = value; if (Item != null) Item.Text = value; }
+        }
+    }
+
+    public class StatusPanelsCollection : Collection<UltraStatusPanel>
+    {
+        private readonly UltraStatusBar _bar;
+        internal StatusPanelsCollection(UltraStatusBar bar) { _bar = bar; }
+
+        public UltraStatusPanel this[string key] => this.FirstOrDefault(p => p.Key == key);
+        public bool Exists(string key) => this.Any(p => p.Key == key);
+        public void AddRange(UltraStatusPanel[] panels) { foreach (var p in panels) Add(p); }
+
+        public UltraStatusPanel Add(string key)
+        {
+            var p = new UltraStatusPanel(key);
+            Add(p);
+            return p;
+        }
+
+        protected override void InsertItem(int index, UltraStatusPanel item) { item.StatusBar = _bar; base.InsertItem(index, item); _bar.Rebuild(); }
+        protected override void RemoveItem(int index) { base.RemoveItem(index); _bar.Rebuild(); }
+    }
+
+    /// <summary>A status strip with one item per panel: a label, or the panel's control.</summary>
+    public class UltraStatusBar : StatusStrip
+    {
+        public UltraStatusBar() { Panels = new StatusPanelsCollection(this); }
+
+        public StatusPanelsCollection Panels { get; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public Appearance PanelAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public UIElementBorderStyle BorderStylePanel { get; set; }
+        public bool WrapText { get; set; }
+
+        internal void Rebuild()
+        {
+            Items.Clear();
+            foreach (var p in Panels.Where(p => p.Visible))
+            {
+                ToolStripItem item = p.Style == PanelStyle.ControlContainer && p.Control != null
+                    ? new ToolStripControlHost(p.Control)
+                    : new ToolStripStatusLabel(p.Text) { Spring = p.SizingMode == PanelSizing.Spring };
+                item.AutoSize = p.SizingMode != PanelSizing.Fixed;
+                if (!item.AutoSize) item.Width = p.Width;
+                item.ToolTipText = p.ToolTipText;
+                p.Item = item;
+                Items.Add(item);
+            }
+        }
+    }
+}
+
+namespace Infragistics.Win.UltraWinListView
+{
+    public enum UltraListViewStyle { Details, List, Icons, LargeIcons, Thumbnails, Tiles }
+    public enum SelectionType { Default, None, Single, Extended }
+
+    public class UltraListViewItem : ListViewItem
+    {
+        public UltraListViewItem() { }
+        public UltraListViewItem(object value) : base(value?.ToString()) { Value = value; }
+        public UltraListViewItem(object value, object[] subItemValues) : base(value?.ToString()) { Value = value; }
+
+        public string Key { get => Name; set => Name = value; }
+        public object Value { get; set; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public bool IsSelected => Selected;
+    }
+
+    public class UltraListViewItemsCollection
+    {
+        private readonly UltraListView _view;
+        internal UltraListViewItemsCollection(UltraListView view) { _view = view; }
+
+        public int Count => _view.BaseItems.Count;
+        public UltraListViewItem this[int index] => (UltraListViewItem)_view.BaseItems[index];
+        public UltraListViewItem this[string key] => (UltraListViewItem)_view.BaseItems[key];
+
+        public UltraListViewItem Add(string key, object value)
+        {
+            var item = new UltraListViewItem(value) { Key = key };
+            _view.BaseItems.Add(item);
+            return item;
+        }
+
+        public void Add(UltraListViewItem item) => _view.BaseItems.Add(item);
+        public void AddRange(UltraListViewItem[] items) => _view.BaseItems.AddRange(items);
+        public void Clear() => _view.BaseItems.Clear();
+        public void Remove(UltraListViewItem item) => _view.BaseItems.Remove(item);
+        public bool Exists(string key) => _view.BaseItems.ContainsKey(key);
+        public IEnumerator<UltraListViewItem> GetEnumerator() => _view.BaseItems.Cast<UltraListViewItem>().GetEnumerator();
+    }
+
+    public class SelectedItemsCollection : IEnumerable<UltraListViewItem>
+    {
+        private readonly UltraListView _view;
+        internal SelectedItemsCollection(UltraListView view) { _view = view; }
+        public int Count => _view.BaseSelectedItems.Count;
+        public UltraListViewItem this[int index] => (UltraListViewItem)_view.BaseSelectedItems[index];
+        public void Clear() { foreach (ListViewItem i in _view.BaseSelectedItems.Cast<ListViewItem>().ToList()) i.Selected = false; }
+        public void Add(UltraListViewItem item) => item.Selected = true;
+        public IEnumerator<UltraListViewItem> GetEnumerator() => _view.BaseSelectedItems.Cast<UltraListViewItem>().GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class ItemSelectionChangedEventArgs : EventArgs
+    {
+        public ItemSelectionChangedEventArgs(SelectedItemsCollection selectedItems) { SelectedItems = selectedItems; }
+        public SelectedItemsCollection SelectedItems { get; }
+    }
+
+    public delegate void ItemSelectionChangedEventHandler(object sender, ItemSelectionChangedEventArgs e);
+
+    public class UltraListView : ListView
+    {
+        public UltraListView()
+        {
+            Items = new UltraListViewItemsCollection(this);
+            SelectedItems = new SelectedItemsCollection(this);
+            base.View = System.Windows.Forms.View.Details;
+        }
+
+        public new event ItemSelectionChangedEventHandler ItemSelectionChanged;
+
+        internal ListView.ListViewItemCollection BaseItems => base.Items;
+        internal ListView.SelectedListViewItemCollection BaseSelectedItems => base.SelectedItems;
+
+        public new UltraListViewItemsCollection Items { get; }
+        public new SelectedItemsCollection SelectedItems { get; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+
+        public new UltraListViewStyle View
+        {
+            get => base.View switch { System.Windows.Forms.View.List => UltraListViewStyle.List, System.Windows.Forms.View.SmallIcon => UltraListViewStyle.Icons, System.Windows.Forms.View.LargeIcon => UltraListViewStyle.LargeIcons, System.Windows.Forms.View.Tile => UltraListViewStyle.Tiles, _ => UltraListViewStyle.Details };
+            set => base.View = value switch { UltraListViewStyle.List => System.Windows.Forms.View.List, UltraListViewStyle.Icons => System.Windows.Forms.View.SmallIcon, UltraListViewStyle.LargeIcons => System.Windows.Forms.View.LargeIcon, UltraListViewStyle.Thumbnails => System.Windows.Forms.View.LargeIcon, UltraListViewStyle.Tiles => System.Windows.Forms.View.Tile, _ => System.Windows.Forms.View.Details };
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            ItemSelectionChanged?.Invoke(this, new ItemSelectionChangedEventArgs(SelectedItems));
+        }
+    }
+}
+
+namespace Infragistics.Win.UltraWinTree
+{
+    public enum ViewStyle { Default, Standard, OutlookExpress, FreeForm, Grid }
+    public enum AllowCellEdit { Default, Disabled, ReadOnly, Full }
+    public enum ButtonDisplayStyle { Default, Always, OnMouseEnter, Never }
+    public enum SelectType { Default, None, Single, Extended, SingleAutoDrag, ExtendedAutoDrag }
+
+    public class Override
+    {
+        public SelectType SelectionType { get; set; }
+        public Appearance NodeAppearance { get; set; } = new Appearance();
+        public Appearance SelectedNodeAppearance { get; set; } = new Appearance();
+        public Appearance ActiveNodeAppearance { get; set; } = new Appearance();
+        public ButtonDisplayStyle ShowExpansionIndicator { get; set; }
+    }
+
+    public class UltraTreeNode : TreeNode
+    {
+        public UltraTreeNode() { }
+        public UltraTreeNode(string key, string text) : base(text) { Name = key; }
+
+        public string Key { get => Name; set => Name = value; }
+        public Override Override { get; } = new Override();
+        public new UltraTreeNode Parent => base.Parent as UltraTreeNode;
+        public object DataKey { get; set; }
+        public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
+    }
+
+    public class SelectedNodesCollection : Collection<UltraTreeNode> { }
+
+    public class SelectEventArgs : EventArgs
+    {
+        public SelectEventArgs(SelectedNodesCollection newSelections) { NewSelections = newSelections; }
+        public SelectedNodesCollection NewSelections { get; }
+    }
+
+    public class NodeEventArgs : EventArgs
+    {
+        public NodeEventArgs(UltraTreeNode node) { TreeNode = node; }
+        public UltraTreeNode TreeNode { get; }
+    }
+
+    public class ColumnSetGeneratedEventArgs : EventArgs
+    {
+        public ColumnSetGeneratedEventArgs(object columnSet) { ColumnSet = columnSet; }
+        public object ColumnSet { get; }
+    }
+
+    public delegate void AfterNodeSelectEventHandler(object sender, SelectEventArgs e);
+    public delegate void AfterNodeChangedEventHandler(object sender, NodeEventArgs e);
+    public delegate void AfterCellEnterEditModeEventHandler(object sender, EventArgs e);
+    public delegate void AfterCellExitEditModeEventHandler(object sender, EventArgs e);
+    public delegate void ColumnSetGeneratedEventHandler(object sender, ColumnSetGeneratedEventArgs e);
+
+    public class UltraTree : TreeView
+    {
+        public new event AfterNodeSelectEventHandler AfterSelect;
+        public event AfterNodeChangedEventHandler AfterActivate;
+
+        public Override Override { get; } = new Override();
+        public ViewStyle ViewStyle { get; set; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public UltraTreeNode ActiveNode { get => SelectedNode as UltraTreeNode; set => SelectedNode = value; }
+
+        protected override void OnAfterSelect(TreeViewEventArgs e)
+        {
+            base.OnAfterSelect(e);
+            var selected = new SelectedNodesCollection();
+            if (e.Node is UltraTreeNode n) selected.Add(n);
+            AfterSelect?.Invoke(this, new SelectEventArgs(selected));
+            if (e.Node is UltraTreeNode active) AfterActivate?.Invoke(this, new NodeEventArgs(active));
+        }
+    }
+}
+
+namespace Infragistics.Win.UltraWinProgressBar
+{
+    public enum ProgressBarStyle { Default, Continuous, Segmented, SegmentedPartial }
+
+    public class UltraProgressBar : ProgressBar
+    {
+        private ProgressBarStyle _style;
+
+        public Appearance Appearance { get; set; } = new Appearance();
+        public Appearance FillAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public int Step { get => base.Step; set => base.Step = value; }
+        public new ProgressBarStyle Style
+        {
+            get => _style;
+            set { _style = value; base.Style = value == ProgressBarStyle.Continuous ? System.Windows.Forms.ProgressBarStyle.Continuous : System.Windows.Forms.ProgressBarStyle.Blocks; }
+        }
+    }
+}
+
+namespace Infragistics.Win.UltraWinMaskedEdit
+{
+    public enum MaskedEditTabNavigation { NextControl, NextSection, MaskFields }
+    public enum MaskMode { Raw, IncludeLiterals, IncludePromptChars, IncludeBoth }
+
+    public class UltraMaskedEdit : MaskedTextBox
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public string InputMask { get => Mask; set => Mask = value; }
+        public MaskedEditTabNavigation TabNavigation { get; set; }
+        public MaskMode DataMode { get; set; }
+        public MaskMode DisplayMode { get; set; }
+        public MaskMode ClipMode { get; set; }
+
+        /// <summary>The text as DataMode says: with or without the mask's literals.</summary>
+        public object Value
+        {
+            get { TextMaskFormat = DataMode == MaskMode.Raw ? MaskFormat.ExcludePromptAndLiterals : MaskFormat.IncludeLiterals; return Text; }
+            set => Text = value?.ToString() ?? string.Empty;
+        }
+    }
+}
+
+namespace Infragistics.Win.FormattedLinkLabel
+{
+    public enum TreatValueAs { Text, FormattedText, URL }
+
+    /// <summary>Formatted text as the designer writes it: markup whose tags are dropped when shown as plain text.</summary>
+    public class ParsedFormattedTextValue
+    {
+        public ParsedFormattedTextValue(string value) { Value = value; }
+        public string Value { get; }
+        public string PlainText
+        {
+            get
+            {
+                var s = Regex.Replace(Value ?? string.Empty, "<br\\s*/?>", "\n", RegexOptions.IgnoreCase);
+                s = Regex.Replace(s, "<[^>]+>", string.Empty);
+                return System.Net.WebUtility.HtmlDecode(s);
+            }
+        }
+        public override string ToString() => Value;
+    }
+
+    /// <summary>A link label showing formatted text; the links in it are the &lt;a href&gt; tags.</summary>
+    public class UltraFormattedLinkLabel : LinkLabel
+    {
+        private object _value;
+
+        public Appearance Appearance { get; set; } = new Appearance();
+        public Appearance LinkAppearance { get; set; } = new Appearance();
+        public Appearance VisitedLinkAppearance { get; set; } = new Appearance();
+        public Appearance HotTrackLinkAppearance { get; set; } = new Appearance();
+        public Appearance ActiveLinkAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public TreatValueAs TreatValueAs { get; set; } = TreatValueAs.FormattedText;
+        public bool WrapText { get; set; } = true;
+
+        public object Value
+        {
+            get => _value;
+            set
+            {
+                _value = value;
+                var raw = value?.ToString() ?? string.Empty;
+                Text = TreatValueAs == TreatValueAs.Text ? raw : new ParsedFormattedTextValue(raw).PlainText;
+                Links.Clear();
+                if (TreatValueAs != TreatValueAs.Text)
+                {
+                    foreach (Match m in Regex.Matches(raw, "<a[^>]*href=\"([^\"]*)\"[^>]*>(.*?)</a>", RegexOptions.IgnoreCase | RegexOptions.Singleline))
+                    {
+                        var linkText = new ParsedFormattedTextValue(m.Groups[2].Value).PlainText;
+                        int at = Text.IndexOf(linkText, StringComparison.Ordinal);
+                        if (at >= 0) Links.Add(at, linkText.Length, m.Groups[1].Value);
+                    }
+                }
+                if (Links.Count == 0 && TreatValueAs == TreatValueAs.URL) Links.Add(0, Text.Length, raw);
+                if (Links.Count == 0) LinkArea = new LinkArea(0, 0);
+            }
+        }
+    }
+
+    /// <summary>An editor of formatted text: a rich text box holding the markup.</summary>
+    public class UltraFormattedTextEditor : RichTextBox
+    {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public TreatValueAs TreatValueAs { get; set; } = TreatValueAs.FormattedText;
+        public bool WrapText { get => WordWrap; set => WordWrap = value; }
+
+        public object Value
+        {
+            get => Text;
+            set => Text = TreatValueAs == TreatValueAs.Text ? value?.ToString() : new ParsedFormattedTextValue(value?.ToString()).PlainText;
+        }
+    }
+}
+
+namespace Infragistics.Win.AppStyling.Runtime
+{
+    /// <summary>Holds the application style a program loads; without a style library nothing changes.</summary>
+    public class AppStylistRuntime : Component
+    {
+        public AppStylistRuntime() { }
+        public AppStylistRuntime(IContainer container) { container.Add(this); }
+        public bool Enabled { get; set; } = true;
+    }
+}
+
+namespace Infragistics.Win.UltraWinGrid.ExcelExport
+{
+    /// <summary>Writes a grid's visible rows to a spreadsheet file (XML Spreadsheet 2003).</summary>
+    public class UltraGridExcelExporter : Component
+    {
+        public UltraGridExcelExporter() { }
+        public UltraGridExcelExporter(IContainer container) { container.Add(this); }
+
+        public void Export(UltraGrid grid, string fileName)
+        {
+            var columns = grid.DisplayLayout.Bands.Count > 0 ? grid.DisplayLayout.Bands[0].VisibleColumns : new List<UltraGridColumn>();
+            var sb = new StringBuilder();
+            sb.AppendLine("<?xml version=\"1.0\"?>");
+            sb.AppendLine("<Workbook xmlns=\"urn:schemas-microsoft-com:office:spreadsheet\" xmlns:ss=\"urn:schemas-microsoft-com:office:spreadsheet\">");
+            sb.AppendLine("<Worksheet ss:Name=\"Sheet1\"><Table>");
+            sb.Append("<Row>");
+            foreach (var c in columns) sb.Append("<Cell><Data ss:Type=\"String\">").Append(SecurityElement.Escape(c.Header.Caption)).Append("</Data></Cell>");
+            sb.AppendLine("</Row>");
+            foreach (var row in grid.Rows.Where(r => !r.Hidden))
+            {
+                sb.Append("<Row>");
+                foreach (var c in columns)
+                {
+                    var v = row.Cells[c].Value;
+                    bool number = v is sbyte || v is byte || v is short || v is ushort || v is int || v is uint || v is long || v is ulong || v is float || v is double || v is decimal;
+                    var text = number ? Convert.ToString(v, System.Globalization.CultureInfo.InvariantCulture) : row.Cells[c].Text;
+                    sb.Append("<Cell><Data ss:Type=\"").Append(number ? "Number" : "String").Append("\">").Append(SecurityElement.Escape(text)).Append("</Data></Cell>");
+                }
+                sb.AppendLine("</Row>");
+            }
+            sb.AppendLine("</Table></Worksheet></Workbook>");
+            File.WriteAllText(fileName, sb.ToString(), Encoding.UTF8);
+        }
+    }
+}
