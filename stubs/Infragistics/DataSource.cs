@@ -52,6 +52,10 @@ namespace Infragistics.Win.UltraWinDataSource
 
     public class UltraDataBand
     {
+
+        public DefaultableBoolean AllowAdd { get; set; }
+
+        public DefaultableBoolean AllowDelete { get; set; }
         internal UltraDataBand(UltraDataSource owner, string key) { Owner = owner; Key = key; Columns = new UltraDataColumnsCollection(this); }
 
         internal UltraDataSource Owner { get; }
@@ -67,6 +71,18 @@ namespace Infragistics.Win.UltraWinDataSource
         private readonly Dictionary<UltraDataColumn, object> _values = new Dictionary<UltraDataColumn, object>();
 
         internal UltraDataRow(UltraDataRowsCollection rows) { Rows = rows; }
+
+        /// <summary>A row as the designer writes it: its values in column order, taken when it is added.</summary>
+        public UltraDataRow(object[] cellValues) { _pending = cellValues; }
+
+        private object[] _pending;
+
+        internal void TakePending()
+        {
+            if (_pending == null) return;
+            for (int i = 0; i < _pending.Length && i < Band.Columns.Count; i++) _values[Band.Columns[i]] = _pending[i] ?? DBNull.Value;
+            _pending = null;
+        }
 
         internal UltraDataRowsCollection Rows { get; set; }
         public UltraDataBand Band => Rows.Band;
@@ -110,6 +126,11 @@ namespace Infragistics.Win.UltraWinDataSource
                     row.SetCellValueSilently(Band.Columns[i], cellValues[i]);
             Add(row);
             return row;
+        }
+
+        public void AddRange(object[] rows)
+        {
+            foreach (UltraDataRow row in rows) { row.Rows = this; row.TakePending(); Add(row); }
         }
 
         public UltraDataRow Insert(int index, object[] cellValues)
@@ -182,6 +203,10 @@ namespace Infragistics.Win.UltraWinDataSource
 
     public class UltraDataSource : Component, IListSource, ISupportInitialize
     {
+
+        public bool AllowAdd { get; set; } = true;
+
+        public bool AllowDelete { get; set; } = true;
         public UltraDataSource()
         {
             Band = new UltraDataBand(this, "Band 0");

@@ -19,6 +19,7 @@ namespace Infragistics.Win.UltraWinEditors
     /// <summary>A button shown at an editor's edge.</summary>
     public class EditorButton
     {
+        public int Width { get; set; }
         public EditorButton() { }
         public EditorButton(string key) { Key = key; }
 
@@ -31,6 +32,10 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class SpinEditorButton : EditorButton
     {
+        public bool CanSpinNextItem { get; set; } = true;
+        public bool CanSpinPreviousItem { get; set; } = true;
+
+        public int Interval { get; set; } = 100;
         public SpinEditorButton() { }
         public SpinEditorButton(string key) : base(key) { }
     }
@@ -61,19 +66,35 @@ namespace Infragistics.Win.UltraWinEditors
 
     public delegate void SpinButtonClickEventHandler(object sender, SpinButtonClickEventArgs e);
 
-    public class UltraTextEditor : TextBox
+    /// <summary>What the text-like editors share.</summary>
+    public abstract class TextEditorControlBase : TextBox, UltraControlBase
     {
         private Appearance _appearance = new Appearance();
 
-        public event EditorButtonEventHandler EditorButtonClick;
-
         public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
         public DefaultableBoolean UseOsThemes { get; set; }
+        public DefaultableBoolean UseFlatMode { get; set; }
         public bool UseAppStyling { get; set; } = true;
+    }
+
+    public class UltraTextEditor : TextEditorControlBase
+    {
+
+        public event EventHandler ValueChanged;
+
+        public new UIElementBorderStyle BorderStyle { get; set; }
+
+        public ScrollBars Scrollbars { get => ScrollBars; set => ScrollBars = value; }
+
+        public void BeginInit() { }
+
+        public void EndInit() { }
+        public event EditorButtonEventHandler EditorButtonClick;
+
         public string NullText { get; set; }
         public EditorButtonsCollection ButtonsLeft { get; } = new EditorButtonsCollection();
         public EditorButtonsCollection ButtonsRight { get; } = new EditorButtonsCollection();
-        public DefaultableBoolean AlwaysInEditMode { get; set; }
+        public bool AlwaysInEditMode { get; set; }
         public UIElementBorderStyle BorderStyle2 { get; set; }
         public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
 
@@ -83,16 +104,40 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A text box that holds a number of its NumericType within MinValue..MaxValue.</summary>
-    public class UltraNumericEditor : TextBox
+    /// <summary>What the numeric editors share.</summary>
+    public abstract class UltraNumericEditorBase : TextBox, UltraControlBase
     {
         private Appearance _appearance = new Appearance();
+
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance ButtonAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public DefaultableBoolean UseFlatMode { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+    }
+
+    public class UltraNumericEditor : UltraNumericEditorBase
+    {
+
+        public ButtonDisplayStyle SpinButtonDisplayStyle { get; set; }
+
+        public TextRenderingMode TextRenderingMode { get; set; }
+
+        public Infragistics.Win.UltraWinMaskedEdit.MaskedEditTabNavigation TabNavigation { get; set; }
+
+        public bool AlwaysInEditMode { get; set; }
+
+        public EditorButtonsCollection ButtonsRight { get; } = new EditorButtonsCollection();
+
+        public Infragistics.Win.UltraWinMaskedEdit.MaskMode MaskClipMode { get; set; }
+
+        public Infragistics.Win.UltraWinMaskedEdit.MaskMode MaskDisplayMode { get; set; }
+
+        public event SpinButtonClickEventHandler EditorSpinButtonClick;
         private object _value;
 
         public event EventHandler ValueChanged;
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
-        public DefaultableBoolean UseOsThemes { get; set; }
-        public bool UseAppStyling { get; set; } = true;
         public NumericType NumericType { get; set; }
         public SpinWrapBehavior SpinWrapBehavior { get; set; }
         public object SpinIncrement { get; set; } = 1;
@@ -142,9 +187,14 @@ namespace Infragistics.Win.UltraWinEditors
         }
     }
 
-    public class UltraCheckEditor : CheckBox
+    /// <summary>What the check editor and the option buttons share: a checked state.</summary>
+    public abstract class UltraToggleEditorBase : CheckBox { }
+
+    public class UltraCheckEditor : UltraToggleEditorBase, UltraControlBase
     {
         private Appearance _appearance = new Appearance();
+
+        public DefaultableBoolean UseFlatMode { get; set; }
 
         public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
         public DefaultableBoolean UseOsThemes { get; set; }
@@ -163,9 +213,14 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A combo box whose items are value-list items: each shows its text and carries its data value.</summary>
-    public class UltraComboEditor : ComboBox
+    public class UltraComboEditor : ComboBox, UltraControlBase
     {
+        public event EventHandler SelectionChanged;
         private Appearance _appearance = new Appearance();
+
+        public DefaultableBoolean UseFlatMode { get; set; }
+        public Appearance ItemAppearance { get; set; } = new Appearance();
+        public Appearance ButtonAppearance { get; set; } = new Appearance();
 
         public UltraComboEditor()
         {
@@ -223,6 +278,7 @@ namespace Infragistics.Win.UltraWinEditors
     /// <summary>A button showing a color; clicking it lets the user pick another.</summary>
     public class UltraColorPicker : Button
     {
+        public DropDownStyle DropDownStyle { get; set; }
         private Color _color = Color.Black;
 
         public event EventHandler ColorChanged;
@@ -272,6 +328,7 @@ namespace Infragistics.Win.UltraWinEditors
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public int ItemSpacingHorizontal { get; set; }
+        public new UIElementBorderStyle BorderStyle { get; set; }
         public int ItemSpacingVertical { get; set; }
 
         public int CheckedIndex
@@ -364,7 +421,7 @@ namespace Infragistics.Win.UltraWinEditors
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public UIElementBorderStyle BorderShadowColor { get; set; }
+        public Color BorderShadowColor { get; set; }
         public new UIElementBorderStyle BorderStyle { get; set; }
     }
 
@@ -378,6 +435,8 @@ namespace Infragistics.Win.UltraWinEditors
     /// <summary>An editor that shows a control of the program's own inside a grid cell or editor.</summary>
     public class UltraControlContainerEditor : Component
     {
+        public Control ContainingControl { get; set; }
+        public string Name { get; set; }
         public UltraControlContainerEditor() { }
         public UltraControlContainerEditor(IContainer container) { container.Add(this); }
 

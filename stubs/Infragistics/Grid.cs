@@ -49,7 +49,6 @@ namespace Infragistics.Win.UltraWinGrid
     public enum ColumnStyle { Default, Edit, EditButton, CheckBox, DropDown, DropDownList, DropDownValidate, Button, Date, Color, Image }
     public enum EditAreaDisplayStyle { Default, DisplayText, TextAndButtons }
     public enum ButtonDisplayStyle { Default, Always, OnMouseEnter, OnCellActivate, OnRowActivate }
-    public enum NodeStyle { Default, Standard, CheckBox, OptionButton }
     public enum LabelPosition { Default, None, Top, Bottom, Left, Right, LabelOnly, LabelIncludedWithCell }
     public enum ColumnAutoSizeMode { Default, None, VisibleRows, SiblingRowsOnly, AllRowsInBand }
     public enum RowLayoutColumnInfoContext { Column, Group }
@@ -57,6 +56,13 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>Settings that apply to every band of a layout, or to one band.</summary>
     public class UltraGridOverride
     {
+        public CellDisplayStyle CellDisplayStyle { get; set; }
+        public int RowSizingAutoMaxLines { get; set; }
+        public RowSelectorNumberStyle RowSelectorNumberStyle { get; set; }
+        public Appearance FilterRowAppearance { get; set; } = new Appearance();
+        public Appearance FilterRowAppearanceActive { get; set; } = new Appearance();
+        public FilterClearButtonLocation FilterClearButtonLocation { get; set; }
+        public DefaultableBoolean SummaryFooterCaptionVisible { get; set; }
         public Appearance CellAppearance { get; set; } = new Appearance();
         public Appearance RowAppearance { get; set; } = new Appearance();
         public Appearance RowAlternateAppearance { get; set; } = new Appearance();
@@ -114,7 +120,6 @@ namespace Infragistics.Win.UltraWinGrid
         public TipStyle TipStyleScroll { get; set; }
         public TipStyle TipStyleCell { get; set; }
         public TipStyle TipStyleHeader { get; set; }
-        public NodeStyle NodeStyle { get; set; }
         public DefaultableBoolean ReserveCheckBoxSpace { get; set; }
         public FilterUIType FilterUIType { get; set; }
         public SummaryDisplayAreas SummaryDisplayArea { get; set; } = SummaryDisplayAreas.Default;
@@ -147,7 +152,7 @@ namespace Infragistics.Win.UltraWinGrid
         public string Caption { get => _caption ?? Column.Key; set { _caption = value; Column.Invalidate(); } }
         public int VisiblePosition { get; set; }
         public bool Fixed { get; set; }
-        public bool FixOnRight { get; set; }
+        public DefaultableBoolean FixOnRight { get; set; }
         public bool Enabled { get; set; } = true;
         public Appearance Appearance { get; set; } = new Appearance();
         public object Editor { get; set; }
@@ -159,6 +164,11 @@ namespace Infragistics.Win.UltraWinGrid
     {
         public RowLayoutColumnInfo() { }
         public RowLayoutColumnInfo(RowLayoutColumnInfoContext context, string key) { Context = context; Key = key; }
+        public RowLayoutColumnInfo(RowLayoutColumnInfoContext context, string key, int parentGroupIndex, DefaultableBoolean allowCellSizing)
+            : this(context, key) { ParentGroupIndex = parentGroupIndex; AllowCellSizing = allowCellSizing; }
+
+        public int ParentGroupIndex { get; set; } = -1;
+        public DefaultableBoolean AllowCellSizing { get; set; }
 
         public RowLayoutColumnInfoContext Context { get; set; }
         public string Key { get; set; }
@@ -183,11 +193,28 @@ namespace Infragistics.Win.UltraWinGrid
         public RowLayoutColumnInfosCollection ColumnInfos { get; } = new RowLayoutColumnInfosCollection();
     }
 
-    public class RowLayoutColumnInfosCollection : Collection<RowLayoutColumnInfo> { }
-    public class RowLayoutsCollection : Collection<RowLayout> { }
+    public class RowLayoutColumnInfosCollection : Collection<RowLayoutColumnInfo>
+    {
+        public void AddRange(RowLayoutColumnInfo[] infos) { foreach (var i in infos) Add(i); }
+    }
+
+    public class RowLayoutsCollection : Collection<RowLayout>
+    {
+        public void AddRange(RowLayout[] layouts) { foreach (var l in layouts) Add(l); }
+    }
 
     public class UltraGridColumn
     {
+
+        public AutoCompleteMode AutoCompleteMode { get; set; }
+
+        public bool LockedWidth { get; set; }
+
+        public string MaskInput { get; set; }
+
+        public System.Collections.IComparer SortComparer { get; set; }
+
+        public ColumnAutoSizeMode AutoSizeMode { get; set; }
         private int _width = 100;
         private bool _hidden;
         private SortIndicator _sortIndicator;
@@ -281,6 +308,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool Exists(string key) => this.Any(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase));
 
+        /// <summary>The index of the column of the key; -1 when there is none.</summary>
+        public int IndexOf(string key) => this.ToList().FindIndex(c => string.Equals(c.Key, key, StringComparison.OrdinalIgnoreCase));
+
         public UltraGridColumn Add(string key) => Add(key, key);
 
         public UltraGridColumn Add(string key, string caption)
@@ -314,13 +344,36 @@ namespace Infragistics.Win.UltraWinGrid
         public SummarySettings() { }
         public SummarySettings(string key, SummaryType summaryType, UltraGridColumn sourceColumn, SummaryPosition position)
         {
-            Key = key; SummaryType = summaryType; SourceColumn = sourceColumn; SummaryPosition = position;
+            Key = key; SummaryType = summaryType; _sourceColumn = sourceColumn; SummaryPosition = position;
         }
+
+        /// <summary>As the designer writes it: the columns by key, found in the band when it is added to one.</summary>
+        public SummarySettings(string key, SummaryType summaryType, ICustomSummaryCalculator customSummaryCalculator,
+            string sourceColumnKey, int sourceColumnIndex, bool sourceColumnIsBound, string bandKey, int bandIndex,
+            SummaryPosition position, string summaryPositionColumnKey, int summaryPositionColumnIndex, bool summaryPositionColumnIsBound)
+        {
+            Key = key; SummaryType = summaryType; CustomSummaryCalculator = customSummaryCalculator;
+            _sourceColumnKey = sourceColumnKey; SummaryPosition = position; _positionColumnKey = summaryPositionColumnKey;
+        }
+
+        private UltraGridColumn _sourceColumn, _positionColumn;
+        private readonly string _sourceColumnKey, _positionColumnKey;
 
         public string Key { get; set; }
         public SummaryType SummaryType { get; set; }
-        public UltraGridColumn SourceColumn { get; set; }
-        public UltraGridColumn SummaryPositionColumn { get; set; }
+        public ICustomSummaryCalculator CustomSummaryCalculator { get; set; }
+
+        public UltraGridColumn SourceColumn
+        {
+            get => _sourceColumn ?? (_sourceColumnKey != null && Band != null && Band.Columns.Exists(_sourceColumnKey) ? Band.Columns[_sourceColumnKey] : null);
+            set => _sourceColumn = value;
+        }
+
+        public UltraGridColumn SummaryPositionColumn
+        {
+            get => _positionColumn ?? (_positionColumnKey != null && Band != null && Band.Columns.Exists(_positionColumnKey) ? Band.Columns[_positionColumnKey] : null);
+            set => _positionColumn = value;
+        }
         public SummaryPosition SummaryPosition { get; set; }
         public string DisplayFormat { get; set; }
         public SummaryDisplayAreas SummaryDisplayArea { get; set; } = SummaryDisplayAreas.Default;
@@ -339,6 +392,11 @@ namespace Infragistics.Win.UltraWinGrid
                 case SummaryType.Maximum: return values.Count == 0 ? null : values.Max(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture));
                 case SummaryType.Minimum: return values.Count == 0 ? null : values.Min(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture));
                 case SummaryType.Average: return values.Count == 0 ? null : values.Average(v => Convert.ToDecimal(v, CultureInfo.InvariantCulture));
+                case SummaryType.Custom when CustomSummaryCalculator != null:
+                    var rows = Band.Layout.Rows;
+                    CustomSummaryCalculator.BeginCustomSummary(this, rows);
+                    foreach (var r in rows) if (!r.Hidden) CustomSummaryCalculator.AggregateCustomSummary(this, r);
+                    return CustomSummaryCalculator.EndCustomSummary(this, rows);
                 default: return null;
             }
         }
@@ -362,11 +420,15 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool Exists(string key) => this.Any(s => s.Key == key);
 
+        public void AddRange(SummarySettings[] summaries) { foreach (var s in summaries) Add(s); }
+
         protected override void InsertItem(int index, SummarySettings item) { item.Band = Band; base.InsertItem(index, item); }
     }
 
     public class SortedColumnsCollection : Collection<UltraGridColumn>
     {
+
+        public void RefreshSort(bool regroup) => Band.Sort();
         internal SortedColumnsCollection(UltraGridBand band) { Band = band; }
         public UltraGridBand Band { get; }
 
@@ -386,6 +448,14 @@ namespace Infragistics.Win.UltraWinGrid
 
     public class UltraGridBand
     {
+
+        public LabelPosition RowLayoutLabelPosition { get; set; }
+
+        public int MaxRows { get; set; }
+
+        public string AddButtonCaption { get; set; }
+
+        public bool GroupHeadersVisible { get; set; }
         public UltraGridBand() : this(null, -1, null) { }
         public UltraGridBand(string key, int index) : this(key, index, null) { }
         public UltraGridBand(string key, int index, object parentColumn)
@@ -722,7 +792,7 @@ namespace Infragistics.Win.UltraWinGrid
         public int MaxColScrollRegions { get; set; }
         public int MaxRowScrollRegions { get; set; }
         public int MaxBandDepth { get; set; }
-        public bool CaptionVisible { get; set; }
+        public DefaultableBoolean CaptionVisible { get; set; }
         public UIElementBorderStyle BorderStyle { get; set; }
         public UIElementBorderStyle BorderStyleCaption { get; set; }
         public ViewStyleBand ViewStyleBand { get; set; }
@@ -731,7 +801,8 @@ namespace Infragistics.Win.UltraWinGrid
         public EmbeddableElementDisplayStyle EmbeddableElementDisplayStyle { get; set; }
         public DefaultableBoolean UseFixedHeaders { get; set; }
         public int InterBandSpacing { get; set; }
-        public UIElement UIElement => Grid == null ? null : new UIElement(null, Grid.ClientRectangle, Grid);
+        /// <summary>The grid's parts as shown now: the data area and the row shown in each line of it.</summary>
+        public UIElement UIElement => Grid?.CreateUIElement();
 
         internal IList List { get; private set; }
 
@@ -768,6 +839,7 @@ namespace Infragistics.Win.UltraWinGrid
 
         private void OnListChanged(object sender, ListChangedEventArgs e)
         {
+            if (Grid is UltraGrid g && g.RowSynchronizationSuspended) return;
             if (Grid != null && Grid.InvokeRequired) { Grid.BeginInvoke(new Action(() => OnListChanged(sender, e))); return; }
             switch (e.ListChangedType)
             {

@@ -109,6 +109,21 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridRow TemplateAddRow { get; }
     }
 
+    public enum UltraGridAction { Copy, CopyWithHeaders, NextRow, PrevRow }
+
+    /// <summary>The part of the grid where rows are shown.</summary>
+    public class RowColRegionIntersectionUIElement : UIElement
+    {
+        public RowColRegionIntersectionUIElement(UIElement parent, Rectangle rect) : base(parent, rect) { }
+    }
+
+    /// <summary>The line of the grid that shows one row.</summary>
+    public class RowUIElement : UIElement
+    {
+        public RowUIElement(UIElement parent, Rectangle rect, UltraGridRow row) : base(parent, rect, row) { Row = row; }
+        public UltraGridRow Row { get; }
+    }
+
     public delegate void InitializeLayoutEventHandler(object sender, InitializeLayoutEventArgs e);
     public delegate void InitializeRowEventHandler(object sender, InitializeRowEventArgs e);
     public delegate void RowEventHandler(object sender, RowEventArgs e);
@@ -126,8 +141,11 @@ namespace Infragistics.Win.UltraWinGrid
     public delegate void InitializeTemplateAddRowEventHandler(object sender, InitializeTemplateAddRowEventArgs e);
 
     /// <summary>What the grid and the combo share: the layout, data binding and row events.</summary>
-    public abstract class UltraGridBase : Control, ISupportInitialize
+    public abstract class UltraGridBase : Control, ISupportInitialize, UltraControlBase
     {
+        /// <summary>Binds again to the current data source.</summary>
+        public void DataBind() => DisplayLayout.Bind(_dataSource, _dataMember);
+        public DefaultableBoolean UseFlatMode { get; set; }
         private object _dataSource;
         private string _dataMember;
         private UltraGridRow _activeRow;
@@ -208,6 +226,8 @@ namespace Infragistics.Win.UltraWinGrid
         public void BeginUpdate() => SuspendLayout();
         public void EndUpdate() { ResumeLayout(); Invalidate(); }
 
+        internal virtual UIElement CreateUIElement() => new UIElement(null, ClientRectangle, this);
+
         internal void RaiseInitializeLayout() => OnInitializeLayout(new InitializeLayoutEventArgs(DisplayLayout));
         internal void RaiseInitializeRow(UltraGridRow row, bool reInitialize) => OnInitializeRow(new InitializeRowEventArgs(row, reInitialize));
         internal void RaiseAfterSelectChange(Type type) => AfterSelectChange?.Invoke(this, new AfterSelectChangeEventArgs(type));
@@ -228,6 +248,13 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>The grid: a header line and one line per visible row, drawn by the control.</summary>
     public class UltraGrid : UltraGridBase
     {
+        private int _rowSyncSuspended;
+        /// <summary>While suspended (calls nest), changes of the data source are not shown.</summary>
+        public void SuspendRowSynchronization() { _rowSyncSuspended++; }
+        public void ResumeRowSynchronization() { if (_rowSyncSuspended > 0 && --_rowSyncSuspended == 0) DisplayLayout.Refill(); }
+        internal bool RowSynchronizationSuspended => _rowSyncSuspended > 0;
+        public event CancelEventHandler BeforeEnterEditMode;
+        public IUIElementDrawFilter DrawFilter { get; set; }
         private readonly VScrollBar _scroll = new VScrollBar { Dock = DockStyle.Right };
         private int _firstRow;
 
@@ -235,7 +262,7 @@ namespace Infragistics.Win.UltraWinGrid
         {
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
             Controls.Add(_scroll);
-            _scroll.Scroll += (s, e) => { _firstRow = _scroll.Value; Invalidate(); };
+            _scroll.Scroll += (s, e) => ScrollTo(_scroll.Value);
         }
 
         public event DoubleClickRowEventHandler DoubleClickRow;
@@ -250,12 +277,52 @@ namespace Infragistics.Win.UltraWinGrid
         public event BandEventHandler AfterSortChange;
         public event RowEventHandler AfterRowInsert;
         public event InitializeTemplateAddRowEventHandler InitializeTemplateAddRow;
+        public event RowScrollRegionEventHandler AfterRowRegionScroll;
 
         private int RowHeight => Math.Max(Font.Height + 4, DisplayLayout.Override.DefaultRowHeight);
         private IList<UltraGridRow> VisibleRows => Rows.Where(r => !r.Hidden).ToList();
         private IList<UltraGridColumn> Columns => DisplayLayout.Bands.Count > 0 ? DisplayLayout.Bands[0].VisibleColumns : new List<UltraGridColumn>();
         private bool HeaderShown => DisplayLayout.Bands.Count > 0 && DisplayLayout.Bands[0].ColHeadersVisible;
         private int Top0 => HeaderShown ? RowHeight : 0;
+
+        internal override UIElement CreateUIElement()
+        {
+            var root = new UIElement(null, ClientRectangle, this);
+            var region = new RowColRegionIntersectionUIElement(root, new Rectangle(0, Top0, ClientSize.Width, Math.Max(0, ClientSize.Height - Top0)));
+            var rows = VisibleRows;
+            int y = Top0;
+            for (int i = _firstRow; i < rows.Count && y < ClientSize.Height; i++, y += RowHeight)
+                new RowUIElement(region, new Rectangle(0, y, ClientSize.Width, RowHeight), rows[i]);
+            return root;
+        }
+
+        /// <summary>Does what the user's key or menu command would.</summary>
+        public bool PerformAction(UltraGridAction action)
+        {
+            switch (action)
+            {
+                case UltraGridAction.CopyWithHeaders:
+                case UltraGridAction.Copy:
+                    var columns = DisplayLayout.Bands.Count > 0 ? DisplayLayout.Bands[0].VisibleColumns : new List<UltraGridColumn>();
+                    var rows = Selected.Rows.Count > 0 ? Selected.Rows.ToList() : Rows.Where(r => !r.Hidden).ToList();
+                    var sb = new System.Text.StringBuilder();
+                    if (action == UltraGridAction.CopyWithHeaders) sb.AppendLine(string.Join("\t", columns.Select(c => c.Header.Caption)));
+                    foreach (var r in rows) sb.AppendLine(string.Join("\t", columns.Select(c => r.Cells[c].Text)));
+                    if (sb.Length == 0) return false;
+                    Clipboard.SetText(sb.ToString());
+                    return true;
+                case UltraGridAction.NextRow:
+                case UltraGridAction.PrevRow:
+                    var visible = VisibleRows;
+                    if (visible.Count == 0) return false;
+                    int i = ActiveRow == null ? -1 : visible.IndexOf(ActiveRow);
+                    i = Math.Max(0, Math.Min(visible.Count - 1, i + (action == UltraGridAction.NextRow ? 1 : -1)));
+                    ActiveRow = visible[i];
+                    return true;
+                default:
+                    return false;
+            }
+        }
 
         /// <summary>The row at the point, or null.</summary>
         public UltraGridRow RowFromPoint(Point p)
@@ -324,15 +391,22 @@ namespace Infragistics.Win.UltraWinGrid
             }
         }
 
+        private void ScrollTo(int firstRow)
+        {
+            if (firstRow == _firstRow) return;
+            _firstRow = firstRow;
+            if (_scroll.Value != Math.Min(firstRow, _scroll.Maximum)) _scroll.Value = Math.Min(firstRow, _scroll.Maximum);
+            Invalidate();
+            AfterRowRegionScroll?.Invoke(this, new RowScrollRegionEventArgs(firstRow));
+        }
+
         private static Color Pick(params Color[] colors) => colors.FirstOrDefault(c => !c.IsEmpty);
         private static HAlign Pick(params HAlign[] aligns) => aligns.FirstOrDefault(a => a != HAlign.Default);
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             base.OnMouseWheel(e);
-            _firstRow = Math.Max(0, Math.Min(_scroll.Maximum, _firstRow - Math.Sign(e.Delta) * 3));
-            _scroll.Value = Math.Min(_firstRow, _scroll.Maximum);
-            Invalidate();
+            ScrollTo(Math.Max(0, Math.Min(_scroll.Maximum, _firstRow - Math.Sign(e.Delta) * 3)));
         }
 
         protected override void OnMouseDown(MouseEventArgs e)
@@ -390,7 +464,7 @@ namespace Infragistics.Win.UltraWinGrid
             int i = ActiveRow == null ? -1 : rows.IndexOf(ActiveRow);
             i = Math.Max(0, Math.Min(rows.Count - 1, i + (e.KeyCode == Keys.Down ? 1 : -1)));
             ActiveRow = rows[i];
-            if (i < _firstRow) _firstRow = i;
+            if (i < _firstRow) ScrollTo(i);
             e.Handled = true;
         }
 
@@ -430,6 +504,14 @@ namespace Infragistics.Win.UltraWinGrid
     /// <summary>A combo box over the grid's rows: it lists each row by its DisplayMember and gives the ValueMember of the chosen one.</summary>
     public class UltraCombo : UltraGridBase
     {
+        public CheckedListSettings CheckedListSettings { get; } = new CheckedListSettings();
+        public Size PreferredDropDownSize { get; set; }
+        public EditAreaDisplayStyle EditAreaDisplayStyle { get; set; }
+        public bool LimitToList { get; set; }
+        public int MaxDropDownItems { get => _box.MaxDropDownItems; set => _box.MaxDropDownItems = Math.Max(1, value); }
+        public DefaultableBoolean AllowNull { get; set; }
+        public int DropDownWidth { get => _box.DropDownWidth; set { if (value > 0) _box.DropDownWidth = value; } }
+        public Appearance ButtonAppearance { get; set; } = new Appearance();
         private readonly ComboBox _box = new ComboBox { Dock = DockStyle.Fill, DropDownStyle = ComboBoxStyle.DropDownList };
         private UltraComboStyle _style = UltraComboStyle.DropDownList;
 
@@ -450,6 +532,13 @@ namespace Infragistics.Win.UltraWinGrid
         public event EventHandler ValueChanged;
 
         public string DisplayMember { get; set; }
+
+        /// <summary>Space around the text, the same on both sides: Width left and right, Height top and bottom.</summary>
+        public new Size Padding
+        {
+            get => new Size(base.Padding.Left, base.Padding.Top);
+            set => base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height);
+        }
         public string ValueMember { get; set; }
         public string NullText { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();

@@ -33,6 +33,7 @@ namespace Infragistics.Win.UltraWinScrollBar
     /// <summary>The appearances of a scroll bar's parts.</summary>
     public class ScrollBarLook
     {
+        public DefaultableBoolean ShowMinMaxButtons { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance ButtonAppearance { get; set; } = new Appearance();
         public Appearance ThumbAppearance { get; set; } = new Appearance();
@@ -46,6 +47,14 @@ namespace Infragistics.Win.Misc
 
     public partial class UltraGridBagLayoutPanel
     {
+
+        private readonly Dictionary<Control, Size> _preferredSizes = new Dictionary<Control, Size>();
+
+        public bool ExpandToFitWidth { get; set; }
+
+        public bool ExpandToFitHeight { get; set; }
+
+        public void SetPreferredSize(Control control, Size size) => _preferredSizes[control] = size;
         private readonly Dictionary<Control, GridBagConstraint> _constraints = new Dictionary<Control, GridBagConstraint>();
 
         public void SetGridBagConstraint(Control control, GridBagConstraint constraint)

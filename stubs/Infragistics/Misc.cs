@@ -12,8 +12,10 @@ namespace Infragistics.Win.Misc
     public enum GroupBoxExpansionIndicator { Default, None, Near, Far }
     public enum GroupBoxBorderStyle { Default, None, Header, Rectangular3D, RectangularSolid, Rounded }
 
-    public class UltraButton : Button
+    public class UltraButton : Button, UltraControlBase
     {
+
+        public Color BackColorInternal { get => BackColor; set => BackColor = value; }
         private Appearance _appearance = new Appearance();
 
         public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
@@ -42,9 +44,11 @@ namespace Infragistics.Win.Misc
         }
     }
 
-    public class UltraLabel : Label
+    public class UltraLabel : Label, UltraControlBase
     {
         private Appearance _appearance = new Appearance();
+
+        public DefaultableBoolean UseFlatMode { get; set; }
 
         public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
         public Appearance HotTrackAppearance { get; set; } = new Appearance();
@@ -53,14 +57,23 @@ namespace Infragistics.Win.Misc
         public bool UseHotTracking { get; set; }
         public bool WrapText { get; set; } = true;
         public UIElementBorderStyle BorderStyleOuter { get; set; }
+
+        /// <summary>Space around the text, the same on both sides: Width left and right, Height top and bottom.</summary>
+        public new Size Padding
+        {
+            get => new Size(base.Padding.Left, base.Padding.Top);
+            set => base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height);
+        }
         public UIElementBorderStyle BorderStyleInner { get; set; }
         public TextRenderingMode TextRenderingMode { get; set; }
     }
 
     /// <summary>A panel whose children go into its ClientArea.</summary>
-    public class UltraPanel : Panel
+    public class UltraPanel : Panel, UltraControlBase
     {
         private Appearance _appearance = new Appearance();
+
+        public DefaultableBoolean UseFlatMode { get; set; }
 
         public UltraPanel()
         {
@@ -75,9 +88,15 @@ namespace Infragistics.Win.Misc
         public UIElementBorderStyle BorderStyle { get; set; }
     }
 
-    public class UltraGroupBox : GroupBox
+    public class UltraGroupBox : GroupBox, UltraControlBase
     {
+
+        public void BeginInit() { }
+
+        public void EndInit() { }
         private Appearance _appearance = new Appearance();
+
+        public DefaultableBoolean UseFlatMode { get; set; }
 
         public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
         public Appearance HeaderAppearance { get; set; } = new Appearance();
@@ -128,9 +147,13 @@ namespace Infragistics.Win.Misc
 
     public class UltraSplitter : Splitter
     {
+
+        public Appearance Appearance { get; set; } = new Appearance();
+
+        public Appearance ButtonAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public Control RestoreExtent { get; set; }
+        public int RestoreExtent { get; set; }
     }
 
     /// <summary>A panel that lays out its children by the grid-bag constraints set on them.</summary>

@@ -50,6 +50,8 @@ namespace Infragistics.Win.UltraWinStatusBar
         internal StatusPanelsCollection(UltraStatusBar bar) { _bar = bar; }
 
         public UltraStatusPanel this[string key] => this.FirstOrDefault(p => p.Key == key);
+        /// <summary>True once the status bar holding the panels is disposed.</summary>
+        public bool Disposed => _bar.IsDisposed;
         public bool Exists(string key) => this.Any(p => p.Key == key);
         public void AddRange(UltraStatusPanel[] panels) { foreach (var p in panels) Add(p); }
 
@@ -105,6 +107,7 @@ namespace Infragistics.Win.UltraWinListView
         public UltraListViewItem() { }
         public UltraListViewItem(object value) : base(value?.ToString()) { Value = value; }
         public UltraListViewItem(object value, object[] subItemValues) : base(value?.ToString()) { Value = value; }
+        public UltraListViewItem(object value, object[] subItemValues, object tag) : this(value, subItemValues) { Tag = tag; }
 
         public string Key { get => Name; set => Name = value; }
         public object Value { get; set; }
@@ -148,6 +151,23 @@ namespace Infragistics.Win.UltraWinListView
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    public class UltraListViewItemSettings
+    {
+        public DefaultableBoolean AllowEdit { get; set; }
+        public bool HideSelection { get; set; } = true;
+        public SelectionType SelectionType { get; set; }
+        public Appearance Appearance { get; set; } = new Appearance();
+        public Appearance SelectedAppearance { get; set; } = new Appearance();
+        public Appearance HotTrackAppearance { get; set; } = new Appearance();
+    }
+
+    public class ViewSettings
+    {
+        public Size ImageSize { get; set; }
+        public int ColumnWidth { get; set; }
+        public bool MultiColumn { get; set; } = true;
+    }
+
     public class ItemSelectionChangedEventArgs : EventArgs
     {
         public ItemSelectionChangedEventArgs(SelectedItemsCollection selectedItems) { SelectedItems = selectedItems; }
@@ -156,7 +176,7 @@ namespace Infragistics.Win.UltraWinListView
 
     public delegate void ItemSelectionChangedEventHandler(object sender, ItemSelectionChangedEventArgs e);
 
-    public class UltraListView : ListView
+    public class UltraListView : ListView, UltraControlBase
     {
         public UltraListView()
         {
@@ -174,7 +194,14 @@ namespace Infragistics.Win.UltraWinListView
         public new SelectedItemsCollection SelectedItems { get; }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
+        public DefaultableBoolean UseFlatMode { get; set; }
         public bool UseAppStyling { get; set; } = true;
+        public new UIElementBorderStyle BorderStyle { get; set; }
+        public UltraListViewItemSettings ItemSettings { get; } = new UltraListViewItemSettings();
+        public ViewSettings ViewSettingsList { get; } = new ViewSettings();
+        public ViewSettings ViewSettingsDetails { get; } = new ViewSettings();
+        public ViewSettings ViewSettingsIcons { get; } = new ViewSettings();
+        public Infragistics.Win.UltraWinScrollBar.ScrollBarLook ScrollBarLook { get; set; } = new Infragistics.Win.UltraWinScrollBar.ScrollBarLook();
 
         public new UltraListViewStyle View
         {
@@ -197,73 +224,169 @@ namespace Infragistics.Win.UltraWinTree
     public enum ButtonDisplayStyle { Default, Always, OnMouseEnter, Never }
     public enum SelectType { Default, None, Single, Extended, SingleAutoDrag, ExtendedAutoDrag }
 
+    public enum NodeStyle { Default, Standard, CheckBox, CheckBoxTriState, OptionButton }
+    public enum SortType { Default, None, Ascending, Descending }
+    public enum CellClickAction { Default, ActivateCell, EditCell, SelectNodeOnly }
+
     public class Override
     {
         public SelectType SelectionType { get; set; }
+        public NodeStyle NodeStyle { get; set; }
+        public CellClickAction CellClickAction { get; set; }
+        public DefaultableBoolean ReserveCheckBoxSpace { get; set; }
         public Appearance NodeAppearance { get; set; } = new Appearance();
         public Appearance SelectedNodeAppearance { get; set; } = new Appearance();
         public Appearance ActiveNodeAppearance { get; set; } = new Appearance();
         public ButtonDisplayStyle ShowExpansionIndicator { get; set; }
     }
 
+    /// <summary>The nodes under a tree or a node, as UltraTreeNodes.</summary>
+    public class TreeNodesCollection : IEnumerable<UltraTreeNode>
+    {
+        private readonly TreeNodeCollection _nodes;
+        internal TreeNodesCollection(TreeNodeCollection nodes) { _nodes = nodes; }
+
+        public int Count => _nodes.Count;
+        public UltraTreeNode this[int index] => (UltraTreeNode)_nodes[index];
+        public UltraTreeNode this[string key] => (UltraTreeNode)_nodes[key];
+        public bool Exists(string key) => _nodes.ContainsKey(key);
+        public void Clear() => _nodes.Clear();
+        public void Remove(UltraTreeNode node) => _nodes.Remove(node);
+
+        public UltraTreeNode Add(string text) => Add(null, text);
+
+        public UltraTreeNode Add(string key, string text)
+        {
+            var node = new UltraTreeNode(key, text);
+            _nodes.Add(node);
+            return node;
+        }
+
+        public void Add(UltraTreeNode node) => _nodes.Add(node);
+        public void AddRange(UltraTreeNode[] nodes) => _nodes.AddRange(nodes);
+
+        public IEnumerator<UltraTreeNode> GetEnumerator() => _nodes.Cast<UltraTreeNode>().GetEnumerator();
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class UltraTreeNodeCellsCollection
+    {
+        private readonly UltraTreeNode _node;
+        internal UltraTreeNodeCellsCollection(UltraTreeNode node) { _node = node; }
+
+        public UltraTreeNodeCell this[UltraTreeNodeColumn column] => new UltraTreeNodeCell(_node, column);
+        public UltraTreeNodeCell this[string key] => this[_node.DisplayColumnSetResolved.Columns[key]];
+        public UltraTreeNodeCell this[int index] => this[_node.DisplayColumnSetResolved.Columns[index]];
+    }
+
     public class UltraTreeNode : TreeNode
     {
-        public UltraTreeNode() { }
-        public UltraTreeNode(string key, string text) : base(text) { Name = key; }
+        private readonly Dictionary<UltraTreeNodeColumn, object> _cells = new Dictionary<UltraTreeNodeColumn, object>();
+
+        public UltraTreeNode() { Nodes = new TreeNodesCollection(base.Nodes); Cells = new UltraTreeNodeCellsCollection(this); }
+        public UltraTreeNode(string key, string text) : base(text) { Name = key; Nodes = new TreeNodesCollection(base.Nodes); Cells = new UltraTreeNodeCellsCollection(this); }
 
         public string Key { get => Name; set => Name = value; }
+        public new TreeNodesCollection Nodes { get; }
+        public UltraTreeNodeCellsCollection Cells { get; }
         public Override Override { get; } = new Override();
         public new UltraTreeNode Parent => base.Parent as UltraTreeNode;
         public object DataKey { get; set; }
         public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
+        public bool Selected { get => IsSelected; set { if (value && TreeView != null) TreeView.SelectedNode = this; } }
+        public CheckState CheckedState { get => Checked ? CheckState.Checked : CheckState.Unchecked; set => Checked = value == CheckState.Checked; }
+
+        /// <summary>The column set this node's cells are shown in: the tree's root set.</summary>
+        public UltraTreeColumnSet DisplayColumnSetResolved => (TreeView as UltraTree)?.ColumnSettings.RootColumnSet ?? new UltraTreeColumnSet();
+
+        public object GetCellValue(UltraTreeNodeColumn column) => _cells.TryGetValue(column, out var v) ? v : null;
+
+        public void SetCellValue(UltraTreeNodeColumn column, object value)
+        {
+            _cells[column] = value;
+            TreeView?.Invalidate();
+        }
     }
 
-    public class SelectedNodesCollection : Collection<UltraTreeNode> { }
-
-    public class SelectEventArgs : EventArgs
+    public class ColumnSettings
     {
-        public SelectEventArgs(SelectedNodesCollection newSelections) { NewSelections = newSelections; }
-        public SelectedNodesCollection NewSelections { get; }
+        public UltraTreeColumnSet RootColumnSet { get; } = new UltraTreeColumnSet();
+        public Infragistics.Win.UltraWinGrid.LabelPosition LabelPosition { get; set; }
+        public Appearance CellAppearance { get; set; } = new Appearance();
+        public UIElementBorderStyle BorderStyleCell { get; set; }
+        public AutoFitColumns AutoFitColumns { get; set; }
+        public Appearance ColumnHeaderAppearance { get; set; } = new Appearance();
+        public Appearance ActiveCellAppearance { get; set; } = new Appearance();
     }
 
-    public class NodeEventArgs : EventArgs
-    {
-        public NodeEventArgs(UltraTreeNode node) { TreeNode = node; }
-        public UltraTreeNode TreeNode { get; }
-    }
+    public enum AutoFitColumns { None, ResizeAllColumns, ExtendLastColumn }
 
-    public class ColumnSetGeneratedEventArgs : EventArgs
+    public class UltraTree : TreeView, UltraControlBase
     {
-        public ColumnSetGeneratedEventArgs(object columnSet) { ColumnSet = columnSet; }
-        public object ColumnSet { get; }
-    }
+        private SelectedNodesCollection _selected = new SelectedNodesCollection();
 
-    public delegate void AfterNodeSelectEventHandler(object sender, SelectEventArgs e);
-    public delegate void AfterNodeChangedEventHandler(object sender, NodeEventArgs e);
-    public delegate void AfterCellEnterEditModeEventHandler(object sender, EventArgs e);
-    public delegate void AfterCellExitEditModeEventHandler(object sender, EventArgs e);
-    public delegate void ColumnSetGeneratedEventHandler(object sender, ColumnSetGeneratedEventArgs e);
+        public UltraTree() { Nodes = new TreeNodesCollection(base.Nodes); }
 
-    public class UltraTree : TreeView
-    {
         public new event AfterNodeSelectEventHandler AfterSelect;
+        public new event AfterNodeChangedEventHandler AfterCheck;
         public event AfterNodeChangedEventHandler AfterActivate;
+        public event AfterCellEnterEditModeEventHandler AfterCellEnterEditMode;
+        public event AfterCellExitEditModeEventHandler AfterCellExitEditMode;
+        public event ColumnSetGeneratedEventHandler ColumnSetGenerated;
 
+        public new TreeNodesCollection Nodes { get; }
+        public ColumnSettings ColumnSettings { get; } = new ColumnSettings();
         public Override Override { get; } = new Override();
         public ViewStyle ViewStyle { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
+        public Infragistics.Win.UltraWinScrollBar.ScrollBarLook ScrollBarLook { get; set; } = new Infragistics.Win.UltraWinScrollBar.ScrollBarLook();
         public DefaultableBoolean UseOsThemes { get; set; }
+        public DefaultableBoolean UseFlatMode { get; set; }
         public bool UseAppStyling { get; set; } = true;
+        public new UIElementBorderStyle BorderStyle { get; set; }
+        public Color ImageTransparentColor { get; set; }
+        public Color NodeConnectorColor { get => LineColor; set => LineColor = value; }
+        public SelectedNodesCollection SelectedNodes => _selected;
         public UltraTreeNode ActiveNode { get => SelectedNode as UltraTreeNode; set => SelectedNode = value; }
+
+        /// <summary>The node of the key anywhere in the tree, or null.</summary>
+        public UltraTreeNode GetNodeByKey(string key) => base.Nodes.Find(key, true).FirstOrDefault() as UltraTreeNode;
 
         protected override void OnAfterSelect(TreeViewEventArgs e)
         {
             base.OnAfterSelect(e);
-            var selected = new SelectedNodesCollection();
-            if (e.Node is UltraTreeNode n) selected.Add(n);
-            AfterSelect?.Invoke(this, new SelectEventArgs(selected));
+            _selected = new SelectedNodesCollection();
+            if (e.Node is UltraTreeNode n) _selected.Add(n);
+            AfterSelect?.Invoke(this, new SelectEventArgs(_selected));
             if (e.Node is UltraTreeNode active) AfterActivate?.Invoke(this, new NodeEventArgs(active));
         }
+
+        protected override void OnAfterCheck(TreeViewEventArgs e)
+        {
+            base.OnAfterCheck(e);
+            if (e.Node is UltraTreeNode n) AfterCheck?.Invoke(this, new NodeEventArgs(n));
+        }
+
+        protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
+        {
+            base.OnAfterLabelEdit(e);
+            if (e.Node is UltraTreeNode n && ColumnSettings.RootColumnSet.Columns.Count > 0 && e.Label != null)
+            {
+                var cell = n.Cells[ColumnSettings.RootColumnSet.Columns[0]];
+                cell.Value = e.Label;
+                AfterCellExitEditMode?.Invoke(this, new AfterCellExitEditModeEventArgs(cell));
+            }
+        }
+
+        protected override void OnBeforeLabelEdit(NodeLabelEditEventArgs e)
+        {
+            base.OnBeforeLabelEdit(e);
+            if (e.Node is UltraTreeNode n && ColumnSettings.RootColumnSet.Columns.Count > 0)
+                AfterCellEnterEditMode?.Invoke(this, new AfterCellEnterEditModeEventArgs(n.Cells[ColumnSettings.RootColumnSet.Columns[0]]));
+        }
+
+        /// <summary>Raises ColumnSetGenerated for the root column set once its columns are made.</summary>
+        public void GenerateColumnSet() => ColumnSetGenerated?.Invoke(this, new ColumnSetGeneratedEventArgs(ColumnSettings.RootColumnSet));
     }
 }
 
@@ -273,6 +396,14 @@ namespace Infragistics.Win.UltraWinProgressBar
 
     public class UltraProgressBar : ProgressBar
     {
+
+        public new UIElementBorderStyle BorderStyle { get; set; }
+
+        public int SegmentWidth { get; set; }
+
+        public bool TextVisible { get; set; } = true;
+
+        public DefaultableBoolean UseFlatMode { get; set; }
         private ProgressBarStyle _style;
 
         public Appearance Appearance { get; set; } = new Appearance();
@@ -295,6 +426,8 @@ namespace Infragistics.Win.UltraWinMaskedEdit
 
     public class UltraMaskedEdit : MaskedTextBox
     {
+
+        public int NonAutoSizeHeight { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -335,8 +468,11 @@ namespace Infragistics.Win.FormattedLinkLabel
     }
 
     /// <summary>A link label showing formatted text; the links in it are the &lt;a href&gt; tags.</summary>
-    public class UltraFormattedLinkLabel : LinkLabel
+    public class UltraFormattedLinkLabel : LinkLabel, UltraControlBase
     {
+        public Infragistics.Win.UltraWinScrollBar.ScrollBarDisplayStyle ScrollBarDisplayStyle { get; set; }
+        public bool ReadOnly { get; set; } = true;
+        public DefaultableBoolean UseFlatMode { get; set; }
         private object _value;
 
         public Appearance Appearance { get; set; } = new Appearance();
@@ -348,6 +484,13 @@ namespace Infragistics.Win.FormattedLinkLabel
         public bool UseAppStyling { get; set; } = true;
         public TreatValueAs TreatValueAs { get; set; } = TreatValueAs.FormattedText;
         public bool WrapText { get; set; } = true;
+
+        /// <summary>Space around the text, the same on both sides: Width left and right, Height top and bottom.</summary>
+        public new Size Padding
+        {
+            get => new Size(base.Padding.Left, base.Padding.Top);
+            set => base.Padding = new Padding(value.Width, value.Height, value.Width, value.Height);
+        }
 
         public object Value
         {
@@ -374,11 +517,17 @@ namespace Infragistics.Win.FormattedLinkLabel
     }
 
     /// <summary>An editor of formatted text: a rich text box holding the markup.</summary>
-    public class UltraFormattedTextEditor : RichTextBox
+    public abstract class UltraFormattedTextEditorBase : RichTextBox, UltraControlBase
     {
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
+        public DefaultableBoolean UseFlatMode { get; set; }
         public bool UseAppStyling { get; set; } = true;
+    }
+
+    public class UltraFormattedTextEditor : UltraFormattedTextEditorBase
+    {
+        public new UIElementBorderStyle BorderStyle { get; set; }
         public TreatValueAs TreatValueAs { get; set; } = TreatValueAs.FormattedText;
         public bool WrapText { get => WordWrap; set => WordWrap = value; }
 
@@ -395,6 +544,9 @@ namespace Infragistics.Win.AppStyling.Runtime
     /// <summary>Holds the application style a program loads; without a style library nothing changes.</summary>
     public class AppStylistRuntime : Component
     {
+        /// <summary>Would open the style editor; without a style library there is nothing to edit, so it says so.</summary>
+        public void ShowRuntimeApplicationStylingEditor(IWin32Window owner, string caption) =>
+        MessageBox.Show(owner, "No application style library is loaded.", caption);
         public AppStylistRuntime() { }
         public AppStylistRuntime(IContainer container) { container.Add(this); }
         public bool Enabled { get; set; } = true;

@@ -109,8 +109,24 @@ namespace Infragistics.Win.UltraWinTabControl
     public delegate void SelectedTabChangedEventHandler(object sender, SelectedTabChangedEventArgs e);
     public delegate void SelectedTabChangingEventHandler(object sender, SelectedTabChangingEventArgs e);
 
-    public class UltraTabControl : TabControl
+    /// <summary>What the tab control and the tab strip share: the looks of the tab headers.</summary>
+    public abstract class UltraTabControlBase : TabControl, UltraControlBase
     {
+        public Appearance Appearance { get; set; } = new Appearance();
+        public Appearance TabHeaderAreaAppearance { get; set; } = new Appearance();
+        public Appearance SelectedTabAppearance { get; set; } = new Appearance();
+        public Appearance HotTrackAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean UseOsThemes { get; set; }
+        public DefaultableBoolean UseFlatMode { get; set; }
+        public DefaultableBoolean UseHotTracking { get; set; }
+        public bool UseAppStyling { get; set; } = true;
+        public UIElementButtonStyle TabButtonStyle { get; set; }
+    }
+
+    public class UltraTabControl : UltraTabControlBase
+    {
+
+        public bool AllowTabClosing { get; set; }
         private UltraTab _selected;
         private bool _syncing;
 
@@ -122,20 +138,14 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTabsCollection Tabs { get; }
         public UltraTabSharedControlsPage SharedControlsPage { get; set; }
         public Control.ControlCollection SharedControls => SharedControlsPage?.Controls;
-        public Appearance Appearance { get; set; } = new Appearance();
         public Appearance ActiveTabAppearance { get; set; } = new Appearance();
-        public Appearance SelectedTabAppearance { get; set; } = new Appearance();
         public Appearance ClientAreaAppearance { get; set; } = new Appearance();
-        public Appearance HotTrackAppearance { get; set; } = new Appearance();
-        public DefaultableBoolean UseOsThemes { get; set; }
-        public bool UseAppStyling { get; set; } = true;
         public UltraTabControlStyle Style { get; set; }
         public UltraWinTabs.TabOrientation TabOrientation { get; set; }
         public UltraWinTabs.TextOrientation TextOrientation { get; set; }
         public UltraWinTabs.TabScrollButtons ScrollButtons { get; set; }
         public int MinTabWidth { get; set; }
         public TextRenderingMode TextRenderingMode { get; set; }
-        public UIElementBorderStyle TabButtonStyle { get; set; }
 
         public new UltraTab SelectedTab
         {

@@ -34,11 +34,23 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class AppearancesHolder
     {
+
+        public Appearance AppearanceOnToolbar { get; set; } = new Appearance();
+
+        public Appearance HotTrackAppearanceOnToolbar { get; set; } = new Appearance();
+
+        public Appearance PressedAppearance { get; set; } = new Appearance();
         public Appearance Appearance { get; set; } = new Appearance();
     }
 
     public class InstanceProps
     {
+
+        public RibbonToolSize MinimumSizeOnRibbon { get; set; }
+
+        public RibbonToolSize PreferredSizeOnRibbon { get; set; }
+
+        public ToolDisplayStyle DisplayStyle { get; set; }
         public bool IsFirstInGroup { get; set; }
         public string Caption { get; set; }
         public bool Visible { get; set; } = true;
@@ -46,6 +58,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public abstract class ToolBase
     {
+
+        public Image CustomizedImage { get; set; }
+
+        public DefaultableBoolean CustomizedVisible { get; set; }
+
+        public string ForceApplyResources { get; set; }
+
+        public SharedProps SharedPropsInternal => SharedProps;
         protected ToolBase(string key) { Key = key; }
 
         public event ToolEventHandler ToolValueChanged;
@@ -90,6 +110,10 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class StateButtonTool : ToolBase
     {
+
+        /// <summary>Sets Checked as loaded from the designer, without raising ToolValueChanged.</summary>
+
+        public void InitializeChecked(bool isChecked) { _checked = isChecked; }
         private bool _checked;
 
         public StateButtonTool(string key) : base(key) { }
@@ -123,6 +147,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class PopupMenuTool : ToolBase
     {
+
+        public DropDownArrowStyle DropDownArrowStyle { get; set; }
         public PopupMenuTool(string key) : base(key) { Tools = new ToolsCollection(null); }
 
         public event BeforeToolDropdownEventHandler BeforeToolDropdown;
@@ -265,6 +291,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class UltraToolbar
     {
+
+        public ToolbarSettings Settings { get; } = new ToolbarSettings();
+
+        public ToolsCollection NonInheritedTools => Tools;
+
+        public Appearance DockAreaAppearance { get; set; } = new Appearance();
+
+        public RibbonSettings Ribbon { get; } = new RibbonSettings();
         private bool _visible = true;
 
         public UltraToolbar(string key) { Key = key; }
@@ -282,6 +316,21 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class ToolbarsCollection : Collection<UltraToolbar>
     {
+        public new ToolbarEnumerator GetEnumerator() => new ToolbarEnumerator(this);
+
+        /// <summary>Walks the toolbars in order.</summary>
+        public sealed class ToolbarEnumerator : IEnumerator<UltraToolbar>
+        {
+            private readonly ToolbarsCollection _toolbars;
+            private int _index = -1;
+            internal ToolbarEnumerator(ToolbarsCollection toolbars) { _toolbars = toolbars; }
+            public UltraToolbar Current => _toolbars[_index];
+            object System.Collections.IEnumerator.Current => Current;
+            public bool MoveNext() => ++_index < _toolbars.Count;
+            public void Reset() => _index = -1;
+            public void Dispose() { }
+        }
+
         private readonly UltraToolbarsManager _manager;
         internal ToolbarsCollection(UltraToolbarsManager manager) { _manager = manager; }
 
@@ -348,6 +397,18 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class UltraToolbarsManager : Component, ISupportInitialize
     {
+
+        public ToolbarSettings ToolbarSettings { get; } = new ToolbarSettings();
+
+        public Appearance DockAreaAppearance { get; set; } = new Appearance();
+
+        public Size ImageSizeSmall { get; set; } = new Size(16, 16);
+
+        public Color ImageTransparentColor { get; set; }
+
+        public RibbonSettings Ribbon { get; } = new RibbonSettings();
+
+        public bool IsGlassSupported => false;
         private readonly List<UltraToolbarsDockArea> _dockAreas = new List<UltraToolbarsDockArea>();
         private bool _initializing;
 

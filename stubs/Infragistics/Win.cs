@@ -28,6 +28,15 @@ namespace Infragistics.Win
     public enum UIElementButtonStyle { Default, Button, Flat, FlatBorderless }
     public enum ImageBackgroundStyle { Default, Centered, Stretched, Tiled }
 
+    /// <summary>What every stand-in control shares: its colors and how it takes the theme.</summary>
+    public interface UltraControlBase
+    {
+        Color BackColor { get; set; }
+        DefaultableBoolean UseFlatMode { get; set; }
+        DefaultableBoolean UseOsThemes { get; set; }
+        bool UseAppStyling { get; set; }
+    }
+
     /// <summary>Font settings of an appearance; "AsString" members take "True"/"False" as the designer writes them.</summary>
     public class FontData
     {
@@ -68,6 +77,7 @@ namespace Infragistics.Win
     /// <summary>Colors, font, image and alignment settings shared by the controls' parts.</summary>
     public abstract class AppearanceBase
     {
+        public Color BorderColor2 { get; set; } = Color.Empty;
         public event EventHandler Changed;
 
         private Color _backColor = Color.Empty, _foreColor = Color.Empty;
@@ -140,11 +150,11 @@ namespace Infragistics.Win
     }
 
     /// <summary>Named appearances of a layout, addressed by index or key.</summary>
-    public class AppearancesCollection : Collection<AppearanceBase>
+    public class AppearancesCollection : Collection<Appearance>
     {
-        public AppearanceBase this[string key]
+        public Appearance this[string key]
         {
-            get { foreach (var a in this) if (a is Appearance ap && ap.Key == key) return a; return null; }
+            get { foreach (var a in this) if (a.Key == key) return a; return null; }
         }
 
         public Appearance Add(string key)
@@ -159,6 +169,8 @@ namespace Infragistics.Win
 
     public class ValueListItem
     {
+
+        public CheckState CheckState { get; set; }
         public ValueListItem() { }
         public ValueListItem(object dataValue) : this(dataValue, dataValue?.ToString()) { }
         public ValueListItem(object dataValue, string displayText) { DataValue = dataValue; DisplayText = displayText; }
@@ -269,6 +281,13 @@ namespace Infragistics.Win
         }
 
         public UIElement Parent { get; }
+
+        /// <summary>This part or the nearest part around it of <paramref name="type"/>, or null.</summary>
+        public UIElement GetAncestor(Type type)
+        {
+            for (var e = this; e != null; e = e.Parent) if (type.IsInstanceOfType(e)) return e;
+            return null;
+        }
         public Rectangle Rect { get; set; }
         public object Context { get; }
         public IList<UIElement> ChildElements => _children;
@@ -308,10 +327,17 @@ namespace Infragistics.Win
         bool IsConditionMet(object target, object context);
     }
 
-    /// <summary>An appearance applied when its condition holds.</summary>
+    /// <summary>Appearances each applied when its condition holds.</summary>
     public class ConditionValueAppearance
     {
         private readonly List<KeyValuePair<ICondition, Appearance>> _entries = new List<KeyValuePair<ICondition, Appearance>>();
+
+        public ConditionValueAppearance() { }
+
+        public ConditionValueAppearance(ICondition[] conditions, Appearance[] appearances)
+        {
+            for (int i = 0; i < conditions.Length && i < appearances.Length; i++) Add(conditions[i], appearances[i]);
+        }
 
         public void Add(ICondition condition, Appearance appearance) => _entries.Add(new KeyValuePair<ICondition, Appearance>(condition, appearance));
 
