@@ -19,7 +19,7 @@ namespace Infragistics.Win.UltraWinTabControl
 {
     public enum UltraTabControlStyle { Default, Flat, PropertyPage, Office2003, VisualStudio, Wizard }
 
-    public class UltraTab
+    public class UltraTab : Infragistics.Shared.KeyedSubObjectBase
     {
         private string _text;
         private bool _visible = true;
@@ -27,8 +27,6 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTab() { }
         public UltraTab(bool createTabPage) { if (createTabPage) TabPage = new UltraTabPageControl(); }
 
-        public string Key { get; set; }
-        public object Tag { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance ActiveAppearance { get; set; } = new Appearance();
         public Appearance SelectedAppearance { get; set; } = new Appearance();
