@@ -142,9 +142,9 @@ namespace Infragistics.Win.DataVisualization
         /// Reports the current client size in pixels, so a control resized to 300 by 200 desires
         /// 300 by 200.
         /// </summary>
-        public override Size GetDesiredSize()
+        public override Infragistics.Portable.Size GetDesiredSize()
         {
-            return new Size(this.RenderingControl.ClientSize.Width, this.RenderingControl.ClientSize.Height);
+            return new Infragistics.Portable.Size(this.RenderingControl.ClientSize.Width, this.RenderingControl.ClientSize.Height);
         }
 
         /// <summary>
