@@ -98,7 +98,15 @@ namespace Infragistics.Win.UltraWinDataSource
         public object this[string key] { get => this[Band.Columns[key]]; set => this[Band.Columns[key]] = value; }
         public object this[int index] { get => this[Band.Columns[index]]; set => this[Band.Columns[index]] = value; }
 
-        public object GetCellValue(UltraDataColumn column) => _values.TryGetValue(column, out var v) ? v : column.DefaultValue;
+        /// <summary>The cell's value; for a cell never set, what a CellDataRequested handler gives (kept), else the column's default.</summary>
+        public object GetCellValue(UltraDataColumn column)
+        {
+            if (_values.TryGetValue(column, out var v)) return v;
+            var requested = Rows == null ? null : Band.Owner.RequestCellData(this, column);
+            if (requested == null) return column.DefaultValue;
+            _values[column] = requested;
+            return requested;
+        }
 
         public void SetCellValue(UltraDataColumn column, object value)
         {
@@ -143,14 +151,6 @@ namespace Infragistics.Win.UltraWinDataSource
             return row;
         }
 
-        public void SetCount(int count)
-        {
-            RaiseListChangedEvents = false;
-            while (Count > count) RemoveAt(Count - 1);
-            while (Count < count) Add(new UltraDataRow(this));
-            RaiseListChangedEvents = true;
-            ResetBindings();
-        }
 
         internal void RowChanged(UltraDataRow row)
         {
@@ -196,7 +196,6 @@ namespace Infragistics.Win.UltraWinDataSource
         public UltraDataRow Row { get; }
         public UltraDataColumn Column { get; }
         public object Data { get; set; }
-        public bool CacheData { get; set; } = true;
     }
 
     public delegate void CellDataRequestedEventHandler(object sender, CellDataRequestedEventArgs e);
@@ -217,6 +216,14 @@ namespace Infragistics.Win.UltraWinDataSource
 
         public event CellDataRequestedEventHandler CellDataRequested;
 
+        internal object RequestCellData(UltraDataRow row, UltraDataColumn column)
+        {
+            if (CellDataRequested == null) return null;
+            var e = new CellDataRequestedEventArgs(row, column);
+            CellDataRequested(this, e);
+            return e.Data;
+        }
+
         public UltraDataBand Band { get; }
         public UltraDataRowsCollection Rows { get; }
 
@@ -226,13 +233,5 @@ namespace Infragistics.Win.UltraWinDataSource
         public void BeginInit() { }
         public void EndInit() { }
 
-        /// <summary>Asks the CellDataRequested handlers for the value of a cell and, when they say so, keeps it in the row.</summary>
-        public object RequestCellData(UltraDataRow row, UltraDataColumn column)
-        {
-            var e = new CellDataRequestedEventArgs(row, column);
-            CellDataRequested?.Invoke(this, e);
-            if (e.CacheData) row.SetCellValueSilently(column, e.Data);
-            return e.Data;
-        }
     }
 }

@@ -89,18 +89,14 @@ namespace Infragistics.Win.UltraWinEditors
         public void BeginInit() { }
 
         public void EndInit() { }
-        public event EditorButtonEventHandler EditorButtonClick;
 
         public string NullText { get; set; }
-        public EditorButtonsCollection ButtonsLeft { get; } = new EditorButtonsCollection();
         public EditorButtonsCollection ButtonsRight { get; } = new EditorButtonsCollection();
         public bool AlwaysInEditMode { get; set; }
-        public UIElementBorderStyle BorderStyle2 { get; set; }
         public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
 
         public object Value { get => Text; set => Text = value?.ToString() ?? string.Empty; }
 
-        public void PerformEditorButtonClick(EditorButton button) => EditorButtonClick?.Invoke(this, new EditorButtonEventArgs(button, null));
     }
 
     /// <summary>A text box that holds a number of its NumericType within MinValue..MaxValue.</summary>
@@ -176,6 +172,27 @@ namespace Infragistics.Win.UltraWinEditors
             if (MinValue != null && d < System.Convert.ToDecimal(MinValue)) return Convert(MinValue);
             if (MaxValue != null && d > System.Convert.ToDecimal(MaxValue)) return Convert(MaxValue);
             return value;
+        }
+
+        protected override bool IsInputKey(Keys keyData) => keyData == Keys.Up || keyData == Keys.Down || base.IsInputKey(keyData);
+
+        /// <summary>Up and Down spin the value by SpinIncrement; an EditorSpinButtonClick handler may take the spin over.</summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled || (e.KeyCode != Keys.Up && e.KeyCode != Keys.Down)) return;
+            var spin = new SpinButtonClickEventArgs(e.KeyCode == Keys.Up ? SpinButtonItem.NextItem : SpinButtonItem.PreviousItem);
+            EditorSpinButtonClick?.Invoke(this, spin);
+            e.Handled = true;
+            if (spin.Handled) return;
+            var step = System.Convert.ToDecimal(SpinIncrement ?? 1);
+            var now = System.Convert.ToDecimal(Value ?? 0) + (e.KeyCode == Keys.Up ? step : -step);
+            if (SpinWrapBehavior == SpinWrapBehavior.Wrap || SpinWrapBehavior == SpinWrapBehavior.WrapAlways)
+            {
+                if (MaxValue != null && now > System.Convert.ToDecimal(MaxValue) && MinValue != null) now = System.Convert.ToDecimal(MinValue);
+                else if (MinValue != null && now < System.Convert.ToDecimal(MinValue) && MaxValue != null) now = System.Convert.ToDecimal(MaxValue);
+            }
+            Value = now;
         }
 
         protected override void OnValidating(CancelEventArgs e)
@@ -264,6 +281,7 @@ namespace Infragistics.Win.UltraWinEditors
         {
             base.OnSelectedIndexChanged(e);
             ValueChanged?.Invoke(this, EventArgs.Empty);
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void SyncItems()
@@ -327,9 +345,7 @@ namespace Infragistics.Win.UltraWinEditors
         public Appearance ItemAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public int ItemSpacingHorizontal { get; set; }
         public new UIElementBorderStyle BorderStyle { get; set; }
-        public int ItemSpacingVertical { get; set; }
 
         public int CheckedIndex
         {

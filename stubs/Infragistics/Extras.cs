@@ -254,7 +254,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public DefaultableBoolean AllowDockBottom { get; set; }
         public DefaultableBoolean AllowDockLeft { get; set; }
         public DefaultableBoolean AllowDockRight { get; set; }
-        public DefaultableBoolean AllowHiding { get; set; }
         public int ToolSpacing { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance EditAppearance { get; set; } = new Appearance();

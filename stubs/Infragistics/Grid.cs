@@ -71,21 +71,15 @@ namespace Infragistics.Win.UltraWinGrid
         public Appearance ActiveRowAppearance { get; set; } = new Appearance();
         public Appearance ActiveCellAppearance { get; set; } = new Appearance();
         public Appearance SelectedRowAppearance { get; set; } = new Appearance();
-        public Appearance SelectedCellAppearance { get; set; } = new Appearance();
         public Appearance GroupByRowAppearance { get; set; } = new Appearance();
-        public Appearance GroupByColumnAppearance { get; set; } = new Appearance();
-        public Appearance GroupByColumnHeaderAppearance { get; set; } = new Appearance();
         public Appearance CardAreaAppearance { get; set; } = new Appearance();
         public Appearance SummaryValueAppearance { get; set; } = new Appearance();
-        public Appearance SummaryFooterAppearance { get; set; } = new Appearance();
-        public Appearance FixedHeaderAppearance { get; set; } = new Appearance();
         public Appearance TemplateAddRowAppearance { get; set; } = new Appearance();
         public CellClickAction CellClickAction { get; set; }
         public HeaderClickAction HeaderClickAction { get; set; }
         public SelectType SelectTypeRow { get; set; }
         public SelectType SelectTypeCell { get; set; }
         public SelectType SelectTypeCol { get; set; }
-        public SelectType SelectTypeGroupByRow { get; set; }
         public DefaultableBoolean AllowUpdate { get; set; }
         public DefaultableBoolean AllowDelete { get; set; }
         public AllowAddNew AllowAddNew { get; set; }
@@ -105,30 +99,21 @@ namespace Infragistics.Win.UltraWinGrid
         public Layout.GridBagLayoutAllowMoving AllowRowLayoutColMoving { get; set; }
         public UIElementBorderStyle BorderStyleRow { get; set; }
         public UIElementBorderStyle BorderStyleCell { get; set; }
-        public UIElementBorderStyle BorderStyleHeader { get; set; }
-        public UIElementBorderStyle BorderStyleRowSelector { get; set; }
         public HeaderStyle HeaderStyle { get; set; }
         public DefaultableBoolean RowSelectors { get; set; }
         public RowSizing RowSizing { get; set; }
         public int RowSpacingBefore { get; set; }
         public int RowSpacingAfter { get; set; }
         public int DefaultRowHeight { get; set; }
-        public int DefaultColWidth { get; set; }
         public int MinRowHeight { get; set; }
         public int CellPadding { get; set; }
         public int CellSpacing { get; set; }
         public TipStyle TipStyleScroll { get; set; }
-        public TipStyle TipStyleCell { get; set; }
-        public TipStyle TipStyleHeader { get; set; }
         public DefaultableBoolean ReserveCheckBoxSpace { get; set; }
         public FilterUIType FilterUIType { get; set; }
         public SummaryDisplayAreas SummaryDisplayArea { get; set; } = SummaryDisplayAreas.Default;
         public GroupBySummaryDisplayStyle GroupBySummaryDisplayStyle { get; set; }
         public ButtonDisplayStyle ButtonStyle { get; set; }
-        public DefaultableBoolean WrapHeaderText { get; set; }
-        public DefaultableBoolean CellMultiLine { get; set; }
-        public DefaultableBoolean ActiveAppearancesEnabled { get; set; }
-        public DefaultableBoolean SelectedAppearancesEnabled { get; set; }
         public DefaultableBoolean ColumnAutoSizeMode { get; set; }
     }
 
@@ -178,8 +163,6 @@ namespace Infragistics.Win.UltraWinGrid
         public int SpanY { get; set; }
         public Size PreferredCellSize { get; set; }
         public Size PreferredLabelSize { get; set; }
-        public Size MinimumCellSize { get; set; }
-        public Size MinimumLabelSize { get; set; }
         public LabelPosition LabelPosition { get; set; }
         public UltraGridColumn Column { get; internal set; }
     }
@@ -237,7 +220,6 @@ namespace Infragistics.Win.UltraWinGrid
         public UltraGridBand Band { get; internal set; }
         public int Index => Band?.Columns.IndexOf(this) ?? -1;
         public PropertyDescriptor PropertyDescriptor { get; internal set; }
-        public bool IsBound => PropertyDescriptor != null;
         public Type DataType { get; set; } = typeof(string);
         public int Width { get => _width; set { _width = value; Invalidate(); } }
         public int MinWidth { get; set; }
@@ -247,7 +229,6 @@ namespace Infragistics.Win.UltraWinGrid
         public IFormatProvider FormatInfo { get; set; }
         public string NullText { get; set; }
         public Appearance CellAppearance { get; set; } = new Appearance();
-        public Appearance CellButtonAppearance { get; set; } = new Appearance();
         public ConditionValueAppearance ValueBasedAppearance { get; set; }
         public object ValueList { get; set; }
         public SortIndicator SortIndicator { get => _sortIndicator; set { _sortIndicator = value; Band?.Sort(); } }
@@ -256,13 +237,10 @@ namespace Infragistics.Win.UltraWinGrid
         public CellClickAction CellClickAction { get; set; }
         public CellDisplayStyle CellDisplayStyle { get; set; }
         public ButtonDisplayStyle ButtonDisplayStyle { get; set; }
-        public DefaultableBoolean CellMultiLine { get; set; }
         public DefaultableBoolean AllowRowFiltering { get; set; }
-        public object EditorComponent { get; set; }
         public Control EditorControl { get; set; }
         public object CellTemplate { get; set; }
         public object Tag { get; set; }
-        public bool AutoSizeEdit { get; set; }
         public int VisiblePosition => Header.VisiblePosition;
 
         internal void Invalidate() => Band?.Layout?.Invalidate();
@@ -276,17 +254,6 @@ namespace Infragistics.Win.UltraWinGrid
             return Convert.ToString(value, CultureInfo.CurrentCulture);
         }
 
-        /// <summary>Widens the column to fit its header and the texts of its rows.</summary>
-        public void PerformAutoResize(PerformAutoSizeType type = PerformAutoSizeType.VisibleRows)
-        {
-            var grid = Band?.Layout?.Grid;
-            var font = grid?.Font ?? Control.DefaultFont;
-            int width = TextRenderer.MeasureText(Header.Caption ?? string.Empty, font).Width;
-            if (grid != null && type != PerformAutoSizeType.None)
-                foreach (var row in Band.Layout.Rows)
-                    width = Math.Max(width, TextRenderer.MeasureText(row.Cells[this].Text, font).Width);
-            Width = width + 8;
-        }
     }
 
     public enum PerformAutoSizeType { None, VisibleRows, AllRowsInBand }
@@ -323,10 +290,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public void AddRange(object[] columns) { foreach (UltraGridColumn c in columns) Add(c); }
 
-        public void ClearUnbound()
-        {
-            for (int i = Count - 1; i >= 0; i--) if (!this[i].IsBound) RemoveAt(i);
-        }
 
         protected override void InsertItem(int index, UltraGridColumn item)
         {
@@ -478,9 +441,6 @@ namespace Infragistics.Win.UltraWinGrid
         public RowLayoutsCollection RowLayouts { get; } = new RowLayoutsCollection();
         public bool Hidden { get; set; }
         public bool ColHeadersVisible { get; set; } = true;
-        public bool HeaderVisible { get; set; }
-        public string SummaryFooterCaption { get; set; }
-        public bool CardView { get; set; }
         public Appearance HeaderAppearance { get; set; } = new Appearance();
 
         /// <summary>The visible columns in their visible order.</summary>
@@ -489,10 +449,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         internal void Sort() => Layout?.Sort();
 
-        public void PerformAutoResizeColumns(bool sizeHiddenColumns, PerformAutoSizeType type)
-        {
-            foreach (var c in Columns) if (sizeHiddenColumns || !c.Hidden) c.PerformAutoResize(type);
-        }
     }
 
     public class BandsCollection : Collection<UltraGridBand>
@@ -541,7 +497,6 @@ namespace Infragistics.Win.UltraWinGrid
         public object Tag { get; set; }
         public bool Selected { get; set; }
         public Control EditorControl { get; set; }
-        public object EditorComponent { get; set; }
         private object _unboundValue;
 
         /// <summary>The item's value for a bound column; the value kept in the cell otherwise.</summary>
@@ -565,7 +520,6 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         public string Text => Column.GetText(Value);
-        public bool IsActiveCell => Row.Grid?.ActiveCell == this;
 
         public void Activate()
         {
@@ -626,11 +580,7 @@ namespace Infragistics.Win.UltraWinGrid
         public Appearance RowSelectorAppearance { get; set; } = new Appearance();
         public bool Hidden { get; set; }
         public bool IsDataRow => true;
-        public bool IsGroupByRow => false;
         public bool IsAddRow => false;
-        public bool IsFilteredOut => false;
-        public UltraGridRow ParentRow => null;
-        public bool HasChild() => false;
         public int Height { get; set; }
         public object Tag { get; set; }
         public string Description { get; set; }
@@ -681,19 +631,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public bool Update() => true;
 
-        public UltraGridRow GetSibling(SiblingRow sibling)
-        {
-            var rows = Layout.Rows;
-            int i = rows.IndexOf(this);
-            switch (sibling)
-            {
-                case SiblingRow.First: return rows.Count > 0 ? rows[0] : null;
-                case SiblingRow.Last: return rows.Count > 0 ? rows[rows.Count - 1] : null;
-                case SiblingRow.Next: return i + 1 < rows.Count ? rows[i + 1] : null;
-                case SiblingRow.Previous: return i > 0 ? rows[i - 1] : null;
-                default: return null;
-            }
-        }
     }
 
     public enum RefreshRow { FireInitializeRow, RefireInitializeRow, ReloadData, RefreshDisplay }
@@ -715,7 +652,6 @@ namespace Infragistics.Win.UltraWinGrid
 
         public UltraGridRow GetRowWithListIndex(int listIndex) => _rows.FirstOrDefault(r => r.ListIndex == listIndex);
 
-        public IEnumerable<UltraGridRow> GetAllNonGroupByRows() => _rows;
 
         public UltraGridRow[] All => _rows.ToArray();
 
@@ -799,8 +735,6 @@ namespace Infragistics.Win.UltraWinGrid
         public ViewStyle ViewStyle { get; set; }
         public AutoFitStyle AutoFitStyle { get; set; }
         public EmbeddableElementDisplayStyle EmbeddableElementDisplayStyle { get; set; }
-        public DefaultableBoolean UseFixedHeaders { get; set; }
-        public int InterBandSpacing { get; set; }
         /// <summary>The grid's parts as shown now: the data area and the row shown in each line of it.</summary>
         public UIElement UIElement => Grid?.CreateUIElement();
 

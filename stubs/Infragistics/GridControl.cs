@@ -66,9 +66,6 @@ namespace Infragistics.Win.UltraWinGrid
     {
         public CellDataErrorEventArgs(bool forceExit) { ForceExit = forceExit; }
         public bool ForceExit { get; }
-        public bool RaiseErrorEvent { get; set; } = true;
-        public bool RestoreOriginalValue { get; set; }
-        public bool StayInEditMode { get; set; }
     }
 
     public class AfterSelectChangeEventArgs : EventArgs
@@ -184,12 +181,6 @@ namespace Infragistics.Win.UltraWinGrid
             set { _dataMember = value; if (!_initializing && _dataSource != null) DisplayLayout.Bind(_dataSource, _dataMember); }
         }
 
-        public void SetDataBinding(object dataSource, string dataMember)
-        {
-            _dataSource = dataSource;
-            _dataMember = dataMember;
-            DisplayLayout.Bind(dataSource, dataMember);
-        }
 
         public UltraGridRow ActiveRow
         {
@@ -268,14 +259,12 @@ namespace Infragistics.Win.UltraWinGrid
         public event DoubleClickRowEventHandler DoubleClickRow;
         public event ClickCellEventHandler ClickCell;
         public event CellEventHandler ClickCellButton;
-        public event CellEventHandler AfterCellUpdate;
         public event CellEventHandler CellChange;
         public event CancelableCellEventHandler BeforeCellActivate;
         public event BeforeCellUpdateEventHandler BeforeCellUpdate;
         public event CellDataErrorEventHandler CellDataError;
         public event BeforeSortChangeEventHandler BeforeSortChange;
         public event BandEventHandler AfterSortChange;
-        public event RowEventHandler AfterRowInsert;
         public event InitializeTemplateAddRowEventHandler InitializeTemplateAddRow;
         public event RowScrollRegionEventHandler AfterRowRegionScroll;
 
@@ -424,6 +413,8 @@ namespace Infragistics.Win.UltraWinGrid
             var row = RowFromPoint(e.Location);
             if (row == null) return;
             var col = ColumnFromX(e.X);
+            ExitEditMode(true);
+            bool wasActive = col != null && ActiveCell == row.Cells[col];
             if (col != null)
             {
                 var cell = row.Cells[col];
@@ -441,9 +432,81 @@ namespace Infragistics.Win.UltraWinGrid
             if (col != null)
             {
                 ClickCell?.Invoke(this, new ClickCellEventArgs(row.Cells[col]));
+                var action = DisplayLayout.Override.CellClickAction;
+                var clicked = row.Cells[col];
+                if (ActiveCell == clicked && CanEdit(clicked)
+                    && (action == CellClickAction.Edit || action == CellClickAction.EditAndSelectText || wasActive))
+                    EnterEditMode(clicked);
                 if (col.Style == ColumnStyle.Button || col.Style == ColumnStyle.EditButton)
                     ClickCellButton?.Invoke(this, new CellEventArgs(row.Cells[col]));
             }
+        }
+
+        private TextBox _editor;
+        private UltraGridCell _editCell;
+
+        private bool CanEdit(UltraGridCell cell)
+        {
+            var action = DisplayLayout.Override.CellClickAction;
+            return DisplayLayout.Override.AllowUpdate != DefaultableBoolean.False
+                && cell.Column.CellActivation == Activation.AllowEdit && cell.Activation == Activation.AllowEdit
+                && action != CellClickAction.RowSelect && action != CellClickAction.CellSelect
+                && !(cell.Column.ValueList is ValueList)
+                && (cell.Column.PropertyDescriptor == null || !cell.Column.PropertyDescriptor.IsReadOnly);
+        }
+
+        private Rectangle CellBounds(UltraGridCell cell)
+        {
+            int x = 0;
+            foreach (var c in Columns) { if (c == cell.Column) break; x += c.Width; }
+            int y = Top0 + (VisibleRows.IndexOf(cell.Row) - _firstRow) * RowHeight;
+            return new Rectangle(x, y, cell.Column.Width, RowHeight);
+        }
+
+        /// <summary>Shows a text box over the cell; BeforeEnterEditMode may refuse it. Typing raises CellChange.</summary>
+        private void EnterEditMode(UltraGridCell cell)
+        {
+            var before = new CancelEventArgs();
+            BeforeEnterEditMode?.Invoke(this, before);
+            if (before.Cancel) return;
+            _editCell = cell;
+            _editor = new TextBox { Bounds = CellBounds(cell), Text = cell.Text, BorderStyle = System.Windows.Forms.BorderStyle.None, Font = Font };
+            _editor.KeyDown += (s, k) =>
+            {
+                if (k.KeyCode == Keys.Enter) { ExitEditMode(true); k.Handled = true; }
+                else if (k.KeyCode == Keys.Escape) { ExitEditMode(false); k.Handled = true; }
+            };
+            _editor.TextChanged += (s, a) => CellChange?.Invoke(this, new CellEventArgs(cell));
+            _editor.LostFocus += (s, a) => ExitEditMode(true);
+            Controls.Add(_editor);
+            _editor.Focus();
+            if (DisplayLayout.Override.CellClickAction == CellClickAction.EditAndSelectText) _editor.SelectAll();
+        }
+
+        /// <summary>Leaves the edit: a changed text goes through BeforeCellUpdate into the cell; text the cell's type cannot take raises CellDataError.</summary>
+        private void ExitEditMode(bool commit)
+        {
+            if (_editor == null) return;
+            var editor = _editor;
+            var cell = _editCell;
+            _editor = null;
+            _editCell = null;
+            if (commit && editor.Text != cell.Text)
+            {
+                var before = new BeforeCellUpdateEventArgs(cell, editor.Text);
+                BeforeCellUpdate?.Invoke(this, before);
+                if (!before.Cancel)
+                {
+                    try { cell.Value = editor.Text; }
+                    catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException || ex is OverflowException)
+                    {
+                        CellDataError?.Invoke(this, new CellDataErrorEventArgs(false));
+                    }
+                }
+            }
+            Controls.Remove(editor);
+            editor.Dispose();
+            Invalidate();
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
@@ -480,25 +543,6 @@ namespace Infragistics.Win.UltraWinGrid
             AfterSortChange?.Invoke(this, new BandEventArgs(band));
         }
 
-        /// <summary>Sets a cell's value as an edit would: BeforeCellUpdate may refuse it, AfterCellUpdate follows.</summary>
-        public bool UpdateCell(UltraGridCell cell, object newValue)
-        {
-            var before = new BeforeCellUpdateEventArgs(cell, newValue);
-            BeforeCellUpdate?.Invoke(this, before);
-            if (before.Cancel) return false;
-            try
-            {
-                cell.Value = newValue;
-            }
-            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException)
-            {
-                CellDataError?.Invoke(this, new CellDataErrorEventArgs(false));
-                return false;
-            }
-            CellChange?.Invoke(this, new CellEventArgs(cell));
-            AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
-            return true;
-        }
     }
 
     /// <summary>A combo box over the grid's rows: it lists each row by its DisplayMember and gives the ValueMember of the chosen one.</summary>

@@ -20,7 +20,6 @@ namespace Infragistics.Win.Layout
         public int SpanX { get; set; } = 1;
         public int SpanY { get; set; } = 1;
         public FillType Fill { get; set; }
-        public float WeightX { get; set; }
         public float WeightY { get; set; }
         public Padding Insets { get; set; }
     }
@@ -52,7 +51,6 @@ namespace Infragistics.Win.Misc
 
         public bool ExpandToFitWidth { get; set; }
 
-        public bool ExpandToFitHeight { get; set; }
 
         public void SetPreferredSize(Control control, Size size) => _preferredSizes[control] = size;
         private readonly Dictionary<Control, GridBagConstraint> _constraints = new Dictionary<Control, GridBagConstraint>();

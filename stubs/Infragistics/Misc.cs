@@ -26,7 +26,6 @@ namespace Infragistics.Win.Misc
         public bool UseHotTracking { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
         public UIElementButtonStyle ButtonStyle { get; set; }
-        public bool ShowFocusRect { get; set; } = true;
         public bool ShowOutline { get; set; } = true;
         public Size ImageSize { get; set; }
         public TextRenderingMode TextRenderingMode { get; set; }
@@ -56,7 +55,6 @@ namespace Infragistics.Win.Misc
         public bool UseAppStyling { get; set; } = true;
         public bool UseHotTracking { get; set; }
         public bool WrapText { get; set; } = true;
-        public UIElementBorderStyle BorderStyleOuter { get; set; }
 
         /// <summary>Space around the text, the same on both sides: Width left and right, Height top and bottom.</summary>
         public new Size Padding

@@ -73,10 +73,8 @@ namespace Infragistics.Win.UltraWinStatusBar
 
         public StatusPanelsCollection Panels { get; }
         public Appearance Appearance { get; set; } = new Appearance();
-        public Appearance PanelAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public UIElementBorderStyle BorderStylePanel { get; set; }
         public bool WrapText { get; set; }
 
         internal void Rebuild()
@@ -234,10 +232,6 @@ namespace Infragistics.Win.UltraWinTree
         public NodeStyle NodeStyle { get; set; }
         public CellClickAction CellClickAction { get; set; }
         public DefaultableBoolean ReserveCheckBoxSpace { get; set; }
-        public Appearance NodeAppearance { get; set; } = new Appearance();
-        public Appearance SelectedNodeAppearance { get; set; } = new Appearance();
-        public Appearance ActiveNodeAppearance { get; set; } = new Appearance();
-        public ButtonDisplayStyle ShowExpansionIndicator { get; set; }
     }
 
     /// <summary>The nodes under a tree or a node, as UltraTreeNodes.</summary>
@@ -291,7 +285,6 @@ namespace Infragistics.Win.UltraWinTree
         public UltraTreeNodeCellsCollection Cells { get; }
         public Override Override { get; } = new Override();
         public new UltraTreeNode Parent => base.Parent as UltraTreeNode;
-        public object DataKey { get; set; }
         public bool Expanded { get => IsExpanded; set { if (value) Expand(); else Collapse(); } }
         public bool Selected { get => IsSelected; set { if (value && TreeView != null) TreeView.SelectedNode = this; } }
         public CheckState CheckedState { get => Checked ? CheckState.Checked : CheckState.Unchecked; set => Checked = value == CheckState.Checked; }
@@ -385,8 +378,6 @@ namespace Infragistics.Win.UltraWinTree
                 AfterCellEnterEditMode?.Invoke(this, new AfterCellEnterEditModeEventArgs(n.Cells[ColumnSettings.RootColumnSet.Columns[0]]));
         }
 
-        /// <summary>Raises ColumnSetGenerated for the root column set once its columns are made.</summary>
-        public void GenerateColumnSet() => ColumnSetGenerated?.Invoke(this, new ColumnSetGeneratedEventArgs(ColumnSettings.RootColumnSet));
     }
 }
 
@@ -431,11 +422,9 @@ namespace Infragistics.Win.UltraWinMaskedEdit
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public string InputMask { get => Mask; set => Mask = value; }
         public MaskedEditTabNavigation TabNavigation { get; set; }
         public MaskMode DataMode { get; set; }
         public MaskMode DisplayMode { get; set; }
-        public MaskMode ClipMode { get; set; }
 
         /// <summary>The text as DataMode says: with or without the mask's literals.</summary>
         public object Value

@@ -25,10 +25,7 @@ namespace Infragistics.Portable
         public abstract object NativeContent { get; }
         public abstract Size GetDesiredSize();
 
-        public void UpdateRelativePosition(double x, double y) => UpdateRelativePositionCore(x, y);
         public void UpdatePosition(double x, double y) => UpdatePositionCore(x, y);
-        public void EnsureShown() => EnsureShownCore();
-        public void EnsureHidden() => EnsureHiddenCore();
         public void Destroy() => DestroyCore();
 
         protected abstract void UpdateRelativePositionCore(double x, double y);
@@ -41,12 +38,6 @@ namespace Infragistics.Portable
     /// <summary>Content made of child contents.</summary>
     public abstract class CompositeCustomContent : BaseCustomContent
     {
-        public void AddChildContent(BaseCustomContent content) => AddChildContentCore(content);
-        public void RemoveChildContent(BaseCustomContent content) => RemoveChildContentCore(content);
-        public void RemoveChildContentAtIndex(int index) => RemoveChildContentAtIndexCore(index);
-        public void InsertChildContentAtIndex(BaseCustomContent content, int index) => InsertChildContentAtIndexCore(content, index);
-        public BaseCustomContent GetChildContentAtIndex(int index) => GetChildContentAtIndexCore(index);
-        public int ChildContentCount => GetChildContentCountCore();
 
         protected abstract void AddChildContentCore(BaseCustomContent content);
         protected abstract void RemoveChildContentCore(BaseCustomContent content);
@@ -74,12 +65,6 @@ namespace Infragistics.Portable
         public abstract void DeferAction(Action actionToDefer, RenderingContext context);
         public abstract void EnsureRefreshed();
 
-        /// <summary>Brings the shown content up to date with the data.</summary>
-        public object UpdateContent(object currentData, CustomContentUpdateInfo updateInfo)
-        {
-            CurrentContent = UpdateContentCore(currentData, CurrentContent, updateInfo);
-            return CurrentContent;
-        }
 
         protected abstract object UpdateContentCore(object currenData, object currentContent, CustomContentUpdateInfo updateInfo);
     }

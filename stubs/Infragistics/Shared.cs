@@ -15,15 +15,6 @@ namespace Infragistics.Shared
     {
         private readonly Dictionary<string, string> _strings = new Dictionary<string, string>();
 
-        public void SetCustomizedString(string name, string value)
-        {
-            if (value == null) _strings.Remove(name);
-            else _strings[name] = value;
-        }
 
-        public string GetCustomizedString(string name)
-        {
-            return _strings.TryGetValue(name, out var s) ? s : null;
-        }
     }
 }

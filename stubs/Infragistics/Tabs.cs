@@ -28,7 +28,6 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTab(bool createTabPage) { if (createTabPage) TabPage = new UltraTabPageControl(); }
 
         public Appearance Appearance { get; set; } = new Appearance();
-        public Appearance ActiveAppearance { get; set; } = new Appearance();
         public Appearance SelectedAppearance { get; set; } = new Appearance();
         public UltraTabControl TabControl { get; internal set; }
         public int Index => TabControl?.Tabs.IndexOf(this) ?? -1;
@@ -136,13 +135,10 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTabsCollection Tabs { get; }
         public UltraTabSharedControlsPage SharedControlsPage { get; set; }
         public Control.ControlCollection SharedControls => SharedControlsPage?.Controls;
-        public Appearance ActiveTabAppearance { get; set; } = new Appearance();
-        public Appearance ClientAreaAppearance { get; set; } = new Appearance();
         public UltraTabControlStyle Style { get; set; }
         public UltraWinTabs.TabOrientation TabOrientation { get; set; }
         public UltraWinTabs.TextOrientation TextOrientation { get; set; }
         public UltraWinTabs.TabScrollButtons ScrollButtons { get; set; }
-        public int MinTabWidth { get; set; }
         public TextRenderingMode TextRenderingMode { get; set; }
 
         public new UltraTab SelectedTab

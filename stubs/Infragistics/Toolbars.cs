@@ -75,8 +75,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public InstanceProps InstanceProps { get; } = new InstanceProps();
         public object Tag { get; set; }
         public UltraToolbarsManager ToolbarsManager { get; internal set; }
-        public bool IsRootTool => true;
-        public bool EnabledResolved => SharedProps.Enabled;
         public string CaptionResolved => SharedProps.Caption ?? Key;
 
         /// <summary>Raised on the tool and then on its manager when the tool's value changes.</summary>
@@ -269,7 +267,6 @@ namespace Infragistics.Win.UltraWinToolbars
             return tool;
         }
 
-        public void AddToolRange(string[] keys) { foreach (var k in keys) AddTool(k); }
 
         public void Remove(string key) { var i = IndexOf(key); if (i >= 0) RemoveAt(i); }
 
@@ -310,7 +307,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public int DockedColumn { get; set; }
         public ToolsCollection Tools { get; internal set; } = new ToolsCollection(null);
         public bool Visible { get => _visible; set { _visible = value; Manager?.Refresh(); } }
-        public bool IsMainMenuBar { get; set; }
         public UltraToolbarsManager Manager { get; internal set; }
     }
 
@@ -339,12 +335,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public void AddRange(UltraToolbar[] toolbars) { foreach (var t in toolbars) Add(t); }
 
-        public UltraToolbar AddToolbar(string key)
-        {
-            var t = new UltraToolbar(key);
-            Add(t);
-            return t;
-        }
 
         protected override void InsertItem(int index, UltraToolbar item)
         {
@@ -428,13 +418,8 @@ namespace Infragistics.Win.UltraWinToolbars
         public int DesignerFlags { get; set; }
         public ToolbarStyle Style { get; set; }
         public FormDisplayStyle FormDisplayStyle { get; set; }
-        public bool ShowQuickCustomizeButton { get; set; }
-        public bool ShowMenuShadows { get; set; }
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public bool MenuAnimationStyle { get; set; }
-        public object ImageListSmall { get; set; }
-        public object ImageListLarge { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
 
         public void BeginInit() => _initializing = true;

@@ -49,7 +49,6 @@ namespace Infragistics.Win
 
         public string BoldAsString { get => Bold.ToString(); set => Bold = Parse(value); }
         public string ItalicAsString { get => Italic.ToString(); set => Italic = Parse(value); }
-        public string UnderlineAsString { get => Underline.ToString(); set => Underline = Parse(value); }
 
         private static DefaultableBoolean Parse(string value) =>
             Enum.TryParse(value, true, out DefaultableBoolean b) ? b : DefaultableBoolean.Default;
