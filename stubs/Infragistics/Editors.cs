@@ -80,6 +80,8 @@ namespace Infragistics.Win.UltraWinEditors
     public class UltraTextEditor : TextEditorControlBase
     {
 
+        public Appearance NullTextAppearance { get; set; } = new Appearance();
+
         public event EventHandler ValueChanged;
 
         public new UIElementBorderStyle BorderStyle { get; set; }
@@ -443,6 +445,41 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class UltraTrackBar : TrackBar
     {
+        public UltraTrackBar()
+        {
+            TickmarkSettingsMajor.Changed += (s, e) => ApplyTicks();
+        }
+
+        /// <summary>The WinForms track bar shows the major tick marks where they are set to be.</summary>
+        private void ApplyTicks()
+        {
+            if (TickmarkSettingsMajor.Frequency > 0) TickFrequency = TickmarkSettingsMajor.Frequency;
+            TickStyle = TickmarkSettingsMajor.Location switch
+            {
+                TickmarkLocation.None => TickStyle.None,
+                TickmarkLocation.UpperLeft => TickStyle.TopLeft,
+                TickmarkLocation.LowerRight => TickStyle.BottomRight,
+                TickmarkLocation.Both => TickStyle.Both,
+                _ => TickStyle,
+            };
+        }
+
+
+        public TrackBarButtonSettings ButtonSettings { get; } = new TrackBarButtonSettings();
+
+        public TickmarkSettings TickmarkSettingsMajor { get; } = new TickmarkSettings();
+
+        public TickmarkSettings TickmarkSettingsMinor { get; } = new TickmarkSettings();
+
+        public TrackClickAction TrackClickAction { get; set; }
+
+        public TrackBarViewStyle ViewStyle { get; set; }
+
+        public int MaxValue { get => Maximum; set => Maximum = value; }
+
+        /// <summary>The value as an object, as the designer writes it.</summary>
+
+        public object ValueObject { get => Value; set => Value = System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture); }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -468,4 +505,31 @@ namespace Infragistics.Win.UltraWinEditors.UltraWinCalc
 {
     /// <summary>A drop-down calculator: a text box whose value is the result of the expression typed.</summary>
     public class UltraCalculatorDropDown : TextBox { }
+}
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public enum TickmarkLocation { Default, None, UpperLeft, LowerRight, Both }
+    public enum TrackClickAction { Default, None, IncrementTowardMouse, MoveToMouse }
+    public enum TrackBarViewStyle { Default, Standard, Office2007, VisualStudio2005Toolbox }
+
+    public class TrackBarButtonSettings
+    {
+        public Size ButtonSize { get; set; }
+        public int ButtonSpacing { get; set; }
+        public Appearance MaxButtonAppearance { get; set; } = new Appearance();
+        public Appearance MinButtonAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean ShowIncrementButtons { get; set; }
+        public DefaultableBoolean ShowMinMaxButtons { get; set; }
+    }
+
+    public class TickmarkSettings
+    {
+        internal event EventHandler Changed;
+        private int _frequency;
+        private TickmarkLocation _location;
+
+        public int Frequency { get => _frequency; set { _frequency = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public TickmarkLocation Location { get => _location; set { _location = value; Changed?.Invoke(this, EventArgs.Empty); } }
+    }
 }

@@ -45,6 +45,8 @@ namespace Infragistics.Win.Misc
 
     public class UltraLabel : Label, UltraControlBase
     {
+
+        public Size ImageSize { get; set; }
         private Appearance _appearance = new Appearance();
 
         public DefaultableBoolean UseFlatMode { get; set; }
@@ -109,6 +111,7 @@ namespace Infragistics.Win.Misc
     /// <summary>A group box whose content can be folded away to its header.</summary>
     public class UltraExpandableGroupBox : UltraGroupBox
     {
+        public bool ShowFocus { get; set; } = true;
         private bool _expanded = true;
         private int _expandedHeight;
 

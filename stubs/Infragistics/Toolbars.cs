@@ -388,6 +388,8 @@ namespace Infragistics.Win.UltraWinToolbars
     public class UltraToolbarsManager : Component, ISupportInitialize
     {
 
+        public bool MdiMergeable { get; set; } = true;
+
         public ToolbarSettings ToolbarSettings { get; } = new ToolbarSettings();
 
         public Appearance DockAreaAppearance { get; set; } = new Appearance();
@@ -444,6 +446,7 @@ namespace Infragistics.Win.UltraWinToolbars
     /// <summary>The strip along one side of the form that shows the toolbars docked there.</summary>
     public class UltraToolbarsDockArea : Panel
     {
+        public int InitialResizeAreaExtent { get; set; }
         private UltraToolbarsManager _manager;
 
         public UltraToolbarsDockArea() { AutoSize = true; }
