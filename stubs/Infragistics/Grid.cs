@@ -780,7 +780,7 @@ namespace Infragistics.Win.UltraWinGrid
                 case ListChangedType.ItemChanged when e.NewIndex >= 0 && e.NewIndex < Rows.Count:
                     var row = Rows.GetRowWithListIndex(e.NewIndex);
                     if (row != null) Grid?.RaiseInitializeRow(row, true);
-                    Invalidate();
+                    Grid?.OnRowsChanged();
                     break;
                 default:
                     Refill();
@@ -818,6 +818,7 @@ namespace Infragistics.Win.UltraWinGrid
                 if (Grid?.ActiveRow == gone) Grid.ActiveRow = null;
             }
             Sort();
+            Grid?.OnRowsChanged();
         }
 
         internal void Sort()

@@ -219,6 +219,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         internal virtual UIElement CreateUIElement() => new UIElement(null, ClientRectangle, this);
 
+        /// <summary>Called after the rows were made again from the data.</summary>
+        internal virtual void OnRowsChanged() => Invalidate();
+
         internal void RaiseInitializeLayout() => OnInitializeLayout(new InitializeLayoutEventArgs(DisplayLayout));
         internal void RaiseInitializeRow(UltraGridRow row, bool reInitialize) => OnInitializeRow(new InitializeRowEventArgs(row, reInitialize));
         internal void RaiseAfterSelectChange(Type type) => AfterSelectChange?.Invoke(this, new AfterSelectChangeEventArgs(type));
@@ -611,23 +614,11 @@ namespace Infragistics.Win.UltraWinGrid
         private object MemberValue(UltraGridRow row, string member) =>
             string.IsNullOrEmpty(member) || !row.Band.Columns.Exists(member) ? row.ListObject : row.Cells[member].Value;
 
-        protected override void OnInitializeRow(InitializeRowEventArgs e)
-        {
-            base.OnInitializeRow(e);
-            BeginInvokeSync();
-        }
+        internal override void OnRowsChanged() => SyncItems();
 
-        private bool _syncPending;
-        private void BeginInvokeSync()
-        {
-            if (_syncPending) return;
-            _syncPending = true;
-            if (IsHandleCreated) BeginInvoke(new Action(SyncItems)); else SyncItems();
-        }
-
+        /// <summary>Lists the rows in the box again, keeping the selected row selected.</summary>
         private void SyncItems()
         {
-            _syncPending = false;
             var selected = SelectedRow;
             _box.Items.Clear();
             foreach (var r in Rows) _box.Items.Add(Convert.ToString(MemberValue(r, DisplayMember)) ?? string.Empty);

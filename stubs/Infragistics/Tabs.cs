@@ -179,6 +179,14 @@ namespace Infragistics.Win.UltraWinTabControl
             if (_selected == tab) return;
             var previous = _selected;
             _selected = tab;
+            // The shared controls show on every tab: their page goes behind the selected page's own controls.
+            if (SharedControlsPage != null && tab?.TabPage != null)
+            {
+                SharedControlsPage.BackColor = System.Drawing.Color.Transparent;
+                SharedControlsPage.Dock = DockStyle.Fill;
+                tab.TabPage.Controls.Add(SharedControlsPage);
+                SharedControlsPage.SendToBack();
+            }
             SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(previous, tab));
         }
 
