@@ -200,7 +200,6 @@ namespace Infragistics.Win.FormattedLinkLabel.Design
 namespace Infragistics.Shared.Serialization { internal static class NamespaceMarker { } }
 namespace Infragistics.Win.UltraWinTabbedMdi { internal static class NamespaceMarker { } }
 namespace Infragistics.Win.UltraWinChart { internal static class NamespaceMarker { } }
-namespace Infragistics.UltraChart.Resources.Appearance { internal static class NamespaceMarker { } }
 namespace Infragistics.UltraChart.Core.Layout { internal static class NamespaceMarker { } }
 namespace Infragistics.UltraChart.Core.Primitives { internal static class NamespaceMarker { } }
 namespace Infragistics.UltraChart.Data { internal static class NamespaceMarker { } }

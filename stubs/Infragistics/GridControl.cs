@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -369,8 +370,9 @@ namespace Infragistics.Win.UltraWinGrid
                 {
                     var cell = row.Cells[c];
                     var r = new Rectangle(x, y, c.Width, h);
-                    Color bg = Pick(cell.Appearance.BackColor, row.Appearance.BackColor, c.CellAppearance.BackColor, back);
-                    Color fg = Pick(cell.Appearance.ForeColor, row.Appearance.ForeColor, c.CellAppearance.ForeColor, ForeColor);
+                    var byValue = c.ValueBasedAppearance?.Resolve(cell.Value, cell) ?? new Appearance();
+                    Color bg = Pick(cell.Appearance.BackColor, byValue.BackColor, row.Appearance.BackColor, c.CellAppearance.BackColor, back);
+                    Color fg = Pick(cell.Appearance.ForeColor, byValue.ForeColor, row.Appearance.ForeColor, c.CellAppearance.ForeColor, ForeColor);
                     if (row.Selected || row == ActiveRow) { bg = SystemColors.Highlight; fg = SystemColors.HighlightText; }
                     using (var b = new SolidBrush(bg)) g.FillRectangle(b, r);
                     g.DrawRectangle(SystemPens.ControlLight, r);
@@ -381,6 +383,7 @@ namespace Infragistics.Win.UltraWinGrid
                     x += c.Width;
                 }
             }
+            PaintSummaries(g, columns);
         }
 
         private void ScrollTo(int firstRow)
@@ -390,6 +393,23 @@ namespace Infragistics.Win.UltraWinGrid
             if (_scroll.Value != Math.Min(firstRow, _scroll.Maximum)) _scroll.Value = Math.Min(firstRow, _scroll.Maximum);
             Invalidate();
             AfterRowRegionScroll?.Invoke(this, new RowScrollRegionEventArgs(firstRow));
+        }
+
+        /// <summary>Draws the band's summaries in a line at the bottom, each under its column.</summary>
+        private void PaintSummaries(Graphics g, IList<UltraGridColumn> columns)
+        {
+            if (DisplayLayout.Bands.Count == 0 || DisplayLayout.Bands[0].Summaries.Count == 0) return;
+            var summaries = DisplayLayout.Bands[0].Summaries;
+            int h = RowHeight, y = ClientSize.Height - h, x = 0;
+            g.FillRectangle(SystemBrushes.Control, 0, y, ClientSize.Width, h);
+            foreach (var c in columns)
+            {
+                var texts = summaries.Where(sm => (sm.SummaryPositionColumn ?? sm.SourceColumn) == c)
+                    .Select(sm => string.Format(CultureInfo.CurrentCulture, string.IsNullOrEmpty(sm.DisplayFormat) ? "{0}" : sm.DisplayFormat, sm.Calculate()));
+                TextRenderer.DrawText(g, string.Join(" ", texts), Font, new Rectangle(x, y, c.Width, h), SystemColors.ControlText,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.Right | TextFormatFlags.EndEllipsis);
+                x += c.Width;
+            }
         }
 
         private static Color Pick(params Color[] colors) => colors.FirstOrDefault(c => !c.IsEmpty);

@@ -221,6 +221,46 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
+    /// <summary>A text box on a toolbar.</summary>
+    public class TextBoxTool : ToolBase
+    {
+        private string _text;
+
+        public TextBoxTool(string key) : base(key) { }
+
+        public Appearance EditAppearance { get; set; } = new Appearance();
+
+        public string Text
+        {
+            get => _text;
+            set { if (_text == value) return; _text = value; OnToolValueChanged(); }
+        }
+
+        internal override ToolStripItem CreateItem()
+        {
+            var box = new ToolStripTextBox { Tag = this, Text = _text, ToolTipText = SharedProps.ToolTipText, Enabled = SharedProps.Enabled };
+            if (!EditAppearance.BackColor.IsEmpty) box.BackColor = EditAppearance.BackColor;
+            if (!EditAppearance.ForeColor.IsEmpty) box.ForeColor = EditAppearance.ForeColor;
+            box.TextChanged += (s, e) => Text = box.Text;
+            return box;
+        }
+    }
+
+    /// <summary>A toolbar button that drops down a control of the program's own.</summary>
+    public class PopupControlContainerTool : ToolBase
+    {
+        public PopupControlContainerTool(string key) : base(key) { }
+
+        public Control Control { get; set; }
+
+        internal override ToolStripItem CreateItem()
+        {
+            var item = new ToolStripDropDownButton(CaptionResolved) { Tag = this, ToolTipText = SharedProps.ToolTipText, Enabled = SharedProps.Enabled };
+            if (Control != null) item.DropDownItems.Add(new ToolStripControlHost(Control));
+            return item;
+        }
+    }
+
     /// <summary>A tool that lets the user pick a color from a drop-down.</summary>
     public class PopupColorPickerTool : ToolBase
     {

@@ -18,3 +18,12 @@ namespace Infragistics.UltraChart.Data.Series
         public Infragistics.UltraChart.Resources.IChartComponent ChartComponent { get; set; }
     }
 }
+
+namespace Infragistics.UltraChart.Resources.Appearance
+{
+    /// <summary>How a chart part is filled.</summary>
+    public class PaintElement { }
+
+    /// <summary>A gradient laid over a chart part.</summary>
+    public class GradientEffect { }
+}

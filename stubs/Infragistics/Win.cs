@@ -326,6 +326,30 @@ namespace Infragistics.Win
         bool IsConditionMet(object target, object context);
     }
 
+    public enum ConditionOperator { Equals }
+
+    /// <summary>Holds when the value compares to the given one as the operator says.</summary>
+    public class OperatorCondition : ICondition
+    {
+        public OperatorCondition(ConditionOperator conditionOperator, object compareValue, bool caseSensitive, Type dataType)
+        {
+            Operator = conditionOperator; CompareValue = compareValue; CaseSensitive = caseSensitive; DataType = dataType;
+        }
+
+        public ConditionOperator Operator { get; }
+        public object CompareValue { get; }
+        public bool CaseSensitive { get; }
+        public Type DataType { get; }
+
+        public bool IsConditionMet(object target, object context)
+        {
+            if (DataType == typeof(string) || target is string || CompareValue is string)
+                return string.Equals(Convert.ToString(target), Convert.ToString(CompareValue),
+                    CaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase);
+            return Equals(target, CompareValue);
+        }
+    }
+
     /// <summary>Appearances each applied when its condition holds.</summary>
     public class ConditionValueAppearance
     {
@@ -340,10 +364,12 @@ namespace Infragistics.Win
 
         public void Add(ICondition condition, Appearance appearance) => _entries.Add(new KeyValuePair<ICondition, Appearance>(condition, appearance));
 
-        /// <summary>The appearances whose condition holds for the value.</summary>
-        public IEnumerable<Appearance> Resolve(object target, object context)
+        /// <summary>The appearance of the first condition the value meets, or null.</summary>
+        internal Appearance Resolve(object value, object context)
         {
-            foreach (var e in _entries) if (e.Key.IsConditionMet(target, context)) yield return e.Value;
+            foreach (var e in _entries) if (e.Key.IsConditionMet(value, context)) return e.Value;
+            return null;
         }
+
     }
 }
