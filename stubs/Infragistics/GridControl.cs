@@ -455,7 +455,7 @@ namespace Infragistics.Win.UltraWinGrid
             if (col != null)
             {
                 ClickCell?.Invoke(this, new ClickCellEventArgs(row.Cells[col]));
-                var action = DisplayLayout.Override.CellClickAction;
+                var action = col.CellClickAction != CellClickAction.Default ? col.CellClickAction : DisplayLayout.Override.CellClickAction;
                 var clicked = row.Cells[col];
                 if (ActiveCell == clicked && CanEdit(clicked)
                     && (action == CellClickAction.Edit || action == CellClickAction.EditAndSelectText || wasActive))
@@ -470,8 +470,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         private bool CanEdit(UltraGridCell cell)
         {
-            var action = DisplayLayout.Override.CellClickAction;
+            var action = cell.Column.CellClickAction != CellClickAction.Default ? cell.Column.CellClickAction : DisplayLayout.Override.CellClickAction;
             return DisplayLayout.Override.AllowUpdate != DefaultableBoolean.False
+                && cell.Column.Style != ColumnStyle.Button && cell.Style != ColumnStyle.Button
                 && cell.Column.CellActivation == Activation.AllowEdit && cell.Activation == Activation.AllowEdit
                 && action != CellClickAction.RowSelect && action != CellClickAction.CellSelect
                 && !(cell.Column.ValueList is ValueList)
@@ -503,7 +504,8 @@ namespace Infragistics.Win.UltraWinGrid
             _editor.LostFocus += (s, a) => ExitEditMode(true);
             Controls.Add(_editor);
             _editor.Focus();
-            if (DisplayLayout.Override.CellClickAction == CellClickAction.EditAndSelectText) _editor.SelectAll();
+            var clickAction = cell.Column.CellClickAction != CellClickAction.Default ? cell.Column.CellClickAction : DisplayLayout.Override.CellClickAction;
+            if (clickAction == CellClickAction.EditAndSelectText) _editor.SelectAll();
         }
 
         /// <summary>Leaves the edit: a changed text goes through BeforeCellUpdate into the cell; text the cell's type cannot take raises CellDataError.</summary>
