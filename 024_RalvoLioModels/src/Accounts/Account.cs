@@ -8,7 +8,7 @@ using RalvoLio.Models.DataClient.Types;
 namespace RalvoLio.Models.Accounts
 {
     [DebuggerDisplay("Account {AccountNumber}")]
-    public class Account : IAccount
+    public class Account : IAccount, IAccountInfo
     {
         public int SortOrder { get; set; } = 0;
         [JsonProperty("account")]

@@ -1,4 +1,5 @@
 using System;
+using RalvoLio.DataClient.Interfaces;
 
 namespace RalvoLio.Models.DataClient.Interfaces
 {

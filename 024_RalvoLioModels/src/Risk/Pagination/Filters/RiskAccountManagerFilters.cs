@@ -1,4 +1,5 @@
 using System;
+using RalvoLio.Models.Risk.Filters;
 
 namespace RalvoLio.Models.Risk.Pagination.Filters;
 

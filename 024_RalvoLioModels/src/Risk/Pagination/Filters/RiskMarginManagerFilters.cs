@@ -1,3 +1,5 @@
+using RalvoLio.Models.Risk.Filters;
+
 namespace RalvoLio.Models.Risk.Pagination.Filters;
 
 public class RiskMarginManagerFilters
