@@ -53,4 +53,24 @@ public class OldFixXmlTests
         Assert.Contains("<DayOver>Day</DayOver>", xml);
         Assert.Equal("ACC1 IBM", list.managerPositionEntity[0].ToString());
     }
+
+    [Fact]
+    public void AccountListParsesAndSortsByAccountNumber()
+    {
+        const string xml = """
+            <AccountList><accountInformation>
+              <AccountInformation><Account>TR-0200</Account></AccountInformation>
+              <AccountInformation><Account>TR-0100</Account></AccountInformation>
+            </accountInformation></AccountList>
+            """;
+
+        var list = (AccountList)new XmlSerializer(typeof(AccountList)).Deserialize(new StringReader(xml));
+        var table = new System.Data.DataTable();
+        table.Columns.Add("Accounts", typeof(AccountInformation));
+        foreach (var account in list.accountInformation)
+            table.Rows.Add(account);
+        table.DefaultView.Sort = "Accounts ASC";
+
+        Assert.Equal(new[] { "TR-0100", "TR-0200" }, table.DefaultView.Cast<System.Data.DataRowView>().Select(r => r[0].ToString()));
+    }
 }
