@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using RalvoLio.Models.Accounts;
+using RalvoLio.Models.Accounts.Types;
 using RalvoLio.Models.Locates.Enums;
 
 namespace DalmeTix.Tests.Models;
@@ -37,5 +38,40 @@ public class AccountAndLocateTests
         Assert.True(plus.IsEasyToBorrow);
         Assert.True(JToken.DeepEquals(JObject.Parse(json), JObject.FromObject(dto)));
         Assert.True((bool)JObject.FromObject(plus)["etb"]);
+    }
+
+    [Fact]
+    public void LocateErrorComesFromTheCodeAtTheStartOfTheText()
+    {
+        LocateErrorType Parse(string text, LocateErrorType before = LocateErrorType.None)
+        {
+            var locate = new LocatesShortList { Text = text, LocateError = before };
+            locate.ParseLocateError();
+            return locate.LocateError;
+        }
+
+        Assert.Equal(5, (int)Parse("05 no shares"));
+        Assert.Equal(12, (int)Parse("R12 review"));
+        Assert.Equal(4, (int)Parse("R06 review"));
+        Assert.Equal(7, (int)Parse("xx not a code", (LocateErrorType)7));
+        Assert.Equal(7, (int)Parse(null, (LocateErrorType)7));
+        Assert.Equal(LocateCreditEnum.Credit, new LocatesShortList { LocateShares = -100 }.ItemType);
+        Assert.Equal(LocateCreditEnum.Locate, new LocatesShortList { LocateShares = 0 }.ItemType);
+    }
+
+    [Fact]
+    public void OrderAnswersUnderBothNamesAndTravelsOnce()
+    {
+        var order = JsonConvert.DeserializeObject<Order>("""{"AccountId":"TR1","UserOrderId":"U1","OrderQuantity":300,"CancelledQuantity":50,"LeavesQuantity":100,"OrderStatus":"PartiallyFilled","FromInitialDump":true}""",
+            new Newtonsoft.Json.Converters.StringEnumConverter());
+        global::RalvoLio.Models.DataClient.Interfaces.IOrder asInterface = order;
+
+        Assert.Equal(("TR1", "U1", 300m, 50m, 100m), (asInterface.Account, asInterface.UserOrdId, asInterface.Quantity, asInterface.Cancelled, asInterface.LvsQty));
+        Assert.Equal(global::RalvoLio.FixAPI.Enums.FixOrderStatus.PartiallyFilled, asInterface.Status);
+        Assert.Equal(150m, order.Executed);
+        Assert.True(asInterface.FromInitialDump);
+        var json = JObject.FromObject(order);
+        Assert.Null(json["Quantity"]);
+        Assert.Equal(300m, (decimal)json["OrderQuantity"]);
     }
 }

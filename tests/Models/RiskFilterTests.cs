@@ -50,4 +50,14 @@ public class RiskFilterTests
         Assert.Equal(3, (int)json["AlertType"]);
         Assert.Equal(3, (int)Newtonsoft.Json.JsonConvert.DeserializeObject<RiskAlert>(json.ToString()).AlertType);
     }
+
+    [Fact]
+    public void RepeatedIllogicalOptionAlertKeepsTheLatestPricesAndAddsContracts()
+    {
+        var alert = new IllogicalOptionAlertData(1, default, default, 1.10m, 1.00m, 1.05m, 1.10m, 5m, 0.05m, 3);
+
+        alert.UpdateAndKeepCount(new IllogicalOptionAlertData(2, default, default, 1.20m, 1.10m, 1.15m, 1.20m, 4m, 0.05m, 2));
+
+        Assert.Equal((2L, 1.20m, 1.15m, 5m), (alert.OrderID, alert.PriceAvg, alert.Midpoint, alert.Contracts));
+    }
 }

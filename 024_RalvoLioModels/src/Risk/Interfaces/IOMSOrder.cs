@@ -1,10 +1,6 @@
 using System;
-using Server.Interfaces;
 using RalvoLio.FixAPI.Enums;
-using RalvoLio.Models.DataClient.FixProtocol.Extensions;
 using RalvoLio.Models.DataClient.Interfaces;
-using RalvoLio.Models.DataServer.DB;
-using DAL = RalvoLio.Models.DataAccess;
 
 
 namespace RalvoLio.Models.Risk.Interfaces
