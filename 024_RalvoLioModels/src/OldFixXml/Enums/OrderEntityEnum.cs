@@ -40,6 +40,12 @@ namespace RalvoLio.Models.OldFixXml.Enums
         [Description("MOO")]
         MOO = 115,
         [Description("LOO")]
-        LOO = 114
+        LOO = 114,
+        /// <summary>
+        /// The portfolio window tells split-VWAP orders by this name; no one-character code for it
+        /// is known, so its value is one no single character can have.
+        /// </summary>
+        [Description("Split VWAP")]
+        SplitVWAP = 0x10000
     }
 }
