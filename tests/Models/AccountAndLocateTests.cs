@@ -74,4 +74,22 @@ public class AccountAndLocateTests
         Assert.Null(json["Quantity"]);
         Assert.Equal(300m, (decimal)json["OrderQuantity"]);
     }
+
+    [Fact]
+    public void ExecutionReportsAreNumberedPerAccount()
+    {
+        var account = "SEQ-" + Guid.NewGuid();
+        var other = "SEQ-" + Guid.NewGuid();
+        var fill = global::RalvoLio.FixAPI.Enums.FixExecutionReport.Fill;
+
+        var first = ExecutionReport.Create(fill, account, "U1", 100, 100, 0);
+        var second = ExecutionReport.Create(fill, account, "U2", 100, 100, 0);
+        var otherFirst = ExecutionReport.Create(fill, other, "U3", 100, 100, 0);
+        var blank = ExecutionReport.Create(fill, " ", "U4", 100, 100, 0);
+
+        Assert.Equal((1, 2, 1, 1), (first.AccountSeqId, second.AccountSeqId, otherFirst.AccountSeqId, blank.AccountSeqId));
+        Assert.False(second.IsHistoric);
+        second.StartTime = second.LastUpdated = second.EventTime;
+        Assert.Equal(2, (int)JObject.Parse(second.ToJson())["seq"]);
+    }
 }

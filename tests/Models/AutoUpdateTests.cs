@@ -32,4 +32,16 @@ public class AutoUpdateTests
         Assert.Null(data.BuildInfo);
         Assert.Throws<IndexOutOfRangeException>(() => new AutoUpdateData(new object[] { "4.2" }));
     }
+
+    [Fact]
+    public void TheCurrentVersionIsKnownOnlyWhenTheRunningBuildIsTheLatestOfItsMajor()
+    {
+        var running = BaseUtils.Version.ApplicationVersion.NetVersion;
+        var same = Build(running.Major, running.Minor, running.Build, running.Revision);
+        var newer = Build(running.Major, running.Minor, running.Build, running.Revision + 1);
+
+        Assert.Same(same, new ZPVersionsAvailable(newer, same).CurrentVersion);
+        Assert.Null(new ZPVersionsAvailable(newer, newer).CurrentVersion);
+        Assert.Null(new ZPVersionsAvailable(newer, null).CurrentVersion);
+    }
 }

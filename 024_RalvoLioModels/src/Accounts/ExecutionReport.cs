@@ -91,8 +91,8 @@ public class ExecutionReport : ExecutionReportDto
                 }
                 else
                 {
-                    // add default first sequence number
-                    AccountSequences[account] = accountSetSequence;
+                    // add default first sequence number (the failed lookup above left it at 0)
+                    AccountSequences[account] = accountSetSequence = 1;
                 }
             }
         }
