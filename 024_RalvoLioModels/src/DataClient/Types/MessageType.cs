@@ -4,7 +4,8 @@ namespace RalvoLio.Models.DataClient.Types
     /// Code of a message of the market-data protocol, carried in every message header. NONE is 0, so
     /// an empty header reads as no message. NM_BUYPWRUPD keeps the code of the older protocol
     /// (RalvoLio.DataClient.Types.MessageType); the other codes are numbered here from 0x100 in name
-    /// order, as no caller gives them, so client and server of this build agree on them.
+    /// order (names added later follow on), as no caller gives them, so client and server of this
+    /// build agree on them.
     /// </summary>
     public enum MessageType : ushort
     {
@@ -149,5 +150,17 @@ namespace RalvoLio.Models.DataClient.Types
         VEC = 0x188,
         WELCOME = 0x189,
         Welcome = 0x18A,
+        ChartServerBars = 0x18B,
+        NewsHead = 0x18C,
+        NewsKey = 0x18D,
+        ReqChartFromServer = 0x18E,
+        ReqHeadlines = 0x18F,
+        ReqHeadlinesEx = 0x190,
+        RequestChart = 0x191,
+        RskPosition = 0x192,
+        RspHeadline = 0x193,
+        ScannerEvent = 0x194,
+        ScannerName = 0x195,
+        Series = 0x196,
     }
 }
