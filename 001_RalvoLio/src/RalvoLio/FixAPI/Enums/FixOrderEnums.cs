@@ -204,6 +204,17 @@ namespace RalvoLio.FixAPI.Enums
         CALL = Call,
     }
 
+    public static class FixPutCallExtensions
+    {
+        /// <summary>
+        /// 'C' for a call, 'P' for a put, a space otherwise.
+        /// </summary>
+        public static char GetPutCallToChar(this FixPutCall putCall)
+        {
+            return putCall == FixPutCall.Call ? 'C' : putCall == FixPutCall.Put ? 'P' : ' ';
+        }
+    }
+
     /// <summary>
     /// OpenClose (tag 77).
     /// </summary>
@@ -272,5 +283,24 @@ namespace RalvoLio.FixAPI.Enums
         LastOffset = 4,
         MarketOffset = 5,
         PrimaryOffset = 6,
+    }
+}
+
+namespace BaseUtils.FixAPI.Enums
+{
+    /// <summary>
+    /// The trading session an order is meant for, carried as one signed byte; the values are the
+    /// session characters also used by RalvoLio.FixAPI.Enums.FixTradingSessionID (a space for
+    /// none).
+    /// </summary>
+    public enum FixTradingSession : sbyte
+    {
+        Unknown = (sbyte)' ',
+        Regular = (sbyte)'1',
+        Pre = (sbyte)'2',
+        PreRegular = (sbyte)'3',
+        Post = (sbyte)'4',
+        PostRegular = (sbyte)'5',
+        AllSessions = (sbyte)'7',
     }
 }
