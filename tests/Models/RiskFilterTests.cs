@@ -60,4 +60,21 @@ public class RiskFilterTests
 
         Assert.Equal((2L, 1.20m, 1.15m, 5m), (alert.OrderID, alert.PriceAvg, alert.Midpoint, alert.Contracts));
     }
+
+    [Fact]
+    public void PositionFiltersCompareByEveryValueAndDefaultToCompressedPositionIdSort()
+    {
+        var empty = new PositionManagerFilters();
+        var filters = new PositionManagerFilters(2, 7, "S1", "F1", "B1", "A1", "IBM", default, default, default, default,
+            global::RalvoLio.Models.OldFixXml.Enums.DayOvernightEnum.Overnight, true, false, ServerSideSortDirection.Descending, false, true, PositionManagerColumnType.DBPositionID);
+
+        Assert.True(empty.Compressed);
+        Assert.Equal(PositionManagerColumnType.DBPositionID, empty.SortInfo.ColumnType);
+        Assert.Equal(new PositionManagerFilters(), empty);
+        Assert.Equal(filters with { }, filters);
+        Assert.NotEqual(filters with { Page = 3 }, filters);
+        Assert.NotEqual(filters with { SortInfo = null }, filters);
+        Assert.False(filters.Compressed);
+        Assert.Equal("", empty.Symbol);
+    }
 }

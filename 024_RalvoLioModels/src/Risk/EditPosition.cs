@@ -1,7 +1,6 @@
 using BaseUtils.Markets;
 using System;
 using RalvoLio.FixAPI.Enums;
-using RalvoLio.FixAPI.Enums.RalvoLio;
 using RalvoLio.Models.OldFixXml.Enums;
 using RalvoLio.Models.Risk.Interfaces;
 

@@ -1,7 +1,7 @@
 using BaseUtils.Markets;
 using Newtonsoft.Json;
 using RalvoLio.FixAPI.Enums;
-using RalvoLio.FixAPI.Enums.RalvoLio;
+using RalvoLio.Models.OldFixXml.Enums;
 using RalvoLio.Models.Risk.Filters;
 
 namespace RalvoLio.Models.Risk.Pagination.Filters

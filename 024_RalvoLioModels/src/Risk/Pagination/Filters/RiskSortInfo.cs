@@ -2,7 +2,8 @@ namespace RalvoLio.Models.Risk.Pagination.Filters;
 
 /// <summary>
 /// The column a risk grid is sorted on. Unlike its base, the constructor keeps the column it is
-/// given, so new RiskSortInfo&lt;T&gt;(column) starts sorted on that column.
+/// given, so new RiskSortInfo&lt;T&gt;(column) starts sorted on that column. Two sorts on the same
+/// column are equal, so filter records holding them compare by value.
 /// </summary>
 public class RiskSortInfo<T> : RiskGridFilter<T> where T : Enum
 {
@@ -10,4 +11,9 @@ public class RiskSortInfo<T> : RiskGridFilter<T> where T : Enum
     {
         ColumnType = columnType;
     }
+
+    public override bool Equals(object obj) =>
+        obj is RiskSortInfo<T> other && EqualityComparer<T>.Default.Equals(ColumnType, other.ColumnType);
+
+    public override int GetHashCode() => ColumnType?.GetHashCode() ?? 0;
 }
