@@ -14,7 +14,7 @@ namespace RalvoLio.Models.Scanner.WebSockets
         /// The timestamp is set when the object is built, in epoch milliseconds UTC, not when it is
         /// sent.
         /// </summary>
-        public ulong Ts { get; set; } = DateTime.UtcNow.ToEpochMillisFromDate();
+        public ulong Ts { get; set; } = (ulong)DateTime.UtcNow.ToEpochMillisFromDate();
 
 
         // JSON
