@@ -9,7 +9,7 @@ using System.Linq;
 using System.Text.Json;
 using BaseUtils.Algorithms;
 using Newtonsoft.Json;
-using Snappy;
+using Snappier;
 
 namespace MktDataProtocol
 {
@@ -664,14 +664,14 @@ namespace MktDataProtocol
                 {
                     // Reads the Snappy length preamble at the buffer start, which is the batch
                     // start because BEGIN reset Position to 0.
-                    int length = SnappyCodec.GetUncompressedLength(CompressedBuffer.Buffer);
+                    int length = Snappy.GetUncompressedLength(CompressedBuffer.Buffer);
                     RxBytes += length - CompressedBuffer.Count; // rx bytes are inflated by the pre-decompressed count
 
                     try
                     {
                         // Output always starts at offset 0 of the decompressed buffer, replacing
                         // the previous batch.
-                        DecompressedBuffer.Count = SnappyCodec.Uncompress(CompressedBuffer.Buffer, CompressedBuffer.Position, CompressedBuffer.Count, DecompressedBuffer.Buffer, 0);
+                        DecompressedBuffer.Count = Snappy.Decompress(CompressedBuffer.Buffer.AsSpan(CompressedBuffer.Position, CompressedBuffer.Count), DecompressedBuffer.Buffer.AsSpan(0));
                         DecompressedBuffer.Position = 0;
 
                         tracker.Stopwatch.Stop();

@@ -1,5 +1,6 @@
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
+using ConnectionStatus = RalvoLio.DataClient.Subscriptions.ConnectionStateEnum;
 
 namespace RalvoLio.DataClient.DataServices;
 

@@ -7,7 +7,7 @@ namespace RalvoLio.DataClient.Infrastructure {
     /// <summary>
     /// Reports the running app and the source-system name sent with requests.
     /// </summary>
-    public class ApplicationInfoProvider : IApplicationInfoProvider {
+    public partial class ApplicationInfoProvider : IApplicationInfoProvider {
 
         private const string SOURCE_SYSTEM_BACKOFFICE = "BackOffice";
         private const string SOURCE_SYSTEM_MOBILE = "ZeroMobile";

@@ -2,7 +2,7 @@ using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
 
 namespace RalvoLio.DataClient.Infrastructure {
-    public class SchedulerProvider : ISchedulerProvider
+    public partial class SchedulerProvider : ISchedulerProvider
     {
         /// <summary>
         /// Both shared loops are static, so every provider instance uses the same two background
@@ -102,9 +102,10 @@ namespace RalvoLio.DataClient.Infrastructure {
             if(dt.Ticks is 0L)
                 return Schedule(state, action);
 
-            // Nonzero delays are handed to the base LocalScheduler timed path, which later comes
-            // back through the immediate overload.
-            return Schedule(state, Now.ToOffset(dueTime), action);
+            // A nonzero delay waits on a timer, then the work joins the queue as immediate work.
+            var job = new SingleAssignmentDisposable();
+            var timer = Scheduler.Default.Schedule(dt, () => job.Disposable = Schedule(state, action));
+            return new CompositeDisposable(timer, job);
         }
 
         private sealed class JobItem<TState> : IDisposable {

@@ -1,0 +1,5 @@
+namespace RalvoLio.DataClient.Infrastructure {
+    public partial class ApplicationInfoProvider {
+        public bool IsUserImpersonated => _subscriptionManager.IsUserImpersonated;
+    }
+}
