@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using Newtonsoft.Json;
 using BaseUtils;
+using RalvoLio.Models.FeatureFlags;
 
 namespace RalvoLio.DataClient.FeatureFlags;
 

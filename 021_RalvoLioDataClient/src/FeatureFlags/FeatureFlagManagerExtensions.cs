@@ -1,6 +1,7 @@
 using System;
 using BaseUtils;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.FeatureFlags;
 
 namespace RalvoLio.DataClient.FeatureFlags;
 

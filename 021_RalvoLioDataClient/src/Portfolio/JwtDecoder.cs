@@ -5,17 +5,6 @@ using RalvoLio.DataClient.Subscriptions;
 namespace RalvoLio.DataClient.Portfolio;
 
 /// <summary>
-/// Reads claims from the payload of the signed-in user's JWT.
-/// </summary>
-public interface IJwtDecoder
-{
-    /// <summary>
-    /// The entity the user belongs to; null when there is no token or no such claim.
-    /// </summary>
-    string? Entity { get; }
-}
-
-/// <summary>
 /// Decodes the payload (the second, base64url part) of the current security token. The token is
 /// read at each call, so a new login is seen at once.
 /// </summary>

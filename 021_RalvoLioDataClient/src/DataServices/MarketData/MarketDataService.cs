@@ -2,10 +2,10 @@ using MktDataProtocol.LegacyQuotesProtocol;
 
 namespace RalvoLio.DataClient.DataServices.MarketData;
 
-public class MarketDataService : AbstractDataService, IMarketDataService
+public partial class MarketDataService : AbstractDataService, IMarketDataService
 {
     /// <summary>
-    /// Readonly field with no constructor here, so it keeps its default value.
+    /// Set once by the constructor.
     /// </summary>
     private readonly QuotesProtocol _quotesProtocol;
 }
