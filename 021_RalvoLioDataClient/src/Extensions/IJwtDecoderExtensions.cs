@@ -4,6 +4,8 @@ using RalvoLio.DataClient.Portfolio;
 
 namespace RalvoLio.DataClient.Extensions
 {
+    using Logging = BaseUtils.Logging;
+
     public static class IJwtDecoderExtensions
     {
         public static bool IsMelrarioUser(this IJwtDecoder jwtDecoder)

@@ -3,6 +3,8 @@ using System.Reactive.Linq;
 using System.Threading;
 
 namespace RalvoLio.DataClient.Extensions;
+
+using Logging = BaseUtils.Logging;
 public static class RxExtensions
 {
     public static IObservable<T> LogWithThread<T>(this IObservable<T> observable, string messageText = "")

@@ -3,6 +3,8 @@ using Microsoft.Extensions.DependencyInjection;
 
 namespace RalvoLio.DataClient.Extensions;
 
+using Logging = BaseUtils.Logging;
+
 /// <summary>
 /// Provides extension methods for IServiceProvider to simplify service resolution and user checks.
 /// </summary>

@@ -11,6 +11,8 @@ using RalvoLio.Models.FeatureFlags;
 
 namespace RalvoLio.DataClient.FeatureFlags
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Resolves a flag from three sources in priority order: app settings overrides, then flags
     /// fetched from the server, then the on-disk cache of startup flags.

@@ -8,6 +8,8 @@ using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models;
 
 namespace RalvoLio.DataClient.Fundamentals {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Fetches equity fundamentals by instrument and keeps every successful answer for the session
     /// until ClearData.

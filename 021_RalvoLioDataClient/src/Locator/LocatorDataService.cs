@@ -18,6 +18,8 @@ using RalvoLio.Models.Locates.Enums;
 
 namespace RalvoLio.DataClient.Locator;
 
+using Logging = BaseUtils.Logging;
+
 public class LocatorDataService : ILocateDataProvider, ILocatorRequestProvider, IDisposable
 {
     private readonly ILocateDispatcher _locateDispatcher;

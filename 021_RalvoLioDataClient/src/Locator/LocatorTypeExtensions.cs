@@ -12,6 +12,8 @@ using RalvoLio.Models.Locates.Enums;
 
 namespace RalvoLio.DataClient.Locator;
 
+using Logging = BaseUtils.Logging;
+
 /// <summary>
 /// Maps locate records from the service into the inventory, watchlist, pending and history items
 /// shown by the client.

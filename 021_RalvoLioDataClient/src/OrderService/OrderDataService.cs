@@ -22,6 +22,8 @@ using RalvoLio.Models.DataClient.Interfaces;
 
 namespace RalvoLio.DataClient.OrderService;
 
+using Logging = BaseUtils.Logging;
+
 /// <summary>
 /// Keeps raw account orders in one cache and their portfolio view in another; both subscriptions
 /// observe on the same synchronized scheduler, so cache changes and inbound messages are handled

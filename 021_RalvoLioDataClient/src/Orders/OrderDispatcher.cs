@@ -15,6 +15,8 @@ using RalvoLio.Models.DataClient.Enums;
 
 namespace RalvoLio.DataClient.Orders;
 
+using Logging = BaseUtils.Logging;
+
 public class OrderDispatcher : IDisposable, IOrderDispatcher
 {
     private readonly IAccountApiDataService _accountApiDataService;

@@ -30,6 +30,8 @@ using RalvoLio.Models.DataClient;
 
 namespace RalvoLio.DataClient.Orders
 {
+    using Logging = BaseUtils.Logging;
+
     public class OrderPlacementService : IOrderPlacementService
     {
         private readonly IOrderDataService _orderDataService;

@@ -6,6 +6,8 @@ using RalvoLio.Models;
 
 namespace RalvoLio.DataClient.Orders;
 
+using Logging = BaseUtils.Logging;
+
 public interface IOrderTransactionCommissionEstimatorService
 {
     /// <summary>

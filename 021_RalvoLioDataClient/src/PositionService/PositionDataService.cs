@@ -27,6 +27,8 @@ using BaseUtils.Extensions;
 
 namespace RalvoLio.DataClient.PositionService;
 
+using Logging = BaseUtils.Logging;
+
 public partial class PositionDataService : IPositionDataService, IDisposable
 {
     #region Fields & Props

@@ -23,6 +23,8 @@ using RalvoLio.DataClient.Subscriptions.Filter;
 
 namespace RalvoLio.DataClient.ShortLocates
 {
+    using Logging = BaseUtils.Logging;
+
     public static class LocateManager
     {
         #region Member Variables

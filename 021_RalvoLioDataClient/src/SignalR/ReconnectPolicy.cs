@@ -6,6 +6,8 @@ using RalvoLio.DataClient.Subscriptions;
 
 namespace RalvoLio.DataClient.SignalR
 {
+    using Logging = BaseUtils.Logging;
+
     public class ReconnectPolicy : IRetryPolicy
     {
         private readonly SubscriptionManager _subscriptionManager;

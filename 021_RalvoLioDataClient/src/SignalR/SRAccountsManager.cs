@@ -14,6 +14,8 @@ using RalvoLio.Models.DataClient.Types;
 
 namespace RalvoLio.DataClient.SignalR
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// SRAccountsManager receives trade account updates through a SignalR hub
     /// </summary>

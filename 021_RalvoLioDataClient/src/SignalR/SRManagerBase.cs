@@ -9,6 +9,8 @@ using RalvoLio.DataClient.Subscriptions;
 
 namespace RalvoLio.DataClient.SignalR;
 
+using Logging = BaseUtils.Logging;
+
 public abstract class SRManagerBase : IDisposable
 {
     private readonly bool _traceLogging;

@@ -10,6 +10,8 @@ using System.Threading.Tasks;
 
 namespace RalvoLio.DataClient.SignalR;
 
+using Logging = BaseUtils.Logging;
+
 public class SRNewsManager : SRManagerBase
 {
     public SRNewsManager(SubscriptionManager subscriptionManager, string url, bool traceLogging = false) 

@@ -6,6 +6,8 @@ using Microsoft.Extensions.Logging;
 
 namespace RalvoLio.DataClient.SignalR
 {
+    using Logging = BaseUtils.Logging;
+
     public class SignalRLogger(string valueForLogging) : ILogger
     {
         public string ValueForLogging { get; } = valueForLogging;

@@ -8,6 +8,8 @@ using RalvoLio.Models.Risk;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
+using Logging = BaseUtils.Logging;
+
 /// <summary>
 /// Caches firm and branch records from the risk server; every getter returns a copy taken under the
 /// lock, so callers may keep or change it freely.

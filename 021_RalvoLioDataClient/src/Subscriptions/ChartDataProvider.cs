@@ -8,6 +8,8 @@ using RalvoLio.Models.Charts;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
+using Logging = BaseUtils.Logging;
+
 /// <summary>
 /// Listens for Level1 updates for a specific symbol
 /// </summary>

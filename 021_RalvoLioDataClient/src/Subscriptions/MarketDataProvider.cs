@@ -13,6 +13,8 @@ using RalvoLio.Models.MarketData;
 
 namespace RalvoLio.DataClient.Subscriptions
 {
+    using Logging = BaseUtils.Logging;
+
     public class MarketDataProvider : IMarketDataProvider
     {
         public Dictionary<string, Level1Data> AllLevel1Data { get; } = [];

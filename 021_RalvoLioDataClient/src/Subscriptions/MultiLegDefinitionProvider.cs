@@ -6,6 +6,8 @@ using RalvoLio.DataClient.RESTApis.Account;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
+using Logging = BaseUtils.Logging;
+
 public sealed class MultiLegDefinitionProvider : IMultiLegDefinitionProvider
 {
     private readonly AccountApi _accountApi;

@@ -13,6 +13,8 @@ using RalvoLio.Models.DataClient.Interfaces;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
+using Logging = BaseUtils.Logging;
+
 [DebuggerDisplay("PortfolioOrder: {Symbol} {Shares} Side: {OrderSide} Type: {OrderType}")]
 public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
 {

@@ -9,6 +9,8 @@ using MktDataProtocol.LegacyQuotesProtocol;
 
 namespace RalvoLio.DataClient.Subscriptions
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Holds the signed-in user's roles, feature flags, omnibus accounts and per-branch
     /// pseudo-entity suffixes, refilled as a whole by each Fetch.

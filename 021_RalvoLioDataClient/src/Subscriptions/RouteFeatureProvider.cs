@@ -15,6 +15,8 @@ using RalvoLio.Models.DataClient.Types;
 
 namespace RalvoLio.DataClient.Subscriptions
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Keeps the routes allowed for the current account, with the SMART route moved to the front
     /// and one route marked selected. _routeLock guards the route collections; lock is reentrant,

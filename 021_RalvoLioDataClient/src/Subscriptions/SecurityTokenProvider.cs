@@ -6,6 +6,8 @@ using RalvoLio.Models.Login;
 
 namespace RalvoLio.DataClient.Subscriptions
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Owns the current login token: replacing it disposes the previous one, and subscribers
     /// receive each new value, including null.

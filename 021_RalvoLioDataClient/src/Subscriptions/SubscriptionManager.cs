@@ -66,6 +66,8 @@ using Account = RalvoLio.Models.DataClient.Types.Account;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
+using Logging = BaseUtils.Logging;
+
 public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager, IProtocolEvents, IConnectionStateProvider
 {
     public const string ValidSymbolRegex = @"[a-zA-Z0-9.$^\-\s]";

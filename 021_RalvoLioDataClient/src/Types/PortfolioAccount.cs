@@ -1,5 +1,7 @@
 namespace RalvoLio.DataClient.Types
 {
+    using Logging = BaseUtils.Logging;
+
     using BaseUtils;
     using BaseUtils.Extensions;
     using BaseUtils.Markets;

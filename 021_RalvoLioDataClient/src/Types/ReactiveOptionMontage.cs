@@ -12,6 +12,8 @@ using RalvoLio.Models.DataClient.Interfaces;
 
 namespace RalvoLio.DataClient.Types;
 
+using Logging = BaseUtils.Logging;
+
 /// <summary>
 /// This class wraps a MarketDataOptionMontage object and provides enhancements thru resubscription where necessary.
 /// It still basically defines a download the info and then subscribe to not change it.

@@ -20,6 +20,8 @@ using Position = RalvoLio.Models.Accounts.Position;
 
 namespace RalvoLio.DataClient.RESTApis.Account;
 
+using Logging = BaseUtils.Logging;
+
 using Account = RalvoLio.Models.Accounts.Account;
 
 /// <summary>

@@ -13,6 +13,8 @@ using RalvoLio.Models.Symbology;
 
 namespace RalvoLio.DataClient.RESTApis.Symbology
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Symbol search and recent-search calls. Every method logs exceptions and returns a fallback
     /// instead of throwing.

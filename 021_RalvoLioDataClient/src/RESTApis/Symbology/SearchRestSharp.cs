@@ -13,6 +13,8 @@ using RalvoLio.Models.Symbology;
 
 namespace RalvoLio.DataClient.RESTApis.Symbology
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Older RestSharp version of the search client; the HTTP-client version above also implements
     /// ISymbologyApi.
