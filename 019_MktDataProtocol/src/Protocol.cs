@@ -18,7 +18,7 @@ namespace MktDataProtocol
         /// The header is given the full fixed record size, so every RiskAccount message has the
         /// same length whatever its contents.
         /// </summary>
-        public RiskAccountOld() : base(_IOSize, RalvoLio.DataClient.Types.MessageType.RiskAccount)
+        public RiskAccountOld() : base(_IOSize, RalvoLio.Models.DataClient.Types.MessageType.RiskAccount)
         {
             Instructions = 0;
             PrDisplay = 14;

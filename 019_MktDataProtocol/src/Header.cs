@@ -1,0 +1,59 @@
+using System.Runtime.InteropServices;
+using BaseUtils;
+using RalvoLio.Models.DataClient.Types;
+
+namespace MktDataProtocol
+{
+    /// <summary>
+    /// The start of every protocol frame: the length of the rest of the frame (its own two bytes
+    /// are not counted), the message type, the instruction flags and the price display (the
+    /// decimal point of the prices the message carries).
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class Header : IOReady
+    {
+        public ushort Len;
+        public MessageType MsgType;
+        public byte Instructions;
+        public byte PrDisplay;
+
+        public Header()
+        {
+        }
+
+        public Header(ushort len, MessageType msgType)
+        {
+            Len = len;
+            MsgType = msgType;
+        }
+
+        /// <summary>
+        /// Takes the whole record size; Len is that size less the two length bytes.
+        /// </summary>
+        public Header(int ioSize, MessageType msgType)
+            : this((ushort)(ioSize - sizeof(ushort)), msgType)
+        {
+        }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += ReadMember(buffer, offset, out Len);
+            offset += ReadMember(buffer, offset, out ushort msgType);
+            MsgType = (MessageType)msgType;
+            offset += ReadMember(buffer, offset, out Instructions);
+            offset += ReadMember(buffer, offset, out PrDisplay);
+            return offset - start;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += WriteMember(buffer, offset, Len);
+            offset += WriteMember(buffer, offset, (ushort)MsgType);
+            offset += WriteMember(buffer, offset, Instructions);
+            offset += WriteMember(buffer, offset, PrDisplay);
+            return offset - start;
+        }
+    }
+}
