@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using BaseUtils;
 using RalvoLio.Models.DataClient.Types;
 
@@ -7,9 +6,9 @@ namespace MktDataProtocol
     /// <summary>
     /// The start of every protocol frame: the length of the rest of the frame (its own two bytes
     /// are not counted), the message type, the instruction flags and the price display (the
-    /// decimal point of the prices the message carries).
+    /// decimal point of the prices the message carries). Its layout is left to the runtime like
+    /// that of IOReady: a sequential type cannot derive from an automatic one.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Header : IOReady
     {
         public ushort Len;

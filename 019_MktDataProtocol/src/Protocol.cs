@@ -65,7 +65,7 @@ namespace MktDataProtocol
             offset += BaseUtils.IOReady.ReadMember(buffer, offset, out riskAccountID);
             // The status string always takes its full fixed width in the buffer, however long the
             // text is.
-            offset += status.VirtualReadData(buffer, offset, 0);
+            offset += status.VirtualReadData(buffer, offset);
             offset += BaseUtils.IOReady.ReadMember(buffer, offset, out unrealized);
             offset += BaseUtils.IOReady.ReadMember(buffer, offset, out realized);
             offset += BaseUtils.IOReady.ReadMember(buffer, offset, out totalPNL);
@@ -100,7 +100,7 @@ namespace MktDataProtocol
         {
             offset += base.VirtualWriteData(buffer, offset);
             offset += BaseUtils.IOReady.WriteMember(buffer, offset, riskAccountID);
-            offset += status.VirtualWriteData(buffer, offset, 0);
+            offset += status.VirtualWriteData(buffer, offset);
             offset += BaseUtils.IOReady.WriteMember(buffer, offset, unrealized);
             offset += BaseUtils.IOReady.WriteMember(buffer, offset, realized);
             offset += BaseUtils.IOReady.WriteMember(buffer, offset, totalPNL);
@@ -140,11 +140,11 @@ namespace MktDataProtocol
         {
             switch (side)
             {
-                case RalvoLio.DataClient.Types.enumOrdSide.Buy:
+                case RalvoLio.DataClient.Types.enumOrdSide.BUY:
                     return '1';
-                case RalvoLio.DataClient.Types.enumOrdSide.SellShort:
+                case RalvoLio.DataClient.Types.enumOrdSide.SHORT:
                     return '5';
-                case RalvoLio.DataClient.Types.enumOrdSide.Sell:
+                case RalvoLio.DataClient.Types.enumOrdSide.SELL:
                     return '2';
                 // Any other side gets a blank, so callers need to check for ' ' before sending it
                 // as a valid side.

@@ -50,7 +50,7 @@ namespace MktDataProtocol
             offset += base.VirtualReadData(buffer, offset);
 
             offset += IOReady.ReadMember(buffer, offset, out reserved);
-            offset += IOReady.ReadMember(buffer, offset, ref riskBranchID);
+            offset += IOReady.ReadMember(buffer, offset, out riskBranchID);
             // status occupies ident_len (16) bytes in the buffer whatever the text length, so
             // later offsets stay fixed.
             offset += status.VirtualReadData(buffer, offset);
@@ -60,9 +60,9 @@ namespace MktDataProtocol
             offset += IOReady.ReadMember(buffer, offset, out equity);
             offset += IOReady.ReadMember(buffer, offset, out equityPerc);
             offset += IOReady.ReadMember(buffer, offset, out exposure);
-            offset += IOReady.ReadMember(buffer, offset, ref openShares);
-            offset += IOReady.ReadMember(buffer, offset, ref executedOrders);
-            offset += IOReady.ReadMember(buffer, offset, ref tradedShares);
+            offset += IOReady.ReadMember(buffer, offset, out openShares);
+            offset += IOReady.ReadMember(buffer, offset, out executedOrders);
+            offset += IOReady.ReadMember(buffer, offset, out tradedShares);
             offset += IOReady.ReadMember(buffer, offset, out tradedValue);
             offset += IOReady.ReadMember(buffer, offset, out dayUnrealized);
             offset += IOReady.ReadMember(buffer, offset, out dayTotalPNL);
