@@ -23,13 +23,4 @@ namespace RalvoLio.DataClient.Orders
         Task<bool> CancelAllOrders(string account, OrderInstrumentId? symbol);
         decimal GetDefaultPrice(IPriceData latestPrices, bool isDesignMode);
     }
-
-    /// <summary>
-    /// Creates the client order ids sent with new orders and cancels.
-    /// </summary>
-    public interface IClientOrderIdProvider
-    {
-        ClientOrderId CreateNew(OrderMethod? orderMethod);
-        ClientOrderId CreateCancelOrderId(IPortfolioOrder orderToCancel);
-    }
 }
