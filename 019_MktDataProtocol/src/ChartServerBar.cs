@@ -2,6 +2,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using BaseUtils;
 using RalvoLio.DataClient.Types;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace MktDataProtocol
 {

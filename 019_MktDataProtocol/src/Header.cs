@@ -16,6 +16,13 @@ namespace MktDataProtocol
         public byte Instructions;
         public byte PrDisplay;
 
+        /// <summary>
+        /// Prices travel as integers: the price times this multiplier (four decimals).
+        /// </summary>
+        public const double UINT_TO_DOUBLE_MULTIPLIER = 10000.0;
+
+        public static double MakePrice(uint value) => value / UINT_TO_DOUBLE_MULTIPLIER;
+
         public Header()
         {
         }

@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using BaseUtils;
 using RalvoLio.DataClient.Types;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace MktDataProtocol
 {

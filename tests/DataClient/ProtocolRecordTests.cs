@@ -58,3 +58,4 @@ public class ProtocolRecordTests
         Assert.Equal(1.5, received.DayRealized);
     }
 }
+
