@@ -1,4 +1,4 @@
-using RalvoLio.DataClient.Types;
+using RalvoLio.Models.DataClient.Types;
 
 namespace RalvoLio.DataClient.Interfaces
 {
