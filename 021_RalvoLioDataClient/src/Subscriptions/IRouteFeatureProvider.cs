@@ -5,6 +5,7 @@ using BaseUtils.Markets;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
+using ItemSequence = RalvoLio.DataClient.Types.ItemSequence;
 
 namespace RalvoLio.DataClient.Subscriptions
 {

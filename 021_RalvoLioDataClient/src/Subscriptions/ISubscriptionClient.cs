@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using RalvoLio.DataClient.Interfaces;
-using RalvoLio.DataClient.Sessions;
+using Sessions;
 
 namespace RalvoLio.DataClient.Subscriptions
 {

@@ -12,6 +12,7 @@ using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
+using ItemSequence = RalvoLio.DataClient.Types.ItemSequence;
 
 namespace RalvoLio.DataClient.Subscriptions
 {
