@@ -7,6 +7,7 @@ using RalvoLio.DataClient.FeatureFlags;
 using RalvoLio.DataClient.Fundamentals;
 using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Locator;
+using RalvoLio.DataClient.Notifications;
 using RalvoLio.DataClient.OrderService;
 using RalvoLio.DataClient.Options;
 using RalvoLio.DataClient.Orders;
@@ -134,7 +135,9 @@ public static class IServiceCollectionExtensions
             .AddSingleton<FundamentalsRestService>()
             .AddLink<IFundamentalsRestService, FundamentalsRestService>()
             .AddSingleton<InstrumentFundamentsService>()
-            .AddLink<IInstrumentFundamentsService, InstrumentFundamentsService>();
+            .AddLink<IInstrumentFundamentsService, InstrumentFundamentsService>()
+            .AddSingleton<NotificationEventService>()
+            .AddLink<INotificationService, NotificationEventService>();
         return services;
     }
 

@@ -3,18 +3,24 @@ using RalvoLio.FixAPI.Enums;
 
 namespace RalvoLio.DataClient.Notifications
 {
+    /// <summary>
+    /// Some windows name the kinds in other forms (LOCATE, OrderEvent); those share the value.
+    /// </summary>
     public enum EventTypeEnum
     {
         Market,
         Order,
         Locate,
-        Alarm
+        Alarm,
+        LOCATE = Locate,
+        OrderEvent = Order
     }
 
     public enum MarketEventKindEnum
     {
         Open,
-        Close
+        Close,
+        Closed = Close
     }
 
     public enum AlarmEventKindEnum
