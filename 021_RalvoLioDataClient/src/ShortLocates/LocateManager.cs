@@ -107,7 +107,7 @@ namespace RalvoLio.DataClient.ShortLocates
         private static bool _NeedRefresh = false;
 
         private static IBranchList _SelectedBranch = null;
-        private static Models.DataClient.Types.Account _SelectedAccountEntity = null;
+        private static Types.Account _SelectedAccountEntity = null;
 
         /// <summary>
         /// The queue takes messages from event threads and is drained on the event loop thread by
@@ -1018,7 +1018,7 @@ namespace RalvoLio.DataClient.ShortLocates
         }
 
         public static IBranchList SelectedBranch => _SelectedBranch;
-        public static Models.DataClient.Types.Account SelectedAccount => _SelectedAccountEntity;
+        public static Types.Account SelectedAccount => _SelectedAccountEntity;
 
         public static string GenerateInventoryLocateKey(string symbol, long acctId)
         {
@@ -1057,7 +1057,7 @@ namespace RalvoLio.DataClient.ShortLocates
                 ?? false;
         }
 
-        public static bool SendRequestShortLocateList(IBranchList branch, Models.DataClient.Types.Account account)
+        public static bool SendRequestShortLocateList(IBranchList branch, Types.Account account)
         {
             // RequestID was 0 originally for this, but clients don't accept an ACCEPT answer with ID 0 (CanProcessMessage in Subscriptions.cs),
             // so the lists won't be updated. Later part of report is fine (ProcessShortLocate in LocateManager.cs).

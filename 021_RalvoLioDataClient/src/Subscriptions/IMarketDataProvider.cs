@@ -14,7 +14,7 @@ namespace RalvoLio.DataClient.Subscriptions
         /// Raised with the symbol record whose data changed; subscribers receive the shared
         /// instance from GetSymbolData rather than a separate snapshot.
         /// </summary>
-        event EventHandler<Models.DataClient.Types.Symbol> SymbolUpdated;
+        event EventHandler<Types.Symbol> SymbolUpdated;
 
         /// <summary>
         /// Switches the subscription message format, so changing it while subscriptions are live
@@ -156,7 +156,7 @@ namespace RalvoLio.DataClient.Subscriptions
         /// Unlike GetLevel1Data this returns a non-nullable record, so callers need not null-check
         /// the result.
         /// </summary>
-        Models.DataClient.Types.Symbol GetSymbolData(string symbol);
+        Types.Symbol GetSymbolData(string symbol);
 
         /// <summary>
         /// Feeds a trade into the matching symbol's time and sales stream; it is the push

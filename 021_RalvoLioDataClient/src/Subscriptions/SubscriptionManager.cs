@@ -62,7 +62,7 @@ using RalvoLio.Models.SymbolStats;
 
 using static BaseUtils.TimeConstants;
 
-using Account = RalvoLio.Models.DataClient.Types.Account;
+using Account = RalvoLio.DataClient.Types.Account;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
