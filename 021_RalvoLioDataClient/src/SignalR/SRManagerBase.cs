@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using BaseUtils;
 using Microsoft.AspNetCore.SignalR;
