@@ -1,3 +1,4 @@
+using System.Net.Http;
 using System.Runtime.CompilerServices;
 using BaseUtils;
 using Microsoft.AspNetCore.SignalR;
@@ -8,6 +9,8 @@ using Newtonsoft.Json;
 using RalvoLio.DataClient.Subscriptions;
 
 namespace RalvoLio.DataClient.SignalR;
+
+using Logging = BaseUtils.Logging;
 
 public abstract class SRManagerBase : IDisposable
 {

@@ -12,9 +12,12 @@ using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
+using ItemSequence = RalvoLio.DataClient.Types.ItemSequence;
 
 namespace RalvoLio.DataClient.Subscriptions
 {
+    using Logging = BaseUtils.Logging;
+
     /// <summary>
     /// Keeps the routes allowed for the current account, with the SMART route moved to the front
     /// and one route marked selected. _routeLock guards the route collections; lock is reentrant,
