@@ -80,7 +80,7 @@ namespace RalvoLio.Logging.Viewer
                         sr.Read();
                         val = sr.Peek();
                     }
-                    return val == '{' ? LoggerFormat.Json : LoggerFormat.Standard;
+                    return val == '{' ? LoggerFormat.Json : LoggerFormat.Original;
                 }
             }
         }
@@ -352,7 +352,7 @@ namespace RalvoLio.Logging.Viewer
                                         if (CurrentValue == "onMessage.NewOrderSingle")
                                             Trace.Write("");
 
-                                        if (LoggerFormat == LoggerFormat.Standard)
+                                        if (LoggerFormat == LoggerFormat.Original)
                                         {
                                             if (LoggerVersion == LoggerVersion.V2 && LineItemsLength >= 6)
                                                 CurrentElapsed = ((PerfLoggingOriginalLoader)this).LineItems[5].ToTimeSpan();
@@ -423,7 +423,7 @@ namespace RalvoLio.Logging.Viewer
                         if (lastIndent == 0) lastTrackers[CurrentThreadId] = default(TrackerItem);
 
                         if (thLogItemIndexes != null || logItemIndexes.TryGetValue(CurrentThreadId, out thLogItemIndexes))
-                            if (methodsIndex != null || thLogItemIndexes.TryGetValue(lastIndentTemp, out methodsIndex))
+                            if (methodsIndex != null || thLogItemIndexes.TryGetValue(indent, out methodsIndex))
                             {
                                 methodsIndex.Add(allLogItems.Count); //we add indexes whether or not the method has completed (zero-time)
                                 if (CurrentElapsed != TimeSpan.Zero)

@@ -23,7 +23,7 @@ public class PingDiagTests
         var node = diag.Nodes[0];
         Assert.Equal(IPAddress.Loopback, node.Address);
         Assert.Equal(IPStatus.Success, node.Status);
-        Assert.NotEqual(RalvoLio.Win32.Sockets.Tools.PingReply.InvalidPing, node.RoundtripTime);
+        Assert.NotEqual(global::RalvoLio.Win32.Sockets.Tools.PingReply.InvalidPing, node.RoundtripTime);
     }
 
     [Fact]

@@ -1,0 +1,99 @@
+using RalvoLio.Logging;
+using RalvoLio.Logging.Viewer;
+
+namespace DalmeTix.Tests.Logging;
+
+// Reads perf logs through the viewer's loader (PerfLoggingOriginalLoader), as the log viewer does.
+public class PerfLoggingLoaderTests
+{
+    private static string WriteLog(params string[] lines)
+    {
+        var dir = Directory.CreateTempSubdirectory("perflog").FullName;
+        var path = Path.Combine(dir, "2026-12-13_PerfLog.txt");
+        File.WriteAllLines(path, lines);
+        return path;
+    }
+
+    [Fact]
+    public void ReadsTextMethodNotificationAndTrackerItems()
+    {
+        var path = WriteLog(
+            "$V1$",
+            "10:00:00.0000000\t7\tTrackers\tC1,ACC1,T1\t",
+            "10:00:00.1000000\t7\tEntry\tonMessage.NewOrderSingle\tnew order",
+            "10:00:00.1500000\t7\tInfo\tSending\ttook 00:00:00.0250000",
+            "10:00:00.3000000\t7\tExit\tonMessage.NewOrderSingle\tdone",
+            "",
+            "10:00:01.0000000\t9\tEntry\tonMessage.ExecutionReport\tfill",
+            "10:00:01.0500000\t9\tExit\tonMessage.ExecutionReport\tfill done");
+        var loader = new PerfLoggingOriginalLoader();
+
+        Assert.True(loader.Load(path, true, TimeSpan.Zero, TimeSpan.Zero));
+
+        Assert.Equal(LoggerVersion.V1, loader.LoggerVersion);
+        Assert.Equal(new[] { "Trackers", "Entry", "Info", "Exit", "Entry", "Exit" }, loader.AllLogItems.Select(i => i.Name));
+        Assert.Equal(new[] { 7, 9 }, loader.AllThreads);
+        var text = loader.AllLogItems[2];
+        Assert.Equal(("Sending", "took 00:00:00.0250000", 1), (text.Value, text.Data, text.Indent));
+        Assert.Equal(TimeSpan.FromMilliseconds(25), text.Elapsed);
+        Assert.Equal(new TimeSpan(0, 10, 0, 0, 150), text.Time);
+
+        // The tracker line names customer, account and track id; the line itself carries them.
+        Assert.Equal(("C1", "ACC1", "T1"), (loader.AllLogItems[0].CustomerId, loader.AllLogItems[0].Account, loader.AllLogItems[0].TrackIdStr));
+
+        // An exit is timed from its entry on the same thread.
+        var exit = loader.AllLogItems[3];
+        Assert.Equal(TimeSpan.FromMilliseconds(200), exit.Elapsed);
+        var method = loader.AllMethodsByName["onMessage.NewOrderSingle"];
+        Assert.Equal(1, method.Calls);
+        Assert.Same(exit, method.FirstCallItem);
+        Assert.Contains(loader.AllRootMethods, r => r.Name == "onMessage.NewOrderSingle" && r.TotalTime == TimeSpan.FromMilliseconds(200));
+        // The method's time points at its entry and exit lines.
+        var timed = Assert.Single(loader.AllMethodTimeInfo, m => m.TimeElapsed == TimeSpan.FromMilliseconds(200));
+        Assert.Equal(new[] { 1, 3 }, timed.LogItemIndexes);
+
+        // An execution report's exit resets the thread's nesting and is reported.
+        var notification = Assert.Single(loader.AllNotifications);
+        Assert.Equal((9, "onMessage.ExecutionReport"), (notification.ThreadId, notification.Value));
+        Assert.Empty(loader.AllPotentialDeadlocks);
+    }
+
+    [Fact]
+    public void StopsAtAMalformedLineAndKeepsWhatWasRead()
+    {
+        var path = WriteLog(
+            "10:00:00.0000000\t7\tEntry\tLoad\tstart",
+            "10:00:00.5000000\t7",
+            "10:00:01.0000000\t7\tExit\tLoad\tend");
+        var loader = new PerfLoggingOriginalLoader();
+
+        Assert.False(loader.Load(path, true, TimeSpan.Zero, TimeSpan.Zero));
+
+        var item = Assert.Single(loader.AllLogItems);
+        Assert.Equal(("Entry", "Load"), (item.Name, item.Value));
+    }
+
+    [Fact]
+    public void ReadsBackWhatPerfLogHelperWrites()
+    {
+        PerfLogHelper.LogFolder = Directory.CreateTempSubdirectory("perflog").FullName;
+        PerfLogHelper.InitLoggingConfiguration(true, LogEnvironment.Dev);
+        try
+        {
+            var start = PerfLogHelper.PerfLogEntry("L2OldProcessing", "Processing 20000 PendingUpdates");
+            PerfLogHelper.PerfLogExit("L2OldProcessing", start, "Processing 20000 PendingUpdates");
+        }
+        finally
+        {
+            PerfLogHelper.InitLoggingConfiguration(false, LogEnvironment.Dev);
+        }
+        var loader = new PerfLoggingOriginalLoader();
+
+        Assert.True(loader.Load(PerfLogHelper.LogFileName, true, TimeSpan.Zero, TimeSpan.Zero));
+
+        Assert.Equal(LoggerVersion.V2, loader.LoggerVersion);
+        Assert.Equal(new[] { ("Entry", "L2OldProcessing", "Processing 20000 PendingUpdates"), ("Exit", "L2OldProcessing", "Processing 20000 PendingUpdates") },
+            loader.AllLogItems.Select(i => (i.Name, i.Value, i.Data)));
+        Assert.Equal(1, loader.AllMethodsByName["L2OldProcessing"].Calls);
+    }
+}
