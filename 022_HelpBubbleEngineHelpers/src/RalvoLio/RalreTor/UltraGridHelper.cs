@@ -5,6 +5,8 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinTabControl;
 using System;
 using System.Collections.Generic;
+using Appearance = Infragistics.Win.Appearance;
+using AutoCompleteMode = Infragistics.Win.AutoCompleteMode;
 
 namespace RalvoLio.RalreTor
 {
