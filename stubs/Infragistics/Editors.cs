@@ -80,6 +80,8 @@ namespace Infragistics.Win.UltraWinEditors
     public class UltraTextEditor : TextEditorControlBase
     {
 
+        public Appearance NullTextAppearance { get; set; } = new Appearance();
+
         public event EventHandler ValueChanged;
 
         public new UIElementBorderStyle BorderStyle { get; set; }
@@ -89,18 +91,14 @@ namespace Infragistics.Win.UltraWinEditors
         public void BeginInit() { }
 
         public void EndInit() { }
-        public event EditorButtonEventHandler EditorButtonClick;
 
         public string NullText { get; set; }
-        public EditorButtonsCollection ButtonsLeft { get; } = new EditorButtonsCollection();
         public EditorButtonsCollection ButtonsRight { get; } = new EditorButtonsCollection();
         public bool AlwaysInEditMode { get; set; }
-        public UIElementBorderStyle BorderStyle2 { get; set; }
         public EmbeddableElementDisplayStyle DisplayStyle { get; set; }
 
         public object Value { get => Text; set => Text = value?.ToString() ?? string.Empty; }
 
-        public void PerformEditorButtonClick(EditorButton button) => EditorButtonClick?.Invoke(this, new EditorButtonEventArgs(button, null));
     }
 
     /// <summary>A text box that holds a number of its NumericType within MinValue..MaxValue.</summary>
@@ -176,6 +174,27 @@ namespace Infragistics.Win.UltraWinEditors
             if (MinValue != null && d < System.Convert.ToDecimal(MinValue)) return Convert(MinValue);
             if (MaxValue != null && d > System.Convert.ToDecimal(MaxValue)) return Convert(MaxValue);
             return value;
+        }
+
+        protected override bool IsInputKey(Keys keyData) => keyData == Keys.Up || keyData == Keys.Down || base.IsInputKey(keyData);
+
+        /// <summary>Up and Down spin the value by SpinIncrement; an EditorSpinButtonClick handler may take the spin over.</summary>
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            base.OnKeyDown(e);
+            if (e.Handled || (e.KeyCode != Keys.Up && e.KeyCode != Keys.Down)) return;
+            var spin = new SpinButtonClickEventArgs(e.KeyCode == Keys.Up ? SpinButtonItem.NextItem : SpinButtonItem.PreviousItem);
+            EditorSpinButtonClick?.Invoke(this, spin);
+            e.Handled = true;
+            if (spin.Handled) return;
+            var step = System.Convert.ToDecimal(SpinIncrement ?? 1);
+            var now = System.Convert.ToDecimal(Value ?? 0) + (e.KeyCode == Keys.Up ? step : -step);
+            if (SpinWrapBehavior == SpinWrapBehavior.Wrap || SpinWrapBehavior == SpinWrapBehavior.WrapAlways)
+            {
+                if (MaxValue != null && now > System.Convert.ToDecimal(MaxValue) && MinValue != null) now = System.Convert.ToDecimal(MinValue);
+                else if (MinValue != null && now < System.Convert.ToDecimal(MinValue) && MaxValue != null) now = System.Convert.ToDecimal(MaxValue);
+            }
+            Value = now;
         }
 
         protected override void OnValidating(CancelEventArgs e)
@@ -264,6 +283,7 @@ namespace Infragistics.Win.UltraWinEditors
         {
             base.OnSelectedIndexChanged(e);
             ValueChanged?.Invoke(this, EventArgs.Empty);
+            SelectionChanged?.Invoke(this, EventArgs.Empty);
         }
 
         private void SyncItems()
@@ -327,9 +347,7 @@ namespace Infragistics.Win.UltraWinEditors
         public Appearance ItemAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public int ItemSpacingHorizontal { get; set; }
         public new UIElementBorderStyle BorderStyle { get; set; }
-        public int ItemSpacingVertical { get; set; }
 
         public int CheckedIndex
         {
@@ -427,6 +445,41 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class UltraTrackBar : TrackBar
     {
+        public UltraTrackBar()
+        {
+            TickmarkSettingsMajor.Changed += (s, e) => ApplyTicks();
+        }
+
+        /// <summary>The WinForms track bar shows the major tick marks where they are set to be.</summary>
+        private void ApplyTicks()
+        {
+            if (TickmarkSettingsMajor.Frequency > 0) TickFrequency = TickmarkSettingsMajor.Frequency;
+            TickStyle = TickmarkSettingsMajor.Location switch
+            {
+                TickmarkLocation.None => TickStyle.None,
+                TickmarkLocation.UpperLeft => TickStyle.TopLeft,
+                TickmarkLocation.LowerRight => TickStyle.BottomRight,
+                TickmarkLocation.Both => TickStyle.Both,
+                _ => TickStyle,
+            };
+        }
+
+
+        public TrackBarButtonSettings ButtonSettings { get; } = new TrackBarButtonSettings();
+
+        public TickmarkSettings TickmarkSettingsMajor { get; } = new TickmarkSettings();
+
+        public TickmarkSettings TickmarkSettingsMinor { get; } = new TickmarkSettings();
+
+        public TrackClickAction TrackClickAction { get; set; }
+
+        public TrackBarViewStyle ViewStyle { get; set; }
+
+        public int MaxValue { get => Maximum; set => Maximum = value; }
+
+        /// <summary>The value as an object, as the designer writes it.</summary>
+
+        public object ValueObject { get => Value; set => Value = System.Convert.ToInt32(value, System.Globalization.CultureInfo.InvariantCulture); }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -452,4 +505,31 @@ namespace Infragistics.Win.UltraWinEditors.UltraWinCalc
 {
     /// <summary>A drop-down calculator: a text box whose value is the result of the expression typed.</summary>
     public class UltraCalculatorDropDown : TextBox { }
+}
+
+namespace Infragistics.Win.UltraWinEditors
+{
+    public enum TickmarkLocation { Default, None, UpperLeft, LowerRight, Both }
+    public enum TrackClickAction { Default, None, IncrementTowardMouse, MoveToMouse }
+    public enum TrackBarViewStyle { Default, Standard, Office2007, VisualStudio2005Toolbox }
+
+    public class TrackBarButtonSettings
+    {
+        public Size ButtonSize { get; set; }
+        public int ButtonSpacing { get; set; }
+        public Appearance MaxButtonAppearance { get; set; } = new Appearance();
+        public Appearance MinButtonAppearance { get; set; } = new Appearance();
+        public DefaultableBoolean ShowIncrementButtons { get; set; }
+        public DefaultableBoolean ShowMinMaxButtons { get; set; }
+    }
+
+    public class TickmarkSettings
+    {
+        internal event EventHandler Changed;
+        private int _frequency;
+        private TickmarkLocation _location;
+
+        public int Frequency { get => _frequency; set { _frequency = value; Changed?.Invoke(this, EventArgs.Empty); } }
+        public TickmarkLocation Location { get => _location; set { _location = value; Changed?.Invoke(this, EventArgs.Empty); } }
+    }
 }

@@ -200,7 +200,6 @@ namespace Infragistics.Win.FormattedLinkLabel.Design
 namespace Infragistics.Shared.Serialization { internal static class NamespaceMarker { } }
 namespace Infragistics.Win.UltraWinTabbedMdi { internal static class NamespaceMarker { } }
 namespace Infragistics.Win.UltraWinChart { internal static class NamespaceMarker { } }
-namespace Infragistics.UltraChart.Resources.Appearance { internal static class NamespaceMarker { } }
 namespace Infragistics.UltraChart.Core.Layout { internal static class NamespaceMarker { } }
 namespace Infragistics.UltraChart.Core.Primitives { internal static class NamespaceMarker { } }
 namespace Infragistics.UltraChart.Data { internal static class NamespaceMarker { } }
@@ -254,7 +253,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public DefaultableBoolean AllowDockBottom { get; set; }
         public DefaultableBoolean AllowDockLeft { get; set; }
         public DefaultableBoolean AllowDockRight { get; set; }
-        public DefaultableBoolean AllowHiding { get; set; }
         public int ToolSpacing { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance EditAppearance { get; set; } = new Appearance();

@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 
@@ -66,9 +67,6 @@ namespace Infragistics.Win.UltraWinGrid
     {
         public CellDataErrorEventArgs(bool forceExit) { ForceExit = forceExit; }
         public bool ForceExit { get; }
-        public bool RaiseErrorEvent { get; set; } = true;
-        public bool RestoreOriginalValue { get; set; }
-        public bool StayInEditMode { get; set; }
     }
 
     public class AfterSelectChangeEventArgs : EventArgs
@@ -184,12 +182,6 @@ namespace Infragistics.Win.UltraWinGrid
             set { _dataMember = value; if (!_initializing && _dataSource != null) DisplayLayout.Bind(_dataSource, _dataMember); }
         }
 
-        public void SetDataBinding(object dataSource, string dataMember)
-        {
-            _dataSource = dataSource;
-            _dataMember = dataMember;
-            DisplayLayout.Bind(dataSource, dataMember);
-        }
 
         public UltraGridRow ActiveRow
         {
@@ -227,6 +219,9 @@ namespace Infragistics.Win.UltraWinGrid
         public void EndUpdate() { ResumeLayout(); Invalidate(); }
 
         internal virtual UIElement CreateUIElement() => new UIElement(null, ClientRectangle, this);
+
+        /// <summary>Called after the rows were made again from the data.</summary>
+        internal virtual void OnRowsChanged() => Invalidate();
 
         internal void RaiseInitializeLayout() => OnInitializeLayout(new InitializeLayoutEventArgs(DisplayLayout));
         internal void RaiseInitializeRow(UltraGridRow row, bool reInitialize) => OnInitializeRow(new InitializeRowEventArgs(row, reInitialize));
@@ -268,14 +263,12 @@ namespace Infragistics.Win.UltraWinGrid
         public event DoubleClickRowEventHandler DoubleClickRow;
         public event ClickCellEventHandler ClickCell;
         public event CellEventHandler ClickCellButton;
-        public event CellEventHandler AfterCellUpdate;
         public event CellEventHandler CellChange;
         public event CancelableCellEventHandler BeforeCellActivate;
         public event BeforeCellUpdateEventHandler BeforeCellUpdate;
         public event CellDataErrorEventHandler CellDataError;
         public event BeforeSortChangeEventHandler BeforeSortChange;
         public event BandEventHandler AfterSortChange;
-        public event RowEventHandler AfterRowInsert;
         public event InitializeTemplateAddRowEventHandler InitializeTemplateAddRow;
         public event RowScrollRegionEventHandler AfterRowRegionScroll;
 
@@ -377,8 +370,9 @@ namespace Infragistics.Win.UltraWinGrid
                 {
                     var cell = row.Cells[c];
                     var r = new Rectangle(x, y, c.Width, h);
-                    Color bg = Pick(cell.Appearance.BackColor, row.Appearance.BackColor, c.CellAppearance.BackColor, back);
-                    Color fg = Pick(cell.Appearance.ForeColor, row.Appearance.ForeColor, c.CellAppearance.ForeColor, ForeColor);
+                    var byValue = c.ValueBasedAppearance?.Resolve(cell.Value, cell) ?? new Appearance();
+                    Color bg = Pick(cell.Appearance.BackColor, byValue.BackColor, row.Appearance.BackColor, c.CellAppearance.BackColor, back);
+                    Color fg = Pick(cell.Appearance.ForeColor, byValue.ForeColor, row.Appearance.ForeColor, c.CellAppearance.ForeColor, ForeColor);
                     if (row.Selected || row == ActiveRow) { bg = SystemColors.Highlight; fg = SystemColors.HighlightText; }
                     using (var b = new SolidBrush(bg)) g.FillRectangle(b, r);
                     g.DrawRectangle(SystemPens.ControlLight, r);
@@ -389,6 +383,7 @@ namespace Infragistics.Win.UltraWinGrid
                     x += c.Width;
                 }
             }
+            PaintSummaries(g, columns);
         }
 
         private void ScrollTo(int firstRow)
@@ -398,6 +393,23 @@ namespace Infragistics.Win.UltraWinGrid
             if (_scroll.Value != Math.Min(firstRow, _scroll.Maximum)) _scroll.Value = Math.Min(firstRow, _scroll.Maximum);
             Invalidate();
             AfterRowRegionScroll?.Invoke(this, new RowScrollRegionEventArgs(firstRow));
+        }
+
+        /// <summary>Draws the band's summaries in a line at the bottom, each under its column.</summary>
+        private void PaintSummaries(Graphics g, IList<UltraGridColumn> columns)
+        {
+            if (DisplayLayout.Bands.Count == 0 || DisplayLayout.Bands[0].Summaries.Count == 0) return;
+            var summaries = DisplayLayout.Bands[0].Summaries;
+            int h = RowHeight, y = ClientSize.Height - h, x = 0;
+            g.FillRectangle(SystemBrushes.Control, 0, y, ClientSize.Width, h);
+            foreach (var c in columns)
+            {
+                var texts = summaries.Where(sm => (sm.SummaryPositionColumn ?? sm.SourceColumn) == c)
+                    .Select(sm => string.Format(CultureInfo.CurrentCulture, string.IsNullOrEmpty(sm.DisplayFormat) ? "{0}" : sm.DisplayFormat, sm.Calculate()));
+                TextRenderer.DrawText(g, string.Join(" ", texts), Font, new Rectangle(x, y, c.Width, h), SystemColors.ControlText,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.Right | TextFormatFlags.EndEllipsis);
+                x += c.Width;
+            }
         }
 
         private static Color Pick(params Color[] colors) => colors.FirstOrDefault(c => !c.IsEmpty);
@@ -424,6 +436,8 @@ namespace Infragistics.Win.UltraWinGrid
             var row = RowFromPoint(e.Location);
             if (row == null) return;
             var col = ColumnFromX(e.X);
+            ExitEditMode(true);
+            bool wasActive = col != null && ActiveCell == row.Cells[col];
             if (col != null)
             {
                 var cell = row.Cells[col];
@@ -441,9 +455,81 @@ namespace Infragistics.Win.UltraWinGrid
             if (col != null)
             {
                 ClickCell?.Invoke(this, new ClickCellEventArgs(row.Cells[col]));
+                var action = DisplayLayout.Override.CellClickAction;
+                var clicked = row.Cells[col];
+                if (ActiveCell == clicked && CanEdit(clicked)
+                    && (action == CellClickAction.Edit || action == CellClickAction.EditAndSelectText || wasActive))
+                    EnterEditMode(clicked);
                 if (col.Style == ColumnStyle.Button || col.Style == ColumnStyle.EditButton)
                     ClickCellButton?.Invoke(this, new CellEventArgs(row.Cells[col]));
             }
+        }
+
+        private TextBox _editor;
+        private UltraGridCell _editCell;
+
+        private bool CanEdit(UltraGridCell cell)
+        {
+            var action = DisplayLayout.Override.CellClickAction;
+            return DisplayLayout.Override.AllowUpdate != DefaultableBoolean.False
+                && cell.Column.CellActivation == Activation.AllowEdit && cell.Activation == Activation.AllowEdit
+                && action != CellClickAction.RowSelect && action != CellClickAction.CellSelect
+                && !(cell.Column.ValueList is ValueList)
+                && (cell.Column.PropertyDescriptor == null || !cell.Column.PropertyDescriptor.IsReadOnly);
+        }
+
+        private Rectangle CellBounds(UltraGridCell cell)
+        {
+            int x = 0;
+            foreach (var c in Columns) { if (c == cell.Column) break; x += c.Width; }
+            int y = Top0 + (VisibleRows.IndexOf(cell.Row) - _firstRow) * RowHeight;
+            return new Rectangle(x, y, cell.Column.Width, RowHeight);
+        }
+
+        /// <summary>Shows a text box over the cell; BeforeEnterEditMode may refuse it. Typing raises CellChange.</summary>
+        private void EnterEditMode(UltraGridCell cell)
+        {
+            var before = new CancelEventArgs();
+            BeforeEnterEditMode?.Invoke(this, before);
+            if (before.Cancel) return;
+            _editCell = cell;
+            _editor = new TextBox { Bounds = CellBounds(cell), Text = cell.Text, BorderStyle = System.Windows.Forms.BorderStyle.None, Font = Font };
+            _editor.KeyDown += (s, k) =>
+            {
+                if (k.KeyCode == Keys.Enter) { ExitEditMode(true); k.Handled = true; }
+                else if (k.KeyCode == Keys.Escape) { ExitEditMode(false); k.Handled = true; }
+            };
+            _editor.TextChanged += (s, a) => CellChange?.Invoke(this, new CellEventArgs(cell));
+            _editor.LostFocus += (s, a) => ExitEditMode(true);
+            Controls.Add(_editor);
+            _editor.Focus();
+            if (DisplayLayout.Override.CellClickAction == CellClickAction.EditAndSelectText) _editor.SelectAll();
+        }
+
+        /// <summary>Leaves the edit: a changed text goes through BeforeCellUpdate into the cell; text the cell's type cannot take raises CellDataError.</summary>
+        private void ExitEditMode(bool commit)
+        {
+            if (_editor == null) return;
+            var editor = _editor;
+            var cell = _editCell;
+            _editor = null;
+            _editCell = null;
+            if (commit && editor.Text != cell.Text)
+            {
+                var before = new BeforeCellUpdateEventArgs(cell, editor.Text);
+                BeforeCellUpdate?.Invoke(this, before);
+                if (!before.Cancel)
+                {
+                    try { cell.Value = editor.Text; }
+                    catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException || ex is OverflowException)
+                    {
+                        CellDataError?.Invoke(this, new CellDataErrorEventArgs(false));
+                    }
+                }
+            }
+            Controls.Remove(editor);
+            editor.Dispose();
+            Invalidate();
         }
 
         protected override void OnMouseDoubleClick(MouseEventArgs e)
@@ -480,25 +566,6 @@ namespace Infragistics.Win.UltraWinGrid
             AfterSortChange?.Invoke(this, new BandEventArgs(band));
         }
 
-        /// <summary>Sets a cell's value as an edit would: BeforeCellUpdate may refuse it, AfterCellUpdate follows.</summary>
-        public bool UpdateCell(UltraGridCell cell, object newValue)
-        {
-            var before = new BeforeCellUpdateEventArgs(cell, newValue);
-            BeforeCellUpdate?.Invoke(this, before);
-            if (before.Cancel) return false;
-            try
-            {
-                cell.Value = newValue;
-            }
-            catch (Exception ex) when (ex is FormatException || ex is InvalidCastException || ex is ArgumentException)
-            {
-                CellDataError?.Invoke(this, new CellDataErrorEventArgs(false));
-                return false;
-            }
-            CellChange?.Invoke(this, new CellEventArgs(cell));
-            AfterCellUpdate?.Invoke(this, new CellEventArgs(cell));
-            return true;
-        }
     }
 
     /// <summary>A combo box over the grid's rows: it lists each row by its DisplayMember and gives the ValueMember of the chosen one.</summary>
@@ -567,23 +634,11 @@ namespace Infragistics.Win.UltraWinGrid
         private object MemberValue(UltraGridRow row, string member) =>
             string.IsNullOrEmpty(member) || !row.Band.Columns.Exists(member) ? row.ListObject : row.Cells[member].Value;
 
-        protected override void OnInitializeRow(InitializeRowEventArgs e)
-        {
-            base.OnInitializeRow(e);
-            BeginInvokeSync();
-        }
+        internal override void OnRowsChanged() => SyncItems();
 
-        private bool _syncPending;
-        private void BeginInvokeSync()
-        {
-            if (_syncPending) return;
-            _syncPending = true;
-            if (IsHandleCreated) BeginInvoke(new Action(SyncItems)); else SyncItems();
-        }
-
+        /// <summary>Lists the rows in the box again, keeping the selected row selected.</summary>
         private void SyncItems()
         {
-            _syncPending = false;
             var selected = SelectedRow;
             _box.Items.Clear();
             foreach (var r in Rows) _box.Items.Add(Convert.ToString(MemberValue(r, DisplayMember)) ?? string.Empty);

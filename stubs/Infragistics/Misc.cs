@@ -26,7 +26,6 @@ namespace Infragistics.Win.Misc
         public bool UseHotTracking { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
         public UIElementButtonStyle ButtonStyle { get; set; }
-        public bool ShowFocusRect { get; set; } = true;
         public bool ShowOutline { get; set; } = true;
         public Size ImageSize { get; set; }
         public TextRenderingMode TextRenderingMode { get; set; }
@@ -46,6 +45,8 @@ namespace Infragistics.Win.Misc
 
     public class UltraLabel : Label, UltraControlBase
     {
+
+        public Size ImageSize { get; set; }
         private Appearance _appearance = new Appearance();
 
         public DefaultableBoolean UseFlatMode { get; set; }
@@ -56,7 +57,6 @@ namespace Infragistics.Win.Misc
         public bool UseAppStyling { get; set; } = true;
         public bool UseHotTracking { get; set; }
         public bool WrapText { get; set; } = true;
-        public UIElementBorderStyle BorderStyleOuter { get; set; }
 
         /// <summary>Space around the text, the same on both sides: Width left and right, Height top and bottom.</summary>
         public new Size Padding
@@ -111,6 +111,7 @@ namespace Infragistics.Win.Misc
     /// <summary>A group box whose content can be folded away to its header.</summary>
     public class UltraExpandableGroupBox : UltraGroupBox
     {
+        public bool ShowFocus { get; set; } = true;
         private bool _expanded = true;
         private int _expandedHeight;
 

@@ -19,7 +19,7 @@ namespace Infragistics.Win.UltraWinTabControl
 {
     public enum UltraTabControlStyle { Default, Flat, PropertyPage, Office2003, VisualStudio, Wizard }
 
-    public class UltraTab
+    public class UltraTab : Infragistics.Shared.KeyedSubObjectBase
     {
         private string _text;
         private bool _visible = true;
@@ -27,10 +27,7 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTab() { }
         public UltraTab(bool createTabPage) { if (createTabPage) TabPage = new UltraTabPageControl(); }
 
-        public string Key { get; set; }
-        public object Tag { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
-        public Appearance ActiveAppearance { get; set; } = new Appearance();
         public Appearance SelectedAppearance { get; set; } = new Appearance();
         public UltraTabControl TabControl { get; internal set; }
         public int Index => TabControl?.Tabs.IndexOf(this) ?? -1;
@@ -138,13 +135,10 @@ namespace Infragistics.Win.UltraWinTabControl
         public UltraTabsCollection Tabs { get; }
         public UltraTabSharedControlsPage SharedControlsPage { get; set; }
         public Control.ControlCollection SharedControls => SharedControlsPage?.Controls;
-        public Appearance ActiveTabAppearance { get; set; } = new Appearance();
-        public Appearance ClientAreaAppearance { get; set; } = new Appearance();
         public UltraTabControlStyle Style { get; set; }
         public UltraWinTabs.TabOrientation TabOrientation { get; set; }
         public UltraWinTabs.TextOrientation TextOrientation { get; set; }
         public UltraWinTabs.TabScrollButtons ScrollButtons { get; set; }
-        public int MinTabWidth { get; set; }
         public TextRenderingMode TextRenderingMode { get; set; }
 
         public new UltraTab SelectedTab
@@ -185,6 +179,14 @@ namespace Infragistics.Win.UltraWinTabControl
             if (_selected == tab) return;
             var previous = _selected;
             _selected = tab;
+            // The shared controls show on every tab: their page goes behind the selected page's own controls.
+            if (SharedControlsPage != null && tab?.TabPage != null)
+            {
+                SharedControlsPage.BackColor = System.Drawing.Color.Transparent;
+                SharedControlsPage.Dock = DockStyle.Fill;
+                tab.TabPage.Controls.Add(SharedControlsPage);
+                SharedControlsPage.SendToBack();
+            }
             SelectedTabChanged?.Invoke(this, new SelectedTabChangedEventArgs(previous, tab));
         }
 

@@ -75,8 +75,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public InstanceProps InstanceProps { get; } = new InstanceProps();
         public object Tag { get; set; }
         public UltraToolbarsManager ToolbarsManager { get; internal set; }
-        public bool IsRootTool => true;
-        public bool EnabledResolved => SharedProps.Enabled;
         public string CaptionResolved => SharedProps.Caption ?? Key;
 
         /// <summary>Raised on the tool and then on its manager when the tool's value changes.</summary>
@@ -223,6 +221,46 @@ namespace Infragistics.Win.UltraWinToolbars
         }
     }
 
+    /// <summary>A text box on a toolbar.</summary>
+    public class TextBoxTool : ToolBase
+    {
+        private string _text;
+
+        public TextBoxTool(string key) : base(key) { }
+
+        public Appearance EditAppearance { get; set; } = new Appearance();
+
+        public string Text
+        {
+            get => _text;
+            set { if (_text == value) return; _text = value; OnToolValueChanged(); }
+        }
+
+        internal override ToolStripItem CreateItem()
+        {
+            var box = new ToolStripTextBox { Tag = this, Text = _text, ToolTipText = SharedProps.ToolTipText, Enabled = SharedProps.Enabled };
+            if (!EditAppearance.BackColor.IsEmpty) box.BackColor = EditAppearance.BackColor;
+            if (!EditAppearance.ForeColor.IsEmpty) box.ForeColor = EditAppearance.ForeColor;
+            box.TextChanged += (s, e) => Text = box.Text;
+            return box;
+        }
+    }
+
+    /// <summary>A toolbar button that drops down a control of the program's own.</summary>
+    public class PopupControlContainerTool : ToolBase
+    {
+        public PopupControlContainerTool(string key) : base(key) { }
+
+        public Control Control { get; set; }
+
+        internal override ToolStripItem CreateItem()
+        {
+            var item = new ToolStripDropDownButton(CaptionResolved) { Tag = this, ToolTipText = SharedProps.ToolTipText, Enabled = SharedProps.Enabled };
+            if (Control != null) item.DropDownItems.Add(new ToolStripControlHost(Control));
+            return item;
+        }
+    }
+
     /// <summary>A tool that lets the user pick a color from a drop-down.</summary>
     public class PopupColorPickerTool : ToolBase
     {
@@ -269,7 +307,6 @@ namespace Infragistics.Win.UltraWinToolbars
             return tool;
         }
 
-        public void AddToolRange(string[] keys) { foreach (var k in keys) AddTool(k); }
 
         public void Remove(string key) { var i = IndexOf(key); if (i >= 0) RemoveAt(i); }
 
@@ -310,7 +347,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public int DockedColumn { get; set; }
         public ToolsCollection Tools { get; internal set; } = new ToolsCollection(null);
         public bool Visible { get => _visible; set { _visible = value; Manager?.Refresh(); } }
-        public bool IsMainMenuBar { get; set; }
         public UltraToolbarsManager Manager { get; internal set; }
     }
 
@@ -339,12 +375,6 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public void AddRange(UltraToolbar[] toolbars) { foreach (var t in toolbars) Add(t); }
 
-        public UltraToolbar AddToolbar(string key)
-        {
-            var t = new UltraToolbar(key);
-            Add(t);
-            return t;
-        }
 
         protected override void InsertItem(int index, UltraToolbar item)
         {
@@ -398,6 +428,8 @@ namespace Infragistics.Win.UltraWinToolbars
     public class UltraToolbarsManager : Component, ISupportInitialize
     {
 
+        public bool MdiMergeable { get; set; } = true;
+
         public ToolbarSettings ToolbarSettings { get; } = new ToolbarSettings();
 
         public Appearance DockAreaAppearance { get; set; } = new Appearance();
@@ -428,13 +460,8 @@ namespace Infragistics.Win.UltraWinToolbars
         public int DesignerFlags { get; set; }
         public ToolbarStyle Style { get; set; }
         public FormDisplayStyle FormDisplayStyle { get; set; }
-        public bool ShowQuickCustomizeButton { get; set; }
-        public bool ShowMenuShadows { get; set; }
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
-        public bool MenuAnimationStyle { get; set; }
-        public object ImageListSmall { get; set; }
-        public object ImageListLarge { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
 
         public void BeginInit() => _initializing = true;
@@ -459,6 +486,7 @@ namespace Infragistics.Win.UltraWinToolbars
     /// <summary>The strip along one side of the form that shows the toolbars docked there.</summary>
     public class UltraToolbarsDockArea : Panel
     {
+        public int InitialResizeAreaExtent { get; set; }
         private UltraToolbarsManager _manager;
 
         public UltraToolbarsDockArea() { AutoSize = true; }
