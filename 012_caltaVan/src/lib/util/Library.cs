@@ -1,0 +1,215 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.Globalization;
+using System.Text;
+
+namespace lib.util
+{
+    /// <summary>
+    /// Shared helpers of the lib/obmeno services: value conversions that treat null, DBNull and
+    /// blank text as empty, the little-endian field readers of the exchange feeds, and the
+    /// per-language message tables.
+    /// </summary>
+    public static partial class Library
+    {
+        /// <summary>Null, DBNull, and text that is empty or blank are empty.</summary>
+        public static bool isEmpty(object a_value)
+        {
+            return a_value == null || a_value is DBNull || (a_value is string s && s.Trim().Length == 0);
+        }
+
+        public static string toString(object a_value)
+        {
+            return isEmpty(a_value) ? string.Empty : Convert.ToString(a_value, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>An empty value is 0; text may carry thousands separators.</summary>
+        public static decimal toDecimal(object a_value)
+        {
+            if (isEmpty(a_value)) return 0m;
+            if (a_value is string s) return decimal.Parse(s.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
+            return Convert.ToDecimal(a_value, CultureInfo.InvariantCulture);
+        }
+
+        public static int toInt(object a_value)
+        {
+            return (int)toDecimal(a_value);
+        }
+
+        public static double toDouble(object a_value)
+        {
+            return (double)toDecimal(a_value);
+        }
+
+        public static decimal round(decimal a_value, int a_decimals)
+        {
+            return Math.Round(a_value, a_decimals, MidpointRounding.AwayFromZero);
+        }
+
+        public static DateTime toDateTime(object a_value)
+        {
+            return a_value is DateTime d ? d : DateTime.Parse(toString(a_value), CultureInfo.InvariantCulture);
+        }
+
+        public static DateTime toDateTime(string a_value, string a_format)
+        {
+            return DateTime.ParseExact(a_value, a_format, CultureInfo.InvariantCulture);
+        }
+
+        public static string leftString(string a_value, int a_length)
+        {
+            if (a_value == null) return null;
+            return a_value.Length <= a_length ? a_value : a_value.Substring(0, a_length);
+        }
+
+        public static string padLeft(string a_value, int a_length, char a_pad)
+        {
+            return (a_value ?? string.Empty).PadLeft(a_length, a_pad);
+        }
+
+        /// <summary>Joins the non-empty parts with the separator.</summary>
+        public static string joinString(string a_separator, string[] a_parts)
+        {
+            var builder = new StringBuilder();
+            foreach (var part in a_parts)
+            {
+                if (isEmpty(part)) continue;
+                if (builder.Length > 0) builder.Append(a_separator);
+                builder.Append(part);
+            }
+            return builder.ToString();
+        }
+
+        /// <summary>Appends a part to a joined text.</summary>
+        public static string joinString(string a_joined, string a_separator, string a_part)
+        {
+            return joinString(a_separator, new[] { a_joined, a_part });
+        }
+
+        // Little-endian readers of the binary feed messages: a_length bytes from a_offset.
+        public static ulong convertByteArrayToULong(byte[] a_data, int a_offset, int a_length)
+        {
+            ulong value = 0;
+            for (int i = a_length - 1; i >= 0; i--)
+                value = (value << 8) | a_data[a_offset + i];
+            return value;
+        }
+
+        public static uint convertByteArrayToUInt(byte[] a_data, int a_offset, int a_length)
+        {
+            return (uint)convertByteArrayToULong(a_data, a_offset, a_length);
+        }
+
+        /// <summary>Signed: the top bit of the last byte read is the sign.</summary>
+        public static long convertByteArrayToLong(byte[] a_data, int a_offset, int a_length)
+        {
+            var value = convertByteArrayToULong(a_data, a_offset, a_length);
+            int shift = 64 - 8 * a_length;
+            return shift > 0 ? ((long)(value << shift)) >> shift : (long)value;
+        }
+
+        public static int convertByteArrayToInt(byte[] a_data, int a_offset, int a_length)
+        {
+            return (int)convertByteArrayToLong(a_data, a_offset, a_length);
+        }
+
+        public static string convertByteArrayToString(byte[] a_data)
+        {
+            return Encoding.UTF8.GetString(a_data);
+        }
+
+        public static byte[] convertStringToByteArray(string a_data)
+        {
+            return Encoding.UTF8.GetBytes(a_data);
+        }
+
+        /// <summary>A length header: the number in a_size bytes, little-endian.</summary>
+        public static byte[] convertNumberToByteArray(long a_number, int a_size)
+        {
+            var bytes = new byte[a_size];
+            for (int i = 0; i < a_size; i++)
+                bytes[i] = (byte)(a_number >> (8 * i));
+            return bytes;
+        }
+
+        public static byte[] mergeBytes(byte[][] a_parts)
+        {
+            var merged = new byte[a_parts.Sum(p => p.Length)];
+            int offset = 0;
+            foreach (var part in a_parts)
+            {
+                Buffer.BlockCopy(part, 0, merged, offset, part.Length);
+                offset += part.Length;
+            }
+            return merged;
+        }
+
+        public static string newGuid()
+        {
+            return Guid.NewGuid().ToString("N");
+        }
+
+        public static void debugOut(object a_source, object a_msg, params object[] a_param)
+        {
+            var text = a_param == null || a_param.Length == 0 ? Convert.ToString(a_msg) : string.Format(Convert.ToString(a_msg), a_param);
+            Trace.WriteLine($"{DateTime.Now:HH:mm:ss.fff} [{(a_source as string) ?? a_source?.GetType().Name}] {text}");
+        }
+
+        public static void errHandle(object a_source, Exception a_exception)
+        {
+            debugOut(a_source, a_exception.ToString());
+        }
+
+        // The message tables, one per language: a Hashtable class named by setMsgClassName.
+        private static readonly Hashtable msgClassNames = new Hashtable();
+        private static readonly Hashtable msgTables = new Hashtable();
+
+        public static void setMsgClassName(string a_language, string a_class_name)
+        {
+            lock (msgTables)
+            {
+                msgClassNames[a_language] = a_class_name;
+                msgTables.Remove(a_language);
+            }
+        }
+
+        private static IDictionary getMsgTable(string a_language)
+        {
+            lock (msgTables)
+            {
+                if (msgTables[a_language] is IDictionary table) return table;
+                var name = msgClassNames[a_language] as string;
+                var type = name == null ? null : Type.GetType(name) ?? AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(name)).FirstOrDefault(t => t != null);
+                table = type == null ? new Hashtable() : (IDictionary)Activator.CreateInstance(type);
+                msgTables[a_language] = table;
+                return table;
+            }
+        }
+
+        /// <summary>
+        /// The text of a key in a language, with {0}, {1}, ... filled from the values. A value that
+        /// starts with "=" is itself a key, looked up in the same language. A key with no text is
+        /// returned as it is.
+        /// </summary>
+        public static string msg(string a_language, string a_key, params string[] a_values)
+        {
+            var text = getMsgTable(a_language ?? "eng")[a_key] as string ?? a_key;
+            if (a_values == null || a_values.Length == 0) return text;
+            var values = a_values.Select(v => v != null && v.StartsWith("=") ? getLocalizedString(a_language, v) : v).ToArray();
+            return string.Format(text, values);
+        }
+
+        /// <summary>"=Key" is looked up; any other text is already localized.</summary>
+        public static string getLocalizedString(string a_language, string a_value)
+        {
+            if (a_value == null || !a_value.StartsWith("=")) return a_value;
+            return msg(a_language, a_value.Substring(1));
+        }
+
+        public static string getLocalizedExceptionMessage(string a_language, Exception a_exception)
+        {
+            return a_exception is lib.exception.AppException app ? app.getLocalizedExceptionMessage(a_language) : a_exception.Message;
+        }
+    }
+}
