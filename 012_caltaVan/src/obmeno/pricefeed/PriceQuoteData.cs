@@ -5,7 +5,7 @@ namespace obmeno.pricefeed
     using System.Linq;
     using System.Collections;
     using System.Text;
-    using FlatBuffers;
+    using Google.FlatBuffers;
     using lib.util;
     using lib.util.extensions;
     using static lib.util.Library;

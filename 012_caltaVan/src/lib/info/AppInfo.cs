@@ -1,0 +1,28 @@
+namespace lib.info
+{
+    /// <summary>
+    /// The settings of this running application that the service proxies read on every call: how
+    /// remote payloads are packed, and the session they carry.
+    /// </summary>
+    public static class AppInfo
+    {
+        public static bool isRemotingDataCompressed;
+        public static bool isRemotingDataEncrypted;
+        public static bool isCallingPlainTextNameRemoteCall;
+        public static bool isFastSerialization;
+
+        /// <summary>The signed-in session, sent first in every remote call.</summary>
+        public static object CurrentSecuritySession;
+
+        /// <summary>The host of the remote services; the price servers fall back to it.</summary>
+        public static string HostRemoting = string.Empty;
+    }
+
+    /// <summary>Names under which the core server services are registered.</summary>
+    public static class ServiceNames
+    {
+        public const string DB_ENGINE = "DBEngine";
+        public const string SECURITY = "Security";
+        public const string SEQ_GENERATOR = "SeqGenerator";
+    }
+}

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+
+namespace lib.streaming
+{
+    /// <summary>A message pushed to the streaming subscribers.</summary>
+    [Serializable]
+    public class StreamingMessage
+    {
+    }
+
+    /// <summary>
+    /// A subscriber's filter: it takes the message types it names (addBroadcastType), and a
+    /// subclass narrows them further in filter.
+    /// </summary>
+    [Serializable]
+    public class StreamingFilter
+    {
+        private readonly List<Type> broadcastTypes = new List<Type>();
+
+        protected void addBroadcastType(Type a_type)
+        {
+            broadcastTypes.Add(a_type);
+        }
+
+        public virtual bool filter(StreamingMessage a_obj)
+        {
+            return a_obj != null && broadcastTypes.Exists(t => t.IsInstanceOfType(a_obj));
+        }
+    }
+}
