@@ -23,6 +23,27 @@ namespace lib.streaming
             broadcastTypes.Add(a_type);
         }
 
+        /// <summary>
+        /// Broadcast keys of messages that are not typed streaming messages, such as
+        /// "&lt;type full name&gt;:exchange:product"; they travel with the filter to the publisher.
+        /// </summary>
+        private readonly HashSet<string> broadcastKeys = new HashSet<string>();
+
+        protected void addBroadcastType(string a_key)
+        {
+            lock (broadcastKeys) broadcastKeys.Add(a_key);
+        }
+
+        protected void removeBroadcastType(string a_key)
+        {
+            lock (broadcastKeys) broadcastKeys.Remove(a_key);
+        }
+
+        protected void removeAllBroadcastTypes()
+        {
+            lock (broadcastKeys) broadcastKeys.Clear();
+        }
+
         public virtual bool filter(StreamingMessage a_obj)
         {
             return a_obj != null && broadcastTypes.Exists(t => t.IsInstanceOfType(a_obj));

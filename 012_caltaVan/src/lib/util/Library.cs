@@ -87,6 +87,14 @@ namespace lib.util
             return joinString(a_separator, new[] { a_joined, a_part });
         }
 
+        /// <summary>Appends the part to the builder, after the separator when both hold text.</summary>
+        public static void joinString(StringBuilder a_joined, string a_separator, string a_part)
+        {
+            if (isEmpty(a_part)) return;
+            if (a_joined.Length > 0) a_joined.Append(a_separator);
+            a_joined.Append(a_part);
+        }
+
         // Little-endian readers of the binary feed messages: a_length bytes from a_offset.
         public static ulong convertByteArrayToULong(byte[] a_data, int a_offset, int a_length)
         {
@@ -148,6 +156,54 @@ namespace lib.util
         public static string newGuid()
         {
             return Guid.NewGuid().ToString("N");
+        }
+
+        private static readonly (decimal factor, string suffix)[] shortFormUnits = { (1000000000m, "B"), (1000000m, "M"), (1000m, "K") };
+
+        /// <summary>
+        /// A volume in short form: 1500 gives "1.5K", 2000000 gives "2M"; below 1000 the plain
+        /// number.
+        /// </summary>
+        public static string toShortFormString(decimal a_value)
+        {
+            foreach (var (factor, suffix) in shortFormUnits)
+            {
+                if (Math.Abs(a_value) >= factor)
+                    return (a_value / factor).ToString("0.###", CultureInfo.InvariantCulture) + suffix;
+            }
+            return a_value.ToString("0.##########", CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>
+        /// Reads a volume written by toShortFormString ("1.5K" gives 1500); an empty value gives 0.
+        /// </summary>
+        public static decimal fromShortFormString(string a_value)
+        {
+            if (isEmpty(a_value)) return 0m;
+            var text = a_value.Trim().Replace(",", string.Empty);
+            foreach (var (factor, suffix) in shortFormUnits)
+            {
+                if (text.EndsWith(suffix, StringComparison.OrdinalIgnoreCase))
+                    return decimal.Parse(text.Substring(0, text.Length - suffix.Length), NumberStyles.Number, CultureInfo.InvariantCulture) * factor;
+            }
+            return decimal.Parse(text, NumberStyles.Number, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Copies each column of the row into the dictionary under the column name.</summary>
+        public static void copyDataRow(System.Data.DataRow a_row, IDictionary a_data)
+        {
+            foreach (System.Data.DataColumn column in a_row.Table.Columns)
+                a_data[column.ColumnName] = a_row[column];
+        }
+
+        /// <summary>Copies the columns the target row also has, by name.</summary>
+        public static void copyDataRow(System.Data.DataRow a_row, System.Data.DataRow a_target)
+        {
+            foreach (System.Data.DataColumn column in a_row.Table.Columns)
+            {
+                if (a_target.Table.Columns.Contains(column.ColumnName))
+                    a_target[column.ColumnName] = a_row[column];
+            }
         }
 
         public static void debugOut(object a_source, object a_msg, params object[] a_param)

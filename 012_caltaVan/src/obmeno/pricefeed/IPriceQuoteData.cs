@@ -82,7 +82,28 @@ namespace obmeno.pricefeed {
 		sma_100d = 76,
 		sma_120d = 77,
 		sma_250d = 78,
-		sma_280d = 79
+		sma_280d = 79,
+		// The list fields under the same codes as PQFieldList, for the mapping table.
+		OD_bid = PQFieldList.OD_bid,
+		OD_ask = PQFieldList.OD_ask,
+		PD_bid = PQFieldList.PD_bid,
+		PD_ask = PQFieldList.PD_ask,
+		TT = PQFieldList.TT,
+		TTAdd = PQFieldList.TTAdd,
+		TT_Full = PQFieldList.TT_Full,
+		OD_bid_oddlot_add = PQFieldList.OD_bid_oddlot_add,
+		OD_bid_oddlot_del = PQFieldList.OD_bid_oddlot_del,
+		OD_ask_oddlot_add = PQFieldList.OD_ask_oddlot_add,
+		OD_ask_oddlot_del = PQFieldList.OD_ask_oddlot_del,
+		OD_action = PQFieldList.OD_action,
+		/// <summary>
+		/// Index 0: the mapping entry with no name, which unknown tags fall back to.
+		/// </summary>
+		Unknown = none,
+		/// <summary>
+		/// Codes 0..84 of both enums are all taken; one slot per code.
+		/// </summary>
+		TotalCount = 85
 	}
 
 	/// <summary>
@@ -102,7 +123,13 @@ namespace obmeno.pricefeed {
 		OD_bid_oddlot_del = 63,
 		OD_ask_oddlot_add = 64,
 		OD_ask_oddlot_del = 65,
-		OD_action = 84
+		OD_action = 84,
+		/// <summary>
+		/// Broker queues travel in the order-depth lists: their items carry OD_item_broker, which
+		/// the OD_bid/OD_ask writers emit.
+		/// </summary>
+		OD_bid_broker_quque = OD_bid,
+		OD_ask_broker_quque = OD_ask
 	}
 
 	public interface IPriceQuoteData {

@@ -575,27 +575,26 @@ namespace obmeno.pricefeed
             {
                 pfd.last = Library.toDecimal(this.getObject((int)PQField.last));
             }
-            if (!Library.isEmpty(this.getObject((int)PQField.open)))
+            if (!Library.isEmpty(this.getObject((int)PQField.day_open)))
             {
-                pfd.open = Library.toDecimal(this.getObject((int)PQField.open));
+                pfd.open = Library.toDecimal(this.getObject((int)PQField.day_open));
             }
-            if (!Library.isEmpty(this.getObject((int)PQField.high)))
+            if (!Library.isEmpty(this.getObject((int)PQField.day_high)))
             {
-                pfd.high = Library.toDecimal(this.getObject((int)PQField.high));
+                pfd.high = Library.toDecimal(this.getObject((int)PQField.day_high));
             }
-            if (!Library.isEmpty(this.getObject((int)PQField.low)))
+            if (!Library.isEmpty(this.getObject((int)PQField.day_low)))
             {
-                pfd.low = Library.toDecimal(this.getObject((int)PQField.low));
+                pfd.low = Library.toDecimal(this.getObject((int)PQField.day_low));
             }
-            if (!Library.isEmpty(this.getObject((int)PQField.close)))
+            if (!Library.isEmpty(this.getObject((int)PQField.prev_close)))
             {
-                // The close field maps to prev_close.
-                pfd.prev_close = Library.toDecimal(this.getObject((int)PQField.close));
+                pfd.prev_close = Library.toDecimal(this.getObject((int)PQField.prev_close));
             }
-            if (!Library.isEmpty(this.getObject((int)PQField.day_vol)))
+            if (!Library.isEmpty(this.getObject((int)PQField.day_volume)))
             {
                 // Volumes go through fromShortFormString, unlike prices, which use toDecimal.
-                pfd.day_volume = Library.fromShortFormString(Library.toString(this.getObject((int)PQField.day_vol)));
+                pfd.day_volume = Library.fromShortFormString(Library.toString(this.getObject((int)PQField.day_volume)));
             }
             if (!Library.isEmpty(this.getObject((int)PQField.bid_vol)))
             {
@@ -825,7 +824,7 @@ namespace obmeno.pricefeed
         public Offset<PriceQuoteData_FBS> toFlatBufferOffset(FlatBufferBuilder builder)
         {
             // The table slot count is fixed at 85 and must cover the PQField count.
-            builder.StartObject(85);
+            builder.StartTable(85);
 
             for (var i = 0; i < (int)PQField.TotalCount; i++)
             {
@@ -853,7 +852,7 @@ namespace obmeno.pricefeed
                 }
                 builder.AddOffset(i, valueOffset, 0);
             }
-            return new Offset<PriceQuoteData_FBS>(builder.EndObject());
+            return new Offset<PriceQuoteData_FBS>(builder.EndTable());
         }
 
 

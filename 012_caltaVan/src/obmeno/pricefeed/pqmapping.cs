@@ -1,5 +1,4 @@
 using lib.util;
-using lib.link;
 using lib.streaming;
 using lib;
 namespace obmeno.pricefeed

@@ -1,6 +1,5 @@
 using System;
 using lib.util;
-using lib.link;
 using lib.streaming;
 using lib;
 
