@@ -1,0 +1,51 @@
+using System.Collections;
+using lib.exception;
+using obmeno.hkex.prsplus;
+using obmeno.pricefeed;
+
+namespace DalmeTix.Tests.Obmeno;
+
+public class PriceFeedDecodingTests
+{
+    // SOH, header (type, real-time flag, HHmmss), STX, series (commodity 5, instrument 3, expiry 4,
+    // strike 7), body fields split on backslash, ETX.
+    private static string frame(string a_type, string a_series, string a_body)
+    {
+        return "\u0001" + a_type + "1093000" + "\u0002" + a_series + a_body + "\u0003";
+    }
+
+    [Fact]
+    public void BidQuotationBecomesQuoteThatSurvivesTheRawFormat()
+    {
+        var msg = PRSPlusMessage.create(frame("QD", "HSI  00403240000000",
+            "\\1\\250005\\1500\\250000\\2\\249995\\3\\249990\\4\\249985\\2500000"));
+        var quote = msg.decodeQuotationMessageContent();
+
+        Assert.Equal("HKF:HSIH4", quote.product_id);
+        Assert.Equal("25000.5", quote.getValue(PQField.bid));
+        Assert.Equal("1.5K", quote.getValue(PQField.bid_vol));
+
+        var parsed = PriceQuoteData.toPriceQuoteData(quote.toRawString());
+        IList levels = parsed.getValueList(PQFieldList.PD_bid);
+        Assert.Equal(5, levels.Count);
+        Assert.Equal("24998.5", ((PriceQuoteData)levels[4]).getValue(PQField.PD_item_price));
+        Assert.Equal("2.5M", ((PriceQuoteData)levels[4]).getValue(PQField.PD_item_vol));
+
+        var feed = parsed.toPriceFeedData();
+        Assert.Equal(25000.5m, feed.bid);
+        Assert.Equal(1500m, feed.bid_vol);
+    }
+
+    [Fact]
+    public void OptionSeriesAndBrokenFramesAreHandled()
+    {
+        var stats = PRSPlusMessage.create(frame("SS", "HSI  0070324 250000",
+            "\\0\\x\\x\\24900\\x\\x\\24800\\25100\\24700\\1234\\x\\88")).decodeSummaryStatisticMessageContent();
+        Assert.Equal("HSI250000O4", stats.product_code);
+        Assert.Equal("24800", stats.getValue(PQField.prev_close));
+        Assert.Equal("88", stats.getValue(PQField.open_contract));
+
+        Assert.Throws<AppException>(() => PRSPlusMessage.create("\u0001QD1093000\u0002HSI  0040324000000\\1"));
+        Assert.Throws<AppException>(() => PRSPlusMessage.create("QD1093000\u0002\u0003"));
+    }
+}
