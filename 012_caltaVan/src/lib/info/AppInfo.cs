@@ -11,6 +11,9 @@ namespace lib.info
         public static bool isCallingPlainTextNameRemoteCall;
         public static bool isFastSerialization;
 
+        /// <summary>The AES key of encrypted remote data (16, 24 or 32 bytes), set from the settings.</summary>
+        public static byte[] remotingDataKey;
+
         /// <summary>The signed-in session, sent first in every remote call.</summary>
         public static object CurrentSecuritySession;
 

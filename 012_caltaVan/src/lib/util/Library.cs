@@ -206,6 +206,100 @@ namespace lib.util
             }
         }
 
+        /// <summary>
+        /// Packs an object graph of [Serializable] types for a remote call: binary form, then
+        /// deflated when a_compressed, then AES-encrypted with AppInfo.remotingDataKey when
+        /// a_encrypted. Null packs to null.
+        /// </summary>
+        public static byte[] serializeToByteArray(object a_data, bool a_compressed, bool a_encrypted)
+        {
+            if (a_data == null) return null;
+            allowBinaryFormatter();
+            byte[] bytes;
+            using (var stream = new System.IO.MemoryStream())
+            {
+#pragma warning disable SYSLIB0011
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, a_data);
+#pragma warning restore SYSLIB0011
+                bytes = stream.ToArray();
+            }
+            if (a_compressed) bytes = deflate(bytes);
+            if (a_encrypted) bytes = encrypt(bytes);
+            return bytes;
+        }
+
+        /// <summary>Unpacks what serializeToByteArray packed with the same flags.</summary>
+        public static object deserializeFromByteArray(byte[] a_data, bool a_compressed, bool a_encrypted)
+        {
+            if (a_data == null) return null;
+            var bytes = a_data;
+            if (a_encrypted) bytes = decrypt(bytes);
+            if (a_compressed) bytes = inflate(bytes);
+            allowBinaryFormatter();
+            using (var stream = new System.IO.MemoryStream(bytes))
+            {
+#pragma warning disable SYSLIB0011
+                return new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Deserialize(stream);
+#pragma warning restore SYSLIB0011
+            }
+        }
+
+        // The remote calls' binary form is the serialization package's formatter, which runs only
+        // when the application opts in.
+        private static void allowBinaryFormatter()
+        {
+            AppContext.SetSwitch("System.Runtime.Serialization.EnableUnsafeBinaryFormatterSerialization", true);
+        }
+
+        private static byte[] deflate(byte[] a_data)
+        {
+            using (var output = new System.IO.MemoryStream())
+            {
+                using (var deflater = new System.IO.Compression.DeflateStream(output, System.IO.Compression.CompressionLevel.Fastest))
+                    deflater.Write(a_data, 0, a_data.Length);
+                return output.ToArray();
+            }
+        }
+
+        private static byte[] inflate(byte[] a_data)
+        {
+            using (var input = new System.IO.Compression.DeflateStream(new System.IO.MemoryStream(a_data), System.IO.Compression.CompressionMode.Decompress))
+            using (var output = new System.IO.MemoryStream())
+            {
+                input.CopyTo(output);
+                return output.ToArray();
+            }
+        }
+
+        private static System.Security.Cryptography.Aes remotingCipher()
+        {
+            var key = lib.info.AppInfo.remotingDataKey ?? throw new InvalidOperationException("No remoting data key is set for encrypted remote data.");
+            var aes = System.Security.Cryptography.Aes.Create();
+            aes.Key = key;
+            return aes;
+        }
+
+        // The random IV goes in front of the cipher text.
+        private static byte[] encrypt(byte[] a_data)
+        {
+            using (var aes = remotingCipher())
+            {
+                aes.GenerateIV();
+                var cipher = aes.EncryptCbc(a_data, aes.IV);
+                return mergeBytes(new[] { aes.IV, cipher });
+            }
+        }
+
+        private static byte[] decrypt(byte[] a_data)
+        {
+            using (var aes = remotingCipher())
+            {
+                var iv = new byte[16];
+                Buffer.BlockCopy(a_data, 0, iv, 0, 16);
+                return aes.DecryptCbc(new ReadOnlySpan<byte>(a_data, 16, a_data.Length - 16), iv);
+            }
+        }
+
         public static void debugOut(object a_source, object a_msg, params object[] a_param)
         {
             var text = a_param == null || a_param.Length == 0 ? Convert.ToString(a_msg) : string.Format(Convert.ToString(a_msg), a_param);
