@@ -15,7 +15,16 @@ namespace lib.info
         public static byte[] remotingDataKey;
 
         /// <summary>The signed-in session, sent first in every remote call.</summary>
-        public static object CurrentSecuritySession;
+        public static lib.security.SecuritySession CurrentSecuritySession;
+
+        /// <summary>Prints a report; set by the program's report printer.</summary>
+        public static Action<ReportParam> reportPrinter;
+
+        public static void printReport(ReportParam a_param)
+        {
+            var printer = reportPrinter ?? throw new InvalidOperationException("No report printer is set.");
+            printer(a_param);
+        }
 
         /// <summary>The host of the remote services; the price servers fall back to it.</summary>
         public static string HostRemoting = string.Empty;

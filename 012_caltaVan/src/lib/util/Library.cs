@@ -300,6 +300,41 @@ namespace lib.util
             }
         }
 
+        /// <summary>
+        /// Whether the time of day lies in a period written "HH:mm-HH:mm" (ends included); a
+        /// period that ends before it starts runs over midnight. An empty period matches always.
+        /// </summary>
+        public static bool isBetweenTimePeriod(DateTime a_time, string a_period)
+        {
+            if (isEmpty(a_period)) return true;
+            var parts = a_period.Split('-');
+            var from = TimeSpan.Parse(parts[0].Trim(), CultureInfo.InvariantCulture);
+            var to = TimeSpan.Parse(parts[1].Trim(), CultureInfo.InvariantCulture);
+            var time = a_time.TimeOfDay;
+            return from <= to ? time >= from && time <= to : time >= from || time <= to;
+        }
+
+        /// <summary>An object as XML text.</summary>
+        public static string toXml(object a_value)
+        {
+            if (a_value == null) return null;
+            var serializer = new System.Xml.Serialization.XmlSerializer(a_value.GetType());
+            using (var writer = new System.IO.StringWriter(CultureInfo.InvariantCulture))
+            {
+                serializer.Serialize(writer, a_value);
+                return writer.ToString();
+            }
+        }
+
+        /// <summary>Reads an object of the type from XML text; empty text gives the default.</summary>
+        public static object readObjectFromXml(string a_xml, Type a_type, object a_default)
+        {
+            if (isEmpty(a_xml)) return a_default;
+            var serializer = new System.Xml.Serialization.XmlSerializer(a_type);
+            using (var reader = new System.IO.StringReader(a_xml))
+                return serializer.Deserialize(reader);
+        }
+
         public static void debugOut(object a_source, object a_msg, params object[] a_param)
         {
             var text = a_param == null || a_param.Length == 0 ? Convert.ToString(a_msg) : string.Format(Convert.ToString(a_msg), a_param);
@@ -342,6 +377,12 @@ namespace lib.util
         /// starts with "=" is itself a key, looked up in the same language. A key with no text is
         /// returned as it is.
         /// </summary>
+        /// <summary>The text of a key in a language, or null when the table has none.</summary>
+        public static string findMsg(string a_language, string a_key)
+        {
+            return getMsgTable(a_language ?? "eng")[a_key] as string;
+        }
+
         public static string msg(string a_language, string a_key, params string[] a_values)
         {
             var text = getMsgTable(a_language ?? "eng")[a_key] as string ?? a_key;

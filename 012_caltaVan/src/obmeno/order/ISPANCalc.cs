@@ -1,6 +1,6 @@
 using obmeno.order;
 using System.Data;
-using obmeno.db;
+
 using System.Threading.Tasks;
 
 namespace obmeno.order {

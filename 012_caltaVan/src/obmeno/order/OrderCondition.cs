@@ -1,5 +1,6 @@
 using System;
 using lib.util;
+using lib.exception;
 
 namespace obmeno.order {
 /// <summary>

@@ -3,13 +3,10 @@ using System.Collections;
 using System.Data;
 using lib.data;
 using lib.util;
-using lib.intf;
 using lib.service;
 using lib.exception;
 using obmeno.cache;
 using obmeno.info;
-using obmeno.aamts;
-using obmeno.customer;
 using lib.util.extensions;
 using Newtonsoft.Json;
 

@@ -12,6 +12,17 @@ namespace lib.util.extensions
             return Library.isEmpty(a_value);
         }
 
+        public static bool isEmpty(this string a_value)
+        {
+            return Library.isEmpty(a_value);
+        }
+
+        /// <summary>The value of the key, or the type's default when the key is missing.</summary>
+        public static TValue TryGetValue<TKey, TValue>(this System.Collections.Generic.IDictionary<TKey, TValue> a_dict, TKey a_key)
+        {
+            return a_dict.TryGetValue(a_key, out var value) ? value : default;
+        }
+
         public static int ToInt(this double a_value)
         {
             return (int)a_value;
