@@ -33,11 +33,10 @@ namespace lib.util
         }
     }
 
-    /// <summary>A phone number split into its country code and national number.</summary>
-    public class Phone
+    /// <summary>Reads a phone number into its country code and national number.</summary>
+    [Serializable]
+    public class Phone : obmeno.order.PhoneNumber
     {
-        public string country_no = string.Empty;
-        public string national_phone_no = string.Empty;
 
         /// <summary>
         /// "+852 9123 4567" and "852-91234567" give country "852"; a number with no separator is
@@ -45,7 +44,7 @@ namespace lib.util
         /// </summary>
         public static Phone parse(string a_number)
         {
-            var phone = new Phone();
+            var phone = new Phone { country_no = string.Empty };
             var text = (a_number ?? string.Empty).Trim().TrimStart('+');
             int idx = text.IndexOfAny(new[] { '-', ' ' });
             if (idx > 0)
