@@ -107,6 +107,24 @@ public class MovingAverageIndicatorTests
     }
 
     [Fact]
+    public void Triangular_average_and_price_oscillators_follow_their_formulas()
+    {
+        // Period 4: both passes use Round(5 / 2) = 3 bars (a half rounds up).
+        var tri = Create("MATriangular", new Bars(1, 2, 4, 8, 16), ("Period", 4));
+        Assert.Equal((7 + 14 + 28) / 9d, Value(tri, "MA Triangular", 4), 10);
+
+        // Long Period no longer than Short Period is raised to Short + 1: 2 and 2 become 2 and 3.
+        double[] bars = { 10, 11, 13, 12, 15 };
+        double shortMa = (12 + 15) / 2d, longMa = (13 + 12 + 15) / 3d;
+        var apo = Create("AbsolutePriceOscillator", new Bars(bars), ("Short Period", 2), ("Long Period", 2));
+        Assert.Equal(shortMa - longMa, Value(apo, "APO", 4), 10);
+        Assert.Equal(3, apo.GetValues("APO")[0].BeginValidOffset);
+
+        var ppo = Create("PercentPriceOscillator", new Bars(bars), ("Short Period", 2), ("Long Period", 3));
+        Assert.Equal((shortMa - longMa) / longMa * 100, Value(ppo, "PPO", 4), 10);
+    }
+
+    [Fact]
     public void Attribute_text_is_parsed_kept_in_range_and_set_per_security()
     {
         var bb = Create("BollingerBands", new Bars(1, 2, 3));

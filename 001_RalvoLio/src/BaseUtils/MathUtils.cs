@@ -19,6 +19,14 @@ namespace BaseUtils
         {
             return (int)Math.Truncate(value);
         }
+
+        /// <summary>
+        /// The nearest whole number, halves away from zero: 7.5 gives 8, -2.5 gives -3.
+        /// </summary>
+        public static int Round(double value)
+        {
+            return (int)Math.Round(value, MidpointRounding.AwayFromZero);
+        }
     }
 
     public static class DateTimeExtensions
