@@ -49,5 +49,19 @@ namespace BaseUtils
         {
             return Enum.TryParse(value, true, out T result) ? result : default;
         }
+
+        /// <summary>
+        /// The text of the member's [Description], or its name when it has none; a value that
+        /// names no member gives its number.
+        /// </summary>
+        public static string GetDescription(this Enum value)
+        {
+            if (value == null)
+            {
+                return string.Empty;
+            }
+            FieldInfo field = value.GetType().GetField(value.ToString());
+            return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
+        }
     }
 }
