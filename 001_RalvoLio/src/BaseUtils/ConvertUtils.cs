@@ -42,6 +42,14 @@ namespace BaseUtils
         {
             Logging.LogException(ex, message);
         }
+
+        /// <summary>
+        /// Logs the exception at once, without a note.
+        /// </summary>
+        public static void LogExceptionDirect(Exception ex)
+        {
+            Logging.LogException(ex);
+        }
     }
 
     public static class RuntimeInfo

@@ -43,7 +43,7 @@ namespace BaseUtils
             Log(type, "Critical", message, true);
         }
 
-        public static void LogException(Exception ex, string message = null)
+        public static void LogException(this Exception ex, string message = null)
         {
             if (ex == null)
             {
