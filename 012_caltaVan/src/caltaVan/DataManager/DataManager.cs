@@ -1,0 +1,86 @@
+using System;
+using System.Globalization;
+using caltaVan.UI.Main;
+
+namespace caltaVan.DataManager
+{
+    /// <summary>
+    /// Process-wide state shared by the windows: the main form, the signed-in user and account,
+    /// the user's language, and the closing flags of the application.
+    /// </summary>
+    public static partial class DataManager
+    {
+        /// <summary>Culture used when no language is configured or a configured one is unknown.</summary>
+        public const string DefaultLanguage = "en-029";
+
+        private static string _currentLangCultName = DefaultLanguage;
+
+        /// <summary>
+        /// Handlers that reload the texts of open windows; called whenever
+        /// <see cref="CurrentLang_CultName"/> changes.
+        /// </summary>
+        public static Action Delegate_LoadLangResouce;
+
+        /// <summary>The application's main window.</summary>
+        public static BaseMain MainForm { get; set; }
+
+        /// <summary>
+        /// When false, closing the main form skips the question whether to close the application
+        /// (the program is being closed from outside).
+        /// </summary>
+        public static bool ShowApplicationClosingConfirmation { get; set; } = true;
+
+        /// <summary>True once the application has begun closing.</summary>
+        public static bool IsClosing { get; set; }
+
+        public static bool IsConnected { get; set; }
+
+        public static string UserName { get; set; } = string.Empty;
+
+        public static string Password { get; set; } = string.Empty;
+
+        /// <summary>The account the windows trade and show.</summary>
+        public static string Account { get; set; } = string.Empty;
+
+        /// <summary>True when windows float free instead of sitting inside the main window.</summary>
+        public static bool IsFloatingWindows => ApplicationUtils.GlobalConfiguration?.IsNonMdi ?? false;
+
+        /// <summary>
+        /// Culture name of the user's language. Setting another value makes it the UI culture and
+        /// reloads the texts of the open windows through <see cref="Delegate_LoadLangResouce"/>.
+        /// </summary>
+        public static string CurrentLang_CultName
+        {
+            get => _currentLangCultName;
+            set
+            {
+                var language = GetLanguage_FromCulture(value);
+                if (string.Equals(language, _currentLangCultName, StringComparison.OrdinalIgnoreCase)) return;
+
+                _currentLangCultName = language;
+                CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.GetCultureInfo(language);
+                CultureInfo.CurrentUICulture = CultureInfo.DefaultThreadCurrentUICulture;
+                Delegate_LoadLangResouce?.Invoke();
+            }
+        }
+
+        /// <summary>
+        /// The culture name for a stored language: the culture's own name when it is known,
+        /// otherwise <see cref="DefaultLanguage"/>.
+        /// </summary>
+        public static string GetLanguage_FromCulture(string culture)
+        {
+            if (string.IsNullOrWhiteSpace(culture)) return DefaultLanguage;
+
+            try
+            {
+                var info = CultureInfo.GetCultureInfo(culture.Trim());
+                return string.IsNullOrEmpty(info.Name) ? DefaultLanguage : info.Name;
+            }
+            catch (CultureNotFoundException)
+            {
+                return DefaultLanguage;
+            }
+        }
+    }
+}

@@ -1,0 +1,101 @@
+using System;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace caltaVan.UI.Main
+{
+    /// <summary>
+    /// Base of the application's main window. It registers itself as
+    /// <see cref="DataManager.DataManager.MainForm"/>, closes the splash screen once it is shown,
+    /// carries the version tag in its title and asks before the application closes.
+    /// </summary>
+    public class BaseMain : Form
+    {
+        /// <summary>Symbol that asks a watch list to list the open positions.</summary>
+        public const string OpenPositions = "$OpenPositions";
+
+        private readonly Form _splashScreen;
+        private string _title = string.Empty;
+        private string _versionTag = string.Empty;
+
+        /// <summary>For the designer.</summary>
+        public BaseMain() : this(null)
+        {
+        }
+
+        public BaseMain(Form splashScreen)
+        {
+            _splashScreen = splashScreen;
+            DataManager.DataManager.MainForm = this;
+        }
+
+        /// <summary>Tag shown after the title, e.g. the build's channel; empty for none.</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string VersionTag
+        {
+            get => _versionTag;
+            set
+            {
+                _versionTag = value ?? string.Empty;
+                UpdateTitle();
+            }
+        }
+
+        /// <summary>The title without the version tag.</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public string Title
+        {
+            get => _title;
+            set
+            {
+                _title = value ?? string.Empty;
+                UpdateTitle();
+            }
+        }
+
+        /// <summary>Reloads the texts in the current language; overridden by the main window.</summary>
+        public virtual void LoadResourceData()
+        {
+        }
+
+        /// <summary>Puts the window back to its normal state and default size.</summary>
+        public virtual void ResetToDefaultSize()
+        {
+            WindowState = FormWindowState.Normal;
+            Size = DefaultSize;
+        }
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+
+            if (_splashScreen is { IsDisposed: false })
+            {
+                _splashScreen.Close();
+            }
+        }
+
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            if (!e.Cancel && e.CloseReason == CloseReason.UserClosing && DataManager.DataManager.ShowApplicationClosingConfirmation)
+            {
+                e.Cancel = MessageBox.Show(this, "Are you sure you want to close the application?", Text,
+                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes;
+            }
+
+            if (!e.Cancel)
+            {
+                DataManager.DataManager.IsClosing = true;
+            }
+
+            base.OnFormClosing(e);
+        }
+
+        private void UpdateTitle()
+        {
+            Text = string.IsNullOrEmpty(_versionTag) ? _title : $"{_title} {_versionTag}";
+        }
+    }
+}
