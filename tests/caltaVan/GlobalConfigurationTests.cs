@@ -1,0 +1,71 @@
+using caltaVan;
+using caltaVan.UI.Enums;
+
+namespace DalmeTix.Tests.caltaVan;
+
+// The user's global configuration as the connection window and the windows use it: saved to the
+// user files folder and read back at the next start.
+public class GlobalConfigurationTests
+{
+    private static string UseTempUserFolder()
+    {
+        var folder = Directory.CreateTempSubdirectory("caltavan-config").FullName;
+        ApplicationUtils.UserFilesFolder = folder;
+        return folder;
+    }
+
+    [Fact]
+    public void SavedConfigurationIsRestoredAndWindowsAreTold()
+    {
+        UseTempUserFolder();
+        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration
+        {
+            UserName = "trader1",
+            SavePassword = true,
+            Password = "encrypted",
+            Language = "fr-FR",
+            IsNonMdi = true,
+            SaveLayoutStrategy = SaveLayoutStrategy.AutoSave,
+            DefaultVWAPType = VWAPType.VWAPAll,
+        };
+        ApplicationUtils.GlobalConfiguration.SymbolHover.HoverDelayMs = 1234;
+        var told = 0;
+        EventHandler handler = (_, _) => told++;
+        ApplicationUtils.GlobalOptionsUpdated += handler;
+        try
+        {
+            ApplicationUtils.SaveGlobalConfiguration();
+        }
+        finally
+        {
+            ApplicationUtils.GlobalOptionsUpdated -= handler;
+        }
+
+        var restored = ApplicationUtils.LoadGlobalConfiguration();
+
+        Assert.Equal(1, told);
+        Assert.Equal("trader1", restored.UserName);
+        Assert.True(restored.SavePassword);
+        Assert.Equal("encrypted", restored.Password);
+        Assert.Equal("fr-FR", restored.Language);
+        Assert.True(restored.IsNonMdi);
+        Assert.Equal(SaveLayoutStrategy.AutoSave, restored.SaveLayoutStrategy);
+        Assert.Equal(VWAPType.VWAPAll, restored.DefaultVWAPType);
+        Assert.Equal(1234, restored.SymbolHover.HoverDelayMs);
+    }
+
+    [Fact]
+    public void MissingOrBrokenFileGivesDefaultsAndTheFaultIsWrittenToTheExceptionsFile()
+    {
+        var folder = UseTempUserFolder();
+        Assert.Equal(SaveLayoutStrategy.AskAlways, ApplicationUtils.LoadGlobalConfiguration().SaveLayoutStrategy);
+
+        File.WriteAllText(Path.Combine(folder, ApplicationUtils.ConnectionConfig), "<GlobalConfiguration><UserName>x");
+        var restored = ApplicationUtils.LoadGlobalConfiguration();
+
+        Assert.Null(restored.UserName);
+        var log = File.ReadAllText(Path.Combine(folder, ApplicationUtils.ExceptionsFile));
+        Assert.Contains(nameof(ApplicationUtils.LoadGlobalConfiguration), log);
+        Assert.Contains("InvalidOperationException", log);
+    }
+}
