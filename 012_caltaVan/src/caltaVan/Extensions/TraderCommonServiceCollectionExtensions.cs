@@ -45,6 +45,7 @@ namespace caltaVan.Extensions
                 .AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
                 .AddSingleton<IComponentSettingsProvider, ComponentSettingsProvider>()
                 .AddSingleton<IComponentInstanceProvider, ComponentInstanceProvider>()
+                .AddSingleton<IEnvironmentProvider, EnvironmentProvider>()
                 .AddSingleton<IWorkspaceSettingsStore, WorkspaceSettingsStore>()
                 .AddSingleton<IShellPreferencesProvider, ShellPreferencesProvider>()
                 .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>();

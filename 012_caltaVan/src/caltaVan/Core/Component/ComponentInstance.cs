@@ -3,11 +3,6 @@ using caltaVan.Forms;
 
 namespace caltaVan.Core.Component
 {
-    /// <summary>
-    /// Identifies one open window. InstanceId tells apart several windows of the same component.
-    /// </summary>
-    public readonly record struct ComponentInstanceId(ComponentId Id, Guid InstanceId);
-
     public sealed class ComponentInstance : IComponentInstance
     {
         public ComponentInstance(

@@ -1,0 +1,60 @@
+using caltaVan;
+using caltaVan.Core;
+using caltaVan.Core.Component;
+using caltaVan.Core.Settings;
+using caltaVan.SettingsUtilityTools;
+
+namespace DalmeTix.Tests.caltaVan;
+
+// A window's settings as the workspace keeps them: written to the session file by the store and
+// read back into a new settings tree at the next start.
+public class WorkspaceSettingsTests
+{
+    private sealed class TempFolder : IEnvironmentProvider
+    {
+        public DirectoryInfo AppUserFilesLocation { get; } = Directory.CreateTempSubdirectory("caltavan-workspace");
+    }
+
+    [Fact]
+    public void WindowSettingsAreSavedAndRestored()
+    {
+        var folder = new TempFolder();
+        var window = new ComponentInstanceId(ComponentId.FromFormType(FormTypeEnum.LevelIIForm), Guid.NewGuid());
+        var saved = new ComponentSettingsProvider();
+        var settings = saved.SettingsFor(window);
+        settings.Set(SettingsKeys.Symbol, "MSFT");
+        settings.Set(SettingsKeys.Zoom, 1.25);
+        settings.Child(SettingsKeys.Columns).Child("Price").Set("Width", 80);
+        saved.Shell.Set(SettingsKeys.WindowState, "Maximized");
+        new WorkspaceSettingsStore(saved, folder).Save();
+
+        var restored = new ComponentSettingsProvider();
+        var store = new WorkspaceSettingsStore(restored, folder);
+        store.Load();
+
+        Assert.True(File.Exists(store.SessionFilePath));
+        var (id, instanceId, node) = Assert.Single(restored.EnumerateInstances());
+        Assert.Equal(window, new ComponentInstanceId(id, instanceId));
+        Assert.Equal("MSFT", node.ValueOf<string>(SettingsKeys.Symbol));
+        Assert.Equal(1.25, node.ValueOf<double>(SettingsKeys.Zoom));
+        Assert.Equal(80, node.Child(SettingsKeys.Columns).Child("Price").ValueOf<int>("Width"));
+        Assert.Equal("Maximized", restored.Shell.ValueOf<string>(SettingsKeys.WindowState));
+    }
+
+    [Fact]
+    public void BrokenLayoutFileLeavesTheCurrentSettingsAndClosedWindowsDropTheirs()
+    {
+        var folder = new TempFolder();
+        var provider = new ComponentSettingsProvider();
+        var window = new ComponentInstanceId(ComponentId.FromName("Charts"), Guid.NewGuid());
+        provider.SettingsFor(window).Set(SettingsKeys.Symbol, "AAPL");
+        var store = new WorkspaceSettingsStore(provider, folder);
+        File.WriteAllText(store.SessionFilePath, "{ \"instances\": ");
+
+        Assert.ThrowsAny<Newtonsoft.Json.JsonException>(() => store.Load());
+        Assert.Equal("AAPL", provider.SettingsFor(window).ValueOf<string>(SettingsKeys.Symbol));
+
+        provider.Remove(window);
+        Assert.Empty(provider.EnumerateInstances());
+    }
+}
