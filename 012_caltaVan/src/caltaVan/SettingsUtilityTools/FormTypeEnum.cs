@@ -7,6 +7,8 @@ namespace caltaVan.SettingsUtilityTools;
 public enum FormTypeEnum
 {
     None = 0,
+    /// <summary>The main window; its entry in a layout file carries the application-wide preferences.</summary>
+    MainForm,
     AlarmManagerForm,
     AlarmManagerWpf,
     AlgoOrdersForm,

@@ -1,15 +1,21 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
+using System.Linq;
 using System.Windows.Forms;
+using caltaVan.SettingsUtilityTools;
+using caltaVan.SettingsUtilityTools.Abstract;
+using caltaVan.SettingsUtilityTools.Implementation;
 
 namespace caltaVan.UI.Main
 {
     /// <summary>
     /// Base of the application's main window. It registers itself as
     /// <see cref="DataManager.DataManager.MainForm"/>, closes the splash screen once it is shown,
-    /// carries the version tag in its title and asks before the application closes.
+    /// carries the version tag in its title, asks before the application closes, and gathers the
+    /// open windows' settings into layouts.
     /// </summary>
-    public class BaseMain : Form
+    public class BaseMain : Form, ISettingsManagerActions
     {
         /// <summary>Symbol that asks a watch list to list the open positions.</summary>
         public const string OpenPositions = "$OpenPositions";
@@ -27,6 +33,39 @@ namespace caltaVan.UI.Main
         {
             _splashScreen = splashScreen;
             DataManager.DataManager.MainForm = this;
+            SettingsManager.Instance.Owner = this;
+        }
+
+        /// <summary>The layout writer; its windows' settings come from this window.</summary>
+        [Browsable(false)]
+        public SettingsManager SettingsManager => SettingsManager.Instance;
+
+        /// <summary>The main window's own preferences, stored in a layout as its "MainForm" entry.</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Settings MainSettings { get; set; } = new(FormTypeEnum.MainForm, false);
+
+        /// <summary>
+        /// The main window's settings followed by those of every open window that keeps settings,
+        /// each window saving its current state first.
+        /// </summary>
+        public List<Settings> GetSettingsListFromChildren(LayoutVersion layoutVersion)
+        {
+            var result = new List<Settings> { MainSettings };
+            foreach (var window in Application.OpenForms.Cast<Form>().Where(form => form != this && !form.IsDisposed).OfType<ISettings>())
+            {
+                if (window.SaveSettings() && window.CurrentSettings != null)
+                {
+                    result.Add(window.CurrentSettings);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>Writes the layout of all open windows to the file.</summary>
+        public void SaveSettingsForAllWindowsToFile(string path, LayoutVersion layoutVersion)
+        {
+            SettingsManager.SaveToFile(path, GetSettingsListFromChildren(layoutVersion));
         }
 
         /// <summary>Tag shown after the title, e.g. the build's channel; empty for none.</summary>
