@@ -3,9 +3,12 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using caltaVan.Context;
+using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.SettingsUtilityTools.Abstract;
 using caltaVan.SettingsUtilityTools.Implementation;
+using caltaVan.UI.Enums;
 
 namespace caltaVan.UI.Main
 {
@@ -21,6 +24,7 @@ namespace caltaVan.UI.Main
         public const string OpenPositions = "$OpenPositions";
 
         private readonly Form _splashScreen;
+        private readonly Dictionary<string, long> _groupSymbolVersions = new(StringComparer.Ordinal);
         private string _title = string.Empty;
         private string _versionTag = string.Empty;
 
@@ -60,6 +64,62 @@ namespace caltaVan.UI.Main
                 }
             }
             return result;
+        }
+
+        /// <summary>The on-demand windows opened from this window, for the layout.</summary>
+        [Browsable(false)]
+        public List<OnDemandLayoutForm> OnDemandLayoutForms { get; } = new();
+
+        /// <summary>The open application windows with their kinds.</summary>
+        public IEnumerable<(FormTypeEnum, BaseForm)> GetWindows() =>
+            Application.OpenForms.OfType<BaseForm>().Where(form => !form.IsDisposed).Select(form => (form.FormType, form)).ToList();
+
+        /// <summary>How many symbols the link group has been given so far.</summary>
+        public long GetGroupSymbolVersion(string groupName) =>
+            groupName != null && _groupSymbolVersions.TryGetValue(groupName, out var version) ? version : 0;
+
+        /// <summary>
+        /// A window of the link group took a symbol: every other window of the group is given it.
+        /// Windows in no group ("x" or empty) link to nobody.
+        /// </summary>
+        public void OnSymbol(string symbol, string groupName, BaseForm sender, GroupSymbolChangeStatus status)
+        {
+            if (string.IsNullOrEmpty(symbol) || !ContextGroups.IsLinked(groupName ?? string.Empty)) return;
+
+            var version = GetGroupSymbolVersion(groupName) + 1;
+            _groupSymbolVersions[groupName] = version;
+
+            foreach (var (_, window) in GetWindows())
+            {
+                if (ReferenceEquals(window, sender) || !string.Equals(window.GroupName, groupName, StringComparison.Ordinal)) continue;
+
+                // A window taking the symbol may give the group a newer one; the rest then get that
+                // one instead of this.
+                if (GetGroupSymbolVersion(groupName) != version) return;
+
+                window.DispatchedGroupSymbolVersion = version;
+                window.OnSymbolChange(symbol, true, status);
+            }
+        }
+
+        /// <summary>A window of the link group published a context: every other window of the group is given it.</summary>
+        public void OnContext(IContext context, string groupName, BaseForm sender)
+        {
+            if (context == null || !ContextGroups.IsLinked(groupName ?? string.Empty)) return;
+
+            if (context is ISymbolContext symbolContext && !string.IsNullOrEmpty(symbolContext.Symbol))
+            {
+                _groupSymbolVersions[groupName] = GetGroupSymbolVersion(groupName) + 1;
+            }
+
+            var version = GetGroupSymbolVersion(groupName);
+            foreach (var (_, window) in GetWindows())
+            {
+                if (ReferenceEquals(window, sender) || !string.Equals(window.GroupName, groupName, StringComparison.Ordinal)) continue;
+
+                window.DispatchedGroupSymbolVersion = version;
+                _ = window.OnContext(context, true);
+            }
         }
 
         /// <summary>Writes the layout of all open windows to the file.</summary>
