@@ -5,7 +5,7 @@ using BaseUtils;
 using System.Text.RegularExpressions;
 using System.Globalization;
 
-namespace caltaVan
+namespace caltaVan.Option
 {
     public class OptionInfo
     {

@@ -42,6 +42,7 @@ namespace caltaVan.Forms
         {
             FormType = formType;
             CurrentSettings = new Settings(formType, false);
+            InitializeChrome();
 
             if (!this.IsRunningInDesigner())
             {
@@ -118,6 +119,11 @@ namespace caltaVan.Forms
         }
 
         partial void OnVisibleToolbarButtonsChanged();
+
+        /// <summary>Builds the chrome the windows share (BaseForm.Chrome.cs).</summary>
+        partial void InitializeChrome();
+
+        partial void DisposeChrome();
 
         /// <summary>Sets the size of the window's client area and takes it as the size it opens with.</summary>
         public void SetZPFormSize(Size size)
@@ -289,6 +295,10 @@ namespace caltaVan.Forms
             {
                 ApplicationUtils.GlobalOptionsUpdated -= ApplicationUtilsOnGlobalOptionsUpdated;
                 _subscribedToGlobalOptions = false;
+            }
+            if (disposing)
+            {
+                DisposeChrome();
             }
             base.Dispose(disposing);
         }

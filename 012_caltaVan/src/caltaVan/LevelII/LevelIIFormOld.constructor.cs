@@ -103,7 +103,7 @@ namespace caltaVan.LevelII
             }
         }
 
-        protected override void OnAfterSetColorsOnControls()
+        public override void OnAfterSetColorsOnControls()
         {
             base.OnAfterSetColorsOnControls();
 

@@ -28,7 +28,7 @@ namespace caltaVan.Main
 		/// <summary>
 		/// Left empty so the base class color pass changes nothing on this dialog.
 		/// </summary>
-		protected override void OnAfterSetColorsOnControls()
+		public override void OnAfterSetColorsOnControls()
 		{
 		}
 

@@ -502,7 +502,7 @@ namespace caltaVan.ShortLocate
             this._Loading = false;
         }
 
-        protected override void OnAfterSetColorsOnControls()
+        public override void OnAfterSetColorsOnControls()
         {
             // Skipped in the designer, where the grids and global colors are not set up at
             // runtime.

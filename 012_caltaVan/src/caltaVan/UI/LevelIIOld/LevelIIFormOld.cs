@@ -134,7 +134,7 @@ namespace caltaVan.UI.LevelIIOld
             }
         }
 
-        protected override void OnAfterSetColorsOnControls()
+        public override void OnAfterSetColorsOnControls()
         {
             base.OnAfterSetColorsOnControls();
 

@@ -12,7 +12,7 @@ namespace caltaVan.UI.Main
 			this.SetZPFormSize(new System.Drawing.Size(286, 118));
 		}
 
-		protected override void OnAfterSetColorsOnControls() {}
+		public override void OnAfterSetColorsOnControls() {}
 
 		private void ultraButton1_Click(
 			object sender,
