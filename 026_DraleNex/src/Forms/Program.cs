@@ -10,7 +10,7 @@ namespace DraleNex.Forms {
     using caltaVan.Core;
     using caltaVan.Core.Utils;
     using caltaVan.Extensions;
-    using caltaVan.UI.CustomForms;
+    using caltaVan.UI.Main;
     using caltaVan.UI.SplashScreen;
     using Streaming;
     using System;

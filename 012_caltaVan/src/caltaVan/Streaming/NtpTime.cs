@@ -3,7 +3,7 @@ using System.Configuration;
 using System.Net;
 using System.Net.Sockets;
 
-namespace caltaVan.Core.Utils;
+namespace Streaming;
 
 /// <summary>
 /// Offset of the local clock against an NTP server (SNTP, RFC 4330). The server is the
