@@ -6,9 +6,10 @@ namespace caltaVan.DataManager
 {
     /// <summary>
     /// Process-wide state shared by the windows: the main form, the signed-in user and account,
-    /// the user's language, and the closing flags of the application.
+    /// the user's language, and the closing flags of the application. The one instance is a
+    /// service (registered by ConfigureTraderCommon) for what depends on the session.
     /// </summary>
-    public static partial class DataManager
+    public partial class DataManager
     {
         /// <summary>Culture used when no language is configured or a configured one is unknown.</summary>
         public const string DefaultLanguage = "en-029";
@@ -34,6 +35,9 @@ namespace caltaVan.DataManager
         public static bool IsClosing { get; set; }
 
         public static bool IsConnected { get; set; }
+
+        /// <summary>True when the signed-in user works in the back office (risk desk) rather than trading.</summary>
+        public bool IsBackOffice { get; set; }
 
         public static string UserName { get; set; } = string.Empty;
 

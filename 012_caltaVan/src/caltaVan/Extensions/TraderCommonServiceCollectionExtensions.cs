@@ -35,6 +35,8 @@ namespace caltaVan.Extensions
             // The program registers the dispatcher's context under its own type; windows ask for
             // the base type.
             services.AddLink<SynchronizationContext, DispatcherSynchronizationContext>();
+            services.AddSingleton<DataManager.DataManager>();
+            services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
 
             // Window registries: the WinForms windows and the [ComponentDeclaration] views of
             // this assembly. Every IComponentRegistry registration is handed to the definition

@@ -65,5 +65,5 @@ public sealed class ComponentActivationRequest
     /// <summary>
     /// The deserialized layout entry's settings, when activating a saved layout.
     /// </summary>
-    public Settings? LayoutSettings { get; init; }
+    public SettingsUtilityTools.Implementation.Settings? LayoutSettings { get; init; }
 }
