@@ -18,7 +18,7 @@ namespace caltaVan.UI.Main
     /// carries the version tag in its title, asks before the application closes, and gathers the
     /// open windows' settings into layouts.
     /// </summary>
-    public class BaseMain : Form, ISettingsManagerActions
+    public partial class BaseMain : Form, ISettingsManagerActions
     {
         /// <summary>Symbol that asks a watch list to list the open positions.</summary>
         public const string OpenPositions = "$OpenPositions";

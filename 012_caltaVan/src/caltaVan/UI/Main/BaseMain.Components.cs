@@ -1,0 +1,42 @@
+using caltaVan.Core.Component;
+using caltaVan.Forms;
+using caltaVan.Option;
+using caltaVan.SettingsUtilityTools;
+
+namespace caltaVan.UI.Main
+{
+    /// <summary>Opening windows: through the component registries, by window kind or name.</summary>
+    public partial class BaseMain
+    {
+        /// <summary>
+        /// Opens a window of the kind (or re-activates one, as the kind's overflow rule says) for the
+        /// symbol; null when the kind is unknown or no more windows of it may open.
+        /// </summary>
+        public BaseForm OpenNewWindow(TypeWindows typeWindows, string symbol = null, OptionInfo optionInfo = null, decimal positionSize = 0, bool isPaired = false) =>
+            OpenWindow(Definitions.GetComponent(typeWindows), symbol, optionInfo, positionSize, isPaired);
+
+        public BaseForm OpenNewWindow(FormTypeEnum formType, string symbol = null, OptionInfo optionInfo = null, decimal positionSize = 0, bool isPaired = false) =>
+            OpenWindow(Definitions.GetComponent(formType), symbol, optionInfo, positionSize, isPaired);
+
+        /// <summary>Opens a window by its registered name or one of its aliases.</summary>
+        public BaseForm OpenNewWindow(string name, string symbol = null) =>
+            OpenWindow(Definitions.GetComponent(name), symbol, null, 0, false);
+
+        private static IComponentDefinitionProvider Definitions => ServicesUtils.ServiceForView<IComponentDefinitionProvider>();
+
+        private BaseForm OpenWindow(IComponentDefinition definition, string symbol, OptionInfo optionInfo, decimal positionSize, bool isPaired)
+        {
+            if (definition == null) return null;
+
+            var instance = ServicesUtils.ServiceForView<IComponentInstanceProvider>().Create(definition, new ComponentActivationRequest
+            {
+                Parent = this,
+                Symbol = symbol,
+                OptionInfo = optionInfo,
+                PositionSize = positionSize,
+                IsPaired = isPaired,
+            });
+            return instance?.Host;
+        }
+    }
+}
