@@ -20,7 +20,6 @@ using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.Ticket;
 using caltaVan.UI.TimeAndSales;
 using caltaVan.Services;
-using RalvoLio.DataClient.Extensions;
 
 namespace caltaVan.Extensions
 {
@@ -34,7 +33,7 @@ namespace caltaVan.Extensions
         {
             // The program registers the dispatcher's context under its own type; windows ask for
             // the base type.
-            services.AddLink<SynchronizationContext, DispatcherSynchronizationContext>();
+            services.AddSingleton<SynchronizationContext>(provider => provider.GetRequiredService<DispatcherSynchronizationContext>());
             services.AddSingleton<DataManager.DataManager>();
             services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
 
