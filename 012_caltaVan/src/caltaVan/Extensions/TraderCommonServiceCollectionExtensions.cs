@@ -36,6 +36,7 @@ namespace caltaVan.Extensions
             services.AddSingleton<SynchronizationContext>(provider => provider.GetRequiredService<DispatcherSynchronizationContext>());
             services.AddSingleton<DataManager.DataManager>();
             services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
+            services.AddSingleton<Json.IJsonSerializer, Json.NewtonSoftJsonSerializer>();
 
             // Window registries: the WinForms windows and the [ComponentDeclaration] views of
             // this assembly. Every IComponentRegistry registration is handed to the definition
