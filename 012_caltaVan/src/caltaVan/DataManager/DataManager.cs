@@ -46,6 +46,23 @@ namespace caltaVan.DataManager
         /// <summary>The account the windows trade and show.</summary>
         public static string Account { get; set; } = string.Empty;
 
+        /// <summary>Trading status letter of the account, as the back end reports it.</summary>
+        public static string accStatus { get; set; } = string.Empty;
+
+        /// <summary>Text put before the account in window titles.</summary>
+        public static string TitleAccountPreCursor { get; set; }
+
+        /// <summary>Page of the agreement the user still has to accept, and its access token.</summary>
+        public static string AgreementWebPage { get; set; } = string.Empty;
+
+        public static string AgreementWebPageToken { get; set; } = string.Empty;
+
+        /// <summary>When true an order is sent only after the user confirms it.</summary>
+        public static bool IsConfirmOrderPlacement { get; set; } = true;
+
+        /// <summary>When true hot keys act when the key is released rather than pressed.</summary>
+        public static bool HotKeyOnKeyUp { get; set; }
+
         /// <summary>True when windows float free instead of sitting inside the main window.</summary>
         public static bool IsFloatingWindows => ApplicationUtils.GlobalConfiguration?.IsNonMdi ?? false;
 
