@@ -43,15 +43,6 @@ namespace BaseUtils
         }
 
         /// <summary>
-        /// The text of the member's [Description], or its name when it has none.
-        /// </summary>
-        public static string GetDescription(this Enum value)
-        {
-            FieldInfo field = value.GetType().GetField(value.ToString());
-            return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
-        }
-
-        /// <summary>
         /// The member the text names (case ignored); empty or unknown text gives the enum's default.
         /// </summary>
         public static T ParseEnum<T>(this string value) where T : struct, Enum
