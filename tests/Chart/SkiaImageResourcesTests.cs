@@ -29,4 +29,26 @@ public class SkiaImageResourcesTests
         Assert.Null(resources.Get(ChartImageAsset.EntryArrowTriangle).Bitmap);
         Assert.Equal(ChartRectangle.Empty, resources.Get(ChartImageAsset.EntryArrowTriangle).Rect);
     }
+
+    [Fact]
+    public void Logo_is_shrunk_into_its_box_at_half_opacity_and_kept_when_new_data_is_bad()
+    {
+        using var source = new SKBitmap(new SKImageInfo(200, 100, SKColorType.Rgba8888, SKAlphaType.Premul));
+        source.Erase(SKColors.Red);
+        byte[] png = source.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+
+        var logo = new SkiaImageHandler();
+        Assert.True(logo.IsEmpty);
+        logo.InflateImage(png);
+
+        // 200 by 100 scales by 0.25 to 50 by 25; alpha 255 becomes 255 * 128 / 255 = 128.
+        Assert.Equal(50, logo.Image.Width);
+        Assert.Equal(25, logo.Image.Height);
+        Assert.Equal(128, logo.Image.GetPixel(25, 12).Alpha);
+
+        var kept = logo.Image;
+        logo.InflateImage(new byte[] { 1, 2, 3 });
+        logo.InflateImage(null);
+        Assert.Same(kept, logo.Image);
+    }
 }
