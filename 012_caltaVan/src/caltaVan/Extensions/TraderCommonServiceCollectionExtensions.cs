@@ -53,7 +53,20 @@ namespace caltaVan.Extensions
                 .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>();
 
             // The hot key packages and their listener come with ConfigureHotkeyControls below.
-            services.AddSingleton<IHotKeyService, HotKeyService>();
+            services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>()
+                .AddSingleton<IHotKeysProvider, WinFormsHotKeysProvider>()
+                .AddSingleton<IHotKeyService, HotKeyService>();
+
+            // Linking windows by group, symbol titles and search, the shell's toolbar entries.
+            services.AddSingleton<Context.IContextMessageBus, Context.ContextMessageBus>()
+                .AddSingleton<ISymbolTitleService, SymbolTitleService>()
+                .AddSingleton<IRecentSymbolPersistenceService, RecentSymbolPersistenceService>()
+                .AddSingleton<IRecentSymbolSearchProvider, RecentSymbolSearchProvider>()
+                .AddHostedService<RecentSymbolHostedService>()
+                .AddSingleton<ILevel2BookService, Level2BookService>()
+                .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
+                .AddSingleton<UI.WinFormsColoringManager>()
+                .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
             return services
                 .ConfigureConnection()
