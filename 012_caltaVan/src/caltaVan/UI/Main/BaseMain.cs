@@ -176,12 +176,43 @@ namespace caltaVan.UI.Main
             }
         }
 
+        /// <summary>The layout file the open windows are saved to when the application closes.</summary>
+        public static string LayoutFilePath => System.IO.Path.Combine(ApplicationUtils.UserFilesFolder, "layout.tlay");
+
+        /// <summary>
+        /// Before the application closes the layout is saved, skipped or (when the user's strategy
+        /// says ask) the user is asked "Save Current Layout?"; Cancel keeps the application open.
+        /// Closing from outside (<see cref="DataManager.DataManager.ShowApplicationClosingConfirmation"/>
+        /// false) asks nothing.
+        /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!e.Cancel && e.CloseReason == CloseReason.UserClosing && DataManager.DataManager.ShowApplicationClosingConfirmation)
+            if (!e.Cancel && DataManager.DataManager.ShowApplicationClosingConfirmation)
             {
-                e.Cancel = MessageBox.Show(this, "Are you sure you want to close the application?", Text,
-                    MessageBoxButtons.YesNo, MessageBoxIcon.Question) != DialogResult.Yes;
+                var strategy = ApplicationUtils.GlobalConfiguration?.SaveLayoutStrategy ?? SaveLayoutStrategy.AskAlways;
+                bool? save = strategy switch
+                {
+                    SaveLayoutStrategy.AutoSave => true,
+                    SaveLayoutStrategy.DoNotSave => false,
+                    _ => null,
+                };
+
+                if (save is null)
+                {
+                    var dialog = new CloseDialog();
+                    new System.Windows.Interop.WindowInteropHelper(dialog) { Owner = Handle };
+                    dialog.ShowDialog();
+                    save = dialog.Result;
+                }
+
+                if (save is null)
+                {
+                    e.Cancel = true;
+                }
+                else if (save.Value)
+                {
+                    SaveSettingsForAllWindowsToFile(LayoutFilePath, LayoutVersion.Current);
+                }
             }
 
             if (!e.Cancel)
