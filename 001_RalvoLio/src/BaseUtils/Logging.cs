@@ -18,6 +18,11 @@ namespace BaseUtils
             }
         }
 
+        public static void Log(string area, string message)
+        {
+            Log("Info", area, message);
+        }
+
         public static void LogInfo(string type, string area, string message, bool flush = false)
         {
             Log(type, area, message, flush);
