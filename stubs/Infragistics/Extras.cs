@@ -245,6 +245,12 @@ namespace Infragistics.Win.UltraWinToolbars
     public enum RibbonToolSize { Default, ImageOnly, Normal, Large }
     public enum DropDownArrowStyle { Default, None, Standard, Segmented }
 
+    /// <summary>The menus' settings; the designer marks them to be written out.</summary>
+    public class MenuSettings
+    {
+        public bool ForceSerialization { get; set; }
+    }
+
     public class ToolbarSettings
     {
         public DefaultableBoolean AllowCustomize { get; set; }

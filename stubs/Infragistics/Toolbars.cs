@@ -431,6 +431,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool MdiMergeable { get; set; } = true;
 
         public ToolbarSettings ToolbarSettings { get; } = new ToolbarSettings();
+        public MenuSettings MenuSettings { get; } = new MenuSettings();
 
         public Appearance DockAreaAppearance { get; set; } = new Appearance();
 
