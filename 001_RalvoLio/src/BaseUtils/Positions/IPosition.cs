@@ -9,28 +9,28 @@ namespace BaseUtils.Positions
     /// </summary>
     public interface IPosition
     {
-        string Account { get; set; }
-        FixAccountType AccountType { get; set; }
-        string DayOvr { get; set; }
-        uint DBAccountId { get; set; }
-        long DBPositionId { get; set; }
-        long DTOptExp { get; set; }
-        decimal PriceAvg { get; set; }
-        decimal PriceClose { get; set; }
-        decimal PriceOpen { get; set; }
-        decimal PriceStrike { get; set; }
-        FixPutCall PutCall { get; set; }
-        decimal Realized { get; set; }
-        SecurityType SecurityType { get; set; }
-        decimal Shares { get; set; }
-        decimal SharesIn { get; set; }
-        decimal SharesOut { get; set; }
-        FixPositionSide Side { get; set; }
-        long Sym { get; set; }
-        string Symbol { get; set; }
-        string TradedSymbol { get; set; }
-        string RootSymbol { get; set; }
-        DateTime CreatedDate { get; set; }
-        DateTime UpdatedDate { get; set; }
+        string Account { get; }
+        FixAccountType AccountType { get; }
+        string DayOvr { get; }
+        uint DBAccountId { get; }
+        long DBPositionId { get; }
+        long DTOptExp { get; }
+        decimal PriceAvg { get; }
+        decimal PriceClose { get; }
+        decimal PriceOpen { get; }
+        decimal PriceStrike { get; }
+        FixPutCall PutCall { get; }
+        decimal Realized { get; }
+        SecurityType SecurityType { get; }
+        decimal Shares { get; }
+        decimal SharesIn { get; }
+        decimal SharesOut { get; }
+        FixPositionSide Side { get; }
+        long Sym { get; }
+        string Symbol { get; }
+        string TradedSymbol { get; }
+        string RootSymbol { get; }
+        DateTime CreatedDate { get; }
+        DateTime UpdatedDate { get; }
     }
 }
