@@ -62,9 +62,11 @@ using RalvoLio.Models.SymbolStats;
 
 using static BaseUtils.TimeConstants;
 
-using Account = RalvoLio.Models.DataClient.Types.Account;
+using Account = RalvoLio.DataClient.Types.Account;
 
 namespace RalvoLio.DataClient.Subscriptions;
+
+using Logging = BaseUtils.Logging;
 
 public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager, IProtocolEvents, IConnectionStateProvider
 {
