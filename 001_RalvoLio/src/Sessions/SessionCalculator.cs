@@ -43,7 +43,7 @@ namespace Sessions
     public class SessionCalculator : ISessionCalculator
     {
         /// <summary>
-        /// Chooses the newer calculator (<see cref="SessionCalculator2"/>) for new calculators.
+        /// Chooses the newer calculator (<see cref="BaseUtils.Sessions2.Temp.SessionCalculator2"/>) for new calculators.
         /// </summary>
         public static bool UseNewCalculator { get; set; }
 
@@ -52,7 +52,7 @@ namespace Sessions
 
         private readonly MarketSessions _sessions;
 
-        protected SessionCalculator(MarketSessions sessions)
+        protected internal SessionCalculator(MarketSessions sessions)
         {
             _sessions = sessions;
         }
@@ -70,7 +70,7 @@ namespace Sessions
             {
                 return null;
             }
-            return UseNewCalculator ? new SessionCalculator2(sessions) : new SessionCalculator(sessions);
+            return UseNewCalculator ? new BaseUtils.Sessions2.Temp.SessionCalculator2(sessions) : new SessionCalculator(sessions);
         }
 
         public double CalcCurrentSessionOld(double dateTime)
@@ -137,17 +137,6 @@ namespace Sessions
                 (day + _sessions.MarketOpen, close, SessionType.SessionStart),
                 (close, day + _sessions.PostMarketClose, SessionType.PostSessionStart),
             };
-        }
-    }
-
-    /// <summary>
-    /// The calculator made while <see cref="SessionCalculator.UseNewCalculator"/> is on; the
-    /// charts draw with their newer path when their bars come from one.
-    /// </summary>
-    public class SessionCalculator2 : SessionCalculator
-    {
-        public SessionCalculator2(MarketSessions sessions) : base(sessions)
-        {
         }
     }
 }
