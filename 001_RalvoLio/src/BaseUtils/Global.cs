@@ -34,5 +34,10 @@ namespace BaseUtils
         }
 
         public static HighPerformanceTime Time { get; } = new HighPerformanceTime();
+
+        /// <summary>
+        /// The environment the program was deployed for, as the start-up reads it from the settings.
+        /// </summary>
+        public static string DeployEnvironment { get; set; }
     }
 }

@@ -13,6 +13,22 @@ namespace BaseUtils
         }
 
         /// <summary>
+        /// The ratio of two whole counts, 0 when the divisor is 0.
+        /// </summary>
+        public static double SafeDiv(long numerator, long denominator)
+        {
+            return denominator == 0L ? 0d : (double)numerator / denominator;
+        }
+
+        /// <summary>
+        /// Division that gives 0 instead of throwing when the divisor is 0.
+        /// </summary>
+        public static decimal SafeDiv(this decimal numerator, decimal denominator)
+        {
+            return denominator == 0m ? 0m : numerator / denominator;
+        }
+
+        /// <summary>
         /// The whole part, cut toward zero: 2.9 gives 2, -0.5 gives 0.
         /// </summary>
         public static int Trunc(double value)
