@@ -51,6 +51,25 @@ namespace BaseUtils
         }
 
         /// <summary>
+        /// The members the names stand for (case ignored), in order; names of no member are skipped.
+        /// </summary>
+        public static IReadOnlyCollection<T> AsEnumValues<T>(this IEnumerable<string> names) where T : struct, Enum
+        {
+            List<T> values = new List<T>();
+            if (names != null)
+            {
+                foreach (string name in names)
+                {
+                    if (Enum.TryParse(name, true, out T value))
+                    {
+                        values.Add(value);
+                    }
+                }
+            }
+            return values;
+        }
+
+        /// <summary>
         /// The text of the member's [Description], or its name when it has none; a value that
         /// names no member gives its number.
         /// </summary>
