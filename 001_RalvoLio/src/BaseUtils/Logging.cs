@@ -18,6 +18,14 @@ namespace BaseUtils
             }
         }
 
+        /// <summary>
+        /// An information line of the area.
+        /// </summary>
+        public static void Log(string area, string message)
+        {
+            Log("Info", area, message);
+        }
+
         public static void LogInfo(string type, string area, string message, bool flush = false)
         {
             Log(type, area, message, flush);

@@ -68,6 +68,11 @@ namespace BaseUtils
 
     public static class StringExtensions
     {
+        public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
         /// <summary>
         /// The enum member the text names; text that names none throws.
         /// </summary>

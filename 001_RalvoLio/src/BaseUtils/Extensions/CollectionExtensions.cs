@@ -4,6 +4,22 @@ namespace BaseUtils.Extensions
 {
     public static class CollectionExtensions
     {
+        public static bool IsNullOrEmpty<T>(this IEnumerable<T> items)
+        {
+            if (items == null)
+            {
+                return true;
+            }
+            if (items is IReadOnlyCollection<T> collection)
+            {
+                return collection.Count == 0;
+            }
+            using (IEnumerator<T> enumerator = items.GetEnumerator())
+            {
+                return !enumerator.MoveNext();
+            }
+        }
+
         /// <summary>
         /// Adds each item in turn, as List.AddRange does, to any collection (sets keep one of each).
         /// </summary>
