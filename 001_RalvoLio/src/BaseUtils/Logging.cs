@@ -18,6 +18,9 @@ namespace BaseUtils
             }
         }
 
+        /// <summary>
+        /// An information line of the area.
+        /// </summary>
         public static void Log(string area, string message)
         {
             Log("Info", area, message);
