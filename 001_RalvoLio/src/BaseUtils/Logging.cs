@@ -59,5 +59,25 @@ namespace BaseUtils
             }
             Log("Exception", ex.GetType().Name, (message == null ? string.Empty : message + " ") + ex.Message + Environment.NewLine + ex.StackTrace, true);
         }
+
+        /// <summary>Where the log lines go.</summary>
+        public static class LoggingIntf
+        {
+            /// <summary>
+            /// The file of the first trace listener that writes to a file, or null when the log
+            /// goes to no file.
+            /// </summary>
+            public static string LastWrittenFileName()
+            {
+                foreach (TraceListener listener in Trace.Listeners)
+                {
+                    if (listener is TextWriterTraceListener { Writer: System.IO.StreamWriter { BaseStream: System.IO.FileStream file } })
+                    {
+                        return file.Name;
+                    }
+                }
+                return null;
+            }
+        }
     }
 }
