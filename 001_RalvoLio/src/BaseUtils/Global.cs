@@ -38,6 +38,6 @@ namespace BaseUtils
         /// <summary>
         /// The environment the program was deployed for, as the start-up reads it from the settings.
         /// </summary>
-        public static string DeployEnvironment { get; set; }
+        public static RalvoLio.Logging.LogEnvironment DeployEnvironment { get; set; } = RalvoLio.Logging.LogEnvironment.Prod;
     }
 }

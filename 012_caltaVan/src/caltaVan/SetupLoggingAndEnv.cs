@@ -1,23 +1,22 @@
 using System;
 using System.IO;
 using BaseUtils;
+using RalvoLio.Logging;
 
 namespace caltaVan
 {
     /// <summary>
     /// Sets the process environment the program runs in before logging starts: the deploy
-    /// environment (application setting "DeployEnvironment", default "Production") and the folder
+    /// environment (application setting "DeployEnvironment": Dev, UAT, QA or Prod, default Prod) and the folder
     /// of the user's files under the user's application data. Calling it again gives the same
     /// result.
     /// </summary>
     public static class SetupLoggingAndEnv
     {
-        public const string DefaultDeployEnvironment = "Production";
-
         public static void ConfigureEnvironment(string platformName)
         {
-            var environment = ConfigUtils.GetConfigString("DeployEnvironment", DefaultDeployEnvironment);
-            Global.DeployEnvironment = string.IsNullOrWhiteSpace(environment) ? DefaultDeployEnvironment : environment.Trim();
+            var environment = ConfigUtils.GetConfigString("DeployEnvironment", nameof(LogEnvironment.Prod));
+            Global.DeployEnvironment = Enum.TryParse(environment?.Trim(), true, out LogEnvironment parsed) ? parsed : LogEnvironment.Prod;
 
             var userFiles = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), platformName);
             Directory.CreateDirectory(userFiles);
