@@ -29,3 +29,18 @@ namespace lib.info
         public DataTable dataSource;
     }
 }
+
+namespace lib.info
+{
+    /// <summary>A request of the caller's own kind, passed through to a router.</summary>
+    [System.Serializable]
+    public class CustomRequest
+    {
+    }
+
+    /// <summary>A router's answer to a CustomRequest.</summary>
+    [System.Serializable]
+    public class CustomReply
+    {
+    }
+}

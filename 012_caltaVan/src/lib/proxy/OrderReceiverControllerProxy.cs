@@ -1,7 +1,5 @@
 using System;
-using lib.configuration;
 using lib.info;
-using lib.mtsdb;
 using lib.remote;
 using lib.service;
 using lib.util;

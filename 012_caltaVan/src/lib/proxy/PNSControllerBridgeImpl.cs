@@ -1,6 +1,4 @@
-using lib.configuration;
 using lib.info;
-using lib.mtsdb;
 using lib.remote;
 using lib.service;
 using lib.util;
