@@ -3,7 +3,6 @@ using dbo;
 using lib.remote;
 using lib.service;
 using lib.util;
-using lib.util.serialize;
 
 namespace lib.proxy {
 /// <summary>

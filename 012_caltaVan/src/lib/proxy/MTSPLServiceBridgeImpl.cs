@@ -5,7 +5,6 @@ using INSTANT.Library.Security;
 using lib.remote;
 using lib.service;
 using lib.util;
-using lib.util.log;
 using lib.info;
 
 namespace lib.proxy {

@@ -2,9 +2,7 @@ using lib.info;
 using lib.util;
 using lib.remote;
 using lib.service;
-using lib.serversrv.hvl;
 
-using obmeno.klmne.communication;
 using obmeno.info;
 
 

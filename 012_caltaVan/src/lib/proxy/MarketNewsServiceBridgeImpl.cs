@@ -4,7 +4,6 @@ using INSTANT.Library.Security;
 using lib.remote;
 using lib.service;
 using lib.util;
-using lib.util.log;
 
 namespace lib.proxy
 {

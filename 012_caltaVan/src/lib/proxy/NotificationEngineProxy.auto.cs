@@ -1,4 +1,3 @@
-using obmeno.cqs.order.model;
 using obmeno.hkex.oapi;
 using obmeno.order;
 using obmeno.pricefeed;

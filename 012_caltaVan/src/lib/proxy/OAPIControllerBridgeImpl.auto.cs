@@ -1,6 +1,5 @@
 #pragma warning disable 618
 using System.Data;
-using obmeno.cqs.order.model;
 using obmeno.hkex.oapi;
 using obmeno.order;
 using obmeno.pricefeed;

@@ -1,7 +1,6 @@
 #pragma warning disable 618
 using System;
 using System.Data;
-using obmeno.cqs.order.model;
 using obmeno.hkex.oapi;
 using obmeno.order;
 using obmeno.pricefeed;

@@ -1,7 +1,6 @@
 using System;
 using lib.util;
 using lib.info;
-using lib.source;
 using obmeno.order;
 
 namespace lib.proxy {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using lib.data;
-using lib.message;
 using lib.service;
 using lib.streaming;
 using lib.util;

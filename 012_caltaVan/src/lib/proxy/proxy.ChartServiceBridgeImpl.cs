@@ -5,17 +5,9 @@ using obmeno.order;
 
 using lib.util;
 using lib.info;
-using lib.thread;
 using lib.service;
 using obmeno.pricefeed;
-using lib.cache;
-using lib.database;
-using obmeno.runner.order;
 using lib.exception;
-using lib.compress;
-using lib.generic.collection;
-using lib.commandrouter;
-using lib.encrypt;
 namespace lib.proxy
 {
 	/// <summary>
