@@ -18,7 +18,17 @@ namespace lib.data
             values[a_name] = a_value ?? DBNull.Value;
         }
 
-        public object this[string a_name] => values.TryGetValue(a_name, out var value) ? value : null;
+        /// <summary>The value under the name; a missing name and a database null read as null.</summary>
+        public object this[string a_name] => values.TryGetValue(a_name, out var value) && value != DBNull.Value ? value : null;
+
+        /// <summary>A parameter row holding each column of the data row under its name.</summary>
+        public static ParameterRow createParameterRow(DataRow a_row)
+        {
+            var row = new ParameterRow();
+            foreach (DataColumn column in a_row.Table.Columns)
+                row.addParameter(column.ColumnName, a_row[column]);
+            return row;
+        }
     }
 
     /// <summary>

@@ -1,6 +1,4 @@
 using obmeno.order;
-using lib.util.msg;
-using obmeno.db;
 
 namespace obmeno.order {
 	/// <summary>

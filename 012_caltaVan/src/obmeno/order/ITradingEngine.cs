@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections;
 using lib.util;
-using obmeno.db;
 using obmeno.order;
 using obmeno.pricefeed;
 using obmeno.streaming;
