@@ -9,10 +9,25 @@ namespace obmeno.order {
 
         private ordersDataTable tableorders;
 
+        private global::System.Data.DataTable tableexecuted_trades;
+
         public DSOrders() {
             this.DataSetName = "DSOrders";
             this.tableorders = new ordersDataTable();
             base.Tables.Add(this.tableorders);
+            // The trades an execution action carries: id, price, quantity and charge of each.
+            this.tableexecuted_trades = new global::System.Data.DataTable("executed_trades");
+            this.tableexecuted_trades.Columns.Add("trade_id", typeof(string));
+            this.tableexecuted_trades.Columns.Add("price", typeof(decimal));
+            this.tableexecuted_trades.Columns.Add("qty", typeof(decimal));
+            this.tableexecuted_trades.Columns.Add("charge", typeof(decimal));
+            base.Tables.Add(this.tableexecuted_trades);
+        }
+
+        public global::System.Data.DataTable executed_trades {
+            get {
+                return this.tableexecuted_trades;
+            }
         }
 
         public ordersDataTable orders {
@@ -178,6 +193,13 @@ namespace obmeno.order {
             public global::System.Data.DataColumn outstand_qtyColumn => this.columnoutstand_qty;
             public global::System.Data.DataColumn outstand_chargeColumn => this.columnoutstand_charge;
             public global::System.Data.DataColumn dealer_userColumn => this.columndealer_user;
+            public global::System.Data.DataColumn product_idColumn => this.columnproduct_id;
+            public global::System.Data.DataColumn order_statusColumn => this.columnorder_status;
+            public global::System.Data.DataColumn input_channelColumn => this.columninput_channel;
+            public global::System.Data.DataColumn exchange_codeColumn => this.columnexchange_code;
+            public global::System.Data.DataColumn create_userColumn => this.columncreate_user;
+            public global::System.Data.DataColumn client_acc_idColumn => this.columnclient_acc_id;
+            public global::System.Data.DataColumn ae_codeColumn => this.columnae_code;
         }
 
         public partial class ordersRow {
@@ -198,6 +220,104 @@ namespace obmeno.order {
 
             public bool Isdealer_userNull() {
                 return this.IsNull(this.tableorders.dealer_userColumn);
+            }
+
+            public string ae_code {
+                get {
+                    try {
+                        return ((string)(this[this.tableorders.ae_codeColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'ae_code\' in table \'orders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableorders.ae_codeColumn] = value;
+                }
+            }
+
+            public string client_acc_id {
+                get {
+                    try {
+                        return ((string)(this[this.tableorders.client_acc_idColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'client_acc_id\' in table \'orders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableorders.client_acc_idColumn] = value;
+                }
+            }
+
+            public string create_user {
+                get {
+                    try {
+                        return ((string)(this[this.tableorders.create_userColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'create_user\' in table \'orders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableorders.create_userColumn] = value;
+                }
+            }
+
+            public string exchange_code {
+                get {
+                    try {
+                        return ((string)(this[this.tableorders.exchange_codeColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'exchange_code\' in table \'orders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableorders.exchange_codeColumn] = value;
+                }
+            }
+
+            public string input_channel {
+                get {
+                    try {
+                        return ((string)(this[this.tableorders.input_channelColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'input_channel\' in table \'orders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableorders.input_channelColumn] = value;
+                }
+            }
+
+            public string order_status {
+                get {
+                    try {
+                        return ((string)(this[this.tableorders.order_statusColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'order_status\' in table \'orders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableorders.order_statusColumn] = value;
+                }
+            }
+
+            public string product_id {
+                get {
+                    try {
+                        return ((string)(this[this.tableorders.product_idColumn]));
+                    }
+                    catch (global::System.InvalidCastException e) {
+                        throw new global::System.Data.StrongTypingException("The value for column \'product_id\' in table \'orders\' is DBNull.", e);
+                    }
+                }
+                set {
+                    this[this.tableorders.product_idColumn] = value;
+                }
             }
         }
 
