@@ -1,5 +1,4 @@
 using System.Data;
-using obmeno.util;
 using obmeno.order;
 using lib.util;
 using obmeno.pricefeed;

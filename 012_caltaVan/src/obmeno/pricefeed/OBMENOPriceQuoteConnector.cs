@@ -11,9 +11,7 @@ using System.Threading;
 using System.Net.Sockets;
 
 using lib.util;
-using lib.value;
 using lib.streaming;
-using obmeno.dao;
 using obmeno.info;
 
 namespace obmeno.pricefeed

@@ -4,7 +4,6 @@ using System.Data;
 using lib.streaming;
 using lib.data;
 using lib.util;
-using lib.connect;
 
 using obmeno.order;
 
