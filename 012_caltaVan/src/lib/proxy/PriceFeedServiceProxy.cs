@@ -7,10 +7,6 @@ namespace lib.proxy {
 	using lib.util;
 	using lib.info;
 	using lib.service;
-	using lib.io;
-	using lib.thread;
-	using lib.drm;
-	using lib.db;
 	using lib.remote;
 	
 	using Dapfor = global::Dapfor.Library;
