@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using Dapfor.Net.Data;
-using lib.log;
 using lib.util;
-using obmeno.common.mtsconnect;
 using SolaceSystems.Solclient.Messaging.Cache;
 
 namespace obmeno.common.DapforBusinessData

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Dapfor.Net.Data;
-using obmeno.common.mtsconnect;
 using System.ComponentModel;
 using lib.util;
 
