@@ -102,7 +102,12 @@ public class PortfolioManager : IPortfolioAccountProvider, INotifyPropertyChange
             return;
         }
 
-        bool added = false;
+        lock (_lock)
+        {
+            if (_accounts.ContainsKey(account.AccountNumber))
+                return;
+        }
+
         AccountListChanging?.Invoke(this, EventArgs.Empty);
         lock (_lock)
         {
@@ -110,15 +115,11 @@ public class PortfolioManager : IPortfolioAccountProvider, INotifyPropertyChange
             {
                 _accounts.Add(account.AccountNumber, new PortfolioAccount(this, account));
                 _order.Add(account.AccountNumber);
-                added = true;
             }
         }
 
-        if (added)
-        {
-            AccountListChanged?.Invoke(this, EventArgs.Empty);
-            OnPropertyChanged(nameof(AllAccounts));
-        }
+        AccountListChanged?.Invoke(this, EventArgs.Empty);
+        OnPropertyChanged(nameof(AllAccounts));
     }
 
     public void ProcessBuyingPower(IAccount account, ItemSequence itemSequence = ItemSequence.New)
@@ -170,6 +171,12 @@ public class PortfolioManager : IPortfolioAccountProvider, INotifyPropertyChange
     {
         PortfolioAccount? removed;
         bool wasCurrent;
+        lock (_lock)
+        {
+            if (!_accounts.ContainsKey(accountNumber))
+                return;
+        }
+
         AccountListChanging?.Invoke(this, EventArgs.Empty);
         lock (_lock)
         {
