@@ -1,9 +1,6 @@
 using BaseUtils;
 using DevExpress.DataProcessing;
 using caltaVan.Core;
-using caltaVan.DataManager.Extenders;
-using caltaVan.Processors;
-using caltaVan.Sources;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
