@@ -9,5 +9,16 @@ public enum ColumnType
     Time,
     Numeric,
     NumericChange,
-    NumericPctChange
+    NumericPctChange,
+    Default,
+    Humanize,
+    Enum,
+    Number,
+    Symbol,
+    TakenTime,
+    Integer,
+    Int,
+    Double,
+    Decimal,
+    DateTime
 }
