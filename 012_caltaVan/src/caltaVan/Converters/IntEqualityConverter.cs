@@ -26,7 +26,7 @@ public sealed class IntEqualityConverter : IValueConverter
         if (value is bool and true && TryParseParameter(parameter, out var compareValue))
             return compareValue;
 
-        return Binding.DoNothing;
+        return System.Windows.Data.Binding.DoNothing;
     }
 
     private static bool TryParseParameter(object? parameter, out int compareValue)

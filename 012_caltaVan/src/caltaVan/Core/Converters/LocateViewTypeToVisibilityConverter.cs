@@ -23,5 +23,5 @@ public class LocateViewTypeToVisibilityConverter : IValueConverter
     /// <summary>
     /// DoNothing leaves the source untouched if a two-way binding writes back.
     /// </summary>
-    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;
+    public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => System.Windows.Data.Binding.DoNothing;
 }

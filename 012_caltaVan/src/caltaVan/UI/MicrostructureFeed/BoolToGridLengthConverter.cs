@@ -34,5 +34,5 @@ public sealed class BoolToGridLengthConverter : IValueConverter
    /// <summary>
    /// One-way only: changes from the target never reach the source.
    /// </summary>
-   public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => Binding.DoNothing;
+   public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture) => System.Windows.Data.Binding.DoNothing;
 }
