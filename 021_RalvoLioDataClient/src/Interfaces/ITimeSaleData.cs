@@ -1,6 +1,7 @@
+using RalvoLio.DataClient.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
 
-namespace RalvoLio.DataClient.Interfaces
+namespace BaseUtils.Markets
 {
     /// <summary>
     /// Time-and-sales record; the new Symbol hides the inherited one and is settable.
@@ -15,7 +16,7 @@ namespace RalvoLio.DataClient.Interfaces
         char PriceType { get; set; }
         string ConditionFlag { get; set; }
         string TradeFlag { get; set; }
-        TickType TickType { get; set; }
+        TradeTickType TickType { get; set; }
         /// <summary>
         /// Redeclared with "new" so the setter is available; both members resolve to the same name
         /// through this interface.
