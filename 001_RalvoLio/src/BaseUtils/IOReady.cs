@@ -67,7 +67,7 @@ namespace BaseUtils
             {
                 foreach (FieldInfo field in current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsDefined(typeof(CompilerGeneratedAttribute), false))
+                    if (field.IsDefined(typeof(CompilerGeneratedAttribute), false) || field.IsDefined(typeof(IOExcludeAttribute), false))
                     {
                         continue;
                     }
@@ -188,18 +188,24 @@ namespace BaseUtils
             m_String = value;
         }
 
-        public int VirtualReadData(byte[] buffer, int offset)
+        /// <summary>
+        /// Reads the field from buffer at offset into the field's bytes from index start on.
+        /// </summary>
+        public int VirtualReadData(byte[] buffer, int offset, int start = 0)
         {
-            Buffer.BlockCopy(buffer, offset, m_Bytes, 0, m_Bytes.Length);
+            Buffer.BlockCopy(buffer, offset, m_Bytes, start, m_Bytes.Length - start);
             int length = Array.IndexOf(m_Bytes, (byte)0);
             m_String = Encoding.ASCII.GetString(m_Bytes, 0, length < 0 ? m_Bytes.Length : length);
-            return m_Bytes.Length;
+            return m_Bytes.Length - start;
         }
 
-        public int VirtualWriteData(byte[] buffer, int offset)
+        /// <summary>
+        /// Writes the field's bytes from index start on to buffer at offset.
+        /// </summary>
+        public int VirtualWriteData(byte[] buffer, int offset, int start = 0)
         {
-            Buffer.BlockCopy(m_Bytes, 0, buffer, offset, m_Bytes.Length);
-            return m_Bytes.Length;
+            Buffer.BlockCopy(m_Bytes, start, buffer, offset, m_Bytes.Length - start);
+            return m_Bytes.Length - start;
         }
 
         public override string ToString()
