@@ -9,6 +9,10 @@ namespace MktDataProtocol
 {
 	public class OMSOrder : Header, IOMSOrder
 	{
+		// The header's Instructions and MsgType fields, as the order interfaces ask for them.
+		byte RalvoLio.Models.DataClient.Interfaces.IBaseOrder.Instructions { get => Instructions; set => Instructions = value; }
+		MessageType IOMSOrder.MsgType => MsgType;
+
 		public OMSOrder()
 			: base(_IOSize, MessageType.OMSorder)
 		{

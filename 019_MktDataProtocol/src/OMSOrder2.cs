@@ -17,6 +17,10 @@ namespace MktDataProtocol
     /// </summary>
     public class OMSOrder2 : Header, IOMSOrder
     {
+        // The header's Instructions and MsgType fields, as the order interfaces ask for them.
+        byte IBaseOrder.Instructions { get => Instructions; set => Instructions = value; }
+        MessageType IOMSOrder.MsgType => MsgType;
+
         /// <summary>
         /// Default construction tags the message as an order response.
         /// </summary>

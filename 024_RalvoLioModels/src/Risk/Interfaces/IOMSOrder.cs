@@ -1,6 +1,7 @@
 using System;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.DataClient.Types;
 
 
 namespace RalvoLio.Models.Risk.Interfaces
@@ -16,6 +17,11 @@ namespace RalvoLio.Models.Risk.Interfaces
         /// </summary>
         [System.Runtime.Serialization.IgnoreDataMember]
         object RiskServerAccountInterfaceObj { get; set; }
+
+        /// <summary>
+        /// The message type the order came as (new or update); a copy takes it over.
+        /// </summary>
+        MessageType MsgType { get; }
 
         long OrderId { get; set; }
         string UserName { get; set; }
