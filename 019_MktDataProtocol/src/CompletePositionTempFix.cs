@@ -7,7 +7,6 @@ using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
-using IMessage = RalvoLio.DataClient.Interfaces.IMessage;
 using RalvoLio.Models.Risk.Interfaces;
 using SecurityType = BaseUtils.Markets.SecurityType;
 

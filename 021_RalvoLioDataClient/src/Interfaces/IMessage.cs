@@ -1,6 +1,6 @@
 using RalvoLio.Models.DataClient.Types;
 
-namespace RalvoLio.DataClient.Interfaces
+namespace MktDataProtocol
 {
     /// <summary>
     /// The header common to every protocol message: its length, type and symbol code.

@@ -1,4 +1,4 @@
-namespace RalvoLio.DataClient.Interfaces
+namespace MktDataProtocol
 {
     /// <summary>
     /// Receives parsed messages. The status comes back through the out parameter.

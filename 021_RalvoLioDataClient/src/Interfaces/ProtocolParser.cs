@@ -1,6 +1,6 @@
 using RalvoLio.DataClient.Subscriptions;
 
-namespace RalvoLio.DataClient.Interfaces
+namespace MktDataProtocol
 {
     /// <summary>
     /// Which direction of the link a parser handles.
