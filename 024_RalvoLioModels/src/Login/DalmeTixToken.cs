@@ -4,6 +4,7 @@ using Newtonsoft.Json;
 using System.Net;
 
 namespace RalvoLio.Models.Login;
+using Logging = BaseUtils.Logging;
 
 /// <remarks>
 /// This class needs to be thread safe.  It'll probably be used

@@ -66,6 +66,10 @@ namespace BaseUtils.RestHelpers
         ResponseStatus ResponseStatus { get; }
         string Content { get; }
         string ErrorMessage { get; }
+        /// <summary>
+        /// The error the service sent in the body of a failed answer; null when none could be read.
+        /// </summary>
+        ResponseError Error { get; }
     }
 
     internal class RestResult<T> : IResponse<T>
@@ -77,6 +81,7 @@ namespace BaseUtils.RestHelpers
         public ResponseStatus ResponseStatus { get; set; }
         public string Content { get; set; }
         public string ErrorMessage { get; set; }
+        public ResponseError Error { get; set; }
     }
 
     /// <summary>
@@ -186,6 +191,16 @@ namespace BaseUtils.RestHelpers
                         result.IsSuccessful = false;
                         result.ErrorMessage = ex.Message;
                     }
+                }
+            }
+            if (!result.IsSuccessful && !string.IsNullOrEmpty(response.Content))
+            {
+                try
+                {
+                    result.Error = JsonConvert.DeserializeObject<ResponseError>(response.Content);
+                }
+                catch (JsonException)
+                {
                 }
             }
             return result;
