@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
 using BaseUtils;
 using CybeVio.ChartControl.ChartRenderer;
-using CybeVio.ChartControl.Sessions;
+
 using CybeVio.Configuration;
 using CybeVio.Extensions;
 using CybeVio.Interfaces;

@@ -5,7 +5,7 @@ using RalvoLio.Models.Charts;
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.DAL;
 using CybeVio.Data;
-using Sessions = CybeVio.DAL.Sessions;
+
 using CybeVio.Interfaces;
 using LogUtility;
 using BaseUtils;

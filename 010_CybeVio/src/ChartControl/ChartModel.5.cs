@@ -404,12 +404,6 @@ namespace CybeVio.ChartControl
         public decimal OrdersMaxPrice { get; set; }
         public decimal OrdersMinPrice { get; set; }
 
-        private static bool IsLabelsDebugOn { get; } =
-#if DEBUG
-            false;
-#else
-            false;
-#endif
         private int FindFirstVisible(double datetime)
         {
             var maxToShow = Profile.MaxOrdersToRender;

@@ -8,7 +8,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 
 using CybeVio.ChartControl.ChartRenderer;
-using CybeVio.ChartControl.DrawingContext;
+
 using CybeVio.ChartControl.Renderer;
 using CybeVio.transport;
 using CybeVio.xaxis;

@@ -53,13 +53,14 @@ public class SkiaCache
 
     private static void RegisterEmbeddedTypeface(string resourceName, string fontName)
     {
-        using Stream? stream = typeof(ChartModel).Assembly.GetManifestResourceStream(resourceName);
+        using Stream? stream = typeof(ChartAxis).Assembly.GetManifestResourceStream(resourceName);
 
         if (stream == null)
         {
-            // Throwing here fails the static constructor, so every later use of SkiaCache throws
-            // TypeInitializationException.
-            throw new InvalidOperationException("Font resource not found: " + resourceName);
+            // A font that does not ship is not registered: CreateFont then takes the system
+            // typeface of the same name through SKTypeface.FromFamilyName.
+            Logging.Log("SkiaCache", "Font resource not found: " + resourceName);
+            return;
         }
 
         SKTypeface typeface = SKTypeface.FromStream(stream)
