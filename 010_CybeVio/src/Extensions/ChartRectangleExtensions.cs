@@ -7,6 +7,16 @@ namespace CybeVio.Extensions
 {
     public static class ChartRectangleExtensions
     {
+        /// <summary>
+        /// True when the rectangles overlap or come closer than the margins: with a margin of 2, a
+        /// rectangle whose top is 2 below the other's bottom no longer intersects, 1 below still does.
+        /// </summary>
+        public static bool IntersectsWith(this ChartRectangle chartRectangle, ChartRectangle other, int marginX, int marginY)
+        {
+            return other.Left < chartRectangle.Right + marginX && chartRectangle.Left - marginX < other.Right
+                && other.Top < chartRectangle.Bottom + marginY && chartRectangle.Top - marginY < other.Bottom;
+        }
+
         public static bool Contains(this ChartRectangle chartRectangle, ChartPoint point, int tolerance)
         {
             // Rejecting a negative value avoids the uint cast turning it into a huge tolerance.

@@ -492,6 +492,10 @@ namespace CybeVio.WinControl.ChartRenderer.Winforms {
             Canvas.SetClip(rect1);
         }
 
+        public int RemainingTimeVerticalOffsetPx { get; set; }
+
+        public int AxisLabelVerticalOffsetPx { get; set; }
+
         public IChartCanvasState Save() {
             // The state wraps this canvas, and Restore only accepts states of that type.
             return new WinChartCanvasState(this);

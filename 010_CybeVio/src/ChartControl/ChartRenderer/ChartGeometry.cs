@@ -73,6 +73,8 @@ namespace CybeVio.ChartControl.ChartRenderer
 
         public float Width { get; set; }
         public float Height { get; set; }
+
+        public bool IsEmpty => Width == 0 && Height == 0;
     }
 
     public struct ChartRectangle : IEquatable<ChartRectangle>
@@ -107,6 +109,19 @@ namespace CybeVio.ChartControl.ChartRenderer
         public bool Contains(ChartPoint point) => X <= point.X && point.X < Right && Y <= point.Y && point.Y < Bottom;
 
         public bool Contains(int x, int y) => Contains(new ChartPoint(x, y));
+
+        /// <summary>
+        /// True for a rectangle equal to Empty: position and size all 0.
+        /// </summary>
+        public bool IsEmpty => this == Empty;
+
+        public ChartSizeF Size => new ChartSizeF(Width, Height);
+
+        public void Offset(int dx, int dy)
+        {
+            X += dx;
+            Y += dy;
+        }
 
         public bool Equals(ChartRectangle other) => X == other.X && Y == other.Y && Width == other.Width && Height == other.Height;
         public override bool Equals(object obj) => obj is ChartRectangle other && Equals(other);

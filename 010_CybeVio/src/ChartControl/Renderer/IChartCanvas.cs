@@ -9,6 +9,13 @@ namespace CybeVio.ChartControl.Renderer
     /// </summary>
     public interface IChartCanvas
     {
+        /// <summary>
+        /// Pixels added to the y of the remaining-candle-time text and of the axis labels, so
+        /// each surface can line its text up with the GDI drawing.
+        /// </summary>
+        int RemainingTimeVerticalOffsetPx { get; }
+        int AxisLabelVerticalOffsetPx { get; }
+
         void Clear(ChartColor color);
         void Flush();
 
