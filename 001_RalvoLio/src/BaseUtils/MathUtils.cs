@@ -45,7 +45,7 @@ namespace BaseUtils
         }
     }
 
-    public static class DateTimeExtensions
+    public static partial class DateTimeExtensions
     {
         /// <summary>
         /// Milliseconds since 1970-01-01 UTC; the date is taken as UTC.

@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using RestSharp;
+using BaseUtils.Results;
 
 namespace BaseUtils.RestHelpers
 {
@@ -70,18 +71,10 @@ namespace BaseUtils.RestHelpers
         /// The error the service sent in the body of a failed answer; null when none could be read.
         /// </summary>
         ResponseError Error { get; }
-    }
-
-    internal class RestResult<T> : IResponse<T>
-    {
-        public T Result { get; set; }
-        public bool IsSuccessful { get; set; }
-        public HttpStatusCode StatusCode { get; set; }
-        public string StatusDescription { get; set; }
-        public ResponseStatus ResponseStatus { get; set; }
-        public string Content { get; set; }
-        public string ErrorMessage { get; set; }
-        public ResponseError Error { get; set; }
+        /// <summary>
+        /// The RestSharp answer the call gave, as it came.
+        /// </summary>
+        RestResponse RawResponse { get; }
     }
 
     /// <summary>
@@ -158,8 +151,9 @@ namespace BaseUtils.RestHelpers
                 request.AddStringBody(body as string ?? JsonConvert.SerializeObject(body), ContentType.Json);
             }
             RestResponse response = await client.ExecuteAsync(request, cancellationToken).ConfigureAwait(false);
-            RestResult<T> result = new RestResult<T>
+            Response<T> result = new Response<T>
             {
+                RawResponse = response,
                 StatusCode = response.StatusCode,
                 StatusDescription = response.StatusDescription,
                 Content = response.Content,
