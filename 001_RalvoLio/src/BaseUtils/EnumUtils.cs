@@ -82,5 +82,13 @@ namespace BaseUtils
             FieldInfo field = value.GetType().GetField(value.ToString());
             return field?.GetCustomAttribute<DescriptionAttribute>()?.Description ?? value.ToString();
         }
+
+        /// <summary>
+        /// The member's name (its number when it names none).
+        /// </summary>
+        public static string AsString(this Enum value)
+        {
+            return value.ToString();
+        }
     }
 }

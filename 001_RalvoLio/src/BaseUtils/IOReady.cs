@@ -143,6 +143,32 @@ namespace BaseUtils
         public static int WriteMember(byte[] buffer, int offset, ulong value) { BitConverter.TryWriteBytes(buffer.AsSpan(offset), value); return 8; }
         public static int WriteMember(byte[] buffer, int offset, double value) { BitConverter.TryWriteBytes(buffer.AsSpan(offset), value); return 8; }
         public static int WriteMember(byte[] buffer, int offset, DateTime value) { BitConverter.TryWriteBytes(buffer.AsSpan(offset), value.Ticks); return 8; }
+
+        /// <summary>
+        /// Fills the whole array element by element; returns the bytes read (4 per element).
+        /// </summary>
+        public static int ReadMember(byte[] buffer, int offset, int[] values)
+        {
+            int read = 0;
+            for (int i = 0; i < values.Length; i++)
+            {
+                read += ReadMember(buffer, offset + read, out values[i]);
+            }
+            return read;
+        }
+
+        /// <summary>
+        /// Writes the whole array element by element; returns the bytes written (4 per element).
+        /// </summary>
+        public static int WriteMember(byte[] buffer, int offset, int[] values)
+        {
+            int written = 0;
+            foreach (int value in values)
+            {
+                written += WriteMember(buffer, offset + written, value);
+            }
+            return written;
+        }
     }
 
     /// <summary>

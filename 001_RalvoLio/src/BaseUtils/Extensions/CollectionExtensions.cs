@@ -30,5 +30,13 @@ namespace BaseUtils.Extensions
                 collection.Add(item);
             }
         }
+
+        /// <summary>
+        /// The value of the key, or the type's default when the key is absent.
+        /// </summary>
+        public static TValue ValueOf<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
+        {
+            return dictionary.TryGetValue(key, out TValue value) ? value : default;
+        }
     }
 }
