@@ -32,6 +32,19 @@ namespace BaseUtils.Extensions
         }
 
         /// <summary>
+        /// Puts <paramref name="newItem"/> where <paramref name="oldItem"/> stands (its first
+        /// place); a list without it is left as it is.
+        /// </summary>
+        public static void Replace<T>(this IList<T> list, T oldItem, T newItem)
+        {
+            int index = list.IndexOf(oldItem);
+            if (index >= 0)
+            {
+                list[index] = newItem;
+            }
+        }
+
+        /// <summary>
         /// The value of the key, or the type's default when the key is absent.
         /// </summary>
         public static TValue ValueOf<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)
