@@ -14,6 +14,7 @@ namespace BaseUtils.Container { }
 namespace BaseUtils.FixAPI.Extensions { }
 namespace BaseUtils.Prefs { }
 namespace BaseUtils.Sessions2.Interfaces { }
+namespace BaseClasses.ShortList { }
 namespace BaseClasses.Util { }
 namespace BaseClasses.Utils { }
 namespace RalvoLio.BaseClasses.Classes { }
