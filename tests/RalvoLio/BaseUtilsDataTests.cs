@@ -46,3 +46,34 @@ public class BaseUtilsDataTests
         Assert.Equal(new DateTime(2024, 7, 15, 9, 30, 0), TimeConstants.ConvertToESTByOS(new DateTime(2024, 7, 15, 13, 30, 0, DateTimeKind.Utc)));
     }
 }
+
+public class PnLCalculationTests
+{
+    private sealed record Prices(double Last, double PrevClose, double ContractMultiplier = 1) : BaseUtils.Markets.IPriceData
+    {
+        public double Bid => 0;
+        public double Ask => 0;
+        public double High => 0;
+        public double Low => 0;
+    }
+
+    [Fact]
+    public void PositionsAreValuedAgainstTheLastTradeOrAGivenPriceWithTheirMultiplier()
+    {
+        // Long 100 stock bought at 10, last 11: +100, +10 %, worth 1100; intraday the day gain is the same.
+        var longStock = BaseUtils.Markets.PnLCalculation.CalculateUnrealizedPnL(new Prices(11, 10.5), 100, 10, false);
+        Assert.Equal((100m, 100m, 1100m, 10m), (longStock.UnrealizedPnL, longStock.DayUnrealizedPnL, longStock.Exposure, longStock.PctPnLMove));
+
+        // Short 2 option contracts (x100) sold at 5, held overnight, priced at 4 against a close of 4.5.
+        var shortOption = BaseUtils.Markets.PnLCalculation.CalculateUnrealizedPnL(new Prices(9, 4.5, 100), -2, 5, true, 4m);
+        Assert.Equal((200m, 100m, -800m, 20m), (shortOption.UnrealizedPnL, shortOption.DayUnrealizedPnL, shortOption.Exposure, shortOption.PctPnLMove));
+
+        // Overnight without a previous close has no day gain; without any price nothing is valued.
+        Assert.Equal(0m, BaseUtils.Markets.PnLCalculation.CalculateUnrealizedPnL(new Prices(11, 0), 100, 10, true).DayUnrealizedPnL);
+        Assert.Equal(default, BaseUtils.Markets.PnLCalculation.CalculateUnrealizedPnL(new Prices(0, 10), 100, 10, false));
+
+        // The chart's percent of the summed positions: value 1100 against cost 1000.
+        Assert.Equal(10m, BaseUtils.Markets.PctCalculationHelper.CalculatePctChange(1100m, 1000m, true));
+        Assert.Equal(10m, BaseUtils.Markets.PctCalculationHelper.CalculatePctChange(-900m, -1000m, true));
+    }
+}

@@ -12,5 +12,11 @@ namespace BaseUtils.Markets
         double High { get; }
         double Low { get; }
         double PrevClose { get; }
+
+        /// <summary>
+        /// What one unit of the quoted price is worth in money per contract (100 for a standard
+        /// equity option); 1 unless the data says otherwise.
+        /// </summary>
+        double ContractMultiplier => 1d;
     }
 }
