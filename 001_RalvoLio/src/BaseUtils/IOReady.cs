@@ -195,6 +195,15 @@ namespace BaseUtils
         }
 
         /// <summary>
+        /// The text; setting it stores the value cut to the field's length.
+        /// </summary>
+        public string Value
+        {
+            get { return m_String; }
+            set { CopyFrom(value, true); }
+        }
+
+        /// <summary>
         /// Null stores an empty string; a value longer than the field is cut when truncate is set,
         /// else refused.
         /// </summary>

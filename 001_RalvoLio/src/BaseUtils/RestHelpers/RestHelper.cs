@@ -115,6 +115,11 @@ namespace BaseUtils.RestHelpers
             return ExecuteAsync<T>(option, path, Method.Put, null, body, authToken ?? token, cancellationToken);
         }
 
+        public static Task<IResponse<T>> DeleteAsync<T>(RestOptions option, string path, string authToken = null, CancellationToken cancellationToken = default)
+        {
+            return ExecuteAsync<T>(option, path, Method.Delete, null, null, authToken, cancellationToken);
+        }
+
         private static async Task<IResponse<T>> ExecuteAsync<T>(RestOptions option, string path, Method method, IEnumerable<(string Key, object Value)> parameters, object body, string bearerToken, CancellationToken cancellationToken)
         {
             RestClientOptions clientOptions = new RestClientOptions(option.BaseUrl);
