@@ -74,6 +74,14 @@ namespace BaseUtils
         }
 
         /// <summary>
+        /// True for null or empty text.
+        /// </summary>
+        public static bool IsEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
         /// The enum member the text names; text that names none throws.
         /// </summary>
         public static T AsEnum<T>(this string value, bool ignoreCase) where T : struct, Enum
