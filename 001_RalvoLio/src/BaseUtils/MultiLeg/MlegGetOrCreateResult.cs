@@ -1,11 +1,10 @@
 namespace BaseUtils.MultiLeg
 {
     /// <summary>
-    /// The accounts service's answer to "get or create" of a multi-leg definition: the id of the
-    /// definition found or made.
+    /// The accounts service's answer to "get or create" of a multi-leg definition
+    /// (AccountApi.MlegGetOrCreate). No caller reads a field of it yet.
     /// </summary>
     public class MlegGetOrCreateResult
     {
-        public long MlegID { get; set; }
     }
 }
