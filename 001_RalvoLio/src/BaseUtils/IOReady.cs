@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
 using System.Text;
 
 namespace BaseUtils
@@ -24,8 +25,10 @@ namespace BaseUtils
     /// <summary>
     /// A message with a fixed binary layout. Each message reads and writes its fields in wire order
     /// through ReadMember/WriteMember (little-endian; char and bool take one byte, DateTime its
-    /// ticks); SizeOf gives the layout's size from the type's fields.
+    /// ticks); SizeOf gives the layout's size from the type's fields. Sequential, so the messages
+    /// deriving from it may be sequential too.
     /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
     public abstract class IOReady
     {
         private static readonly ConcurrentDictionary<Type, int> Sizes = new ConcurrentDictionary<Type, int>();
