@@ -6,7 +6,9 @@ namespace RalvoLio.Models.Accounts
     public enum InternalExecutionInstructions
     {
         Error,
-        PerformManualRiskChecks
+        PerformManualRiskChecks,
+        // Declared after its value's first name, so ToString() still sends "PerformManualRiskChecks".
+        ManualRiskCheck = PerformManualRiskChecks
     }
 
     public enum LegPlaceSide
