@@ -1,8 +1,9 @@
 namespace RalvoLio.Models.Accounts
 {
     /// <summary>
-    /// Regular is the default value, zero. DisplayedAlgo (an algo order shown to the market) comes
-    /// last, so the earlier values keep their numbers.
+    /// Regular is the default value, zero. Where an order comes from (hot key, ticket, API, ...) or
+    /// what kind it is (displayed or reserved algo, dark); the later names follow on, so the earlier
+    /// values keep their numbers.
     /// </summary>
     public enum OrderMethod
     {
@@ -10,6 +11,14 @@ namespace RalvoLio.Models.Accounts
         Hotkey,
         Replacement,
         Locate,
-        DisplayedAlgo
+        DisplayedAlgo,
+        ReservedAlgo,
+        DarkLite,
+        Manual,
+        OrderTicket,
+        API,
+        REST,
+        SignalR,
+        Undefined
     }
 }

@@ -1,5 +1,5 @@
 using RalvoLio.Models.DataClient.Interfaces;
-using BaseUtils.Snapshot;
+using MktDataProtocol;
 using RalvoLio.Models.Login;
 using BaseUtils.Markets;
 using System;

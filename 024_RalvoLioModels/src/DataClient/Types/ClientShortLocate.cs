@@ -63,23 +63,6 @@ namespace RalvoLio.Models.DataClient.Types
     }
 
     /// <summary>
-    /// The client's copy of a short-locate quote.
-    /// </summary>
-    public class ClientShortQuoteResponse : ClientEntityBase, IShortQuoteResponse
-    {
-        public ClientShortQuoteResponse(IShortQuoteResponse source) : base(source as IClientEntity)
-        {
-            Symbol = source.Symbol;
-            LocatePrice = source.LocatePrice;
-            UpdatedDate = source.UpdatedDate;
-        }
-
-        public string Symbol { get; }
-        public double LocatePrice { get; }
-        public double UpdatedDate { get; }
-    }
-
-    /// <summary>
     /// The client's copy of a branch of the branch list.
     /// </summary>
     public class ClientBranchList : ClientEntityBase, IBranchList
