@@ -11,21 +11,30 @@ using RalvoLio.Models.Login;
 
 namespace DalmeTix.Tests.Models;
 
-// The login, load-balancer, fees and chart clients of the models, each against a local server.
+// The login, load-balancer, fees and chart clients of the models against a local server. The
+// settings that point them at it are written once, in one save, as other classes write settings too.
 public class ModelServicesTests
 {
-    private static readonly object SettingsLock = new();
+    private static Func<System.Net.HttpListenerRequest, string, (int, string)> _answer = (_, _) => (404, "");
+    private static readonly LocalHttpServer Server = new((request, body) => _answer(request, body));
 
-    private static void Setting(string name, string value)
+    static ModelServicesTests()
     {
-        lock (SettingsLock)
+        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+        foreach (var name in new[] { "LoginUrl", "AccountsUrl", "ChartsUrl" })
         {
-            var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
             config.AppSettings.Settings.Remove(name);
-            config.AppSettings.Settings.Add(name, value);
-            config.Save(ConfigurationSaveMode.Modified);
-            ConfigurationManager.RefreshSection("appSettings");
+            config.AppSettings.Settings.Add(name, Server.Url);
         }
+        config.Save(ConfigurationSaveMode.Modified);
+        ConfigurationManager.RefreshSection("appSettings");
+    }
+
+    private static LocalHttpServer Serve(Func<System.Net.HttpListenerRequest, string, (int, string)> answer)
+    {
+        _answer = answer;
+        while (Server.Requests.TryTake(out _)) { }
+        return Server;
     }
 
     private static string Jwt(string login) =>
@@ -35,13 +44,12 @@ public class ModelServicesTests
     public async Task LoginAsksForTheSecondFactorThenSendsTheCodeUnderTheHalfWayToken()
     {
         var halfWay = Jwt("pending");
-        using var server = new LocalHttpServer((request, body) => request.Url!.AbsolutePath switch
+        var server = Serve((request, body) => request.Url!.AbsolutePath switch
         {
             "/api/login" when body.Contains("\"Password\":\"bad\"") => (401, """{"Message":"Wrong password"}"""),
             "/api/login" => (200, $$"""{"Status":"MultiFactor","Message":"Code sent","JWTToken":"{{halfWay}}"}"""),
             _ => (200, "{\"JWTToken\":\"" + Jwt("trader.one") + "\",\"EncryptedJWTToken\":\"enc\",\"AvailableServers\":{\"Servers\":[{\"Name\":\"ds1\",\"Port\":9000}]}}"),
         });
-        Setting("LoginUrl", server.Url);
 
         var refused = new LoginService("trader.one", "bad", "app", "1.0", "dev", true, null);
         Assert.Equal(new LoginStatusInfo(LoginStatus.LoginFailed, "Wrong password"), await refused.GetSecurityToken());
@@ -66,8 +74,7 @@ public class ModelServicesTests
     [Fact]
     public async Task FeesArePricedAtTheLimitElseAtTheSideTheOrderTakes()
     {
-        using var server = new LocalHttpServer((_, _) => (200, """{"Commission":1.5,"Fees":0.25,"TransactionCostAnalysisUrl":"https://tca"}"""));
-        Setting("AccountsUrl", server.Url);
+        var server = Serve((_, _) => (200, """{"Commission":1.5,"Fees":0.25,"TransactionCostAnalysisUrl":"https://tca"}"""));
         var token = new DalmeTixToken(Jwt("trader.one"), "enc", null);
 
         var fees = await FeesEstimatorService.EstimateFees(token, new Order { Account = "A1", Symbol = "IBM", Side = FixSide.Buy, Quantity = 100 }, 10.0, 10.5);
@@ -105,9 +112,8 @@ public class ModelServicesTests
     public async Task ChartBarsComeOldestFirstAndARefusedTokenIsTold()
     {
         var status = 200;
-        using var server = new LocalHttpServer((_, _) => (status,
+        var server = Serve((_, _) => (status,
             """[{"DateTime":"2026-01-02T10:05:00","Open":2,"High":3,"Low":1,"Close":2.5,"Volume":700},{"DateTime":"2026-01-02T10:00:00","Open":1,"High":2,"Low":1,"Close":2,"Volume":500}]"""));
-        Setting("ChartsUrl", server.Url);
 
         var (ok, bars) = await new ChartsService().GetChartData("jwt", "IBM", 300000, 2);
         Assert.Equal(ChartRequestStatus.Success, ok);
