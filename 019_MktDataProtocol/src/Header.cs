@@ -1,4 +1,5 @@
 using BaseUtils;
+using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
 
 namespace MktDataProtocol
@@ -9,7 +10,7 @@ namespace MktDataProtocol
     /// decimal point of the prices the message carries). Its layout is left to the runtime like
     /// that of IOReady: a sequential type cannot derive from an automatic one.
     /// </summary>
-    public class Header : IOReady
+    public class Header : IOReady, IMessage
     {
         public ushort Len;
         public MessageType MsgType;
@@ -22,6 +23,21 @@ namespace MktDataProtocol
         public const double UINT_TO_DOUBLE_MULTIPLIER = 10000.0;
 
         public static double MakePrice(uint value) => value / UINT_TO_DOUBLE_MULTIPLIER;
+
+        /// <summary>
+        /// Whether orders and positions travel as the revamped aggregate messages (one frame for
+        /// the order or position and its details).
+        /// </summary>
+        public static bool UseOrderRevamp { get; set; }
+        public static bool UsePositionRevamp { get; set; }
+
+        /// <summary>
+        /// The symbol code of a message that carries one; a header alone carries none.
+        /// </summary>
+        public virtual uint SymbolCode { get => 0; set { } }
+
+        int IMessage.Len => Len;
+        MessageType IBaseMessage.MsgType => MsgType;
 
         public Header()
         {

@@ -1,0 +1,927 @@
+using System;
+using System.Runtime.InteropServices;
+using BaseUtils;
+using System.Collections.Generic;
+using RalvoLio.Models.DataClient.Enums;
+using RalvoLio.Models.DataClient.Interfaces;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
+
+namespace MktDataProtocol
+{
+    /// <summary>
+    /// An order as the legacy protocol carries it: account, symbol, side, quantities and prices
+    /// (scaled integers), route, type, time in force and status codes.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class Order : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(Order));
+
+        public Order()
+            : base(_IOSize, MessageType.Order)
+        {
+        }
+
+        protected Order(int ioSize, MessageType msgType)
+            : base(ioSize, msgType)
+        {
+        }
+
+        public uint symc;
+        [IOSize(16)] public FastString account = new FastString(16);
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        [IOSize(16)] public FastString userOrdId = new FastString(16);
+        [IOSize(16)] public FastString route = new FastString(16);
+        public byte Side;
+        public byte OrdType;
+        public byte Tif;
+        public byte Status;
+        public uint quantity;
+        public uint lvsQty;
+        public uint priceLmt;
+        public uint priceStop;
+
+        public override uint SymbolCode { get => symc; set => symc = value; }
+        public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
+        public string Route { get => route.AsString; set => route.CopyFrom(value, true); }
+        public uint Quantity { get => quantity; set => quantity = value; }
+        public uint LvsQty { get => lvsQty; set => lvsQty = value; }
+        public double PriceLMT { get => MakePrice(priceLmt); set => priceLmt = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
+        public double PriceStop { get => MakePrice(priceStop); set => priceStop = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out symc);
+            offset += account.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += userOrdId.VirtualReadData(buffer, offset);
+            offset += route.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out Side);
+            offset += IOReady.ReadMember(buffer, offset, out OrdType);
+            offset += IOReady.ReadMember(buffer, offset, out Tif);
+            offset += IOReady.ReadMember(buffer, offset, out Status);
+            offset += IOReady.ReadMember(buffer, offset, out quantity);
+            offset += IOReady.ReadMember(buffer, offset, out lvsQty);
+            offset += IOReady.ReadMember(buffer, offset, out priceLmt);
+            offset += IOReady.ReadMember(buffer, offset, out priceStop);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, symc);
+            offset += account.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += userOrdId.VirtualWriteData(buffer, offset);
+            offset += route.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, Side);
+            offset += IOReady.WriteMember(buffer, offset, OrdType);
+            offset += IOReady.WriteMember(buffer, offset, Tif);
+            offset += IOReady.WriteMember(buffer, offset, Status);
+            offset += IOReady.WriteMember(buffer, offset, quantity);
+            offset += IOReady.WriteMember(buffer, offset, lvsQty);
+            offset += IOReady.WriteMember(buffer, offset, priceLmt);
+            offset += IOReady.WriteMember(buffer, offset, priceStop);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// An order update as the data server sends it to a client.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class IncomingOrder : Order
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(IncomingOrder));
+
+        public IncomingOrder()
+            : base(_IOSize, MessageType.OMS_ORDERS2)
+        {
+        }
+
+    }
+
+    /// <summary>
+    /// A conditional order: the order and the price that triggers it.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class OrderConditional : Order
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(OrderConditional));
+
+        public OrderConditional()
+            : base(_IOSize, MessageType.MANAGE_CANCEL_ALL_CONDITIONAL_ORDERS_ROUTE)
+        {
+        }
+
+        public uint triggerPrice;
+        public byte TriggerType;
+
+        public double TriggerPrice { get => MakePrice(triggerPrice); set => triggerPrice = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out triggerPrice);
+            offset += IOReady.ReadMember(buffer, offset, out TriggerType);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, triggerPrice);
+            offset += IOReady.WriteMember(buffer, offset, TriggerType);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Asks to cancel an order by account and user order id.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class CancelOrderReq : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(CancelOrderReq));
+
+        public CancelOrderReq()
+            : base(_IOSize, MessageType.ORD_CANCEL_REQUEST_ROUTE)
+        {
+        }
+
+        [IOSize(16)] public FastString account = new FastString(16);
+        [IOSize(16)] public FastString userOrdId = new FastString(16);
+        [IOSize(16)] public FastString cancelOrdId = new FastString(16);
+
+        public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
+        public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
+        public string CancelOrdId { get => cancelOrdId.AsString; set => cancelOrdId.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += account.VirtualReadData(buffer, offset);
+            offset += userOrdId.VirtualReadData(buffer, offset);
+            offset += cancelOrdId.VirtualReadData(buffer, offset);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += account.VirtualWriteData(buffer, offset);
+            offset += userOrdId.VirtualWriteData(buffer, offset);
+            offset += cancelOrdId.VirtualWriteData(buffer, offset);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Timing, ids and text of an order.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class OrderDetails1 : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(OrderDetails1));
+
+        public OrderDetails1()
+            : base(_IOSize, MessageType.OrderDetails1)
+        {
+        }
+
+        [IOSize(16)] public FastString userOrdId = new FastString(16);
+        [IOSize(16)] public FastString cancelOrdId = new FastString(16);
+        public long Created;
+        public long Updated;
+        public int DBOrderId;
+        public long RiskOrderId;
+        [IOSize(32)] public FastString origTrader = new FastString(32);
+        [IOSize(64)] public FastString text = new FastString(64);
+
+        public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
+        public string CancelOrdId { get => cancelOrdId.AsString; set => cancelOrdId.CopyFrom(value, true); }
+        public string OrigTrader { get => origTrader.AsString; set => origTrader.CopyFrom(value, true); }
+        public string Text { get => text.AsString; set => text.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += userOrdId.VirtualReadData(buffer, offset);
+            offset += cancelOrdId.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out Created);
+            offset += IOReady.ReadMember(buffer, offset, out Updated);
+            offset += IOReady.ReadMember(buffer, offset, out DBOrderId);
+            offset += IOReady.ReadMember(buffer, offset, out RiskOrderId);
+            offset += origTrader.VirtualReadData(buffer, offset);
+            offset += text.VirtualReadData(buffer, offset);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += userOrdId.VirtualWriteData(buffer, offset);
+            offset += cancelOrdId.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, Created);
+            offset += IOReady.WriteMember(buffer, offset, Updated);
+            offset += IOReady.WriteMember(buffer, offset, DBOrderId);
+            offset += IOReady.WriteMember(buffer, offset, RiskOrderId);
+            offset += origTrader.VirtualWriteData(buffer, offset);
+            offset += text.VirtualWriteData(buffer, offset);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Trader, branch and order number of an order, and the symbol it traded as.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class OrderDetails2 : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(OrderDetails2));
+
+        public OrderDetails2()
+            : base(_IOSize, MessageType.OrderDetails2)
+        {
+        }
+
+        [IOSize(16)] public FastString userOrdId = new FastString(16);
+        [IOSize(32)] public FastString trader = new FastString(32);
+        [IOSize(16)] public FastString branch = new FastString(16);
+        [IOSize(16)] public FastString orderNr = new FastString(16);
+        [IOSize(32)] public FastString tradedSymbol = new FastString(32);
+
+        public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
+        public string Trader { get => trader.AsString; set => trader.CopyFrom(value, true); }
+        public string Branch { get => branch.AsString; set => branch.CopyFrom(value, true); }
+        public string OrderNr { get => orderNr.AsString; set => orderNr.CopyFrom(value, true); }
+        public string TradedSymbol { get => tradedSymbol.AsString; set => tradedSymbol.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += userOrdId.VirtualReadData(buffer, offset);
+            offset += trader.VirtualReadData(buffer, offset);
+            offset += branch.VirtualReadData(buffer, offset);
+            offset += orderNr.VirtualReadData(buffer, offset);
+            offset += tradedSymbol.VirtualReadData(buffer, offset);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += userOrdId.VirtualWriteData(buffer, offset);
+            offset += trader.VirtualWriteData(buffer, offset);
+            offset += branch.VirtualWriteData(buffer, offset);
+            offset += orderNr.VirtualWriteData(buffer, offset);
+            offset += tradedSymbol.VirtualWriteData(buffer, offset);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// A position of an account in a symbol: shares, average price and realized result.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class IncomingPosition : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(IncomingPosition));
+
+        public IncomingPosition()
+            : base(_IOSize, MessageType.Position)
+        {
+        }
+
+        public uint symc;
+        [IOSize(16)] public FastString account = new FastString(16);
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        public int Shares;
+        public uint priceAvg;
+        public double Realized;
+
+        public override uint SymbolCode { get => symc; set => symc = value; }
+        public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public double PriceAvg => MakePrice(priceAvg);
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out symc);
+            offset += account.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out Shares);
+            offset += IOReady.ReadMember(buffer, offset, out priceAvg);
+            offset += IOReady.ReadMember(buffer, offset, out Realized);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, symc);
+            offset += account.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, Shares);
+            offset += IOReady.WriteMember(buffer, offset, priceAvg);
+            offset += IOReady.WriteMember(buffer, offset, Realized);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Details of a position: its database id, branch and trader.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class PositionDetails : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(PositionDetails));
+
+        public PositionDetails()
+            : base(_IOSize, MessageType.PositionDetail)
+        {
+        }
+
+        public long DBPositionId;
+        [IOSize(16)] public FastString branch = new FastString(16);
+        [IOSize(32)] public FastString trader = new FastString(32);
+
+        public string Branch { get => branch.AsString; set => branch.CopyFrom(value, true); }
+        public string Trader { get => trader.AsString; set => trader.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out DBPositionId);
+            offset += branch.VirtualReadData(buffer, offset);
+            offset += trader.VirtualReadData(buffer, offset);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, DBPositionId);
+            offset += branch.VirtualWriteData(buffer, offset);
+            offset += trader.VirtualWriteData(buffer, offset);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// A route the user may send orders to, with its feature flags.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class RouteFeatures : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(RouteFeatures));
+
+        public RouteFeatures()
+            : base(_IOSize, MessageType.USER_ROUTE_ADD)
+        {
+        }
+
+        [IOSize(16)] public FastString route = new FastString(16);
+        public uint Features;
+
+        public string Route { get => route.AsString; set => route.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += route.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out Features);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += route.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, Features);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Buying power and equity of an account.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class AccountInfo : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(AccountInfo));
+
+        public AccountInfo()
+            : base(_IOSize, MessageType.OPEN_POSITION)
+        {
+        }
+
+        [IOSize(16)] public FastString account = new FastString(16);
+        public double BuyingPower;
+        public double Equity;
+        public double Realized;
+
+        public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += account.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out BuyingPower);
+            offset += IOReady.ReadMember(buffer, offset, out Equity);
+            offset += IOReady.ReadMember(buffer, offset, out Realized);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += account.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, BuyingPower);
+            offset += IOReady.WriteMember(buffer, offset, Equity);
+            offset += IOReady.WriteMember(buffer, offset, Realized);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// One branch of a firm as answered to a branch-list request.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class BranchList : Header, IBranchList
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(BranchList));
+
+        public BranchList()
+            : base(_IOSize, MessageType.DEFINE_BRANCH_SYMBOLS)
+        {
+        }
+
+        public uint requestId;
+        [IOSize(32)] public FastString branchName = new FastString(32);
+        [IOSize(32)] public FastString firmName = new FastString(32);
+        public long branchId;
+        public long firmId;
+        public byte timing;
+
+        public uint RequestId { get => requestId; set => requestId = value; }
+        public string BranchName { get => branchName.AsString; set => branchName.CopyFrom(value, true); }
+        public string FirmName { get => firmName.AsString; set => firmName.CopyFrom(value, true); }
+        public long BranchId { get => branchId; set => branchId = value; }
+        public long FirmId { get => firmId; set => firmId = value; }
+        public TimingEnum Timing { get => (TimingEnum)timing; set => timing = (byte)value; }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out requestId);
+            offset += branchName.VirtualReadData(buffer, offset);
+            offset += firmName.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out branchId);
+            offset += IOReady.ReadMember(buffer, offset, out firmId);
+            offset += IOReady.ReadMember(buffer, offset, out timing);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, requestId);
+            offset += branchName.VirtualWriteData(buffer, offset);
+            offset += firmName.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, branchId);
+            offset += IOReady.WriteMember(buffer, offset, firmId);
+            offset += IOReady.WriteMember(buffer, offset, timing);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Asks for (and answers with) the number of accounts a user is entitled to.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class EntitledAcNo : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(EntitledAcNo));
+
+        public EntitledAcNo()
+            : base(_IOSize, MessageType.ENTITLED_AC_NO_COUNT)
+        {
+        }
+
+        [IOSize(32)] public FastString userName = new FastString(32);
+        public uint Count;
+        public uint RequestId;
+
+        public string UserName { get => userName.AsString; set => userName.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += userName.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out Count);
+            offset += IOReady.ReadMember(buffer, offset, out RequestId);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += userName.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, Count);
+            offset += IOReady.WriteMember(buffer, offset, RequestId);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// The accounts a user is entitled to: a count, then that many 16-byte account names.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class EntitledAccounts : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(EntitledAccounts));
+
+        public EntitledAccounts()
+            : base(_IOSize, MessageType.ENTITLED_ACCOUNTS)
+        {
+        }
+
+        public ushort count;
+
+        private const int account_len = 16;
+        [IOExclude] public List<string> Accounts = new List<string>();
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out count);
+            var name = new FastString(account_len);
+            Accounts.Clear();
+            for (int i = 0; i < count; i++)
+            {
+                offset += name.VirtualReadData(buffer, offset);
+                Accounts.Add(name.AsString);
+            }
+            return offset - start;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, count);
+            var name = new FastString(account_len);
+            for (int i = 0; i < count; i++)
+            {
+                name.CopyFrom(Accounts[i], true);
+                offset += name.VirtualWriteData(buffer, offset);
+            }
+            return offset - start;
+        }
+    }
+
+    /// <summary>
+    /// A short-locate request or answer: account, symbol, quantity, price and status.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class ShortLocate : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(ShortLocate));
+
+        public ShortLocate()
+            : base(_IOSize, MessageType.SSE)
+        {
+        }
+
+        protected ShortLocate(int ioSize, MessageType msgType)
+            : base(ioSize, msgType)
+        {
+        }
+
+        [IOSize(16)] public FastString account = new FastString(16);
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        public uint Quantity;
+        public uint price;
+        public byte Status;
+        public uint RequestId;
+        [IOSize(64)] public FastString text = new FastString(64);
+
+        public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public string Text { get => text.AsString; set => text.CopyFrom(value, true); }
+        public double Price { get => MakePrice(price); set => price = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += account.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out Quantity);
+            offset += IOReady.ReadMember(buffer, offset, out price);
+            offset += IOReady.ReadMember(buffer, offset, out Status);
+            offset += IOReady.ReadMember(buffer, offset, out RequestId);
+            offset += text.VirtualReadData(buffer, offset);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += account.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, Quantity);
+            offset += IOReady.WriteMember(buffer, offset, price);
+            offset += IOReady.WriteMember(buffer, offset, Status);
+            offset += IOReady.WriteMember(buffer, offset, RequestId);
+            offset += text.VirtualWriteData(buffer, offset);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// A short-locate answer as the data server sends it.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class IncomingShortLocate : ShortLocate
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(IncomingShortLocate));
+
+        public IncomingShortLocate()
+            : base(_IOSize, MessageType.SSE)
+        {
+        }
+
+    }
+
+    /// <summary>
+    /// A short-locate answer with the filled quantity and the locate id.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class ShortLocateEx : ShortLocate
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(ShortLocateEx));
+
+        public ShortLocateEx()
+            : base(_IOSize, MessageType.SSE)
+        {
+        }
+
+        public uint FilledQuantity;
+        [IOSize(32)] public FastString locateId = new FastString(32);
+
+        public string LocateId { get => locateId.AsString; set => locateId.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out FilledQuantity);
+            offset += locateId.VirtualReadData(buffer, offset);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, FilledQuantity);
+            offset += locateId.VirtualWriteData(buffer, offset);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Asks for the short-locate price of a symbol.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class ShortQuoteRequest : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(ShortQuoteRequest));
+
+        public ShortQuoteRequest(uint requestId)
+            : base(_IOSize, MessageType.SHORT_QUOTE_REQUEST)
+        {
+            RequestId = requestId;
+        }
+
+        public ShortQuoteRequest()
+            : this(0u)
+        {
+        }
+
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        [IOSize(16)] public FastString account = new FastString(16);
+        public uint RequestId;
+        public byte IsBackOffice;
+
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += account.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out RequestId);
+            offset += IOReady.ReadMember(buffer, offset, out IsBackOffice);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += account.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, RequestId);
+            offset += IOReady.WriteMember(buffer, offset, IsBackOffice);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// The short-locate price of a symbol and the quantity available.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class ShortQuoteResponse : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(ShortQuoteResponse));
+
+        public ShortQuoteResponse()
+            : base(_IOSize, MessageType.SHORT_QUOTE_RESPONSE)
+        {
+        }
+
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        public uint RequestId;
+        public uint price;
+        public uint Available;
+
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public double Price => MakePrice(price);
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out RequestId);
+            offset += IOReady.ReadMember(buffer, offset, out price);
+            offset += IOReady.ReadMember(buffer, offset, out Available);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, RequestId);
+            offset += IOReady.WriteMember(buffer, offset, price);
+            offset += IOReady.WriteMember(buffer, offset, Available);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// Asks for the earnings dates of a symbol.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class EarningReq : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(EarningReq));
+
+        public EarningReq()
+            : base(_IOSize, MessageType.NONE)
+        {
+        }
+
+        protected EarningReq(int ioSize, MessageType msgType)
+            : base(ioSize, msgType)
+        {
+        }
+
+        [IOSize(32)] public FastString symbol = new FastString(32);
+
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// The earnings request as passed between servers.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class InternalEarningReq : EarningReq
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(InternalEarningReq));
+
+        public InternalEarningReq()
+            : base(_IOSize, MessageType.NONE)
+        {
+        }
+
+        public uint ClientId;
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out ClientId);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, ClientId);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// An earnings date (yyyymmdd) of a symbol and its time of day code.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class EarningsResp : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(EarningsResp));
+
+        public EarningsResp()
+            : base(_IOSize, MessageType.NONE)
+        {
+        }
+
+        protected EarningsResp(int ioSize, MessageType msgType)
+            : base(ioSize, msgType)
+        {
+        }
+
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        public uint Date;
+        public byte TimeOfDay;
+
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out Date);
+            offset += IOReady.ReadMember(buffer, offset, out TimeOfDay);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, Date);
+            offset += IOReady.WriteMember(buffer, offset, TimeOfDay);
+            return _IOSize;
+        }
+    }
+
+    /// <summary>
+    /// The earnings answer as passed between servers.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class InternalEarningResp : EarningsResp
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(InternalEarningResp));
+
+        public InternalEarningResp()
+            : base(_IOSize, MessageType.NONE)
+        {
+        }
+
+        public uint ClientId;
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out ClientId);
+            return _IOSize;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, ClientId);
+            return _IOSize;
+        }
+    }
+}

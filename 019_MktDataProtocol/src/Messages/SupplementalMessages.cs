@@ -1,0 +1,135 @@
+using System;
+using System.Runtime.InteropServices;
+using BaseUtils;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
+
+namespace MktDataProtocol
+{
+    /// <summary>
+    /// Supplemental numeric fields of one dimension (a symbol, global, or the user): the dimension,
+    /// the symbol it names, a count, then that many (field type, value) pairs.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class SupplementalNumericFields_MP : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(SupplementalNumericFields_MP));
+
+        public SupplementalNumericFields_MP()
+            : base(_IOSize, MessageType.SYMBOL_SUPPLEMENTAL_NUMERIC_FIELDS_MP)
+        {
+        }
+
+        public byte DimensionType;
+        public uint DimensionKey;
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        public uint symc;
+        public ushort count;
+
+        [IOExclude] public ushort[] FieldTypes = new ushort[0];
+        [IOExclude] public double[] Values = new double[0];
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public override uint SymbolCode { get => symc; set => symc = value; }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out DimensionType);
+            offset += IOReady.ReadMember(buffer, offset, out DimensionKey);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out symc);
+            offset += IOReady.ReadMember(buffer, offset, out count);
+            FieldTypes = new ushort[count];
+            Values = new double[count];
+            for (int i = 0; i < count; i++)
+            {
+                offset += IOReady.ReadMember(buffer, offset, out FieldTypes[i]);
+                offset += IOReady.ReadMember(buffer, offset, out Values[i]);
+            }
+            return offset - start;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, DimensionType);
+            offset += IOReady.WriteMember(buffer, offset, DimensionKey);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, symc);
+            offset += IOReady.WriteMember(buffer, offset, count);
+            for (int i = 0; i < count; i++)
+            {
+                offset += IOReady.WriteMember(buffer, offset, FieldTypes[i]);
+                offset += IOReady.WriteMember(buffer, offset, Values[i]);
+            }
+            return offset - start;
+        }
+    }
+
+    /// <summary>
+    /// Supplemental text fields of one dimension: as the numeric ones, with 64-byte texts.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class SupplementalStringFields_MP : Header
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(SupplementalStringFields_MP));
+
+        public SupplementalStringFields_MP()
+            : base(_IOSize, MessageType.SYMBOL_SUPPLEMENTAL_STRING_FIELDS_MP)
+        {
+        }
+
+        public byte DimensionType;
+        public uint DimensionKey;
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        public uint symc;
+        public ushort count;
+
+        private const int value_len = 64;
+        [IOExclude] public ushort[] FieldTypes = new ushort[0];
+        [IOExclude] public string[] Values = new string[0];
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public override uint SymbolCode { get => symc; set => symc = value; }
+
+        public override int VirtualReadData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out DimensionType);
+            offset += IOReady.ReadMember(buffer, offset, out DimensionKey);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out symc);
+            offset += IOReady.ReadMember(buffer, offset, out count);
+            FieldTypes = new ushort[count];
+            Values = new string[count];
+            var text = new FastString(value_len);
+            for (int i = 0; i < count; i++)
+            {
+                offset += IOReady.ReadMember(buffer, offset, out FieldTypes[i]);
+                offset += text.VirtualReadData(buffer, offset);
+                Values[i] = text.AsString;
+            }
+            return offset - start;
+        }
+
+        public override int VirtualWriteData(byte[] buffer, int offset)
+        {
+            int start = offset;
+            offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, DimensionType);
+            offset += IOReady.WriteMember(buffer, offset, DimensionKey);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, symc);
+            offset += IOReady.WriteMember(buffer, offset, count);
+            var text = new FastString(value_len);
+            for (int i = 0; i < count; i++)
+            {
+                offset += IOReady.WriteMember(buffer, offset, FieldTypes[i]);
+                text.CopyFrom(Values[i], true);
+                offset += text.VirtualWriteData(buffer, offset);
+            }
+            return offset - start;
+        }
+    }
+}
