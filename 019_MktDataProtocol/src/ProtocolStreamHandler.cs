@@ -167,6 +167,8 @@ namespace MktDataProtocol
         ClockTimes_MP ClockTimes_MP = new ClockTimes_MP();
 
         ClientStats ClientStats = new ClientStats();
+        Series Series = new Series();
+        ChartServerBar ChartServerBar = new ChartServerBar();
         #endregion
 
         /// <summary>
@@ -601,6 +603,8 @@ namespace MktDataProtocol
                 MessageType.SYMBOL_SUPPLEMENTAL_NUMERIC_FIELDS_MP => SymbolSupplementalNumericFields_MP,
                 MessageType.SYMBOL_SUPPLEMENTAL_STRING_FIELDS_MP=> SymbolSupplementalStringFields_MP,
                 MessageType.CLOCK_TIMES_MP => ClockTimes_MP,
+                MessageType.Series => Series,
+                MessageType.ChartServerBars => ChartServerBar,
                 _ => PeekHeader
             };
         }

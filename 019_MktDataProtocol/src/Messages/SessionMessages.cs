@@ -956,8 +956,10 @@ namespace MktDataProtocol
         public uint ParamType;
         public ulong Value;
         [IOSize(32)] public FastString symbol = new FastString(32);
+        [IOSize(64)] public FastString text = new FastString(64);
 
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public string Text { get => text.AsString; set => text.CopyFrom(value, true); }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
@@ -965,6 +967,7 @@ namespace MktDataProtocol
             offset += IOReady.ReadMember(buffer, offset, out ParamType);
             offset += IOReady.ReadMember(buffer, offset, out Value);
             offset += symbol.VirtualReadData(buffer, offset);
+            offset += text.VirtualReadData(buffer, offset);
             return _IOSize;
         }
 
@@ -974,6 +977,7 @@ namespace MktDataProtocol
             offset += IOReady.WriteMember(buffer, offset, ParamType);
             offset += IOReady.WriteMember(buffer, offset, Value);
             offset += symbol.VirtualWriteData(buffer, offset);
+            offset += text.VirtualWriteData(buffer, offset);
             return _IOSize;
         }
     }
