@@ -150,7 +150,7 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         {
             try
             {
-                string host = string.IsNullOrWhiteSpace(Config.DataServerIp1) ? Config.HostName : Config.DataServerIp1;
+                string host = Config.FullHostName;
                 Logging.Log("Connection", "QuotesProtocol", $"Connecting to {host}:{Config.DataServerPort1}");
                 var client = new TcpClient { NoDelay = true };
                 client.Connect(host, Config.DataServerPort1);

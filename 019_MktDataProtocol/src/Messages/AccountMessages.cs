@@ -2,6 +2,9 @@ using System;
 using System.Runtime.InteropServices;
 using BaseUtils;
 using System.Collections.Generic;
+using BaseUtils.Markets;
+using RalvoLio.FixAPI.Enums;
+using RalvoLio.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
@@ -9,8 +12,8 @@ using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 namespace MktDataProtocol
 {
     /// <summary>
-    /// An order as the legacy protocol carries it: account, symbol, side, quantities and prices
-    /// (scaled integers), route, type, time in force and status codes.
+    /// An order as the protocol carries it: account, symbol and option terms, side, quantities and
+    /// prices, route, type, time in force, status and times.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Order : Header
@@ -29,44 +32,115 @@ namespace MktDataProtocol
 
         public uint symc;
         [IOSize(16)] public FastString account = new FastString(16);
-        [IOSize(32)] public FastString symbol = new FastString(32);
-        [IOSize(16)] public FastString userOrdId = new FastString(16);
+        public ProtocolEnum<FixAccountType, sbyte> accountType = new ProtocolEnum<FixAccountType, sbyte>();
+        public ProtocolDecimal cancelled = new ProtocolDecimal();
+        [IOSize(20)] public FastString cliOrdId = new FastString(20);
+        public DateTime dtOptExpire;
+        public ProtocolEnum<FixExecInst, byte> execInstr = new ProtocolEnum<FixExecInst, byte>();
+        public ProtocolDecimal lvsQty = new ProtocolDecimal();
+        public ProtocolDecimal maxDisplayQty = new ProtocolDecimal();
+        public ProtocolEnum<FixOpenClose, byte> openClose = new ProtocolEnum<FixOpenClose, byte>();
+        public ProtocolDecimal priceAvg = new ProtocolDecimal();
+        public ProtocolDecimal priceLMT = new ProtocolDecimal();
+        public ProtocolDecimal priceRootSym = new ProtocolDecimal();
+        public ProtocolDecimal priceStop = new ProtocolDecimal();
+        public ProtocolDecimal priceStrike = new ProtocolDecimal();
+        public ProtocolEnum<FixPutCall, sbyte> putCall = new ProtocolEnum<FixPutCall, sbyte>();
+        public ProtocolDecimal quantity = new ProtocolDecimal();
+        public char reserved;
+        [IOSize(10)] public FastString rootSymbol = new FastString(10);
         [IOSize(16)] public FastString route = new FastString(16);
-        public byte Side;
-        public byte OrdType;
-        public byte Tif;
-        public byte Status;
-        public uint quantity;
-        public uint lvsQty;
-        public uint priceLmt;
-        public uint priceStop;
+        public ProtocolEnum<SecurityType, byte> securityType = new ProtocolEnum<SecurityType, byte>();
+        public ProtocolEnum<FixSide, byte> side = new ProtocolEnum<FixSide, byte>();
+        public ProtocolEnum<FixOrderStatus, byte> status = new ProtocolEnum<FixOrderStatus, byte>();
+        [IOSize(32)] public FastString symbol = new FastString(32);
+        [IOSize(32)] public FastString tradedSymbol = new FastString(32);
+        public ProtocolEnum<FixTimeInForce, byte> tif = new ProtocolEnum<FixTimeInForce, byte>();
+        public ProtocolEnum<FixOrderType, byte> type = new ProtocolEnum<FixOrderType, byte>();
+        [IOSize(46)] public FastString userOrdId = new FastString(46);
+        public long mlegID;
+        public int legIndex;
+        public DateTime startTime;
+        public DateTime lastUpdated;
+        public ProtocolDecimal lastPrice = new ProtocolDecimal();
+        public ProtocolDecimal lastQty = new ProtocolDecimal();
+        public byte timing;
 
         public override uint SymbolCode { get => symc; set => symc = value; }
+        public uint SymCode { get => symc; set => symc = value; }
         public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
-        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
-        public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
+        public FixAccountType AccountType { get => accountType.Enum; set => accountType.Enum = value; }
+        public decimal Cancelled { get => cancelled.Value; set => cancelled.Value = value; }
+        public string CliOrdId { get => cliOrdId.AsString; set => cliOrdId.CopyFrom(value, true); }
+        public DateTime DTOptExpire { get => dtOptExpire; set => dtOptExpire = value; }
+        public FixExecInst ExecInstr { get => execInstr.Enum; set => execInstr.Enum = value; }
+        public decimal LvsQty { get => lvsQty.Value; set => lvsQty.Value = value; }
+        public decimal MaxDisplayQty { get => maxDisplayQty.Value; set => maxDisplayQty.Value = value; }
+        public FixOpenClose OpenClose { get => openClose.Enum; set => openClose.Enum = value; }
+        public decimal PriceAvg { get => priceAvg.Value; set => priceAvg.Value = value; }
+        public decimal PriceLMT { get => priceLMT.Value; set => priceLMT.Value = value; }
+        public decimal PriceRootSym { get => priceRootSym.Value; set => priceRootSym.Value = value; }
+        public decimal PriceStop { get => priceStop.Value; set => priceStop.Value = value; }
+        public decimal PriceStrike { get => priceStrike.Value; set => priceStrike.Value = value; }
+        public FixPutCall PutCall { get => putCall.Enum; set => putCall.Enum = value; }
+        public decimal Quantity { get => quantity.Value; set => quantity.Value = value; }
+        public char Reserved { get => reserved; set => reserved = value; }
+        public string RootSymbol { get => rootSymbol.AsString; set => rootSymbol.CopyFrom(value, true); }
         public string Route { get => route.AsString; set => route.CopyFrom(value, true); }
-        public uint Quantity { get => quantity; set => quantity = value; }
-        public uint LvsQty { get => lvsQty; set => lvsQty = value; }
-        public double PriceLMT { get => MakePrice(priceLmt); set => priceLmt = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
-        public double PriceStop { get => MakePrice(priceStop); set => priceStop = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
+        public SecurityType SecurityType { get => securityType.Enum; set => securityType.Enum = value; }
+        public FixSide Side { get => side.Enum; set => side.Enum = value; }
+        public FixOrderStatus Status { get => status.Enum; set => status.Enum = value; }
+        public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public string TradedSymbol { get => tradedSymbol.AsString; set => tradedSymbol.CopyFrom(value, true); }
+        public FixTimeInForce Tif { get => tif.Enum; set => tif.Enum = value; }
+        public FixOrderType Type { get => type.Enum; set => type.Enum = value; }
+        public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
+        public long MlegID { get => mlegID; set => mlegID = value; }
+        public int LegIndex { get => legIndex; set => legIndex = value; }
+        public DateTime StartTime { get => startTime; set => startTime = value; }
+        public DateTime LastUpdated { get => lastUpdated; set => lastUpdated = value; }
+        public decimal LastPrice { get => lastPrice.Value; set => lastPrice.Value = value; }
+        public decimal LastQty { get => lastQty.Value; set => lastQty.Value = value; }
+        public TimingEnum Timing { get => (TimingEnum)timing; set => timing = (byte)value; }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
             offset += IOReady.ReadMember(buffer, offset, out symc);
             offset += account.VirtualReadData(buffer, offset);
-            offset += symbol.VirtualReadData(buffer, offset);
-            offset += userOrdId.VirtualReadData(buffer, offset);
+            offset += accountType.VirtualReadData(buffer, offset);
+            offset += cancelled.VirtualReadData(buffer, offset);
+            offset += cliOrdId.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out dtOptExpire);
+            offset += execInstr.VirtualReadData(buffer, offset);
+            offset += lvsQty.VirtualReadData(buffer, offset);
+            offset += maxDisplayQty.VirtualReadData(buffer, offset);
+            offset += openClose.VirtualReadData(buffer, offset);
+            offset += priceAvg.VirtualReadData(buffer, offset);
+            offset += priceLMT.VirtualReadData(buffer, offset);
+            offset += priceRootSym.VirtualReadData(buffer, offset);
+            offset += priceStop.VirtualReadData(buffer, offset);
+            offset += priceStrike.VirtualReadData(buffer, offset);
+            offset += putCall.VirtualReadData(buffer, offset);
+            offset += quantity.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out reserved);
+            offset += rootSymbol.VirtualReadData(buffer, offset);
             offset += route.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out Side);
-            offset += IOReady.ReadMember(buffer, offset, out OrdType);
-            offset += IOReady.ReadMember(buffer, offset, out Tif);
-            offset += IOReady.ReadMember(buffer, offset, out Status);
-            offset += IOReady.ReadMember(buffer, offset, out quantity);
-            offset += IOReady.ReadMember(buffer, offset, out lvsQty);
-            offset += IOReady.ReadMember(buffer, offset, out priceLmt);
-            offset += IOReady.ReadMember(buffer, offset, out priceStop);
+            offset += securityType.VirtualReadData(buffer, offset);
+            offset += side.VirtualReadData(buffer, offset);
+            offset += status.VirtualReadData(buffer, offset);
+            offset += symbol.VirtualReadData(buffer, offset);
+            offset += tradedSymbol.VirtualReadData(buffer, offset);
+            offset += tif.VirtualReadData(buffer, offset);
+            offset += type.VirtualReadData(buffer, offset);
+            offset += userOrdId.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out mlegID);
+            offset += IOReady.ReadMember(buffer, offset, out legIndex);
+            offset += IOReady.ReadMember(buffer, offset, out startTime);
+            offset += IOReady.ReadMember(buffer, offset, out lastUpdated);
+            offset += lastPrice.VirtualReadData(buffer, offset);
+            offset += lastQty.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out timing);
             return _IOSize;
         }
 
@@ -75,17 +149,39 @@ namespace MktDataProtocol
             offset += base.VirtualWriteData(buffer, offset);
             offset += IOReady.WriteMember(buffer, offset, symc);
             offset += account.VirtualWriteData(buffer, offset);
-            offset += symbol.VirtualWriteData(buffer, offset);
-            offset += userOrdId.VirtualWriteData(buffer, offset);
+            offset += accountType.VirtualWriteData(buffer, offset);
+            offset += cancelled.VirtualWriteData(buffer, offset);
+            offset += cliOrdId.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, dtOptExpire);
+            offset += execInstr.VirtualWriteData(buffer, offset);
+            offset += lvsQty.VirtualWriteData(buffer, offset);
+            offset += maxDisplayQty.VirtualWriteData(buffer, offset);
+            offset += openClose.VirtualWriteData(buffer, offset);
+            offset += priceAvg.VirtualWriteData(buffer, offset);
+            offset += priceLMT.VirtualWriteData(buffer, offset);
+            offset += priceRootSym.VirtualWriteData(buffer, offset);
+            offset += priceStop.VirtualWriteData(buffer, offset);
+            offset += priceStrike.VirtualWriteData(buffer, offset);
+            offset += putCall.VirtualWriteData(buffer, offset);
+            offset += quantity.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, reserved);
+            offset += rootSymbol.VirtualWriteData(buffer, offset);
             offset += route.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, Side);
-            offset += IOReady.WriteMember(buffer, offset, OrdType);
-            offset += IOReady.WriteMember(buffer, offset, Tif);
-            offset += IOReady.WriteMember(buffer, offset, Status);
-            offset += IOReady.WriteMember(buffer, offset, quantity);
-            offset += IOReady.WriteMember(buffer, offset, lvsQty);
-            offset += IOReady.WriteMember(buffer, offset, priceLmt);
-            offset += IOReady.WriteMember(buffer, offset, priceStop);
+            offset += securityType.VirtualWriteData(buffer, offset);
+            offset += side.VirtualWriteData(buffer, offset);
+            offset += status.VirtualWriteData(buffer, offset);
+            offset += symbol.VirtualWriteData(buffer, offset);
+            offset += tradedSymbol.VirtualWriteData(buffer, offset);
+            offset += tif.VirtualWriteData(buffer, offset);
+            offset += type.VirtualWriteData(buffer, offset);
+            offset += userOrdId.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, mlegID);
+            offset += IOReady.WriteMember(buffer, offset, legIndex);
+            offset += IOReady.WriteMember(buffer, offset, startTime);
+            offset += IOReady.WriteMember(buffer, offset, lastUpdated);
+            offset += lastPrice.VirtualWriteData(buffer, offset);
+            offset += lastQty.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, timing);
             return _IOSize;
         }
     }
@@ -106,7 +202,7 @@ namespace MktDataProtocol
     }
 
     /// <summary>
-    /// A conditional order: the order and the price that triggers it.
+    /// A conditional order: the order, its condition and the order it refers to.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OrderConditional : Order
@@ -118,24 +214,25 @@ namespace MktDataProtocol
         {
         }
 
-        public uint triggerPrice;
-        public byte TriggerType;
+        [IOSize(64)] public FastString condition = new FastString(64);
+        [IOSize(46)] public FastString referencedUserOrderId = new FastString(46);
 
-        public double TriggerPrice { get => MakePrice(triggerPrice); set => triggerPrice = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
+        public string Condition { get => condition.AsString; set => condition.CopyFrom(value, true); }
+        public string ReferencedUserOrderId { get => referencedUserOrderId.AsString; set => referencedUserOrderId.CopyFrom(value, true); }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out triggerPrice);
-            offset += IOReady.ReadMember(buffer, offset, out TriggerType);
+            offset += condition.VirtualReadData(buffer, offset);
+            offset += referencedUserOrderId.VirtualReadData(buffer, offset);
             return _IOSize;
         }
 
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, triggerPrice);
-            offset += IOReady.WriteMember(buffer, offset, TriggerType);
+            offset += condition.VirtualWriteData(buffer, offset);
+            offset += referencedUserOrderId.VirtualWriteData(buffer, offset);
             return _IOSize;
         }
     }
@@ -154,8 +251,8 @@ namespace MktDataProtocol
         }
 
         [IOSize(16)] public FastString account = new FastString(16);
-        [IOSize(16)] public FastString userOrdId = new FastString(16);
-        [IOSize(16)] public FastString cancelOrdId = new FastString(16);
+        [IOSize(46)] public FastString userOrdId = new FastString(46);
+        [IOSize(46)] public FastString cancelOrdId = new FastString(46);
 
         public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
         public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
@@ -181,10 +278,10 @@ namespace MktDataProtocol
     }
 
     /// <summary>
-    /// Timing, ids and text of an order.
+    /// Times (epoch seconds), ids, text and fill of an order.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public class OrderDetails1 : Header
+    public class OrderDetails1 : Header, IOrderDetails1
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OrderDetails1));
 
@@ -193,45 +290,85 @@ namespace MktDataProtocol
         {
         }
 
-        [IOSize(16)] public FastString userOrdId = new FastString(16);
-        [IOSize(16)] public FastString cancelOrdId = new FastString(16);
-        public long Created;
-        public long Updated;
+        public uint symc;
+        [IOSize(46)] public FastString userOrdId = new FastString(46);
+        [IOSize(46)] public FastString cancelOrdId = new FastString(46);
+        public double created;
+        public double updated;
         public int DBOrderId;
         public long RiskOrderId;
-        [IOSize(32)] public FastString origTrader = new FastString(32);
-        [IOSize(64)] public FastString text = new FastString(64);
+        [IOSize(16)] public FastString origTrader = new FastString(16);
+        [IOSize(60)] public FastString text = new FastString(60);
+        public ProtocolDecimal ordPegDiff = new ProtocolDecimal();
+        public ProtocolDecimal lastPrice = new ProtocolDecimal();
+        public ProtocolDecimal lastQty = new ProtocolDecimal();
+        public ProtocolDecimal priceRef = new ProtocolDecimal();
+        public long open;
+        public char optionAttribute;
 
+        public override uint SymbolCode { get => symc; set => symc = value; }
+        public uint SymCode { get => symc; set => symc = value; }
         public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
         public string CancelOrdId { get => cancelOrdId.AsString; set => cancelOrdId.CopyFrom(value, true); }
+        public double Created { get => created; set => created = value; }
+        public double Updated { get => updated; set => updated = value; }
         public string OrigTrader { get => origTrader.AsString; set => origTrader.CopyFrom(value, true); }
         public string Text { get => text.AsString; set => text.CopyFrom(value, true); }
+        public decimal OrdPegDiff { get => ordPegDiff.Value; set => ordPegDiff.Value = value; }
+        public decimal LastPrice { get => lastPrice.Value; set => lastPrice.Value = value; }
+        public decimal LastQty { get => lastQty.Value; set => lastQty.Value = value; }
+        public decimal PriceRef { get => priceRef.Value; set => priceRef.Value = value; }
+        public long Open { get => open; set => open = value; }
+        public char OptionAttribute { get => optionAttribute; set => optionAttribute = value; }
+        string IOrderDetails1.CancelOrdId => CancelOrdId;
+        ulong IOrderDetails1.Created => (ulong)created;
+        ulong IOrderDetails1.Updated => (ulong)updated;
+        double IOrderDetails1.LastPrice => (double)LastPrice;
+        long IOrderDetails1.LAstQty => (long)LastQty;
+        double IOrderDetails1.OrdPegDiff => (double)OrdPegDiff;
+        double IOrderDetails1.PriceRef => (double)PriceRef;
+        ulong IOrderDetails1.RiskOrderId => (ulong)RiskOrderId;
+        int IOrderDetails1.DBOrderId => DBOrderId;
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out symc);
             offset += userOrdId.VirtualReadData(buffer, offset);
             offset += cancelOrdId.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out Created);
-            offset += IOReady.ReadMember(buffer, offset, out Updated);
+            offset += IOReady.ReadMember(buffer, offset, out created);
+            offset += IOReady.ReadMember(buffer, offset, out updated);
             offset += IOReady.ReadMember(buffer, offset, out DBOrderId);
             offset += IOReady.ReadMember(buffer, offset, out RiskOrderId);
             offset += origTrader.VirtualReadData(buffer, offset);
             offset += text.VirtualReadData(buffer, offset);
+            offset += ordPegDiff.VirtualReadData(buffer, offset);
+            offset += lastPrice.VirtualReadData(buffer, offset);
+            offset += lastQty.VirtualReadData(buffer, offset);
+            offset += priceRef.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out open);
+            offset += IOReady.ReadMember(buffer, offset, out optionAttribute);
             return _IOSize;
         }
 
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, symc);
             offset += userOrdId.VirtualWriteData(buffer, offset);
             offset += cancelOrdId.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, Created);
-            offset += IOReady.WriteMember(buffer, offset, Updated);
+            offset += IOReady.WriteMember(buffer, offset, created);
+            offset += IOReady.WriteMember(buffer, offset, updated);
             offset += IOReady.WriteMember(buffer, offset, DBOrderId);
             offset += IOReady.WriteMember(buffer, offset, RiskOrderId);
             offset += origTrader.VirtualWriteData(buffer, offset);
             offset += text.VirtualWriteData(buffer, offset);
+            offset += ordPegDiff.VirtualWriteData(buffer, offset);
+            offset += lastPrice.VirtualWriteData(buffer, offset);
+            offset += lastQty.VirtualWriteData(buffer, offset);
+            offset += priceRef.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, open);
+            offset += IOReady.WriteMember(buffer, offset, optionAttribute);
             return _IOSize;
         }
     }
@@ -249,12 +386,15 @@ namespace MktDataProtocol
         {
         }
 
-        [IOSize(16)] public FastString userOrdId = new FastString(16);
-        [IOSize(32)] public FastString trader = new FastString(32);
+        public uint symc;
+        [IOSize(46)] public FastString userOrdId = new FastString(46);
+        [IOSize(16)] public FastString trader = new FastString(16);
         [IOSize(16)] public FastString branch = new FastString(16);
-        [IOSize(16)] public FastString orderNr = new FastString(16);
+        [IOSize(46)] public FastString orderNr = new FastString(46);
         [IOSize(32)] public FastString tradedSymbol = new FastString(32);
 
+        public override uint SymbolCode { get => symc; set => symc = value; }
+        public uint SymCode { get => symc; set => symc = value; }
         public string UserOrdId { get => userOrdId.AsString; set => userOrdId.CopyFrom(value, true); }
         public string Trader { get => trader.AsString; set => trader.CopyFrom(value, true); }
         public string Branch { get => branch.AsString; set => branch.CopyFrom(value, true); }
@@ -264,6 +404,7 @@ namespace MktDataProtocol
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out symc);
             offset += userOrdId.VirtualReadData(buffer, offset);
             offset += trader.VirtualReadData(buffer, offset);
             offset += branch.VirtualReadData(buffer, offset);
@@ -275,6 +416,7 @@ namespace MktDataProtocol
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, symc);
             offset += userOrdId.VirtualWriteData(buffer, offset);
             offset += trader.VirtualWriteData(buffer, offset);
             offset += branch.VirtualWriteData(buffer, offset);
