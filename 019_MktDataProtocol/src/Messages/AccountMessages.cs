@@ -427,39 +427,99 @@ namespace MktDataProtocol
     }
 
     /// <summary>
-    /// A position of an account in a symbol: shares, average price and realized result.
+    /// A position of an account in a symbol: shares (in, out, open), prices, realized result, side,
+    /// option terms and times.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
-    public class IncomingPosition : Header
+    public class Position : Header
     {
-        internal static int _IOSize = IOReady.SizeOf(typeof(IncomingPosition));
+        internal static int _IOSize = IOReady.SizeOf(typeof(Position));
 
-        public IncomingPosition()
+        public Position()
             : base(_IOSize, MessageType.Position)
+        {
+        }
+
+        protected Position(int ioSize, MessageType msgType)
+            : base(ioSize, msgType)
         {
         }
 
         public uint symc;
         [IOSize(16)] public FastString account = new FastString(16);
+        public ProtocolEnum<FixAccountType, sbyte> accountType = new ProtocolEnum<FixAccountType, sbyte>();
+        [IOSize(10)] public FastString dayOvr = new FastString(10);
+        public uint dbAccountId;
+        public long dbPositionId;
+        public long dtOptExp;
+        public ProtocolDecimal priceAvg = new ProtocolDecimal();
+        public ProtocolDecimal priceClose = new ProtocolDecimal();
+        public ProtocolDecimal priceOpen = new ProtocolDecimal();
+        public ProtocolDecimal priceStrike = new ProtocolDecimal();
+        public ProtocolEnum<FixPutCall, sbyte> putCall = new ProtocolEnum<FixPutCall, sbyte>();
+        public ProtocolDecimal realized = new ProtocolDecimal();
+        public ProtocolEnum<SecurityType, byte> securityType = new ProtocolEnum<SecurityType, byte>();
+        public ProtocolDecimal shares = new ProtocolDecimal();
+        public ProtocolDecimal sharesIn = new ProtocolDecimal();
+        public ProtocolDecimal sharesOut = new ProtocolDecimal();
+        public ProtocolEnum<FixPositionSide, byte> side = new ProtocolEnum<FixPositionSide, byte>();
         [IOSize(32)] public FastString symbol = new FastString(32);
-        public int Shares;
-        public uint priceAvg;
-        public double Realized;
+        [IOSize(32)] public FastString tradedSymbol = new FastString(32);
+        public DateTime createdDate;
+        public DateTime updatedDate;
+        public byte timing;
 
         public override uint SymbolCode { get => symc; set => symc = value; }
+        public uint SymCode { get => symc; set => symc = value; }
         public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
+        public FixAccountType AccountType { get => accountType.Enum; set => accountType.Enum = value; }
+        public string DayOvr { get => dayOvr.AsString; set => dayOvr.CopyFrom(value, true); }
+        public uint DBAccountId { get => dbAccountId; set => dbAccountId = value; }
+        public long DBPositionId { get => dbPositionId; set => dbPositionId = value; }
+        public long DTOptExp { get => dtOptExp; set => dtOptExp = value; }
+        public decimal PriceAvg { get => priceAvg.Value; set => priceAvg.Value = value; }
+        public decimal PriceClose { get => priceClose.Value; set => priceClose.Value = value; }
+        public decimal PriceOpen { get => priceOpen.Value; set => priceOpen.Value = value; }
+        public decimal PriceStrike { get => priceStrike.Value; set => priceStrike.Value = value; }
+        public FixPutCall PutCall { get => putCall.Enum; set => putCall.Enum = value; }
+        public decimal Realized { get => realized.Value; set => realized.Value = value; }
+        public SecurityType SecurityType { get => securityType.Enum; set => securityType.Enum = value; }
+        public decimal Shares { get => shares.Value; set => shares.Value = value; }
+        public decimal SharesIn { get => sharesIn.Value; set => sharesIn.Value = value; }
+        public decimal SharesOut { get => sharesOut.Value; set => sharesOut.Value = value; }
+        public FixPositionSide Side { get => side.Enum; set => side.Enum = value; }
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
-        public double PriceAvg => MakePrice(priceAvg);
+        public string TradedSymbol { get => tradedSymbol.AsString; set => tradedSymbol.CopyFrom(value, true); }
+        public DateTime CreatedDate { get => createdDate; set => createdDate = value; }
+        public DateTime UpdatedDate { get => updatedDate; set => updatedDate = value; }
+        public TimingEnum Timing { get => (TimingEnum)timing; set => timing = (byte)value; }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
             offset += IOReady.ReadMember(buffer, offset, out symc);
             offset += account.VirtualReadData(buffer, offset);
+            offset += accountType.VirtualReadData(buffer, offset);
+            offset += dayOvr.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out dbAccountId);
+            offset += IOReady.ReadMember(buffer, offset, out dbPositionId);
+            offset += IOReady.ReadMember(buffer, offset, out dtOptExp);
+            offset += priceAvg.VirtualReadData(buffer, offset);
+            offset += priceClose.VirtualReadData(buffer, offset);
+            offset += priceOpen.VirtualReadData(buffer, offset);
+            offset += priceStrike.VirtualReadData(buffer, offset);
+            offset += putCall.VirtualReadData(buffer, offset);
+            offset += realized.VirtualReadData(buffer, offset);
+            offset += securityType.VirtualReadData(buffer, offset);
+            offset += shares.VirtualReadData(buffer, offset);
+            offset += sharesIn.VirtualReadData(buffer, offset);
+            offset += sharesOut.VirtualReadData(buffer, offset);
+            offset += side.VirtualReadData(buffer, offset);
             offset += symbol.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out Shares);
-            offset += IOReady.ReadMember(buffer, offset, out priceAvg);
-            offset += IOReady.ReadMember(buffer, offset, out Realized);
+            offset += tradedSymbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out createdDate);
+            offset += IOReady.ReadMember(buffer, offset, out updatedDate);
+            offset += IOReady.ReadMember(buffer, offset, out timing);
             return _IOSize;
         }
 
@@ -468,16 +528,49 @@ namespace MktDataProtocol
             offset += base.VirtualWriteData(buffer, offset);
             offset += IOReady.WriteMember(buffer, offset, symc);
             offset += account.VirtualWriteData(buffer, offset);
+            offset += accountType.VirtualWriteData(buffer, offset);
+            offset += dayOvr.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, dbAccountId);
+            offset += IOReady.WriteMember(buffer, offset, dbPositionId);
+            offset += IOReady.WriteMember(buffer, offset, dtOptExp);
+            offset += priceAvg.VirtualWriteData(buffer, offset);
+            offset += priceClose.VirtualWriteData(buffer, offset);
+            offset += priceOpen.VirtualWriteData(buffer, offset);
+            offset += priceStrike.VirtualWriteData(buffer, offset);
+            offset += putCall.VirtualWriteData(buffer, offset);
+            offset += realized.VirtualWriteData(buffer, offset);
+            offset += securityType.VirtualWriteData(buffer, offset);
+            offset += shares.VirtualWriteData(buffer, offset);
+            offset += sharesIn.VirtualWriteData(buffer, offset);
+            offset += sharesOut.VirtualWriteData(buffer, offset);
+            offset += side.VirtualWriteData(buffer, offset);
             offset += symbol.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, Shares);
-            offset += IOReady.WriteMember(buffer, offset, priceAvg);
-            offset += IOReady.WriteMember(buffer, offset, Realized);
+            offset += tradedSymbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, createdDate);
+            offset += IOReady.WriteMember(buffer, offset, updatedDate);
+            offset += IOReady.WriteMember(buffer, offset, timing);
             return _IOSize;
         }
     }
 
     /// <summary>
-    /// Details of a position: its database id, branch and trader.
+    /// A position update as the data server sends it to a client.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public class IncomingPosition : Position
+    {
+        internal static int _IOSize = IOReady.SizeOf(typeof(IncomingPosition));
+
+        public IncomingPosition()
+            : base(_IOSize, MessageType.Position)
+        {
+        }
+
+    }
+
+    /// <summary>
+    /// Details of a position: its database id, times (epoch seconds), branch, option root and
+    /// unrealized result.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class PositionDetails : Header
@@ -489,28 +582,41 @@ namespace MktDataProtocol
         {
         }
 
-        public long DBPositionId;
-        [IOSize(16)] public FastString branch = new FastString(16);
-        [IOSize(32)] public FastString trader = new FastString(32);
+        public long dbPositionId;
+        public double dtCreate;
+        public double dtUpdate;
+        [IOSize(16)] public FastString branchName = new FastString(16);
+        [IOSize(10)] public FastString rootSymbol = new FastString(10);
+        public double unrealized;
 
-        public string Branch { get => branch.AsString; set => branch.CopyFrom(value, true); }
-        public string Trader { get => trader.AsString; set => trader.CopyFrom(value, true); }
+        public long DBPositionId { get => dbPositionId; set => dbPositionId = value; }
+        public double DTCreate { get => dtCreate; set => dtCreate = value; }
+        public double DTUpdate { get => dtUpdate; set => dtUpdate = value; }
+        public string BranchName { get => branchName.AsString; set => branchName.CopyFrom(value, true); }
+        public string RootSymbol { get => rootSymbol.AsString; set => rootSymbol.CopyFrom(value, true); }
+        public double Unrealized { get => unrealized; set => unrealized = value; }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out DBPositionId);
-            offset += branch.VirtualReadData(buffer, offset);
-            offset += trader.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out dbPositionId);
+            offset += IOReady.ReadMember(buffer, offset, out dtCreate);
+            offset += IOReady.ReadMember(buffer, offset, out dtUpdate);
+            offset += branchName.VirtualReadData(buffer, offset);
+            offset += rootSymbol.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out unrealized);
             return _IOSize;
         }
 
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, DBPositionId);
-            offset += branch.VirtualWriteData(buffer, offset);
-            offset += trader.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, dbPositionId);
+            offset += IOReady.WriteMember(buffer, offset, dtCreate);
+            offset += IOReady.WriteMember(buffer, offset, dtUpdate);
+            offset += branchName.VirtualWriteData(buffer, offset);
+            offset += rootSymbol.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, unrealized);
             return _IOSize;
         }
     }
