@@ -15,6 +15,6 @@ namespace MktDataProtocol
     /// </summary>
     public interface IProtocolEventsEx : IProtocolEvents
     {
-        bool OnCompressedMessage(ulong totalOffset, Compress message, byte[] buffer, int offset, int len, bool recursive, bool hasIssues, int decompressedSize, ref ProtocolParsingStatus status);
+        bool OnCompressedMessage(ulong totalOffset, IMessage message, byte[] buffer, int offset, int len, bool recursive, bool hasIssues, int decompressedSize, ref ProtocolParsingStatus status);
     }
 }

@@ -10,6 +10,7 @@ using BaseUtils;
 using BaseUtils.Interfaces;
 using BaseUtils.RestHelpers;
 using RalvoLio.DataClient.Interfaces;
+using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Enums;
 using Sessions;

@@ -992,7 +992,8 @@ namespace MktDataProtocol
     }
 
     /// <summary>
-    /// The short-locate price of a symbol and the quantity available.
+    /// The short-locate price of a symbol, the quantity available and when the price was set
+    /// (epoch seconds).
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortQuoteResponse : Header
@@ -1006,19 +1007,21 @@ namespace MktDataProtocol
 
         [IOSize(32)] public FastString symbol = new FastString(32);
         public uint RequestId;
-        public uint price;
+        public uint locatePrice;
         public uint Available;
+        public double UpdatedDate;
 
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
-        public double Price => MakePrice(price);
+        public double LocatePrice => MakePrice(locatePrice);
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
             offset += symbol.VirtualReadData(buffer, offset);
             offset += IOReady.ReadMember(buffer, offset, out RequestId);
-            offset += IOReady.ReadMember(buffer, offset, out price);
+            offset += IOReady.ReadMember(buffer, offset, out locatePrice);
             offset += IOReady.ReadMember(buffer, offset, out Available);
+            offset += IOReady.ReadMember(buffer, offset, out UpdatedDate);
             return _IOSize;
         }
 
@@ -1027,8 +1030,9 @@ namespace MktDataProtocol
             offset += base.VirtualWriteData(buffer, offset);
             offset += symbol.VirtualWriteData(buffer, offset);
             offset += IOReady.WriteMember(buffer, offset, RequestId);
-            offset += IOReady.WriteMember(buffer, offset, price);
+            offset += IOReady.WriteMember(buffer, offset, locatePrice);
             offset += IOReady.WriteMember(buffer, offset, Available);
+            offset += IOReady.WriteMember(buffer, offset, UpdatedDate);
             return _IOSize;
         }
     }

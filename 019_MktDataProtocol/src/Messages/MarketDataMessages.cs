@@ -1214,7 +1214,8 @@ namespace MktDataProtocol
     }
 
     /// <summary>
-    /// A research item or a triggered alarm for a symbol, with its price and text.
+    /// A research item or a triggered alarm for a symbol: its kind, price, net change (and in
+    /// percent), volume and text.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RspResearchOrAlarm : Header
@@ -1228,13 +1229,20 @@ namespace MktDataProtocol
 
         public uint symc;
         [IOSize(32)] public FastString symbol = new FastString(32);
-        public byte Type;
+        public int type;
         public uint price;
+        public int netChg;
+        public int percNetCh;
+        public long volume;
         [IOSize(128)] public FastString text = new FastString(128);
 
         public override uint SymbolCode { get => symc; set => symc = value; }
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
+        public int Type => type;
         public double Price => MakePrice(price);
+        public double NetChg => netChg / UINT_TO_DOUBLE_MULTIPLIER;
+        public double PercNetCh => percNetCh / UINT_TO_DOUBLE_MULTIPLIER;
+        public long Volume => volume;
         public string Text { get => text.AsString; set => text.CopyFrom(value, true); }
 
         public override int VirtualReadData(byte[] buffer, int offset)
@@ -1242,8 +1250,11 @@ namespace MktDataProtocol
             offset += base.VirtualReadData(buffer, offset);
             offset += IOReady.ReadMember(buffer, offset, out symc);
             offset += symbol.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out Type);
+            offset += IOReady.ReadMember(buffer, offset, out type);
             offset += IOReady.ReadMember(buffer, offset, out price);
+            offset += IOReady.ReadMember(buffer, offset, out netChg);
+            offset += IOReady.ReadMember(buffer, offset, out percNetCh);
+            offset += IOReady.ReadMember(buffer, offset, out volume);
             offset += text.VirtualReadData(buffer, offset);
             return _IOSize;
         }
@@ -1253,8 +1264,11 @@ namespace MktDataProtocol
             offset += base.VirtualWriteData(buffer, offset);
             offset += IOReady.WriteMember(buffer, offset, symc);
             offset += symbol.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, Type);
+            offset += IOReady.WriteMember(buffer, offset, type);
             offset += IOReady.WriteMember(buffer, offset, price);
+            offset += IOReady.WriteMember(buffer, offset, netChg);
+            offset += IOReady.WriteMember(buffer, offset, percNetCh);
+            offset += IOReady.WriteMember(buffer, offset, volume);
             offset += text.VirtualWriteData(buffer, offset);
             return _IOSize;
         }
