@@ -19,17 +19,6 @@ using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 namespace MktDataProtocol.LegacyQuotesProtocol
 {
     /// <summary>
-    /// A link to a server that can be up, going up, or down.
-    /// </summary>
-    public interface IConnection
-    {
-        bool Connected { get; }
-        bool ConnectingOrConnected { get; }
-        DateTime UtcConnectTime { get; }
-        void Disconnect();
-    }
-
-    /// <summary>
     /// The client of the market-data server: a socket to the host and port of its QuotesConfig,
     /// logon with the user's password or security token, a reader thread that feeds
     /// ProtocolStreamHandler, and the requests the client sends. Session messages (ping, time,
