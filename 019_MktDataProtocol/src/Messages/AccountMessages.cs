@@ -710,28 +710,28 @@ namespace MktDataProtocol
         {
         }
 
-        public uint requestId;
+        public uint requestID;
         [IOSize(32)] public FastString branchName = new FastString(32);
         [IOSize(32)] public FastString firmName = new FastString(32);
-        public long branchId;
-        public long firmId;
+        public long branchID;
+        public long firmID;
         public byte timing;
 
-        public uint RequestId { get => requestId; set => requestId = value; }
+        public uint RequestId { get => requestID; set => requestID = value; }
         public string BranchName { get => branchName.AsString; set => branchName.CopyFrom(value, true); }
         public string FirmName { get => firmName.AsString; set => firmName.CopyFrom(value, true); }
-        public long BranchId { get => branchId; set => branchId = value; }
-        public long FirmId { get => firmId; set => firmId = value; }
+        public long BranchId { get => branchID; set => branchID = value; }
+        public long FirmId { get => firmID; set => firmID = value; }
         public TimingEnum Timing { get => (TimingEnum)timing; set => timing = (byte)value; }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out requestId);
+            offset += IOReady.ReadMember(buffer, offset, out requestID);
             offset += branchName.VirtualReadData(buffer, offset);
             offset += firmName.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out branchId);
-            offset += IOReady.ReadMember(buffer, offset, out firmId);
+            offset += IOReady.ReadMember(buffer, offset, out branchID);
+            offset += IOReady.ReadMember(buffer, offset, out firmID);
             offset += IOReady.ReadMember(buffer, offset, out timing);
             return _IOSize;
         }
@@ -739,11 +739,11 @@ namespace MktDataProtocol
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, requestId);
+            offset += IOReady.WriteMember(buffer, offset, requestID);
             offset += branchName.VirtualWriteData(buffer, offset);
             offset += firmName.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, branchId);
-            offset += IOReady.WriteMember(buffer, offset, firmId);
+            offset += IOReady.WriteMember(buffer, offset, branchID);
+            offset += IOReady.WriteMember(buffer, offset, firmID);
             offset += IOReady.WriteMember(buffer, offset, timing);
             return _IOSize;
         }
@@ -762,27 +762,29 @@ namespace MktDataProtocol
         {
         }
 
+        public uint requestID;
         [IOSize(32)] public FastString userName = new FastString(32);
-        public uint Count;
-        public uint RequestId;
+        public uint count;
 
+        public uint RequestID { get => requestID; set => requestID = value; }
         public string UserName { get => userName.AsString; set => userName.CopyFrom(value, true); }
+        public uint Count { get => count; set => count = value; }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out requestID);
             offset += userName.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out Count);
-            offset += IOReady.ReadMember(buffer, offset, out RequestId);
+            offset += IOReady.ReadMember(buffer, offset, out count);
             return _IOSize;
         }
 
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, requestID);
             offset += userName.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, Count);
-            offset += IOReady.WriteMember(buffer, offset, RequestId);
+            offset += IOReady.WriteMember(buffer, offset, count);
             return _IOSize;
         }
     }
@@ -836,7 +838,9 @@ namespace MktDataProtocol
     }
 
     /// <summary>
-    /// A short-locate request or answer: account, symbol, quantity, price and status.
+    /// A short-locate request or answer: the request and short-list ids, branch and account, shares
+    /// asked (locateShares, negative for a release) and filled (shares), symbol, times (epoch
+    /// seconds), action, status, price, firm, locate type and text.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortLocate : Header
@@ -853,28 +857,44 @@ namespace MktDataProtocol
         {
         }
 
-        [IOSize(16)] public FastString account = new FastString(16);
+        public uint requestID;
+        public long shortListID;
+        public long branchID;
+        public long accountID;
+        public int shares;
         [IOSize(32)] public FastString symbol = new FastString(32);
-        public uint Quantity;
-        public uint price;
-        public byte Status;
-        public uint RequestId;
+        public double createdDate;
+        public double updatedDate;
+        [IOSize(32)] public FastString actionType = new FastString(32);
+        [IOSize(16)] public FastString locateStatus = new FastString(16);
+        public double locatePrice;
+        public int locateShares;
+        public long firmID;
+        public byte locateType;
         [IOSize(64)] public FastString text = new FastString(64);
 
-        public string Account { get => account.AsString; set => account.CopyFrom(value, true); }
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
-        public string Text { get => text.AsString; set => text.CopyFrom(value, true); }
-        public double Price { get => MakePrice(price); set => price = (uint)Math.Round(value * UINT_TO_DOUBLE_MULTIPLIER); }
+        public DateTime CreatedDateDT => createdDate == 0 ? DateTime.MinValue : DateTimeOffset.FromUnixTimeMilliseconds((long)(createdDate * 1000)).UtcDateTime;
+        public DateTime UpdatedDateDT => updatedDate == 0 ? DateTime.MinValue : DateTimeOffset.FromUnixTimeMilliseconds((long)(updatedDate * 1000)).UtcDateTime;
+        public byte LocateType { get => locateType; set => locateType = value; }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
-            offset += account.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out requestID);
+            offset += IOReady.ReadMember(buffer, offset, out shortListID);
+            offset += IOReady.ReadMember(buffer, offset, out branchID);
+            offset += IOReady.ReadMember(buffer, offset, out accountID);
+            offset += IOReady.ReadMember(buffer, offset, out shares);
             offset += symbol.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out Quantity);
-            offset += IOReady.ReadMember(buffer, offset, out price);
-            offset += IOReady.ReadMember(buffer, offset, out Status);
-            offset += IOReady.ReadMember(buffer, offset, out RequestId);
+            offset += IOReady.ReadMember(buffer, offset, out createdDate);
+            offset += IOReady.ReadMember(buffer, offset, out updatedDate);
+            offset += actionType.VirtualReadData(buffer, offset);
+            offset += locateStatus.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out locatePrice);
+            offset += IOReady.ReadMember(buffer, offset, out locateShares);
+            offset += IOReady.ReadMember(buffer, offset, out firmID);
+            offset += IOReady.ReadMember(buffer, offset, out locateType);
             offset += text.VirtualReadData(buffer, offset);
             return _IOSize;
         }
@@ -882,12 +902,20 @@ namespace MktDataProtocol
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
-            offset += account.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, requestID);
+            offset += IOReady.WriteMember(buffer, offset, shortListID);
+            offset += IOReady.WriteMember(buffer, offset, branchID);
+            offset += IOReady.WriteMember(buffer, offset, accountID);
+            offset += IOReady.WriteMember(buffer, offset, shares);
             offset += symbol.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, Quantity);
-            offset += IOReady.WriteMember(buffer, offset, price);
-            offset += IOReady.WriteMember(buffer, offset, Status);
-            offset += IOReady.WriteMember(buffer, offset, RequestId);
+            offset += IOReady.WriteMember(buffer, offset, createdDate);
+            offset += IOReady.WriteMember(buffer, offset, updatedDate);
+            offset += actionType.VirtualWriteData(buffer, offset);
+            offset += locateStatus.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, locatePrice);
+            offset += IOReady.WriteMember(buffer, offset, locateShares);
+            offset += IOReady.WriteMember(buffer, offset, firmID);
+            offset += IOReady.WriteMember(buffer, offset, locateType);
             offset += text.VirtualWriteData(buffer, offset);
             return _IOSize;
         }
@@ -1006,22 +1034,25 @@ namespace MktDataProtocol
         }
 
         [IOSize(32)] public FastString symbol = new FastString(32);
-        public uint RequestId;
-        public uint locatePrice;
-        public uint Available;
-        public double UpdatedDate;
+        public uint requestID;
+        public double locatePrice;
+        public uint available;
+        public double updatedDate;
 
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
-        public double LocatePrice => MakePrice(locatePrice);
+        public uint RequestID { get => requestID; set => requestID = value; }
+        public double LocatePrice { get => locatePrice; set => locatePrice = value; }
+        public uint Available { get => available; set => available = value; }
+        public double UpdatedDate { get => updatedDate; set => updatedDate = value; }
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
             offset += symbol.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out RequestId);
+            offset += IOReady.ReadMember(buffer, offset, out requestID);
             offset += IOReady.ReadMember(buffer, offset, out locatePrice);
-            offset += IOReady.ReadMember(buffer, offset, out Available);
-            offset += IOReady.ReadMember(buffer, offset, out UpdatedDate);
+            offset += IOReady.ReadMember(buffer, offset, out available);
+            offset += IOReady.ReadMember(buffer, offset, out updatedDate);
             return _IOSize;
         }
 
@@ -1029,10 +1060,10 @@ namespace MktDataProtocol
         {
             offset += base.VirtualWriteData(buffer, offset);
             offset += symbol.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, RequestId);
+            offset += IOReady.WriteMember(buffer, offset, requestID);
             offset += IOReady.WriteMember(buffer, offset, locatePrice);
-            offset += IOReady.WriteMember(buffer, offset, Available);
-            offset += IOReady.WriteMember(buffer, offset, UpdatedDate);
+            offset += IOReady.WriteMember(buffer, offset, available);
+            offset += IOReady.WriteMember(buffer, offset, updatedDate);
             return _IOSize;
         }
     }
