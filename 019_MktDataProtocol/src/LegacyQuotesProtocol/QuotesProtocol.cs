@@ -46,6 +46,7 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         public delegate void Delegate_ProtocolOldBranchListMessage(BranchList branchList);
         public delegate void Delegate_ProtocolOldEntitledAcNoMessage(EntitledAcNo entitledAcNo);
         public delegate void Delegate_ProtocolEntitledAccountsMessage(EntitledAccounts accounts);
+        public delegate void Delegate_ProtocolOldLoadBalancerManMessage(LoadBalancerMan loadBalancerMan);
 
         public event Delegate_ProtocolOldSymbolMessage OnProtocolOldSymbolMessage;
         public event Delegate_ProtocolOldSymbolSearchResultsMessage OnProtocolOldSymbolSearchResultsMessage;
@@ -54,6 +55,7 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         public event Delegate_ProtocolOldBranchListMessage OnProtocolOldBranchListMessage;
         public event Delegate_ProtocolOldEntitledAcNoMessage OnProtocolOldEntitledAcNoMessage;
         public event Delegate_ProtocolEntitledAccountsMessage OnProtocolEntitledAccountsMessage;
+        public event Delegate_ProtocolOldLoadBalancerManMessage OnProtocolOldLoadBalancerManMessage;
         public event EventHandler RiskServerBranchesReceived;
 
         #region settings shared by all connections
@@ -319,6 +321,9 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                 case EntitledAccounts entitledAccounts:
                     OnProtocolEntitledAccountsMessage?.Invoke(entitledAccounts);
                     break;
+                case LoadBalancerMan loadBalancerMan:
+                    OnProtocolOldLoadBalancerManMessage?.Invoke(loadBalancerMan);
+                    break;
                 case ChartServerBar chartBars:
                     OnChartBars(chartBars);
                     break;
@@ -453,7 +458,9 @@ namespace MktDataProtocol.LegacyQuotesProtocol
 
         public bool Request_LoadBalancer_MNG(LoadBalancerCommand command, string parameters)
         {
-            return Send(new LoadBalancerMan { Command = (byte)command, Parameters = parameters });
+            var message = new LoadBalancerMan { cmdCode = (byte)command };
+            message.param0.CopyFrom(parameters, true);
+            return Send(message);
         }
 
         #endregion

@@ -704,8 +704,9 @@ namespace MktDataProtocol
     }
 
     /// <summary>
-    /// A load-balancer command (QuotesProtocol.LoadBalancerCommand) with its parameters, and the
-    /// answer text.
+    /// A load-balancer command (QuotesProtocol.LoadBalancerCommand) and its answers: the command
+    /// code, the answer's timing, the clocks of the balancer, the feed and the data server (epoch
+    /// seconds) and up to eleven text parameters (a server, its users ...).
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class LoadBalancerMan : Header
@@ -717,25 +718,64 @@ namespace MktDataProtocol
         {
         }
 
-        public byte command;
-        [IOSize(256)] public FastString parameters = new FastString(256);
-
-        public byte Command { get => command; set => command = value; }
-        public string Parameters { get => parameters.AsString; set => parameters.CopyFrom(value, true); }
+        public byte cmdCode;
+        public byte Timing;
+        public double Time;
+        public double NxCoreTime;
+        public double DataServerTime;
+        [IOSize(32)] public FastString param0 = new FastString(32);
+        [IOSize(32)] public FastString param1 = new FastString(32);
+        [IOSize(32)] public FastString param2 = new FastString(32);
+        [IOSize(32)] public FastString param3 = new FastString(32);
+        [IOSize(32)] public FastString param4 = new FastString(32);
+        [IOSize(32)] public FastString param5 = new FastString(32);
+        [IOSize(32)] public FastString param6 = new FastString(32);
+        [IOSize(32)] public FastString param7 = new FastString(32);
+        [IOSize(32)] public FastString param8 = new FastString(32);
+        [IOSize(32)] public FastString param9 = new FastString(32);
+        [IOSize(32)] public FastString param10 = new FastString(32);
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out command);
-            offset += parameters.VirtualReadData(buffer, offset);
+            offset += IOReady.ReadMember(buffer, offset, out cmdCode);
+            offset += IOReady.ReadMember(buffer, offset, out Timing);
+            offset += IOReady.ReadMember(buffer, offset, out Time);
+            offset += IOReady.ReadMember(buffer, offset, out NxCoreTime);
+            offset += IOReady.ReadMember(buffer, offset, out DataServerTime);
+            offset += param0.VirtualReadData(buffer, offset);
+            offset += param1.VirtualReadData(buffer, offset);
+            offset += param2.VirtualReadData(buffer, offset);
+            offset += param3.VirtualReadData(buffer, offset);
+            offset += param4.VirtualReadData(buffer, offset);
+            offset += param5.VirtualReadData(buffer, offset);
+            offset += param6.VirtualReadData(buffer, offset);
+            offset += param7.VirtualReadData(buffer, offset);
+            offset += param8.VirtualReadData(buffer, offset);
+            offset += param9.VirtualReadData(buffer, offset);
+            offset += param10.VirtualReadData(buffer, offset);
             return _IOSize;
         }
 
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, command);
-            offset += parameters.VirtualWriteData(buffer, offset);
+            offset += IOReady.WriteMember(buffer, offset, cmdCode);
+            offset += IOReady.WriteMember(buffer, offset, Timing);
+            offset += IOReady.WriteMember(buffer, offset, Time);
+            offset += IOReady.WriteMember(buffer, offset, NxCoreTime);
+            offset += IOReady.WriteMember(buffer, offset, DataServerTime);
+            offset += param0.VirtualWriteData(buffer, offset);
+            offset += param1.VirtualWriteData(buffer, offset);
+            offset += param2.VirtualWriteData(buffer, offset);
+            offset += param3.VirtualWriteData(buffer, offset);
+            offset += param4.VirtualWriteData(buffer, offset);
+            offset += param5.VirtualWriteData(buffer, offset);
+            offset += param6.VirtualWriteData(buffer, offset);
+            offset += param7.VirtualWriteData(buffer, offset);
+            offset += param8.VirtualWriteData(buffer, offset);
+            offset += param9.VirtualWriteData(buffer, offset);
+            offset += param10.VirtualWriteData(buffer, offset);
             return _IOSize;
         }
     }
