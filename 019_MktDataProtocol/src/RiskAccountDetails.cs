@@ -196,7 +196,7 @@ namespace MktDataProtocol
             offset += base.VirtualReadData(buffer, offset);
 
             offset += IOReady.ReadMember(buffer, offset, out reserved);
-            offset += IOReady.ReadMember(buffer, offset, ref riskAccountID);
+            offset += IOReady.ReadMember(buffer, offset, out riskAccountID);
             offset += server.VirtualReadData(buffer, offset);
             offset += account.VirtualReadData(buffer, offset);
             offset += trader.VirtualReadData(buffer, offset);
