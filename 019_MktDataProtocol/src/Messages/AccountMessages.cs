@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using BaseUtils;
 using System.Collections.Generic;
 using BaseUtils.Markets;
@@ -15,7 +14,6 @@ namespace MktDataProtocol
     /// An order as the protocol carries it: account, symbol and option terms, side, quantities and
     /// prices, route, type, time in force, status and times.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Order : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Order));
@@ -189,7 +187,6 @@ namespace MktDataProtocol
     /// <summary>
     /// An order update as the data server sends it to a client.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class IncomingOrder : Order
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(IncomingOrder));
@@ -204,7 +201,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A conditional order: the order, its condition and the order it refers to.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OrderConditional : Order
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OrderConditional));
@@ -240,7 +236,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks to cancel an order by account and user order id.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class CancelOrderReq : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(CancelOrderReq));
@@ -280,7 +275,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Times (epoch seconds), ids, text and fill of an order.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OrderDetails1 : Header, IOrderDetails1
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OrderDetails1));
@@ -376,7 +370,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Trader, branch and order number of an order, and the symbol it traded as.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OrderDetails2 : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OrderDetails2));
@@ -430,7 +423,6 @@ namespace MktDataProtocol
     /// A position of an account in a symbol: shares (in, out, open), prices, realized result, side,
     /// option terms and times.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Position : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Position));
@@ -556,7 +548,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A position update as the data server sends it to a client.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class IncomingPosition : Position
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(IncomingPosition));
@@ -572,7 +563,6 @@ namespace MktDataProtocol
     /// Details of a position: its database id, times (epoch seconds), branch, option root and
     /// unrealized result.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class PositionDetails : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(PositionDetails));
@@ -624,7 +614,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A route the user may send orders to, with its feature flags.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RouteFeatures : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RouteFeatures));
@@ -659,7 +648,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Buying power and equity of an account.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class AccountInfo : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(AccountInfo));
@@ -700,7 +688,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One branch of a firm as answered to a branch-list request.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class BranchList : Header, IBranchList
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(BranchList));
@@ -752,7 +739,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for (and answers with) the number of accounts a user is entitled to.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class EntitledAcNo : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(EntitledAcNo));
@@ -792,7 +778,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The accounts a user is entitled to: a count, then that many 16-byte account names.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class EntitledAccounts : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(EntitledAccounts));
@@ -842,7 +827,6 @@ namespace MktDataProtocol
     /// asked (locateShares, negative for a release) and filled (shares), symbol, times (epoch
     /// seconds), action, status, price, firm, locate type and text.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortLocate : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortLocate));
@@ -924,7 +908,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A short-locate answer as the data server sends it.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class IncomingShortLocate : ShortLocate
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(IncomingShortLocate));
@@ -939,7 +922,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A short-locate answer with the filled quantity and the locate id.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortLocateEx : ShortLocate
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortLocateEx));
@@ -974,7 +956,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for the short-locate price of a symbol.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortQuoteRequest : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortQuoteRequest));
@@ -1023,7 +1004,6 @@ namespace MktDataProtocol
     /// The short-locate price of a symbol, the quantity available and when the price was set
     /// (epoch seconds).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortQuoteResponse : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortQuoteResponse));
@@ -1071,7 +1051,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for the earnings dates of a symbol.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class EarningReq : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(EarningReq));
@@ -1108,7 +1087,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The earnings request as passed between servers.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class InternalEarningReq : EarningReq
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(InternalEarningReq));
@@ -1138,7 +1116,6 @@ namespace MktDataProtocol
     /// <summary>
     /// An earnings date (yyyymmdd) of a symbol and its time of day code.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class EarningsResp : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(EarningsResp));
@@ -1181,7 +1158,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The earnings answer as passed between servers.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class InternalEarningResp : EarningsResp
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(InternalEarningResp));

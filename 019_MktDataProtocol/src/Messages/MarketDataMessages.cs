@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using BaseUtils;
 using RalvoLio.DataClient.Interfaces;
 using BaseUtils.Markets;
@@ -12,7 +11,6 @@ namespace MktDataProtocol
     /// Ties a ticker to the symbol code the later messages carry, with its exchange, names and
     /// time base (epoch seconds of the session). The ticker SYSMSG marks that logon is complete.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Symbol : Header, ISymbol
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Symbol));
@@ -88,7 +86,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Descriptive data of one symbol code.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class SymbolInfo : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SymbolInfo));
@@ -131,7 +128,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Best bid and offer of a symbol code at a time of day (milliseconds since midnight).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Quote : Header, IQuote
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Quote));
@@ -199,7 +195,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One trade print of a symbol code with the running VWAP and volume.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Trade : Header, ITrade
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Trade));
@@ -263,7 +258,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The current state of a symbol code: volume, last quote and last trade.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Current : Header, ILiveCurrent
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Current));
@@ -347,7 +341,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The day's and the year's limits of a symbol code.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Limits : Header, ISymbolLimits
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Limits));
@@ -416,7 +409,6 @@ namespace MktDataProtocol
     /// One market maker's depth quote (Level II) for a symbol code; the MMID travels as four
     /// characters packed in a uint.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Maker : Header, IMaker
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Maker));
@@ -482,7 +474,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A combined Level I update of a symbol code: quote, last trade and volume at a time of day.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Level1Ex : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Level1Ex));
@@ -542,7 +533,6 @@ namespace MktDataProtocol
     /// <summary>
     /// An update of the current chart bar of a subscribed symbol code.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class SubscribedBarUpdate : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SubscribedBarUpdate));
@@ -599,7 +589,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Subscribes or unsubscribes Level I or II data of a symbol; the message type says which.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqOrDelLevel1or2 : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqOrDelLevel1or2));
@@ -643,7 +632,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Requests (or ends) chart bar history of a symbol: granularity in minutes and bar count.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqOrDelChartBar : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqOrDelChartBar));
@@ -693,7 +681,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One row of a top list (gainers, losers, volume leaders ...) of an exchange.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class TopList : Header, ITopList
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(TopList));
@@ -749,7 +736,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for a top list of an exchange and how many rows.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqTopList : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqTopList));
@@ -786,7 +772,6 @@ namespace MktDataProtocol
     /// A trading halt (or its end) of a symbol; an empty symbol with status Loading-Complete ends
     /// the first dump of halts.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class SymbolHalt : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SymbolHalt));
@@ -829,7 +814,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One match of a symbol search; Last marks the final match.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class SymbolSearchResults : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SymbolSearchResults));
@@ -872,7 +856,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for a list of symbols (by list type).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqSymbolList : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqSymbolList));
@@ -905,7 +888,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for (and answers with) the short-sale indicator of a symbol.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortIndicator : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortIndicator));
@@ -945,7 +927,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The short-sale indicator request with the account asking.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ShortIndicatorEx : ShortIndicator
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortIndicatorEx));
@@ -980,7 +961,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One series of an option chain: root, series symbol, strike, expiry (yyyymmdd), put or call.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Option : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Option));
@@ -1035,7 +1015,6 @@ namespace MktDataProtocol
     /// <summary>
     /// An option series with its underlying and exercise style.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OptionEx : Option
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OptionEx));
@@ -1070,7 +1049,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One expiry (yyyymmdd) of an option root; Last marks the final one.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OptionExp : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OptionExp));
@@ -1113,7 +1091,6 @@ namespace MktDataProtocol
     /// <summary>
     /// An option expiry with its flags (weekly, monthly, quarterly).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OptionExpEx : OptionExp
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OptionExpEx));
@@ -1143,7 +1120,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for the option chain of a root.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqOptionChain : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqOptionChain));
@@ -1183,7 +1159,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for the option chain of a root between two expiries (yyyymmdd).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqOptionChainEx : ReqOptionChain
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqOptionChainEx));
@@ -1217,7 +1192,6 @@ namespace MktDataProtocol
     /// A research item or a triggered alarm for a symbol: its kind, price, net change (and in
     /// percent), volume and text.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RspResearchOrAlarm : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RspResearchOrAlarm));
@@ -1277,7 +1251,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Sets an alarm or asks for research of a symbol; the message type says which.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqResearchOrAlarm : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqResearchOrAlarm));
@@ -1320,7 +1293,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A chat line from one user to another.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Chat : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Chat));
@@ -1360,7 +1332,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for the users that can be chatted with.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ChatGetUserList : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ChatGetUserList));
@@ -1387,7 +1358,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One user of the chat list; Last marks the final one.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ChatRspUserList : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ChatRspUserList));

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using BaseUtils;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
@@ -8,7 +7,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One risk setting (by id) of an account or branch and its value.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskSetting : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskSetting));
@@ -52,7 +50,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A record the risk server reads as a whole: its entity id and kind, for the risk parser.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskEntity : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskEntity));
@@ -90,7 +87,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A route position in the older risk layout: account, symbol, shares and average price.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskPositionOld : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskPositionOld));
@@ -132,7 +128,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A branch of the order management system: its id, name and firm.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class OMSBranch : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OMSBranch));
@@ -174,7 +169,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Moves an account or trader (object id and kind) from one branch to another.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskObjectMover : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskObjectMover));
@@ -213,7 +207,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One account of a risk group's account list.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskManageListAccount : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskManageListAccount));
@@ -252,7 +245,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One account of a risk group with its trader and suspension flag.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskManageAccount2 : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskManageAccount2));
@@ -300,7 +292,6 @@ namespace MktDataProtocol
     /// <summary>
     /// One trader of a branch for risk management.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskManageTrader : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskManageTrader));
@@ -341,7 +332,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A risk action on a position (close all or part) of an account.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskPositionAction : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskPositionAction));
@@ -383,7 +373,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A risk action on an order (cancel) of an account.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskOrderAction : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskOrderAction));
@@ -423,7 +412,6 @@ namespace MktDataProtocol
     /// A risk action on a whole account (RiskActionType: close out a percent, or bring to an
     /// equity level).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RiskAccountAction : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RiskAccountAction));

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using BaseUtils;
 using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
@@ -11,7 +10,6 @@ namespace MktDataProtocol
     /// Logon sent first on a new connection: protocol version, user, password and the
     /// application that logs on.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Authentication : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Authentication));
@@ -65,7 +63,6 @@ namespace MktDataProtocol
     /// Second logon form: the user and the session id the data server handed out, for a
     /// reconnect without the password.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Auth : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Auth));
@@ -103,7 +100,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Logon with a security token in place of the password.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class AuthToken : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(AuthToken));
@@ -150,7 +146,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Token logon with room for a long token and the multi-factor code.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class AuthToken2 : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(AuthToken2));
@@ -203,7 +198,6 @@ namespace MktDataProtocol
     /// connection flags (bit 1 throttle metrics, bit 2 dynamic throttling, bit 4 no delayed-read
     /// disconnect).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Welcome : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Welcome));
@@ -240,7 +234,6 @@ namespace MktDataProtocol
     /// Keep-alive both ways: the sender stamps its clock ticks, the other side answers with the
     /// same ticks so the sender can measure the round trip.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Ping : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Ping));
@@ -273,7 +266,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A message without a body that only shows the link is alive.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class NOP : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(NOP));
@@ -300,7 +292,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Marks the end of a batch of answers; header only.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class End : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(End));
@@ -327,7 +318,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The server clock: seconds since midnight, Eastern time.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Time : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Time));
@@ -359,7 +349,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The server clock converted to Eastern time, as DateTime ticks.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class TimeEx : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(TimeEx));
@@ -391,7 +380,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Free text from the server.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Text : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Text));
@@ -423,7 +411,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A system notice: its code and up to two remarks.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class SysMsg : Header, ISystemMessage
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SysMsg));
@@ -464,7 +451,6 @@ namespace MktDataProtocol
     /// One chunk of a Snappy-compressed batch of frames: its place in the batch (Timing) and the
     /// payloadLen bytes that follow. The frame is as long as its payload.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class Compress : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Compress));
@@ -518,7 +504,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Points the client at another data server (host and port).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class HostVector : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(HostVector));
@@ -557,7 +542,6 @@ namespace MktDataProtocol
     /// One exchange of the server's list: its id and name. Open or Current timing starts a fresh
     /// list.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class MktInfo : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(MktInfo));
@@ -596,7 +580,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The client's traffic counters, sent to the server on request.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ClientStats : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ClientStats));
@@ -638,7 +621,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A short crash note sent by a client.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class CrashReport : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(CrashReport));
@@ -674,7 +656,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A command line for the data server's management console, and its answer text.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ManagementCommand : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ManagementCommand));
@@ -708,7 +689,6 @@ namespace MktDataProtocol
     /// code, the answer's timing, the clocks of the balancer, the feed and the data server (epoch
     /// seconds) and up to eleven text parameters (a server, its users ...).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class LoadBalancerMan : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(LoadBalancerMan));
@@ -783,7 +763,6 @@ namespace MktDataProtocol
     /// <summary>
     /// A server-internal command with its parameters.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class InternalCommand : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(InternalCommand));
@@ -818,7 +797,6 @@ namespace MktDataProtocol
     /// <summary>
     /// How many actions wait for the user (agreements and the like).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class InternalPendingActions : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(InternalPendingActions));
@@ -848,7 +826,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks the data server for its statistics.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqServerStat : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqServerStat));
@@ -875,7 +852,6 @@ namespace MktDataProtocol
     /// <summary>
     /// The data server's statistics: users on it and bytes moved.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RspServerStat : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RspServerStat));
@@ -916,7 +892,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Server statistics with the server's name and start time.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class RspServerStat2 : RspServerStat
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RspServerStat2));
@@ -951,7 +926,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for the statistics of one user's connection.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ReqServerUserStat : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ReqServerUserStat));
@@ -983,7 +957,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Changes one parameter of the client's subscription (for a symbol, or all when empty).
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class UpdateClientSubscriptionParam : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(UpdateClientSubscriptionParam));
@@ -1026,7 +999,6 @@ namespace MktDataProtocol
     /// The clocks along the feed path (feed, consolidator, proxy and data server, as ticks) and
     /// the feed, mode and port it came through.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class ClockTimes_MP : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ClockTimes_MP));

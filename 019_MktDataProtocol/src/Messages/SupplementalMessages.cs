@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using BaseUtils;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
@@ -9,7 +8,6 @@ namespace MktDataProtocol
     /// Supplemental numeric fields of one dimension (a symbol, global, or the user): the dimension,
     /// the symbol it names, a count, then that many (field type, value) pairs.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class SupplementalNumericFields_MP : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SupplementalNumericFields_MP));
@@ -70,7 +68,6 @@ namespace MktDataProtocol
     /// <summary>
     /// Supplemental text fields of one dimension: as the numeric ones, with 64-byte texts.
     /// </summary>
-    [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public class SupplementalStringFields_MP : Header
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SupplementalStringFields_MP));
