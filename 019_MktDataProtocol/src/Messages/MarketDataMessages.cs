@@ -790,6 +790,11 @@ namespace MktDataProtocol
         public FastString HaltStatus => haltStatus;
         public FastString Reason => reason;
 
+        /// <summary>
+        /// A copy that keeps its values when the handler reads the next halt into this instance.
+        /// </summary>
+        public SymbolHalt Clone() => Clone<SymbolHalt>();
+
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
