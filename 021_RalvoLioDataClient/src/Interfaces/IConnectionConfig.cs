@@ -1,4 +1,4 @@
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// Configures connections to two data servers, each given by an IP and a port. Some members are

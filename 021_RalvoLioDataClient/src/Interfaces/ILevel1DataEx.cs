@@ -1,7 +1,7 @@
 using System;
 using BaseUtils.Markets;
 
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// Adds display text, quote sides, session statistics and daily changes to the level 1 data,

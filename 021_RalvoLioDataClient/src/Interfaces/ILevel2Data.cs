@@ -1,7 +1,7 @@
 using BaseUtils.Interfaces;
 using BaseUtils.Markets;
 
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// A level 2 update holds an array of quote entries.

@@ -1,6 +1,6 @@
 using System;
 
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// The latest quote and trade values. Times are TimeSpans rather than dates, and exchanges are

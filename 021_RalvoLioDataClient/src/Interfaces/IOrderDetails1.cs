@@ -1,4 +1,4 @@
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// Extra details for an order, with the same buffer read and write contract as IOrder.

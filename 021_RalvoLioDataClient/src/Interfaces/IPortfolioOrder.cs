@@ -1,4 +1,5 @@
 using System;
+using RalvoLio.Models.DataClient.Interfaces;
 using BaseUtils.Markets;
 using RalvoLio.DataClient.Types;
 

@@ -6,11 +6,9 @@ namespace MktDataProtocol
     public interface IProtocolEvents
     {
         /// <summary>
-        /// The bool result and the status report how parsing went, and recursive marks a nested
-        /// call.
+        /// The bool result and the status report how parsing went.
         /// </summary>
-        bool OnMessage(ulong totalOffset, IMessage message, byte[] buffer, int offset, int len, bool recursive, bool hasIssues, out ProtocolParsingStatus status);
-        void FireMessageNotification(IMessage message);
+        bool OnMessage(IMessage message, out ProtocolParsingStatus status);
     }
 
     public interface IProtocolEventsEx : IProtocolEvents
@@ -18,6 +16,6 @@ namespace MktDataProtocol
         /// <summary>
         /// Adds the decompressed size for compressed messages.
         /// </summary>
-        bool OnCompressedMessage(ulong totalOffset, IMessage message, byte[] buffer, int offset, int len, bool recursive, bool hasIssues, int decompressedSize, out ProtocolParsingStatus status);
+        bool OnCompressedMessage(ulong totalOffset, IMessage message, byte[] buffer, int offset, int len, bool recursive, bool hasIssues, int decompressedSize, ref ProtocolParsingStatus status);
     }
 }

@@ -1,6 +1,8 @@
 using System;
 
-namespace RalvoLio.DataClient.Interfaces
+using RalvoLio.DataClient.Interfaces;
+
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// A timed quote with bid and ask sides, exchange byte codes, a condition and flags.

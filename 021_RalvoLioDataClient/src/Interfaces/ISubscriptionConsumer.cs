@@ -1,4 +1,5 @@
 using System;
+using RalvoLio.Models.DataClient.Interfaces;
 using System.Collections.Generic;
 
 namespace RalvoLio.DataClient.Interfaces

@@ -1,4 +1,4 @@
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// Any subscription data item is keyed by its symbol.

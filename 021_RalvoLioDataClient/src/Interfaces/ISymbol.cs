@@ -1,4 +1,4 @@
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// Read-only view of one instrument as the client exposes it; the numeric fields keep the

@@ -1,4 +1,4 @@
-namespace RalvoLio.DataClient.Interfaces
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// Daily and yearly price limits for one symbol, read-only.

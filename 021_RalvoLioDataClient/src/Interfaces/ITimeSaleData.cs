@@ -1,4 +1,5 @@
 using RalvoLio.DataClient.Interfaces;
+using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
 
 namespace BaseUtils.Markets

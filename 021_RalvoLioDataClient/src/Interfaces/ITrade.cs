@@ -1,4 +1,6 @@
-namespace RalvoLio.DataClient.Interfaces
+using RalvoLio.DataClient.Interfaces;
+
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// One trade print plus running VWAP and volume at that moment.

@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 using RalvoLio.DataClient.Interfaces;
 using Sessions;
 
-namespace RalvoLio.DataClient.Subscriptions
+namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// Subscription client contract: Login comes before any subscribe or chart request.

@@ -1,4 +1,5 @@
 using System;
+using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.DataClient.Interfaces;
 
 namespace RalvoLio.DataClient.Types
