@@ -1,3 +1,4 @@
+using BaseUtils;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using BaseUtils.RestHelpers;

@@ -1,3 +1,4 @@
+using BaseUtils;
 using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;

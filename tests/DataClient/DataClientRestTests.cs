@@ -1,0 +1,51 @@
+using System.Configuration;
+using System.Reactive.Linq;
+using DalmeTix.Tests.RalvoLio;
+using RalvoLio.DataClient.RESTApis.News;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Login;
+
+namespace DalmeTix.Tests.DataClient;
+
+public class DataClientRestTests
+{
+    private sealed class FixedToken : ISecurityTokenProvider
+    {
+        public DalmeTixToken? SecurityToken { get; set; }
+        public IObservable<DalmeTixToken?> SecurityTokenObservable => Observable.Empty<DalmeTixToken?>();
+        public string? Jwt => "jwt-1";
+    }
+
+    private static void SetSetting(string name, string value)
+    {
+        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+        config.AppSettings.Settings.Remove(name);
+        config.AppSettings.Settings.Add(name, value);
+        config.Save(ConfigurationSaveMode.Modified);
+        ConfigurationManager.RefreshSection("appSettings");
+    }
+
+    [Fact]
+    public async Task NewsClientAsksTheNewsServiceWithTheTokenAndReadsTheHeadlines()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath.EndsWith("/get")
+            ? (200, """[{"Id":7,"Title":"Chips rally","Symbols":["NVDA"],"UtcTime":1700000000000}]""")
+            : (500, """{"message":"down"}"""));
+        SetSetting("NewsUrl", server.Url);
+        var client = new NewsHttpClient(new FixedToken());
+
+        var news = await client.GetNews(2, 25, symbol: "NVDA");
+        var call = server.Requests.Take();
+        Assert.Equal("GET", call.Method);
+        Assert.StartsWith("/api/news/get?Page=2&Symbol=NVDA", call.PathAndQuery);
+        Assert.Contains("NumOfResults=25", call.PathAndQuery);
+        Assert.Equal("Bearer jwt-1", call.Authorization);
+        Assert.True(news.IsSuccessful);
+        Assert.Equal((7L, "Chips rally", "NVDA"), (news.Result.Single().Id, news.Result.Single().Title, news.Result.Single().Symbols.Single()));
+
+        var failed = await client.SubscribeSignalRData("NVDA", "chips");
+        var post = server.Requests.Take();
+        Assert.Equal(("POST", "/api/news/subscriptions/add?symbol=NVDA&keyword=chips"), (post.Method, post.PathAndQuery));
+        Assert.False(failed.IsSuccessful);
+    }
+}
