@@ -16,13 +16,14 @@ public class DataClientRestTests
         public string? Jwt => "jwt-1";
     }
 
+    // Sets the setting in memory only: writing the shared config file would race with other test classes doing so.
     private static void SetSetting(string name, string value)
     {
-        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-        config.AppSettings.Settings.Remove(name);
-        config.AppSettings.Settings.Add(name, value);
-        config.Save(ConfigurationSaveMode.Modified);
-        ConfigurationManager.RefreshSection("appSettings");
+        var settings = ConfigurationManager.AppSettings;
+        typeof(System.Collections.Specialized.NameObjectCollectionBase)
+            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(settings, false);
+        settings[name] = value;
     }
 
     [Fact]
