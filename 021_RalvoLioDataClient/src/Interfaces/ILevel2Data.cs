@@ -9,5 +9,14 @@ namespace RalvoLio.Models.DataClient.Interfaces
     public interface ILevel2Data : ISubscriptionData
     {
         ILevel2QuoteData[] QuoteData { get; }
+
+        /// <summary>
+        /// Readers follow the depth as a log: entries 0 up to LastInsertedDepth, DepthByIndex
+        /// giving null for an empty slot; after ClearedObservable fires they start again from 0.
+        /// </summary>
+        long LastInsertedDepth { get; }
+        ILevel2QuoteData DepthByIndex(long index);
+        System.IObservable<System.Reactive.Unit> ClearedObservable();
+        void SetAccessed();
     }
 }

@@ -10,6 +10,7 @@ using RalvoLio.Models;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
 using RalvoLio.Models.MarketData;
+using Symbol = RalvoLio.DataClient.Types.Symbol;
 
 namespace RalvoLio.DataClient.Subscriptions
 {
