@@ -24,6 +24,17 @@ namespace RalvoLio.Models.DataClient.Interfaces
         /// </summary>
         Task<List<IChartBar>> LoadChartBars(string symbol, Period chartPeriod, int barsToLoad);
         bool Connected { get; }
+        /// <summary>True from the start of a connection attempt until it is lost.</summary>
+        bool ConnectingOrConnected { get; }
+        bool UserLoggedIn { get; }
+        DateTime UtcConnectTime { get; }
+        /// <summary>Whether the client may (re)connect; a lost connection is retried while set.</summary>
+        void SetShouldConnect(bool ready);
+        void RequestChangeAccount(string account);
+        void RequestTopList(RalvoLio.Models.DataClient.Enums.ExchangeEnum exchange, RalvoLio.Models.DataClient.Enums.TopListEnum topList, int count);
+        void RequestResearch(string exchange, bool add);
+        bool ShortQuoteRequest(string symbol, bool isBackOffice);
+        void SendUpdDoNotThrottleTrades(string symbol, bool doNotThrottleTrades);
         /// <summary>
         /// Settable so the clock can follow the server time rather than the local one.
         /// </summary>
