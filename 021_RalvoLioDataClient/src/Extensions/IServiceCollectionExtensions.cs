@@ -176,7 +176,9 @@ public static class IServiceCollectionExtensions
         // above, so the concrete type itself is not resolvable.
         services.AddSingleton<DataClient.RESTApis.SymbolStats.ISymbolStatsApi, RalvoLio.DataClient.RESTApis.SymbolStats.SymbolStatsHttpClient>();
         services.AddSingleton<DataClient.RESTApis.Watchlist.IWatchListApi, RalvoLio.DataClient.RESTApis.Watchlist.WatchListHttpClient>();
-        services.AddSingleton<DataClient.RESTApis.Calendar.ICalendarApi, RalvoLio.DataClient.RESTApis.Calendar.CalendarRestSharpClient>();
+        // No implementation of ICalendarApi ships (CalendarRestSharpClient is in none of the files) and
+        // nothing resolves it, so it is not registered.
+        // services.AddSingleton<DataClient.RESTApis.Calendar.ICalendarApi, RalvoLio.DataClient.RESTApis.Calendar.CalendarRestSharpClient>();
         services.AddSingleton<DataClient.RESTApis.Symbology.ISymbologyApi, RalvoLio.DataClient.RESTApis.Symbology.SearchHttpClient>();
           services.AddSingleton<DataClient.RESTApis.News.INewsApi, RalvoLio.DataClient.RESTApis.News.NewsHttpClient>();
 
