@@ -89,7 +89,7 @@ namespace RalvoLio.DataClient.Subscriptions
         /// </summary>
         /// <param name="root"></param>
         /// <returns></returns>
-        Task<(AllOptionExpAndStrikes, HttpStatusCode)> GetOptions(string root);
+        Task<(AllOptionExpAndStrikes? lookup, HttpStatusCode statusCode)> GetOptions(string root);
 
         /// <summary>
         /// Adds subscription to a specific symbol for level1 market data

@@ -63,6 +63,7 @@ using RalvoLio.Models.SymbolStats;
 using static BaseUtils.TimeConstants;
 
 using Account = RalvoLio.DataClient.Types.Account;
+using IAccount = RalvoLio.Models.DataClient.Interfaces.IAccount;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
@@ -1284,6 +1285,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
 
     #region Login
     public LoginStatusInfo LastKnownLoginResult { get; set; } = new LoginStatusInfo(LoginStatus.LoginFailed, string.Empty);
+    (LoginStatus loginStatus, string reLogID) ISubscriptionManager.LastKnownLoginResult => (LastKnownLoginResult.Status, LastKnownLoginResult.Message);
 
     public async Task<LoginStatusInfo> PerformLogin(string user, string password, string deviceId, Action<Exception>? logException = null)
     {

@@ -23,6 +23,7 @@ namespace RalvoLio.DataClient.RESTApis.Account;
 using Logging = BaseUtils.Logging;
 
 using Account = RalvoLio.Models.Accounts.Account;
+using RouteFeature = RalvoLio.Models.Accounts.RouteFeature;
 
 /// <summary>
 /// Client for the accounts web API; every public call returns an empty, false or null result on
