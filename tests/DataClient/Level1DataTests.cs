@@ -1,0 +1,46 @@
+using BaseUtils.Markets;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.DataClient.Interfaces;
+
+namespace DalmeTix.Tests.DataClient;
+
+public class Level1DataTests
+{
+    private sealed record Quote(TimeSpan Time, double Bid, int BidSize, byte BidExch, double Ask, int AskSize, byte AskExch, byte Condition = 0, byte Flags = 0) : IQuote;
+    private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
+    private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
+
+    private static Level1Data NewLevel1(string symbol, List<(BaseData, uint)> registered)
+    {
+        var exchanges = new ExchangeProvider();
+        exchanges.Update(3, "NSDQ");
+        return new Level1Data(symbol, (d, code) => registered.Add((d, code)), exchanges, new DateTimeProvider());
+    }
+
+    [Fact]
+    public void FeedMessagesUpdateTheQuoteAndGiveTimeAndSalesOnlyForWhatChanged()
+    {
+        var registered = new List<(BaseData, uint)>();
+        var l1 = NewLevel1("MSFT", registered);
+        l1.InitializeSymbol(77, new DateTime(2026, 3, 2, 4, 0, 0), "NSDQ", "Microsoft", "USD", "US", false);
+        Assert.Equal((l1, 77u), registered.Single());
+
+        var time = l1.ProcessQuote(new Quote(new TimeSpan(10, 0, 5), 400.10, 3, 3, 400.20, 5, 9), out var bid, out var ask);
+        Assert.Equal(new DateTime(2026, 3, 2, 10, 0, 5), time);
+        Assert.Equal((TimeAndSaleDataType.Bid, 400.10, 3, "NSDQ"), (bid.DataType, bid.Price, bid.Size, bid.Exch));
+        Assert.Equal(("9", 400.20), (ask.Exch, ask.Price)); // an exchange the feed did not name shows its id
+
+        l1.ProcessQuote(new Quote(new TimeSpan(10, 0, 6), 400.10, 3, 3, 400.15, 5, 3), out bid, out ask);
+        Assert.Equal(string.Empty, bid.Exch); // unchanged side: nothing to show
+        Assert.Equal(400.15, ask.Price);
+
+        l1.ProcessLimits(new Limits(399, 401, 398, 0, 450, 300, 395));
+        var trade = l1.ProcessTrade(new Trade(new TimeSpan(10, 0, 7), 400.15, 100, 3, 399.9, 12345));
+        Assert.Equal(TradeTickType.AtAsk, trade.TickType);
+        Assert.Equal(TradeTickType.BelowBid, l1.ProcessTrade(new Trade(new TimeSpan(10, 0, 8), 400.00, 10, 3, 0, 0)).TickType);
+        Assert.Equal((400.00, 10, 12345L, 399.9), (l1.Last, l1.LastSize, l1.Volume, l1.VWAP));
+        Assert.Equal(5.0, l1.DayChanged, 6);
+        Assert.Equal(5.0 / 395 * 100, l1.DayPercentageChanged, 6);
+        Assert.Null(l1.SpecialSessionNetChange); // regular hours
+    }
+}
