@@ -10,7 +10,7 @@ internal static class OptionalOrderParametersExtensions
     public static PlaceOrderModel Apply(this PlaceOrderModel model, in OptionalOrderParameters parameters)
     {
         if (parameters.ManualRiskCheck)
-            model.ApplyInstruction(InternalExecutionInstructions.ManualRiskCheck);
+            model.ApplyInstruction(InternalExecutionInstructions.PerformManualRiskChecks);
 
         return model;
     }

@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Threading.Tasks;
 using DynamicData.Kernel;
 using DynamicData;
-using BaseUtils.Collections;
 using RalvoLio.Models.Reactive;
 using BaseUtils.Markets;
 using RalvoLio.Models.Accounts;
