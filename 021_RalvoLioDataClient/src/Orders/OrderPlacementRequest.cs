@@ -47,6 +47,8 @@ public readonly record struct OrderRoute(string Route)
 public readonly record struct MultiLegId(long Id)
 {
     public static MultiLegId Empty => new(0);
+
+    public override string ToString() => Id.ToString();
 }
 
 /// <summary>
