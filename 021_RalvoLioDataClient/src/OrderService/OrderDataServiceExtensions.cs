@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using BaseUtils.Markets;
 using RalvoLio.DataClient.Orders;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Portfolio.Interfaces;
 
 namespace RalvoLio.DataClient.OrderService;
