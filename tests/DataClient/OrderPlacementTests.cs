@@ -49,15 +49,21 @@ public class OrderPlacementTests
         public string? Jwt => "jwt-1";
     }
 
+    // In memory only: writing the shared config file would race with other test classes doing so.
+    internal static void SetSetting(string name, string value)
+    {
+        var settings = ConfigurationManager.AppSettings;
+        typeof(System.Collections.Specialized.NameObjectCollectionBase)
+            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(settings, false);
+        settings[name] = value;
+    }
+
     [Fact]
     public async Task Commission_estimate_asks_the_accounts_service_for_the_order()
     {
         using var server = new LocalHttpServer((_, _) => (200, """{"Commission":1.25,"Fees":0.02,"TransactionCostAnalysisUrl":"u"}"""));
-        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-        config.AppSettings.Settings.Remove("AccountsUrl");
-        config.AppSettings.Settings.Add("AccountsUrl", server.Url);
-        config.Save(ConfigurationSaveMode.Modified);
-        ConfigurationManager.RefreshSection("appSettings");
+        SetSetting("AccountsUrl", server.Url);
         var service = new OrderTransactionCommissionEstimatorService(new Token());
         var order = Limit(10.5m).Build();
 
