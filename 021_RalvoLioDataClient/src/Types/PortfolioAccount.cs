@@ -3,6 +3,7 @@ namespace RalvoLio.DataClient.Types
     using Logging = BaseUtils.Logging;
 
     using BaseUtils;
+    using caltaVan.Forms;
     using BaseUtils.Extensions;
     using BaseUtils.Markets;
     using BaseUtils.Reactive;
