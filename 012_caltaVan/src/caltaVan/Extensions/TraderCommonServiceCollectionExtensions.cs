@@ -2,24 +2,9 @@ using System.Threading;
 using System.Windows.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using caltaVan.Core;
-using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
-using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
-using caltaVan.UI.ConditionalOrders.Extensions;
-using caltaVan.UI.Connection;
-using caltaVan.UI.HotKeyControls.Extensions;
-using caltaVan.UI.Locates;
-using caltaVan.UI.MarketWatch;
-using caltaVan.UI.MicrostructureFeed.Extensions;
-using caltaVan.UI.NewOrderTicket;
-using caltaVan.UI.NewsFeed.Extensions;
-using caltaVan.UI.OptionChain;
-using caltaVan.UI.PortfolioWatch;
-using caltaVan.UI.Ticket;
-using caltaVan.UI.TimeAndSales;
-using caltaVan.Services;
 
 namespace caltaVan.Extensions
 {
@@ -27,6 +12,10 @@ namespace caltaVan.Extensions
     /// Registers caltaVan's services: the window registries and what opens windows through them,
     /// window settings, hot keys, and each window area's own services.
     /// </summary>
+    /// <remarks>
+    /// A registration is listed here only once its class is in the build; an area's own
+    /// <c>Configure*</c> call is appended when that area's extension file builds.
+    /// </remarks>
     public static class TraderCommonServiceCollectionExtensions
     {
         public static IServiceCollection ConfigureTraderCommon(this IServiceCollection services)
@@ -38,51 +27,20 @@ namespace caltaVan.Extensions
             services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
             services.AddSingleton<Json.IJsonSerializer, Json.NewtonSoftJsonSerializer>();
 
-            // Window registries: the WinForms windows and the [ComponentDeclaration] views of
-            // this assembly. Every IComponentRegistry registration is handed to the definition
-            // provider, which the instance provider opens windows through.
-            services.AddSingleton<WinFormsComponentRegistry>()
-                .AddSingleton<IComponentRegistry>(provider => provider.GetRequiredService<WinFormsComponentRegistry>())
-                .AddSingleton<IComponentRegistry>(_ => new ScanningComponentRegistry(typeof(ScanningComponentRegistry).Assembly))
-                .AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
-                .AddSingleton<IComponentSettingsProvider, ComponentSettingsProvider>()
-                .AddSingleton<IComponentInstanceProvider, ComponentInstanceProvider>()
+            // Window settings, the shell's preferences and timers.
+            services.AddSingleton<IComponentSettingsProvider, ComponentSettingsProvider>()
                 .AddSingleton<IEnvironmentProvider, EnvironmentProvider>()
                 .AddSingleton<IWorkspaceSettingsStore, WorkspaceSettingsStore>()
                 .AddSingleton<IShellPreferencesProvider, ShellPreferencesProvider>()
                 .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>();
 
-            // The hot key packages and their listener come with ConfigureHotkeyControls below.
-            services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>()
-                .AddSingleton<IHotKeysProvider, WinFormsHotKeysProvider>()
-                .AddSingleton<IHotKeyService, HotKeyService>();
+            services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
-            // Linking windows by group, symbol titles and search, the shell's toolbar entries.
+            // Linking windows by group, the shell's toolbar entries.
             services.AddSingleton<Context.IContextMessageBus, Context.ContextMessageBus>()
-                .AddSingleton<ISymbolTitleService, SymbolTitleService>()
-                .AddSingleton<IRecentSymbolPersistenceService, RecentSymbolPersistenceService>()
-                .AddSingleton<IRecentSymbolSearchProvider, RecentSymbolSearchProvider>()
-                .AddHostedService<RecentSymbolHostedService>()
-                .AddSingleton<ILevel2BookService, Level2BookService>()
-                .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
-                .AddSingleton<UI.WinFormsColoringManager>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
-            return services
-                .ConfigureConnection()
-                .ConfigureAlarms()
-                .ConfigureSymbolLogoCache()
-                .ConfigureHotkeyControls()
-                .ConfigureConditionalOrders()
-                .ConfigureShortLocate()
-                .ConfigureTicket()
-                .ConfigureNewOrderTicket()
-                .ConfigureNewTimeInSales()
-                .ConfigureOptionChain()
-                .ConfigureMicrostructureFeed()
-                .AddNewsFeedServices()
-                .ConfigurePortfolioWatch()
-                .ConfigureMarketWatch();
+            return services;
         }
     }
 }
