@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 
 namespace caltaVan.Converters;
 
-public static class FinanceNumberHumanizer
+public static class NumberHumanizerConverter
 {
     public static string ToFinanceHuman(int value, string format = "0") =>
         ToFinanceHuman((decimal)value, format);

@@ -5,6 +5,8 @@ using System.Reflection;
 
 namespace caltaVan.Core.Columns;
 
+using Settings = caltaVan.SettingsUtilityTools.Implementation.Settings;
+
 #nullable enable
 public static class ColumnDefinitionExtensions
 {
@@ -162,7 +164,7 @@ public static class ColumnDefinitionExtensions
     /// Walks from the type up to its bases in declaration order; a name already yielded hides the
     /// same name in a base, so overrides and new properties appear once.
     /// </summary>
-    internal static IEnumerable<PropertyInfo> GetPropertiesMostSpecificFirst(Type type)
+    internal static IEnumerable<PropertyInfo> GetPropertiesMostSpecificFirst(this Type type)
     {
         var seen = new HashSet<string>();
         for (var t = type; t != null && t != typeof(object); t = t.BaseType)
