@@ -10,6 +10,8 @@ using caltaVan.Core.Utils;
 
 namespace caltaVan.Controls;
 
+using Binding = System.Windows.Data.Binding;
+
 [TemplatePart(Name = PartTextBox, Type = typeof(TextBox))]
 public abstract class NumberBoxBase : Control
 {
