@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using caltaVan.Core;
 using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
+using caltaVan.Services;
 using caltaVan.Services.HotKeys;
 
 namespace caltaVan.Extensions
@@ -36,8 +37,11 @@ namespace caltaVan.Extensions
 
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
-            // Linking windows by group, the shell's toolbar entries.
+            // Linking windows by group, symbol search and its recent list, the shell's toolbar
+            // entries.
             services.AddSingleton<Context.IContextMessageBus, Context.ContextMessageBus>()
+                .AddSingleton<ISymbolSearchService, SymbolSearchService>()
+                .AddSingleton<IRecentSymbolPersistenceService, RecentSymbolPersistenceService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
             return services;
