@@ -2,6 +2,7 @@ using System.Threading;
 using System.Windows.Threading;
 using Microsoft.Extensions.DependencyInjection;
 using caltaVan.Core;
+using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
 using caltaVan.Services;
@@ -28,8 +29,10 @@ namespace caltaVan.Extensions
             services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
             services.AddSingleton<Json.IJsonSerializer, Json.NewtonSoftJsonSerializer>();
 
-            // Window settings, the shell's preferences and timers.
-            services.AddSingleton<IComponentSettingsProvider, ComponentSettingsProvider>()
+            // The windows of every IComponentRegistry registration, found by id, kind or alias;
+            // window settings, the shell's preferences and timers.
+            services.AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
+                .AddSingleton<IComponentSettingsProvider, ComponentSettingsProvider>()
                 .AddSingleton<IEnvironmentProvider, EnvironmentProvider>()
                 .AddSingleton<IWorkspaceSettingsStore, WorkspaceSettingsStore>()
                 .AddSingleton<IShellPreferencesProvider, ShellPreferencesProvider>()
