@@ -12,7 +12,7 @@ public static class UIHelpers
   /// Records which grid row and symbol lie under the mouse so a context menu can act on them. The
   /// symbol column is chosen by name when colIndexAsString is non-empty, otherwise by index.
   /// </summary>
-  public static void BeforeRightClick(IHandleRightClickContext parent, UltraGrid grid, MouseEventArgs e, int colIndexAsInt = 0, string colIndexAsString = null)
+  public static void BeforeRightClick(this IHandleRightClickContext parent, UltraGrid grid, MouseEventArgs e, int colIndexAsInt = 0, string colIndexAsString = null)
   {
     if (parent == null) return;
 

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using caltaVan.Forms;
 using Infragistics.Win;
 using System.Drawing;
+using Timer = System.Windows.Forms.Timer;
 
 namespace caltaVan.Main
 {

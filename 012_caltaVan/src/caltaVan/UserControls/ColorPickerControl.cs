@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
+using Appearance = Infragistics.Win.Appearance;
 
 
 namespace caltaVan.UserControls
