@@ -1,5 +1,6 @@
 using Infragistics.Win.UltraWinDataSource;
 using CybeVio.ChartControl;
+using CybeVio.Data;
 
 namespace caltaVan.DataManager
 {
