@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using caltaVan.UI.HotKeysForm.Entities;
 
 namespace caltaVan.HotKeys
 {
