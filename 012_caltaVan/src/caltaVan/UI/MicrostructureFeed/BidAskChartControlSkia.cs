@@ -489,7 +489,7 @@ public sealed class BidAskChartControlSkia : SkiaCanvasElement
    {
       var self = (BidAskChartControlSkia)d;
 
-      if ((ChartEventDisplay)e.NewValue == ChartEventDisplay.Off)
+      if ((ChartEventDisplay)e.NewValue == ChartEventDisplay.None)
          self.SetHoveredEvent(null, null);
 
       self.PublishFlagsToProfiler();
@@ -2427,7 +2427,7 @@ public sealed class BidAskChartControlSkia : SkiaCanvasElement
       if (pRange <= 0) return;
 
       var mode = EventDisplay;
-      if (mode == ChartEventDisplay.Off) return;
+      if (mode == ChartEventDisplay.None) return;
 
       bool isIcons = mode == ChartEventDisplay.Icons;
       double iconSize = EventIconSize;
@@ -2773,7 +2773,7 @@ public sealed class BidAskChartControlSkia : SkiaCanvasElement
 
       // With event markers off, _eventHits is empty, so fall back to scanning the live
       // Events collection for the highlighted row's Price + Time.
-      if (EventDisplay != ChartEventDisplay.Off) return null;
+      if (EventDisplay != ChartEventDisplay.None) return null;
       if (Events == null) return null;
       foreach (var o in Events)
       {
@@ -2785,7 +2785,7 @@ public sealed class BidAskChartControlSkia : SkiaCanvasElement
    private void DrawEventHaloIfAny(SKCanvas canvas)
    {
       var mode = EventDisplay;
-      if (mode == ChartEventDisplay.Off) return;
+      if (mode == ChartEventDisplay.None) return;
       double pRange = _pMax - _pMin;
       if (pRange <= 0) return;
 

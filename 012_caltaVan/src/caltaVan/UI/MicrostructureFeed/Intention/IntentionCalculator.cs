@@ -37,7 +37,7 @@ public sealed class IntentionCalculator
     {
         // 1) Features
         double fImb = IntentionFeatures.NearMidWeightedImbalance(cur, 0.15);
-        double fWalls = IntentionFeatures.WallAsymmetry(cur, peakMultiple: 3.0, bandPct: 0.30);
+        double fWalls = IntentionFeatures.WallAsymmetry(cur, 3.0, 0.30);
         double fCluster = IntentionFeatures.ClusterAsymmetry(cur, 1.3);
         double fGrad = IntentionFeatures.DepthGradient(cur, 5);
         double fCom = IntentionFeatures.LadderCenterOfMass(cur);

@@ -63,7 +63,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	private const double YZoomStep=1.15;
 	private const double MinWindowSeconds=10.0;
 	private const double MaxWindowSeconds=3600.0;
-	private static GlyphRunHelper Glyphs=>_glyphs??=new GlyphRunHelper(TypographyBehaviors.BaselGroteskBookGlyphTypeface,1.0,stemDarkening: true);
+	private static GlyphRunHelper Glyphs=>_glyphs??=new GlyphRunHelper(TypographyBehaviors.BaselGroteskBookGlyphTypeface,1.0);
 	/// <summary>
 	/// Bold rows use the same regular glyph helper.
 	/// </summary>
