@@ -74,7 +74,7 @@ public class PresetManager : IDisposable
     /// name.
     /// </summary>
     public PresetViewModel? PresetByName(string name) =>
-        Combined.ByName(name) ?? ReadOnlyPresets.ByName(name, isReadOnly: true);
+        Combined.ByName(name) ?? ReadOnlyPresets.ByName(name);
 
     private void UserPresetsOnCollectionChanged(object? sender, NotifyCollectionChangedEventArgs e)
     {

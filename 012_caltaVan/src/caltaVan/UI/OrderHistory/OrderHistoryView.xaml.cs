@@ -34,8 +34,8 @@ public partial class OrderHistoryView : UserControl
 /// default scale, bound to the current portfolio account.
 /// </summary>
 [ComponentDeclaration(
-    key: "OrderHistoryWpf",
-    viewType: typeof(OrderHistoryView),
+    "OrderHistoryWpf",
+    typeof(OrderHistoryView),
     FormType = FormTypeEnum.OrderHistoryWpf,
     TypeWindows = TypeWindows.OrderHistoryWpf,
     ToolbarKey = "OrderHistoryWpf",

@@ -540,7 +540,6 @@ namespace caltaVan.UI.HotKeysForm.Entities
                     actionString += boOrdType;
                     break;
                 case HotKeyAction.SymbolLocate:
-                case HotKeyAction.CancelAllLocates:
                     break;
             }
             // The key is quoted ahead of the action, for example "F 5" to Toggle Chart Windows.
