@@ -22,6 +22,7 @@ using System.Diagnostics;
 using RalvoLio.Logging;
 using RalvoLio.Controls.Forms;
 using caltaVan.ExceptionHandling;
+using RalvoLio.Models.Locates.Enums;
 
 namespace caltaVan.UI.ShortLocate
 {
@@ -815,7 +816,7 @@ namespace caltaVan.UI.ShortLocate
         private static LocateInventory InternalCreateUpdateLocateInventory(LocatePending locatePending, ShortLocate shortLocate, string accountName)
         {
             // Only intraday locates carry a cost, which here is the requested share count.
-            long cost = locatePending.Type == LocateType.Intraday ? shortLocate.locateShares : 0;
+            long cost = locatePending.Type == LocateType.IntraDay ? shortLocate.locateShares : 0;
 
             string inventoryKey = GenerateInventoryLocateKey(locatePending.Symbol, locatePending.AccountId);
             LocateInventory locateInventory;

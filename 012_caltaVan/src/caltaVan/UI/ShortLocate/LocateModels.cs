@@ -6,7 +6,7 @@ using MktDataProtocol;
 using caltaVan.DataManager;
 using System;
 using RalvoLio.DataClient.Types;
-using static BaseClasses.ShortList;
+using RalvoLio.Models.Locates.Enums;
 
 namespace caltaVan.UI.ShortLocate
 {

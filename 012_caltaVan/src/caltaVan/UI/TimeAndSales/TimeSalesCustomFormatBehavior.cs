@@ -4,7 +4,6 @@ using System.Windows.Media;
 using BaseUtils.Markets;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Grid;
-using Interactions;
 using Microsoft.Xaml.Behaviors;
 using IServiceProvider = System.IServiceProvider;
 
