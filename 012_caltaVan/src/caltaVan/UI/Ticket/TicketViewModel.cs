@@ -74,7 +74,7 @@ namespace caltaVan.UI.Ticket
     private QuantityPositionHighlight _quantityPositionHighlight = QuantityPositionHighlight.None;
     private bool _isTrailStopTypePercent;
     private TrailOffsetType _trailStopOffsetType;
-    private RouteFeatureFacade _route;
+    private RouteFacade _route;
     private FixExecInst _selectedExecInst = FixExecInst.Request_Discretion;
     private readonly HotKeyDeckViewModel _hotKeyDeckViewModel;
     private readonly IHotKeysProvider _hotKeysProvider;
@@ -90,7 +90,7 @@ namespace caltaVan.UI.Ticket
       FixExecInst.Request_Discretion
     };
 
-    public SimpleBindingList<RouteFeatureFacade> AllowedRoutes { get; } = new();
+    public SimpleBindingList<RouteFacade> AllowedRoutes { get; } = new();
 
     public SimpleBindingList<FixTimeInForce> AllowedTIFs { get; } = new();
 
@@ -272,7 +272,7 @@ namespace caltaVan.UI.Ticket
       {
         // Route names match without regard to case; an unknown route is ignored silently rather
         // than reported.
-        RouteFeatureFacade? routeFacade = AllowedRoutes.FirstOrDefault(r => r.Name.Equals(result.Route, StringComparison.OrdinalIgnoreCase));
+        RouteFacade? routeFacade = AllowedRoutes.FirstOrDefault(r => r.Name.Equals(result.Route, StringComparison.OrdinalIgnoreCase));
 
         if (routeFacade is not null)
         {
@@ -789,7 +789,7 @@ namespace caltaVan.UI.Ticket
       set => SetProperty(ref _highPrice, value);
     }
 
-    public RouteFeatureFacade Route
+    public RouteFacade Route
     {
       get => _route;
       set
@@ -841,7 +841,7 @@ namespace caltaVan.UI.Ticket
     private void InitializeRoutes()
     {
       AllowedRoutes.Reset();
-      AllowedRoutes.AddRange(_routeFeatureProvider.AllRoutes(SecurityType.Equity).Select(r => new RouteFeatureFacade(r)));
+      AllowedRoutes.AddRange(_routeFeatureProvider.AllRoutes(SecurityType.Equity).Select(r => new RouteFacade(r)));
       // Selecting the first route runs OnRouteSelection, which reloads the allowed TIFs.
       Route = AllowedRoutes.FirstOrDefault();
       IsOrderButtonEnabled = GetOrderButtonsVisibility();

@@ -6,7 +6,7 @@ using System.Linq;
 using caltaVan.Binding;
 using caltaVan.Core.Utils;
 using caltaVan.UI.OptionsMontage;
-using caltaVan.UI.OrderEntry;
+using caltaVan.Ticket;
 using caltaVan.UI.ConditionalOrders.Utils;
 using caltaVan.DataManager.Helper;
 using RalvoLio.DataClient.Connectivity;
@@ -93,7 +93,7 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
 
         public IReadOnlyList<ConditionalOrderAction> AllowedActions { get; }
         public SimpleBindingList<FixOrderType> AllowedOrderTypes { get; } = new();
-        public SimpleBindingList<RouteFeatureFacade> AllowedRoutes { get; } = new();
+        public SimpleBindingList<RouteFacade> AllowedRoutes { get; } = new();
         public SimpleBindingList<FixTimeInForce> AllowedTimeInForces { get; } = new();
 
         [ObservableProperty]
@@ -106,7 +106,7 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
         private FixOrderType _orderType;
 
         [ObservableProperty]
-        private RouteFeatureFacade? _route;
+        private RouteFacade? _route;
 
         [ObservableProperty]
         private FixTimeInForce _timeInForce;
@@ -323,7 +323,7 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
         {
             // Filter routes based on user's RouteFeatureExs (happens asynchronously after login)
             var routes = _routeFeatureProvider.AllowedRoutes(orderType)
-                .Select(r => new RouteFeatureFacade(r))
+                .Select(r => new RouteFacade(r))
                 .ToList();
             var currentRouteName = Route?.Contained?.RouteName;
 
@@ -336,13 +336,13 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
                 ?? routes.FirstOrDefault();
         }
 
-        partial void OnRouteChanged(RouteFeatureFacade? value)
+        partial void OnRouteChanged(RouteFacade? value)
         {
             // Each route change rebuilds the TIF list and may change TimeInForce.
             UpdateTimeInForcesForRoute(value);
         }
 
-        private void UpdateTimeInForcesForRoute(RouteFeatureFacade? route)
+        private void UpdateTimeInForcesForRoute(RouteFacade? route)
         {
             List<FixTimeInForce> timeInForces;
             if (!string.IsNullOrEmpty(route?.Contained?.RouteName))
