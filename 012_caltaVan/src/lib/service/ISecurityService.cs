@@ -3,7 +3,7 @@ using lib.security;
 
 namespace lib.service
 {
-    /// <summary>The security service: password policies and the passwords of logins.</summary>
+    /// <summary>The security service: password policies, the passwords of logins and the user's remarks.</summary>
     public interface ISecurityService
     {
         DataRow getPasswordPolicy(string a_policy);
@@ -11,6 +11,9 @@ namespace lib.service
         string generatePassword(string a_policy, string a_login_id);
 
         void setPasswordInfo(string a_policy, string a_login_id, PasswordInfo a_info);
+
+        /// <summary>The remarks of the session's user by name (e.g. SOLACE_USER, SOLACE_PWD); a name not set reads null.</summary>
+        System.Collections.IDictionary getUserRemarks();
     }
 
     /// <summary>The sequence generator service: the next number of a named sequence.</summary>

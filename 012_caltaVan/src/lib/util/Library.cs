@@ -271,6 +271,29 @@ namespace lib.util
             }
         }
 
+        /// <summary>A deep copy of a [Serializable] object graph; null copies to null.</summary>
+        public static object cloneObject(object a_data)
+        {
+            return deserializeFromByteArray(serializeToByteArray(a_data, false, false), false, false);
+        }
+
+        /// <summary>Unpacks data the sender deflated (the feed's one-way compression).</summary>
+        public static byte[] decompressByteArray(byte[] a_data)
+        {
+            return inflate(a_data);
+        }
+
+        /// <summary>
+        /// A login token for a time: the time (yyyyMMddHHmmss) and the hex HMAC-SHA256 of it under
+        /// the key, joined by '.'; the server, holding the same key, checks both.
+        /// </summary>
+        public static string createValidToken(DateTime a_time, string a_key)
+        {
+            var time = a_time.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture);
+            using (var hmac = new System.Security.Cryptography.HMACSHA256(Encoding.UTF8.GetBytes(a_key ?? string.Empty)))
+                return time + "." + Convert.ToHexString(hmac.ComputeHash(Encoding.UTF8.GetBytes(time)));
+        }
+
         private static System.Security.Cryptography.Aes remotingCipher()
         {
             var key = lib.info.AppInfo.remotingDataKey ?? throw new InvalidOperationException("No remoting data key is set for encrypted remote data.");
