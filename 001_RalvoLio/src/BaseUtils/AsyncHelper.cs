@@ -33,7 +33,7 @@ namespace BaseUtils
         /// <summary>
         /// Lets the task run on without waiting; a failure is logged.
         /// </summary>
-        public static void FireAndForget(Task task)
+        public static void FireAndForget(this Task task)
         {
             task?.ContinueWith(t => Logging.LogException(t.Exception?.GetBaseException()), TaskContinuationOptions.OnlyOnFaulted);
         }

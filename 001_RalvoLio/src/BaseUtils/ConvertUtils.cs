@@ -19,6 +19,19 @@ namespace BaseUtils
             return double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double result) ? result : defaultValue;
         }
 
+        /// <summary>
+        /// The number as a decimal; NaN, an infinity or a number beyond the decimal range gives
+        /// <paramref name="defaultValue"/>.
+        /// </summary>
+        public static decimal ToDecimal(this double value, decimal defaultValue = 0m)
+        {
+            if (double.IsNaN(value) || double.IsInfinity(value) || Math.Abs(value) > (double)decimal.MaxValue)
+            {
+                return defaultValue;
+            }
+            return (decimal)value;
+        }
+
         public static decimal ToDecimal(string value, decimal defaultValue = 0m)
         {
             return decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result) ? result : defaultValue;

@@ -28,6 +28,25 @@ namespace BaseUtils
             return utcKind ? utc : DateTime.SpecifyKind(utc, DateTimeKind.Unspecified);
         }
 
+        // The same for the whole-second counts the messages carry (an extension call takes no
+        // numeric conversion of its receiver).
+        public static DateTime ToDateTimeFromEpoch(this long secondsSinceEpoch, bool toLocalTime = false, bool utcKind = false)
+            => ((double)secondsSinceEpoch).ToDateTimeFromEpoch(toLocalTime, utcKind);
+
+        public static DateTime ToDateTimeFromEpoch(this uint secondsSinceEpoch, bool toLocalTime = false, bool utcKind = false)
+            => ((double)secondsSinceEpoch).ToDateTimeFromEpoch(toLocalTime, utcKind);
+
+        public static DateTime ToDateTimeFromEpoch(this ulong secondsSinceEpoch, bool toLocalTime = false, bool utcKind = false)
+            => ((double)secondsSinceEpoch).ToDateTimeFromEpoch(toLocalTime, utcKind);
+
+        /// <summary>
+        /// The Eastern wall-clock time of a server (UTC) time, as <see cref="TimeConstants.ConvertToESTByOS"/>.
+        /// </summary>
+        public static DateTime ToEasternTime(this DateTime dateTime)
+        {
+            return TimeConstants.ConvertToESTByOS(dateTime);
+        }
+
         /// <summary>
         /// Whole seconds since the epoch; a local time is taken to UTC first, an unspecified one
         /// is read as UTC.

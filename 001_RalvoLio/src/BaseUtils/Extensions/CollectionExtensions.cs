@@ -45,6 +45,14 @@ namespace BaseUtils.Extensions
         }
 
         /// <summary>
+        /// The items as a read-only list: a list or array as it is, anything else copied once.
+        /// </summary>
+        public static IReadOnlyList<T> ToReadOnlyList<T>(this IEnumerable<T> items)
+        {
+            return items as IReadOnlyList<T> ?? new List<T>(items);
+        }
+
+        /// <summary>
         /// The value of the key, or the type's default when the key is absent.
         /// </summary>
         public static TValue ValueOf<TKey, TValue>(this IDictionary<TKey, TValue> dictionary, TKey key)

@@ -30,7 +30,7 @@ namespace BaseUtils.Positions
         string Symbol { get; }
         string TradedSymbol { get; }
         string RootSymbol { get; }
-        DateTime CreatedDate { get; }
-        DateTime UpdatedDate { get; }
+        DateTime CreatedDate { get; set; }
+        DateTime UpdatedDate { get; set; }
     }
 }

@@ -38,6 +38,17 @@ namespace BaseUtils.RestHelpers
 
         public TimeSpan Timeout { get; }
         public bool ThrowOnAnyError { get; }
+
+        /// <summary>
+        /// A string body is sent as a JSON string (quoted) instead of as the JSON text it holds.
+        /// </summary>
+        public bool TreatStringsAsJson { get; set; }
+
+        /// <summary>
+        /// Marks a service whose call paths are values (e.g. the instrument looked up); the call
+        /// is sent the same way, the path under the service's address.
+        /// </summary>
+        public bool IsQuery { get; set; }
     }
 
     /// <summary>
@@ -75,6 +86,10 @@ namespace BaseUtils.RestHelpers
         /// The RestSharp answer the call gave, as it came.
         /// </summary>
         RestResponse RawResponse { get; }
+        /// <summary>
+        /// What made the call fail (transport error or unreadable body); null when none.
+        /// </summary>
+        Exception Exception { get; }
     }
 
     /// <summary>
@@ -85,6 +100,12 @@ namespace BaseUtils.RestHelpers
     /// </summary>
     public static class RestHelper
     {
+        /// <summary>
+        /// The program's name for itself in its calls: its version (sent as the user agent, and by
+        /// the SignalR managers as AppVersion).
+        /// </summary>
+        public static string UserAgent { get; set; } = BaseUtils.Version.ApplicationVersion.VersionForDisplay;
+
         public static Task<IResponse<T>> GetAsync<T>(RestOptions option, string resourcePath, IEnumerable<(string Key, object Value)> parameters = null, string authToken = null, CancellationToken cancellationToken = default, string token = null, string stompAuthToken = null)
         {
             return ExecuteAsync<T>(option, resourcePath, Method.Get, parameters, null, authToken ?? token ?? stompAuthToken, cancellationToken);
@@ -122,7 +143,7 @@ namespace BaseUtils.RestHelpers
 
         private static async Task<IResponse<T>> ExecuteAsync<T>(RestOptions option, string path, Method method, IEnumerable<(string Key, object Value)> parameters, object body, string bearerToken, CancellationToken cancellationToken)
         {
-            RestClientOptions clientOptions = new RestClientOptions(option.BaseUrl);
+            RestClientOptions clientOptions = new RestClientOptions(option.BaseUrl) { UserAgent = UserAgent };
             if (option.Parameters != null)
             {
                 clientOptions.Timeout = option.Parameters.Timeout;
@@ -153,12 +174,14 @@ namespace BaseUtils.RestHelpers
             }
             if (body != null)
             {
-                request.AddStringBody(body as string ?? JsonConvert.SerializeObject(body), ContentType.Json);
+                bool asText = body is string && option.Parameters?.TreatStringsAsJson != true;
+                request.AddStringBody(asText ? (string)body : JsonConvert.SerializeObject(body), ContentType.Json);
             }
             RestResponse response = await client.ExecuteAsync(request, cancellationToken).ConfigureAwait(false);
             Response<T> result = new Response<T>
             {
                 RawResponse = response,
+                Exception = response.ErrorException,
                 StatusCode = response.StatusCode,
                 StatusDescription = response.StatusDescription,
                 Content = response.Content,
@@ -189,6 +212,7 @@ namespace BaseUtils.RestHelpers
                     {
                         result.IsSuccessful = false;
                         result.ErrorMessage = ex.Message;
+                        result.Exception = ex;
                     }
                 }
             }

@@ -1,3 +1,4 @@
+using System;
 using System.Net;
 using BaseUtils.RestHelpers;
 using RestSharp;
@@ -20,5 +21,6 @@ namespace BaseUtils.Results
         public string ErrorMessage { get; set; }
         public ResponseError Error { get; set; }
         public RestResponse RawResponse { get; set; }
+        public Exception Exception { get; set; }
     }
 }
