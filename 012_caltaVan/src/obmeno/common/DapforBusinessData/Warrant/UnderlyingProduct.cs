@@ -1,5 +1,4 @@
 using Dapfor.Net.Data;
-using obmeno.common.DapforBusinessData.Order;
 using System.ComponentModel;
 using lib.util;
 
