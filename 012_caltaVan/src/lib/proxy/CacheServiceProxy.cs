@@ -1,5 +1,3 @@
-using common;
-using dbo;
 using lib.remote;
 using lib.service;
 using lib.util;
