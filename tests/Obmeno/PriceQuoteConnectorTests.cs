@@ -33,7 +33,7 @@ public class PriceQuoteConnectorTests
     }
 
     [Fact]
-    public void ReceiverGetsItsCompressedQuotesFromTheFeedAndHearsItClose()
+    public void ReceiverGetsItsCompressedQuotesHearsTheFeedCloseAndIsReplayedOnReconnect()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -76,6 +76,19 @@ public class PriceQuoteConnectorTests
         client.Close();
         Assert.True(closed.Wait(5000));
         Assert.Empty(quotes);
+
+        // The next use reconnects and replays the login and the receivers' registrations.
+        var reconnected = new ManualResetEventSlim();
+        receiver.Reconnected += (s, e) => reconnected.Set();
+        accepting = listener.AcceptTcpClientAsync();
+        Assert.True(connector.ensureConnected());
+        using var again = accepting.Result;
+        stream = again.GetStream();
+        Assert.StartsWith("LOGIN=", readFrame(stream));
+        Assert.Equal("COMPRESS=Y", readFrame(stream));
+        Assert.Equal("REGISTER=HKEX:00700", readFrame(stream));
+        Assert.True(reconnected.Wait(5000));
+        Assert.False(connector.ensureConnected());
         listener.Stop();
     }
 }

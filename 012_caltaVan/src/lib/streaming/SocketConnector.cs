@@ -38,10 +38,17 @@ namespace lib.streaming
             }
         }
 
+        /// <summary>False once the far end has closed: the socket then reads as ready with nothing to read.</summary>
         public virtual bool isConnected()
         {
             Socket current = this.socket;
-            return current != null && current.Connected;
+            if (current == null || !current.Connected) return false;
+            try
+            {
+                return !(current.Poll(0, SelectMode.SelectRead) && current.Available == 0);
+            }
+            catch (SocketException) { return false; }
+            catch (ObjectDisposedException) { return false; }
         }
 
         /// <summary>Sends the bytes as they are; the caller frames them.</summary>
