@@ -2,6 +2,9 @@ using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Collections;
+using lib.util;
+using obmeno.info;
 using obmeno.pricefeed;
 
 namespace DalmeTix.Tests.Obmeno;
@@ -37,14 +40,16 @@ public class PriceQuoteConnectorTests
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
-        using var connector = new PriceQuoteConnector
+        // The feed's address and options come from the system features, as for a "PF" connector.
+        var feature = new OBMENOSystemFeature(new Hashtable
         {
-            hostName = "127.0.0.1",
-            portNo = ((IPEndPoint)listener.LocalEndpoint).Port,
-            loginTokenKey = "key",
-            compressedPriceQuoteData = true,
-            maxPriceQuoteDataCacheSize = 10,
-        };
+            ["PriceQuoteServer"] = "127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port,
+            ["CompressPriceQuoteData"] = "Y",
+        });
+        var setting = new OBMENOCommonClientSetting();
+        setting.setServerSetting(new OBMENOCommonServerSetting { PriceQuoteLoginTokenKey = "key" });
+        using var connector = new PriceQuoteConnector();
+        connector.initConnector(new NameValuePairs(), PriceQuoteConnectorType.PriceFeed, setting, feature);
         using var receiver = new PriceQuoteReceiver { quoteConnector = connector };
         var quotes = new System.Collections.Concurrent.BlockingCollection<PriceQuoteData>();
         var closed = new ManualResetEventSlim();
