@@ -7,6 +7,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using RestSharp;
+using BaseUtils.Results;
 
 namespace BaseUtils.RestHelpers
 {
@@ -70,18 +71,10 @@ namespace BaseUtils.RestHelpers
         /// The error the service sent in the body of a failed answer; null when none could be read.
         /// </summary>
         ResponseError Error { get; }
-    }
-
-    internal class RestResult<T> : IResponse<T>
-    {
-        public T Result { get; set; }
-        public bool IsSuccessful { get; set; }
-        public HttpStatusCode StatusCode { get; set; }
-        public string StatusDescription { get; set; }
-        public ResponseStatus ResponseStatus { get; set; }
-        public string Content { get; set; }
-        public string ErrorMessage { get; set; }
-        public ResponseError Error { get; set; }
+        /// <summary>
+        /// The RestSharp answer the call gave, as it came.
+        /// </summary>
+        RestResponse RawResponse { get; }
     }
 
     /// <summary>
@@ -122,6 +115,11 @@ namespace BaseUtils.RestHelpers
             return ExecuteAsync<T>(option, path, Method.Put, null, body, authToken ?? token, cancellationToken);
         }
 
+        public static Task<IResponse<T>> DeleteAsync<T>(RestOptions option, string path, string authToken = null, CancellationToken cancellationToken = default)
+        {
+            return ExecuteAsync<T>(option, path, Method.Delete, null, null, authToken, cancellationToken);
+        }
+
         private static async Task<IResponse<T>> ExecuteAsync<T>(RestOptions option, string path, Method method, IEnumerable<(string Key, object Value)> parameters, object body, string bearerToken, CancellationToken cancellationToken)
         {
             RestClientOptions clientOptions = new RestClientOptions(option.BaseUrl);
@@ -158,8 +156,9 @@ namespace BaseUtils.RestHelpers
                 request.AddStringBody(body as string ?? JsonConvert.SerializeObject(body), ContentType.Json);
             }
             RestResponse response = await client.ExecuteAsync(request, cancellationToken).ConfigureAwait(false);
-            RestResult<T> result = new RestResult<T>
+            Response<T> result = new Response<T>
             {
+                RawResponse = response,
                 StatusCode = response.StatusCode,
                 StatusDescription = response.StatusDescription,
                 Content = response.Content,
