@@ -12,7 +12,12 @@ using RalvoLio.Models.Login;
 namespace DalmeTix.Tests.Models;
 
 // The login, load-balancer, fees and chart clients of the models against a local server. The
-// settings that point them at it are written once, in one save, as other classes write settings too.
+// settings that point them at it are written to the test host's config file, which other classes
+// write too: this class runs alone, after the parallel ones.
+[CollectionDefinition(nameof(ModelServicesTests), DisableParallelization = true)]
+public class ModelServicesCollection { }
+
+[Collection(nameof(ModelServicesTests))]
 public class ModelServicesTests
 {
     private static Func<System.Net.HttpListenerRequest, string, (int, string)> _answer = (_, _) => (404, "");
