@@ -73,6 +73,10 @@ public class ModelServicesTests
         Assert.Equal(("123456", true), ((string)JObject.Parse(twoFactor.Body)["Code"], (bool)JObject.Parse(twoFactor.Body)["RememberDevice"]));
         Assert.Equal(LoginStatus.Success, result.Status);
         Assert.Equal(("trader.one", "enc", "ds1"), (service.SecurityToken!.CustomerID, service.SecurityToken.EncryptedJWTToken, service.SecurityToken.AvailableServers.Servers[0].Name));
+
+        _answer = (_, _) => (200, """{"Servers":[{"Name":"ds2","Ip":"127.0.0.1","Port":9001}]}""");
+        Assert.Equal(9001, (await service.GetLoadBalancedServer())!.Servers.Single().Port);
+        Assert.Equal("/api/login/servers", server.Requests.Take().PathAndQuery);
         service.SecurityToken.Dispose();
     }
 

@@ -13,6 +13,112 @@ namespace RalvoLio.Models.Accounts
     /// </summary>
     public class Order : BaseOrder, IOrder
     {
+        public Order()
+        {
+        }
+
+        /// <summary>
+        /// A copy of another order's fields (its legs list is shared, not copied). FromInitialDump
+        /// is not copied: the caller says whether the copy belongs to the first load.
+        /// </summary>
+        public Order(IOrder order)
+        {
+            ArgumentNullException.ThrowIfNull(order);
+            IBaseOrder source = order;
+            Account = source.Account;
+            AccountType = source.AccountType;
+            Cancelled = source.Cancelled;
+            CliOrdId = source.CliOrdId;
+            DTOptExpire = source.DTOptExpire;
+            ExecInstr = source.ExecInstr;
+            LvsQty = source.LvsQty;
+            MaxDisplayQty = source.MaxDisplayQty;
+            OpenClose = source.OpenClose;
+            PriceAvg = source.PriceAvg;
+            PriceLMT = source.PriceLMT;
+            PriceRootSym = source.PriceRootSym;
+            PriceStop = source.PriceStop;
+            PriceStrike = source.PriceStrike;
+            PutCall = source.PutCall;
+            Quantity = source.Quantity;
+            Reserved = source.Reserved;
+            RootSymbol = source.RootSymbol;
+            Route = source.Route;
+            SecurityType = source.SecurityType;
+            MlegID = source.MlegID;
+            LegIndex = source.LegIndex;
+            Side = source.Side;
+            Status = source.Status;
+            Symbol = source.Symbol;
+            TradedSymbol = source.TradedSymbol;
+            Tif = source.Tif;
+            Type = source.Type;
+            UserOrdId = source.UserOrdId;
+            Instructions = source.Instructions;
+            StartTime = source.StartTime;
+            LastUpdated = source.LastUpdated;
+            LastPrice = source.LastPrice;
+            LastQty = source.LastQty;
+            Text = source.Text;
+            PegDifference = source.PegDifference;
+            PegOffsetType = source.PegOffsetType;
+            Legs = order.Legs;
+            Timing = order.Timing;
+        }
+
+        /// <summary>
+        /// The order as an execution report leaves it. The report's type gives the status (a
+        /// restatement keeps its own status); what is neither filled nor left of a cancelled,
+        /// expired or refused order counts as cancelled, e.g. 100 ordered, 30 filled, cancelled:
+        /// 70 cancelled, 0 left.
+        /// </summary>
+        public Order(ExecutionReportDto report)
+        {
+            ArgumentNullException.ThrowIfNull(report);
+            AccountType = report.AccountType;
+            Account = report.Account;
+            UserOrderId = report.UserOrderId;
+            Symbol = report.Symbol;
+            TradedSymbol = report.TradedSymbol;
+            RootSymbol = report.RootSymbol;
+            Route = report.Route;
+            OrderQuantity = report.OrderQty;
+            PriceAvg = report.AvgPx;
+            LeavesQuantity = report.LeavesQty;
+            LastQty = report.LastQty;
+            LastPrice = report.LastPrice;
+            Text = report.Text;
+            ExecutionInstructions = report.ExecInst;
+            LimitPrice = report.OrderPrice;
+            MaxDisplayQty = report.MaxDisplayQty;
+            OpenClose = report.OpenClose;
+            Side = report.Side;
+            PriceStop = report.StopPx;
+            SecurityType = report.SecurityType;
+            MlegID = report.MlegID;
+            LegIndex = report.LegIndex;
+            TimeInForce = report.Tif;
+            OrderType = report.OrderType;
+            PegDifference = report.PegDifference;
+            PegOffsetType = report.PegOffsetType;
+            StartTime = report.StartTime;
+            LastUpdated = report.LastUpdated;
+            SourceSystem = report.SourceSystem;
+            FromInitialDump = report.IsHistoric;
+            OrderStatus = report.ExecType == FixExecutionReport.Restated ? FixOrderStatus.Restated : (FixOrderStatus)(byte)report.ExecType;
+            if (report.ExecType is FixExecutionReport.Canceled or FixExecutionReport.Expired or FixExecutionReport.Rejected or FixExecutionReport.DoneForDay)
+            {
+                CancelledQuantity = Math.Max(0, report.OrderQty - report.CumQty);
+                LeavesQuantity = 0;
+            }
+        }
+
+        /// <summary>
+        /// Number of legs of a multi-leg order; 0 for a single order.
+        /// </summary>
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public int LegCount => Legs?.Count ?? 0;
+
         [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
         public string Account { get => AccountId; set => AccountId = value; }
         [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]

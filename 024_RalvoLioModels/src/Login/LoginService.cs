@@ -12,6 +12,7 @@ public class LoginService : BaseService
 {
     private const string LoginApi = "api/login";
     private const string TwoFactorApi = "api/login/twofactor";
+    private const string ServersApi = "api/login/servers";
 
     private readonly string _user;
     private readonly string _password;
@@ -71,6 +72,27 @@ public class LoginService : BaseService
 
         var body = new TwoFactorRequest { Code = code, RememberDevice = rememberDevice, DeviceId = _deviceId };
         return Send(TwoFactorApi, body, SecurityToken.JWTToken);
+    }
+
+    /// <summary>
+    /// Asks the login service, under the issued token, for the data servers the user may take
+    /// now (the load balancer's next choice first). Null without a token or when the call fails.
+    /// </summary>
+    public async Task<AvailableServers?> GetLoadBalancedServer()
+    {
+        if (SecurityToken == null)
+            return null;
+
+        try
+        {
+            var response = await RestHelper.GetAsync<AvailableServers>(new RestOptions(ApiUrls.LoginUrl), ServersApi, token: SecurityToken.JWTToken);
+            return response.IsSuccessful ? response.Result : null;
+        }
+        catch (Exception ex)
+        {
+            _logException?.Invoke(ex);
+            return null;
+        }
     }
 
     private async Task<LoginStatusInfo> Send(string path, object body, string? token)
