@@ -7,9 +7,10 @@ namespace MktDataProtocol
     /// <summary>
     /// The start of every protocol frame: the length of the rest of the frame (its own two bytes
     /// are not counted), the message type, the instruction flags and the price display (the
-    /// decimal point of the prices the message carries). Its layout is left to the runtime like
-    /// that of IOReady: a sequential type cannot derive from an automatic one.
+    /// decimal point of the prices the message carries). Sequential like IOReady, so the
+    /// messages declared sequential can derive from it.
     /// </summary>
+    [System.Runtime.InteropServices.StructLayout(System.Runtime.InteropServices.LayoutKind.Sequential, Pack = 1)]
     public class Header : IOReady, IMessage
     {
         public ushort Len;

@@ -1004,7 +1004,7 @@ namespace MktDataProtocol
     /// The short-locate price of a symbol, the quantity available and when the price was set
     /// (epoch seconds).
     /// </summary>
-    public class ShortQuoteResponse : Header
+    public class ShortQuoteResponse : Header, IShortQuoteResponse
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortQuoteResponse));
 

@@ -533,7 +533,7 @@ namespace MktDataProtocol
     /// <summary>
     /// An update of the current chart bar of a subscribed symbol code.
     /// </summary>
-    public class SubscribedBarUpdate : Header
+    public class SubscribedBarUpdate : Header, ISubscribedBarUpdate
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SubscribedBarUpdate));
 
@@ -772,7 +772,7 @@ namespace MktDataProtocol
     /// A trading halt (or its end) of a symbol; an empty symbol with status Loading-Complete ends
     /// the first dump of halts.
     /// </summary>
-    public class SymbolHalt : Header
+    public class SymbolHalt : Header, ISymbolHalt
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(SymbolHalt));
 
@@ -893,7 +893,7 @@ namespace MktDataProtocol
     /// <summary>
     /// Asks for (and answers with) the short-sale indicator of a symbol.
     /// </summary>
-    public class ShortIndicator : Header
+    public class ShortIndicator : Header, IShortIndicator
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortIndicator));
 
@@ -1197,7 +1197,7 @@ namespace MktDataProtocol
     /// A research item or a triggered alarm for a symbol: its kind, price, net change (and in
     /// percent), volume and text.
     /// </summary>
-    public class RspResearchOrAlarm : Header
+    public class RspResearchOrAlarm : Header, IRspResearchOrAlarm
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(RspResearchOrAlarm));
 
@@ -1298,7 +1298,7 @@ namespace MktDataProtocol
     /// <summary>
     /// A chat line from one user to another.
     /// </summary>
-    public class Chat : Header
+    public class Chat : Header, IChat
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(Chat));
 
@@ -1363,7 +1363,7 @@ namespace MktDataProtocol
     /// <summary>
     /// One user of the chat list; Last marks the final one.
     /// </summary>
-    public class ChatRspUserList : Header
+    public class ChatRspUserList : Header, IChatUserList
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ChatRspUserList));
 

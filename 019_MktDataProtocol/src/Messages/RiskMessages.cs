@@ -1,5 +1,6 @@
 using System;
 using BaseUtils;
+using RalvoLio.Models.DataClient.Interfaces;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace MktDataProtocol
@@ -128,7 +129,7 @@ namespace MktDataProtocol
     /// <summary>
     /// A branch of the order management system: its id, name and firm.
     /// </summary>
-    public class OMSBranch : Header
+    public class OMSBranch : Header, IOMSBranch
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(OMSBranch));
 
