@@ -10,6 +10,8 @@ using BaseUtils;
 using BaseUtils.Interfaces;
 using BaseUtils.RestHelpers;
 using RalvoLio.DataClient.Interfaces;
+using RalvoLio.DataClient.Locator;
+using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Enums;
@@ -424,6 +426,33 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         public bool ShortQuoteRequest(string symbol, bool isBackOffice)
         {
             return Send(new ShortQuoteRequest { Symbol = symbol, IsBackOffice = isBackOffice ? (byte)1 : (byte)0 });
+        }
+
+        /// <summary>
+        /// Sends the locate request the locator built: its ids, shares, action, status (as its FIX
+        /// code), price and text, times as epoch seconds.
+        /// </summary>
+        public bool RequestShortLocate(ShortLocateProxy proxy)
+        {
+            var shortLocate = new ShortLocate
+            {
+                requestID = proxy.RequestID,
+                shortListID = proxy.ShortListID,
+                branchID = proxy.BranchID,
+                accountID = proxy.AccountID,
+                shares = proxy.Shares,
+                Symbol = proxy.Symbol,
+                createdDate = proxy.CreatedDateDT == DateTime.MinValue ? 0 : (proxy.CreatedDateDT.ToUniversalTime() - DateTime.UnixEpoch).TotalSeconds,
+                updatedDate = proxy.UpdatedDateDT == DateTime.MinValue ? 0 : (proxy.UpdatedDateDT.ToUniversalTime() - DateTime.UnixEpoch).TotalSeconds,
+                locatePrice = proxy.LocatePrice,
+                locateShares = proxy.LocateShares,
+                firmID = proxy.FirmID,
+                LocateType = (byte)proxy.LocateType
+            };
+            shortLocate.actionType.CopyFrom(proxy.ActionType.ToString(), true);
+            shortLocate.locateStatus.CopyFrom(proxy.LocateStatus == FixOrderStatus.None ? string.Empty : ((char)(byte)proxy.LocateStatus).ToString(), true);
+            shortLocate.text.CopyFrom(proxy.Text ?? string.Empty, true);
+            return Send(shortLocate);
         }
 
         public bool Request_ShortLocate(ShortLocate shortLocate, bool isBackOffice)

@@ -827,7 +827,7 @@ namespace MktDataProtocol
     /// asked (locateShares, negative for a release) and filled (shares), symbol, times (epoch
     /// seconds), action, status, price, firm, locate type and text.
     /// </summary>
-    public class ShortLocate : Header
+    public class ShortLocate : Header, IShortLocate
     {
         internal static int _IOSize = IOReady.SizeOf(typeof(ShortLocate));
 
@@ -861,6 +861,20 @@ namespace MktDataProtocol
         public DateTime CreatedDateDT => createdDate == 0 ? DateTime.MinValue : DateTimeOffset.FromUnixTimeMilliseconds((long)(createdDate * 1000)).UtcDateTime;
         public DateTime UpdatedDateDT => updatedDate == 0 ? DateTime.MinValue : DateTimeOffset.FromUnixTimeMilliseconds((long)(updatedDate * 1000)).UtcDateTime;
         public byte LocateType { get => locateType; set => locateType = value; }
+
+        uint IShortLocate.RequestID => requestID;
+        long IShortLocate.ShortListID => shortListID;
+        long IShortLocate.BranchID => branchID;
+        long IShortLocate.AccountID => accountID;
+        int IShortLocate.Shares => shares;
+        string IShortLocate.ActionType => actionType.AsString;
+        /// <summary>
+        /// The status travels as text whose first character is the FIX order status code.
+        /// </summary>
+        FixOrderStatus IShortLocate.LocateStatus => string.IsNullOrEmpty(locateStatus.AsString) ? FixOrderStatus.None : (FixOrderStatus)(byte)locateStatus.AsString[0];
+        double IShortLocate.LocatePrice => locatePrice;
+        int IShortLocate.LocateShares => locateShares;
+        string IShortLocate.Text => text.AsString;
 
         public override int VirtualReadData(byte[] buffer, int offset)
         {
