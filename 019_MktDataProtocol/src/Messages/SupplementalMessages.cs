@@ -1,5 +1,6 @@
 using System;
 using BaseUtils;
+using RalvoLio.Models.DataClient;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace MktDataProtocol
@@ -17,14 +18,14 @@ namespace MktDataProtocol
         {
         }
 
-        public byte DimensionType;
+        public byte dimensionType;
         public uint DimensionKey;
         [IOSize(32)] public FastString symbol = new FastString(32);
         public uint symc;
         public ushort count;
 
-        [IOExclude] public ushort[] FieldTypes = new ushort[0];
-        [IOExclude] public double[] Values = new double[0];
+        [IOExclude] public SupplementalNumericFld[] Fields = new SupplementalNumericFld[0];
+        public SupplementalFieldDimensionType DimensionType { get => (SupplementalFieldDimensionType)dimensionType; set => dimensionType = (byte)value; }
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
         public override uint SymbolCode { get => symc; set => symc = value; }
 
@@ -32,17 +33,17 @@ namespace MktDataProtocol
         {
             int start = offset;
             offset += base.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out DimensionType);
+            offset += IOReady.ReadMember(buffer, offset, out dimensionType);
             offset += IOReady.ReadMember(buffer, offset, out DimensionKey);
             offset += symbol.VirtualReadData(buffer, offset);
             offset += IOReady.ReadMember(buffer, offset, out symc);
             offset += IOReady.ReadMember(buffer, offset, out count);
-            FieldTypes = new ushort[count];
-            Values = new double[count];
+            Fields = new SupplementalNumericFld[count];
             for (int i = 0; i < count; i++)
             {
-                offset += IOReady.ReadMember(buffer, offset, out FieldTypes[i]);
-                offset += IOReady.ReadMember(buffer, offset, out Values[i]);
+                offset += IOReady.ReadMember(buffer, offset, out ushort fieldType);
+                offset += IOReady.ReadMember(buffer, offset, out double value);
+                Fields[i] = new SupplementalNumericFld { FieldType = (SupplementalNumericFieldType)fieldType, Value = value };
             }
             return offset - start;
         }
@@ -51,15 +52,15 @@ namespace MktDataProtocol
         {
             int start = offset;
             offset += base.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, DimensionType);
+            offset += IOReady.WriteMember(buffer, offset, dimensionType);
             offset += IOReady.WriteMember(buffer, offset, DimensionKey);
             offset += symbol.VirtualWriteData(buffer, offset);
             offset += IOReady.WriteMember(buffer, offset, symc);
             offset += IOReady.WriteMember(buffer, offset, count);
             for (int i = 0; i < count; i++)
             {
-                offset += IOReady.WriteMember(buffer, offset, FieldTypes[i]);
-                offset += IOReady.WriteMember(buffer, offset, Values[i]);
+                offset += IOReady.WriteMember(buffer, offset, (ushort)Fields[i].FieldType);
+                offset += IOReady.WriteMember(buffer, offset, Fields[i].Value);
             }
             return offset - start;
         }
@@ -77,15 +78,15 @@ namespace MktDataProtocol
         {
         }
 
-        public byte DimensionType;
+        public byte dimensionType;
         public uint DimensionKey;
         [IOSize(32)] public FastString symbol = new FastString(32);
         public uint symc;
         public ushort count;
 
         private const int value_len = 64;
-        [IOExclude] public ushort[] FieldTypes = new ushort[0];
-        [IOExclude] public string[] Values = new string[0];
+        [IOExclude] public SupplementalStringFld[] Fields = new SupplementalStringFld[0];
+        public SupplementalFieldDimensionType DimensionType { get => (SupplementalFieldDimensionType)dimensionType; set => dimensionType = (byte)value; }
         public string Symbol { get => symbol.AsString; set => symbol.CopyFrom(value, true); }
         public override uint SymbolCode { get => symc; set => symc = value; }
 
@@ -93,19 +94,19 @@ namespace MktDataProtocol
         {
             int start = offset;
             offset += base.VirtualReadData(buffer, offset);
-            offset += IOReady.ReadMember(buffer, offset, out DimensionType);
+            offset += IOReady.ReadMember(buffer, offset, out dimensionType);
             offset += IOReady.ReadMember(buffer, offset, out DimensionKey);
             offset += symbol.VirtualReadData(buffer, offset);
             offset += IOReady.ReadMember(buffer, offset, out symc);
             offset += IOReady.ReadMember(buffer, offset, out count);
-            FieldTypes = new ushort[count];
-            Values = new string[count];
+            Fields = new SupplementalStringFld[count];
             var text = new FastString(value_len);
             for (int i = 0; i < count; i++)
             {
-                offset += IOReady.ReadMember(buffer, offset, out FieldTypes[i]);
+                offset += IOReady.ReadMember(buffer, offset, out ushort fieldType);
                 offset += text.VirtualReadData(buffer, offset);
-                Values[i] = text.AsString;
+                Fields[i] = new SupplementalStringFld { FieldType = (SupplementalStringFieldType)fieldType };
+                Fields[i].ValueStr.Value = text.AsString;
             }
             return offset - start;
         }
@@ -114,7 +115,7 @@ namespace MktDataProtocol
         {
             int start = offset;
             offset += base.VirtualWriteData(buffer, offset);
-            offset += IOReady.WriteMember(buffer, offset, DimensionType);
+            offset += IOReady.WriteMember(buffer, offset, dimensionType);
             offset += IOReady.WriteMember(buffer, offset, DimensionKey);
             offset += symbol.VirtualWriteData(buffer, offset);
             offset += IOReady.WriteMember(buffer, offset, symc);
@@ -122,8 +123,8 @@ namespace MktDataProtocol
             var text = new FastString(value_len);
             for (int i = 0; i < count; i++)
             {
-                offset += IOReady.WriteMember(buffer, offset, FieldTypes[i]);
-                text.CopyFrom(Values[i], true);
+                offset += IOReady.WriteMember(buffer, offset, (ushort)Fields[i].FieldType);
+                text.CopyFrom(Fields[i].ValueStr.Value, true);
                 offset += text.VirtualWriteData(buffer, offset);
             }
             return offset - start;
