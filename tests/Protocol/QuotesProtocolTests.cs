@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using BaseUtils;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace DalmeTix.Tests.Protocol;
 
@@ -30,21 +31,27 @@ public class QuotesProtocolTests
         return stream.WriteAsync(buffer).AsTask();
     }
 
+    // Starts a local data server, logs a client on to it and returns the server's side.
+    private static async Task<(QuotesProtocol quotes, TcpClient server, Authentication logon)> LogOn(TcpListener listener)
+    {
+        listener.Start();
+        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+        var quotes = new QuotesProtocol();
+        quotes.Login(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)port, Username = "trader1", Password = "pw", ApplicationName = "tests" });
+        TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+        var logon = await ReadMessage<Authentication>(server.GetStream());
+        return (quotes, server, logon);
+    }
+
     [Fact]
     public async Task Logs_on_to_the_configured_server_and_echoes_its_ping()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
-        int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-        var quotes = new QuotesProtocol();
+        var (quotes, server, logon) = await LogOn(listener);
         try
         {
-            quotes.Login(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)port, Username = "trader1", Password = "pw", ApplicationName = "tests" });
-
-            using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
             NetworkStream stream = server.GetStream();
 
-            var logon = await ReadMessage<Authentication>(stream);
             Assert.Equal("trader1", logon.UserName);
             Assert.Equal("pw", logon.Password);
             Assert.Equal(QuotesProtocol.ProtocolVersion, logon.Version);
@@ -60,6 +67,40 @@ public class QuotesProtocolTests
         finally
         {
             quotes.Disconnect();
+            server.Dispose();
+            listener.Stop();
+        }
+    }
+
+    [Fact]
+    public async Task Chart_bars_asked_for_come_back_until_the_history_end()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        var (quotes, server, _) = await LogOn(listener);
+        try
+        {
+            NetworkStream stream = server.GetStream();
+            Task<List<BaseUtils.Interfaces.IChartBar>> loading = quotes.LoadChartBars("MSFT", Sessions.Period.Minute, 2);
+
+            var request = await ReadMessage<ReqChart>(stream);
+            Assert.Equal("MSFT", request.Symbol);
+            Assert.Equal(2, request.Count);
+
+            var bar = new Series { unixtime = 1_700_000_000, requestID = request.RequestId, Volume = 500 };
+            bar.data[3] = 4_215_000;    // close 421.50
+            await Write(stream, bar);
+            await Write(stream, new ReqOrDelChartBar(MessageType.BAR_HISTORY_DATA_END) { requestID = request.RequestId });
+
+            var bars = await loading.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Single(bars);
+            Assert.Equal(421.5, bars[0].Close);
+            Assert.Equal(500u, bars[0].Volume);
+            Assert.Equal(new DateTime(2023, 11, 14, 22, 13, 20, DateTimeKind.Utc), bars[0].DateTime);
+        }
+        finally
+        {
+            quotes.Disconnect();
+            server.Dispose();
             listener.Stop();
         }
     }

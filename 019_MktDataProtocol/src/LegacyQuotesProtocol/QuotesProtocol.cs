@@ -329,6 +329,22 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                 case ChartServerBar chartBars:
                     OnChartBars(chartBars);
                     break;
+                case Series series:
+                    if (_chartRequests.TryGetValue(series.requestID, out var seriesRequest))
+                        seriesRequest.Bars.Add(new ChartBar
+                        {
+                            DateTime = DateTimeOffset.FromUnixTimeSeconds(series.unixtime).UtcDateTime,
+                            Open = series.Open,
+                            High = series.High,
+                            Low = series.Low,
+                            Close = series.Close,
+                            Volume = series.Volume
+                        });
+                    break;
+                case ReqOrDelChartBar historyEnd when historyEnd.MsgType == MessageType.BAR_HISTORY_DATA_END:
+                    if (_chartRequests.TryRemove(historyEnd.requestID, out var endedRequest))
+                        endedRequest.Completion.TrySetResult(endedRequest.Bars);
+                    break;
             }
 
             if (ProtocolEvents != null)
@@ -381,8 +397,9 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         public void UnsubscribeSymbolLevel2(string symbol) => Send(new ReqOrDelLevel1or2(MessageType.L2_UNSUBSCRIBE) { Symbol = symbol });
 
         /// <summary>
-        /// Asks the chart server for barsToLoad bars of the period; the answer is complete with the
-        /// first short batch, or with what came when the connection drops.
+        /// Asks the chart server for barsToLoad bars of the period. The bars come in ChartServerBar
+        /// batches (complete with the first short batch) or as single Series bars (complete with
+        /// the history end for the request id), or end with what came when the connection drops.
         /// </summary>
         public Task<List<IChartBar>> LoadChartBars(string symbol, Period chartPeriod, int barsToLoad)
         {
