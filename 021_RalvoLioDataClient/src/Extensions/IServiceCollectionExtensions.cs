@@ -23,6 +23,7 @@ using RalvoLio.DataClient.WatchedLists;
 using RalvoLio.Models.Charts;
 using RalvoLio.Models.DataClient;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.Login;
 
 namespace RalvoLio.DataClient.Extensions;
 

@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.SignalR.Client;
 using RalvoLio.DataClient.DataServices;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.Types;
 using RalvoLio.Models.Accounts;
 using RalvoLio.Models.Accounts.Types;
 using RalvoLio.Models.DataClient.Types;

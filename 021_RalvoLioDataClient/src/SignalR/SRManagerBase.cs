@@ -11,6 +11,7 @@ using RalvoLio.DataClient.Subscriptions;
 namespace RalvoLio.DataClient.SignalR;
 
 using Logging = BaseUtils.Logging;
+using RestHelpers = BaseUtils.RestHelpers;
 
 public abstract class SRManagerBase : IDisposable
 {

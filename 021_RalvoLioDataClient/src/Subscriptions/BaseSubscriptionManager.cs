@@ -7,4 +7,9 @@ namespace RalvoLio.DataClient.Subscriptions;
 public abstract class BaseSubscriptionManager
 {
     public static DateTime ServerTime { get; protected set; } = DateTime.MinValue;
+
+    private static long _orderIdSeed;
+
+    /// <summary>The next number of the running count that keeps new order ids unique.</summary>
+    protected static long OrderIdSeed => Interlocked.Increment(ref _orderIdSeed);
 }

@@ -119,6 +119,9 @@ public class Level1Data : BaseData, ILevel1DataEx
     public double Rho { get; set; }
     public double ImpliedVolatility { get; set; }
 
+    /// <summary>Whether the data server is to send every trade of the symbol, unthrottled.</summary>
+    public bool DoNotThrottleTradesOnDataServer { get; set; }
+
     #endregion
 
     #region Fundamentals

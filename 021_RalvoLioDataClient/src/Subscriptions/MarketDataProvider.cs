@@ -527,7 +527,7 @@ namespace RalvoLio.DataClient.Subscriptions
                     {
                         // Timebase is converted from epoch as UTC into the provider's configured
                         // time zone.
-                        var time = TimeZoneInfo.ConvertTime(d.Timebase.ToDateTimeFromEpoch(), TimeZoneInfo.Utc, DateTimeProvider.Timezone);
+                        var time = TimeZoneInfo.ConvertTime(((double)d.Timebase).ToDateTimeFromEpoch(), TimeZoneInfo.Utc, DateTimeProvider.Timezone);
                         data.InitializeSymbol(d.SymbolCode, time, d.Exchange, d.Description, d.Currency, d.Country, d.IsShortRestricted > 0);
                         RegisterSymbolCode(data, d.SymbolCode);
                     }

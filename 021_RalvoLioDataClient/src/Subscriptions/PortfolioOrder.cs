@@ -6,6 +6,7 @@ using BaseUtils.Markets;
 using BaseUtils.MultiLeg;
 using BaseUtils.Options;
 using RalvoLio.DataClient.Orders;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Portfolio.Interfaces;
 using RalvoLio.DataClient.Types;
 using RalvoLio.FixAPI.Enums;

@@ -51,6 +51,7 @@ using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
 using RalvoLio.Models.DiscoveryLB;
+using RalvoLio.Models.FeatureFlags;
 using RalvoLio.Models.FeesEstimator;
 using RalvoLio.Models.Info;
 using RalvoLio.Models.Logging;
@@ -64,6 +65,8 @@ using static BaseUtils.TimeConstants;
 
 using Account = RalvoLio.DataClient.Types.Account;
 using IAccount = RalvoLio.Models.DataClient.Interfaces.IAccount;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
+using Order = RalvoLio.Models.Accounts.Order;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
@@ -922,7 +925,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 // The hub call is queued until the accounts hub connects. An empty account number
                 // sends nothing.
                 await SignalRAccountsManager!.FireWhenConnected(c => c.SendAsync("ChangeSubscribedAccount", account),
-                    caller: nameof(SubscribeToAccountUpdates));
+                    callingMethodName: nameof(SubscribeToAccountUpdates));
             }   
         }
         catch (Exception ex)
@@ -998,7 +1001,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 // proceeds.
                 await SignalRAccountsManager!.FireWhenConnected(c =>
                                c.SendAsync("ChangeSubscribedAccount", account),
-                            caller: nameof(RequestChangeAccount));
+                            callingMethodName: nameof(RequestChangeAccount));
             }
             catch (Exception ex)
             {
@@ -1608,7 +1611,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                         Logging.Log("Data", "Symbol", $"{ticker} == {message.SymbolCode}");
                         // The epoch timebase is converted from UTC into the provider's market
                         // timezone before it initialises level data.
-                        DateTime baseTime = TimeZoneInfo.ConvertTime(symbol.Timebase.ToDateTimeFromEpoch(false, true), TimeZoneInfo.Utc, DateTimeProvider.Timezone);
+                        DateTime baseTime = TimeZoneInfo.ConvertTime(((double)symbol.Timebase).ToDateTimeFromEpoch(false, true), TimeZoneInfo.Utc, DateTimeProvider.Timezone);
                         string exchange = symbol.Exchange;
                         string description = symbol.Description;
                         string currency = symbol.Currency;

@@ -7,6 +7,8 @@ using BaseUtils.RestHelpers;
 using RalvoLio.DataClient.Locator;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.SignalR;
+using Microsoft.AspNetCore.SignalR.Client;
+using RestSharp;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.DataClient.Types;
 using RalvoLio.Models;
