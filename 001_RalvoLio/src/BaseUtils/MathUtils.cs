@@ -45,7 +45,7 @@ namespace BaseUtils
         }
     }
 
-    public static class DateTimeExtensions
+    public static partial class DateTimeExtensions
     {
         /// <summary>
         /// Milliseconds since 1970-01-01 UTC; the date is taken as UTC.
@@ -69,6 +69,14 @@ namespace BaseUtils
     public static class StringExtensions
     {
         public static bool IsNullOrEmpty(this string value)
+        {
+            return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
+        /// True for null or empty text.
+        /// </summary>
+        public static bool IsEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);
         }
