@@ -49,5 +49,12 @@ namespace RalvoLio.Models.DataClient.Interfaces
         double DayPercentageChanged { get; }
 
         bool IsOption { get; }
+
+        /// <summary>
+        /// Keep a supplemental field the feed sent for the symbol (a value per field type; a later
+        /// value of the same type replaces it).
+        /// </summary>
+        void UpdateSupplementalNumericFieldValue(RalvoLio.Models.DataClient.SupplementalNumericFieldType fieldType, double value);
+        void UpdateSupplementalStringFieldValue(RalvoLio.Models.DataClient.SupplementalStringFieldType fieldType, string value);
     }
 }

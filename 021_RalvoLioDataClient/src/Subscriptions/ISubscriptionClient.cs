@@ -35,6 +35,8 @@ namespace RalvoLio.Models.DataClient.Interfaces
         void RequestResearch(string exchange, bool add);
         bool ShortQuoteRequest(string symbol, bool isBackOffice);
         void SendUpdDoNotThrottleTrades(string symbol, bool doNotThrottleTrades);
+        bool RequestShortLocate(RalvoLio.DataClient.Locator.ShortLocateProxy proxy);
+        void UpdateClientSubscriptionParam(MktDataProtocol.ClientSubscriptionParamType paramType, string symbol, ulong value, string text);
         /// <summary>
         /// Settable so the clock can follow the server time rather than the local one.
         /// </summary>

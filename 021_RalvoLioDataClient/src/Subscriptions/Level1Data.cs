@@ -185,6 +185,18 @@ public class Level1Data : BaseData, ILevel1DataEx
         percentChange = DayPercentageChanged;
     }
 
+    #region Supplemental fields
+
+    private readonly System.Collections.Concurrent.ConcurrentDictionary<RalvoLio.Models.DataClient.SupplementalNumericFieldType, double> _supplementalNumeric = new();
+    private readonly System.Collections.Concurrent.ConcurrentDictionary<RalvoLio.Models.DataClient.SupplementalStringFieldType, string> _supplementalString = new();
+
+
+    public void UpdateSupplementalNumericFieldValue(RalvoLio.Models.DataClient.SupplementalNumericFieldType fieldType, double value) => _supplementalNumeric[fieldType] = value;
+
+    public void UpdateSupplementalStringFieldValue(RalvoLio.Models.DataClient.SupplementalStringFieldType fieldType, string value) => _supplementalString[fieldType] = value ?? string.Empty;
+
+    #endregion
+
     #region Feed messages
 
     /// <summary>

@@ -42,7 +42,7 @@ namespace RalvoLio.DataClient.RESTApis.Symbology
 
                 var payload = "An Error Occurred";
                 if (response != null && response.IsSuccessful)
-                    payload = JsonConvert.DeserializeObject<string>(response.Content);
+                    payload = JsonConvert.DeserializeObject<string>(response.RawResponse.Content);
 
                 return payload;
             }
@@ -81,7 +81,7 @@ namespace RalvoLio.DataClient.RESTApis.Symbology
 
                 var payload = "An Error Occurred";
                 if (response != null && response.IsSuccessful)
-                    payload = JsonConvert.DeserializeObject<string>(response.Content);
+                    payload = JsonConvert.DeserializeObject<string>(response.RawResponse.Content);
 
                 return payload;
             }
