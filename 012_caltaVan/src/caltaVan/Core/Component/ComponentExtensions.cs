@@ -13,7 +13,7 @@ public static class ComponentExtensions
     /// Finds every class in the assembly that carries a ComponentDeclaration, even when some of its
     /// types fail to load.
     /// </summary>
-    public static IReadOnlyList<(Type ViewModelType, ComponentDeclarationAttribute Attribute)> DiscoverDeclarations(Assembly assembly)
+    public static IReadOnlyList<(Type ViewModelType, ComponentDeclarationAttribute Attribute)> DiscoverDeclarations(this Assembly assembly)
     {
         var result = new List<(Type, ComponentDeclarationAttribute)>();
 
