@@ -119,6 +119,9 @@ public class Level1Data : BaseData, ILevel1DataEx
     public double Rho { get; set; }
     public double ImpliedVolatility { get; set; }
 
+    /// <summary>Whether the data server is to send every trade of the symbol, unthrottled.</summary>
+    public bool DoNotThrottleTradesOnDataServer { get; set; }
+
     #endregion
 
     #region Fundamentals
@@ -181,6 +184,18 @@ public class Level1Data : BaseData, ILevel1DataEx
         change = DayChanged;
         percentChange = DayPercentageChanged;
     }
+
+    #region Supplemental fields
+
+    private readonly System.Collections.Concurrent.ConcurrentDictionary<RalvoLio.Models.DataClient.SupplementalNumericFieldType, double> _supplementalNumeric = new();
+    private readonly System.Collections.Concurrent.ConcurrentDictionary<RalvoLio.Models.DataClient.SupplementalStringFieldType, string> _supplementalString = new();
+
+
+    public void UpdateSupplementalNumericFieldValue(RalvoLio.Models.DataClient.SupplementalNumericFieldType fieldType, double value) => _supplementalNumeric[fieldType] = value;
+
+    public void UpdateSupplementalStringFieldValue(RalvoLio.Models.DataClient.SupplementalStringFieldType fieldType, string value) => _supplementalString[fieldType] = value ?? string.Empty;
+
+    #endregion
 
     #region Feed messages
 
