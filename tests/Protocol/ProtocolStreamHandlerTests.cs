@@ -1,4 +1,5 @@
 using MktDataProtocol;
+using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Types;
 
 namespace DalmeTix.Tests.Protocol;
@@ -56,6 +57,28 @@ public class ProtocolStreamHandlerTests
         Assert.True(handler.ProcessIncomingData(stream, cut, stream.Length - cut, out _));
         Assert.Equal("bars 5 2 close 11.25", recorder.Seen[1]);
         Assert.Equal(2, recorder.Seen.Count);
+    }
+
+    [Fact]
+    public void A_compressed_batch_sent_in_two_chunks_is_expanded_into_its_messages()
+    {
+        var quote = new Quote { symc = 3, bid = 100_000, ask = 100_100 };
+        var trade = new Trade { symc = 3, price = 100_050, size = 10 };
+        byte[] batch = Snappier.Snappy.CompressToArray(Frame(quote).Concat(Frame(trade)).ToArray());
+        int half = batch.Length / 2;
+        var first = new Compress();
+        first.SetPayload(batch, 0, half, TimingEnum.BEGIN);
+        byte[] stream = Frame(first);
+        var last = new Compress();
+        last.SetPayload(batch, half, batch.Length - half, TimingEnum.END);
+        stream = stream.Concat(Frame(last)).ToArray();
+
+        var recorder = new Recorder();
+        var handler = new ProtocolStreamHandler(64, 64, 64, recorder, ProtocolParserType.CLIENT);
+
+        Assert.True(handler.ProcessIncomingData(stream, 0, stream.Length, out _));
+        Assert.Contains("quote 3 10x0 10.01x0 00:00:00", recorder.Seen);
+        Assert.Contains(MessageType.TRADE.ToString(), recorder.Seen);
     }
 
     [Fact]
