@@ -12,7 +12,12 @@ using RalvoLio.Models.Login;
 namespace DalmeTix.Tests.Models;
 
 // The login, load-balancer, fees and chart clients of the models against a local server. The
-// settings that point them at it are written once, in one save, as other classes write settings too.
+// settings that point them at it are written to the test host's config file, which other classes
+// write too: this class runs alone, after the parallel ones.
+[CollectionDefinition(nameof(ModelServicesTests), DisableParallelization = true)]
+public class ModelServicesCollection { }
+
+[Collection(nameof(ModelServicesTests))]
 public class ModelServicesTests
 {
     private static Func<System.Net.HttpListenerRequest, string, (int, string)> _answer = (_, _) => (404, "");
@@ -68,6 +73,10 @@ public class ModelServicesTests
         Assert.Equal(("123456", true), ((string)JObject.Parse(twoFactor.Body)["Code"], (bool)JObject.Parse(twoFactor.Body)["RememberDevice"]));
         Assert.Equal(LoginStatus.Success, result.Status);
         Assert.Equal(("trader.one", "enc", "ds1"), (service.SecurityToken!.CustomerID, service.SecurityToken.EncryptedJWTToken, service.SecurityToken.AvailableServers.Servers[0].Name));
+
+        _answer = (_, _) => (200, """{"Servers":[{"Name":"ds2","Ip":"127.0.0.1","Port":9001}]}""");
+        Assert.Equal(9001, (await service.GetLoadBalancedServer())!.Servers.Single().Port);
+        Assert.Equal("/api/login/servers", server.Requests.Take().PathAndQuery);
         service.SecurityToken.Dispose();
     }
 
