@@ -16,6 +16,10 @@ public class PortfolioOrderLeg : IPortfolioOrderLeg
 {
     private int _updateDepth;
 
+    public PortfolioOrderLeg()
+    {
+    }
+
     public PortfolioOrderLeg(IBaseOrder order)
     {
         ArrivalTime = DateTime.Now;

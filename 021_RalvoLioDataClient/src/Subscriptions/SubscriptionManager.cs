@@ -176,6 +176,10 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         OrderDispatcher = new OrderDispatcher(this.Service<IAccountApiDataService>(), this.Service<IPortfolioAccountProvider>(), this);
         OrderManager = new OrderManager(this, RolesAndPseudoManager, RouteFeatureProvider, PortfolioManager, AccountApi, OrderDispatcher);
         ConnectionState = new ConnectionState { Status = ConnectionStateEnum.Disconnected, LastMessage = string.Empty };
+        // The quotes client registered with the services hands its messages to this manager.
+        var quotes = this.Service<QuotesProtocol>();
+        quotes.ProtocolEvents = this;
+        StandardQuotes = quotes;
     }
 
     #region Login and Config
@@ -644,7 +648,8 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         }
         else
         {
-            ((MktDataProtocol.SymbolHalt)symbolHalt).Clone();
+            // The protocol reuses one message object per type, so a copy is kept.
+            symbolHalt = ((MktDataProtocol.SymbolHalt)symbolHalt).Clone();
             // Keys are a running count plus one. For example, the first halt gets key 1 and the
             // third gets key 3. Halts are only appended until a reconnect clears them.
             this.AllSymbolHalts.TryAdd(this.AllSymbolHalts.Count+1, symbolHalt);
@@ -1776,6 +1781,42 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 if (message is RiskManageTrader riskManageTrader)
                 {
                     OnRiskManageTrader?.Invoke(this, riskManageTrader);
+                }
+                break;
+
+            case MessageType.SYMBOL_HALT_UPDATE:
+                if (message is ISymbolHalt symbolHalt)
+                {
+                    ProcessSymbolHalt(symbolHalt);
+                }
+                break;
+
+            case MessageType.SYMBOL_SUPPLEMENTAL_NUMERIC_FIELDS_MP:
+                if (message is MktDataProtocol.SupplementalNumericFields_MP numericFields)
+                {
+                    ProcessSupplementalNumericFields(numericFields.DimensionType, numericFields.DimensionKey, numericFields.Symbol, numericFields.SymbolCode, numericFields.Fields);
+                }
+                break;
+
+            case MessageType.SYMBOL_SUPPLEMENTAL_STRING_FIELDS_MP:
+                if (message is MktDataProtocol.SupplementalStringFields_MP stringFields)
+                {
+                    ProcessSupplementalStringFields(stringFields.DimensionType, stringFields.DimensionKey, stringFields.Symbol, stringFields.SymbolCode, stringFields.Fields);
+                }
+                break;
+
+            case MessageType.CLOCK_TIMES_MP:
+                if (message is MktDataProtocol.ClockTimes_MP clockTimes)
+                {
+                    ProcessClockTimes(new DateTime(clockTimes.FeedTicks), new DateTime(clockTimes.NanexTicksUTC, DateTimeKind.Utc), new DateTime(clockTimes.ProxyTicksUTC, DateTimeKind.Utc),
+                        new DateTime(clockTimes.DataServerTicksUTC, DateTimeKind.Utc), clockTimes.Feed, clockTimes.Mode, clockTimes.Port);
+                }
+                break;
+
+            case MessageType.BAR_UPDATE:
+                if (message is ISubscribedBarUpdate barUpdate)
+                {
+                    ProcessSubscribedBarUpdate(barUpdate);
                 }
                 break;
 
