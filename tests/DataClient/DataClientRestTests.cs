@@ -1,7 +1,10 @@
 using System.Configuration;
 using System.Reactive.Linq;
 using DalmeTix.Tests.RalvoLio;
+using BaseUtils.RestHelpers;
+using RalvoLio.DataClient.RESTApis;
 using RalvoLio.DataClient.RESTApis.News;
+using RalvoLio.DataClient.RESTApis.Watchlist;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.Login;
 
@@ -48,5 +51,29 @@ public class DataClientRestTests
         var post = server.Requests.Take();
         Assert.Equal(("POST", "/api/news/subscriptions/add?symbol=NVDA&keyword=chips"), (post.Method, post.PathAndQuery));
         Assert.False(failed.IsSuccessful);
+    }
+
+    [Fact]
+    public async Task RequestProviderSendsQueryForGetAndJsonBodyForPostAndWatchListsDeleteByRoute()
+    {
+        using var server = new LocalHttpServer((request, body) => (200, request.HttpMethod == "GET" ? """{"Rows":3}""" : "ok"));
+        var provider = new RestRequestProvider(new FixedToken());
+        var options = new RestOptions(server.Url);
+
+        var get = await provider.GetAsync<Dictionary<string, int>>(options, "/scan", [new Parameter("Symbol", "AAPL"), new Parameter("Page", 2)]);
+        var call = server.Requests.Take();
+        Assert.Equal(("GET", "/scan?Symbol=AAPL&Page=2", "Bearer jwt-1"), (call.Method, call.PathAndQuery, call.Authorization));
+        Assert.Equal(3, get.Result["Rows"]);
+
+        var post = provider.Post<string>(options, "/search", new JsonBody(new { Query = "chips" }));
+        call = server.Requests.Take();
+        Assert.Equal(("POST", "/search", """{"Query":"chips"}"""), (call.Method, call.PathAndQuery, call.Body));
+        Assert.Equal("ok", post.Result);
+
+        SetSetting("WatchlistUrl", server.Url);
+        var deleted = await new WatchListHttpClient(new FixedToken()).Delete("42");
+        call = server.Requests.Take();
+        Assert.Equal(("DELETE", "/api/watchlist/42/delete"), (call.Method, call.PathAndQuery));
+        Assert.True(deleted.IsSuccessful);
     }
 }
