@@ -1203,7 +1203,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 // during GetAccounts() there is another way this could happen which should also be considered here
                 if (!linkedAccount && _accountsLinkedById.ContainsKey(account))
                     linkedAccount = true;
-                var newAccount = new Account(account, internalAccountId, branchId, traderId, linkedAccount, false);
+                var newAccount = new Account(account, internalAccountId, branchId, traderId, linkedAccount);
 
                 // Remove and re-add if the object has already been added
                 RemoveAccountBeforeReplacing(account);
