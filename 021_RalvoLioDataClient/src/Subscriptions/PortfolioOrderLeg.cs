@@ -27,6 +27,41 @@ public class PortfolioOrderLeg : IPortfolioOrderLeg
         UpdateFromOrder(order);
     }
 
+    /// <summary>One leg of a multi-leg order: the order's figures, then the leg's own.</summary>
+    public PortfolioOrderLeg(IBaseOrder order, RalvoLio.Models.Accounts.LegDetails leg)
+        : this(order)
+    {
+        try
+        {
+            BeginUpdate();
+            LegIndex = leg.Index;
+            Symbol = leg.Symbol;
+            TradedSymbol = leg.Symbol;
+            OrderSide = leg.Side;
+            OpenClose = leg.OpenClose;
+            Shares = leg.Qty;
+            PriceAvg = leg.AvgPx;
+            LeavesQuantity = leg.LvsQty;
+            Cancelled = leg.CxlQty;
+            Executed = leg.Qty - leg.LvsQty - leg.CxlQty;
+            LastPrice = leg.LastPx;
+            LastQuantity = leg.LastQty;
+            var option = new OptionProperties(leg.Symbol ?? string.Empty);
+            if (option.IsValid)
+            {
+                SecurityType = SecurityType.Option;
+                PutCall = option.CallPut;
+                PriceStrike = option.Strike;
+                OptionExpirationDate = option.Expiry;
+                RootSymbol = option.Root;
+            }
+        }
+        finally
+        {
+            EndUpdate();
+        }
+    }
+
     public PortfolioOrderLeg(IPortfolioOrderLeg order)
     {
         ArrivalTime = order.ArrivalTime;
