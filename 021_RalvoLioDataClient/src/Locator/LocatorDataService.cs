@@ -6,6 +6,7 @@ using System.Reactive.Linq;
 using System.Threading.Tasks;
 using BaseUtils;
 using DynamicData;
+using DynamicData.Kernel;
 using RalvoLio.DataClient.Locator;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Portfolio.Interfaces;

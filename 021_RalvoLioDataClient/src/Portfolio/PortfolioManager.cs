@@ -211,7 +211,7 @@ public class PortfolioManager : IPortfolioAccountProvider, INotifyPropertyChange
 public static class PortfolioAccountProviderExtensions
 {
     public static List<IPortfolioOrder> OpenOrders(this IPortfolioAccountProvider provider)
-        => provider.CurrentAccount?.OpenOrders ?? new List<IPortfolioOrder>();
+        => provider.CurrentAccount?.AllOrders.Items.Where(o => o.IsOpenOrder()).ToList() ?? new List<IPortfolioOrder>();
 
     public static decimal BuyingPower(this IPortfolioAccountProvider provider)
         => provider.CurrentAccount?.BuyingPower ?? 0m;

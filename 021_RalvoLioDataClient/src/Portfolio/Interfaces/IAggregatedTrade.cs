@@ -1,5 +1,6 @@
 using BaseUtils.Markets;
 using RalvoLio.FixAPI.Enums;
+using RalvoLio.Models.DataClient.Interfaces;
 
 namespace RalvoLio.DataClient.Portfolio.Interfaces
 {
@@ -12,6 +13,7 @@ namespace RalvoLio.DataClient.Portfolio.Interfaces
         string Symbol { get; }
         string TradedSymbol { get; }
         FixSide Side { get; }
+        void UpdateFromOrder(IOrder order);
         decimal Shares { get; }
         decimal Price { get; }
         SecurityType SecurityType { get; }
