@@ -16,12 +16,18 @@ public class FeatureFlagTests
         using var server = new LocalHttpServer((_, _) => fail
             ? (500, "down")
             : (200, """{"AlgoOrders":"true","Overridden":"true","SessionsCalculator2":"TRUE"}"""));
-        OrderPlacementTests.SetSetting("FeatureFlagsUrl", server.Url);
-        OrderPlacementTests.SetSetting("FeatureFlag.Overridden", "false");
+        // Settings live in memory and another test class may reload them from the file, so each is set just before it is read.
+        void Point()
+        {
+            OrderPlacementTests.SetSetting("FeatureFlagsUrl", server.Url);
+            OrderPlacementTests.SetSetting("FeatureFlag.Overridden", "false");
+        }
 
+        Point();
         var manager = new FeatureFlagManager();
         var startupChanged = 0;
         manager.FlagUsedForAppStartupChanged += (_, _) => startupChanged++;
+        Point();
         await manager.Initialize("tok");
 
         Assert.Contains("tok", server.Requests.Take().Authorization);
@@ -31,7 +37,9 @@ public class FeatureFlagTests
         Assert.Equal(1, startupChanged);
 
         fail = true;
+        Point();
         var nextStart = new FeatureFlagManager();
+        Point();
         await nextStart.Initialize("tok");
 
         Assert.Equal("TRUE", nextStart.GetFeatureFlag(FeatureFlagOption.SessionsCalculator2));

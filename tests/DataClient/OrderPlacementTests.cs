@@ -63,8 +63,10 @@ public class OrderPlacementTests
     public async Task Commission_estimate_asks_the_accounts_service_for_the_order()
     {
         using var server = new LocalHttpServer((_, _) => (200, """{"Commission":1.25,"Fees":0.02,"TransactionCostAnalysisUrl":"u"}"""));
-        SetSetting("AccountsUrl", server.Url);
         var service = new OrderTransactionCommissionEstimatorService(new Token());
+        // Pointed at the local server without touching the shared AccountsUrl setting other test classes use.
+        typeof(OrderTransactionCommissionEstimatorService).GetField("_restOptions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(service, new BaseUtils.RestHelpers.RestOptions(server.Url));
         var order = Limit(10.5m).Build();
 
         var estimate = await service.Estimate(CommissionEstimatorRequest.FromOrder(order, "ACC1"));
