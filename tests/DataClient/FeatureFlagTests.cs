@@ -16,17 +16,14 @@ public class FeatureFlagTests
         using var server = new LocalHttpServer((_, _) => fail
             ? (500, "down")
             : (200, """{"AlgoOrders":"true","Overridden":"true","SessionsCalculator2":"TRUE"}"""));
-        // Settings live in memory and another test class may reload them from the file, so each is set just before it is read.
-        void Point()
-        {
-            OrderPlacementTests.SetSetting("FeatureFlagsUrl", server.Url);
-            OrderPlacementTests.SetSetting("FeatureFlag.Overridden", "false");
-        }
+        // The setting lives in memory and another test class may reload the settings from the file, so it is set just before it is read.
+        void Point() => OrderPlacementTests.SetSetting("FeatureFlagsUrl", server.Url);
 
-        Point();
         var manager = new FeatureFlagManager();
         var startupChanged = 0;
         manager.FlagUsedForAppStartupChanged += (_, _) => startupChanged++;
+        // What a "FeatureFlag.Overridden" app setting puts there when the manager starts.
+        manager.AppConfigFeatureFlagOverrides["Overridden"] = "false";
         Point();
         await manager.Initialize("tok");
 
@@ -37,7 +34,6 @@ public class FeatureFlagTests
         Assert.Equal(1, startupChanged);
 
         fail = true;
-        Point();
         var nextStart = new FeatureFlagManager();
         Point();
         await nextStart.Initialize("tok");

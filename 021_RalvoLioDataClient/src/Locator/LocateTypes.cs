@@ -97,6 +97,17 @@ public record LocatePendingItem(
     /// The price of the whole request: the price per located share times the shares.
     /// </summary>
     public decimal? Total => LocatePrice * AbsShares;
+
+    /// <summary>
+    /// What the row offers: a quote waiting for the user's accept (PendingNew) is to confirm; a
+    /// request still being located shows as locating; anything else has no action.
+    /// </summary>
+    public LocateStatusInfo Action => new(Status switch
+    {
+        FixOrderStatus.PendingNew => LocateViewType.CONFIRM,
+        FixOrderStatus.New or FixOrderStatus.Quoting or FixOrderStatus.InProcess or FixOrderStatus.PendingFill => LocateViewType.Locate,
+        _ => LocateViewType.Default,
+    }) { Value = AbsShares };
 }
 
 /// <summary>

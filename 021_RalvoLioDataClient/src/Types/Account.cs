@@ -43,6 +43,10 @@ namespace RalvoLio.DataClient.Types
 
         // IAccount
         public string AccountId { get; }
+        /// <summary>
+        /// The account's number, as the models' accounts name it; the same as AccountId.
+        /// </summary>
+        public string AccountNumber => AccountId;
         public uint InternalAccountId { get; }
         public uint BranchId { get; }
         public uint TraderId { get; }
