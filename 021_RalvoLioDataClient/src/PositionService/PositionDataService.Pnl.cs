@@ -1,0 +1,29 @@
+using BaseUtils.Markets;
+using DynamicData;
+using BaseUtils.Positions;
+using RalvoLio.DataClient.Portfolio.Interfaces;
+
+namespace RalvoLio.DataClient.PositionService;
+
+public partial class PositionDataService
+{
+    /// <summary>
+    /// A new flat position gets its profit-and-loss entry, under the position's database id.
+    /// </summary>
+    private void AddPnlForPosition(IPosition position)
+    {
+        _pnlCache.AddOrUpdate(new PnLHolder(new PositionId(position.DBPositionId.ToString())));
+    }
+}
+
+public static class PositionSymbolExtensions
+{
+    /// <summary>
+    /// The symbol a position is aggregated and quoted under: an option's traded symbol, else its
+    /// symbol (as TradedSym is set for the portfolio view).
+    /// </summary>
+    public static string ActualSymbol(this IPosition position)
+        => position.SecurityType == SecurityType.OPT ? position.TradedSymbol : position.Symbol;
+
+    public static string ActualSymbol(this IPortfolioPositionLeg position) => position.TradedSym;
+}
