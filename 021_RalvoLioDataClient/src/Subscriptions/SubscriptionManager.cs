@@ -51,6 +51,7 @@ using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Types;
 using RalvoLio.Models.DiscoveryLB;
+using RalvoLio.Models.FeatureFlags;
 using RalvoLio.Models.FeesEstimator;
 using RalvoLio.Models.Info;
 using RalvoLio.Models.Logging;
@@ -64,6 +65,8 @@ using static BaseUtils.TimeConstants;
 
 using Account = RalvoLio.DataClient.Types.Account;
 using IAccount = RalvoLio.Models.DataClient.Interfaces.IAccount;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
+using Order = RalvoLio.Models.Accounts.Order;
 
 namespace RalvoLio.DataClient.Subscriptions;
 
@@ -173,6 +176,10 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         OrderDispatcher = new OrderDispatcher(this.Service<IAccountApiDataService>(), this.Service<IPortfolioAccountProvider>(), this);
         OrderManager = new OrderManager(this, RolesAndPseudoManager, RouteFeatureProvider, PortfolioManager, AccountApi, OrderDispatcher);
         ConnectionState = new ConnectionState { Status = ConnectionStateEnum.Disconnected, LastMessage = string.Empty };
+        // The quotes client registered with the services hands its messages to this manager.
+        var quotes = this.Service<QuotesProtocol>();
+        quotes.ProtocolEvents = this;
+        StandardQuotes = quotes;
     }
 
     #region Login and Config
@@ -641,7 +648,8 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         }
         else
         {
-            ((MktDataProtocol.SymbolHalt)symbolHalt).Clone();
+            // The protocol reuses one message object per type, so a copy is kept.
+            symbolHalt = ((MktDataProtocol.SymbolHalt)symbolHalt).Clone();
             // Keys are a running count plus one. For example, the first halt gets key 1 and the
             // third gets key 3. Halts are only appended until a reconnect clears them.
             this.AllSymbolHalts.TryAdd(this.AllSymbolHalts.Count+1, symbolHalt);
@@ -922,7 +930,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 // The hub call is queued until the accounts hub connects. An empty account number
                 // sends nothing.
                 await SignalRAccountsManager!.FireWhenConnected(c => c.SendAsync("ChangeSubscribedAccount", account),
-                    caller: nameof(SubscribeToAccountUpdates));
+                    callingMethodName: nameof(SubscribeToAccountUpdates));
             }   
         }
         catch (Exception ex)
@@ -998,7 +1006,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 // proceeds.
                 await SignalRAccountsManager!.FireWhenConnected(c =>
                                c.SendAsync("ChangeSubscribedAccount", account),
-                            caller: nameof(RequestChangeAccount));
+                            callingMethodName: nameof(RequestChangeAccount));
             }
             catch (Exception ex)
             {
@@ -1608,7 +1616,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                         Logging.Log("Data", "Symbol", $"{ticker} == {message.SymbolCode}");
                         // The epoch timebase is converted from UTC into the provider's market
                         // timezone before it initialises level data.
-                        DateTime baseTime = TimeZoneInfo.ConvertTime(symbol.Timebase.ToDateTimeFromEpoch(false, true), TimeZoneInfo.Utc, DateTimeProvider.Timezone);
+                        DateTime baseTime = TimeZoneInfo.ConvertTime(((double)symbol.Timebase).ToDateTimeFromEpoch(false, true), TimeZoneInfo.Utc, DateTimeProvider.Timezone);
                         string exchange = symbol.Exchange;
                         string description = symbol.Description;
                         string currency = symbol.Currency;
@@ -1773,6 +1781,42 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 if (message is RiskManageTrader riskManageTrader)
                 {
                     OnRiskManageTrader?.Invoke(this, riskManageTrader);
+                }
+                break;
+
+            case MessageType.SYMBOL_HALT_UPDATE:
+                if (message is ISymbolHalt symbolHalt)
+                {
+                    ProcessSymbolHalt(symbolHalt);
+                }
+                break;
+
+            case MessageType.SYMBOL_SUPPLEMENTAL_NUMERIC_FIELDS_MP:
+                if (message is MktDataProtocol.SupplementalNumericFields_MP numericFields)
+                {
+                    ProcessSupplementalNumericFields(numericFields.DimensionType, numericFields.DimensionKey, numericFields.Symbol, numericFields.SymbolCode, numericFields.Fields);
+                }
+                break;
+
+            case MessageType.SYMBOL_SUPPLEMENTAL_STRING_FIELDS_MP:
+                if (message is MktDataProtocol.SupplementalStringFields_MP stringFields)
+                {
+                    ProcessSupplementalStringFields(stringFields.DimensionType, stringFields.DimensionKey, stringFields.Symbol, stringFields.SymbolCode, stringFields.Fields);
+                }
+                break;
+
+            case MessageType.CLOCK_TIMES_MP:
+                if (message is MktDataProtocol.ClockTimes_MP clockTimes)
+                {
+                    ProcessClockTimes(new DateTime(clockTimes.FeedTicks), new DateTime(clockTimes.NanexTicksUTC, DateTimeKind.Utc), new DateTime(clockTimes.ProxyTicksUTC, DateTimeKind.Utc),
+                        new DateTime(clockTimes.DataServerTicksUTC, DateTimeKind.Utc), clockTimes.Feed, clockTimes.Mode, clockTimes.Port);
+                }
+                break;
+
+            case MessageType.BAR_UPDATE:
+                if (message is ISubscribedBarUpdate barUpdate)
+                {
+                    ProcessSubscribedBarUpdate(barUpdate);
                 }
                 break;
 
