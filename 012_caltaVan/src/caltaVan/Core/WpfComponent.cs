@@ -190,7 +190,7 @@ public abstract class WpfComponent : OnDemandLayoutForm
 
         _lastSizeIsMaximized = isMaximized;
 
-        var b = ToolbarButtons;
+        var b = VisibleToolbarButtons;
         if (!isMaximized)
         {
             b |= ToolbarButtons.LinkToGroup;

@@ -14,6 +14,22 @@ public sealed class GenericWpfComponent : WpfComponent
 {
     private readonly IComponentDefinition _definition;
 
+    /// <summary>
+    /// A window of the definition: its title (the component's name when none is set), kind,
+    /// toolbar buttons, title updates and default size come from the definition's options.
+    /// </summary>
+    public GenericWpfComponent(IComponentDefinition definition)
+        : base(
+            string.IsNullOrWhiteSpace(definition.ComponentOptions.Title) ? definition.ComponentId.Name : definition.ComponentOptions.Title,
+            definition.ComponentOptions.FormType,
+            definition.ComponentOptions.ToolbarButtons)
+    {
+        _definition = definition;
+        DisableUpdateSymbolTitle = definition.ComponentOptions.DisableUpdateSymbolTitle;
+        if (definition.ComponentOptions.DefaultSize is { } size)
+            Size = size;
+    }
+
     public override ObservableObject CreateViewModel(IServiceProvider services)
     {
         var vmType = _definition.ComponentOptions.ViewModelType
