@@ -29,10 +29,16 @@ namespace caltaVan.Extensions
             services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
             services.AddSingleton<Json.IJsonSerializer, Json.NewtonSoftJsonSerializer>();
 
-            // The windows of every IComponentRegistry registration, found by id, kind or alias;
-            // window settings, the shell's preferences and timers.
-            services.AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
-                .AddSingleton<IComponentSettingsProvider, ComponentSettingsProvider>()
+            // Window registries: the [ComponentDeclaration] views of this assembly (the WinForms
+            // windows' registry stays out: the windows it creates are shipped by no part). Every
+            // IComponentRegistry registration is handed to the definition provider, which the
+            // instance provider opens windows through.
+            services.AddSingleton<IComponentRegistry>(_ => new ScanningComponentRegistry(typeof(ScanningComponentRegistry).Assembly))
+                .AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
+                .AddSingleton<IComponentInstanceProvider, ComponentInstanceProvider>();
+
+            // Window settings, the shell's preferences and timers.
+            services.AddSingleton<IComponentSettingsProvider, ComponentSettingsProvider>()
                 .AddSingleton<IEnvironmentProvider, EnvironmentProvider>()
                 .AddSingleton<IWorkspaceSettingsStore, WorkspaceSettingsStore>()
                 .AddSingleton<IShellPreferencesProvider, ShellPreferencesProvider>()
@@ -40,11 +46,14 @@ namespace caltaVan.Extensions
 
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
-            // Linking windows by group, symbol search and its recent list, the shell's toolbar
-            // entries.
+            // Linking windows by group, symbol titles, symbol search and its recent list, the
+            // shell's toolbar entries.
             services.AddSingleton<Context.IContextMessageBus, Context.ContextMessageBus>()
+                .AddSingleton<ISymbolTitleService, SymbolTitleService>()
                 .AddSingleton<ISymbolSearchService, SymbolSearchService>()
                 .AddSingleton<IRecentSymbolPersistenceService, RecentSymbolPersistenceService>()
+                .AddSingleton<IRecentSymbolSearchProvider, RecentSymbolSearchProvider>()
+                .AddHostedService<RecentSymbolHostedService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
             return services;
