@@ -66,3 +66,43 @@ public class ComponentRegistryTests
         Assert.NotNull(provider.GetComponent("charts"));
     }
 }
+
+// Views declare their windows with [ComponentDeclaration]; the scanning registry turns each
+// enabled declaration into a window the provider finds.
+public class ComponentDeclarationTests
+{
+    [Fact]
+    public void DeclaredViewsBecomeWindowsWithTheirAliasesAndInstanceRules()
+    {
+        var chain = new ComponentDeclarationAttribute("OptionChain", typeof(object))
+        {
+            FormType = FormTypeEnum.OptionChain,
+            Title = "Option Chain",
+            Aliases = " Chain ,, Options Chain ",
+            MaxInstances = 3,
+            DefaultWidth = 800,
+            DefaultHeight = 0,
+        };
+        var clock = new ComponentDeclarationAttribute("Clock", typeof(object)) { FormType = FormTypeEnum.HaltsForm, MaxInstances = 5, Singleton = true };
+        var hidden = new ComponentDeclarationAttribute("Hidden", typeof(object))
+        {
+            FormType = FormTypeEnum.WatchList,
+            EnabledConfigKey = "caltavan-tests-no-such-key",
+            RequireEnabledConfig = true,
+        };
+
+        var registry = new ScanningComponentRegistry([(typeof(string), chain), (typeof(int), clock), (typeof(long), hidden)]);
+        var provider = new ComponentDefinitionProvider([registry]);
+
+        Assert.Equal(2, registry.Components.Count);
+        var definition = provider.GetComponent("options chain");
+        Assert.Same(definition, provider.GetComponent(FormTypeEnum.OptionChain));
+        Assert.Equal(["Chain", "Options Chain"], definition.ComponentOptions.Aliases);
+        Assert.Equal((3u, false, typeof(string)), (definition.ComponentOptions.MaxInstances, definition.ComponentOptions.Singleton, definition.ComponentOptions.ViewModelType));
+        Assert.Null(definition.ComponentOptions.DefaultSize);
+        Assert.Equal((1u, true), (provider.GetComponent("HaltsForm").ComponentOptions.MaxInstances, provider.GetComponent("HaltsForm").ComponentOptions.Singleton));
+        Assert.Null(provider.GetComponent(FormTypeEnum.WatchList));
+
+        Assert.Throws<InvalidOperationException>(() => new ScanningComponentRegistry([(typeof(string), new ComponentDeclarationAttribute(typeof(object)))]));
+    }
+}
