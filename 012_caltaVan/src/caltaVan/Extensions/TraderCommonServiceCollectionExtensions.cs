@@ -47,13 +47,15 @@ namespace caltaVan.Extensions
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
             // Linking windows by group, symbol titles, symbol search and its recent list, the
-            // shell's toolbar entries.
+            // symbol hover popup, the shell's toolbar entries.
             services.AddSingleton<Context.IContextMessageBus, Context.ContextMessageBus>()
                 .AddSingleton<ISymbolTitleService, SymbolTitleService>()
                 .AddSingleton<ISymbolSearchService, SymbolSearchService>()
                 .AddSingleton<IRecentSymbolPersistenceService, RecentSymbolPersistenceService>()
                 .AddSingleton<IRecentSymbolSearchProvider, RecentSymbolSearchProvider>()
                 .AddHostedService<RecentSymbolHostedService>()
+                .AddSingleton<Core.SymbolHoverPopup.SymbolHoverChartProvider>()
+                .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
             return services;

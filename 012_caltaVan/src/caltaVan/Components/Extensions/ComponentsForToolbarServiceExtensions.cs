@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using caltaVan.Core.Component;
+using caltaVan.ViewModels;
 using caltaVan.ViewModels.Ribbon;
 
 namespace caltaVan.Components.Extensions

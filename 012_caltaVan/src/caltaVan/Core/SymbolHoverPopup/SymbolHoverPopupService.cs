@@ -141,7 +141,7 @@ public sealed class SymbolHoverPopupService : ISymbolHoverPopupService
             _l1Subscription = _marketDataProvider.GetLevel1Observable(symbol)
                 .Subscribe(_ =>
                 {
-                    _ = Dispatcher?.BeginInvoke(new Action(() =>
+                    Dispatcher?.BeginInvoke(new Action(() =>
                     {
                         // Updates are posted asynchronously, so this check runs on the UI thread
                         // at delivery time and discards ticks queued before a newer show.
