@@ -10,6 +10,8 @@ using BaseUtils;
 using BaseUtils.Interfaces;
 using BaseUtils.RestHelpers;
 using RalvoLio.DataClient.Interfaces;
+using RalvoLio.DataClient.Locator;
+using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Enums;
@@ -327,6 +329,22 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                 case ChartServerBar chartBars:
                     OnChartBars(chartBars);
                     break;
+                case Series series:
+                    if (_chartRequests.TryGetValue(series.requestID, out var seriesRequest))
+                        seriesRequest.Bars.Add(new ChartBar
+                        {
+                            DateTime = DateTimeOffset.FromUnixTimeSeconds(series.unixtime).UtcDateTime,
+                            Open = series.Open,
+                            High = series.High,
+                            Low = series.Low,
+                            Close = series.Close,
+                            Volume = series.Volume
+                        });
+                    break;
+                case ReqOrDelChartBar historyEnd when historyEnd.MsgType == MessageType.BAR_HISTORY_DATA_END:
+                    if (_chartRequests.TryRemove(historyEnd.requestID, out var endedRequest))
+                        endedRequest.Completion.TrySetResult(endedRequest.Bars);
+                    break;
             }
 
             if (ProtocolEvents != null)
@@ -379,8 +397,9 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         public void UnsubscribeSymbolLevel2(string symbol) => Send(new ReqOrDelLevel1or2(MessageType.L2_UNSUBSCRIBE) { Symbol = symbol });
 
         /// <summary>
-        /// Asks the chart server for barsToLoad bars of the period; the answer is complete with the
-        /// first short batch, or with what came when the connection drops.
+        /// Asks the chart server for barsToLoad bars of the period. The bars come in ChartServerBar
+        /// batches (complete with the first short batch) or as single Series bars (complete with
+        /// the history end for the request id), or end with what came when the connection drops.
         /// </summary>
         public Task<List<IChartBar>> LoadChartBars(string symbol, Period chartPeriod, int barsToLoad)
         {
@@ -424,6 +443,33 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         public bool ShortQuoteRequest(string symbol, bool isBackOffice)
         {
             return Send(new ShortQuoteRequest { Symbol = symbol, IsBackOffice = isBackOffice ? (byte)1 : (byte)0 });
+        }
+
+        /// <summary>
+        /// Sends the locate request the locator built: its ids, shares, action, status (as its FIX
+        /// code), price and text, times as epoch seconds.
+        /// </summary>
+        public bool RequestShortLocate(ShortLocateProxy proxy)
+        {
+            var shortLocate = new ShortLocate
+            {
+                requestID = proxy.RequestID,
+                shortListID = proxy.ShortListID,
+                branchID = proxy.BranchID,
+                accountID = proxy.AccountID,
+                shares = proxy.Shares,
+                Symbol = proxy.Symbol,
+                createdDate = proxy.CreatedDateDT == DateTime.MinValue ? 0 : (proxy.CreatedDateDT.ToUniversalTime() - DateTime.UnixEpoch).TotalSeconds,
+                updatedDate = proxy.UpdatedDateDT == DateTime.MinValue ? 0 : (proxy.UpdatedDateDT.ToUniversalTime() - DateTime.UnixEpoch).TotalSeconds,
+                locatePrice = proxy.LocatePrice,
+                locateShares = proxy.LocateShares,
+                firmID = proxy.FirmID,
+                LocateType = (byte)proxy.LocateType
+            };
+            shortLocate.actionType.CopyFrom(proxy.ActionType.ToString(), true);
+            shortLocate.locateStatus.CopyFrom(proxy.LocateStatus == FixOrderStatus.None ? string.Empty : ((char)(byte)proxy.LocateStatus).ToString(), true);
+            shortLocate.text.CopyFrom(proxy.Text ?? string.Empty, true);
+            return Send(shortLocate);
         }
 
         public bool Request_ShortLocate(ShortLocate shortLocate, bool isBackOffice)
