@@ -10,6 +10,8 @@ using caltaVan.UI.MainWindow;
 using DevExpress.Xpf.Docking;
 namespace caltaVan.Core.Behaviors;
 
+using SymbolSearch = caltaVan.Controls.SymbolSearch;
+
 /// <summary>
 /// Routes plain text input into the symbol-search field of the view that holds the element.
 /// </summary>
