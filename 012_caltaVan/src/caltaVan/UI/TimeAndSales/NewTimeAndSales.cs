@@ -6,7 +6,6 @@ using caltaVan.Context;
 using caltaVan.Core;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
-using caltaVan.Reactive;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.ViewModels;
 

@@ -60,7 +60,7 @@ public class OrderRecapService : IOrderRecapService
         var price = GetAndBuildPrice(order, data,ref orderRecap);
         // The estimate is the per-share price times the quantity, so a limit of 10.00 for 100
         // shares shows 1000.00.
-        orderRecap.AddField(new OrderRecapField("Total (est.)", (price * order.Quantity).ToPriceString(CultureInfo.InvariantCulture) ?? "--"));
+        orderRecap.AddField(new OrderRecapField("Total (est.)", (price * order.Quantity.Quantity).ToPriceString(CultureInfo.InvariantCulture) ?? "--"));
 
         // Paper routes get no fee line.
         if (order.Route != (OrderRoute)"PAPER")
