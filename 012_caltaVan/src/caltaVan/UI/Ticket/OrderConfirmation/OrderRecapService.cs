@@ -63,9 +63,9 @@ public class OrderRecapService : IOrderRecapService
         orderRecap.AddField(new OrderRecapField("Total (est.)", (price * order.Quantity.Quantity).ToPriceString(CultureInfo.InvariantCulture) ?? "--"));
 
         // Paper routes get no fee line.
-        if (order.Route != (OrderRoute)"PAPER")
+        if (order.Route != new OrderRoute("PAPER"))
             orderRecap.AddField(new OrderRecapField("Fees (est.)", commisionResponse.Fees.ToPriceString(CultureInfo.InvariantCulture)));
-        orderRecap.AddField(new OrderRecapField("Route", order.Route))
+        orderRecap.AddField(new OrderRecapField("Route", order.Route.Route))
             .AddField(new OrderRecapField("Expiration", order.TimeInForce.ToString()))
             .AddField(new OrderRecapField("Account", account));
         return orderRecap.Build();
