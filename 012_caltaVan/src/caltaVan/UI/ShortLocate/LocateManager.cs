@@ -23,6 +23,7 @@ using RalvoLio.Logging;
 using RalvoLio.Controls.Forms;
 using caltaVan.ExceptionHandling;
 using RalvoLio.Models.Locates.Enums;
+using Symbol = MktDataProtocol.Symbol;
 
 namespace caltaVan.UI.ShortLocate
 {
