@@ -60,12 +60,12 @@ public class OrderRecapService : IOrderRecapService
         var price = GetAndBuildPrice(order, data,ref orderRecap);
         // The estimate is the per-share price times the quantity, so a limit of 10.00 for 100
         // shares shows 1000.00.
-        orderRecap.AddField(new OrderRecapField("Total (est.)", (price * order.Quantity).ToPriceString(CultureInfo.InvariantCulture) ?? "--"));
+        orderRecap.AddField(new OrderRecapField("Total (est.)", (price * order.Quantity.Quantity).ToPriceString(CultureInfo.InvariantCulture) ?? "--"));
 
         // Paper routes get no fee line.
-        if (order.Route != (OrderRoute)"PAPER")
+        if (order.Route != new OrderRoute("PAPER"))
             orderRecap.AddField(new OrderRecapField("Fees (est.)", commisionResponse.Fees.ToPriceString(CultureInfo.InvariantCulture)));
-        orderRecap.AddField(new OrderRecapField("Route", order.Route))
+        orderRecap.AddField(new OrderRecapField("Route", order.Route.Route))
             .AddField(new OrderRecapField("Expiration", order.TimeInForce.ToString()))
             .AddField(new OrderRecapField("Account", account));
         return orderRecap.Build();
