@@ -16,7 +16,7 @@ using System.Windows.Forms;
 namespace Infragistics.Win.UltraWinStatusBar
 {
     public enum PanelStyle { Text, AutoStatusText, Button, StateButton, ControlContainer, Progress, Date, Time, KeyState, MDIList, Marquee }
-    public enum PanelSizing { Default, Fixed, Automatic, Spring }
+    public enum PanelSizingMode { Default, Fixed, Automatic, Spring }
 
     public class UltraStatusPanel
     {
@@ -27,7 +27,7 @@ namespace Infragistics.Win.UltraWinStatusBar
 
         public string Key { get; set; }
         public PanelStyle Style { get; set; }
-        public PanelSizing SizingMode { get; set; }
+        public PanelSizingMode SizingMode { get; set; }
         public int Width { get; set; } = 100;
         public int MinWidth { get; set; }
         public bool Visible { get; set; } = true;
@@ -84,8 +84,8 @@ namespace Infragistics.Win.UltraWinStatusBar
             {
                 ToolStripItem item = p.Style == PanelStyle.ControlContainer && p.Control != null
                     ? new ToolStripControlHost(p.Control)
-                    : new ToolStripStatusLabel(p.Text) { Spring = p.SizingMode == PanelSizing.Spring };
-                item.AutoSize = p.SizingMode != PanelSizing.Fixed;
+                    : new ToolStripStatusLabel(p.Text) { Spring = p.SizingMode == PanelSizingMode.Spring };
+                item.AutoSize = p.SizingMode != PanelSizingMode.Fixed;
                 if (!item.AutoSize) item.Width = p.Width;
                 item.ToolTipText = p.ToolTipText;
                 p.Item = item;

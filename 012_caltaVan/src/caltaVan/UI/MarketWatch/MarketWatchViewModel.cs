@@ -2,17 +2,13 @@ using BaseUtils;
 using CommunityToolkit.Mvvm.Input;
 using DynamicData;
 using DynamicData.Experimental;
+using DynamicData.Kernel;
 using caltaVan.Context;
 using caltaVan.Core;
 using caltaVan.Core.Columns;
 using caltaVan.Core.Component;
-using caltaVan.Core.Component.DataModels;
-using caltaVan.Core.Component.DataModels.Column;
-using caltaVan.Core.Component.DataModels.DataProviders;
-using caltaVan.Core.Component.ViewModels;
 using caltaVan.Core.Settings;
 using caltaVan.Json;
-using caltaVan.Models;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.UI.Enums;
 using caltaVan.UI.MarketWatch.Grouping;
@@ -34,7 +30,6 @@ using RalvoLio.DataClient.Connectivity;
 using RalvoLio.DataClient.DataServices.MarketData;
 using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Infrastructure;
-using RalvoLio.DataClient.Models;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Portfolio.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
@@ -142,14 +137,14 @@ public class MarketWatchViewModel : SymbolViewModel, ICaptionSymbolEntry, IZoomV
     private static readonly string[] DefaultDisplayedColumns =
     {
         nameof(MarketWatchDataRow.Symbol),
-        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(LivePricingValues.DayChanged),
-        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(LivePricingValues.LastPrice),
-        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(LivePricingValues.BidPrice),
-        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(LivePricingValues.AskPrice),
-        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(LivePricingValues.High),
-        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(LivePricingValues.Low),
-        nameof(MarketWatchDataRow.InstrumentMetrics) + "." + nameof(InstrumentMetricsValues.YearHigh),
-        nameof(MarketWatchDataRow.InstrumentMetrics) + "." + nameof(InstrumentMetricsValues.YearLow)
+        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(InstrumentLivePricingDataRow.DayChanged),
+        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(InstrumentLivePricingDataRow.LastPrice),
+        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(InstrumentLivePricingDataRow.BidPrice),
+        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(InstrumentLivePricingDataRow.AskPrice),
+        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(InstrumentLivePricingDataRow.High),
+        nameof(MarketWatchDataRow.LivePricing) + "." + nameof(InstrumentLivePricingDataRow.Low),
+        nameof(MarketWatchDataRow.InstrumentMetrics) + "." + nameof(InstrumentMetricsDataRow.YearHigh),
+        nameof(MarketWatchDataRow.InstrumentMetrics) + "." + nameof(InstrumentMetricsDataRow.YearLow)
     };
 
     public MarketWatchViewModel(
@@ -645,7 +640,7 @@ public class MarketWatchViewModel : SymbolViewModel, ICaptionSymbolEntry, IZoomV
         // Each insert creates a new group whose label carries the local time, so repeated inserts
         // give separate groups; symbols already listed anywhere are skipped instead of being
         // moved.
-        var openPositionsGroup = AsDefaultGroupRow($"Open Positions {DateTime.Now:yyyy-MM-dd h:mm tt}", MarketWatchResults.AllocateRowId());
+        var openPositionsGroup = $"Open Positions {DateTime.Now:yyyy-MM-dd h:mm tt}".AsDefaultGroupRow(MarketWatchResults.AllocateRowId());
         MarketWatchResults.AddGroup(openPositionsGroup);
 
         foreach (var symbol in openPositions)
@@ -791,7 +786,7 @@ public class MarketWatchViewModel : SymbolViewModel, ICaptionSymbolEntry, IZoomV
             switch (entry.Kind)
             {
                 case TslistEntryKind.Group:
-                    var group = AsDefaultGroupRow(entry.Value, MarketWatchResults.AllocateRowId());
+                    var group = entry.Value.AsDefaultGroupRow(MarketWatchResults.AllocateRowId());
                     MarketWatchResults.AddGroup(group);
                     currentGroupRowId = group.RowId;
                     break;
