@@ -8,6 +8,7 @@ using System.Runtime.CompilerServices;
 
 using BaseUtils;
 using BaseUtils.Interfaces;
+using Markets = BaseUtils.Markets;
 
 using DynamicData;
 
