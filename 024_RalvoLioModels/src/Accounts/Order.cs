@@ -113,6 +113,21 @@ namespace RalvoLio.Models.Accounts
             }
         }
 
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public string Root { get => RootSymbol; set => RootSymbol = value; }
+        [Newtonsoft.Json.JsonIgnore, System.Text.Json.Serialization.JsonIgnore]
+        public decimal StrikePrice { get => PriceStrike; set => PriceStrike = value; }
+
+        /// <summary>
+        /// A conditional order is placed with its Condition ("-" when it has none).
+        /// </summary>
+        public bool IsConditional { get; set; }
+
+        /// <summary>
+        /// Where the order was made (ticket, hot key, ...); it goes into the placement request.
+        /// </summary>
+        public OrderMethod OrderMethod { get; set; }
+
         /// <summary>
         /// Number of legs of a multi-leg order; 0 for a single order.
         /// </summary>

@@ -3,7 +3,9 @@ using System.ComponentModel;
 namespace RalvoLio.Models.DataClient.Enums
 {
     /// <summary>
-    /// FirstOrder is the default value, zero. Descriptions are the display text.
+    /// FirstOrder is the default value, zero. Descriptions are the display text. The portfolio also
+    /// names FirstOrder First, LastOrder Last and AllOrders All (after the first names, so these
+    /// keep their display), and picks orders by side (BuyFirst ... ShortSellLast).
     /// </summary>
     public enum OrderSelectionType
     {
@@ -20,6 +22,15 @@ namespace RalvoLio.Models.DataClient.Enums
         [Description("All Covers")]
         AllCovers,
         [Description("All Orders")]
-        AllOrders
+        AllOrders,
+        BuyFirst,
+        BuyLast,
+        SellFirst,
+        SellLast,
+        ShortSellFirst,
+        ShortSellLast,
+        First = FirstOrder,
+        Last = LastOrder,
+        All = AllOrders
     }
 }

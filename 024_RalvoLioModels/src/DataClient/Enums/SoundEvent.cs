@@ -1,7 +1,7 @@
 namespace RalvoLio.Models.DataClient.Enums
 {
     /// <summary>
-    /// HiAlarm is the default value, zero.
+    /// HiAlarm is the default value, zero. The order dispatcher names Fill OrderFill and Reject Error.
     /// </summary>
     public enum SoundEvent
     {
@@ -12,6 +12,8 @@ namespace RalvoLio.Models.DataClient.Enums
         PartialFill,
         MarketOpen,
         MarketClose,
-        RiskAlertPriorityItems
+        RiskAlertPriorityItems,
+        OrderFill = Fill,
+        Error = Reject
     }
 }
