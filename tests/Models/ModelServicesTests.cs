@@ -12,8 +12,8 @@ using RalvoLio.Models.Login;
 namespace DalmeTix.Tests.Models;
 
 // The login, load-balancer, fees and chart clients of the models against a local server. The
-// settings that point them at it are written to the test host's config file, which other classes
-// write too: this class runs alone, after the parallel ones.
+// settings that point them at it are set in memory only (the config file is shared with other
+// classes), and this class runs alone, after the parallel ones.
 [CollectionDefinition(nameof(ModelServicesTests), DisableParallelization = true)]
 public class ModelServicesCollection { }
 
@@ -23,16 +23,14 @@ public class ModelServicesTests
     private static Func<System.Net.HttpListenerRequest, string, (int, string)> _answer = (_, _) => (404, "");
     private static readonly LocalHttpServer Server = new((request, body) => _answer(request, body));
 
-    static ModelServicesTests()
+    public ModelServicesTests()
     {
-        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+        var settings = ConfigurationManager.AppSettings;
+        typeof(System.Collections.Specialized.NameObjectCollectionBase)
+            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(settings, false);
         foreach (var name in new[] { "LoginUrl", "AccountsUrl", "ChartsUrl" })
-        {
-            config.AppSettings.Settings.Remove(name);
-            config.AppSettings.Settings.Add(name, Server.Url);
-        }
-        config.Save(ConfigurationSaveMode.Modified);
-        ConfigurationManager.RefreshSection("appSettings");
+            settings[name] = Server.Url;
     }
 
     private static LocalHttpServer Serve(Func<System.Net.HttpListenerRequest, string, (int, string)> answer)
