@@ -56,5 +56,53 @@ namespace RalvoLio.Models.DataClient.Interfaces
         /// </summary>
         void UpdateSupplementalNumericFieldValue(RalvoLio.Models.DataClient.SupplementalNumericFieldType fieldType, double value);
         void UpdateSupplementalStringFieldValue(RalvoLio.Models.DataClient.SupplementalStringFieldType fieldType, string value);
+
+        /// <summary>
+        /// Exchanges of the best bid and ask, and the symbol's fundamentals (null while none are
+        /// loaded); RangePercentage is where the last price stands in the day's range, in percent.
+        /// </summary>
+        string BidExchange { get; }
+        string AskExchange { get; }
+        string Sector { get; }
+        string Industry { get; }
+        string CountryDomicile { get; }
+        double? PriceEarnings { get; }
+        double? FreeFloatMarketCap { get; }
+        double? RangePercentage { get; }
+        decimal? EarningsPerShare { get; }
+        decimal? FloatPercentage { get; }
+        decimal? ShortInterestRatio { get; }
+        decimal? PercentOwnedByInstitution { get; }
+        decimal? PercentOwnedByInsider { get; }
+        decimal? DividendRate { get; }
+        decimal? DividendYield { get; }
+        decimal? ForwardDividendYield { get; }
+        decimal? TrailingDividendYield { get; }
+        decimal? AverageDailyVolume10 { get; }
+        decimal? AverageDailyVolume20 { get; }
+        decimal? AverageDailyVolume30 { get; }
+        decimal? AverageDailyVolume50 { get; }
+        decimal? Alpha { get; }
+        decimal? R2 { get; }
+        decimal? Revenue { get; }
+        decimal? Revenue3Years { get; }
+        decimal? Revenue5Years { get; }
+        decimal? RevenuePerShare { get; }
+        decimal? QuickRatio { get; }
+        decimal? ReturnOnEquity { get; }
+        decimal? ReturnOnCapital { get; }
+        decimal? ReturnOnAssets { get; }
+        decimal? PriceToSales { get; }
+        decimal? PriceToBook { get; }
+        decimal? PriceToTangibleBook { get; }
+        decimal? PriceToCashFlow { get; }
+        decimal? PriceToFreeCash { get; }
+        decimal? GrossMargin { get; }
+        decimal? EbitMargin { get; }
+        decimal? EbitdaMargin { get; }
+        long? Float { get; }
+        long? OutstandingShares { get; }
+        long? MarketCap { get; }
+        int? ShortInterest { get; }
     }
 }
