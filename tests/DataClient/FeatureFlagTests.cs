@@ -16,12 +16,15 @@ public class FeatureFlagTests
         using var server = new LocalHttpServer((_, _) => fail
             ? (500, "down")
             : (200, """{"AlgoOrders":"true","Overridden":"true","SessionsCalculator2":"TRUE"}"""));
-        OrderPlacementTests.SetSetting("FeatureFlagsUrl", server.Url);
-        OrderPlacementTests.SetSetting("FeatureFlag.Overridden", "false");
+        // The setting lives in memory and another test class may reload the settings from the file, so it is set just before it is read.
+        void Point() => OrderPlacementTests.SetSetting("FeatureFlagsUrl", server.Url);
 
         var manager = new FeatureFlagManager();
         var startupChanged = 0;
         manager.FlagUsedForAppStartupChanged += (_, _) => startupChanged++;
+        // What a "FeatureFlag.Overridden" app setting puts there when the manager starts.
+        manager.AppConfigFeatureFlagOverrides["Overridden"] = "false";
+        Point();
         await manager.Initialize("tok");
 
         Assert.Contains("tok", server.Requests.Take().Authorization);
@@ -32,6 +35,7 @@ public class FeatureFlagTests
 
         fail = true;
         var nextStart = new FeatureFlagManager();
+        Point();
         await nextStart.Initialize("tok");
 
         Assert.Equal("TRUE", nextStart.GetFeatureFlag(FeatureFlagOption.SessionsCalculator2));
