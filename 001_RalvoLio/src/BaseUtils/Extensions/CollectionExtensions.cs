@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace BaseUtils.Extensions
@@ -50,6 +51,25 @@ namespace BaseUtils.Extensions
         public static IReadOnlyList<T> ToReadOnlyList<T>(this IEnumerable<T> items)
         {
             return items as IReadOnlyList<T> ?? new List<T>(items);
+        }
+
+        /// <summary>
+        /// Runs the action on each item in turn.
+        /// </summary>
+        public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)
+        {
+            foreach (T item in items)
+            {
+                action(item);
+            }
+        }
+
+        /// <summary>
+        /// The one item as a sequence of one.
+        /// </summary>
+        public static IEnumerable<T> AsEnumerable<T>(this T item)
+        {
+            yield return item;
         }
 
         /// <summary>

@@ -69,6 +69,22 @@ namespace BaseUtils.Options
             return true;
         }
 
+        /// <summary>
+        /// Reads a symbol in the program's '%' option form ("%" before the OSI text): returns the
+        /// OSI symbol the servers take (root padded to 6 characters when padRoot) and puts a readable
+        /// description ("AAPL 16 Jan 2026 152.5 Call") into optionInfo. A symbol that is no option
+        /// is returned without its marker and optionInfo is left as it was.
+        /// </summary>
+        public static string ParseDraleNexOptionSymbol(string symbol, ref string optionInfo, bool padRoot)
+        {
+            if (!ParseOsiOptionSymbol(symbol, out string root, out FixPutCall putCall, out DateTime expiry, out decimal strike))
+            {
+                return symbol?.Trim().TrimStart('%');
+            }
+            optionInfo = string.Format(CultureInfo.InvariantCulture, "{0} {1:dd MMM yyyy} {2} {3}", root, expiry, strike, putCall == FixPutCall.Put ? "Put" : "Call");
+            return GenerateOsiSymbol(root, putCall, expiry, strike, padRoot);
+        }
+
         public static bool IsOSISymbol(string symbol)
         {
             return ParseOsiOptionSymbol(symbol, out _, out _, out _, out _);
