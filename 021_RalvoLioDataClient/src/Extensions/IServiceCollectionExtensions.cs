@@ -95,6 +95,7 @@ public static class IServiceCollectionExtensions
             .AddSingleton<ApplicationInfoProvider>()
             .AddLink<IApplicationInfoProvider, ApplicationInfoProvider>()
             .AddSingleton<SessionManagerService>(SessionManagerServiceFactory)
+            .AddLink<ISessionManagerService, SessionManagerService>()
             .AddSingleton<ITopListDispatcher>(TopListDispatcherFactory)
             .AddSingleton<OrderManager>(OrderManagerFactory)
             .AddSingleton<OrderDispatcher>(OrderDispatcherFactory)

@@ -1,0 +1,82 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reactive.Linq;
+using BaseUtils;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.DataClient.Interfaces;
+
+namespace DalmeTix.Tests.DataClient;
+
+public class SubscriptionManagerTests
+{
+    private static async Task<T> Read<T>(NetworkStream stream) where T : Header, new()
+    {
+        var buffer = new byte[IOReady.SizeOf(typeof(T))];
+        for (int read = 0; read < buffer.Length;)
+        {
+            int n = await stream.ReadAsync(buffer.AsMemory(read)).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.True(n > 0, "connection closed");
+            read += n;
+        }
+        var message = new T();
+        message.VirtualReadData(buffer, 0);
+        return message;
+    }
+
+    private static Task Write(NetworkStream stream, Header message)
+    {
+        var buffer = new byte[IOReady.SizeOf(message.GetType())];
+        message.VirtualWriteData(buffer, 0);
+        return stream.WriteAsync(buffer).AsTask();
+    }
+
+    [Fact]
+    public async Task Logs_on_to_the_data_server_and_hands_a_quote_to_the_level1_subscriber()
+    {
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var manager = services.GetRequiredService<SubscriptionManager>();
+
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)port, ApplicationName = "tests" });
+            await manager.Login(ex => Assert.Fail(ex.ToString()));
+
+            using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            NetworkStream stream = server.GetStream();
+            await Read<Authentication>(stream);
+            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
+
+            var received = new TaskCompletionSource<ILevel1DataEx>(TaskCreationOptions.RunContinuationsAsynchronously);
+            using var subscription = manager.MarketDataProvider.GetLevel1Observable("MSFT")
+                .Where(l1 => l1.Bid > 0)
+                .Subscribe(l1 => received.TrySetResult(l1));
+
+            var request = await Read<ReqOrDelLevel1or2>(stream);
+            Assert.Equal("MSFT", request.Symbol);
+
+            await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+            await Write(stream, new Quote { symc = 7, bid = 4_215_000, bidSize = 3, ask = 4_216_000, askSize = 5 });
+
+            var level1 = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal("MSFT", level1.Symbol);
+            Assert.Equal(421.5, (double)level1.Bid);
+            Assert.Equal(421.6, (double)level1.Ask, 6);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+}
