@@ -8,6 +8,7 @@ namespace caltaVan.Services.Alarms
     {
         public static IServiceCollection ConfigureAlarms(this IServiceCollection services)
         {
+            services.AddSingleton<AlarmManager.AlarmManager>();
             // Persistence is registered only for the WPF host; otherwise only the WinForms popup
             // presenter is added.
             bool isWpfHost = ConfigUtils.GetConfigBoolean("IsWpfHost", false);

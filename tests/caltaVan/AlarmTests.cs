@@ -1,0 +1,66 @@
+using System.Reactive.Concurrency;
+using caltaVan.Core;
+using caltaVan.Model;
+using caltaVan.Services.Alarms;
+using RalvoLio.DataClient.Infrastructure;
+using Alarms = global::caltaVan.AlarmManager;
+
+namespace DalmeTix.Tests.caltaVan;
+
+// Price alarms: one fires once when the last price meets its condition and pops up; the list is
+// saved to the user files folder and read back.
+public class AlarmTests
+{
+    private sealed class TempFolder : IEnvironmentProvider
+    {
+        public DirectoryInfo AppUserFilesLocation { get; } = Directory.CreateTempSubdirectory("caltavan-alarms");
+    }
+
+    private sealed class ImmediateUi : IUIThreadScheduler
+    {
+        public DateTimeOffset Now => Scheduler.Immediate.Now;
+        public IDisposable Schedule<TState>(TState state, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, action);
+        public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, dueTime, action);
+        public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, dueTime, action);
+    }
+
+    private sealed class Popups : Alarms.IAlarmPopupPresenter
+    {
+        public List<(AlarmSetupEntity Alarm, AlarmResult Result)> Shown { get; } = new();
+        public void Show(AlarmSetupEntity alarm, AlarmResult result) => Shown.Add((alarm, result));
+    }
+
+    [Fact]
+    public void AlarmFiresOnceOnItsSideAndTheListRoundTrips()
+    {
+        var popups = new Popups();
+        var manager = new Alarms.AlarmManager(popups);
+        var low = new AlarmSetupEntity(Guid.NewGuid(), "AAPL", "alarmmanager", true, 100m, AlarmCondition.LessOrEqual) { ShowPopup = true };
+        var high = new AlarmSetupEntity(Guid.NewGuid(), "MSFT", "charts", true, 200m, AlarmCondition.Greater) { ShowPopup = true };
+        manager.Add(low);
+        manager.Add(high);
+
+        manager.OnQuote("AAPL", 101m, null, null);
+        manager.OnQuote("MSFT", 200m, null, null);
+        Assert.Empty(popups.Shown);
+        manager.OnQuote("aapl", 100m, 105m, 99m);
+        manager.OnQuote("AAPL", 98m, null, null);
+        manager.OnQuote("MSFT", 200.5m, null, null);
+
+        Assert.Equal(new[] { ("AAPL", 100m, AlarmTriggerType.Low), ("MSFT", 200.5m, AlarmTriggerType.High) },
+            popups.Shown.Select(s => (s.Alarm.Symbol, s.Result.TriggerPrice, s.Result.AlarmType)));
+        Assert.True(low.Triggered);
+        Assert.Equal(100m, low.TriggeredPrice);
+
+        var folder = new TempFolder();
+        using (var service = new AlarmPersistenceService(manager, folder, new ImmediateUi()))
+            service.Save();
+        var restored = new Alarms.AlarmManager();
+        using (var service = new AlarmPersistenceService(restored, folder, new ImmediateUi()))
+            service.Load();
+
+        Assert.Equal(manager.Select(a => (a.Id, a.Symbol, a.Source, a.Condition, a.AlarmPrice, a.Active, a.ShowPopup)),
+            restored.Select(a => (a.Id, a.Symbol, a.Source, a.Condition, a.AlarmPrice, a.Active, a.ShowPopup)));
+        Assert.False(restored[0].Triggered);
+    }
+}
