@@ -55,6 +55,9 @@ namespace caltaVan.Binding
             });
         }
 
+        /// <summary>Empties the list before it is filled again; the bound controls see one reset.</summary>
+        public void Reset() => Clear();
+
         /// <summary>Reports a change of the list (or of the row at <paramref name="index"/>) to the bound controls.</summary>
         public void RaiseListChangedEvent(ListChangedType type, int index)
         {

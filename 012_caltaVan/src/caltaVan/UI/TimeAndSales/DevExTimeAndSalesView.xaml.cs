@@ -1,6 +1,5 @@
 using System.Windows;
 using DevExpress.Xpf.Grid;
-using caltaVan.UI.Modern;
 
 namespace caltaVan.UI.TimeAndSales;
 

@@ -1,5 +1,4 @@
 using System.Windows;
-using caltaVan.UI.Shared;
 
 namespace caltaVan.UI.TimeAndSales;
 

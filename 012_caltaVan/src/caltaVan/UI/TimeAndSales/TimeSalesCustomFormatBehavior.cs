@@ -2,6 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using BaseUtils.Markets;
+using RalvoLio.DataClient.Subscriptions;
 using DevExpress.Xpf.Core.ConditionalFormatting;
 using DevExpress.Xpf.Grid;
 using Microsoft.Xaml.Behaviors;

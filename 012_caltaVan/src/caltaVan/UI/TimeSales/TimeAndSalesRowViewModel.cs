@@ -1,5 +1,6 @@
 using BaseUtils;
 using BaseUtils.Markets;
+using RalvoLio.DataClient.Subscriptions;
 
 using caltaVan.Core.Columns;
 

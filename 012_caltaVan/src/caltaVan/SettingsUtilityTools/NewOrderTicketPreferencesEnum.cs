@@ -1,0 +1,36 @@
+namespace caltaVan.SettingsUtilityTools;
+
+/// <summary>
+/// Keys of the order ticket's saved preferences. A value is stored under its member name, so a
+/// rename changes its key.
+/// </summary>
+public enum NewOrderTicketPreferencesEnum
+{
+    ConfirmOrderPlacement,
+    ConfirmRplLast,
+    ConfirmCxlLast,
+    DisplayOrderEntry,
+    DisplayPositionBar,
+    UseAbbreviatedPositionLabels,
+    DisplayPositionButton,
+    DisplayCancelLastButton,
+    DisplayReplaceLastButton,
+    DisplayHotKeyDeck,
+    HotKeyDeckId,
+    DisplayLevel,
+    DisplayLevel2MMaker,
+    ShowLevel2Header,
+    ShowLevel,
+    DisplayDepthChart,
+    IsCumulative,
+    DisplayMarketMakerSizesInLots,
+    DisplayTimeInSales,
+    ShowTimeSalesHeader,
+    ShowBestBidAskTimeAndSales,
+    MinSharesDisplayTimeAndSales,
+    ShowLULD,
+    UseLeftRightArrowKeyForQtyChange,
+    QuantityIncrement,
+    PriceIncrement,
+    CurrentTheme,
+}
