@@ -5,6 +5,7 @@ using System.Reactive.Subjects;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using DynamicData.Binding;
+using DynamicData.Kernel;
 using caltaVan.UI.SymbolHeaderDisplay;
 using caltaVan.UI.Ticket;
 using RalvoLio.DataClient.Portfolio;
@@ -187,10 +188,10 @@ public partial class PositionDisplayViewModel : ObservableObject, IDisposable
     public void SetPositionValues(IPortfolioPosition pos)
     {
         // Both unrealized and percent share one colour status taken from GainLoss, e.g. GainLoss
-        // -12.5 marks both as Negative even if one rounds to zero.
+        // -12.5 marks both as Loss even if one rounds to zero.
         var status = pos.GainLoss == 0
             ? GainLossStatus.Neutral
-            : pos.GainLoss > 0 ? GainLossStatus.Positive : GainLossStatus.Negative;
+            : pos.GainLoss > 0 ? GainLossStatus.Gain : GainLossStatus.Loss;
 
         // The quantity is truncated toward zero, e.g. 10.7 shares shows as 10.
         Quantity = (long)((IAggregatedLeg)pos).Qty;
