@@ -12,6 +12,8 @@ namespace caltaVan.UI.Ticket
         {
             // Transient: each resolve gets a new confirmation view model.
             services.AddTransient<OrderConfirmationViewModel>();
+            // The ticket asks it for the recap shown before an order is sent.
+            services.AddTransient<IOrderRecapService, OrderRecapService>();
             return services;
         }
     }
