@@ -9,12 +9,12 @@ namespace BaseUtils
     /// </summary>
     public static class ConvertUtils
     {
-        public static int ToInt(string value, int defaultValue = 0)
+        public static int ToInt(this string value, int defaultValue = 0)
         {
             return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int result) ? result : defaultValue;
         }
 
-        public static double ToDouble(string value, double defaultValue = 0d)
+        public static double ToDouble(this string value, double defaultValue = 0d)
         {
             return double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double result) ? result : defaultValue;
         }
@@ -32,7 +32,7 @@ namespace BaseUtils
             return (decimal)value;
         }
 
-        public static decimal ToDecimal(string value, decimal defaultValue = 0m)
+        public static decimal ToDecimal(this string value, decimal defaultValue = 0m)
         {
             return decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal result) ? result : defaultValue;
         }

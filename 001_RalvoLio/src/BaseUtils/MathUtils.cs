@@ -82,6 +82,14 @@ namespace BaseUtils
         }
 
         /// <summary>
+        /// Ordinal comparison that ignores case; two nulls are equal.
+        /// </summary>
+        public static bool EqualsIgnoreCase(this string value, string other)
+        {
+            return string.Equals(value, other, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>
         /// The enum member the text names; text that names none throws.
         /// </summary>
         public static T AsEnum<T>(this string value, bool ignoreCase) where T : struct, Enum

@@ -6,6 +6,8 @@ using caltaVan.UI.HotKeysForm.Entities;
 using RalvoLio.BaseClasses.Utils;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Enums;
+using LiquidateSecurityType = caltaVan.UI.HotKeysForm.Entities.LiquidateSecurityType;
+using OrderSelectionType = caltaVan.UI.HotKeysForm.Entities.OrderSelectionType;
 
 namespace caltaVan.UI.HotKeyControls;
 
@@ -111,7 +113,7 @@ public partial class HotKeyEditorState : ObservableObject
     private bool _liquidateConfirm = DataManager.DataManager.IsConfirmOrderPlacement;
 
     [ObservableProperty]
-    private LiquidateSecurityType _liquidateSecurityType = LiquidateSecurityType.Long;
+    private LiquidateSecurityType _liquidateSecurityType = LiquidateSecurityType.StocksOnly;
 
     // ---------------------------
     // Symbol Locate
@@ -161,7 +163,7 @@ public partial class HotKeyEditorState : ObservableObject
     /// </summary>
     public void ResetDefaults()
     {
-        OrderSelection = OrderSelectionType.CancelOrders;
+        OrderSelection = OrderSelectionType.FirstOrder;
         OrderAction = "Cancel Order";
         OrderActionGlobal = false;
         OrderActionConfirm = DataManager.DataManager.IsConfirmOrderPlacement;
@@ -189,7 +191,7 @@ public partial class HotKeyEditorState : ObservableObject
         LiquidateRoute = "<No Change>";
         LiquidateGlobal = false;
         LiquidateConfirm = DataManager.DataManager.IsConfirmOrderPlacement;
-        LiquidateSecurityType = LiquidateSecurityType.Long;
+        LiquidateSecurityType = LiquidateSecurityType.StocksOnly;
 
         SymbolLocateQuantityType = SymbolLocateQuantityType.Shares;
         LocateQuantity = 100;
@@ -282,9 +284,9 @@ public partial class HotKeyEditorState : ObservableObject
                     : hotkey.GetString(HotkeyValueName.Route);
                 LiquidateGlobal = hotkey.GetBoolean(HotkeyValueName.IsGlobal);
                 LiquidateConfirm = hotkey.GetString(HotkeyValueName.OrderConfirm) == "1";
-                // A missing security type falls back to Long. ApplyTo stores it only for
+                // A missing security type falls back to StocksOnly (value 1, as Hotkey's description reads it). ApplyTo stores it only for
                 // LiquidateAll, so a SymbolLiquidate hotkey always takes this fallback.
-                LiquidateSecurityType = (LiquidateSecurityType)(hotkey.GetInt(HotkeyValueName.LiquidateSecurityType) ?? (int)LiquidateSecurityType.Long);
+                LiquidateSecurityType = (LiquidateSecurityType)(hotkey.GetInt(HotkeyValueName.LiquidateSecurityType) ?? (int)LiquidateSecurityType.StocksOnly);
                 break;
 
             case HotKeyAction.SymbolLocate:

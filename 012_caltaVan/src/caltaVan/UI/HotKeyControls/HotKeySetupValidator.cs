@@ -21,7 +21,7 @@ namespace caltaVan.UI.HotKeyControls
         {
             errorMessage = string.Empty;
 
-            if (action == HotKeyAction.Invalid)
+            if (action == HotKeyAction.SelectOne)
             {
                 errorMessage = "Select a hot key action.";
                 return false;
@@ -71,8 +71,8 @@ namespace caltaVan.UI.HotKeyControls
                     break;
 
                 case HotKeyAction.SetupOrSendOrder:
-                    // USD and MarketPrice quantities skip both quantity checks.
-                    if (editorState.QuantityType is not (QuantityType.USD or QuantityType.MarketPrice))
+                    // Dollar quantities skip both quantity checks.
+                    if (editorState.QuantityType is not QuantityType.Dollar)
                     {
                         if (editorState.Quantity == 0)
                         {

@@ -64,6 +64,35 @@ namespace caltaVan.UI.Util
         public static double GetFontPointSize(Font font) => font.SizeInPoints;
 
         /// <summary>
+        /// The font's size in points, a size in pixels (or world units) taken at the given DPI.
+        /// </summary>
+        public static double GetFontPointSize(Font font, double dpi) => font.Unit switch
+        {
+            GraphicsUnit.Point => font.Size,
+            GraphicsUnit.Inch => font.Size * 72.0,
+            GraphicsUnit.Document => font.Size * 72.0 / 300.0,
+            GraphicsUnit.Millimeter => font.Size * 72.0 / 25.4,
+            _ => font.Size * 72.0 / dpi
+        };
+
+        /// <summary>
+        /// The size the caption takes when drawn word-wrapped in the given area; empty without a font.
+        /// </summary>
+        public static Size GetRenderedTextSize(string text, Font font, Size area) =>
+            font == null ? Size.Empty : System.Windows.Forms.TextRenderer.MeasureText(text, font, area, System.Windows.Forms.TextFormatFlags.WordBreak);
+
+        /// <summary>
+        /// Renames the deck with the Guid and sets its description.
+        /// </summary>
+        public static void EditDeck(HotkeysV3 package, Guid deckGuid, string name, string description)
+        {
+            var deck = GetHotKeyDeckData(package, deckGuid);
+            if (deck == null) return;
+            deck.Name = name;
+            deck.Description = description;
+        }
+
+        /// <summary>
         /// WPF sizes are in device-independent pixels (1/96 inch), points are 1/72 inch.
         /// </summary>
         public static double ToWpfFontSize(double points) => points * 96.0 / 72.0;
