@@ -7,6 +7,7 @@ using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.MarketWatch;
 
 namespace caltaVan.Extensions
 {
@@ -58,7 +59,8 @@ namespace caltaVan.Extensions
                 .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
-            return services;
+            return services
+                .ConfigureMarketWatch();
         }
     }
 }
