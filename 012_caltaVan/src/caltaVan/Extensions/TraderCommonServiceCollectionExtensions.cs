@@ -8,6 +8,7 @@ using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.MarketWatch;
+using caltaVan.UI.Ticket;
 
 namespace caltaVan.Extensions
 {
@@ -60,6 +61,7 @@ namespace caltaVan.Extensions
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
             return services
+                .ConfigureTicket()
                 .ConfigureMarketWatch();
         }
     }
