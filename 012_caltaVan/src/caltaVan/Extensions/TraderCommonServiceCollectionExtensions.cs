@@ -7,6 +7,8 @@ using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.MarketWatch;
+using caltaVan.UI.Ticket;
 
 namespace caltaVan.Extensions
 {
@@ -58,7 +60,9 @@ namespace caltaVan.Extensions
                 .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
-            return services;
+            return services
+                .ConfigureTicket()
+                .ConfigureMarketWatch();
         }
     }
 }
