@@ -6,6 +6,7 @@ using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
 using caltaVan.Services;
+using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.Ticket;
@@ -61,6 +62,7 @@ namespace caltaVan.Extensions
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
             return services
+                .ConfigureAlarms()
                 .ConfigureTicket()
                 .ConfigureMarketWatch();
         }
