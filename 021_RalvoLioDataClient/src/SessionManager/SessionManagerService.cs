@@ -6,6 +6,7 @@ using BaseUtils;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Enums;
 using Sessions;
+using SessionsForDate = caltaVan.SessionManager.SessionsForDate;
 
 namespace RalvoLio.DataClient.SessionManager
 {
@@ -193,37 +194,6 @@ namespace RalvoLio.DataClient.SessionManager
                 sessionTimeData.NextSessionTime = session.PostMarketClose;
             }
             return sessionTimeData;
-        }
-
-        /// <summary>The session boundaries of one date, all from the same calculator.</summary>
-        private readonly struct SessionsForDate
-        {
-            public SessionsForDate(DateTime date, ISessionCalculator calculator)
-            {
-                ForDate = date.Date;
-                // Each step starts from the previous result: pre-open, open, close, post-open,
-                // post-close, next pre-open.
-                double preOpen = calculator.CalcCurrentSessionOld(ForDate.ToOADate());
-                double open = calculator.CalcNextSessionOld(preOpen);
-                double close = calculator.CalcCurrentSessionEndDateOld(open);
-                double postOpen = calculator.CalcNextSessionOld(open);
-                double postClose = calculator.CalcCurrentSessionEndDateOld(postOpen);
-                double nextPreOpen = calculator.CalcNextSessionOld(postClose);
-                PreMarketOpen = preOpen.ToDate();
-                MarketOpen = open.ToDate();
-                MarketClose = close.ToDate();
-                PostMarketOpen = postOpen.ToDate();
-                PostMarketClose = postClose.ToDate();
-                NextPreMarketAfterPostSession = nextPreOpen.ToDate();
-            }
-
-            public DateTime ForDate { get; }
-            public DateTime PreMarketOpen { get; }
-            public DateTime MarketOpen { get; }
-            public DateTime MarketClose { get; }
-            public DateTime PostMarketOpen { get; }
-            public DateTime PostMarketClose { get; }
-            public DateTime NextPreMarketAfterPostSession { get; }
         }
     }
 }
