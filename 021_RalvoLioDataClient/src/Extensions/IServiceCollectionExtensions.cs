@@ -185,6 +185,9 @@ public static class IServiceCollectionExtensions
         // services.AddSingleton<DataClient.RESTApis.Calendar.ICalendarApi, RalvoLio.DataClient.RESTApis.Calendar.CalendarRestSharpClient>();
         services.AddSingleton<DataClient.RESTApis.Symbology.ISymbologyApi, RalvoLio.DataClient.RESTApis.Symbology.SearchHttpClient>();
           services.AddSingleton<DataClient.RESTApis.News.INewsApi, RalvoLio.DataClient.RESTApis.News.NewsHttpClient>();
+        services.AddSingleton<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal, RalvoLio.DataClient.RESTApis.Logos.RalvoLioApiLogosExternal>();
+        services.AddSingleton<Apizr.IApizrManager<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal>>(provider =>
+            new Apizr.ApizrManager<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal>(provider.GetRequiredService<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal>()));
 
         return services;
     }

@@ -64,7 +64,8 @@ namespace caltaVan.Extensions
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()
-                .ConfigureMarketWatch();
+                .ConfigureMarketWatch()
+                .ConfigureSymbolLogoCache();
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Net.Http;
 using BaseUtils;
-using RalvoLio.DataClient.Common;
 using RalvoLio.DataClient.RESTApis.Logos;
 using caltaVan.Extensions;
 using Microsoft.Extensions.Caching.Hybrid;
