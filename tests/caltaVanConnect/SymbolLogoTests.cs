@@ -1,4 +1,3 @@
-using System.Configuration;
 using System.Reactive.Linq;
 using Apizr;
 using caltaVan.Core;
@@ -13,6 +12,7 @@ using RalvoLio.DataClient.Subscriptions;
 namespace DalmeTix.Tests.caltaVanConnect;
 
 // The symbol logo service against a logo server of the test's own: fetch, file cache, stale files.
+[Collection(nameof(ConnectTestSettings))]
 public class SymbolLogoTests : IDisposable
 {
     private const string Svg = "<svg xmlns=\"http://www.w3.org/2000/svg\" viewBox=\"0 0 4 4\"><rect width=\"4\" height=\"4\"/></svg>";
@@ -28,11 +28,7 @@ public class SymbolLogoTests : IDisposable
     public SymbolLogoTests()
     {
         _server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath == "/api/logos/MSFT" ? (200, Svg) : (404, ""));
-        var config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
-        config.AppSettings.Settings.Remove("LogosUrl");
-        config.AppSettings.Settings.Add("LogosUrl", _server.Url);
-        config.Save(ConfigurationSaveMode.Modified);
-        ConfigurationManager.RefreshSection("appSettings");
+        ConnectTestSettings.Set("LogosUrl", _server.Url);
         _logosApi = new ServiceCollection()
             .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
             .BuildServiceProvider()

@@ -141,7 +141,11 @@ public static class IServiceCollectionExtensions
             .AddSingleton<InstrumentFundamentsService>()
             .AddLink<IInstrumentFundamentsService, InstrumentFundamentsService>()
             .AddSingleton<NotificationEventService>()
-            .AddLink<INotificationService, NotificationEventService>();
+            .AddLink<INotificationService, NotificationEventService>()
+            .AddSingleton<Authentication.AuthenticationService>()
+            .AddLink<Authentication.IAuthenticationService, Authentication.AuthenticationService>()
+            .AddSingleton<Connectivity.ConnectionRecoveryCoordinator>()
+            .AddLink<Connectivity.IConnectionRecoveryCoordinator, Connectivity.ConnectionRecoveryCoordinator>();
         return services;
     }
 

@@ -1393,6 +1393,26 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         return LastKnownLoginResult;
     }
 
+    /// <summary>
+    /// Sends the e-mailed code that confirms a new IP address; a login it completes goes on to the
+    /// data server as after a second factor.
+    /// </summary>
+    public async Task<LoginStatusInfo> SendIpValidationCode(string code)
+    {
+        if (_loginService == null) return new LoginStatusInfo(LoginStatus.LoginFailed, "Not Initialized");
+
+        LastKnownLoginResult = await _loginService.ValidateIp(code);
+        Logging.Log("Debug", "SubscriptionManager", $"SendIpValidationCode returned {LastKnownLoginResult.Status}");
+
+        if (LastKnownLoginResult.Status == LoginStatus.Success)
+        {
+            SecurityTokenProvider.SecurityToken = _loginService.SecurityToken;
+            await Login();
+        }
+
+        return LastKnownLoginResult;
+    }
+
     public async Task<EstimatedFees?> GetEstimatedFees(IBaseOrder order, double bid, double ask)
     {
         try

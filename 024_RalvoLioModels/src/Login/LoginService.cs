@@ -13,6 +13,7 @@ public class LoginService : BaseService
     private const string LoginApi = "api/login";
     private const string TwoFactorApi = "api/login/twofactor";
     private const string ServersApi = "api/login/servers";
+    private const string IpValidationApi = "api/login/ipvalidation";
 
     private readonly string _user;
     private readonly string _password;
@@ -72,6 +73,16 @@ public class LoginService : BaseService
 
         var body = new TwoFactorRequest { Code = code, RememberDevice = rememberDevice, DeviceId = _deviceId };
         return Send(TwoFactorApi, body, SecurityToken.JWTToken);
+    }
+
+    /// <summary>
+    /// After an IpValidation answer: sends the code the user was e-mailed for the new address; the
+    /// answer is read as a login's.
+    /// </summary>
+    public Task<LoginStatusInfo> ValidateIp(string code)
+    {
+        var body = new IpValidationRequest { Login = _user, Code = code, DeviceId = _deviceId };
+        return Send(IpValidationApi, body, null);
     }
 
     /// <summary>
@@ -149,6 +160,13 @@ public class LoginService : BaseService
         public string AppVersion { get; set; }
         public string DeviceId { get; set; }
         public bool UseLoadBalancer { get; set; }
+    }
+
+    private sealed class IpValidationRequest
+    {
+        public string Login { get; set; }
+        public string Code { get; set; }
+        public string DeviceId { get; set; }
     }
 
     private sealed class TwoFactorRequest
