@@ -33,6 +33,7 @@ public class MicrostructureFeedTests
         public ILevel2QuoteData DepthByIndex(long index) => log[index];
         public IObservable<System.Reactive.Unit> ClearedObservable() => System.Reactive.Linq.Observable.Never<System.Reactive.Unit>();
         public void SetAccessed() { }
+        public int Count => 0;
     }
 
     private static L2BookSnapshot Snapshot(params ILevel2QuoteData[] log) =>

@@ -18,5 +18,11 @@ namespace RalvoLio.Models.DataClient.Interfaces
         ILevel2QuoteData DepthByIndex(long index);
         System.IObservable<System.Reactive.Unit> ClearedObservable();
         void SetAccessed();
+
+        /// <summary>
+        /// How many maker quotes came in since Count was last read; reading it starts the count
+        /// again, so a reader that adds it up on each update counts every quote once.
+        /// </summary>
+        int Count { get; }
     }
 }

@@ -22,6 +22,7 @@ public class Level2Data : BaseData, ILevel2Data
     private readonly List<ILevel2QuoteData> _depth = [];
     private readonly Dictionary<(string MMID, SourceFeed Feed), ILevel2QuoteData> _book = [];
     private readonly Subject<Unit> _cleared = new();
+    private int _unreadCount;
 
     public Level2Data(string symbol, Action<BaseData, uint> registerSymbolCode, IExchangeProvider exchangeProvider, IDateTimeProvider dateTimeProvider)
         : base(symbol, registerSymbolCode, exchangeProvider, dateTimeProvider)
@@ -59,9 +60,24 @@ public class Level2Data : BaseData, ILevel2Data
         lock (_lock)
         {
             _depth.Add(quote);
+            _unreadCount++;
             _book[(quote.MMID ?? string.Empty, quote.SourceFeed)] = quote;
         }
         LastUpdated = DateTime.UtcNow;
+    }
+
+    /// <summary>Maker quotes since the last read of Count.</summary>
+    public int Count
+    {
+        get
+        {
+            lock (_lock)
+            {
+                var count = _unreadCount;
+                _unreadCount = 0;
+                return count;
+            }
+        }
     }
 
     public void Clear()

@@ -61,6 +61,9 @@ namespace caltaVan.Extensions
                 .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
+            // The level 2 book (price ladder, microstructure feed).
+            services.AddSingleton<Services.ILevel2BookService, Services.Level2BookService>();
+
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()

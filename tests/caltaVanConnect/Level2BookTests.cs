@@ -1,0 +1,80 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using BaseUtils;
+using caltaVan.Services;
+using caltaVan.UI.MicrostructureFeed;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.Subscriptions;
+
+namespace DalmeTix.Tests.caltaVanConnect;
+
+// The level 2 book of a symbol as the book service builds it from the makers a data server of the
+// test's own sends.
+[Collection(nameof(ConnectTestSettings))]
+public class Level2BookTests
+{
+    private static Task Write(NetworkStream stream, Header message)
+    {
+        var buffer = new byte[IOReady.SizeOf(message.GetType())];
+        message.VirtualWriteData(buffer, 0);
+        return stream.WriteAsync(buffer).AsTask();
+    }
+
+    private static Maker Maker(string mmid, uint bid, uint bidSize, uint ask, uint askSize) => new()
+    {
+        symc = 7, bid = bid, bidSize = bidSize, ask = ask, askSize = askSize,
+        mmid = BitConverter.ToUInt32(System.Text.Encoding.ASCII.GetBytes(mmid.PadRight(4, '\0'))),
+    };
+
+    [Fact]
+    public async Task Makers_are_merged_into_price_levels_and_every_quote_is_counted()
+    {
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
+            await manager.Login(ex => Assert.Fail(ex.ToString()));
+            using var server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            var stream = server.GetStream();
+            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
+
+            var book = new Level2BookService(manager.MarketDataProvider);
+            var full = book.ObserveBook("MSFT", TimeSpan.FromMilliseconds(20))
+                .FirstAsync(snapshot => snapshot.QuoteUpdateCount == 4)
+                .Timeout(TimeSpan.FromSeconds(10))
+                .ToTask();
+
+            await Task.Delay(200);
+            await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+            await Write(stream, Maker("ARCA", 1_000_000, 300, 1_000_500, 200));
+            await Write(stream, Maker("NSDQ", 1_000_000, 100, 1_001_000, 400));
+            await Write(stream, Maker("EDGX", 999_900, 50, 0, 0));
+            // A maker's later quote replaces its earlier one.
+            await Write(stream, Maker("EDGX", 999_800, 70, 0, 0));
+
+            var snapshot = await full;
+            Assert.Equal(new[] { new PriceLevel(100.0, 400, 2), new PriceLevel(99.98, 70, 1) }, snapshot.Bids);
+            Assert.Equal(new[] { new PriceLevel(100.05, 200, 1), new PriceLevel(100.1, 400, 1) }, snapshot.Asks);
+
+            var ladder = Level2BookService.ToBookLadderSnapshot(snapshot, 1);
+            Assert.Equal((100.05, 100.0, 400u), (ladder.Asks.Single().Price, ladder.Bids.Single().Price, ladder.MaxSize));
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+}
