@@ -1,0 +1,48 @@
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using System.Text;
+using BaseUtils;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.SignalR;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Login;
+
+namespace DalmeTix.Tests.caltaVanConnect;
+
+// The data client's SignalR news manager against a hub of the test's own: it connects with the
+// user's token and hands the headlines the hub pushes to the subscription manager's stream.
+[Collection(nameof(ConnectTestSettings))]
+public class SignalRNewsTests
+{
+    private static string Jwt(string login) =>
+        "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes($$"""{"sub":"{{login}}","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
+
+    [Fact]
+    public async Task The_news_hub_pushes_headlines_one_by_one_and_in_batches()
+    {
+        using var hub = new LocalSignalRHub();
+        ConnectTestSettings.Set("FeatureFlagsUrl", hub.Url);
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var jwt = Jwt("trader.one");
+        manager.SecurityTokenProvider.SecurityToken = new DalmeTixToken(jwt, "enc", null);
+
+        using var news = new SRNewsManager(manager, hub.Url + "/newsHub");
+        var headlines = manager.HeadlineDataStream.Take(3).ToList().Timeout(TimeSpan.FromSeconds(10)).ToTask();
+        await news.Connect().WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.True(news.IsConnected());
+
+        await hub.Invoke("NewsSubscriptionPipeLine", """[{"id":1,"title":"Chip maker beats","symbols":["NVDA"],"utcTime":1767225600}]""");
+        await hub.Invoke("AllNewsPipeline", """[[{"id":2,"title":"Oil slides"},{"id":3,"title":"Rates hold"}]]""");
+
+        var received = await headlines;
+        Assert.Equal(new[] { (1L, "Chip maker beats"), (2L, "Oil slides"), (3L, "Rates hold") }, received.Select(h => (h.Id, h.Title)));
+        Assert.Equal("NVDA", received[0].Symbols.Single());
+        Assert.Contains("Bearer " + jwt, hub.Authorizations);
+    }
+}
