@@ -142,15 +142,15 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
     public ObservableCollection<FeedItem> Items { get; } = new();
     /// <summary>Age in seconds after which rows are pruned from <see cref="Items"/>.</summary>
     public const int FeedItemRetentionSeconds = 300;
-    public RingTimeSeries<BidAskChartPoint> ChartPoints { get; } = new(capacity: MaxChartHistoryEntries);
+    public RingTimeSeries<BidAskChartPoint> ChartPoints { get; } = new(maxCapacity: MaxChartHistoryEntries);
     public ObservableCollection<BidAskChartEvent> ChartEvents { get; } = new();
-    public RingTimeSeries<BidAskHeatmapSample> ChartHeatmap { get; } = new(capacity: MaxChartHistoryEntries);
-    public RingTimeSeries<ChartTradePrint> ChartTrades { get; } = new(capacity: MaxChartTrades);
-    public RingTimeSeries<ChartTradeBucket> ChartTradeBuckets { get; } = new(capacity: MaxChartTradeBuckets);
-    public RingTimeSeries<FlowPoint> FlowHistory { get; } = new(capacity: MaxChartHistoryEntries);
-    public RingTimeSeries<AbsorptionPoint> AbsorptionHistory { get; } = new(capacity: MaxChartHistoryEntries);
-    public RingTimeSeries<AbsorptionStrengthPoint> AbsorptionStrengthHistory { get; } = new(capacity: MaxChartHistoryEntries);
-    public RingTimeSeries<IntentionPoint> IntentionHistory { get; } = new(capacity: MaxChartHistoryEntries);
+    public RingTimeSeries<BidAskHeatmapSample> ChartHeatmap { get; } = new(maxCapacity: MaxChartHistoryEntries);
+    public RingTimeSeries<ChartTradePrint> ChartTrades { get; } = new(maxCapacity: MaxChartTrades);
+    public RingTimeSeries<ChartTradeBucket> ChartTradeBuckets { get; } = new(maxCapacity: MaxChartTradeBuckets);
+    public RingTimeSeries<FlowPoint> FlowHistory { get; } = new(maxCapacity: MaxChartHistoryEntries);
+    public RingTimeSeries<AbsorptionPoint> AbsorptionHistory { get; } = new(maxCapacity: MaxChartHistoryEntries);
+    public RingTimeSeries<AbsorptionStrengthPoint> AbsorptionStrengthHistory { get; } = new(maxCapacity: MaxChartHistoryEntries);
+    public RingTimeSeries<IntentionPoint> IntentionHistory { get; } = new(maxCapacity: MaxChartHistoryEntries);
     public MicrostructureFeedSettings Settings { get; init; } = new();
 
     /// <summary>Max newest-first rows before trim (resize transition defense).</summary>
@@ -183,7 +183,7 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
     /// timestamp ticks divided by <see cref="HistoricalBucketTime"/>.
     /// </summary>
     private long _openHistoricalBinTicks = -1;
-    private readonly Dictionary<long, HistoricalBucketAcc> _openHistoricalCells = new(capacity: 64);
+    private readonly Dictionary<long, HistoricalBucketAcc> _openHistoricalCells = new(maxCapacity: 64);
 
     /// <summary>
     /// Per-cell rolling sums while a historical bin is still accumulating.
