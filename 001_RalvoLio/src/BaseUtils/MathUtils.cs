@@ -74,6 +74,44 @@ namespace BaseUtils
         }
 
         /// <summary>
+        /// Text recased for display: each word written all in capitals or all in small letters
+        /// gets a capital first letter and small letters after it ("SPEAKERS (usb audio)" gives
+        /// "Speakers (Usb Audio)"); a word already in mixed case keeps its casing. Null stays null.
+        /// </summary>
+        public static string SmartCase(this string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+
+            var chars = value.ToCharArray();
+            var start = 0;
+            while (start < chars.Length)
+            {
+                if (!char.IsLetter(chars[start]))
+                {
+                    start++;
+                    continue;
+                }
+
+                var end = start;
+                while (end < chars.Length && char.IsLetterOrDigit(chars[end]))
+                    end++;
+
+                var word = new string(chars, start, end - start);
+                if (word == word.ToUpperInvariant() || word == word.ToLowerInvariant())
+                {
+                    chars[start] = char.ToUpperInvariant(chars[start]);
+                    for (var i = start + 1; i < end; i++)
+                        chars[i] = char.ToLowerInvariant(chars[i]);
+                }
+
+                start = end;
+            }
+
+            return new string(chars);
+        }
+
+        /// <summary>
         /// True for null or empty text.
         /// </summary>
         public static bool IsEmpty(this string value)
