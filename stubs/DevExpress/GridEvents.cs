@@ -17,6 +17,14 @@ using DragDropEffects = System.Windows.DragDropEffects;
 
 namespace DevExpress.Xpf.Grid
 {
+    /// <summary>The grid was measured with no bound on its size (caught by a window measuring its content).</summary>
+    public class InfiniteGridSizeException : Exception
+    {
+        public InfiniteGridSizeException() { }
+
+        public InfiniteGridSizeException(string message) : base(message) { }
+    }
+
     /// <summary>Asks the handler for the value of an appearance property (Result), if it sets Handled.</summary>
     public class CustomAppearanceEventArgs : RoutedEventArgs
     {

@@ -115,6 +115,8 @@ public static class IServiceCollectionExtensions
             .AddLink<IChartDataProvider, ChartDataProvider>()
             .AddSingleton<AccountApiDataService>()
             .AddLink<IAccountApiDataService, AccountApiDataService>()
+            .AddSingleton<AccountDataService>()
+            .AddLink<IAccountDataService, AccountDataService>()
             .AddSingleton<ClientOrderIdProvider>()
             .AddLink<IClientOrderIdProvider, ClientOrderIdProvider>()
             .AddSingleton<MarketDataService>()

@@ -104,5 +104,18 @@ namespace RalvoLio.Models.DataClient.Interfaces
         long? OutstandingShares { get; }
         long? MarketCap { get; }
         int? ShortInterest { get; }
+
+        /// <summary>
+        /// Whether the short sale restriction is in effect for the symbol (as the feed's symbol
+        /// message says), and its round lot: one contract for an option, 100 shares otherwise.
+        /// </summary>
+        bool SSRInEffect { get; }
+        long LotSize { get; }
+
+        /// <summary>
+        /// The symbol's latest time and sales entries (trades and quote changes that name an
+        /// exchange), oldest first.
+        /// </summary>
+        DynamicData.IObservableList<ITimeSaleData> TimeAndSales { get; }
     }
 }

@@ -9,6 +9,10 @@ namespace BaseUtils.Markets
     /// </summary>
     public interface ITimeSaleData : ISubscriptionData
     {
+        /// <summary>
+        /// Tells entries apart: each entry the data client makes gets the next number.
+        /// </summary>
+        long Id { get; set; }
         System.DateTime ActualTime { get; set; }
         double Price { get; set; }
         TimeAndSaleDataType DataType { get; set; }

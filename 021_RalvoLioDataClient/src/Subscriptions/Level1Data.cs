@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using BaseUtils;
 using BaseUtils.Markets;
+using DynamicData;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Charts;
 using RalvoLio.DataClient.Fundamentals;
@@ -111,6 +113,8 @@ public class Level1Data : BaseData, ILevel1DataEx
     public double ContractMultiplier => IsOption ? 100 : 1;
     /// <summary>The round lot: one contract for an option, 100 shares otherwise.</summary>
     public long LotSize => IsOption ? 1 : 100;
+    /// <summary>The short sale restriction, as the feed's symbol message gave it.</summary>
+    public bool SSRInEffect => IsShortRestricted;
 
     public double Delta { get; set; }
     public double Gamma { get; set; }
@@ -198,6 +202,12 @@ public class Level1Data : BaseData, ILevel1DataEx
     #endregion
 
     #region Feed messages
+
+    private static readonly int MaxTimeAndSales = ConfigUtils.GetConfigInteger("TSAL.MaxVisibleRows", 500);
+    private static long _nextTimeSaleId;
+    private readonly SourceList<ITimeSaleData> _timeAndSales = new();
+
+    public IObservableList<ITimeSaleData> TimeAndSales => _timeAndSales;
 
     /// <summary>
     /// Takes a quote; returns its time. Each side that changed (price or size) gives a time and
@@ -307,7 +317,7 @@ public class Level1Data : BaseData, ILevel1DataEx
         return TradeTickType.AboveAsk;
     }
 
-    private TimeSaleData Sale(TimeAndSaleDataType type, DateTime time, double price, int size, string exchange, TradeTickType tick, byte condition, byte flags) => new()
+    private TimeSaleData Sale(TimeAndSaleDataType type, DateTime time, double price, int size, string exchange, TradeTickType tick, byte condition, byte flags) => Record(new()
     {
         Symbol = Symbol,
         DataType = type,
@@ -319,7 +329,26 @@ public class Level1Data : BaseData, ILevel1DataEx
         PriceType = type switch { TimeAndSaleDataType.Bid => 'B', TimeAndSaleDataType.Ask => 'A', _ => 'T' },
         ConditionFlag = condition == 0 ? string.Empty : ((char)condition).ToString(),
         TradeFlag = flags == 0 ? string.Empty : flags.ToString(),
-    };
+    });
+
+    /// <summary>
+    /// Numbers an entry and keeps it in TimeAndSales when it names an exchange (the entries the
+    /// provider hands on too); the oldest entries go beyond MaxTimeAndSales.
+    /// </summary>
+    private TimeSaleData Record(TimeSaleData sale)
+    {
+        sale.Id = System.Threading.Interlocked.Increment(ref _nextTimeSaleId);
+        if (!string.IsNullOrEmpty(sale.Exch))
+        {
+            _timeAndSales.Edit(list =>
+            {
+                list.Add(sale);
+                if (list.Count > MaxTimeAndSales)
+                    list.RemoveRange(0, list.Count - MaxTimeAndSales);
+            });
+        }
+        return sale;
+    }
 
     private TimeSaleData Empty(DateTime time) => new() { Symbol = Symbol, ActualTime = time, Exch = string.Empty };
 

@@ -7,6 +7,7 @@ namespace RalvoLio.DataClient.Subscriptions
     {
         Trade,
         Bid,
-        Ask
+        Ask,
+        TradingAction
     }
 }

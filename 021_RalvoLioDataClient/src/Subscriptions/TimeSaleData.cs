@@ -8,6 +8,7 @@ namespace RalvoLio.DataClient.Subscriptions;
 /// </summary>
 public class TimeSaleData : ITimeSaleData
 {
+    public long Id { get; set; }
     public DateTime ActualTime { get; set; }
     public double Price { get; set; }
     public TimeAndSaleDataType DataType { get; set; }

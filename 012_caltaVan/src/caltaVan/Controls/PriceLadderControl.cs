@@ -179,13 +179,12 @@ public sealed class PriceLadderControl : FrameworkElement
     private static GlyphRunHelper? _monoGlyphs;
     private static GlyphRunHelper? _uiGlyphs;
     /// <summary>
-    /// The helpers are created once on first use with a unit font size. Each call passes its own
-    /// size.
+    /// The helpers are created once on first use. Each call passes its own font size.
     /// </summary>
     private static GlyphRunHelper MonoGlyphs => _monoGlyphs ??=
-        new GlyphRunHelper(TypographyBehaviors.BaselGroteskBookGlyphTypeface, fontSizeDip: 1, forceMonospace: true);
+        new GlyphRunHelper(TypographyBehaviors.BaselGroteskBookGlyphTypeface, tabularFigures: true);
     private static GlyphRunHelper UiGlyphs => _uiGlyphs ??=
-        new GlyphRunHelper(TypographyBehaviors.BaselGroteskBookGlyphTypeface, fontSizeDip: 1, forceMonospace: false);
+        new GlyphRunHelper(TypographyBehaviors.BaselGroteskBookGlyphTypeface, tabularFigures: false);
 
     // The rendering surface — a DrawingVisual hosted by this FrameworkElement.
     private readonly SmoothTextDrawingVisual _visual = new SmoothTextDrawingVisual();

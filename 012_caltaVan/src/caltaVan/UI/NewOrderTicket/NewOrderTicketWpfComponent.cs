@@ -231,9 +231,9 @@ namespace caltaVan.UI.NewOrderTicket
 
         private static bool CanHandleAction(HotKeyAction action)
         {
-            // Only actions strictly between these two enum values are passed to the ticket; others
-            // return false and are left for other handlers.
-            return action > HotKeyAction.DELETE_AND_GO_TO_SELL_TICKET && action < HotKeyAction.DELETE_ORDER;
+            // Only the order actions, strictly between the ends of the global and order ranges, are
+            // passed to the ticket; others return false and are left for other handlers.
+            return action > HotKeyAction.EndOfGlobal && action < HotKeyAction.EndOfOrders;
         }
     }
 }
