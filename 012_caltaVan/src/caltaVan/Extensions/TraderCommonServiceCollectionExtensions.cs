@@ -9,6 +9,8 @@ using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.MarketWatch;
+using caltaVan.UI.NewOrderTicket;
+using caltaVan.UI.TimeAndSales;
 using caltaVan.UI.Ticket;
 
 namespace caltaVan.Extensions
@@ -45,7 +47,8 @@ namespace caltaVan.Extensions
                 .AddSingleton<IEnvironmentProvider, EnvironmentProvider>()
                 .AddSingleton<IWorkspaceSettingsStore, WorkspaceSettingsStore>()
                 .AddSingleton<IShellPreferencesProvider, ShellPreferencesProvider>()
-                .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>();
+                .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>()
+                .AddSingleton<RalvoLio.DataClient.Infrastructure.IUIThreadScheduler>(provider => new ViewDispatcherRxScheduler(provider.GetRequiredService<Dispatcher>()));
 
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
@@ -64,7 +67,9 @@ namespace caltaVan.Extensions
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()
-                .ConfigureMarketWatch();
+                .ConfigureMarketWatch()
+                .ConfigureNewOrderTicket()
+                .ConfigureNewTimeInSales();
         }
     }
 }

@@ -1,0 +1,128 @@
+using System.Reactive.Concurrency;
+using System.Reactive.Subjects;
+using BaseUtils.Markets;
+using caltaVan.UI.MarginRequirements;
+using caltaVan.UI.ShortSaleRestriction;
+using DynamicData.Kernel;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.DataServices.Accounts;
+using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.Portfolio.Interfaces;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Accounts;
+using RalvoLio.Models.DataClient.Interfaces;
+using static DalmeTix.Tests.caltaVan.OrderRecapTests;
+
+namespace DalmeTix.Tests.caltaVanUI;
+
+// The margin and short-sale panels find their services through the process-wide ServicesProvider,
+// so these tests run alone.
+[CollectionDefinition(nameof(TicketAreaTests), DisableParallelization = true)]
+public class TicketAreaCollection { }
+
+[Collection(nameof(TicketAreaTests))]
+public class TicketAreaTests
+{
+    private sealed record Quote(TimeSpan Time, double Bid, int BidSize, byte BidExch, double Ask, int AskSize, byte AskExch, byte Condition = 0, byte Flags = 0) : IQuote;
+    private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market = 0, byte Flags = 0, byte Condition = 0, double VWAP = 0, long Volume = 0) : ITrade;
+
+    // Runs the view models' UI-thread work at once on the calling thread.
+    private sealed class UiScheduler : LocalScheduler, IUIThreadScheduler
+    {
+        public override IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action)
+            => Scheduler.Immediate.Schedule(state, dueTime, (_, s) => action(this, s));
+    }
+
+    private static Level1Data Level1(string symbol, bool shortRestricted = false)
+    {
+        var l1 = new Level1Data(symbol, (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
+        l1.InitializeSymbol(1, new DateTime(2026, 3, 2, 4, 0, 0), "NSDQ", symbol, "USD", "US", shortRestricted);
+        return l1;
+    }
+
+    // The ticket's time-and-sales panel (its view model builds the ticket settings, which load the
+    // WinForms hot key decks) reads the list the symbol's level 1 data keeps.
+    [Fact]
+    public void Level1DataKeepsTheTimeAndSalesEntriesThePanelShows()
+    {
+        var l1 = Level1("MSFT");
+        var added = new List<ITimeSaleData>();
+        using var feed = l1.TimeAndSales.Connect().Subscribe(changes =>
+        {
+            foreach (var change in changes)
+                added.AddRange(change.Range.Count > 0 ? change.Range : new[] { change.Item.Current });
+        });
+
+        l1.ProcessQuote(new Quote(new TimeSpan(10, 0, 1), 400.10, 3, 0, 400.20, 5, 0), out _, out _);
+        l1.ProcessQuote(new Quote(new TimeSpan(10, 0, 2), 400.10, 3, 0, 400.30, 5, 0), out _, out _);
+        l1.ProcessTrade(new Trade(new TimeSpan(10, 0, 3), 400.25, 300));
+
+        // The second quote changed only the ask, so it gives one entry; oldest first.
+        Assert.Equal(new[] { TimeAndSaleDataType.Bid, TimeAndSaleDataType.Ask, TimeAndSaleDataType.Ask, TimeAndSaleDataType.Trade },
+                     l1.TimeAndSales.Items.Select(t => t.DataType));
+        Assert.Equal(l1.TimeAndSales.Items, added);
+        var trade = l1.TimeAndSales.Items.Last();
+        Assert.Equal((400.25, 300, TradeTickType.Inside), (trade.Price, trade.Size, trade.TickType));
+        Assert.Equal(4, l1.TimeAndSales.Items.Select(t => t.Id).Distinct().Count());
+    }
+
+    [Fact]
+    public void ShortSaleRestrictionFollowsTheSymbolsLevel1Data()
+    {
+        var restricted = Level1("AAA", shortRestricted: true);
+        var free = Level1("BBB");
+        var feeds = new Dictionary<string, Subject<ILevel1DataEx>> { ["AAA"] = new(), ["BBB"] = new() };
+        var market = Fake<IMarketDataProvider>.Of((m, a) => m.Name == "GetLevel1Observable" ? feeds[(string)a![0]!] : null);
+        ServicesProvider.Services = new ServiceCollection().AddSingleton(market).BuildServiceProvider();
+        var symbols = new Subject<string>();
+        using var vm = new ShortSaleRestrictionViewModel(new UiScheduler(), symbols);
+
+        symbols.OnNext("AAA");
+        feeds["AAA"].OnNext(restricted);
+        Assert.True(vm.IsShortSaleRestricted);
+
+        // A new symbol drops the old feed: its later quotes no longer count.
+        symbols.OnNext("BBB");
+        Assert.False(vm.IsShortSaleRestricted);
+        feeds["AAA"].OnNext(restricted);
+        feeds["BBB"].OnNext(free);
+        Assert.False(vm.IsShortSaleRestricted);
+    }
+
+    [Fact]
+    public async Task MarginRequirementsLoadOncePerCooldownAndEmptyWhenTheServiceHasNone()
+    {
+        var asked = new List<(string Account, string Symbol)>();
+        Optional<MarginRequirements> answer = new MarginRequirements(10m, 20m, 30m, 25m, 500m, 1000m, 4200);
+        var account = Fake<IPortfolioAccount>.Of((m, _) => m.Name == "get_Account" ? "ACC1" : null);
+        var accounts = Fake<IPortfolioAccountProvider>.Of((m, _) => m.Name == "get_CurrentAccount" ? account : null);
+        var data = Fake<IAccountDataService>.Of((m, a) =>
+        {
+            asked.Add(((string)a![0]!, (string)a[1]!));
+            return Task.FromResult(answer);
+        });
+        ServicesProvider.Services = new ServiceCollection().AddSingleton(accounts).AddSingleton(data).BuildServiceProvider();
+        var symbols = new Subject<string>();
+        using var vm = new MarginRequirementViewModel(symbols);
+
+        await vm.LoadCommand.ExecuteAsync(null);
+        Assert.Empty(asked);
+
+        symbols.OnNext("MSFT");
+        await vm.LoadCommand.ExecuteAsync(null);
+        await vm.LoadCommand.ExecuteAsync(null);
+        Assert.Equal(new[] { ("ACC1", "MSFT") }, asked);
+        Assert.Equal(20m, vm.Margins.LongPrice);
+        Assert.Equal(4200, vm.Margins.Volume);
+
+        // Another symbol clears the figures and lifts the cooldown; no answer leaves them empty.
+        answer = Optional<MarginRequirements>.None;
+        symbols.OnNext("IBM");
+        Assert.Null(vm.Margins.LongPrice);
+        await vm.LoadCommand.ExecuteAsync(null);
+        Assert.Equal(("ACC1", "IBM"), asked[^1]);
+        Assert.Null(vm.Margins.ShortPrice);
+    }
+}
