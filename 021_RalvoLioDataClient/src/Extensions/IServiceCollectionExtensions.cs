@@ -14,6 +14,7 @@ using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.PositionService;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.RESTApis;
+using RalvoLio.DataClient.Provider;
 using RalvoLio.DataClient.Research;
 using RalvoLio.DataClient.SessionManager;
 using RalvoLio.DataClient.Subscriptions;
@@ -136,6 +137,7 @@ public static class IServiceCollectionExtensions
             .AddLink<IOrderTransactionCommissionEstimatorService, OrderTransactionCommissionEstimatorService>()
             .AddSingleton<SchedulerProvider>()
             .AddLink<ISchedulerProvider, SchedulerProvider>()
+            .AddSingleton<IDayTradingExclusionListProvider, DayTradingExclusionListProvider>()
             .ConfigureDataClientRestServices()
             .ConfigureDataClientSignalR()
             .AddSingleton<FundamentalsRestService>()
