@@ -8,6 +8,7 @@ using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.Connection;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.TimeAndSales;
@@ -73,7 +74,8 @@ namespace caltaVan.Extensions
                 .ConfigureMarketWatch()
                 .ConfigureNewOrderTicket()
                 .ConfigureNewTimeInSales()
-                .ConfigureSymbolLogoCache();
+                .ConfigureSymbolLogoCache()
+                .ConfigureConnection();
         }
     }
 }

@@ -1,0 +1,73 @@
+using System.Windows;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Login;
+
+namespace caltaVan.UI.Connection;
+
+/// <summary>
+/// The WPF front end of the connection: shows the login window over its owner and answers the
+/// view model's questions with the two-factor and IP validation dialogs and a restart prompt.
+/// Every call runs on the login window's thread.
+/// </summary>
+public sealed class ConnectionWindowHost : IConnectionUiPresenter
+{
+    private readonly ConnectionWindow _window;
+
+    public ConnectionWindowHost(ConnectionWindow window, ConnectionWindowViewModel viewModel)
+    {
+        _window = window;
+        viewModel.SetPresenter(this);
+    }
+
+    /// <summary>
+    /// Shows the login window in front of the owner.
+    /// </summary>
+    public void Show(Window owner)
+    {
+        _window.Dispatcher.Invoke(() =>
+        {
+            if (!ReferenceEquals(owner, _window) && _window.Owner != owner)
+                _window.Owner = owner;
+            _window.Show();
+            _window.Activate();
+        });
+    }
+
+    public Task<TwoFactorReturn> PromptTwoFactorAsync()
+    {
+        return _window.Dispatcher.InvokeAsync(() =>
+        {
+            var dialog = new TwoFactorAuthenticationWindow { Owner = _window };
+            // Closing the dialog any other way than Confirm or Cancel counts as cancelled.
+            return dialog.ShowDialog() == true && dialog.Result != null
+                ? dialog.Result
+                : new TwoFactorReturn { CodeEntered = false, Code = string.Empty, RememberDevice = false };
+        }).Task;
+    }
+
+    public Task<(LoginStatus Status, string? Message)> PromptIpValidationAsync(Func<string?, Task<(LoginStatus, string?)>> submitCode)
+    {
+        return _window.Dispatcher.InvokeAsync(() =>
+        {
+            var dialog = new IpValidationWindow(code => submitCode(code)) { Owner = _window };
+            return dialog.ShowDialog() == true
+                ? (LoginStatus.Success, (string?)null)
+                : (LoginStatus.Error, "Email verification cancelled");
+        }).Task;
+    }
+
+    public bool ConfirmFreeFloatingRestart()
+    {
+        return _window.Dispatcher.Invoke(() => MessageBox.Show(_window,
+            "In order for this feature to take effect you have to restart the application. Are you sure you want to close it now?",
+            "Restart application", MessageBoxButton.YesNo, MessageBoxImage.Warning) == MessageBoxResult.Yes);
+    }
+
+    public void RequestHide() => _window.Dispatcher.Invoke(_window.Hide);
+
+    public void RequestShow() => _window.Dispatcher.Invoke(() =>
+    {
+        _window.Show();
+        _window.Activate();
+    });
+}
