@@ -43,6 +43,15 @@ namespace BaseUtils
         {
             return (int)Math.Round(value, MidpointRounding.AwayFromZero);
         }
+
+        /// <summary>
+        /// A quantity as the user reads it: grouped, with only the decimals it has (1000 gives
+        /// "1,000", 0.50 gives "0.5").
+        /// </summary>
+        public static string SmartToString(this decimal value)
+        {
+            return value.ToString("#,##0.############################");
+        }
     }
 
     public static partial class DateTimeExtensions

@@ -374,6 +374,32 @@ namespace RalvoLio.DataClient.Types
             }
         }
 
+        public decimal TotalMarginRequirement
+        {
+            get => _totalMarginRequirement;
+            set
+            {
+                if (_totalMarginRequirement != value)
+                {
+                    _totalMarginRequirement = value;
+                    NotifyPropertyChanged(nameof(TotalMarginRequirement));
+                }
+            }
+        }
+
+        public decimal MarginDeficit
+        {
+            get => _marginDeficit;
+            set
+            {
+                if (_marginDeficit != value)
+                {
+                    _marginDeficit = value;
+                    NotifyPropertyChanged(nameof(MarginDeficit));
+                }
+            }
+        }
+
         public decimal AveragePositionPrice(string symbol)
         {
             decimal avgPrice = 0.0M;
@@ -715,6 +741,8 @@ namespace RalvoLio.DataClient.Types
 
         private decimal _totalLocateCosts;
         private decimal _totalCommissions;
+        private decimal _totalMarginRequirement;
+        private decimal _marginDeficit;
 
         private bool _isActive;
 
@@ -913,6 +941,17 @@ namespace RalvoLio.DataClient.Types
                 TotalCommissions = acctInfo.TotalCommissions;
                 TotalLocateCosts = acctInfo.TotalLocateCosts;
 
+                // The maintenance figures come with the account record; a buying-power update
+                // carries the deficit only.
+                if (acctInfo is Models.Accounts.Account accountRecord)
+                {
+                    TotalMarginRequirement = accountRecord.MaintReq;
+                    MarginDeficit = accountRecord.MarginDeficit;
+                }
+                else if (acctInfo is BuyingPowerUpdate buyingPowerUpdate)
+                {
+                    MarginDeficit = buyingPowerUpdate.MarginDeficit;
+                }
 
                 UpdateTotals();
             }

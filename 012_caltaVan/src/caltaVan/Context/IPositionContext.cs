@@ -1,18 +1,27 @@
+using RalvoLio.DataClient.Portfolio.Interfaces;
+
 namespace caltaVan.Context;
 
 /// <summary>
 /// A context naming a whole portfolio position; the host passes it only to receivers of this
-/// context type. (Its <c>Position</c> member joins once the data client's portfolio position
-/// interface builds.)
+/// context type.
 /// </summary>
 public interface IPositionContext : IContext
 {
+    IPortfolioPosition Position { get; }
 }
 
 /// <summary>
 /// A context naming one leg of a portfolio position; the host passes it only to receivers of this
-/// context type. (Its <c>Leg</c> member joins once the data client's position leg interface builds.)
+/// context type.
 /// </summary>
 public interface IPositionLegContext : IContext
 {
+    IPortfolioPositionLeg Leg { get; }
 }
+
+/// <summary>The position a window (e.g. Portfolio Watch) activated.</summary>
+public sealed record PositionContext(IPortfolioPosition Position) : IPositionContext;
+
+/// <summary>The single position leg a window activated.</summary>
+public sealed record PositionLegContext(IPortfolioPositionLeg Leg) : IPositionLegContext;

@@ -10,6 +10,7 @@ using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
+using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
 using caltaVan.UI.Ticket;
 
@@ -69,7 +70,8 @@ namespace caltaVan.Extensions
                 .ConfigureTicket()
                 .ConfigureMarketWatch()
                 .ConfigureNewOrderTicket()
-                .ConfigureNewTimeInSales();
+                .ConfigureNewTimeInSales()
+                .ConfigurePortfolioWatch();
         }
     }
 }

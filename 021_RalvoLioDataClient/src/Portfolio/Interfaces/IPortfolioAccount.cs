@@ -93,6 +93,13 @@ namespace RalvoLio.DataClient.Portfolio.Interfaces
 
         decimal TotalLocateCosts { get; }
 
+        /// <summary>
+        /// Maintenance requirement and deficit as the account record reports them.
+        /// </summary>
+        decimal TotalMarginRequirement { get; }
+
+        decimal MarginDeficit { get; }
+
 
         #endregion
 

@@ -66,6 +66,12 @@ namespace RalvoLio.FixAPI.Enums
         PreviousClosePeg = (byte)'n',
         Cl_Order_Offset_Pegged = (byte)'o',
         FXS = (byte)'q',
+        // Order types only the replace editor (012 UI/PortfolioWatch) names: OnBasis is FIX's
+        // '9', the other three are the program's own.
+        fot_OnBasis = (byte)'9',
+        fot_MarketWithProtection = (byte)'r',
+        fot_PercentTrailingStop = (byte)'s',
+        fot_VolatilityTrailingStop = (byte)'t',
         NotSet = 253,
         UNSET = NotSet,
         Undefined = 254,

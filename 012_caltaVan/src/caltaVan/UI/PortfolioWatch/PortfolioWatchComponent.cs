@@ -27,7 +27,7 @@ public class PortfolioWatchComponent : WpfComponent
     public PortfolioWatchComponent()
         : base(
             ComponentLabel,
-            settingsType: FormTypeEnum.PortfolioWatch,
+            formType: FormTypeEnum.PortfolioWatch,
             toolbarButtons: ToolbarButtons.Minimize | ToolbarButtons.Maximize | ToolbarButtons.LinkToGroup)
     {
         Size = new System.Drawing.Size(900, 700);

@@ -8,4 +8,10 @@ public static class NullIfDefaultExtensions
     /// </summary>
     public static T? NullIfDefault<T>(this T value, T noneValue = default) where T : struct =>
         EqualityComparer<T>.Default.Equals(value, noneValue) ? null : value;
+
+    /// <summary>
+    /// A value that is already missing stays null; otherwise as above.
+    /// </summary>
+    public static T? NullIfDefault<T>(this T? value, T noneValue = default) where T : struct =>
+        value is { } present ? present.NullIfDefault(noneValue) : null;
 }

@@ -255,7 +255,7 @@ public sealed partial class AccountChartViewModel : ObservableObject, IDisposabl
 
         // Sector and industry come from level 1 data; a missing quote or blank field puts the
         // position under Unknown.
-        ILevel1DataEx? level1 = _marketData.GetLevel1Data(symbol, includePhantoms: false);
+        ILevel1DataEx? level1 = _marketData.GetLevel1Data(symbol, add: false);
         string? classification = GroupMode == ExposureGroupMode.Industry
             ? level1?.Industry
             : level1?.Sector;

@@ -11,7 +11,7 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels;
 
 public sealed partial class AccountDetailsViewModel : ObservableObject, IDisposable
 {
-    private readonly DataManager _dataManager;
+    private readonly DataManager.DataManager _dataManager;
     private IPortfolioAccount? _account;
 
     [ObservableProperty]
@@ -21,7 +21,7 @@ public sealed partial class AccountDetailsViewModel : ObservableObject, IDisposa
     /// Fields are materialised into a list once here, so the same instances are refreshed and bound
     /// for the whole lifetime of the view model.
     /// </summary>
-    public AccountDetailsViewModel(DataManager dataManager, IMarketDataProvider marketData, IScheduler scheduler)
+    public AccountDetailsViewModel(DataManager.DataManager dataManager, IMarketDataProvider marketData, IScheduler scheduler)
     {
         _dataManager = dataManager;
 

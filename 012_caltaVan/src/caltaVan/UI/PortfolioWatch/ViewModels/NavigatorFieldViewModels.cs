@@ -44,4 +44,13 @@ public sealed partial class NavigatorFieldViewModel<T> : NavigatorFieldViewModel
 
     /// <summary>Optional tone fn (green/red/etc.).</summary>
     public Func<IPortfolioAccount, NavigatorValueTone>? Color { get; init; }
+
+    public override void Refresh(IPortfolioAccount account)
+    {
+        Value = Binding(account);
+        FormattedValue = Value is IFormattable formattable
+            ? formattable.ToString(Format, System.Globalization.CultureInfo.CurrentCulture)
+            : Value?.ToString();
+        ValueTone = Color?.Invoke(account) ?? NavigatorValueTone.Neutral;
+    }
 }

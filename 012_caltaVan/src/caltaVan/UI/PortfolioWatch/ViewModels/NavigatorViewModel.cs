@@ -250,12 +250,12 @@ public sealed class NavigatorViewModel : ObservableObject, IDisposable
 
             // Show and column visibility are bound both ways; each setter stops on an equal value,
             // which ends the loop after one round.
-            _disposable.Add(field.Observe(static x => x.Show, executeImmediately: true).Subscribe(x =>
+            _disposable.Add(field.Observe(static x => x.Show, startWithCurrentValue: true).Subscribe(x =>
             {
                 column.Visible = x;
             }));
 
-            _disposable.Add(column.Observe(static x => x.Visible, executeImmediately: true).Subscribe(x =>
+            _disposable.Add(column.Observe(static x => x.Visible, startWithCurrentValue: true).Subscribe(x =>
             {
                 field.Show = x;
             }));

@@ -25,6 +25,7 @@ using RalvoLio.DataClient.Portfolio.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.FeatureFlags;
 using IContext = caltaVan.Context.IContext;
 
 namespace caltaVan.UI.PortfolioWatch.ViewModels;
@@ -397,8 +398,8 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
         if (string.IsNullOrEmpty(symbol)) return;
         // The subject and the context host each receive their own SymbolContext instance with the
         // same values.
-        _symbolContext.OnNext(new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, remote: true));
-        _ = ContextHost?.ApplyFromLocalAsync(new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, remote: true));
+        _symbolContext.OnNext(new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, allowNotices: true));
+        _ = ContextHost?.ApplyFromLocalAsync(new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, allowNotices: true));
     }
 
     // ----- OMS actions ---------------------------------------------------

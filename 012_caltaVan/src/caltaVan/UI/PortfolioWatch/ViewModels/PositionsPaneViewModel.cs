@@ -7,7 +7,6 @@ using caltaVan.Core.Columns;
 using caltaVan.Core.FormatConditions;
 using caltaVan.UI.PortfolioWatch.Models;
 using caltaVan.UI.PortfolioWatch.Services;
-using caltaVan.UI.Subwindows;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -178,9 +177,8 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
         private PortfolioPositionDataRow CreateRow(IPortfolioPosition position, bool includeLegs)
         {
             var row = new PortfolioPositionDataRow(_scheduler);
-            // No condition callback is passed, so the row is built without format-condition
-            // notifications.
-            row.Apply(position, conditionUpdated: null, includeLegs, false);
+            // No parent is passed, so a top-level position is its own parent.
+            row.Apply(position, parent: null, includeLegs, false);
             return row;
         }
     }

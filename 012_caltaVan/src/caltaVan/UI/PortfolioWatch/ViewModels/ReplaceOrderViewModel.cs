@@ -42,38 +42,38 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
             var showShares = true;
             switch (order.OrderType)
             {
-                case FixOrderType.fot_Limit:
+                case FixOrderType.Limit:
                     showLimit = true;
                     showShares = true;
                     break;
-                case FixOrderType.fot_Stop:
+                case FixOrderType.Stop:
                     showStop = true;
                     showShares = true;
                     break;
-                case FixOrderType.fot_StopLimit:
+                case FixOrderType.StopLimit:
                     showLimit = true;
                     showStop = true;
                     showShares = true;
                     break;
                 // Market orders show both price fields, but the prefill further down leaves both
                 // at zero for this type.
-                case FixOrderType.fot_Market:
+                case FixOrderType.Market:
                     showLimit = true;
                     showStop = true;
                     showShares = true;
                     break;
-                case FixOrderType.fot_MarketOnClose:
+                case FixOrderType.MarketOnClose:
                     showShares = true;
                     break;
                 case FixOrderType.fot_OnBasis:
-                case FixOrderType.fot_OnClose:
+                case FixOrderType.OnClose:
                     showShares = true;
                     break;
-                case FixOrderType.fot_LimitOnClose:
+                case FixOrderType.LimitOnClose:
                     showLimit = true;
                     showShares = true;
                     break;
-                case FixOrderType.fot_Pegged:
+                case FixOrderType.Pegged:
                 case FixOrderType.fot_MarketWithProtection:
                     showShares = true;
                     break;
@@ -100,7 +100,7 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
             decimal limit = 0m, stop = 0m;
             switch (order.OrderType)
             {
-                case FixOrderType.fot_Limit:
+                case FixOrderType.Limit:
                     // Only this limit value passes through TransformLimitPrice with FromOrder. The
                     // other prefills copy the raw order prices.
                     limit = OrderReplacementService.TransformLimitPrice(PriceDirection.FromOrder, order, order.LimitPrice);
@@ -120,7 +120,7 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
                     }
 
                     break;
-                case FixOrderType.fot_Stop:
+                case FixOrderType.Stop:
                     stop = order.StopPrice;
                     // In a range pair, the limit field is filled from the first other leg's limit
                     // price, mirroring the limit case above.
@@ -138,7 +138,7 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
                     }
 
                     break;
-                case FixOrderType.fot_StopLimit:
+                case FixOrderType.StopLimit:
                     limit = order.LimitPrice;
                     stop = order.StopPrice;
                     break;
@@ -149,8 +149,8 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
             // price of 12.5 shows as 12.5000 with the current culture's currency symbol.
             switch (order.OrderType)
             {
-                case FixOrderType.fot_Stop:
-                case FixOrderType.fot_StopLimit:
+                case FixOrderType.Stop:
+                case FixOrderType.StopLimit:
                     CurrentStopText = order.StopPrice.ToString("C4");
                     break;
                 default:
@@ -160,8 +160,8 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
 
             switch (order.OrderType)
             {
-                case FixOrderType.fot_Limit:
-                case FixOrderType.fot_StopLimit:
+                case FixOrderType.Limit:
+                case FixOrderType.StopLimit:
                     CurrentLimitText = order.LimitPrice.ToString("C4");
                     break;
                 default:
