@@ -19,12 +19,13 @@ using Logging = BaseUtils.Logging;
 [DebuggerDisplay("PortfolioOrder: {Symbol} {Shares} Side: {OrderSide} Type: {OrderType}")]
 public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
 {
-    public List<IPortfolioOrderLeg> Legs { get; set; }
+    // Set before the base constructor runs, because it calls UpdateFromOrder, which reads them.
+    public List<IPortfolioOrderLeg> Legs { get; set; } = new List<IPortfolioOrderLeg>();
 
     /// <summary>
     /// Index of Legs by LegIndex; both are changed together under _legsLock.
     /// </summary>
-    private readonly Dictionary<long, PortfolioOrderLeg> _legs;
+    private readonly Dictionary<long, PortfolioOrderLeg> _legs = new Dictionary<long, PortfolioOrderLeg>();
     private readonly PortfolioOrderLegsAggregator? _portfolioOrderLegsAggregator;
 
     private readonly object _legsLock = new object();
@@ -46,8 +47,7 @@ public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
     }
 
     /// <summary>
-    /// This overload creates neither _legs nor the aggregator, so AddOrUpdateLeg and
-    /// GetAggregatedLeg would fail on such an instance.
+    /// This overload creates no aggregator, so GetAggregatedLeg would fail on such an instance.
     /// </summary>
     public PortfolioOrder(IPortfolioOrder order) : base(order)
     {

@@ -1,0 +1,113 @@
+using System.Globalization;
+using System.Reactive.Subjects;
+using BaseUtils.Markets;
+using BaseUtils.Positions;
+using caltaVan.UI.PortfolioWatch.ViewModels;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.DataServices.Accounts;
+using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.OrderService;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.PositionService;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
+using RalvoLio.Models.Accounts;
+using Position = RalvoLio.Models.Accounts.Position;
+using RalvoLio.Models.DataClient.Interfaces;
+using static DalmeTix.Tests.caltaVan.OrderRecapTests;
+
+namespace DalmeTix.Tests.DataClient;
+
+// The portfolio account finds its position and order services through the process-wide
+// ServicesProvider, so these tests run alone.
+[CollectionDefinition(nameof(PortfolioAccountTotalsTests), DisableParallelization = true)]
+public class PortfolioAccountTotalsCollection { }
+
+[Collection(nameof(PortfolioAccountTotalsTests))]
+public class PortfolioAccountTotalsTests
+{
+    private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
+    private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
+
+    private static async Task Until(Func<bool> condition)
+    {
+        for (var waited = 0; !condition() && waited < 5000; waited += 20)
+            await Task.Delay(20);
+        Assert.True(condition(), "timed out");
+    }
+
+    private static Position Flat(long id, string symbol, decimal shares, decimal priceAvg, decimal realized) => new()
+    {
+        DBPositionId = id, Account = "ACC1", Symbol = symbol, TradedSymbol = symbol, Shares = shares, PriceAvg = priceAvg,
+        Realized = realized, DayOvr = "", SecurityType = SecurityType.STK,
+    };
+
+    [Fact]
+    public async Task Positions_orders_and_the_account_record_make_the_totals_the_account_details_show()
+    {
+        var manager = new PortfolioManager();
+        var api = new AccountApiDataService();
+        var schedulers = new SchedulerProvider();
+        var ibmQuotes = new Subject<ILevel1DataEx>();
+        var market = Fake<IMarketDataProvider>.Of((m, a) => m.Name == "GetLevel1Observable" && (string)a![0]! == "IBM" ? ibmQuotes : new Subject<ILevel1DataEx>());
+        var multiLeg = Fake<IMultiLegDefinitionProvider>.Of((_, _) => null);
+        using var positions = new PositionDataService(api, market, multiLeg, schedulers);
+        using var orders = new OrderDataService(api, schedulers, null!, manager);
+        ServicesProvider.Services = new ServiceCollection()
+            .AddSingleton<ISchedulerProvider>(schedulers)
+            .AddSingleton<IPositionDataService>(positions)
+            .AddSingleton<IOrderDataService>(orders)
+            .AddSingleton(new DataQualityOpenPositionService(manager))
+            .BuildServiceProvider();
+
+        // The account record: start-of-day equity, buying power at leverage 4, fees and the maintenance figures.
+        manager.ProcessBuyingPower(new Account
+        {
+            AccountNumber = "ACC1", Equity = 50_000m, Bp = 200_000m, Leverage = 4, TotalCommissions = 30m, TotalLocateCosts = 20m,
+            MaintReq = 27_500m, MarginDeficit = 1_500m,
+        });
+        manager.ChangeCurrentAccount("ACC1");
+        var account = manager.CurrentAccount!;
+
+        // 1000 IBM bought today at 100, and MSFT bought and sold today for a 250 gain.
+        var ibm = Flat(1, "IBM", 1000m, 100m, 0m);
+        positions.InitializePositions(new IPosition[] { ibm, Flat(2, "MSFT", 0m, 0m, 250m) },
+            new IPositionNormalized[] { new PositionNormalized(ibm) { VirtualId = "1" } });
+        await Until(() => account.DayRealized == 250m);
+
+        // IBM trades at 110: 10,000 unrealized on a 110,000 exposure.
+        var l1 = new Level1Data("IBM", (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
+        l1.ProcessLimits(new Limits(96, 111, 95, 0, 150, 80, 95));
+        l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 0), 110, 100, 1, 105, 1000));
+        ibmQuotes.OnNext(l1);
+        await Until(() => account.EquityExposure != 0m);
+
+        Assert.Equal((10_000m, 250m, 10_250m, 110_000m), (account.DayUnrealized, account.DayRealized, account.DayTotal, account.EquityExposure));
+        // 50,000 + 10,250 - (30 + 20) fees
+        Assert.Equal(60_200m, account.AccountValue);
+        Assert.Equal(60_200.0 / 110_000.0 * 100.0, account.EquityRatio, 6);
+        Assert.Equal(110_000m / 60_200m, account.UsedLeverage);
+        Assert.Equal(50_000m, account.AvailableCash);
+        Assert.Equal(10_200m / 50_000m, account.DayPctChange);
+
+        // A live fill of 300 shares counts as shares traded; its cancel shows under its user order id.
+        api.Dispatch(new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "IBM", TradedSymbol = "IBM", Quantity = 500m, LastQty = 300m, Status = FixOrderStatus.PartiallyFilled });
+        Assert.False(await account.AwaitOrderCancellation("U1", TimeSpan.FromMilliseconds(200)));
+        api.Dispatch(new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "IBM", TradedSymbol = "IBM", Quantity = 500m, Status = FixOrderStatus.Canceled });
+        Assert.True(await account.AwaitOrderCancellation("U1", TimeSpan.FromSeconds(5)));
+        Assert.Equal(300m, account.SharesTraded);
+
+        // The account details pane shows these totals, formatted and toned.
+        var fields = AccountDetailsUtils.CreateFields().ToList();
+        foreach (var field in fields)
+            field.Refresh(account);
+        var shown = fields.ToDictionary(f => f.Title);
+        string Money(decimal v) => v.ToString("#,##0.00;-#,##0.00", CultureInfo.CurrentCulture);
+        Assert.Equal(Money(10_250m), shown["Day Total"].FormattedValue);
+        Assert.Equal(NavigatorValueTone.Positive, shown["Day Total"].ValueTone);
+        Assert.Equal(Money(27_500m), shown["Maintenance Req"].FormattedValue);
+        Assert.Equal((Money(1_500m), NavigatorValueTone.Negative), (shown["Maintenance Deficit"].FormattedValue, shown["Maintenance Deficit"].ValueTone));
+        Assert.Equal(NavigatorValueTone.Negative, shown["Commissions"].ValueTone);
+    }
+}
