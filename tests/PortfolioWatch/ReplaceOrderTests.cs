@@ -1,0 +1,66 @@
+using BaseUtils.Markets;
+using caltaVan.UI.PortfolioWatch.Services;
+using caltaVan.UI.PortfolioWatch.ViewModels;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
+using RalvoLio.Models.Accounts;
+using RalvoLio.Models.DataClient.Interfaces;
+using static DalmeTix.Tests.caltaVan.OrderRecapTests;
+
+namespace DalmeTix.Tests.PortfolioWatch;
+
+public class ReplaceOrderTests
+{
+    private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
+
+    private static PortfolioOrder Working(FixOrderType type, decimal limit, decimal stop) => new(new Order
+    {
+        Account = "ACC1", UserOrdId = "U7", Symbol = "IBM", TradedSymbol = "IBM", Side = FixSide.Buy, Route = "SMART",
+        SecurityType = SecurityType.STK, Type = type, PriceLMT = limit, PriceStop = stop, Quantity = 500m, LvsQty = 200m,
+        Status = FixOrderStatus.PartiallyFilled,
+    });
+
+    private static OrderReplacementService Service()
+    {
+        // No other open orders (so no range or conditional pair); IBM last traded at 99.25.
+        var l1 = new Level1Data("IBM", (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
+        l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 0), 99.25, 100, 1, 99, 1000));
+        var accounts = Fake<IPortfolioAccountProvider>.Of((_, _) => null);
+        var market = Fake<IMarketDataProvider>.Of((m, _) => m.Name == "GetLevel1Data" ? l1 : null);
+        return new OrderReplacementService(accounts, market);
+    }
+
+    [Fact]
+    public void The_replace_editor_prefills_the_working_order_checks_the_edit_and_builds_the_replacement()
+    {
+        var service = Service();
+        var limitOrder = Working(FixOrderType.Limit, 101.5m, 0m);
+        var editor = new ReplaceOrderViewModel(limitOrder, service);
+
+        // Prefilled with what is left open and the order's limit; only the limit field is offered.
+        Assert.True(editor.CanReplace);
+        Assert.Equal((true, false, 200m, 101.5m), (editor.ShowLimit, editor.ShowStop, editor.Quantity, editor.LimitPrice));
+
+        editor.Quantity = 0m;
+        Assert.Equal("Quantity must be greater than zero.", editor.GetConfirmError());
+        Assert.False(editor.ConfirmCommand.CanExecute(null));
+        editor.Quantity = 300m;
+        editor.LimitPrice = -1m;
+        Assert.Equal("Limit price is invalid.", editor.GetConfirmError());
+        editor.LimitPrice = 102m;
+        Assert.Null(editor.GetConfirmError());
+
+        var request = Assert.Single(service.BuildReplacementRequests(limitOrder, editor.Context!, editor.Quantity, editor.LimitPrice, editor.StopPrice));
+        Assert.Equal(("ACC1", FixOrderType.Limit, 300m, 102m, "U7"),
+            (request.Account, request.OrderType, (decimal)request.Quantity, (decimal)request.LimitPrice, request.ReferenceUserOrderId));
+
+        // A plain stop carries the market's last price as its limit and takes the new stop.
+        var stopOrder = Working(FixOrderType.Stop, 0m, 95m);
+        var stopRequest = Assert.Single(service.BuildReplacementRequests(stopOrder, service.Analyze(stopOrder), 200m, 0m, 96m));
+        Assert.Equal((99.25m, 96m), ((decimal)stopRequest.LimitPrice, (decimal)stopRequest.StopPrice));
+
+        // An order whose type was never set cannot be replaced at all.
+        Assert.False(new ReplaceOrderViewModel(Working(FixOrderType.None, 0m, 0m), service).CanReplace);
+    }
+}
