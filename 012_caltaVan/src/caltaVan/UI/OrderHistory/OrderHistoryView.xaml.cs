@@ -135,7 +135,7 @@ public sealed class OrderHistoryViewModel : SymbolViewModel, IDisposable, IZoomV
         {
             // Local click in a grouped pane: push the symbol to the group.
             _ = ContextHost.ApplyFromLocalAsync(
-                new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, symbolChanged: true));
+                new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, allowNotices: true));
         }
         else
         {
