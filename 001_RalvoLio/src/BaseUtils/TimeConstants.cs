@@ -22,5 +22,11 @@ namespace BaseUtils
             DateTime source = dateTime.Kind == DateTimeKind.Unspecified ? DateTime.SpecifyKind(dateTime, DateTimeKind.Utc) : dateTime;
             return DateTime.SpecifyKind(TimeZoneInfo.ConvertTime(source, EasternTimeZone), DateTimeKind.Unspecified);
         }
+
+        /// <summary>
+        /// A UTC time as US Eastern time with that day's offset, so its date and clock are New
+        /// York's (news story times are shown and grouped by day this way).
+        /// </summary>
+        public static DateTimeOffset ToEasternTime(DateTime utc) => utc.GetNewYorkDateTimeOffsetFromDateTimeInUtc();
     }
 }

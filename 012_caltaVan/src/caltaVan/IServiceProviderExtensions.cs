@@ -15,5 +15,12 @@ namespace caltaVan
         public static ILogger Logger<T>(this object owner) =>
             ServicesProvider.Services?.GetService<ILoggerFactory>()?.CreateLogger<T>()
             ?? NullLogger<T>.Instance;
+
+        /// <summary>
+        /// A logger named after the owner's own type, as <see cref="Logger{T}(object)"/>.
+        /// </summary>
+        public static ILogger Logger(this object owner) =>
+            ServicesProvider.Services?.GetService<ILoggerFactory>()?.CreateLogger(owner.GetType())
+            ?? NullLogger.Instance;
     }
 }

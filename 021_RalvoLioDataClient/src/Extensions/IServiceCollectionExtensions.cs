@@ -185,6 +185,8 @@ public static class IServiceCollectionExtensions
         // services.AddSingleton<DataClient.RESTApis.Calendar.ICalendarApi, RalvoLio.DataClient.RESTApis.Calendar.CalendarRestSharpClient>();
         services.AddSingleton<DataClient.RESTApis.Symbology.ISymbologyApi, RalvoLio.DataClient.RESTApis.Symbology.SearchHttpClient>();
           services.AddSingleton<DataClient.RESTApis.News.INewsApi, RalvoLio.DataClient.RESTApis.News.NewsHttpClient>();
+        // One news feed client for every news scanner window; each keeps its stories under its own index.
+        services.AddSingleton<DataClient.Newsfeed.INewsfeedApi, RalvoLio.DataClient.Newsfeed.NewsfeedApi>();
 
         return services;
     }

@@ -34,8 +34,8 @@ namespace caltaVan.Components.TopList;
 /// constructor.
 /// </summary>
 [ComponentDeclaration(
-    name: "TopList",
-    type: typeof(TopListView),
+    componentName: "TopList",
+    viewType: typeof(TopListView),
     SettingsViewType = typeof(TopListSettingsView),
     FormType = FormTypeEnum.TopList,
     TypeWindows = TypeWindows.TopList,
@@ -296,7 +296,7 @@ public class TopListViewModel : ObservableObject, IDisposable, IContextHostClien
     {
         // "All" is left out of the title. For example OTC with Most Active gives "Top List - OTC -
         // Most Active", while All gives "Top List - Most Active".
-        var exchange = SelectedExchange.Value == ExchangeEnum.All ? string.Empty : $"{SelectedExchange.DisplayName} - ";
+        var exchange = SelectedExchange.Value == ExchangeEnum.ALL ? string.Empty : $"{SelectedExchange.DisplayName} - ";
         ListTitle = $"{TopListWpfComponent.ComponentLabel} - {exchange}{SelectedSortOption.DisplayName}";
         OnPropertyChanged(nameof(PanelCaption));
     }
@@ -328,14 +328,14 @@ public class TopListViewModel : ObservableObject, IDisposable, IContextHostClien
         if (column == null)
             return;
 
-        column.SortOrder = ascending ? SortOrder.Ascending : SortOrder.Descending;
+        column.SortOrder = ascending ? SortOrder.Asc : SortOrder.Desc;
         column.SortIndex = 0;
     }
 
     private static readonly TopListExchangeOption[] ExchangeOptions =
     [
-        new(ExchangeEnum.All, "All"),
-        new(ExchangeEnum.OTC, "OTC"),
+        new(ExchangeEnum.ALL, "All"),
+        new(ExchangeEnum.PinkSheets, "OTC"),
     ];
 
     private static readonly TopListSortOption[] SortOptions =

@@ -9,6 +9,7 @@ using caltaVan.Core.Columns;
 using caltaVan.Core.Settings;
 using RalvoLio.DataClient.Connectivity;
 using caltaVan.UI.Enums;
+using caltaVan.SettingsUtilityTools;
 using caltaVan.ViewModels;
 using Newtonsoft.Json.Linq;
 using System;

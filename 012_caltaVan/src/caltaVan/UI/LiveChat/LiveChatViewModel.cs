@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using caltaVan.Core.Component;
 using caltaVan.Core.Input;
+using caltaVan.SettingsUtilityTools;
 using caltaVan.ViewModels;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Subscriptions;

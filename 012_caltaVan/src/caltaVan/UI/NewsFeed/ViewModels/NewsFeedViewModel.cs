@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
+using System.IO;
 using System.Reactive;
 using System.Reactive.Concurrency;
 using System.Reactive.Disposables;
@@ -1144,7 +1145,7 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
             // startWithCurrent makes SwitchToClone run at once. It returns early while the clone
             // is clean; the first edit that makes it dirty promotes the clone to the custom
             // preset.
-            _cloneDisposable = cloned.Observe(x => x.IsDirty, startWithCurrent: true)
+            _cloneDisposable = cloned.Observe(x => x.IsDirty, startWithCurrentValue: true)
                 .Subscribe(_ =>
                 {
                     SwitchToClone(cloned, value);
