@@ -32,7 +32,7 @@ public interface INewsfeedApi
 
     /// <summary>
     /// Makes <paramref name="query"/> the index's query: its first page replaces the stories held.
-    /// A call the service does not answer is tried up to <paramref name="attempts"/> times.
+    /// A call that fails (no answer or a refusal) is tried up to <paramref name="attempts"/> times.
     /// </summary>
     Task Subscribe(NewsFeedPagedQuery query, int index, int attempts);
 

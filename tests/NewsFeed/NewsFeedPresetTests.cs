@@ -1,0 +1,47 @@
+using caltaVan.Core;
+using caltaVan.Json;
+using caltaVan.UI.NewsFeed;
+using caltaVan.UI.NewsFeed.Extensions;
+using caltaVan.UI.NewsFeed.Json;
+using caltaVan.UI.NewsFeed.Services;
+using caltaVan.UI.NewsFeed.ViewModels;
+
+namespace DalmeTix.Tests.NewsFeed;
+
+// The news scanner's presets: the user's presets are kept in the user files folder and read back,
+// the built-in ones never written; the preset list puts the unsaved custom preset first.
+public class NewsFeedPresetTests
+{
+    private sealed class TempFolder : IEnvironmentProvider
+    {
+        public DirectoryInfo AppUserFilesLocation { get; } = Directory.CreateTempSubdirectory("newsfeed-presets");
+    }
+
+    [Fact]
+    public void UserPresetsAreSavedAndReadBackAndTheListKeepsTheCustomPresetFirst()
+    {
+        var folder = new TempFolder();
+        var provider = new PresetProvider(folder, new NewtonSoftJsonSerializer());
+        Assert.Equal("Empty", Assert.Single(provider.Presets).Name);   // no file yet: one empty preset
+        var builtIn = provider.ReadOnlyPresets[0];
+
+        provider.Add(new Preset { Name = "Chip", Query = NewsFeedUtils.CreateDefaultQuery(), SelectedFilterNames = ["Price"] });
+        provider.Add(new Preset { Name = "Rates", Query = NewsFeedUtils.CreateDefaultQuery() });
+        provider.Rename(provider.Presets[1], "Chips");
+
+        var again = new PresetProvider(folder, new NewtonSoftJsonSerializer());
+        Assert.Equal(new[] { "Empty", "Chips", "Rates" }, again.Presets.Select(p => p.Name));
+        Assert.Equal(new[] { "Price" }, again.Presets[1].SelectedFilterNames);
+
+        using var manager = new PresetManager(again) { Custom = NewsFeedUtils.CreateDefaultPreset() };
+        again.Add(new Preset { Name = "Energy", Query = NewsFeedUtils.CreateDefaultQuery() });
+        Assert.Equal(new[] { "New preset", "Empty", "Chips", "Rates", "Energy" }, manager.Combined.Select(p => p.Name));
+        Assert.Same(manager.Combined[4].Preset, again.Presets[3]);
+        Assert.True(manager.PresetByName(builtIn.Name)!.IsReadOnly);
+        Assert.Contains(builtIn.Name, manager.GetForbiddenNames());
+        Assert.DoesNotContain("Chips", manager.GetForbiddenNames(manager.PresetByName("Chips")));
+
+        again.Remove(again.Presets[1]);
+        Assert.DoesNotContain(manager.Combined, p => p.Name == "Chips");
+    }
+}

@@ -1,0 +1,90 @@
+using System.Configuration;
+using System.Reactive.Linq;
+using DalmeTix.Tests.RalvoLio;
+using DynamicData;
+using RalvoLio.DataClient.Newsfeed;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Login;
+using RalvoLio.Models.News.NewsFeed;
+
+namespace DalmeTix.Tests.NewsFeed;
+
+[CollectionDefinition(nameof(NewsFeedStoriesTests), DisableParallelization = true)]
+public class NewsFeedStoriesCollection { }
+
+// The news scanner's stories: the news feed service fills each window's stories by query and page.
+// (The story rows themselves hold a WPF dispatcher and cannot be made on Linux.)
+[Collection(nameof(NewsFeedStoriesTests))]
+public class NewsFeedStoriesTests
+{
+    private sealed class FixedToken : ISecurityTokenProvider
+    {
+        public DalmeTixToken? SecurityToken { get; set; }
+        public IObservable<DalmeTixToken?> SecurityTokenObservable => Observable.Empty<DalmeTixToken?>();
+        public string? Jwt => "jwt-7";
+    }
+
+    private static void SetSetting(string name, string value)
+    {
+        var settings = ConfigurationManager.AppSettings;
+        typeof(System.Collections.Specialized.NameObjectCollectionBase)
+            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(settings, false);
+        settings[name] = value;
+    }
+
+    [Fact]
+    public async Task NewsFeedServiceFillsAWindowsStoriesByQueryAndPageAndReportsItsConnection()
+    {
+        var failing = 0;
+        using var server = new LocalHttpServer((_, body) =>
+        {
+            if (body.Contains("\"TextSearch\":\"down\"") && failing-- > 0) return (503, "{}");
+            return body.Contains("\"Page\":2")
+                ? (200, """{"Stories":[{"Id":5,"Title":"older","Created":"2026-03-09T12:00:00Z"}],"TotalCount":3}""")
+                : (200, """{"Stories":[{"Id":9,"Title":"new"},{"Id":8,"Title":"newer"}],"TotalCount":3}""");
+        });
+        var oldUrl = ConfigurationManager.AppSettings["NewsUrl"];
+        SetSetting("NewsUrl", server.Url);
+        try
+        {
+            var api = new NewsfeedApi(new FixedToken());
+            var states = new List<bool>();
+            using var _ = api.NewsfeedConnectionState.Subscribe(states.Add);
+            var stories = api.Stories(4);
+            long total = -1;
+            using var __ = api.ObserveTotalCount(4).Subscribe(t => total = t);
+
+            var query = new NewsFeedPagedQuery { Main = new NewsFeedMainFilter { Symbols = ["NVDA"] } };
+            await api.Subscribe(query, 4, 2);
+            var call = server.Requests.Take();
+            Assert.Equal(("POST", "/api/newsfeed/stories", "Bearer jwt-7"), (call.Method, call.PathAndQuery, call.Authorization));
+            Assert.Contains("\"Symbols\":[\"NVDA\"]", call.Body);
+            Assert.Equal(new long[] { 8, 9 }, stories.Keys.Order());
+            Assert.Equal(3, total);
+
+            await api.LoadHistoricalStories(new NewsFeedPagedQuery { Pagination = new PaginationFilter { Page = 2, Size = 2 } }, 4);
+            Assert.Equal(new long[] { 5, 8, 9 }, stories.Keys.Order());   // an older page is added to the stories held
+
+            failing = 1;                                                    // refused once: tried again, and the new query's page replaces the old
+            await api.Subscribe(new NewsFeedPagedQuery { Story = new NewsFeedStoryFilter { TextSearch = "down" } }, 4, 2);
+            Assert.Equal(2, server.Requests.Skip(1).Count(r => r.Body.Contains("down")));
+            Assert.Equal(new long[] { 8, 9 }, stories.Keys.Order());
+            Assert.Empty(api.Stories(5).Items);                             // other windows keep their own stories
+
+            await api.UnSubscribe(4);
+            Assert.Equal(0, stories.Count);
+            Assert.Equal(0, total);
+            Assert.Equal(new[] { false, true }, states);
+
+            SetSetting("NewsUrl", "http://127.0.0.1:1");                    // nobody listens there
+            await api.Subscribe(query, 4, 1);
+            Assert.Equal(new[] { false, true, false }, states);
+            Assert.Equal(0, stories.Count);
+        }
+        finally
+        {
+            SetSetting("NewsUrl", oldUrl ?? "");
+        }
+    }
+}
