@@ -44,4 +44,22 @@ public class NewsFeedPresetTests
         again.Remove(again.Presets[1]);
         Assert.DoesNotContain(manager.Combined, p => p.Name == "Chips");
     }
+
+    [Fact]
+    public void FocusingSymbolsPausesTheQuoteAndFundamentalFiltersButKeepsFeedsAndText()
+    {
+        var query = NewsFeedUtils.CreateDefaultQuery();
+        query.Quote.Price = new() { Min = 5 };
+        query.Fundamental.MarketCap = new() { Max = 1_000_000 };
+        query.Story.SingleSymbolOnly = true;
+        query.Story.TextSearch = "merger";
+
+        var focused = NewsFeedUtils.CreateSymbolFocusedQuery(query, ["NVDA", "AMD"]);
+
+        Assert.Equal((null, null, false, "merger"), (focused.Quote.Price, focused.Fundamental.MarketCap, focused.Story.SingleSymbolOnly, focused.Story.TextSearch));
+        Assert.Equal(new[] { "NVDA", "AMD" }, focused.Main.Symbols);
+        Assert.Equal(query.Main.Feeds, focused.Main.Feeds);
+        Assert.Equal((5m, true), (query.Quote.Price.Min, query.Story.SingleSymbolOnly));   // the preset's own query is untouched
+        Assert.Empty(query.Main.Symbols);
+    }
 }
