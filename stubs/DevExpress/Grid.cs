@@ -168,7 +168,7 @@ namespace DevExpress.Xpf.Grid
         internal IEnumerable<GridColumn> AllColumns()
             => this is GridControl grid ? Columns.Concat(grid.Bands.SelectMany(b => b.AllBandColumns())) : Columns;
 
-        public event EventHandler ItemsSourceChanged;
+        public event RoutedEventHandler ItemsSourceChanged;
         public event EventHandler SelectedItemChanged;
         public event EventHandler CurrentItemChanged;
 
@@ -223,7 +223,7 @@ namespace DevExpress.Xpf.Grid
             if (oldValue is INotifyCollectionChanged oldCollection) oldCollection.CollectionChanged -= OnSourceCollectionChanged;
             if (newValue is INotifyCollectionChanged newCollection) newCollection.CollectionChanged += OnSourceCollectionChanged;
             View?.RefreshRows();
-            ItemsSourceChanged?.Invoke(this, EventArgs.Empty);
+            ItemsSourceChanged?.Invoke(this, new RoutedEventArgs());
         }
 
         private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)

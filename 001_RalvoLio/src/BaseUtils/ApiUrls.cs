@@ -10,6 +10,7 @@ namespace BaseUtils
         public static string CryptoStatsUrl => ConfigUtils.GetConfigString(nameof(CryptoStatsUrl));
         public static string FeatureFlagsUrl => ConfigUtils.GetConfigString(nameof(FeatureFlagsUrl));
         public static string FundamentalsUrl => ConfigUtils.GetConfigString(nameof(FundamentalsUrl));
+        public static string HotStuffUrl => ConfigUtils.GetConfigString(nameof(HotStuffUrl));
         public static string LoginUrl => ConfigUtils.GetConfigString(nameof(LoginUrl));
         public static string NewsUrl => ConfigUtils.GetConfigString(nameof(NewsUrl));
         public static string PlatformSupportUrl => ConfigUtils.GetConfigString(nameof(PlatformSupportUrl));

@@ -20,6 +20,8 @@ public readonly record struct LocateQuantity(int Quantity)
 {
     public static LocateQuantity operator +(LocateQuantity a, LocateQuantity b) => new(a.Quantity + b.Quantity);
 
+    public static explicit operator int(LocateQuantity quantity) => quantity.Quantity;
+
     public override string ToString() => Quantity.ToString();
 }
 
@@ -47,6 +49,16 @@ public record LocateInventoryItem(
 {
     public string Symbol => Id.Instrument.Instrument;
     public LocateType Type => Id.Type;
+
+    /// <summary>
+    /// The located shares sold back for credit.
+    /// </summary>
+    public LocateQuantity TotalCredited => Sold;
+
+    /// <summary>
+    /// What the credited shares brought: the price per share times the shares sold back.
+    /// </summary>
+    public decimal TotalCreditAmount => Price * Sold.Quantity;
 }
 
 /// <summary>

@@ -8,6 +8,7 @@ using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.Ticket;
 
@@ -47,6 +48,11 @@ namespace caltaVan.Extensions
                 .AddSingleton<IShellPreferencesProvider, ShellPreferencesProvider>()
                 .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>();
 
+            // Each window's scope holds the binder its settings node is bound into
+            // (ComponentSettingsScope.Bind); the window's view models ask for that node.
+            services.AddScoped<ComponentSettingsBinder>()
+                .AddScoped<IComponentSettings>(provider => provider.GetRequiredService<ComponentSettingsBinder>().Node);
+
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
             // Linking windows by group, symbol titles, symbol search and its recent list, the
@@ -64,7 +70,8 @@ namespace caltaVan.Extensions
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()
-                .ConfigureMarketWatch();
+                .ConfigureMarketWatch()
+                .ConfigureShortLocate();
         }
     }
 }

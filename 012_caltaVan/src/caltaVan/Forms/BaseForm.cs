@@ -63,6 +63,11 @@ namespace caltaVan.Forms
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public bool LoadedFromLayout { get; set; }
 
+        /// <summary>True for a window of which only one copy is kept open.</summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public bool Singleton { get; set; }
+
         /// <summary>True while saved settings are being applied.</summary>
         [Browsable(false)]
         public bool IsApplyingSettings { get; private set; }

@@ -23,10 +23,10 @@ internal class PendingRowComparer( string property, ListSortDirection direction 
         if ( x is null || y is null )
             return -1;
 
-        if ( x.Item.IsSell && !y.Item.IsSell )
+        if ( x.Item.IsAsk && !y.Item.IsAsk )
             return 1;
 
-        if ( !x.Item.IsSell && y.Item.IsSell )
+        if ( !x.Item.IsAsk && y.Item.IsAsk )
             return -1;
 
         if ( x.Item.IsUnavailable() && !y.Item.IsUnavailable() )

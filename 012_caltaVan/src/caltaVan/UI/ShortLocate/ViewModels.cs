@@ -51,7 +51,7 @@ internal class InventoryRowViewModel( LocateInventoryItem item )
     [ ColumnDefinition( "Quantity", Width = 125 ) ]
     public LocateStatusInfo Action
     {
-        get => item.Action;
+        get => item.Locate;
         // The empty setter lets the grid treat the column as writable while edits are discarded
         // and the item stays the source of truth.
         set { }
