@@ -1,0 +1,95 @@
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.Locator;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Login;
+
+namespace DalmeTix.Tests.Locates;
+
+// The locate window's requests through the data client: the locator asks the accounts service for the
+// account's locate list when the account is chosen, then accepts and cancels a quoted locate by its short
+// list id. The accounts service is a local server; this class runs alone because it points the shared
+// AccountsUrl setting and ServicesProvider at it.
+[CollectionDefinition(nameof(LocatorFlowTests), DisableParallelization = true)]
+public class LocatorFlowCollection { }
+
+[Collection(nameof(LocatorFlowTests))]
+public class LocatorFlowTests
+{
+    private sealed class Token : ISecurityTokenProvider
+    {
+        public DalmeTixToken? SecurityToken { get; set; }
+        public IObservable<DalmeTixToken?> SecurityTokenObservable => System.Reactive.Linq.Observable.Empty<DalmeTixToken?>();
+        public string? Jwt => "jwt-9";
+    }
+
+    private const string LocateList = """
+        {"LocatesShortList":[
+          {"Symbol":"GME","ShortListID":55,"AccountID":7,"Account":"ACC1","QuoteReqID":"Q1","Shares":300,"LocateShares":0,
+           "LocatePrice":0.02,"LocateStatus":65,"LocateType":1,"ActionType":"SELECT_ALL"},
+          {"Symbol":"AMC","ShortListID":56,"AccountID":8,"Account":"ACC2","QuoteReqID":"Q2","Shares":100,"LocateStatus":65}],
+         "LocatesAvailability":[{"s":"TSLA","acc":"ACC1","lacc":7,"t":1,"a":400,"u":100,"so":200,"is":true}]}
+        """;
+
+    [Fact]
+    public async Task Choosing_the_account_loads_its_locates_then_a_quote_is_accepted_and_cancelled_by_its_id()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/accounts/locates/getall/ACC1" => (200, LocateList),
+            "/api/accounts/easyToBorrow/ACC1" => (200, "[]"),
+            _ => (200, "\"ok\""),
+        });
+        DataClient.OrderPlacementTests.SetSetting("AccountsUrl", server.Url);
+
+        // The data client as the program registers it, with an account list of the test's own.
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .AddSingleton(new PortfolioManager())
+            .AddSingleton<ISecurityTokenProvider>(new Token())
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        var locator = services.GetRequiredService<ILocatorRequestProvider>();
+        Assert.Same(locator, services.GetRequiredService<ILocateDataProvider>());
+        portfolio.ProcessAccount(new global::RalvoLio.Models.Accounts.Account { AccountId = "ACC1", LegacyAccountId = 7 });
+
+        portfolio.ChangeCurrentAccount("ACC1");
+
+        var listRequest = server.Requests.Take(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
+        Assert.Equal(("GET", "/api/accounts/locates/getall/ACC1", "Bearer jwt-9"), (listRequest.Method, listRequest.PathAndQuery, listRequest.Authorization));
+        await WaitUntil(() => locator.PendingLocates.Count == 1 && locator.LocateInventory.Count == 1);
+        // Only the chosen account's locate is kept; the inventory row carries its credit figures.
+        var pending = locator.PendingLocates.Items.Single();
+        Assert.Equal((55L, "GME", 300), (pending.ShortListId, pending.Symbol, pending.AbsShares));
+        Assert.Equal(global::RalvoLio.Models.Locates.Enums.LocateViewType.CONFIRM, pending.Action.ViewType);
+        var inventory = locator.LocateInventory.Items.Single();
+        Assert.Equal((400, 200), ((int)inventory.Available, inventory.TotalCredited.Quantity));
+        Assert.Equal(400, locator.GetAvailableForSymbol("TSLA"));
+        while (server.Requests.TryTake(out _, TimeSpan.FromSeconds(1))) { }
+
+        Assert.True(await locator.AttemptAccept(55));
+        var accept = server.Requests.Take();
+        Assert.True(await locator.AttemptCancel(55));
+        var cancel = server.Requests.Take();
+        // An id that is not pending sends nothing.
+        Assert.False(await locator.AttemptCancel(56));
+
+        Assert.Equal(("POST", "/api/accounts/locates/accept"), (accept.Method, accept.PathAndQuery));
+        Assert.Contains("\"QuoteReqID\":\"Q1\"", accept.Body);
+        Assert.Contains("\"AccountId\":\"ACC1\"", accept.Body);
+        Assert.Equal(("POST", "/api/accounts/locates/cancel"), (cancel.Method, cancel.PathAndQuery));
+        Assert.Contains("\"QuoteReqID\":\"Q1\"", cancel.Body);
+        Assert.Empty(server.Requests);
+    }
+
+    private static async Task WaitUntil(Func<bool> condition)
+    {
+        for (var i = 0; i < 200 && !condition(); i++)
+            await Task.Delay(50);
+        Assert.True(condition());
+    }
+}
