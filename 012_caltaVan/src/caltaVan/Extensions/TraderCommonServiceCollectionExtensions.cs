@@ -10,6 +10,8 @@ using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
+using caltaVan.UI.NewOrderTicket;
+using caltaVan.UI.TimeAndSales;
 using caltaVan.UI.Ticket;
 
 namespace caltaVan.Extensions
@@ -46,7 +48,8 @@ namespace caltaVan.Extensions
                 .AddSingleton<IEnvironmentProvider, EnvironmentProvider>()
                 .AddSingleton<IWorkspaceSettingsStore, WorkspaceSettingsStore>()
                 .AddSingleton<IShellPreferencesProvider, ShellPreferencesProvider>()
-                .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>();
+                .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>()
+                .AddSingleton<RalvoLio.DataClient.Infrastructure.IUIThreadScheduler>(provider => new ViewDispatcherRxScheduler(provider.GetRequiredService<Dispatcher>()));
 
             // Each window's scope holds the binder its settings node is bound into
             // (ComponentSettingsScope.Bind); the window's view models ask for that node.
@@ -71,6 +74,8 @@ namespace caltaVan.Extensions
                 .ConfigureAlarms()
                 .ConfigureTicket()
                 .ConfigureMarketWatch()
+                .ConfigureNewOrderTicket()
+                .ConfigureNewTimeInSales()
                 .ConfigureShortLocate();
         }
     }
