@@ -43,19 +43,7 @@ public class LocatorFlowTests
             "/api/accounts/easyToBorrow/ACC1" => (200, "[]"),
             _ => (200, "\"ok\""),
         });
-        DataClient.OrderPlacementTests.SetSetting("AccountsUrl", server.Url);
-
-        // The data client as the program registers it, with an account list of the test's own.
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .AddSingleton(new PortfolioManager())
-            .AddSingleton<ISecurityTokenProvider>(new Token())
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
-        var portfolio = services.GetRequiredService<PortfolioManager>();
-        var locator = services.GetRequiredService<ILocatorRequestProvider>();
-        Assert.Same(locator, services.GetRequiredService<ILocateDataProvider>());
-        portfolio.ProcessAccount(new global::RalvoLio.Models.Accounts.Account { AccountId = "ACC1", LegacyAccountId = 7 });
+        var (portfolio, locator) = Start(server);
 
         portfolio.ChangeCurrentAccount("ACC1");
 
@@ -84,6 +72,64 @@ public class LocatorFlowTests
         Assert.Equal(("POST", "/api/accounts/locates/cancel"), (cancel.Method, cancel.PathAndQuery));
         Assert.Contains("\"QuoteReqID\":\"Q1\"", cancel.Body);
         Assert.Empty(server.Requests);
+    }
+
+    // The data client as the program registers it, pointed at the test's server, with an account
+    // list of the test's own holding ACC1 (internal id 7).
+    private static (PortfolioManager, ILocatorRequestProvider) Start(LocalHttpServer server)
+    {
+        DataClient.OrderPlacementTests.SetSetting("AccountsUrl", server.Url);
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .AddSingleton(new PortfolioManager())
+            .AddSingleton<ISecurityTokenProvider>(new Token())
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        var locator = services.GetRequiredService<ILocatorRequestProvider>();
+        Assert.Same(locator, services.GetRequiredService<ILocateDataProvider>());
+        portfolio.ProcessAccount(new global::RalvoLio.Models.Accounts.Account { AccountId = "ACC1", LegacyAccountId = 7 });
+        return (portfolio, locator);
+    }
+
+    [Fact]
+    public async Task A_watched_symbol_gets_its_max_locatable_shares_until_it_turns_easy_to_borrow()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/accounts/maxlocatableshares/account/ACC1/symbol/GME" => (200, """{"MaxTradableShares":1500,"Volume":9}"""),
+            "/api/accounts/locates/getall/ACC1" => (200, """{"LocatesShortList":[],"LocatesAvailability":[]}"""),
+            _ => (200, "[]"),
+        });
+        var (portfolio, locator) = Start(server);
+        // Locates are required of every account (the switch the program reads), so symbols are
+        // hard to borrow until the server says otherwise.
+        DataClient.OrderPlacementTests.SetSetting("Locates.ByPassAccountCheck", "true");
+        try
+        {
+            portfolio.ChangeCurrentAccount("ACC1");
+            locator.AddToWatchList("GME", 200);
+            Assert.Equal(200, locator.LocateWatchList.Items.Single().Locate.Value);
+
+            await WaitUntil(() => locator.LocateWatchList.Items.Single().MaxLocatable == 1500);
+            locator.SetSharesToMaxLocatable("GME");
+            Assert.Equal(1500, locator.LocateWatchList.Items.Single().Locate.Value);
+            Assert.False(locator.IsEasyToBorrow("GME"));
+
+            var dispatcher = (ILocateDispatcher)ServicesProvider.Services.GetService(typeof(ILocateDispatcher))!;
+            dispatcher.DispatchLocate(new global::RalvoLio.Models.Accounts.Types.LocatesShortList
+            {
+                Symbol = "GME", LocateStatus = global::RalvoLio.FixAPI.Enums.FixOrderStatus.LocateRated,
+            });
+
+            Assert.True(locator.IsEasyToBorrow("GME"));
+            Assert.Null(locator.LocateWatchList.Items.Single().MaxLocatable);
+            Assert.Equal((null, false), await locator.RefreshMaxLocatableShares("GME"));
+        }
+        finally
+        {
+            DataClient.OrderPlacementTests.SetSetting("Locates.ByPassAccountCheck", "false");
+        }
     }
 
     private static async Task WaitUntil(Func<bool> condition)
