@@ -8,6 +8,7 @@ using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PortfolioWatch;
@@ -51,6 +52,11 @@ namespace caltaVan.Extensions
                 .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>()
                 .AddSingleton<RalvoLio.DataClient.Infrastructure.IUIThreadScheduler>(provider => new ViewDispatcherRxScheduler(provider.GetRequiredService<Dispatcher>()));
 
+            // Each window's scope holds the binder its settings node is bound into
+            // (ComponentSettingsScope.Bind); the window's view models ask for that node.
+            services.AddScoped<ComponentSettingsBinder>()
+                .AddScoped<IComponentSettings>(provider => provider.GetRequiredService<ComponentSettingsBinder>().Node);
+
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
             // Linking windows by group, symbol titles, symbol search and its recent list, the
@@ -71,7 +77,8 @@ namespace caltaVan.Extensions
                 .ConfigureMarketWatch()
                 .ConfigureNewOrderTicket()
                 .ConfigureNewTimeInSales()
-                .ConfigurePortfolioWatch();
+                .ConfigurePortfolioWatch()
+                .ConfigureShortLocate();
         }
     }
 }
