@@ -107,10 +107,8 @@ public static class IServiceCollectionExtensions
             .AddLink<IHiLoProvider, HiLoProvider>()
             .AddSingleton<TopListSymbolProvider>(_ => TopListSymbolProvider.Instance)
             .AddLink<IRefCountingWatchedListProvider<TopListKey, string>, TopListSymbolProvider>()
-            // No OptionMetaDataProvider/IOptionMetaDataProvider ships, and the options metadata it
-            // would load (IOptionsMetaData) is described nowhere, so it is not registered.
-            // .AddSingleton<OptionMetaDataProvider>()
-            // .AddLink<IOptionMetaDataProvider, OptionMetaDataProvider>()
+            .AddSingleton<OptionMetaDataProvider>()
+            .AddLink<IOptionMetaDataProvider, OptionMetaDataProvider>()
             .AddSingleton<ChartDataProvider>()
             .AddLink<IChartDataProvider, ChartDataProvider>()
             .AddSingleton<AccountApiDataService>()
