@@ -70,6 +70,25 @@ namespace caltaVan.Binding
             ListChanged?.Invoke(this, new ListChangedEventArgs(type, index));
         }
 
+        /// <summary>Appends the items in order, each reported as added.</summary>
+        public void AddRange(IEnumerable<T> items)
+        {
+            foreach (var item in items)
+                Add(item);
+        }
+
+        /// <summary>Moves the row at <paramref name="oldIndex"/> to <paramref name="newIndex"/>, reported as moved.</summary>
+        protected void MoveItem(int oldIndex, int newIndex)
+        {
+            var item = Items[oldIndex];
+            Items.RemoveAt(oldIndex);
+            Items.Insert(newIndex, item);
+            if (_suppressed > 0)
+                _changedWhileSuppressed = true;
+            else
+                ListChanged?.Invoke(this, new ListChangedEventArgs(ListChangedType.ItemMoved, newIndex, oldIndex));
+        }
+
         protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);

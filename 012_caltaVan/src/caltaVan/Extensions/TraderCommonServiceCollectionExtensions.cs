@@ -9,6 +9,7 @@ using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.MarketWatch;
+using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
 
 namespace caltaVan.Extensions
@@ -64,7 +65,8 @@ namespace caltaVan.Extensions
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()
-                .ConfigureMarketWatch();
+                .ConfigureMarketWatch()
+                .ConfigureScanner();
         }
     }
 }

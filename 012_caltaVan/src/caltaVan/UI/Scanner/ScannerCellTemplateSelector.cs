@@ -31,7 +31,7 @@ namespace caltaVan.UI.Scanner
                     return Default;  
                 }
 
-                if (col.Humanize)
+                if (col.ShowHumanized)
                 {
                     return Humanized;
                 }

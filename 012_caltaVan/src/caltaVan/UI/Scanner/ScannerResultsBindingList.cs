@@ -45,8 +45,10 @@ public class ScannerResultsBindingList : SimpleBindingList<ScannerItemDto> {
 			var index = 0;
 			foreach (var row in rows) {
 				if (_elementBySymbol.TryGetValue(row.Symbol, out var result)) {
-					if (index != result.index) {
-						MoveItem(result.index, index);
+					// Stored indexes go stale as earlier rows move, so the row's current place is looked up.
+					var from = IndexOf(result.element);
+					if (index != from) {
+						MoveItem(from, index);
 					}
 
 					// A matched row may sit past the end once earlier rows were inserted, so it is

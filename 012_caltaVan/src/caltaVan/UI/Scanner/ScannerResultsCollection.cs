@@ -32,8 +32,10 @@ public class ScannerResultsCollection : ObservableCollection<ScannerResponseElem
             // A known symbol is moved to its new position and its row replaced there, so bound
             // views keep the slot.
             if (_elementBySymbol.TryGetValue(row.Symbol, out var result)) {
-                if (index != result.index) {
-                    MoveItem(result.index, index);
+                // Stored indexes go stale as earlier rows move, so the row's current place is looked up.
+                var from = IndexOf(result.element);
+                if (index != from) {
+                    MoveItem(from, index);
                 }
 
                 this.SetItem(index, row);

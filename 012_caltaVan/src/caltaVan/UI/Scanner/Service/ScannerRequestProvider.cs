@@ -1,3 +1,4 @@
+using BaseUtils;
 using BaseUtils.RestHelpers;
 using System;
 using System.Collections.Generic;
