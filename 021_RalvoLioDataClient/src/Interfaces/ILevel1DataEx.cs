@@ -104,5 +104,13 @@ namespace RalvoLio.Models.DataClient.Interfaces
         long? OutstandingShares { get; }
         long? MarketCap { get; }
         int? ShortInterest { get; }
+
+        // The option greeks and implied volatility of an option symbol (0 for a share).
+        double Delta { get; }
+        double Gamma { get; }
+        double Theta { get; }
+        double Vega { get; }
+        double Rho { get; }
+        double ImpliedVolatility { get; }
     }
 }

@@ -6,6 +6,7 @@ using System.Windows.Threading;
 using caltaVan.Core.Columns;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.DataClient.Options;
 using RalvoLio.Models.Options;
 
 namespace caltaVan.UI.OptionChain;

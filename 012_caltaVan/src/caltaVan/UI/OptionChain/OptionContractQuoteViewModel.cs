@@ -10,6 +10,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using System.Reactive.Linq;
 using BaseUtils.Markets;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.DataClient.Options;
 using RalvoLio.Models.Options;
 
 namespace caltaVan.UI.OptionChain
