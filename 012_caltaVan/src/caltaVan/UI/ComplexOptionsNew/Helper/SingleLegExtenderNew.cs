@@ -37,23 +37,23 @@ namespace caltaVan.UI.ComplexOptionsNew.Helper
                 // An enum's GetHashCode returns its underlying integer value, so each check
                 // compares codes. An entry matching none adds no row, and duplicate entries add
                 // duplicate rows in input order.
-                if (orderTYPE == enumOrdType.LIMIT.GetHashCode()) {
+                if (orderTYPE == enumOrdType.LMT.GetHashCode()) {
                     dt.Rows.Add("LMT");
                 }
-                if (orderTYPE == enumOrdType.MARKET.GetHashCode()) {
+                if (orderTYPE == enumOrdType.MKT.GetHashCode()) {
                     dt.Rows.Add("MKT");
                 }
-                if (orderTYPE == enumOrdType.STOP_LIMIT.GetHashCode()) {
+                if (orderTYPE == enumOrdType.Stop_LMT.GetHashCode()) {
                     dt.Rows.Add("Stop-LMT");
                 }
 
-                if (orderTYPE == enumOrdType.STOP_MARKET.GetHashCode()) {
+                if (orderTYPE == enumOrdType.Stop_MKT.GetHashCode()) {
                     dt.Rows.Add("Stop-MKT");
                 }
-                if (orderTYPE == enumOrdType.MARKET_ON_CLOSE.GetHashCode()) {
+                if (orderTYPE == enumOrdType.MKT_on_Close.GetHashCode()) {
                     dt.Rows.Add("MKT on Close");
                 }
-                if (orderTYPE == enumOrdType.LIMIT_ON_CLOSE.GetHashCode()) {
+                if (orderTYPE == enumOrdType.LMT_on_Close.GetHashCode()) {
                     dt.Rows.Add("LMT on Close");
                 }
             }
