@@ -13,6 +13,7 @@ using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
+using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
 
 namespace caltaVan.Extensions
@@ -78,7 +79,8 @@ namespace caltaVan.Extensions
                 .ConfigureNewOrderTicket()
                 .ConfigureNewTimeInSales()
                 .ConfigurePortfolioWatch()
-                .ConfigureShortLocate();
+                .ConfigureShortLocate()
+                .ConfigureScanner();
         }
     }
 }
