@@ -301,10 +301,12 @@ namespace Infragistics.Win.UltraWinTree
         }
     }
 
+    public enum NodeLayoutLabelPosition { Default, None, Top, Bottom, Left, Right, LabelOnly }
+
     public class ColumnSettings
     {
         public UltraTreeColumnSet RootColumnSet { get; } = new UltraTreeColumnSet();
-        public Infragistics.Win.UltraWinGrid.LabelPosition LabelPosition { get; set; }
+        public NodeLayoutLabelPosition LabelPosition { get; set; }
         public Appearance CellAppearance { get; set; } = new Appearance();
         public UIElementBorderStyle BorderStyleCell { get; set; }
         public AutoFitColumns AutoFitColumns { get; set; }

@@ -8,6 +8,7 @@ using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.ChartControl.Renderer;
 using CybeVio.Services;
 using CybeVio.Data;
+using CybeVio.Interfaces;
 using CybeVio.ChartControl.Context;
 using System.Drawing;
 using CybeVio.ChartControl.UI.Controls;

@@ -23,7 +23,7 @@ using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Services;
 using CybeVio.ChartControl.UI.Windows;
 using static CybeVio.ChartControl.ChartModel;
-using static CybeVio.ChartControl.ChartModel.ChartBand;
+using static CybeVio.ChartControl.ChartBand;
 
 namespace CybeVio.ChartControl
 {
