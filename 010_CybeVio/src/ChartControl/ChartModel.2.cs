@@ -554,10 +554,10 @@ namespace CybeVio.ChartControl
                 TimeSpan duration;
                 switch (Period)
                 {
-                    case Period.Minute:
+                    case Sessions.Period.Minute:
                         duration = TimeSpan.FromMinutes(Interval);
                         break;
-                    case Period.Second:
+                    case Sessions.Period.Second:
                         duration = TimeSpan.FromSeconds(Interval);
                         break;
                     // Only minute and second periods have a fixed candle length; all other periods
@@ -568,17 +568,17 @@ namespace CybeVio.ChartControl
 
                 switch (Control.SessionTimeData.CurrentSession)
                 {
-                    case SessionType.PreMarket:
-                    case SessionType.Regular:
-                    case SessionType.PostMarket:
-                    case SessionType.Contingency:
-                    case SessionType.Overnight:
-                    case SessionType.OutsideRTH:
-                    case SessionType.UnsafeForChart:
+                    case Sessions.SessionType.PreMarket:
+                    case Sessions.SessionType.Regular:
+                    case Sessions.SessionType.PostMarket:
+                    case Sessions.SessionType.Contingency:
+                    case Sessions.SessionType.Overnight:
+                    case Sessions.SessionType.OutsideRTH:
+                    case Sessions.SessionType.UnsafeForChart:
                         return null;
-                    case SessionType.Holiday:
-                    case SessionType.NonBusinessDay:
-                    case SessionType.ShortBusinessDay:
+                    case Sessions.SessionType.Holiday:
+                    case Sessions.SessionType.NonBusinessDay:
+                    case Sessions.SessionType.ShortBusinessDay:
                         // For the nullable return type, default is null, so these sessions also
                         // hide the countdown. Sessions not listed go on to the calculation.
                         return default;

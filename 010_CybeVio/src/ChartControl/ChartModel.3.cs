@@ -846,7 +846,7 @@ namespace CybeVio.ChartControl
             // The range is recalculated from the bar width only for value-based date axes with at
             // least 30 bars. For example, if rangeEnd lies in the future, it is clamped to the
             // current axis maximum.
-            if (MainSecurity.ValuesSet.Count >= 30 && BottomAxis.DTAxisType == DateTimeAxisType.Values)
+            if (MainSecurity.ValuesSet.Count >= 30 && BottomAxis.DTAxisType == DTAxisType.Ticks)
             {
                 var rangeEnd = Math.Min(Math.Max(DateTime.UtcNow.ToOADate(), GetRangeEnd()),
                                         BottomAxis.AxisMaxValue);

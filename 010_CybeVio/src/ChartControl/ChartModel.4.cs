@@ -41,7 +41,7 @@ public partial class ChartModel
             // In the IndexBased branch the axis min and max are dates taken from DateValues. In
             // the other branch they are bar counts. The branch assumes DateValues holds at least
             // one bar.
-            if (BottomAxis.DTAxisType == DateTimeAxisType.IndexBased)
+            if (BottomAxis.DTAxisType == DTAxisType.CandleDate)
             {
                 maxDate = MainSecurity.ValuesSet.DateValues[MainSecurity.ValuesSet.DateValues.Count - 1];
                 if (!IsIntraday)

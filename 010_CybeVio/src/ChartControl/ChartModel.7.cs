@@ -46,6 +46,7 @@ namespace CybeVio.ChartControl
 		{
 			None,
 			Important,
+			OrderMark,
 			OnTop
 		}
 

@@ -124,7 +124,7 @@ namespace CybeVio.ChartControl
 
             void DrawTrade(ChartTrade trade)
             {
-                if (Profile.ShowTrades == ChartTradeShow.NoDisplay)
+                if (Profile.ShowTrades == ShowTradesStyle.NoTrades)
                     return;
 
                 int tradeCalendarIndex = MainSecurity.ValuesSet.DateValues.IndexOf(trade.DateAsOADate, dontAddIfNotExist: false);
@@ -179,7 +179,7 @@ namespace CybeVio.ChartControl
             if (trade.Status == FixOrderStatus.Rejected)
                 return false;
 
-            if (trade.HasShares() && !trade.IsOrder() && Profile.ShowTrades == ChartTradeShow.NoDisplay)
+            if (trade.HasShares() && !trade.IsOrder() && Profile.ShowTrades == ShowTradesStyle.NoTrades)
                 return false;
 
             //in the case of slave charts we want to draw only trades of the symbol

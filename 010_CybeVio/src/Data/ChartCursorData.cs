@@ -182,7 +182,7 @@ namespace CybeVio.Data
             if (!Show) return false;
 
             // not in chart mode -> cursor has to be removed
-            if (this._model.CurrentMode != ChartMode.Chart)
+            if (this._model.CurrentMode != ChartUserMode.Normal)
                 return this.Show = false;
 
             if (!this._model.MouseWithinBounds)

@@ -66,6 +66,11 @@ namespace CybeVio.ChartControl.ChartRenderer
 
         public static explicit operator int(ChartColor color) => color._value;
 
+        /// <summary>
+        /// An ARGB value as System.Drawing gives it (Color.ToArgb() cast to uint).
+        /// </summary>
+        public static implicit operator ChartColor(uint argb) => new ChartColor(unchecked((int)argb));
+
         public bool Equals(ChartColor other) => _value == other._value;
 
         public override bool Equals(object obj) => obj is ChartColor other && Equals(other);

@@ -4,6 +4,8 @@ namespace CybeVio.ChartControl.ChartRenderer
 {
     public struct ChartPoint : IEquatable<ChartPoint>
     {
+        public static readonly ChartPoint Empty = new ChartPoint(0, 0);
+
         public ChartPoint(int x, int y)
         {
             X = x;
@@ -39,7 +41,7 @@ namespace CybeVio.ChartControl.ChartRenderer
 
         public static ChartPointF Subtract(ChartPointF point, ChartSizeF size) => new ChartPointF(point.X - size.Width, point.Y - size.Height);
 
-        public static explicit operator ChartPointF(ChartPoint point) => new ChartPointF(point.X, point.Y);
+        public static implicit operator ChartPointF(ChartPoint point) => new ChartPointF(point.X, point.Y);
     }
 
     /// <summary>
@@ -89,6 +91,11 @@ namespace CybeVio.ChartControl.ChartRenderer
             Height = height;
         }
 
+        public ChartRectangle(ChartRectangle other)
+            : this(other.X, other.Y, other.Width, other.Height)
+        {
+        }
+
         public int X { get; set; }
         public int Y { get; set; }
         public int Width { get; set; }
@@ -122,6 +129,8 @@ namespace CybeVio.ChartControl.ChartRenderer
             X += dx;
             Y += dy;
         }
+
+        public static implicit operator ChartRectangleF(ChartRectangle rect) => new ChartRectangleF(rect.X, rect.Y, rect.Width, rect.Height);
 
         public bool Equals(ChartRectangle other) => X == other.X && Y == other.Y && Width == other.Width && Height == other.Height;
         public override bool Equals(object obj) => obj is ChartRectangle other && Equals(other);
@@ -157,5 +166,10 @@ namespace CybeVio.ChartControl.ChartRenderer
         /// The right and bottom edges are outside, as with System.Drawing.RectangleF.
         /// </summary>
         public bool Contains(ChartPointF point) => X <= point.X && point.X < Right && Y <= point.Y && point.Y < Bottom;
+
+        /// <summary>
+        /// True when the two overlap by more than an edge.
+        /// </summary>
+        public bool IntersectsWith(ChartRectangleF other) => other.X < Right && X < other.Right && other.Y < Bottom && Y < other.Bottom;
     }
 }
