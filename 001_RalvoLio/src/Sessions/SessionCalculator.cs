@@ -32,6 +32,30 @@ namespace Sessions
         /// The session the time falls in; PostSessionEnded when the market is shut.
         /// </summary>
         SessionType GetSessionTypeOld(double dateTime);
+
+        /// <summary>
+        /// The session kinds the exchange has, one bit each: 1 pre-market, 2 regular, 4 post-market.
+        /// </summary>
+        int GetSessionTypesAvailable();
+
+        /// <summary>
+        /// The session kinds shown (bits as in GetSessionTypesAvailable).
+        /// </summary>
+        int GetSessionTypesVisible();
+
+        void SetSessionTypesVisible(int mask);
+
+        /// <summary>
+        /// visualX is the time itself when it lies in a shown session; otherwise, with cross, the
+        /// start of the next shown session, and without it 0.
+        /// </summary>
+        void FitDateTimeIntoBarOld(double dateTime, bool cross, out double visualX);
+
+        /// <summary>
+        /// The time the given number of bars (of the calculator's period) after the time; negative
+        /// counts go back. Daily bars step over weekends and holidays.
+        /// </summary>
+        double CalcDateFromPeriodOld(double dateTime, int periods);
     }
 
     /// <summary>
@@ -52,6 +76,9 @@ namespace Sessions
 
         private readonly MarketSessions _sessions;
 
+        private Period _period = Period.Minute;
+        private int _periodCount = 1;
+
         protected internal SessionCalculator(MarketSessions sessions)
         {
             _sessions = sessions;
@@ -70,8 +97,82 @@ namespace Sessions
             {
                 return null;
             }
-            return UseNewCalculator ? new BaseUtils.Sessions2.Temp.SessionCalculator2(sessions) : new SessionCalculator(sessions);
+            var calculator = UseNewCalculator ? new BaseUtils.Sessions2.Temp.SessionCalculator2(sessions) : new SessionCalculator(sessions);
+            calculator._period = period;
+            calculator._periodCount = Math.Max(1, periodCount);
+            return calculator;
         }
+
+        public int GetSessionTypesAvailable() => SessionBit(SessionType.PreSession) | SessionBit(SessionType.SessionStart) | SessionBit(SessionType.PostSessionStart);
+
+        /// <summary>
+        /// 0 (nothing chosen) shows every session.
+        /// </summary>
+        public int GetSessionTypesVisible() => SessionsVisible == 0 ? GetSessionTypesAvailable() : SessionsVisible & GetSessionTypesAvailable();
+
+        public void SetSessionTypesVisible(int mask)
+        {
+            SessionsVisible = mask & GetSessionTypesAvailable();
+        }
+
+        public void FitDateTimeIntoBarOld(double dateTime, bool cross, out double visualX)
+        {
+            var time = DateTime.FromOADate(dateTime);
+            var day = time.Date;
+            for (int i = 0; i <= MaxDaysSearched; i++, day = day.AddDays(1))
+            {
+                foreach (var session in SessionsOf(day))
+                {
+                    if ((SessionBit(session.Type) & GetSessionTypesVisible()) == 0 || time >= session.End)
+                    {
+                        continue;
+                    }
+                    if (session.Start <= time)
+                    {
+                        visualX = dateTime;
+                        return;
+                    }
+                    visualX = cross ? session.Start.ToOADate() : 0d;
+                    return;
+                }
+            }
+            visualX = 0d;
+        }
+
+        public double CalcDateFromPeriodOld(double dateTime, int periods)
+        {
+            var time = DateTime.FromOADate(dateTime);
+            int step = Math.Sign(periods);
+            switch (_period)
+            {
+                case Period.Day:
+                case Period.Week:
+                case Period.Month:
+                    for (int n = Math.Abs(periods) * _periodCount; n > 0;)
+                    {
+                        time = time.AddDays(step);
+                        if (SessionsOf(time.Date).Length > 0)
+                        {
+                            n--;
+                        }
+                    }
+                    return time.ToOADate();
+                case Period.Second:
+                    return time.AddSeconds(periods * _periodCount).ToOADate();
+                case Period.Hour:
+                    return time.AddHours(periods * _periodCount).ToOADate();
+                default:
+                    return time.AddMinutes(periods * _periodCount).ToOADate();
+            }
+        }
+
+        private static int SessionBit(SessionType type) => type switch
+        {
+            SessionType.PreSession => 1,
+            SessionType.SessionStart => 2,
+            SessionType.PostSessionStart => 4,
+            _ => 0,
+        };
 
         public double CalcCurrentSessionOld(double dateTime)
         {

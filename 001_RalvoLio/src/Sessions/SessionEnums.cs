@@ -9,9 +9,22 @@ namespace Sessions
         None = 0,
         PreSession = 1,
         PreMarket = PreSession,
+        Pre = PreSession,
         SessionStart = 2,
+        Regular = SessionStart,
+        RTH = SessionStart,
         PostSessionStart = 3,
+        PostMarket = PostSessionStart,
         PostSessionEnded = 4,
+        Closed = PostSessionEnded,
+        // Days and phases the charts tell apart when they count down to the next bar.
+        Contingency = 5,
+        Overnight = 6,
+        OutsideRTH = 7,
+        UnsafeForChart = 8,
+        Holiday = 9,
+        NonBusinessDay = 10,
+        ShortBusinessDay = 11,
     }
 
     /// <summary>

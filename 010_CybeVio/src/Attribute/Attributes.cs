@@ -23,6 +23,33 @@ namespace CybeVio.Attribute
 
         public IEnumerator<AttributeItem> GetEnumerator() => _items.GetEnumerator();
 
+        /// <summary>
+        /// Writes each attribute's value to the node, under the attribute's ID.
+        /// </summary>
+        public void SaveAttributes(BaseClasses.XmlPersistNode node)
+        {
+            foreach (var item in _items)
+            {
+                string text = item.SaveValue();
+                if (!string.IsNullOrEmpty(item.ID) && text != null)
+                    node[item.ID] = text;
+            }
+        }
+
+        /// <summary>
+        /// Takes each attribute's value from the node; attributes the node lacks, or whose text is
+        /// refused, keep their value.
+        /// </summary>
+        public void ReadAttributes(BaseClasses.XmlPersistNode node)
+        {
+            foreach (var item in _items)
+            {
+                string text = string.IsNullOrEmpty(item.ID) ? null : node[item.ID];
+                if (text != null)
+                    item.LoadValue(text);
+            }
+        }
+
         IEnumerator IEnumerable.GetEnumerator() => _items.GetEnumerator();
     }
 
@@ -55,6 +82,16 @@ namespace CybeVio.Attribute
         /// Sets the value for the given security from editor text; false when the text is refused.
         /// </summary>
         public abstract bool ValueAsString(int securityIndex, string value);
+
+        /// <summary>
+        /// The value as it is saved; null for an attribute without a value.
+        /// </summary>
+        internal virtual string SaveValue() => null;
+
+        /// <summary>
+        /// Sets the value from saved text; false when the text is refused.
+        /// </summary>
+        internal virtual bool LoadValue(string text) => false;
 
         protected void OnChanged()
         {
@@ -124,6 +161,16 @@ namespace CybeVio.Attribute
         protected virtual T Limit(T value) => value;
 
         public override string ValueAsString(int securityIndex) => Format(this[securityIndex]);
+
+        internal override string SaveValue() => Format(Value);
+
+        internal override bool LoadValue(string text)
+        {
+            if (!TryParse(text, out T parsed))
+                return false;
+            Value = parsed;
+            return true;
+        }
 
         public override bool ValueAsString(int securityIndex, string value)
         {

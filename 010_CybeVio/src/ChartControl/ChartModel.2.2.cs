@@ -673,7 +673,7 @@ namespace CybeVio.ChartControl
                     return;
 
                 _chartType = value;
-                RefreshData(recalculate: true);
+                RefreshData(forceRefresh: true);
             }
         }
 
@@ -705,7 +705,7 @@ namespace CybeVio.ChartControl
                 // flag.
                 _period = value;
                 PeriodChanged(value);
-                RefreshData(recalculate: true);
+                RefreshData(forceRefresh: true);
             }
         }
 
@@ -726,7 +726,7 @@ namespace CybeVio.ChartControl
 
                 // For non-intraday periods the new interval is stored without a reload.
                 if (IsIntraday)
-                    RefreshData(recalculate: true);
+                    RefreshData(forceRefresh: true);
             }
         }
 

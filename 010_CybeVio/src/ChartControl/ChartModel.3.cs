@@ -239,7 +239,7 @@ namespace CybeVio.ChartControl
                     P2 = BottomAxis.CalcXPosValue(tempDT2) - ChartBounds.Left;
                 }
 
-                if (sessionType != SessionType.RTH)
+                if (sessionType != Sessions.SessionType.RTH)
                 {
                     int w = P2 - P1;
                     if (w > 0)
@@ -281,7 +281,7 @@ namespace CybeVio.ChartControl
             // RTH is never shaded. Zero-width runs are skipped.
             void DrawBackground(SessionType sessionType, int left, int right)
             {
-                if (sessionType == SessionType.RTH)
+                if (sessionType == Sessions.SessionType.RTH)
                 {
                     return;
                 }
@@ -392,9 +392,9 @@ namespace CybeVio.ChartControl
                 {
                     // The flag checked for each session type differs from the context-based
                     // version below: here Pre maps to showForOpen and RTH to showForDay.
-                    case SessionType.Closed when !showForClose:
-                    case SessionType.Pre when !showForOpen:
-                    case SessionType.RTH when !showForDay:
+                    case Sessions.SessionType.Closed when !showForClose:
+                    case Sessions.SessionType.Pre when !showForOpen:
+                    case Sessions.SessionType.RTH when !showForDay:
                         continue;
                 }
                 int px = BottomAxis.CalcXPosValue(tempDT2) - ChartBounds.Left;
@@ -485,9 +485,9 @@ namespace CybeVio.ChartControl
                     {
                         // The flag checked for each session type differs from DrawDateSeparators
                         // above: here Pre maps to showForDay and RTH to showForOpen.
-                        case SessionType.Closed when !showForClose:
-                        case SessionType.Pre when !showForDay:
-                        case SessionType.RTH when !showForOpen:
+                        case Sessions.SessionType.Closed when !showForClose:
+                        case Sessions.SessionType.Pre when !showForDay:
+                        case Sessions.SessionType.RTH when !showForOpen:
                             continue;
                     }
 

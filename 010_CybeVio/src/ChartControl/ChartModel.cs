@@ -353,7 +353,7 @@ namespace CybeVio.ChartControl
                                 {
                                     // Manual axes contribute only in linear mode with manual
                                     // vertical scaling.
-                                    if ((m_ChartScaleMode == ChartScaleMode.Linear && Profile.PriceBandVerticalScaling == PriceBandVerticalScaling.Manual) || indicator.ChartAxis.AxisType != ChartAxisType.Manual)
+                                    if ((m_ChartScaleMode == ChartScaleMode.Linear && Profile.PriceBandVerticalScaling == PriceBandVerticalScalingBehavior.Manual) || indicator.ChartAxis.AxisType != ChartAxisType.Manual)
                                     {
                                         indicator.GetMinMax(FirstVisibleIndex, LastVisibleIndex, ref min, ref max, false);
                                     }

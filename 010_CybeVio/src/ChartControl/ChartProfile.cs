@@ -8,7 +8,7 @@ namespace CybeVio.ChartControl
     /// The chart's colour profile: resolves the named chart colours; raw ARGB chart colours pass
     /// through as they are. TimesChanged counts changes so canvases know when to drop cached colours.
     /// </summary>
-    public class ChartProfile
+    public partial class ChartProfile
     {
         private readonly Dictionary<ChartColor, Color> _colors = new Dictionary<ChartColor, Color>
         {

@@ -61,7 +61,7 @@ namespace CybeVio.Data
             int dateIndex;
             // On a linear date axis x is snapped back through the date value, while other axis
             // types are snapped through the bar index.
-            if (bottomAxis.DTAxisType == CybeVio.ChartControl.DateChartAxis.DateChartAxisType.DateLinear)
+            if (bottomAxis.DTAxisType == DTAxisType.Ticks)
             {
                 x = bottomAxis.CalcXPosValue(xDateValue);
                 dateIndex = securityIndicator.ValuesSet.DateValues!.IndexOf(xDateValue, true);

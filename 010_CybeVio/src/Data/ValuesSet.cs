@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
+using BaseUtils.Markets;
+using CybeVio.ChartControl;
 using CybeVio.Interfaces;
+using Sessions;
 
 namespace CybeVio.Data
 {
@@ -9,7 +12,7 @@ namespace CybeVio.Data
     /// from FirstBarIndex to LastBarIndex. Each added or changed bar raises ValueModified with its
     /// index.
     /// </summary>
-    public class ValuesSet
+    public class ValuesSet : IPriceData
     {
         public class ValueModifiedEventArgs : EventArgs
         {
@@ -36,6 +39,192 @@ namespace CybeVio.Data
         public ChartSeriesValues VolumeValues { get; } = new ChartSeriesValues();
 
         public string Symbol { get; set; }
+
+        public string Exchange { get; private set; } = string.Empty;
+
+        public Period Period { get; private set; } = Period.Daily;
+
+        public int Interval { get; private set; } = 1;
+
+        /// <summary>
+        /// The most bars the set keeps (0: no limit); with a circular buffer the oldest bars go.
+        /// </summary>
+        public int MaxBars { get; private set; }
+
+        public ChartBufferType BufferType { get; private set; } = ChartBufferType.AllPresent;
+
+        /// <summary>
+        /// True while the set receives real-time bars.
+        /// </summary>
+        public bool IsLive { get; set; }
+
+        public bool IsEnabledHeikinAshi { get; set; }
+
+        /// <summary>
+        /// The average price of the position held in the symbol (0: none).
+        /// </summary>
+        public decimal PositionAvgPrice { get; set; }
+
+        /// <summary>
+        /// The session calculator of the symbol's exchange (null for an exchange without sessions).
+        /// </summary>
+        public ISessionCalculator ChartCalculator { get; private set; }
+
+        public ChartSeriesValues BidValues { get; } = new ChartSeriesValues();
+
+        public ChartSeriesValues AskValues { get; } = new ChartSeriesValues();
+
+        /// <summary>
+        /// The first and last bar dates (0 while the set is empty).
+        /// </summary>
+        public double RangeStart => Count > 0 ? DateValues[0] : 0d;
+
+        public double RangeEnd => LastDateTime;
+
+        public double Last => LastValue(CloseValues);
+
+        public double Bid => LastValue(BidValues);
+
+        public double Ask => LastValue(AskValues);
+
+        public double High => LastValue(HighValues);
+
+        public double Low => LastValue(LowValues);
+
+        /// <summary>
+        /// The close of the bar before the last one.
+        /// </summary>
+        public double PrevClose => CloseValues.Count > 1 ? CloseValues[CloseValues.Count - 2] : 0d;
+
+        private int _suspendRecalc;
+        private bool _recalcPending;
+
+        /// <summary>
+        /// Raised when the indicators on these bars must compute again.
+        /// </summary>
+        public event EventHandler IndicatorsRecalcNeeded;
+
+        /// <summary>
+        /// Names the symbol, exchange and bar size of the set and how many bars it keeps, and picks
+        /// the exchange's session calculator. The bars held so far are dropped.
+        /// </summary>
+        public void Initialize(string symbol, string exchange, Period period, int interval, int maxBars, ChartBufferType bufferType, double shift, bool isLive, int sessionsVisible)
+        {
+            Symbol = symbol;
+            Exchange = exchange ?? string.Empty;
+            Period = period;
+            Interval = interval;
+            MaxBars = maxBars;
+            BufferType = bufferType;
+            IsLive = isLive;
+            Clear();
+
+            ChartCalculator = SessionCalculator.GetCalculator(DefaultMarketSessionsManager.DefaultSessionsManager, string.IsNullOrEmpty(Exchange) ? "NYSE" : Exchange, symbol, period, interval, (int)shift);
+            if (ChartCalculator != null && sessionsVisible != 0)
+            {
+                ChartCalculator.SessionsVisible = sessionsVisible;
+            }
+        }
+
+        /// <summary>
+        /// The bars of this set merged into bars of a larger size (interval times its own, or a
+        /// day): each new bar takes the first open, the highest high, the lowest low, the last
+        /// close and the summed volume. Null when the size cannot be made from these bars.
+        /// </summary>
+        public ValuesSet GenerateSubValues(Period period, int interval)
+        {
+            double size = PeriodLength(period, interval);
+            double own = PeriodLength(Period, Interval);
+            if (size <= 0 || own <= 0 || size < own)
+            {
+                return null;
+            }
+
+            var result = new ValuesSet();
+            result.Initialize(Symbol, Exchange, period, interval, MaxBars, BufferType, 0d, IsLive, ChartCalculator?.SessionsVisible ?? 0);
+
+            for (int i = 0; i < Count; i++)
+            {
+                double date = DateValues[i];
+                double slot = period == Period.Day ? Math.Floor(date) : Math.Floor(date / size) * size;
+                if (result.Count > 0 && result.LastDateTime == slot)
+                {
+                    int last = result.LastBarIndex;
+                    result.AddBar(slot, result.OpenValues[last], Math.Max(result.HighValues[last], HighValues[i]), Math.Min(result.LowValues[last], LowValues[i]), CloseValues[i], result.VolumeValues[last] + VolumeValues[i]);
+                }
+                else
+                {
+                    result.AddBar(slot, OpenValues[i], HighValues[i], LowValues[i], CloseValues[i], VolumeValues[i]);
+                }
+            }
+
+            return result;
+        }
+
+        /// <summary>
+        /// Asks the indicators to compute again, or, while suspended, once the suspension ends.
+        /// </summary>
+        public void RecalcAllIndicators()
+        {
+            if (_suspendRecalc > 0)
+            {
+                _recalcPending = true;
+                return;
+            }
+
+            IndicatorsRecalcNeeded?.Invoke(this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Holds indicator recalculation back until the returned scope is disposed.
+        /// </summary>
+        public IDisposable SuspendIndicatorsRecalc()
+        {
+            _suspendRecalc++;
+            return new UsingScope(() =>
+            {
+                _suspendRecalc--;
+                if (_suspendRecalc == 0 && _recalcPending)
+                {
+                    _recalcPending = false;
+                    RecalcAllIndicators();
+                }
+            });
+        }
+
+        private void Clear()
+        {
+            DateValues.Clear();
+            OpenValues.Clear();
+            HighValues.Clear();
+            LowValues.Clear();
+            CloseValues.Clear();
+            VolumeValues.Clear();
+            BidValues.Clear();
+            AskValues.Clear();
+        }
+
+        private static double LastValue(ChartSeriesValues values) => values.Count > 0 ? values[values.LastBarIndex] : 0d;
+
+        /// <summary>
+        /// The length of one bar in days (0 for tick bars).
+        /// </summary>
+        private static double PeriodLength(Period period, int interval)
+        {
+            switch (period)
+            {
+                case Period.Second:
+                    return interval / 86400d;
+                case Period.Minute:
+                    return interval / 1440d;
+                case Period.Hour:
+                    return interval / 24d;
+                case Period.Day:
+                    return interval;
+                default:
+                    return 0;
+            }
+        }
 
         public int FirstBarIndex => DateValues.FirstBarIndex;
 
@@ -107,6 +296,53 @@ namespace CybeVio.Data
         internal void Add(double value)
         {
             _values.Add(value);
+        }
+
+        internal void Clear()
+        {
+            _values.Clear();
+        }
+
+        /// <summary>
+        /// Widens min and max by the values from fromIndex to toIndex (clamped to the series); with
+        /// reset the first value starts them afresh. Missing values (-999999, NaN) are skipped.
+        /// </summary>
+        public void InternalMinMax(ref double min, ref double max, int fromIndex, int toIndex, bool reset = false)
+        {
+            bool started = !reset;
+            for (int i = Math.Max(0, fromIndex); i <= Math.Min(toIndex, LastBarIndex); i++)
+            {
+                double v = _values[i];
+                if (double.IsNaN(v) || v == -999999)
+                    continue;
+
+                if (!started)
+                {
+                    min = max = v;
+                    started = true;
+                    continue;
+                }
+
+                if (v < min) min = v;
+                if (v > max) max = v;
+            }
+        }
+
+        /// <summary>
+        /// The lowest value from fromIndex to toIndex (clamped to the series); NaN when none.
+        /// </summary>
+        public double InternalRangeMin(int fromIndex, int toIndex)
+        {
+            double min = double.NaN, max = double.NaN;
+            InternalMinMax(ref min, ref max, fromIndex, toIndex, true);
+            return min;
+        }
+
+        public double InternalRangeMax(int fromIndex, int toIndex)
+        {
+            double min = double.NaN, max = double.NaN;
+            InternalMinMax(ref min, ref max, fromIndex, toIndex, true);
+            return max;
         }
 
         public double InternalRangeStdDev(int fromIndex, int toIndex)

@@ -37,6 +37,11 @@ namespace CybeVio.Indicators
         public PenStyle PenStyle { get; set; }
         public IndicatorPenWeight PenWeight { get; set; }
         public bool ShowValue { get; set; }
+
+        /// <summary>
+        /// The chart labels the line's value on the price axis when its value is shown.
+        /// </summary>
+        public bool ShowLastIndicator => ShowValue;
     }
 
     /// <summary>

@@ -1,0 +1,214 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CybeVio.ChartControl.ChartRenderer;
+
+namespace CybeVio.ChartControl
+{
+    /// <summary>
+    /// One horizontal band of the chart: a title row on top, the plot area below it and the price
+    /// axis on its right. It holds the indicators drawn in it (the first security indicator is the
+    /// band's security) and its share (Percent) of the chart's height. The band's bounds follow its
+    /// axis, which the model lays out.
+    /// </summary>
+    public class ChartBand : ChartObject
+    {
+        public ChartBand(ChartModel owner)
+            : base(owner)
+        {
+            Axis = new ChartAxis(owner, false) { BandOwner = this };
+            Title = new ChartBandTitle(this);
+            ChartGluePoints = new ChartGluePoints(this);
+            Percent = 100;
+        }
+
+        public override string DefaultName => "Band";
+
+        public override string ObjectTypeName => "Chart Band";
+
+        public override ChartPart ChartPart => ChartPart.BandinAxis;
+
+        public ChartAxis Axis { get; }
+
+        public ChartBandTitle Title { get; }
+
+        public ChartGluePoints ChartGluePoints { get; }
+
+        /// <summary>
+        /// The indicators drawn in the band, back to front.
+        /// </summary>
+        public List<ChartIndicator> Indicators { get; } = new List<ChartIndicator>();
+
+        /// <summary>
+        /// The first security indicator of the band, or null for a band of studies only.
+        /// </summary>
+        public SecurityIndicator SecurityIndicator => Indicators.OfType<SecurityIndicator>().FirstOrDefault();
+
+        /// <summary>
+        /// The band's share of the chart's height, in percent of the sum of all bands' shares.
+        /// </summary>
+        public double Percent { get; set; }
+
+        /// <summary>
+        /// The y where the band ends, set while the axes are drawn.
+        /// </summary>
+        public int BoundaryLine { get; set; }
+
+        /// <summary>
+        /// The shown band above this one; the model links the shown bands while it draws the axes.
+        /// </summary>
+        public ChartBand Previous { get; set; }
+
+        /// <summary>
+        /// The shown band below this one.
+        /// </summary>
+        public ChartBand Next { get; set; }
+
+        /// <summary>
+        /// The whole band: title row, plot area and axis.
+        /// </summary>
+        public ChartRectangle AllBounds => Bounds;
+
+        private int TitleHeight => Math.Min(Height, Owner.TitleTextHeight);
+
+        private int AxisWidth => Math.Min(Width, Axis.CalcMaxLabelWidth() + Owner.BandAxisMargin);
+
+        /// <summary>
+        /// The title row at the top of the plot area.
+        /// </summary>
+        public ChartRectangle TitleBounds => new ChartRectangle(Left, Top, Width - AxisWidth, TitleHeight);
+
+        /// <summary>
+        /// The plot area: below the title row, left of the axis.
+        /// </summary>
+        public ChartRectangle ChartBounds => new ChartRectangle(Left, Top + TitleHeight, Width - AxisWidth, Height - TitleHeight);
+
+        /// <summary>
+        /// The price axis column on the band's right.
+        /// </summary>
+        public ChartRectangle AxisBounds => new ChartRectangle(Left + Width - AxisWidth, Top, AxisWidth, Height);
+
+        /// <summary>
+        /// A band renders once it has an area.
+        /// </summary>
+        public bool CanRender()
+        {
+            return Width > 0 && Height > 0;
+        }
+
+        /// <summary>
+        /// A chart point in the band's plot coordinates (origin at the plot area's top-left).
+        /// </summary>
+        public ChartPoint ChartToBand(ChartPoint point)
+        {
+            var bounds = ChartBounds;
+            return new ChartPoint(point.X - bounds.Left, point.Y - bounds.Top);
+        }
+
+        /// <summary>
+        /// Draws the band's shown indicators, back to front, clipped to the plot area.
+        /// </summary>
+        public void DrawActiveIndicators()
+        {
+            var canvas = Owner.Canvas;
+            if (canvas == null)
+                return;
+
+            foreach (var indicator in Indicators.ToList())
+            {
+                if (indicator.Active)
+                    indicator.Draw(canvas);
+            }
+        }
+
+        internal void InternalBringToFront(ChartObject obj)
+        {
+            if (obj is ChartIndicator indicator && Indicators.Remove(indicator))
+            {
+                Indicators.Add(indicator);
+                Owner.Invalidate();
+            }
+        }
+
+        internal void InternalSendToBack(ChartObject obj)
+        {
+            if (obj is ChartIndicator indicator && Indicators.Remove(indicator))
+            {
+                Indicators.Insert(0, indicator);
+                Owner.Invalidate();
+            }
+        }
+
+        protected internal override bool HitTest(ChartPoint pos, int tolerance, ref ChartPartHit hitPart)
+        {
+            base.HitTest(pos, tolerance, ref hitPart);
+
+            // The split between this band and the next one can be dragged.
+            if (Next != null && Math.Abs(pos.Y - AllBounds.Bottom) <= tolerance)
+            {
+                FillHitPart(ChartPartType.Split, ChartCursor.HorizontalSplit, ref hitPart);
+                hitPart.Part = ChartPart.BandSplit;
+                return true;
+            }
+
+            if (AxisBounds.Contains(pos))
+            {
+                FillHitPart(ChartPartType.Axis, ChartCursor.Scale, ref hitPart);
+                return true;
+            }
+
+            return false;
+        }
+    }
+
+    /// <summary>
+    /// The points a drawing snaps to in a band: the open, high, low and close of the bar under the
+    /// pointer, when one is within the chart's tolerance.
+    /// </summary>
+    public class ChartGluePoints
+    {
+        private readonly ChartBand _band;
+
+        public ChartGluePoints(ChartBand band)
+        {
+            _band = band;
+        }
+
+        /// <summary>
+        /// The nearest bar price point to the given chart point, in chart coordinates (or band
+        /// coordinates with convertToBand); null when none is near enough.
+        /// </summary>
+        public ChartPoint? FindClosestGlue(ChartPoint point, bool convertToBand)
+        {
+            var model = _band.Owner;
+            var security = _band.SecurityIndicator;
+            if (model?.BottomAxis == null || security?.ValuesSet == null)
+                return null;
+
+            int index = model.BottomAxis.CalcIndexByPos(point.X);
+            if (index < 0 || index >= security.ValuesSet.Count)
+                return null;
+
+            int x = model.BottomAxis.CalcXPosIndex(index);
+            int tolerance = model.Profile?.Tolerance ?? 4;
+            ChartPoint? best = null;
+            int bestDistance = int.MaxValue;
+
+            foreach (var price in new[] { security.OpenValue(index), security.HighValue(index), security.LowValue(index), security.CloseValue(index) })
+            {
+                int y = security.ChartAxis.CalcChartYPosValue(price);
+                int distance = Math.Abs(y - point.Y);
+                if (distance <= tolerance && distance < bestDistance)
+                {
+                    bestDistance = distance;
+                    best = new ChartPoint(x, y);
+                }
+            }
+
+            if (best.HasValue && convertToBand)
+                return _band.ChartToBand(best.Value);
+
+            return best;
+        }
+    }
+}

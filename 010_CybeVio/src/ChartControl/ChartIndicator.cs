@@ -1,0 +1,292 @@
+using System;
+using System.Collections.Generic;
+using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.Data;
+using CybeVio.Indicators;
+using CybeVio.Interfaces;
+
+namespace CybeVio.ChartControl
+{
+    /// <summary>
+    /// An indicator placed in a band: it draws the series of its study (or, for a security, the
+    /// bars) against an axis, reports the range of its values over the visible bars, and gives the
+    /// values the titles, the cursor and the side labels read.
+    /// </summary>
+    public class ChartIndicator : ChartObject
+    {
+        private readonly List<ChartSeriesItem> _series = new List<ChartSeriesItem>();
+        private ChartAxis _chartAxis;
+
+        public ChartIndicator(ChartModel owner, ChartBand band, Indicator indicator)
+            : base(owner)
+        {
+            Indicator = indicator;
+            BandOwner = band;
+            band?.Indicators.Add(this);
+            Active = true;
+
+            if (indicator != null)
+            {
+                foreach (var obj in indicator.Objects)
+                    _series.Add(new ChartSeriesItem(obj));
+            }
+        }
+
+        public override string DefaultName => Indicator?.Name ?? ObjectTypeName;
+
+        public override string ObjectTypeName => "Indicator";
+
+        public override ChartPart ChartPart => ChartPart.Indicator;
+
+        /// <summary>
+        /// The study drawn; null for a security's bars.
+        /// </summary>
+        public Indicator Indicator { get; }
+
+        public string ObjectID => Indicator?.ObjectID ?? string.Empty;
+
+        public virtual bool IsSecurityIndicator => false;
+
+        /// <summary>
+        /// The axis the values are drawn against: the band's, unless one of its own is given.
+        /// </summary>
+        public ChartAxis ChartAxis
+        {
+            get => _chartAxis ?? BandOwner?.Axis;
+            set => _chartAxis = value;
+        }
+
+        /// <summary>
+        /// The indicator whose range this one shares (a study drawn over another study).
+        /// </summary>
+        public ChartIndicator OwnerIndicator { get; set; }
+
+        /// <summary>
+        /// The volume axis drawn under a security's bars; studies have none.
+        /// </summary>
+        public virtual ChartAxis LightVolumeAxis => null;
+
+        /// <summary>
+        /// The security whose bars the values follow: the band's security, or the chart's main one.
+        /// </summary>
+        public virtual SecurityIndicator Security => BandOwner?.SecurityIndicator ?? Owner?.MainSecurity;
+
+        /// <summary>
+        /// The last bar index of the values.
+        /// </summary>
+        public int LastIndex => Security?.ValuesSet?.LastBarIndex ?? -1;
+
+        public int SeriesCnt => _series.Count;
+
+        public ChartSeriesItem Series(int index) => _series[index];
+
+        /// <summary>
+        /// The values of one series for the chart's main security.
+        /// </summary>
+        public IInternalChartValues SeriesValues(int index) => _series[index].ValuesList?[0];
+
+        public int StaticLinesCount => Indicator?.StaticLines.Count ?? 0;
+
+        public IndicatorStaticLine StaticLines(int index) => Indicator.StaticLines[index];
+
+        /// <summary>
+        /// The first and last visible bar, read once per layout pass.
+        /// </summary>
+        public int FirstRelativeIndex { get; private set; }
+
+        public int LastRelativeIndex { get; private set; }
+
+        public virtual double OpenValue(int index) => FirstSeriesValue(index);
+
+        public virtual double HighValue(int index) => FirstSeriesValue(index);
+
+        public virtual double LowValue(int index) => FirstSeriesValue(index);
+
+        public virtual double CloseValue(int index) => FirstSeriesValue(index);
+
+        public virtual double BidValue(int index) => double.NaN;
+
+        public virtual double AskValue(int index) => double.NaN;
+
+        /// <summary>
+        /// A bar is up when it closes at or above its open.
+        /// </summary>
+        public bool IsUpColorBar(int index) => CloseValue(index) >= OpenValue(index);
+
+        /// <summary>
+        /// Points the study at a new set of bars and computes it again.
+        /// </summary>
+        public virtual void SetValuesSet(ValuesSet valuesSet)
+        {
+            if (Indicator == null)
+                return;
+
+            Indicator.Calculate();
+            for (int i = 0; i < _series.Count; i++)
+                _series[i].Refresh();
+        }
+
+        public void GetRelativeFirstAndLast()
+        {
+            FirstRelativeIndex = Owner.FirstVisibleIndex;
+            LastRelativeIndex = Owner.LastVisibleIndex;
+        }
+
+        /// <summary>
+        /// Widens min and max by the visible values of every shown series (starting afresh with
+        /// reset); values marked missing (-999999, NaN) are skipped.
+        /// </summary>
+        public virtual void GetMinMax(int first, int last, ref double min, ref double max, bool reset)
+        {
+            bool any = !reset;
+            foreach (var series in _series)
+            {
+                if (!series.Visible)
+                    continue;
+
+                var values = series.ValuesList?[0];
+                if (values == null)
+                    continue;
+
+                int from = Math.Max(first, values.FirstBarIndex);
+                int to = Math.Min(last, values.LastBarIndex);
+                for (int i = from; i <= to; i++)
+                {
+                    double v = values[i];
+                    if (double.IsNaN(v) || v == -999999)
+                        continue;
+
+                    if (!any)
+                    {
+                        min = max = v;
+                        any = true;
+                        continue;
+                    }
+
+                    if (v < min) min = v;
+                    if (v > max) max = v;
+                }
+            }
+
+            if (Indicator != null)
+            {
+                foreach (var line in Indicator.StaticLines)
+                {
+                    if (!line.Visible)
+                        continue;
+                    if (!any)
+                    {
+                        min = max = line.Value;
+                        any = true;
+                        continue;
+                    }
+                    min = Math.Min(min, line.Value);
+                    max = Math.Max(max, line.Value);
+                }
+            }
+        }
+
+        public void SetMinMax(double min, double max)
+        {
+            ChartAxis?.SetAxisMinMax(min, max);
+        }
+
+        /// <summary>
+        /// Scales the indicator's own axis to its visible values.
+        /// </summary>
+        public void UpdateAxis(int first, int last)
+        {
+            double min = 0, max = 0;
+            GetMinMax(first, last, ref min, ref max, true);
+            SetMinMax(min, max);
+            ChartAxis?.InternalCalcRange();
+        }
+
+        /// <summary>
+        /// Draws each shown series as a line from bar to bar over the visible range.
+        /// </summary>
+        protected override void InternalDraw()
+        {
+            var canvas = Owner?.Canvas;
+            var axis = ChartAxis;
+            var bottom = Owner?.BottomAxis;
+            if (canvas == null || axis == null || bottom == null)
+                return;
+
+            int bandTop = BandOwner?.ChartBounds.Top ?? 0;
+            foreach (var series in _series)
+            {
+                var values = series.ValuesList?[0];
+                if (!series.Visible || values == null)
+                    continue;
+
+                int from = Math.Max(Owner.FirstVisibleIndex, values.FirstBarIndex);
+                int to = Math.Min(Owner.LastVisibleIndex, values.LastBarIndex);
+                int? lastX = null, lastY = null;
+                for (int i = from; i <= to; i++)
+                {
+                    double v = values[i];
+                    if (double.IsNaN(v) || v == -999999)
+                    {
+                        lastX = lastY = null;
+                        continue;
+                    }
+
+                    int x = bottom.CalcXPosIndex(i) - Left;
+                    int y = axis.CalcChartYPosValue(v) - bandTop;
+                    if (lastX.HasValue)
+                        canvas.DrawLine(lastX.Value, lastY.Value, x, y, series.Color, (int)series.PenWeight + 1, series.PenStyle);
+                    lastX = x;
+                    lastY = y;
+                }
+            }
+        }
+
+        private double FirstSeriesValue(int index)
+        {
+            var values = _series.Count > 0 ? _series[0].ValuesList?[0] : null;
+            if (values == null || index < values.FirstBarIndex || index > values.LastBarIndex)
+                return double.NaN;
+            return values[index];
+        }
+    }
+
+    /// <summary>
+    /// One drawn series of an indicator: its look and its values.
+    /// </summary>
+    public class ChartSeriesItem
+    {
+        private readonly IndicatorObject _source;
+
+        public ChartSeriesItem(IndicatorObject source)
+        {
+            _source = source;
+            Refresh();
+        }
+
+        public ChartValuesList ValuesList { get; private set; }
+
+        public string DisplayName => _source.Name;
+
+        public bool Visible => _source.Visible;
+
+        public bool TitleVisible => _source.ShowValue;
+
+        public bool ShowLastIndicator => _source.ShowValue;
+
+        public ChartColor Color => _source.Color;
+
+        public PenStyle PenStyle => _source.PenStyle;
+
+        public IndicatorPenWeight PenWeight => _source.PenWeight;
+
+        public CandleWidth CandleWidth { get; set; }
+
+        public double this[int securityIndex, int barIndex] => ValuesList[securityIndex, barIndex];
+
+        internal void Refresh()
+        {
+            ValuesList = _source.Values;
+        }
+    }
+}

@@ -1,0 +1,174 @@
+using System;
+using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.Data;
+
+namespace CybeVio.ChartControl
+{
+    /// <summary>
+    /// The chart's bottom (time) axis. On a CandleDate axis the values are bar indexes; on a Ticks
+    /// axis they are the bars' dates (OLE automation dates), stepped bar by bar through the date
+    /// values so that gaps between sessions take no room. Either way each bar takes one slot of
+    /// equal width across the plot area.
+    /// </summary>
+    public class DateChartAxis : ChartAxis
+    {
+        public DateChartAxis(ChartModel owner)
+            : base(owner, false)
+        {
+            AxisType = ChartAxisType.Custom;
+        }
+
+        public override string ObjectTypeName => "Date Axis";
+
+        public DTAxisType DTAxisType { get; set; } = DTAxisType.CandleDate;
+
+        /// <summary>
+        /// The date values of the main security (read on Ticks axes).
+        /// </summary>
+        public ChartDateValues DateValues => Values as ChartDateValues;
+
+        private ChartRectangle PlotBounds => Owner.ChartBands.Count > 0 ? Owner.ChartBands[0].ChartBounds : Owner.ChartBounds;
+
+        /// <summary>
+        /// The axis range as a count of bar slots.
+        /// </summary>
+        private double Slots => Math.Max(1, ValueToSlot(AxisMaxValue) - ValueToSlot(AxisMinValue) + 1);
+
+        private double SlotWidth => PlotBounds.Width / Slots;
+
+        /// <summary>
+        /// The x of the centre of the bar slot holding the value.
+        /// </summary>
+        public int CalcXPosValue(double value)
+        {
+            var bounds = PlotBounds;
+            return (int)Math.Round(bounds.Left + ((ValueToSlot(value) - ValueToSlot(AxisMinValue) + 0.5) * SlotWidth));
+        }
+
+        /// <summary>
+        /// The x of the centre of a bar given by its index.
+        /// </summary>
+        public int CalcXPosIndex(int index)
+        {
+            return CalcXPosValue(DTAxisType == DTAxisType.Ticks ? IndexToDate(index) : index);
+        }
+
+        /// <summary>
+        /// The axis value (index or date) at an x.
+        /// </summary>
+        public double CalcXPosPoint(int x)
+        {
+            double slot = ValueToSlot(AxisMinValue) + Math.Floor((x - PlotBounds.Left) / SlotWidth);
+            return DTAxisType == DTAxisType.Ticks ? IndexToDate((int)slot) : slot;
+        }
+
+        /// <summary>
+        /// The index of the bar at an x (it may lie outside the data).
+        /// </summary>
+        public int CalcIndexByPos(int x)
+        {
+            return (int)(ValueToSlot(AxisMinValue) + Math.Floor((x - PlotBounds.Left) / SlotWidth));
+        }
+
+        /// <summary>
+        /// The value the given number of bars after (or, negative, before) a value.
+        /// </summary>
+        public double CalcDateFromPeriods(double value, int periods)
+        {
+            if (DTAxisType != DTAxisType.Ticks)
+                return value + periods;
+
+            return IndexToDate((int)ValueToSlot(value) + periods);
+        }
+
+        /// <summary>
+        /// The number of bars from min to max.
+        /// </summary>
+        public int GetPeriodsInRange(double min, double max)
+        {
+            return (int)Math.Round(ValueToSlot(max) - ValueToSlot(min));
+        }
+
+        /// <summary>
+        /// The label of a value: the bar's date and time on Ticks axes, the bar's date otherwise.
+        /// </summary>
+        public string GetAxisLabel(double value)
+        {
+            double date = DTAxisType == DTAxisType.Ticks ? value : IndexToDate((int)Math.Round(value));
+            if (date <= 0)
+                return string.Empty;
+
+            var dateTime = DateTime.FromOADate(date);
+            return Owner.IsIntraday ? dateTime.ToString("MM/dd HH:mm") : dateTime.ToString("MM/dd/yyyy");
+        }
+
+        /// <summary>
+        /// Draws the vertical grid lines of the band at the labelled bars.
+        /// </summary>
+        public void DrawInChartBand(ChartBand band)
+        {
+            var canvas = Owner.Canvas;
+            if (canvas == null || !Owner.Profile.GridLinesVisibility.HasFlag(GridLinesVisibility.Vertical))
+                return;
+
+            var bounds = band.ChartBounds;
+            int step = Math.Max(1, (int)Math.Ceiling(Slots / Math.Max(1, bounds.Width / 80.0)));
+            for (double v = Math.Ceiling(ValueToSlot(AxisMinValue) / step) * step; v <= ValueToSlot(AxisMaxValue); v += step)
+            {
+                int x = CalcXPosValue(DTAxisType == DTAxisType.Ticks ? IndexToDate((int)v) : v);
+                canvas.DrawLine(x, bounds.Top, x, bounds.Bottom, ChartColor.ChartMinorGridLines, 1, PenStyle.Dot);
+            }
+        }
+
+        /// <summary>
+        /// A value as a (fractional) bar index.
+        /// </summary>
+        private double ValueToSlot(double value)
+        {
+            if (DTAxisType != DTAxisType.Ticks)
+                return value;
+
+            var dates = DateValues;
+            if (dates == null || dates.Count == 0)
+                return 0;
+
+            int last = dates.LastBarIndex;
+            if (value <= dates[0])
+                return 0 - ((dates[0] - value) / Math.Max(BarDuration(), double.Epsilon));
+            if (value >= dates[last])
+                return last + ((value - dates[last]) / Math.Max(BarDuration(), double.Epsilon));
+
+            return dates.IndexOf(value, true);
+        }
+
+        /// <summary>
+        /// The date of a bar index; before the first and after the last bar the dates go on by the
+        /// bars' usual spacing.
+        /// </summary>
+        private double IndexToDate(int index)
+        {
+            var dates = DateValues;
+            if (dates == null || dates.Count == 0)
+                return index;
+
+            if (index < 0)
+                return dates[0] + (index * BarDuration());
+            if (index > dates.LastBarIndex)
+                return dates[dates.LastBarIndex] + ((index - dates.LastBarIndex) * BarDuration());
+
+            return dates[index];
+        }
+
+        /// <summary>
+        /// The spacing of the last two bars (one day with fewer than two bars).
+        /// </summary>
+        private double BarDuration()
+        {
+            var dates = DateValues;
+            if (dates == null || dates.Count < 2)
+                return 1;
+
+            return dates[dates.LastBarIndex] - dates[dates.LastBarIndex - 1];
+        }
+    }
+}
