@@ -207,14 +207,14 @@ namespace CybeVio.Attribute
     /// <summary>
     /// A colour held as its ARGB value.
     /// </summary>
-    public class ColorAttribute : SecurityValueAttribute<int>
+    public class ColorAttribute : SecurityValueAttribute<uint>
     {
-        public ColorAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID, int defaultValue)
+        public ColorAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID, uint defaultValue)
             : base(owner, parent, name, id, helpID, defaultValue)
         {
         }
 
-        protected override bool TryParse(string text, out int value) => int.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
+        protected override bool TryParse(string text, out uint value) => uint.TryParse(text, NumberStyles.Integer, CultureInfo.InvariantCulture, out value);
     }
 
     public class FontFamilyAttribute : SecurityValueAttribute<string>

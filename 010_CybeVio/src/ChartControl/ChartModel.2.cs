@@ -544,7 +544,7 @@ namespace CybeVio.ChartControl
             }
 
             // A current time equal to the default value means no session time has arrived yet.
-            if (Control.SessionTimeData.CurrentTime == SessionTimeData.Default.CurrentTime)
+            if (Control.SessionTimeData.CurrentTime == Sessions.SessionTimeData.Default.CurrentTime)
             {
                 return null;
             }

@@ -23,7 +23,7 @@ namespace CybeVio.ChartControl
         private bool _adjustChartAfterManipulations;
 
         private List<ChartTrade> _trades = new List<ChartTrade>();
-        private (ChartTrade tr, double price)? _tradeWithTempPrice;
+        private (ChartTrade tr, double tmpPrice)? _tradeWithTempPrice;
         private bool _preventTradesDrawing;
         private readonly ChartTakenAreas _rectangles = new ChartTakenAreas();
 

@@ -56,6 +56,7 @@ namespace CybeVio.ChartControl
         public ChartProfile()
         {
             AllAttributes = CreateAttributes(_attributes);
+            ShowHighLowVisiblePrices = new BoolAttribute(_attributes, null, "Show High Low Visible Prices", "ShowHighLowVisiblePrices", 0, true);
             foreach (var item in _attributes)
                 item.Changed += OnAttributeChanged;
         }
@@ -101,7 +102,10 @@ namespace CybeVio.ChartControl
 
         public bool ShowBandAndTitleBorders { get; set; } = true;
 
-        public bool ShowHighLowVisiblePrices { get; set; } = true;
+        /// <summary>
+        /// Marks the highest and lowest visible prices on the chart.
+        /// </summary>
+        public BoolAttribute ShowHighLowVisiblePrices { get; }
 
         public bool ShowOrders { get; set; } = true;
 
@@ -177,21 +181,21 @@ namespace CybeVio.ChartControl
             group = all.CurrentPriceGrouping;
             all.CurrentPriceShowIndicator = new BoolAttribute(a, group, "Current Price Show Indicator", "CurrentPriceShowIndicator", 0, true);
             all.CurrentPriceShowLine = new BoolAttribute(a, group, "Current Price Show Line", "CurrentPriceShowLine", 0, true);
-            all.CurrentPriceColor = new ColorAttribute(a, group, "Current Price Color", "CurrentPriceColor", 0, Color.RoyalBlue.ToArgb());
+            all.CurrentPriceColor = new ColorAttribute(a, group, "Current Price Color", "CurrentPriceColor", 0, (uint)Color.RoyalBlue.ToArgb());
             all.CurrentPriceLineWeight = new PickEnumAttribute<IndicatorPenWeight>(a, group, "Current Price Line Weight", "CurrentPriceLineWeight", 0, default);
             all.CurrentPriceLineStyle = new PickEnumAttribute<PenStyle>(a, group, "Current Price Line Style", "CurrentPriceLineStyle", 0, default);
             all.BidPriceGrouping = new GroupingAttribute(a, null, "Bid Price Grouping", "BidPriceGrouping", 0);
             group = all.BidPriceGrouping;
             all.BidPriceShowIndicator = new BoolAttribute(a, group, "Bid Price Show Indicator", "BidPriceShowIndicator", 0, false);
             all.BidPriceShowLine = new BoolAttribute(a, group, "Bid Price Show Line", "BidPriceShowLine", 0, false);
-            all.BidPriceColor = new ColorAttribute(a, group, "Bid Price Color", "BidPriceColor", 0, Color.Red.ToArgb());
+            all.BidPriceColor = new ColorAttribute(a, group, "Bid Price Color", "BidPriceColor", 0, (uint)Color.Red.ToArgb());
             all.BidPriceLineWeight = new PickEnumAttribute<IndicatorPenWeight>(a, group, "Bid Price Line Weight", "BidPriceLineWeight", 0, default);
             all.BidPriceLineStyle = new PickEnumAttribute<PenStyle>(a, group, "Bid Price Line Style", "BidPriceLineStyle", 0, default);
             all.AskPriceGrouping = new GroupingAttribute(a, null, "Ask Price Grouping", "AskPriceGrouping", 0);
             group = all.AskPriceGrouping;
             all.AskPriceShowIndicator = new BoolAttribute(a, group, "Ask Price Show Indicator", "AskPriceShowIndicator", 0, false);
             all.AskPriceShowLine = new BoolAttribute(a, group, "Ask Price Show Line", "AskPriceShowLine", 0, false);
-            all.AskPriceColor = new ColorAttribute(a, group, "Ask Price Color", "AskPriceColor", 0, Color.Green.ToArgb());
+            all.AskPriceColor = new ColorAttribute(a, group, "Ask Price Color", "AskPriceColor", 0, (uint)Color.Green.ToArgb());
             all.AskPriceLineWeight = new PickEnumAttribute<IndicatorPenWeight>(a, group, "Ask Price Line Weight", "AskPriceLineWeight", 0, default);
             all.AskPriceLineStyle = new PickEnumAttribute<PenStyle>(a, group, "Ask Price Line Style", "AskPriceLineStyle", 0, default);
             all.SwitchToOhclOnZoomOut = new BoolAttribute(a, group, "Switch To Ohcl On Zoom Out", "SwitchToOhclOnZoomOut", 0, false);
@@ -204,25 +208,25 @@ namespace CybeVio.ChartControl
             all.PreviousDayGrouping = new GroupingAttribute(a, null, "Previous Day Grouping", "PreviousDayGrouping", 0);
             group = all.PreviousDayGrouping;
             all.PreviousDayHighLineWeight = new PickEnumAttribute<IndicatorPenWeight>(a, group, "Previous Day High Line Weight", "PreviousDayHighLineWeight", 0, default);
-            all.PreviousDayHighLineColor = new ColorAttribute(a, group, "Previous Day High Line Color", "PreviousDayHighLineColor", 0, Color.SeaGreen.ToArgb());
+            all.PreviousDayHighLineColor = new ColorAttribute(a, group, "Previous Day High Line Color", "PreviousDayHighLineColor", 0, (uint)Color.SeaGreen.ToArgb());
             all.PreviousDayHighLineStyle = new PickEnumAttribute<PenStyle>(a, group, "Previous Day High Line Style", "PreviousDayHighLineStyle", 0, default);
             all.PreviousDayLowLineWeight = new PickEnumAttribute<IndicatorPenWeight>(a, group, "Previous Day Low Line Weight", "PreviousDayLowLineWeight", 0, default);
             all.PreviousDayLowLineStyle = new PickEnumAttribute<PenStyle>(a, group, "Previous Day Low Line Style", "PreviousDayLowLineStyle", 0, default);
-            all.PreviousDayLowLineColor = new ColorAttribute(a, group, "Previous Day Low Line Color", "PreviousDayLowLineColor", 0, Color.IndianRed.ToArgb());
+            all.PreviousDayLowLineColor = new ColorAttribute(a, group, "Previous Day Low Line Color", "PreviousDayLowLineColor", 0, (uint)Color.IndianRed.ToArgb());
             all.TodayDayGrouping = new GroupingAttribute(a, null, "Today Day Grouping", "TodayDayGrouping", 0);
             group = all.TodayDayGrouping;
             all.TodayPreMarketHighLineWeight = new PickEnumAttribute<IndicatorPenWeight>(a, group, "Today Pre Market High Line Weight", "TodayPreMarketHighLineWeight", 0, default);
             all.TodayPreMarketHighLineStyle = new PickEnumAttribute<PenStyle>(a, group, "Today Pre Market High Line Style", "TodayPreMarketHighLineStyle", 0, default);
-            all.TodayPreMarketHighLineColor = new ColorAttribute(a, group, "Today Pre Market High Line Color", "TodayPreMarketHighLineColor", 0, Color.SeaGreen.ToArgb());
+            all.TodayPreMarketHighLineColor = new ColorAttribute(a, group, "Today Pre Market High Line Color", "TodayPreMarketHighLineColor", 0, (uint)Color.SeaGreen.ToArgb());
             all.TodayPreMarketLowLineWeight = new PickEnumAttribute<IndicatorPenWeight>(a, group, "Today Pre Market Low Line Weight", "TodayPreMarketLowLineWeight", 0, default);
             all.TodayPreMarketLowLineStyle = new PickEnumAttribute<PenStyle>(a, group, "Today Pre Market Low Line Style", "TodayPreMarketLowLineStyle", 0, default);
-            all.TodayPreMarketLowLineColor = new ColorAttribute(a, group, "Today Pre Market Low Line Color", "TodayPreMarketLowLineColor", 0, Color.IndianRed.ToArgb());
+            all.TodayPreMarketLowLineColor = new ColorAttribute(a, group, "Today Pre Market Low Line Color", "TodayPreMarketLowLineColor", 0, (uint)Color.IndianRed.ToArgb());
             all.DateSeparationGrouping = new GroupingAttribute(a, null, "Date Separation Grouping", "DateSeparationGrouping", 0);
             group = all.DateSeparationGrouping;
             all.ShowDateSeparationForOpen = new BoolAttribute(a, group, "Show Date Separation For Open", "ShowDateSeparationForOpen", 0, false);
             all.ShowDateSeparationForClose = new BoolAttribute(a, group, "Show Date Separation For Close", "ShowDateSeparationForClose", 0, false);
             all.ShowDateSeparationForDay = new BoolAttribute(a, group, "Show Date Separation For Day", "ShowDateSeparationForDay", 0, true);
-            all.DateSeparationColor = new ColorAttribute(a, group, "Date Separation Color", "DateSeparationColor", 0, Color.Gray.ToArgb());
+            all.DateSeparationColor = new ColorAttribute(a, group, "Date Separation Color", "DateSeparationColor", 0, (uint)Color.Gray.ToArgb());
             all.LockVerticalAutoZoom = new BoolAttribute(a, group, "Lock Vertical Auto Zoom", "LockVerticalAutoZoom", 0, false);
             all.PriceBandVerticalScaling = new PickEnumAttribute<PriceBandVerticalScalingBehavior>(a, group, "Price Band Vertical Scaling", "PriceBandVerticalScaling", 0, default);
             all.LogoGrouping = new GroupingAttribute(a, null, "Logo Grouping", "LogoGrouping", 0);

@@ -130,6 +130,15 @@ namespace CybeVio.ChartControl.ChartRenderer
             Y += dy;
         }
 
+        /// <summary>
+        /// Moves the rectangle to the other one's position, keeping its own size.
+        /// </summary>
+        public void MoveTo(ChartRectangle other)
+        {
+            X = other.X;
+            Y = other.Y;
+        }
+
         public static implicit operator ChartRectangleF(ChartRectangle rect) => new ChartRectangleF(rect.X, rect.Y, rect.Width, rect.Height);
 
         public bool Equals(ChartRectangle other) => X == other.X && Y == other.Y && Width == other.Width && Height == other.Height;
