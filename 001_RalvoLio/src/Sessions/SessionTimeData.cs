@@ -34,5 +34,10 @@ namespace Sessions
         public SessionType CurrentSession { get; set; }
         public SessionType NextSession { get; set; }
         public DateTime NextSessionTime { get; set; }
+
+        /// <summary>
+        /// How long until the next session starts, counted from <see cref="CurrentTime"/>.
+        /// </summary>
+        public TimeSpan TimeToNextSession => NextSessionTime - CurrentTime;
     }
 }

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using caltaVan.PropertyGridUtilities.Attributes;
 
 namespace caltaVan.UI.Sounds;
 
