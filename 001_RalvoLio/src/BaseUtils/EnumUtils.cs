@@ -84,6 +84,23 @@ namespace BaseUtils
         }
 
         /// <summary>
+        /// The member's attribute of type T, or null when it has none (or the value names no member).
+        /// </summary>
+        public static T GetAttribute<T>(this Enum value) where T : Attribute
+        {
+            FieldInfo field = value?.GetType().GetField(value.ToString());
+            return field?.GetCustomAttribute<T>();
+        }
+
+        /// <summary>
+        /// True when the member carries an attribute of type T.
+        /// </summary>
+        public static bool DoesAttributeExist<T>(this Enum value) where T : Attribute
+        {
+            return value.GetAttribute<T>() != null;
+        }
+
+        /// <summary>
         /// The member's name (its number when it names none).
         /// </summary>
         public static string AsString(this Enum value)

@@ -1,7 +1,8 @@
 namespace caltaVan.UI.Sounds
 {
     /// <summary>
-    /// Sound cues; SessionManager plays MarketOpen and MarketClose on session changes.
+    /// Sound cues; SessionManager plays MarketOpen and MarketClose on session changes. The
+    /// player names the alarm cues WatchlistHighAlarm and WatchlistLowAlarm.
     /// </summary>
     public enum SoundEvent
     {
@@ -11,6 +12,9 @@ namespace caltaVan.UI.Sounds
         Reject,
         PartialFill,
         MarketOpen,
-        MarketClose
+        MarketClose,
+        RiskAlert,
+        WatchlistHighAlarm = HiAlarm,
+        WatchlistLowAlarm = LoAlarm
     }
 }

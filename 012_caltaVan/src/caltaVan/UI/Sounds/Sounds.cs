@@ -41,6 +41,9 @@ public class FileNameAttribute : Attribute
     {
         return _fileName;
     }
+
+    /// <summary>The file name, as the stock sound lookup reads it.</summary>
+    public static implicit operator string(FileNameAttribute attribute) => attribute?._fileName;
 }
 
 public class SoundPackAttribute : Attribute { }
