@@ -160,40 +160,12 @@ namespace RalvoLio.DataClient.SessionManager
         /// </summary>
         private SessionTimeData GenerateSessionTimeData()
         {
-            var sessionTimeData = new SessionTimeData();
             if (!_sessionInfo.HasValue || _sessionInfo.Value.ForDate != _currentTime.Date)
             {
                 _sessionInfo = new SessionsForDate(_currentTime.Date, Calculator!);
             }
 
-            var session = _sessionInfo.Value;
-            sessionTimeData.Connected = true;
-            sessionTimeData.CurrentTime = _currentTime;
-            if (_currentTime >= session.PostMarketClose || _currentTime < session.PreMarketOpen)
-            {
-                sessionTimeData.CurrentSession = SessionType.PostSessionEnded;
-                sessionTimeData.NextSession = SessionType.PreSession;
-                sessionTimeData.NextSessionTime = _currentTime < session.PreMarketOpen ? session.PreMarketOpen : session.NextPreMarketAfterPostSession;
-            }
-            else if (_currentTime < session.MarketOpen)
-            {
-                sessionTimeData.CurrentSession = SessionType.PreSession;
-                sessionTimeData.NextSession = SessionType.SessionStart;
-                sessionTimeData.NextSessionTime = session.MarketOpen;
-            }
-            else if (_currentTime < session.MarketClose)
-            {
-                sessionTimeData.CurrentSession = SessionType.SessionStart;
-                sessionTimeData.NextSession = SessionType.PostSessionStart;
-                sessionTimeData.NextSessionTime = session.PostMarketOpen;
-            }
-            else if (_currentTime < session.PostMarketClose)
-            {
-                sessionTimeData.CurrentSession = SessionType.PostSessionStart;
-                sessionTimeData.NextSession = SessionType.PostSessionEnded;
-                sessionTimeData.NextSessionTime = session.PostMarketClose;
-            }
-            return sessionTimeData;
+            return _sessionInfo.Value.SessionTimeAt(_currentTime);
         }
     }
 }

@@ -10,6 +10,8 @@ using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.Ticket;
+using caltaVan.UI.Sounds;
+using caltaVan.UI.AppDiagnostics;
 
 namespace caltaVan.Extensions
 {
@@ -64,7 +66,9 @@ namespace caltaVan.Extensions
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()
-                .ConfigureMarketWatch();
+                .ConfigureMarketWatch()
+                .ConfigureSounds()
+                .ConfigureAppDiagnostics();
         }
     }
 }

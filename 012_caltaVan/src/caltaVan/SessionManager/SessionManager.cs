@@ -102,7 +102,7 @@ namespace caltaVan.SessionManager
             // The first tick sets _isConnected, so it has a value here.
             if (_isConnected.Value)
             {
-                var serverTime = DataManager.DataManager.Subscriptions.ServerTime;
+                var serverTime = RalvoLio.DataClient.Subscriptions.BaseSubscriptionManager.ServerTime;
                 if (serverTime != DateTime.MinValue)
                 {
                     // Truncated to whole seconds, e.g. 09:30:00.750 becomes 09:30:00, so updates
@@ -150,46 +150,12 @@ namespace caltaVan.SessionManager
         /// </summary>
         private SessionTimeData GenerateSessionTimeData()
         {
-            SessionTimeData sessionTimeData = new SessionTimeData(); ;
             if (!_sessionInfo.HasValue || _sessionInfo.Value.ForDate != _currentTime.Date)
             {
                 _sessionInfo = GetSessionsForDate(_currentTime.Date);
             }
 
-            var session = _sessionInfo.Value;
-
-            sessionTimeData.Connected = true;
-            sessionTimeData.CurrentTime = _currentTime;
-            // Times before pre-open or from post-close on count as after hours; the next
-            // pre-session is today's pre-open or the next one after the post session.
-            if (_currentTime >= session.PostMarketClose || _currentTime < session.PreMarketOpen)
-            {
-                sessionTimeData.CurrentSession = SessionType.PostSessionEnded;
-                sessionTimeData.NextSession = SessionType.PreSession;
-
-                sessionTimeData.NextSessionTime = _currentTime < session.PreMarketOpen ? session.PreMarketOpen : session.NextPreMarketAfterPostSession;
-            }
-            else if (_currentTime < session.MarketOpen)
-            {
-                sessionTimeData.CurrentSession = SessionType.PreSession;
-                sessionTimeData.NextSession = SessionType.SessionStart;
-                sessionTimeData.NextSessionTime = session.MarketOpen;
-            }
-            else if (_currentTime < session.MarketClose)
-            {
-                sessionTimeData.CurrentSession = SessionType.SessionStart;
-                sessionTimeData.NextSession = SessionType.PostSessionStart;
-                // During regular hours the next time shown is PostMarketOpen, not MarketClose.
-                sessionTimeData.NextSessionTime = session.PostMarketOpen;
-            }
-            else if (_currentTime < session.PostMarketClose)
-            {
-                sessionTimeData.CurrentSession = SessionType.PostSessionStart;
-                sessionTimeData.NextSession = SessionType.PostSessionEnded;
-                sessionTimeData.NextSessionTime = session.PostMarketClose;
-            }
-
-            return sessionTimeData;
+            return _sessionInfo.Value.SessionTimeAt(_currentTime);
         }
 
         private SessionsForDate GetSessionsForDate(DateTime serverTime) =>

@@ -45,6 +45,48 @@ namespace caltaVan.SessionManager
 
 
         /// <summary>
+        /// The session in force at <paramref name="currentTime"/> (a time of this date) and the next
+        /// one with its start.
+        /// </summary>
+        public SessionTimeData SessionTimeAt(DateTime currentTime)
+        {
+            var session = this;
+            var sessionTimeData = new SessionTimeData();
+            sessionTimeData.Connected = true;
+            sessionTimeData.CurrentTime = currentTime;
+            // Times before pre-open or from post-close on count as after hours; the next
+            // pre-session is today's pre-open or the next one after the post session.
+            if (currentTime >= session.PostMarketClose || currentTime < session.PreMarketOpen)
+            {
+                sessionTimeData.CurrentSession = SessionType.PostSessionEnded;
+                sessionTimeData.NextSession = SessionType.PreSession;
+
+                sessionTimeData.NextSessionTime = currentTime < session.PreMarketOpen ? session.PreMarketOpen : session.NextPreMarketAfterPostSession;
+            }
+            else if (currentTime < session.MarketOpen)
+            {
+                sessionTimeData.CurrentSession = SessionType.PreSession;
+                sessionTimeData.NextSession = SessionType.SessionStart;
+                sessionTimeData.NextSessionTime = session.MarketOpen;
+            }
+            else if (currentTime < session.MarketClose)
+            {
+                sessionTimeData.CurrentSession = SessionType.SessionStart;
+                sessionTimeData.NextSession = SessionType.PostSessionStart;
+                // During regular hours the next time shown is PostMarketOpen, not MarketClose.
+                sessionTimeData.NextSessionTime = session.PostMarketOpen;
+            }
+            else if (currentTime < session.PostMarketClose)
+            {
+                sessionTimeData.CurrentSession = SessionType.PostSessionStart;
+                sessionTimeData.NextSession = SessionType.PostSessionEnded;
+                sessionTimeData.NextSessionTime = session.PostMarketClose;
+            }
+
+            return sessionTimeData;
+        }
+
+        /// <summary>
         /// Multi-line text of every boundary, for logging.
         /// </summary>
         public override string ToString()

@@ -1,0 +1,15 @@
+using Microsoft.Extensions.DependencyInjection;
+
+namespace caltaVan.UI.Sounds;
+
+/// <summary>
+/// Registers the sound player, which plays the order, locate and market sounds of the
+/// notifications and the cues the windows ask for.
+/// </summary>
+public static class SoundsServiceCollectionExtensions
+{
+    public static IServiceCollection ConfigureSounds(this IServiceCollection services)
+    {
+        return services.AddSingleton<ISoundPlayerProvider, SoundPlayerProvider>();
+    }
+}

@@ -1,0 +1,63 @@
+using System.Diagnostics.Metrics;
+using caltaVan.UI.AppDiagnostics;
+using RalvoLio.DataClient.Diagnostics;
+
+namespace DalmeTix.Tests.Shell;
+
+public class AppDiagnosticsCounterTests
+{
+    [Fact]
+    public void TheCollectorAggregatesMeterInstrumentsPerTagSetWhileCollecting()
+    {
+        using var meter = new Meter("DalmeTix.Tests.Diagnostics." + Guid.NewGuid().ToString("N"));
+        var orders = meter.CreateCounter<long>("orders", "{order}");
+        var latency = meter.CreateHistogram<double>("latency", "ms");
+        using var collector = new MeterCounterCollector(new RuntimeCountersListener());
+
+        Assert.Null(collector.TryGetSnapshots());
+        var collecting = collector.StartCollecting();
+
+        orders.Add(2, new KeyValuePair<string, object>("side", "buy"));
+        orders.Add(3, new KeyValuePair<string, object>("side", "buy"));
+        orders.Add(7, new KeyValuePair<string, object>("side", "sell"));
+        latency.Record(10);
+        latency.Record(30);
+
+        var snapshots = collector.TryGetSnapshots().Where(s => s.Source == meter.Name).ToDictionary(s => s.Key);
+        var buys = snapshots[$"{meter.Name}|orders|side=buy"];
+        Assert.Equal(5, buys.Value);
+        Assert.True(buys.IsCumulative);
+        Assert.Equal("Counter", buys.InstrumentType);
+        Assert.Equal(7, snapshots[$"{meter.Name}|orders|side=sell"].Value);
+
+        var histogram = snapshots[$"{meter.Name}|latency"];
+        Assert.True(histogram.IsHistogram);
+        Assert.Equal((2L, 40d, 10d, 30d, 20d), (histogram.Count, histogram.Sum, histogram.Min, histogram.Max, histogram.Value));
+
+        // Once the last collector stops, nothing is collected and the aggregates are gone.
+        collecting.Dispose();
+        orders.Add(1, new KeyValuePair<string, object>("side", "buy"));
+        Assert.Null(collector.TryGetSnapshots());
+    }
+
+    [Fact]
+    public void TheCounterRowShowsARateOfACumulativeCounterFromTwoReadings()
+    {
+        var start = new DateTime(2026, 1, 5, 12, 0, 0, DateTimeKind.Utc);
+        var snapshot = new CounterSnapshot { Key = "m|bytes", InstrumentName = "bytes", InstrumentType = "Counter", Unit = "By", Value = 1024, IsCumulative = true };
+        var row = new CounterRowViewModel(snapshot);
+
+        row.Update(snapshot, start);
+        Assert.Equal("1.00 KB", row.ValueText);
+        Assert.Equal(string.Empty, row.RateText);
+
+        row.Update(snapshot with { Value = 1024 + 3 * 1024 * 1024 }, start.AddSeconds(2));
+        Assert.Equal("1.50 MB", row.RateText);
+        Assert.Equal("bytes", row.SeriesName);
+
+        var histogram = new CounterRowViewModel(new CounterSnapshot { InstrumentName = "latency", Tags = "route=A", IsHistogram = true });
+        histogram.Update(new CounterSnapshot { IsHistogram = true, Count = 0 }, start);
+        Assert.Equal("count=0", histogram.ValueText);
+        Assert.Equal("latency [route=A]", histogram.SeriesName);
+    }
+}

@@ -1,0 +1,50 @@
+using System.Reflection;
+using caltaVan.SessionManager;
+using Sessions;
+
+namespace DalmeTix.Tests.Shell;
+
+public class SessionClockTests
+{
+    // The session managers build the boundaries of a server date with the NYSE calculator.
+    private static SessionsForDate SessionsOf(DateTime date)
+    {
+        var calculator = SessionCalculator.GetCalculator(DefaultMarketSessionsManager.DefaultSessionsManager, "NYSE", "*", Period.Everyday, 1, 0);
+        calculator.SessionsVisible = int.MaxValue;
+        var ctor = typeof(SessionsForDate).GetConstructor(BindingFlags.Instance | BindingFlags.NonPublic,
+            [typeof(DateTime), typeof(ISessionCalculator)])!;
+        return (SessionsForDate)ctor.Invoke([date, calculator]);
+    }
+
+    [Fact]
+    public void TheClockCountsDownToTheNextSessionOfTheDayAndOverTheWeekend()
+    {
+        var tuesday = new DateTime(2026, 3, 10);
+        var sessions = SessionsOf(tuesday);
+
+        var preMarket = sessions.SessionTimeAt(tuesday.AddHours(9));
+        Assert.Equal(SessionType.PreSession, preMarket.CurrentSession);
+        Assert.Equal(SessionType.SessionStart, preMarket.NextSession);
+        Assert.Equal(TimeSpan.FromMinutes(30), preMarket.TimeToNextSession);
+
+        var regular = sessions.SessionTimeAt(tuesday.AddHours(15));
+        Assert.Equal(SessionType.SessionStart, regular.CurrentSession);
+        Assert.Equal(TimeSpan.FromHours(1), regular.TimeToNextSession);
+
+        // Before the pre-open the next session is today's pre-open, after the post close the next
+        // day's.
+        Assert.Equal(TimeSpan.FromHours(1), sessions.SessionTimeAt(tuesday.AddHours(3)).TimeToNextSession);
+        var night = sessions.SessionTimeAt(tuesday.AddHours(21));
+        Assert.Equal(SessionType.PostSessionEnded, night.CurrentSession);
+        Assert.Equal(SessionType.PreSession, night.NextSession);
+        Assert.Equal(TimeSpan.FromHours(7), night.TimeToNextSession);
+
+        // Friday night counts to Monday's pre-open.
+        var friday = new DateTime(2026, 3, 13);
+        var weekend = SessionsOf(friday).SessionTimeAt(friday.AddHours(20.5));
+        Assert.Equal(new TimeSpan(2, 7, 30, 0), weekend.TimeToNextSession);
+
+        // Not connected: no countdown.
+        Assert.Equal(TimeSpan.Zero, SessionTimeData.Default.TimeToNextSession);
+    }
+}
