@@ -63,6 +63,12 @@ namespace caltaVan.Controls
             set => SetValue(UseFixedSizeForContainerProperty, value);
         }
 
+        /// <summary>
+        /// When true the viewer leaves Ctrl+wheel and Ctrl+plus/minus/0 to others (a shared zoom of
+        /// the panels it is docked with).
+        /// </summary>
+        public bool SuppressInput { get; set; }
+
         /// <summary>The view model the zoom is kept in step with (an own one when none is bound).</summary>
         public ZoomViewerViewModel ViewModel => _viewModel;
 
@@ -138,7 +144,7 @@ namespace caltaVan.Controls
         {
             base.OnPreviewMouseWheel(e);
 
-            if (e.Handled || !Keyboard.Modifiers.HasFlag(ModifierKeys.Control) ||
+            if (e.Handled || SuppressInput || !Keyboard.Modifiers.HasFlag(ModifierKeys.Control) ||
                 ShouldPreventZoomFromSource(e.OriginalSource as DependencyObject))
                 return;
 
@@ -151,7 +157,7 @@ namespace caltaVan.Controls
         {
             base.OnPreviewKeyDown(e);
 
-            if (e.Handled || !Keyboard.Modifiers.HasFlag(ModifierKeys.Control) ||
+            if (e.Handled || SuppressInput || !Keyboard.Modifiers.HasFlag(ModifierKeys.Control) ||
                 ShouldPreventZoomFromSource(e.OriginalSource as DependencyObject))
                 return;
 
