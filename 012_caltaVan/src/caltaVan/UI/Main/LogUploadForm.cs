@@ -1,11 +1,7 @@
 using Infragistics.Win.Misc;
 using YGZipLib;
-using caltaVan.Controls.Utilities;
 using caltaVan.Forms;
-using caltaVan.Prefs;
 using caltaVan.SettingsUtilityTools.Implementation;
-using caltaVan.ZPTools;
-using Prefs;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
