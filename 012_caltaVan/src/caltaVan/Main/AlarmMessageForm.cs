@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using caltaVan.Extensions;
 using caltaVan.Forms;
 using Infragistics.Win;
 using System.Drawing;
@@ -27,7 +28,7 @@ namespace caltaVan.Main
 		public AlarmMessageForm()
 		{
             InitializeComponent();
-            DataManager.PlayAlarmSound();
+            DataManager.DataManager.PlayAlarmSound();
             // Each tick swaps the colour, so one full on-off flash takes a second.
             t.Interval = 500;
             t.Tick += new EventHandler(t_Tick);
@@ -66,10 +67,10 @@ namespace caltaVan.Main
         {
             if(Visible)
             {
-                DataManager.PlayAlarmSound();
+                DataManager.DataManager.PlayAlarmSound();
                 // Flashing runs for priority 2 alarms or on any workstation that is not back
                 // office; otherwise only the sound plays.
-                if (Priority == 2 || ! DataManager.IsBackOffice)
+                if (Priority == 2 || ! this.Service<DataManager.DataManager>().IsBackOffice)
                 {
                     btnStopFlickering.Visible = true;
                     // Starting at Maroon means the first tick, 500 ms later, clears it.
