@@ -14,6 +14,7 @@ using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.PositionService;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.RESTApis;
+using RalvoLio.DataClient.Provider;
 using RalvoLio.DataClient.Research;
 using RalvoLio.DataClient.SessionManager;
 using RalvoLio.DataClient.Subscriptions;
@@ -115,6 +116,8 @@ public static class IServiceCollectionExtensions
             .AddLink<IChartDataProvider, ChartDataProvider>()
             .AddSingleton<AccountApiDataService>()
             .AddLink<IAccountApiDataService, AccountApiDataService>()
+            .AddSingleton<AccountDataService>()
+            .AddLink<IAccountDataService, AccountDataService>()
             .AddSingleton<ClientOrderIdProvider>()
             .AddLink<IClientOrderIdProvider, ClientOrderIdProvider>()
             .AddSingleton<MarketDataService>()
@@ -134,6 +137,7 @@ public static class IServiceCollectionExtensions
             .AddLink<IOrderTransactionCommissionEstimatorService, OrderTransactionCommissionEstimatorService>()
             .AddSingleton<SchedulerProvider>()
             .AddLink<ISchedulerProvider, SchedulerProvider>()
+            .AddSingleton<IDayTradingExclusionListProvider, DayTradingExclusionListProvider>()
             .ConfigureDataClientRestServices()
             .ConfigureDataClientSignalR()
             .AddSingleton<FundamentalsRestService>()
