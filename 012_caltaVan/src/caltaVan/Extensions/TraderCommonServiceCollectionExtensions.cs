@@ -15,6 +15,8 @@ using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
 using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
+using caltaVan.UI.Sounds;
+using caltaVan.UI.AppDiagnostics;
 
 namespace caltaVan.Extensions
 {
@@ -80,7 +82,9 @@ namespace caltaVan.Extensions
                 .ConfigureNewTimeInSales()
                 .ConfigurePortfolioWatch()
                 .ConfigureShortLocate()
-                .ConfigureScanner();
+                .ConfigureScanner()
+                .ConfigureSounds()
+                .ConfigureAppDiagnostics();
         }
     }
 }
