@@ -17,7 +17,7 @@ namespace caltaVan.SymbolSearch
 
     public class SymbolSearchForm : BaseForm
     {
-        private readonly DratetroConcurrentQueue<object> MessageQueue = new DratetroConcurrentQueue<object>(nameof(SymbolSearchForm), 500);
+        private readonly EssorConcurrentQueue<object> MessageQueue = new EssorConcurrentQueue<object>(nameof(SymbolSearchForm), 500);
         private string RequestString;
         private long index = 0;
         private Timer SyncTimer = new Timer();
@@ -49,7 +49,7 @@ namespace caltaVan.SymbolSearch
             this.ultgSearchResult.DataSource = this.dtSearchResult;
             // This handler is attached in Load, which runs once per form instance, so hiding and
             // reshowing does not subscribe it again.
-            DataManager.QuotesProtocol.OnProtocolOldSymbolSearchResultsMessage += new QuotesProtocol.Delegate_ProtocolOldSymbolSearchResultsMessage(this.messages_evtSYMBOLSEARCH);
+            DataManager.DataManager.QuotesProtocol.OnProtocolOldSymbolSearchResultsMessage += new QuotesProtocol.Delegate_ProtocolOldSymbolSearchResultsMessage(this.messages_evtSYMBOLSEARCH);
             this.SyncTimer.Tick += new EventHandler(this.SyncTimer_Tick);
             this.SyncTimer.Interval = 100;
         }
@@ -61,7 +61,7 @@ namespace caltaVan.SymbolSearch
                 // The protocol event fires off the UI thread, so results are queued there and
                 // drained here on the UI thread by the WinForms timer; the DataTable bound to the
                 // grid must only be changed on the UI thread.
-                for (object message; this.MessageQueue.TryDequeue(out message); message = null)
+                for (object message = null; this.MessageQueue.TryDequeue(ref message); message = null)
                 {
                     if (message is SymbolSearchResults results)
                     {
@@ -106,7 +106,7 @@ namespace caltaVan.SymbolSearch
                 this.index = 0L;
                 // All three fields are sent upper-cased, and empty fields are sent too; the search
                 // is only sent when at least one field has text.
-                DataManager.QuotesProtocol.Request_SymbolSearch(this.txtDescription.Text.ToUpper(), this.txtSymbol.Text.ToUpper(), this.txtExchange.Text.ToUpper());
+                DataManager.DataManager.QuotesProtocol.Request_SymbolSearch(this.txtDescription.Text.ToUpper(), this.txtSymbol.Text.ToUpper(), this.txtExchange.Text.ToUpper());
                 // The timer is started by the first search and never stopped here, so it keeps
                 // polling while the form is hidden.
                 this.SyncTimer.Start();

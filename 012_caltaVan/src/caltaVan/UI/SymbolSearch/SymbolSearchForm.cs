@@ -13,14 +13,14 @@ using Infragistics.Win.UltraWinGrid;
 using RalvoLio.DataClient.RESTApis.Symbology;
 using RalvoLio.Models.Enums;
 using RalvoLio.Models.MarketData;
-using RalvoLioApp.Utilities;
-using Min.RalvoLio.Models.JsonConverters.Hystrix;
+// using RalvoLioApp.Utilities;
+// using Min.RalvoLio.Models.JsonConverters.Hystrix;
 using caltaVan.DataManager;
 using caltaVan.Extensions;
 using caltaVan.Forms;
 using caltaVan.Core.SymbolHoverPopup;
 using BaseUtils.Collections;
-using RalvoLio.DataClient.RESTApis.Admin;
+// using RalvoLio.DataClient.RESTApis.Admin;
 using caltaVan.UI.Enums;
 
 namespace caltaVan.UI.SymbolSearch
@@ -90,7 +90,7 @@ namespace caltaVan.UI.SymbolSearch
             // empty string after Trim.
             if (e.KeyCode == Keys.Enter && !string.IsNullOrEmpty(txtDescription.Text))
             {
-                List<Symbol> symbol = await _searchClient.Search(txtDescription.Text.Trim());
+                List<Symbol> symbol = await _searchClient.Search(txtDescription.Text.Trim(), 1, 20);
 
                 // Clearing happens after the await, so the old results stay visible until the
                 // reply arrives.
