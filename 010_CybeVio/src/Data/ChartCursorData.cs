@@ -61,7 +61,7 @@ namespace CybeVio.Data
             int dateIndex;
             // On a linear date axis x is snapped back through the date value, while other axis
             // types are snapped through the bar index.
-            if (bottomAxis.DTAxisType == CybeVio.ChartControl.DateChartAxis.DateChartAxisType.DateLinear)
+            if (bottomAxis.DTAxisType == DTAxisType.Ticks)
             {
                 x = bottomAxis.CalcXPosValue(xDateValue);
                 dateIndex = securityIndicator.ValuesSet.DateValues!.IndexOf(xDateValue, true);
@@ -182,7 +182,7 @@ namespace CybeVio.Data
             if (!Show) return false;
 
             // not in chart mode -> cursor has to be removed
-            if (this._model.CurrentMode != ChartMode.Chart)
+            if (this._model.CurrentMode != ChartUserMode.Normal)
                 return this.Show = false;
 
             if (!this._model.MouseWithinBounds)
