@@ -38,7 +38,7 @@ public class SymbolLogoTests : IDisposable
     private SymbolLogoService NewService(out FileLogoCacheService files)
     {
         files = new FileLogoCacheService(new TempEnvironment(_userFiles));
-        return new SymbolLogoService(_logosApi, files, Options.Create(new SymbolLogoCacheOptions()));
+        return new SymbolLogoService(_logosApi, files, Microsoft.Extensions.Options.Options.Create(new SymbolLogoCacheOptions()));
     }
 
     [Fact]
