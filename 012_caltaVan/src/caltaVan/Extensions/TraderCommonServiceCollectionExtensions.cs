@@ -9,10 +9,15 @@ using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.Connection;
+using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
+using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
+using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
+using caltaVan.UI.Sounds;
+using caltaVan.UI.AppDiagnostics;
 
 namespace caltaVan.Extensions
 {
@@ -51,6 +56,11 @@ namespace caltaVan.Extensions
                 .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>()
                 .AddSingleton<RalvoLio.DataClient.Infrastructure.IUIThreadScheduler>(provider => new ViewDispatcherRxScheduler(provider.GetRequiredService<Dispatcher>()));
 
+            // Each window's scope holds the binder its settings node is bound into
+            // (ComponentSettingsScope.Bind); the window's view models ask for that node.
+            services.AddScoped<ComponentSettingsBinder>()
+                .AddScoped<IComponentSettings>(provider => provider.GetRequiredService<ComponentSettingsBinder>().Node);
+
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
             // Linking windows by group, symbol titles, symbol search and its recent list, the
@@ -74,6 +84,11 @@ namespace caltaVan.Extensions
                 .ConfigureMarketWatch()
                 .ConfigureNewOrderTicket()
                 .ConfigureNewTimeInSales()
+                .ConfigurePortfolioWatch()
+                .ConfigureShortLocate()
+                .ConfigureScanner()
+                .ConfigureSounds()
+                .ConfigureAppDiagnostics()
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection();
         }
