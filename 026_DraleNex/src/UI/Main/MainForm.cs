@@ -1,5 +1,9 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
+using caltaVan.UI.Connection;
 using caltaVan.UI.Main;
 using caltaVan.UI.SplashScreen;
 
@@ -7,7 +11,7 @@ namespace DraleNex.UI.Main
 {
     /// <summary>
     /// The program's main window. The splash screen it is given stays up until the window is first
-    /// shown.
+    /// shown; then the login window comes up.
     /// </summary>
     public class MainForm : BaseMain
     {
@@ -22,5 +26,11 @@ namespace DraleNex.UI.Main
         }
 
         protected override Size DefaultSize => new(1280, 800);
+
+        protected override void OnShown(EventArgs e)
+        {
+            base.OnShown(e);
+            ServicesProvider.Services?.GetService<ConnectionWindowHost>()?.Show(null);
+        }
     }
 }
