@@ -17,6 +17,7 @@ using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
+using caltaVan.UI.NewsFeed.Extensions;
 
 namespace caltaVan.Extensions
 {
@@ -88,7 +89,8 @@ namespace caltaVan.Extensions
                 .ConfigureScanner()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
-                .ConfigureSymbolLogoCache();
+                .ConfigureSymbolLogoCache()
+                .AddNewsFeedServices();
         }
     }
 }
