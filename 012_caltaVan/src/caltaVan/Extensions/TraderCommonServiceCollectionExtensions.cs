@@ -18,6 +18,7 @@ using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
+using caltaVan.UI.NewsFeed.Extensions;
 
 namespace caltaVan.Extensions
 {
@@ -90,7 +91,8 @@ namespace caltaVan.Extensions
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
                 .ConfigureSymbolLogoCache()
-                .ConfigureConnection();
+                .ConfigureConnection()
+                .AddNewsFeedServices();
         }
     }
 }
