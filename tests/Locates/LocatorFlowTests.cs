@@ -40,7 +40,7 @@ public class LocatorFlowTests
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
         {
             "/api/accounts/locates/getall/ACC1" => (200, LocateList),
-            "/api/accounts/easyToBorrow/ACC1" => (200, "[]"),
+            "/api/accounts/easyToBorrow/ACC1" => (200, """["AAPL"]"""),
             _ => (200, "\"ok\""),
         });
         var (portfolio, locator) = Start(server);
@@ -49,8 +49,10 @@ public class LocatorFlowTests
 
         var listRequest = server.Requests.Take(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
         Assert.Equal(("GET", "/api/accounts/locates/getall/ACC1", "Bearer jwt-9"), (listRequest.Method, listRequest.PathAndQuery, listRequest.Authorization));
-        await WaitUntil(() => locator.PendingLocates.Count == 1 && locator.LocateInventory.Count == 1);
-        // Only the chosen account's locate is kept; the inventory row carries its credit figures.
+        await WaitUntil(() => locator.PendingLocates.Count == 1 && locator.LocateInventory.Count == 1 && locator.EasyToBorrow.Count == 1);
+        // Only the chosen account's locate is kept; the inventory row carries its credit figures;
+        // the service's easy-to-borrow list is kept.
+        Assert.Equal("AAPL", locator.EasyToBorrow.Items.Single().Instrument);
         var pending = locator.PendingLocates.Items.Single();
         Assert.Equal((55L, "GME", 300), (pending.ShortListId, pending.Symbol, pending.AbsShares));
         Assert.Equal(global::RalvoLio.Models.Locates.Enums.LocateViewType.CONFIRM, pending.Action.ViewType);

@@ -187,12 +187,13 @@ public class LocatorDataService : ILocateDataProvider, ILocatorRequestProvider, 
     }
 
     /// <summary>
-    /// LocateRated messages mark the symbol as easy to borrow, and this happens before the account
-    /// filter is applied. All other messages are dropped unless they belong to the current account.
+    /// LocateRated messages, and the SELECT_ALL entries of the account service's easy-to-borrow
+    /// list, mark the symbol as easy to borrow, and this happens before the account filter is
+    /// applied. All other messages are dropped unless they belong to the current account.
     /// </summary>
     private void OnReceivedLocate(ShortLocateProxy slp)
     {
-        if (slp.LocateStatus is FixOrderStatus.LocateRated)
+        if (slp.LocateStatus is FixOrderStatus.LocateRated or FixOrderStatus.SELECT_ALL)
         {
             _etbCache.AddOrUpdate(new LocateInstrument(slp.Symbol));
             return;
