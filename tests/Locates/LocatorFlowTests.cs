@@ -78,7 +78,7 @@ public class LocatorFlowTests
 
     // The data client as the program registers it, pointed at the test's server, with an account
     // list of the test's own holding ACC1 (internal id 7).
-    private static (PortfolioManager, ILocatorRequestProvider) Start(LocalHttpServer server)
+    private static (PortfolioManager, ILocatorRequestProvider) Start(LocalHttpServer server, bool locatesRequired = false)
     {
         DataClient.OrderPlacementTests.SetSetting("AccountsUrl", server.Url);
         var services = new ServiceCollection()
@@ -90,7 +90,7 @@ public class LocatorFlowTests
         var portfolio = services.GetRequiredService<PortfolioManager>();
         var locator = services.GetRequiredService<ILocatorRequestProvider>();
         Assert.Same(locator, services.GetRequiredService<ILocateDataProvider>());
-        portfolio.ProcessAccount(new global::RalvoLio.Models.Accounts.Account { AccountId = "ACC1", LegacyAccountId = 7 });
+        portfolio.ProcessAccount(new global::RalvoLio.Models.Accounts.Account { AccountId = "ACC1", LegacyAccountId = 7, CheckShortList = locatesRequired });
         return (portfolio, locator);
     }
 
@@ -103,35 +103,27 @@ public class LocatorFlowTests
             "/api/accounts/locates/getall/ACC1" => (200, """{"LocatesShortList":[],"LocatesAvailability":[]}"""),
             _ => (200, "[]"),
         });
-        var (portfolio, locator) = Start(server);
-        // Locates are required of every account (the switch the program reads), so symbols are
-        // hard to borrow until the server says otherwise.
-        DataClient.OrderPlacementTests.SetSetting("Locates.ByPassAccountCheck", "true");
-        try
+        // The account must locate before it sells short, so symbols are hard to borrow until the
+        // server says otherwise.
+        var (portfolio, locator) = Start(server, locatesRequired: true);
+        portfolio.ChangeCurrentAccount("ACC1");
+        locator.AddToWatchList("GME", 200);
+        Assert.Equal(200, locator.LocateWatchList.Items.Single().Locate.Value);
+
+        await WaitUntil(() => locator.LocateWatchList.Items.Single().MaxLocatable == 1500);
+        locator.SetSharesToMaxLocatable("GME");
+        Assert.Equal(1500, locator.LocateWatchList.Items.Single().Locate.Value);
+        Assert.False(locator.IsEasyToBorrow("GME"));
+
+        var dispatcher = (ILocateDispatcher)ServicesProvider.Services.GetService(typeof(ILocateDispatcher))!;
+        dispatcher.DispatchLocate(new global::RalvoLio.Models.Accounts.Types.LocatesShortList
         {
-            portfolio.ChangeCurrentAccount("ACC1");
-            locator.AddToWatchList("GME", 200);
-            Assert.Equal(200, locator.LocateWatchList.Items.Single().Locate.Value);
+            Symbol = "GME", LocateStatus = global::RalvoLio.FixAPI.Enums.FixOrderStatus.LocateRated,
+        });
 
-            await WaitUntil(() => locator.LocateWatchList.Items.Single().MaxLocatable == 1500);
-            locator.SetSharesToMaxLocatable("GME");
-            Assert.Equal(1500, locator.LocateWatchList.Items.Single().Locate.Value);
-            Assert.False(locator.IsEasyToBorrow("GME"));
-
-            var dispatcher = (ILocateDispatcher)ServicesProvider.Services.GetService(typeof(ILocateDispatcher))!;
-            dispatcher.DispatchLocate(new global::RalvoLio.Models.Accounts.Types.LocatesShortList
-            {
-                Symbol = "GME", LocateStatus = global::RalvoLio.FixAPI.Enums.FixOrderStatus.LocateRated,
-            });
-
-            Assert.True(locator.IsEasyToBorrow("GME"));
-            Assert.Null(locator.LocateWatchList.Items.Single().MaxLocatable);
-            Assert.Equal((null, false), await locator.RefreshMaxLocatableShares("GME"));
-        }
-        finally
-        {
-            DataClient.OrderPlacementTests.SetSetting("Locates.ByPassAccountCheck", "false");
-        }
+        Assert.True(locator.IsEasyToBorrow("GME"));
+        Assert.Null(locator.LocateWatchList.Items.Single().MaxLocatable);
+        Assert.Equal((null, false), await locator.RefreshMaxLocatableShares("GME"));
     }
 
     private static async Task WaitUntil(Func<bool> condition)

@@ -113,7 +113,12 @@ public class PortfolioManager : IPortfolioAccountProvider, INotifyPropertyChange
         {
             if (!_accounts.ContainsKey(account.AccountNumber))
             {
-                _accounts.Add(account.AccountNumber, new PortfolioAccount(this, account));
+                _accounts.Add(account.AccountNumber, new PortfolioAccount(this, account)
+                {
+                    // Whether the account must locate before it sells short, as the account
+                    // service reports it; the locator reads it.
+                    CheckShortList = (account as global::RalvoLio.Models.Accounts.Account)?.CheckShortList == true
+                });
                 _order.Add(account.AccountNumber);
             }
         }
@@ -140,6 +145,8 @@ public class PortfolioManager : IPortfolioAccountProvider, INotifyPropertyChange
             _accounts.TryGetValue(account?.Account ?? string.Empty, out target);
 
         target?.UpdateFromAccountInfo(account);
+        if (target != null && account is global::RalvoLio.Models.Accounts.Account details)
+            target.CheckShortList = details.CheckShortList;
     }
 
     /// <summary>
