@@ -43,6 +43,15 @@ namespace BaseUtils
         {
             return (int)Math.Round(value, MidpointRounding.AwayFromZero);
         }
+
+        /// <summary>
+        /// A quantity as the user reads it: grouped, with only the decimals it has (1000 gives
+        /// "1,000", 0.50 gives "0.5").
+        /// </summary>
+        public static string SmartToString(this decimal value)
+        {
+            return value.ToString("#,##0.############################");
+        }
     }
 
     public static partial class DateTimeExtensions
@@ -71,6 +80,44 @@ namespace BaseUtils
         public static bool IsNullOrEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);
+        }
+
+        /// <summary>
+        /// Text recased for display: each word written all in capitals or all in small letters
+        /// gets a capital first letter and small letters after it ("SPEAKERS (usb audio)" gives
+        /// "Speakers (Usb Audio)"); a word already in mixed case keeps its casing. Null stays null.
+        /// </summary>
+        public static string SmartCase(this string value)
+        {
+            if (string.IsNullOrEmpty(value))
+                return value;
+
+            var chars = value.ToCharArray();
+            var start = 0;
+            while (start < chars.Length)
+            {
+                if (!char.IsLetter(chars[start]))
+                {
+                    start++;
+                    continue;
+                }
+
+                var end = start;
+                while (end < chars.Length && char.IsLetterOrDigit(chars[end]))
+                    end++;
+
+                var word = new string(chars, start, end - start);
+                if (word == word.ToUpperInvariant() || word == word.ToLowerInvariant())
+                {
+                    chars[start] = char.ToUpperInvariant(chars[start]);
+                    for (var i = start + 1; i < end; i++)
+                        chars[i] = char.ToLowerInvariant(chars[i]);
+                }
+
+                start = end;
+            }
+
+            return new string(chars);
         }
 
         /// <summary>

@@ -11,8 +11,12 @@ using caltaVan.Services.HotKeys;
 using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
+using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
+using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
+using caltaVan.UI.Sounds;
+using caltaVan.UI.AppDiagnostics;
 
 namespace caltaVan.Extensions
 {
@@ -70,13 +74,21 @@ namespace caltaVan.Extensions
                 .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
+            // The level 2 book (price ladder, microstructure feed).
+            services.AddSingleton<Services.ILevel2BookService, Services.Level2BookService>();
+
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()
                 .ConfigureMarketWatch()
                 .ConfigureNewOrderTicket()
                 .ConfigureNewTimeInSales()
-                .ConfigureShortLocate();
+                .ConfigurePortfolioWatch()
+                .ConfigureShortLocate()
+                .ConfigureScanner()
+                .ConfigureSounds()
+                .ConfigureAppDiagnostics()
+                .ConfigureSymbolLogoCache();
         }
     }
 }
