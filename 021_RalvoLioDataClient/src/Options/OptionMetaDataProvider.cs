@@ -29,6 +29,11 @@ public class OptionMetaDataProvider : IOptionMetaDataProvider
             return null;
 
         var montage = ReactiveOptionMontage.GetMontageForSymbol(_subscriptionManager, symbol.Trim().ToUpperInvariant());
+        // A download that already failed is not awaited: GetAllContractsAsync would wait for the
+        // montage's next retrieval instead, up to its 20-minute refresh.
+        if (montage.Error && !montage.MetadataRetrieved)
+            return null;
+
         var contracts = await montage.GetAllContractsAsync().ConfigureAwait(false);
         if (contracts == null)
             return null;
