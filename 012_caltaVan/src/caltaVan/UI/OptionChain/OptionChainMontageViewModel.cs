@@ -22,9 +22,6 @@ using CommunityToolkit.Mvvm.Input;
 using caltaVan.Core.Columns;
 using caltaVan.Entities;
 using caltaVan.Extensions;
-using caltaVan.Interfaces.Threading;
-using caltaVan.UI.DataGrid;
-using caltaVan.UI.Desktop.DxGrid.Columns;
 using caltaVan.UI.Enums;
 using caltaVan.UI.OptionsMontage;
 
@@ -41,7 +38,6 @@ using caltaVan.Core.Utils;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.DataClient.Messages.Quotes;
 
-using IDispatcher = caltaVan.Interfaces.Threading.IDispatcher;
 
 namespace caltaVan.UI.OptionChain;
 
@@ -51,7 +47,7 @@ namespace caltaVan.UI.OptionChain;
 public sealed class OptionChainMontageViewModel : ObservableObject, IDisposable
 {
     private const int DefaultStrikeCount = 12;
-    private const int DefaultMontageColumnTemplate = (int)MontageColumns.Bid_Ask_Last_ChgPct_Vol;
+    private const int DefaultMontageColumnTemplate = (int)MontageColumns.BidAskLastChange;
     /// <summary>
     /// Sentinel value for the Custom combo entry; it is never a member of MontageColumns.
     /// </summary>
@@ -74,11 +70,11 @@ public sealed class OptionChainMontageViewModel : ObservableObject, IDisposable
 
     private static readonly IReadOnlyList<ComboBoxItem<int>> BuiltInColumnPresetOptions = new[]
     {
-        new ComboBoxItem<int>("Full View (All-in-One)", (int)MontageColumns.FV_AIO),
-        new ComboBoxItem<int>("Full View (All-in-One) Mirrored", (int)MontageColumns.FV_AIO_Mirrored),
-        new ComboBoxItem<int>("Bid, Ask, Last, Change, Volume", (int)MontageColumns.Bid_Ask_Last_ChgPct_Vol),
-        new ComboBoxItem<int>("Bid, Ask, Greeks, IV", (int)MontageColumns.QuoteAndGreeks),
-        new ComboBoxItem<int>("Bid, Ask, Greeks, IV Mirrored", (int)MontageColumns.QuoteAndGreeksMirrored),
+        new ComboBoxItem<int>("Full View (All-in-One)", (int)MontageColumns.FullViewAIO),
+        new ComboBoxItem<int>("Full View (All-in-One) Mirrored", (int)MontageColumns.FullViewAIOMirrored),
+        new ComboBoxItem<int>("Bid, Ask, Last, Change, Volume", (int)MontageColumns.BidAskLastChange),
+        new ComboBoxItem<int>("Bid, Ask, Greeks, IV", (int)MontageColumns.DeltaGammaThetaVega),
+        new ComboBoxItem<int>("Bid, Ask, Greeks, IV Mirrored", (int)MontageColumns.DeltaGammaThetaVegaMirrored),
     };
 
     private static readonly ComboBoxItem<int> CustomColumnPresetOption = new("Custom", CustomColumnsTemplate);
@@ -1548,7 +1544,7 @@ public sealed class OptionChainMontageViewModel : ObservableObject, IDisposable
             return contracts as List<(OSISymbol, OSISymbol)> ?? [.. contracts];
         }
 
-        var ordered = contracts as List<(OSISymbol, OSISymbol)> ?? [.. contracts];
+        var ordered = contracts as List<(OSISymbol Call, OSISymbol Put)> ?? [.. contracts];
 
         var windowSize = Math.Min(strikesCount, ordered.Count);
         var minStrike = ordered[0].Call.Strike;

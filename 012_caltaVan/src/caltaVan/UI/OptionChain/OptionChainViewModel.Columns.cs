@@ -232,8 +232,8 @@ internal static class OptionChainColumnLayouts
 			OptionChainColumnMetric.Bid => isCall ? OptionChainColumnKind.CallBid : OptionChainColumnKind.PutBid,
 			OptionChainColumnMetric.Ask => isCall ? OptionChainColumnKind.CallAsk : OptionChainColumnKind.PutAsk,
 			OptionChainColumnMetric.Last => isCall ? OptionChainColumnKind.CallLast : OptionChainColumnKind.PutLast,
-			OptionChainColumnMetric.Volume => isCall ? OptionChainColumnKind.CallVolume : OptionChainColumnKind.PutVolume,
-			_ => isCall ? OptionChainColumnKind.CallGreek : OptionChainColumnKind.PutGreek
+			OptionChainColumnMetric.Volume => isCall ? OptionChainColumnKind.CallInteger : OptionChainColumnKind.PutInteger,
+			_ => isCall ? OptionChainColumnKind.CallDecimal : OptionChainColumnKind.PutDecimal
 		};
 	}
 
@@ -241,19 +241,19 @@ internal static class OptionChainColumnLayouts
 	{
 		return metric switch
 		{
-			OptionChainColumnMetric.Bid => nameof(OptionChainCell.CBid),
-			OptionChainColumnMetric.Ask => nameof(OptionChainCell.CAsk),
-			OptionChainColumnMetric.Last => nameof(OptionChainCell.CLast),
-			OptionChainColumnMetric.High => nameof(OptionChainCell.CHigh),
-			OptionChainColumnMetric.Low => nameof(OptionChainCell.CLow),
-			OptionChainColumnMetric.Change => nameof(OptionChainCell.CChange),
-			OptionChainColumnMetric.Volume => nameof(OptionChainCell.CVolume),
-			OptionChainColumnMetric.Delta => nameof(OptionChainCell.CDelta),
-			OptionChainColumnMetric.Gamma => nameof(OptionChainCell.CGamma),
-			OptionChainColumnMetric.Vega => nameof(OptionChainCell.CVega),
-			OptionChainColumnMetric.Theta => nameof(OptionChainCell.CTheta),
-			OptionChainColumnMetric.Rho => nameof(OptionChainCell.CRho),
-			OptionChainColumnMetric.Iv => nameof(OptionChainCell.CIv),
+			OptionChainColumnMetric.Bid => nameof(OptionChainNode.CBid),
+			OptionChainColumnMetric.Ask => nameof(OptionChainNode.CAsk),
+			OptionChainColumnMetric.Last => nameof(OptionChainNode.CLast),
+			OptionChainColumnMetric.High => nameof(OptionChainNode.CHigh),
+			OptionChainColumnMetric.Low => nameof(OptionChainNode.CLow),
+			OptionChainColumnMetric.Change => nameof(OptionChainNode.CChange),
+			OptionChainColumnMetric.Volume => nameof(OptionChainNode.CVolume),
+			OptionChainColumnMetric.Delta => nameof(OptionChainNode.CDelta),
+			OptionChainColumnMetric.Gamma => nameof(OptionChainNode.CGamma),
+			OptionChainColumnMetric.Vega => nameof(OptionChainNode.CVega),
+			OptionChainColumnMetric.Theta => nameof(OptionChainNode.CTheta),
+			OptionChainColumnMetric.Rho => nameof(OptionChainNode.CRho),
+			OptionChainColumnMetric.Iv => nameof(OptionChainNode.CIv),
 			_ => throw new ArgumentOutOfRangeException(nameof(metric), metric, null)
 		};
 	}
@@ -262,19 +262,19 @@ internal static class OptionChainColumnLayouts
 	{
 		return metric switch
 		{
-			OptionChainColumnMetric.Bid => nameof(OptionChainCell.PBid),
-			OptionChainColumnMetric.Ask => nameof(OptionChainCell.PAsk),
-			OptionChainColumnMetric.Last => nameof(OptionChainCell.PLast),
-			OptionChainColumnMetric.High => nameof(OptionChainCell.PHigh),
-			OptionChainColumnMetric.Low => nameof(OptionChainCell.PLow),
-			OptionChainColumnMetric.Change => nameof(OptionChainCell.PChange),
-			OptionChainColumnMetric.Volume => nameof(OptionChainCell.PVolume),
-			OptionChainColumnMetric.Delta => nameof(OptionChainCell.PDelta),
-			OptionChainColumnMetric.Gamma => nameof(OptionChainCell.PGamma),
-			OptionChainColumnMetric.Vega => nameof(OptionChainCell.PVega),
-			OptionChainColumnMetric.Theta => nameof(OptionChainCell.PTheta),
-			OptionChainColumnMetric.Rho => nameof(OptionChainCell.PRho),
-			OptionChainColumnMetric.Iv => nameof(OptionChainCell.PIv),
+			OptionChainColumnMetric.Bid => nameof(OptionChainNode.PBid),
+			OptionChainColumnMetric.Ask => nameof(OptionChainNode.PAsk),
+			OptionChainColumnMetric.Last => nameof(OptionChainNode.PLast),
+			OptionChainColumnMetric.High => nameof(OptionChainNode.PHigh),
+			OptionChainColumnMetric.Low => nameof(OptionChainNode.PLow),
+			OptionChainColumnMetric.Change => nameof(OptionChainNode.PChange),
+			OptionChainColumnMetric.Volume => nameof(OptionChainNode.PVolume),
+			OptionChainColumnMetric.Delta => nameof(OptionChainNode.PDelta),
+			OptionChainColumnMetric.Gamma => nameof(OptionChainNode.PGamma),
+			OptionChainColumnMetric.Vega => nameof(OptionChainNode.PVega),
+			OptionChainColumnMetric.Theta => nameof(OptionChainNode.PTheta),
+			OptionChainColumnMetric.Rho => nameof(OptionChainNode.PRho),
+			OptionChainColumnMetric.Iv => nameof(OptionChainNode.PIv),
 			_ => throw new ArgumentOutOfRangeException(nameof(metric), metric, null)
 		};
 	}
