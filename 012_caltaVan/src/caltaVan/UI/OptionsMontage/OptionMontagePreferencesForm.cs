@@ -11,7 +11,7 @@ namespace caltaVan.UI.OptionsMontage {
     public partial class OptionMontagePreferencesForm : PreferencesHostedControl {
         private readonly Action<ComplexOptionsPreferences> _applyPreferences;
 
-        private readonly DataManager _dataManager = ServicesUtils.ServiceForView<DataManager>();
+        private readonly DataManager.DataManager _dataManager = ServicesUtils.ServiceForView<DataManager.DataManager>();
         private readonly PortfolioManager _portfolioManager = ServicesUtils.ServiceForView<PortfolioManager>();
         private readonly RolesAndPseudoManager _rolesAndPseudoManager = ServicesUtils.ServiceForView<RolesAndPseudoManager>();
 
