@@ -8,6 +8,7 @@ using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.ChartControl.Renderer;
 using CybeVio.Services;
 using CybeVio.Data;
+using CybeVio.Interfaces;
 using CybeVio.ChartControl.Context;
 using System.Drawing;
 using CybeVio.ChartControl.UI.Controls;
@@ -672,7 +673,7 @@ namespace CybeVio.ChartControl
                     return;
 
                 _chartType = value;
-                RefreshData(recalculate: true);
+                RefreshData(forceRefresh: true);
             }
         }
 
@@ -704,7 +705,7 @@ namespace CybeVio.ChartControl
                 // flag.
                 _period = value;
                 PeriodChanged(value);
-                RefreshData(recalculate: true);
+                RefreshData(forceRefresh: true);
             }
         }
 
@@ -725,7 +726,7 @@ namespace CybeVio.ChartControl
 
                 // For non-intraday periods the new interval is stored without a reload.
                 if (IsIntraday)
-                    RefreshData(recalculate: true);
+                    RefreshData(forceRefresh: true);
             }
         }
 

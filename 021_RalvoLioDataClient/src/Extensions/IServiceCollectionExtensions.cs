@@ -143,7 +143,11 @@ public static class IServiceCollectionExtensions
             .AddSingleton<InstrumentFundamentsService>()
             .AddLink<IInstrumentFundamentsService, InstrumentFundamentsService>()
             .AddSingleton<NotificationEventService>()
-            .AddLink<INotificationService, NotificationEventService>();
+            .AddLink<INotificationService, NotificationEventService>()
+            .AddSingleton<Authentication.AuthenticationService>()
+            .AddLink<Authentication.IAuthenticationService, Authentication.AuthenticationService>()
+            .AddSingleton<Connectivity.ConnectionRecoveryCoordinator>()
+            .AddLink<Connectivity.IConnectionRecoveryCoordinator, Connectivity.ConnectionRecoveryCoordinator>();
         return services;
     }
 
@@ -187,6 +191,11 @@ public static class IServiceCollectionExtensions
         // services.AddSingleton<DataClient.RESTApis.Calendar.ICalendarApi, RalvoLio.DataClient.RESTApis.Calendar.CalendarRestSharpClient>();
         services.AddSingleton<DataClient.RESTApis.Symbology.ISymbologyApi, RalvoLio.DataClient.RESTApis.Symbology.SearchHttpClient>();
           services.AddSingleton<DataClient.RESTApis.News.INewsApi, RalvoLio.DataClient.RESTApis.News.NewsHttpClient>();
+        // One news feed client for every news scanner window; each keeps its stories under its own index.
+        services.AddSingleton<DataClient.Newsfeed.INewsfeedApi, RalvoLio.DataClient.Newsfeed.NewsfeedApi>();
+        services.AddSingleton<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal, RalvoLio.DataClient.RESTApis.Logos.RalvoLioApiLogosExternal>();
+        services.AddSingleton<Apizr.IApizrManager<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal>>(provider =>
+            new Apizr.ApizrManager<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal>(provider.GetRequiredService<DataClient.RESTApis.Logos.IRalvoLioApiLogosExternal>()));
 
         return services;
     }

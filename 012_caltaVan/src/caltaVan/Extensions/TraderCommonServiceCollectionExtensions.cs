@@ -8,11 +8,15 @@ using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
+using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
 using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
+using caltaVan.UI.Sounds;
+using caltaVan.UI.AppDiagnostics;
 
 namespace caltaVan.Extensions
 {
@@ -51,6 +55,11 @@ namespace caltaVan.Extensions
                 .AddSingleton<IDispatcherTimerProvider, DispatcherTimerProvider>()
                 .AddSingleton<RalvoLio.DataClient.Infrastructure.IUIThreadScheduler>(provider => new ViewDispatcherRxScheduler(provider.GetRequiredService<Dispatcher>()));
 
+            // Each window's scope holds the binder its settings node is bound into
+            // (ComponentSettingsScope.Bind); the window's view models ask for that node.
+            services.AddScoped<ComponentSettingsBinder>()
+                .AddScoped<IComponentSettings>(provider => provider.GetRequiredService<ComponentSettingsBinder>().Node);
+
             services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
 
             // Linking windows by group, symbol titles, symbol search and its recent list, the
@@ -65,13 +74,21 @@ namespace caltaVan.Extensions
                 .AddSingleton<Core.SymbolHoverPopup.ISymbolHoverPopupService, Core.SymbolHoverPopup.SymbolHoverPopupService>()
                 .AddSingleton<Components.IComponentsForToolbarService, Components.ComponentsForToolbarService>();
 
+            // The level 2 book (price ladder, microstructure feed).
+            services.AddSingleton<Services.ILevel2BookService, Services.Level2BookService>();
+
             return services
                 .ConfigureAlarms()
                 .ConfigureTicket()
                 .ConfigureMarketWatch()
                 .ConfigureNewOrderTicket()
                 .ConfigureNewTimeInSales()
-                .ConfigureScanner();
+                .ConfigurePortfolioWatch()
+                .ConfigureShortLocate()
+                .ConfigureScanner()
+                .ConfigureSounds()
+                .ConfigureAppDiagnostics()
+                .ConfigureSymbolLogoCache();
         }
     }
 }
