@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.Data;
+using CybeVio.Extensions;
 
 namespace CybeVio.ChartControl
 {
@@ -53,6 +55,13 @@ namespace CybeVio.ChartControl
         /// The y where the band ends, set while the axes are drawn.
         /// </summary>
         public int BoundaryLine { get; set; }
+
+        /// <summary>
+        /// The chart's trades with shares, each as an order with its one position: the buy or the
+        /// sell it made, at its time and price.
+        /// </summary>
+        public IEnumerable<ChartOrderHistory> OrderHistory =>
+            this == Owner?.BandPrice ? Owner.Trades.Where(t => t.HasShares() && !t.IsOrder()).Select(t => new ChartOrderHistory(t)) : Enumerable.Empty<ChartOrderHistory>();
 
         /// <summary>
         /// The shown band above this one; the model links the shown bands while it draws the axes.
@@ -159,6 +168,54 @@ namespace CybeVio.ChartControl
 
             return false;
         }
+    }
+
+    /// <summary>
+    /// An order and the positions it made.
+    /// </summary>
+    public class ChartOrderHistory
+    {
+        public ChartOrderHistory(ChartTrade order)
+        {
+            Order = order;
+            Positions = new[] { new ChartOrderPosition(order) };
+        }
+
+        public ChartTrade Order { get; }
+
+        public IReadOnlyList<ChartOrderPosition> Positions { get; }
+    }
+
+    /// <summary>
+    /// One position of an order: when it was bought and sold (OLE automation dates, 0 for the side
+    /// not taken) and at what average prices.
+    /// </summary>
+    public class ChartOrderPosition
+    {
+        public ChartOrderPosition(ChartTrade trade)
+        {
+            Trade = trade;
+            if (trade.IsBuy())
+            {
+                BuyTimestamp = trade.DateAsOADate;
+                AvgBuyPrice = (double)trade.AvgPrice;
+            }
+            else if (trade.IsSell())
+            {
+                SellTimestamp = trade.DateAsOADate;
+                AvgSellPrice = (double)trade.AvgPrice;
+            }
+        }
+
+        public ChartTrade Trade { get; }
+
+        public double BuyTimestamp { get; }
+
+        public double SellTimestamp { get; }
+
+        public double? AvgBuyPrice { get; }
+
+        public double? AvgSellPrice { get; }
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using BaseUtils;
+using CybeVio.Data;
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.ChartControl.Renderer;
 using Sessions;

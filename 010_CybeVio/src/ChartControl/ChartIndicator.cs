@@ -126,6 +126,21 @@ namespace CybeVio.ChartControl
                 _series[i].Refresh();
         }
 
+        /// <summary>
+        /// Computes the study again and repaints.
+        /// </summary>
+        public void Refresh()
+        {
+            if (Indicator != null)
+            {
+                Indicator.Calculate();
+                for (int i = 0; i < _series.Count; i++)
+                    _series[i].Refresh();
+            }
+
+            Owner?.Invalidate();
+        }
+
         public void GetRelativeFirstAndLast()
         {
             FirstRelativeIndex = Owner.FirstVisibleIndex;

@@ -9,10 +9,7 @@ using CybeVio.ChartControl.Renderer;
 using CybeVio.Services;
 using CybeVio.Data;
 using CybeVio.Interfaces;
-using CybeVio.ChartControl.Context;
 using System.Drawing;
-using CybeVio.ChartControl.UI.Controls;
-using CybeVio.ChartControl.UI.Windows;
 
 namespace CybeVio.ChartControl
 {
@@ -759,7 +756,7 @@ namespace CybeVio.ChartControl
                     return;
 
                 _symbol = value;
-                RefreshData(recalculate: false);
+                RefreshData(forceRefresh: false);
             }
         }
 

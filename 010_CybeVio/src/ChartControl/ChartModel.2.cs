@@ -12,8 +12,6 @@ using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.BaseClasses.Classes;
 using RalvoLio.BaseClasses.Enums;
 using RalvoLio.BaseClasses.Extensions;
-using RalvoLio.DataClient.GrpcServices.Abstraction;
-using RalvoLio.DataClient.Security.Abstraction;
 using RalvoLio.Models.Enums;
 
 namespace CybeVio.ChartControl

@@ -3,24 +3,11 @@ using BaseUtils.Sessions2;
 using BaseUtils.Sessions2.Interfaces;
 using CybeVio.Data;
 using CybeVio.Interfaces;
-using CybeVio.Implementation;
-using CybeVio.ProDrawingObject;
 using RalvoLio.BaseClasses.DataRespond;
 using CybeVio.ChartControl.Renderer;
 using System.Runtime.InteropServices;
-using CybeVio.ProDrawingObject.TrendLine;
-using CybeVio.Symbols;
-using RalvoLio.DataClient.Repository;
-using RalvoLio.DataClient.ChartRealTimeCollector;
-using CybeVio.ChartControl.Hub;
 using BaseUtils;
 using RalvoLio.BaseClasses.Markets;
-using RalvoLioCommon.Helpers;
-using RalvoLioCommon.RealTimeModels;
-using MarketData;
-using CybeVio.ChartControl.Services;
-using RalvoLio.DataClient.Ref.Mic;
-using RalvoLioCommon.ViewModels;
 
 // This is the main class that at the same time
 // handles user actions and updates visualization given present chart status/mouse state.

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using RalvoLio.Models.Charts;
 using CybeVio.ChartControl.ChartRenderer;
-using CybeVio.DAL;
 using CybeVio.Data;
 
 using CybeVio.Interfaces;
-using LogUtility;
 using BaseUtils;
 using BaseUtils.Container;
 using RalvoLio.Models.BusinessEntities.StockQuotes;

@@ -10,18 +10,11 @@ using System.Runtime.CompilerServices;
 using CybeVio.ChartControl.ChartRenderer;
 
 using CybeVio.ChartControl.Renderer;
-using CybeVio.transport;
-using CybeVio.xaxis;
-using CybeVio.yaxis;
-using CybeVio.trading.locate;
 using CybeVio.Services;
 using CybeVio.Data;
 using CybeVio.Extensions;
 using CybeVio.Interfaces;
-using CybeVio.ChartControl.UI.Controls;
 using Microsoft.Extensions.DependencyInjection;
-using RalvoLio.DataClient.Services;
-using CybeVio.ChartControl.UI.Windows;
 using static CybeVio.ChartControl.ChartModel;
 using static CybeVio.ChartControl.ChartBand;
 
@@ -113,7 +106,7 @@ namespace CybeVio.ChartControl
 
                 Canvas.DrawLine(ChartBounds.Left, y, ChartBounds.Right, y, color, 2, PenStyle.DashDot);
 
-                DoSideIndicator(axis, p, color, addToHistory: false, ChartModel.IndicatorPriority.None, forceShow: true);
+                DoSideIndicator(axis, p, color, priority: ChartModel.IndicatorPriority.None);
 
                 return;
             }
@@ -133,7 +126,7 @@ namespace CybeVio.ChartControl
 
             Canvas.DrawLine(ChartBounds.Left, y, ChartBounds.Right, y, color, 2, PenStyle.DashDot);
 
-            DoSideIndicator(_manipulationData.Band.Axis, p, color, addToHistory: false, ChartModel.IndicatorPriority.None, forceShow: true);
+            DoSideIndicator(_manipulationData.Band.Axis, p, color, priority: ChartModel.IndicatorPriority.None);
         }
 
         #endregion Locking from manipulations

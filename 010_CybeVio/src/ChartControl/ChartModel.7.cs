@@ -1,7 +1,6 @@
 using BaseUtils;
 using CybeVio.Attribute;
 using CybeVio.ChartControl.ChartRenderer;
-using CybeVio.ChartControl.Options;
 using CybeVio.ChartControl.Renderer;
 using CybeVio.Data;
 using CybeVio.Extensions;

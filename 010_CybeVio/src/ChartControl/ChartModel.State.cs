@@ -101,6 +101,11 @@ namespace CybeVio.ChartControl
 
         public TradeTickIconFlavor TradeTickIconFlavor { get; set; } = TradeTickIconFlavor.Colored;
 
+        /// <summary>
+        /// The trades and orders on the chart, by date.
+        /// </summary>
+        public IReadOnlyList<ChartTrade> Trades => _trades;
+
         public List<OrderDrawingData> DrawnOrders { get; private set; } = new List<OrderDrawingData>();
 
         public TrailingStopWatcherService TrailingStopWatcherService { get; } = new TrailingStopWatcherService();

@@ -112,7 +112,7 @@ namespace CybeVio.ChartControl
                 var lineStyle = trade.OrderType == FixOrderType.OTOCO ? PenStyle.DashDot : PenStyle.Solid;
                 Canvas.DrawLine(lineRect.Left, lineRect.Top, lineRect.Right, lineRect.Bottom, orderColor, 2, lineStyle);
 
-                DoSideIndicator(MainIndicator.ChartAxis, orderPrice, orderColor, addToHistory: false, ChartModel.IndicatorPriority.None, forceShow: true);
+                DoSideIndicator(MainIndicator.ChartAxis, orderPrice, orderColor, priority: ChartModel.IndicatorPriority.None);
 
                 _rectangles.AddTakenArea(textRect);
 

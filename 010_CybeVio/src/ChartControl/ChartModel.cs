@@ -11,17 +11,8 @@ namespace CybeVio.ChartControl
     using BaseClasses;
     using BaseUtils;
     using Configuration;
-    using Configuration.Interfaces;
-    using Configuration.Services;
     using Data;
-    using Data.CandlePattern;
-    using Data.DrawingTools;
-    using Data.Services;
     using Extensions;
-    using MotionControls;
-    using Objects;
-    using CybeVio.Data.TechnicalStudies;
-    using Resources;
     using Interfaces;
     using ChartControl.ChartRenderer;
     using static CybeVio.Extensions.ChartBandExtensions;
@@ -1128,7 +1119,7 @@ namespace CybeVio.ChartControl
                 y -= bandRect.Top;
 
                 // The larger background disk drawn first leaves a ring around the 4 px dot.
-                Canvas.DrawFilledEllipse(xPos, yPos, 6, 6, color: ChartColor.ChartBackground);
+                Canvas.DrawFilledEllipse(xPos, yPos, 6, 6, ChartColor.ChartBackground);
                 Canvas.DrawFilledEllipse(xPos, yPos, 4, 4, color);
 
                 // If the label fits on neither side, only the dot is drawn.

@@ -155,6 +155,19 @@ namespace CybeVio.ChartControl
     }
 
     /// <summary>
+    /// Session kinds as a mask: pre-market, regular and post-market.
+    /// </summary>
+    [Flags]
+    public enum SessionTypes
+    {
+        None = 0,
+        PreMarket = 1,
+        RegularOnly = 2,
+        PostMarket = 4,
+        All = PreMarket | RegularOnly | PostMarket
+    }
+
+    /// <summary>
     /// Raised for failures of the chart's own rules (an object without owner, ...).
     /// </summary>
     public class ChartException : Exception

@@ -5,7 +5,7 @@ using CybeVio.Data;
 namespace CybeVio.ChartControl
 {
     /// <summary>
-    /// The chart's bottom (time) axis. On a CandleDate axis the values are bar indexes; on a Ticks
+    /// The chart's bottom (time) axis, by default a Ticks axis. On a CandleDate axis the values are bar indexes; on a Ticks
     /// axis they are the bars' dates (OLE automation dates), stepped bar by bar through the date
     /// values so that gaps between sessions take no room. Either way each bar takes one slot of
     /// equal width across the plot area.
@@ -20,7 +20,12 @@ namespace CybeVio.ChartControl
 
         public override string ObjectTypeName => "Date Axis";
 
-        public DTAxisType DTAxisType { get; set; } = DTAxisType.CandleDate;
+        public DTAxisType DTAxisType { get; set; } = DTAxisType.Ticks;
+
+        /// <summary>
+        /// The slots of the chart's drawing context, whose labels the cursor reuses.
+        /// </summary>
+        public DrawingContext Context => Owner.Context;
 
         /// <summary>
         /// The date values of the main security (read on Ticks axes).

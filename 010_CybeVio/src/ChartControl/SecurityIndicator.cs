@@ -15,6 +15,20 @@ namespace CybeVio.ChartControl
     }
 
     /// <summary>
+    /// What the title shows of a security besides its symbol.
+    /// </summary>
+    public class SymbolInfo
+    {
+        public string Symbol { get; set; }
+
+        public string CompanyName { get; set; }
+
+        public string Sector { get; set; }
+
+        public string Industry { get; set; }
+    }
+
+    /// <summary>
     /// The security whose bars the charts share: the values the last loaded chart data went into.
     /// </summary>
     public static class Security
@@ -78,6 +92,11 @@ namespace CybeVio.ChartControl
         public int Interval { get; set; }
 
         public ValuesSet ValuesSet { get; private set; }
+
+        /// <summary>
+        /// The company, sector and industry of the symbol, when the host knows them.
+        /// </summary>
+        public SymbolInfo SymbolInfo { get; set; }
 
         /// <summary>
         /// The security indicator stands for its own security.

@@ -25,6 +25,16 @@ namespace CybeVio.Data
 
         public decimal AvgPrice { get; set; }
 
+        /// <summary>
+        /// The average price of a buy; 0 for other sides.
+        /// </summary>
+        public double BuyPrice => Side is FixSide.Buy or FixSide.BuyMinus ? (double)AvgPrice : 0d;
+
+        /// <summary>
+        /// The average price of a sell; 0 for other sides.
+        /// </summary>
+        public double SellPrice => Side is FixSide.Sell or FixSide.SellShort ? (double)AvgPrice : 0d;
+
         public FixOrderType OrderType { get; set; }
 
         public decimal LvsQty { get; set; }

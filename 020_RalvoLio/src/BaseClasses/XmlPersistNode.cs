@@ -39,6 +39,16 @@ namespace BaseClasses
             set { m_Attributes[attribute] = value; }
         }
 
+        /// <summary>
+        /// Adds an empty child node of the given name and returns it.
+        /// </summary>
+        public XmlPersistNode AddNode(string name)
+        {
+            XmlPersistNode node = new XmlPersistNode(name);
+            m_Nodes.Add(node);
+            return node;
+        }
+
         public string SaveToString(bool indent)
         {
             XmlDocument document = new XmlDocument();
@@ -100,6 +110,14 @@ namespace BaseClasses
         /// <summary>
         /// Reads the file's root element into this node and returns it.
         /// </summary>
+        /// <summary>
+        /// Writes this node, indented, as the file's root element.
+        /// </summary>
+        public void SaveToXmlFile(string fileName)
+        {
+            File.WriteAllText(fileName, SaveToString(true));
+        }
+
         public XmlPersistNode LoadFromXmlFile(string fileName, bool throwOnError, object state)
         {
             return LoadFromString(File.ReadAllText(fileName), throwOnError);

@@ -118,6 +118,11 @@ namespace CybeVio.ChartControl.ChartRenderer
         public bool Contains(int x, int y) => Contains(new ChartPoint(x, y));
 
         /// <summary>
+        /// True when the other rectangle lies wholly inside this one.
+        /// </summary>
+        public bool Contains(ChartRectangle rect) => X <= rect.X && rect.Right <= Right && Y <= rect.Y && rect.Bottom <= Bottom;
+
+        /// <summary>
         /// True for a rectangle equal to Empty: position and size all 0.
         /// </summary>
         public bool IsEmpty => this == Empty;
@@ -157,6 +162,11 @@ namespace CybeVio.ChartControl.ChartRenderer
             Y = y;
             Width = width;
             Height = height;
+        }
+
+        public ChartRectangleF(ChartPointF location, ChartSizeF size)
+            : this(location.X, location.Y, size.Width, size.Height)
+        {
         }
 
         public float X { get; set; }

@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.ChartControl.Renderer;
+
+namespace CybeVio.ChartControl
+{
+    /// <summary>
+    /// Registers a drawing tool under a name: the chart lists the tools by it and starts one by
+    /// name or type; Pivots is the number of points still to place after the first click.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public class ChartDrawingObjectAttribute : System.Attribute
+    {
+        public ChartDrawingObjectAttribute(string name, int pivots)
+        {
+            Name = name;
+            Pivots = pivots;
+        }
+
+        public string Name { get; }
+
+        public int Pivots { get; }
+
+        /// <summary>
+        /// The tool's class, set when the chart registers the tools.
+        /// </summary>
+        public Type TypeOf { get; private set; }
+
+        public void SetTypeOf(Type type)
+        {
+            TypeOf = type;
+        }
+    }
+
+    /// <summary>
+    /// A drawing placed on a band: its points (pivots) are kept as axis values (date or bar index,
+    /// price), so the drawing stays on the same prices when the chart scrolls or zooms. The first
+    /// pivot is set where the drawing is started; the others follow click by click, then the whole
+    /// drawing can be dragged.
+    /// </summary>
+    public abstract class ChartDrawingObject : ChartObject
+    {
+        /// <summary>
+        /// The constructor every drawing tool has: (chart, band, first point, second point), points
+        /// in band coordinates.
+        /// </summary>
+        public static readonly Type[] ConstructorParams = { typeof(ChartModel), typeof(ChartBand), typeof(ChartPoint), typeof(ChartPoint) };
+
+        private readonly AxisPoint[] _pivots;
+        private AxisPoint[] _dragStart;
+        private ChartPoint _dragOrigin;
+
+        protected ChartDrawingObject(ChartModel owner, ChartBand band, int pivotCount, ChartPoint start)
+            : base(owner)
+        {
+            BandOwner = band;
+            _pivots = new AxisPoint[Math.Max(1, pivotCount)];
+            for (int i = 0; i < _pivots.Length; i++)
+                _pivots[i] = ToAxis(start);
+            CurrentPivot = 1;
+            Active = true;
+        }
+
+        public override ChartPart ChartPart => ChartPart.DrawingObject;
+
+        /// <summary>
+        /// The points still to place after the first one.
+        /// </summary>
+        public int NumPivots => _pivots.Length - 1;
+
+        /// <summary>
+        /// The pivot the next click places.
+        /// </summary>
+        public int CurrentPivot { get; private set; }
+
+        public IReadOnlyList<AxisPoint> Pivots => _pivots;
+
+        public bool Dragging { get; private set; }
+
+        /// <summary>
+        /// Moves a pivot to a point in band coordinates; with commit the pivot is placed and the
+        /// next one becomes current.
+        /// </summary>
+        public void SetPivot(int index, ChartPoint point, bool commit)
+        {
+            SetPivot(index, ToAxis(point), commit);
+        }
+
+        public void SetPivot(int index, AxisPoint point, bool commit)
+        {
+            if (index < 0 || index >= _pivots.Length)
+            {
+                if (commit)
+                    CurrentPivot = index + 1;
+                return;
+            }
+
+            _pivots[index] = point;
+
+            // Pivots not placed yet follow the one being placed, so the drawing previews whole.
+            for (int i = index + 1; i < _pivots.Length && i >= CurrentPivot; i++)
+                _pivots[i] = point;
+
+            if (commit && index == CurrentPivot)
+                CurrentPivot++;
+
+            Owner?.Invalidate();
+        }
+
+        /// <summary>
+        /// A drawing covers its band's plot area.
+        /// </summary>
+        protected internal override void Draw(IChartCanvas canvas, int offSetX, int offSetY)
+        {
+            if (BandOwner != null)
+                SetBounds(BandOwner.ChartBounds);
+            base.Draw(canvas, offSetX, offSetY);
+        }
+
+        public void BeginDrag()
+        {
+            Dragging = true;
+            _dragStart = (AxisPoint[])_pivots.Clone();
+        }
+
+        /// <summary>
+        /// Remembers where the drag starts (chart coordinates); with a pivot within tolerance the
+        /// drag starts from that pivot exactly.
+        /// </summary>
+        public void SnapPos(ChartPoint point, int tolerance)
+        {
+            _dragOrigin = point;
+            foreach (var pivot in _pivots)
+            {
+                var p = ToChart(pivot);
+                if (Math.Abs(p.X - point.X) <= tolerance && Math.Abs(p.Y - point.Y) <= tolerance)
+                {
+                    _dragOrigin = p;
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Moves every pivot by the offset from the drag's start to the point (chart coordinates).
+        /// </summary>
+        public void DragTo(ChartPoint point, bool snap)
+        {
+            if (!Dragging || _dragStart == null)
+                return;
+
+            var target = snap ? Owner.SnapDrawingPoint(point, false) : point;
+            var origin = ToAxisFromChart(_dragOrigin);
+            var now = ToAxisFromChart(target);
+            int periods = Owner.BottomAxis.GetPeriodsInRange(origin.X, now.X);
+            double price = now.Y - origin.Y;
+
+            for (int i = 0; i < _pivots.Length; i++)
+                _pivots[i] = new AxisPoint(Owner.BottomAxis.CalcDateFromPeriods(_dragStart[i].X, periods), _dragStart[i].Y + price);
+
+            Owner.Invalidate();
+        }
+
+        public void EndDrag()
+        {
+            Dragging = false;
+            _dragStart = null;
+        }
+
+        /// <summary>
+        /// A pivot as a point in chart coordinates.
+        /// </summary>
+        protected ChartPoint ToChart(AxisPoint point)
+        {
+            var axis = BandOwner?.Axis;
+            return new ChartPoint(Owner.BottomAxis.CalcXPosValue(point.X), axis?.CalcChartYPosValue(point.Y) ?? 0);
+        }
+
+        protected internal override bool HitTest(ChartPoint pos, int tolerance, ref ChartPartHit hitPart)
+        {
+            base.HitTest(pos, tolerance, ref hitPart);
+            if (!IsNear(pos, tolerance))
+                return false;
+
+            FillHitPart(ChartPartType.Body, ChartCursor.Move, ref hitPart);
+            return true;
+        }
+
+        /// <summary>
+        /// True when the point (chart coordinates) lies on the drawing, within tolerance pixels.
+        /// </summary>
+        protected abstract bool IsNear(ChartPoint point, int tolerance);
+
+        private AxisPoint ToAxis(ChartPoint bandPoint)
+        {
+            var bounds = BandOwner?.ChartBounds ?? ChartRectangle.Empty;
+            return ToAxisFromChart(new ChartPoint(bandPoint.X + bounds.Left, bandPoint.Y + bounds.Top));
+        }
+
+        private AxisPoint ToAxisFromChart(ChartPoint point)
+        {
+            var axis = BandOwner?.Axis;
+            double price = 0;
+            if (axis != null && axis.AxisUnitSize != 0)
+                price = axis.AxisMaxValue - ((point.Y - axis.Top) / axis.AxisUnitSize);
+
+            return new AxisPoint(Owner.BottomAxis.CalcXPosPoint(point.X), price);
+        }
+    }
+
+    /// <summary>
+    /// A horizontal line across the band at one price.
+    /// </summary>
+    [ChartDrawingObject("Horizontal Line", 0)]
+    public class ChartHorizontalLine : ChartDrawingObject
+    {
+        public ChartHorizontalLine(ChartModel owner, ChartBand band, ChartPoint start, ChartPoint end)
+            : base(owner, band, 1, start)
+        {
+        }
+
+        public override string DefaultName => "Horizontal Line";
+
+        public override string ObjectTypeName => "Horizontal Line";
+
+        public double Price => Pivots[0].Y;
+
+        protected override void InternalDraw()
+        {
+            var canvas = Owner?.Canvas;
+            if (canvas == null)
+                return;
+
+            int y = ToChart(Pivots[0]).Y - Top;
+            canvas.DrawLine(0, y, Width, y, ChartColor.ChartPivotLines, 1, PenStyle.Solid);
+        }
+
+        protected override bool IsNear(ChartPoint point, int tolerance)
+        {
+            return BandOwner != null && BandOwner.ChartBounds.Contains(point) && Math.Abs(ToChart(Pivots[0]).Y - point.Y) <= tolerance;
+        }
+    }
+
+    /// <summary>
+    /// Two horizontal lines across the band, at the prices of its two pivots.
+    /// </summary>
+    [ChartDrawingObject("Horizontal Parallel Lines", 1)]
+    public class ChartHorizontalParallelLine : ChartDrawingObject
+    {
+        public ChartHorizontalParallelLine(ChartModel owner, ChartBand band, ChartPoint start, ChartPoint end)
+            : base(owner, band, 2, start)
+        {
+        }
+
+        public override string DefaultName => "Parallel Lines";
+
+        public override string ObjectTypeName => "Horizontal Parallel Lines";
+
+        protected override void InternalDraw()
+        {
+            var canvas = Owner?.Canvas;
+            if (canvas == null)
+                return;
+
+            foreach (var pivot in Pivots)
+            {
+                int y = ToChart(pivot).Y - Top;
+                canvas.DrawLine(0, y, Width, y, ChartColor.ChartPivotLines, 1, PenStyle.Solid);
+            }
+        }
+
+        protected override bool IsNear(ChartPoint point, int tolerance)
+        {
+            return BandOwner != null && BandOwner.ChartBounds.Contains(point) && Pivots.Any(p => Math.Abs(ToChart(p).Y - point.Y) <= tolerance);
+        }
+    }
+
+    /// <summary>
+    /// A text note pinned to a bar and price.
+    /// </summary>
+    [ChartDrawingObject("Text Note", 0)]
+    public class ChartTextNote : ChartDrawingObject
+    {
+        public ChartTextNote(ChartModel owner, ChartBand band, ChartPoint start, ChartPoint end)
+            : base(owner, band, 1, start)
+        {
+        }
+
+        public override string DefaultName => "Note";
+
+        public override string ObjectTypeName => "Text Note";
+
+        public string Text { get; set; } = string.Empty;
+
+        protected override void InternalDraw()
+        {
+            var canvas = Owner?.Canvas;
+            if (canvas == null || string.IsNullOrEmpty(Text))
+                return;
+
+            var p = ToChart(Pivots[0]);
+            canvas.TextOut(FontItemType.Chart, p.X - Left, p.Y - Top, Text, ChartColor.ChartText);
+        }
+
+        protected override bool IsNear(ChartPoint point, int tolerance)
+        {
+            var p = ToChart(Pivots[0]);
+            var size = Owner.Canvas?.MeasureString(Text ?? string.Empty, FontItemType.Chart) ?? ChartSizeF.Empty;
+            return point.X >= p.X - tolerance && point.X <= p.X + size.Width + tolerance
+                && point.Y >= p.Y - tolerance && point.Y <= p.Y + size.Height + tolerance;
+        }
+    }
+}

@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.Data;
+using CybeVio.Interfaces;
+using RalvoLio.FixAPI.Enums;
+
+namespace CybeVio.ChartControl
+{
+    /// <summary>
+    /// The chart model's saved state and data hooks: the indicator set and the drawings of each
+    /// symbol as XML, where chart data comes from, and the trade and position refresh after new
+    /// bars.
+    /// </summary>
+    public partial class ChartModel
+    {
+        /// <summary>
+        /// Loads the bars of a symbol; without one the chart makes an empty set of its own.
+        /// </summary>
+        public IChartDataController DataController { get; set; }
+
+        #region Indicator set
+
+        /// <summary>
+        /// Writes the studies (object id and settings) under an INDICATOR_SET node.
+        /// </summary>
+        protected void SaveIndicatorsToNode(BaseClasses.XmlPersistNode node)
+        {
+            node.Name = "INDICATOR_SET";
+            foreach (var indicator in Indicators)
+            {
+                if (indicator.Indicator == null)
+                    continue;
+
+                var child = node.AddNode("INDICATOR");
+                child["OBJECTID"] = indicator.ObjectID;
+                child["NAME"] = indicator.Name;
+                child["BAND"] = ChartBands.IndexOf(indicator.BandOwner).ToString(CultureInfo.InvariantCulture);
+                indicator.Indicator.Attributes.SaveAttributes(child);
+            }
+        }
+
+        /// <summary>
+        /// Applies the saved settings to the studies on the chart with the same object id, in
+        /// order; true when the node named at least one of them.
+        /// </summary>
+        protected bool LoadIndicatorsFromNode(BaseClasses.XmlPersistNode node)
+        {
+            bool any = false;
+            var unmatched = Indicators.Where(i => i.Indicator != null).ToList();
+            for (int n = 0; n < node.NodeCount; n++)
+            {
+                var child = node[n];
+                var indicator = unmatched.FirstOrDefault(i => i.ObjectID == child["OBJECTID"]);
+                if (indicator == null)
+                    continue;
+
+                unmatched.Remove(indicator);
+                indicator.Indicator.Attributes.ReadAttributes(child);
+                indicator.Refresh();
+                any = true;
+            }
+
+            if (any)
+                Invalidate();
+            return any;
+        }
+
+        #endregion
+
+        #region Drawings
+
+        /// <summary>
+        /// Keeps the drawings of the symbol (tool type, band, pivots) under the symbol in the
+        /// drawings file shared by all charts, and writes the file.
+        /// </summary>
+        public void SaveDrawingObjects()
+        {
+            if (string.IsNullOrEmpty(_symbol))
+                return;
+
+            var node = new BaseClasses.XmlPersistNode("SYMBOL");
+            node["NAME"] = _symbol;
+            foreach (var drawing in Objects.OfType<ChartDrawingObject>())
+            {
+                var child = node.AddNode("DRAWING");
+                child["TYPE"] = drawing.GetType().FullName;
+                child["BAND"] = ChartBands.IndexOf(drawing.BandOwner).ToString(CultureInfo.InvariantCulture);
+                child["PIVOTS"] = string.Join(";", drawing.Pivots.Select(p => string.Create(CultureInfo.InvariantCulture, $"{p.X:R},{p.Y:R}")));
+                if (drawing is ChartTextNote note)
+                    child["TEXT"] = note.Text;
+            }
+
+            lock (_drawObjectsFileLock)
+            {
+                SymbolsDrawObjectNodes[_symbol] = node;
+
+                var file = new BaseClasses.XmlPersistFile("DRAWINGS");
+                foreach (var pair in SymbolsDrawObjectNodes)
+                {
+                    var symbolNode = file.AddNode("SYMBOL");
+                    symbolNode["NAME"] = pair.Key;
+                    for (int i = 0; i < pair.Value.NodeCount; i++)
+                        CopyNode(pair.Value[i], symbolNode.AddNode(pair.Value[i].Name));
+                }
+
+                Directory.CreateDirectory(Path.GetDirectoryName(DrawingObjectsFile) ?? ".");
+                file.SaveToXmlFile(DrawingObjectsFile);
+                DrawingObjectsXmlFile = file;
+            }
+        }
+
+        /// <summary>
+        /// Replaces the drawings on the chart with the ones kept for its symbol (the drawings file
+        /// is read once).
+        /// </summary>
+        public void LoadDrawingObjects()
+        {
+            foreach (var drawing in Objects.OfType<ChartDrawingObject>().ToList())
+                RemoveObject(drawing);
+
+            if (string.IsNullOrEmpty(_symbol))
+                return;
+
+            BaseClasses.XmlPersistNode node;
+            lock (_drawObjectsFileLock)
+            {
+                if (DrawingObjectsXmlFile == null && File.Exists(DrawingObjectsFile))
+                {
+                    var file = new BaseClasses.XmlPersistFile();
+                    if (file.LoadFromString(File.ReadAllText(DrawingObjectsFile), false) != null)
+                    {
+                        DrawingObjectsXmlFile = file;
+                        for (int i = 0; i < file.NodeCount; i++)
+                        {
+                            var name = file[i]["NAME"];
+                            if (!string.IsNullOrEmpty(name))
+                                SymbolsDrawObjectNodes[name] = file[i];
+                        }
+                    }
+                }
+
+                if (!SymbolsDrawObjectNodes.TryGetValue(_symbol, out node))
+                    return;
+            }
+
+            for (int i = 0; i < node.NodeCount; i++)
+            {
+                var child = node[i];
+                var attr = RegisteredDrawingObjectAttributes.FirstOrDefault(a => a.TypeOf?.FullName == child["TYPE"]);
+                var constructor = attr?.TypeOf.GetConstructor(ChartDrawingObject.ConstructorParams);
+                int bandIndex = int.TryParse(child["BAND"], NumberStyles.Integer, CultureInfo.InvariantCulture, out var b) ? b : 0;
+                var band = bandIndex >= 0 && bandIndex < ChartBands.Count ? ChartBands[bandIndex] : BandPrice;
+                if (constructor == null)
+                    continue;
+
+                var drawing = (ChartDrawingObject)constructor.Invoke(new object[] { this, band, ChartPoint.Empty, ChartPoint.Empty });
+                var pivots = (child["PIVOTS"] ?? string.Empty).Split(';', StringSplitOptions.RemoveEmptyEntries);
+                for (int p = 0; p < pivots.Length; p++)
+                {
+                    var xy = pivots[p].Split(',');
+                    if (xy.Length == 2
+                        && double.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out var x)
+                        && double.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out var y))
+                    {
+                        drawing.SetPivot(p, new AxisPoint(x, y), true);
+                    }
+                }
+
+                if (drawing is ChartTextNote note)
+                    note.Text = child["TEXT"] ?? string.Empty;
+            }
+
+            Invalidate();
+        }
+
+        private static void CopyNode(BaseClasses.XmlPersistNode from, BaseClasses.XmlPersistNode to)
+        {
+            foreach (var key in new[] { "TYPE", "BAND", "PIVOTS", "TEXT" })
+            {
+                if (from[key] != null)
+                    to[key] = from[key];
+            }
+        }
+
+        #endregion
+
+        #region Trades and positions
+
+        /// <summary>
+        /// After new bars the trades are placed again: the order price range and the drawn orders
+        /// follow the new bars.
+        /// </summary>
+        private void LoadTrades()
+        {
+            CalculateMinMaxOrderPrice();
+            Dirty = true;
+        }
+
+        /// <summary>
+        /// After new bars the positions' P&amp;L on the price axis is priced again.
+        /// </summary>
+        private void LoadCustodianPositions()
+        {
+            if (Positions != null)
+                ClearPnlCache();
+        }
+
+        /// <summary>
+        /// A trade's mark sits at the centre of the bar that holds its time.
+        /// </summary>
+        private void AdjustOrderShadowPosition(ChartTrade order, ref int xPos)
+        {
+            var dates = MainSecurity?.ValuesSet?.DateValues;
+            if (dates == null || dates.Count == 0 || BottomAxis.DTAxisType != DTAxisType.Ticks)
+                return;
+
+            int index = dates.IndexOf(order.DateAsOADate, true);
+            if (index >= 0)
+                xPos = BottomAxis.CalcXPosIndex(index);
+        }
+
+        /// <summary>
+        /// An OTOCO order is shown at its stop price when it has one (its stop leg triggers it).
+        /// </summary>
+        private static void CalculateStopLimitOrderPrice(ChartTrade trade, ref decimal price)
+        {
+            if (trade.StopPrice != 0)
+                price = trade.StopPrice;
+        }
+
+        /// <summary>
+        /// The chart follows a new visible range of its main security: with updateScroll the
+        /// scroll bar too; then it repaints.
+        /// </summary>
+        public void ChartUpdate(ValuesSet sender, bool updateScroll)
+        {
+            if (!ReferenceEquals(sender, MainSecurity?.ValuesSet))
+                return;
+
+            if (updateScroll)
+                AdjustChart(true);
+
+            Dirty = true;
+            Invalidate();
+        }
+
+        #endregion
+    }
+}
