@@ -159,7 +159,17 @@ namespace CybeVio.ChartControl
             if (RegisteredDrawingObjectAttributes.Any())
                 return;
 
-            var types = Assembly.GetCallingAssembly().GetTypes();
+            Type[] types;
+            try
+            {
+                types = Assembly.GetCallingAssembly().GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // The assembly also holds windows; where their framework is missing those types
+                // do not load, and the rest are still searched.
+                types = e.Types.Where(t => t != null).ToArray();
+            }
 
             Type drawingObjType = typeof(ChartDrawingObject);
 

@@ -166,6 +166,12 @@ namespace CybeVio.ChartControl
         #region Layout
 
         /// <summary>
+        /// Width of the plot area: the first band's, or the chart area's before the bands are laid
+        /// out.
+        /// </summary>
+        private int PlotWidth => ChartBands.Count > 0 && ChartBands[0].ChartBounds.Width > 0 ? ChartBands[0].ChartBounds.Width : ChartBounds.Width;
+
+        /// <summary>
         /// Splits the chart area's height between the bands by their percents, top to bottom; the
         /// last band takes what rounding leaves.
         /// </summary>
@@ -200,23 +206,24 @@ namespace CybeVio.ChartControl
         public void ResetBarWidth()
         {
             int periods = Math.Max(1, BottomAxis.GetPeriodsInRange(BottomAxis.AxisMinValue, BottomAxis.AxisMaxValue) + 1);
-            int width = ChartBands.Count > 0 ? ChartBands[0].ChartBounds.Width : ChartBounds.Width;
+            int width = PlotWidth;
             BarWidth = Math.Max(1, (width / periods) - 1);
         }
 
         /// <summary>
         /// Shows the last bars that fit at the default bar width (or the whole data when fewer);
-        /// bestFitBars is that count. With apply, the axis is set to them.
+        /// bestFitBars is how many periods the view reaches back from the last bar, so it never
+        /// starts before the first bar. With apply, the axis is set to them.
         /// </summary>
         public void OnCheckBestFitBars(bool apply, out int bestFitBars)
         {
             const int defaultBarSlot = 8;
-            int width = ChartBands.Count > 0 ? ChartBands[0].ChartBounds.Width : ChartBounds.Width;
+            int width = PlotWidth;
             bestFitBars = Math.Max(1, width / defaultBarSlot);
 
             var values = MainSecurity?.ValuesSet;
             if (values != null && values.Count > 0)
-                bestFitBars = Math.Min(bestFitBars, values.Count);
+                bestFitBars = Math.Min(bestFitBars, values.Count - 1);
 
             if (!apply)
                 return;
@@ -239,7 +246,7 @@ namespace CybeVio.ChartControl
                 _ => 2,
             };
 
-            int width = ChartBands.Count > 0 ? ChartBands[0].ChartBounds.Width : ChartBounds.Width;
+            int width = PlotWidth;
             int bars = Math.Max(1, width / Math.Max(1, barWidth + gap));
             return BottomAxis.CalcDateFromPeriods(max, -bars);
         }

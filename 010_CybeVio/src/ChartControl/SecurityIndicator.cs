@@ -74,7 +74,7 @@ namespace CybeVio.ChartControl
             Symbol = symbol;
             Period = period;
             Interval = interval;
-            ValuesSet = values;
+            SetValuesSet(values);
         }
 
         public override string DefaultName => string.IsNullOrEmpty(Symbol) ? ObjectTypeName : Symbol;
@@ -122,9 +122,14 @@ namespace CybeVio.ChartControl
 
         public override double AskValue(int index) => ValueAt(ValuesSet?.AskValues, index);
 
+        /// <summary>
+        /// Takes new bars; the axis the bars are drawn on scales by their closes.
+        /// </summary>
         public override void SetValuesSet(ValuesSet valuesSet)
         {
             ValuesSet = valuesSet;
+            if (ChartAxis != null)
+                ChartAxis.Values = valuesSet?.CloseValues;
         }
 
         /// <summary>

@@ -145,8 +145,10 @@ namespace CybeVio.Data
 
             for (int i = 0; i < Count; i++)
             {
-                double date = DateValues[i];
-                double slot = period == Period.Day ? Math.Floor(date) : Math.Floor(date / size) * size;
+                // The slot is found on whole ticks, so bars on a slot's edge stay in that slot.
+                var time = DateTime.FromOADate(DateValues[i]);
+                long slotTicks = TimeSpan.FromDays(size).Ticks;
+                double slot = period == Period.Day ? time.Date.ToOADate() : new DateTime(time.Ticks - (time.Ticks % slotTicks)).ToOADate();
                 if (result.Count > 0 && result.LastDateTime == slot)
                 {
                     int last = result.LastBarIndex;

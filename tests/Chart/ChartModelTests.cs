@@ -1,0 +1,104 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BaseUtils.Interfaces;
+using CybeVio.ChartControl;
+using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.ChartControl.Renderer;
+using CybeVio.Data;
+using CybeVio.Interfaces;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
+using RalvoLio.FixAPI.Enums;
+using Sessions;
+using Xunit;
+
+namespace DalmeTix.Tests.Chart;
+
+public class ChartModelTests
+{
+    // The control the model draws into: a fixed 800 x 600 surface, no scroll bar.
+    private sealed class Surface : IChartControl
+    {
+        public ChartModel Model { get; set; }
+        public int Width => 800;
+        public int Height => 600;
+        public bool Visible => true;
+        public IChartScrollBar ScrollBar => null;
+        public ISessionTimeData SessionTimeData => null;
+        public bool BottomPanelVisible { get; set; }
+        public int BottomPanelHeight { get; set; }
+        public bool MouseWithinBounds => false;
+        public bool MouseWithinBoundsCrossHair => false;
+        public bool IsLeftMouseDown => false;
+        public bool IsControlPressed => false;
+        public ChartCursor CurrentCursor { get; set; }
+        public ChartPoint Position => ChartPoint.Empty;
+        public IImage CreateImage(byte[] data) => null;
+        public void Invalidate() { }
+        public void InvokeOnDispatcher(Action action) => action();
+    }
+
+    private static ValuesSet MinuteBars(int count, out DateTime first)
+    {
+        var values = new ValuesSet();
+        values.Initialize("AAA", "NYSE", Period.Minute, 1, 0, ChartBufferType.AllPresent, 0d, false, 0);
+        first = new DateTime(2026, 12, 8, 10, 0, 0);
+        for (int i = 0; i < count; i++)
+        {
+            double open = 100 + i;
+            values.AddBar(first.AddMinutes(i).ToOADate(), open, open + 2, open - 1, open + 1, 1000);
+        }
+        return values;
+    }
+
+    [Fact]
+    public void Model_loads_bars_keeps_bands_indicators_trades_and_drawings_and_maps_prices_to_points()
+    {
+        ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
+        var model = new ChartModel();
+        model.Control = new Surface { Model = model };
+        model.AdjustChartBounds();
+
+        model.AddSecurity("AAA", Period.Minute, 1, model.BandPrice);
+        var bars = MinuteBars(60, out var first);
+        model.LoadFromValuesSet(bars, Period.Minute, 1, ChartType.Candlestick, 0);
+        model.RecalculateBandHeights();
+        model.AdjustChart(false);
+
+        // Bars and the band that holds the security.
+        Assert.Equal(60, model.MainSecurity.ValuesSet.Count);
+        Assert.Contains(model.BandPrice, model.ChartBands);
+        Assert.Contains(model.MainSecurity, model.BandPrice.Indicators);
+        Assert.Same(model.MainSecurity, model.BandPrice.SecurityIndicator);
+
+        // Prices map to points: later bars further right, higher prices higher up, and the point
+        // of a bar's date and price maps back to that bar.
+        var axis = model.MainIndicator.ChartAxis;
+        Assert.True(axis.AxisMinValue <= 140 && axis.AxisMaxValue >= 160);
+        var date50 = first.AddMinutes(50).ToOADate();
+        var low = model.GetPointFromPrice(145, date50);
+        var high = model.GetPointFromPrice(155, date50);
+        Assert.True(high.Y < low.Y);
+        Assert.True(model.GetPointFromPrice(150, first.AddMinutes(55).ToOADate()).X > low.X);
+        Assert.Equal(50, model.BottomAxis.CalcIndexByPos(low.X));
+        Assert.InRange(low.Y, model.BandPrice.ChartBounds.Top, model.BandPrice.ChartBounds.Bottom);
+
+        // Trades are kept by date, and the price band reports each filled trade as a position.
+        model.SetOrders(new List<ChartTrade>
+        {
+            new ChartTrade { Side = FixSide.Sell, Shares = 10, AvgPrice = 158m, Date = first.AddMinutes(40) },
+            new ChartTrade { Side = FixSide.Buy, Shares = 10, AvgPrice = 131m, Date = first.AddMinutes(30) },
+        });
+        Assert.Equal(new[] { FixSide.Buy, FixSide.Sell }, model.Trades.Select(t => t.Side));
+        var positions = model.BandPrice.OrderHistory.SelectMany(o => o.Positions).ToList();
+        Assert.Equal(131d, positions.Single(p => p.BuyTimestamp != 0).AvgBuyPrice);
+
+        // A horizontal line drawn with one click keeps the price under the click.
+        model.DrawObject("Horizontal Line");
+        Assert.True(model.HandleDrawingClick(model.GetPointFromPrice(150, date50)));
+        var line = model.Objects.OfType<ChartHorizontalLine>().Single();
+        Assert.InRange(line.Price, 149, 151);
+        Assert.Same(model.BandPrice, line.BandOwner);
+    }
+}
