@@ -5,6 +5,15 @@ namespace BaseUtils
     public static class MathUtils
     {
         /// <summary>
+        /// The value rounded to the given number of decimals, halves away from zero (a price of
+        /// 12.34565 to 4 decimals gives 12.3457).
+        /// </summary>
+        public static double RoundDecs(double value, int decimals)
+        {
+            return Math.Round(value, decimals, MidpointRounding.AwayFromZero);
+        }
+
+        /// <summary>
         /// Division that gives 0 instead of infinity or NaN when the divisor is 0.
         /// </summary>
         public static double SafeDiv(this double numerator, double denominator)

@@ -74,6 +74,35 @@ namespace CybeVio.ChartControl
         #region Drawings
 
         /// <summary>
+        /// Deletes the selected object when it can go: a drawn order starts its deletion (its
+        /// handlers may refuse), a drawing or a study is removed from the chart. True when one was
+        /// taken in hand.
+        /// </summary>
+        public bool TryDeleteSelectedObject()
+        {
+            switch (SelectedObj)
+            {
+                case OrderDrawingData:
+                    StartTradeDeletion();
+                    return true;
+                case ChartDrawingObject drawing:
+                    RemoveObject(drawing);
+                    UnselectDrawingObject();
+                    SaveDrawingObjects();
+                    return true;
+                case ChartIndicator indicator when !indicator.IsSecurityIndicator:
+                    RemoveObject(indicator);
+                    SelectedObj = null;
+                    return true;
+                case IDeletable deletable:
+                    deletable.Delete();
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
         /// Keeps the drawings of the symbol (tool type, band, pivots) under the symbol in the
         /// drawings file shared by all charts, and writes the file.
         /// </summary>
