@@ -94,6 +94,16 @@ public class ChartModelTests
         var positions = model.BandPrice.OrderHistory.SelectMany(o => o.Positions).ToList();
         Assert.Equal(131d, positions.Single(p => p.BuyTimestamp != 0).AvgBuyPrice);
 
+        // A study goes in a band of its own below the price band, computed over the bars, and
+        // the band leaves with it.
+        var macd = model.AddIndicator("E28F4FDB-FE36-4721-8A5E-836CC280FAFD");
+        Assert.Same(macd, model.Indicators.Single());
+        Assert.Equal(2, model.ChartBands.Count);
+        Assert.Equal(59, macd.SeriesValues(1).LastBarIndex);
+        Assert.True(model.ChartBands[1].AllBounds.Top >= model.BandPrice.AllBounds.Bottom);
+        model.RemoveIndicator(macd);
+        Assert.Single(model.ChartBands);
+
         // A horizontal line drawn with one click keeps the price under the click.
         model.DrawObject("Horizontal Line");
         Assert.True(model.HandleDrawingClick(model.GetPointFromPrice(150, date50)));

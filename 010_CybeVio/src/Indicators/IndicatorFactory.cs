@@ -37,6 +37,19 @@ namespace CybeVio
         }
 
         /// <summary>
+        /// A new indicator of the registered type with the given object id, over the strategy's
+        /// securities; null when no type has that id.
+        /// </summary>
+        public static Indicator Create(string objectID, IStrategy strategy)
+        {
+            var type = LoadableTypes(typeof(Indicator).Assembly)
+                .FirstOrDefault(t => typeof(Indicator).IsAssignableFrom(t) && !t.IsAbstract
+                    && string.Equals(t.GetCustomAttribute<StrategyExtensibleAttribute>()?.ObjectID, objectID, StringComparison.OrdinalIgnoreCase));
+
+            return type == null ? null : (Indicator)Activator.CreateInstance(type, strategy);
+        }
+
+        /// <summary>
         /// The registered extensions of the given kind by menu category, categories and names in
         /// alphabetical order.
         /// </summary>

@@ -1,0 +1,152 @@
+using System.IO;
+using System.Linq;
+using CybeVio.Data;
+using CybeVio.Indicators;
+using CybeVio.Interfaces;
+
+namespace CybeVio.ChartControl
+{
+    /// <summary>
+    /// The studies on the chart: adding one by its object id (computed over the chart's
+    /// securities, drawn on the price band or in a band of its own), removing it, and clearing
+    /// the drawings of one chart or of all.
+    /// </summary>
+    public partial class ChartModel
+    {
+        /// <summary>
+        /// The percent a new study band gets of the chart's height (the price band has 100).
+        /// </summary>
+        private const double StudyBandPercent = 35;
+
+        private ChartStrategy _strategy;
+
+        /// <summary>
+        /// Pen of the next drawing.
+        /// </summary>
+        public DrawingPersistenceProperties DrawingPersistenceProperties { get; } = new DrawingPersistenceProperties();
+
+        /// <summary>
+        /// The position of a band from the top (0 for the price band).
+        /// </summary>
+        public int BandOrder(ChartBand band) => ChartBands.IndexOf(band);
+
+        /// <summary>
+        /// Adds the study registered under the object id, computed over the chart's bars with the
+        /// saved settings when given. Price studies are drawn on the price band, others in a new
+        /// band below unless a band is given. Null for an unknown id.
+        /// </summary>
+        public ChartIndicator AddIndicator(string objectId, ChartBand band = null, BaseClasses.XmlPersistNode settings = null)
+        {
+            _strategy ??= new ChartStrategy(this);
+            var indicator = IndicatorFactory.Create(objectId, _strategy);
+            if (indicator == null)
+                return null;
+
+            indicator.Initialize();
+            if (settings != null)
+                indicator.Attributes.ReadAttributes(settings);
+            indicator.Calculate();
+
+            if (band == null)
+            {
+                if (indicator.BandType == ChartBandType.Price)
+                {
+                    band = BandPrice;
+                }
+                else
+                {
+                    band = new ChartBand(this) { Percent = StudyBandPercent };
+                    ChartBands.Add(band);
+                }
+            }
+
+            var chartIndicator = new ChartIndicator(this, band, indicator);
+            RecalculateBandHeights();
+            AdjustChart(false);
+            Invalidate();
+            return chartIndicator;
+        }
+
+        /// <summary>
+        /// Removes a study; a study band left empty goes with it.
+        /// </summary>
+        public void RemoveIndicator(ChartIndicator indicator)
+        {
+            if (indicator == null)
+                return;
+
+            var band = indicator.BandOwner;
+            RemoveObject(indicator);
+
+            if (band != null && band != BandPrice && band.Indicators.Count == 0)
+            {
+                ChartBands.Remove(band);
+                RemoveObject(band.Axis);
+                RemoveObject(band);
+            }
+
+            RecalculateBandHeights();
+            AdjustChart(false);
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Removes the drawings of this chart; with save the symbol's kept drawings are emptied
+        /// too.
+        /// </summary>
+        public void ClearAllDrawingObjects(bool save = false)
+        {
+            foreach (var drawing in Objects.OfType<ChartDrawingObject>().ToList())
+                RemoveObject(drawing);
+
+            UnselectDrawingObject();
+            if (save)
+                SaveDrawingObjects();
+            Invalidate();
+        }
+
+        /// <summary>
+        /// Removes the drawings of every open chart and the drawings kept for every symbol.
+        /// </summary>
+        public static void ClearAllDrawingObjectsOnAllChartsAndSymbols()
+        {
+            ChartModel[] charts;
+            lock (AllChartControls)
+            {
+                charts = AllChartControls.ToArray();
+            }
+
+            foreach (var chart in charts)
+                chart.ClearAllDrawingObjects();
+
+            lock (_drawObjectsFileLock)
+            {
+                SymbolsDrawObjectNodes.Clear();
+                DrawingObjectsXmlFile = null;
+                if (File.Exists(DrawingObjectsFile))
+                    File.Delete(DrawingObjectsFile);
+            }
+        }
+
+        /// <summary>
+        /// The chart's securities as the studies see them: their closes are both the work price
+        /// and the close.
+        /// </summary>
+        private sealed class ChartStrategy : IStrategy
+        {
+            private readonly ChartModel _model;
+
+            public ChartStrategy(ChartModel model)
+            {
+                _model = model;
+            }
+
+            public int SecurityCount => _model.Securities.Count;
+
+            public IInternalChartValues GetSourceValues(int securityIndex, IndicatorSourceType sourceType)
+            {
+                return securityIndex >= 0 && securityIndex < _model.Securities.Count ? _model.Securities[securityIndex].ValuesSet?.CloseValues : null;
+            }
+        }
+    }
+}
