@@ -135,7 +135,7 @@ public static class WindowExtensions
     /// </summary>
     /// <param name="element">The element.</param>
     /// <param name="value">The top content.</param>
-    public static void SetTopContent(DependencyObject element, UIElement value)
+    public static void SetTopContent(this DependencyObject element, UIElement value)
     {
         element.SetValue(TopContentProperty, value);
     }
@@ -145,7 +145,7 @@ public static class WindowExtensions
     /// </summary>
     /// <param name="element">The element.</param>
     /// <returns>top content.</returns>
-    public static UIElement GetTopContent(DependencyObject element)
+    public static UIElement GetTopContent(this DependencyObject element)
     {
         return (UIElement)element.GetValue(TopContentProperty);
     }
@@ -155,7 +155,7 @@ public static class WindowExtensions
     /// </summary>
     /// <param name="element">The element.</param>
     /// <param name="value">The bottom content.</param>
-    public static void SetBottomContent(DependencyObject element, UIElement value)
+    public static void SetBottomContent(this DependencyObject element, UIElement value)
     {
         element.SetValue(BottomContentProperty, value);
     }

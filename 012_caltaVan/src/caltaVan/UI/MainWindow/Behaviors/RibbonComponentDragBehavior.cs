@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Input;
 using caltaVan.Core.Behaviors;
+using caltaVan.ViewModels;
 using caltaVan.ViewModels.Ribbon;
 using VisualTreeHelper = System.Windows.Media.VisualTreeHelper;
 

@@ -289,12 +289,12 @@ public sealed class RibbonDockDragBehavior : AbstractDisposableBehavior<DockLayo
 
 		var host = AssociatedObject.Parent as FrameworkElement;
 		var screenBounds = DockFloatNavigator.GetContainedFloatBounds(group, AssociatedObject, host);
-		if (screenBounds is { } sb && sb.size.Width > 1 && sb.size.Height > 1)
+		if (screenBounds is { } sb && sb.Size.Width > 1 && sb.Size.Height > 1)
 		{
 			try
 			{
-				var topLeft = AssociatedObject.PointFromScreen(sb.topLeft);
-				bounds = new Rect(topLeft, sb.size);
+				var topLeft = AssociatedObject.PointFromScreen(sb.Anchor);
+				bounds = new Rect(topLeft, sb.Size);
 				return true;
 			}
 			catch
