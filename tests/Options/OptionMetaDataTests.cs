@@ -10,6 +10,11 @@ using RalvoLio.FixAPI.Enums;
 
 namespace DalmeTix.Tests.Options;
 
+// Sets the process-wide ServicesProvider.Services and the platform URL setting: runs alone.
+[CollectionDefinition(nameof(OptionMetaDataTests), DisableParallelization = true)]
+public class OptionMetaDataTestsCollection { }
+
+[Collection(nameof(OptionMetaDataTests))]
 public class OptionMetaDataTests
 {
     private static void SetSetting(string name, string value)
