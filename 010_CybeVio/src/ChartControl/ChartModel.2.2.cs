@@ -9,10 +9,7 @@ using CybeVio.ChartControl.Renderer;
 using CybeVio.Services;
 using CybeVio.Data;
 using CybeVio.Interfaces;
-using CybeVio.ChartControl.Context;
 using System.Drawing;
-using CybeVio.ChartControl.UI.Controls;
-using CybeVio.ChartControl.UI.Windows;
 
 namespace CybeVio.ChartControl
 {
@@ -162,7 +159,17 @@ namespace CybeVio.ChartControl
             if (RegisteredDrawingObjectAttributes.Any())
                 return;
 
-            var types = Assembly.GetCallingAssembly().GetTypes();
+            Type[] types;
+            try
+            {
+                types = Assembly.GetCallingAssembly().GetTypes();
+            }
+            catch (ReflectionTypeLoadException e)
+            {
+                // The assembly also holds windows; where their framework is missing those types
+                // do not load, and the rest are still searched.
+                types = e.Types.Where(t => t != null).ToArray();
+            }
 
             Type drawingObjType = typeof(ChartDrawingObject);
 
@@ -759,7 +766,7 @@ namespace CybeVio.ChartControl
                     return;
 
                 _symbol = value;
-                RefreshData(recalculate: false);
+                RefreshData(forceRefresh: false);
             }
         }
 

@@ -8,6 +8,7 @@ using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.Connection;
 using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
@@ -90,6 +91,7 @@ namespace caltaVan.Extensions
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
                 .ConfigureSymbolLogoCache()
+                .ConfigureConnection()
                 .AddNewsFeedServices();
         }
     }

@@ -183,7 +183,7 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
     /// timestamp ticks divided by <see cref="HistoricalBucketTime"/>.
     /// </summary>
     private long _openHistoricalBinTicks = -1;
-    private readonly Dictionary<long, HistoricalBucketAcc> _openHistoricalCells = new(maxCapacity: 64);
+    private readonly Dictionary<long, HistoricalBucketAcc> _openHistoricalCells = new(capacity: 64);
 
     /// <summary>
     /// Per-cell rolling sums while a historical bin is still accumulating.
