@@ -60,4 +60,24 @@ public class AppDiagnosticsCounterTests
         Assert.Equal("count=0", histogram.ValueText);
         Assert.Equal("latency [route=A]", histogram.SeriesName);
     }
+    [Fact]
+    public async Task TheRuntimeCountersArriveUnderTheKeysTheDashboardTilesRead()
+    {
+        using var listener = new RuntimeCountersListener();
+        var cpu = RuntimeCountersListener.MakeKey("System.Runtime", "cpu-usage");
+        var allocations = RuntimeCountersListener.MakeKey("System.Runtime", "alloc-rate");
+
+        Dictionary<string, CounterSnapshot> latest = [];
+        for (var i = 0; i < 100 && !(latest.ContainsKey(cpu) && latest.ContainsKey(allocations)); i++)
+        {
+            await Task.Delay(100);
+            latest = listener.GetSnapshots().ToDictionary(s => s.Key);
+        }
+
+        Assert.False(latest[cpu].IsRate);
+        // Incrementing counters give their amount per interval.
+        Assert.True(latest[allocations].IsRate);
+        Assert.NotEmpty(listener.GetHistory(cpu, TimeSpan.FromMinutes(1)));
+        Assert.Empty(listener.GetHistory("System.Runtime|no-such-counter", TimeSpan.FromMinutes(1)));
+    }
 }
