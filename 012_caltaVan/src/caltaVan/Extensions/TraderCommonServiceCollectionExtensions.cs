@@ -8,6 +8,7 @@ using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.Alarms;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.Connection;
 using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
 using caltaVan.UI.NewOrderTicket;
@@ -17,6 +18,7 @@ using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
+using caltaVan.UI.NewsFeed.Extensions;
 
 namespace caltaVan.Extensions
 {
@@ -88,7 +90,9 @@ namespace caltaVan.Extensions
                 .ConfigureScanner()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
-                .ConfigureSymbolLogoCache();
+                .ConfigureSymbolLogoCache()
+                .ConfigureConnection()
+                .AddNewsFeedServices();
         }
     }
 }
