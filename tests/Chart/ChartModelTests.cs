@@ -11,6 +11,8 @@ using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
 using RalvoLio.FixAPI.Enums;
 using Sessions;
+using CybeVio.Skia;
+using SkiaSharp;
 using Xunit;
 
 namespace DalmeTix.Tests.Chart;
@@ -110,5 +112,13 @@ public class ChartModelTests
         var line = model.Objects.OfType<ChartHorizontalLine>().Single();
         Assert.InRange(line.Price, 149, 151);
         Assert.Same(model.BandPrice, line.BandOwner);
+
+        // The whole chart draws through a Skia canvas: the last candle's body is painted in the
+        // up colour where the model maps it.
+        using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
+        using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
+        model.Draw(new SkiaChartCanvas(surface, model.Profile));
+        var body = model.GetPointFromPrice(159, first.AddMinutes(59).ToOADate());
+        Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
     }
 }

@@ -10,8 +10,9 @@ namespace CybeVio.ChartControl
     /// <summary>
     /// One horizontal band of the chart: a title row on top, the plot area below it and the price
     /// axis on its right. It holds the indicators drawn in it (the first security indicator is the
-    /// band's security) and its share (Percent) of the chart's height. The band's bounds follow its
-    /// axis, which the model lays out.
+    /// band's security) and its share (Percent) of the chart's height. The model lays the band's
+    /// axis out over the whole band; the band's rectangles are taken from the axis, while the band's
+    /// own bounds are set to whichever area is being drawn.
     /// </summary>
     public class ChartBand : ChartObject
     {
@@ -76,33 +77,47 @@ namespace CybeVio.ChartControl
         /// <summary>
         /// The whole band: title row, plot area and axis.
         /// </summary>
-        public ChartRectangle AllBounds => Bounds;
+        public ChartRectangle AllBounds => Axis.Bounds;
 
-        private int TitleHeight => Math.Min(Height, Owner.TitleTextHeight);
+        private int TitleHeight => Math.Min(Axis.Height, Owner.TitleTextHeight);
 
-        private int AxisWidth => Math.Min(Width, Axis.CalcMaxLabelWidth() + Owner.BandAxisMargin);
+        private int _axisWidth;
+
+        /// <summary>
+        /// The label column's width, measured while the chart has a canvas (while it draws) and
+        /// kept for hit testing between draws.
+        /// </summary>
+        private int AxisWidth
+        {
+            get
+            {
+                if (Owner.Canvas != null)
+                    _axisWidth = Axis.CalcMaxLabelWidth() + Owner.BandAxisMargin;
+                return Math.Min(Axis.Width, _axisWidth);
+            }
+        }
 
         /// <summary>
         /// The title row at the top of the plot area.
         /// </summary>
-        public ChartRectangle TitleBounds => new ChartRectangle(Left, Top, Width - AxisWidth, TitleHeight);
+        public ChartRectangle TitleBounds => new ChartRectangle(Axis.Left, Axis.Top, Axis.Width - AxisWidth, TitleHeight);
 
         /// <summary>
         /// The plot area: below the title row, left of the axis.
         /// </summary>
-        public ChartRectangle ChartBounds => new ChartRectangle(Left, Top + TitleHeight, Width - AxisWidth, Height - TitleHeight);
+        public ChartRectangle ChartBounds => new ChartRectangle(Axis.Left, Axis.Top + TitleHeight, Axis.Width - AxisWidth, Axis.Height - TitleHeight);
 
         /// <summary>
         /// The price axis column on the band's right.
         /// </summary>
-        public ChartRectangle AxisBounds => new ChartRectangle(Left + Width - AxisWidth, Top, AxisWidth, Height);
+        public ChartRectangle AxisBounds => new ChartRectangle(Axis.Left + Axis.Width - AxisWidth, Axis.Top, AxisWidth, Axis.Height);
 
         /// <summary>
-        /// A band renders once it has an area.
+        /// A band renders once its axis has been given an area.
         /// </summary>
         public bool CanRender()
         {
-            return Width > 0 && Height > 0;
+            return Axis.Width > 0 && Axis.Height > 0;
         }
 
         /// <summary>
@@ -123,11 +138,24 @@ namespace CybeVio.ChartControl
             if (canvas == null)
                 return;
 
+            var bounds = ChartBounds;
             foreach (var indicator in Indicators.ToList())
             {
-                if (indicator.Active)
-                    indicator.Draw(canvas);
+                if (!indicator.Active)
+                    continue;
+
+                // An indicator draws over its band's plot area.
+                indicator.SetBounds(bounds);
+                indicator.Draw(canvas);
             }
+        }
+
+        /// <summary>
+        /// A band draws as its shown indicators.
+        /// </summary>
+        protected override void InternalDraw()
+        {
+            DrawActiveIndicators();
         }
 
         internal void InternalBringToFront(ChartObject obj)

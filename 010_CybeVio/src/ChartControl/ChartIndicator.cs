@@ -237,6 +237,7 @@ namespace CybeVio.ChartControl
 
                 int from = Math.Max(Owner.FirstVisibleIndex, values.FirstBarIndex);
                 int to = Math.Min(Owner.LastVisibleIndex, values.LastBarIndex);
+                Owner.TryConstrainSeriesDrawRange(ref from, ref to);
                 int? lastX = null, lastY = null;
                 for (int i = from; i <= to; i++)
                 {

@@ -49,15 +49,19 @@ namespace CybeVio.ChartControl
         /// </summary>
         public bool IsSubscriptionDataReady => MainSecurity?.ValuesSet != null && MainSecurity.ValuesSet.Count > 0;
 
+        private int _titleTextHeight = 16;
+
         /// <summary>
-        /// Height of a band's title row: one line of the chart font, less the configured shrink.
+        /// Height of a band's title row: one line of the chart font (measured while the chart has
+        /// a canvas, kept between draws), less the configured shrink.
         /// </summary>
         public int TitleTextHeight
         {
             get
             {
-                int height = Canvas != null ? (int)Math.Ceiling(Canvas.MeasureString("W", FontItemType.Chart).Height) + 2 : 16;
-                return Math.Max(0, height - TitleRowHeightShrinkPx);
+                if (Canvas != null)
+                    _titleTextHeight = (int)Math.Ceiling(Canvas.MeasureString("W", FontItemType.Chart).Height) + 2;
+                return Math.Max(0, _titleTextHeight - TitleRowHeightShrinkPx);
             }
         }
 
@@ -192,8 +196,8 @@ namespace CybeVio.ChartControl
                 int height = i == bands.Count - 1 ? area.Bottom - top : (int)Math.Round(available * band.Percent / total);
                 height = Math.Max(0, height);
 
-                band.SetBounds(area.Left, top, area.Width, height);
                 band.Axis.SetBounds(area.Left, top, area.Width, height);
+                band.SetBounds(band.Axis.Bounds);
                 band.Axis.InternalCalcRange();
                 top += height;
             }

@@ -160,6 +160,7 @@ namespace CybeVio.ChartControl
             int half = System.Math.Max(1, Owner.BarWidth / 2);
             int from = System.Math.Max(Owner.FirstVisibleIndex, 0);
             int to = System.Math.Min(Owner.LastVisibleIndex, ValuesSet.LastBarIndex);
+            Owner.TryConstrainSeriesDrawRange(ref from, ref to);
             for (int i = from; i <= to; i++)
             {
                 int x = bottom.CalcXPosIndex(i) - Left;
