@@ -114,11 +114,13 @@ public class ChartModelTests
         Assert.Same(model.BandPrice, line.BandOwner);
 
         // The whole chart draws through a Skia canvas: the last candle's body is painted in the
-        // up colour where the model maps it.
+        // up colour where the model maps it, and the horizontal line crosses the band at its price.
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         var body = model.GetPointFromPrice(159, first.AddMinutes(59).ToOADate());
         Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
+        var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
+        Assert.Equal(new SKColor(70, 130, 180), bitmap.GetPixel(onLine.X, onLine.Y));
     }
 }

@@ -151,11 +151,18 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// A band draws as its shown indicators.
+        /// A band draws as its shown indicators with the drawings placed on it over them.
         /// </summary>
         protected override void InternalDraw()
         {
             DrawActiveIndicators();
+
+            var canvas = Owner.Canvas;
+            if (canvas == null)
+                return;
+
+            foreach (var drawing in Owner.Objects.OfType<ChartDrawingObject>().Where(d => d.BandOwner == this && d.Active).ToList())
+                drawing.Draw(canvas);
         }
 
         internal void InternalBringToFront(ChartObject obj)
