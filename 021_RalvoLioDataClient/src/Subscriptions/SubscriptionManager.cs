@@ -1625,11 +1625,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 {
                     string ticker = symbol.SymbolTicker;
                     // A system Symbol message, rather than a real ticker, signals that logon
-                    // completed. It fires DataReceivedEvent and moves the state to Connected.
+                    // completed. It fires DataReceivedEvent, moves the state to Connected and
+                    // starts OnConnected (accounts, then ConnectedEvent) without holding the reader.
                     if (symbol.IsSysMessage())
                     {
                         DataReceivedEvent?.Invoke(this, EventArgs.Empty);
                         UpdateConnectionStatus("Successfully logged on");
+                        _ = OnConnected();
                     }
                     else
                     {
