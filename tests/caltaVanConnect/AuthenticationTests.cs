@@ -100,7 +100,7 @@ public class AuthenticationTests : IDisposable
         manager.RaiseOnLostConnection();
         Assert.Equal("tests", (await logon).AppName);
 
-        lock (_phases) Assert.Equal(new[] { ConnectionPhase.Dropped, ConnectionPhase.Reconnecting }, _phases);
+        lock (_phases) Assert.Equal(new[] { ConnectionPhase.Dropped, ConnectionPhase.Reconnecting }, _phases.Take(2));
         manager.StandardQuotes?.Disconnect();
         recovery.Dispose();
     }

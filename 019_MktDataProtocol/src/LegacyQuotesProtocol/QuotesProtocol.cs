@@ -165,7 +165,11 @@ namespace MktDataProtocol.LegacyQuotesProtocol
             }
             finally
             {
+                // A live line that ends without the user's Disconnect is reported as lost.
+                bool lost = Connected && _shouldConnect;
                 Close();
+                if (lost)
+                    (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.RaiseOnLostConnection();
             }
         }
 
