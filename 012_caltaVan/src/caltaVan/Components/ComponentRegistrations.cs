@@ -132,7 +132,9 @@ public static class ComponentRegistrations
 			UseLarge = true,
 			AddToQuickBar = true
 		};
-		if (OptionChainWpfComponent.IsEnabled)
+		// The option chain's own switch, the setting OptionChainWpfComponent.IsEnabled holds (that
+		// component waits on the option order ticket, which no part ships).
+		if (BaseUtils.ConfigUtils.GetConfigBoolean("Component.OptionChain.IsEnabled", false))
 		{
 			yield return new ComponentInfo("OptionChain", "Option\nChain", "Option Chain")
 			{

@@ -18,6 +18,7 @@ using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
+using caltaVan.UI.MainWindow;
 using caltaVan.UI.NewsFeed.Extensions;
 
 namespace caltaVan.Extensions
@@ -90,6 +91,7 @@ namespace caltaVan.Extensions
                 .ConfigureScanner()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
+                .ConfigureShell()
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()
                 .AddNewsFeedServices();
