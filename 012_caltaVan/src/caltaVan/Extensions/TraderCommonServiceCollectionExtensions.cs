@@ -7,6 +7,7 @@ using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
 using caltaVan.Services;
 using caltaVan.Services.Alarms;
+using caltaVan.Services.Charts;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.Connection;
 using caltaVan.UI.Locates;
@@ -82,6 +83,7 @@ namespace caltaVan.Extensions
 
             return services
                 .ConfigureAlarms()
+                .ConfigureCharts()
                 .ConfigureTicket()
                 .ConfigureMarketWatch()
                 .ConfigureNewOrderTicket()

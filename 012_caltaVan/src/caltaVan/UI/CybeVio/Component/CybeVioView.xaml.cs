@@ -1,5 +1,4 @@
 using System.Windows;
-using caltaVan.UI.CybeVio.Controller;
 using CybeVio;
 using CybeVio.WpfControl;
 

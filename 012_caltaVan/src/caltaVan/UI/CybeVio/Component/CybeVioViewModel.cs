@@ -56,8 +56,8 @@ namespace caltaVan.UI.CybeVio.Component
         private readonly Dictionary<string, ChartTrade> _orders = new();
         private readonly object _ordersLock = new();
         private IDisposable? _orderSubscription;
-        private readonly IndicatorManager _indicatorManager;
-        private readonly AlarmManager _alarmManager;
+        private readonly IndicatorManager.IndicatorManager _indicatorManager;
+        private readonly AlarmManager.AlarmManager _alarmManager;
         private readonly IComponentSettings _settings;
         private readonly IDisposable _tokenObservable;
         private CybeVioBars? _bars;
@@ -80,8 +80,8 @@ namespace caltaVan.UI.CybeVio.Component
             IPortfolioAccountProvider portfolio,
             ISecurityTokenProvider securityTokenProvider,
             IUIThreadScheduler scheduler,
-            IndicatorManager indicatorManager,
-            AlarmManager alarmManager,
+            IndicatorManager.IndicatorManager indicatorManager,
+            AlarmManager.AlarmManager alarmManager,
             IComponentSettings settings)
         {
             _chartDataProvider = chartDataProvider ?? throw new ArgumentNullException(nameof(chartDataProvider));
@@ -246,8 +246,8 @@ namespace caltaVan.UI.CybeVio.Component
         }
 
         WpfChart ICybeVioBarsHost.Chart => _chart ?? throw new InvalidOperationException("Chart is not initialized.");
-        IndicatorManager ICybeVioBarsHost.IndicatorManager => _indicatorManager;
-        AlarmManager ICybeVioBarsHost.AlarmManager => _alarmManager;
+        IndicatorManager.IndicatorManager ICybeVioBarsHost.IndicatorManager => _indicatorManager;
+        AlarmManager.AlarmManager ICybeVioBarsHost.AlarmManager => _alarmManager;
         string ICybeVioBarsHost.CurrentSymbol => Symbol;
         Period ICybeVioBarsHost.ChartPeriod { get => _chartPeriod; set => _chartPeriod = value; }
         int ICybeVioBarsHost.Interval { get => _interval; set => _interval = value; }

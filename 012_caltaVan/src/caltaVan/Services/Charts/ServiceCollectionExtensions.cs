@@ -1,0 +1,13 @@
+using Microsoft.Extensions.DependencyInjection;
+
+namespace caltaVan.Services.Charts
+{
+    public static class ServiceCollectionExtensions
+    {
+        /// <summary>The chart windows share one indicator manager (saved and copied indicator sets).</summary>
+        public static IServiceCollection ConfigureCharts(this IServiceCollection services)
+        {
+            return services.AddSingleton<IndicatorManager.IndicatorManager>();
+        }
+    }
+}
