@@ -45,9 +45,16 @@ namespace CybeVio.ChartControl
         public List<ChartIndicator> Indicators { get; } = new List<ChartIndicator>();
 
         /// <summary>
-        /// Data is ready once the main security has bars.
+        /// Data is ready once the main security has bars, unless the chart window has marked its
+        /// subscription as not ready (none made, or released).
         /// </summary>
-        public bool IsSubscriptionDataReady => MainSecurity?.ValuesSet != null && MainSecurity.ValuesSet.Count > 0;
+        public bool IsSubscriptionDataReady
+        {
+            get => _subscriptionDataReady && MainSecurity?.ValuesSet != null && MainSecurity.ValuesSet.Count > 0;
+            set => _subscriptionDataReady = value;
+        }
+
+        private bool _subscriptionDataReady = true;
 
         private int _titleTextHeight = 16;
 

@@ -27,7 +27,7 @@ namespace CybeVio.ChartControl
         /// <summary>
         /// Writes the studies (object id and settings) under an INDICATOR_SET node.
         /// </summary>
-        protected void SaveIndicatorsToNode(BaseClasses.XmlPersistNode node)
+        public void SaveIndicatorsToNode(BaseClasses.XmlPersistNode node)
         {
             node.Name = "INDICATOR_SET";
             foreach (var indicator in Indicators)
@@ -47,7 +47,7 @@ namespace CybeVio.ChartControl
         /// Applies the saved settings to the studies on the chart with the same object id, in
         /// order; true when the node named at least one of them.
         /// </summary>
-        protected bool LoadIndicatorsFromNode(BaseClasses.XmlPersistNode node)
+        public bool LoadIndicatorsFromNode(BaseClasses.XmlPersistNode node)
         {
             bool any = false;
             var unmatched = Indicators.Where(i => i.Indicator != null).ToList();

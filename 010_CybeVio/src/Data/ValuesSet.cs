@@ -12,7 +12,7 @@ namespace CybeVio.Data
     /// from FirstBarIndex to LastBarIndex. Each added or changed bar raises ValueModified with its
     /// index.
     /// </summary>
-    public class ValuesSet : IPriceData
+    public partial class ValuesSet : IPriceData
     {
         public class ValueModifiedEventArgs : EventArgs
         {

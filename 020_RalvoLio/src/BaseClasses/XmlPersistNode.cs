@@ -49,6 +49,17 @@ namespace BaseClasses
             return node;
         }
 
+        /// <summary>
+        /// Reads the XML text's root element into this node; bad XML throws.
+        /// </summary>
+        public XmlPersistNode LoadFromString(string xml)
+        {
+            XmlDocument document = new XmlDocument();
+            document.LoadXml(xml);
+            ReadElement(document.DocumentElement);
+            return this;
+        }
+
         public string SaveToString(bool indent)
         {
             XmlDocument document = new XmlDocument();
@@ -127,6 +138,11 @@ namespace BaseClasses
         /// Reads the XML text's root element into this node and returns it; on bad XML returns null,
         /// or throws when asked to.
         /// </summary>
+        public XmlPersistNode LoadFromString(string xml, bool throwOnError, object state)
+        {
+            return LoadFromString(xml, throwOnError);
+        }
+
         public XmlPersistNode LoadFromString(string xml, bool throwOnError)
         {
             XmlDocument document = new XmlDocument();
