@@ -54,8 +54,33 @@ namespace BaseClasses
         /// </summary>
         public XmlPersistNode LoadFromString(string xml)
         {
+            return LoadFromString(xml, true);
+        }
+
+        /// <summary>
+        /// Reads the XML text's root element into this node and returns it; on bad XML returns null,
+        /// or throws when asked to.
+        /// </summary>
+        public XmlPersistNode LoadFromString(string xml, bool throwOnError, object state)
+        {
+            return LoadFromString(xml, throwOnError);
+        }
+
+        public XmlPersistNode LoadFromString(string xml, bool throwOnError)
+        {
             XmlDocument document = new XmlDocument();
-            document.LoadXml(xml);
+            try
+            {
+                document.LoadXml(xml);
+            }
+            catch (XmlException)
+            {
+                if (throwOnError)
+                {
+                    throw;
+                }
+                return null;
+            }
             ReadElement(document.DocumentElement);
             return this;
         }
@@ -132,34 +157,6 @@ namespace BaseClasses
         public XmlPersistNode LoadFromXmlFile(string fileName, bool throwOnError, object state)
         {
             return LoadFromString(File.ReadAllText(fileName), throwOnError);
-        }
-
-        /// <summary>
-        /// Reads the XML text's root element into this node and returns it; on bad XML returns null,
-        /// or throws when asked to.
-        /// </summary>
-        public XmlPersistNode LoadFromString(string xml, bool throwOnError, object state)
-        {
-            return LoadFromString(xml, throwOnError);
-        }
-
-        public XmlPersistNode LoadFromString(string xml, bool throwOnError)
-        {
-            XmlDocument document = new XmlDocument();
-            try
-            {
-                document.LoadXml(xml);
-            }
-            catch (XmlException)
-            {
-                if (throwOnError)
-                {
-                    throw;
-                }
-                return null;
-            }
-            ReadElement(document.DocumentElement);
-            return this;
         }
     }
 }
