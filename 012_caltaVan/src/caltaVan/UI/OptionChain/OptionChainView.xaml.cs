@@ -5,7 +5,6 @@ using DevExpress.Xpf.Docking.Platform;
 using DevExpress.Xpf.Grid;
 using caltaVan.Core.Behaviors;
 using caltaVan.Core.Columns;
-using caltaVan.UI.Grid;
 using caltaVan.UI.Spinners;
 using RalvoLio.Models;
 
