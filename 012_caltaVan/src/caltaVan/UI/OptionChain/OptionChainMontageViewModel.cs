@@ -913,7 +913,7 @@ public sealed class OptionChainMontageViewModel : ObservableObject, IDisposable
         }
     }
 
-    public void NotifyQuoteActivated(OptionChainStrikeNode strike, bool isCall, string fieldName)
+    public void NotifyQuoteActivated(OptionChainStrikeNode strike, bool isCall, string field)
     {
         ArgumentNullException.ThrowIfNull(strike);
 
@@ -921,7 +921,7 @@ public sealed class OptionChainMontageViewModel : ObservableObject, IDisposable
         {
             Strike = strike,
             IsCall = isCall,
-            FieldName = fieldName,
+            FieldName = field,
         });
     }
 
