@@ -63,7 +63,8 @@ namespace caltaVan.Extensions
             services.AddScoped<ComponentSettingsBinder>()
                 .AddScoped<IComponentSettings>(provider => provider.GetRequiredService<ComponentSettingsBinder>().Node);
 
-            services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
+            services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>()
+                .AddSingleton<IHotKeyService, HotKeyService>();
 
             // Linking windows by group, symbol titles, symbol search and its recent list, the
             // symbol hover popup, the shell's toolbar entries.

@@ -206,24 +206,12 @@ public class HotKeyService : IHotKeyService
         if (HotKeyCaptureTextBox.IsCapturingShortcut)
             return true;
 
-        // Check if HotKeySetup form is active and textbox has focus
-        HotKeySetup? hotKeyForm = null;
-        
-        // The setup form is an active top-level form with floating windows, otherwise the active
-        // MDI child.
-        if (_configuration.IsFloatingWindows)
-        {
-            if (Form.ActiveForm is HotKeySetup)
-                hotKeyForm = Form.ActiveForm as HotKeySetup;
-        }
-        else
-        {
-            if (Form.ActiveForm?.ActiveMdiChild is HotKeySetup)
-                hotKeyForm = Form.ActiveForm.ActiveMdiChild as HotKeySetup;
-        }
+        // The hot key setup form is an active top-level form with floating windows, otherwise the
+        // active MDI child.
+        Form? hotKeyForm = _configuration.IsFloatingWindows ? Form.ActiveForm : Form.ActiveForm?.ActiveMdiChild;
 
-        // Hotkeys are ignored only while the shortcut text box of that form has focus.
-        if (hotKeyForm != null && hotKeyForm.ActiveControl == hotKeyForm.txtKeyboardShortcut)
+        // Hotkeys are ignored only while that form's shortcut text box (a HotKeyTextBox) has focus.
+        if (hotKeyForm?.ActiveControl is HotKeyTextBox)
             return true;
 
         return false;
