@@ -16,6 +16,7 @@ using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
 using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
+using caltaVan.UI.HotKeyControls.Extensions;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
 using caltaVan.UI.MainWindow;
@@ -95,7 +96,8 @@ namespace caltaVan.Extensions
                 .ConfigureShell()
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()
-                .AddNewsFeedServices();
+                .AddNewsFeedServices()
+                .ConfigureHotkeyControls();
         }
     }
 }
