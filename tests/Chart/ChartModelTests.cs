@@ -14,6 +14,12 @@ using Sessions;
 using CybeVio.Skia;
 using SkiaSharp;
 using Xunit;
+using System.Net;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Apizr;
+using CybeVio.Services;
+using RalvoLio.DataClient.RESTApis.Logos;
 
 namespace DalmeTix.Tests.Chart;
 
@@ -36,7 +42,12 @@ public class ChartModelTests
         public bool IsControlPressed => false;
         public ChartCursor CurrentCursor { get; set; }
         public ChartPoint Position => ChartPoint.Empty;
-        public IImage CreateImage(byte[] data) => null;
+        public IImage CreateImage(byte[] data)
+        {
+            var image = new SkiaImageHandler();
+            image.InflateImage(data);
+            return image;
+        }
         public void Invalidate() { }
         public void InvokeOnDispatcher(Action action) => action();
     }
@@ -122,5 +133,49 @@ public class ChartModelTests
         Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
         var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
         Assert.Equal(new SKColor(70, 130, 180), bitmap.GetPixel(onLine.X, onLine.Y));
+    }
+
+    // The logo server: a 4 x 4 PNG for AAA, 404 for any other symbol; it counts the requests.
+    private sealed class LogoServer : IRalvoLioApiLogosExternal
+    {
+        public int Requests;
+
+        public Task<HttpResponseMessage> GetLogoByType(string symbol, LogoType logoType, IApizrRequestOptions options)
+        {
+            Interlocked.Increment(ref Requests);
+            if (symbol != "AAA")
+                return Task.FromResult(new HttpResponseMessage(HttpStatusCode.NotFound));
+            using var bitmap = new SKBitmap(4, 4);
+            bitmap.Erase(SKColors.Red);
+            byte[] png = bitmap.Encode(SKEncodedImageFormat.Png, 100).ToArray();
+            return Task.FromResult(new HttpResponseMessage(HttpStatusCode.OK) { Content = new ByteArrayContent(png) });
+        }
+    }
+
+    [Fact]
+    public async Task Logo_is_fetched_once_in_the_background_then_drawn_from_the_cache_and_a_missing_one_is_not_asked_again()
+    {
+        ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
+        var model = new ChartModel();
+        var control = new Surface { Model = model };
+        model.Control = control;
+        var server = new LogoServer();
+        var logos = new LogoService(new ApizrManager<IRalvoLioApiLogosExternal>(server));
+
+        IImage image = logos.GetOrStartFetch("AAA", control);
+        for (int i = 0; i < 100 && image == null; i++)
+        {
+            await Task.Delay(50);
+            image = logos.GetOrStartFetch("AAA", control);
+        }
+        Assert.False(image!.IsEmpty);
+
+        Assert.Null(logos.GetOrStartFetch("ZZZ", control));
+        for (int i = 0; i < 100 && server.Requests < 2; i++)
+            await Task.Delay(50);
+        await Task.Delay(100);
+        Assert.Null(logos.GetOrStartFetch("ZZZ", control));
+        await Task.Delay(100);
+        Assert.Equal(2, server.Requests);
     }
 }
