@@ -385,8 +385,8 @@ namespace caltaVan.UI.CybeVio.Component
             if (_pendingShowTrades.HasValue)
             {
                 _chart!.Model.Profile.ShowTrades = _pendingShowTrades.Value
-                    ? ShowTradesStyle.Lots
-                    : ShowTradesStyle.None;
+                    ? ShowTradesStyle.TicksArrowsAndText
+                    : ShowTradesStyle.NoTrades;
                 _pendingShowTrades = null;
             }
 
@@ -492,8 +492,8 @@ namespace caltaVan.UI.CybeVio.Component
                 if (model.MainSecurity?.ValuesSet?.ChartCalculator != null)
                 {
                     model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = allSessions
-                        ? (int)TFlags.All
-                        : (int)TFlags.Regular;
+                        ? (int)SessionTypes.All
+                        : (int)SessionTypes.RegularOnly;
                 }
             }
             finally

@@ -456,7 +456,7 @@ namespace caltaVan.UI.CybeVio.Component
 
                 model.Period = _chartPeriod;
                 model.Interval = _interval;
-                model.ChartType = ChartType.CandleStick;
+                model.ChartType = ChartType.Candlestick;
                 model.Symbol = CurrentSymbol;
                 // Positions are cleared before the symbol's data loads so markers from the
                 // previous symbol never appear on the new one.
@@ -1131,7 +1131,7 @@ namespace caltaVan.UI.CybeVio.Component
 
             if (_pendingShowTrades.HasValue)
             {
-                _chart!.Model!.Profile.ShowTrades = _pendingShowTrades.Value ? ShowTradesStyle.OnChart : ShowTradesStyle.None;
+                _chart!.Model!.Profile.ShowTrades = _pendingShowTrades.Value ? ShowTradesStyle.TicksArrowsAndText : ShowTradesStyle.NoTrades;
                 _pendingShowTrades = null;
             }
 
