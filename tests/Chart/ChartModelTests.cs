@@ -125,14 +125,15 @@ public class ChartModelTests
         Assert.Same(model.BandPrice, line.BandOwner);
 
         // The whole chart draws through a Skia canvas: the last candle's body is painted in the
-        // up colour where the model maps it, and the horizontal line crosses the band at its price.
+        // up colour where the model maps it, and the horizontal line crosses the band at its price in the
+        // chart's drawing pen (red until another colour is picked).
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         var body = model.GetPointFromPrice(159, first.AddMinutes(59).ToOADate());
         Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
         var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
-        Assert.Equal(new SKColor(70, 130, 180), bitmap.GetPixel(onLine.X, onLine.Y));
+        Assert.Equal(new SKColor(255, 0, 0), bitmap.GetPixel(onLine.X, onLine.Y));
     }
 
     // The logo server: a 4 x 4 PNG for AAA, 404 for any other symbol; it counts the requests.

@@ -21,6 +21,11 @@ namespace CybeVio.ChartControl
 
         public string Name { get; }
 
+        /// <summary>
+        /// The key of the drawing tool (its registered name), as the toolbars look it up.
+        /// </summary>
+        public string ObjectID => Name;
+
         public int Pivots { get; }
 
         /// <summary>
@@ -61,6 +66,43 @@ namespace CybeVio.ChartControl
                 _pivots[i] = ToAxis(start);
             CurrentPivot = 1;
             Active = true;
+
+            // A new drawing takes the pen the chart last used for drawings.
+            var pen = owner?.DrawingPersistenceProperties;
+            if (pen != null)
+            {
+                Color = pen.PenColor;
+                StylePen = pen.PenStyle;
+                StyleWeight = pen.PenWeight;
+            }
+        }
+
+        public ChartColor Color { get; private set; } = ChartColor.ChartPivotLines;
+
+        public PenStyle StylePen { get; private set; } = PenStyle.Solid;
+
+        public IndicatorPenWeight StyleWeight { get; private set; } = IndicatorPenWeight.VeryThin;
+
+        public virtual bool CanSetColor => true;
+
+        public virtual bool CanSetStyle => true;
+
+        public void SetColor(ChartColor color)
+        {
+            if (CanSetColor)
+                Color = color;
+        }
+
+        public void SetStyle(PenStyle penStyle)
+        {
+            if (CanSetStyle)
+                StylePen = penStyle;
+        }
+
+        public void SetStyle(IndicatorPenWeight penWeight)
+        {
+            if (CanSetStyle)
+                StyleWeight = penWeight;
         }
 
         public override ChartPart ChartPart => ChartPart.DrawingObject;
@@ -234,7 +276,7 @@ namespace CybeVio.ChartControl
                 return;
 
             int y = ToChart(Pivots[0]).Y - Top;
-            canvas.DrawLine(0, y, Width, y, ChartColor.ChartPivotLines, 1, PenStyle.Solid);
+            canvas.DrawLine(0, y, Width, y, Color, (int)StyleWeight, StylePen);
         }
 
         protected override bool IsNear(ChartPoint point, int tolerance)
@@ -267,7 +309,7 @@ namespace CybeVio.ChartControl
             foreach (var pivot in Pivots)
             {
                 int y = ToChart(pivot).Y - Top;
-                canvas.DrawLine(0, y, Width, y, ChartColor.ChartPivotLines, 1, PenStyle.Solid);
+                canvas.DrawLine(0, y, Width, y, Color, (int)StyleWeight, StylePen);
             }
         }
 
@@ -286,6 +328,7 @@ namespace CybeVio.ChartControl
         public ChartTextNote(ChartModel owner, ChartBand band, ChartPoint start, ChartPoint end)
             : base(owner, band, 1, start)
         {
+            SetColor(ChartColor.ChartText);
         }
 
         public override string DefaultName => "Note";
@@ -294,6 +337,9 @@ namespace CybeVio.ChartControl
 
         public string Text { get; set; } = string.Empty;
 
+        /// <summary>A note has no pen; only its text colour is set.</summary>
+        public override bool CanSetStyle => false;
+
         protected override void InternalDraw()
         {
             var canvas = Owner?.Canvas;
@@ -301,7 +347,7 @@ namespace CybeVio.ChartControl
                 return;
 
             var p = ToChart(Pivots[0]);
-            canvas.TextOut(FontItemType.Chart, p.X - Left, p.Y - Top, Text, ChartColor.ChartText);
+            canvas.TextOut(FontItemType.Chart, p.X - Left, p.Y - Top, Text, Color);
         }
 
         protected override bool IsNear(ChartPoint point, int tolerance)
