@@ -70,6 +70,7 @@ namespace CybeVio.ChartControl
         {
             Owner = owner;
             Name = name;
+            _colorName = colors?.Name;
             if (colors != null)
             {
                 foreach (var pair in colors.Colors)
@@ -78,6 +79,37 @@ namespace CybeVio.ChartControl
         }
 
         public ChartModel Owner { get; }
+
+        /// <summary>
+        /// The name of the colour scheme the profile was made from (null for none). Setting the
+        /// name of a scheme puts the profile in that scheme's colours (the defaults where it names
+        /// none); a name no scheme has changes nothing.
+        /// </summary>
+        public string ColorName
+        {
+            get => _colorName;
+            set
+            {
+                var scheme = Array.Find(SystemColorsArray, s => s.Name == value);
+                if (scheme == null || value == _colorName)
+                    return;
+
+                using (var defaults = new ChartProfile())
+                {
+                    _colors.Clear();
+                    foreach (var pair in defaults._colors)
+                        _colors[pair.Key] = pair.Value;
+                }
+
+                foreach (var pair in scheme.Colors)
+                    _colors[pair.Key] = pair.Value;
+
+                _colorName = value;
+                OnAttributeChanged(this, EventArgs.Empty);
+            }
+        }
+
+        private string _colorName;
 
         public Attributes Attributes => _attributes;
 

@@ -1746,7 +1746,7 @@ namespace caltaVan.UI.CybeVio
             {
                 // Every indicator is recalculated from bar 0 to the first bar index after the
                 // dialog, because settings changed there may affect all values.
-                indicator.Function.Calculate(0, _chart.Model.MainSecurity.ValuesSet.FirstBarIndex);
+                indicator.Indicator.Calculate(0, _chart.Model.MainSecurity.ValuesSet.FirstBarIndex);
             }
 
             _chart.Model.SaveDrawingObjects();

@@ -582,7 +582,7 @@ namespace caltaVan.UI.CybeVio.Component
             // Every indicator is recalculated from bar 0 to the first bar index, since the dialog
             // may have changed inputs that affect past values.
             foreach (var ind in _chart.Model.Indicators)
-                ind.Function.Calculate(0, _chart.Model.MainSecurity.ValuesSet.FirstBarIndex);
+                ind.Indicator.Calculate(0, _chart.Model.MainSecurity.ValuesSet.FirstBarIndex);
             _chart.Model.SaveDrawingObjects();
             _chart.Invalidate();
             QueueDrawingStyleComboSync();

@@ -1,0 +1,28 @@
+using System.Drawing;
+using CybeVio.ChartControl;
+using CybeVio.ChartControl.ChartRenderer;
+
+namespace DalmeTix.Tests.Chart;
+
+public class ChartProfileSchemeTests
+{
+    [Fact]
+    public void Profile_colour_name_switches_scheme_and_back_and_ignores_unknown_names()
+    {
+        var model = new ChartModel();
+        var profile = model.Profile;
+        var changes = profile.TimesChanged;
+
+        profile.ColorName = "Dark";
+        Assert.Equal("Dark", profile.ColorName);
+        Assert.Equal(Color.Black.ToArgb(), profile.GetColor(ChartColor.ChartBackground).ToArgb());
+        Assert.True(profile.TimesChanged > changes);
+
+        profile.ColorName = "Nope";
+        Assert.Equal("Dark", profile.ColorName);
+
+        profile.ColorName = "Light";
+        Assert.Equal(Color.White.ToArgb(), profile.GetColor(ChartColor.ChartBackground).ToArgb());
+        Assert.Equal(Color.Black.ToArgb(), profile.GetColor(ChartColor.ChartText).ToArgb());
+    }
+}
