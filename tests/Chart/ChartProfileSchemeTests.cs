@@ -1,6 +1,8 @@
 using System.Drawing;
 using CybeVio.ChartControl;
 using CybeVio.ChartControl.ChartRenderer;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
 
 namespace DalmeTix.Tests.Chart;
 
@@ -9,6 +11,7 @@ public class ChartProfileSchemeTests
     [Fact]
     public void Profile_colour_name_switches_scheme_and_back_and_ignores_unknown_names()
     {
+        ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
         var model = new ChartModel();
         var profile = model.Profile;
         var changes = profile.TimesChanged;

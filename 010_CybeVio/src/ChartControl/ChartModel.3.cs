@@ -1265,14 +1265,18 @@ namespace CybeVio.ChartControl
             m_UpdatingDataCount++;
         }
 
-        public void EndDataUpdate(bool forceRefresh = false)
+        public void EndDataUpdate(bool forceRefresh = false, bool preserveViewport = false)
         {
             // Begin/End calls nest. Data is refreshed only when the outermost update ends, but
-            // drawing objects are reloaded on every call.
+            // drawing objects are reloaded on every call. With preserveViewport the bottom axis
+            // keeps the range it showed before the refresh.
             m_UpdatingDataCount--;
             if (m_UpdatingDataCount == 0)
             {
+                var (axisMin, axisMax) = (BottomAxis.AxisMinValue, BottomAxis.AxisMaxValue);
                 RefreshData(forceRefresh);
+                if (preserveViewport && axisMax > axisMin)
+                    DoSetMinMax(axisMin, axisMax, true);
             }
 
             LoadDrawingObjects();
