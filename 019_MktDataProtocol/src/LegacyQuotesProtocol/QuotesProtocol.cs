@@ -27,7 +27,7 @@ namespace MktDataProtocol.LegacyQuotesProtocol
     /// exchanges, charts) are answered here; every message then goes on to ProtocolEvents (the
     /// subscription manager) and to the events of the older windows.
     /// </summary>
-    public class QuotesProtocol : IConnection, ISubscriptionClient, IProtocolEvents
+    public class QuotesProtocol : IConnection, ISubscriptionClient, IProtocolEvents, IConnectionMetrics
     {
         public const uint ProtocolVersion = 1;
 
@@ -88,6 +88,8 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         private bool _shouldConnect = true;
         private int _chartRequestId;
         private uint _pingSequence;
+        private long _earlierRxBytes;
+        private long _earlierMsgsIn;
 
         public IConnectionConfig Config { get; private set; }
         /// <summary>
@@ -100,6 +102,13 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         public DateTime UtcConnectTime { get; private set; }
         public DateTime CurrentTime { get; set; } = DateTime.Now;
         public long TxBytes { get; private set; }
+        /// <summary>
+        /// Received bytes and messages over all lines of this client: the lines before the current
+        /// one plus what the current line's handler has read.
+        /// </summary>
+        public long RxBytes => _earlierRxBytes + (_handler?.RxBytes ?? 0);
+        public long MsgsIn => _earlierMsgsIn + (_handler?.RxPackets ?? 0);
+        public long MsgsOut { get; private set; }
         /// <summary>
         /// Round trip of the last ping this client sent, in milliseconds.
         /// </summary>
@@ -152,6 +161,8 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                 {
                     _client = client;
                     _stream = client.GetStream();
+                    _earlierRxBytes += _handler?.RxBytes ?? 0;
+                    _earlierMsgsIn += _handler?.RxPackets ?? 0;
                     _handler = new ProtocolStreamHandler(256, 256, 1024, this, ProtocolParserType.CLIENT);
                     Connected = true;
                     UtcConnectTime = DateTime.UtcNow;
@@ -258,6 +269,7 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                 {
                     _stream.Write(buffer, 0, length);
                     TxBytes += length;
+                    MsgsOut++;
                     return true;
                 }
                 catch (IOException ex)

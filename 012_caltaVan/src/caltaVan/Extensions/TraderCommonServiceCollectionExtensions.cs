@@ -18,6 +18,7 @@ using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
+using caltaVan.UI.ConnectionInfo;
 using caltaVan.UI.MainWindow;
 using caltaVan.UI.NewsFeed.Extensions;
 
@@ -91,6 +92,7 @@ namespace caltaVan.Extensions
                 .ConfigureScanner()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
+                .ConfigureConnectionInfo()
                 .ConfigureShell()
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()

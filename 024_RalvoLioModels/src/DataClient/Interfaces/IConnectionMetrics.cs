@@ -1,10 +1,18 @@
 namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
-    /// The measures of the quotes connection handed to the connection-info panel with each update;
-    /// no caller reads a member through this interface yet.
+    /// The measures of the quotes connection handed to the connection-info panel with each update.
+    /// The counters run from the connect of the current line.
     /// </summary>
     public interface IConnectionMetrics
     {
+        long RxBytes { get; }
+        long TxBytes { get; }
+        long MsgsIn { get; }
+        long MsgsOut { get; }
+        /// <summary>
+        /// Round trip of the last answered ping, in milliseconds.
+        /// </summary>
+        double LatencyMs { get; }
     }
 }

@@ -1,0 +1,67 @@
+using System.Net;
+using System.Net.Sockets;
+using BaseUtils;
+using caltaVan.UI.ConnectionInfo;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.Subscriptions;
+
+namespace DalmeTix.Tests.caltaVanConnect;
+
+// The connection-info broker as the status bar and the diagnostics window get it: after a logon to
+// a data server of the test's own it hands out the connection's messages, bytes and speed.
+[Collection(nameof(ConnectTestSettings))]
+public class ConnectionMetricsTests
+{
+    [Fact]
+    public async Task The_broker_hands_out_what_the_logged_on_connection_received_and_sent()
+    {
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .ConfigureConnectionInfo()
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var broker = services.GetRequiredService<IConnectionInfoMetricsBroker>();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var received = new TaskCompletionSource<ConnectionInfoMetricsSnapshot>(TaskCreationOptions.RunContinuationsAsynchronously);
+        using var subscription = broker.Subscribe(snapshot =>
+        {
+            if (snapshot.MsgsIn == 3 && snapshot.SpeedKbps > 0) received.TrySetResult(snapshot);
+        });
+        try
+        {
+            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
+            await manager.Login(ex => Assert.Fail(ex.ToString()));
+            using var server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            var stream = server.GetStream();
+            var logon = new byte[IOReady.SizeOf(typeof(Authentication))];
+            await stream.ReadExactlyAsync(logon).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
+            long written = 0;
+            foreach (Header message in new Header[] { new Welcome { ServerVersion = 3, UserId = 42 }, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" }, new Symbol { SymbolCode = 8, SymbolTicker = "AAPL", Exchange = "NASDAQ" } })
+            {
+                var buffer = new byte[IOReady.SizeOf(message.GetType())];
+                written += message.VirtualWriteData(buffer, 0);
+                await stream.WriteAsync(buffer);
+            }
+
+            var snapshot = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.True(snapshot.Connected);
+            Assert.Equal("127.0.0.1", snapshot.ServerHostName);
+            // After the logon the client sends its requests of its own; they count as sent.
+            Assert.InRange(snapshot.MsgsOut, 1, 10);
+            Assert.InRange(Math.Round(snapshot.TotalMegabytes * 1024 * 1024), written + logon.Length, written + logon.Length + (snapshot.MsgsOut - 1) * 512);
+            Assert.Equal(ConnectionInfoStatus.Degraded, snapshot.Status); // no data delay measured yet
+            Assert.Contains(broker.GetSamples(TimeSpan.FromMinutes(1)), sample => sample.SpeedKbps == snapshot.SpeedKbps);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+}
