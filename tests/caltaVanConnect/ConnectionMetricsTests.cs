@@ -8,6 +8,7 @@ using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Subscriptions;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace DalmeTix.Tests.caltaVanConnect;
 
@@ -31,7 +32,7 @@ public class ConnectionMetricsTests
         var received = new TaskCompletionSource<ConnectionInfoMetricsSnapshot>(TaskCreationOptions.RunContinuationsAsynchronously);
         using var subscription = broker.Subscribe(snapshot =>
         {
-            if (snapshot.MsgsIn == 3 && snapshot.SpeedKbps > 0) received.TrySetResult(snapshot);
+            if (snapshot.MsgsIn >= 3 && snapshot.SpeedKbps > 0 && snapshot.RxTxTimeSeconds > 0) received.TrySetResult(snapshot);
         });
         try
         {
@@ -48,13 +49,30 @@ public class ConnectionMetricsTests
                 written += message.VirtualWriteData(buffer, 0);
                 await stream.WriteAsync(buffer);
             }
+            // The server reads what the client sends and answers its pings.
+            long serverBytes = written + logon.Length;
+            var echo = Task.Run(async () =>
+            {
+                var frame = new byte[64 * 1024];
+                while (true)
+                {
+                    await stream.ReadExactlyAsync(frame.AsMemory(0, 2));
+                    int length = BitConverter.ToUInt16(frame, 0) + 2;
+                    await stream.ReadExactlyAsync(frame.AsMemory(2, length - 2));
+                    var header = new Header();
+                    header.VirtualReadData(frame, 0);
+                    Interlocked.Add(ref serverBytes, header.MsgType == MessageType.PING ? 2 * length : length);
+                    if (header.MsgType == MessageType.PING)
+                        await stream.WriteAsync(frame.AsMemory(0, length));
+                }
+            });
 
             var snapshot = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.True(snapshot.Connected);
             Assert.Equal("127.0.0.1", snapshot.ServerHostName);
             // After the logon the client sends its requests of its own; they count as sent.
-            Assert.InRange(snapshot.MsgsOut, 1, 10);
-            Assert.InRange(Math.Round(snapshot.TotalMegabytes * 1024 * 1024), written + logon.Length, written + logon.Length + (snapshot.MsgsOut - 1) * 512);
+            Assert.True(snapshot.MsgsOut >= 2);
+            Assert.InRange(Math.Round(snapshot.TotalMegabytes * 1024 * 1024), written + logon.Length, Interlocked.Read(ref serverBytes) + 4096);
             Assert.Equal(ConnectionInfoStatus.Degraded, snapshot.Status); // no data delay measured yet
             Assert.Contains(broker.GetSamples(TimeSpan.FromMinutes(1)), sample => sample.SpeedKbps == snapshot.SpeedKbps);
         }

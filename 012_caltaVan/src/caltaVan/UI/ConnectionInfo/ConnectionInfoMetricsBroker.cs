@@ -13,7 +13,7 @@ using RalvoLio.Models.DataClient.Interfaces;
 /// <summary>
 /// Keeps the connection's figures for the connection-info panel and the App Diagnostics window:
 /// while anyone listens, the quotes connection of the subscription manager is published once a
-/// second; each publish turns the counters into a snapshot (speed from the bytes moved since the
+/// second (and pinged, for the round trip); each publish turns the counters into a snapshot (speed from the bytes moved since the
 /// previous one) and hands it to the listeners, and samples are kept for the charts.
 /// </summary>
 public sealed class ConnectionInfoMetricsBroker : IConnectionInfoMetricsBroker, IDisposable
@@ -163,6 +163,11 @@ public sealed class ConnectionInfoMetricsBroker : IConnectionInfoMetricsBroker, 
                 quotes as IConnectionMetrics,
                 (quotes as MktDataProtocol.LegacyQuotesProtocol.QuotesProtocol)?.Config?.FullHostName ?? string.Empty,
                 forceSample: true);
+            // The round trip shown is that of the last answered ping: each reading sends the next.
+            if (quotes is MktDataProtocol.LegacyQuotesProtocol.QuotesProtocol { UserLoggedIn: true } protocol)
+            {
+                protocol.SendPing();
+            }
         }
         catch (Exception ex)
         {
