@@ -16,6 +16,7 @@ using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
 using caltaVan.UI.Scanner.Extensions;
 using caltaVan.UI.Ticket;
+using caltaVan.UI.HotKeyControls.Extensions;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
 using caltaVan.UI.ConnectionInfo;
@@ -64,7 +65,8 @@ namespace caltaVan.Extensions
             services.AddScoped<ComponentSettingsBinder>()
                 .AddScoped<IComponentSettings>(provider => provider.GetRequiredService<ComponentSettingsBinder>().Node);
 
-            services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>();
+            services.AddSingleton<IHotKeyConfiguration, DataManagerHotKeyConfiguration>()
+                .AddSingleton<IHotKeyService, HotKeyService>();
 
             // Linking windows by group, symbol titles, symbol search and its recent list, the
             // symbol hover popup, the shell's toolbar entries.
@@ -96,7 +98,8 @@ namespace caltaVan.Extensions
                 .ConfigureShell()
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()
-                .AddNewsFeedServices();
+                .AddNewsFeedServices()
+                .ConfigureHotkeyControls();
         }
     }
 }
