@@ -8,6 +8,8 @@ using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.DataClient.Connectivity;
+using RalvoLio.Models.DataClient.Interfaces;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace DalmeTix.Tests.caltaVanConnect;
@@ -81,5 +83,31 @@ public class ConnectionMetricsTests
             manager.StandardQuotes?.Disconnect();
             listener.Stop();
         }
+    }
+    private sealed record Counters(long RxBytes, long TxBytes, long MsgsIn, long MsgsOut, double LatencyMs) : IConnectionMetrics;
+
+    [Fact]
+    public void The_speed_comes_from_the_bytes_between_publishes_and_restarts_with_a_new_line()
+    {
+        using var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .ConfigureConnectionInfo()
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var broker = services.GetRequiredService<ConnectionInfoMetricsBroker>();
+        void Publish(long rxBytes) => broker.Publish(true, ConnectionPhase.Connected, TimeSpan.FromSeconds(1),
+            TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(5), new Counters(rxBytes, 1_000, 1, 1, 20), "host", forceSample: true);
+
+        Publish(100_000);
+        Thread.Sleep(600);
+        // Fewer bytes than before are the counters of a new line: the speed starts again from them.
+        Publish(40_000);
+        Thread.Sleep(600);
+        Publish(140_000);
+
+        var samples = broker.GetSamples(TimeSpan.FromMinutes(1));
+        Assert.Equal(new[] { 0.0, 0.0 }, samples.Take(2).Select(sample => sample.SpeedKbps));
+        Assert.InRange(samples[2].SpeedKbps, 100_000 * 8 / 1000.0 / 1.5, 100_000 * 8 / 1000.0 / 0.6);
+        Assert.All(samples, sample => Assert.Equal(0.02, sample.RxTxTimeSeconds));
     }
 }
