@@ -180,17 +180,21 @@ public sealed class ConnectionInfoService : IConnectionInfoService
             }
         }
 
-        // The anchor is read at each placement so the popup follows the element; it opens above it.
-        if (_getAnchorScreenRect != null)
-        {
-            var anchor = _getAnchorScreenRect();
-            _popup.Left = anchor.Left;
-            _popup.Top = anchor.Top - _popup.Height;
-        }
-
         if (!_popup.IsVisible)
         {
             _popup.Show();
+        }
+
+        // The anchor is read at each placement so the popup follows the element; it opens above
+        // it. The anchor is in device pixels (empty before the element loads), the window in
+        // device-independent units.
+        var anchor = _getAnchorScreenRect?.Invoke() ?? Rect.Empty;
+        if (!anchor.IsEmpty)
+        {
+            var fromDevice = PresentationSource.FromVisual(_popup)?.CompositionTarget?.TransformFromDevice;
+            var topLeft = fromDevice?.Transform(anchor.TopLeft) ?? anchor.TopLeft;
+            _popup.Left = topLeft.X;
+            _popup.Top = topLeft.Y - _popup.Height;
         }
     }
 
