@@ -19,6 +19,7 @@ using caltaVan.UI.Ticket;
 using caltaVan.UI.HotKeyControls.Extensions;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
+using caltaVan.UI.ConnectionInfo;
 using caltaVan.UI.MainWindow;
 using caltaVan.UI.NewsFeed.Extensions;
 
@@ -93,6 +94,7 @@ namespace caltaVan.Extensions
                 .ConfigureScanner()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
+                .ConfigureConnectionInfo()
                 .ConfigureShell()
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()

@@ -1,0 +1,113 @@
+using System.Net;
+using System.Net.Sockets;
+using BaseUtils;
+using caltaVan.UI.ConnectionInfo;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.DataClient.Connectivity;
+using RalvoLio.Models.DataClient.Interfaces;
+using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
+
+namespace DalmeTix.Tests.caltaVanConnect;
+
+// The connection-info broker as the status bar and the diagnostics window get it: after a logon to
+// a data server of the test's own it hands out the connection's messages, bytes and speed.
+[Collection(nameof(ConnectTestSettings))]
+public class ConnectionMetricsTests
+{
+    [Fact]
+    public async Task The_broker_hands_out_what_the_logged_on_connection_received_and_sent()
+    {
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .ConfigureConnectionInfo()
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var broker = services.GetRequiredService<IConnectionInfoMetricsBroker>();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        var received = new TaskCompletionSource<ConnectionInfoMetricsSnapshot>(TaskCreationOptions.RunContinuationsAsynchronously);
+        using var subscription = broker.Subscribe(snapshot =>
+        {
+            if (snapshot.MsgsIn >= 3 && snapshot.SpeedKbps > 0 && snapshot.RxTxTimeSeconds > 0) received.TrySetResult(snapshot);
+        });
+        try
+        {
+            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
+            await manager.Login(ex => Assert.Fail(ex.ToString()));
+            using var server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            var stream = server.GetStream();
+            var logon = new byte[IOReady.SizeOf(typeof(Authentication))];
+            await stream.ReadExactlyAsync(logon).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
+            long written = 0;
+            foreach (Header message in new Header[] { new Welcome { ServerVersion = 3, UserId = 42 }, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" }, new Symbol { SymbolCode = 8, SymbolTicker = "AAPL", Exchange = "NASDAQ" } })
+            {
+                var buffer = new byte[IOReady.SizeOf(message.GetType())];
+                written += message.VirtualWriteData(buffer, 0);
+                await stream.WriteAsync(buffer);
+            }
+            // The server reads what the client sends and answers its pings.
+            long serverBytes = written + logon.Length;
+            var echo = Task.Run(async () =>
+            {
+                var frame = new byte[64 * 1024];
+                while (true)
+                {
+                    await stream.ReadExactlyAsync(frame.AsMemory(0, 2));
+                    int length = BitConverter.ToUInt16(frame, 0) + 2;
+                    await stream.ReadExactlyAsync(frame.AsMemory(2, length - 2));
+                    var header = new Header();
+                    header.VirtualReadData(frame, 0);
+                    Interlocked.Add(ref serverBytes, header.MsgType == MessageType.PING ? 2 * length : length);
+                    if (header.MsgType == MessageType.PING)
+                        await stream.WriteAsync(frame.AsMemory(0, length));
+                }
+            });
+
+            var snapshot = await received.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.True(snapshot.Connected);
+            Assert.Equal("127.0.0.1", snapshot.ServerHostName);
+            // After the logon the client sends its requests of its own; they count as sent.
+            Assert.True(snapshot.MsgsOut >= 2);
+            Assert.InRange(Math.Round(snapshot.TotalMegabytes * 1024 * 1024), written + logon.Length, Interlocked.Read(ref serverBytes) + 4096);
+            Assert.Equal(ConnectionInfoStatus.Degraded, snapshot.Status); // no data delay measured yet
+            Assert.Contains(broker.GetSamples(TimeSpan.FromMinutes(1)), sample => sample.SpeedKbps == snapshot.SpeedKbps);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+    private sealed record Counters(long RxBytes, long TxBytes, long MsgsIn, long MsgsOut, double LatencyMs) : IConnectionMetrics;
+
+    [Fact]
+    public void The_speed_comes_from_the_bytes_between_publishes_and_restarts_with_a_new_line()
+    {
+        using var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .ConfigureConnectionInfo()
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var broker = services.GetRequiredService<ConnectionInfoMetricsBroker>();
+        void Publish(long rxBytes) => broker.Publish(true, ConnectionPhase.Connected, TimeSpan.FromSeconds(1),
+            TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(5), new Counters(rxBytes, 1_000, 1, 1, 20), "host", forceSample: true);
+
+        Publish(100_000);
+        Thread.Sleep(600);
+        // Fewer bytes than before are the counters of a new line: the speed starts again from them.
+        Publish(40_000);
+        Thread.Sleep(600);
+        Publish(140_000);
+
+        var samples = broker.GetSamples(TimeSpan.FromMinutes(1));
+        Assert.Equal(new[] { 0.0, 0.0 }, samples.Take(2).Select(sample => sample.SpeedKbps));
+        Assert.InRange(samples[2].SpeedKbps, 100_000 * 8 / 1000.0 / 1.5, 100_000 * 8 / 1000.0 / 0.6);
+        Assert.All(samples, sample => Assert.Equal(0.02, sample.RxTxTimeSeconds));
+    }
+}
