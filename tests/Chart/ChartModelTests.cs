@@ -65,6 +65,53 @@ public class ChartModelTests
         return values;
     }
 
+    private static ChartModel ModelWithBars()
+    {
+        ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
+        var model = new ChartModel();
+        model.Control = new Surface { Model = model };
+        model.AdjustChartBounds();
+        model.AddSecurity("AAA", Period.Minute, 1, model.BandPrice);
+        model.LoadFromValuesSet(MinuteBars(60, out _), Period.Minute, 1, ChartType.Candlestick, 0);
+        return model;
+    }
+
+    [Fact]
+    public void Indicator_set_saved_through_the_manager_adds_its_studies_to_another_chart()
+    {
+        const string macd = "E28F4FDB-FE36-4721-8A5E-836CC280FAFD", ma = "6E8D66F8-9309-4010-959C-7D06D02589FF";
+        var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sets-" + Guid.NewGuid().ToString("N") + ".xml");
+        try
+        {
+            var source = ModelWithBars();
+            source.AddIndicator(macd);
+            source.AddIndicator(ma);
+            var saved = new BaseClasses.XmlPersistFile(string.Empty);
+            source.SaveIndicatorsToNode(saved);
+            new global::caltaVan.IndicatorManager.IndicatorManager(file).AddOrUpdate("Mine", saved.SaveToString(false));
+
+            // The flat form a chart saves, and the form grouped in BAND nodes, both add the studies.
+            var grouped = $"<INDICATOR_SET><BAND NAME=\"PRICE\"><INDICATOR OBJECTID=\"{ma}\" /><INDICATOR OBJECTID=\"00000003-0000-0000-0000-000000000000\" /></BAND><BAND NAME=\"Osc\"><INDICATOR OBJECTID=\"{macd}\" /></BAND></INDICATOR_SET>";
+            foreach (var set in new[] { new global::caltaVan.IndicatorManager.IndicatorManager(file)["Mine"], grouped })
+            {
+                var target = ModelWithBars();
+                var node = new BaseClasses.XmlPersistFile(string.Empty);
+                node.LoadFromString(set);
+                Assert.True(target.LoadIndicatorsFromNode(node));
+
+                var studies = target.Indicators.Where(i => i.Indicator != null).ToList();
+                Assert.Equal(new[] { ma, macd }, studies.Select(i => i.ObjectID).OrderBy(id => id == macd));
+                Assert.Same(target.BandPrice, studies.Single(i => i.ObjectID == ma).BandOwner);
+                Assert.NotSame(target.BandPrice, studies.Single(i => i.ObjectID == macd).BandOwner);
+                Assert.Equal(2, target.ChartBands.Count);
+            }
+        }
+        finally
+        {
+            System.IO.File.Delete(file);
+        }
+    }
+
     [Fact]
     public void Model_loads_bars_keeps_bands_indicators_trades_and_drawings_and_maps_prices_to_points()
     {

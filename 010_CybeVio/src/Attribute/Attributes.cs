@@ -24,28 +24,41 @@ namespace CybeVio.Attribute
         public IEnumerator<AttributeItem> GetEnumerator() => _items.GetEnumerator();
 
         /// <summary>
-        /// Writes each attribute's value to the node, under the attribute's ID.
+        /// Writes each attribute's value to the node as an ATTR child (ATTRID, NAME, VALUE); the
+        /// IDs are GUIDs, which cannot stand as XML attribute names.
         /// </summary>
         public void SaveAttributes(BaseClasses.XmlPersistNode node)
         {
             foreach (var item in _items)
             {
                 string text = item.SaveValue();
-                if (!string.IsNullOrEmpty(item.ID) && text != null)
-                    node[item.ID] = text;
+                if (string.IsNullOrEmpty(item.ID) || text == null)
+                    continue;
+
+                var attr = node.AddNode("ATTR");
+                attr["ATTRID"] = item.ID;
+                attr["NAME"] = item.Name;
+                attr["VALUE"] = text;
             }
         }
 
         /// <summary>
-        /// Takes each attribute's value from the node; attributes the node lacks, or whose text is
-        /// refused, keep their value.
+        /// Takes each attribute's value from the node's ATTR child with its ID; attributes the node
+        /// lacks, or whose text is refused, keep their value.
         /// </summary>
         public void ReadAttributes(BaseClasses.XmlPersistNode node)
         {
+            var values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+            for (int n = 0; n < node.NodeCount; n++)
+            {
+                var child = node[n];
+                if (child.Name == "ATTR" && child["ATTRID"] != null)
+                    values[child["ATTRID"]] = child["VALUE"] ?? string.Empty;
+            }
+
             foreach (var item in _items)
             {
-                string text = string.IsNullOrEmpty(item.ID) ? null : node[item.ID];
-                if (text != null)
+                if (!string.IsNullOrEmpty(item.ID) && values.TryGetValue(item.ID, out var text))
                     item.LoadValue(text);
             }
         }

@@ -45,28 +45,64 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// Applies the saved settings to the studies on the chart with the same object id, in
-        /// order; true when the node named at least one of them.
+        /// order, and adds the studies the chart lacks through the indicator factory (unknown ids
+        /// are skipped). A set lists its studies either directly (INDICATOR nodes with their BAND
+        /// index) or grouped in BAND nodes (the PRICE band, or one band per other BAND node).
+        /// True when the node named at least one study.
         /// </summary>
         public bool LoadIndicatorsFromNode(BaseClasses.XmlPersistNode node)
         {
             bool any = false;
             var unmatched = Indicators.Where(i => i.Indicator != null).ToList();
-            for (int n = 0; n < node.NodeCount; n++)
+            var bands = new Dictionary<string, ChartBand>(StringComparer.OrdinalIgnoreCase);
+            foreach (var (child, bandKey) in IndicatorNodes(node))
             {
-                var child = node[n];
-                var indicator = unmatched.FirstOrDefault(i => i.ObjectID == child["OBJECTID"]);
-                if (indicator == null)
+                var objectId = child["OBJECTID"];
+                var indicator = unmatched.FirstOrDefault(i => i.ObjectID == objectId);
+                if (indicator != null)
+                {
+                    unmatched.Remove(indicator);
+                    indicator.Indicator.Attributes.ReadAttributes(child);
+                    indicator.Refresh();
+                    any = true;
+                    continue;
+                }
+
+                if (string.IsNullOrEmpty(objectId))
                     continue;
 
-                unmatched.Remove(indicator);
-                indicator.Indicator.Attributes.ReadAttributes(child);
-                indicator.Refresh();
+                bool onPrice = bandKey == "0" || string.Equals(bandKey, "PRICE", StringComparison.OrdinalIgnoreCase);
+                ChartBand band = onPrice ? BandPrice : bandKey != null && bands.TryGetValue(bandKey, out var known) ? known : null;
+                var added = AddIndicator(objectId, band, child);
+                if (added == null)
+                    continue;
+
+                if (band == null && bandKey != null && added.BandOwner != BandPrice)
+                    bands[bandKey] = added.BandOwner;
                 any = true;
             }
 
             if (any)
                 Invalidate();
             return any;
+        }
+
+        private static IEnumerable<(BaseClasses.XmlPersistNode Node, string BandKey)> IndicatorNodes(BaseClasses.XmlPersistNode node)
+        {
+            for (int n = 0; n < node.NodeCount; n++)
+            {
+                var child = node[n];
+                if (string.Equals(child.Name, "BAND", StringComparison.OrdinalIgnoreCase))
+                {
+                    var bandKey = child["NAME"] ?? "BAND" + n.ToString(CultureInfo.InvariantCulture);
+                    for (int i = 0; i < child.NodeCount; i++)
+                        yield return (child[i], bandKey);
+                }
+                else
+                {
+                    yield return (child, child["BAND"]);
+                }
+            }
         }
 
         #endregion
