@@ -1,0 +1,61 @@
+using System.Configuration;
+using System.Reactive.Linq;
+using System.Text;
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Fundamentals;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Login;
+
+namespace DalmeTix.Tests.DataClient;
+
+public class FundamentalsServiceTests
+{
+    private sealed class FixedToken : ISecurityTokenProvider
+    {
+        public DalmeTixToken? SecurityToken { get; set; }
+        public IObservable<DalmeTixToken?> SecurityTokenObservable => Observable.Empty<DalmeTixToken?>();
+        public string? Jwt => SecurityToken?.JWTToken;
+    }
+
+    private static readonly string Jwt =
+        "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes("""{"sub":"trader.one","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
+
+    [Fact]
+    public async Task Fundamentals_are_fetched_once_with_the_token_kept_for_the_quote_rows_and_failures_are_not_kept()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath.EndsWith("/AAPL")
+            ? (200, """{"ShortName":"Apple","Sector":"Technology","MarketCap":3000000000000,"Eps":6.42}""")
+            : (500, """{"message":"down"}"""));
+        var settings = ConfigurationManager.AppSettings;
+        typeof(System.Collections.Specialized.NameObjectCollectionBase)
+            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
+            .SetValue(settings, false);
+        settings["FundamentalsUrl"] = server.Url;
+        var services = new ServiceCollection()
+            .AddSingleton<ISecurityTokenProvider>(new FixedToken { SecurityToken = new DalmeTixToken(Jwt, "enc", null) })
+            .AddSingleton<IFundamentalsRestService, FundamentalsRestService>()
+            .AddSingleton<IInstrumentFundamentsService, InstrumentFundamentsService>()
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var rest = services.GetRequiredService<IFundamentalsRestService>();
+        var fundamentals = services.GetRequiredService<IInstrumentFundamentsService>();
+
+        var apple = await fundamentals.FundamentalsFor("AAPL");
+        var call = server.Requests.Take();
+        Assert.Equal(("GET", "/api/rds/equity/AAPL", "Bearer " + Jwt), (call.Method, call.PathAndQuery, call.Authorization));
+        Assert.Equal(("Apple", "Technology", 3_000_000_000_000L, 6.42m), (apple.ShortName, apple.Sector, apple.MarketCap, apple.Eps));
+        Assert.NotNull(apple.UpdatedOn);
+        Assert.Same(apple, await fundamentals.FundamentalsFor("AAPL"));
+        Assert.Same(apple, rest.FundamentalsForSymbol("AAPL"));
+
+        Assert.Null(await fundamentals.FundamentalsFor("MSFT"));
+        Assert.Null(await fundamentals.FundamentalsFor("MSFT"));
+        Assert.Equal(2, server.Requests.Count);
+        Assert.Null(rest.FundamentalsForSymbol("MSFT"));
+
+        rest.ClearData();
+        Assert.Null(rest.FundamentalsForSymbol("AAPL"));
+    }
+}
