@@ -1,0 +1,99 @@
+using System.Net;
+using System.Net.Sockets;
+using BaseUtils;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.Research;
+using RalvoLio.DataClient.Subscriptions;
+
+namespace DalmeTix.Tests.DataClient;
+
+public class HiLoResearchTests
+{
+    private static async Task<T> Read<T>(NetworkStream stream) where T : Header, new()
+    {
+        var buffer = new byte[IOReady.SizeOf(typeof(T))];
+        for (int read = 0; read < buffer.Length;)
+        {
+            int n = await stream.ReadAsync(buffer.AsMemory(read)).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.True(n > 0, "connection closed");
+            read += n;
+        }
+        var message = new T();
+        message.VirtualReadData(buffer, 0);
+        return message;
+    }
+
+    // Skips what else the client sends (e.g. its own handling of the new symbol) up to the next research request.
+    private static async Task<ReqResearchOrAlarm> NextResearchRequest(NetworkStream stream)
+    {
+        while (true)
+        {
+            var header = await Read<Header>(stream);
+            var buffer = new byte[header.Len + sizeof(ushort)];
+            header.VirtualWriteData(buffer, 0);
+            for (int read = IOReady.SizeOf(typeof(Header)); read < buffer.Length;)
+                read += await stream.ReadAsync(buffer.AsMemory(read)).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
+            if (header.MsgType != global::RalvoLio.Models.DataClient.Types.MessageType.RESEARCH_REQ)
+                continue;
+            var request = new ReqResearchOrAlarm();
+            request.VirtualReadData(buffer, 0);
+            return request;
+        }
+    }
+
+    private static Task Write(NetworkStream stream, Header message)
+    {
+        var buffer = new byte[IOReady.SizeOf(message.GetType())];
+        message.VirtualWriteData(buffer, 0);
+        return stream.WriteAsync(buffer).AsTask();
+    }
+
+    [Fact]
+    public async Task The_hi_lo_ticker_asks_the_data_server_for_research_and_receives_its_hits()
+    {
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        using var hiLo = new HiLoProvider(manager.HiLoDispatcher);
+
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
+            await manager.Login(ex => Assert.Fail(ex.ToString()));
+            using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            NetworkStream stream = server.GetStream();
+            await Read<Authentication>(stream);
+            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
+
+            var hit = new TaskCompletionSource<ResearchOrAlarm>(TaskCreationOptions.RunContinuationsAsynchronously);
+            using var subscription = hiLo.HiLoTickerObservable.Subscribe(r => hit.TrySetResult(r));
+            hiLo.SendResearchRequest(["NASDAQ"], true);
+
+            var request = await NextResearchRequest(stream);
+            Assert.Equal(("NASDAQ", (byte)1), (request.Symbol, request.Type));
+
+            await Write(stream, new Symbol { SymbolCode = 9, SymbolTicker = "NVDA", Exchange = "NASDAQ" });
+            await Write(stream, new RspResearchOrAlarm { symc = 9, Symbol = "NVDA", type = 1, price = 1_402_500, volume = 12_000 });
+
+            var research = await hit.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(("NVDA", 1, 140.25, 12_000L), (research.Symbol, research.Type, research.Price, research.Volume));
+
+            hiLo.StartStop(false);
+            request = await NextResearchRequest(stream);
+            Assert.Equal(("NASDAQ", (byte)0), (request.Symbol, request.Type));
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+}
