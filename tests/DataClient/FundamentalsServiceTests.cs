@@ -10,6 +10,8 @@ using RalvoLio.Models.Login;
 
 namespace DalmeTix.Tests.DataClient;
 
+// Sets the process-wide service provider and the fundamentals URL: runs alone.
+[Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class FundamentalsServiceTests
 {
     private sealed class FixedToken : ISecurityTokenProvider

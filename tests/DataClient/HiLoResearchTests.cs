@@ -11,6 +11,8 @@ using RalvoLio.DataClient.Subscriptions;
 
 namespace DalmeTix.Tests.DataClient;
 
+// Sets the process-wide service provider and logs on a subscription manager: runs alone.
+[Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class HiLoResearchTests
 {
     private static async Task<T> Read<T>(NetworkStream stream) where T : Header, new()

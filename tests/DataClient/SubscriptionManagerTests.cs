@@ -12,6 +12,8 @@ using RalvoLio.Models.DataClient.Interfaces;
 
 namespace DalmeTix.Tests.DataClient;
 
+// Sets the process-wide service provider and logs on a subscription manager: runs alone.
+[Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class SubscriptionManagerTests
 {
     private static async Task<T> Read<T>(NetworkStream stream) where T : Header, new()
