@@ -10,6 +10,8 @@ using RalvoLio.Models.Login;
 
 namespace DalmeTix.Tests.DataClient;
 
+// Sets the process-wide news URL, which the news client reads once: runs alone.
+[Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class DataClientRestTests
 {
     private sealed class FixedToken : ISecurityTokenProvider
