@@ -17,6 +17,8 @@ using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.Login;
 
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
 namespace DalmeTix.Tests.DataClient;
 
 // The phase the windows wait on before they subscribe (Portfolio Watch and the chart: Ready, Hi/Low
@@ -27,13 +29,6 @@ public class ConnectionPhaseTests
 {
     private static readonly string Jwt =
         "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes("""{"sub":"trader.one","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
-
-    private static Task Write(NetworkStream stream, Header message)
-    {
-        var buffer = new byte[IOReady.SizeOf(message.GetType())];
-        message.VirtualWriteData(buffer, 0);
-        return stream.WriteAsync(buffer).AsTask();
-    }
 
     [Fact]
     public async Task After_the_data_server_logon_a_window_waiting_for_Ready_gets_it()

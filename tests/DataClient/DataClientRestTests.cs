@@ -22,22 +22,13 @@ public class DataClientRestTests
     }
 
     // Sets the setting in memory only: writing the shared config file would race with other test classes doing so.
-    private static void SetSetting(string name, string value)
-    {
-        var settings = ConfigurationManager.AppSettings;
-        typeof(System.Collections.Specialized.NameObjectCollectionBase)
-            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
-            .SetValue(settings, false);
-        settings[name] = value;
-    }
-
     [Fact]
     public async Task NewsClientAsksTheNewsServiceWithTheTokenAndReadsTheHeadlines()
     {
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath.EndsWith("/get")
             ? (200, """[{"Id":7,"Title":"Chips rally","Symbols":["NVDA"],"UtcTime":1700000000000}]""")
             : (500, """{"message":"down"}"""));
-        SetSetting("NewsUrl", server.Url);
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", server.Url);
         var client = new NewsHttpClient(new FixedToken());
 
         var news = await client.GetNews(2, 25, symbol: "NVDA");
@@ -72,7 +63,7 @@ public class DataClientRestTests
         Assert.Equal(("POST", "/search", """{"Query":"chips"}"""), (call.Method, call.PathAndQuery, call.Body));
         Assert.Equal("ok", post.Result);
 
-        SetSetting("WatchlistUrl", server.Url);
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("WatchlistUrl", server.Url);
         var deleted = await new WatchListHttpClient(new FixedToken()).Delete("42");
         call = server.Requests.Take();
         Assert.Equal(("DELETE", "/api/watchlist/42/delete"), (call.Method, call.PathAndQuery));

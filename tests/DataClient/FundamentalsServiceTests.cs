@@ -30,11 +30,7 @@ public class FundamentalsServiceTests
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath.EndsWith("/AAPL")
             ? (200, """{"ShortName":"Apple","Sector":"Technology","MarketCap":3000000000000,"Eps":6.42}""")
             : (500, """{"message":"down"}"""));
-        var settings = ConfigurationManager.AppSettings;
-        typeof(System.Collections.Specialized.NameObjectCollectionBase)
-            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
-            .SetValue(settings, false);
-        settings["FundamentalsUrl"] = server.Url;
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("FundamentalsUrl", server.Url);
         var services = new ServiceCollection()
             .AddSingleton<ISecurityTokenProvider>(new FixedToken { SecurityToken = new DalmeTixToken(Jwt, "enc", null) })
             .AddSingleton<IFundamentalsRestService, FundamentalsRestService>()

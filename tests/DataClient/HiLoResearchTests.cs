@@ -9,32 +9,20 @@ using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Research;
 using RalvoLio.DataClient.Subscriptions;
 
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
 namespace DalmeTix.Tests.DataClient;
 
 // Sets the process-wide service provider and logs on a subscription manager: runs alone.
 [Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class HiLoResearchTests
 {
-    private static async Task<T> Read<T>(NetworkStream stream) where T : Header, new()
-    {
-        var buffer = new byte[IOReady.SizeOf(typeof(T))];
-        for (int read = 0; read < buffer.Length;)
-        {
-            int n = await stream.ReadAsync(buffer.AsMemory(read)).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
-            Assert.True(n > 0, "connection closed");
-            read += n;
-        }
-        var message = new T();
-        message.VirtualReadData(buffer, 0);
-        return message;
-    }
-
     // Skips what else the client sends (e.g. its own handling of the new symbol) up to the next research request.
     private static async Task<ReqResearchOrAlarm> NextResearchRequest(NetworkStream stream)
     {
         while (true)
         {
-            var header = await Read<Header>(stream);
+            var header = await ReadMessage<Header>(stream);
             var buffer = new byte[header.Len + sizeof(ushort)];
             header.VirtualWriteData(buffer, 0);
             for (int read = IOReady.SizeOf(typeof(Header)); read < buffer.Length;)
@@ -45,13 +33,6 @@ public class HiLoResearchTests
             request.VirtualReadData(buffer, 0);
             return request;
         }
-    }
-
-    private static Task Write(NetworkStream stream, Header message)
-    {
-        var buffer = new byte[IOReady.SizeOf(message.GetType())];
-        message.VirtualWriteData(buffer, 0);
-        return stream.WriteAsync(buffer).AsTask();
     }
 
     [Fact]
@@ -72,7 +53,7 @@ public class HiLoResearchTests
             await manager.Login(ex => Assert.Fail(ex.ToString()));
             using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
             NetworkStream stream = server.GetStream();
-            await Read<Authentication>(stream);
+            await ReadMessage<Authentication>(stream);
             await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
 
             var hit = new TaskCompletionSource<ResearchOrAlarm>(TaskCreationOptions.RunContinuationsAsynchronously);

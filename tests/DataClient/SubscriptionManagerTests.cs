@@ -10,33 +10,14 @@ using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Interfaces;
 
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
 namespace DalmeTix.Tests.DataClient;
 
 // Sets the process-wide service provider and logs on a subscription manager: runs alone.
 [Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class SubscriptionManagerTests
 {
-    private static async Task<T> Read<T>(NetworkStream stream) where T : Header, new()
-    {
-        var buffer = new byte[IOReady.SizeOf(typeof(T))];
-        for (int read = 0; read < buffer.Length;)
-        {
-            int n = await stream.ReadAsync(buffer.AsMemory(read)).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
-            Assert.True(n > 0, "connection closed");
-            read += n;
-        }
-        var message = new T();
-        message.VirtualReadData(buffer, 0);
-        return message;
-    }
-
-    private static Task Write(NetworkStream stream, Header message)
-    {
-        var buffer = new byte[IOReady.SizeOf(message.GetType())];
-        message.VirtualWriteData(buffer, 0);
-        return stream.WriteAsync(buffer).AsTask();
-    }
-
     [Fact]
     public async Task Logs_on_to_the_data_server_and_hands_a_quote_to_the_level1_subscriber()
     {
@@ -56,7 +37,7 @@ public class SubscriptionManagerTests
 
             using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
             NetworkStream stream = server.GetStream();
-            await Read<Authentication>(stream);
+            await ReadMessage<Authentication>(stream);
             await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
 
             var received = new TaskCompletionSource<ILevel1DataEx>(TaskCreationOptions.RunContinuationsAsynchronously);
@@ -64,7 +45,7 @@ public class SubscriptionManagerTests
                 .Where(l1 => l1.Bid > 0)
                 .Subscribe(l1 => received.TrySetResult(l1));
 
-            var request = await Read<ReqOrDelLevel1or2>(stream);
+            var request = await ReadMessage<ReqOrDelLevel1or2>(stream);
             Assert.Equal("MSFT", request.Symbol);
 
             await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });

@@ -24,15 +24,6 @@ public class NewsFeedStoriesTests
         public string? Jwt => "jwt-7";
     }
 
-    private static void SetSetting(string name, string value)
-    {
-        var settings = ConfigurationManager.AppSettings;
-        typeof(System.Collections.Specialized.NameObjectCollectionBase)
-            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
-            .SetValue(settings, false);
-        settings[name] = value;
-    }
-
     [Fact]
     public async Task NewsFeedServiceFillsAWindowsStoriesByQueryAndPageAndReportsItsConnection()
     {
@@ -45,7 +36,7 @@ public class NewsFeedStoriesTests
                 : (200, """{"Stories":[{"Id":9,"Title":"new"},{"Id":8,"Title":"newer"}],"TotalCount":3}""");
         });
         var oldUrl = ConfigurationManager.AppSettings["NewsUrl"];
-        SetSetting("NewsUrl", server.Url);
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", server.Url);
         try
         {
             var api = new NewsfeedApi(new FixedToken());
@@ -77,14 +68,14 @@ public class NewsFeedStoriesTests
             Assert.Equal(0, total);
             Assert.Equal(new[] { false, true }, states);
 
-            SetSetting("NewsUrl", "http://127.0.0.1:1");                    // nobody listens there
+            DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", "http://127.0.0.1:1");                    // nobody listens there
             await api.Subscribe(query, 4, 1);
             Assert.Equal(new[] { false, true, false }, states);
             Assert.Equal(0, stories.Count);
         }
         finally
         {
-            SetSetting("NewsUrl", oldUrl ?? "");
+            DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", oldUrl ?? "");
         }
     }
 }

@@ -17,15 +17,6 @@ public class OptionMetaDataTestsCollection { }
 [Collection(nameof(OptionMetaDataTests))]
 public class OptionMetaDataTests
 {
-    private static void SetSetting(string name, string value)
-    {
-        var settings = ConfigurationManager.AppSettings;
-        typeof(System.Collections.Specialized.NameObjectCollectionBase)
-            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
-            .SetValue(settings, false);
-        settings[name] = value;
-    }
-
     [Fact]
     public async Task The_registered_provider_builds_the_chain_from_the_platform_option_list()
     {
@@ -36,7 +27,7 @@ public class OptionMetaDataTests
                             {"Date":{"Year":2027,"Month":1,"Day":15},"Strikes":[50]}]}
                     """)
             : (404, "{}"));
-        SetSetting("PlatformSupportUrl", server.Url);
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("PlatformSupportUrl", server.Url);
         var services = new ServiceCollection()
             .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
             .BuildServiceProvider();
@@ -63,7 +54,7 @@ public class OptionMetaDataTests
     public async Task A_root_the_platform_does_not_know_loads_no_chain()
     {
         using var server = new LocalHttpServer((_, _) => (404, "{}"));
-        SetSetting("PlatformSupportUrl", server.Url);
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("PlatformSupportUrl", server.Url);
         var services = new ServiceCollection()
             .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
             .BuildServiceProvider();

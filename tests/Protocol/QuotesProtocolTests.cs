@@ -9,7 +9,7 @@ namespace DalmeTix.Tests.Protocol;
 
 public class QuotesProtocolTests
 {
-    private static async Task<T> ReadMessage<T>(NetworkStream stream) where T : Header, new()
+    internal static async Task<T> ReadMessage<T>(NetworkStream stream) where T : Header, new()
     {
         var buffer = new byte[IOReady.SizeOf(typeof(T))];
         int read = 0;
@@ -24,7 +24,7 @@ public class QuotesProtocolTests
         return message;
     }
 
-    private static Task Write(NetworkStream stream, Header message)
+    internal static Task Write(NetworkStream stream, Header message)
     {
         var buffer = new byte[IOReady.SizeOf(message.GetType())];
         message.VirtualWriteData(buffer, 0);

@@ -12,6 +12,8 @@ using RalvoLio.DataClient;
 using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Subscriptions;
 
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
 namespace DalmeTix.Tests.caltaVanConnect;
 
 // The level 2 book of a symbol as the book service builds it from the makers a data server of the
@@ -19,13 +21,6 @@ namespace DalmeTix.Tests.caltaVanConnect;
 [Collection(nameof(ConnectTestSettings))]
 public class Level2BookTests
 {
-    private static Task Write(NetworkStream stream, Header message)
-    {
-        var buffer = new byte[IOReady.SizeOf(message.GetType())];
-        message.VirtualWriteData(buffer, 0);
-        return stream.WriteAsync(buffer).AsTask();
-    }
-
     private static Maker Maker(string mmid, uint bid, uint bidSize, uint ask, uint askSize) => new()
     {
         symc = 7, bid = bid, bidSize = bidSize, ask = ask, askSize = askSize,
