@@ -40,10 +40,7 @@ public class ConnectionPhaseTests
         ConnectTestSettings.Set("NewsUrl", news.Url);
         var dataServer = new TcpListener(IPAddress.Loopback, 0);
         dataServer.Start();
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
         manager.UseLegacyForOrders = true;
         manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)dataServer.LocalEndpoint).Port, ApplicationName = "tests" });

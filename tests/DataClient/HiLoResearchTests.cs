@@ -38,10 +38,7 @@ public class HiLoResearchTests
     [Fact]
     public async Task The_hi_lo_ticker_asks_the_data_server_for_research_and_receives_its_hits()
     {
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
         using var hiLo = new HiLoProvider(manager.HiLoDispatcher);
 

@@ -21,10 +21,7 @@ public class SubscriptionManagerTests
     [Fact]
     public async Task Logs_on_to_the_data_server_and_hands_a_quote_to_the_level1_subscriber()
     {
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
 
         var listener = new TcpListener(IPAddress.Loopback, 0);

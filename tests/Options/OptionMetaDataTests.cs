@@ -28,10 +28,7 @@ public class OptionMetaDataTests
                     """)
             : (404, "{}"));
         DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("PlatformSupportUrl", server.Url);
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
 
         using var metaData = await services.GetRequiredService<IOptionMetaDataProvider>().LoadForSymbol("xopt")
             .WaitAsync(TimeSpan.FromSeconds(20));
@@ -55,10 +52,7 @@ public class OptionMetaDataTests
     {
         using var server = new LocalHttpServer((_, _) => (404, "{}"));
         DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("PlatformSupportUrl", server.Url);
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
 
         var metaData = await services.GetRequiredService<IOptionMetaDataProvider>().LoadForSymbol("NOOPT")
             .WaitAsync(TimeSpan.FromSeconds(20));

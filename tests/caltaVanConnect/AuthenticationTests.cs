@@ -41,10 +41,7 @@ public class AuthenticationTests : IDisposable
         ConnectTestSettings.Set("LoginUrl", _login.Url);
         ConnectTestSettings.Set("FeatureFlagsUrl", _login.Url);
         _dataServer.Start();
-        _services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = _services;
+        _services = ConnectTestSettings.DataClientServices();
         _services.GetRequiredService<SubscriptionManager>().SetConnectionConfig(new QuotesConfig
         {
             HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)_dataServer.LocalEndpoint).Port, ApplicationName = "tests"

@@ -1,4 +1,8 @@
 using System.Configuration;
+using RalvoLio.DataClient;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.Subscriptions;
 
 namespace DalmeTix.Tests.caltaVanConnect;
 
@@ -14,5 +18,15 @@ public class ConnectTestSettings
             .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
             .SetValue(settings, false);
         settings[name] = value;
+    }
+
+    // The data client as the program's start registers it, made the process-wide service provider.
+    public static ServiceProvider DataClientServices()
+    {
+        var services = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+            .BuildServiceProvider();
+        ServicesProvider.Services = services;
+        return services;
     }
 }

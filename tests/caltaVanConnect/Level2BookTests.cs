@@ -30,10 +30,7 @@ public class Level2BookTests
     [Fact]
     public async Task Makers_are_merged_into_price_levels_and_every_quote_is_counted()
     {
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();

@@ -27,10 +27,7 @@ public class SignalRClientTests
     {
         using var hub = new LocalSignalRHub();
         ConnectTestSettings.Set("FeatureFlagsUrl", hub.Url);
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
         var jwt = Jwt("trader.one");
         manager.SecurityTokenProvider.SecurityToken = new DalmeTixToken(jwt, "enc", null);
@@ -54,10 +51,7 @@ public class SignalRClientTests
     {
         using var hub = new LocalSignalRHub();
         ConnectTestSettings.Set("FeatureFlagsUrl", hub.Url);
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
         var accountService = services.GetRequiredService<IAccountApiDataService>();
         var report = accountService.MessageStreamFor<ExecutionReportDto>().FirstAsync().Timeout(TimeSpan.FromSeconds(10)).ToTask();
