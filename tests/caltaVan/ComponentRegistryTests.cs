@@ -1,4 +1,7 @@
+using System.Runtime.CompilerServices;
 using caltaVan.Core.Component;
+using caltaVan.Core.Settings;
+using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
 
 namespace DalmeTix.Tests.caltaVan;
@@ -104,5 +107,56 @@ public class ComponentDeclarationTests
         Assert.Null(provider.GetComponent(FormTypeEnum.WatchList));
 
         Assert.Throws<InvalidOperationException>(() => new ScanningComponentRegistry([(typeof(string), new ComponentDeclarationAttribute(typeof(object)))]));
+    }
+}
+
+// Windows opened through the instance provider, as the main form's OpenNewWindow opens them: a
+// single-window kind or a full ReuseLast kind re-activates its last window, a full Block kind is
+// refused, and a closed window frees its place.
+public class ComponentInstanceTests
+{
+    // A host that is never shown (WinForms makes no window on Linux); no finalizer, as it never lived.
+    private static BaseForm Host()
+    {
+        var host = (BaseForm)RuntimeHelpers.GetUninitializedObject(typeof(BaseForm));
+        GC.SuppressFinalize(host);
+        return host;
+    }
+
+    [Fact]
+    public void FullKindsReuseTheirLastWindowOrAreRefusedAndAClosedWindowFreesItsPlace()
+    {
+        var made = 0;
+        var symbols = new List<string>();
+        ComponentDefinition Kind(FormTypeEnum formType, uint max, ComponentOverflowBehavior overflow, string alias) =>
+            new(ComponentId.FromFormType(formType), new DelegateComponentFactory(() => { made++; return Host(); }, (_, request) => symbols.Add(request.Symbol)),
+                new ComponentOptions { FormType = formType, MaxInstances = max, Singleton = max == 1, OverflowBehavior = overflow, Aliases = [alias] });
+        var definitions = new ComponentDefinitionProvider([new SimpleComponentRegistry(
+        [
+            Kind(FormTypeEnum.LevelIIForm, 2, ComponentOverflowBehavior.ReuseLast, "Level II"),
+            Kind(FormTypeEnum.ShortListForm, 1, ComponentOverflowBehavior.Block, "Short Locate"),
+            Kind(FormTypeEnum.CybeVio, 2, ComponentOverflowBehavior.Block, "Charts"),
+        ])]);
+        var windows = new ComponentInstanceProvider(definitions, new ComponentSettingsProvider());
+        IComponentInstance Open(string name, string symbol) => windows.Create(name, new ComponentActivationRequest { Symbol = symbol });
+
+        var first = Open("Level II", "AAPL");
+        var second = Open("level ii", "MSFT");
+        Assert.NotSame(first.Host, second.Host);
+        Assert.Same(second.Host, Open("Level II", "IBM").Host);
+        Assert.Equal(["AAPL", "MSFT", "IBM"], symbols);
+
+        Assert.Same(Open("Short Locate", null).Host, Open("short locate", null).Host);
+
+        var chart = Open("Charts", "AAPL");
+        Open("Charts", "MSFT");
+        // The refusal message box needs Windows: here its call fails, after nothing was made.
+        Assert.ThrowsAny<Exception>(() => Open("Charts", "IBM"));
+        Assert.Equal(5, made);
+
+        windows.Remove(chart.Host);
+        Assert.NotNull(Open("Charts", "IBM"));
+        Assert.Equal(6, made);
+        Assert.Equal(2, windows.GetInstances(ComponentId.FromFormType(FormTypeEnum.CybeVio)).Count);
     }
 }
