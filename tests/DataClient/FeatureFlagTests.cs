@@ -1,10 +1,12 @@
 using BaseUtils;
 using DalmeTix.Tests.RalvoLio;
+using DalmeTix.Tests.caltaVanConnect;
 using RalvoLio.DataClient.FeatureFlags;
 using RalvoLio.Models.FeatureFlags;
 
 namespace DalmeTix.Tests.DataClient;
 
+[Collection(nameof(ConnectTestSettings))]
 public class FeatureFlagTests
 {
     [Fact]
@@ -17,7 +19,7 @@ public class FeatureFlagTests
             ? (500, "down")
             : (200, """{"AlgoOrders":"true","Overridden":"true","SessionsCalculator2":"TRUE"}"""));
         // The setting lives in memory and another test class may reload the settings from the file, so it is set just before it is read.
-        void Point() => OrderPlacementTests.SetSetting("FeatureFlagsUrl", server.Url);
+        void Point() => ConnectTestSettings.Set("FeatureFlagsUrl", server.Url);
 
         var manager = new FeatureFlagManager();
         var startupChanged = 0;

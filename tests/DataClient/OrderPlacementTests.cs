@@ -1,4 +1,3 @@
-using System.Configuration;
 using BaseUtils.Markets;
 using DalmeTix.Tests.RalvoLio;
 using RalvoLio.DataClient.Orders;
@@ -50,15 +49,6 @@ public class OrderPlacementTests
     }
 
     // In memory only: writing the shared config file would race with other test classes doing so.
-    internal static void SetSetting(string name, string value)
-    {
-        var settings = ConfigurationManager.AppSettings;
-        typeof(System.Collections.Specialized.NameObjectCollectionBase)
-            .GetProperty("IsReadOnly", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!
-            .SetValue(settings, false);
-        settings[name] = value;
-    }
-
     [Fact]
     public async Task Commission_estimate_asks_the_accounts_service_for_the_order()
     {

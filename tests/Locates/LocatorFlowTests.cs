@@ -80,7 +80,7 @@ public class LocatorFlowTests
     // list of the test's own holding ACC1 (internal id 7).
     private static (PortfolioManager, ILocatorRequestProvider) Start(LocalHttpServer server, bool locatesRequired = false)
     {
-        DataClient.OrderPlacementTests.SetSetting("AccountsUrl", server.Url);
+        caltaVanConnect.ConnectTestSettings.Set("AccountsUrl", server.Url);
         var services = new ServiceCollection()
             .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
             .AddSingleton(new PortfolioManager())
