@@ -31,6 +31,7 @@ namespace RalvoLio.DataClient.Subscriptions
         public const string BranchRiskSettingsEdit = "OMS.BranchRiskSettingsEdit";
         public const string RiskProfileEdit = "OMS.RiskProfileEdit";
         public const string RiskProfileEditAdmin = "OMS.RiskProfileEditAdmin";
+        public const string MustConfirmOrderPlacementRole = "OMS.MustConfirmOrderPlacement";
 
         public RestOptions FetchOptions => QuotesProtocol.RiskServerRestOptions;
         public ISecurityTokenProvider SecurityTokenProvider { get; }
@@ -109,6 +110,12 @@ namespace RalvoLio.DataClient.Subscriptions
         }
 
         public bool HasOMSIdentityFeatureFlag(string role) => OMSFeatureFlag.Contains(role);
+
+        /// <summary>
+        /// True when the user's roles require every order to be confirmed before it is placed, so
+        /// the confirmation cannot be turned off.
+        /// </summary>
+        public bool MustConfirmOrderPlacement => HasOMSIdentityRole(MustConfirmOrderPlacementRole);
 
         /// <summary>
         /// A direct role grants access anywhere. Otherwise the key is server, firm and branch

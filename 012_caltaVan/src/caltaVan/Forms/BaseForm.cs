@@ -139,6 +139,12 @@ namespace caltaVan.Forms
 
         public void ForceBringToFront() => FormUtils.ForceBringToFront(this);
 
+        /// <summary>
+        /// Records in the window's layout settings that it is open and shown, for a window opened
+        /// outside the component registry, so a layout restore creates it again.
+        /// </summary>
+        protected void MarkLayoutOpenVisible() => CurrentSettings?.LayoutSettings.AddOrUpdate(WindowVisibilityKey, true);
+
         /// <summary>Name of the window in menus and lists.</summary>
         public virtual string GetWindowName() => Text;
 
