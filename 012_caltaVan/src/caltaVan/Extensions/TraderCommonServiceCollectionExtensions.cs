@@ -84,6 +84,13 @@ namespace caltaVan.Extensions
             // The level 2 book (price ladder, microstructure feed).
             services.AddSingleton<Services.ILevel2BookService, Services.Level2BookService>();
 
+            // Toasts of the data client's notifications (orders, locates, alarms, market events).
+            services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()
+                .AddSingleton<UI.Notifications.NotificationToastViewModelFactory>()
+                .AddSingleton<UI.Notifications.NotificationToastTemplateSelector>()
+                .AddSingleton<UI.Notifications.INotificationUIService, UI.Notifications.NotificationUIService>()
+                .AddHostedService<UI.Notifications.NotificationToastHostedService>();
+
             return services
                 .ConfigureAlarms()
                 .ConfigureCharts()
