@@ -84,6 +84,17 @@ namespace caltaVan.Extensions
             // The level 2 book (price ladder, microstructure feed).
             services.AddSingleton<Services.ILevel2BookService, Services.Level2BookService>();
 
+            // The declared windows of areas with no registration file of their own: their view
+            // models, and the views of those the shell builds from the declaration alone.
+            services.AddTransient<UI.OrderHistory.OrderHistoryViewModel>()
+                .AddTransient<UI.OrderHistory.OrderHistoryView>()
+                .AddTransient<UI.HiLowTicker.HiLowTickerViewModel>()
+                .AddTransient<Components.TopList.TopListViewModel>()
+                .AddTransient<Components.Clock.ClockViewModel>()
+                .AddTransient<Components.Clock.ClockView>()
+                .AddTransient<UI.ConnectionInfo.ConnectionInfoComponentViewModel>()
+                .AddTransient<UI.ConnectionInfo.ConnectionInfoView>();
+
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
             services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()
                 .AddSingleton<UI.Notifications.NotificationToastViewModelFactory>()

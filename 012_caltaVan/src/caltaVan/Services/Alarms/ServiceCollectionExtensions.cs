@@ -9,6 +9,9 @@ namespace caltaVan.Services.Alarms
         public static IServiceCollection ConfigureAlarms(this IServiceCollection services)
         {
             services.AddSingleton<AlarmManager.AlarmManager>();
+            // The Alarm Settings window ([ComponentDeclaration] on its view model).
+            services.AddTransient<UI.Alarms.AlarmManagerViewModel>()
+                .AddTransient<UI.Alarms.AlarmManagerView>();
             // Persistence is registered only for the WPF host; otherwise only the WinForms popup
             // presenter is added.
             bool isWpfHost = ConfigUtils.GetConfigBoolean("IsWpfHost", false);

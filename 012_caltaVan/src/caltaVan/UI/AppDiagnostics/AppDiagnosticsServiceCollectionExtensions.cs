@@ -14,7 +14,9 @@ public static class AppDiagnosticsServiceCollectionExtensions
         services.AddSingleton<RuntimeCountersListener>()
             .AddSingleton<IRuntimeCountersListener>(provider => provider.GetRequiredService<RuntimeCountersListener>())
             .AddSingleton<MeterCounterCollector>()
-            .AddSingleton<IMeterCounterCollector>(provider => provider.GetRequiredService<MeterCounterCollector>());
+            .AddSingleton<IMeterCounterCollector>(provider => provider.GetRequiredService<MeterCounterCollector>())
+            .AddTransient<AppDiagnosticsViewModel>()
+            .AddTransient<AppDiagnosticsView>();
         return services;
     }
 }
