@@ -2,13 +2,19 @@ using System.Reactive.Concurrency;
 using caltaVan.Core;
 using caltaVan.Model;
 using caltaVan.Services.Alarms;
+using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.DataClient;
+using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.Subscriptions;
 using Alarms = global::caltaVan.AlarmManager;
 
 namespace DalmeTix.Tests.caltaVan;
 
 // Price alarms: one fires once when the last price meets its condition and pops up; the list is
-// saved to the user files folder and read back.
+// saved to the user files folder and read back; the market data the start registers feeds each
+// alarm's symbol.
+[Collection(nameof(ConnectTestSettings))]
 public class AlarmTests
 {
     private sealed class TempFolder : IEnvironmentProvider
@@ -62,5 +68,34 @@ public class AlarmTests
         Assert.Equal(manager.Select(a => (a.Id, a.Symbol, a.Source, a.Condition, a.AlarmPrice, a.Active, a.ShowPopup)),
             restored.Select(a => (a.Id, a.Symbol, a.Source, a.Condition, a.AlarmPrice, a.Active, a.ShowPopup)));
         Assert.False(restored[0].Triggered);
+    }
+
+    [Fact]
+    public void AnAlarmsSymbolIsSubscribedWhileItHasAlarmsAndItsTradesFireTheAlarm()
+    {
+        var marketData = ConnectTestSettings.DataClientServices().GetRequiredService<IMarketDataProvider>();
+        var popups = new Popups();
+        var manager = new Alarms.AlarmManager(popups, marketData, new ImmediateUi());
+        var alarm = new AlarmSetupEntity(Guid.NewGuid(), "AAPL", "alarmmanager", true, 100m, AlarmCondition.LessOrEqual) { ShowPopup = true };
+        manager.Add(alarm);
+        Assert.True(marketData.Level1Subscriptions.ContainsKey("AAPL"));
+
+        Level1Data Traded(string symbol, double price)
+        {
+            var level1 = Level1DataTests.NewLevel1(symbol, []);
+            level1.ProcessLimits(new Level1DataTests.Limits(0, 104, 99, 0, 0, 0, 0));
+            if (price > 0)
+                level1.ProcessTrade(new Level1DataTests.Trade(new TimeSpan(10, 0, 0), price, 100, 3, 0, 0));
+            return level1;
+        }
+        marketData.PushL1Data(Traded("MSFT", 50));
+        marketData.PushL1Data(Traded("AAPL", 0));
+        Assert.Empty(popups.Shown);
+        marketData.PushL1Data(Traded("AAPL", 99.5));
+
+        Assert.Equal(99.5m, Assert.Single(popups.Shown).Result.TriggerPrice);
+        Assert.Equal((104m, 99m), (alarm.DayHigh, alarm.DayLow));
+        manager.Remove(alarm);
+        Assert.False(marketData.Level1Subscriptions.ContainsKey("AAPL"));
     }
 }
