@@ -1,9 +1,9 @@
-using System.Reactive.Concurrency;
 using System.Reactive.Subjects;
 using caltaVan.Core.Settings;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.UI.HiLowTicker;
 using caltaVan.UIFramework;
+using DalmeTix.Tests.caltaVan;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.DataServices.MarketData;
@@ -27,14 +27,6 @@ public class HiLowTickerTests
         public void StartStop(bool start) { }
         public void SendResearchRequest(string[] exchanges, bool add) => Requests.AddRange(exchanges.Select(e => (e, add)));
         public void Dispose() { }
-    }
-
-    private sealed class ImmediateUi : IUIThreadScheduler
-    {
-        public DateTimeOffset Now => Scheduler.Immediate.Now;
-        public IDisposable Schedule<TState>(TState state, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, action);
-        public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, dueTime, action);
-        public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, dueTime, action);
     }
 
     private sealed record Hit(string Symbol, int Type, double Price, long Volume) : IRspResearchOrAlarm

@@ -1,10 +1,10 @@
-using caltaVan.Core;
 using caltaVan.Json;
 using caltaVan.UI.NewsFeed;
 using caltaVan.UI.NewsFeed.Extensions;
 using caltaVan.UI.NewsFeed.Json;
 using caltaVan.UI.NewsFeed.Services;
 using caltaVan.UI.NewsFeed.ViewModels;
+using DalmeTix.Tests.caltaVan;
 
 namespace DalmeTix.Tests.NewsFeed;
 
@@ -12,15 +12,10 @@ namespace DalmeTix.Tests.NewsFeed;
 // the built-in ones never written; the preset list puts the unsaved custom preset first.
 public class NewsFeedPresetTests
 {
-    private sealed class TempFolder : IEnvironmentProvider
-    {
-        public DirectoryInfo AppUserFilesLocation { get; } = Directory.CreateTempSubdirectory("newsfeed-presets");
-    }
-
     [Fact]
     public void UserPresetsAreSavedAndReadBackAndTheListKeepsTheCustomPresetFirst()
     {
-        var folder = new TempFolder();
+        var folder = new TempUserFiles();
         var provider = new PresetProvider(folder, new NewtonSoftJsonSerializer());
         Assert.Equal("Empty", Assert.Single(provider.Presets).Name);   // no file yet: one empty preset
         var builtIn = provider.ReadOnlyPresets[0];

@@ -1,4 +1,3 @@
-using System.Reactive.Concurrency;
 using caltaVan.Core;
 using caltaVan.Model;
 using caltaVan.Services.Alarms;
@@ -17,19 +16,6 @@ namespace DalmeTix.Tests.caltaVan;
 [Collection(nameof(ConnectTestSettings))]
 public class AlarmTests
 {
-    private sealed class TempFolder : IEnvironmentProvider
-    {
-        public DirectoryInfo AppUserFilesLocation { get; } = Directory.CreateTempSubdirectory("caltavan-alarms");
-    }
-
-    private sealed class ImmediateUi : IUIThreadScheduler
-    {
-        public DateTimeOffset Now => Scheduler.Immediate.Now;
-        public IDisposable Schedule<TState>(TState state, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, action);
-        public IDisposable Schedule<TState>(TState state, TimeSpan dueTime, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, dueTime, action);
-        public IDisposable Schedule<TState>(TState state, DateTimeOffset dueTime, Func<IScheduler, TState, IDisposable> action) => Scheduler.Immediate.Schedule(state, dueTime, action);
-    }
-
     private sealed class Popups : Alarms.IAlarmPopupPresenter
     {
         public List<(AlarmSetupEntity Alarm, AlarmResult Result)> Shown { get; } = new();
@@ -58,7 +44,7 @@ public class AlarmTests
         Assert.True(low.Triggered);
         Assert.Equal(100m, low.TriggeredPrice);
 
-        var folder = new TempFolder();
+        var folder = new TempUserFiles();
         using (var service = new AlarmPersistenceService(manager, folder, new ImmediateUi()))
             service.Save();
         var restored = new Alarms.AlarmManager();

@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using caltaVan.Core;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.HotKeysForm.Entities;
 using DalmeTix.Tests.caltaVanConnect;
@@ -13,11 +12,6 @@ namespace DalmeTix.Tests.caltaVan;
 [Collection(nameof(ConnectTestSettings))]
 public class HotKeyTests
 {
-    private sealed class UserFiles(DirectoryInfo folder) : IEnvironmentProvider
-    {
-        public DirectoryInfo AppUserFilesLocation => folder;
-    }
-
     private sealed class KeyUpConfiguration : IHotKeyConfiguration
     {
         public bool HotKeyOnKeyUp => true;
@@ -38,9 +32,9 @@ public class HotKeyTests
     [Fact]
     public void KeyPressesFireTheFilesHotKeysOncePerPressAndChordsWaitForTheirSecondKey()
     {
-        var folder = Directory.CreateTempSubdirectory();
-        System.IO.File.WriteAllText(Path.Combine(folder.FullName, "HotkeysV3.xml"), File);
-        new HotKeyPackageService(new UserFiles(folder)).LoadPersistedPackage();
+        var userFiles = new TempUserFiles();
+        System.IO.File.WriteAllText(Path.Combine(userFiles.AppUserFilesLocation.FullName, "HotkeysV3.xml"), File);
+        new HotKeyPackageService(userFiles).LoadPersistedPackage();
         var service = new HotKeyService(new KeyUpConfiguration(), ConnectTestSettings.DataClientServices().GetRequiredService<IApplicationInfoProvider>());
 
         var buy = service.ProcessKeyEvent(new KeyEventArgs(Keys.Control | Keys.B), "MSFT");

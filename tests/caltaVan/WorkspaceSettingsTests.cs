@@ -1,5 +1,4 @@
 using caltaVan;
-using caltaVan.Core;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.SettingsUtilityTools;
@@ -10,15 +9,10 @@ namespace DalmeTix.Tests.caltaVan;
 // read back into a new settings tree at the next start.
 public class WorkspaceSettingsTests
 {
-    private sealed class TempFolder : IEnvironmentProvider
-    {
-        public DirectoryInfo AppUserFilesLocation { get; } = Directory.CreateTempSubdirectory("caltavan-workspace");
-    }
-
     [Fact]
     public void WindowSettingsAreSavedAndRestored()
     {
-        var folder = new TempFolder();
+        var folder = new TempUserFiles();
         var window = new ComponentInstanceId(ComponentId.FromFormType(FormTypeEnum.LevelIIForm), Guid.NewGuid());
         var saved = new ComponentSettingsProvider();
         var settings = saved.SettingsFor(window);
@@ -44,7 +38,7 @@ public class WorkspaceSettingsTests
     [Fact]
     public void BrokenLayoutFileLeavesTheCurrentSettingsAndClosedWindowsDropTheirs()
     {
-        var folder = new TempFolder();
+        var folder = new TempUserFiles();
         var provider = new ComponentSettingsProvider();
         var window = new ComponentInstanceId(ComponentId.FromName("Charts"), Guid.NewGuid());
         provider.SettingsFor(window).Set(SettingsKeys.Symbol, "AAPL");

@@ -1,7 +1,7 @@
 using System.Reactive.Linq;
 using Apizr;
-using caltaVan.Core;
 using caltaVan.Services;
+using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Options;
@@ -16,14 +16,10 @@ namespace DalmeTix.Tests.caltaVanConnect;
 public class SymbolLogoTests : IDisposable
 {
     private const string Svg = "<svg xmlns=\"http://www.w3.org/2000/svg\" viewBox=\"0 0 4 4\"><rect width=\"4\" height=\"4\"/></svg>";
-    private readonly DirectoryInfo _userFiles = Directory.CreateTempSubdirectory("logos");
+    private readonly TempUserFiles _environment = new();
+    private DirectoryInfo _userFiles => _environment.AppUserFilesLocation;
     private readonly LocalHttpServer _server;
     private readonly IApizrManager<IRalvoLioApiLogosExternal> _logosApi;
-
-    private sealed class TempEnvironment(DirectoryInfo folder) : IEnvironmentProvider
-    {
-        public DirectoryInfo AppUserFilesLocation => folder;
-    }
 
     public SymbolLogoTests()
     {
@@ -37,7 +33,7 @@ public class SymbolLogoTests : IDisposable
 
     private SymbolLogoService NewService(out FileLogoCacheService files)
     {
-        files = new FileLogoCacheService(new TempEnvironment(_userFiles));
+        files = new FileLogoCacheService(_environment);
         return new SymbolLogoService(_logosApi, files, Microsoft.Extensions.Options.Options.Create(new SymbolLogoCacheOptions()));
     }
 

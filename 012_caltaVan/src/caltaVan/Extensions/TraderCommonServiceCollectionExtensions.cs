@@ -84,8 +84,9 @@ namespace caltaVan.Extensions
             // The level 2 book (price ladder, microstructure feed).
             services.AddSingleton<Services.ILevel2BookService, Services.Level2BookService>();
 
-            // The declared windows of areas with no registration file of their own: their view
-            // models, and the views of those the shell builds from the declaration alone.
+            // Declared windows whose area files register no view model: their view models, and the
+            // views of those the shell builds from the declaration alone. (ConfigureConnectionInfo
+            // serves the status bar's services without WPF types, so its window is listed here.)
             services.AddTransient<UI.OrderHistory.OrderHistoryViewModel>()
                 .AddTransient<UI.OrderHistory.OrderHistoryView>()
                 .AddTransient<UI.HiLowTicker.HiLowTickerViewModel>()
