@@ -2,11 +2,8 @@ using caltaVan.UI.Notifications;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
-using RalvoLio.DataClient;
 using RalvoLio.DataClient.DataServices.Accounts;
-using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Notifications;
-using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 
@@ -37,14 +34,11 @@ public class NotificationToastTests
     {
         ConnectTestSettings.Set("ToastNotifications.ShowInClassic", showInClassic);
         var shown = new Toasts();
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
+        var services = ConnectTestSettings.DataClientServices(add => add
             .AddSingleton<SynchronizationContext>(new Inline())
             .AddSingleton<INotificationUIService>(shown)
             .AddSingleton<INotificationPreferencesProvider, NotificationPreferencesProvider>()
-            .AddHostedService<NotificationToastHostedService>()
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+            .AddHostedService<NotificationToastHostedService>());
         await services.GetServices<IHostedService>().OfType<NotificationToastHostedService>().Single().StartAsync(default);
 
         ((AccountApiDataService)services.GetRequiredService<IAccountApiDataService>()).Dispatch(

@@ -20,12 +20,14 @@ public class ConnectTestSettings
         settings[name] = value;
     }
 
-    // The data client as the program's start registers it, made the process-wide service provider.
-    public static ServiceProvider DataClientServices()
+    // The data client as the program's start registers it (with what a test adds), made the
+    // process-wide service provider.
+    public static ServiceProvider DataClientServices(Action<IServiceCollection> add = null)
     {
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .BuildServiceProvider();
+        var collection = new ServiceCollection()
+            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"));
+        add?.Invoke(collection);
+        var services = collection.BuildServiceProvider();
         ServicesProvider.Services = services;
         return services;
     }
