@@ -1,19 +1,30 @@
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using DalmeTix.Tests.caltaVanConnect;
+using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Notifications;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.SignalR;
+using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 
 namespace DalmeTix.Tests.DataClient;
 
+// The data client's notification service as the start registers it: what the toasts, the sounds
+// and the locate window hear of orders, locates, price alarms and the market session. It sets the
+// process-wide service provider and settings: runs alone.
+[Collection(nameof(ConnectTestSettings))]
 public class NotificationTests
 {
     [Fact]
     public void Fills_and_rejects_of_the_accounts_feed_become_order_notifications()
     {
-        var feed = new AccountApiDataService();
-        using var service = new NotificationEventService(feed);
+        var services = ConnectTestSettings.DataClientServices();
+        var feed = services.GetRequiredService<IAccountApiDataService>();
         var events = new List<INotificationEvent>();
-        using var sub = service.NotificationsObservable.Subscribe(events.Add);
+        using var sub = services.GetRequiredService<INotificationService>().NotificationsObservable.Subscribe(events.Add);
 
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.New, OrderQty = 100 });
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.PartialFill, OrderQty = 100, CumQty = 40, LeavesQty = 60, AvgPx = 10.5m });
@@ -31,5 +42,32 @@ public class NotificationTests
         var rejected = Assert.IsAssignableFrom<IOrderEvent>(events[1]);
         Assert.Equal(FixOrderStatus.Rejected, rejected.OrderStatus);
         Assert.Equal("No buying power", rejected.NotificationText);
+    }
+
+    [Fact]
+    public async Task Locate_replies_of_the_accounts_hub_become_locate_notifications()
+    {
+        using var hub = new LocalSignalRHub();
+        ConnectTestSettings.Set("FeatureFlagsUrl", hub.Url);
+        ConnectTestSettings.Set("AccountsUrl", hub.Url);
+        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        portfolio.ProcessAccount(new Account { AccountId = "ACC1", LegacyAccountId = 7 });
+        portfolio.ChangeCurrentAccount("ACC1");
+        var locates = services.GetRequiredService<INotificationService>().NotificationsObservable
+            .Where(n => n.EventType == EventTypeEnum.Locate).Cast<ILocateEvent>()
+            .Take(2).ToList().Timeout(TimeSpan.FromSeconds(10)).ToTask();
+
+        using var accounts = new SRAccountsManager(services.GetRequiredService<SubscriptionManager>(), portfolio, hub.Url + "/accountsHub");
+        await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
+        // A list replay and another account's locate tell the user nothing; a partial fill and a
+        // reject of the account's own locates do.
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":200,"LocateStatus":50,"ActionType":"SELECT_ALL"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"AMC","ShortListID":56,"AccountID":8,"Shares":100,"LocateStatus":50,"ActionType":"QUOTE"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":200,"LocateShares":500,"LocateStatus":49,"ActionType":"QUOTE"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"TSLA","ShortListID":57,"AccountID":7,"LocateShares":300,"LocateStatus":56,"ActionType":"QUOTE","Text":"No inventory"}]""");
+
+        Assert.Equal(new[] { ("GME", FixOrderStatus.PartiallyFilled, 200L, 500L, ""), ("TSLA", FixOrderStatus.Rejected, 0L, 300L, "No inventory") },
+            (await locates).Select(e => (e.Symbol, e.OrderStatus, e.Shares, e.LocateShares, e.NotificationText)));
     }
 }

@@ -116,15 +116,16 @@ namespace RalvoLio.DataClient.Locator
             or FixOrderStatus.HealthSystemRemove or FixOrderStatus.DoneForDay;
 
         /// <summary>
-        /// The user is told of a quote to accept (InProcess) and of a locate's end, but not of the
-        /// entries of a list replay (REQUEST_SHORT_LOCATE).
+        /// The user is told of a quote to accept (InProcess), of a partial fill and of a locate's
+        /// end, but not of the entries of a list replay (REQUEST_SHORT_LOCATE).
         /// </summary>
         public bool IsNotificationRequired()
         {
             if (ActionType == ShortLocateActionTypeEnum.REQUEST_SHORT_LOCATE)
                 return false;
 
-            return LocateStatus == FixOrderStatus.InProcess || RemovesPendingData;
+            return LocateStatus is FixOrderStatus.InProcess or FixOrderStatus.PartiallyFilled or FixOrderStatus.LocatePartialFilled
+                || RemovesPendingData;
         }
 
         /// <summary>

@@ -1,9 +1,13 @@
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using RalvoLio.DataClient.DataServices.Accounts;
+using RalvoLio.DataClient.Locator;
 using RalvoLio.DataClient.Orders;
+using RalvoLio.DataClient.SessionManager;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
+using Sessions;
 
 namespace RalvoLio.DataClient.Notifications
 {
@@ -11,19 +15,64 @@ namespace RalvoLio.DataClient.Notifications
     /// Turns the execution reports of the accounts feed into order notifications: a fill, a
     /// partial fill or a reject of an order placed by the user. Reports replayed from history and
     /// reports of single legs tell nothing new and are left out, as for the order sounds.
+    /// The locate service's notifications become locate notifications, the session calendar's
+    /// change from pre-market to the regular session (and from it to post-market) a market open
+    /// (close), and the price alarm list hands each alarm that fires to <see cref="RaiseAlarm"/>.
     /// </summary>
     public sealed class NotificationEventService : INotificationService, IDisposable
     {
         private readonly Subject<INotificationEvent> _notifications = new();
-        private readonly IDisposable _reportSubscription;
+        private readonly CompositeDisposable _subscriptions;
+        private SessionType? _session;
 
-        public NotificationEventService(IAccountApiDataService accountApiDataService)
+        public NotificationEventService(IAccountApiDataService accountApiDataService, ILocateDataProvider locateDataProvider,
+            ISessionManagerService sessionManagerService)
         {
             ArgumentNullException.ThrowIfNull(accountApiDataService);
-            _reportSubscription = accountApiDataService.MessageStreamFor<ExecutionReportDto>().Subscribe(OnReport);
+            ArgumentNullException.ThrowIfNull(locateDataProvider);
+            ArgumentNullException.ThrowIfNull(sessionManagerService);
+            _subscriptions = new CompositeDisposable(
+                accountApiDataService.MessageStreamFor<ExecutionReportDto>().Subscribe(OnReport),
+                locateDataProvider.Notifications.Subscribe(n => Raise(new LocateEvent(
+                    n.locateStatus, n.symbol, n.shares, n.locateShares, n.message, DateTime.Now))),
+                sessionManagerService.ThrottledSessionTimeObservable.Where(data => data.Connected).Subscribe(OnSession));
         }
 
         public IObservable<INotificationEvent> NotificationsObservable => _notifications.AsObservable();
+
+        /// <summary>
+        /// A price alarm fired: High when the price rose to its level, Low when it fell to it.
+        /// </summary>
+        public void RaiseAlarm(AlarmEventKindEnum kind, string symbol, decimal alarmPrice, string text, DateTime time) =>
+            Raise(new AlarmEvent(kind, symbol, alarmPrice, text, time));
+
+        /// <summary>
+        /// The feeds call from their own threads; one notification goes out at a time.
+        /// </summary>
+        private void Raise(INotificationEvent notification)
+        {
+            lock (_notifications)
+                _notifications.OnNext(notification);
+        }
+
+        /// <summary>
+        /// Only a change seen between two connected updates counts, never the first update, so
+        /// starting in the middle of a session tells nothing.
+        /// </summary>
+        private void OnSession(SessionTimeData data)
+        {
+            MarketEventKindEnum? kind = (_session, data.CurrentSession) switch
+            {
+                (SessionType.PreSession, SessionType.SessionStart) => MarketEventKindEnum.Open,
+                (SessionType.SessionStart, SessionType.PostSessionStart) => MarketEventKindEnum.Close,
+                _ => null
+            };
+            _session = data.CurrentSession;
+            if (kind != null)
+                Raise(new MarketEvent(kind.Value,
+                    kind == MarketEventKindEnum.Open ? "The regular session has opened." : "The regular session has closed.",
+                    data.CurrentTime));
+        }
 
         private void OnReport(ExecutionReportDto report)
         {
@@ -40,7 +89,7 @@ namespace RalvoLio.DataClient.Notifications
             if (status == null)
                 return;
 
-            _notifications.OnNext(new OrderEvent(
+            Raise(new OrderEvent(
                 new ClientOrderId(report.UserOrderId),
                 status.Value,
                 report.TradedSymbol ?? report.Symbol,
@@ -56,7 +105,7 @@ namespace RalvoLio.DataClient.Notifications
 
         public void Dispose()
         {
-            _reportSubscription.Dispose();
+            _subscriptions.Dispose();
             _notifications.Dispose();
         }
 
@@ -74,6 +123,32 @@ namespace RalvoLio.DataClient.Notifications
             DateTime EventTime) : IOrderEvent
         {
             public EventTypeEnum EventType => EventTypeEnum.Order;
+        }
+
+        private sealed record LocateEvent(
+            FixOrderStatus OrderStatus,
+            string Symbol,
+            long Shares,
+            long LocateShares,
+            string NotificationText,
+            DateTime EventTime) : ILocateEvent
+        {
+            public EventTypeEnum EventType => EventTypeEnum.Locate;
+        }
+
+        private sealed record MarketEvent(MarketEventKindEnum MarketEventKind, string NotificationText, DateTime EventTime) : IMarketEvent
+        {
+            public EventTypeEnum EventType => EventTypeEnum.Market;
+        }
+
+        private sealed record AlarmEvent(
+            AlarmEventKindEnum AlarmEventKind,
+            string Symbol,
+            decimal AlarmPrice,
+            string NotificationText,
+            DateTime EventTime) : IAlarmEvent
+        {
+            public EventTypeEnum EventType => EventTypeEnum.Alarm;
         }
     }
 }
