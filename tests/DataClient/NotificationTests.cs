@@ -1,14 +1,22 @@
+using System.Net;
+using System.Net.Sockets;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Notifications;
 using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.SessionManager;
 using RalvoLio.DataClient.SignalR;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
+using Sessions;
+
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.DataClient;
 
@@ -69,5 +77,46 @@ public class NotificationTests
 
         Assert.Equal(new[] { ("GME", FixOrderStatus.PartiallyFilled, 200L, 500L, ""), ("TSLA", FixOrderStatus.Rejected, 0L, 300L, "No inventory") },
             (await locates).Select(e => (e.Symbol, e.OrderStatus, e.Shares, e.LocateShares, e.NotificationText)));
+    }
+
+    [Fact]
+    public async Task The_data_servers_clock_passing_the_open_and_the_close_gives_market_notifications()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var markets = services.GetRequiredService<INotificationService>().NotificationsObservable
+            .Where(n => n.EventType == EventTypeEnum.Market).Cast<IMarketEvent>().Replay();
+        using var connection = markets.Connect();
+        var preMarket = services.GetRequiredService<ISessionManagerService>().SessionTimeDataObservable
+            .FirstAsync(t => t.Connected && t.CurrentSession == SessionType.PreSession).Timeout(TimeSpan.FromSeconds(10)).ToTask();
+
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        listener.Start();
+        try
+        {
+            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
+            await manager.Login(ex => Assert.Fail(ex.ToString()));
+            using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            NetworkStream stream = server.GetStream();
+            await ReadMessage<Authentication>(stream);
+            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
+
+            var tuesday = new DateTime(2026, 3, 10);
+            await Write(stream, new TimeEx { Ticks = tuesday.AddHours(9.5).AddSeconds(-2).Ticks });
+            await preMarket;
+            await Write(stream, new TimeEx { Ticks = tuesday.AddHours(9.5).Ticks });
+            var open = await markets.FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+            await Write(stream, new TimeEx { Ticks = tuesday.AddHours(16).Ticks });
+            var close = await markets.Skip(1).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+
+            Assert.Equal((MarketEventKindEnum.Open, tuesday.AddHours(9.5)), (open.MarketEventKind, open.EventTime));
+            Assert.Equal((MarketEventKindEnum.Close, tuesday.AddHours(16)), (close.MarketEventKind, close.EventTime));
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            manager.ResetServerTimeAndBufferPct();
+            listener.Stop();
+        }
     }
 }

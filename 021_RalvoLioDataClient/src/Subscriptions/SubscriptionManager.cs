@@ -1835,6 +1835,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 }
                 break;
 
+            // The quotes client has taken the server's clock (Eastern time) from the message; the
+            // session calendar (the clock, market open and close) reads it as ServerTime.
+            case MessageType.TIME:
+            case MessageType.TIMEEX:
+                ServerTime = CurrentTime;
+                break;
+
             case MessageType.BAR_UPDATE:
                 if (message is ISubscribedBarUpdate barUpdate)
                 {
