@@ -5,6 +5,7 @@ using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.DataClient;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.Notifications;
 using RalvoLio.DataClient.Subscriptions;
 using Alarms = global::caltaVan.AlarmManager;
 
@@ -83,5 +84,23 @@ public class AlarmTests
         Assert.Equal((104m, 99m), (alarm.DayHigh, alarm.DayLow));
         manager.Remove(alarm);
         Assert.False(marketData.Level1Subscriptions.ContainsKey("AAPL"));
+    }
+
+    [Fact]
+    public void AFiredAlarmComesOutOfTheNotificationServiceAsAnAlarmNotification()
+    {
+        // The alarm list registered as ConfigureAlarms does (the rest of it names WPF views).
+        var services = ConnectTestSettings.DataClientServices(add => add.AddSingleton<Alarms.AlarmManager>());
+        var events = new List<INotificationEvent>();
+        using var sub = services.GetRequiredService<INotificationService>().NotificationsObservable.Subscribe(events.Add);
+        var manager = services.GetRequiredService<Alarms.AlarmManager>();
+        manager.Add(new AlarmSetupEntity(Guid.NewGuid(), "MSFT", "alarmmanager", true, 200m, AlarmCondition.Greater));
+
+        manager.OnQuote("MSFT", 199m, null, null);
+        manager.OnQuote("MSFT", 200.5m, null, null);
+
+        var alarm = Assert.IsAssignableFrom<IAlarmEvent>(Assert.Single(events));
+        Assert.Equal((EventTypeEnum.Alarm, AlarmEventKindEnum.High, "MSFT", 200m, "Last Price: 200.5"),
+            (alarm.EventType, alarm.AlarmEventKind, alarm.Symbol, alarm.AlarmPrice, alarm.NotificationText));
     }
 }

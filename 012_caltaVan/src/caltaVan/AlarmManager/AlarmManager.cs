@@ -7,6 +7,7 @@ using System.Reactive.Linq;
 using BaseUtils;
 using caltaVan.Model;
 using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.Notifications;
 using RalvoLio.DataClient.Subscriptions;
 
 namespace caltaVan.AlarmManager;
@@ -14,20 +15,24 @@ namespace caltaVan.AlarmManager;
 /// <summary>
 /// The shared list of price alarms. Item changes are raised as ListChanged (ItemChanged) because
 /// the alarms notify their property changes. With market data, every symbol that has an alarm is
-/// subscribed and its Level 1 updates reach <see cref="OnQuote"/> on the UI thread.
+/// subscribed and its Level 1 updates reach <see cref="OnQuote"/> on the UI thread. Each alarm
+/// that fires is told to the data client's notification service (toasts).
 /// </summary>
 public sealed class AlarmManager : BindingList<AlarmSetupEntity>
 {
     private readonly IAlarmPopupPresenter _popupPresenter;
     private readonly IMarketDataProvider _marketData;
     private readonly IScheduler _uiThread;
+    private readonly NotificationEventService _notifications;
     private readonly Dictionary<string, IDisposable> _quoteFeeds = new(StringComparer.OrdinalIgnoreCase);
 
-    public AlarmManager(IAlarmPopupPresenter popupPresenter = null, IMarketDataProvider marketData = null, IUIThreadScheduler uiThread = null)
+    public AlarmManager(IAlarmPopupPresenter popupPresenter = null, IMarketDataProvider marketData = null, IUIThreadScheduler uiThread = null,
+        NotificationEventService notifications = null)
     {
         _popupPresenter = popupPresenter;
         _marketData = marketData;
         _uiThread = (IScheduler)uiThread ?? Scheduler.Immediate;
+        _notifications = notifications;
     }
 
     protected override void InsertItem(int index, AlarmSetupEntity item)
@@ -79,15 +84,20 @@ public sealed class AlarmManager : BindingList<AlarmSetupEntity>
         this.Any(a => string.Equals(a.ActualSymbol, symbol?.Trim(), StringComparison.OrdinalIgnoreCase));
 
     /// <summary>
-    /// Passes a quote to every alarm on the symbol; each one that fires is shown through the popup
-    /// presenter when its ShowPopup is set.
+    /// Passes a quote to every alarm on the symbol; each one that fires is raised as a notification,
+    /// and shown through the popup presenter when its ShowPopup is set.
     /// </summary>
     public void OnQuote(string symbol, decimal last, decimal? dayHigh, decimal? dayLow)
     {
         foreach (AlarmSetupEntity alarm in this.Where(a => string.Equals(a.ActualSymbol, symbol, StringComparison.OrdinalIgnoreCase)).ToList())
         {
             AlarmResult result = alarm.Update(last, dayHigh, dayLow);
-            if (result != null && alarm.ShowPopup)
+            if (result == null)
+                continue;
+
+            _notifications?.RaiseAlarm(result.AlarmType == AlarmTriggerType.Low ? AlarmEventKindEnum.Low : AlarmEventKindEnum.High,
+                alarm.ActualSymbol, alarm.AlarmPrice, $"Last Price: {result.TriggerPrice:0.####}", alarm.TriggeredTime.Value);
+            if (alarm.ShowPopup)
                 _popupPresenter?.Show(alarm, result);
         }
     }
