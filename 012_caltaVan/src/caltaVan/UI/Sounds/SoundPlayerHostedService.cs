@@ -1,0 +1,24 @@
+using System.Threading;
+using System.Threading.Tasks;
+using Microsoft.Extensions.Hosting;
+
+namespace caltaVan.UI.Sounds;
+
+/// <summary>
+/// Starts the sound player with the program, so the sounds of the notifications (fills, rejects,
+/// locates, market open and close) play before any window asks for a cue, and applies the alarm
+/// volume saved in the layout.
+/// </summary>
+public sealed class SoundPlayerHostedService : IHostedService
+{
+    private readonly ISoundPlayerProvider _soundPlayerProvider;
+
+    public SoundPlayerHostedService(ISoundPlayerProvider soundPlayerProvider)
+    {
+        _soundPlayerProvider = soundPlayerProvider;
+    }
+
+    public Task StartAsync(CancellationToken cancellationToken) => _soundPlayerProvider.ApplySavedAlarmVolumeAsync();
+
+    public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
+}
