@@ -43,15 +43,10 @@ public class HiLoResearchTests
         using var hiLo = new HiLoProvider(manager.HiLoDispatcher);
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
         try
         {
-            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
-            await manager.Login(ex => Assert.Fail(ex.ToString()));
-            using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            using TcpClient server = await LogOn(manager, listener);
             NetworkStream stream = server.GetStream();
-            await ReadMessage<Authentication>(stream);
-            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
 
             var hit = new TaskCompletionSource<ResearchOrAlarm>(TaskCreationOptions.RunContinuationsAsynchronously);
             using var subscription = hiLo.HiLoTickerObservable.Subscribe(r => hit.TrySetResult(r));

@@ -5,7 +5,6 @@ using System.Reactive.Threading.Tasks;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
-using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Notifications;
 using RalvoLio.DataClient.Portfolio;
@@ -91,16 +90,10 @@ public class NotificationTests
             .FirstAsync(t => t.Connected && t.CurrentSession == SessionType.PreSession).Timeout(TimeSpan.FromSeconds(10)).ToTask();
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
         try
         {
-            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
-            await manager.Login(ex => Assert.Fail(ex.ToString()));
-            using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            using TcpClient server = await LogOn(manager, listener);
             NetworkStream stream = server.GetStream();
-            await ReadMessage<Authentication>(stream);
-            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
-
             var tuesday = new DateTime(2026, 3, 10);
             await Write(stream, new TimeEx { Ticks = tuesday.AddHours(9.5).AddSeconds(-2).Ticks });
             await preMarket;

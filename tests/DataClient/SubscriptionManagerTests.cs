@@ -25,17 +25,10 @@ public class SubscriptionManagerTests
         var manager = services.GetRequiredService<SubscriptionManager>();
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
         try
         {
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)port, ApplicationName = "tests" });
-            await manager.Login(ex => Assert.Fail(ex.ToString()));
-
-            using TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            using TcpClient server = await LogOn(manager, listener);
             NetworkStream stream = server.GetStream();
-            await ReadMessage<Authentication>(stream);
-            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
 
             var received = new TaskCompletionSource<ILevel1DataEx>(TaskCreationOptions.RunContinuationsAsynchronously);
             using var subscription = manager.MarketDataProvider.GetLevel1Observable("MSFT")

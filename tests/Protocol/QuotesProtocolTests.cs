@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using BaseUtils;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient.Subscriptions;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
 
 namespace DalmeTix.Tests.Protocol;
@@ -29,6 +30,19 @@ public class QuotesProtocolTests
         var buffer = new byte[IOReady.SizeOf(message.GetType())];
         message.VirtualWriteData(buffer, 0);
         return stream.WriteAsync(buffer).AsTask();
+    }
+
+    // Logs the data client's subscription manager on to a local data server on the listener and
+    // welcomes it; returns the server's side.
+    internal static async Task<TcpClient> LogOn(SubscriptionManager manager, TcpListener listener)
+    {
+        listener.Start();
+        manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
+        await manager.Login(ex => Assert.Fail(ex.ToString()));
+        TcpClient server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+        await ReadMessage<Authentication>(server.GetStream());
+        await Write(server.GetStream(), new Welcome { ServerVersion = 3, UserId = 42 });
+        return server;
     }
 
     // Starts a local data server, logs a client on to it and returns the server's side.

@@ -33,14 +33,10 @@ public class Level2BookTests
         var services = ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
         var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
         try
         {
-            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
-            await manager.Login(ex => Assert.Fail(ex.ToString()));
-            using var server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            using var server = await LogOn(manager, listener);
             var stream = server.GetStream();
-            await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
 
             var book = new Level2BookService(manager.MarketDataProvider);
             var full = book.ObserveBook("MSFT", TimeSpan.FromMilliseconds(20))
