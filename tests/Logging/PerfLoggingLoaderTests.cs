@@ -73,8 +73,10 @@ public class PerfLoggingLoaderTests
         Assert.Equal(("Entry", "Load"), (item.Name, item.Value));
     }
 
+    // The start's logging configuration: a timed method goes to the perf log and a logged message
+    // to the program's log, both in the log folder, and the viewer's loader reads them back.
     [Fact]
-    public void ReadsBackWhatPerfLogHelperWrites()
+    public void ReadsBackWhatTheProgramLogs()
     {
         PerfLogHelper.LogFolder = Directory.CreateTempSubdirectory("perflog").FullName;
         PerfLogHelper.InitLoggingConfiguration(true, LogEnvironment.Dev);
@@ -82,6 +84,7 @@ public class PerfLoggingLoaderTests
         {
             var start = PerfLogHelper.PerfLogEntry("L2OldProcessing", "Processing 20000 PendingUpdates");
             PerfLogHelper.PerfLogExit("L2OldProcessing", start, "Processing 20000 PendingUpdates");
+            BaseUtils.Logging.Log("Info", "SubscriptionManager", "Login entered");
         }
         finally
         {
@@ -95,5 +98,12 @@ public class PerfLoggingLoaderTests
         Assert.Equal(new[] { ("Entry", "L2OldProcessing", "Processing 20000 PendingUpdates"), ("Exit", "L2OldProcessing", "Processing 20000 PendingUpdates") },
             loader.AllLogItems.Select(i => (i.Name, i.Value, i.Data)));
         Assert.Equal(1, loader.AllMethodsByName["L2OldProcessing"].Calls);
+
+        // The program's log is the newest file; other tests' trace lines may stand beside the message.
+        var programLog = BaseUtils.Logging.LoggingIntf.LastWrittenFileName();
+        Assert.Equal(PerfLogHelper.LogFolder, Path.GetDirectoryName(programLog));
+        var programLoader = new PerfLoggingOriginalLoader();
+        Assert.True(programLoader.Load(programLog, true, TimeSpan.Zero, TimeSpan.Zero));
+        Assert.Contains(("Info", "SubscriptionManager", "Login entered"), programLoader.AllLogItems.Select(i => (i.Name, i.Value, i.Data)));
     }
 }

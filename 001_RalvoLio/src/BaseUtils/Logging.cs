@@ -4,14 +4,15 @@ using System.Diagnostics;
 namespace BaseUtils
 {
     /// <summary>
-    /// The program's log: each entry is one line "time [type] area: message" written to the trace
-    /// listeners; a flush request pushes the listeners out at once.
+    /// The program's log: each entry is one line of the fields type, area and message, separated
+    /// by the control character 2 as in the log file, written to the trace listeners (the log
+    /// file's listener adds time and thread); a flush request pushes the listeners out at once.
     /// </summary>
     public static class Logging
     {
         public static void Log(string type, string area, string message, bool flush = false)
         {
-            Trace.WriteLine(string.Format("{0:HH:mm:ss.fff} [{1}] {2}: {3}", DateTime.Now, type, area, message));
+            Trace.WriteLine(string.Join((char)2, type, area, message));
             if (flush)
             {
                 Trace.Flush();
@@ -64,19 +65,12 @@ namespace BaseUtils
         public static class LoggingIntf
         {
             /// <summary>
-            /// The file of the first trace listener that writes to a file, or null when the log
-            /// goes to no file.
+            /// The log file written last (the program's or the performance log), or null while
+            /// the log has gone to no file.
             /// </summary>
             public static string LastWrittenFileName()
             {
-                foreach (TraceListener listener in Trace.Listeners)
-                {
-                    if (listener is TextWriterTraceListener { Writer: System.IO.StreamWriter { BaseStream: System.IO.FileStream file } })
-                    {
-                        return file.Name;
-                    }
-                }
-                return null;
+                return RalvoLio.Logging.PerfLogHelper.LastWrittenFileName;
             }
         }
     }

@@ -7,9 +7,9 @@ namespace caltaVan
 {
     /// <summary>
     /// Sets the process environment the program runs in before logging starts: the deploy
-    /// environment (application setting "DeployEnvironment": Dev, UAT, QA or Prod, default Prod) and the folder
-    /// of the user's files under the user's application data. Calling it again gives the same
-    /// result.
+    /// environment (application setting "DeployEnvironment": Dev, UAT, QA or Prod, default Prod), the folder
+    /// of the user's files under the user's application data, and the user's log folder (the
+    /// platform's "Logs" under the local application data). Calling it again gives the same result.
     /// </summary>
     public static class SetupLoggingAndEnv
     {
@@ -21,6 +21,7 @@ namespace caltaVan
             var userFiles = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), platformName);
             Directory.CreateDirectory(userFiles);
             ApplicationUtils.UserFilesFolder = userFiles;
+            PerfLogHelper.LogFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), platformName, "Logs");
         }
     }
 }
