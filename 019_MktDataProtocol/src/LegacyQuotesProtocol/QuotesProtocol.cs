@@ -151,6 +151,7 @@ namespace MktDataProtocol.LegacyQuotesProtocol
 
         private void ConnectAndRead()
         {
+            string failure = null;
             try
             {
                 string host = Config.FullHostName;
@@ -173,14 +174,19 @@ namespace MktDataProtocol.LegacyQuotesProtocol
             catch (Exception ex)
             {
                 Logging.Log("Connection", "QuotesProtocol", $"Connection lost: {ex.Message}");
+                if (!Connected)
+                    failure = ex.Message;
             }
             finally
             {
-                // A live line that ends without the user's Disconnect is reported as lost.
+                // A live line that ends without the user's Disconnect is reported as lost; a line
+                // that could not be opened, with its reason, as the connection's status.
                 bool lost = Connected && _shouldConnect;
                 Close();
                 if (lost)
                     (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.RaiseOnLostConnection();
+                else if (failure != null)
+                    (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.UpdateConnectionStatus(failure);
             }
         }
 

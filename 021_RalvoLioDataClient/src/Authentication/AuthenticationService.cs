@@ -11,7 +11,8 @@ namespace RalvoLio.DataClient.Authentication;
 /// <summary>
 /// Logs in through the subscription manager and hands what the connection does on to the market
 /// data service: its phases (Connecting when a login starts, Connected when the data server
-/// accepts it, Idle on disconnect), its system messages and its symbols.
+/// accepts it, Idle on disconnect, a failed data-server logon or a token that can no longer be
+/// refreshed), its status messages (as text), its system messages and its symbols.
 /// </summary>
 public sealed class AuthenticationService : IAuthenticationService, IDisposable
 {
@@ -25,7 +26,11 @@ public sealed class AuthenticationService : IAuthenticationService, IDisposable
         _subscriptionManager.ConnectedEvent += OnConnected;
         _subscriptionManager.OnSystemMessage += OnSystemMessage;
         _subscriptionManager.OnSymbolMessage += OnSymbolMessage;
+        _subscriptionManager.OnConnectionStatus += OnConnectionStatus;
+        _subscriptionManager.OnLoginRequired += OnLoginRequired;
     }
+
+    public event EventHandler? LoginRequired;
 
     public (LoginStatus result, string StatusMessage) LastKnownLoginResult => AsTuple(_subscriptionManager.LastKnownLoginResult);
 
@@ -72,10 +77,29 @@ public sealed class AuthenticationService : IAuthenticationService, IDisposable
 
     private void OnSymbolMessage(object? sender, ISymbol symbol) => _marketDataService.Dispatch(symbol);
 
+    /// <summary>
+    /// A login whose data-server line could not be opened ends as a disconnect does; a failed
+    /// try of the recovery leaves its phase to the recovery.
+    /// </summary>
+    private void OnConnectionStatus(object? sender, string message)
+    {
+        if (_subscriptionManager.Connecting && !_subscriptionManager.ConnectingOrConnected)
+            Disconnect();
+        _marketDataService.Dispatch(message);
+    }
+
+    private void OnLoginRequired(object? sender, EventArgs e)
+    {
+        _marketDataService.Dispatch(ConnectionPhase.Idle);
+        LoginRequired?.Invoke(this, EventArgs.Empty);
+    }
+
     public void Dispose()
     {
         _subscriptionManager.ConnectedEvent -= OnConnected;
         _subscriptionManager.OnSystemMessage -= OnSystemMessage;
         _subscriptionManager.OnSymbolMessage -= OnSymbolMessage;
+        _subscriptionManager.OnConnectionStatus -= OnConnectionStatus;
+        _subscriptionManager.OnLoginRequired -= OnLoginRequired;
     }
 }

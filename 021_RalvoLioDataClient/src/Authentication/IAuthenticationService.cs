@@ -23,4 +23,10 @@ public interface IAuthenticationService
     Task<(LoginStatus, string?)> SendIpValidationCode(string? code);
 
     void Disconnect();
+
+    /// <summary>
+    /// Raised when the token can no longer be refreshed: the line is closed and the user has to
+    /// log in again.
+    /// </summary>
+    event EventHandler? LoginRequired;
 }

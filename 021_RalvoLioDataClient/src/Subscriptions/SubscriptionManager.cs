@@ -1368,9 +1368,9 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         }
         finally
         {
-            // if our result is a success, the login process has completed so we can reset this.Connecting, 
-            // otherwise continue to set it to True, indicating the login process has started
-            this.Connecting = LastKnownLoginResult.Status == LoginStatus.Success;
+            // A success goes on to the data server, so Connecting stays set while that line is being
+            // opened (until it is connected, fails or is disconnected); otherwise the login is over.
+            this.Connecting = LastKnownLoginResult.Status == LoginStatus.Success && ConnectingOrConnected;
         }
 
         return LastKnownLoginResult;
@@ -1617,6 +1617,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                         ExchangeProvider.Clear();
                     }
                     ExchangeProvider.Update(mktInfo.Id, mktInfo.Name);
+                }
+                break;
+
+            case MessageType.SYSMSG:
+                if (message is ISystemMessage systemMessage)
+                {
+                    SendSystemMessage(systemMessage);
                 }
                 break;
 

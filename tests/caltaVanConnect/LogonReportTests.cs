@@ -1,0 +1,122 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using System.Text;
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient.Authentication;
+using RalvoLio.DataClient.Connectivity;
+using RalvoLio.DataClient.DataServices.MarketData;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.DataClient.Enums;
+using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.Login;
+
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
+namespace DalmeTix.Tests.caltaVanConnect;
+
+// What the login window hears of a logon (the market data service's phases, status texts and
+// system messages, the authentication service's LoginRequired), against a login server and a data
+// server of the test's own. The window's view model itself needs WPF (its dispatcher), so the tests
+// stop at the streams it subscribes to.
+[Collection(nameof(ConnectTestSettings))]
+public class LogonReportTests : IDisposable
+{
+    private static readonly string Jwt =
+        "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes("""{"sub":"trader.one","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
+
+    private readonly LocalHttpServer _login = new((request, _) => request.Url!.AbsolutePath == "/api/login"
+        ? (200, $$"""{"JWTToken":"{{Jwt}}","EncryptedJWTToken":"enc-token"}""")
+        : (401, """{"Message":"Unauthorized"}"""));
+    private readonly TcpListener _dataServer = new(IPAddress.Loopback, 0);
+    private readonly ServiceProvider _services;
+    private readonly SubscriptionManager _manager;
+    private readonly IMarketDataService _marketData;
+    private readonly IAuthenticationService _authentication;
+
+    public LogonReportTests()
+    {
+        ConnectTestSettings.Set("LoginUrl", _login.Url);
+        ConnectTestSettings.Set("FeatureFlagsUrl", _login.Url);
+        _dataServer.Start();
+        _services = ConnectTestSettings.DataClientServices();
+        _manager = _services.GetRequiredService<SubscriptionManager>();
+        _manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)_dataServer.LocalEndpoint).Port, ApplicationName = "tests" });
+        _marketData = _services.GetRequiredService<IMarketDataService>();
+        _authentication = _services.GetRequiredService<IAuthenticationService>();
+    }
+
+    private Task<ConnectionPhase> Next(ConnectionPhase phase) =>
+        _marketData.ConnectionPhaseObservable.Skip(1).FirstAsync(p => p == phase).ToTask().WaitAsync(TimeSpan.FromSeconds(10));
+
+    // No data server named and none found (the load balancer refuses), or the named one refuses.
+    [Theory]
+    [InlineData("")]
+    [InlineData("127.0.0.1")]
+    public async Task A_failed_data_server_logon_gives_its_message_and_the_idle_phase_and_can_be_tried_again(string host)
+    {
+        ConnectTestSettings.Set("DiscoveryLBUrl", _login.Url);
+        _manager.SetConnectionConfig(new QuotesConfig { HostName = host, DataServerPort1 = (ushort)((IPEndPoint)_dataServer.LocalEndpoint).Port, ApplicationName = "tests" });
+        _dataServer.Stop();
+        for (int attempt = 1; attempt <= 2; attempt++)
+        {
+            var message = _marketData.MessageStreamFor<string>().FirstAsync().ToTask().WaitAsync(TimeSpan.FromSeconds(10));
+            var idle = Next(ConnectionPhase.Idle);
+
+            Assert.Equal(LoginStatus.Success, (await _authentication.PerformLogin("trader.one", "pw", "device-1")).result);
+
+            Assert.False(string.IsNullOrEmpty(await message));
+            await idle;
+            Assert.Equal(attempt, _login.Requests.Count(r => r.PathAndQuery == "/api/login"));
+        }
+    }
+
+    [Fact]
+    public async Task A_server_system_message_reaches_the_login_window_stream()
+    {
+        var received = _marketData.SysMessageObservable.FirstAsync().ToTask().WaitAsync(TimeSpan.FromSeconds(10));
+        await _authentication.PerformLogin("trader.one", "pw", "device-1");
+        using var client = await _dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+
+        await Write(client.GetStream(), new SysMsg { MsgCode = MessageCodeEnum.USER_ALREADY_CONNECTED, Remark = "elsewhere" });
+
+        ISystemMessage message = await received;
+        Assert.Equal((MessageCodeEnum.USER_ALREADY_CONNECTED, "elsewhere"), (message.MsgCode, message.Remark));
+    }
+
+    [Fact]
+    public async Task A_failed_token_refresh_takes_the_phase_back_and_asks_for_a_login()
+    {
+        var loginRequired = new TaskCompletionSource();
+        _authentication.LoginRequired += (_, _) => loginRequired.TrySetResult();
+        await _authentication.PerformLogin("trader.one", "pw", "device-1");
+        using var client = await _dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+        var idle = Next(ConnectionPhase.Idle);
+        try
+        {
+            // Past the token's expiry by the server's clock, a read of the token refreshes it, which
+            // the login server refuses.
+            _manager.SetServerTimeAndBufferPct(new DateTime(2101, 1, 1), 0, 0);
+            Assert.Equal(string.Empty, _manager.SecurityTokenProvider.SecurityToken.JWTToken);
+
+            await loginRequired.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            await idle;
+            Assert.False(_manager.ConnectingOrConnected);
+        }
+        finally
+        {
+            _manager.ResetServerTimeAndBufferPct();
+        }
+    }
+
+    public void Dispose()
+    {
+        _manager.StandardQuotes?.Disconnect();
+        _dataServer.Stop();
+        _login.Dispose();
+    }
+}
