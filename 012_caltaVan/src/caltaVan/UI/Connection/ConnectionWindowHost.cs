@@ -16,6 +16,8 @@ public sealed class ConnectionWindowHost : IConnectionUiPresenter
     public ConnectionWindowHost(ConnectionWindow window, ConnectionWindowViewModel viewModel)
     {
         _window = window;
+        // A modeless WPF window in the WinForms message loop gets its keys only through this.
+        System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(window);
         viewModel.SetPresenter(this);
     }
 

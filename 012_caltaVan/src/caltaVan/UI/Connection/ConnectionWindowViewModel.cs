@@ -70,6 +70,16 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
             _marketDataService.MessageStreamFor<RalvoLio.Models.DataClient.Interfaces.ISymbol>()
                 .ObserveOn(dispatcher)
                 .Subscribe(OnSymbol));
+        // The connection's status messages (a data-server logon that failed) are shown as they come.
+        _disposables.Add(
+            _marketDataService.MessageStreamFor<string>()
+                .ObserveOn(dispatcher)
+                .Subscribe(message => StatusMessage = message));
+        // A token that can no longer be refreshed has closed the line: the window comes up for a new login.
+        _disposables.Add(
+            Observable.FromEventPattern(h => _authenticationService.LoginRequired += h, h => _authenticationService.LoginRequired -= h)
+                .ObserveOn(dispatcher)
+                .Subscribe(_ => _presenter?.RequestShow()));
 
         LoadSavedCredentials();
     }
@@ -187,7 +197,7 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
             // count as a user change. The finally block always lowers it, even when decryption
             // throws.
             _isUpdatingSettings = true;
-            QuotesServer = ConfigUtils.GetConfigString("QuotesServer", null);
+            QuotesServer = config.DevQuotesServer ?? ConfigUtils.GetConfigString("QuotesServer", null);
             FreeFloatingWindows = config.IsNonMdi;
             SavePassword = config.SavePassword;
             UserName = config.UserName ?? string.Empty;
@@ -275,10 +285,12 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
                 StatusMessage = "Requesting Multi-Factor Code";
                 var codeResult = await PromptTwoFactorAsync().ConfigureAwait(true);
                 // A missing presenter (null result) and a cancelled dialog both become an Error
-                // result with "Multi-Factor Cancelled".
+                // result with "Multi-Factor Cancelled", and the attempt is stopped as Cancel does.
                 loginResult = codeResult?.CodeEntered == true
                     ? await _authenticationService.SendMultiFactorCode(codeResult.Code, codeResult.RememberDevice).ConfigureAwait(true)
                     : (LoginStatus.Error, "Multi-Factor Cancelled");
+                if (codeResult?.CodeEntered != true)
+                    Disconnect();
             }
 
             if (loginResult.result == LoginStatus.IpValidation)
@@ -294,6 +306,11 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
                     // recorded login result once validation succeeds.
                     loginResult = _authenticationService.LastKnownLoginResult;
                     StatusMessage = "New IP address confirmed. Now connecting...";
+                }
+                else
+                {
+                    // The check was cancelled: the attempt is stopped as Cancel does.
+                    Disconnect();
                 }
             }
 
