@@ -27,7 +27,7 @@ public class AuthenticationTests : IDisposable
     private readonly ServiceProvider _services;
     private readonly List<ConnectionPhase> _phases = new();
 
-    private static string Jwt(string login) =>
+    internal static string Jwt(string login) =>
         "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes($$"""{"sub":"{{login}}","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
 
     public AuthenticationTests()

@@ -2,7 +2,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
-using System.Text;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
@@ -26,11 +25,8 @@ namespace DalmeTix.Tests.caltaVanConnect;
 [Collection(nameof(ConnectTestSettings))]
 public class LogonReportTests : IDisposable
 {
-    private static readonly string Jwt =
-        "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes("""{"sub":"trader.one","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
-
     private readonly LocalHttpServer _login = new((request, _) => request.Url!.AbsolutePath == "/api/login"
-        ? (200, $$"""{"JWTToken":"{{Jwt}}","EncryptedJWTToken":"enc-token"}""")
+        ? (200, $$"""{"JWTToken":"{{AuthenticationTests.Jwt("trader.one")}}","EncryptedJWTToken":"enc-token"}""")
         : (401, """{"Message":"Unauthorized"}"""));
     private readonly TcpListener _dataServer = new(IPAddress.Loopback, 0);
     private readonly ServiceProvider _services;
