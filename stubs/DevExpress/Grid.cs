@@ -101,6 +101,52 @@ namespace DevExpress.Xpf.Grid
 
         public GridColumnCollection Columns => _columns;
 
+        public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.Register(
+            nameof(ColumnsSource), typeof(IEnumerable), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).GenerateColumns()));
+
+        public static readonly DependencyProperty ColumnGeneratorTemplateProperty = DependencyProperty.Register(
+            nameof(ColumnGeneratorTemplate), typeof(DataTemplate), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).GenerateColumns()));
+
+        /// <summary>Items that each make a column through ColumnGeneratorTemplate; the item is the column's DataContext.</summary>
+        public IEnumerable ColumnsSource
+        {
+            get => (IEnumerable)GetValue(ColumnsSourceProperty);
+            set => SetValue(ColumnsSourceProperty, value);
+        }
+
+        /// <summary>The template of a generated column: a GridColumn, or a ContentControl holding one.</summary>
+        public DataTemplate ColumnGeneratorTemplate
+        {
+            get => (DataTemplate)GetValue(ColumnGeneratorTemplateProperty);
+            set => SetValue(ColumnGeneratorTemplateProperty, value);
+        }
+
+        private readonly List<GridColumn> _generatedColumns = new List<GridColumn>();
+
+        /// <summary>Replaces the generated columns with one per ColumnsSource item (made when either property is set).</summary>
+        private void GenerateColumns()
+        {
+            foreach (var column in _generatedColumns) _columns.Remove(column);
+            _generatedColumns.Clear();
+            if (ColumnsSource == null || ColumnGeneratorTemplate == null) return;
+            foreach (var item in ColumnsSource)
+            {
+                var root = ColumnGeneratorTemplate.LoadContent();
+                var column = root as GridColumn;
+                if (root is ContentControl holder)
+                {
+                    column = holder.Content as GridColumn;
+                    holder.Content = null;
+                }
+                if (column == null) continue;
+                column.DataContext = item;
+                _generatedColumns.Add(column);
+                _columns.Add(column);
+            }
+        }
+
         public static readonly DependencyProperty CurrentColumnProperty = DependencyProperty.Register(
             nameof(CurrentColumn), typeof(GridColumn), typeof(DataControlBase), new PropertyMetadata(null));
 
