@@ -1,13 +1,22 @@
+using System.Net;
+using System.Net.Sockets;
 using caltaVan.Core;
+using caltaVan.Core.Settings;
 using caltaVan.Model;
 using caltaVan.Services.Alarms;
+using caltaVan.UI.Alarms;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.DataClient;
 using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using RalvoLio.DataClient;
 using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Notifications;
 using RalvoLio.DataClient.Subscriptions;
 using Alarms = global::caltaVan.AlarmManager;
+
+using static DalmeTix.Tests.Locates.LocatorFlowTests;
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVan;
 
@@ -84,6 +93,49 @@ public class AlarmTests
         Assert.Equal((104m, 99m), (alarm.DayHigh, alarm.DayLow));
         manager.Remove(alarm);
         Assert.False(marketData.Level1Subscriptions.ContainsKey("AAPL"));
+    }
+
+    [Fact]
+    public async Task AnAlarmAddedAndArmedInTheAlarmManagerFiresOnTheDataServersTradesAndAgainOnItsEditedSymbol()
+    {
+        var marketData = ConnectTestSettings.DataClientServices().GetRequiredService<IMarketDataProvider>();
+        var subscriptions = ServicesProvider.Services.GetRequiredService<SubscriptionManager>();
+        var popups = new Popups();
+        var manager = new Alarms.AlarmManager(popups, marketData, new ImmediateUi());
+        using var window = new AlarmManagerViewModel(manager, marketData, new ImmediateUi(), new ComponentSettingsProvider().General);
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using TcpClient server = await LogOn(subscriptions, listener);
+            NetworkStream stream = server.GetStream();
+
+            window.AddAlarmCommand.Execute(" aapl ");
+            var row = Assert.Single(window.Rows);
+            Assert.Same(row, window.SelectedRow);
+            row.Active = true;   // no price yet: it cannot be armed
+            Assert.False(row.Active);
+            row.AlarmPrice = 100m;
+            row.Active = true;
+            Assert.Equal("AAPL", (await ReadMessage<ReqOrDelLevel1or2>(stream)).Symbol);
+            await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAPL", Exchange = "NASDAQ" });
+            await Write(stream, new Trade { symc = 7, price = 1_005_000, size = 100 });
+            await WaitUntil(() => popups.Shown.Count == 1);
+
+            // The edited alarm follows MSFT, and AAPL, alarmed no more, is dropped.
+            row.Symbol = "msft";
+            Assert.Equal(new[] { "MSFT" }, marketData.Level1Subscriptions.Keys);
+            await Write(stream, new Symbol { SymbolCode = 8, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+            await Write(stream, new Trade { symc = 8, price = 1_010_000, size = 100 });
+            await WaitUntil(() => popups.Shown.Count == 2);
+
+            Assert.Equal(new[] { 100.5m, 101m }, popups.Shown.Select(s => s.Result.TriggerPrice));
+            Assert.Equal(("MSFT", 101m), (row.Symbol, row.TriggeredPrice));
+        }
+        finally
+        {
+            subscriptions.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
     }
 
     [Fact]

@@ -48,6 +48,17 @@ public sealed class AlarmManager : BindingList<AlarmSetupEntity>
         Unwatch(symbol);
     }
 
+    /// <summary>An alarm whose symbol is edited follows its new symbol's quotes, and the old symbol is dropped with its last alarm.</summary>
+    protected override void OnListChanged(ListChangedEventArgs e)
+    {
+        base.OnListChanged(e);
+        if (e.ListChangedType != ListChangedType.ItemChanged || e.PropertyDescriptor?.Name != nameof(AlarmSetupEntity.Symbol))
+            return;
+
+        Watch(this[e.NewIndex]?.ActualSymbol);
+        _quoteFeeds.Keys.ToList().ForEach(Unwatch);
+    }
+
     protected override void ClearItems()
     {
         List<string> symbols = this.Select(a => a?.ActualSymbol).ToList();

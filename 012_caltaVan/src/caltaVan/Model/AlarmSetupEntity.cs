@@ -4,7 +4,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 namespace caltaVan.Model
 {
     /// <summary>
-    /// One price alarm: fires once, when the last price meets its condition against AlarmPrice
+    /// One price alarm: fires once on its symbol, when the last price meets its condition against AlarmPrice
     /// while it is active. Each property raises PropertyChanged, so the alarm list and the grid
     /// see every change.
     /// </summary>
@@ -35,7 +35,16 @@ namespace caltaVan.Model
         public Guid Id { get; }
         public string Source { get; }
 
-        public string Symbol { get => _symbol; set => SetProperty(ref _symbol, value); }
+        /// <summary>An alarm moved to another symbol starts afresh on it, untriggered, as a new alarm would.</summary>
+        public string Symbol
+        {
+            get => _symbol;
+            set
+            {
+                if (SetProperty(ref _symbol, value))
+                    Triggered = false;
+            }
+        }
 
         /// <summary>The symbol quotes are matched by: the entered symbol, trimmed.</summary>
         public string ActualSymbol => _symbol?.Trim();
