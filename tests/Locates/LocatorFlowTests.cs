@@ -1,5 +1,8 @@
+using System.Net;
+using System.Net.Sockets;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Extensions;
 using RalvoLio.DataClient.Locator;
@@ -7,12 +10,15 @@ using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.Login;
 
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
 namespace DalmeTix.Tests.Locates;
 
 // The locate window's requests through the data client: the locator asks the accounts service for the
 // account's locate list when the account is chosen, then accepts and cancels a quoted locate by its short
-// list id. The accounts service is a local server; this class runs alone because it points the shared
-// AccountsUrl setting and ServicesProvider at it.
+// list id; the data server's short quotes and locate answers reach the watch list and the pending rows.
+// The accounts service and the data server are local servers; this class runs alone because it points the
+// shared AccountsUrl setting and ServicesProvider at them.
 [CollectionDefinition(nameof(LocatorFlowTests), DisableParallelization = true)]
 public class LocatorFlowCollection { }
 
@@ -124,6 +130,45 @@ public class LocatorFlowTests
         Assert.True(locator.IsEasyToBorrow("GME"));
         Assert.Null(locator.LocateWatchList.Items.Single().MaxLocatable);
         Assert.Equal((null, false), await locator.RefreshMaxLocatableShares("GME"));
+    }
+
+    [Fact]
+    public async Task The_data_servers_short_quote_answers_the_watch_list_and_its_locate_quote_becomes_a_pending_row_to_confirm()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath == "/api/accounts/locates/getall/ACC1"
+            ? (200, """{"LocatesShortList":[],"LocatesAvailability":[]}""") : (200, "[]"));
+        var (portfolio, locator) = Start(server);
+        portfolio.ChangeCurrentAccount("ACC1");
+        var manager = (SubscriptionManager)ServicesProvider.Services.GetService(typeof(SubscriptionManager))!;
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using TcpClient dataServer = await LogOn(manager, listener);
+            NetworkStream stream = dataServer.GetStream();
+
+            locator.AddToWatchList("GME", 200);
+            Assert.Equal("GME", (await ReadMessage<ShortQuoteRequest>(stream)).Symbol);
+            await Write(stream, new ShortQuoteResponse { Symbol = "GME", LocatePrice = 0.02, Available = 5000 });
+            await WaitUntil(() => locator.LocateWatchList.Items.Single().LastPrice == 0.02m);
+
+            var quote = new IncomingShortLocate { accountID = 7, shortListID = 55, shares = 200, locateShares = 200, locatePrice = 0.02, Symbol = "GME" };
+            quote.actionType.CopyFrom("QUOTE", true);
+            quote.locateStatus.CopyFrom("A", true);   // PendingNew: a quote waiting for the user's accept
+            await Write(stream, quote);
+            await WaitUntil(() => locator.PendingLocates.Count == 1);
+
+            var row = Activator.CreateInstance(typeof(LocatePendingItem).Assembly.GetType("caltaVan.UI.ShortLocate.PendingLocateRowViewModel")!,
+                locator.PendingLocates.Items.Single())!;
+            object Cell(string name) => row.GetType().GetProperty(name)!.GetValue(row)!;
+            Assert.Equal(("GME", "200", 0.02m, 4m), ((string)Cell("Symbol"), (string)Cell("Shares"), (decimal)Cell("Price"), (decimal)Cell("Total")));
+            // The view type the pending row's countdown waits for.
+            Assert.Equal(global::RalvoLio.Models.Locates.Enums.LocateViewType.CONFIRM, ((global::RalvoLio.DataClient.ShortLocates.LocateStatusInfo)Cell("Action")).ViewType);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
     }
 
     internal static async Task WaitUntil(Func<bool> condition)

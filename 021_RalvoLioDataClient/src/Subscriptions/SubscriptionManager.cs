@@ -1784,6 +1784,22 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 }
                 break;
 
+            // The data server's short quotes and locate answers go to the locator (watch list,
+            // pending locates, history) through the locate dispatcher.
+            case MessageType.SHORT_QUOTE_RESPONSE:
+                if (message is IShortQuoteResponse shortQuote)
+                {
+                    LocateDispatcher.DispatchQuote(shortQuote);
+                }
+                break;
+
+            case MessageType.SSE:
+                if (message is IShortLocate shortLocate)
+                {
+                    LocateDispatcher.DispatchLocate(shortLocate);
+                }
+                break;
+
             case MessageType.TopList:
                 if (message is ITopList topList)
                 {
