@@ -130,13 +130,13 @@ public partial class PendingLocateViewModel : ObservableObject, IDisposable
 
     public bool IsCountdownVisible => Item.Status == FixOrderStatus.PendingNew;
     /// <summary>
-    /// Only watch-list items show a countdown; at zero it reads "---".
+    /// Only a quote waiting for the user's accept (CONFIRM) shows a countdown; at zero it reads "---".
     /// </summary>
     public string CountdownLabel
     {
         get
         {
-            if (Item.Action.ViewType != LocateViewType.WatchList)
+            if (Item.Action.ViewType != LocateViewType.CONFIRM)
             {
                 return string.Empty;
             }
