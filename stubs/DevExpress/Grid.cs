@@ -101,6 +101,52 @@ namespace DevExpress.Xpf.Grid
 
         public GridColumnCollection Columns => _columns;
 
+        public static readonly DependencyProperty ColumnsSourceProperty = DependencyProperty.Register(
+            nameof(ColumnsSource), typeof(IEnumerable), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).GenerateColumns()));
+
+        public static readonly DependencyProperty ColumnGeneratorTemplateProperty = DependencyProperty.Register(
+            nameof(ColumnGeneratorTemplate), typeof(DataTemplate), typeof(DataControlBase),
+            new PropertyMetadata(null, (d, e) => ((DataControlBase)d).GenerateColumns()));
+
+        /// <summary>Items that each make a column through ColumnGeneratorTemplate; the item is the column's DataContext.</summary>
+        public IEnumerable ColumnsSource
+        {
+            get => (IEnumerable)GetValue(ColumnsSourceProperty);
+            set => SetValue(ColumnsSourceProperty, value);
+        }
+
+        /// <summary>The template of a generated column: a GridColumn, or a ContentControl holding one.</summary>
+        public DataTemplate ColumnGeneratorTemplate
+        {
+            get => (DataTemplate)GetValue(ColumnGeneratorTemplateProperty);
+            set => SetValue(ColumnGeneratorTemplateProperty, value);
+        }
+
+        private readonly List<GridColumn> _generatedColumns = new List<GridColumn>();
+
+        /// <summary>Replaces the generated columns with one per ColumnsSource item (made when either property is set).</summary>
+        private void GenerateColumns()
+        {
+            foreach (var column in _generatedColumns) _columns.Remove(column);
+            _generatedColumns.Clear();
+            if (ColumnsSource == null || ColumnGeneratorTemplate == null) return;
+            foreach (var item in ColumnsSource)
+            {
+                var root = ColumnGeneratorTemplate.LoadContent();
+                var column = root as GridColumn;
+                if (root is ContentControl holder)
+                {
+                    column = holder.Content as GridColumn;
+                    holder.Content = null;
+                }
+                if (column == null) continue;
+                column.DataContext = item;
+                _generatedColumns.Add(column);
+                _columns.Add(column);
+            }
+        }
+
         public static readonly DependencyProperty CurrentColumnProperty = DependencyProperty.Register(
             nameof(CurrentColumn), typeof(GridColumn), typeof(DataControlBase), new PropertyMetadata(null));
 
@@ -947,9 +993,8 @@ namespace DevExpress.Xpf.Grid
                 {
                     shown = new DataGridTemplateColumn
                     {
-                        CellTemplate = display,
-                        CellTemplateSelector = displaySelector,
-                        CellEditingTemplate = column.CellEditTemplate,
+                        CellTemplate = CellDataTemplate(column, display, displaySelector),
+                        CellEditingTemplate = column.CellEditTemplate == null ? null : CellDataTemplate(column, column.CellEditTemplate, null),
                         SortMemberPath = column.FieldName,
                     };
                 }
@@ -972,6 +1017,35 @@ namespace DevExpress.Xpf.Grid
                 _columnMap[shown] = column;
                 _table.Columns.Add(shown);
             }
+        }
+
+        /// <summary>A templated cell shows its template over the cell's data (row, column and value).</summary>
+        private DataTemplate CellDataTemplate(GridColumn column, DataTemplate template, DataTemplateSelector selector)
+        {
+            var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
+            presenter.SetBinding(ContentPresenter.ContentProperty, new Binding { Converter = new CellDataConverter(this, column) });
+            presenter.SetValue(ContentPresenter.ContentTemplateProperty, template);
+            presenter.SetValue(ContentPresenter.ContentTemplateSelectorProperty, selector);
+            return new DataTemplate { VisualTree = presenter };
+        }
+
+        /// <summary>The cell data of a shown row in one column.</summary>
+        private sealed class CellDataConverter : IValueConverter
+        {
+            private readonly DataViewBase _view;
+            private readonly GridColumn _column;
+
+            public CellDataConverter(DataViewBase view, GridColumn column)
+            {
+                _view = view;
+                _column = column;
+            }
+
+            public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+                => new EditGridCellData(new RowData(value, _view._visibleRows.IndexOf(value)), _column);
+
+            public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+                => throw new NotSupportedException();
         }
 
         protected virtual bool RaiseShowingEditor(int rowHandle, GridColumn column) => true;
@@ -1136,17 +1210,33 @@ namespace DevExpress.Xpf.Grid
     /// <summary>What a cell element is bound to: its row, column and value.</summary>
     public class EditGridCellData : DependencyObject
     {
+        private object _value;
+
         public EditGridCellData(RowData rowData, GridColumn column)
         {
             RowData = rowData;
             Column = column;
-            Value = DataControlBase.ReadField(rowData?.Row, column?.FieldName);
+            _value = DataControlBase.ReadField(rowData?.Row, column?.FieldName);
         }
 
         public RowData RowData { get; }
         public object Row => RowData?.Row;
         public GridColumn Column { get; }
-        public object Value { get; }
+
+        /// <summary>The cell's value; an editor's value is written to the row's field.</summary>
+        public object Value
+        {
+            get => _value;
+            set
+            {
+                _value = value;
+                var property = Row == null || string.IsNullOrEmpty(Column?.FieldName) ? null : TypeDescriptor.GetProperties(Row)[Column.FieldName];
+                if (property == null || property.IsReadOnly) return;
+                var converter = TypeDescriptor.GetConverter(property.PropertyType);
+                property.SetValue(Row, value == null || property.PropertyType.IsInstanceOfType(value) ? value
+                    : value is string text && text.Length == 0 ? null : converter.ConvertFrom(value));
+            }
+        }
     }
 
     public enum EditorShowMode

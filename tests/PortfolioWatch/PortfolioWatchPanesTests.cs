@@ -1,0 +1,93 @@
+using System.Reactive.Concurrency;
+using caltaVan.UI.PortfolioWatch.Models;
+using caltaVan.UI.PortfolioWatch.ViewModels;
+using DalmeTix.Tests.caltaVan;
+using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.SignalR;
+using RalvoLio.DataClient.Subscriptions;
+
+namespace DalmeTix.Tests.PortfolioWatch;
+
+// Portfolio Watch's panels each show a WatchGridView bound to one pane of the window's view model;
+// the panes fill from what the accounts hub sends. The window itself (WPF) is not shown: its
+// markup is read, and the panes are made and bound as the view model makes and binds them.
+[Collection(nameof(ConnectTestSettings))]
+public class PortfolioWatchPanesTests
+{
+    private static async Task Until(Func<bool> condition)
+    {
+        for (var waited = 0; !condition() && waited < 10000; waited += 20)
+            await Task.Delay(20);
+        Assert.True(condition(), "timed out");
+    }
+
+    [Fact]
+    public async Task Each_panel_binds_its_pane_whose_rows_hold_the_orders_and_positions_the_accounts_hub_sends()
+    {
+        var window = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/PortfolioWatchView.xaml");
+        var panels = window.Descendants().Where(e => e.Name.LocalName == "WatchGridView")
+            .ToDictionary(e => e.Parent!.Attribute("Caption")!.Value, e => SourceMarkup.BindingPath(e, "DataContext"));
+        Assert.Equal(
+            new Dictionary<string, string?>
+            {
+                ["Working Orders"] = "WorkingOrders", ["Open Positions"] = "OpenPositions", ["Paired Positions"] = "PairedPositions",
+                ["Closed Positions"] = "ClosedPositions", ["Aggregator"] = "Aggregator", ["Order History"] = "OrderHistory",
+            },
+            panels);
+        var grid = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/WatchGridView.xaml")
+            .Descendants().Single(e => e.Name.LocalName == "GridControl");
+        Assert.Equal(("Rows", "SelectedRow", "ColumnDefinition.Columns"),
+            (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "SelectedItem"), SourceMarkup.BindingPath(grid, "ColumnsSource")));
+        Assert.Equal(new[] { "ReplaceCommand", "CancelCommand" },
+            grid.Descendants().Where(e => e.Name.LocalName == "MenuItem").Select(e => SourceMarkup.BindingPath(e, "Command")));
+        foreach (var pane in panels.Values)
+            Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty("Rows"));
+
+        // The account's positions load from the accounts server when the account is taken; its
+        // orders come through the accounts hub.
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/accounts/getAccount/ACC1" => (200, """{"account":"ACC1"}"""),
+            "/api/accounts/positions/ACC1" => (200, """[{"Account":"ACC1","DBPositionId":5,"Symbol":"IBM","TradedSymbol":"IBM","Shares":200,"PriceAvg":118,"DayOvr":""}]"""),
+            _ => (200, "[]"),
+        });
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        using var hub = new LocalSignalRHub();
+        using var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        // The panes as the window makes them, rebound to each account the portfolio takes.
+        using var working = new OrdersPaneViewModel(OrdersPaneKind.Working, ImmediateScheduler.Instance);
+        using var history = new OrdersPaneViewModel(OrdersPaneKind.History, ImmediateScheduler.Instance);
+        using var open = new PositionsPaneViewModel(PositionsPaneKind.Open, ImmediateScheduler.Instance);
+        using var _ = portfolio.ObserveCurrentAccount().Subscribe(account =>
+        {
+            working.Bind(account);
+            history.Bind(account);
+            open.Bind(account);
+        });
+
+        await manager.RequestChangeAccount("ACC1");
+        using var accounts = new SRAccountsManager(manager, portfolio, hub.Url + "/accountsHub");
+        await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U1","s":"IBM","ts":"IBM","er":48,"oq":100,"lvs":100,"p":120.5,"si":49,"ot":50}]""");
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U2","s":"MSFT","ts":"MSFT","er":50,"oq":50,"cq":50,"si":50,"ot":49}]""");
+
+        await Until(() => working.Rows.Count == 1 && history.Rows.Count == 1 && open.Rows.Count == 1);
+        Assert.Equal(("IBM", 100m, 120.5m), (working.Rows[0].Symbol, working.Rows[0].Shares, working.Rows[0].LimitPrice));
+        Assert.Equal("MSFT", history.Rows[0].Symbol);
+        Assert.Equal(("IBM", 200m), (open.Rows[0].Symbol, open.Rows[0].Position.Shares));
+
+        // The grid's menu cancels the selected working order; a filled one offers no cancel.
+        PortfolioOrderDataRow? cancelled = null;
+        working.CancelRequested += row => cancelled = row;
+        working.SelectedRow = working.Rows[0];
+        working.CancelCommand.Execute(null);
+        Assert.Same(working.Rows[0], cancelled);
+        history.SelectedRow = history.Rows[0];
+        Assert.False(history.CancelCommand.CanExecute(null));
+    }
+}
