@@ -268,6 +268,8 @@ namespace DevExpress.Xpf.Grid
         {
             if (oldValue is INotifyCollectionChanged oldCollection) oldCollection.CollectionChanged -= OnSourceCollectionChanged;
             if (newValue is INotifyCollectionChanged newCollection) newCollection.CollectionChanged += OnSourceCollectionChanged;
+            if (oldValue is IBindingList oldList) oldList.ListChanged -= OnSourceListChanged;
+            if (newValue is IBindingList newList && newValue is not INotifyCollectionChanged) newList.ListChanged += OnSourceListChanged;
             View?.RefreshRows();
             ItemsSourceChanged?.Invoke(this, new RoutedEventArgs());
         }
@@ -275,6 +277,12 @@ namespace DevExpress.Xpf.Grid
         private void OnSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             View?.RefreshRows();
+        }
+
+        /// <summary>A binding list (rows added, removed, moved or reset) reshows the rows.</summary>
+        private void OnSourceListChanged(object sender, ListChangedEventArgs e)
+        {
+            if (e.ListChangedType != ListChangedType.ItemChanged) View?.RefreshRows();
         }
 
         protected virtual void OnSelectedItemChanged(object oldValue, object newValue)
