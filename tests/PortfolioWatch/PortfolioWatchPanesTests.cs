@@ -8,22 +8,16 @@ using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.SignalR;
 using RalvoLio.DataClient.Subscriptions;
+using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 
 namespace DalmeTix.Tests.PortfolioWatch;
 
 // Portfolio Watch's panels each show a WatchGridView bound to one pane of the window's view model;
-// the panes fill from what the accounts hub sends. The window itself (WPF) is not shown: its
+// the panes fill from what the accounts server and hub send. The window itself (WPF) is not shown: its
 // markup is read, and the panes are made and bound as the view model makes and binds them.
 [Collection(nameof(ConnectTestSettings))]
 public class PortfolioWatchPanesTests
 {
-    private static async Task Until(Func<bool> condition)
-    {
-        for (var waited = 0; !condition() && waited < 10000; waited += 20)
-            await Task.Delay(20);
-        Assert.True(condition(), "timed out");
-    }
-
     [Fact]
     public async Task Each_panel_binds_its_pane_whose_rows_hold_the_orders_and_positions_the_accounts_hub_sends()
     {
