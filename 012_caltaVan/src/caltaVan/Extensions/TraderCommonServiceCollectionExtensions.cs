@@ -94,7 +94,8 @@ namespace caltaVan.Extensions
                 .AddTransient<Components.Clock.ClockViewModel>()
                 .AddTransient<Components.Clock.ClockView>()
                 .AddTransient<UI.ConnectionInfo.ConnectionInfoComponentViewModel>()
-                .AddTransient<UI.ConnectionInfo.ConnectionInfoView>();
+                .AddTransient<UI.ConnectionInfo.ConnectionInfoView>()
+                .AddTransient<UI.Scanner.ScannerView>();
 
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
             services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()

@@ -16,6 +16,15 @@ public static class ColumnDefinitionViewModelExtensions
         return columnDefinitionViewModel.Columns.Where(static c => c.SortIndex >= 0).OrderBy(static c => c.SortIndex);
     }
 
+    /// <summary>
+    /// The bindings of the shown columns, in their order.
+    /// </summary>
+    public static IReadOnlyList<string> GetVisibleColumnNames(this ColumnDefinitionViewModel columnDefinitionViewModel)
+    {
+        ArgumentNullException.ThrowIfNull(columnDefinitionViewModel);
+        return columnDefinitionViewModel.Columns.Where(static c => c.Visible).OrderBy(static c => c.Index).Select(static c => c.Binding).ToList();
+    }
+
     public static Column? ColumnByField(this ColumnDefinitionViewModel columnDefinitionViewModel, string fieldName)
     {
         ArgumentNullException.ThrowIfNull(columnDefinitionViewModel);

@@ -7,7 +7,9 @@ using CommunityToolkit.Mvvm.Input;
 using caltaVan.Core.Columns;
 using caltaVan.Core.Extensions;
 using caltaVan.UI.Scanner.Filters;
+using caltaVan.UI.Scanner.Records;
 using caltaVan.UI.Scanner.Service;
+using ScannerPreset = caltaVan.UI.Scanner.ViewModels.ScannerPresetViewModel;
 
 namespace caltaVan.UI.Scanner;
 
@@ -416,7 +418,7 @@ public class ScannerRequestViewModel : ObservableObject, IDisposable {
 		if (request == null) return;
 		// Equals on the filter list compares references for ordinary lists, so this mainly catches
 		// the preset's own list being set back.
-		if (request.Filters.Equals(CurrentPreset?.Request.Filters)) return;
+		if (request.Filters.Equals(((ScannerRequest?)CurrentPreset?.Request)?.Filters)) return;
 		if (CurrentPreset == null) {
 			var preset = CreateCustomPreset(request);
 			PresetsManager.Custom = preset;

@@ -1,10 +1,14 @@
+using System.Runtime.Serialization;
+
 namespace caltaVan.UI.Scanner.Service;
 
 /// <summary>
-/// The comparison of a scanner filter item, written by name in the request JSON. The filter view
-/// models that pick an operator ship in no part and no file names one, so none is listed.
+/// The comparison of a scanner filter item, written in the request JSON as its symbol. A min/max
+/// filter asks for values from its minimum and up to its maximum.
 /// </summary>
 [Obsolete("Use ScannerSearchFilter.Operator in Models")]
 public enum FilterOperator
 {
+    [EnumMember(Value = ">=")] GreaterOrEqual,
+    [EnumMember(Value = "<=")] LessOrEqual,
 }

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Collections.ObjectModel;
 using BaseUtils;
 using CommunityToolkit.Mvvm.ComponentModel;

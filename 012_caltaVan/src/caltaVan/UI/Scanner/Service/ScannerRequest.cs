@@ -1,5 +1,8 @@
 using Newtonsoft.Json;
+using Newtonsoft.Json.Converters;
 using System;
+using System.Runtime.CompilerServices;
+using RalvoLio.Models.Scanner.Requests;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -99,6 +102,59 @@ public record ScannerRequest
         limit = Limit;
         page = Page;
     }
+
+    /// <summary>
+    /// The request each search was made from or read into, so a search read back gives the same
+    /// request (and filter list) again.
+    /// </summary>
+    private static readonly ConditionalWeakTable<ScannerSearch, ScannerRequest> RequestOfSearch = new();
+
+    /// <summary>
+    /// The search the data client runs (and a preset stores) for this request: fields as the JSON
+    /// writes them (camelCase), operators by their symbol, sort direction by name.
+    /// </summary>
+    public static implicit operator ScannerSearch(ScannerRequest request)
+    {
+        if (request is null) return null;
+        var search = new ScannerSearch
+        {
+            Filters = request.Filters?.Select(f => new ScannerSearchFilter
+            {
+                FieldName = WireName(f.FieldName),
+                Operator = JsonConvert.SerializeObject(f.Operator, new StringEnumConverter()).Trim('"'),
+                Value = f.Value,
+            }).ToList() ?? [],
+            OrderBy = new ScannerSearchOrderBy
+            {
+                FieldName = WireName(request.OrderBy?.FieldName ?? ScannerField.Empty),
+                Direction = (request.OrderBy?.Direction ?? FilterSortDirection.Asc).ToString(),
+            },
+            Limit = request.Limit.Limit,
+            Page = request.Page.Page,
+        };
+        RequestOfSearch.AddOrUpdate(search, request);
+        return search;
+    }
+
+    /// <summary>
+    /// The request of a stored search: the one it was made from, else one read from it (field
+    /// names as stored; an empty sort field gives no sort).
+    /// </summary>
+    public static implicit operator ScannerRequest(ScannerSearch search) =>
+        search is null ? null : RequestOfSearch.GetValue(search, s => new ScannerRequest
+        {
+            Filters = s.Filters?.Select(f => new ScannerFilterItem(
+                f.FieldName,
+                JsonConvert.DeserializeObject<FilterOperator>($"\"{f.Operator}\"", new StringEnumConverter()),
+                f.Value)).ToList() ?? [],
+            OrderBy = string.IsNullOrEmpty(s.OrderBy?.FieldName)
+                ? ScannerOrderBy.Empty
+                : new ScannerOrderBy(s.OrderBy.FieldName, Enum.TryParse<FilterSortDirection>(s.OrderBy.Direction, true, out var direction) ? direction : FilterSortDirection.Asc),
+            Limit = new ScannerLimit(s.Limit),
+            Page = new ScannerPage(s.Page),
+        });
+
+    private static string WireName(ScannerField field) => string.IsNullOrEmpty(field.FieldName) ? string.Empty : field.ToCamelCase();
 
     /// <summary>
     /// An empty request to be used in NullObject scenarios.
