@@ -13,8 +13,6 @@ using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
-using MktDataProtocol;
-using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.Scanner.Requests;
@@ -72,15 +70,10 @@ public class ScannerWindowTests
             .AddSingleton<IUIThreadScheduler>(new ImmediateUi()));
         var manager = services.GetRequiredService<SubscriptionManager>();
         var quotes = new TcpListener(IPAddress.Loopback, 0);
-        quotes.Start();
         try
         {
             // The scanner polls only while the quotes connection is up.
-            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)quotes.LocalEndpoint).Port, ApplicationName = "tests" });
-            await manager.Login(ex => Assert.Fail(ex.ToString()));
-            using var quotesServer = await quotes.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
-            await ReadMessage<Authentication>(quotesServer.GetStream());
-            await Write(quotesServer.GetStream(), new Welcome { ServerVersion = 3, UserId = 42 });
+            using var quotesServer = await LogOn(manager, quotes);
 
             using var window = services.GetRequiredService<ScannerViewModel>();
             Assert.Empty(requests);
