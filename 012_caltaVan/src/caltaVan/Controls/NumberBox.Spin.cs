@@ -12,7 +12,9 @@ public partial class NumberBox<T>
     /// </summary>
     protected NumberBox(INumberRoundingProvider<T> roundingProvider, T step)
     {
-        DefaultStyleKey = typeof(NumberBox<T>);
+        // Keyed by the box's own type (IntNumberBox, DecimalNumberBox): markup cannot name a
+        // closed generic type, so no theme could hold a style keyed NumberBox<T>.
+        DefaultStyleKey = GetType();
         RoundingProvider = roundingProvider;
         Step = step;
         _supportsDecimals = CheckIfSupportsDecimals();

@@ -599,8 +599,7 @@ public class SymbolSearch
     ItemsProperty = ItemsPropertyKey.DependencyProperty;
     SymbolProperty = DependencyProperty.Register("Symbol", typeof(string), typeof(SymbolSearch), new FrameworkPropertyMetadata(SymbolOnValueChanged) { BindsTwoWayByDefault = true });
     SearchTermProperty = DependencyProperty.Register("SearchTerm", typeof(string), typeof(SymbolSearch), new PropertyMetadata(null, SearchTermOnValueChanged));
-    // A null default is given for a bool property; WPF rejects this during registration.
-    IsPopupOpenProperty = DependencyProperty.Register("IsPopupOpen", typeof(bool), typeof(SymbolSearch), new PropertyMetadata(null));
+    IsPopupOpenProperty = DependencyProperty.Register("IsPopupOpen", typeof(bool), typeof(SymbolSearch), new PropertyMetadata(false));
     CommitSearchTermOnLostFocusProperty = DependencyProperty.Register("CommitSearchTermOnLostFocus", typeof(bool), typeof(SymbolSearch), new PropertyMetadata(true));
     var type = typeof(SymbolSearch);
     DefaultStyleKeyProperty.OverrideMetadata(type, new FrameworkPropertyMetadata(type));

@@ -72,7 +72,7 @@ public class LocateBar : Control
         nameof(IsLocateRequired), typeof(bool?), typeof(LocateBar), new FrameworkPropertyMetadata(false));
 
     public static readonly DependencyProperty IsLocatePopupOpenProperty = DependencyProperty.Register(
-        nameof(IsLocatePopupOpen), typeof(bool), typeof(LocateBar), new FrameworkPropertyMetadata(null));
+        nameof(IsLocatePopupOpen), typeof(bool), typeof(LocateBar), new FrameworkPropertyMetadata(false));
 
     public static readonly DependencyProperty LocateInstrumentProperty = DependencyProperty.Register(
         nameof(LocateInstrument), typeof(LocateQuantityByInstrument), typeof(LocateBar),

@@ -1,0 +1,67 @@
+using System.Reflection.Metadata;
+using System.Reflection.PortableExecutable;
+using System.Runtime.CompilerServices;
+using System.Xml.Linq;
+using caltaVan.Forms;
+
+namespace DalmeTix.Tests.caltaVanUI;
+
+// The project's own controls that override their default style key draw only with a style of the
+// assembly's theme (Themes/Generic.xaml, which its ThemeInfo names); WPF does not load here, so
+// the markup is read as XML.
+public class ControlThemeTests
+{
+    private static readonly XNamespace Wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+    private static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
+
+    private static string ThemeFile([CallerFilePath] string here = "") =>
+        Path.Combine(Path.GetDirectoryName(here)!, "..", "..", "012_caltaVan", "src", "caltaVan", "Themes", "Generic.xaml");
+
+    // Each control and the template parts its code looks up by name.
+    private static readonly Dictionary<string, string[]> Controls = new()
+    {
+        ["controls:SymbolSearch"] = ["PART_TextBox"],
+        ["controls:IntNumberBox"] = ["PART_TextBox"],
+        ["controls:DecimalNumberBox"] = ["PART_TextBox"],
+        ["controls:ControlWithPopup"] = ["PART_Popup"],
+        ["controls:SymbolChipTextBox"] = ["PART_TextBox", "PART_ClearButton", "PART_Popup"],
+        ["controls:SymbolListControl"] = ["PART_AddButton", "PART_AddEditPanel", "PART_SymbolSearch", "PART_CancelAddButton"],
+        ["controls:SymbolListPresenter"] = ["PART_MoreBorder", "PART_MoreText"],
+        ["controls:SymbolPresenter"] = [],
+        ["controls:ShortSaleRestrictionIndicator"] = [],
+        ["controls:SvgButton"] = [],
+        ["controls:ColumnSelector"] = [],
+        ["snack:SnackBar"] = ["PART_Border", "PART_TextBlock"],
+        ["locates:LocateBar"] = ["PART_ButtonLocate", "PART_Popup_LR"],
+        ["confirmation:OrderConfirmation"] = [],
+        ["widgets:WidgetPickerControl"] = ["PART_ScrollViewer", "PART_ScrollBack", "PART_ScrollForward", "PART_GroupsHost"],
+    };
+
+    [Fact]
+    public void TheThemeHoldsAStyleForEachControlWithThePartsItLooksUp()
+    {
+        var theme = XDocument.Load(ThemeFile()).Root!;
+        var keyed = theme.Elements().Where(e => e.Attribute(X + "Key") != null).ToDictionary(e => (string)e.Attribute(X + "Key"));
+        var styles = theme.Elements(Wpf + "Style").ToDictionary(s => ((string)s.Attribute("TargetType")).Replace("{x:Type ", "").TrimEnd('}'));
+
+        foreach (var (control, parts) in Controls)
+        {
+            Assert.True(styles.TryGetValue(control, out var style), control);
+            var setter = style.Elements(Wpf + "Setter").Single(s => (string)s.Attribute("Property") == "Template");
+            var template = setter.Descendants(Wpf + "ControlTemplate").SingleOrDefault()
+                           ?? keyed[((string)setter.Attribute("Value")).Replace("{StaticResource ", "").TrimEnd('}')];
+            var names = template.Descendants().Select(e => (string)e.Attribute(X + "Name")).Where(n => n != null).ToHashSet();
+            Assert.All(parts, part => Assert.Contains(part, names));
+        }
+
+        // ThemeInfo(None, SourceAssembly): the generic dictionary is looked for in this assembly.
+        using var pe = new PEReader(File.OpenRead(typeof(ToolbarButtons).Assembly.Location));
+        var md = pe.GetMetadataReader();
+        var themeInfo = md.GetAssemblyDefinition().GetCustomAttributes().Select(md.GetCustomAttribute).Single(a =>
+            a.Constructor.Kind == HandleKind.MemberReference
+            && md.GetString(md.GetTypeReference((TypeReferenceHandle)md.GetMemberReference((MemberReferenceHandle)a.Constructor).Parent).Name) == "ThemeInfoAttribute");
+        var blob = md.GetBlobReader(themeInfo.Value);
+        blob.ReadUInt16();
+        Assert.Equal((0, 1), (blob.ReadInt32(), blob.ReadInt32()));
+    }
+}
