@@ -14,8 +14,8 @@ public class ControlThemeTests
     private static readonly XNamespace Wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
     private static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
 
-    private static string ThemeFile([CallerFilePath] string here = "") =>
-        Path.Combine(Path.GetDirectoryName(here)!, "..", "..", "012_caltaVan", "src", "caltaVan", "Themes", "Generic.xaml");
+    private static string SourceFile(string path, [CallerFilePath] string here = "") =>
+        Path.Combine(Path.GetDirectoryName(here)!, "..", "..", "012_caltaVan", "src", "caltaVan", path);
 
     // Each control and the template parts its code looks up by name.
     private static readonly Dictionary<string, string[]> Controls = new()
@@ -40,7 +40,7 @@ public class ControlThemeTests
     [Fact]
     public void TheThemeHoldsAStyleForEachControlWithThePartsItLooksUp()
     {
-        var theme = XDocument.Load(ThemeFile()).Root!;
+        var theme = XDocument.Load(SourceFile("Themes/Generic.xaml")).Root!;
         var keyed = theme.Elements().Where(e => e.Attribute(X + "Key") != null).ToDictionary(e => (string)e.Attribute(X + "Key"));
         var styles = theme.Elements(Wpf + "Style").ToDictionary(s => ((string)s.Attribute("TargetType")).Replace("{x:Type ", "").TrimEnd('}'));
 
@@ -63,5 +63,19 @@ public class ControlThemeTests
         var blob = md.GetBlobReader(themeInfo.Value);
         blob.ReadUInt16();
         Assert.Equal((0, 1), (blob.ReadInt32(), blob.ReadInt32()));
+    }
+
+    // The keys the windows and the shell take with FindResource, which throws when a key is missing.
+    [Fact]
+    public void TheApplicationHoldsTheResourcesTheWindowsFindByKey()
+    {
+        var keys = XDocument.Load(SourceFile("Core/WpfApp.xaml")).Descendants().Select(e => (string)e.Attribute(X + "Key")).ToHashSet();
+
+        Assert.Subset(keys, new HashSet<string>
+        {
+            "Font.BaselGrotesk.Book", "Font.BaselGrotesk.Book.GlyphFile", "Brushes.Surface.400", "Brushes.Surface.500",
+            "Window.Inner.TitleHeight", "DataTemplate.LayoutPanel.Caption", "DataTemplate.LayoutPanel.TabCaption",
+            "ZoomViewer.Style.NoControls", "ControlWithPopup.Style.Preferences.Small",
+        });
     }
 }
