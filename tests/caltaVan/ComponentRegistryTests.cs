@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using caltaVan.Core;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Forms;
@@ -158,5 +159,31 @@ public class ComponentInstanceTests
         Assert.NotNull(Open("Charts", "IBM"));
         Assert.Equal(6, made);
         Assert.Equal(2, windows.GetInstances(ComponentId.FromFormType(FormTypeEnum.CybeVio)).Count);
+    }
+
+    private sealed class WindowViewModel : SymbolViewModel;
+
+    // A WPF window opened for a symbol takes it as a symbol change: its view model gets it, also
+    // when the window is reused for another symbol.
+    [Fact]
+    public void AWindowOpenedForASymbolHasItInItsViewModel()
+    {
+        var host = (WpfComponent)RuntimeHelpers.GetUninitializedObject(typeof(GenericWpfComponent));
+        GC.SuppressFinalize(host);
+        var viewModel = new WindowViewModel();
+        // The view model the window made with its handle (a window here is never shown).
+        typeof(WpfComponent).GetProperty(nameof(WpfComponent.ViewModel))!.SetValue(host, viewModel);
+        var definitions = new ComponentDefinitionProvider([new SimpleComponentRegistry(
+        [
+            new ComponentDefinition(ComponentId.FromFormType(FormTypeEnum.TimeSalesForm), new DelegateComponentFactory(() => host),
+                new ComponentOptions { FormType = FormTypeEnum.TimeSalesForm, MaxInstances = 1, Singleton = true, Aliases = ["Time Sale"] }),
+        ])]);
+        var windows = new ComponentInstanceProvider(definitions, new ComponentSettingsProvider());
+
+        windows.Create("Time Sale", new ComponentActivationRequest { Symbol = "AAPL" });
+        Assert.Equal(("AAPL", "AAPL"), (viewModel.Symbol, host.CurrentSymbol));
+
+        Assert.Same(host, windows.Create("Time Sale", new ComponentActivationRequest { Symbol = "MSFT" }).Host);
+        Assert.Equal("MSFT", viewModel.Symbol);
     }
 }

@@ -216,6 +216,12 @@ public sealed class ComponentInstanceProvider : IComponentInstanceProvider
     private static void Attach(IComponentInstance instance, ComponentActivationRequest request, bool isNew)
     {
         var host = instance.Host;
+        // The window takes the symbol as a symbol change, before it is shown: a new window's view
+        // model is made with its handle and starts from CurrentSymbol, an open one is handed it.
+        // A window restored from a layout keeps the symbol of its settings.
+        if (request.Symbol != null && !request.FromLayout)
+            host.OnSymbolChange(request.Symbol);
+
         var parent = request.Parent;
         // Without a parent, the window is neither attached nor positioned; it is only tracked and
         // activated.
@@ -227,7 +233,7 @@ public sealed class ComponentInstanceProvider : IComponentInstanceProvider
         host.MyParentForm = parent;
 
         // A window restored from a layout gets its settings from the layout and skips the
-        // placement, bring-to-front and symbol steps below.
+        // placement and bring-to-front steps below.
         if (request.FromLayout)
         {
             host.LoadedFromLayout = true;
@@ -268,8 +274,5 @@ public sealed class ComponentInstanceProvider : IComponentInstanceProvider
             host.Location = request.Location;
 
         host.ForceBringToFront();
-
-        if (request.Symbol != null)
-            host.CurrentSymbol = request.Symbol;
     }
 }
