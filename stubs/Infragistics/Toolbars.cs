@@ -190,6 +190,7 @@ namespace Infragistics.Win.UltraWinToolbars
     public class ComboBoxTool : ToolBase
     {
         private int _selectedIndex = -1;
+        private ToolStripComboBox _shown;
 
         public ComboBoxTool(string key) : base(key) { }
 
@@ -200,7 +201,14 @@ namespace Infragistics.Win.UltraWinToolbars
         public int SelectedIndex
         {
             get => _selectedIndex;
-            set { if (_selectedIndex == value) return; _selectedIndex = value; OnToolValueChanged(); }
+            set
+            {
+                if (_selectedIndex == value) return;
+                _selectedIndex = value;
+                // The box on show follows a value set in code.
+                if (_shown != null && value < _shown.Items.Count) _shown.SelectedIndex = value;
+                OnToolValueChanged();
+            }
         }
 
         public object Value
@@ -217,6 +225,7 @@ namespace Infragistics.Win.UltraWinToolbars
             foreach (var i in ValueList.ValueListItems) box.Items.Add(i);
             if (_selectedIndex >= 0 && _selectedIndex < box.Items.Count) box.SelectedIndex = _selectedIndex;
             box.SelectedIndexChanged += (s, e) => SelectedIndex = box.SelectedIndex;
+            _shown = box;
             return box;
         }
     }

@@ -90,8 +90,19 @@ namespace caltaVan.Forms
                 var name = value ?? string.Empty;
                 if (string.Equals(_groupName, name, StringComparison.Ordinal)) return;
                 _groupName = name;
+                ShowLinkGroup();
                 OnGroupNameChanged(name);
             }
+        }
+
+        /// <summary>
+        /// Puts the window into the link group and gives it the symbol, e.g. a window opened in
+        /// place of another takes over its group and symbol.
+        /// </summary>
+        public void SetLinkedGroup(string groupName, string symbol)
+        {
+            GroupName = ContextGroups.Normalize(groupName);
+            if (!string.IsNullOrEmpty(symbol) && symbol != CurrentSymbol) OnSymbolChange(symbol);
         }
 
         /// <summary>Size the window opens with.</summary>
