@@ -1,6 +1,5 @@
 using System.Windows;
 using System.Windows.Forms;
-using caltaVan.Services.HotKeys;
 using caltaVan.UI;
 
 namespace caltaVan.Forms
@@ -9,7 +8,7 @@ namespace caltaVan.Forms
     {
         /// <summary>
         /// Hosts a WPF element filling this window, with hot keys working while it has focus: a
-        /// global hot key goes to the main window when it handles global hot keys, any other to
+        /// global hot key goes to the main window, any other to
         /// this window's <see cref="OnHotkeyPressed"/>; the window's symbol is the hot keys' symbol.
         /// </summary>
         protected HotKeyAwareElementHost CreateHost(UIElement content) =>
@@ -17,7 +16,7 @@ namespace caltaVan.Forms
             {
                 Dock = DockStyle.Fill,
                 SymbolResolver = () => CurrentSymbol ?? string.Empty,
-                ExecuteAction = hotKey => _ = (DataManager.DataManager.MainForm as IGlobalHotKeyHandler)?.HandleGlobalHotKeyAsync(hotKey),
+                ExecuteAction = hotKey => _ = DataManager.DataManager.MainForm?.OnGlobalHotkey(hotKey),
                 HotkeyPressed = hotKey => OnHotkeyPressed(hotKey),
             };
     }

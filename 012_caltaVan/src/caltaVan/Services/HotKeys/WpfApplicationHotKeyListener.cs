@@ -84,7 +84,7 @@ namespace caltaVan.Services.HotKeys
             // focused ticket, and is dropped when focus is outside one.
             if (_hotKeyService.IsGlobalHotKey(hotKey))
             {
-                _ = (DataManager.DataManager.MainForm as IGlobalHotKeyHandler)?.HandleGlobalHotKeyAsync(hotKey);
+                DataManager.DataManager.MainForm?.OnGlobalHotkey(hotKey);
                 return;
             }
 

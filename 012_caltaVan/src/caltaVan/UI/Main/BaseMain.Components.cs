@@ -1,3 +1,4 @@
+using System.Linq;
 using caltaVan.Core.Component;
 using caltaVan.Forms;
 using caltaVan.Option;
@@ -22,13 +23,23 @@ namespace caltaVan.UI.Main
         public BaseForm OpenNewWindow(string name, string symbol = null) =>
             OpenWindow(Definitions.GetComponent(name), symbol, null, 0, false);
 
+        /// <summary>Brings the portfolio (Portfolio Watch) forward, opening it when none is open, so the user sees the orders sent.</summary>
+        public void ShowPortfolioForOrder()
+        {
+            var definition = Definitions.GetComponent(TypeWindows.PortfolioWatch);
+            var open = definition == null ? null : Instances.GetInstances(definition.ComponentId).Select(i => i.Host).FirstOrDefault(w => !w.IsDisposed);
+            if (open != null)
+                ShowWindow(open);
+            else
+                OpenWindow(definition, null, null, 0, false);
+        }
+
         private static IComponentDefinitionProvider Definitions => ServicesUtils.ServiceForView<IComponentDefinitionProvider>();
 
-        private BaseForm OpenWindow(IComponentDefinition definition, string symbol, OptionInfo optionInfo, decimal positionSize, bool isPaired)
-        {
-            if (definition == null) return null;
+        private static IComponentInstanceProvider Instances => ServicesUtils.ServiceForView<IComponentInstanceProvider>();
 
-            var instance = ServicesUtils.ServiceForView<IComponentInstanceProvider>().Create(definition, new ComponentActivationRequest
+        private BaseForm OpenWindow(IComponentDefinition definition, string symbol, OptionInfo optionInfo, decimal positionSize, bool isPaired) =>
+            OpenWindow(definition, new ComponentActivationRequest
             {
                 Parent = this,
                 Symbol = symbol,
@@ -36,7 +47,8 @@ namespace caltaVan.UI.Main
                 PositionSize = positionSize,
                 IsPaired = isPaired,
             });
-            return instance?.Host;
-        }
+
+        private static BaseForm OpenWindow(IComponentDefinition definition, ComponentActivationRequest request) =>
+            definition == null ? null : Instances.Create(definition, request)?.Host;
     }
 }

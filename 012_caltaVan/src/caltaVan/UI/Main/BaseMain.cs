@@ -122,6 +122,17 @@ namespace caltaVan.UI.Main
             }
         }
 
+        /// <summary>
+        /// A window picked a symbol and price for an order (e.g. a ladder row): the order windows of
+        /// its link group are given them.
+        /// </summary>
+        public void DispatchSymbolPriceForSimpleOrder(ISymbolPriceContext context, BaseForm sender) =>
+            OnContext(context, context?.LinkedGroupName, sender);
+
+        /// <summary>Shows the user a system message (as the data client's own system messages are shown).</summary>
+        public void SetCustomSystemMessage(string message) =>
+            ServicesUtils.ServiceForView<RalvoLio.DataClient.Subscriptions.SubscriptionManager>().SetCustomSystemMessage(message);
+
         /// <summary>Writes the layout of all open windows to the file.</summary>
         public void SaveSettingsForAllWindowsToFile(string path, LayoutVersion layoutVersion)
         {
@@ -174,6 +185,8 @@ namespace caltaVan.UI.Main
             {
                 _splashScreen.Close();
             }
+
+            RegisterGlobalHotKeys();
         }
 
         /// <summary>The layout file the open windows are saved to when the application closes.</summary>

@@ -142,7 +142,7 @@ namespace caltaVan.UI.Ticket
       _hotKeyDeckViewModel = new HotKeyDeckViewModel(hotKeysProvider, 
                                                      hotKeyService, 
                                                      () => Symbol, 
-                                                     (hotKey) => (DataManager.DataManager.MainForm as IGlobalHotKeyHandler)?.HandleGlobalHotKeyAsync(hotKey) ?? Task.FromResult(false),
+                                                     (hotKey) => DataManager.DataManager.MainForm.OnGlobalHotkey(hotKey),
                                                      dispatcher);
       TicketSettingsVM = new TicketSettingsViewModel();
       TicketSettingsVM.PropertyChanged += OnTicketSettingsPropertyChanged;

@@ -1,0 +1,143 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.CompilerServices;
+using BaseUtils.Markets;
+using caltaVan.Core.Component;
+using caltaVan.Core.Settings;
+using caltaVan.Forms;
+using caltaVan.SettingsUtilityTools;
+using caltaVan.UI.HotKeysForm.Entities;
+using caltaVan.UI.Main;
+using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.PositionService;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
+using RalvoLio.Models.Accounts;
+using Position = RalvoLio.Models.Accounts.Position;
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
+namespace DalmeTix.Tests.caltaVan;
+
+// The main form: what its global hot keys act on, through the component registries and the data
+// client. The services are process-wide: runs alone.
+[Collection(nameof(ConnectTestSettings))]
+public class MainFormTests
+{
+    // The main form less its native window (WinForms cannot make one here): bringing a window to
+    // the front is recorded instead.
+    private sealed class Main : BaseMain
+    {
+        public List<BaseForm> Shown;
+
+        public static Main Create()
+        {
+            var main = (Main)RuntimeHelpers.GetUninitializedObject(typeof(Main));
+            GC.SuppressFinalize(main);
+            main.Shown = new();
+            return main;
+        }
+
+        protected override void ShowWindow(BaseForm window) => Shown.Add(window);
+    }
+
+    // The instance provider, less the attaching of a window to its main form (it needs a native window).
+    private sealed class Unattached(ComponentInstanceProvider windows) : IComponentInstanceProvider
+    {
+        public IComponentInstance Create(string key, ComponentActivationRequest request) => throw new NotSupportedException();
+        public IComponentInstance Create(IComponentDefinition definition, ComponentActivationRequest request) =>
+            windows.Create(definition, new ComponentActivationRequest { Symbol = request.Symbol, FromLayout = request.FromLayout, LayoutSettings = request.LayoutSettings });
+        public void RegisterExisting(IComponentDefinition definition, BaseForm host) => windows.RegisterExisting(definition, host);
+        public void Remove(BaseForm host) => windows.Remove(host);
+        public IReadOnlyList<IComponentInstance> GetInstances(ComponentId componentId) => windows.GetInstances(componentId);
+        public IReadOnlyList<T> GetHosts<T>() where T : BaseForm => windows.GetHosts<T>();
+    }
+
+    private static BaseForm Host()
+    {
+        var host = (BaseForm)RuntimeHelpers.GetUninitializedObject(typeof(BaseForm));
+        GC.SuppressFinalize(host);
+        return host;
+    }
+
+    // Windows registered under the keys the toolbar entries resolve to; each records the requests it is opened with.
+    private static Dictionary<string, List<ComponentActivationRequest>> RegisterWindows(IServiceCollection services, params (string Id, FormTypeEnum FormType)[] windows)
+    {
+        var opened = windows.ToDictionary(w => w.Id, _ => new List<ComponentActivationRequest>());
+        var definitions = windows.Select(w => new ComponentDefinition(new ComponentId(w.Id),
+            new DelegateComponentFactory(Host, (_, request) => opened[w.Id].Add(request)),
+            new ComponentOptions { FormType = w.FormType, ToolbarKey = w.Id, Title = w.Id, MaxInstances = 0 })).ToArray();
+        services.AddSingleton<IComponentDefinitionProvider>(new ComponentDefinitionProvider([new SimpleComponentRegistry(definitions)]))
+            .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>(), new ComponentSettingsProvider())));
+        return opened;
+    }
+
+    [Fact]
+    public async Task ToggleChartsBringsTheLastUsedChartForwardOrMovesOnToTheNextOne()
+    {
+        ConnectTestSettings.DataClientServices(services => RegisterWindows(services, ("Charts WPF", FormTypeEnum.ChartsWpfForm), ("TimeAndSales", FormTypeEnum.TimeSalesForm)));
+        var main = Main.Create();
+        var first = main.OpenNewWindow("Charts WPF");
+        var second = main.OpenNewWindow("Charts WPF");
+        var other = main.OpenNewWindow("TimeAndSales");
+        var toggleCharts = new Hotkey { HotKeyAction = HotKeyAction.ToggleCharts };
+
+        main.OnWindowActivated(second);
+        main.OnWindowActivated(other);
+        Assert.True(await main.OnGlobalHotkey(toggleCharts));
+        main.OnWindowActivated(second);
+        Assert.True(await main.OnGlobalHotkey(toggleCharts));
+
+        Assert.Equal([second, first], main.Shown);
+    }
+
+    [Fact]
+    public async Task LiquidateAllSendsClosingOrdersForTheOpenPositions()
+    {
+        using var accountsServer = new LocalHttpServer((_, _) => (503, "\"\""));
+        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
+        var services = ConnectTestSettings.DataClientServices();
+        var subscriptions = services.GetRequiredService<SubscriptionManager>();
+        var dataServer = new TcpListener(IPAddress.Loopback, 0);
+        dataServer.Start();
+        try
+        {
+            subscriptions.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)dataServer.LocalEndpoint).Port, ApplicationName = "tests" });
+            await subscriptions.Login(ex => Assert.Fail(ex.ToString()));
+            using var connection = await dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            await ReadMessage<Authentication>(connection.GetStream());
+
+            var portfolio = services.GetRequiredService<PortfolioManager>();
+            portfolio.ProcessBuyingPower(new Account { AccountNumber = "ACC1", Equity = 50_000m, Bp = 200_000m, Leverage = 4 });
+            portfolio.ChangeCurrentAccount("ACC1");
+            var ibm = new Position { DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 300m, Side = FixPositionSide.Long, PriceAvg = 100m, DayOvr = "", SecurityType = SecurityType.STK };
+            var msft = new Position { DBPositionId = 2, Account = "ACC1", Symbol = "MSFT", TradedSymbol = "MSFT", Shares = -200m, Side = FixPositionSide.Short, PriceAvg = 400m, DayOvr = "", SecurityType = SecurityType.STK };
+            services.GetRequiredService<IPositionDataService>().InitializePositions([ibm, msft], []);
+            for (var waited = 0; portfolio.CurrentAccount!.FlatPositions.Count < 2 && waited < 5000; waited += 20)
+                await Task.Delay(20);
+
+            var liquidateAll = new Hotkey { HotKeyAction = HotKeyAction.LiquidateAll };
+            liquidateAll.SetString(HotkeyValueName.Route, "SMART");
+            liquidateAll.SetDouble(HotkeyValueName.LiquidateQtyPct, 50);
+            liquidateAll.SetInt(HotkeyValueName.LiquidateSecurityType, (int)LiquidateSecurityType.All);
+            Assert.True(await Main.Create().OnGlobalHotkey(liquidateAll));
+
+            var orders = new[] { accountsServer.Requests.Take(), accountsServer.Requests.Take() }
+                .Select(r => (r.PathAndQuery, Order: Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!))
+                .OrderBy(r => r.Order.Symbol).ToList();
+            Assert.All(orders, o => Assert.Equal("/api/accounts/orders/placeorder", o.PathAndQuery));
+            Assert.Equal([("IBM", FixSide.Sell, 150m), ("MSFT", FixSide.Buy, 100m)], orders.Select(o => (o.Order.Symbol, o.Order.Side, o.Order.OrderQuantity)));
+            Assert.All(orders, o => Assert.Equal((FixOrderType.Market, FixOpenClose.CLOSE, "SMART", "ACC1"), (o.Order.OrderType, o.Order.OpenClose, o.Order.Route, o.Order.Account)));
+        }
+        finally
+        {
+            subscriptions.StandardQuotes?.Disconnect();
+            dataServer.Stop();
+        }
+    }
+}
