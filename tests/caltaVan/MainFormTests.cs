@@ -2,6 +2,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
 using BaseUtils.Markets;
+using caltaVan.Components;
+using caltaVan.Components.Extensions;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Forms;
@@ -10,6 +12,7 @@ using caltaVan.UI.HotKeysForm.Entities;
 using caltaVan.UI.Main;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
+using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
@@ -24,8 +27,9 @@ using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVan;
 
-// The main form: what its global hot keys act on, through the component registries and the data
-// client. The services are process-wide: runs alone.
+// The main form: its toolbar filled from the toolbar entries, the windows its tools and global hot
+// keys act on, through the component registries and the data client. The services are
+// process-wide: runs alone.
 [Collection(nameof(ConnectTestSettings))]
 public class MainFormTests
 {
@@ -44,6 +48,10 @@ public class MainFormTests
         }
 
         protected override void ShowWindow(BaseForm window) => Shown.Add(window);
+
+        public void AddTools(UltraToolbarsManager manager, IComponentsForToolbarService entries) => AddToolbarTools(manager, entries);
+
+        public void Click(ToolBase tool) => OnToolbarToolClick(this, new ToolClickEventArgs(tool, null));
     }
 
     // The instance provider, less the attaching of a window to its main form (it needs a native window).
@@ -75,6 +83,48 @@ public class MainFormTests
         services.AddSingleton<IComponentDefinitionProvider>(new ComponentDefinitionProvider([new SimpleComponentRegistry(definitions)]))
             .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>(), new ComponentSettingsProvider())));
         return opened;
+    }
+
+    private static (Main, UltraToolbarsManager, Dictionary<string, List<ComponentActivationRequest>>) StartedMainForm()
+    {
+        var opened = new Dictionary<string, List<ComponentActivationRequest>>();
+        ConnectTestSettings.DataClientServices(services =>
+        {
+            services.AddSingleton<global::caltaVan.DataManager.DataManager>();
+            opened = RegisterWindows(services, ("MarketWatch", FormTypeEnum.MarketWatch));
+        });
+        // As ConfigureShell fills the toolbar entries the main form and the WPF shell share.
+        var entries = new ComponentsForToolbarService();
+        entries.RegisterAll();
+        var main = Main.Create();
+        var manager = new UltraToolbarsManager();
+        main.AddTools(manager, entries);
+        return (main, manager, opened);
+    }
+
+    [Fact]
+    public void TheToolbarHoldsATool_PerEntryAndADropDownForAnEntryWithItems()
+    {
+        var (_, manager, _) = StartedMainForm();
+
+        var expected = ComponentRegistrations.GetRegistrations().Where(e => e.Key != null && e.AddToToolBar).Select(e => e.Key);
+        Assert.Equal(expected, manager.Toolbars["Main"].Tools.Select(t => t.Key));
+        var portfolio = Assert.IsType<PopupMenuTool>(manager.Tools["Portfolio"]);
+        Assert.Equal(["OpenOrders", "OpenPositions", "OpenPairedPositions", "ClosedPositions", "OrderHistory", "TradeAggregator"], portfolio.Tools.Select(t => t.Key));
+        Assert.Equal("Watch\u00A0List", manager.Tools["Watch List"].SharedProps.Caption);
+        Assert.True(manager.Tools["Squawk"].InstanceProps.IsFirstInGroup);
+        Assert.False(manager.Tools["Level II"].InstanceProps.IsFirstInGroup);
+    }
+
+    [Fact]
+    public void ALegacyToolOpensTheWindowRegisteredUnderItsResolvedKey()
+    {
+        var (main, manager, opened) = StartedMainForm();
+
+        main.Click(manager.Tools["Watch List"]);
+
+        Assert.Single(opened["MarketWatch"]);
+        Assert.Single(ServicesProvider.Services.GetRequiredService<IComponentInstanceProvider>().GetInstances(new ComponentId("MarketWatch")));
     }
 
     [Fact]

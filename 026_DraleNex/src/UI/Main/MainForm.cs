@@ -1,8 +1,11 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
+using caltaVan.Components;
 using caltaVan.UI.Connection;
 using caltaVan.UI.Main;
 using caltaVan.UI.SplashScreen;
@@ -10,12 +13,14 @@ using caltaVan.UI.SplashScreen;
 namespace DraleNex.UI.Main
 {
     /// <summary>
-    /// The program's main window. The splash screen it is given stays up until the window is first
-    /// shown; then the login window comes up.
+    /// The program's main window, with the toolbar that opens the windows. The splash screen it is
+    /// given stays up until the window is first shown; then the login window comes up.
     /// </summary>
     public class MainForm : BaseMain
     {
         public const string ApplicationTitle = "DalmeTix";
+
+        private readonly UltraToolbarsManager _toolbarsManager = new();
 
         public MainForm(SplashScreenForm splashScreen) : base(splashScreen)
         {
@@ -23,7 +28,15 @@ namespace DraleNex.UI.Main
             Name = nameof(MainForm);
             StartPosition = FormStartPosition.CenterScreen;
             IsMdiContainer = !caltaVan.DataManager.DataManager.IsFloatingWindows;
+
+            ((ISupportInitialize)_toolbarsManager).BeginInit();
+            _toolbarsManager.DockWithinContainer = this;
+            Controls.Add(new UltraToolbarsDockArea { Dock = DockStyle.Top, DockedPosition = DockedPosition.Top, ToolbarsManager = _toolbarsManager });
+            AddToolbarTools(_toolbarsManager, ServicesProvider.Services.GetRequiredService<IComponentsForToolbarService>());
+            ((ISupportInitialize)_toolbarsManager).EndInit();
         }
+
+        public override UltraToolbarsManager ToolbarsManager => _toolbarsManager;
 
         protected override Size DefaultSize => new(1280, 800);
 

@@ -1,4 +1,9 @@
+using System.Linq;
 using Infragistics.Win.UltraWinToolbars;
+using caltaVan.Components;
+using caltaVan.Forms;
+using caltaVan.UI.Connection;
+using caltaVan.ViewModels;
 
 namespace caltaVan.UI.Main
 {
@@ -9,5 +14,75 @@ namespace caltaVan.UI.Main
         /// unless the program's main form has one.
         /// </summary>
         public virtual UltraToolbarsManager ToolbarsManager => null;
+
+        /// <summary>
+        /// Fills the main toolbar from the toolbar entries (the list the WPF shell's ribbon shows
+        /// too): a tool per entry on the toolbar, a drop-down for an entry with items, a new group
+        /// after each separator. A click opens the entry's window.
+        /// </summary>
+        protected void AddToolbarTools(UltraToolbarsManager manager, IComponentsForToolbarService components)
+        {
+            var toolbar = new UltraToolbar("Main") { Text = "Main", DockedPosition = DockedPosition.Top };
+            manager.Toolbars.Add(toolbar);
+
+            var firstInGroup = false;
+            foreach (var info in components.Components)
+            {
+                if (info.Key == null)
+                {
+                    firstInGroup = true;
+                    continue;
+                }
+                if (!info.AddToToolBar) continue;
+
+                ToolBase tool = info.Items is { Count: > 0 } ? new PopupMenuTool(info.Key) : new ButtonTool(info.Key);
+                SetCaption(tool, info);
+                manager.Tools.Add(tool);
+                if (tool is PopupMenuTool popup)
+                {
+                    var items = info.Items.Select(item => SetCaption(new ButtonTool(item.Key), item)).ToArray();
+                    manager.Tools.AddRange(items);
+                    popup.Tools.AddRange(items);
+                }
+
+                toolbar.Tools.AddTool(info.Key).InstanceProps.IsFirstInGroup = firstInGroup;
+                firstInGroup = false;
+            }
+
+            manager.ToolClick += OnToolbarToolClick;
+        }
+
+        private static ToolBase SetCaption(ToolBase tool, ComponentInfo info)
+        {
+            tool.SharedProps.Caption = info.Name;
+            tool.SharedProps.ToolTipText = info.Tooltip;
+            return tool;
+        }
+
+        /// <summary>
+        /// A toolbar tool was clicked: "Connection" shows the login window, "Windows" the list of
+        /// open windows; any other opens the window registered under its (legacy keys resolved) key.
+        /// </summary>
+        protected void OnToolbarToolClick(object sender, ToolClickEventArgs e)
+        {
+            switch (e.Tool.Key)
+            {
+                case "Connection":
+                    ShowConnection();
+                    break;
+                case "Windows":
+                    ShowOpenWindows();
+                    break;
+                default:
+                    OpenNewWindow(WpfShellRibbonKeys.Resolve(e.Tool.Key));
+                    break;
+            }
+        }
+
+        private static void ShowConnection() => ServicesUtils.ServiceForView<ConnectionWindowHost>().Show(null);
+
+        /// <summary>Lists the open windows; the one picked there is brought to the front.</summary>
+        private void ShowOpenWindows() =>
+            new WindowSelectionForm { Windows = GetWindows().Select(window => (window.Item2.GetWindowName(), window.Item2)).ToList() }.Show(this);
     }
 }
