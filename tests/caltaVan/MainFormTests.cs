@@ -8,6 +8,7 @@ using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
+using caltaVan.SettingsUtilityTools.Implementation;
 using caltaVan.UI.HotKeysForm.Entities;
 using caltaVan.UI.Main;
 using DalmeTix.Tests.caltaVanConnect;
@@ -27,9 +28,9 @@ using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVan;
 
-// The main form: its toolbar filled from the toolbar entries, the windows its tools and global hot
-// keys act on, through the component registries and the data client. The services are
-// process-wide: runs alone.
+// The main form: its toolbar filled from the toolbar entries, the windows its tools, hot keys and
+// the saved layout open through the component registries. The services are process-wide: runs
+// alone.
 [Collection(nameof(ConnectTestSettings))]
 public class MainFormTests
 {
@@ -189,5 +190,27 @@ public class MainFormTests
             subscriptions.StandardQuotes?.Disconnect();
             dataServer.Stop();
         }
+    }
+
+    [Fact]
+    public void ALayoutSavedWithTwoWindowsReopensBothWithTheirSettings()
+    {
+        var opened = new Dictionary<string, List<ComponentActivationRequest>>();
+        ConnectTestSettings.DataClientServices(services => opened = RegisterWindows(services, ("MarketWatch", FormTypeEnum.MarketWatch), ("TimeAndSales", FormTypeEnum.TimeSalesForm)));
+        var watch = new Settings(FormTypeEnum.MarketWatch, false);
+        watch.ApplyPreference(BaseForm.SymbolKey, "IBM");
+        var timeAndSales = new Settings(FormTypeEnum.TimeSalesForm, false);
+        timeAndSales.ApplyPreference(BaseForm.SymbolKey, "MSFT");
+        var path = Path.Combine(new TempUserFiles().AppUserFilesLocation.FullName, "layout.tlay");
+        SettingsManager.Instance.SaveToFile(path, [new Settings(FormTypeEnum.MainForm, false), watch, timeAndSales]);
+        var main = Main.Create();
+
+        main.LoadLayout(path);
+
+        Assert.Equal(2, main.Shown.Count);
+        var watchRequest = Assert.Single(opened["MarketWatch"]);
+        var timeAndSalesRequest = Assert.Single(opened["TimeAndSales"]);
+        Assert.True(watchRequest.FromLayout && timeAndSalesRequest.FromLayout);
+        Assert.Equal(("IBM", "MSFT"), (watchRequest.LayoutSettings.GetPreference(BaseForm.SymbolKey, ""), timeAndSalesRequest.LayoutSettings.GetPreference(BaseForm.SymbolKey, "")));
     }
 }

@@ -5,6 +5,9 @@ namespace caltaVan.Core;
 /// <summary>Preferences of the WPF shell: layout saving, and the delays and zoom behaviour of its panels.</summary>
 public interface IShellPreferencesProvider
 {
+    /// <summary>Whether the WPF shell is shown when the program starts.</summary>
+    bool ShowOnStartup { get; }
+
     /// <summary>Whether the workspace layout is saved each time it changes.</summary>
     bool PersistLayoutOnChange { get; }
 

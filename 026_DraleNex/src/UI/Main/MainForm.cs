@@ -5,7 +5,9 @@ using System.Windows.Forms;
 using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
+using RalvoLio.DataClient.Subscriptions;
 using caltaVan.Components;
+using caltaVan.Core;
 using caltaVan.UI.Connection;
 using caltaVan.UI.Main;
 using caltaVan.UI.SplashScreen;
@@ -14,7 +16,8 @@ namespace DraleNex.UI.Main
 {
     /// <summary>
     /// The program's main window, with the toolbar that opens the windows. The splash screen it is
-    /// given stays up until the window is first shown; then the login window comes up.
+    /// given stays up until the window is first shown; then the WPF shell (when the settings ask for
+    /// it) and the login window come up, and each logon is handed to the window.
     /// </summary>
     public class MainForm : BaseMain
     {
@@ -43,7 +46,21 @@ namespace DraleNex.UI.Main
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
-            ServicesProvider.Services?.GetService<ConnectionWindowHost>()?.Show(null);
+            var services = ServicesProvider.Services;
+
+            System.Windows.Window shell = null;
+            if (services?.GetService<IShellPreferencesProvider>()?.ShowOnStartup == true)
+            {
+                shell = services.GetService<caltaVan.UI.MainWindow.MainWindow>();
+                shell?.Show();
+            }
+
+            services?.GetService<ConnectionWindowHost>()?.Show(shell);
+
+            if (services?.GetService<SubscriptionManager>() is { } subscriptionManager)
+            {
+                subscriptionManager.ConnectedEvent += (_, _) => BeginInvoke(() => OnLoggedOn(subscriptionManager.IsBackOffice));
+            }
         }
     }
 }
