@@ -1,19 +1,37 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
+using DalmeTix.Tests.caltaVanConnect;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Notifications;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.SessionManager;
+using RalvoLio.DataClient.SignalR;
+using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
+using Sessions;
+
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.DataClient;
 
+// The data client's notification service as the start registers it: what the toasts, the sounds
+// and the locate window hear of orders, locates, price alarms and the market session. It sets the
+// process-wide service provider and settings: runs alone.
+[Collection(nameof(ConnectTestSettings))]
 public class NotificationTests
 {
     [Fact]
     public void Fills_and_rejects_of_the_accounts_feed_become_order_notifications()
     {
-        var feed = new AccountApiDataService();
-        using var service = new NotificationEventService(feed);
+        var services = ConnectTestSettings.DataClientServices();
+        var feed = services.GetRequiredService<IAccountApiDataService>();
         var events = new List<INotificationEvent>();
-        using var sub = service.NotificationsObservable.Subscribe(events.Add);
+        using var sub = services.GetRequiredService<INotificationService>().NotificationsObservable.Subscribe(events.Add);
 
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.New, OrderQty = 100 });
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.PartialFill, OrderQty = 100, CumQty = 40, LeavesQty = 60, AvgPx = 10.5m });
@@ -31,5 +49,67 @@ public class NotificationTests
         var rejected = Assert.IsAssignableFrom<IOrderEvent>(events[1]);
         Assert.Equal(FixOrderStatus.Rejected, rejected.OrderStatus);
         Assert.Equal("No buying power", rejected.NotificationText);
+    }
+
+    [Fact]
+    public async Task Locate_replies_of_the_accounts_hub_become_locate_notifications()
+    {
+        using var hub = new LocalSignalRHub();
+        ConnectTestSettings.Set("FeatureFlagsUrl", hub.Url);
+        ConnectTestSettings.Set("AccountsUrl", hub.Url);
+        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        portfolio.ProcessAccount(new Account { AccountId = "ACC1", LegacyAccountId = 7 });
+        portfolio.ChangeCurrentAccount("ACC1");
+        var locates = services.GetRequiredService<INotificationService>().NotificationsObservable
+            .Where(n => n.EventType == EventTypeEnum.Locate).Cast<ILocateEvent>()
+            .Take(2).ToList().Timeout(TimeSpan.FromSeconds(10)).ToTask();
+
+        using var accounts = new SRAccountsManager(services.GetRequiredService<SubscriptionManager>(), portfolio, hub.Url + "/accountsHub");
+        await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
+        // A list replay and another account's locate tell the user nothing; a partial fill and a
+        // reject of the account's own locates do.
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":200,"LocateStatus":50,"ActionType":"SELECT_ALL"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"AMC","ShortListID":56,"AccountID":8,"Shares":100,"LocateStatus":50,"ActionType":"QUOTE"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":200,"LocateShares":500,"LocateStatus":49,"ActionType":"QUOTE"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"TSLA","ShortListID":57,"AccountID":7,"LocateShares":300,"LocateStatus":56,"ActionType":"QUOTE","Text":"No inventory"}]""");
+
+        Assert.Equal(new[] { ("GME", FixOrderStatus.PartiallyFilled, 200L, 500L, ""), ("TSLA", FixOrderStatus.Rejected, 0L, 300L, "No inventory") },
+            (await locates).Select(e => (e.Symbol, e.OrderStatus, e.Shares, e.LocateShares, e.NotificationText)));
+    }
+
+    [Fact]
+    public async Task The_data_servers_clock_passing_the_open_and_the_close_gives_market_notifications()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var markets = services.GetRequiredService<INotificationService>().NotificationsObservable
+            .Where(n => n.EventType == EventTypeEnum.Market).Cast<IMarketEvent>().Replay();
+        using var connection = markets.Connect();
+        var preMarket = services.GetRequiredService<ISessionManagerService>().SessionTimeDataObservable
+            .FirstAsync(t => t.Connected && t.CurrentSession == SessionType.PreSession).Timeout(TimeSpan.FromSeconds(10)).ToTask();
+
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using TcpClient server = await LogOn(manager, listener);
+            NetworkStream stream = server.GetStream();
+            var tuesday = new DateTime(2026, 3, 10);
+            await Write(stream, new TimeEx { Ticks = tuesday.AddHours(9.5).AddSeconds(-2).Ticks });
+            await preMarket;
+            await Write(stream, new TimeEx { Ticks = tuesday.AddHours(9.5).Ticks });
+            var open = await markets.FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+            await Write(stream, new TimeEx { Ticks = tuesday.AddHours(16).Ticks });
+            var close = await markets.Skip(1).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+
+            Assert.Equal((MarketEventKindEnum.Open, tuesday.AddHours(9.5)), (open.MarketEventKind, open.EventTime));
+            Assert.Equal((MarketEventKindEnum.Close, tuesday.AddHours(16)), (close.MarketEventKind, close.EventTime));
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            manager.ResetServerTimeAndBufferPct();
+            listener.Stop();
+        }
     }
 }
