@@ -178,12 +178,11 @@ public class MainFormTests
             liquidateAll.SetInt(HotkeyValueName.LiquidateSecurityType, (int)LiquidateSecurityType.All);
             Assert.True(await Main.Create().OnGlobalHotkey(liquidateAll));
 
-            var orders = new[] { accountsServer.Requests.Take(), accountsServer.Requests.Take() }
-                .Select(r => (r.PathAndQuery, Order: Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!))
-                .OrderBy(r => r.Order.Symbol).ToList();
-            Assert.All(orders, o => Assert.Equal("/api/accounts/orders/placeorder", o.PathAndQuery));
-            Assert.Equal([("IBM", FixSide.Sell, 150m), ("MSFT", FixSide.Buy, 100m)], orders.Select(o => (o.Order.Symbol, o.Order.Side, o.Order.OrderQuantity)));
-            Assert.All(orders, o => Assert.Equal((FixOrderType.Market, FixOpenClose.CLOSE, "SMART", "ACC1"), (o.Order.OrderType, o.Order.OpenClose, o.Order.Route, o.Order.Account)));
+            // Each order was sent (and recorded) before the hot key's task ended.
+            var orders = accountsServer.Requests.ToArray().Where(r => r.PathAndQuery == "/api/accounts/orders/placeorder")
+                .Select(r => Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!).OrderBy(o => o.Symbol).ToList();
+            Assert.Equal([("IBM", FixSide.Sell, 150m), ("MSFT", FixSide.Buy, 100m)], orders.Select(o => (o.Symbol, o.Side, o.OrderQuantity)));
+            Assert.All(orders, o => Assert.Equal((FixOrderType.Market, FixOpenClose.CLOSE, "SMART", "ACC1"), (o.OrderType, o.OpenClose, o.Route, o.Account)));
         }
         finally
         {
