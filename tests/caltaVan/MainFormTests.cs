@@ -155,13 +155,9 @@ public class MainFormTests
         var services = ConnectTestSettings.DataClientServices();
         var subscriptions = services.GetRequiredService<SubscriptionManager>();
         var dataServer = new TcpListener(IPAddress.Loopback, 0);
-        dataServer.Start();
         try
         {
-            subscriptions.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)dataServer.LocalEndpoint).Port, ApplicationName = "tests" });
-            await subscriptions.Login(ex => Assert.Fail(ex.ToString()));
-            using var connection = await dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
-            await ReadMessage<Authentication>(connection.GetStream());
+            using var connection = await LogOn(subscriptions, dataServer);
 
             var portfolio = services.GetRequiredService<PortfolioManager>();
             portfolio.ProcessBuyingPower(new Account { AccountNumber = "ACC1", Equity = 50_000m, Bp = 200_000m, Leverage = 4 });
