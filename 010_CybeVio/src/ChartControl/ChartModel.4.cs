@@ -36,10 +36,10 @@ public partial class ChartModel
             double minDate, maxDate;
             OnCheckBestFitBars(false, out int bestFitBars);
 
-            // In the IndexBased branch the axis min and max are dates taken from DateValues. In
-            // the other branch they are bar counts. The branch assumes DateValues holds at least
-            // one bar.
-            if (BottomAxis.DTAxisType == DTAxisType.CandleDate)
+            // On the date axis (Ticks) the axis min and max are dates taken from DateValues. On
+            // the candle-index axis they are bar counts. The branch assumes DateValues holds at
+            // least one bar.
+            if (BottomAxis.DTAxisType == DTAxisType.Ticks)
             {
                 maxDate = MainSecurity.ValuesSet.DateValues[MainSecurity.ValuesSet.DateValues.Count - 1];
                 if (!IsIntraday)
