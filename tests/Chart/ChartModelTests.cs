@@ -26,7 +26,7 @@ namespace DalmeTix.Tests.Chart;
 public class ChartModelTests
 {
     // The control the model draws into: a fixed 800 x 600 surface, no scroll bar.
-    private sealed class Surface : IChartControl
+    internal sealed class Surface : IChartControl
     {
         public ChartModel Model { get; set; }
         public int Width => 800;
@@ -65,7 +65,7 @@ public class ChartModelTests
         return values;
     }
 
-    private static ChartModel ModelWithBars()
+    internal static ChartModel ModelWithBars()
     {
         ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
         var model = new ChartModel();

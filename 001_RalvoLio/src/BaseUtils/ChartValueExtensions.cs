@@ -30,29 +30,31 @@ namespace BaseUtils
         }
 
         /// <summary>
-        /// The duration in units, leading zero units left out: 1:05:03 with ("h", "m", "s", " ")
-        /// gives "1h 5m 3s", 0:00:42 gives "42s".
+        /// The duration in units, leading and trailing zero units left out: 1:05:03 with ("h", "m",
+        /// "s", " ") gives "1h 5m 3s", 0:00:42 gives "42s", 0:05:00 gives "5m" (a bar size), and
+        /// zero gives "0s".
         /// </summary>
-        public static string ToHumanizedFormat(this TimeSpan span, string hours, string minutes, string seconds, string separator)
+        public static string ToHumanizedFormat(this TimeSpan span, string hours = "h", string minutes = "m", string seconds = "s", string separator = " ")
         {
             if (span < TimeSpan.Zero)
             {
                 span = TimeSpan.Zero;
             }
 
-            var text = new StringBuilder();
-            int totalHours = (int)span.TotalHours;
-            if (totalHours > 0)
+            var units = new[] { ((int)span.TotalHours, hours), (span.Minutes, minutes), (span.Seconds, seconds) };
+            int first = Array.FindIndex(units, unit => unit.Item1 > 0);
+            if (first < 0)
             {
-                text.Append(totalHours).Append(hours);
+                return 0 + seconds;
             }
-            if (totalHours > 0 || span.Minutes > 0)
+
+            int last = Array.FindLastIndex(units, unit => unit.Item1 > 0);
+            var text = new StringBuilder();
+            for (int i = first; i <= last; i++)
             {
                 if (text.Length > 0) text.Append(separator);
-                text.Append(span.Minutes).Append(minutes);
+                text.Append(units[i].Item1).Append(units[i].Item2);
             }
-            if (text.Length > 0) text.Append(separator);
-            text.Append(span.Seconds).Append(seconds);
             return text.ToString();
         }
 

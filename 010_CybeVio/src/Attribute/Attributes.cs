@@ -129,7 +129,8 @@ namespace CybeVio.Attribute
 
     /// <summary>
     /// A value with one setting for all securities, which a security may override through the
-    /// indexer.
+    /// indexer; security 0, the chart's main security, has the setting itself (what is saved and
+    /// what the chart reads).
     /// </summary>
     public abstract class SecurityValueAttribute<T> : AttributeItem
     {
@@ -163,6 +164,12 @@ namespace CybeVio.Attribute
             get => _perSecurity.TryGetValue(securityIndex, out var value) ? value : _value;
             set
             {
+                if (securityIndex == 0)
+                {
+                    Value = value;
+                    return;
+                }
+
                 T limited = Limit(value);
                 if (_perSecurity.TryGetValue(securityIndex, out var old) && EqualityComparer<T>.Default.Equals(old, limited))
                     return;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.ChartControl.Renderer;
+using CybeVio.Interfaces;
 
 namespace CybeVio.ChartControl
 {
@@ -45,7 +46,7 @@ namespace CybeVio.ChartControl
     /// pivot is set where the drawing is started; the others follow click by click, then the whole
     /// drawing can be dragged.
     /// </summary>
-    public abstract class ChartDrawingObject : ChartObject
+    public abstract class ChartDrawingObject : ChartObject, IChartLine
     {
         /// <summary>
         /// The constructor every drawing tool has: (chart, band, first point, second point), points
@@ -104,6 +105,20 @@ namespace CybeVio.ChartControl
             if (CanSetStyle)
                 StyleWeight = penWeight;
         }
+
+        // A drawing is drawn in one pen: it is its own line for the properties dialog, shown while
+        // active, named as the object, with no value labelled on the axis.
+        bool IChartLine.Visible { get => Active; set => Active = value; }
+
+        bool IChartLine.ShowLastIndicator { get => false; set { } }
+
+        string IChartLine.DisplayName { get => Name; set => Name = value; }
+
+        ChartColor IChartLine.Color { get => Color; set => SetColor(value); }
+
+        PenStyle IChartLine.PenStyle { get => StylePen; set => SetStyle(value); }
+
+        IndicatorPenWeight IChartLine.PenWeight { get => StyleWeight; set => SetStyle(value); }
 
         public override ChartPart ChartPart => ChartPart.DrawingObject;
 

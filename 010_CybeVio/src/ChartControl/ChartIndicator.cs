@@ -268,9 +268,9 @@ namespace CybeVio.ChartControl
     }
 
     /// <summary>
-    /// One drawn series of an indicator: its look and its values.
+    /// One drawn series of an indicator: its look (set on the indicator's series) and its values.
     /// </summary>
-    public class ChartSeriesItem
+    public class ChartSeriesItem : IChartLine
     {
         private readonly IndicatorObject _source;
 
@@ -282,19 +282,19 @@ namespace CybeVio.ChartControl
 
         public ChartValuesList ValuesList { get; private set; }
 
-        public string DisplayName => _source.Name;
+        public string DisplayName { get => _source.Name; set => _source.Name = value; }
 
-        public bool Visible => _source.Visible;
+        public bool Visible { get => _source.Visible; set => _source.Visible = value; }
 
         public bool TitleVisible => _source.ShowValue;
 
-        public bool ShowLastIndicator => _source.ShowValue;
+        public bool ShowLastIndicator { get => _source.ShowValue; set => _source.ShowValue = value; }
 
-        public ChartColor Color => _source.Color;
+        public ChartColor Color { get => _source.Color; set => _source.Color = value; }
 
-        public PenStyle PenStyle => _source.PenStyle;
+        public PenStyle PenStyle { get => _source.PenStyle; set => _source.PenStyle = value; }
 
-        public IndicatorPenWeight PenWeight => _source.PenWeight;
+        public IndicatorPenWeight PenWeight { get => _source.PenWeight; set => _source.PenWeight = value; }
 
         public CandleWidth CandleWidth { get; set; }
 

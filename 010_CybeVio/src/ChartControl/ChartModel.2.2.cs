@@ -766,6 +766,10 @@ namespace CybeVio.ChartControl
                     return;
 
                 _symbol = value;
+                // The chart's first symbol makes its main security in the price band, which the
+                // data loads and the visible range work on.
+                if (MainSecurity == null)
+                    AddSecurity(value, Period, Interval, BandPrice);
                 RefreshData(forceRefresh: false);
             }
         }

@@ -63,7 +63,18 @@ namespace CybeVio.Data
         /// <summary>
         /// The average price of the position held in the symbol (0: none).
         /// </summary>
-        public decimal PositionAvgPrice { get; set; }
+        public double PositionAvgPrice { get; private set; }
+
+        /// <summary>
+        /// Takes the average price of the position held in the symbol; with
+        /// <paramref name="performInvalidation"/> the indicators compute again with it.
+        /// </summary>
+        public void UpdatePositionAvgPrice(double price, bool performInvalidation)
+        {
+            PositionAvgPrice = price;
+            if (performInvalidation)
+                RecalcAllIndicators();
+        }
 
         /// <summary>
         /// The session calculator of the symbol's exchange (null for an exchange without sessions).

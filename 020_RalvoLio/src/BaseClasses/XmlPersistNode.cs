@@ -85,7 +85,7 @@ namespace BaseClasses
             return this;
         }
 
-        public string SaveToString(bool indent)
+        public string SaveToString(bool indent = false)
         {
             XmlDocument document = new XmlDocument();
             document.AppendChild(ToElement(document));

@@ -102,13 +102,14 @@ public class ChartDataProvider(IMarketDataProvider marketDataProvider, ISecurity
             symbol = OptionsUtils.ParseDraleNexOptionSymbol(symbol, ref optionInfo, true);
         }
 
-        // Monthly sends an interval of 0, Day treats the interval as minutes (5 gives 300000 ms)
-        // and Tick as seconds; any other period gives -1 and is refused.
+        // Daily sends an interval of 0 (the chart service's daily bars), Minute takes the interval
+        // as minutes (5 gives 300000 ms) and Second as seconds; any other period gives -1 and is
+        // refused.
         var intervalMilliseconds = period switch
         {
-            Sessions.Period.Monthly => 0,
-            Sessions.Period.Day => interval * 60000,
-            Sessions.Period.Tick => interval * 1000,
+            Sessions.Period.Daily => 0,
+            Sessions.Period.Minute => interval * 60000,
+            Sessions.Period.Second => interval * 1000,
             _ => -1
         };
 

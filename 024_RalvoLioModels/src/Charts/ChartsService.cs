@@ -15,7 +15,7 @@ public class ChartsService
     private static readonly TimeSpan RequestTimeout = TimeSpan.FromSeconds(10);
 
     /// <summary>
-    /// intervalMilliseconds is the bar length (0 for monthly bars); barsToLoad how many of the
+    /// intervalMilliseconds is the bar length (0 for daily bars); barsToLoad how many of the
     /// latest bars to send. The bars come oldest first. Never throws: a refused token gives
     /// Unauthorized, any other failure Error, each with no bars.
     /// </summary>
