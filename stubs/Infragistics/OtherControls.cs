@@ -145,6 +145,7 @@ namespace Infragistics.Win.UltraWinListView
         public UltraListViewItem this[int index] => (UltraListViewItem)_view.BaseSelectedItems[index];
         public void Clear() { foreach (ListViewItem i in _view.BaseSelectedItems.Cast<ListViewItem>().ToList()) i.Selected = false; }
         public void Add(UltraListViewItem item) => item.Selected = true;
+        public void Add(UltraListViewItem item, bool clearExistingSelection) { if (clearExistingSelection) Clear(); Add(item); }
         public IEnumerator<UltraListViewItem> GetEnumerator() => _view.BaseSelectedItems.Cast<UltraListViewItem>().GetEnumerator();
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => GetEnumerator();
     }
@@ -305,7 +306,7 @@ namespace Infragistics.Win.UltraWinTree
 
     public class ColumnSettings
     {
-        public UltraTreeColumnSet RootColumnSet { get; } = new UltraTreeColumnSet();
+        public UltraTreeColumnSet RootColumnSet { get; set; } = new UltraTreeColumnSet();
         public NodeLayoutLabelPosition LabelPosition { get; set; }
         public Appearance CellAppearance { get; set; } = new Appearance();
         public UIElementBorderStyle BorderStyleCell { get; set; }
@@ -331,7 +332,7 @@ namespace Infragistics.Win.UltraWinTree
 
         public new TreeNodesCollection Nodes { get; }
         public ColumnSettings ColumnSettings { get; } = new ColumnSettings();
-        public Override Override { get; } = new Override();
+        public Override Override { get; set; } = new Override();
         public ViewStyle ViewStyle { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Infragistics.Win.UltraWinScrollBar.ScrollBarLook ScrollBarLook { get; set; } = new Infragistics.Win.UltraWinScrollBar.ScrollBarLook();
@@ -365,9 +366,9 @@ namespace Infragistics.Win.UltraWinTree
         protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
         {
             base.OnAfterLabelEdit(e);
-            if (e.Node is UltraTreeNode n && ColumnSettings.RootColumnSet.Columns.Count > 0 && e.Label != null)
+            if (e.Node is UltraTreeNode n && EditedColumn is { } column && e.Label != null)
             {
-                var cell = n.Cells[ColumnSettings.RootColumnSet.Columns[0]];
+                var cell = n.Cells[column];
                 cell.Value = e.Label;
                 AfterCellExitEditMode?.Invoke(this, new AfterCellExitEditModeEventArgs(cell));
             }
@@ -376,9 +377,14 @@ namespace Infragistics.Win.UltraWinTree
         protected override void OnBeforeLabelEdit(NodeLabelEditEventArgs e)
         {
             base.OnBeforeLabelEdit(e);
-            if (e.Node is UltraTreeNode n && ColumnSettings.RootColumnSet.Columns.Count > 0)
-                AfterCellEnterEditMode?.Invoke(this, new AfterCellEnterEditModeEventArgs(n.Cells[ColumnSettings.RootColumnSet.Columns[0]]));
+            if (e.Node is UltraTreeNode n && EditedColumn is { } column)
+                AfterCellEnterEditMode?.Invoke(this, new AfterCellEnterEditModeEventArgs(n.Cells[column]));
         }
+
+        /// <summary>A label edit edits the first column that allows full editing, else the first column.</summary>
+        private UltraTreeNodeColumn EditedColumn =>
+            ColumnSettings.RootColumnSet.Columns.FirstOrDefault(c => c.AllowCellEdit == AllowCellEdit.Full)
+            ?? ColumnSettings.RootColumnSet.Columns.FirstOrDefault();
 
     }
 }

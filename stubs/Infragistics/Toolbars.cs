@@ -35,12 +35,12 @@ namespace Infragistics.Win.UltraWinToolbars
     public class AppearancesHolder
     {
 
-        public Appearance AppearanceOnToolbar { get; set; } = new Appearance();
+        public AppearanceBase AppearanceOnToolbar { get; set; } = new Appearance();
 
-        public Appearance HotTrackAppearanceOnToolbar { get; set; } = new Appearance();
+        public AppearanceBase HotTrackAppearanceOnToolbar { get; set; } = new Appearance();
 
-        public Appearance PressedAppearance { get; set; } = new Appearance();
-        public Appearance Appearance { get; set; } = new Appearance();
+        public AppearanceBase PressedAppearance { get; set; } = new Appearance();
+        public AppearanceBase Appearance { get; set; } = new Appearance();
     }
 
     public class InstanceProps
@@ -53,7 +53,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public ToolDisplayStyle DisplayStyle { get; set; }
         public bool IsFirstInGroup { get; set; }
         public string Caption { get; set; }
-        public bool Visible { get; set; } = true;
+        public DefaultableBoolean Visible { get; set; } = DefaultableBoolean.Default;
     }
 
     public abstract class ToolBase
@@ -230,6 +230,8 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public Appearance EditAppearance { get; set; } = new Appearance();
 
+        public CharacterCasing CharacterCasing { get; set; }
+
         public string Text
         {
             get => _text;
@@ -238,7 +240,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         internal override ToolStripItem CreateItem()
         {
-            var box = new ToolStripTextBox { Tag = this, Text = _text, ToolTipText = SharedProps.ToolTipText, Enabled = SharedProps.Enabled };
+            var box = new ToolStripTextBox { Tag = this, Text = _text, ToolTipText = SharedProps.ToolTipText, Enabled = SharedProps.Enabled, CharacterCasing = CharacterCasing };
             if (!EditAppearance.BackColor.IsEmpty) box.BackColor = EditAppearance.BackColor;
             if (!EditAppearance.ForeColor.IsEmpty) box.ForeColor = EditAppearance.ForeColor;
             box.TextChanged += (s, e) => Text = box.Text;
@@ -481,6 +483,10 @@ namespace Infragistics.Win.UltraWinToolbars
         internal void RaiseBeforeToolDropdown(BeforeToolDropdownEventArgs e) => BeforeToolDropdown?.Invoke(this, e);
 
         public void ShowPopup(string popupMenuKey) => (Tools[popupMenuKey] as PopupMenuTool)?.ShowPopup();
+
+        /// <summary>The popup menu tool of the key opens where the control is right-clicked.</summary>
+        public void SetContextMenuUltra(Control control, string popupMenuKey) =>
+            control.MouseUp += (sender, e) => { if (e.Button == MouseButtons.Right) ShowPopup(popupMenuKey); };
         public void ShowPopup(string popupMenuKey, Control owner) => ShowPopup(popupMenuKey);
     }
 

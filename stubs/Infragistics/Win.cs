@@ -107,6 +107,9 @@ namespace Infragistics.Win
 
         protected void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
 
+        /// <summary>A copy of the settings.</summary>
+        public abstract object Clone();
+
         /// <summary>Takes over the colors of <paramref name="source"/> that are set.</summary>
         public void ApplyColorsFrom(AppearanceBase source)
         {
@@ -134,7 +137,7 @@ namespace Infragistics.Win
 
         public string Key { get; set; }
 
-        public object Clone()
+        public override object Clone()
         {
             var fresh = new Appearance(Key);
             fresh.ApplyColorsFrom(this);

@@ -1,14 +1,20 @@
 using System.Drawing;
 using System.Globalization;
 using BaseClasses;
+using caltaVan.Core.Settings;
+using caltaVan.UI.CybeVio;
+using caltaVan.UI.CybeVio.Component;
 using CybeVio.Attribute;
 using CybeVio.ChartControl;
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.Interfaces;
 using CybeVio.Skia;
+using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.NewsFeed;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using Sessions;
 using SkiaSharp;
@@ -17,7 +23,7 @@ namespace DalmeTix.Tests.Chart;
 
 // The chart window ("Charts" on the toolbar). Its view and toolbars are WPF, so the tests take the
 // paths they rest on: the data client's chart data loading the chart model as the window sets it
-// up, and the properties dialog's edits of the model.
+// up, the window's saved bar size, and the properties dialog's edits of the model.
 [Collection(nameof(ConnectTestSettings))]
 public class ChartWindowTests
 {
@@ -53,6 +59,24 @@ public class ChartWindowTests
             charts.Unsubscribe(await charts.Subscribe("AAA", period, interval, model.MainSecurity.ValuesSet));
             Assert.EndsWith(asked, server.Requests.Take().PathAndQuery);
         }
+    }
+
+    [Fact]
+    public void A_chart_restored_from_its_saved_settings_takes_their_bar_size()
+    {
+        var file = Path.Combine(Path.GetTempPath(), "sets-" + Guid.NewGuid().ToString("N") + ".xml");
+        CybeVioViewModel Restored(Periodicity periodicity, int barSize)
+        {
+            var settings = new ComponentSettingsProvider().General;
+            settings.Set("Periodicity", (int)periodicity);
+            settings.Set("BarSize", barSize);
+            return new CybeVioViewModel(NullService.Of<IChartDataProvider>(), NullService.Of<IPortfolioAccountProvider>(), NullService.Of<ISecurityTokenProvider>(),
+                new ImmediateUi(), new global::caltaVan.IndicatorManager.IndicatorManager(file), new global::caltaVan.AlarmManager.AlarmManager(), settings);
+        }
+
+        ICybeVioBarsHost daily = Restored(Periodicity.Daily, 0), minutes = Restored(Periodicity.ByMinute, 0);
+        Assert.Equal((Period.Daily, 0), (daily.ChartPeriod, daily.Interval));
+        Assert.Equal((Period.Minute, 5), (minutes.ChartPeriod, minutes.Interval));
     }
 
     [Fact]

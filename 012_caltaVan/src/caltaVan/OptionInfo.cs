@@ -19,6 +19,12 @@ namespace caltaVan.Option
         public String s_PutCall = "";
         public DateTime t_Expiration;
         public double d_StrikePrice;
+
+        /// <summary>
+        /// For a chart window opened with this: its chart keeps the range asked for even where it
+        /// ends before the last bar.
+        /// </summary>
+        public bool IgnoreRangeEndDifference { get; set; }
         
         /// <summary>
         /// The dictionaries store the month ratio and its month code

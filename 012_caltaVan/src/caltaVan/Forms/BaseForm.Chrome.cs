@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
 using Infragistics.Win.Misc;
@@ -26,6 +27,76 @@ namespace caltaVan.Forms
         {
         }
 
+        /// <summary>A tool of the window's toolbars was clicked; true when the window handled it.</summary>
+        protected virtual bool DoToolbarToolClick(object sender, ToolClickEventArgs e) => false;
+
+        /// <summary>Tools made by the Create*Tool helpers that <see cref="AddAllTools"/> has not added yet.</summary>
+        private readonly List<ToolBase> _toolsToAdd = new();
+
+        /// <summary>The window's toolbar of the key; a new one docked at the top when it has none.</summary>
+        protected UltraToolbar GetToolbarByKey(string key)
+        {
+            var toolbar = ToolbarsManager.Toolbars[key];
+            if (toolbar == null)
+            {
+                toolbar = new UltraToolbar(key) { Text = key, DockedPosition = DockedPosition.Top };
+                ToolbarsManager.Toolbars.Add(toolbar);
+            }
+            return toolbar;
+        }
+
+        /// <summary>
+        /// Adds the tools made since the last call to the window's toolbars manager and returns
+        /// them, in the order they were made, for a toolbar or menu to show.
+        /// </summary>
+        protected ToolBase[] AddAllTools()
+        {
+            var tools = _toolsToAdd.ToArray();
+            _toolsToAdd.Clear();
+            foreach (var tool in tools)
+            {
+                if (!ToolbarsManager.Tools.Exists(tool.Key)) ToolbarsManager.Tools.Add(tool);
+            }
+            return tools;
+        }
+
+        protected ButtonTool CreateButtonTool(string key, string caption, object tag = null, bool isFirstInGroup = false,
+            ToolDisplayStyle displayStyle = ToolDisplayStyle.Default, string toolTipText = null) =>
+            PrepareTool(new ButtonTool(key), caption, tag, isFirstInGroup, displayStyle, toolTipText);
+
+        protected PopupMenuTool CreatePopupMenuTool(string key, string caption, bool isFirstInGroup = false) =>
+            PrepareTool(new PopupMenuTool(key), caption, null, isFirstInGroup, ToolDisplayStyle.Default, null);
+
+        /// <summary>A button that stays pressed; the buttons of one option set (when given) are pressed one at a time.</summary>
+        protected StateButtonTool CreateStateButtonTool(string key, string caption, object tag, string optionSetKey, bool isFirstInGroup, bool isChecked)
+        {
+            if (!string.IsNullOrEmpty(optionSetKey) && !ToolbarsManager.OptionSets.Exists(optionSetKey))
+                ToolbarsManager.OptionSets.Add(new OptionSet(optionSetKey));
+
+            var tool = PrepareTool(new StateButtonTool(key, string.IsNullOrEmpty(optionSetKey) ? null : optionSetKey), caption, tag, isFirstInGroup, ToolDisplayStyle.Default, null);
+            tool.InitializeChecked(isChecked);
+            return tool;
+        }
+
+        protected TextBoxTool CreateTextBoxTool(string key, string caption, object tag, bool isFirstInGroup, ToolDisplayStyle displayStyle, CharacterCasing characterCasing)
+        {
+            var tool = PrepareTool(new TextBoxTool(key), caption, tag, isFirstInGroup, displayStyle, null);
+            tool.CharacterCasing = characterCasing;
+            return tool;
+        }
+
+        private T PrepareTool<T>(T tool, string caption, object tag, bool isFirstInGroup, ToolDisplayStyle displayStyle, string toolTipText) where T : ToolBase
+        {
+            tool.SharedProps.Caption = caption;
+            tool.SharedProps.Tag = tag;
+            tool.SharedProps.DisplayStyle = displayStyle;
+            tool.SharedProps.ToolTipText = toolTipText ?? caption;
+            tool.InstanceProps.IsFirstInGroup = isFirstInGroup;
+            tool.Tag = tag;
+            _toolsToAdd.Add(tool);
+            return tool;
+        }
+
         partial void InitializeChrome()
         {
             _chromeComponents = new Container();
@@ -36,6 +107,7 @@ namespace caltaVan.Forms
             SuspendLayout();
 
             ultraToolbarsManager.DockWithinContainer = this;
+            ultraToolbarsManager.ToolClick += (sender, e) => DoToolbarToolClick(sender, e);
 
             BaseForm_Fill_Panel.Dock = DockStyle.Fill;
             BaseForm_Fill_Panel.Name = nameof(BaseForm_Fill_Panel);

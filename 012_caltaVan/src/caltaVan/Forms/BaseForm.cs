@@ -94,6 +94,13 @@ namespace caltaVan.Forms
             }
         }
 
+        /// <summary>Puts the window in the link group, with the symbol when one is given.</summary>
+        public void SetLinkedGroup(string groupName, string symbol)
+        {
+            GroupName = groupName;
+            if (!string.IsNullOrEmpty(symbol)) CurrentSymbol = symbol;
+        }
+
         /// <summary>Size the window opens with.</summary>
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
         public Size WindowSize { get; set; }

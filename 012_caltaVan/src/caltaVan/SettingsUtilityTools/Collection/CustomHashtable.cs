@@ -58,6 +58,9 @@ public class CustomHashtable : ICustomHashtable, IXmlSerializable
         else Add(key, value);
     }
 
+    /// <summary>Stores the value under the enum member's name, as <see cref="Implementation.Settings.HandlePreference{TKey, T}"/> reads it.</summary>
+    public void AddOrUpdate<TKey>(TKey key, object value) where TKey : Enum => AddOrUpdate(key.ToString(), value);
+
     /// <summary>The value of the key; null when the key is absent.</summary>
     public object Get(string key) => key != null && _values.TryGetValue(key, out var value) ? value : null;
 

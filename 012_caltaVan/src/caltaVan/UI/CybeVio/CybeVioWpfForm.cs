@@ -22,10 +22,10 @@ using caltaVan.Model;
 using caltaVan.Option;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.SettingsUtilityTools.Implementation;
-using caltaVan.Testing;
 using caltaVan.UI.Enums;
 using caltaVan.UI.Main;
 using caltaVan.UI.CybeVio;
+using caltaVan.UI.CybeVioUI;
 using DynamicData;
 using CybeVio;
 using CybeVio.ChartControl;
@@ -34,6 +34,7 @@ using CybeVio.Data;
 using CybeVio.Extensions;
 using CybeVio.Interfaces;
 using CybeVio.WpfControl;
+using RalvoLio.DataClient;
 using RalvoLio.DataClient.Charts;
 using RalvoLio.DataClient.Connectivity;
 using RalvoLio.DataClient.DataServices.MarketData;
@@ -44,10 +45,11 @@ using RalvoLio.DataClient.Portfolio.Interfaces;
 using RalvoLio.DataClient.SessionManager;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Interfaces;
-using Extensions = CybeVio.WinControl.Extensions;
 
 namespace caltaVan.UI.CybeVio
 {
+    using Extensions = global::CybeVio.WinControl.Extensions;
+
     public partial class CybeVioWpfForm : OnDemandLayoutForm, ICybeVioPropertiesHost
     {
         private const string EnterSymbolHere = "Enter Symbol Here";
@@ -979,6 +981,10 @@ namespace caltaVan.UI.CybeVio
         private const string DRAWING_TOOLBAR_STYLE_WEIGHT = "EAA84A7E-9E8A-4DB4-A39A-C76DF697988C";
         private const string DRAWING_TOOLBAR_STYLE_COLOR = "CDAD5745-7165-4819-97C5-E68A6A986A79";
 
+        /// <summary>The drawing toolbar's tool of the key as a <typeparamref name="T"/>; null when it has none.</summary>
+        private T LocateDrawingToolbarButton<T>(string key) where T : ToolBase =>
+            GetToolbarByKey(DrawingToolbarKey).Tools.FirstOrDefault(tool => tool.Key == key) as T;
+
         private PopupColorPickerTool DrawingPenColorPicker => LocateDrawingToolbarButton<PopupColorPickerTool>(DRAWING_TOOLBAR_STYLE_COLOR);
         private ComboBoxTool DrawingPenWeightCombobox => LocateDrawingToolbarButton<ComboBoxTool>(DRAWING_TOOLBAR_STYLE_WEIGHT);
         private ComboBoxTool DrawingPenStyleCombobox => LocateDrawingToolbarButton<ComboBoxTool>(DRAWING_TOOLBAR_STYLE_PEN);
@@ -1854,12 +1860,12 @@ namespace caltaVan.UI.CybeVio
 
                 settings.HandlePreference<ChartsWpfPreferencesEnum, int>(ChartsWpfPreferencesEnum.Periodicity, periodicityValue =>
                 {
-                    var p = (Option.Periodicity)periodicityValue;
+                    var p = (Periodicity)periodicityValue;
                     _chartPeriod = p switch
                     {
-                        Option.Periodicity.ByMinute => Sessions.Period.Minute,
-                        Option.Periodicity.Daily => Sessions.Period.Day,
-                        Option.Periodicity.BySecond => Sessions.Period.Second,
+                        Periodicity.ByMinute => Sessions.Period.Minute,
+                        Periodicity.Daily => Sessions.Period.Day,
+                        Periodicity.BySecond => Sessions.Period.Second,
                         _ => Sessions.Period.Minute
                     };
                 });
@@ -1947,9 +1953,9 @@ namespace caltaVan.UI.CybeVio
                 // saved as by-minute.
                 var periodicity = _chartPeriod switch
                 {
-                    Sessions.Period.Day => Option.Periodicity.Daily,
-                    Sessions.Period.Second => Option.Periodicity.BySecond,
-                    _ => Option.Periodicity.ByMinute
+                    Sessions.Period.Day => Periodicity.Daily,
+                    Sessions.Period.Second => Periodicity.BySecond,
+                    _ => Periodicity.ByMinute
                 };
                 settings.PreferencesSettings.AddOrUpdate(ChartsWpfPreferencesEnum.Periodicity, (int)periodicity);
             }
@@ -1992,7 +1998,7 @@ namespace caltaVan.UI.CybeVio
 
             if (_pendingShowTrades.HasValue)
             {
-                _chart.Model.Profile.ShowTrades = _pendingShowTrades.Value ? ShowTradesStyle.ShowTrades : ShowTradesStyle.DoNotShowTrades;
+                _chart.Model.Profile.ShowTrades = _pendingShowTrades.Value ? ShowTradesStyle.TicksArrowsAndText : ShowTradesStyle.NoTrades;
                 _pendingShowTrades = null;
             }
 
@@ -2493,7 +2499,7 @@ namespace caltaVan.UI.CybeVio
                         return true;
 
                     case ZOOM_RESET:
-                        _chart.Model.ResetZoomAndPan();
+                        _chart.Model.ResetZoomAndPan(false);
                         _chart.Invalidate();
                         return true;
 

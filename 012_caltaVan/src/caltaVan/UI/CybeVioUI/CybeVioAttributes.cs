@@ -15,7 +15,6 @@ using Infragistics.Win.UltraWinEditors;
 using CybeVio.Attribute;
 
 using caltaVan.UI;
-using caltaVan.UI.ListViews;
 using caltaVan.UI.DebugTools;
 using caltaVan.Forms;
 
@@ -165,6 +164,34 @@ public CybeVioAttributes()
 			}
 
 			this.ultraTree1.ExpandAll();
+		}
+		//--------------------------------------------------
+		/// <summary>
+		/// Adds the attribute's row, tagged with it: under <paramref name="parentNode"/>, else under
+		/// the row of the attribute it is grouped under, else at the root. The Name cell holds its
+		/// name and the Value cell its value as text ("true"/"false" for a yes/no attribute).
+		/// </summary>
+		private void AddObjects(UltraTreeNode parentNode, AttributeItem item, UltraTreeColumnSet columnSet)
+		{
+			parentNode ??= item.Parent == null ? null : FindNode(ultraTree1.Nodes, item.Parent);
+			UltraTreeNode node = (parentNode?.Nodes ?? ultraTree1.Nodes).Add(null, item.Name);
+			node.Tag = item;
+			node.SetCellValue(columnSet.Columns[0], item.Name);
+			if (!(item is GroupingAttribute))
+				node.SetCellValue(columnSet.Columns[1], item is BoolAttribute ? (item.ValueAsString(0) == "1" ? "true" : "false") : item.ValueAsString(0));
+		}
+		//--------------------------------------------------
+		private static UltraTreeNode FindNode(TreeNodesCollection nodes, AttributeItem item)
+		{
+			foreach (UltraTreeNode node in nodes)
+			{
+				if (ReferenceEquals(node.Tag, item))
+					return node;
+				UltraTreeNode found = FindNode(node.Nodes, item);
+				if (found != null)
+					return found;
+			}
+			return null;
 		}
 		//--------------------------------------------------
 		void ultraTree1_AfterSelect(object sender, SelectEventArgs e)

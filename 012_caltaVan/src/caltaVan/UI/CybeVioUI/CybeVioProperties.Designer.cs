@@ -10,6 +10,7 @@ namespace caltaVan.UI.CybeVioUI
         private Infragistics.Win.Misc.UltraLabel ultraLabel3;
         private Infragistics.Win.UltraWinTabControl.UltraTabPageControl TabPageObjects;
         private Infragistics.Win.Misc.UltraButton btnClose;
+        private Infragistics.Win.Misc.UltraButton btnResetDefaults;
         private CybeVioAttributes cybeVioAttributes1;
         private Infragistics.Win.UltraWinEditors.UltraTextEditor textFriendlyName;
         private Infragistics.Win.Misc.UltraLabel ultraLabel4;
@@ -90,6 +91,7 @@ namespace caltaVan.UI.CybeVioUI
             this.TabControl = new Infragistics.Win.UltraWinTabControl.UltraTabControl();
             this.ultraTabSharedControlsPage1 = new Infragistics.Win.UltraWinTabControl.UltraTabSharedControlsPage();
             this.btnClose = new Infragistics.Win.Misc.UltraButton();
+            this.btnResetDefaults = new Infragistics.Win.Misc.UltraButton();
             this.treeChartObjects = new Infragistics.Win.UltraWinTree.UltraTree();
             this.ultraLabel7 = new Infragistics.Win.Misc.UltraLabel();
             this.BaseForm_Fill_Panel.ClientArea.SuspendLayout();
@@ -113,6 +115,7 @@ namespace caltaVan.UI.CybeVioUI
             // 
             this.BaseForm_Fill_Panel.ClientArea.Controls.Add(this.treeChartObjects);
             this.BaseForm_Fill_Panel.ClientArea.Controls.Add(this.btnClose);
+            this.BaseForm_Fill_Panel.ClientArea.Controls.Add(this.btnResetDefaults);
             this.BaseForm_Fill_Panel.ClientArea.Controls.Add(this.TabControl);
             this.BaseForm_Fill_Panel.ClientArea.Controls.Add(this.ultraLabel7);
             // 
@@ -472,6 +475,16 @@ namespace caltaVan.UI.CybeVioUI
             this.btnClose.Size = new System.Drawing.Size(112, 35);
             this.btnClose.TabIndex = 304;
             this.btnClose.Text = "Close";
+            // 
+            // btnResetDefaults
+            // 
+            this.btnResetDefaults.Location = new System.Drawing.Point(528, 658);
+            this.btnResetDefaults.Margin = new System.Windows.Forms.Padding(4, 5, 4, 5);
+            this.btnResetDefaults.Name = "btnResetDefaults";
+            this.btnResetDefaults.Size = new System.Drawing.Size(152, 35);
+            this.btnResetDefaults.TabIndex = 307;
+            this.btnResetDefaults.Text = "Reset Defaults";
+            this.btnResetDefaults.Click += new System.EventHandler(this.btnResetDefaults_Click);
             // 
             // treeChartObjects
             // 

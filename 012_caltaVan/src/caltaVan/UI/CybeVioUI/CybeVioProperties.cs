@@ -20,44 +20,51 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using Infragistics.Win.UltraWinListView;
 using CybeVio.ChartControl.ChartRenderer;
+using caltaVan.SettingsUtilityTools;
+using caltaVan.SettingsUtilityTools.Implementation;
+using caltaVan.UI.CybeVio;
 
 namespace caltaVan.UI.CybeVioUI
 {
     public partial class CybeVioProperties : Forms.BaseForm
     {
-        public Chart Chart { get; }
+        public ChartModel Model { get; }
         public List<ChartObject> ChartObjects { get; }
+        private readonly ICybeVioPropertiesHost _host;
         private bool _init = true;
 
         /// <summary>
         /// Dialog over a live chart: every editor handler writes straight into the chart objects
-        /// and lines, so there is no apply or cancel step; closing only returns OK.
+        /// and lines, so there is no apply or cancel step; closing only returns OK. It lists the
+        /// model's indicators and drawings, with <paramref name="selected"/> (when listed) chosen.
         /// </summary>
-        public CybeVioProperties(Chart chart, List<ChartObject> chartObjects, int selectedIndex)
+        public CybeVioProperties(ChartModel model, ChartObject selected, ICybeVioPropertiesHost host)
         {
-            Chart = chart;
-            ChartObjects = chartObjects;
+            Model = model;
+            ChartObjects = model.Objects.Where(o => o is ChartIndicator || o is ChartDrawingObject).ToList();
+            _host = host;
+            var selectedIndex = ChartObjects.IndexOf(selected);
 
             InitialSelectedIndex = -1;
 
             InitializeComponent();
 
-            comboPenStyles.DataSource = Enum.GetValues(typeof(CybeVio.PenStyle));
-            comboPenWeights.DataSource = Enum.GetValues(typeof(CybeVio.IndicatorPenWeight));
+            comboPenStyles.DataSource = Enum.GetValues(typeof(PenStyle));
+            comboPenWeights.DataSource = Enum.GetValues(typeof(IndicatorPenWeight));
 
             treeChartObjects.Override.ReserveCheckBoxSpace = Infragistics.Win.DefaultableBoolean.True;
 
 
             UltraTreeNode node = treeChartObjects.Nodes.Add("-1", "Chart");
             node.Override.NodeStyle = NodeStyle.Standard;
-            node.Tag = Chart;
+            node.Tag = Model;
 
             if (ChartObjects.Count > 0) {
                 // Objects are listed grouped by band, keeping their original relative order inside
                 // a band. The node key is the position in this sorted list, not the index in
                 // ChartObjects, so keys and list indexes differ once bands reorder items.
                 var orderedChartObjects = ChartObjects
-                    .OrderBy(o => chart.Model.BandOrder(o.BandOwner))  // first order by band order
+                    .OrderBy(o => Model.BandOrder(o.BandOwner))  // first order by band order
                     .ThenBy(o => ChartObjects.IndexOf(o))              // second order by relative order in ChartObjects
                     .ToList();
 
@@ -102,6 +109,28 @@ namespace caltaVan.UI.CybeVioUI
         private int InitialSelectedIndex { get; }
 
         /// <summary>
+        /// True when, after resetting the chart defaults, the user asked for this chart to be
+        /// reset to them too; the chart's window then replaces itself once the dialog is closed.
+        /// </summary>
+        public bool ResetCurrentChartsToDefaults { get; private set; }
+
+        /// <summary>
+        /// The chart windows' defaults go back to a new chart's (no saved preferences) and are
+        /// saved with the layout; then the user is asked whether this chart takes them too.
+        /// </summary>
+        private void btnResetDefaults_Click(object sender, EventArgs e)
+        {
+            _host.SaveDefaultSettingsForCharts(new Settings(FormTypeEnum.ChartsWpfForm, true), saveToFile: true);
+
+            using var ask = new ResetDefaultProfileForm();
+            if (ask.ShowDialog(this) != DialogResult.Yes)
+                return;
+
+            ResetCurrentChartsToDefaults = true;
+            DialogResult = DialogResult.OK;
+        }
+
+        /// <summary>
         /// Initial selection waits until the control exists so that AfterSelect fills the editors
         /// for a tree that is already built; the "Chart" node always exists, so the empty check
         /// only matters in the designer.
@@ -141,7 +170,7 @@ namespace caltaVan.UI.CybeVioUI
             {
                 UltraTreeNode node = nodeCol[0];
 
-                bool isChart = node.Tag is Chart;
+                bool isChart = node.Tag is ChartModel;
                 bool isSecurityIndicator = node.Tag is SecurityIndicator;
 
                 // Every node that is not the chart node holds a ChartObject in its Tag, so this
@@ -155,7 +184,7 @@ namespace caltaVan.UI.CybeVioUI
                 // shown for the chart is a fixed label, not a stored name.
                 textFriendlyName.ReadOnly = isChart | isSecurityIndicator;
 
-                cybeVioAttributes1.Attributes = isChart ? Chart.Model.Profile.Attributes : o.Attributes;
+                cybeVioAttributes1.Attributes = isChart ? Model.Profile.Attributes : o.Attributes;
 
                 listSeries.Items.Clear();
 
@@ -165,19 +194,12 @@ namespace caltaVan.UI.CybeVioUI
                     if (indicator != null)
                     {
                         for (int i = 0; i < indicator.SeriesCnt; i++)
-                            listSeries.Items.Add(new UltraListViewItem(indicator.SeriesName(i), null, indicator.Series(i)));
+                            listSeries.Items.Add(new UltraListViewItem(indicator.Series(i).DisplayName, null, indicator.Series(i)));
                     }
-                    else
+                    else if (o is ChartDrawingObject drawingOj)
                     {
-                        var drawingOj = o as ChartDrawingObject;
-                        if (drawingOj != null)
-                        {
-                            for (int i = 0; i < drawingOj.PivotSegmentCount; i++)
-                                listSeries.Items.Add(new UltraListViewItem(((ChartPivotSegmentInfo)drawingOj.PivotSegment(i)).Name.ToString(), null, drawingOj.PivotSegment(i)));
-
-                            for (int i = 0; i < drawingOj.ChartLineSegmentCount; i++)
-                                listSeries.Items.Add(new UltraListViewItem(((ChartLineSegmentInfo)drawingOj.Line(i)).Value.ToString(), null, drawingOj.Line(i)));
-                        }
+                        // A drawing is drawn in one pen, so it is its own one line.
+                        listSeries.Items.Add(new UltraListViewItem(drawingOj.Name, null, drawingOj));
                     }
                 }
 
@@ -218,7 +240,7 @@ namespace caltaVan.UI.CybeVioUI
 
                 // The line's stored colour is passed through the chart's colour map before
                 // display; the picker writes back a raw ARGB value without that mapping.
-                comboColor.Color = Color.FromArgb(Chart.Model.ColorMap(chartLine.Color).ToArgb());
+                comboColor.Color = Color.FromArgb(Model.ColorMap(chartLine.Color).ToArgb());
                 comboPenStyles.Text = chartLine.PenStyle.ToString();
                 comboPenWeights.Text = chartLine.PenWeight.ToString();
             }

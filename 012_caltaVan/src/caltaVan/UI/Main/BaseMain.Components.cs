@@ -1,3 +1,4 @@
+using System.Linq;
 using caltaVan.Core.Component;
 using caltaVan.Forms;
 using caltaVan.Option;
@@ -21,6 +22,12 @@ namespace caltaVan.UI.Main
         /// <summary>Opens a window by its registered name or one of its aliases.</summary>
         public BaseForm OpenNewWindow(string name, string symbol = null) =>
             OpenWindow(Definitions.GetComponent(name), symbol, null, 0, false);
+
+        /// <summary>The open alarm manager window; null when none is open.</summary>
+        public BaseForm frmAlarmManager => GetWindows()
+            .Where(window => window.Item1 is FormTypeEnum.AlarmManagerWpf or FormTypeEnum.AlarmManagerForm)
+            .Select(window => window.Item2)
+            .FirstOrDefault();
 
         private static IComponentDefinitionProvider Definitions => ServicesUtils.ServiceForView<IComponentDefinitionProvider>();
 

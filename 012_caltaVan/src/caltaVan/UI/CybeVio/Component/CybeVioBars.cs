@@ -21,6 +21,7 @@ using CybeVio.WpfControl;
 using SkiaSharp;
 using caltaVan.UI.Enums;
 using caltaVan.UI.CybeVio;
+using caltaVan.UI.CybeVioUI;
 using caltaVan.UI.Main;
 using caltaVan.UI.MainWindow;
 using caltaVan.DataManager;

@@ -227,12 +227,12 @@ namespace caltaVan.UI.CybeVio.Component
                 _settings.Set(ChartsWpfPreferencesEnum.ChartsFilterAfterHours, _allSessions);
                 _settings.Set(ChartsWpfPreferencesEnum.BarSize, _interval);
 
-                // Period and Periodicity map both ways, here and in ApplyFromNode. Month is saved
+                // Period and Periodicity map both ways, here and in ApplyFromNode. Daily is saved
                 // as Daily and Sec as BySecond, and everything else is saved as ByMinute, so any
                 // other period is restored as Min.
                 var periodicity = _chartPeriod switch
                 {
-                    Period.Month => Periodicity.Daily,
+                    Period.Daily => Periodicity.Daily,
                     Period.Sec => Periodicity.BySecond,
                     _ => Periodicity.ByMinute
                 };
@@ -286,7 +286,7 @@ namespace caltaVan.UI.CybeVio.Component
             _chartPeriod = period;
             // The daily period ignores the interval and always stores zero, matching the rule in
             // ApplyFromNode that only minute and second charts need a positive interval.
-            _interval = period == Period.Month ? 0 : interval;
+            _interval = period == Period.Daily ? 0 : interval;
             _bars?.HandleButtonHighlight();
 
             Reload();
@@ -335,7 +335,7 @@ namespace caltaVan.UI.CybeVio.Component
                     _chartPeriod = periodicity switch
                     {
                         Periodicity.BySecond => Period.Sec,
-                        Periodicity.Daily => Period.Month,
+                        Periodicity.Daily => Period.Daily,
                         _ => Period.Min
                     };
                 }

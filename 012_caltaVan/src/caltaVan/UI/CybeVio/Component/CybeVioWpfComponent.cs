@@ -474,9 +474,9 @@ namespace caltaVan.UI.CybeVio.Component
             }
             finally
             {
-                // The indicator set is applied at the end of the update only when a saved range
-                // was restored; a plain reload leaves the current indicators alone.
-                model.EndDataUpdate(applyIndicatorSet: _initialRange != 0);
+                // When a saved range is waiting to be applied, the viewport is preserved so the
+                // data update does not reset the zoom before the range is applied below.
+                model.EndDataUpdate(preserveViewport: _initialRange != 0);
             }
 
             // A range restored from settings is used once and then cleared to 0, so later reloads
@@ -548,9 +548,9 @@ namespace caltaVan.UI.CybeVio.Component
 
             // The modifier flags are added from the current keyboard state, because the WinForms
             // Keys value carries modifiers in its upper bits.
-            if ((modifiers & ModifierKeys.Control) == ModifierKeys.Control) keys |= WF.Keys.Control;
-            if ((modifiers & ModifierKeys.Alt) == ModifierKeys.Alt) keys |= WF.Keys.Alt;
-            if ((modifiers & ModifierKeys.Shift) == ModifierKeys.Shift) keys |= WF.Keys.Shift;
+            if ((modifiers & System.Windows.Input.ModifierKeys.Control) == System.Windows.Input.ModifierKeys.Control) keys |= WF.Keys.Control;
+            if ((modifiers & System.Windows.Input.ModifierKeys.Alt) == System.Windows.Input.ModifierKeys.Alt) keys |= WF.Keys.Alt;
+            if ((modifiers & System.Windows.Input.ModifierKeys.Shift) == System.Windows.Input.ModifierKeys.Shift) keys |= WF.Keys.Shift;
 
             return keys;
         }
@@ -924,7 +924,7 @@ namespace caltaVan.UI.CybeVio.Component
                 resetComponent.ReloadChartWithNewSettings(oldModel.Period, oldModel.Interval, forceRefresh: true);
 
                 if (resetComponent.Model?.BottomAxis != null)
-                    resetComponent.Model.DoSetMinMax(axisMin, axisMax, minumumReached: true);
+                    resetComponent.Model.DoSetMinMax(axisMin, axisMax);
 
                 Close();
                 Dispose();
