@@ -1368,9 +1368,9 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         }
         finally
         {
-            // if our result is a success, the login process has completed so we can reset this.Connecting, 
-            // otherwise continue to set it to True, indicating the login process has started
-            this.Connecting = LastKnownLoginResult.Status == LoginStatus.Success;
+            // A success goes on to the data server, so Connecting stays set while that line is being
+            // opened (until it is connected, fails or is disconnected); otherwise the login is over.
+            this.Connecting = LastKnownLoginResult.Status == LoginStatus.Success && ConnectingOrConnected;
         }
 
         return LastKnownLoginResult;
@@ -1620,6 +1620,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 }
                 break;
 
+            case MessageType.SYSMSG:
+                if (message is ISystemMessage systemMessage)
+                {
+                    SendSystemMessage(systemMessage);
+                }
+                break;
+
             case MessageType.Symbol:
                 if (message is ISymbol symbol)
                 {
@@ -1833,6 +1840,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                     ProcessClockTimes(new DateTime(clockTimes.FeedTicks), new DateTime(clockTimes.NanexTicksUTC, DateTimeKind.Utc), new DateTime(clockTimes.ProxyTicksUTC, DateTimeKind.Utc),
                         new DateTime(clockTimes.DataServerTicksUTC, DateTimeKind.Utc), clockTimes.Feed, clockTimes.Mode, clockTimes.Port);
                 }
+                break;
+
+            // The quotes client has taken the server's clock (Eastern time) from the message; the
+            // session calendar (the clock, market open and close) reads it as ServerTime.
+            case MessageType.TIME:
+            case MessageType.TIMEEX:
+                ServerTime = CurrentTime;
                 break;
 
             case MessageType.BAR_UPDATE:
