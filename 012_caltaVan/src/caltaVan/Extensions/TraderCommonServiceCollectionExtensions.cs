@@ -50,6 +50,7 @@ namespace caltaVan.Extensions
             // IComponentRegistry registration is handed to the definition provider, which the
             // instance provider opens windows through.
             services.AddSingleton<IComponentRegistry>(_ => new ScanningComponentRegistry(typeof(ScanningComponentRegistry).Assembly))
+                .AddSingleton<IComponentRegistry>(_ => new SimpleComponentRegistry([SymbolSearchWindow]))
                 .AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
                 .AddSingleton<IComponentInstanceProvider, ComponentInstanceProvider>();
 
@@ -84,18 +85,24 @@ namespace caltaVan.Extensions
             // The level 2 book (price ladder, microstructure feed).
             services.AddSingleton<Services.ILevel2BookService, Services.Level2BookService>();
 
-            // Declared windows whose area files register no view model: their view models, and the
-            // views of those the shell builds from the declaration alone. (ConfigureConnectionInfo
+            // Declared windows whose area files register no view model: their view models, views and
+            // settings views, which the shell and the WinForms hosts resolve. (ConfigureConnectionInfo
             // serves the status bar's services without WPF types, so its window is listed here.)
             services.AddTransient<UI.OrderHistory.OrderHistoryViewModel>()
                 .AddTransient<UI.OrderHistory.OrderHistoryView>()
                 .AddTransient<UI.HiLowTicker.HiLowTickerViewModel>()
+                .AddTransient<UI.HiLowTicker.HiLowTickerView>()
+                .AddTransient<UI.HiLowTicker.HiLowTickerSettingsView>()
                 .AddTransient<Components.TopList.TopListViewModel>()
+                .AddTransient<Components.TopList.TopListView>()
+                .AddTransient<Components.TopList.TopListSettingsView>()
                 .AddTransient<Components.Clock.ClockViewModel>()
                 .AddTransient<Components.Clock.ClockView>()
                 .AddTransient<UI.ConnectionInfo.ConnectionInfoComponentViewModel>()
                 .AddTransient<UI.ConnectionInfo.ConnectionInfoView>()
-                .AddTransient<UI.Scanner.ScannerView>();
+                .AddTransient<UI.Scanner.ScannerView>()
+                .AddTransient<UI.LiveChat.LiveChatViewModel>()
+                .AddTransient<UI.LiveChat.LiveChatView>();
 
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
             services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()
@@ -123,5 +130,22 @@ namespace caltaVan.Extensions
                 .AddNewsFeedServices()
                 .ConfigureHotkeyControls();
         }
+
+        /// <summary>
+        /// The symbol search window ("SymbolSearch" on the toolbar), one for the session, as the
+        /// WinForms windows' registry binds it.
+        /// </summary>
+        private static ComponentDefinition SymbolSearchWindow => new(
+            ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.SymbolSearchForm),
+            new HostTypeComponentFactory(typeof(UI.SymbolSearch.SymbolSearchForm)),
+            new ComponentOptions
+            {
+                FormType = SettingsUtilityTools.FormTypeEnum.SymbolSearchForm,
+                TypeWindows = SettingsUtilityTools.TypeWindows.SymbolSearch,
+                Title = "Symbol Search",
+                MaxInstances = 1,
+                Singleton = true,
+                Aliases = ["SymbolSearch"],
+            });
     }
 }

@@ -11,7 +11,8 @@ namespace caltaVan.Services.Alarms
             services.AddSingleton<AlarmManager.AlarmManager>();
             // The Alarm Settings window ([ComponentDeclaration] on its view model).
             services.AddTransient<UI.Alarms.AlarmManagerViewModel>()
-                .AddTransient<UI.Alarms.AlarmManagerView>();
+                .AddTransient<UI.Alarms.AlarmManagerView>()
+                .AddTransient<UI.Alarms.AlarmManagerSettingsView>();
             // Persistence is registered only for the WPF host; otherwise only the WinForms popup
             // presenter is added.
             bool isWpfHost = ConfigUtils.GetConfigBoolean("IsWpfHost", false);

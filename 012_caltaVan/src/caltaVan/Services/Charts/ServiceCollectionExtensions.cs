@@ -11,7 +11,8 @@ namespace caltaVan.Services.Charts
         public static IServiceCollection ConfigureCharts(this IServiceCollection services)
         {
             return services.AddSingleton<IndicatorManager.IndicatorManager>()
-                .AddTransient<UI.CybeVio.Component.CybeVioViewModel>();
+                .AddTransient<UI.CybeVio.Component.CybeVioViewModel>()
+                .AddTransient<UI.CybeVio.Component.CybeVioView>();
         }
     }
 }

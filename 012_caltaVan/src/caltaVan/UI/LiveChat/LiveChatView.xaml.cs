@@ -14,6 +14,15 @@ namespace caltaVan.UI.LiveChat
         public LiveChatView()
         {
             InitializeComponent();
+            // The host (the shell or the WinForms window) hands the view its view model; the chat
+            // opens at the address it holds.
+            DataContextChanged += (_, e) =>
+            {
+                if (e.NewValue is LiveChatViewModel viewModel)
+                {
+                    TryNavigateToUri(new Uri(viewModel.ChatUrl));
+                }
+            };
         }
 
         /// <summary>

@@ -9,5 +9,5 @@ public  static class ServiceCollectionExtensions
     /// Transient registration, so each resolution yields a fresh MarketWatchViewModel.
     /// </summary>
     public static IServiceCollection ConfigureMarketWatch(this IServiceCollection services)
-        => services.AddTransient<MarketWatchViewModel>();
+        => services.AddTransient<MarketWatchViewModel>().AddTransient<MarketWatchView>().AddTransient<MarketWatchSettingsView>();
 }

@@ -17,6 +17,7 @@ public static class ServiceCollectionExtensions
 		// on close.
 		services.AddTransient<OrderReplacementService>();
 		services.AddTransient<PortfolioWatchViewModel>();
+		services.AddTransient<PortfolioWatchView>();
 		return services;
 	}
 }
