@@ -167,7 +167,8 @@ namespace DraleNex.Forms {
         private static void ConfigureServices(IServiceCollection services)
         {
             services.ConfigureDataClientServices(SubscriptionManagerFactory)
-                    .ConfigureTraderCommon();
+                    .ConfigureTraderCommon()
+                    .AddSingleton<caltaVan.ViewModels.Ribbon.IRibbonPopupContentFactory, UI.Squawk.SquawkPopupContentFactory>();
         }
 
         private static SubscriptionManager SubscriptionManagerFactory(IServiceProvider services)

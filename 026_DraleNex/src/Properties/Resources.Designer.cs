@@ -19,6 +19,10 @@ namespace DraleNex.Properties {
         internal Resources() {
         }
         
+        private sealed class BlankImageResourceManager : global::System.Resources.ResourceManager {
+            public override object GetObject(string name, global::System.Globalization.CultureInfo culture) => new System.Drawing.Bitmap(16, 16);
+        }
+        
         /// <summary>
         ///   Returns the cached ResourceManager instance used by this class.
         /// </summary>
@@ -26,7 +30,8 @@ namespace DraleNex.Properties {
         internal static global::System.Resources.ResourceManager ResourceManager {
             get {
                 if ((resourceMan == null)) {
-                    global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DraleNex.Properties.Resources", typeof(Resources).Assembly);
+                    // The images ship in no part: every one is a blank placeholder.
+                    global::System.Resources.ResourceManager temp = new BlankImageResourceManager();
                     resourceMan = temp;
                 }
                 return resourceMan;

@@ -516,7 +516,8 @@ namespace DraleNex.UI.Squawk
             // ilConnection
             // 
             ilConnection.ColorDepth = ColorDepth.Depth32Bit;
-            ilConnection.ImageStream = (ImageListStreamer)resources.GetObject("ilConnection.ImageStream");
+            // The status lights ship in no part: blank placeholders.
+            ilConnection.Images.AddRange(new Image[] { new Bitmap(12, 12), new Bitmap(12, 12), new Bitmap(12, 12) });
             ilConnection.TransparentColor = Color.Transparent;
             ilConnection.Images.SetKeyName(0, "Green.png");
             ilConnection.Images.SetKeyName(1, "Red.png");

@@ -4,6 +4,9 @@ using caltaVan.Components;
 using caltaVan.Forms;
 using caltaVan.UI.Connection;
 using caltaVan.ViewModels;
+using caltaVan.ViewModels.Ribbon;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient;
 
 namespace caltaVan.UI.Main
 {
@@ -18,7 +21,7 @@ namespace caltaVan.UI.Main
         /// <summary>
         /// Fills the main toolbar from the toolbar entries (the list the WPF shell's ribbon shows
         /// too): a tool per entry on the toolbar, a drop-down for an entry with items, a new group
-        /// after each separator. A click opens the entry's window.
+        /// after each separator, a drop-down control for a popup entry. A click opens the entry's window.
         /// </summary>
         protected void AddToolbarTools(UltraToolbarsManager manager, IComponentsForToolbarService components)
         {
@@ -35,7 +38,9 @@ namespace caltaVan.UI.Main
                 }
                 if (!info.AddToToolBar) continue;
 
-                ToolBase tool = info.Items is { Count: > 0 } ? new PopupMenuTool(info.Key) : new ButtonTool(info.Key);
+                ToolBase tool = info.Items is { Count: > 0 } ? new PopupMenuTool(info.Key)
+                    : info.Type == ComponentType.PopupControl ? new PopupControlContainerTool(info.Key) { Control = PopupContent(info) }
+                    : new ButtonTool(info.Key);
                 SetCaption(tool, info);
                 manager.Tools.Add(tool);
                 if (tool is PopupMenuTool popup)
@@ -52,6 +57,20 @@ namespace caltaVan.UI.Main
             manager.ToolClick += OnToolbarToolClick;
         }
 
+        /// <summary>
+        /// The control a popup entry (Squawk) drops down, made by the entry's popup content factory,
+        /// the one the WPF shell's ribbon takes it from; none when no factory makes one.
+        /// </summary>
+        private static System.Windows.Forms.Control PopupContent(ComponentInfo info)
+        {
+            var factory = ServicesProvider.Services?.GetServices<IRibbonPopupContentFactory>()
+                .LastOrDefault(f => string.Equals(f.ComponentKey, info.Key, System.StringComparison.OrdinalIgnoreCase));
+            return factory == null ? null : CreatePopupContent(factory, info);
+        }
+
+        private static System.Windows.Forms.Control CreatePopupContent(IRibbonPopupContentFactory factory, ComponentInfo info) =>
+            factory.CreateContent(new RibbonPopupButtonViewModel { Caption = info.Name, CommandParameter = info.Key }) as System.Windows.Forms.Control;
+
         private static ToolBase SetCaption(ToolBase tool, ComponentInfo info)
         {
             tool.SharedProps.Caption = info.Name;
@@ -61,7 +80,7 @@ namespace caltaVan.UI.Main
 
         /// <summary>
         /// A toolbar tool was clicked: "Connection" shows the login window, "Windows" the list of
-        /// open windows; any other opens the window registered under its (legacy keys resolved) key.
+        /// open windows, "General Preferences" the preferences page; any other opens the window registered under its (legacy keys resolved) key.
         /// </summary>
         protected void OnToolbarToolClick(object sender, ToolClickEventArgs e)
         {
@@ -73,6 +92,9 @@ namespace caltaVan.UI.Main
                 case "Windows":
                     ShowOpenWindows();
                     break;
+                case "General Preferences":
+                    ShowGeneralPreferences();
+                    break;
                 default:
                     OpenNewWindow(WpfShellRibbonKeys.Resolve(e.Tool.Key));
                     break;
@@ -80,6 +102,18 @@ namespace caltaVan.UI.Main
         }
 
         private static void ShowConnection() => ServicesUtils.ServiceForView<ConnectionWindowHost>().Show(null);
+
+        /// <summary>The General Preferences page in a dialog; OK applies and saves its edits.</summary>
+        private void ShowGeneralPreferences()
+        {
+            var page = new GeneralPreferences.GeneralPreferencesControl { Dock = System.Windows.Forms.DockStyle.Fill };
+            var ok = new System.Windows.Forms.Button { Text = "OK", DialogResult = System.Windows.Forms.DialogResult.OK, Dock = System.Windows.Forms.DockStyle.Bottom };
+            using var dialog = new System.Windows.Forms.Form { Text = "General Preferences", ClientSize = new System.Drawing.Size(page.Width, page.Height + ok.Height), AcceptButton = ok, StartPosition = System.Windows.Forms.FormStartPosition.CenterParent };
+            dialog.Controls.Add(page);
+            dialog.Controls.Add(ok);
+            if (dialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
+                page.Apply();
+        }
 
         /// <summary>Lists the open windows; the one picked there is brought to the front.</summary>
         private void ShowOpenWindows() =>
