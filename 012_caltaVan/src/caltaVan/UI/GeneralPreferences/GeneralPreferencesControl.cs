@@ -53,21 +53,27 @@ namespace caltaVan.UI.GeneralPreferences
             cbHotKeyOnKeyUp.Checked = hotKeyOnKeyUp;
         }
 
-        /// <summary>
-        /// Writes the page into the global configuration and saves it. Not prompting on close keeps a
-        /// layout strategy chosen elsewhere, else saves the layout without asking.
-        /// </summary>
         public override void Apply()
         {
-            var configuration = ApplicationUtils.GlobalConfiguration ??= new GlobalConfiguration();
-            configuration.SaveLayoutStrategy = cbPromptSaveLayoutOnClose.Checked ? SaveLayoutStrategy.AskAlways
-                : configuration.SaveLayoutStrategy == SaveLayoutStrategy.AskAlways ? SaveLayoutStrategy.AutoSave
-                : configuration.SaveLayoutStrategy;
-            configuration.DefaultVWAPType = comboDefaultVWAPType.Value as VWAPType? ?? VWAPType.VWAPNone;
-            configuration.DefaultIndicatorSet = comboDefaultIndicatorSet.Value as string;
             DataManager.DataManager.IsConfirmOrderPlacement = cbConfirmOrderPlacement.Checked;
             DataManager.DataManager.HotKeyOnKeyUp = cbHotKeyOnKeyUp.Checked;
             soundSettings.ApplySounds(ServicesUtils.ServiceForView<ISoundPlayerProvider>());
+            SaveSettings(cbPromptSaveLayoutOnClose.Checked, comboDefaultVWAPType.Value as VWAPType? ?? VWAPType.VWAPNone, comboDefaultIndicatorSet.Value as string);
+        }
+
+        /// <summary>
+        /// Writes the Settings page's choices into the user's global configuration and saves it. Not
+        /// prompting on close keeps a layout strategy chosen elsewhere, else saves the layout without
+        /// asking.
+        /// </summary>
+        public static void SaveSettings(bool promptSaveLayoutOnClose, VWAPType defaultVWAPType, string defaultIndicatorSet)
+        {
+            var configuration = ApplicationUtils.GlobalConfiguration ??= new GlobalConfiguration();
+            configuration.SaveLayoutStrategy = promptSaveLayoutOnClose ? SaveLayoutStrategy.AskAlways
+                : configuration.SaveLayoutStrategy == SaveLayoutStrategy.AskAlways ? SaveLayoutStrategy.AutoSave
+                : configuration.SaveLayoutStrategy;
+            configuration.DefaultVWAPType = defaultVWAPType;
+            configuration.DefaultIndicatorSet = defaultIndicatorSet;
             ApplicationUtils.SaveGlobalConfiguration();
         }
 

@@ -1,0 +1,113 @@
+using System.Reflection.Metadata;
+using System.Reflection.Metadata.Ecma335;
+using System.Reflection.PortableExecutable;
+using caltaVan;
+using caltaVan.Core.Component;
+using caltaVan.UI.Enums;
+using caltaVan.UI.GeneralPreferences;
+using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.RalvoLio;
+using RalvoLio.DataClient.RESTApis.Symbology;
+
+namespace DalmeTix.Tests.Shell;
+
+// The windows the WPF shell and the main form's toolbar open, and the pages behind their entries.
+// The settings are process-wide: runs alone.
+[Collection(nameof(ConnectTestSettings))]
+public class ShellWindowsTests
+{
+    // Type names as a custom attribute names them (the views are WPF types, which cannot load here).
+    private sealed class TypeNames(MetadataReader md) : ICustomAttributeTypeProvider<string>
+    {
+        public string GetPrimitiveType(PrimitiveTypeCode typeCode) => typeCode.ToString();
+        public string GetSystemType() => "System.Type";
+        public string GetSZArrayType(string elementType) => elementType + "[]";
+        public string GetTypeFromDefinition(MetadataReader reader, TypeDefinitionHandle handle, byte rawTypeKind) => Name(md, handle);
+        public string GetTypeFromReference(MetadataReader reader, TypeReferenceHandle handle, byte rawTypeKind) => Name(md, handle);
+        public string GetTypeFromSerializedName(string name) => name.Split(',')[0];
+        public PrimitiveTypeCode GetUnderlyingEnumType(string type) => PrimitiveTypeCode.Int32;
+        public bool IsSystemType(string type) => type == "System.Type";
+    }
+
+    private static string Name(MetadataReader md, EntityHandle handle) => handle.Kind switch
+    {
+        HandleKind.TypeDefinition => md.GetString(md.GetTypeDefinition((TypeDefinitionHandle)handle).Namespace) + "." + md.GetString(md.GetTypeDefinition((TypeDefinitionHandle)handle).Name),
+        HandleKind.TypeReference => md.GetString(md.GetTypeReference((TypeReferenceHandle)handle).Namespace) + "." + md.GetString(md.GetTypeReference((TypeReferenceHandle)handle).Name),
+        _ => "",
+    };
+
+    // The shell's view factory and the WinForms hosts resolve a declared window's view model, view
+    // and settings view from the services: each must be registered (AddTransient/AddSingleton/
+    // AddScoped<T>). Both the declarations and the registrations are read from the library's metadata.
+    [Fact]
+    public void EveryDeclaredWindowsViewModelViewAndSettingsViewAreRegistered()
+    {
+        using var pe = new PEReader(File.OpenRead(typeof(ComponentDeclarationAttribute).Assembly.Location));
+        var md = pe.GetMetadataReader();
+
+        var registered = new HashSet<string>();
+        for (var row = 1; row <= md.GetTableRowCount(TableIndex.MethodSpec); row++)
+        {
+            var spec = md.GetMethodSpecification(MetadataTokens.MethodSpecificationHandle(row));
+            if (spec.Method.Kind != HandleKind.MemberReference
+                || md.GetString(md.GetMemberReference((MemberReferenceHandle)spec.Method).Name) is not ("AddTransient" or "AddSingleton" or "AddScoped" or "TryAddTransient" or "TryAddSingleton" or "TryAddScoped"))
+                continue;
+            var blob = md.GetBlobReader(spec.Signature);
+            blob.ReadSignatureHeader();
+            for (var count = blob.ReadCompressedInteger(); count > 0 && blob.ReadSignatureTypeCode() == SignatureTypeCode.TypeHandle; count--)
+                registered.Add(Name(md, blob.ReadTypeHandle()));
+        }
+
+        var declared = new List<string>();
+        foreach (var type in md.TypeDefinitions.Select(md.GetTypeDefinition))
+        {
+            foreach (var attribute in type.GetCustomAttributes().Select(md.GetCustomAttribute))
+            {
+                if (attribute.Constructor.Kind != HandleKind.MethodDefinition
+                    || Name(md, md.GetMethodDefinition((MethodDefinitionHandle)attribute.Constructor).GetDeclaringType()) != typeof(ComponentDeclarationAttribute).FullName)
+                    continue;
+                var value = attribute.DecodeValue(new TypeNames(md));
+                declared.Add(md.GetString(type.Namespace) + "." + md.GetString(type.Name));
+                declared.Add((string)value.FixedArguments[^1].Value!);
+                declared.AddRange(value.NamedArguments.Where(a => a.Name == nameof(ComponentDeclarationAttribute.SettingsViewType)).Select(a => (string)a.Value!));
+            }
+        }
+
+        Assert.Contains("caltaVan.UI.LiveChat.LiveChatView", declared);
+        Assert.Empty(declared.Where(type => !registered.Contains(type)));
+    }
+
+    // The symbol search window's query goes to the symbology service the settings name, and the
+    // matches it lists come back with their company and exchange.
+    [Fact]
+    public async Task SymbolSearchAsksTheSymbologyServiceAndReadsTheMatches()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, """[{"Ticker":"AAPL","Name":"Apple Inc.","Exchange":"NASDAQ"},{"Ticker":"AAPU","Name":"Direxion Daily AAPL Bull 2X","Exchange":"NASDAQ"}]"""));
+        ConnectTestSettings.Set("SymbologyUrl", server.Url);
+        ConnectTestSettings.DataClientServices();
+
+        var matches = await new SearchHttpClient().Search("AAP", 1, 20);
+
+        var call = server.Requests.Take();
+        Assert.StartsWith("/api/search/", call.PathAndQuery);
+        Assert.Contains("Query=AAP", call.PathAndQuery);
+        Assert.Equal([("AAPL", "Apple Inc.", "NASDAQ"), ("AAPU", "Direxion Daily AAPL Bull 2X", "NASDAQ")], matches.Select(m => (m.Ticker, m.Name, m.Exchange)));
+    }
+
+    // The General Preferences page's settings go into the user's configuration file; turning the
+    // layout prompt off saves layouts without asking, but keeps a "do not save" chosen elsewhere.
+    [Fact]
+    public void PreferencesChangedOnTheGeneralPreferencesPageAreSavedInTheUsersConfiguration()
+    {
+        ApplicationUtils.UserFilesFolder = Directory.CreateTempSubdirectory("general-preferences").FullName;
+        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration { UserName = "trader1" };
+
+        GeneralPreferencesControl.SaveSettings(promptSaveLayoutOnClose: false, VWAPType.VWAPAll, "Momentum");
+        var saved = ApplicationUtils.LoadGlobalConfiguration();
+        Assert.Equal(("trader1", SaveLayoutStrategy.AutoSave, VWAPType.VWAPAll, "Momentum"), (saved.UserName, saved.SaveLayoutStrategy, saved.DefaultVWAPType, saved.DefaultIndicatorSet));
+
+        ApplicationUtils.GlobalConfiguration.SaveLayoutStrategy = SaveLayoutStrategy.DoNotSave;
+        GeneralPreferencesControl.SaveSettings(promptSaveLayoutOnClose: false, VWAPType.VWAPNone, null);
+        Assert.Equal(SaveLayoutStrategy.DoNotSave, ApplicationUtils.LoadGlobalConfiguration().SaveLayoutStrategy);
+    }
+}
