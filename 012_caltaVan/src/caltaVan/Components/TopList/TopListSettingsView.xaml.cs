@@ -5,7 +5,7 @@ namespace caltaVan.Components.TopList
 	public partial class TopListSettingsView : UserControl
 	{
 		/// <summary>
-		/// Holds no controls of its own; the XAML is an empty UserControl.
+		/// The exchange and list pickers of the XAML, bound to the window's view model.
 		/// </summary>
 		public TopListSettingsView()
 		{

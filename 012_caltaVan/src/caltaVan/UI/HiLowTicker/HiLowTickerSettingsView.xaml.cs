@@ -5,7 +5,8 @@ namespace caltaVan.UI.HiLowTicker
     public partial class HiLowTickerSettingsView : UserControl
     {
         /// <summary>
-        /// Loads the empty XAML markup; this panel has no behaviour of its own.
+        /// Loads the filter editor of the XAML, bound to the ticker's view model; this panel has no
+        /// behaviour of its own.
         /// </summary>
         public HiLowTickerSettingsView()
         {
