@@ -39,8 +39,8 @@ namespace caltaVan.Components.Clock
             BaseUtils.ConfigUtils.GetConfigInteger("Clock.TickPeriod", 100));
 
         /// <summary>
-        /// The view's DataTriggers match the SessionType names TradingPeriod, Weekend, Holiday and
-        /// RegularClosed, so renaming them changes the display.
+        /// The view's DataTriggers match the SessionType names Regular, NonBusinessDay, Holiday and
+        /// Closed, so renaming them changes the display.
         /// </summary>
         [ObservableProperty] private Sessions.SessionType _currentSession;
         [ObservableProperty] private DateTime _currentTime;
