@@ -1,5 +1,10 @@
+using System.Reactive.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
+using caltaVan.Components.Clock;
 using caltaVan.SessionManager;
+using DalmeTix.Tests.caltaVan;
+using RalvoLio.DataClient.SessionManager;
 using Sessions;
 
 namespace DalmeTix.Tests.Shell;
@@ -46,5 +51,35 @@ public class SessionClockTests
 
         // Not connected: no countdown.
         Assert.Equal(TimeSpan.Zero, SessionTimeData.Default.TimeToNextSession);
+    }
+
+    private sealed class FixedSession(SessionTimeData data) : ISessionManagerService
+    {
+        public SessionTimeData CalculateSessionTime() => data;
+        public IObservable<SessionTimeData> SessionTimeDataObservable => Observable.Never<SessionTimeData>();
+        public IObservable<SessionTimeData> ThrottledSessionTimeObservable => Observable.Never<SessionTimeData>();
+    }
+
+    // The Market Clock window as it ticks (its timer is a WPF dispatcher timer, so the tick is run
+    // without it): the session and countdown it shows for a server time, and the markup that shows
+    // them binds the view model and names session kinds that stand.
+    [Fact]
+    public void TheClockWindowShowsTheSessionAndCountdownOfTheServerTime()
+    {
+        var friday = new DateTime(2026, 3, 13);
+        var clock = (ClockViewModel)RuntimeHelpers.GetUninitializedObject(typeof(ClockViewModel));
+        typeof(ClockViewModel).GetField("<SessionManagerService>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .SetValue(clock, new FixedSession(SessionsOf(friday).SessionTimeAt(friday.AddHours(20.5))));
+        typeof(ClockViewModel).GetMethod("ApplyTick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(clock, null);
+
+        Assert.Equal((friday.AddHours(20.5), SessionType.Closed, "2 days + 7:30:00"), (clock.CurrentTime, clock.CurrentSession, clock.TimeToNextSession));
+
+        var markup = SourceMarkup.Read("012_caltaVan/src/caltaVan/Components/Clock/ClockView.xaml");
+        Assert.Equal("{Binding Mode=OneTime}", markup.Root!.Elements().Single(e => e.Name.LocalName == "ContentControl").Attribute("Content")!.Value);
+        var triggers = markup.Descendants().Where(e => e.Name.LocalName == "DataTrigger").ToList();
+        Assert.All(triggers, trigger => Assert.Equal("CurrentSession", SourceMarkup.BindingPath(trigger, "Binding")));
+        var shown = triggers.Single(trigger => Enum.Parse<SessionType>(trigger.Attribute("Value")!.Value) == clock.CurrentSession)
+            .Elements().Single(setter => setter.Attribute("Property")!.Value == "Text").Attribute("Value")!.Value;
+        Assert.Equal("Closed", shown);
     }
 }

@@ -1,0 +1,54 @@
+using System.Reactive.Concurrency;
+using caltaVan.UI.OrderHistory;
+using caltaVan.UI.PortfolioWatch.Models;
+using caltaVan.UI.PortfolioWatch.ViewModels;
+using DalmeTix.Tests.caltaVan;
+using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.SignalR;
+using RalvoLio.DataClient.Subscriptions;
+using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
+
+namespace DalmeTix.Tests.PortfolioWatch;
+
+// The Order History window hosts Portfolio Watch's grid on its History pane, which shows the account's
+// orders, open and done, as the accounts hub sends them, scoped to the symbol the window is linked to.
+[Collection(nameof(ConnectTestSettings))]
+public class OrderHistoryTests
+{
+    [Fact]
+    public async Task Order_history_shows_the_accounts_orders_and_scopes_them_to_the_linked_symbol()
+    {
+        var grid = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OrderHistory/OrderHistoryView.xaml")
+            .Descendants().Single(e => e.Name.LocalName == "WatchGridView");
+        Assert.Equal("History", SourceMarkup.BindingPath(grid, "DataContext"));
+        Assert.Equal(typeof(OrdersPaneViewModel), typeof(OrderHistoryViewModel).GetProperty("History")!.PropertyType);
+
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath == "/api/accounts/getAccount/ACC1" ? (200, """{"account":"ACC1"}""") : (200, "[]"));
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        using var hub = new LocalSignalRHub();
+        using var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        // The pane as the window makes it, rebound to each account the portfolio takes.
+        using var history = new OrdersPaneViewModel(OrdersPaneKind.All, ImmediateScheduler.Instance, OrdersPaneViewModel.DefaultHistoryColumns);
+        using var _ = portfolio.ObserveCurrentAccount().Subscribe(history.Bind);
+
+        await manager.RequestChangeAccount("ACC1");
+        using var accounts = new SRAccountsManager(manager, portfolio, hub.Url + "/accountsHub");
+        await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U1","s":"IBM","ts":"IBM","er":48,"oq":100,"lvs":100,"p":120.5,"si":49,"ot":50}]""");
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U2","s":"MSFT","ts":"MSFT","er":50,"oq":50,"cq":50,"si":50,"ot":49}]""");
+
+        await Until(() => history.Rows.Count == 2);
+        Assert.Equal(new[] { "IBM", "MSFT" }, history.Rows.Select(r => r.Symbol).Order());
+        Assert.Contains("OrderStatus", history.ColumnDefinition.Columns.Where(c => c.Visible).Select(c => c.Binding));
+
+        // A symbol from the link group (OnSymbolChanged) scopes the grid to it, in any case.
+        history.SetSymbolFilter("msft");
+        await Until(() => history.Rows.Count == 1);
+        Assert.Equal("MSFT", history.Rows[0].Symbol);
+    }
+}
