@@ -1,8 +1,14 @@
 using System.Reactive.Concurrency;
 using System.Reactive.Subjects;
+using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using BaseUtils.Markets;
 using caltaVan.UI.MarginRequirements;
+using caltaVan.UI.NewOrderTicket;
+using caltaVan.UI.PositionDisplay;
 using caltaVan.UI.ShortSaleRestriction;
+using caltaVan.UI.Ticket;
 using DynamicData.Kernel;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
@@ -11,6 +17,7 @@ using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Portfolio.Interfaces;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 using RalvoLio.Models.DataClient.Interfaces;
 using static DalmeTix.Tests.caltaVan.OrderRecapTests;
@@ -124,5 +131,68 @@ public class TicketAreaTests
         await vm.LoadCommand.ExecuteAsync(null);
         Assert.Equal(("ACC1", "IBM"), asked[^1]);
         Assert.Null(vm.Margins.ShortPrice);
+    }
+
+    // WPF does not load here, so the tickets' markup is read as XML.
+    private static XElement View(string path, [CallerFilePath] string here = "") =>
+        XElement.Load(Path.Combine(Path.GetDirectoryName(here)!, "..", "..", "012_caltaVan", "src", "caltaVan", "UI", path));
+
+    private static string BindingPath(string value) => Regex.Match(value, @"^\{Binding\s+(?:Path=)?([\w.]+)").Groups[1].Value;
+
+    // The paths bound under one data context: an element that sets its own DataContext, and a
+    // content template, start another.
+    private static IEnumerable<string> Paths(XElement element) =>
+        element.Attributes().Where(a => a.Name.LocalName == "DataContext" || element.Attribute("DataContext") == null)
+            .Select(a => BindingPath(a.Value)).Where(p => p.Length > 0)
+            .Concat(element.Attribute("DataContext") == null
+                ? element.Elements().Where(e => e.Name.LocalName != "DataTemplate").SelectMany(Paths) : []);
+
+    private static bool Names(Type type, string path) =>
+        path.Split('.').All(part => (type = type?.GetProperty(part)?.PropertyType!) != null);
+
+    private static XElement Named(XElement root, string name) =>
+        root.Descendants().Single(e => e.Attributes().Any(a => a.Name.LocalName == "Name" && a.Value == name));
+
+    [Fact]
+    public void TheTicketsMarkupBindsWhatTheTicketViewModelOffers()
+    {
+        var ticket = View("Ticket/TicketView.xaml");
+        var position = View("PositionDisplay/PositionDisplayView.xaml");
+        Assert.All(Paths(ticket), p => Assert.True(Names(typeof(TicketViewModel), p), p));
+        Assert.All(Paths(position), p => Assert.True(Names(typeof(PositionDisplayViewModel), p), p));
+
+        // Buy and Sell hand OrderButton the sides it reads; the confirmation sends through
+        // ConfirmationCommand while an order waits; MsgPayload shows the result.
+        var sides = ticket.Descendants().Where(e => e.Attribute("Command")?.Value == "{Binding OrderButtonCommand}")
+            .Select(e => SideHelpers.GetStringToFixSide(e.Attribute("CommandParameter")!.Value));
+        Assert.Equal(new[] { FixSide.Buy, FixSide.Sell }, sides);
+        var confirmation = ticket.Descendants().Single(e => e.Name.LocalName == "OrderConfirmation");
+        Assert.Equal(("ConfirmationCommand", "ConfirmingOrder", "OrderPlacementRequest"),
+            (BindingPath(confirmation.Attribute("ConfirmationCommand")!.Value), BindingPath(confirmation.Attribute("Visibility")!.Value),
+             BindingPath(confirmation.Attribute("OrderPlacementRequest")!.Value)));
+        Assert.Equal("MsgPayload", BindingPath(ticket.Descendants().Single(e => e.Name.LocalName == "SnackBar").Attribute("Payload")!.Value));
+    }
+
+    [Fact]
+    public void TheNewOrderTicketHostsItsMarketDataInTheLayoutItsCodeReads()
+    {
+        var view = View("NewOrderTicket/NewOrderTicketView.xaml");
+        var host = Named(view, "CombinedHost");
+        Assert.All(Paths(view), p => Assert.True(Names(typeof(NewOrderTicketViewModel), p), p));
+        Assert.Equal("TicketVM", BindingPath(host.Attribute("Content")!.Value));
+
+        // ApplyLayoutFromViewModel: the template's grid has the left part, the splitter and Time & Sales
+        // in its three columns; the left part has depth chart, splitter and Level 2 in its three rows.
+        var main = host.Descendants().First(e => e.Name.LocalName == "Grid");
+        Assert.Equal(3, main.Descendants().First(e => e.Name.LocalName == "Grid.ColumnDefinitions").Elements().Count());
+        var left = Named(host, "PartLeft");
+        Assert.Equal(main, left.Parent);
+        Assert.Equal(3, left.Elements().First(e => e.Name.LocalName == "Grid.RowDefinitions").Elements().Count());
+        Assert.Equal("1", Named(main, "SplitterVertical").Attribute("Grid.Column")!.Value);
+        Assert.Equal(("Level2VM", "TimeAndSalesVM", "Symbol"),
+            (BindingPath(Named(left, "Level2").Attribute("DataContext")!.Value), BindingPath(Named(main, "TimeAndSales").Attribute("DataContext")!.Value),
+             BindingPath(Named(left, "DepthChart").Attribute("Symbol")!.Value)));
+        var template = host.Descendants().Single(e => e.Name.LocalName == "DataTemplate");
+        Assert.All(template.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketViewModel), p), p));
     }
 }
