@@ -30,7 +30,7 @@ public class PortfolioAccountTotalsTests
     private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
     private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
 
-    private static async Task Until(Func<bool> condition)
+    internal static async Task Until(Func<bool> condition)
     {
         for (var waited = 0; !condition() && waited < 5000; waited += 20)
             await Task.Delay(20);
