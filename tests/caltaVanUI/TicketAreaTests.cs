@@ -1,7 +1,5 @@
 using System.Reactive.Concurrency;
 using System.Reactive.Subjects;
-using System.Runtime.CompilerServices;
-using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using BaseUtils.Markets;
 using caltaVan.UI.MarginRequirements;
@@ -9,6 +7,7 @@ using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PositionDisplay;
 using caltaVan.UI.ShortSaleRestriction;
 using caltaVan.UI.Ticket;
+using DalmeTix.Tests.caltaVan;
 using DynamicData.Kernel;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
@@ -134,16 +133,13 @@ public class TicketAreaTests
     }
 
     // WPF does not load here, so the tickets' markup is read as XML.
-    private static XElement View(string path, [CallerFilePath] string here = "") =>
-        XElement.Load(Path.Combine(Path.GetDirectoryName(here)!, "..", "..", "012_caltaVan", "src", "caltaVan", "UI", path));
-
-    private static string BindingPath(string value) => Regex.Match(value, @"^\{Binding\s+(?:Path=)?([\w.]+)").Groups[1].Value;
+    private static XElement View(string path) => SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/" + path).Root!;
 
     // The paths bound under one data context: an element that sets its own DataContext, and a
     // content template, start another.
     private static IEnumerable<string> Paths(XElement element) =>
         element.Attributes().Where(a => a.Name.LocalName == "DataContext" || element.Attribute("DataContext") == null)
-            .Select(a => BindingPath(a.Value)).Where(p => p.Length > 0)
+            .Select(a => SourceMarkup.BindingPath(element, a.Name.LocalName)).OfType<string>()
             .Concat(element.Attribute("DataContext") == null
                 ? element.Elements().Where(e => e.Name.LocalName != "DataTemplate").SelectMany(Paths) : []);
 
@@ -168,9 +164,9 @@ public class TicketAreaTests
         Assert.Equal(new[] { FixSide.Buy, FixSide.Sell }, sides);
         var confirmation = ticket.Descendants().Single(e => e.Name.LocalName == "OrderConfirmation");
         Assert.Equal(("ConfirmationCommand", "ConfirmingOrder", "OrderPlacementRequest"),
-            (BindingPath(confirmation.Attribute("ConfirmationCommand")!.Value), BindingPath(confirmation.Attribute("Visibility")!.Value),
-             BindingPath(confirmation.Attribute("OrderPlacementRequest")!.Value)));
-        Assert.Equal("MsgPayload", BindingPath(ticket.Descendants().Single(e => e.Name.LocalName == "SnackBar").Attribute("Payload")!.Value));
+            (SourceMarkup.BindingPath(confirmation, "ConfirmationCommand"), SourceMarkup.BindingPath(confirmation, "Visibility"),
+             SourceMarkup.BindingPath(confirmation, "OrderPlacementRequest")));
+        Assert.Equal("MsgPayload", SourceMarkup.BindingPath(ticket.Descendants().Single(e => e.Name.LocalName == "SnackBar"), "Payload"));
     }
 
     [Fact]
@@ -179,7 +175,7 @@ public class TicketAreaTests
         var view = View("NewOrderTicket/NewOrderTicketView.xaml");
         var host = Named(view, "CombinedHost");
         Assert.All(Paths(view), p => Assert.True(Names(typeof(NewOrderTicketViewModel), p), p));
-        Assert.Equal("TicketVM", BindingPath(host.Attribute("Content")!.Value));
+        Assert.Equal("TicketVM", SourceMarkup.BindingPath(host, "Content"));
 
         // ApplyLayoutFromViewModel: the template's grid has the left part, the splitter and Time & Sales
         // in its three columns; the left part has depth chart, splitter and Level 2 in its three rows.
@@ -190,8 +186,8 @@ public class TicketAreaTests
         Assert.Equal(3, left.Elements().First(e => e.Name.LocalName == "Grid.RowDefinitions").Elements().Count());
         Assert.Equal("1", Named(main, "SplitterVertical").Attribute("Grid.Column")!.Value);
         Assert.Equal(("Level2VM", "TimeAndSalesVM", "Symbol"),
-            (BindingPath(Named(left, "Level2").Attribute("DataContext")!.Value), BindingPath(Named(main, "TimeAndSales").Attribute("DataContext")!.Value),
-             BindingPath(Named(left, "DepthChart").Attribute("Symbol")!.Value)));
+            (SourceMarkup.BindingPath(Named(left, "Level2"), "DataContext"), SourceMarkup.BindingPath(Named(main, "TimeAndSales"), "DataContext"),
+             SourceMarkup.BindingPath(Named(left, "DepthChart"), "Symbol")));
         var template = host.Descendants().Single(e => e.Name.LocalName == "DataTemplate");
         Assert.All(template.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketViewModel), p), p));
     }
