@@ -2,6 +2,7 @@ using System.Reactive.Concurrency;
 using System.Reactive.Subjects;
 using System.Xml.Linq;
 using BaseUtils.Markets;
+using caltaVan.UI.Level2View;
 using caltaVan.UI.MarginRequirements;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PositionDisplay;
@@ -190,5 +191,10 @@ public class TicketAreaTests
              SourceMarkup.BindingPath(Named(left, "DepthChart"), "Symbol")));
         var template = host.Descendants().Single(e => e.Name.LocalName == "DataTemplate");
         Assert.All(template.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketViewModel), p), p));
+
+        // The Level 2 view's grids take the bid and ask sides.
+        var level2 = View("Level2View/DevExLevel2View.xaml");
+        Assert.All(Paths(level2), p => Assert.True(Names(typeof(Level2ViewModel), p), p));
+        Assert.Equal(("MakerBidSide", "MakerAskSide"), (SourceMarkup.BindingPath(Named(level2, "BidGrid"), "ItemsSource"), SourceMarkup.BindingPath(Named(level2, "AskGrid"), "ItemsSource")));
     }
 }
