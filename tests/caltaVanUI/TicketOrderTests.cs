@@ -87,7 +87,7 @@ public class TicketOrderTests
             _ => (200, "[]"),
         });
         ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
-        using var services = ConnectTestSettings.DataClientServices();
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
         var portfolio = services.GetRequiredService<PortfolioManager>();
         // As TicketViewModel makes it: on the current account, following the ticket's symbol.
         var symbols = new Subject<string>();
