@@ -168,6 +168,11 @@ public class TicketAreaTests
             (SourceMarkup.BindingPath(confirmation, "ConfirmationCommand"), SourceMarkup.BindingPath(confirmation, "Visibility"),
              SourceMarkup.BindingPath(confirmation, "OrderPlacementRequest")));
         Assert.Equal("MsgPayload", SourceMarkup.BindingPath(ticket.Descendants().Single(e => e.Name.LocalName == "SnackBar"), "Payload"));
+
+        // The confirmation's template hands the command "send" (anything else drops the order).
+        var theme = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Generic.xaml").Root!.Elements()
+            .Single(e => e.Attribute("TargetType")?.Value == "{x:Type confirmation:OrderConfirmation}");
+        Assert.Contains(theme.Descendants(), e => e.Attribute("Content")?.Value == "Confirm" && e.Attribute("CommandParameter")?.Value == "send");
     }
 
     [Fact]
