@@ -2,6 +2,7 @@ namespace RalvoLio.DataClient.Options
 {
     /// <summary>
     /// The option strategy a multi-leg order is built as; UNKNOWN when its pair type names none.
+    /// An order of one leg is SingleLeg; algoOrder is an algorithmic order.
     /// </summary>
     public enum Strategy
     {
@@ -17,5 +18,7 @@ namespace RalvoLio.DataClient.Options
         Butterfly,
         RiskReversal,
         Collar,
+        SingleLeg,
+        algoOrder,
     }
 }

@@ -74,5 +74,10 @@ namespace RalvoLio.DataClient.Options
                     return requestedDirection;
             }
         }
+
+        /// <summary>
+        /// Whether the strategy is an order of one leg.
+        /// </summary>
+        public static bool IsSingleLeg(this Strategy strategy) => strategy == Strategy.SingleLeg;
     }
 }

@@ -133,6 +133,11 @@ public record OrderPlacementRequest
     public string ReferenceUserOrderId { get; init; }
 
     /// <summary>
+    /// The legs of a multi-leg order; null for a single-leg order.
+    /// </summary>
+    public IReadOnlyList<LegPlaceOrderModel> Legs { get; init; }
+
+    /// <summary>
     /// The account API's model of this request under the given client order id. The peg offset
     /// is taken from the peg instructions, or else from the trailing-stop parameters.
     /// </summary>
@@ -152,6 +157,7 @@ public record OrderPlacementRequest
             StopPrice = StopPrice.Price,
             SecurityType = SecurityType,
             MlegID = MLegId.Id,
+            Legs = Legs?.ToList(),
             OrderType = OrderType,
             OpenClose = OpenClose,
             Route = Route.Route,

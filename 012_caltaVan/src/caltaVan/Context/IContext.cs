@@ -11,6 +11,9 @@ public interface IContext
 public interface ISymbolContext : IContext
 {
     string Symbol { get; }
+
+    /// <summary>The root of the option chain the symbol belongs to, when the context knows it.</summary>
+    string RootSymbol => null;
 }
 
 /// <summary>A symbol context that also carries an observed price and the link group it came from.</summary>

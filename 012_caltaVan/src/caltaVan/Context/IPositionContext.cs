@@ -3,10 +3,18 @@ using RalvoLio.DataClient.Portfolio.Interfaces;
 namespace caltaVan.Context;
 
 /// <summary>
+/// A context naming what an order can be made for: a position or one of its legs (an order
+/// ticket takes the closing side of it).
+/// </summary>
+public interface IInstrumentContext : IContext
+{
+}
+
+/// <summary>
 /// A context naming a whole portfolio position; the host passes it only to receivers of this
 /// context type.
 /// </summary>
-public interface IPositionContext : IContext
+public interface IPositionContext : IInstrumentContext
 {
     IPortfolioPosition Position { get; }
 }
@@ -15,7 +23,7 @@ public interface IPositionContext : IContext
 /// A context naming one leg of a portfolio position; the host passes it only to receivers of this
 /// context type.
 /// </summary>
-public interface IPositionLegContext : IContext
+public interface IPositionLegContext : IInstrumentContext
 {
     IPortfolioPositionLeg Leg { get; }
 }

@@ -1,5 +1,6 @@
 using BaseUtils;
 using BaseUtils.Extensions;
+using BaseUtils.Markets;
 using BaseUtils.Options;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
@@ -9,11 +10,9 @@ using caltaVan.Core;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Core.Utils;
-using caltaVan.Core.ViewModels;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.UI.L1Header;
 using caltaVan.UI.OptionsMontage;
-using caltaVan.UI.OptionsWizard;
 using caltaVan.ViewModels;
 using System;
 using System.Collections.Concurrent;
@@ -217,11 +216,11 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
             
             if (e.ListChangedType != ListChangedType.ItemChanged)
                 return;
-            if (e.PropertyDescriptor?.Name is not nameof(IOptionLeg.PriceStrike)
-                and not nameof(IOptionLeg.OptionExpirationDate)
-                and not nameof(IOptionLeg.PutCall)
-                and not nameof(IOptionLeg.Symbol)
-                and not nameof(IOptionLeg.Side)
+            if (e.PropertyDescriptor?.Name is not nameof(OptionOrderLeg.PriceStrike)
+                and not nameof(OptionOrderLeg.OptionExpirationDate)
+                and not nameof(OptionOrderLeg.PutCall)
+                and not nameof(OptionOrderLeg.Symbol)
+                and not nameof(OptionOrderLeg.Side)
                 and not null)
             {
                 return;

@@ -1,3 +1,4 @@
+using BaseUtils.FixAPI.Extensions;
 using BaseUtils.Markets;
 using RalvoLio.FixAPI.Enums;
 
@@ -18,4 +19,18 @@ public class OptionOrderLeg
     public decimal? PriceStrike { get; init; }
 
     public DateTime? OptionExpirationDate { get; init; }
+
+    /// <summary>The traded symbol: the option's OSI symbol, or the stock's ticker.</summary>
+    public string Symbol { get; init; }
+
+    public string RootSymbol { get; init; }
+
+    /// <summary>Contracts (or shares) of this leg per unit of the order's quantity.</summary>
+    public int Ratio { get; init; } = 1;
+
+    /// <summary>The price per contract (or share) the leg is taken at; null when no quote gave one.</summary>
+    public decimal? Premium { get; init; }
+
+    /// <summary>The ratio signed by the side: negative for a sale.</summary>
+    public int EffectiveQty => Side.IsSellSide() ? -Ratio : Ratio;
 }

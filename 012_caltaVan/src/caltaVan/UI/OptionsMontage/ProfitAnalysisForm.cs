@@ -15,11 +15,7 @@ using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.SettingsUtilityTools.Collection;
 using caltaVan.SettingsUtilityTools.Implementation;
-using caltaVan.Trader;
-using caltaVan.UI.Core;
 using caltaVan.UI.OptionMontage;
-using caltaVan.UI.OptionsMontage.OrderDetailViewer;
-using caltaVan.UI.Trader;
 using RalvoLio.BaseClasses;
 using RalvoLio.DataClient;
 using RalvoLio.Models.Options;
@@ -114,9 +110,9 @@ namespace caltaVan.UI.OptionsMontage
       BeginInvoke(new Action(ApplyOptionChainChromeIfNeeded));
     }
 
-    protected override void DoColorForm()
+    public override void OnAfterSetColorsOnControls()
     {
-      base.DoColorForm();
+      base.OnAfterSetColorsOnControls();
       ApplyOptionChainChromeIfNeeded();
     }
 

@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using caltaVan.Core;
 using caltaVan.Core.Utils;
-using caltaVan.UI.Colors;
 using caltaVan.UI.OptionMontage;
 
 namespace caltaVan.UI.OptionsMontage

@@ -1,5 +1,6 @@
 using System.Windows.Interop;
 using caltaVan.UI.OptionsMontage;
+using RalvoLio.DataClient.Options;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.FixAPI.Enums;
 using WinForms = System.Windows.Forms;

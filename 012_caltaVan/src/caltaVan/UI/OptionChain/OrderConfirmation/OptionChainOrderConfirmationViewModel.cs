@@ -13,11 +13,12 @@ using CommunityToolkit.Mvvm.Input;
 using caltaVan.Core;
 using caltaVan.Model;
 using caltaVan.UI.Enums;
+using caltaVan.UI.HotKeysForm.Entities;
 using caltaVan.UI.OptionsMontage;
 using RalvoLio.Controls;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Infrastructure;
-using RalvoLio.DataClient.OptionChain.Dtos;
+using RalvoLio.DataClient.Options;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
@@ -71,7 +72,7 @@ public sealed partial class OptionChainOrderConfirmationViewModel : ObservableOb
             .Zip(Fields, (row, field) => (row, field))
             .ToDictionary(x => x.row, x => x.field);
 
-        CanAllowManualRiskOverride = _applicationInfoProvider.IsBackOffice && _rolesAndPseudoManager.CanOverrideRiskChecks;
+        CanAllowManualRiskOverride = _applicationInfoProvider.IsBackOffice && ServicesProvider.Services.Service<SubscriptionManager>().CanOverrideRiskChecks();
         // Confirmation can be turned off only for single-leg strategies, and only when the role
         // does not require confirmation and risk override is unavailable.
         CanDisableConfirmation = !_rolesAndPseudoManager.MustConfirmOrderPlacement && !CanAllowManualRiskOverride && orderParameters.Strategy.IsSingleLeg();
@@ -149,7 +150,7 @@ public sealed partial class OptionChainOrderConfirmationViewModel : ObservableOb
         Set(ConfirmationRow.Root, _orderParameters.Root);
         Set(ConfirmationRow.BuyOrSell, _orderParameters.Side.GetDescription());
         Set(ConfirmationRow.Quantity, _orderParameters.Quantity.ToString(GlobalOptions.GetNumberFormatString(0)));
-        Set(ConfirmationRow.OrderType, _orderParameters.OrderType.GetDisplayName());
+        Set(ConfirmationRow.OrderType, _orderParameters.OrderType.DisplayName());
         Set(ConfirmationRow.Strategy, _orderParameters.Strategy.GetDescription());
         Set(ConfirmationRow.Route, _orderParameters.Route?.Name);
         Set(ConfirmationRow.Description, AsOrderLegsDescription(_orderParameters.Legs));
@@ -193,7 +194,7 @@ public sealed partial class OptionChainOrderConfirmationViewModel : ObservableOb
             var instrument = leg.SecurityType switch
             {
                 SecurityType.Stock => leg.Symbol ?? "",
-                SecurityType.Option => $"{leg.RootSymbol}  {leg.Expiration:MM/dd/yyyy} ${leg.PriceStrike.GetValueOrDefault().ToString(GlobalOptions.GetNumberFormatString(2))}  {leg.PutCall}",
+                SecurityType.Option => $"{leg.RootSymbol}  {leg.OptionExpirationDate:MM/dd/yyyy} ${leg.PriceStrike.GetValueOrDefault().ToString(GlobalOptions.GetNumberFormatString(2))}  {leg.PutCall}",
                 _ => string.Empty
             };
 
