@@ -54,6 +54,20 @@ namespace BaseUtils.Extensions
         }
 
         /// <summary>
+        /// The items that are not null, in order.
+        /// </summary>
+        public static IEnumerable<T> WhereNotNull<T>(this IEnumerable<T> items) where T : class
+        {
+            foreach (T item in items)
+            {
+                if (item != null)
+                {
+                    yield return item;
+                }
+            }
+        }
+
+        /// <summary>
         /// Runs the action on each item in turn.
         /// </summary>
         public static void ForEach<T>(this IEnumerable<T> items, Action<T> action)

@@ -132,9 +132,7 @@ public static class ComponentRegistrations
 			UseLarge = true,
 			AddToQuickBar = true
 		};
-		// The option chain's own switch, the setting OptionChainWpfComponent.IsEnabled holds (that
-		// component waits on the option order ticket, which no part ships).
-		if (BaseUtils.ConfigUtils.GetConfigBoolean("Component.OptionChain.IsEnabled", false))
+		if (OptionChainWpfComponent.IsEnabled)
 		{
 			yield return new ComponentInfo("OptionChain", "Option\nChain", "Option Chain")
 			{

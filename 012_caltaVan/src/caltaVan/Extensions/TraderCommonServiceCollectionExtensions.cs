@@ -23,6 +23,7 @@ using caltaVan.UI.AppDiagnostics;
 using caltaVan.UI.ConnectionInfo;
 using caltaVan.UI.MainWindow;
 using caltaVan.UI.NewsFeed.Extensions;
+using caltaVan.UI.OptionChain;
 
 namespace caltaVan.Extensions
 {
@@ -120,6 +121,7 @@ namespace caltaVan.Extensions
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()
                 .AddNewsFeedServices()
+                .ConfigureOptionChain()
                 .ConfigureHotkeyControls();
         }
     }

@@ -138,6 +138,36 @@ public sealed class OptionChainMontageViewModel : ObservableObject, IDisposable
     private int _customBaseMontageColumnsSelection = DefaultMontageColumnTemplate;
     private readonly ColumnDefinitionProvider<OptionChainNode> _columnDefinitionProvider;
 
+    /// <summary>
+    /// The columns come from the node's column definitions (the default displayed ones shown),
+    /// each band holding its side's metric columns; the preset list starts with the built-in
+    /// presets and the default template's columns are visible.
+    /// </summary>
+    public OptionChainMontageViewModel(
+        IMarketDataProvider marketDataProvider,
+        IPortfolioAccountProvider portfolioAccountProvider,
+        System.Windows.Threading.Dispatcher dispatcher)
+    {
+        _marketDataProvider = marketDataProvider ?? throw new ArgumentNullException(nameof(marketDataProvider));
+        _portfolioAccountProvider = portfolioAccountProvider ?? throw new ArgumentNullException(nameof(portfolioAccountProvider));
+        _dispatcher = dispatcher ?? throw new ArgumentNullException(nameof(dispatcher));
+        _scheduler = new ViewDispatcherRxScheduler(dispatcher);
+
+        _columnDefinitionProvider = new ColumnDefinitionProvider<OptionChainNode>(DefaultDisplayedColumns);
+        ColumnDefinition = _columnDefinitionProvider.ColumnDefinition;
+        ExpirationColumn = ColumnDefinition.ColumnByField(nameof(OptionChainNode.Label))!;
+        StrikeLayoutColumn = ColumnDefinition.ColumnByField(nameof(OptionChainNode.Strike))!;
+        CallColumns = [];
+        PutColumns = [];
+        ColumnPresets = [.. BuiltInColumnPresetOptions];
+        Rows = new OptionChainRows();
+        _disposables.Add(Rows);
+        _disposables.Add(_underlyingSubscription);
+
+        InitializeColumnToggles();
+        InitializeColumnBands();
+    }
+
     public ObservableCollection<OptionChainExpirationNode> Expirations { get; } = [];
 
     public OptionChainRows Rows { get; }

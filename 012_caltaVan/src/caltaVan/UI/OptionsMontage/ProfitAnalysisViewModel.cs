@@ -33,13 +33,15 @@ public sealed class ProfitAnalysisViewModel : ObservableObject, IDisposable
 
     private readonly OrderParametersViewModel _order;
     private readonly IDisposable _subscription;
-    private ProfitChartView? _chartView;
+    /// <summary>Shows curves on the attached chart (held as its method, so the calculation touches no WPF type).</summary>
+    private Action<IReadOnlyList<ProfitCurve>>? _showOnChart;
     private IReadOnlyList<ProfitCurve> _curves = [];
     private decimal? _maxProfit;
     private decimal? _maxLoss;
     private IReadOnlyList<decimal> _breakEvens = [];
     private string _strategyExplanation = string.Empty;
     private FlowDocument? _strategyExplanationDocument;
+    private string? _documentText;
     private double _priceRangePercent = 20;
     private double _daysUntilExpiration;
     private double _maxDaysUntilExpiration;
@@ -91,8 +93,9 @@ public sealed class ProfitAnalysisViewModel : ObservableObject, IDisposable
     {
         get
         {
-            if (_strategyExplanationDocument == null)
+            if (_strategyExplanationDocument == null || _documentText != StrategyExplanation)
             {
+                _documentText = StrategyExplanation;
                 _strategyExplanationDocument = new FlowDocument();
                 foreach (var line in StrategyExplanation.Split(Environment.NewLine))
                     _strategyExplanationDocument.Blocks.Add(new Paragraph(new Run(line)));
@@ -150,8 +153,8 @@ public sealed class ProfitAnalysisViewModel : ObservableObject, IDisposable
     /// <summary>The chart the curves are drawn on; null detaches it.</summary>
     public void SetChartView(ProfitChartView? chartView)
     {
-        _chartView = chartView;
-        _chartView?.Show(Curves);
+        _showOnChart = chartView == null ? null : chartView.Show;
+        _showOnChart?.Invoke(Curves);
     }
 
     private void Recalculate(bool resetDays)
@@ -175,9 +178,8 @@ public sealed class ProfitAnalysisViewModel : ObservableObject, IDisposable
 
         Curves = legs.Count == 0 ? [] : CurvesOf(legs, nearestDays);
         StrategyExplanation = Explain(legs);
-        _strategyExplanationDocument = null;
         OnPropertyChanged(nameof(StrategyExplanationDocument));
-        _chartView?.Show(Curves);
+        _showOnChart?.Invoke(Curves);
     }
 
     /// <summary>
@@ -342,6 +344,6 @@ public sealed class ProfitAnalysisViewModel : ObservableObject, IDisposable
     public void Dispose()
     {
         _subscription.Dispose();
-        _chartView = null;
+        _showOnChart = null;
     }
 }

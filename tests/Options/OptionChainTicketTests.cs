@@ -1,0 +1,139 @@
+using System.Net;
+using System.Net.Sockets;
+using System.Reactive.Concurrency;
+using BaseUtils.Markets;
+using caltaVan.UI.OptionChain;
+using caltaVan.UI.OptionsMontage;
+using DalmeTix.Tests.caltaVan;
+using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.NewsFeed;
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient.Options;
+using RalvoLio.DataClient.Orders;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
+using RalvoLio.Models.Accounts;
+
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
+namespace DalmeTix.Tests.Options;
+
+// The option chain's order ticket: legs clicked in the chain loaded from the data client become
+// one order placed through the data client; the profit analysis of the order's legs.
+[Collection(nameof(ConnectTestSettings))]
+public class OptionChainTicketTests
+{
+    private static readonly DateTime February = new(2027, 2, 19);
+
+    [Fact]
+    public async Task Two_clicks_in_the_chain_make_a_vertical_spread_placed_as_one_order_with_both_legs()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath.TrimEnd('/') switch
+        {
+            "/api/options/alloptions/QCHN" => (200, """
+                {"Root":{"Root":"QCHN","Underlying":"QCH","ContractUnit":100},
+                 "All":[{"Date":{"Year":2027,"Month":2,"Day":19},"Strikes":[95,100,105]}]}
+                """),
+            "/api/accounts/orders/placeorder" => (200, "\"ok\""),
+            _ => (404, "{}"),
+        });
+        ConnectTestSettings.Set("PlatformSupportUrl", server.Url);
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        portfolio.ProcessAccount(new Account { AccountId = "ACC1", LegacyAccountId = 7 });
+        portfolio.ChangeCurrentAccount("ACC1");
+        var routes = services.GetRequiredService<IRouteFeatureProvider>();
+        routes.ProcessRouteFeatures([new RouteFeature { RouteName = "OPTX", SecurityTypes = [SecurityType.Option] }]);
+        var dataServer = new TcpListener(IPAddress.Loopback, 0);
+        dataServer.Start();
+        var quotes = services.GetRequiredService<QuotesProtocol>();
+        try
+        {
+            // Orders go out only while the data server connection is up.
+            services.GetRequiredService<SubscriptionManager>();
+            quotes.Login(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)dataServer.LocalEndpoint).Port, Username = "t", Password = "p", ApplicationName = "tests" });
+            using var client = await dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            await ReadMessage<Authentication>(client.GetStream());
+            await Write(client.GetStream(), new Welcome { ServerVersion = 3, UserId = 42 });
+
+            using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), portfolio, routes, new ImmediateUi());
+            using var chain = await services.GetRequiredService<IOptionMetaDataProvider>().LoadForSymbol("QCHN").WaitAsync(TimeSpan.FromSeconds(20));
+            ticket.SetMetaData(chain);
+            await ticket.AddLegsFromChainAsync(February, 100m, FixPutCall.Call, QuoteType.AskOrFar, 3m);
+            await ticket.AddLegsFromChainAsync(February, 105m, FixPutCall.Call, QuoteType.BidOrNear, 1m);
+            await ticket.AddLegsFromChainAsync(February, 102m, FixPutCall.Call, QuoteType.AskOrFar, 2m);
+            ticket.Order.IsConfirmOrderPlacement = false;
+
+            Assert.Equal(["QCHN  270219C00100000", "QCHN  270219C00105000"], ticket.Order.Legs.Select(l => l.Symbol));
+            Assert.Equal((Strategy.Spread, BaseUtils.MultiLeg.PairType.Vertical_BullcallSpread), (ticket.Order.Strategy, ticket.Order.PairType));
+            Assert.Equal((FixSide.Buy, 2m), (ticket.Order.Side, ticket.Order.TargetPrice));
+            await WaitUntil(() => quotes.Connected);
+
+            await ticket.SendOrderCommand.ExecuteAsync(null);
+
+            var placed = server.Requests.Single(r => r.PathAndQuery == "/api/accounts/orders/placeorder");
+            Assert.Contains("\"Symbol\":\"QCHN\"", placed.Body);
+            Assert.Contains("\"Account\":\"ACC1\"", placed.Body);
+            Assert.Contains("\"Route\":\"OPTX\"", placed.Body);
+            Assert.Contains("\"LimitPrice\":2.0", placed.Body);
+            Assert.Contains("{\"Symbol\":\"QCHN  270219C00100000\",\"Ratio\":1,\"Side\":0", placed.Body);
+            Assert.Contains("{\"Symbol\":\"QCHN  270219C00105000\",\"Ratio\":1,\"Side\":1", placed.Body);
+        }
+        finally
+        {
+            quotes.Disconnect();
+            dataServer.Stop();
+        }
+    }
+
+    [Fact]
+    public async Task A_ticket_without_legs_refuses_to_send()
+    {
+        var sent = false;
+        var placement = OrderRecapTests.Fake<IOrderPlacementService>.Of((_, _) => { sent = true; return null; });
+        using var order = new OrderParametersViewModel(placement, NullService.Of<IPortfolioAccountProvider>());
+
+        var result = await order.SendOrder(confirm: false);
+
+        Assert.False(result!.Value.Successful);
+        Assert.False(sent);
+    }
+
+    [Fact]
+    public void The_profit_analysis_of_a_vertical_spread_gives_its_maximum_profit_and_loss_and_break_even()
+    {
+        using var order = new OrderParametersViewModel(NullService.Of<IOrderPlacementService>(), NullService.Of<IPortfolioAccountProvider>()) { Quantity = 2 };
+        using var analysis = new ProfitAnalysisViewModel(order, Scheduler.Immediate);
+        order.Legs.Add(Call(FixSide.Buy, 100m, 3m));
+        order.Legs.Add(Call(FixSide.Sell, 105m, 1m));
+
+        // Two spreads bought for 2.00: 200 a contract lost below 100, 300 gained above 105.
+        Assert.Equal((600m, -400m), (analysis.MaxProfit, analysis.MaxLoss));
+        Assert.Equal([102m], analysis.BreakEvens);
+        var expiration = analysis.Curves.Single(c => c.Name == "Expiration").Points;
+        Assert.Equal((-400d, 600d), (expiration[0].ProfitLoss, expiration[^1].ProfitLoss));
+
+        // A second call sold leaves the position short a call: its loss has no bound above 110.
+        order.Legs.Add(Call(FixSide.Sell, 110m, 0.5m));
+        Assert.Equal((700m, null), (analysis.MaxProfit, analysis.MaxLoss));
+        Assert.Equal([101.5m, 113.5m], analysis.BreakEvens);
+    }
+
+    private static OptionOrderLeg Call(FixSide side, decimal strike, decimal premium) => new()
+    {
+        SecurityType = SecurityType.Option, Side = side, PutCall = FixPutCall.Call, PriceStrike = strike,
+        OptionExpirationDate = DateTime.Today.AddDays(30), RootSymbol = "QCHN", Premium = premium,
+    };
+
+    private static async Task WaitUntil(Func<bool> condition)
+    {
+        for (var i = 0; i < 200 && !condition(); i++)
+            await Task.Delay(50);
+        Assert.True(condition());
+    }
+}
