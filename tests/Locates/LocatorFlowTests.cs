@@ -126,7 +126,7 @@ public class LocatorFlowTests
         Assert.Equal((null, false), await locator.RefreshMaxLocatableShares("GME"));
     }
 
-    private static async Task WaitUntil(Func<bool> condition)
+    internal static async Task WaitUntil(Func<bool> condition)
     {
         for (var i = 0; i < 200 && !condition(); i++)
             await Task.Delay(50);

@@ -72,7 +72,7 @@ public class OptionChainTicketTests
             Assert.Equal(["QCHN  270219C00100000", "QCHN  270219C00105000"], ticket.Order.Legs.Select(l => l.Symbol));
             Assert.Equal((Strategy.Spread, BaseUtils.MultiLeg.PairType.Vertical_BullcallSpread), (ticket.Order.Strategy, ticket.Order.PairType));
             Assert.Equal((FixSide.Buy, 2m), (ticket.Order.Side, ticket.Order.TargetPrice));
-            await WaitUntil(() => quotes.Connected);
+            await Locates.LocatorFlowTests.WaitUntil(() => quotes.Connected);
 
             await ticket.SendOrderCommand.ExecuteAsync(null);
 
@@ -129,11 +129,4 @@ public class OptionChainTicketTests
         SecurityType = SecurityType.Option, Side = side, PutCall = FixPutCall.Call, PriceStrike = strike,
         OptionExpirationDate = DateTime.Today.AddDays(30), RootSymbol = "QCHN", Premium = premium,
     };
-
-    private static async Task WaitUntil(Func<bool> condition)
-    {
-        for (var i = 0; i < 200 && !condition(); i++)
-            await Task.Delay(50);
-        Assert.True(condition());
-    }
 }
