@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using caltaVan.Services.HotKeys;
@@ -8,10 +9,22 @@ namespace caltaVan.Forms
     public partial class BaseForm
     {
         /// <summary>
+        /// Where this window stands in the order windows were last activated (0 for never); the
+        /// Toggle Market Depths and Toggle Charts hot keys go by it (see <see cref="UI.Main.BaseMain.OnWindowActivated"/>).
+        /// </summary>
+        internal long ActivationOrder;
+
+        /// <summary>
         /// Offers a hotkey pressed while this window has focus to the window; returns true when the
         /// window handled it. A plain window handles none.
         /// </summary>
         protected virtual bool OnHotkeyPressed(Hotkey hotkey) => false;
+
+        protected override void OnActivated(EventArgs e)
+        {
+            base.OnActivated(e);
+            MainWindow?.OnWindowActivated(this);
+        }
 
         /// <summary>
         /// Offers a key pressed in a view this window hosts to the hot key service; true when it made
@@ -26,7 +39,7 @@ namespace caltaVan.Forms
                 return Task.FromResult(false);
 
             if (service.IsGlobalHotKey(hotKey))
-                _ = (DataManager.DataManager.MainForm as IGlobalHotKeyHandler)?.HandleGlobalHotKeyAsync(hotKey);
+                _ = DataManager.DataManager.MainForm?.OnGlobalHotkey(hotKey);
             else
                 OnHotkeyPressed(hotKey);
             return Task.FromResult(true);
