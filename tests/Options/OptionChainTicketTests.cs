@@ -3,14 +3,13 @@ using System.Net.Sockets;
 using System.Reactive.Concurrency;
 using BaseUtils.Markets;
 using caltaVan.UI.OptionChain;
+using caltaVan.UI.OptionChain.OrderConfirmation;
 using caltaVan.UI.OptionsMontage;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.NewsFeed;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
-using MktDataProtocol;
-using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient.Options;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
@@ -49,17 +48,12 @@ public class OptionChainTicketTests
         portfolio.ChangeCurrentAccount("ACC1");
         var routes = services.GetRequiredService<IRouteFeatureProvider>();
         routes.ProcessRouteFeatures([new RouteFeature { RouteName = "OPTX", SecurityTypes = [SecurityType.Option] }]);
+        var manager = services.GetRequiredService<SubscriptionManager>();
         var dataServer = new TcpListener(IPAddress.Loopback, 0);
-        dataServer.Start();
-        var quotes = services.GetRequiredService<QuotesProtocol>();
         try
         {
             // Orders go out only while the data server connection is up.
-            services.GetRequiredService<SubscriptionManager>();
-            quotes.Login(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)dataServer.LocalEndpoint).Port, Username = "t", Password = "p", ApplicationName = "tests" });
-            using var client = await dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
-            await ReadMessage<Authentication>(client.GetStream());
-            await Write(client.GetStream(), new Welcome { ServerVersion = 3, UserId = 42 });
+            using var client = await LogOn(manager, dataServer);
 
             using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), portfolio, routes, new ImmediateUi());
             using var chain = await services.GetRequiredService<IOptionMetaDataProvider>().LoadForSymbol("QCHN").WaitAsync(TimeSpan.FromSeconds(20));
@@ -72,7 +66,7 @@ public class OptionChainTicketTests
             Assert.Equal(["QCHN  270219C00100000", "QCHN  270219C00105000"], ticket.Order.Legs.Select(l => l.Symbol));
             Assert.Equal((Strategy.Spread, BaseUtils.MultiLeg.PairType.Vertical_BullcallSpread), (ticket.Order.Strategy, ticket.Order.PairType));
             Assert.Equal((FixSide.Buy, 2m), (ticket.Order.Side, ticket.Order.TargetPrice));
-            await Locates.LocatorFlowTests.WaitUntil(() => quotes.Connected);
+            await Locates.LocatorFlowTests.WaitUntil(() => manager.Connected);
 
             await ticket.SendOrderCommand.ExecuteAsync(null);
 
@@ -86,9 +80,31 @@ public class OptionChainTicketTests
         }
         finally
         {
-            quotes.Disconnect();
+            manager.StandardQuotes?.Disconnect();
             dataServer.Stop();
         }
+    }
+
+    [Fact]
+    public async Task The_confirmation_shows_the_order_with_its_legs_and_estimated_fees()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, """{"Commission":1.25,"Fees":0.02,"TransactionCostAnalysisUrl":""}"""));
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        ConnectTestSettings.DataClientServices();
+        using var order = new OrderParametersViewModel(NullService.Of<IOrderPlacementService>(), NullService.Of<IPortfolioAccountProvider>()) { Root = "QCHN" };
+        order.Legs.Add(Call(FixSide.Buy, 100m, 3m));
+        order.Legs.Add(Call(FixSide.Sell, 105m, 1m));
+        var request = new EquityOrderPlacementRequestBuilder().WithInstrument("QCHN").WithQuantity(1m).Build() with { SecurityType = SecurityType.MultilegSpread };
+
+        using var confirmation = new OptionChainOrderConfirmationViewModel(request, order);
+        await confirmation.LoadAsync();
+
+        var rows = confirmation.Fields.ToDictionary(f => f.Label, f => f.Value);
+        var expiry = DateTime.Today.AddDays(30).ToString("MM/dd/yyyy");
+        Assert.Equal("Multi-Leg Order Confirmation", confirmation.Title);
+        Assert.Equal(("QCHN", "Buy", "Spread", "$1.27 (estimate)"), (rows["Root Symbol:"], rows["Buy/Sell:"], rows["Strategy:"], rows["Fees/Commissions:"]));
+        Assert.Equal($"Buy  1 QCHN  {expiry} $100.00  Call{Environment.NewLine}Sell  1 QCHN  {expiry} $105.00  Call", rows["Order Description:"]);
+        Assert.Equal("$201.27 Debit", rows["Estimated Cost of Trade:"]);
     }
 
     [Fact]
