@@ -158,11 +158,11 @@ public class FundamentalDataRow : AbstractPricingElement
     }
 
     /// <summary>
-    /// Swapping the snapshot raises no property change, so bound cells refresh only when the caller
-    /// notifies or the grid redraws.
+    /// Swapping the snapshot raises a change of every column, as the live pricing row does.
     /// </summary>
     public void SetLevel1(ILevel1DataEx? level1Data)
     {
         _level1Data = level1Data;
+        OnPropertyChanged(string.Empty);
     }
 }

@@ -100,12 +100,13 @@ namespace caltaVan.UI.MarketWatch
         public long? Volume => _level1Data?.Volume;
 
         /// <summary>
-        /// No change notification is raised; callers publish updates through the list after setting
-        /// data.
+        /// Every column reads the snapshot, so a change of all of them is raised for the cells bound
+        /// to them; callers also publish the row's update through the list.
         /// </summary>
         public void SetLevel1(ILevel1DataEx? level1Data)
         {
             _level1Data = level1Data;
+            OnPropertyChanged(string.Empty);
         }
     }
 }

@@ -115,12 +115,12 @@ namespace caltaVan.UI.MarketWatch
         public decimal? EbitdaMargin => _level1Data?.EbitdaMargin;
 
         /// <summary>
-        /// Swapping the snapshot raises no change notification here; the grid only refreshes when
-        /// the owning list publishes a row update.
+        /// Swapping the snapshot raises a change of every column, as the live pricing row does.
         /// </summary>
         public void SetLevel1(ILevel1DataEx? level1Data)
         {
             _level1Data = level1Data;
+            OnPropertyChanged(string.Empty);
         }
     }
 }

@@ -199,9 +199,13 @@ namespace caltaVan.UI.TimeAndSales
             _items.FlushPendingNotifications();
             _items.Clear();
             L1DataEx = _marketDataProvider.GetLevel1Data(symbol, true);
-            // Assigning to the serial disposable disposes the previous symbol's feed. A null
-            // level-1 object leaves no subscription.
-            _subscription.Disposable = L1DataEx
+            // The symbol's level 1 data (its trades among them) is subscribed while it is shown.
+            _marketDataProvider.SubscribeSymbolLevel1(symbol);
+            // Assigning to the serial disposable disposes the previous symbol's feed and
+            // subscription. A null level-1 object leaves no feed.
+            _subscription.Disposable = new CompositeDisposable(
+                System.Reactive.Disposables.Disposable.Create(() => _marketDataProvider.UnsubscribeSymbolLevel1(symbol)),
+                L1DataEx
                 ?.TimeAndSales
                 .Connect()
                 .Buffer(BufferInterval)
@@ -209,7 +213,7 @@ namespace caltaVan.UI.TimeAndSales
                 .Filter(_filterPredicate)
                 .Transform(ts => new TimeAndSalesItemViewModel(ts))
                 .ObserveOn(_scheduler)
-                .Subscribe(OnTimeAndSalesChanges);
+                .Subscribe(OnTimeAndSalesChanges) ?? System.Reactive.Disposables.Disposable.Empty);
         }
 
         private void OnTimeAndSalesChanges(IChangeSet<TimeAndSalesItemViewModel> changes)

@@ -1,0 +1,134 @@
+using System.ComponentModel;
+using System.Net;
+using System.Net.Sockets;
+using caltaVan.Core.Settings;
+using caltaVan.UI.MarketWatch;
+using caltaVan.UI.TimeAndSales;
+using DalmeTix.Tests.caltaVan;
+using DalmeTix.Tests.caltaVanConnect;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.DataClient.Enums;
+
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+
+namespace DalmeTix.Tests.caltaVanUI;
+
+// Market Watch and Time & Sales fed by a local data server through the data client the start
+// registers (which sets the process-wide service provider and logs on: runs alone).
+[Collection(nameof(ConnectTestSettings))]
+public class QuoteWindowsTests
+{
+    // Logs the data client on to a local data server that knows exchange 3 as NSDQ.
+    private static async Task<(SubscriptionManager Manager, NetworkStream Server)> LogOn(TcpListener listener)
+    {
+        var manager = ConnectTestSettings.DataClientServices().GetRequiredService<SubscriptionManager>();
+        listener.Start();
+        manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
+        await manager.Login(ex => Assert.Fail(ex.ToString()));
+        var stream = (await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10))).GetStream();
+        await ReadMessage<Authentication>(stream);
+        await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
+        await Write(stream, new MktInfo { Timing = TimingEnum.Current, Id = 3, Name = "NSDQ" });
+        return (manager, stream);
+    }
+
+    // The rows Market Watch keeps for two added symbols, subscribed as its view model subscribes
+    // each row: the symbols are asked of the server, and each row's prices follow its quotes,
+    // raising the change its cells read and publishing its index for the grid's refresh.
+    [Fact]
+    public async Task TwoMarketWatchRowsFollowTheirQuotes()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        var (manager, server) = await LogOn(listener);
+        try
+        {
+            var results = new MarketWatchResults();
+            var updated = new List<int>();
+            using var updates = results.RowUpdates.Subscribe(indexes => { lock (updated) updated.AddRange(indexes); });
+            var facade = new MarketDataProviderFacade(manager.MarketDataProvider);
+            var rows = new[] { new MarketWatchDataRow(new("MSFT")), new MarketWatchDataRow(new("AAPL")) };
+            var asks = rows.ToDictionary(row => row, _ => new TaskCompletionSource<double>(TaskCreationOptions.RunContinuationsAsynchronously));
+            var feeds = new List<IDisposable>();
+            foreach (var row in rows)
+            {
+                row.RowId = results.AllocateRowId();
+                results.AddInstrumentRow(row);
+                row.LivePricing.PropertyChanged += (_, e) =>
+                {
+                    if (e.PropertyName == string.Empty && row.LivePricing.AskPrice is double ask && ask > 0)
+                        asks[row].TrySetResult(ask);
+                };
+                feeds.Add(facade.SubscribeToLevel1Data(row.Instrument).Subscribe(result =>
+                {
+                    row.SetLevel1(result.Level1Data);
+                    results.PublishRowUpdate(row);
+                }));
+            }
+
+            var requested = new HashSet<string>();
+            while (!requested.SetEquals(new[] { "MSFT", "AAPL" }))
+                requested.Add((await ReadMessage<ReqOrDelLevel1or2>(server)).Symbol);
+
+            await Write(server, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+            await Write(server, new Symbol { SymbolCode = 8, SymbolTicker = "AAPL", Exchange = "NASDAQ" });
+            await Write(server, new Quote { symc = 7, bid = 4_215_000, bidSize = 3, ask = 4_216_000, askSize = 5 });
+            await Write(server, new Quote { symc = 8, bid = 2_301_000, bidSize = 1, ask = 2_302_000, askSize = 2 });
+
+            Assert.Equal(421.6, await asks[rows[0]].Task.WaitAsync(TimeSpan.FromSeconds(10)), 6);
+            Assert.Equal(230.2, await asks[rows[1]].Task.WaitAsync(TimeSpan.FromSeconds(10)), 6);
+            Assert.Equal(421.5, rows[0].LivePricing.BidPrice.Value, 6);
+            lock (updated)
+                Assert.Equal(new[] { 0, 1 }, updated.Distinct().Order());
+
+            // A later quote moves the row's prices.
+            var moved = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            rows[0].LivePricing.PropertyChanged += (_, _) => { if (rows[0].LivePricing.AskPrice > 421.6) moved.TrySetResult(); };
+            await Write(server, new Quote { symc = 7, bid = 4_216_000, bidSize = 3, ask = 4_217_000, askSize = 5 });
+            await moved.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(421.6, rows[0].LivePricing.BidPrice.Value, 6);
+            feeds.ForEach(feed => feed.Dispose());
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+
+    // The Time & Sales window, as its component builds it, given a symbol: it holds the symbol's
+    // level 1 subscription itself while it shows it, and lists the symbol's trades, newest first.
+    [Fact]
+    public async Task TimeAndSalesSubscribesItsSymbolAndListsItsTradesNewestFirst()
+    {
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        var (manager, server) = await LogOn(listener);
+        try
+        {
+            var window = new NewTimeAndSales(manager.MarketDataProvider, new ImmediateUi(), new ComponentSettingsProvider().General);
+            var listed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            window.TimeSalesVm.Items.ListChanged += (_, _) => { if (window.TimeSalesVm.Items.Count == 2) listed.TrySetResult(); };
+
+            window.Symbol = "MSFT";
+
+            Assert.True(manager.MarketDataProvider.Level1Subscriptions.ContainsKey("MSFT"));
+            Assert.Equal("MSFT", (await ReadMessage<ReqOrDelLevel1or2>(server)).Symbol);
+            await Write(server, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+            await Write(server, new Trade { symc = 7, time = 36_000_000, price = 4_215_000, size = 100, market = 3 });
+            await Write(server, new Trade { symc = 7, time = 36_001_000, price = 4_216_000, size = 200, market = 3 });
+
+            await listed.Task.WaitAsync(TimeSpan.FromSeconds(10));
+            Assert.Equal(new[] { (421.6, 200, "10:00:01", "NSDQ"), (421.5, 100, "10:00:00", "NSDQ") },
+                window.TimeSalesVm.Items.Select(item => (Math.Round(item.Price, 6), item.Size, item.Time, item.Exchange)));
+            window.Dispose();
+            Assert.False(manager.MarketDataProvider.Level1Subscriptions.ContainsKey("MSFT"));
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+}
