@@ -1368,9 +1368,9 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         }
         finally
         {
-            // if our result is a success, the login process has completed so we can reset this.Connecting, 
-            // otherwise continue to set it to True, indicating the login process has started
-            this.Connecting = LastKnownLoginResult.Status == LoginStatus.Success;
+            // A success goes on to the data server, so Connecting stays set while that line is being
+            // opened (until it is connected, fails or is disconnected); otherwise the login is over.
+            this.Connecting = LastKnownLoginResult.Status == LoginStatus.Success && ConnectingOrConnected;
         }
 
         return LastKnownLoginResult;
@@ -1620,6 +1620,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 }
                 break;
 
+            case MessageType.SYSMSG:
+                if (message is ISystemMessage systemMessage)
+                {
+                    SendSystemMessage(systemMessage);
+                }
+                break;
+
             case MessageType.Symbol:
                 if (message is ISymbol symbol)
                 {
@@ -1777,6 +1784,22 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 }
                 break;
 
+            // The data server's short quotes and locate answers go to the locator (watch list,
+            // pending locates, history) through the locate dispatcher.
+            case MessageType.SHORT_QUOTE_RESPONSE:
+                if (message is IShortQuoteResponse shortQuote)
+                {
+                    LocateDispatcher.DispatchQuote(shortQuote);
+                }
+                break;
+
+            case MessageType.SSE:
+                if (message is IShortLocate shortLocate)
+                {
+                    LocateDispatcher.DispatchLocate(shortLocate);
+                }
+                break;
+
             case MessageType.TopList:
                 if (message is ITopList topList)
                 {
@@ -1833,6 +1856,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                     ProcessClockTimes(new DateTime(clockTimes.FeedTicks), new DateTime(clockTimes.NanexTicksUTC, DateTimeKind.Utc), new DateTime(clockTimes.ProxyTicksUTC, DateTimeKind.Utc),
                         new DateTime(clockTimes.DataServerTicksUTC, DateTimeKind.Utc), clockTimes.Feed, clockTimes.Mode, clockTimes.Port);
                 }
+                break;
+
+            // The quotes client has taken the server's clock (Eastern time) from the message; the
+            // session calendar (the clock, market open and close) reads it as ServerTime.
+            case MessageType.TIME:
+            case MessageType.TIMEEX:
+                ServerTime = CurrentTime;
                 break;
 
             case MessageType.BAR_UPDATE:
