@@ -279,10 +279,12 @@ namespace DevExpress.Xpf.Grid
             View?.RefreshRows();
         }
 
-        /// <summary>A binding list (rows added, removed, moved or reset) reshows the rows.</summary>
+        /// <summary>A binding list (rows added, removed, moved or reset, or a tree row's expand state changed) reshows the rows.</summary>
         private void OnSourceListChanged(object sender, ListChangedEventArgs e)
         {
-            if (e.ListChangedType != ListChangedType.ItemChanged) View?.RefreshRows();
+            if (e.ListChangedType != ListChangedType.ItemChanged
+                || (View is TreeListView tree && !string.IsNullOrEmpty(tree.ExpandStateFieldName) && e.PropertyDescriptor?.Name == tree.ExpandStateFieldName))
+                View?.RefreshRows();
         }
 
         protected virtual void OnSelectedItemChanged(object oldValue, object newValue)
@@ -684,6 +686,17 @@ namespace DevExpress.Xpf.Grid
             return null;
         }
 
+        public static readonly DependencyProperty DataRowTemplateSelectorProperty = DependencyProperty.Register(
+            nameof(DataRowTemplateSelector), typeof(DataTemplateSelector), typeof(DataViewBase),
+            new PropertyMetadata(null, (d, e) => ((DataViewBase)d).RefreshRows()));
+
+        /// <summary>Picks the template of a whole data row (bound to its RowData); rows it picks none for show their cells.</summary>
+        public DataTemplateSelector DataRowTemplateSelector
+        {
+            get => (DataTemplateSelector)GetValue(DataRowTemplateSelectorProperty);
+            set => SetValue(DataRowTemplateSelectorProperty, value);
+        }
+
         public static readonly DependencyProperty RowStyleProperty = DependencyProperty.Register(
             nameof(RowStyle), typeof(Style), typeof(DataViewBase),
             new PropertyMetadata(null, (d, e) => ((DataViewBase)d)._table.RowStyle = (Style)e.NewValue));
@@ -827,6 +840,17 @@ namespace DevExpress.Xpf.Grid
         {
             int handle = row.GetIndex();
             object data = handle >= 0 && handle < _visibleRows.Count ? RowOf(_visibleRows[handle]) : null;
+            // A row the DataRowTemplateSelector picks a template for shows that template over its RowData instead of its cells.
+            var rowTemplate = DataRowTemplateSelector?.SelectTemplate(new RowData(data, handle), row);
+            if (rowTemplate == null)
+                row.ClearValue(Control.TemplateProperty);
+            else
+            {
+                var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
+                presenter.SetValue(ContentPresenter.ContentProperty, new RowData(data, handle));
+                presenter.SetValue(ContentPresenter.ContentTemplateProperty, rowTemplate);
+                row.Template = new ControlTemplate(typeof(DataGridRow)) { VisualTree = presenter };
+            }
             row.ClearValue(Control.BackgroundProperty);
             row.ClearValue(Control.ForegroundProperty);
             foreach (var condition in FormatConditions)
@@ -1008,7 +1032,7 @@ namespace DevExpress.Xpf.Grid
                 }
                 else
                 {
-                    var binding = new Binding(path) { Mode = column.ReadOnly || !AllowEditing ? BindingMode.OneWay : BindingMode.TwoWay };
+                    var binding = new Binding(path) { Mode = column.ReadOnly || !AllowEditing || column.AllowEditing == DevExpress.Utils.DefaultBoolean.False ? BindingMode.OneWay : BindingMode.TwoWay };
                     if (column.EditSettings?.DisplayFormat is string format && format.Length > 0) binding.StringFormat = format;
                     shown = new DataGridTextColumn { Binding = binding };
                 }

@@ -116,6 +116,9 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ChildNodesPathProperty = DependencyProperty.Register(
             nameof(ChildNodesPath), typeof(string), typeof(TreeListView), new PropertyMetadata(null, (d, e) => ((TreeListView)d).RefreshRows()));
 
+        public static readonly DependencyProperty ExpandStateFieldNameProperty = DependencyProperty.Register(
+            nameof(ExpandStateFieldName), typeof(string), typeof(TreeListView), new PropertyMetadata(null, (d, e) => ((TreeListView)d).RefreshRows()));
+
         public TreeDerivationMode TreeDerivationMode
         {
             get => (TreeDerivationMode)GetValue(TreeDerivationModeProperty);
@@ -138,6 +141,13 @@ namespace DevExpress.Xpf.Grid
         {
             get => (string)GetValue(ChildNodesPathProperty);
             set => SetValue(ChildNodesPathProperty, value);
+        }
+
+        /// <summary>The row's field that holds whether its node is expanded (read on each rebuild, written on expand/collapse).</summary>
+        public string ExpandStateFieldName
+        {
+            get => (string)GetValue(ExpandStateFieldNameProperty);
+            set => SetValue(ExpandStateFieldNameProperty, value);
         }
 
         public event TreeListShowingEditorEventHandler ShowingEditor;
@@ -206,6 +216,8 @@ namespace DevExpress.Xpf.Grid
             (expanded ? NodeExpanding : NodeCollapsing)?.Invoke(this, allow);
             if (!allow.Allow) return;
             node.IsExpanded = expanded;
+            if (!string.IsNullOrEmpty(ExpandStateFieldName) && node.Content != null)
+                TypeDescriptor.GetProperties(node.Content)[ExpandStateFieldName]?.SetValue(node.Content, expanded);
             RefreshRows();
             (expanded ? NodeExpanded : NodeCollapsed)?.Invoke(this, new TreeListNodeEventArgs(node));
         }
@@ -401,8 +413,11 @@ namespace DevExpress.Xpf.Grid.TreeList
             Nodes.Clear();
             _nextId = 0;
             helper.BuildNodes(Nodes);
+            var expandField = (this as TreeListDataController)?.DataProvider.View.ExpandStateFieldName;
             foreach (var node in new TreeListNodeIterator(Nodes, false))
-                if (node.Content != null && expanded.Contains(node.Content)) node.IsExpanded = true;
+                node.IsExpanded = string.IsNullOrEmpty(expandField)
+                    ? node.Content != null && expanded.Contains(node.Content)
+                    : DataControlBase.ReadField(node.Content, expandField) is true;
             NodesInfo.CreateCache();
         }
     }

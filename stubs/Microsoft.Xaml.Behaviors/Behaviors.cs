@@ -1,17 +1,22 @@
 // Stand-in for Microsoft.Xaml.Behaviors (the WPF behaviours library): Behavior / Behavior<T>,
 // BehaviorCollection and Interaction.GetBehaviors. A behaviour attaches to one element at a time:
 // adding it to an element's collection attaches it (OnAttached), removing it detaches it (OnDetaching).
+// As in the library, behaviours and their collection are freezables held by the element, so a
+// behaviour's bindings reach the element's DataContext.
 using System;
-using System.Collections.ObjectModel;
+using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
 using System.Windows;
 using System.Windows.Markup;
+using System.Windows.Media.Animation;
 
 [assembly: XmlnsDefinition("http://schemas.microsoft.com/xaml/behaviors", "Microsoft.Xaml.Behaviors")]
 [assembly: XmlnsPrefix("http://schemas.microsoft.com/xaml/behaviors", "b")]
 
 namespace Microsoft.Xaml.Behaviors
 {
-    public abstract class Behavior : DependencyObject
+    public abstract class Behavior : Animatable
     {
         private readonly Type _associatedType;
         private DependencyObject _associatedObject;
@@ -53,6 +58,8 @@ namespace Microsoft.Xaml.Behaviors
         protected virtual void OnDetaching()
         {
         }
+
+        protected override Freezable CreateInstanceCore() => (Freezable)Activator.CreateInstance(GetType());
     }
 
     public abstract class Behavior<T> : Behavior where T : DependencyObject
@@ -67,42 +74,33 @@ namespace Microsoft.Xaml.Behaviors
     /// <summary>
     /// The behaviours of one element; adding attaches to the element, removing detaches.
     /// </summary>
-    public sealed class BehaviorCollection : Collection<Behavior>
+    public sealed class BehaviorCollection : FreezableCollection<Behavior>
     {
+        private readonly List<Behavior> _attached = new();
+
         internal BehaviorCollection(DependencyObject owner)
         {
             Owner = owner;
+            ((INotifyCollectionChanged)this).CollectionChanged += (_, _) => SyncAttached();
         }
 
         internal DependencyObject Owner { get; }
 
-        protected override void InsertItem(int index, Behavior item)
+        private void SyncAttached()
         {
-            if (Contains(item))
-                throw new InvalidOperationException("The behavior is already in this collection.");
-            item.Attach(Owner);
-            base.InsertItem(index, item);
-        }
-
-        protected override void SetItem(int index, Behavior item)
-        {
-            this[index].Detach();
-            item.Attach(Owner);
-            base.SetItem(index, item);
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            this[index].Detach();
-            base.RemoveItem(index);
-        }
-
-        protected override void ClearItems()
-        {
-            foreach (var behavior in this)
+            foreach (var behavior in _attached.Except(this).ToList())
+            {
                 behavior.Detach();
-            base.ClearItems();
+                _attached.Remove(behavior);
+            }
+            foreach (var behavior in this.Except(_attached).ToList())
+            {
+                behavior.Attach(Owner);
+                _attached.Add(behavior);
+            }
         }
+
+        protected override Freezable CreateInstanceCore() => new BehaviorCollection(Owner);
     }
 
     public static class Interaction
