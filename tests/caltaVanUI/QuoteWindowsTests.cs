@@ -35,12 +35,30 @@ public class QuoteWindowsTests
         return (manager, stream);
     }
 
-    // The rows Market Watch keeps for two added symbols, subscribed as its view model subscribes
-    // each row: the symbols are asked of the server, and each row's prices follow its quotes,
-    // raising the change its cells read and publishing its index for the grid's refresh.
+    // Market Watch's grid shows its view model's rows (a tree by row and parent id) and columns, is
+    // refreshed from the rows' published updates and has a control for each list command. The
+    // rows it keeps for two added symbols, subscribed as its view model subscribes each row: the
+    // symbols are asked of the server, and each row's prices follow its quotes, raising the change
+    // its cells read and publishing its index for the grid's refresh. (The view model itself builds
+    // WPF colours for its groups, so the rows are made here as it makes them.)
     [Fact]
     public async Task TwoMarketWatchRowsFollowTheirQuotes()
     {
+        var view = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MarketWatch/MarketWatchView.xaml").Root!;
+        var grid = view.Descendants().Single(e => e.Name.LocalName == "GridControl");
+        var tree = grid.Descendants().Single(e => e.Name.LocalName == "TreeListViewEx");
+        var refresh = grid.Descendants().Single(e => e.Name.LocalName == "TreeListBatchedRefreshBehavior");
+        Assert.Equal(("MarketWatchResults", "Columns", "MarketWatchResults"),
+            (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource"), SourceMarkup.BindingPath(refresh, "Rows")));
+        Assert.Equal(typeof(MarketWatchResults), typeof(MarketWatchViewModel).GetProperty("MarketWatchResults")?.PropertyType);
+        Assert.NotNull(typeof(MarketWatchViewModel).GetProperty("Columns"));
+        Assert.All(new[] { "KeyFieldName", "ParentFieldName", "ExpandStateFieldName" },
+            field => Assert.NotNull(typeof(MarketWatchDataRow).GetProperty(tree.Attribute(field)!.Value)));
+        var commands = view.Descendants().Select(e => SourceMarkup.BindingPath(e, "Command")).OfType<string>().ToList();
+        Assert.Equal(typeof(MarketWatchViewModel).GetProperties().Select(p => p.Name)
+                .Where(name => name.EndsWith("Command") && name is not ("EditGroupCommand" or "OpenItemCommand" or "DeleteRowCommand")).Order(),
+            commands.Order());
+
         var listener = new TcpListener(IPAddress.Loopback, 0);
         var (manager, server) = await LogOn(listener);
         try
@@ -103,6 +121,15 @@ public class QuoteWindowsTests
     [Fact]
     public async Task TimeAndSalesSubscribesItsSymbolAndListsItsTradesNewestFirst()
     {
+        // The window's grid shows its TimeSalesVm's items and columns; the symbol box edits Symbol.
+        var view = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/TimeAndSales/NewTimeAndSalesView.xaml").Root!;
+        Assert.Equal(("TimeSalesVm", "Symbol"),
+            (SourceMarkup.BindingPath(view.Descendants().Single(e => e.Name.LocalName == "DevExTimeAndSalesView"), "DataContext"),
+             SourceMarkup.BindingPath(view.Descendants().Single(e => e.Name.LocalName == "SymbolSearch"), "Symbol")));
+        var grid = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/TimeAndSales/DevExTimeAndSalesView.xaml").Root!
+            .Descendants().Single(e => e.Name.LocalName == "GridControl");
+        Assert.Equal(("Items", "Columns"), (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource")));
+
         var listener = new TcpListener(IPAddress.Loopback, 0);
         var (manager, server) = await LogOn(listener);
         try

@@ -5,7 +5,7 @@ namespace caltaVan.UI.MarketWatch
     public partial class MarketWatchSettingsView : UserControl
     {
         /// <summary>
-        /// The view holds no content and is built from its XAML only.
+        /// The view is built from its XAML only; its controls bind the Market Watch view model.
         /// </summary>
         public MarketWatchSettingsView()
         {

@@ -1,4 +1,5 @@
 using System.Windows;
+using caltaVan.Core.Columns;
 using DevExpress.Xpf.Grid;
 
 namespace caltaVan.UI.TimeAndSales;
@@ -18,6 +19,8 @@ public partial class DevExTimeAndSalesView
     public DevExTimeAndSalesView()
     {
         InitializeComponent();
+        // The layout the user left is taken into the column settings when the view goes away.
+        Unloaded += (_, _) => CaptureColumnLayout();
     }
 
     public System.Windows.Controls.ScrollBarVisibility HorizontalScrollbarVisibility
@@ -27,9 +30,29 @@ public partial class DevExTimeAndSalesView
     }
 
     /// <summary>
-    /// Intentionally empty; callers can invoke it, but no column layout is captured here.
+    /// Copies each generated grid column's width, position and visibility back into the column
+    /// definition it was made from, whose settings keep them.
     /// </summary>
     public void CaptureColumnLayout()
     {
+        foreach (GridColumn gridColumn in TimeAndSalesGridControl.Columns)
+        {
+            if (gridColumn.DataContext is not Column column)
+            {
+                continue;
+            }
+
+            if (gridColumn.ActualWidth > 0)
+            {
+                column.Width = (int)Math.Round(gridColumn.ActualWidth);
+            }
+
+            if (gridColumn.VisibleIndex >= 0)
+            {
+                column.Index = gridColumn.VisibleIndex;
+            }
+
+            column.Visible = gridColumn.Visible;
+        }
     }
 }

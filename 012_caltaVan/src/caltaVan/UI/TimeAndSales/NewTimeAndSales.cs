@@ -11,7 +11,7 @@ using caltaVan.ViewModels;
 
 namespace caltaVan.UI.TimeAndSales;
 
-[ComponentDeclaration("TimeAndSales", typeof(NewTimeAndSalesView), FormType = FormTypeEnum.TimeSalesForm, TypeWindows = TypeWindows.TimeSales, ToolbarKey = "Time Sale", Title = "Time And Sales", HostType = typeof(TimeAndSalesComponent), DefaultWidth = 360, DefaultHeight = 540, Aliases = "Symbol Time/Sale", RibbonGroup = WpfShellRibbonGroup.Symbol)]
+[ComponentDeclaration("TimeAndSales", typeof(NewTimeAndSalesView), SettingsViewType = typeof(TimeAndSalesSettingsView), FormType = FormTypeEnum.TimeSalesForm, TypeWindows = TypeWindows.TimeSales, ToolbarKey = "Time Sale", Title = "Time And Sales", HostType = typeof(TimeAndSalesComponent), DefaultWidth = 360, DefaultHeight = 540, Aliases = "Symbol Time/Sale", RibbonGroup = WpfShellRibbonGroup.Symbol)]
 public class NewTimeAndSales : SymbolViewModel, IDisposable, IZoomViewerViewModelProvider, IContextReceiver<ISymbolContext>
 {
     /// <summary>

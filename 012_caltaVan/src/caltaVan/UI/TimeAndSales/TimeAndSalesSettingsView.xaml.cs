@@ -9,7 +9,7 @@ namespace caltaVan.UI.TimeAndSales
     {
         public TimeAndSalesSettingsView()
         {
-            // The matching XAML has no content, so this control renders nothing.
+            // Built from the matching XAML, whose controls bind the window's list filters.
             InitializeComponent();
         }
     }
