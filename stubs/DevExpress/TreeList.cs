@@ -186,6 +186,77 @@ namespace DevExpress.Xpf.Grid
             return args.Effects;
         }
 
+        public static readonly DependencyProperty AllowDragDropProperty = DependencyProperty.Register(
+            nameof(AllowDragDrop), typeof(bool), typeof(TreeListView), new PropertyMetadata(false, (d, e) => ((TreeListView)d).Table.AllowDrop = (bool)e.NewValue));
+
+        /// <summary>
+        /// A row can be dragged onto another (Inside: it takes that row as its parent) or beside it
+        /// (Before/After: it takes that row's parent); DragRecordOver handlers may refuse the drop.
+        /// </summary>
+        public bool AllowDragDrop
+        {
+            get => (bool)GetValue(AllowDragDropProperty);
+            set => SetValue(AllowDragDropProperty, value);
+        }
+
+        private Point? _dragStart;
+        private object _dragged;
+
+        public TreeListView()
+        {
+            Table.PreviewMouseLeftButtonDown += (_, e) =>
+            {
+                _dragged = AllowDragDrop ? DropTarget(e.OriginalSource, e.GetPosition).Row : null;
+                _dragStart = _dragged == null ? null : e.GetPosition(Table);
+            };
+            Table.MouseMove += (_, e) =>
+            {
+                if (_dragStart is not { } start || e.LeftButton != MouseButtonState.Pressed
+                    || (e.GetPosition(Table) - start).Length < SystemParameters.MinimumHorizontalDragDistance)
+                    return;
+                _dragStart = null;
+                DragDrop.DoDragDrop(Table, new DataObject(typeof(object), _dragged), DragDropEffects.Move);
+            };
+            Table.DragOver += (_, e) =>
+            {
+                e.Effects = DropEffects(e);
+                e.Handled = true;
+            };
+            Table.Drop += (_, e) =>
+            {
+                var (target, position) = DropTarget(e.OriginalSource, e.GetPosition);
+                if (DropEffects(e) == DragDropEffects.None || string.IsNullOrEmpty(ParentFieldName))
+                    return;
+                var parent = DataControlBase.ReadField(target, position == DropPosition.Inside ? KeyFieldName : ParentFieldName);
+                TypeDescriptor.GetProperties(_dragged)[ParentFieldName]?.SetValue(_dragged, parent);
+                RefreshRows();
+            };
+        }
+
+        /// <summary>The row under a point of the table, and whether the point is in its upper, middle or lower part.</summary>
+        private static (object Row, DropPosition Position) DropTarget(object source, Func<IInputElement, Point> position)
+        {
+            for (var d = source as DependencyObject; d != null; d = System.Windows.Media.VisualTreeHelper.GetParent(d))
+                if (d is System.Windows.Controls.DataGridRow row)
+                {
+                    double y = position(row).Y / Math.Max(1, row.ActualHeight);
+                    return (row.Item, y < 0.25 ? DropPosition.Before : y > 0.75 ? DropPosition.After : DropPosition.Inside);
+                }
+            return (null, DropPosition.Append);
+        }
+
+        /// <summary>No drop on the dragged row or below it; otherwise what DragRecordOver handlers allow.</summary>
+        private DragDropEffects DropEffects(DragEventArgs e)
+        {
+            var (target, position) = DropTarget(e.OriginalSource, e.GetPosition);
+            if (_dragged == null || target == null)
+                return DragDropEffects.None;
+            for (var node = GetNodeByContent(target); node != null; node = node.ParentNode)
+                if (Equals(node.Content, _dragged))
+                    return DragDropEffects.None;
+            return RaiseDragRecordOver(target, position, e);
+        }
+
         /// <summary>The data provider, created on first use through CreateDataProvider.</summary>
         internal TreeListDataProvider DataProvider => _provider ??= CreateDataProvider();
 
