@@ -1,12 +1,11 @@
 // Stand-in for Microsoft.Xaml.Behaviors (the WPF behaviours library): Behavior / Behavior<T>,
 // BehaviorCollection and Interaction.GetBehaviors. A behaviour attaches to one element at a time:
 // adding it to an element's collection attaches it (OnAttached), removing it detaches it (OnDetaching).
-// As in the library, behaviours and their collection are freezables held by the element, so a
-// behaviour's bindings reach the element's DataContext.
+// As in the library, behaviours and their collection are freezables held by the element, so bindings
+// set on a behaviour in markup take the element's DataContext and names.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Linq;
 using System.Windows;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
@@ -76,28 +75,42 @@ namespace Microsoft.Xaml.Behaviors
     /// </summary>
     public sealed class BehaviorCollection : FreezableCollection<Behavior>
     {
-        private readonly List<Behavior> _attached = new();
+        private readonly List<Behavior> _attached = new List<Behavior>();
 
         internal BehaviorCollection(DependencyObject owner)
         {
             Owner = owner;
-            ((INotifyCollectionChanged)this).CollectionChanged += (_, _) => SyncAttached();
+            ((INotifyCollectionChanged)this).CollectionChanged += OnCollectionChanged;
         }
 
         internal DependencyObject Owner { get; }
 
-        private void SyncAttached()
+        private void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            foreach (var behavior in _attached.Except(this).ToList())
+            // A reset (Clear) names no items: what was attached and is gone detaches.
+            foreach (var behavior in _attached.ToArray())
             {
+                if (Contains(behavior))
+                    continue;
                 behavior.Detach();
                 _attached.Remove(behavior);
             }
-            foreach (var behavior in this.Except(_attached).ToList())
+            foreach (var behavior in this)
             {
+                if (IndexOf(behavior) != LastIndexOf(behavior))
+                    throw new InvalidOperationException("The behavior is already in this collection.");
+                if (_attached.Contains(behavior))
+                    continue;
                 behavior.Attach(Owner);
                 _attached.Add(behavior);
             }
+        }
+
+        private int LastIndexOf(Behavior behavior)
+        {
+            for (int i = Count - 1; i >= 0; i--)
+                if (ReferenceEquals(this[i], behavior)) return i;
+            return -1;
         }
 
         protected override Freezable CreateInstanceCore() => new BehaviorCollection(Owner);
