@@ -12,11 +12,9 @@ public static class IServiceCollectionExtensions
         // are transient, so each resolve builds a new instance.
         return services.AddSingleton<IHotKeyPackageService, HotKeyPackageService>()
             .AddSingleton<WpfApplicationHotKeyListener>()
-            .AddHostedService<HotKeyPackageHostedService>();
-            // Out of the build (012 left-out.props): HotKeySetupView and HotKeyDeckManagerView (their
-            // markup/handlers), HotKeySetupViewModel; registered here once they build:
-            // .AddTransient<HotKeySetupViewModel>()
-            // .AddTransient<HotKeySetupView>()
-            // .AddTransient<HotKeyDeckManagerView>();
+            .AddHostedService<HotKeyPackageHostedService>()
+            .AddTransient<HotKeySetupViewModel>()
+            .AddTransient<HotKeySetupView>()
+            .AddTransient<HotKeyDeckManagerView>();
     }
 }
