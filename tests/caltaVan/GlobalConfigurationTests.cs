@@ -1,4 +1,5 @@
 using caltaVan;
+using caltaVan.Services.HotKeys;
 using caltaVan.UI.Enums;
 
 namespace DalmeTix.Tests.caltaVan;
@@ -67,5 +68,20 @@ public class GlobalConfigurationTests
         var log = File.ReadAllText(Path.Combine(folder, ApplicationUtils.ExceptionsFile));
         Assert.Contains(nameof(ApplicationUtils.LoadGlobalConfiguration), log);
         Assert.Contains("InvalidOperationException", log);
+    }
+
+    [Fact]
+    public void TheKeyUpChoiceIsKeptWithTheUsersSettingsForTheHotKeyService()
+    {
+        UseTempUserFolder();
+        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration();
+        Assert.False(new DataManagerHotKeyConfiguration().HotKeyOnKeyUp);
+
+        // As the Hot Keys window's check box sets it, then the next start.
+        global::caltaVan.DataManager.DataManager.HotKeyOnKeyUp = true;
+        ApplicationUtils.SaveGlobalConfiguration();
+        ApplicationUtils.GlobalConfiguration = ApplicationUtils.LoadGlobalConfiguration();
+
+        Assert.True(new DataManagerHotKeyConfiguration().HotKeyOnKeyUp);
     }
 }

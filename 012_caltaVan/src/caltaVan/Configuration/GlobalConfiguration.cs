@@ -34,5 +34,8 @@ public class GlobalConfiguration
 
     public SaveLayoutStrategy SaveLayoutStrategy { get; set; } = SaveLayoutStrategy.AskAlways;
 
+    /// <summary>Hot keys act when the key is released rather than pressed.</summary>
+    public bool HotKeyOnKeyUp { get; set; }
+
     public SymbolHoverConfig SymbolHover { get; set; } = new();
 }

@@ -60,8 +60,15 @@ namespace caltaVan.DataManager
         /// <summary>When true an order is sent only after the user confirms it.</summary>
         public static bool IsConfirmOrderPlacement { get; set; } = true;
 
-        /// <summary>When true hot keys act when the key is released rather than pressed.</summary>
-        public static bool HotKeyOnKeyUp { get; set; }
+        /// <summary>
+        /// When true hot keys act when the key is released rather than pressed; the user's choice,
+        /// kept in the global configuration.
+        /// </summary>
+        public static bool HotKeyOnKeyUp
+        {
+            get => ApplicationUtils.GlobalConfiguration?.HotKeyOnKeyUp ?? false;
+            set => (ApplicationUtils.GlobalConfiguration ??= new GlobalConfiguration()).HotKeyOnKeyUp = value;
+        }
 
         /// <summary>True when windows float free instead of sitting inside the main window.</summary>
         public static bool IsFloatingWindows => ApplicationUtils.GlobalConfiguration?.IsNonMdi ?? false;

@@ -250,6 +250,23 @@ namespace caltaVan.UI.HotKeyControls
             }
         }
 
+        /// <summary>
+        /// The user's choice to run hot keys when the key is released; saved with the global
+        /// configuration at once.
+        /// </summary>
+        public Boolean HotKeyOnKeyUp
+        {
+            get => DataManager.DataManager.HotKeyOnKeyUp;
+            set
+            {
+                if (DataManager.DataManager.HotKeyOnKeyUp == value)
+                    return;
+                DataManager.DataManager.HotKeyOnKeyUp = value;
+                ApplicationUtils.SaveGlobalConfiguration();
+                this.OnPropertyChanged();
+            }
+        }
+
         public String CancelButtonText
         {
             get => this._cancelButtonText;
