@@ -1,14 +1,20 @@
+using System.Reflection;
 using System.Windows.Forms;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.HotKeyControls;
 using caltaVan.UI.HotKeysForm.Entities;
+using caltaVan.UI.Util;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.FixAPI.Enums;
 
 namespace DalmeTix.Tests.caltaVan;
 
 // The user's hot keys file, loaded as the start loads it, and key presses turned into its hot keys
-// by the service the windows' key listeners ask; global ones are told apart for the main form.
+// by the service the windows' key listeners ask; global ones are told apart for the main form. The
+// Hot Keys window edits a copy of the package in force (its view model and deck manager hold WPF
+// types, so the steps it takes are run here as it runs them) and saves it to the file.
 [Collection(nameof(ConnectTestSettings))]
 public class HotKeyTests
 {
@@ -59,5 +65,84 @@ public class HotKeyTests
         Assert.Null(service.ProcessKeyEvent(new KeyEventArgs(Keys.Control | Keys.Q), "MSFT"));
         Assert.False(service.IsChordInProgress);
         Assert.False(HotKeysManager.HotKeysV3.Hotkeys[2].IsValid);
+    }
+
+    private static TempUserFiles LoadUserFile(string text)
+    {
+        var userFiles = new TempUserFiles();
+        System.IO.File.WriteAllText(Path.Combine(userFiles.AppUserFilesLocation.FullName, "HotkeysV3.xml"), text);
+        new HotKeyPackageService(userFiles).LoadPersistedPackage();
+        return userFiles;
+    }
+
+    private static void Validate(Hotkey hotkey) =>
+        typeof(Hotkey).GetMethod("Validate", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(hotkey, null);
+
+    [Fact]
+    public void AHotKeyAddedInTheEditorIsWrittenToTheUsersFileAndHeardAtOnce()
+    {
+        var userFiles = LoadUserFile(File);
+        var package = HotKeysManager.ClonePersistedHotKeyPackage();
+        var editor = new HotKeyEditorState { Side = SidesType.Sell, QuantityType = QuantityType.Shares, Quantity = 200, OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid };
+
+        Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+S", "Sell 200", editor, package, null, out _));
+        var sell = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+S", Description = "Sell 200", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
+        editor.ApplyTo(sell, HotKeyAction.SetupOrSendOrder);
+        Validate(sell);
+        package.Hotkeys.Add(sell);
+        HotKeysManager.SaveToHotKeysFile(package);
+
+        var service = new HotKeyService(new KeyUpConfiguration(), ConnectTestSettings.DataClientServices().GetRequiredService<IApplicationInfoProvider>());
+        var heard = service.ProcessKeyEvent(new KeyEventArgs(Keys.Control | Keys.S), "MSFT");
+        Assert.Equal(("Sell 200", "Sell", "200", "Limit", "Bid"),
+            (heard.Description, heard.GetString(HotkeyValueName.Side), heard.GetString(HotkeyValueName.Quantity), heard.GetString(HotkeyValueName.OrderType), heard.GetString(HotkeyValueName.PriceSource)));
+
+        new HotKeyPackageService(userFiles).LoadPersistedPackage();
+        Assert.Equal(4, HotKeysManager.HotKeysV3.Hotkeys.Count);
+        var read = Assert.Single(HotKeysManager.HotKeysV3.Hotkeys, h => h.Id == sell.Id);
+        Assert.Equal(("CTRL+S", "200", true), (read.DisplayAs, read.GetString(HotkeyValueName.Quantity), read.IsValid));
+    }
+
+    [Fact]
+    public void AShortcutTakenByAnotherHotKeyIsRefused()
+    {
+        LoadUserFile(File);
+        var package = HotKeysManager.ClonePersistedHotKeyPackage();
+
+        Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.ToggleMarketDepths, "ctrl+k, l", "Depths", new HotKeyEditorState(), package, null, out var error));
+        Assert.Equal("The keyboard shortcut [ctrl+k, l] is already used by \"Charts\".", error);
+        Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.ToggleCharts, "CTRL+K, L", "Charts", new HotKeyEditorState(), package, package.Hotkeys[1], out _));
+    }
+
+    [Fact]
+    public void DeckAndButtonEditsStayOutOfForceUntilSavedAndAMovedCellKeepsItsHotKey()
+    {
+        var userFiles = new TempUserFiles();
+        new HotKeyPackageService(userFiles).LoadPersistedPackage();
+        var package = HotKeysManager.ClonePersistedHotKeyPackage();
+        var buy = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+B", Description = "Buy 100", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive { Caption = "Buy" } };
+        package.Hotkeys.Add(buy);
+        HotKeysUtility.AddDeckToPackage(package, Guid.Empty, HotkeysV3.DefaultHotKeyDeckName, HotkeysV3.DefaultHotKeyDeckDescription)
+            .HotKeys.Add(new HotKeyDeckData.HotKey { HotKeyGuid = buy.Id, PanelCoordinates = new TableLayoutPanelCellPosition(0, 0) });
+        HotKeysManager.SaveToHotKeysFile(package);
+
+        // The window's copy: the button moved to column 3, row 2 as the deck manager commits its
+        // cells, and its caption changed.
+        var editing = HotKeysManager.ClonePersistedHotKeyPackage();
+        var deck = HotKeysUtility.GetHotKeyDeckData(editing, Guid.Empty);
+        deck.HotKeys.Clear();
+        deck.HotKeys.Add(new HotKeyDeckData.HotKey { HotKeyGuid = buy.Id, PanelCoordinates = new TableLayoutPanelCellPosition(3, 2) });
+        HotKeysManager.UpdateHotKeyDeck(editing, deck);
+        editing.Hotkeys[0].HotKeyButtonPrimitive.Caption = "Buy!";
+
+        var inForce = HotKeysManager.HotKeysV3;
+        Assert.Equal(new TableLayoutPanelCellPosition(0, 0), Assert.Single(HotKeysUtility.GetHotKeyDeckData(inForce, Guid.Empty).HotKeys).PanelCoordinates);
+        Assert.Equal("Buy", inForce.Hotkeys[0].HotKeyButtonPrimitive.Caption);
+
+        HotKeysManager.SaveToHotKeysFile(editing);
+        new HotKeyPackageService(userFiles).LoadPersistedPackage();
+        var cell = Assert.Single(HotKeysUtility.GetHotKeyDeckData(HotKeysManager.HotKeysV3, Guid.Empty).HotKeys);
+        Assert.Equal((buy.Id, new TableLayoutPanelCellPosition(3, 2), "Buy!"),
+            (cell.HotKeyGuid, cell.PanelCoordinates, HotKeysManager.HotKeysV3.Hotkeys[0].HotKeyButtonPrimitive.Caption));
     }
 }

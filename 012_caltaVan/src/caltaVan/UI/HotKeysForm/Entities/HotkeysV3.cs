@@ -25,8 +25,8 @@ namespace caltaVan.UI.HotKeysForm.Entities
         public static readonly string CurrentHotKeyVersion = "2.2";
 
         /// <summary>
-        /// The copy gets the default Version, not this one's. Deck copies share their HotKeys list
-        /// with the source.
+        /// The copy gets the default Version, not this one's. Decks and hot keys are copied with
+        /// their own cell lists and buttons, so editing the copy leaves the source as it is.
         /// </summary>
         public HotkeysV3 Clone()
         {
@@ -100,12 +100,10 @@ namespace caltaVan.UI.HotKeysForm.Entities
 
         internal HotKeyDeckData Clone()
         {
-            // HotKeys is assigned by reference, so adding or removing cells on the copy also
-            // changes the source deck's list.
             return new HotKeyDeckData
             {
                 BackColorString = BackColorString, ButtonSpacing = ButtonSpacing, Columns = Columns,
-                Description = Description, Guid = Guid, HotKeys = HotKeys, Name = Name, Rows = Rows,
+                Description = Description, Guid = Guid, HotKeys = HotKeys?.ToList(), Name = Name, Rows = Rows,
                 ShowCellOutlines = ShowCellOutlines, ShowOutline = ShowOutline, Size = Size
             };
         }
@@ -171,7 +169,11 @@ namespace caltaVan.UI.HotKeysForm.Entities
             {
                 IsValid = IsValid, ActualHotkey = ActualHotkey, ErrorMsg = ErrorMsg, Id = Id,
                 HotKeyAction = HotKeyAction, DisplayAs = DisplayAs, Description = Description, Name = Name,
-                HotKeyButtonPrimitive = HotKeyButtonPrimitive
+                HotKeyButtonPrimitive = HotKeyButtonPrimitive == null ? null : new HotKeyButtonPrimitive
+                {
+                    Caption = HotKeyButtonPrimitive.Caption, BackColorString = HotKeyButtonPrimitive.BackColorString,
+                    ForeColorString = HotKeyButtonPrimitive.ForeColorString, FontString = HotKeyButtonPrimitive.FontString
+                }
             };
             hotkey.Values.Clear();
 
