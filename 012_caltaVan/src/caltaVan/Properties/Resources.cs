@@ -8,7 +8,7 @@ namespace caltaVan.Properties
     /// caltaVan's images (the chart toolbars' buttons and the drawing tools named after their
     /// type). No part ships the images, so each is a blank 16 x 16 placeholder.
     /// </summary>
-    internal static class Resources
+    internal static partial class Resources
     {
         private const int ImageSize = 16;
 
