@@ -40,6 +40,28 @@ namespace BaseClasses
         }
 
         /// <summary>
+        /// Writes a flag attribute as "1" or "0".
+        /// </summary>
+        public void SetBoolAttr(string attribute, bool value)
+        {
+            this[attribute] = value ? "1" : "0";
+        }
+
+        /// <summary>
+        /// A flag attribute written by <see cref="SetBoolAttr"/>; the fallback when the node does not
+        /// have it or it holds something else.
+        /// </summary>
+        public bool GetBoolAttr(string attribute, bool fallback)
+        {
+            switch (this[attribute])
+            {
+                case "1": return true;
+                case "0": return false;
+                default: return fallback;
+            }
+        }
+
+        /// <summary>
         /// Adds an empty child node of the given name and returns it.
         /// </summary>
         public XmlPersistNode AddNode(string name)
@@ -142,6 +164,14 @@ namespace BaseClasses
         public XmlPersistFile() : this(string.Empty) { }
 
         public XmlPersistFile(string name) : base(name) { }
+
+        /// <summary>
+        /// Starts an empty document: no attributes, no child nodes, the root element named as given.
+        /// </summary>
+        public void CreateNew(string rootName)
+        {
+            ReadElement(new XmlDocument().CreateElement(rootName));
+        }
 
         /// <summary>
         /// Reads the file's root element into this node and returns it.
