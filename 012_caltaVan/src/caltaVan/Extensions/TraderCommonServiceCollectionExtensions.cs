@@ -12,6 +12,7 @@ using caltaVan.Services.HotKeys;
 using caltaVan.UI.Connection;
 using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
+using caltaVan.UI.MicrostructureFeed.Extensions;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
@@ -114,6 +115,7 @@ namespace caltaVan.Extensions
                 .ConfigurePortfolioWatch()
                 .ConfigureShortLocate()
                 .ConfigureScanner()
+                .ConfigureMicrostructureFeed()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
                 .ConfigureConnectionInfo()

@@ -125,10 +125,10 @@ public static class MicrostructureFeedPersistence {
 
                 // MAIN and the three tiers are always written in full, so every attribute on disk
                 // reflects the in-memory state at the time of the save.
-                WriteMain(root.AddChild(ChildMain), vm.Settings);
-                WriteTier(root.AddChild(ChildTier), vm.Settings.TierLow, "L");
-                WriteTier(root.AddChild(ChildTier), vm.Settings.TierMid, "M");
-                WriteTier(root.AddChild(ChildTier), vm.Settings.TierHigh, "H");
+                WriteMain(root.AddNode(ChildMain), vm.Settings);
+                WriteTier(root.AddNode(ChildTier), vm.Settings.TierLow, "L");
+                WriteTier(root.AddNode(ChildTier), vm.Settings.TierMid, "M");
+                WriteTier(root.AddNode(ChildTier), vm.Settings.TierHigh, "H");
 
                 // Write to a temp file first then move it over the canonical name, so an
                 // existing settings file is never truncated in place.
