@@ -1,6 +1,7 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using DevExpress.Xpf.Grid;
 using Microsoft.Extensions.DependencyInjection;
+using caltaVan.Context;
 using caltaVan.Core;
 using caltaVan.Core.Component;
 using caltaVan.Forms;
@@ -59,6 +60,19 @@ namespace caltaVan.UI.NewOrderTicket
             if (View is NewOrderTicketView ticketView)
             {
                 ticketView.CombinedMarketDataVisibilityChanged += OnCombinedMarketDataVisibilityChanged;
+            }
+        }
+
+        /// <summary>
+        /// A symbol and price picked in a window of the link group (e.g. a microstructure feed
+        /// ladder row): the ticket takes the symbol, then the price as a clicked price.
+        /// </summary>
+        public override async System.Threading.Tasks.Task OnContext(IContext context, bool causedByGroupChange = true)
+        {
+            await base.OnContext(context, causedByGroupChange);
+            if (context is ISymbolPriceContext priceContext && ViewModel is NewOrderTicketViewModel vm)
+            {
+                vm.TicketVM.SymbolHeaderVM.LastSelectedPrice.OnNext((decimal)priceContext.Price);
             }
         }
 
