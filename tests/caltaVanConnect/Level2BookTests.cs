@@ -21,7 +21,7 @@ namespace DalmeTix.Tests.caltaVanConnect;
 [Collection(nameof(ConnectTestSettings))]
 public class Level2BookTests
 {
-    private static Maker Maker(string mmid, uint bid, uint bidSize, uint ask, uint askSize) => new()
+    internal static Maker Maker(string mmid, uint bid, uint bidSize, uint ask, uint askSize) => new()
     {
         symc = 7, bid = bid, bidSize = bidSize, ask = ask, askSize = askSize,
         mmid = BitConverter.ToUInt32(System.Text.Encoding.ASCII.GetBytes(mmid.PadRight(4, '\0'))),

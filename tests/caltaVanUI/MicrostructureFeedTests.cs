@@ -1,8 +1,26 @@
+using System.Collections.Concurrent;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using BaseUtils;
 using BaseUtils.Interfaces;
 using BaseUtils.Markets;
+using caltaVan.Context;
+using caltaVan.Forms;
+using caltaVan.Services;
 using caltaVan.UI.MicrostructureFeed;
+using caltaVan.UI.MicrostructureFeed.Absorption;
 using caltaVan.UI.MicrostructureFeed.Detectors;
+using caltaVan.UI.MicrostructureFeed.Extensions;
+using DalmeTix.Tests.caltaVan;
+using DalmeTix.Tests.caltaVanConnect;
+using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Interfaces;
+using static DalmeTix.Tests.caltaVan.LinkGroupTests;
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVanUI;
 
@@ -73,5 +91,172 @@ public class MicrostructureFeedTests
         Assert.Single(detector.Detect(narrow, wide, settings));        // and back
         Assert.Empty(detector.Detect(same, narrow, settings));
         Assert.Empty(detector.Detect(narrow, null, settings));          // first book: nothing to compare
+    }
+
+    // The detectors as ConfigureMicrostructureFeed registers them: the coordinator takes each
+    // one's switch by its place in that order. (ConfigureMicrostructureFeed also registers the WPF
+    // view, which cannot load here, so its detector part is called on its own.)
+    internal static DetectorCoordinator Coordinator()
+    {
+        var services = new ServiceCollection();
+        typeof(IServiceCollectionExtensions).GetMethod("AddDetectors", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, [services]);
+        return new DetectorCoordinator(services.BuildServiceProvider().GetServices<IMicrostructureDetector>());
+    }
+
+    // The settings dialog's OK hands its edited copy to the feed's settings: the detectors follow
+    // a changed threshold, the active tier and a detector's switch.
+    [Fact]
+    public void TheFeedFollowsTheThresholdsTierAndSwitchesTheSettingsDialogHandsIt()
+    {
+        // 70 % of the book's size on the bid: over the Mid tier's 65 % imbalance threshold.
+        var book = Snapshot(new Quote { MMID = "ARCA", Bid = 10.00, BidSize = 700, Ask = 10.02, AskSize = 300 });
+        var settings = new MicrostructureFeedSettings();
+        var coordinator = Coordinator();
+        bool ImbalanceRow() => coordinator.RunAll(book, null, settings).Any(e => e.Type == FeedEventType.BookImbalance);
+        void Ok(Action<MicrostructureFeedSettings> edit)
+        {
+            var edited = settings.Clone();
+            edit(edited);
+            settings.CopyFrom(edited);
+        }
+
+        Ok(s => s.TierMid.ImbalanceThresholdPercent = 80);
+        Assert.False(ImbalanceRow());
+        Ok(s => (s.ActiveSensitivityColumn, s.EnableDetectorImbalance) = (FeedSensitivityColumn.High, false));
+        Assert.False(ImbalanceRow());
+        Ok(s => s.EnableDetectorImbalance = true);
+        Assert.True(ImbalanceRow());
+    }
+}
+
+// The feed window's view model, as ConfigureTraderCommon serves it. Its constructor starts WPF
+// timers, which cannot load here: the tests run the path it takes from the data client's books to
+// rows, and hand view models that were never constructed (holding their settings) to the code
+// that saves the settings and hands on a ladder row's price.
+[Collection(nameof(ConnectTestSettings))]
+public class MicrostructureFeedWindowTests
+{
+    private static MicrostructureFeedViewModel Window()
+    {
+        var window = Uninitialized<MicrostructureFeedViewModel>();
+        typeof(MicrostructureFeedViewModel).GetProperty(nameof(MicrostructureFeedViewModel.Settings))!.SetValue(window, new MicrostructureFeedSettings());
+        return window;
+    }
+
+    // A window that records the context its link group hands it.
+    private sealed class GroupWindow : BaseForm
+    {
+        public IContext Received { get; private set; }
+
+        public override Task OnContext(IContext context, bool causedByGroupChange = true)
+        {
+            Received = context;
+            return Task.CompletedTask;
+        }
+    }
+
+    [Fact]
+    public async Task The_symbols_books_from_the_data_server_become_feed_rows()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using var server = await LogOn(manager, listener);
+            var stream = server.GetStream();
+
+            // As the view model's BuildL2Patch and ApplyL2Patch: each book against the previous one.
+            var coordinator = MicrostructureFeedTests.Coordinator();
+            var settings = new MicrostructureFeedSettings();
+            L2BookSnapshot previous = null;
+            var rows = new BlockingCollection<string>();
+            using var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook("MSFT").Subscribe(book =>
+            {
+                foreach (var evt in coordinator.RunAll(book, previous, settings)) rows.Add(FeedMessageGenerator.Generate("MSFT", evt));
+                previous = book;
+            });
+
+            await Task.Delay(200);
+            await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+            await Write(stream, Level2BookTests.Maker("ARCA", 1_000_000, 700, 1_000_500, 300));
+
+            Assert.True(rows.TryTake(out var row, TimeSpan.FromSeconds(10)));
+            Assert.Equal("Order book imbalance\nBids 70% vs Asks 30%", row);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+
+    [Fact]
+    public void The_settings_are_saved_and_the_next_window_reads_them_back()
+    {
+        var file = Path.Combine(Global.ApplicationUserFiles, "MicrostructureFeedSettings.xml");
+        File.Delete(file);
+        var closed = Window();
+        var s = closed.Settings;
+        s.ActiveSensitivityColumn = FeedSensitivityColumn.Low;
+        s.TierLow.ClusterSize = 15000;
+        s.TierHigh.SpreadWideningMultiplier = 1.25;
+        (s.EnableDetectorSpread, s.EnableDetectorWalls) = (true, false);
+        s.MaxEventAgeSec = 45;
+        s.FlowSmoothingAlpha = 0.1;
+        s.AbsorptionPriceMetric = AbsorptionPriceMetric.LastTrade;
+        MicrostructureFeedPersistence.SaveFrom(closed);
+
+        var opened = Window();
+        MicrostructureFeedPersistence.LoadInto(opened);
+        File.Delete(file);
+
+        var r = opened.Settings;
+        Assert.Equal((FeedSensitivityColumn.Low, 15000u, 1.25, true, false), (r.ActiveSensitivityColumn, r.TierLow.ClusterSize, r.TierHigh.SpreadWideningMultiplier, r.EnableDetectorSpread, r.EnableDetectorWalls));
+        Assert.Equal((45, 0.1, AbsorptionPriceMetric.LastTrade), (r.MaxEventAgeSec, r.FlowSmoothingAlpha, r.AbsorptionPriceMetric));
+        Assert.Equal(new MicrostructureFeedSettings().TierMid.ClusterSize, r.TierMid.ClusterSize);
+    }
+
+    [Fact]
+    public void A_ladder_row_hands_its_symbol_and_price_to_the_windows_of_the_link_group()
+    {
+        var main = MainForm();
+        var (feedWindow, ticket, otherGroup) = (Uninitialized<BaseForm>(), Uninitialized<GroupWindow>(), Uninitialized<GroupWindow>());
+        (feedWindow.GroupName, ticket.GroupName, otherGroup.GroupName) = ("A", "A", "B");
+        var window = Window();
+        window.Symbol = "MSFT";
+        window.LinkedGroupName = feedWindow.GroupName;
+        // As MicrostructureFeedWpfComponent hands it on.
+        window.SymbolPriceDispatch = context => main.DispatchSymbolPriceForSimpleOrder(context, feedWindow);
+
+        WithOpenForms([feedWindow, ticket, otherGroup], () => window.OnLadderRowDoubleClicked(100.05, new PriceBand(100.05, 100.05, BookSide.Ask)));
+
+        var received = Assert.IsAssignableFrom<ISymbolPriceContext>(ticket.Received);
+        Assert.Equal(("MSFT", 100.05), (received.Symbol, received.Price));
+        Assert.Null(otherGroup.Received);
+    }
+
+    // Each {Binding path} of the feed's markup names what its data holds: the view's view model
+    // and its rows (FeedItem), the legend's rows, the settings dialog's settings (and their tiers).
+    [Fact]
+    public void The_feed_windows_markup_binds_what_their_data_holds()
+    {
+        static bool Holds(Type type, string path)
+        {
+            var names = path.Split('.');
+            foreach (var name in names[..^1]) type = type?.GetProperty(name)?.PropertyType;
+            return type?.GetProperty(names[^1]) != null;
+        }
+        static IEnumerable<string> Unbound(string xaml, Type window, Type rows) =>
+            SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MicrostructureFeed/" + xaml).Root!.DescendantsAndSelf()
+                .SelectMany(e => e.Attributes().Select(a => (
+                    Path: SourceMarkup.BindingPath(e, a.Name.ToString()),
+                    Data: e.Ancestors().Any(p => p.Name.LocalName == "DataTemplate") ? rows : window)))
+                .Where(b => b.Path != null && b.Data != null && !Holds(b.Data, b.Path))
+                .Select(b => b.Path);
+
+        Assert.Empty(Unbound("MicrostructureFeedView.xaml", typeof(MicrostructureFeedViewModel), typeof(FeedItem)));
+        Assert.Empty(Unbound("MicrostructureFeedLegendWindow.xaml", null, typeof(LegendEventRow)));
+        Assert.Empty(Unbound("MicrostructureFeedSettingsWindow.xaml", typeof(MicrostructureFeedSettings), null));
     }
 }
