@@ -27,8 +27,9 @@ public class Level2BookTests
         mmid = BitConverter.ToUInt32(System.Text.Encoding.ASCII.GetBytes(mmid.PadRight(4, '\0'))),
     };
 
-    [Fact]
-    public async Task Makers_are_merged_into_price_levels_and_every_quote_is_counted()
+    // The data client logged on to a data server of the test's own: the test is given the
+    // client's subscription manager and the server's side of the line.
+    internal static async Task OnDataServer(Func<SubscriptionManager, NetworkStream, Task> test)
     {
         var services = ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
@@ -36,28 +37,7 @@ public class Level2BookTests
         try
         {
             using var server = await LogOn(manager, listener);
-            var stream = server.GetStream();
-
-            var book = new Level2BookService(manager.MarketDataProvider);
-            var full = book.ObserveBook("MSFT", TimeSpan.FromMilliseconds(20))
-                .FirstAsync(snapshot => snapshot.QuoteUpdateCount == 4)
-                .Timeout(TimeSpan.FromSeconds(10))
-                .ToTask();
-
-            await Task.Delay(200);
-            await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
-            await Write(stream, Maker("ARCA", 1_000_000, 300, 1_000_500, 200));
-            await Write(stream, Maker("NSDQ", 1_000_000, 100, 1_001_000, 400));
-            await Write(stream, Maker("EDGX", 999_900, 50, 0, 0));
-            // A maker's later quote replaces its earlier one.
-            await Write(stream, Maker("EDGX", 999_800, 70, 0, 0));
-
-            var snapshot = await full;
-            Assert.Equal(new[] { new PriceLevel(100.0, 400, 2), new PriceLevel(99.98, 70, 1) }, snapshot.Bids);
-            Assert.Equal(new[] { new PriceLevel(100.05, 200, 1), new PriceLevel(100.1, 400, 1) }, snapshot.Asks);
-
-            var ladder = Level2BookService.ToBookLadderSnapshot(snapshot, 1);
-            Assert.Equal((100.05, 100.0, 400u), (ladder.Asks.Single().Price, ladder.Bids.Single().Price, ladder.MaxSize));
+            await test(manager, server.GetStream());
         }
         finally
         {
@@ -65,4 +45,29 @@ public class Level2BookTests
             listener.Stop();
         }
     }
+
+    [Fact]
+    public Task Makers_are_merged_into_price_levels_and_every_quote_is_counted() => OnDataServer(async (manager, stream) =>
+    {
+        var book = new Level2BookService(manager.MarketDataProvider);
+        var full = book.ObserveBook("MSFT", TimeSpan.FromMilliseconds(20))
+            .FirstAsync(snapshot => snapshot.QuoteUpdateCount == 4)
+            .Timeout(TimeSpan.FromSeconds(10))
+            .ToTask();
+
+        await Task.Delay(200);
+        await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+        await Write(stream, Maker("ARCA", 1_000_000, 300, 1_000_500, 200));
+        await Write(stream, Maker("NSDQ", 1_000_000, 100, 1_001_000, 400));
+        await Write(stream, Maker("EDGX", 999_900, 50, 0, 0));
+        // A maker's later quote replaces its earlier one.
+        await Write(stream, Maker("EDGX", 999_800, 70, 0, 0));
+
+        var snapshot = await full;
+        Assert.Equal(new[] { new PriceLevel(100.0, 400, 2), new PriceLevel(99.98, 70, 1) }, snapshot.Bids);
+        Assert.Equal(new[] { new PriceLevel(100.05, 200, 1), new PriceLevel(100.1, 400, 1) }, snapshot.Asks);
+
+        var ladder = Level2BookService.ToBookLadderSnapshot(snapshot, 1);
+        Assert.Equal((100.05, 100.0, 400u), (ladder.Asks.Single().Price, ladder.Bids.Single().Price, ladder.MaxSize));
+    });
 }

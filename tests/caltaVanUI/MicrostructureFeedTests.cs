@@ -1,6 +1,4 @@
 using System.Collections.Concurrent;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using BaseUtils;
 using BaseUtils.Interfaces;
@@ -17,7 +15,6 @@ using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
-using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Interfaces;
 using static DalmeTix.Tests.caltaVan.LinkGroupTests;
 using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
@@ -156,40 +153,26 @@ public class MicrostructureFeedWindowTests
     }
 
     [Fact]
-    public async Task The_symbols_books_from_the_data_server_become_feed_rows()
+    public Task The_symbols_books_from_the_data_server_become_feed_rows() => Level2BookTests.OnDataServer(async (manager, stream) =>
     {
-        var services = ConnectTestSettings.DataClientServices();
-        var manager = services.GetRequiredService<SubscriptionManager>();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        try
+        // As the view model's BuildL2Patch and ApplyL2Patch: each book against the previous one.
+        var coordinator = MicrostructureFeedTests.Coordinator();
+        var settings = new MicrostructureFeedSettings();
+        L2BookSnapshot previous = null;
+        var rows = new BlockingCollection<string>();
+        using var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook("MSFT").Subscribe(book =>
         {
-            using var server = await LogOn(manager, listener);
-            var stream = server.GetStream();
+            foreach (var evt in coordinator.RunAll(book, previous, settings)) rows.Add(FeedMessageGenerator.Generate("MSFT", evt));
+            previous = book;
+        });
 
-            // As the view model's BuildL2Patch and ApplyL2Patch: each book against the previous one.
-            var coordinator = MicrostructureFeedTests.Coordinator();
-            var settings = new MicrostructureFeedSettings();
-            L2BookSnapshot previous = null;
-            var rows = new BlockingCollection<string>();
-            using var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook("MSFT").Subscribe(book =>
-            {
-                foreach (var evt in coordinator.RunAll(book, previous, settings)) rows.Add(FeedMessageGenerator.Generate("MSFT", evt));
-                previous = book;
-            });
+        await Task.Delay(200);
+        await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+        await Write(stream, Level2BookTests.Maker("ARCA", 1_000_000, 700, 1_000_500, 300));
 
-            await Task.Delay(200);
-            await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
-            await Write(stream, Level2BookTests.Maker("ARCA", 1_000_000, 700, 1_000_500, 300));
-
-            Assert.True(rows.TryTake(out var row, TimeSpan.FromSeconds(10)));
-            Assert.Equal("Order book imbalance\nBids 70% vs Asks 30%", row);
-        }
-        finally
-        {
-            manager.StandardQuotes?.Disconnect();
-            listener.Stop();
-        }
-    }
+        Assert.True(rows.TryTake(out var row, TimeSpan.FromSeconds(10)));
+        Assert.Equal("Order book imbalance\nBids 70% vs Asks 30%", row);
+    });
 
     [Fact]
     public void The_settings_are_saved_and_the_next_window_reads_them_back()
