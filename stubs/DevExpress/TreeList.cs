@@ -116,6 +116,9 @@ namespace DevExpress.Xpf.Grid
         public static readonly DependencyProperty ChildNodesPathProperty = DependencyProperty.Register(
             nameof(ChildNodesPath), typeof(string), typeof(TreeListView), new PropertyMetadata(null, (d, e) => ((TreeListView)d).RefreshRows()));
 
+        public static readonly DependencyProperty ExpandStateFieldNameProperty = DependencyProperty.Register(
+            nameof(ExpandStateFieldName), typeof(string), typeof(TreeListView), new PropertyMetadata(null, (d, e) => ((TreeListView)d).RefreshRows()));
+
         public TreeDerivationMode TreeDerivationMode
         {
             get => (TreeDerivationMode)GetValue(TreeDerivationModeProperty);
@@ -138,6 +141,13 @@ namespace DevExpress.Xpf.Grid
         {
             get => (string)GetValue(ChildNodesPathProperty);
             set => SetValue(ChildNodesPathProperty, value);
+        }
+
+        /// <summary>The row's field that holds whether its node is expanded (read on each rebuild, written on expand/collapse).</summary>
+        public string ExpandStateFieldName
+        {
+            get => (string)GetValue(ExpandStateFieldNameProperty);
+            set => SetValue(ExpandStateFieldNameProperty, value);
         }
 
         public event TreeListShowingEditorEventHandler ShowingEditor;
@@ -176,6 +186,77 @@ namespace DevExpress.Xpf.Grid
             return args.Effects;
         }
 
+        public static readonly DependencyProperty AllowDragDropProperty = DependencyProperty.Register(
+            nameof(AllowDragDrop), typeof(bool), typeof(TreeListView), new PropertyMetadata(false, (d, e) => ((TreeListView)d).Table.AllowDrop = (bool)e.NewValue));
+
+        /// <summary>
+        /// A row can be dragged onto another (Inside: it takes that row as its parent) or beside it
+        /// (Before/After: it takes that row's parent); DragRecordOver handlers may refuse the drop.
+        /// </summary>
+        public bool AllowDragDrop
+        {
+            get => (bool)GetValue(AllowDragDropProperty);
+            set => SetValue(AllowDragDropProperty, value);
+        }
+
+        private Point? _dragStart;
+        private object _dragged;
+
+        public TreeListView()
+        {
+            Table.PreviewMouseLeftButtonDown += (_, e) =>
+            {
+                _dragged = AllowDragDrop ? DropTarget(e.OriginalSource, e.GetPosition).Row : null;
+                _dragStart = _dragged == null ? null : e.GetPosition(Table);
+            };
+            Table.MouseMove += (_, e) =>
+            {
+                if (_dragStart is not { } start || e.LeftButton != MouseButtonState.Pressed
+                    || (e.GetPosition(Table) - start).Length < SystemParameters.MinimumHorizontalDragDistance)
+                    return;
+                _dragStart = null;
+                DragDrop.DoDragDrop(Table, new DataObject(typeof(object), _dragged), DragDropEffects.Move);
+            };
+            Table.DragOver += (_, e) =>
+            {
+                e.Effects = DropEffects(e);
+                e.Handled = true;
+            };
+            Table.Drop += (_, e) =>
+            {
+                var (target, position) = DropTarget(e.OriginalSource, e.GetPosition);
+                if (DropEffects(e) == DragDropEffects.None || string.IsNullOrEmpty(ParentFieldName))
+                    return;
+                var parent = DataControlBase.ReadField(target, position == DropPosition.Inside ? KeyFieldName : ParentFieldName);
+                TypeDescriptor.GetProperties(_dragged)[ParentFieldName]?.SetValue(_dragged, parent);
+                RefreshRows();
+            };
+        }
+
+        /// <summary>The row under a point of the table, and whether the point is in its upper, middle or lower part.</summary>
+        private static (object Row, DropPosition Position) DropTarget(object source, Func<IInputElement, Point> position)
+        {
+            for (var d = source as DependencyObject; d != null; d = System.Windows.Media.VisualTreeHelper.GetParent(d))
+                if (d is System.Windows.Controls.DataGridRow row)
+                {
+                    double y = position(row).Y / Math.Max(1, row.ActualHeight);
+                    return (row.Item, y < 0.25 ? DropPosition.Before : y > 0.75 ? DropPosition.After : DropPosition.Inside);
+                }
+            return (null, DropPosition.Append);
+        }
+
+        /// <summary>No drop on the dragged row or below it; otherwise what DragRecordOver handlers allow.</summary>
+        private DragDropEffects DropEffects(DragEventArgs e)
+        {
+            var (target, position) = DropTarget(e.OriginalSource, e.GetPosition);
+            if (_dragged == null || target == null)
+                return DragDropEffects.None;
+            for (var node = GetNodeByContent(target); node != null; node = node.ParentNode)
+                if (Equals(node.Content, _dragged))
+                    return DragDropEffects.None;
+            return RaiseDragRecordOver(target, position, e);
+        }
+
         /// <summary>The data provider, created on first use through CreateDataProvider.</summary>
         internal TreeListDataProvider DataProvider => _provider ??= CreateDataProvider();
 
@@ -206,6 +287,8 @@ namespace DevExpress.Xpf.Grid
             (expanded ? NodeExpanding : NodeCollapsing)?.Invoke(this, allow);
             if (!allow.Allow) return;
             node.IsExpanded = expanded;
+            if (!string.IsNullOrEmpty(ExpandStateFieldName) && node.Content != null)
+                TypeDescriptor.GetProperties(node.Content)[ExpandStateFieldName]?.SetValue(node.Content, expanded);
             RefreshRows();
             (expanded ? NodeExpanded : NodeCollapsed)?.Invoke(this, new TreeListNodeEventArgs(node));
         }
@@ -401,8 +484,11 @@ namespace DevExpress.Xpf.Grid.TreeList
             Nodes.Clear();
             _nextId = 0;
             helper.BuildNodes(Nodes);
+            var expandField = (this as TreeListDataController)?.DataProvider.View.ExpandStateFieldName;
             foreach (var node in new TreeListNodeIterator(Nodes, false))
-                if (node.Content != null && expanded.Contains(node.Content)) node.IsExpanded = true;
+                node.IsExpanded = string.IsNullOrEmpty(expandField)
+                    ? node.Content != null && expanded.Contains(node.Content)
+                    : DataControlBase.ReadField(node.Content, expandField) is true;
             NodesInfo.CreateCache();
         }
     }

@@ -12,6 +12,7 @@ using caltaVan.Services.HotKeys;
 using caltaVan.UI.Connection;
 using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
+using caltaVan.UI.MicrostructureFeed.Extensions;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
@@ -23,6 +24,7 @@ using caltaVan.UI.AppDiagnostics;
 using caltaVan.UI.ConnectionInfo;
 using caltaVan.UI.MainWindow;
 using caltaVan.UI.NewsFeed.Extensions;
+using caltaVan.UI.OptionChain;
 
 namespace caltaVan.Extensions
 {
@@ -121,6 +123,7 @@ namespace caltaVan.Extensions
                 .ConfigurePortfolioWatch()
                 .ConfigureShortLocate()
                 .ConfigureScanner()
+                .ConfigureMicrostructureFeed()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
                 .ConfigureConnectionInfo()
@@ -128,6 +131,7 @@ namespace caltaVan.Extensions
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()
                 .AddNewsFeedServices()
+                .ConfigureOptionChain()
                 .ConfigureHotkeyControls();
         }
 

@@ -16,6 +16,12 @@ namespace caltaVan.Forms
         /// <summary>When true, letters and digits typed into the window spell a symbol for it.</summary>
         protected bool UseSymbolKeyPressProcessor { get; set; }
 
+        /// <summary>When true, the numeric keypad's keys stay with the window's own controls instead of spelling a symbol.</summary>
+        protected bool SymbolProcessorSuppressNumPad { get; set; }
+
+        /// <summary>False for a window that takes its symbol as a context (OnContext) instead of through OnSymbolChange.</summary>
+        protected bool UsesLegacySymbolContext { get; set; } = true;
+
         /// <summary>When true, a typed symbol may be an option symbol (spaces pad its root).</summary>
         protected bool SupportsOptionsSymbols { get; set; }
 
@@ -38,7 +44,7 @@ namespace caltaVan.Forms
                 typed += (char)('A' + (key - Keys.A));
             else if (key is >= Keys.D0 and <= Keys.D9 && !e.Shift)
                 typed += (char)('0' + (key - Keys.D0));
-            else if (key is >= Keys.NumPad0 and <= Keys.NumPad9)
+            else if (key is >= Keys.NumPad0 and <= Keys.NumPad9 && !SymbolProcessorSuppressNumPad)
                 typed += (char)('0' + (key - Keys.NumPad0));
             else if (key is Keys.OemPeriod or Keys.Decimal)
                 typed += '.';
