@@ -14,6 +14,7 @@ public static class IServiceCollectionExtensions
         services.AddTransient<OptionChainMontageViewModel>();
         services.AddTransient<OptionChainOrderTicketViewModel>();
         services.AddTransient<OptionChainViewModel>();
+        services.AddTransient<OptionChainView>();
         return services;
     }
 }

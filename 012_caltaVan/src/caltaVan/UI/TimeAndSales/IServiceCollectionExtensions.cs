@@ -8,7 +8,7 @@ namespace caltaVan.UI.TimeAndSales
         {
             // Transient, so every hosted window resolves its own view model, symbol stream and
             // column settings.
-            return services.AddTransient<NewTimeAndSales>().AddTransient<NewTimeAndSalesView>();
+            return services.AddTransient<NewTimeAndSales>().AddTransient<NewTimeAndSalesView>().AddTransient<TimeAndSalesSettingsView>();
         }
     }
 }
