@@ -10,6 +10,12 @@ using RalvoLio.DataClient;
 using RalvoLio.DataClient.Types;
 using RalvoLio.Models;
 using RalvoLio.Models.OldFixXml;
+using BaseUtils.Markets;
+using RalvoLio.FixAPI.Enums;
+// The order types by the names and texts this helper uses (the data client's enumOrdType has the
+// same codes and texts under other names).
+using Enums = RalvoLio.Models.OldFixXml.Enums;
+using enumOrdType = RalvoLio.Models.OldFixXml.Enums.OrderTypeEnum;
 
 
 namespace caltaVan
@@ -123,6 +129,22 @@ namespace caltaVan
 	    }
 
         /// <summary>
+        /// The order types the first leg of a conditional order may take: those the trader's stock
+        /// routes offer.
+        /// </summary>
+        public static List<FixOrderType> RetrieveOrderTypeValuesForConditional1stLeg() =>
+            DataManager.DataManager.Subscriptions.RouteFeatureProvider.AllowedOrderTypesDisplay(SecurityType.Stock);
+
+        /// <summary>
+        /// The order types a later leg may take: the first leg's less the opening auction's, since
+        /// a later leg is sent only once the leg before it has executed.
+        /// </summary>
+        public static List<FixOrderType> RetrieveOrderTypeValuesForConditional() =>
+            RetrieveOrderTypeValuesForConditional1stLeg()
+                .Where(orderType => orderType is not (FixOrderType.MarketOnOpen or FixOrderType.LimitOnOpen or FixOrderType.MarketPreOpen))
+                .ToList();
+
+        /// <summary>
         /// This is the initial set of routes. Column is named Route
         /// </summary>
         /// <returns></returns>
@@ -133,7 +155,7 @@ namespace caltaVan
             routeDT.Columns.Add("Route", typeof(string));
 
             // A null AllRoutes gives an empty table with only the "Route" column.
-            List<string> allRoutes = DataManager.Subscriptions.AllRoutes;
+            List<string> allRoutes = DataManager.DataManager.Subscriptions.AllRoutes;
 
             if (allRoutes != null)
             {
@@ -151,7 +173,7 @@ namespace caltaVan
             DataTable routeDT = new DataTable();
             routeDT.Columns.Add("Route", typeof(string));
 
-            List<RouteFeature> allRouteFeatures = DataManager.Subscriptions.AllRouteFeatures;
+            List<RouteFeature> allRouteFeatures = DataManager.DataManager.Subscriptions.AllRouteFeatures;
 
             foreach (RouteFeature routeFeature in allRouteFeatures)
             {
@@ -178,7 +200,7 @@ namespace caltaVan
             levelIIRoutesList.routeFeaturesList = new List<RouteFeaturesInformation>();
             levelIIRoutesList.traderRoutesList = new List<string>();
 
-            List<RouteFeature> allRouteFeatures = DataManager.Subscriptions.AllRouteFeatures;
+            List<RouteFeature> allRouteFeatures = DataManager.DataManager.Subscriptions.AllRouteFeatures;
 
             foreach (RouteFeature routeFeature in allRouteFeatures)
             {

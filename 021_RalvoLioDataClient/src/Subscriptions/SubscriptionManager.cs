@@ -348,6 +348,17 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
     public IFeatureFlagProvider FeatureFlagProvider { get; }
     public DataQualityOpenPositionService DataQualityOpenPositionService { get; set; } // even though there is no reason this couldn't be readonly, we need to update it in tests
     public IRouteFeatureProvider RouteFeatureProvider { get; }
+
+    /// <summary>The names of the account's routes as the route feature provider holds them (SMART first).</summary>
+    public List<string> AllRoutes => RouteFeatureProvider.AllRouteFeatures.Select(route => route.RouteName).ToList();
+
+    /// <summary>
+    /// The account's routes in the string form the Level II helpers read: one entry per route and
+    /// security type it serves.
+    /// </summary>
+    public List<Types.RouteFeature> AllRouteFeatures => RouteFeatureProvider.AllRouteFeatures
+        .SelectMany(route => route.SecurityTypes.Select(securityType => new Types.RouteFeature(route, securityType)))
+        .ToList();
     public INewsApi NewsApi { get; }
     public ISymbolStatsApi SymbolStatsApi { get; }
     public RolesAndPseudoManager RolesAndPseudoManager { get; }

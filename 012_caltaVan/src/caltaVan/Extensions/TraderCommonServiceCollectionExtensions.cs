@@ -20,6 +20,7 @@ using caltaVan.UI.Ticket;
 using caltaVan.UI.HotKeyControls.Extensions;
 using caltaVan.UI.Sounds;
 using caltaVan.UI.AppDiagnostics;
+using caltaVan.UI.ConditionalOrders.Extensions;
 using caltaVan.UI.ConnectionInfo;
 using caltaVan.UI.MainWindow;
 using caltaVan.UI.NewsFeed.Extensions;
@@ -121,7 +122,8 @@ namespace caltaVan.Extensions
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()
                 .AddNewsFeedServices()
-                .ConfigureHotkeyControls();
+                .ConfigureHotkeyControls()
+                .ConfigureConditionalOrders();
         }
     }
 }

@@ -46,6 +46,11 @@ namespace RalvoLio.Models.OldFixXml.Enums
         /// is known, so its value is one no single character can have.
         /// </summary>
         [Description("Split VWAP")]
-        SplitVWAP = 0x10000
+        SplitVWAP = 0x10000,
+        /// <summary>
+        /// No order type: what LevelIIHelper.ConvertOrderTextToOrderType gives for a text that
+        /// names none.
+        /// </summary>
+        Empty = -1
     }
 }

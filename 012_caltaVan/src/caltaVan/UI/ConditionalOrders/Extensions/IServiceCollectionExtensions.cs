@@ -1,5 +1,6 @@
 using Microsoft.Extensions.DependencyInjection;
 using caltaVan.UI.ConditionalOrders.ViewModels;
+using caltaVan.UI.ConditionalOrders.Views;
 
 namespace caltaVan.UI.ConditionalOrders.Extensions
 {
@@ -10,6 +11,7 @@ namespace caltaVan.UI.ConditionalOrders.Extensions
     {
         public static IServiceCollection ConfigureConditionalOrders(this IServiceCollection services) =>
             services.AddTransient<ConditionalOrderLegViewModel>()
-                    .AddTransient<ConditionalOrdersViewModel>();
+                    .AddTransient<ConditionalOrdersViewModel>()
+                    .AddTransient<ConditionalOrdersView>();
     }
 }

@@ -8,7 +8,6 @@ using caltaVan.Core.Utils;
 using caltaVan.UI.OptionsMontage;
 using caltaVan.Ticket;
 using caltaVan.UI.ConditionalOrders.Utils;
-using caltaVan.DataManager.Helper;
 using RalvoLio.DataClient.Connectivity;
 using RalvoLio.DataClient.DataServices.MarketData;
 using RalvoLio.DataClient.Orders;
@@ -226,10 +225,10 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
                 .WithCondition(conditionId)
                 .Build();
         }
-        public (FixSide fixSide, bool hasSide) GetActionValidation()
+        public (FixSide fixSide, bool IsValid) GetActionValidation()
         {
             var (fixSide, _) = MapAction(Action);
-            // hasSide is false only when the action maps to FixSide.None.
+            // IsValid (the action has a side) is false only when the action maps to FixSide.None.
             return (fixSide, fixSide != FixSide.None);
         }
         public void ClearValues()

@@ -63,7 +63,7 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
         private readonly IMarketDataProvider _marketDataProvider;
         private readonly IOrderPlacementService _orderPlacementService;
         private readonly ConditionalOrdersValidator _conditionalOrdersValidator;
-        private readonly DataManager _dataManager;
+        private readonly DataManager.DataManager _dataManager;
         private readonly IServiceProvider _serviceProvider;
         private ConditionalOrderLegViewModel _activeLeg;
         private ConditionalOrderPriceField _activePriceField;
@@ -77,7 +77,7 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
             IMarketDataProvider marketDataProvider,
             IOrderPlacementService orderPlacementService,
             ConditionalOrdersValidator conditionalOrdersValidator,
-            DataManager dataManager,
+            DataManager.DataManager dataManager,
             IUIThreadScheduler scheduler)
         {
             _serviceProvider = serviceProvider;
@@ -89,7 +89,7 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
             Orders = new ObservableCollection<ConditionalOrderLegViewModel>();
             AddInitialOrders();
             IObservable<string> symbolObservable =
-                this.Observe(x => x.Symbol, nullSafe: true, initialValue: true);
+                this.Observe(x => x.Symbol, startWithCurrentValue: true);
             ShortSaleRestriction = new ShortSaleRestrictionViewModel(scheduler, symbolObservable);
             MarginRequirement = new MarginRequirementViewModel(symbolObservable);
             // Everything here is released together in Dispose, including the two child view
@@ -196,7 +196,7 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
             }
             // Shown before order type validation, so it appears even when validation then rejects
             // the orders.
-            DataManager.MainForm.ShowPortfolioForOrder();
+            DataManager.DataManager.MainForm.ShowPortfolioForOrder();
             if (!_conditionalOrdersValidator.Validate(orders).IsValid)
             {
                 MessageBox.Show("Please select a valid Order Type for each order and retry.");
