@@ -46,11 +46,24 @@ namespace caltaVan.Extensions
             services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
             services.AddSingleton<Json.IJsonSerializer, Json.NewtonSoftJsonSerializer>();
 
-            // Window registries: the [ComponentDeclaration] views of this assembly (the WinForms
-            // windows' registry stays out: the windows it creates are shipped by no part). Every
+            // Window registries: the [ComponentDeclaration] views of this assembly and the Algo
+            // Orders window (the WinForms windows' registry stays out: the other windows it creates
+            // are shipped by no part). Every
             // IComponentRegistry registration is handed to the definition provider, which the
             // instance provider opens windows through.
             services.AddSingleton<IComponentRegistry>(_ => new ScanningComponentRegistry(typeof(ScanningComponentRegistry).Assembly))
+                // The Algo Orders window, as WinFormsComponentRegistry (out) lists it.
+                .AddSingleton<IComponentRegistry>(_ => new SimpleComponentRegistry([new ComponentDefinition(
+                    ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.AlgoOrdersForm),
+                    new DelegateComponentFactory(() => new UI.AlgoOrders.AlgoOrdersForm()),
+                    new ComponentOptions
+                    {
+                        FormType = SettingsUtilityTools.FormTypeEnum.AlgoOrdersForm,
+                        TypeWindows = SettingsUtilityTools.TypeWindows.AlgoOrdersForm,
+                        Title = nameof(SettingsUtilityTools.FormTypeEnum.AlgoOrdersForm),
+                        OverflowBehavior = ComponentOverflowBehavior.Block,
+                        Aliases = ["Algo Order"],
+                    })]))
                 .AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
                 .AddSingleton<IComponentInstanceProvider, ComponentInstanceProvider>();
 

@@ -5,9 +5,9 @@ namespace caltaVan.UserControls
 {
     /// <summary>
     /// Read-only quote strip. Every child sits in doubleBufferPanel's ClientArea, which fills the
-    /// 523x69 control.
+    /// 523x69 control. Its symbol box and quote data are handled in L1DataUserControl.cs.
     /// </summary>
-    public class Level1DataUserControl : UserControl
+    public partial class L1DataUserControl : UserControl
     {
         private System.ComponentModel.IContainer components = null;
         private Infragistics.Win.Misc.UltraLabel labelShortIndicator;
@@ -39,9 +39,10 @@ namespace caltaVan.UserControls
         private Infragistics.Win.Misc.UltraLabel labelBid;
         private DoubleBufferPanel doubleBufferPanel;
 
-        public Level1DataUserControl()
+        public L1DataUserControl()
         {
             this.InitializeComponent();
+            this.InitializeSymbolBox();
         }
 
         protected override void Dispose(bool disposing)
@@ -374,12 +375,12 @@ namespace caltaVan.UserControls
             this.doubleBufferPanel.Size = new System.Drawing.Size(523, 69);
             this.doubleBufferPanel.TabIndex = 27;
             // 
-            // Level1DataUserControl
+            // L1DataUserControl
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.Controls.Add(this.doubleBufferPanel);
-            this.Name = "Level1DataUserControl";
+            this.Name = "L1DataUserControl";
             this.Size = new System.Drawing.Size(523, 69);
             ((System.ComponentModel.ISupportInitialize)(this.comboEditorSymbol)).EndInit();
             this.doubleBufferPanel.ClientArea.ResumeLayout(false);

@@ -1,11 +1,9 @@
 using System;
 using System.Drawing;
 using caltaVan.Forms;
-using caltaVan.Symbol;
 using caltaVan.UI.Enums;
 using caltaVan.UserControls;
-using caltaVan.UserControls.AlertControls;
-using caltaVan.UserControls.TypeAheadControls;
+using caltaVan.UI.News;
 using RalvoLio.Models.DataClient.Interfaces;
 
 namespace caltaVan.UI.AlgoOrders
@@ -57,7 +55,7 @@ namespace caltaVan.UI.AlgoOrders
             OnOrderUpdate("");
         }
 
-        public override (bool success, GroupSymbolChangeStatus status) OnSymbolChange(string newSymbol, bool causedByGroupChange,
+        public override (bool, GroupSymbolChangeStatus) OnSymbolChange(string newSymbol, bool causedByGroupChange,
             GroupSymbolChangeStatus status)
         {
             base.OnSymbolChange(newSymbol, causedByGroupChange, status);
