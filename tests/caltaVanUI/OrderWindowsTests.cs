@@ -47,14 +47,6 @@ public class OrderWindowsTests
         return leg;
     }
 
-    // The accounts server takes every order and its feed acknowledges it as new.
-    private static LocalHttpServer AcceptingAccountsServer(Func<IAccountApiDataService> feed) => new((_, body) =>
-    {
-        var order = JObject.Parse(body);
-        feed().Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = (string)order["UserOrderId"]!, Symbol = (string)order["Symbol"]!, ExecType = FixExecutionReport.New, OrderQty = (decimal)order["OrderQuantity"]! });
-        return (200, "\"Success\"");
-    });
-
     private static (ServiceProvider, PortfolioManager) Services()
     {
         var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
@@ -62,6 +54,34 @@ public class OrderWindowsTests
         portfolio.ProcessAccount(new Account { AccountId = "ACC1" });
         portfolio.ChangeCurrentAccount("ACC1");
         return (services, portfolio);
+    }
+
+    // The data client logged on to a local data server, on account ACC1, with a local accounts
+    // server that takes every order and acknowledges it as new through its feed.
+    private static async Task LoggedOn(Func<LocalHttpServer, ServiceProvider, PortfolioManager, Task> test)
+    {
+        IAccountApiDataService feed = null!;
+        using var accountsServer = new LocalHttpServer((_, body) =>
+        {
+            var order = JObject.Parse(body);
+            feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = (string)order["UserOrderId"]!, Symbol = (string)order["Symbol"]!, ExecType = FixExecutionReport.New, OrderQty = (decimal)order["OrderQuantity"]! });
+            return (200, "\"Success\"");
+        });
+        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
+        var (services, portfolio) = Services();
+        feed = services.GetRequiredService<IAccountApiDataService>();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using var dataServer = await LogOn(manager, listener);
+            await test(accountsServer, services, portfolio);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
     }
 
     [Fact]
@@ -85,40 +105,24 @@ public class OrderWindowsTests
     }
 
     [Fact]
-    public async Task A_two_leg_conditional_order_reaches_the_accounts_server_each_leg_naming_the_other()
+    public Task A_two_leg_conditional_order_reaches_the_accounts_server_each_leg_naming_the_other() => LoggedOn(async (accountsServer, services, portfolio) =>
     {
-        IAccountApiDataService feed = null!;
-        using var accountsServer = AcceptingAccountsServer(() => feed);
-        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
-        var (services, portfolio) = Services();
-        feed = services.GetRequiredService<IAccountApiDataService>();
-        var manager = services.GetRequiredService<SubscriptionManager>();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        try
-        {
-            using var dataServer = await LogOn(manager, listener);
-            var smart = new RouteFacade(Route("SMART", [SecurityType.Stock], FixOrderType.Limit, FixOrderType.Stop));
-            ConditionalOrderLegViewModel[] legs = [Leg(portfolio, ConditionalOrderAction.Buy, FixOrderType.Limit, smart, price: 10.5m), Leg(portfolio, ConditionalOrderAction.Sell, FixOrderType.Stop, smart, stop: 9.5m)];
-            var quote = services.GetRequiredService<IMarketDataProvider>().GetLevel1Data("MSFT");
+        var smart = new RouteFacade(Route("SMART", [SecurityType.Stock], FixOrderType.Limit, FixOrderType.Stop));
+        ConditionalOrderLegViewModel[] legs = [Leg(portfolio, ConditionalOrderAction.Buy, FixOrderType.Limit, smart, price: 10.5m), Leg(portfolio, ConditionalOrderAction.Sell, FixOrderType.Stop, smart, stop: 9.5m)];
+        var quote = services.GetRequiredService<IMarketDataProvider>().GetLevel1Data("MSFT");
 
-            // As the window's Send does: each leg has a route and a side, the legs make a valid set.
-            Assert.All(legs, leg => Assert.True(leg.HasValidRoute && leg.GetActionValidation().IsValid));
-            var orders = legs.Select((leg, i) => leg.BuildRequest(quote, i)).ToList();
-            Assert.True(new ConditionalOrdersValidator().Validate(orders).IsValid);
-            var results = await services.GetRequiredService<IOrderPlacementService>().SubmitConditionalOrders(orders);
+        // As the window's Send does: each leg has a route and a side, the legs make a valid set.
+        Assert.All(legs, leg => Assert.True(leg.HasValidRoute && leg.GetActionValidation().IsValid));
+        var orders = legs.Select((leg, i) => leg.BuildRequest(quote, i)).ToList();
+        Assert.True(new ConditionalOrdersValidator().Validate(orders).IsValid);
+        var results = await services.GetRequiredService<IOrderPlacementService>().SubmitConditionalOrders(orders);
 
-            Assert.All(results, result => Assert.True(result.Successful));
-            var sent = accountsServer.Requests.Take(2).Select(r => JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!).ToList();
-            Assert.Equal([("2.1", FixSide.Buy, FixOpenClose.Open, 10.5m, 0m), ("2.2", FixSide.Sell, FixOpenClose.Close, 0m, 9.5m)],
-                sent.Select(o => (o.Condition, o.Side, o.OpenClose, o.LimitPrice, o.StopPrice)));
-            Assert.Equal((sent[1].UserOrderId, sent[0].UserOrderId), (sent[0].ReferenceUserOrderId, sent[1].ReferenceUserOrderId));
-        }
-        finally
-        {
-            manager.StandardQuotes?.Disconnect();
-            listener.Stop();
-        }
-    }
+        Assert.All(results, result => Assert.True(result.Successful));
+        var sent = accountsServer.Requests.Take(2).Select(r => JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!).ToList();
+        Assert.Equal([("2.1", FixSide.Buy, FixOpenClose.Open, 10.5m, 0m), ("2.2", FixSide.Sell, FixOpenClose.Close, 0m, 9.5m)],
+            sent.Select(o => (o.Condition, o.Side, o.OpenClose, o.LimitPrice, o.StopPrice)));
+        Assert.Equal((sent[1].UserOrderId, sent[0].UserOrderId), (sent[0].ReferenceUserOrderId, sent[1].ReferenceUserOrderId));
+    });
 
     [Fact]
     public void A_leg_without_a_route_a_side_or_an_order_type_is_refused()
@@ -152,41 +156,25 @@ public class OrderWindowsTests
     }
 
     [Fact]
-    public async Task An_algo_order_reaches_the_accounts_server_and_its_reply_reaches_the_entrys_callbacks()
+    public Task An_algo_order_reaches_the_accounts_server_and_its_reply_reaches_the_entrys_callbacks() => LoggedOn(async (accountsServer, _, _) =>
     {
-        IAccountApiDataService feed = null!;
-        using var accountsServer = AcceptingAccountsServer(() => feed);
-        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
-        var (services, _) = Services();
-        feed = services.GetRequiredService<IAccountApiDataService>();
-        var manager = services.GetRequiredService<SubscriptionManager>();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        try
-        {
-            using var dataServer = await LogOn(manager, listener);
-            var entry = (AlgoOrderEntry)RuntimeHelpers.GetUninitializedObject(typeof(AlgoOrderEntry));
-            GC.SuppressFinalize(entry);
-            List<string> updates = [], errors = [];
-            entry.OrderUpdate = updates.Add;
-            entry.OrderError = errors.Add;
-            var vwap = new VWAPAlgoParams { MaxVolPct = 20, Urgency = Urgency.Passive };
+        var entry = (AlgoOrderEntry)RuntimeHelpers.GetUninitializedObject(typeof(AlgoOrderEntry));
+        GC.SuppressFinalize(entry);
+        List<string> updates = [], errors = [];
+        entry.OrderUpdate = updates.Add;
+        entry.OrderError = errors.Add;
+        var vwap = new VWAPAlgoParams { MaxVolPct = 20, Urgency = Urgency.Passive };
 
-            // No symbol yet: refused before anything is sent.
-            entry.OnSymbolChange("");
-            await entry.SendOrder(FixSide.Buy, 300m, 0m, "SMART", vwap);
-            Assert.Equal(["'Symbol' must not be empty."], errors);
-            Assert.Empty(accountsServer.Requests);
+        // No symbol yet: refused before anything is sent.
+        entry.OnSymbolChange("");
+        await entry.SendOrder(FixSide.Buy, 300m, 0m, "SMART", vwap);
+        Assert.Equal(["'Symbol' must not be empty."], errors);
+        Assert.Empty(accountsServer.Requests);
 
-            entry.OnSymbolChange("MSFT");
-            await entry.SendOrder(FixSide.Buy, 300m, 0m, "SMART", vwap);
-            var order = JsonConvert.DeserializeObject<PlaceOrderModel>(accountsServer.Requests.Take().Body)!;
-            Assert.Equal(("MSFT", 300m, FixOrderType.Market, "SMART", AlgoType.VWAP, 20), (order.Symbol, order.OrderQuantity, order.OrderType, order.Route, order.AlgoType, (int)((JObject)order.AlgoParams)["MaxVolPct"]!));
-            Assert.Equal([$"VWAP Buy 300 MSFT: order {order.UserOrderId} accepted"], updates);
-        }
-        finally
-        {
-            manager.StandardQuotes?.Disconnect();
-            listener.Stop();
-        }
-    }
+        entry.OnSymbolChange("MSFT");
+        await entry.SendOrder(FixSide.Buy, 300m, 0m, "SMART", vwap);
+        var order = JsonConvert.DeserializeObject<PlaceOrderModel>(accountsServer.Requests.Take().Body)!;
+        Assert.Equal(("MSFT", 300m, FixOrderType.Market, "SMART", AlgoType.VWAP, 20), (order.Symbol, order.OrderQuantity, order.OrderType, order.Route, order.AlgoType, (int)((JObject)order.AlgoParams)["MaxVolPct"]!));
+        Assert.Equal([$"VWAP Buy 300 MSFT: order {order.UserOrderId} accepted"], updates);
+    });
 }
