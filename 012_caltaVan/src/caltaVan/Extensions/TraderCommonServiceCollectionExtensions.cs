@@ -12,6 +12,7 @@ using caltaVan.Services.HotKeys;
 using caltaVan.UI.Connection;
 using caltaVan.UI.Locates;
 using caltaVan.UI.MarketWatch;
+using caltaVan.UI.MicrostructureFeed.Extensions;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PortfolioWatch;
 using caltaVan.UI.TimeAndSales;
@@ -24,6 +25,7 @@ using caltaVan.UI.ConditionalOrders.Extensions;
 using caltaVan.UI.ConnectionInfo;
 using caltaVan.UI.MainWindow;
 using caltaVan.UI.NewsFeed.Extensions;
+using caltaVan.UI.OptionChain;
 
 namespace caltaVan.Extensions
 {
@@ -48,9 +50,8 @@ namespace caltaVan.Extensions
 
             // Window registries: the [ComponentDeclaration] views of this assembly and the Algo
             // Orders window (the WinForms windows' registry stays out: the other windows it creates
-            // are shipped by no part). Every
-            // IComponentRegistry registration is handed to the definition provider, which the
-            // instance provider opens windows through.
+            // are shipped by no part). Every IComponentRegistry registration is handed to the
+            // definition provider, which the instance provider opens windows through.
             services.AddSingleton<IComponentRegistry>(_ => new ScanningComponentRegistry(typeof(ScanningComponentRegistry).Assembly))
                 // The Algo Orders window, as WinFormsComponentRegistry (out) lists it.
                 .AddSingleton<IComponentRegistry>(_ => new SimpleComponentRegistry([new ComponentDefinition(
@@ -128,6 +129,7 @@ namespace caltaVan.Extensions
                 .ConfigurePortfolioWatch()
                 .ConfigureShortLocate()
                 .ConfigureScanner()
+                .ConfigureMicrostructureFeed()
                 .ConfigureSounds()
                 .ConfigureAppDiagnostics()
                 .ConfigureConnectionInfo()
@@ -135,6 +137,7 @@ namespace caltaVan.Extensions
                 .ConfigureSymbolLogoCache()
                 .ConfigureConnection()
                 .AddNewsFeedServices()
+                .ConfigureOptionChain()
                 .ConfigureHotkeyControls()
                 .ConfigureConditionalOrders();
         }

@@ -23,6 +23,12 @@ namespace caltaVan.UI.Main
         public BaseForm OpenNewWindow(string name, string symbol = null) =>
             OpenWindow(Definitions.GetComponent(name), symbol, null, 0, false);
 
+        /// <summary>The open alarm manager window; null when none is open.</summary>
+        public BaseForm frmAlarmManager => GetWindows()
+            .Where(window => window.Item1 is FormTypeEnum.AlarmManagerWpf or FormTypeEnum.AlarmManagerForm)
+            .Select(window => window.Item2)
+            .FirstOrDefault();
+
         /// <summary>Brings the portfolio (Portfolio Watch) forward, opening it when none is open, so the user sees the orders sent.</summary>
         public void ShowPortfolioForOrder()
         {
