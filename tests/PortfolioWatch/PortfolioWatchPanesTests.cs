@@ -5,9 +5,11 @@ using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.SignalR;
 using RalvoLio.DataClient.Subscriptions;
+using static DalmeTix.Tests.caltaVan.OrderRecapTests;
 using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 
 namespace DalmeTix.Tests.PortfolioWatch;
@@ -83,5 +85,35 @@ public class PortfolioWatchPanesTests
         Assert.Same(working.Rows[0], cancelled);
         history.SelectedRow = history.Rows[0];
         Assert.False(history.CancelCommand.CanExecute(null));
+    }
+
+    [Fact]
+    public async Task The_orders_of_the_account_taken_at_logon_fill_the_working_orders_pane()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/Accounts/" => (200, """[{"account":"ACC7"}]"""),
+            "/api/accounts/orders/ACC7" => (200, """[{"AccountId":"ACC7","UserOrderId":"U7","Symbol":"IBM","TradedSymbol":"IBM","OrderQuantity":100,"LeavesQuantity":100,"LimitPrice":120.5,"OrderStatus":48}]"""),
+            _ => (200, "[]"),
+        });
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        // The order service's job queue runs each job at once, as a pool thread does that takes the
+        // loaded orders while the load is still on.
+        var schedulers = new SchedulerProvider();
+        var quick = Fake<ISchedulerProvider>.Of((m, a) => m.Name == nameof(ISchedulerProvider.CreateSynchronizedJobQueueScheduler)
+            ? new SynchronizedJobQueueScheduler(Fake<ISynchronizedJobQueue>.Of((_, job) => { ((Action)job![0]!)(); return null; }))
+            : m.Invoke(schedulers, a));
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(quick));
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        using var working = new OrdersPaneViewModel(OrdersPaneKind.Working, ImmediateScheduler.Instance);
+        using var _ = portfolio.ObserveCurrentAccount().Subscribe(working.Bind);
+
+        // As the logon does: no account is current, then the accounts, positions and orders load.
+        portfolio.ClearAccounts();
+        Assert.Equal("ACC7", await manager.GetAccounts());
+
+        await Until(() => working.Rows.Count == 1);
+        Assert.Equal(("IBM", 100m), (working.Rows[0].Symbol, working.Rows[0].Shares));
     }
 }

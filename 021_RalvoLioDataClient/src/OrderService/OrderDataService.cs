@@ -108,13 +108,12 @@ public class OrderDataService : IOrderDataService, IDisposable
         // Set only inside Clear, so the Remove changes from clearing the raw cache do not reach
         // the portfolio cache.
         if (_isAllClear) return;
-        // During an initial load the whole batch is rebuilt into portfolio orders in one edit, and
-        // only for the current account; aggregation is left to InitializeOrders so it is not
-        // counted twice.
+        // During an initial load the whole batch is rebuilt into portfolio orders in one edit (the
+        // account being loaded is made current only after its orders); aggregation is left to
+        // InitializeOrders so it is not counted twice.
         if (_isInitialLoad)
         {
             var newOrders = changeSet.Select(c => GetLeggedOrder(c.Current))
-                .Where(c => c.Account == _portfolioAccountProvider.CurrentAccount?.Account)
                 .ToList();
 
             Logging.LogInfo("Debug", " OnOrderUpdate", $" Initial Order load for: {string.Join(",", newOrders.Select(o => $"{o.UserOrderId} {o.OrderStatus} {o.Qty:N2} of {o.TradedSymbol}"))}");
