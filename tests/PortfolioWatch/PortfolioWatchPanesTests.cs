@@ -76,6 +76,9 @@ public class PortfolioWatchPanesTests
         Assert.Equal(("IBM", 100m, 120.5m), (working.Rows[0].Symbol, working.Rows[0].Shares, working.Rows[0].LimitPrice));
         Assert.Equal("MSFT", history.Rows[0].Symbol);
         Assert.Equal(("IBM", 200m), (open.Rows[0].Symbol, open.Rows[0].Position.Shares));
+        // A position the hub opens shows on its first message, not on a later update.
+        await hub.Invoke("ReceivePositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":""}]""");
+        await Until(() => open.Rows.Count == 2);
 
         // The grid's menu cancels the selected working order; a filled one offers no cancel.
         PortfolioOrderDataRow? cancelled = null;
