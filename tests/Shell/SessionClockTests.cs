@@ -1,6 +1,5 @@
 using System.Reactive.Linq;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using caltaVan.Components.Clock;
 using caltaVan.SessionManager;
 using DalmeTix.Tests.caltaVan;
@@ -67,7 +66,7 @@ public class SessionClockTests
     public void TheClockWindowShowsTheSessionAndCountdownOfTheServerTime()
     {
         var friday = new DateTime(2026, 3, 13);
-        var clock = (ClockViewModel)RuntimeHelpers.GetUninitializedObject(typeof(ClockViewModel));
+        var clock = LinkGroupTests.Uninitialized<ClockViewModel>();
         typeof(ClockViewModel).GetField("<SessionManagerService>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!
             .SetValue(clock, new FixedSession(SessionsOf(friday).SessionTimeAt(friday.AddHours(20.5))));
         typeof(ClockViewModel).GetMethod("ApplyTick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(clock, null);

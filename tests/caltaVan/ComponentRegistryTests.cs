@@ -1,4 +1,3 @@
-using System.Runtime.CompilerServices;
 using caltaVan.Core;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
@@ -116,21 +115,13 @@ public class ComponentDeclarationTests
 // refused, and a closed window frees its place.
 public class ComponentInstanceTests
 {
-    // A host that is never shown (WinForms makes no window on Linux); no finalizer, as it never lived.
-    private static BaseForm Host()
-    {
-        var host = (BaseForm)RuntimeHelpers.GetUninitializedObject(typeof(BaseForm));
-        GC.SuppressFinalize(host);
-        return host;
-    }
-
     [Fact]
     public void FullKindsReuseTheirLastWindowOrAreRefusedAndAClosedWindowFreesItsPlace()
     {
         var made = 0;
         var symbols = new List<string>();
         ComponentDefinition Kind(FormTypeEnum formType, uint max, ComponentOverflowBehavior overflow, string alias) =>
-            new(ComponentId.FromFormType(formType), new DelegateComponentFactory(() => { made++; return Host(); }, (_, request) => symbols.Add(request.Symbol)),
+            new(ComponentId.FromFormType(formType), new DelegateComponentFactory(() => { made++; return LinkGroupTests.Uninitialized<BaseForm>(); }, (_, request) => symbols.Add(request.Symbol)),
                 new ComponentOptions { FormType = formType, MaxInstances = max, Singleton = max == 1, OverflowBehavior = overflow, Aliases = [alias] });
         var definitions = new ComponentDefinitionProvider([new SimpleComponentRegistry(
         [
@@ -168,8 +159,7 @@ public class ComponentInstanceTests
     [Fact]
     public void AWindowOpenedForASymbolHasItInItsViewModel()
     {
-        var host = (WpfComponent)RuntimeHelpers.GetUninitializedObject(typeof(GenericWpfComponent));
-        GC.SuppressFinalize(host);
+        WpfComponent host = LinkGroupTests.Uninitialized<GenericWpfComponent>();
         var viewModel = new WindowViewModel();
         // The view model the window made with its handle (a window here is never shown).
         typeof(WpfComponent).GetProperty(nameof(WpfComponent.ViewModel))!.SetValue(host, viewModel);

@@ -1,6 +1,5 @@
 using System.Net;
 using System.Net.Sockets;
-using System.Runtime.CompilerServices;
 using BaseUtils.Markets;
 using caltaVan.Components;
 using caltaVan.Components.Extensions;
@@ -42,8 +41,7 @@ public class MainFormTests
 
         public static Main Create()
         {
-            var main = (Main)RuntimeHelpers.GetUninitializedObject(typeof(Main));
-            GC.SuppressFinalize(main);
+            var main = LinkGroupTests.Uninitialized<Main>();
             main.Shown = new();
             return main;
         }
@@ -67,19 +65,12 @@ public class MainFormTests
         public IReadOnlyList<T> GetHosts<T>() where T : BaseForm => windows.GetHosts<T>();
     }
 
-    private static BaseForm Host()
-    {
-        var host = (BaseForm)RuntimeHelpers.GetUninitializedObject(typeof(BaseForm));
-        GC.SuppressFinalize(host);
-        return host;
-    }
-
     // Windows registered under the keys the toolbar entries resolve to; each records the requests it is opened with.
     private static Dictionary<string, List<ComponentActivationRequest>> RegisterWindows(IServiceCollection services, params (string Id, FormTypeEnum FormType)[] windows)
     {
         var opened = windows.ToDictionary(w => w.Id, _ => new List<ComponentActivationRequest>());
         var definitions = windows.Select(w => new ComponentDefinition(new ComponentId(w.Id),
-            new DelegateComponentFactory(Host, (_, request) => opened[w.Id].Add(request)),
+            new DelegateComponentFactory(LinkGroupTests.Uninitialized<BaseForm>, (_, request) => opened[w.Id].Add(request)),
             new ComponentOptions { FormType = w.FormType, ToolbarKey = w.Id, Title = w.Id, MaxInstances = 0 })).ToArray();
         services.AddSingleton<IComponentDefinitionProvider>(new ComponentDefinitionProvider([new SimpleComponentRegistry(definitions)]))
             .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>(), new ComponentSettingsProvider())));

@@ -1,7 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using BaseUtils.Markets;
 using caltaVan;
 using caltaVan.Ticket;
@@ -40,7 +39,7 @@ public class OrderWindowsTests
 
     private static ConditionalOrderLegViewModel Leg(IPortfolioAccountProvider accounts, ConditionalOrderAction action, FixOrderType type, RouteFacade route, decimal? price = null, decimal? stop = null)
     {
-        var leg = (ConditionalOrderLegViewModel)RuntimeHelpers.GetUninitializedObject(typeof(ConditionalOrderLegViewModel));
+        var leg = LinkGroupTests.Uninitialized<ConditionalOrderLegViewModel>();
         foreach (var (field, value) in new (string, object?)[] { ("_portfolioAccountProvider", accounts), ("_action", action), ("_orderType", type), ("_route", route),
                      ("_timeInForce", FixTimeInForce.Day), ("_quantity", 100L), ("_price", price), ("_stopPrice", stop) })
             typeof(ConditionalOrderLegViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(leg, value);
@@ -158,8 +157,7 @@ public class OrderWindowsTests
     [Fact]
     public Task An_algo_order_reaches_the_accounts_server_and_its_reply_reaches_the_entrys_callbacks() => LoggedOn(async (accountsServer, _, _) =>
     {
-        var entry = (AlgoOrderEntry)RuntimeHelpers.GetUninitializedObject(typeof(AlgoOrderEntry));
-        GC.SuppressFinalize(entry);
+        var entry = LinkGroupTests.Uninitialized<AlgoOrderEntry>();
         List<string> updates = [], errors = [];
         entry.OrderUpdate = updates.Add;
         entry.OrderError = errors.Add;
