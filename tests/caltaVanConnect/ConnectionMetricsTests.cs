@@ -11,6 +11,7 @@ using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.DataClient.Connectivity;
 using RalvoLio.Models.DataClient.Interfaces;
 using MessageType = RalvoLio.Models.DataClient.Types.MessageType;
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVanConnect;
 
@@ -22,15 +23,10 @@ public class ConnectionMetricsTests
     [Fact]
     public async Task The_broker_hands_out_what_the_logged_on_connection_received_and_sent()
     {
-        var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .ConfigureConnectionInfo()
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = ConnectTestSettings.DataClientServices(s => s.ConfigureConnectionInfo());
         var manager = services.GetRequiredService<SubscriptionManager>();
         var broker = services.GetRequiredService<IConnectionInfoMetricsBroker>();
         var listener = new TcpListener(IPAddress.Loopback, 0);
-        listener.Start();
         var received = new TaskCompletionSource<ConnectionInfoMetricsSnapshot>(TaskCreationOptions.RunContinuationsAsynchronously);
         using var subscription = broker.Subscribe(snapshot =>
         {
@@ -38,21 +34,16 @@ public class ConnectionMetricsTests
         });
         try
         {
-            manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
-            await manager.Login(ex => Assert.Fail(ex.ToString()));
-            using var server = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            using var server = await LogOn(manager, listener);
             var stream = server.GetStream();
-            var logon = new byte[IOReady.SizeOf(typeof(Authentication))];
-            await stream.ReadExactlyAsync(logon).AsTask().WaitAsync(TimeSpan.FromSeconds(10));
-            long written = 0;
-            foreach (Header message in new Header[] { new Welcome { ServerVersion = 3, UserId = 42 }, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" }, new Symbol { SymbolCode = 8, SymbolTicker = "AAPL", Exchange = "NASDAQ" } })
+            long logon = IOReady.SizeOf(typeof(Authentication)), written = IOReady.SizeOf(typeof(Welcome));
+            foreach (Header message in new Header[] { new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" }, new Symbol { SymbolCode = 8, SymbolTicker = "AAPL", Exchange = "NASDAQ" } })
             {
-                var buffer = new byte[IOReady.SizeOf(message.GetType())];
-                written += message.VirtualWriteData(buffer, 0);
-                await stream.WriteAsync(buffer);
+                await Write(stream, message);
+                written += IOReady.SizeOf(message.GetType());
             }
             // The server reads what the client sends and answers its pings.
-            long serverBytes = written + logon.Length;
+            long serverBytes = written + logon;
             var echo = Task.Run(async () =>
             {
                 var frame = new byte[64 * 1024];
@@ -74,7 +65,7 @@ public class ConnectionMetricsTests
             Assert.Equal("127.0.0.1", snapshot.ServerHostName);
             // After the logon the client sends its requests of its own; they count as sent.
             Assert.True(snapshot.MsgsOut >= 2);
-            Assert.InRange(Math.Round(snapshot.TotalMegabytes * 1024 * 1024), written + logon.Length, Interlocked.Read(ref serverBytes) + 4096);
+            Assert.InRange(Math.Round(snapshot.TotalMegabytes * 1024 * 1024), written + logon, Interlocked.Read(ref serverBytes) + 4096);
             Assert.Equal(ConnectionInfoStatus.Degraded, snapshot.Status); // no data delay measured yet
             Assert.Contains(broker.GetSamples(TimeSpan.FromMinutes(1)), sample => sample.SpeedKbps == snapshot.SpeedKbps);
         }
@@ -89,11 +80,7 @@ public class ConnectionMetricsTests
     [Fact]
     public void The_speed_comes_from_the_bytes_between_publishes_and_restarts_with_a_new_line()
     {
-        using var services = new ServiceCollection()
-            .ConfigureDataClientServices(_ => new SubscriptionManager("tests", "1.0"))
-            .ConfigureConnectionInfo()
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        using var services = ConnectTestSettings.DataClientServices(s => s.ConfigureConnectionInfo());
         var broker = services.GetRequiredService<ConnectionInfoMetricsBroker>();
         void Publish(long rxBytes) => broker.Publish(true, ConnectionPhase.Connected, TimeSpan.FromSeconds(1),
             TimeSpan.FromSeconds(2), TimeSpan.FromSeconds(5), new Counters(rxBytes, 1_000, 1, 1, 20), "host", forceSample: true);

@@ -25,12 +25,7 @@ public class QuoteWindowsTests
     private static async Task<(SubscriptionManager Manager, NetworkStream Server)> LogOn(TcpListener listener)
     {
         var manager = ConnectTestSettings.DataClientServices().GetRequiredService<SubscriptionManager>();
-        listener.Start();
-        manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)listener.LocalEndpoint).Port, ApplicationName = "tests" });
-        await manager.Login(ex => Assert.Fail(ex.ToString()));
-        var stream = (await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10))).GetStream();
-        await ReadMessage<Authentication>(stream);
-        await Write(stream, new Welcome { ServerVersion = 3, UserId = 42 });
+        var stream = (await Protocol.QuotesProtocolTests.LogOn(manager, listener)).GetStream();
         await Write(stream, new MktInfo { Timing = TimingEnum.Current, Id = 3, Name = "NSDQ" });
         return (manager, stream);
     }
