@@ -57,7 +57,7 @@ public class OrderWindowsTests
 
     // The data client logged on to a local data server, on account ACC1, with a local accounts
     // server that takes every order and acknowledges it as new through its feed.
-    private static async Task LoggedOn(Func<LocalHttpServer, ServiceProvider, PortfolioManager, Task> test)
+    internal static async Task LoggedOn(Func<LocalHttpServer, ServiceProvider, PortfolioManager, Task> test)
     {
         IAccountApiDataService feed = null!;
         using var accountsServer = new LocalHttpServer((_, body) =>

@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Reactive.Subjects;
 using caltaVan.UI.PositionDisplay;
 using caltaVan.UI.Ticket;
@@ -8,7 +6,6 @@ using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
-using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
@@ -16,7 +13,6 @@ using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 
 using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
-using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVanUI;
 
@@ -29,53 +25,28 @@ namespace DalmeTix.Tests.caltaVanUI;
 public class TicketOrderTests
 {
     [Fact]
-    public async Task A_buy_reaches_the_accounts_server_and_comes_back_received_while_zero_shares_send_nothing()
+    public Task A_buy_reaches_the_accounts_server_and_comes_back_received_while_zero_shares_send_nothing() => OrderWindowsTests.LoggedOn(async (accountsServer, services, _) =>
     {
-        IAccountApiDataService feed = null!;
-        // The accounts server takes the order and its hub acknowledges it as new.
-        using var accountsServer = new LocalHttpServer((_, body) =>
-        {
-            var id = (string)JObject.Parse(body)["UserOrderId"]!;
-            feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = id, Symbol = "MSFT", ExecType = FixExecutionReport.New, OrderQty = 100 });
-            return (200, "\"Success\"");
-        });
-        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
-        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
-        feed = services.GetRequiredService<IAccountApiDataService>();
-        var portfolio = services.GetRequiredService<PortfolioManager>();
-        portfolio.ProcessAccount(new Account { AccountId = "ACC1" });
-        portfolio.ChangeCurrentAccount("ACC1");
-        var manager = services.GetRequiredService<SubscriptionManager>();
-        var listener = new TcpListener(IPAddress.Loopback, 0);
-        try
-        {
-            using var dataServer = await LogOn(manager, listener);
-            var placement = services.GetRequiredService<IOrderPlacementService>();
-            // A 100-share limit buy at 10.50, built as the ticket's GetOrderPlacementRequest builds it.
-            var buy = new EquityOrderPlacementRequestBuilder().WithSide(FixSide.Buy).WithType(FixOrderType.Limit).WithLimit(10.5m)
-                .WithStop(0m).WithQuantity(100).WithMethod(OrderMethod.Undefined).WithOpenClose(FixOpenClose.Open).WithMaxDisplay(0)
-                .WithPegInstructions(new PegInstructions(FixPegOffsetType.Undefined, 0m)).WithInstrument("MSFT").WithAccount("ACC1")
-                .WithRoute("SMART").WithTimeInForce(FixTimeInForce.Day).Build();
+        var placement = services.GetRequiredService<IOrderPlacementService>();
+        // A 100-share limit buy at 10.50, built as the ticket's GetOrderPlacementRequest builds it.
+        var buy = new EquityOrderPlacementRequestBuilder().WithSide(FixSide.Buy).WithType(FixOrderType.Limit).WithLimit(10.5m)
+            .WithStop(0m).WithQuantity(100).WithMethod(OrderMethod.Undefined).WithOpenClose(FixOpenClose.Open).WithMaxDisplay(0)
+            .WithPegInstructions(new PegInstructions(FixPegOffsetType.Undefined, 0m)).WithInstrument("MSFT").WithAccount("ACC1")
+            .WithRoute("SMART").WithTimeInForce(FixTimeInForce.Day).Build();
 
-            var zero = await placement.Submit(buy with { Quantity = new OrderQuantity(0) });
-            Assert.Empty(accountsServer.Requests);
-            Assert.Equal("Order:  was rejected: 'Quantity' must be greater than '0'.",
-                new OrderResult(zero.OrderId.Id, zero.Successful, zero.RejectReason.Text).FormattedMessage);
+        var zero = await placement.Submit(buy with { Quantity = new OrderQuantity(0) });
+        Assert.Empty(accountsServer.Requests);
+        Assert.Equal("Order:  was rejected: 'Quantity' must be greater than '0'.",
+            new OrderResult(zero.OrderId.Id, zero.Successful, zero.RejectReason.Text).FormattedMessage);
 
-            var placed = await placement.Submit(buy);
-            var sent = accountsServer.Requests.Take();
-            Assert.Equal(("POST", "/api/accounts/orders/placeorder"), (sent.Method, sent.PathAndQuery));
-            var order = JObject.Parse(sent.Body);
-            Assert.Equal(("MSFT", 100m, 10.5m, "SMART"), ((string)order["Symbol"]!, (decimal)order["OrderQuantity"]!, (decimal)order["LimitPrice"]!, (string)order["Route"]!));
-            Assert.Equal($"Order: {placed.OrderId.Id} was received.",
-                new OrderResult(placed.OrderId.Id, placed.Successful, placed.RejectReason.Text).FormattedMessage);
-        }
-        finally
-        {
-            manager.StandardQuotes?.Disconnect();
-            listener.Stop();
-        }
-    }
+        var placed = await placement.Submit(buy);
+        var sent = accountsServer.Requests.Take();
+        Assert.Equal(("POST", "/api/accounts/orders/placeorder"), (sent.Method, sent.PathAndQuery));
+        var order = JObject.Parse(sent.Body);
+        Assert.Equal(("MSFT", 100m, 10.5m, "SMART"), ((string)order["Symbol"]!, (decimal)order["OrderQuantity"]!, (decimal)order["LimitPrice"]!, (string)order["Route"]!));
+        Assert.Equal($"Order: {placed.OrderId.Id} was received.",
+            new OrderResult(placed.OrderId.Id, placed.Successful, placed.RejectReason.Text).FormattedMessage);
+    });
 
     [Fact]
     public async Task The_position_bar_shows_the_accounts_position_in_the_tickets_symbol()
