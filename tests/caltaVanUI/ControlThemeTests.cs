@@ -1,8 +1,8 @@
 using System.Reflection.Metadata;
 using System.Reflection.PortableExecutable;
-using System.Runtime.CompilerServices;
 using System.Xml.Linq;
 using caltaVan.Forms;
+using DalmeTix.Tests.caltaVan;
 
 namespace DalmeTix.Tests.caltaVanUI;
 
@@ -13,9 +13,6 @@ public class ControlThemeTests
 {
     private static readonly XNamespace Wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
     private static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
-
-    private static string SourceFile(string path, [CallerFilePath] string here = "") =>
-        Path.Combine(Path.GetDirectoryName(here)!, "..", "..", "012_caltaVan", "src", "caltaVan", path);
 
     // Each control and the template parts its code looks up by name.
     private static readonly Dictionary<string, string[]> Controls = new()
@@ -40,7 +37,7 @@ public class ControlThemeTests
     [Fact]
     public void TheThemeHoldsAStyleForEachControlWithThePartsItLooksUp()
     {
-        var theme = XDocument.Load(SourceFile("Themes/Generic.xaml")).Root!;
+        var theme = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Generic.xaml").Root!;
         var keyed = theme.Elements().Where(e => e.Attribute(X + "Key") != null).ToDictionary(e => (string)e.Attribute(X + "Key"));
         var styles = theme.Elements(Wpf + "Style").ToDictionary(s => ((string)s.Attribute("TargetType")).Replace("{x:Type ", "").TrimEnd('}'));
 
@@ -69,7 +66,7 @@ public class ControlThemeTests
     [Fact]
     public void TheApplicationHoldsTheResourcesTheWindowsFindByKey()
     {
-        var keys = XDocument.Load(SourceFile("Core/WpfApp.xaml")).Descendants().Select(e => (string)e.Attribute(X + "Key")).ToHashSet();
+        var keys = SourceMarkup.Read("012_caltaVan/src/caltaVan/Core/WpfApp.xaml").Descendants().Select(e => (string)e.Attribute(X + "Key")).ToHashSet();
 
         Assert.Subset(keys, new HashSet<string>
         {
