@@ -156,8 +156,7 @@ public class MainFormTests
             var ibm = new Position { DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 300m, Side = FixPositionSide.Long, PriceAvg = 100m, DayOvr = "", SecurityType = SecurityType.STK };
             var msft = new Position { DBPositionId = 2, Account = "ACC1", Symbol = "MSFT", TradedSymbol = "MSFT", Shares = -200m, Side = FixPositionSide.Short, PriceAvg = 400m, DayOvr = "", SecurityType = SecurityType.STK };
             services.GetRequiredService<IPositionDataService>().InitializePositions([ibm, msft], []);
-            for (var waited = 0; portfolio.CurrentAccount!.FlatPositions.Count < 2 && waited < 5000; waited += 20)
-                await Task.Delay(20);
+            await DataClient.PortfolioAccountTotalsTests.Until(() => portfolio.CurrentAccount!.FlatPositions.Count >= 2);
 
             var liquidateAll = new Hotkey { HotKeyAction = HotKeyAction.LiquidateAll };
             liquidateAll.SetString(HotkeyValueName.Route, "SMART");
