@@ -38,9 +38,7 @@ public class HotKeyTests
     [Fact]
     public void KeyPressesFireTheFilesHotKeysOncePerPressAndChordsWaitForTheirSecondKey()
     {
-        var userFiles = new TempUserFiles();
-        System.IO.File.WriteAllText(Path.Combine(userFiles.AppUserFilesLocation.FullName, "HotkeysV3.xml"), File);
-        new HotKeyPackageService(userFiles).LoadPersistedPackage();
+        LoadUserFile(File);
         var service = new HotKeyService(new KeyUpConfiguration(), ConnectTestSettings.DataClientServices().GetRequiredService<IApplicationInfoProvider>());
 
         var buy = service.ProcessKeyEvent(new KeyEventArgs(Keys.Control | Keys.B), "MSFT");
