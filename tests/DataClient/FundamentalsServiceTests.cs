@@ -1,9 +1,5 @@
-using System.Configuration;
-using System.Reactive.Linq;
-using System.Text;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
-using RalvoLio.DataClient;
 using RalvoLio.DataClient.Fundamentals;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.Login;
@@ -14,16 +10,6 @@ namespace DalmeTix.Tests.DataClient;
 [Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class FundamentalsServiceTests
 {
-    private sealed class FixedToken : ISecurityTokenProvider
-    {
-        public DalmeTixToken? SecurityToken { get; set; }
-        public IObservable<DalmeTixToken?> SecurityTokenObservable => Observable.Empty<DalmeTixToken?>();
-        public string? Jwt => SecurityToken?.JWTToken;
-    }
-
-    private static readonly string Jwt =
-        "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes("""{"sub":"trader.one","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
-
     [Fact]
     public async Task Fundamentals_are_fetched_once_with_the_token_kept_for_the_quote_rows_and_failures_are_not_kept()
     {
@@ -31,18 +17,15 @@ public class FundamentalsServiceTests
             ? (200, """{"ShortName":"Apple","Sector":"Technology","MarketCap":3000000000000,"Eps":6.42}""")
             : (500, """{"message":"down"}"""));
         DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("FundamentalsUrl", server.Url);
-        var services = new ServiceCollection()
-            .AddSingleton<ISecurityTokenProvider>(new FixedToken { SecurityToken = new DalmeTixToken(Jwt, "enc", null) })
-            .AddSingleton<IFundamentalsRestService, FundamentalsRestService>()
-            .AddSingleton<IInstrumentFundamentsService, InstrumentFundamentsService>()
-            .BuildServiceProvider();
-        ServicesProvider.Services = services;
+        var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
+        var jwt = DalmeTix.Tests.caltaVanConnect.AuthenticationTests.Jwt("trader.one");
+        services.GetRequiredService<ISecurityTokenProvider>().SecurityToken = new DalmeTixToken(jwt, "enc", null);
         var rest = services.GetRequiredService<IFundamentalsRestService>();
         var fundamentals = services.GetRequiredService<IInstrumentFundamentsService>();
 
         var apple = await fundamentals.FundamentalsFor("AAPL");
         var call = server.Requests.Take();
-        Assert.Equal(("GET", "/api/rds/equity/AAPL", "Bearer " + Jwt), (call.Method, call.PathAndQuery, call.Authorization));
+        Assert.Equal(("GET", "/api/rds/equity/AAPL", "Bearer " + jwt), (call.Method, call.PathAndQuery, call.Authorization));
         Assert.Equal(("Apple", "Technology", 3_000_000_000_000L, 6.42m), (apple.ShortName, apple.Sector, apple.MarketCap, apple.Eps));
         Assert.NotNull(apple.UpdatedOn);
         Assert.Same(apple, await fundamentals.FundamentalsFor("AAPL"));
