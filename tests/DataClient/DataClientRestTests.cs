@@ -21,7 +21,6 @@ public class DataClientRestTests
         public string? Jwt => "jwt-1";
     }
 
-    // Sets the setting in memory only: writing the shared config file would race with other test classes doing so.
     [Fact]
     public async Task NewsClientAsksTheNewsServiceWithTheTokenAndReadsTheHeadlines()
     {

@@ -48,7 +48,6 @@ public class OrderPlacementTests
         public string? Jwt => "jwt-1";
     }
 
-    // In memory only: writing the shared config file would race with other test classes doing so.
     [Fact]
     public async Task Commission_estimate_asks_the_accounts_service_for_the_order()
     {
