@@ -841,13 +841,14 @@ namespace DevExpress.Xpf.Grid
             int handle = row.GetIndex();
             object data = handle >= 0 && handle < _visibleRows.Count ? RowOf(_visibleRows[handle]) : null;
             // A row the DataRowTemplateSelector picks a template for shows that template over its RowData instead of its cells.
-            var rowTemplate = DataRowTemplateSelector?.SelectTemplate(new RowData(data, handle), row);
+            var rowData = new RowData(data, handle);
+            var rowTemplate = DataRowTemplateSelector?.SelectTemplate(rowData, row);
             if (rowTemplate == null)
                 row.ClearValue(Control.TemplateProperty);
             else
             {
                 var presenter = new FrameworkElementFactory(typeof(ContentPresenter));
-                presenter.SetValue(ContentPresenter.ContentProperty, new RowData(data, handle));
+                presenter.SetValue(ContentPresenter.ContentProperty, rowData);
                 presenter.SetValue(ContentPresenter.ContentTemplateProperty, rowTemplate);
                 row.Template = new ControlTemplate(typeof(DataGridRow)) { VisualTree = presenter };
             }
