@@ -2,7 +2,7 @@ namespace RalvoLio.Models.DataClient.Interfaces
 {
     /// <summary>
     /// The measures of the quotes connection handed to the connection-info panel with each update.
-    /// The counters run from the connect of the current line.
+    /// The counters run over all lines of the client (a reconnect adds to them).
     /// </summary>
     public interface IConnectionMetrics
     {
