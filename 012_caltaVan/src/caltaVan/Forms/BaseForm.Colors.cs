@@ -1,4 +1,5 @@
 using System.Windows.Forms;
+using caltaVan.Extensions;
 using Infragistics.Win;
 using RalvoLio.Controls;
 
@@ -18,16 +19,12 @@ namespace caltaVan.Forms
 
         /// <summary>
         /// Copies the back, border and fore colours (a disabled control keeps its back colour, only
-        /// its text dims); other appearance settings of <paramref name="dest"/> stay.
+        /// its text dims); other appearance settings of <paramref name="dest"/> stay. The extension is
+        /// called by its class: as an extension call, the appearance's own ApplyColorsFrom (which
+        /// copies only the colours that are set) would take it.
         /// </summary>
-        public static void CopyAppearanceColors(AppearanceBase source, AppearanceBase dest)
-        {
-            dest.BackColor = source.BackColor;
-            dest.BackColorDisabled = source.BackColor;
-            dest.BorderColor = source.BorderColor;
-            dest.ForeColor = source.ForeColor;
-            dest.ForeColorDisabled = source.ForeColorDisabled;
-        }
+        public static void CopyAppearanceColors(AppearanceBase source, AppearanceBase dest) =>
+            AppearanceBaseExtensions.ApplyColorsFrom(dest, source);
 
         /// <summary>
         /// Gives the control and the controls in it the panels' back colour and the editors' text
