@@ -3,6 +3,7 @@ namespace caltaVan.UI.ConnectionInfo;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Threading;
 
 using RalvoLio.DataClient.Connectivity;
@@ -123,7 +124,8 @@ public sealed class ConnectionInfoMetricsBroker : IConnectionInfoMetricsBroker, 
             _timer ??= new Timer(_ => PublishConnection(), null, TimeSpan.Zero, s_sampleInterval);
         }
 
-        return new Unsubscriber(this, listener);
+        // Disposing the handle a second time does nothing.
+        return Disposable.Create(() => Unsubscribe(listener));
     }
 
     public IReadOnlyList<ConnectionInfoMetricsSample> GetSamples(TimeSpan period)
@@ -185,23 +187,6 @@ public sealed class ConnectionInfoMetricsBroker : IConnectionInfoMetricsBroker, 
                 _timer?.Dispose();
                 _timer = null;
             }
-        }
-    }
-
-    private sealed class Unsubscriber : IDisposable
-    {
-        private ConnectionInfoMetricsBroker _broker;
-        private readonly Action<ConnectionInfoMetricsSnapshot> _listener;
-
-        public Unsubscriber(ConnectionInfoMetricsBroker broker, Action<ConnectionInfoMetricsSnapshot> listener)
-        {
-            _broker = broker;
-            _listener = listener;
-        }
-
-        public void Dispose()
-        {
-            Interlocked.Exchange(ref _broker, null)?.Unsubscribe(_listener);
         }
     }
 }
