@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using caltaVan.Core.Component;
 using caltaVan.Forms;
@@ -33,7 +34,7 @@ namespace caltaVan.UI.Main
         public void ShowPortfolioForOrder()
         {
             var definition = Definitions.GetComponent(TypeWindows.PortfolioWatch);
-            var open = definition == null ? null : Instances.GetInstances(definition.ComponentId).Select(i => i.Host).FirstOrDefault(w => !w.IsDisposed);
+            var open = OpenWindows(definition).FirstOrDefault();
             if (open != null)
                 ShowWindow(open);
             else
@@ -43,6 +44,10 @@ namespace caltaVan.UI.Main
         private static IComponentDefinitionProvider Definitions => ServicesUtils.ServiceForView<IComponentDefinitionProvider>();
 
         private static IComponentInstanceProvider Instances => ServicesUtils.ServiceForView<IComponentInstanceProvider>();
+
+        /// <summary>The definition's open windows, in the order they were opened; none without a definition.</summary>
+        private static List<BaseForm> OpenWindows(IComponentDefinition definition) =>
+            definition == null ? [] : Instances.GetInstances(definition.ComponentId).Select(i => i.Host).Where(w => !w.IsDisposed).ToList();
 
         private BaseForm OpenWindow(IComponentDefinition definition, string symbol, OptionInfo optionInfo, decimal positionSize, bool isPaired) =>
             OpenWindow(definition, new ComponentActivationRequest

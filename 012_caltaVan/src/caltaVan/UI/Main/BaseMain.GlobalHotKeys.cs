@@ -70,13 +70,10 @@ namespace caltaVan.UI.Main
         /// <summary>Brings the window to the front (restoring and activating it).</summary>
         protected virtual void ShowWindow(BaseForm window) => window.ForceBringToFront();
 
-        /// <summary>The open windows the toolbar key opens, in the order they were opened.</summary>
+        /// <summary>Brings forward the toolbar key's last-used open window, or the next one when the user is in it; false when none is open.</summary>
         private bool ToggleWindows(string toolbarKey)
         {
-            var definition = Definitions.GetComponent(WpfShellRibbonKeys.Resolve(toolbarKey));
-            var windows = definition == null
-                ? new List<BaseForm>()
-                : Instances.GetInstances(definition.ComponentId).Select(i => i.Host).Where(w => !w.IsDisposed).ToList();
+            var windows = OpenWindows(Definitions.GetComponent(WpfShellRibbonKeys.Resolve(toolbarKey)));
             if (windows.Count == 0) return false;
 
             var lastUsed = windows.MaxBy(w => w.ActivationOrder);
