@@ -61,7 +61,14 @@ public sealed class ProfitAnalysisViewModel : ObservableObject, IDisposable
         ArgumentNullException.ThrowIfNull(scheduler);
         CopyExplanationCommand = new RelayCommand(CopyExplanation);
 
-        _subscription = order.ObservePropertyChanged().Select(_ => Unit.Default)
+        // Only the order's properties the analysis reads: the quantity, the chain, and the root
+        // and strategy of the explanation's title (the side and net price follow the legs, and
+        // the route, type and confirmation take no part).
+        _subscription = order.ObservePropertyChanged()
+            .Where(change => change.EventArgs.PropertyName is nameof(OrderParametersViewModel.Quantity)
+                or nameof(OrderParametersViewModel.OptionsMetaData) or nameof(OrderParametersViewModel.Root)
+                or nameof(OrderParametersViewModel.Strategy) or nameof(OrderParametersViewModel.PairType))
+            .Select(_ => Unit.Default)
             .Merge(order.Legs.ChangeNotifications.Select(_ => Unit.Default))
             .StartWith(Unit.Default)
             .ObserveOn(scheduler)
