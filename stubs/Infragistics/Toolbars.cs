@@ -147,7 +147,7 @@ namespace Infragistics.Win.UltraWinToolbars
     {
 
         public DropDownArrowStyle DropDownArrowStyle { get; set; }
-        public PopupMenuTool(string key) : base(key) { Tools = new ToolsCollection(null); }
+        public PopupMenuTool(string key) : base(key) { Tools = new ToolsCollection(null, this); }
 
         public event BeforeToolDropdownEventHandler BeforeToolDropdown;
 
@@ -301,7 +301,8 @@ namespace Infragistics.Win.UltraWinToolbars
     public class ToolsCollection : Collection<ToolBase>
     {
         private readonly UltraToolbarsManager _manager;
-        internal ToolsCollection(UltraToolbarsManager manager) { _manager = manager; }
+        private readonly ToolBase _owner;
+        internal ToolsCollection(UltraToolbarsManager manager, ToolBase owner = null) { _manager = manager; _owner = owner; }
 
         public ToolBase this[string key] => this.FirstOrDefault(t => t.Key == key) ?? throw new KeyNotFoundException(key);
         public bool Exists(string key) => this.Any(t => t.Key == key);
@@ -310,10 +311,10 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public void AddRange(ToolBase[] tools) { foreach (var t in tools) Add(t); }
 
-        /// <summary>Puts the manager's tool of the key into this collection.</summary>
+        /// <summary>Puts the manager's tool of the key into this collection (a menu's: the manager its menu tool belongs to).</summary>
         public ToolBase AddTool(string key)
         {
-            var tool = _manager?.Tools[key] ?? throw new InvalidOperationException("No tools manager");
+            var tool = (_manager ?? _owner?.ToolbarsManager)?.Tools[key] ?? throw new InvalidOperationException("No tools manager");
             Add(tool);
             return tool;
         }

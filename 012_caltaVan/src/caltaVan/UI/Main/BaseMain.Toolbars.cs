@@ -1,6 +1,7 @@
 using System.Linq;
 using Infragistics.Win.UltraWinToolbars;
 using caltaVan.Components;
+using caltaVan.Components.Extensions;
 using caltaVan.Forms;
 using caltaVan.UI.Connection;
 using caltaVan.ViewModels;
@@ -36,21 +37,12 @@ namespace caltaVan.UI.Main
                     firstInGroup = true;
                     continue;
                 }
-                if (!info.AddToToolBar) continue;
+                var tool = info.CreateTool(manager.Tools);
+                if (tool == null) continue;
+                if (tool is PopupControlContainerTool popupControl)
+                    popupControl.Control = PopupContent(info);
 
-                ToolBase tool = info.Items is { Count: > 0 } ? new PopupMenuTool(info.Key)
-                    : info.Type == ComponentType.PopupControl ? new PopupControlContainerTool(info.Key) { Control = PopupContent(info) }
-                    : new ButtonTool(info.Key);
-                SetCaption(tool, info);
-                manager.Tools.Add(tool);
-                if (tool is PopupMenuTool popup)
-                {
-                    var items = info.Items.Select(item => SetCaption(new ButtonTool(item.Key), item)).ToArray();
-                    manager.Tools.AddRange(items);
-                    popup.Tools.AddRange(items);
-                }
-
-                toolbar.Tools.AddTool(info.Key).InstanceProps.IsFirstInGroup = firstInGroup;
+                info.UpdateToolBarItem(toolbar.Tools.AddTool(info.Key), firstInGroup);
                 firstInGroup = false;
             }
 
@@ -70,13 +62,6 @@ namespace caltaVan.UI.Main
 
         private static System.Windows.Forms.Control CreatePopupContent(IRibbonPopupContentFactory factory, ComponentInfo info) =>
             factory.CreateContent(new RibbonPopupButtonViewModel { Caption = info.Name, CommandParameter = info.Key }) as System.Windows.Forms.Control;
-
-        private static ToolBase SetCaption(ToolBase tool, ComponentInfo info)
-        {
-            tool.SharedProps.Caption = info.Name;
-            tool.SharedProps.ToolTipText = info.Tooltip;
-            return tool;
-        }
 
         /// <summary>
         /// A toolbar tool was clicked: "Connection" shows the login window, "Windows" the list of
