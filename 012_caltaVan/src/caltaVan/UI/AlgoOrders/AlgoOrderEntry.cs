@@ -106,7 +106,7 @@ namespace caltaVan.UI.AlgoOrders
             DateTime? stop = stopTimePicker.Checked ? stopTimePicker.Value : null;
             int? minVol = minVolEditor.Value > 0m ? (int)minVolEditor.Value : null;
             int? maxVol = maxVolEditor.Value > 0m ? (int)maxVolEditor.Value : null;
-            var urgency = (Urgency?)urgencyCombo.SelectedItem;
+            var urgency = urgencyCombo.SelectedItem as Urgency?;
             IAlgoParams algo = (AlgoType)algoCombo.SelectedItem switch
             {
                 AlgoType.TWAP => new TWAPAlgoParams { StartTime = start, StopTime = stop, MinVolPct = minVol, MaxVolPct = maxVol, Urgency = urgency },
