@@ -42,6 +42,8 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
     private readonly ConnectionOptions _options;
     private IConnectionUiPresenter? _presenter;
     private bool _isUpdatingSettings;
+    // A cancelled two-factor or e-mail prompt keeps its text over the Idle phase its Disconnect queues.
+    private bool _promptCancelled;
 
     public ConnectionWindowViewModel(
         IAuthenticationService authenticationService,
@@ -245,6 +247,7 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
         // flag back to true, so the recovery coordinator does not reconnect after a user-requested
         // stop.
         _recoveryCoordinator.SetIntentionallyIdle(false);
+        _promptCancelled = false;
 
         var username = UserName.Trim();
         var password = Password.Trim();
@@ -290,7 +293,10 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
                     ? await _authenticationService.SendMultiFactorCode(codeResult.Code, codeResult.RememberDevice).ConfigureAwait(true)
                     : (LoginStatus.Error, "Multi-Factor Cancelled");
                 if (codeResult?.CodeEntered != true)
+                {
+                    _promptCancelled = true;
                     Disconnect();
+                }
             }
 
             if (loginResult.result == LoginStatus.IpValidation)
@@ -310,6 +316,7 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
                 else
                 {
                     // The check was cancelled: the attempt is stopped as Cancel does.
+                    _promptCancelled = true;
                     Disconnect();
                 }
             }
@@ -500,7 +507,8 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
                 break;
             default: // Idle, Dropped
                 ConnectButtonText = "Connect";
-                StatusMessage = "Disconnected!";
+                if (!_promptCancelled)
+                    StatusMessage = "Disconnected!";
                 break;
         }
 

@@ -18,7 +18,13 @@ public sealed class SoundPlayerHostedService : IHostedService
         _soundPlayerProvider = soundPlayerProvider;
     }
 
-    public Task StartAsync(CancellationToken cancellationToken) => _soundPlayerProvider.ApplySavedAlarmVolumeAsync();
+    // The saved volume loads on its own (it logs its errors and never faults): the host waits for
+    // each StartAsync, and the program's message loop starts only after this one returns.
+    public Task StartAsync(CancellationToken cancellationToken)
+    {
+        _ = _soundPlayerProvider.ApplySavedAlarmVolumeAsync();
+        return Task.CompletedTask;
+    }
 
     public Task StopAsync(CancellationToken cancellationToken) => Task.CompletedTask;
 }
