@@ -5,8 +5,10 @@ using caltaVan;
 using caltaVan.Core.Component;
 using caltaVan.UI.Enums;
 using caltaVan.UI.GeneralPreferences;
+using caltaVan.UI.Ticket;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
+using RalvoLio.Controls;
 using RalvoLio.DataClient.RESTApis.Symbology;
 
 namespace DalmeTix.Tests.Shell;
@@ -102,12 +104,59 @@ public class ShellWindowsTests
         ApplicationUtils.UserFilesFolder = Directory.CreateTempSubdirectory("general-preferences").FullName;
         ApplicationUtils.GlobalConfiguration = new GlobalConfiguration { UserName = "trader1" };
 
-        GeneralPreferencesControl.SaveSettings(promptSaveLayoutOnClose: false, VWAPType.VWAPAll, "Momentum");
+        GeneralPreferencesControl.SaveSettings(promptSaveLayoutOnClose: false, VWAPType.VWAPAll, "Momentum", NoColors);
         var saved = ApplicationUtils.LoadGlobalConfiguration();
         Assert.Equal(("trader1", SaveLayoutStrategy.AutoSave, VWAPType.VWAPAll, "Momentum"), (saved.UserName, saved.SaveLayoutStrategy, saved.DefaultVWAPType, saved.DefaultIndicatorSet));
 
         ApplicationUtils.GlobalConfiguration.SaveLayoutStrategy = SaveLayoutStrategy.DoNotSave;
-        GeneralPreferencesControl.SaveSettings(promptSaveLayoutOnClose: false, VWAPType.VWAPNone, null);
+        GeneralPreferencesControl.SaveSettings(promptSaveLayoutOnClose: false, VWAPType.VWAPNone, null, NoColors);
         Assert.Equal(SaveLayoutStrategy.DoNotSave, ApplicationUtils.LoadGlobalConfiguration().SaveLayoutStrategy);
+    }
+
+    private static readonly Dictionary<string, System.Drawing.Color> NoColors = [];
+
+    // A colour picked on a colour page (by its global option's name, as Apply passes the pickers)
+    // lands in the global options, the open windows are told to repaint, and the next start takes
+    // it again from the user's configuration.
+    [Fact]
+    public void AColourPickedInGeneralPreferencesRepaintsTheWindowsAndIsTakenAtTheNextStart()
+    {
+        ApplicationUtils.UserFilesFolder = Directory.CreateTempSubdirectory("general-preferences").FullName;
+        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration();
+        var original = GlobalOptions.ButtonBuyBackColor;
+        var picked = System.Drawing.Color.FromArgb(255, 10, 120, 30);
+        var told = 0;
+        EventHandler handler = (_, _) => told++;
+        ApplicationUtils.GlobalOptionsUpdated += handler;
+        try
+        {
+            GeneralPreferencesControl.SaveSettings(true, VWAPType.VWAPNone, null, new Dictionary<string, System.Drawing.Color> { [nameof(GlobalOptions.ButtonBuyBackColor)] = picked });
+            Assert.Equal((picked, 1), (GlobalOptions.ButtonBuyBackColor, told));
+
+            GlobalOptions.ButtonBuyBackColor = original;
+            ApplicationUtils.LoadUserSettings();
+            Assert.Equal(picked, GlobalOptions.ButtonBuyBackColor);
+        }
+        finally
+        {
+            ApplicationUtils.GlobalOptionsUpdated -= handler;
+            GlobalOptions.ButtonBuyBackColor = original;
+        }
+    }
+
+    // "Confirm Order Placement" unticked (Apply sets DataManager.IsConfirmOrderPlacement) is kept
+    // over the next start, and a new ticket takes it.
+    [Fact]
+    public void TheOrderConfirmationChoiceIsKeptAndANewTicketTakesIt()
+    {
+        ApplicationUtils.UserFilesFolder = Directory.CreateTempSubdirectory("general-preferences").FullName;
+        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration();
+
+        global::caltaVan.DataManager.DataManager.IsConfirmOrderPlacement = false;
+        GeneralPreferencesControl.SaveSettings(true, VWAPType.VWAPNone, null, NoColors);
+        ApplicationUtils.LoadUserSettings();
+
+        Assert.False(new TicketSettingsViewModel().ConfirmOrderPlacement);
+        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration();
     }
 }

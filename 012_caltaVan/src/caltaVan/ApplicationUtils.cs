@@ -49,14 +49,25 @@ public static class ApplicationUtils
 
     /// <summary>
     /// Sets the user files folder for the platform and loads the global configuration from it (a
-    /// new, empty one when the file is missing or unreadable).
+    /// new, empty one when the file is missing or unreadable) with the options it holds.
     /// </summary>
     public static void Initialize(string platformName)
     {
         PlatformName = platformName;
         UserFilesFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), platformName);
         Directory.CreateDirectory(UserFilesFolder);
+        LoadUserSettings();
+    }
+
+    /// <summary>
+    /// Loads the global configuration of <see cref="UserFilesFolder"/> and sets the program-wide
+    /// options it holds: the global options' colours and number decimals, the session calculator.
+    /// </summary>
+    public static void LoadUserSettings()
+    {
         GlobalConfiguration = LoadGlobalConfiguration();
+        GlobalConfiguration.ApplyGlobalOptions();
+        Sessions.SessionCalculator.UseNewCalculator = GlobalConfiguration.UseSessions2;
     }
 
     /// <summary>Reads the global configuration file of <see cref="UserFilesFolder"/>.</summary>

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.Xml.Serialization;
 using caltaVan.Entities;
 using caltaVan.UI.Enums;
+using RalvoLio.Controls;
 
 namespace caltaVan;
 
@@ -38,4 +41,40 @@ public class GlobalConfiguration
     public bool HotKeyOnKeyUp { get; set; }
 
     public SymbolHoverConfig SymbolHover { get; set; } = new();
+
+    /// <summary>New windows ask before they place an order (the ticket's ConfirmOrderPlacement).</summary>
+    public bool ConfirmOrderPlacement { get; set; } = true;
+
+    /// <summary>New tickets ask before Replace Last (the ticket's ConfirmRplLast).</summary>
+    public bool ConfirmRplLast { get; set; } = true;
+
+    /// <summary>New tickets ask before Cancel Last (the ticket's ConfirmCxlLast).</summary>
+    public bool ConfirmCxlLast { get; set; } = true;
+
+    /// <summary>The session calculator of Sessions2 (SessionCalculator.UseNewCalculator), taken at the start.</summary>
+    public bool UseSessions2 { get; set; }
+
+    /// <summary><see cref="GlobalOptions.DefaultNumberDecimals"/>.</summary>
+    public int DefaultNumberDecimals { get; set; } = 2;
+
+    /// <summary>The colours of <see cref="GlobalOptions"/> the user chose, by the option's name.</summary>
+    public List<OptionColor> OptionColors { get; set; } = [];
+
+    /// <summary>Sets <see cref="GlobalOptions"/> from this configuration: its colours and number decimals.</summary>
+    public void ApplyGlobalOptions()
+    {
+        foreach (var color in OptionColors)
+            typeof(GlobalOptions).GetProperty(color.Name)?.SetValue(null, Color.FromArgb(color.Argb));
+        GlobalOptions.DefaultNumberDecimals = DefaultNumberDecimals;
+    }
+
+    /// <summary>A colour of <see cref="GlobalOptions"/>: the option's property name and its ARGB value.</summary>
+    public class OptionColor
+    {
+        [XmlAttribute]
+        public string Name { get; set; }
+
+        [XmlAttribute]
+        public int Argb { get; set; }
+    }
 }

@@ -57,8 +57,15 @@ namespace caltaVan.DataManager
 
         public static string AgreementWebPageToken { get; set; } = string.Empty;
 
-        /// <summary>When true an order is sent only after the user confirms it.</summary>
-        public static bool IsConfirmOrderPlacement { get; set; } = true;
+        /// <summary>
+        /// When true an order is sent only after the user confirms it; the user's choice, kept in
+        /// the global configuration.
+        /// </summary>
+        public static bool IsConfirmOrderPlacement
+        {
+            get => ApplicationUtils.GlobalConfiguration?.ConfirmOrderPlacement ?? true;
+            set => (ApplicationUtils.GlobalConfiguration ??= new GlobalConfiguration()).ConfirmOrderPlacement = value;
+        }
 
         /// <summary>
         /// When true hot keys act when the key is released rather than pressed; the user's choice,

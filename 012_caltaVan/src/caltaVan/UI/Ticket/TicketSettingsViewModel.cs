@@ -51,11 +51,11 @@ public class TicketSettingsViewModel : ObservableObject, ITicketSettingsViewMode
 
     public ObservableCollection<TicketHotKeyDeckOption> HotKeyDecks { get; } = new();
 
-    private bool _confirmOrderPlacement = true;
+    private bool _confirmOrderPlacement = DataManager.DataManager.IsConfirmOrderPlacement;
 
-    private bool _confirmRplLast = true;
+    private bool _confirmRplLast = ApplicationUtils.GlobalConfiguration?.ConfirmRplLast ?? true;
 
-    private bool _confirmCxlLast = true;
+    private bool _confirmCxlLast = ApplicationUtils.GlobalConfiguration?.ConfirmCxlLast ?? true;
 
     private bool _displayTimeInSales = true;
 
