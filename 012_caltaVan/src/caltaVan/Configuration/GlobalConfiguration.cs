@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Xml.Serialization;
 using caltaVan.Entities;
 using caltaVan.UI.Enums;
@@ -56,6 +57,16 @@ public class GlobalConfiguration
 
     /// <summary><see cref="GlobalOptions.DefaultNumberDecimals"/>.</summary>
     public int DefaultNumberDecimals { get; set; } = 2;
+
+    /// <summary>
+    /// The colours of <see cref="GlobalOptions"/> as the program starts, before a saved colour is set
+    /// (taken when the class is first used); General Preferences' colour resets go back to them.
+    /// </summary>
+    public static IReadOnlyDictionary<string, Color> DefaultOptionColors { get; }
+
+    static GlobalConfiguration() => DefaultOptionColors = typeof(GlobalOptions).GetProperties()
+        .Where(option => option.PropertyType == typeof(Color))
+        .ToDictionary(option => option.Name, option => (Color)option.GetValue(null));
 
     /// <summary>The colours of <see cref="GlobalOptions"/> the user chose, by the option's name.</summary>
     public List<OptionColor> OptionColors { get; set; } = [];

@@ -24,7 +24,7 @@ namespace caltaVan.UI.GeneralPreferences
     {
         private IContainer components;
 
-        /// <summary>The colours each picker shows in the designer, which its page's reset goes back to.</summary>
+        /// <summary>The colours each picker shows in the designer, which its page's reset goes back to for a picker of no option.</summary>
         private readonly Dictionary<UltraColorPicker, Color> _designerColors;
 
         /// <summary>The colour pages' pickers and the name of the global option each shows and sets.</summary>
@@ -153,7 +153,7 @@ namespace caltaVan.UI.GeneralPreferences
         private void ResetColors(Control page)
         {
             foreach (var picker in ColorPickers(page))
-                picker.Color = _designerColors[picker];
+                picker.Color = _optionPickers.TryGetValue(picker, out var option) ? GlobalConfiguration.DefaultOptionColors[option] : _designerColors[picker];
         }
 
         private static IEnumerable<UltraColorPicker> ColorPickers(Control parent) =>
