@@ -1,5 +1,7 @@
 using System.Collections.Concurrent;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
 using BaseUtils;
 using BaseUtils.Interfaces;
 using BaseUtils.Markets;
@@ -10,6 +12,9 @@ using caltaVan.UI.MicrostructureFeed;
 using caltaVan.UI.MicrostructureFeed.Absorption;
 using caltaVan.UI.MicrostructureFeed.Detectors;
 using caltaVan.UI.MicrostructureFeed.Extensions;
+using caltaVan.UI.MicrostructureFeed.Flow;
+using caltaVan.UI.MicrostructureFeed.Intention;
+using caltaVan.UI.MicrostructureFeed.Volume;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
@@ -174,6 +179,93 @@ public class MicrostructureFeedWindowTests
         Assert.Equal("Order book imbalance\nBids 70% vs Asks 30%", row);
     });
 
+    // The window as its constructor leaves it for the level 2 path: its series and rows, and the
+    // detectors and calculators ConfigureMicrostructureFeed registers.
+    private static MicrostructureFeedViewModel ChartWindow()
+    {
+        var window = Window();
+        void Set(string field, object value = null)
+        {
+            var f = typeof(MicrostructureFeedViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!;
+            f.SetValue(window, value ?? (f.FieldType.Name.StartsWith("RingTimeSeries") ? Activator.CreateInstance(f.FieldType, 16_384, 16) : Activator.CreateInstance(f.FieldType)));
+        }
+        foreach (var series in new[] { "ChartPoints", "ChartEvents", "ChartHeatmap", "ChartTrades", "ChartTradeBuckets", "FlowHistory", "AbsorptionHistory",
+                     "AbsorptionStrengthHistory", "IntentionHistory", "IntentionRows", "FlowRows", "AbsorptionRows", "Items" })
+            Set($"<{series}>k__BackingField");
+        Set("_openHistoricalCells");
+        Set("_openHistoricalBinTicks", -1L);
+        Set("_coordinator", MicrostructureFeedTests.Coordinator());
+        Set("_intention", new IntentionCalculator());
+        Set("_absorption", new AbsorptionCalculator());
+        return window;
+    }
+
+    [Fact]
+    public Task The_symbols_book_from_the_data_server_fills_the_series_the_charts_bind() => Level2BookTests.OnDataServer(async (manager, stream) =>
+    {
+        // SubscribeLevel2 hands each book to BuildL2PatchSafe and its patch to ApplyL2PatchSafe; its
+        // reconnect timer is WPF's, which cannot load here, so the book is handed to the two as it does.
+        var window = ChartWindow();
+        window.Symbol = "MSFT";
+        MethodInfo Method(string name) => typeof(MicrostructureFeedViewModel).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)!;
+        var drawn = new SemaphoreSlim(0);
+        window.ChartPoints.CollectionChanged += (_, _) => { if (window.ChartPoints.Count > 0) drawn.Release(); };
+        var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook("MSFT")
+            .Subscribe(book => Method("ApplyL2PatchSafe").Invoke(window, [Method("BuildL2PatchSafe").Invoke(window, [book])]));
+
+        await Task.Delay(200);
+        await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+        await Write(stream, Level2BookTests.Maker("ARCA", 1_000_000, 500, 1_000_500, 500));
+
+        Assert.True(await drawn.WaitAsync(TimeSpan.FromSeconds(10)));
+        feed.Dispose();
+        Assert.Equal((100.0, 100.05), (window.ChartPoints[0].Bid, window.ChartPoints[0].Ask));
+        var heat = window.ChartHeatmap[0];
+        Assert.Equal((100.0, 500u, 100.05), (heat.Bids.Single().Price, heat.Bids.Single().Size, heat.Asks.Single().Price));
+        Assert.NotEmpty(window.IntentionHistory);
+        Assert.NotEmpty(window.AbsorptionStrengthHistory);
+        Assert.NotEmpty(window.IntentionRows);
+        Assert.Equal(9, window.AbsorptionRows.Count);
+    });
+
+    // The view places each chart on the series and values the view model computes, the chart
+    // commands on buttons, the welcome panel, and the rows the code-behind sizes hold the charts.
+    [Fact]
+    public void The_feed_view_places_its_charts_on_the_view_models_series()
+    {
+        XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+        var view = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MicrostructureFeed/MicrostructureFeedView.xaml").Root!;
+        string Bound(string control, string property) =>
+            view.Descendants().Where(e => e.Name.LocalName == control).Select(e => SourceMarkup.BindingPath(e, property)).Distinct().Single();
+        int RowOf(string control) =>
+            view.Descendants().First(e => e.Name.LocalName == control).AncestorsAndSelf().Select(e => (int?)e.Attribute("Grid.Row")).First(r => r != null)!.Value;
+        var rows = view.Descendants().Where(e => e.Name.LocalName == "RowDefinition").Select(e => (string)e.Attribute(x + "Name")).ToList();
+
+        foreach (var chart in new[] { nameof(BidAskChartControl), nameof(BidAskChartControlSkia) })
+            Assert.Equal(["ChartPoints", "ChartEvents", "ChartHeatmap", "ChartTrades", "ChartTradeBuckets", "IntentionHistory", "HomeSignal", "ChartYZoomMode"],
+                new[] { "Points", "Events", "Heatmap", "Trades", "TradeBuckets", "IntentionPoints", "HomeSignal", "YZoomMode" }.Select(p => Bound(chart, p)));
+        foreach (var chart in new[] { nameof(ScoreTimelineChartControl), nameof(ScoreTimelineChartControlSkia) })
+            Assert.Equal(["IntentionHistory", "FlowHistory", "AbsorptionHistory", "AbsorptionStrengthHistory"],
+                new[] { "Points", "FlowPoints", "AbsorptionPoints", "AbsorptionStrengthPoints" }.Select(p => view.Descendants().Where(e => e.Name.LocalName == chart)
+                    .Select(e => SourceMarkup.BindingPath(e, p)).Single(b => b != null)));
+        Assert.Equal(("ChartTrades", "ChartTradeBuckets"), (Bound(nameof(VolumeChartControlSkia), "Trades"), Bound(nameof(VolumeChartControlSkia), "TradeBuckets")));
+        Assert.Equal(("FlowValue", "FlowContributors"), (Bound(nameof(FlowBarControl), "Value"), Bound(nameof(FlowBarControl), "Contributors")));
+        Assert.Equal(("IntentionValue", "IntentionContributors"), (Bound(nameof(IntentionBarControl), "Value"), Bound(nameof(IntentionBarControl), "Contributors")));
+
+        var bound = view.Descendants().SelectMany(e => e.Attributes().Select(a => SourceMarkup.BindingPath(e, a.Name.LocalName))).ToHashSet();
+        Assert.Subset(bound, new HashSet<string> {
+            "IntentionRows", "FlowRows", "AbsorptionRows", "AbsorptionStrength", "AbsorptionActiveSide", "AbsorptionFlowScore", "AbsorptionDurationSec", "AbsorptionContributors",
+            "HomeCommand", "StopChartCommand", "PlayChartCommand", "DismissWelcomeCommand", "IsWelcomeVisible" });
+
+        Assert.Equal(rows.IndexOf("IntentionChartRow"), RowOf(nameof(ScoreTimelineChartControlSkia)));
+        Assert.Equal(rows.IndexOf("VolumeChartRow"), RowOf(nameof(VolumeChartControlSkia)));
+        var calcPanel = view.Descendants().Single(e => (string)e.Attribute(x + "Name") == "CalcPanelBorder");
+        Assert.Equal(rows.IndexOf("CalcPanelRow"), (int)calcPanel.Attribute("Grid.Row"));
+        Assert.Equal(["IntentionRows", "FlowRows", "AbsorptionRows"], calcPanel.Descendants().Select(e => SourceMarkup.BindingPath(e, "ItemsSource")).OfType<string>());
+        Assert.Subset(view.Descendants().Select(e => (string)e.Attribute(x + "Name")).ToHashSet(),
+            new HashSet<string> { "IntentionSplitterRow", "VolumeSplitterRow", "CalcSplitterRow", "CalcSplitter", "FeedListBox", "PriceLadder" });
+    }
+
     [Fact]
     public void The_settings_are_saved_and_the_next_window_reads_them_back()
     {
@@ -230,11 +322,16 @@ public class MicrostructureFeedWindowTests
             foreach (var name in names[..^1]) type = type?.GetProperty(name)?.PropertyType;
             return type?.GetProperty(names[^1]) != null;
         }
+        // A row template names its rows' type by DataType ({x:Type prefix:Name}), or holds the given rows.
+        static Type Data(XElement e, Type window, Type rows) =>
+            e.Ancestors().FirstOrDefault(p => p.Name.LocalName == "DataTemplate") is not { } template ? window
+            : Regex.Match((string)template.Attribute("DataType") ?? "", @"\{x:Type (\w+):(\w+)\}") is not { Success: true } type ? rows
+            : typeof(FeedItem).Assembly.GetType(template.GetNamespaceOfPrefix(type.Groups[1].Value)!.NamespaceName["clr-namespace:".Length..] + "." + type.Groups[2].Value, throwOnError: true);
         static IEnumerable<string> Unbound(string xaml, Type window, Type rows) =>
             SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MicrostructureFeed/" + xaml).Root!.DescendantsAndSelf()
                 .SelectMany(e => e.Attributes().Select(a => (
                     Path: SourceMarkup.BindingPath(e, a.Name.ToString()),
-                    Data: e.Ancestors().Any(p => p.Name.LocalName == "DataTemplate") ? rows : window)))
+                    Data: Data(e, window, rows))))
                 .Where(b => b.Path != null && b.Data != null && !Holds(b.Data, b.Path))
                 .Select(b => b.Path);
 
