@@ -77,6 +77,8 @@ public sealed class OptionChainOrderTicketViewModel : ObservableObject, IDisposa
                 continue;
 
             var contract = putCall == FixPutCall.Call ? call : put;
+            if (Order.Legs.Count == 0)
+                ResetOrder();
             Order.Legs.Add(new OptionOrderLeg
             {
                 SecurityType = SecurityType.Option,
@@ -135,7 +137,18 @@ public sealed class OptionChainOrderTicketViewModel : ObservableObject, IDisposa
         return Task.CompletedTask;
     }
 
-    public void Clear() => Order.Legs.Clear();
+    public void Clear()
+    {
+        Order.Legs.Clear();
+        ResetOrder();
+    }
+
+    /// <summary>The order the ticket starts with: a Day limit order for 1 (a closed position leaves a market order of its size).</summary>
+    private void ResetOrder()
+    {
+        Order.OrderType = FixOrderType.Limit;
+        Order.Quantity = 1;
+    }
 
     /// <summary>Sends the order (after the confirmation unless it is turned off); the outcome shows in <see cref="StatusText"/>.</summary>
     private async Task SendOrderAsync()

@@ -54,6 +54,7 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
     private readonly Subject<string> _symbolSubject = new();
     private readonly CompositeDisposable _disposables;
     private FrameworkElement? _nativeView;
+    private StrikeSlidersForm? _strikeSlidersForm;
     private readonly IOptionMetaDataProvider _optionMetaDataProvider;
     private readonly IComponentSettings _settings;
     private readonly SerialDisposable _metaDataDisposable = new();
@@ -198,8 +199,27 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
         RequestOpenProfitAnalysis?.Invoke(this, EventArgs.Empty);
     }
 
-    private void RequestOpenStrikeSlidersWindow() =>
+    /// <summary>
+    /// In the WPF shell no component hears the request: the main window opens the strike sliders
+    /// under the chain, as it does for the chain's component, and the one live form is reused.
+    /// </summary>
+    private void RequestOpenStrikeSlidersWindow()
+    {
+        if (_nativeView != null && caltaVan.DataManager.DataManager.MainForm is { } main)
+        {
+            if (_strikeSlidersForm is not { IsDisposed: false })
+            {
+                var corner = _nativeView.PointToScreen(new Point(0, _nativeView.ActualHeight));
+                _strikeSlidersForm = main.OpenStrikeSlidersFormFromMontage(OrderTicket.Order,
+                    new System.Drawing.Point((int)corner.X, (int)corner.Y), (int)_nativeView.ActualWidth, height: 240, sizeLocked: true);
+            }
+
+            _strikeSlidersForm.Activate();
+            return;
+        }
+
         RequestOpenStrikeSliders?.Invoke(this, EventArgs.Empty);
+    }
 
     /// <summary>
     /// Rebuilds the highlights when legs are added, removed or reset, or when an identifying leg
@@ -632,6 +652,8 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
     public void Dispose()
     {
         _profitAnalysisDock.Close(OrderTicket.Order);
+        if (_strikeSlidersForm is { IsDisposed: false } sliders)
+            sliders.Close();
         
         _loadCts?.Dispose();
         ClearOwnedChain();
