@@ -2,6 +2,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Concurrency;
 using BaseUtils.Markets;
+using caltaVan.Context;
 using caltaVan.UI.OptionChain;
 using caltaVan.UI.OptionChain.OrderConfirmation;
 using caltaVan.UI.OptionsMontage;
@@ -29,7 +30,7 @@ public class OptionChainTicketTests
     private static readonly DateTime February = new(2027, 2, 19);
 
     [Fact]
-    public async Task Two_clicks_in_the_chain_make_a_vertical_spread_placed_as_one_order_with_both_legs()
+    public async Task Two_clicks_in_the_chain_after_a_closed_position_was_cleared_make_a_vertical_spread_placed_as_one_day_limit_order_for_1()
     {
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath.TrimEnd('/') switch
         {
@@ -58,6 +59,12 @@ public class OptionChainTicketTests
             using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), portfolio, routes, new ImmediateUi());
             using var chain = await services.GetRequiredService<IOptionMetaDataProvider>().LoadForSymbol("QCHN").WaitAsync(TimeSpan.FromSeconds(20));
             ticket.SetMetaData(chain);
+            // Closing a position of 5 calls makes a market order for 5; cleared, the ticket starts again.
+            var held = new PortfolioPositionLeg { SecurityType = SecurityType.Option, Side = FixPositionSide.Long, Shares = 5, Symbol = "QCHN  270219C00095000", RootSymbol = "QCHN" };
+            await ticket.LoadPositionContextAsync(new PositionLegContext(held), null!);
+            Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
+            ticket.Clear();
+            Assert.Equal((FixOrderType.Limit, 1), (ticket.Order.OrderType, ticket.Order.Quantity));
             await ticket.AddLegsFromChainAsync(February, 100m, FixPutCall.Call, QuoteType.AskOrFar, 3m);
             await ticket.AddLegsFromChainAsync(February, 105m, FixPutCall.Call, QuoteType.BidOrNear, 1m);
             await ticket.AddLegsFromChainAsync(February, 102m, FixPutCall.Call, QuoteType.AskOrFar, 2m);
@@ -75,6 +82,8 @@ public class OptionChainTicketTests
             Assert.Contains("\"Account\":\"ACC1\"", placed.Body);
             Assert.Contains("\"Route\":\"OPTX\"", placed.Body);
             Assert.Contains("\"LimitPrice\":2.0", placed.Body);
+            var order = Newtonsoft.Json.Linq.JObject.Parse(placed.Body);
+            Assert.Equal((FixOrderType.Limit, FixTimeInForce.Day, 1m), (order["OrderType"]!.ToObject<FixOrderType>(), order["TimeInForce"]!.ToObject<FixTimeInForce>(), (decimal)order["OrderQuantity"]!));
             Assert.Contains("{\"Symbol\":\"QCHN  270219C00100000\",\"Ratio\":1,\"Side\":0", placed.Body);
             Assert.Contains("{\"Symbol\":\"QCHN  270219C00105000\",\"Ratio\":1,\"Side\":1", placed.Body);
         }
