@@ -525,7 +525,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 foreach (var bar in _manager.Toolbars.Where(t => t.Visible && t.DockedPosition == DockedPosition).OrderByDescending(t => t.DockedRow))
                 {
                     var strip = new ToolStrip { Dock = DockedPosition == DockedPosition.Left || DockedPosition == DockedPosition.Right ? DockStyle.Left : DockStyle.Top, Text = bar.Text };
-                    foreach (var tool in bar.Tools) strip.Items.Add(tool.CreateItem());
+                    foreach (var tool in bar.Tools.Where(t => t.SharedProps.Visible)) strip.Items.Add(tool.CreateItem());
                     Controls.Add(strip);
                 }
             }

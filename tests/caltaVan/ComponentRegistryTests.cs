@@ -3,6 +3,9 @@ using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
+using Infragistics.Win.UltraWinToolbars;
+using Microsoft.Extensions.DependencyInjection;
+using System.Reflection;
 
 namespace DalmeTix.Tests.caltaVan;
 
@@ -175,5 +178,34 @@ public class ComponentInstanceTests
 
         Assert.Same(host, windows.Create("Time Sale", new ComponentActivationRequest { Symbol = "MSFT" }).Host);
         Assert.Equal("MSFT", viewModel.Symbol);
+    }
+
+    private sealed class SettingsPanel;
+
+    // The chrome's Settings button of a window whose declaration names a settings view (as Time &
+    // Sales' does) makes that view in the window's scope. A WinForms window cannot be made here, so
+    // the window is given what its constructor sets (its kind, scope and view model); the WPF window
+    // that then shows the view with the view model as its DataContext cannot load here either.
+    [Fact]
+    public void TheChromesSettingsButtonMakesTheDeclaredSettingsViewInTheWindowsScope()
+    {
+        var made = new List<SettingsPanel>();
+        var definitions = new ComponentDefinitionProvider([new SimpleComponentRegistry(
+        [
+            new ComponentDefinition(ComponentId.FromFormType(FormTypeEnum.TimeSalesForm), new GenericWpfComponentFactory(),
+                new ComponentOptions { FormType = FormTypeEnum.TimeSalesForm, SettingsViewType = typeof(SettingsPanel) }),
+        ])]);
+        using var scope = new ServiceCollection().AddSingleton<IComponentDefinitionProvider>(definitions)
+            .AddTransient(_ => { made.Add(new SettingsPanel()); return made[^1]; }).BuildServiceProvider().CreateScope();
+        WpfComponent host = LinkGroupTests.Uninitialized<GenericWpfComponent>();
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(BaseForm).GetField("<FormType>k__BackingField", Private)!.SetValue(host, FormTypeEnum.TimeSalesForm);
+        typeof(WpfComponent).GetField("_serviceScope", Private)!.SetValue(host, scope);
+        typeof(WpfComponent).GetProperty(nameof(WpfComponent.ViewModel))!.SetValue(host, new WindowViewModel());
+
+        var click = () => typeof(BaseForm).GetMethod("OnChromeToolClick", Private)!.Invoke(host, [null, new ToolClickEventArgs(new ButtonTool("WindowSettings"), null)]);
+
+        Assert.Contains("PresentationFramework", Assert.ThrowsAny<Exception>(click).InnerException!.Message);
+        Assert.Single(made);
     }
 }

@@ -75,4 +75,26 @@ public class ControlThemeTests
             "ZoomViewer.Style.NoControls", "ControlWithPopup.Style.Preferences.Small",
         });
     }
+
+    // The shell's settings button of a panel (the keyed style) toggles its popup; the ribbon's
+    // Windows button lists the open windows, each activated or closed from the list; the alarm
+    // manager's settings view edits the default its view model keeps.
+    [Fact]
+    public void TheSettingsButtonTheWindowsButtonAndTheAlarmSettingsBindWhatTheirModelsHold()
+    {
+        var style = SourceMarkup.Read("012_caltaVan/src/caltaVan/Core/WpfApp.xaml").Descendants(Wpf + "Style")
+            .Single(s => (string)s.Attribute(X + "Key") == "ControlWithPopup.Style.Preferences.Small");
+        Assert.Equal("{x:Static controls:ControlWithPopup.OpenPopupCommand}", (string)style.Descendants(Wpf + "Button").Single().Attribute("Command"));
+        Assert.Equal("PART_Popup", (string)style.Descendants(Wpf + "Popup").Single().Attribute(X + "Name"));
+
+        var theme = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Generic.xaml").Root!;
+        var windows = theme.Elements(Wpf + "DataTemplate").Single(t => (string)t.Attribute(X + "Key") == "Theme.WidgetPicker.Windows");
+        Assert.Equal(["ShowCommand", "CloseCommand", "ActivateCommand"], windows.Descendants(Wpf + "Button").Select(b => SourceMarkup.BindingPath(b, "Command")));
+        Assert.Equal(("IsPopupOpen", "Workspaces"), (SourceMarkup.BindingPath(windows.Descendants(Wpf + "Popup").Single(), "IsOpen"),
+            SourceMarkup.BindingPath(windows.Descendants(Wpf + "ItemsControl").Single(), "ItemsSource")));
+        Assert.Equal("{StaticResource Theme.WidgetPicker.Windows}", (string)theme.Elements().Single(e => (string)e.Attribute(X + "Key") == "Theme.WidgetPicker.ItemTemplateSelector").Attribute("Windows"));
+
+        var alarmSettings = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/Alarms/AlarmManagerSettingsView.xaml").Root!;
+        Assert.Equal("DefaultShowPopup", SourceMarkup.BindingPath(alarmSettings.Descendants(Wpf + "CheckBox").Single(), "IsChecked"));
+    }
 }

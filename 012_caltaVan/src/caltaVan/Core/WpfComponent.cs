@@ -111,7 +111,47 @@ public abstract class WpfComponent : OnDemandLayoutForm
             _serviceScope = ServicesProvider.Services.CreateScope();
             // Captured on the constructing thread; level-1 title updates are posted back to it.
             _syncContext = SynchronizationContext.Current;
+            // A window whose declaration names a settings view offers it from its chrome.
+            if (SettingsViewType is not null)
+            {
+                SetVisibleToolbarButtons(toolbarButtons | ToolbarButtons.Settings);
+            }
         }
+    }
+
+    /// <summary>The settings view the window's declaration names; null when it names none.</summary>
+    private Type? SettingsViewType =>
+        ServiceProvider.GetService<IComponentDefinitionProvider>()?.GetComponent(FormType)?.ComponentOptions.SettingsViewType;
+
+    /// <summary>
+    /// The chrome's Settings button: the declared settings view, made in the window's scope, is
+    /// shown with the window's view model as its DataContext.
+    /// </summary>
+    public override void OnShowWindowSettings()
+    {
+        if (SettingsViewType is not { } settingsViewType)
+        {
+            return;
+        }
+
+        EnsureViewModelCreated();
+        ShowSettingsView(ServiceProvider.GetRequiredService(settingsViewType));
+    }
+
+    private void ShowSettingsView(object settingsView)
+    {
+        var view = (FrameworkElement)settingsView;
+        view.DataContext = ViewModel;
+        var window = new Window
+        {
+            Title = ComponentTitle + " Settings",
+            Content = view,
+            SizeToContent = SizeToContent.WidthAndHeight,
+            ShowInTaskbar = false,
+            WindowStartupLocation = WindowStartupLocation.CenterOwner,
+        };
+        new System.Windows.Interop.WindowInteropHelper(window) { Owner = Handle };
+        window.ShowDialog();
     }
 
     /// <summary>

@@ -11,12 +11,15 @@ namespace caltaVan.Forms
     /// <summary>
     /// The window chrome every window shares: a panel filling the window that the window's own
     /// controls go into, and the toolbars manager of its title bar tools, docked at its top. Its
-    /// own tool is the link-group picker (the letters of <see cref="ContextGroups"/>), shown when
-    /// the window's toolbar buttons include <see cref="ToolbarButtons.LinkToGroup"/>.
+    /// own tools are the link-group picker (the letters of <see cref="ContextGroups"/>), shown when
+    /// the window's toolbar buttons include <see cref="ToolbarButtons.LinkToGroup"/>, and the
+    /// Settings button, shown for <see cref="ToolbarButtons.Settings"/>, which opens the window's
+    /// settings (<see cref="OnShowWindowSettings"/>).
     /// </summary>
     public partial class BaseForm
     {
         private const string LinkGroupToolKey = "LinkToGroup";
+        private const string SettingsToolKey = "WindowSettings";
 
         private IContainer _chromeComponents;
         private UltraToolbar _chromeToolbar;
@@ -115,7 +118,7 @@ namespace caltaVan.Forms
             SuspendLayout();
 
             ultraToolbarsManager.DockWithinContainer = this;
-            ultraToolbarsManager.ToolClick += (sender, e) => DoToolbarToolClick(sender, e);
+            ultraToolbarsManager.ToolClick += OnChromeToolClick;
 
             BaseForm_Fill_Panel.Dock = DockStyle.Fill;
             BaseForm_Fill_Panel.Name = nameof(BaseForm_Fill_Panel);
@@ -130,10 +133,14 @@ namespace caltaVan.Forms
             _linkGroupTool.Value = ContextGroups.Normalize(GroupName);
             _linkGroupTool.ToolValueChanged += (_, _) => OnLinkGroupPicked();
             ultraToolbarsManager.Tools.Add(_linkGroupTool);
-            // Hidden until the window's toolbar buttons ask for the link group.
+            var settingsTool = new ButtonTool(SettingsToolKey);
+            settingsTool.SharedProps.Caption = "Settings";
+            ultraToolbarsManager.Tools.Add(settingsTool);
+            // Hidden until the window's toolbar buttons ask for the link group or the settings.
             _chromeToolbar = new UltraToolbar("Chrome") { DockedPosition = DockedPosition.Top, Visible = false };
             ultraToolbarsManager.Toolbars.Add(_chromeToolbar);
             _chromeToolbar.Tools.AddTool(LinkGroupToolKey);
+            _chromeToolbar.Tools.AddTool(SettingsToolKey);
             Controls.Add(new UltraToolbarsDockArea { Dock = DockStyle.Top, DockedPosition = DockedPosition.Top, ToolbarsManager = ultraToolbarsManager });
 
             ((ISupportInitialize)ultraToolbarsManager).EndInit();
@@ -146,7 +153,18 @@ namespace caltaVan.Forms
 
         partial void OnVisibleToolbarButtonsChanged()
         {
-            _chromeToolbar.Visible = VisibleToolbarButtons.HasFlag(ToolbarButtons.LinkToGroup);
+            var linkToGroup = VisibleToolbarButtons.HasFlag(ToolbarButtons.LinkToGroup);
+            var settings = VisibleToolbarButtons.HasFlag(ToolbarButtons.Settings);
+            _linkGroupTool.SharedProps.Visible = linkToGroup;
+            ultraToolbarsManager.Tools[SettingsToolKey].SharedProps.Visible = settings;
+            _chromeToolbar.Visible = linkToGroup || settings;
+        }
+
+        /// <summary>The chrome's Settings button opens the window's settings; other tools are the window's own.</summary>
+        private void OnChromeToolClick(object sender, ToolClickEventArgs e)
+        {
+            if (e.Tool.Key == SettingsToolKey) OnShowWindowSettings();
+            else DoToolbarToolClick(sender, e);
         }
 
         /// <summary>The user picked a letter: the window joins that group ("x" is none).</summary>

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
+using Infragistics.Win.UltraWinStatusBar;
 using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
@@ -9,13 +10,15 @@ using RalvoLio.DataClient.Subscriptions;
 using caltaVan.Components;
 using caltaVan.Core;
 using caltaVan.UI.Connection;
+using caltaVan.UI.ConnectionInfo;
 using caltaVan.UI.Main;
 using caltaVan.UI.SplashScreen;
 
 namespace DraleNex.UI.Main
 {
     /// <summary>
-    /// The program's main window, with the toolbar that opens the windows. The splash screen it is
+    /// The program's main window, with the toolbar that opens the windows and the status bar that
+    /// holds the connection indicator (its popup shows the line's figures). The splash screen it is
     /// given stays up until the window is first shown; then the WPF shell (when the settings ask for
     /// it) and the login window come up, and each logon is handed to the window.
     /// </summary>
@@ -24,6 +27,7 @@ namespace DraleNex.UI.Main
         public const string ApplicationTitle = "DalmeTix";
 
         private readonly UltraToolbarsManager _toolbarsManager = new();
+        private readonly UltraStatusBar _statusBar = new() { Dock = DockStyle.Bottom };
 
         public MainForm(SplashScreenForm splashScreen) : base(splashScreen)
         {
@@ -37,6 +41,17 @@ namespace DraleNex.UI.Main
             Controls.Add(new UltraToolbarsDockArea { Dock = DockStyle.Top, DockedPosition = DockedPosition.Top, ToolbarsManager = _toolbarsManager });
             AddToolbarTools(_toolbarsManager, ServicesProvider.Services.GetRequiredService<IComponentsForToolbarService>());
             ((ISupportInitialize)_toolbarsManager).EndInit();
+
+            // The connection indicator, hosted as the WPF shell hosts it in its status bar.
+            Controls.Add(_statusBar);
+            var connectionInfo = ServicesProvider.Services.GetRequiredService<IConnectionInfoService>();
+            var connectionInfoHost = ServicesProvider.Services.GetRequiredService<IConnectionInfoHostFactory>().CreateWinFormsHost(_statusBar, this);
+            connectionInfoHost.Attach(connectionInfo);
+            Disposed += (_, _) =>
+            {
+                connectionInfoHost.Dispose();
+                connectionInfo.Dispose();
+            };
         }
 
         public override UltraToolbarsManager ToolbarsManager => _toolbarsManager;
