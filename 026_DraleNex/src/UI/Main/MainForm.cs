@@ -41,9 +41,20 @@ namespace DraleNex.UI.Main
             Controls.Add(new UltraToolbarsDockArea { Dock = DockStyle.Top, DockedPosition = DockedPosition.Top, ToolbarsManager = _toolbarsManager });
             AddToolbarTools(_toolbarsManager, ServicesProvider.Services.GetRequiredService<IComponentsForToolbarService>());
             ((ISupportInitialize)_toolbarsManager).EndInit();
-
-            // The connection indicator, hosted as the WPF shell hosts it in its status bar.
             Controls.Add(_statusBar);
+        }
+
+        public override UltraToolbarsManager ToolbarsManager => _toolbarsManager;
+
+        protected override Size DefaultSize => new(1280, 800);
+
+        /// <summary>
+        /// The connection indicator goes into the status bar, as the WPF shell hosts it in its own;
+        /// its popup is owned by this window, whose handle exists from here on.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
             var connectionInfo = ServicesProvider.Services.GetRequiredService<IConnectionInfoService>();
             var connectionInfoHost = ServicesProvider.Services.GetRequiredService<IConnectionInfoHostFactory>().CreateWinFormsHost(_statusBar, this);
             connectionInfoHost.Attach(connectionInfo);
@@ -53,10 +64,6 @@ namespace DraleNex.UI.Main
                 connectionInfo.Dispose();
             };
         }
-
-        public override UltraToolbarsManager ToolbarsManager => _toolbarsManager;
-
-        protected override Size DefaultSize => new(1280, 800);
 
         protected override void OnShown(EventArgs e)
         {
