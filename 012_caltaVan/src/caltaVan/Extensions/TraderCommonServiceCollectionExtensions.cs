@@ -119,6 +119,25 @@ namespace caltaVan.Extensions
                 .AddTransient<UI.LiveChat.LiveChatViewModel>()
                 .AddTransient<UI.LiveChat.LiveChatView>();
 
+            // The Instrument Fundamentals window (declared) and the System Messages window: one for
+            // the session, made by the main form at the start (it then holds the messages from the
+            // logon on) and shown by its toolbar entry.
+            services.AddTransient<UI.InstrumentFundamentals.InstrumentFundamentalsViewModel>()
+                .AddTransient<UI.InstrumentFundamentals.InstrumentFundamentalsView>()
+                .AddSingleton<SystemMessage.SystemMessagesForm>()
+                .AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry([new ComponentDefinition(
+                    ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.SystemMessagesForm),
+                    new DelegateComponentFactory(provider.GetRequiredService<SystemMessage.SystemMessagesForm>),
+                    new ComponentOptions
+                    {
+                        FormType = SettingsUtilityTools.FormTypeEnum.SystemMessagesForm,
+                        TypeWindows = SettingsUtilityTools.TypeWindows.SystemMessages,
+                        Title = "System Messages",
+                        MaxInstances = 1,
+                        Singleton = true,
+                        Aliases = ["System Messages"],
+                    })]));
+
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
             services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()
                 .AddSingleton<UI.Notifications.NotificationToastViewModelFactory>()

@@ -55,6 +55,8 @@ namespace DraleNex.UI.Main
                 shell?.Show();
             }
 
+            // Made before the logon, so that it holds the system messages from the logon on.
+            services?.GetService<caltaVan.SystemMessage.SystemMessagesForm>();
             services?.GetService<ConnectionWindowHost>()?.Show(shell);
 
             if (services?.GetService<SubscriptionManager>() is { } subscriptionManager)

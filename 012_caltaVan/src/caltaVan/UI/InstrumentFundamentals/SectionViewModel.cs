@@ -11,6 +11,9 @@ public class SectionViewModel : ObservableObject
 
     public FundamentalsSection Section { get; init; }
 
+    /// <summary>The section's heading, its [Description].</summary>
+    public string Title => BaseUtils.EnumUtils.GetDescription(Section);
+
     public IReadOnlyList<InstrumentElementViewModel> Elements { get; init; } = Array.Empty<InstrumentElementViewModel>();
 
     public bool IsExpanded
