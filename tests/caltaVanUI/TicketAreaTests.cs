@@ -2,11 +2,13 @@ using System.Reactive.Concurrency;
 using System.Reactive.Subjects;
 using System.Xml.Linq;
 using BaseUtils.Markets;
+using caltaVan.UI.DayTradeOnly;
 using caltaVan.UI.Level2View;
 using caltaVan.UI.MarginRequirements;
 using caltaVan.UI.NewOrderTicket;
 using caltaVan.UI.PositionDisplay;
 using caltaVan.UI.ShortSaleRestriction;
+using caltaVan.UI.SymbolHeaderDisplay;
 using caltaVan.UI.Ticket;
 using DalmeTix.Tests.caltaVan;
 using DynamicData.Kernel;
@@ -137,9 +139,10 @@ public class TicketAreaTests
     private static XElement View(string path) => SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/" + path).Root!;
 
     // The paths bound under one data context: an element that sets its own DataContext, and a
-    // content template, start another.
+    // content template, start another; a binding to a named element leaves it.
     private static IEnumerable<string> Paths(XElement element) =>
         element.Attributes().Where(a => a.Name.LocalName == "DataContext" || element.Attribute("DataContext") == null)
+            .Where(a => !a.Value.Contains("ElementName="))
             .Select(a => SourceMarkup.BindingPath(element, a.Name.LocalName)).OfType<string>()
             .Concat(element.Attribute("DataContext") == null
                 ? element.Elements().Where(e => e.Name.LocalName != "DataTemplate").SelectMany(Paths) : []);
@@ -201,5 +204,35 @@ public class TicketAreaTests
         var level2 = View("Level2View/DevExLevel2View.xaml");
         Assert.All(Paths(level2), p => Assert.True(Names(typeof(Level2ViewModel), p), p));
         Assert.Equal(("MakerBidSide", "MakerAskSide"), (SourceMarkup.BindingPath(Named(level2, "BidGrid"), "ItemsSource"), SourceMarkup.BindingPath(Named(level2, "AskGrid"), "ItemsSource")));
+    }
+
+    [Fact]
+    public void TheTicketPlacesItsQuotePanelsAndItsClickedPricesReachTheirCommands()
+    {
+        // The symbol header and the margin, short-sale-restriction and day-trade-only panels, each
+        // over the view model the ticket builds for it.
+        var ticket = View("Ticket/TicketView.xaml");
+        foreach (var (view, property, model) in new[] { ("SymbolHeaderView", "SymbolHeaderVM", typeof(SymbolHeaderDisplayViewModel)),
+                     ("MarginRequirementView", "MarginRequirementVM", typeof(MarginRequirementViewModel)),
+                     ("ShortSaleRestrictionView", "ShortSaleRestrictionVM", typeof(ShortSaleRestrictionViewModel)), ("DayTradeOnlyView", "DtoVm", typeof(DayTradeOnlyViewModel)) })
+        {
+            Assert.Equal(property, SourceMarkup.BindingPath(ticket.Descendants().Single(e => e.Name.LocalName == view), "DataContext"));
+            Assert.Equal(model, typeof(TicketViewModel).GetProperty(property)!.PropertyType);
+        }
+
+        // The header shows its view model's quote; its price buttons hand their price to PriceButtonCommand.
+        var header = View("SymbolHeaderDisplay/SymbolHeaderView.xaml");
+        Assert.All(Paths(header), p => Assert.True(Names(typeof(SymbolHeaderDisplayViewModel), p), p));
+        var prices = header.Descendants().Where(e => e.Name.LocalName == "Button").ToList();
+        Assert.All(prices, b => Assert.Equal("PriceButtonCommand", SourceMarkup.BindingPath(b, "Command")));
+        Assert.Subset(prices.Select(b => SourceMarkup.BindingPath(b, "CommandParameter")).ToHashSet(), new HashSet<string?> { "Price.Value", "Bid.Value", "Ask.Value" });
+
+        // A Level 2 row clicked in either grid goes to L2SelectionCommand, which the ticket follows.
+        var level2 = View("Level2View/DevExLevel2View.xaml");
+        foreach (var grid in new[] { "BidGrid", "AskGrid" })
+        {
+            var click = Named(level2, grid).Descendants().Single(e => e.Name.LocalName == "MouseBinding");
+            Assert.Equal(("L2SelectionCommand", $"{{Binding SelectedItem, ElementName={grid}}}"), (SourceMarkup.BindingPath(click, "Command"), click.Attribute("CommandParameter")!.Value));
+        }
     }
 }
