@@ -1,16 +1,22 @@
 using System.Reactive.Subjects;
+using System.Reflection;
+using BaseUtils.Markets;
+using caltaVan.Ticket;
+using caltaVan.UI.HotKeyControls;
+using caltaVan.UI.HotKeysForm.Entities;
 using caltaVan.UI.PositionDisplay;
 using caltaVan.UI.Ticket;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
-using Newtonsoft.Json.Linq;
+using Newtonsoft.Json;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
+using RalvoLio.Models.DataClient.Interfaces;
 
 using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 
@@ -18,35 +24,63 @@ namespace DalmeTix.Tests.caltaVanUI;
 
 // The tickets send through the data client's order placement (TicketViewModel.SendOrder and
 // SendConfirmedOrder), show its result as an OrderResult and the symbol's position in their
-// position bar. TicketViewModel itself cannot be built here: it takes WPF's Dispatcher, whose type
-// initializer calls into user32. So the order goes through the data client as the ticket builds and
-// sends it, and the position bar is made as the ticket makes it, against local servers.
+// position bar, against local servers.
 [Collection(nameof(ConnectTestSettings))]
 public class TicketOrderTests
 {
-    [Fact]
-    public Task A_buy_reaches_the_accounts_server_and_comes_back_received_while_zero_shares_send_nothing() => OrderWindowsTests.LoggedOn(async (accountsServer, services, _) =>
+    // The ticket as its window binds it: route, type, TIF, symbol, price and quantity set, on the
+    // data client's account. TicketViewModel takes WPF's Dispatcher, so it is made without its
+    // constructor and given what its pickers set; its Buy and Confirm buttons' commands then run.
+    private static TicketViewModel Ticket(IServiceProvider services, PortfolioManager portfolio, long quantity, bool confirm)
     {
-        var placement = services.GetRequiredService<IOrderPlacementService>();
-        // A 100-share limit buy at 10.50, built as the ticket's GetOrderPlacementRequest builds it.
-        var buy = new EquityOrderPlacementRequestBuilder().WithSide(FixSide.Buy).WithType(FixOrderType.Limit).WithLimit(10.5m)
-            .WithStop(0m).WithQuantity(100).WithMethod(OrderMethod.Undefined).WithOpenClose(FixOpenClose.Open).WithMaxDisplay(0)
-            .WithPegInstructions(new PegInstructions(FixPegOffsetType.Undefined, 0m)).WithInstrument("MSFT").WithAccount("ACC1")
-            .WithRoute("SMART").WithTimeInForce(FixTimeInForce.Day).Build();
+        var ticket = LinkGroupTests.Uninitialized<TicketViewModel>();
+        var smart = new RouteFeature { RouteName = "SMART", SecurityTypes = [SecurityType.Stock], OrderTypes = [FixOrderType.Limit], TimesInForce = [FixTimeInForce.Day] };
+        foreach (var (field, value) in new (string, object)[] { ("_portfolioAccountProvider", portfolio), ("_orderPlacementService", services.GetRequiredService<IOrderPlacementService>()),
+                     ("_route", new RouteFacade(smart)), ("_tif", FixTimeInForce.Day), ("_orderType", FixOrderType.Limit), ("_symbol", "MSFT"), ("_targetPrice", 10.5m),
+                     ("_quantity", quantity), ("<TicketSettingsVM>k__BackingField", new TicketSettingsViewModel { ConfirmOrderPlacement = confirm }) })
+            typeof(TicketViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(ticket, value);
+        return ticket;
+    }
 
-        var zero = await placement.Submit(buy with { Quantity = new OrderQuantity(0) });
+    [Fact]
+    public Task Buy_waits_for_the_confirmation_then_reaches_the_accounts_server_while_zero_shares_send_nothing() => OrderWindowsTests.LoggedOn(async (accountsServer, services, portfolio) =>
+    {
+        var zero = Ticket(services, portfolio, 0, confirm: false);
+        await zero.OrderButtonCommand.ExecuteAsync("Buy");
         Assert.Empty(accountsServer.Requests);
-        Assert.Equal("Order:  was rejected: 'Quantity' must be greater than '0'.",
-            new OrderResult(zero.OrderId.Id, zero.Successful, zero.RejectReason.Text).FormattedMessage);
+        Assert.Equal("Order:  was rejected: 'Quantity' must be greater than '0'.", zero.MsgPayload.Message);
 
-        var placed = await placement.Submit(buy);
+        var ticket = Ticket(services, portfolio, 100, confirm: true);
+        await ticket.OrderButtonCommand.ExecuteAsync("Buy");
+        Assert.True(ticket.ConfirmingOrder);
+        Assert.Empty(accountsServer.Requests);
+        await ticket.ConfirmationCommand.ExecuteAsync("send");
         var sent = accountsServer.Requests.Take();
         Assert.Equal(("POST", "/api/accounts/orders/placeorder"), (sent.Method, sent.PathAndQuery));
-        var order = JObject.Parse(sent.Body);
-        Assert.Equal(("MSFT", 100m, 10.5m, "SMART"), ((string)order["Symbol"]!, (decimal)order["OrderQuantity"]!, (decimal)order["LimitPrice"]!, (string)order["Route"]!));
-        Assert.Equal($"Order: {placed.OrderId.Id} was received.",
-            new OrderResult(placed.OrderId.Id, placed.Successful, placed.RejectReason.Text).FormattedMessage);
+        var order = JsonConvert.DeserializeObject<PlaceOrderModel>(sent.Body)!;
+        Assert.Equal(("MSFT", 100m, FixOrderType.Limit, 10.5m, "SMART"), (order.Symbol, order.OrderQuantity, order.OrderType, order.LimitPrice, order.Route));
+        Assert.Equal(($"Order: {order.UserOrderId} was received.", false), (ticket.MsgPayload.Message, ticket.ConfirmingOrder));
     });
+
+    // A hot key whose order type the editor leaves at no change stores none; the adapter hands it
+    // to the ticket as Undefined, which the ticket's hot key path reads as "keep the ticket's type"
+    // (TicketViewModel.OnHotKeyExecuted). The path itself takes an IHotKey, whose font members are
+    // WPF types, so no hot key can reach it here.
+    [Fact]
+    public void A_hot_key_left_at_no_order_type_reaches_the_ticket_as_Undefined()
+    {
+        var result = typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!;
+        IHotKeyExecutionResult Saved(HotKeyEditorState editor)
+        {
+            var hotkey = new Hotkey { HotKeyAction = HotKeyAction.SetupOrSendOrder };
+            editor.ApplyTo(hotkey, HotKeyAction.SetupOrSendOrder);
+            return (IHotKeyExecutionResult)Activator.CreateInstance(result, hotkey)!;
+        }
+
+        var buy = Saved(new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 200, AutoSendOrder = true });
+        Assert.Equal((FixOrderType.Undefined, "Buy", 200), (buy.OrderType, buy.Side, buy.Quantity));
+        Assert.Equal(FixOrderType.Stop, Saved(new HotKeyEditorState { Side = SidesType.Sell, OrderType = FixOrderType.Stop }).OrderType);
+    }
 
     [Fact]
     public async Task The_position_bar_shows_the_accounts_position_in_the_tickets_symbol()

@@ -104,53 +104,54 @@ public sealed class HotKeyAdapter : IHotKey
 
         return new HotkeyExecutionResult(_hotKey);
     }
+}
 
-    private sealed class HotkeyExecutionResult : IHotKeyExecutionResult
+// Stands outside HotKeyAdapter, whose font fields are WPF types, so it loads without WPF.
+internal sealed class HotkeyExecutionResult : IHotKeyExecutionResult
+{
+    /// <summary>
+    /// Snapshot of the hotkey's order settings at execution time; a blank or unknown order type
+    /// (the editor's "No Change") becomes Undefined, which the ticket reads as no order type.
+    /// </summary>
+    public HotkeyExecutionResult(Hotkey hotkey)
     {
-        /// <summary>
-        /// Snapshot of the hotkey's order settings at execution time; a blank or unknown order type
-        /// becomes the enum default.
-        /// </summary>
-        public HotkeyExecutionResult(Hotkey hotkey)
-        {
-            string orderType = hotkey.GetString(HotkeyValueName.OrderType);
-            OrderType = !string.IsNullOrEmpty(orderType)
-                && Enum.TryParse(orderType, out RalvoLio.FixAPI.Enums.FixOrderType parsed)
-                    ? parsed
-                    : default(RalvoLio.FixAPI.Enums.FixOrderType);
+        string orderType = hotkey.GetString(HotkeyValueName.OrderType);
+        OrderType = !string.IsNullOrEmpty(orderType)
+            && Enum.TryParse(orderType, out RalvoLio.FixAPI.Enums.FixOrderType parsed)
+                ? parsed
+                : RalvoLio.FixAPI.Enums.FixOrderType.Undefined;
 
-            PriceSource = EnumUtils.ParseEnum<PriceType>(hotkey.GetString(HotkeyValueName.PriceSource));
-            // Missing or unparsable offsets and quantities read as zero.
-            PriceSourceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.PriceOffset), 0);
-            StopPriceSource = EnumUtils.ParseEnum<PriceType>(hotkey.GetString(HotkeyValueName.StopPriceSource));
-            StopPriceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.StopPriceOffset), 0);
-            Side = hotkey.GetString(HotkeyValueName.Side);
-            Route = hotkey.GetString(HotkeyValueName.Route);
-            TimeInForce = hotkey.GetString(HotkeyValueName.TimeInForce);
-            Quantity = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.Quantity), 0);
-            DisplayQuantity = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.DisplayQuantity), 0);
-            MaxPosition = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.MaxPosition), 0);
-            MaxExposure = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.MaxExposure), 0);
-            string quantityTypeString = hotkey.GetString(HotkeyValueName.QuantityType);
-            // An empty quantity type means shares; any other text must match an enum name exactly,
-            // case included.
-            QuantityType = string.IsNullOrEmpty(quantityTypeString)
-                ? QuantityType.Shares
-                : quantityTypeString.AsEnum<QuantityType>(ignoreCase: false);
-        }
-
-        public RalvoLio.FixAPI.Enums.FixOrderType OrderType { get; }
-        public PriceType PriceSource { get; }
-        public decimal PriceSourceOffset { get; }
-        public PriceType StopPriceSource { get; }
-        public decimal StopPriceOffset { get; }
-        public string? Side { get; }
-        public string? Route { get; }
-        public string? TimeInForce { get; }
-        public int Quantity { get; }
-        public QuantityType QuantityType { get; }
-        public int DisplayQuantity { get; }
-        public int MaxPosition { get; }
-        public decimal MaxExposure { get; }
+        PriceSource = EnumUtils.ParseEnum<PriceType>(hotkey.GetString(HotkeyValueName.PriceSource));
+        // Missing or unparsable offsets and quantities read as zero.
+        PriceSourceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.PriceOffset), 0);
+        StopPriceSource = EnumUtils.ParseEnum<PriceType>(hotkey.GetString(HotkeyValueName.StopPriceSource));
+        StopPriceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.StopPriceOffset), 0);
+        Side = hotkey.GetString(HotkeyValueName.Side);
+        Route = hotkey.GetString(HotkeyValueName.Route);
+        TimeInForce = hotkey.GetString(HotkeyValueName.TimeInForce);
+        Quantity = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.Quantity), 0);
+        DisplayQuantity = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.DisplayQuantity), 0);
+        MaxPosition = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.MaxPosition), 0);
+        MaxExposure = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.MaxExposure), 0);
+        string quantityTypeString = hotkey.GetString(HotkeyValueName.QuantityType);
+        // An empty quantity type means shares; any other text must match an enum name exactly,
+        // case included.
+        QuantityType = string.IsNullOrEmpty(quantityTypeString)
+            ? QuantityType.Shares
+            : quantityTypeString.AsEnum<QuantityType>(ignoreCase: false);
     }
+
+    public RalvoLio.FixAPI.Enums.FixOrderType OrderType { get; }
+    public PriceType PriceSource { get; }
+    public decimal PriceSourceOffset { get; }
+    public PriceType StopPriceSource { get; }
+    public decimal StopPriceOffset { get; }
+    public string? Side { get; }
+    public string? Route { get; }
+    public string? TimeInForce { get; }
+    public int Quantity { get; }
+    public QuantityType QuantityType { get; }
+    public int DisplayQuantity { get; }
+    public int MaxPosition { get; }
+    public decimal MaxExposure { get; }
 }

@@ -55,7 +55,7 @@ public partial class HotKeyEditorState : ObservableObject
     private int _displayQuantity;
 
     [ObservableProperty]
-    private FixOrderType _orderType;
+    private FixOrderType _orderType = FixOrderType.NotSet;
 
     [ObservableProperty]
     private string _peggedInstructions = "<No Change>";
