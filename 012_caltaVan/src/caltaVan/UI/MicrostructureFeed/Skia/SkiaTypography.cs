@@ -22,7 +22,7 @@ internal static
     /// <summary>
     /// Loads the shared BaselGrotesk Book typeface from the application
     /// resource URI; explicit loading keeps renderers independent of platform
-    /// font lookup order.
+    /// font lookup order. Without the resource, the system typeface of that name.
     /// </summary>
     public static SKTypeface
         BaselGroteskBook =>
@@ -40,23 +40,31 @@ internal static
                 new System.Uri((string)System.Windows.Application.Current.FindResource("Font.BaselGrotesk.Book.GlyphFile"),
                     System.UriKind
                         .Absolute);
-        using Stream resourceStream =
-            Application
-                .GetResourceStream(
-                    globUri)
-                ?.Stream;
+        Stream found;
+        try
+        {
+            found = Application.GetResourceStream(globUri)?.Stream;
+        }
+        catch (IOException)
+        {
+            found = null;
+        }
+        using Stream resourceStream = found;
+        // The font ships in no part: the system typeface of that name is taken instead, as the
+        // chart's Skia cache does.
         if (resourceStream ==
             null)
-            throw new
-                InvalidOperationException(
-                    $"Missing font resource: {globUri}");
+        {
+            BaseUtils.Logging.Log("SkiaTypography", $"Missing font resource: {globUri}");
+            return SKTypeface.FromFamilyName("BaselGroteskBook");
+        }
 
         SKTypeface typeface =
             SKTypeface
                 .FromStream(
                     resourceStream);
-        // Either a missing stream or an unparsable font throws, and since _baselGroteskBook stays
-        // null, every later access retries the load.
+        // An unparsable font throws, and since _baselGroteskBook stays null, every later access
+        // retries the load.
         return typeface ?? throw
             new InvalidOperationException(
                 $"Failed to load SKTypeface from {globUri}");
