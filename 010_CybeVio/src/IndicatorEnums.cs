@@ -26,12 +26,15 @@ namespace CybeVio
     }
 
     /// <summary>
-    /// The bar values an indicator is computed from: the main security's work price or its close.
+    /// The bar values an indicator is computed from: the main security's work price, its close,
+    /// its volume or its bar dates.
     /// </summary>
     public enum IndicatorSourceType
     {
         MainWork,
-        MainClose
+        MainClose,
+        MainVolume,
+        MainDate
     }
 
     public enum MovingAverageStyle

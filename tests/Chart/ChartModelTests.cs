@@ -91,7 +91,7 @@ public class ChartModelTests
             new global::caltaVan.IndicatorManager.IndicatorManager(file).AddOrUpdate("Mine", saved.SaveToString(false));
 
             // The flat form a chart saves, and the form grouped in BAND nodes, both add the studies.
-            var grouped = $"<INDICATOR_SET><BAND NAME=\"PRICE\"><INDICATOR OBJECTID=\"{ma}\" /><INDICATOR OBJECTID=\"00000003-0000-0000-0000-000000000000\" /></BAND><BAND NAME=\"Osc\"><INDICATOR OBJECTID=\"{macd}\" /></BAND></INDICATOR_SET>";
+            var grouped = $"<INDICATOR_SET><BAND NAME=\"PRICE\"><INDICATOR OBJECTID=\"{ma}\" /><INDICATOR OBJECTID=\"00000009-0000-0000-0000-000000000000\" /></BAND><BAND NAME=\"Osc\"><INDICATOR OBJECTID=\"{macd}\" /></BAND></INDICATOR_SET>";
             foreach (var set in new[] { new global::caltaVan.IndicatorManager.IndicatorManager(file)["Mine"], grouped })
             {
                 var target = ModelWithBars();

@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Globalization;
+using System.Reflection;
 using BaseClasses;
 using caltaVan.Core.Settings;
 using caltaVan.UI.CybeVio;
@@ -11,9 +12,13 @@ using CybeVio.Interfaces;
 using CybeVio.Skia;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.DataClient;
+using DalmeTix.Tests.Protocol;
 using DalmeTix.Tests.NewsFeed;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
+using MktDataProtocol;
+using RalvoLio.DataClient;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using Sessions;
@@ -22,35 +27,72 @@ using SkiaSharp;
 namespace DalmeTix.Tests.Chart;
 
 // The chart window ("Charts" on the toolbar). Its view and toolbars are WPF, so the tests take the
-// paths they rest on: the data client's chart data loading the chart model as the window sets it
-// up, the window's saved bar size, and the properties dialog's edits of the model.
+// paths they rest on: the data client's chart data and the data server's trades reaching the chart
+// model in the window's load order, the window's default studies and saved bar size, and the
+// properties dialog's edits of the model.
 [Collection(nameof(ConnectTestSettings))]
 public class ChartWindowTests
 {
-    [Fact]
-    public async Task A_symbols_bars_come_from_the_chart_server_into_the_chart_model_and_each_bar_size_asks_for_its_interval()
+    // AAA's bars as the chart server sends them: half on 2 March from 15:00, half on 3 March from
+    // 9:30, a minute apart; bar i opens at 100 + i, closes at 101 + i and trades 1000 + i.
+    private static string Bars(int count) => "[" + string.Join(",", Enumerable.Range(0, count).Select(i =>
     {
-        using var server = new LocalHttpServer((_, _) => (200,
-            """[{"DateTime":"2026-03-02T10:05:00","Open":11,"High":13,"Low":10,"Close":12.5,"Volume":250},{"DateTime":"2026-03-02T10:00:00","Open":10,"High":12,"Low":9,"Close":11,"Volume":100}]"""));
-        ConnectTestSettings.Set("ChartsUrl", server.Url);
-        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+        var time = i < count / 2 ? new DateTime(2026, 3, 2, 15, 0, 0).AddMinutes(i) : new DateTime(2026, 3, 3, 9, 30, 0).AddMinutes(i - count / 2);
+        return $$"""{"DateTime":"{{time:s}}","Open":{{100 + i}},"High":{{102 + i}},"Low":{{99 + i}},"Close":{{101 + i}},"Volume":{{1000 + i}}}""";
+    })) + "]";
 
-        // The model as the window's load sets it up for a 5 minute chart of AAA.
+    private static ChartModel NewChart()
+    {
         var model = new ChartModel();
         model.Control = new ChartModelTests.Surface { Model = model };
+        // Laid out as the window's surface does once it has its size (WpfChart.NotifySurfaceSize).
+        model.AdjustChartBounds();
+        model.RecalculateBandHeights();
+        return model;
+    }
+
+    // The window's load (CybeVioWpfComponent.LoadDataAsync): the model's update is closed for the
+    // symbol and bar size, the bars are subscribed into its main set, then (no saved range, none
+    // zoomed to) the range of the bars that fit is applied.
+    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval)
+    {
         model.BeginDataUpdate();
-        model.Period = Period.Minute;
-        model.Interval = 5;
+        model.Period = period;
+        model.Interval = interval;
         model.ChartType = ChartType.Candlestick;
         model.Symbol = "AAA";
         model.ChartChanged();
         model.EndDataUpdate();
+        var id = await charts.Subscribe("AAA", period, interval, model.MainSecurity.ValuesSet);
+        model.IsSubscriptionDataReady = id != Guid.Empty;
+        model.OnCheckBestFitBars(true, out _);
+        return id;
+    }
 
-        var id = await charts.Subscribe("AAA", model.Period, model.Interval, model.MainSecurity.ValuesSet);
+    private static void Draw(ChartModel model)
+    {
+        using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
+        using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
+        model.Draw(new SkiaChartCanvas(surface, model.Profile));
+    }
+
+    [Fact]
+    public async Task A_symbols_bars_come_from_the_chart_server_into_the_chart_model_and_each_bar_size_asks_for_its_interval()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+
+        // A 5 minute chart of AAA: its last bar is drawn inside the surface.
+        var model = NewChart();
+        var id = await Load(model, charts, Period.Minute, 5);
         Assert.NotEqual(Guid.Empty, id);
         Assert.Equal("/api/charts/bars/AAA?interval=300000&bars=960", server.Requests.Take().PathAndQuery);
         var bars = model.MainSecurity.ValuesSet;
-        Assert.Equal((2, 12.5, 250d), (bars.Count, bars.Last, bars.VolumeValues[1]));
+        Assert.Equal((80, 180d, 1079d), (bars.Count, bars.Last, bars.VolumeValues[79]));
+        Draw(model);
+        var last = model.GetPointFromPrice(bars.Last, bars.LastDateTime);
+        Assert.True(last.X is >= 0 and < 800 && last.Y is >= 0 and < 600, $"last bar at {last.X}, {last.Y}");
         charts.Unsubscribe(id);
 
         // The toolbar's bar sizes: minutes, seconds, and the daily chart (which keeps no interval).
@@ -59,6 +101,71 @@ public class ChartWindowTests
             charts.Unsubscribe(await charts.Subscribe("AAA", period, interval, model.MainSecurity.ValuesSet));
             Assert.EndsWith(asked, server.Requests.Take().PathAndQuery);
         }
+    }
+
+    [Fact]
+    public async Task A_study_keeps_a_value_per_bar_across_an_interval_reload_and_the_chart_draws()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+
+        var model = NewChart();
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 5));
+        var average = model.AddIndicator("6E8D66F8-9309-4010-959C-7D06D02589FF");
+
+        // The 1 minute button reloads the chart.
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
+        Assert.Equal(79, average.SeriesValues(0).LastBarIndex);
+        Draw(model);
+    }
+
+    [Fact]
+    public async Task A_new_charts_default_set_has_the_previous_close_on_the_price_and_a_volume_band()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+        var defaultSet = (string)typeof(CybeVioViewModel).GetField("DefaultIndicatorSet", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+
+        var model = NewChart();
+        model.LoadIndicatorsFromNode(new XmlPersistFile(string.Empty).LoadFromString(defaultSet, false));
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
+
+        // The previous close is 3 March's 2 March close (bar 39's, 140); 2 March has none.
+        var previousClose = model.Indicators.Single(i => i.Name == "Previous Close");
+        Assert.Same(model.BandPrice, previousClose.BandOwner);
+        Assert.Equal((double.NaN, 140d, 140d), (previousClose.SeriesValues(0)[39], previousClose.SeriesValues(0)[40], previousClose.SeriesValues(0)[79]));
+        var volume = model.Indicators.Single(i => i.Name == "Volume");
+        Assert.NotSame(model.BandPrice, volume.BandOwner);
+        Assert.Equal(2, model.ChartBands.Count);
+        Assert.Equal(1079d, volume.SeriesValues(0)[79]);
+        Draw(model);
+    }
+
+    [Fact]
+    public async Task The_symbols_trades_from_the_data_server_move_the_charts_last_bar()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(10)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        await Level2BookTests.OnDataServer(async (manager, stream) =>
+        {
+            var model = NewChart();
+            await Load(model, ServicesProvider.Services.GetRequiredService<IChartDataProvider>(), Period.Minute, 5);
+            await Task.Delay(200);
+            // The symbol's trading day is 4 March.
+            await QuotesProtocolTests.Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAA", Exchange = "NASDAQ", Timebase = (uint)new DateTimeOffset(2026, 3, 4, 12, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() });
+
+            // Two trades at 10:00 and 10:01, in one 5 minute bar: the first starts it, the second
+            // moves its close.
+            await QuotesProtocolTests.Write(stream, new Trade { symc = 7, time = 36_000_000, price = 4_215_000, size = 100, market = 3 });
+            await QuotesProtocolTests.Write(stream, new Trade { symc = 7, time = 36_060_000, price = 4_216_000, size = 200, market = 3 });
+            var bars = model.MainSecurity.ValuesSet;
+            await PortfolioAccountTotalsTests.Until(() => bars.Last == 421.6);
+            int last = bars.LastBarIndex;
+            Assert.Equal((11, 421.5, 421.6, 421.5, 300d), (bars.Count, bars.OpenValues[last], bars.HighValues[last], bars.LowValues[last], bars.VolumeValues[last]));
+            Assert.Equal(new DateTime(2026, 3, 4, 10, 0, 0), DateTime.FromOADate(bars.LastDateTime));
+        });
     }
 
     [Fact]

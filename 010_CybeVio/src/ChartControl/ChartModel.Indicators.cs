@@ -62,9 +62,29 @@ namespace CybeVio.ChartControl
 
             var chartIndicator = new ChartIndicator(this, band, indicator);
             RecalculateBandHeights();
-            AdjustChart(false);
+            // A new chart takes its default studies before its first symbol makes its main
+            // security; there are no bars to lay out then.
+            if (MainSecurity != null)
+                AdjustChart(false);
             Invalidate();
             return chartIndicator;
+        }
+
+        /// <summary>
+        /// The studies compute again when the main security's bars ask for it
+        /// (ValuesSet.RecalcAllIndicators: bars loaded, a new position price, each draw). Within a
+        /// draw this asks for no further repaint.
+        /// </summary>
+        internal void OnIndicatorsRecalcNeeded(object sender, System.EventArgs e)
+        {
+            if (!ReferenceEquals(sender, MainSecurity?.ValuesSet))
+                return;
+
+            using (SuspendInvalidation(!IsDrawing))
+            {
+                foreach (var indicator in Indicators)
+                    indicator.Refresh();
+            }
         }
 
         /// <summary>
@@ -130,7 +150,7 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// The chart's securities as the studies see them: their closes are both the work price
-        /// and the close.
+        /// and the close; volume and dates are their own.
         /// </summary>
         private sealed class ChartStrategy : IStrategy
         {
@@ -145,7 +165,13 @@ namespace CybeVio.ChartControl
 
             public IInternalChartValues GetSourceValues(int securityIndex, IndicatorSourceType sourceType)
             {
-                return securityIndex >= 0 && securityIndex < _model.Securities.Count ? _model.Securities[securityIndex].ValuesSet?.CloseValues : null;
+                var values = securityIndex >= 0 && securityIndex < _model.Securities.Count ? _model.Securities[securityIndex].ValuesSet : null;
+                return sourceType switch
+                {
+                    IndicatorSourceType.MainVolume => values?.VolumeValues,
+                    IndicatorSourceType.MainDate => values?.DateValues,
+                    _ => values?.CloseValues,
+                };
             }
         }
     }

@@ -123,11 +123,16 @@ namespace CybeVio.ChartControl
         public override double AskValue(int index) => ValueAt(ValuesSet?.AskValues, index);
 
         /// <summary>
-        /// Takes new bars; the axis the bars are drawn on scales by their closes.
+        /// Takes new bars; the axis the bars are drawn on scales by their closes, and the chart
+        /// hears when the studies on them must compute again.
         /// </summary>
         public override void SetValuesSet(ValuesSet valuesSet)
         {
+            if (ValuesSet != null && Owner != null)
+                ValuesSet.IndicatorsRecalcNeeded -= Owner.OnIndicatorsRecalcNeeded;
             ValuesSet = valuesSet;
+            if (valuesSet != null && Owner != null)
+                valuesSet.IndicatorsRecalcNeeded += Owner.OnIndicatorsRecalcNeeded;
             if (ChartAxis != null)
                 ChartAxis.Values = valuesSet?.CloseValues;
         }

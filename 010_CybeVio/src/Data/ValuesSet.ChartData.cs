@@ -32,5 +32,39 @@ namespace CybeVio.Data
                 RecalcAllIndicators();
             }
         }
+
+        /// <summary>
+        /// A trade of the symbol: the bar holding its time takes it as its close (and high or low
+        /// past them) and adds its size; a time past the last bar starts a bar at the price. Tick
+        /// charts, whose bars have no length, take no trades.
+        /// </summary>
+        public void AddTrade(System.DateTime time, double price, long size)
+        {
+            double length = PeriodLength(Period, Interval);
+            if (Period != Sessions.Period.Day && length <= 0)
+                return;
+
+            double slot = BarSlot(time, Period, length);
+            if (Count > 0 && slot == LastDateTime)
+            {
+                int last = LastBarIndex;
+                AddBar(slot, OpenValues[last], System.Math.Max(HighValues[last], price), System.Math.Min(LowValues[last], price), price, VolumeValues[last] + size);
+            }
+            else
+            {
+                AddBar(slot, price, price, price, price, size);
+            }
+        }
+
+        /// <summary>
+        /// The data server's update of the symbol's current bar, of the given length in minutes:
+        /// a set of bars of that length takes it in place of the bar of its time (or as a new
+        /// last bar); sets of another bar size take the symbol's trades instead.
+        /// </summary>
+        public void UpdateBar(System.DateTime time, int minutes, double open, double high, double low, double close, double volume)
+        {
+            if (PeriodLength(Period, Interval) == minutes / 1440d)
+                AddBar(time.ToOADate(), open, high, low, close, volume);
+        }
     }
 }

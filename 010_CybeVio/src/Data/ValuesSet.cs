@@ -156,10 +156,7 @@ namespace CybeVio.Data
 
             for (int i = 0; i < Count; i++)
             {
-                // The slot is found on whole ticks, so bars on a slot's edge stay in that slot.
-                var time = DateTime.FromOADate(DateValues[i]);
-                long slotTicks = TimeSpan.FromDays(size).Ticks;
-                double slot = period == Period.Day ? time.Date.ToOADate() : new DateTime(time.Ticks - (time.Ticks % slotTicks)).ToOADate();
+                double slot = BarSlot(DateTime.FromOADate(DateValues[i]), period, size);
                 if (result.Count > 0 && result.LastDateTime == slot)
                 {
                     int last = result.LastBarIndex;
@@ -172,6 +169,15 @@ namespace CybeVio.Data
             }
 
             return result;
+        }
+
+        /// <summary>
+        /// The start of the bar of the given size (in days) that holds the time: the day for daily
+        /// bars, else found on whole ticks, so times on a bar's edge start that bar.
+        /// </summary>
+        private static double BarSlot(DateTime time, Period period, double size)
+        {
+            return period == Period.Day ? time.Date.ToOADate() : new DateTime(time.Ticks - (time.Ticks % TimeSpan.FromDays(size).Ticks)).ToOADate();
         }
 
         /// <summary>

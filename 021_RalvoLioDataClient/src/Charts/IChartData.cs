@@ -11,5 +11,11 @@ namespace RalvoLio.DataClient.Charts
     public interface IChartData
     {
         void LoadData(string symbol, IChartBar[] bars, ILevel1DataEx level1Data);
+
+        /// <summary>A trade of the symbol, at its market time.</summary>
+        void AddTrade(System.DateTime time, double price, long size);
+
+        /// <summary>The data server's update of the symbol's current bar, of the given length in minutes.</summary>
+        void UpdateBar(System.DateTime time, int minutes, double open, double high, double low, double close, double volume);
     }
 }

@@ -14,7 +14,7 @@ namespace RalvoLio.DataClient.Subscriptions;
 /// The level 1 data of one symbol, kept up to date from the feed's quote, trade, current and
 /// limits messages. Each message that changes a side or prints a trade also gives a time and
 /// sales entry; an entry whose Exch is empty means "nothing to show" and is filtered out by the
-/// provider. Fundamentals are read from the fundamentals service's cache for the symbol.
+/// provider. Trades and the data server's bar updates go on to the charts following the symbol. Fundamentals are read from the fundamentals service's cache for the symbol.
 /// Prices read through the properties mark the data as accessed, so data still shown is kept.
 /// </summary>
 public class Level1Data : BaseData, ILevel1DataEx
@@ -253,6 +253,11 @@ public class Level1Data : BaseData, ILevel1DataEx
         if (Low == 0 || trade.Price < Low) Low = trade.Price;
         if (Open == 0) Open = trade.Price;
         LastUpdated = DateTime.UtcNow;
+        lock (_chartLock)
+        {
+            foreach (var chart in _charts.Values)
+                chart.AddTrade(time, trade.Price, trade.Size);
+        }
 
         return Sale(TimeAndSaleDataType.Trade, time, trade.Price, trade.Size, ExchangeName(trade.Market), tick, trade.Condition, trade.Flags);
     }
@@ -363,6 +368,20 @@ public class Level1Data : BaseData, ILevel1DataEx
         {
             _charts[id] = chartData;
             return _charts.Count;
+        }
+    }
+
+    /// <summary>
+    /// Hands the data server's update of the symbol's current bar (its start in UTC, its length in
+    /// minutes) to the charts following the symbol, at the bar's market time.
+    /// </summary>
+    public void ProcessBarUpdate(DateTime utcStart, int minutes, double open, double high, double low, double close, double volume)
+    {
+        var start = TimeZoneInfo.ConvertTime(utcStart, TimeZoneInfo.Utc, DateTimeProvider?.Timezone ?? TimeZoneInfo.Utc);
+        lock (_chartLock)
+        {
+            foreach (var chart in _charts.Values)
+                chart.UpdateBar(start, minutes, open, high, low, close, volume);
         }
     }
 

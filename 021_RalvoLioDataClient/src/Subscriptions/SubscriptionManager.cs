@@ -647,6 +647,11 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
 
     public void ProcessSubscribedBarUpdate(ISubscribedBarUpdate subscribedBarUpdate)
     {
+        // The bar's start comes in seconds since 1970 (UTC), its length (granularity) in minutes.
+        if (subscribedBarUpdate is MktDataProtocol.SubscribedBarUpdate bar && MarketDataProvider.GetLevel1Data(bar.symc) is Level1Data level1Data)
+        {
+            level1Data.ProcessBarUpdate(DateTimeOffset.FromUnixTimeSeconds(bar.unixtime).UtcDateTime, bar.granularity, bar.Open, bar.High, bar.Low, bar.Close, bar.Volume);
+        }
     }
 
     public void ProcessSymbolHalt(ISymbolHalt symbolHalt)
