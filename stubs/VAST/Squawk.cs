@@ -1,7 +1,8 @@
 // Stand-in for RalvoLio.VastStreaming (the squawk audio stream's signaling playback client, built on
 // the VAST streaming-media library): the client the squawk control starts and stops, its states and
-// the stream it announces. A plain stand-in: with no signaling server it goes through its states,
-// announces no stream and plays no audio.
+// the stream it announces. A plain stand-in: it reaches no signaling server, so a start reports what
+// the client reports when no server answers (the Error state and its Error event, which the squawk
+// control handles by stopping); it announces no stream and plays no audio.
 namespace RalvoLio.VastStreaming.Squawk.Benzinga
 {
     /// <summary>
@@ -73,7 +74,8 @@ namespace RalvoLio.VastStreaming.Squawk
                 return;
             }
             SetState(State.Starting);
-            SetState(State.Connected);
+            SetState(State.Error);
+            Error?.Invoke(this, new ErrorEventArgs("No signaling server answers"));
         }
 
         public void Stop()

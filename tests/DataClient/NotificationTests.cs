@@ -1,7 +1,10 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
+using caltaVan.UI.Notifications;
+using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
@@ -51,8 +54,18 @@ public class NotificationTests
         Assert.Equal("No buying power", rejected.NotificationText);
     }
 
+    // A locate toast's text, from the toast's own builder: the toast holds a WPF image, so it is
+    // taken unconstructed with the symbol its constructor sets.
+    private static string ToastText(ILocateEvent locate)
+    {
+        var toast = LinkGroupTests.Uninitialized<LocateNotificationToastViewModel>();
+        toast.Symbol = locate.Symbol;
+        return (string)typeof(LocateNotificationToastViewModel).GetMethod("BuildDetailsText", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(toast, [locate]);
+    }
+
     [Fact]
-    public async Task Locate_replies_of_the_accounts_hub_become_locate_notifications()
+    public async Task Locate_replies_of_the_accounts_hub_become_locate_notifications_and_their_toasts()
     {
         using var hub = new LocalSignalRHub();
         ConnectTestSettings.Set("FeatureFlagsUrl", hub.Url);
@@ -63,19 +76,25 @@ public class NotificationTests
         portfolio.ChangeCurrentAccount("ACC1");
         var locates = services.GetRequiredService<INotificationService>().NotificationsObservable
             .Where(n => n.EventType == EventTypeEnum.Locate).Cast<ILocateEvent>()
-            .Take(2).ToList().Timeout(TimeSpan.FromSeconds(10)).ToTask();
+            .Take(4).ToList().Timeout(TimeSpan.FromSeconds(10)).ToTask();
 
         using var accounts = new SRAccountsManager(services.GetRequiredService<SubscriptionManager>(), portfolio, hub.Url + "/accountsHub");
         await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
-        // A list replay and another account's locate tell the user nothing; a partial fill and a
-        // reject of the account's own locates do.
+        // A list replay and another account's locate tell the user nothing; a partial fill, a fill,
+        // a sale of located shares (filled, no shares) and a reject of the account's own locates do.
         await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":200,"LocateStatus":50,"ActionType":"SELECT_ALL"}]""");
         await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"AMC","ShortListID":56,"AccountID":8,"Shares":100,"LocateStatus":50,"ActionType":"QUOTE"}]""");
         await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":200,"LocateShares":500,"LocateStatus":49,"ActionType":"QUOTE"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":500,"LocateShares":500,"LocateStatus":50,"ActionType":"QUOTE"}]""");
+        await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"AMC","ShortListID":58,"AccountID":7,"LocateShares":-300,"LocateStatus":50,"ActionType":"QUOTE"}]""");
         await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"TSLA","ShortListID":57,"AccountID":7,"LocateShares":300,"LocateStatus":56,"ActionType":"QUOTE","Text":"No inventory"}]""");
 
-        Assert.Equal(new[] { ("GME", FixOrderStatus.PartiallyFilled, 200L, 500L, ""), ("TSLA", FixOrderStatus.Rejected, 0L, 300L, "No inventory") },
-            (await locates).Select(e => (e.Symbol, e.OrderStatus, e.Shares, e.LocateShares, e.NotificationText)));
+        var replies = await locates;
+        Assert.Equal(new[] { ("GME", FixOrderStatus.PartiallyFilled, 200L, 500L, ""), ("GME", FixOrderStatus.Filled, 500L, 500L, ""),
+                ("AMC", FixOrderStatus.Filled, 0L, -300L, ""), ("TSLA", FixOrderStatus.Rejected, 0L, 300L, "No inventory") },
+            replies.Select(e => (e.Symbol, e.OrderStatus, e.Shares, e.LocateShares, e.NotificationText)));
+        Assert.Equal(new[] { "Located 200 of 500 GME shares.", "Located 500 GME shares.", "Sold 300 located AMC shares.", "TSLA, 300 shares." },
+            replies.Select(ToastText));
     }
 
     [Fact]

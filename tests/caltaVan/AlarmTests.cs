@@ -1,10 +1,14 @@
+using System.Diagnostics;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using caltaVan.Core;
 using caltaVan.Core.Settings;
 using caltaVan.Model;
 using caltaVan.Services.Alarms;
 using caltaVan.UI.Alarms;
+using caltaVan.UI.Sounds;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.DataClient;
 using Microsoft.Extensions.DependencyInjection;
@@ -22,7 +26,7 @@ namespace DalmeTix.Tests.caltaVan;
 
 // Price alarms: one fires once when the last price meets its condition and pops up; the list is
 // saved to the user files folder and read back; the market data the start registers feeds each
-// alarm's symbol.
+// alarm's symbol; a fired alarm plays the alarm sound of its side.
 [Collection(nameof(ConnectTestSettings))]
 public class AlarmTests
 {
@@ -30,6 +34,19 @@ public class AlarmTests
     {
         public List<(AlarmSetupEntity Alarm, AlarmResult Result)> Shown { get; } = new();
         public void Show(AlarmSetupEntity alarm, AlarmResult result) => Shown.Add((alarm, result));
+    }
+
+    // The sound player's log lines: each sound file it is asked to play and finds missing.
+    private sealed class PlayedSounds : TraceListener
+    {
+        public List<string> Missing { get; } = new();
+        public override void Write(string message) { }
+        public override void WriteLine(string message)
+        {
+            string[] line = message.Split((char)2);
+            if (line is ["Sound", "PlaySoundFile", var text])
+                lock (Missing) Missing.Add(text);
+        }
     }
 
     [Fact]
@@ -154,5 +171,46 @@ public class AlarmTests
         var alarm = Assert.IsAssignableFrom<IAlarmEvent>(Assert.Single(events));
         Assert.Equal((EventTypeEnum.Alarm, AlarmEventKindEnum.High, "MSFT", 200m, "Last Price: 200.5"),
             (alarm.EventType, alarm.AlarmEventKind, alarm.Symbol, alarm.AlarmPrice, alarm.NotificationText));
+    }
+
+    // The sound player's constructor hears the notifications, then sets the wave device's volume
+    // through winmm, which Linux lacks: it is run on a player taken unconstructed, up to that line.
+    // No sound file ships with the tests, so the player logs each file it is asked to play as missing.
+    [Fact]
+    public async Task AnAlarmFiredOnTheDataServersTradePlaysTheAlarmSoundOfItsSide()
+    {
+        using var services = ConnectTestSettings.DataClientServices(add => add.AddSingleton<Alarms.AlarmManager>());
+        var subscriptions = services.GetRequiredService<SubscriptionManager>();
+        var sounds = (SoundPlayerProvider)RuntimeHelpers.GetUninitializedObject(typeof(SoundPlayerProvider));
+        var winmm = Assert.Throws<TargetInvocationException>(() => typeof(SoundPlayerProvider).GetConstructors().Single()
+            .Invoke(sounds, [services.GetRequiredService<ISchedulerProvider>(), services.GetRequiredService<INotificationService>()]));
+        Assert.IsType<DllNotFoundException>(winmm.InnerException);
+        (sounds.WatchlistHighAlarmSound, sounds.WatchlistLowAlarmSound) = ("beep-3.wav", "beep-8.wav");
+        var manager = services.GetRequiredService<Alarms.AlarmManager>();
+        var played = new PlayedSounds();
+        Trace.Listeners.Add(played);
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using TcpClient server = await LogOn(subscriptions, listener);
+            NetworkStream stream = server.GetStream();
+            manager.Add(new AlarmSetupEntity(Guid.NewGuid(), "AAPL", "alarmmanager", true, 100m, AlarmCondition.LessOrEqual));
+            manager.Add(new AlarmSetupEntity(Guid.NewGuid(), "MSFT", "alarmmanager", true, 200m, AlarmCondition.Greater));
+            await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAPL", Exchange = "NASDAQ" });
+            await Write(stream, new Trade { symc = 7, price = 995_000, size = 100 });
+            await WaitUntil(() => played.Missing.Count == 1);
+            await Write(stream, new Symbol { SymbolCode = 8, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+            await Write(stream, new Trade { symc = 8, price = 2_010_000, size = 100 });
+            await WaitUntil(() => played.Missing.Count == 2);
+
+            Assert.Equal(new[] { "beep-8.wav", "beep-3.wav" }.Select(f => "Cannot find " + Path.Combine(SoundSettingsControl.StockSoundDirectory, f)),
+                played.Missing);
+        }
+        finally
+        {
+            Trace.Listeners.Remove(played);
+            subscriptions.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
     }
 }

@@ -103,7 +103,7 @@ namespace RalvoLio.DataClient.Locator
         /// </summary>
         public bool AddsOrUpdatesPending => !RemovesPendingData && LocateStatus is FixOrderStatus.New
             or FixOrderStatus.PendingNew or FixOrderStatus.InProcess or FixOrderStatus.Quoting
-            or FixOrderStatus.PendingFill or FixOrderStatus.PartiallyFilled or FixOrderStatus.LocatePartialFilled
+            or FixOrderStatus.PendingFill or FixOrderStatus.PartiallyFilled
             or FixOrderStatus.PendingCancel;
 
         /// <summary>
@@ -111,7 +111,7 @@ namespace RalvoLio.DataClient.Locator
         /// it leaves the pending ones.
         /// </summary>
         public bool RemovesPendingData => LocateStatus is FixOrderStatus.Accepted
-            or FixOrderStatus.CalculatedAccepted or FixOrderStatus.Filled or FixOrderStatus.LocateFilled
+            or FixOrderStatus.CalculatedAccepted or FixOrderStatus.Filled
             or FixOrderStatus.Rejected or FixOrderStatus.Canceled or FixOrderStatus.Expired
             or FixOrderStatus.HealthSystemRemove or FixOrderStatus.DoneForDay;
 
@@ -124,7 +124,7 @@ namespace RalvoLio.DataClient.Locator
             if (ActionType == ShortLocateActionTypeEnum.REQUEST_SHORT_LOCATE)
                 return false;
 
-            return LocateStatus is FixOrderStatus.InProcess or FixOrderStatus.PartiallyFilled or FixOrderStatus.LocatePartialFilled
+            return LocateStatus is FixOrderStatus.InProcess or FixOrderStatus.PartiallyFilled
                 || RemovesPendingData;
         }
 

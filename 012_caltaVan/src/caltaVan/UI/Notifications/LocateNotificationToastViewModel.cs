@@ -46,7 +46,7 @@ namespace caltaVan.UI.Notifications
         {
             // A filled status with zero or negative Shares is treated as a sale of located shares
             // rather than a new locate.
-            if (notification.OrderStatus is FixOrderStatus.LocateFilled or FixOrderStatus.LocatePartialFilled
+            if (notification.OrderStatus is FixOrderStatus.Filled or FixOrderStatus.PartiallyFilled
                 && notification.Shares <= 0)
             {
                 // LocateShares is preferred when non-zero; the magnitude is used since the sign
@@ -57,7 +57,7 @@ namespace caltaVan.UI.Notifications
                 return FormatSale(Symbol, sold);
             }
 
-            return notification.OrderStatus is FixOrderStatus.LocateFilled or FixOrderStatus.LocatePartialFilled
+            return notification.OrderStatus is FixOrderStatus.Filled or FixOrderStatus.PartiallyFilled
                 ? FormatLocated(Symbol, notification.Shares, notification.LocateShares)
                 : FormatRequest(Symbol, notification.LocateShares != 0 ? notification.LocateShares : notification.Shares);
         }

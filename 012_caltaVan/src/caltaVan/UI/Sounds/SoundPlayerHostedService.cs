@@ -6,8 +6,8 @@ namespace caltaVan.UI.Sounds;
 
 /// <summary>
 /// Starts the sound player with the program, so the sounds of the notifications (fills, rejects,
-/// locates, market open and close) play before any window asks for a cue, and applies the alarm
-/// volume saved in the layout.
+/// locates, market open and close, price alarms) play before any window asks for a cue, and
+/// applies the alarm volume saved in the layout.
 /// </summary>
 public sealed class SoundPlayerHostedService : IHostedService
 {

@@ -157,6 +157,9 @@ public class SoundPlayerProvider : ISoundPlayerProvider
             case EventTypeEnum.Locate:
                 HandleLocateEvent(notification as ILocateEvent);
                 break;
+            case EventTypeEnum.Alarm:
+                HandleAlarmEvent(notification as IAlarmEvent);
+                break;
         }
     }
 
@@ -203,6 +206,19 @@ public class SoundPlayerProvider : ISoundPlayerProvider
                 return;
             case FixOrderStatus.Rejected:
                 _soundsScheduler.Schedule(() => PlaySoundInternal(SoundEvent.Reject));
+                return;
+        }
+    }
+
+    private void HandleAlarmEvent(IAlarmEvent? alarmEvent)
+    {
+        switch (alarmEvent.AlarmEventKind)
+        {
+            case AlarmEventKindEnum.High:
+                _soundsScheduler.Schedule(() => PlaySoundInternal(SoundEvent.WatchlistHighAlarm));
+                return;
+            case AlarmEventKindEnum.Low:
+                _soundsScheduler.Schedule(() => PlaySoundInternal(SoundEvent.WatchlistLowAlarm));
                 return;
         }
     }

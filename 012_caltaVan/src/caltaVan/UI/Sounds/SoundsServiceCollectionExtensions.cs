@@ -3,7 +3,7 @@ using Microsoft.Extensions.DependencyInjection;
 namespace caltaVan.UI.Sounds;
 
 /// <summary>
-/// Registers the sound player, which plays the order, locate and market sounds of the
+/// Registers the sound player, which plays the order, locate, market and price alarm sounds of the
 /// notifications and the cues the windows ask for; it starts with the program.
 /// </summary>
 public static class SoundsServiceCollectionExtensions
