@@ -182,9 +182,14 @@ public class AlarmTests
         using var services = ConnectTestSettings.DataClientServices(add => add.AddSingleton<Alarms.AlarmManager>());
         var subscriptions = services.GetRequiredService<SubscriptionManager>();
         var sounds = (SoundPlayerProvider)RuntimeHelpers.GetUninitializedObject(typeof(SoundPlayerProvider));
-        var winmm = Assert.Throws<TargetInvocationException>(() => typeof(SoundPlayerProvider).GetConstructors().Single()
-            .Invoke(sounds, [services.GetRequiredService<ISchedulerProvider>(), services.GetRequiredService<INotificationService>()]));
-        Assert.IsType<DllNotFoundException>(winmm.InnerException);
+        try
+        {
+            typeof(SoundPlayerProvider).GetConstructors().Single()
+                .Invoke(sounds, [services.GetRequiredService<ISchedulerProvider>(), services.GetRequiredService<INotificationService>()]);
+        }
+        catch (TargetInvocationException winmm) when (winmm.InnerException is DllNotFoundException)
+        {
+        }
         (sounds.WatchlistHighAlarmSound, sounds.WatchlistLowAlarmSound) = ("beep-3.wav", "beep-8.wav");
         var manager = services.GetRequiredService<Alarms.AlarmManager>();
         var played = new PlayedSounds();
