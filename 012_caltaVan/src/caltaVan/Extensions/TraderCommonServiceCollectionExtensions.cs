@@ -66,6 +66,7 @@ namespace caltaVan.Extensions
                         Aliases = ["Algo Order"],
                     })]))
                 .AddSingleton<IComponentRegistry>(_ => new SimpleComponentRegistry([SymbolSearchWindow]))
+                .AddSingleton<IComponentRegistry, UI.OrdersPositions.PortfolioWindowsRegistry>()
                 .AddSingleton<IComponentDefinitionProvider, ComponentDefinitionProvider>()
                 .AddSingleton<IComponentInstanceProvider, ComponentInstanceProvider>();
 

@@ -196,6 +196,27 @@ public enum TopTenColorsEnum
 }
 #endregion 
 
+#region enum OrdersPositionColorsEnum
+/// <summary>
+/// Colors of the order and position grids of the Portfolio windows.
+/// </summary>
+public enum OrdersPositionColorsEnum
+{
+    TableDefaults,
+    ReceivedColor,
+    PlacedColor,
+    CXLRequest,
+    StopOrder,
+    BuyConfirmedColor,
+    SellConfirmedColor,
+    ShortConfirmedColor,
+    PartialFillColor,
+    GridColor,
+    FocusRectangle,
+    HighlightRow,
+}
+#endregion
+
 #region enum StockTickerPreferencesEnum
 public enum StockTickerPreferencesEnum
 {

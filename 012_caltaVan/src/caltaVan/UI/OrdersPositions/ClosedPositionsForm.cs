@@ -1,14 +1,10 @@
 using Infragistics.Win;
 using Infragistics.Win.Misc;
-using caltaVan.Constants;
 using caltaVan.Entities;
 using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.SettingsUtilityTools.Implementation;
-using caltaVan.UI.Common;
 using caltaVan.UI.OrdersPositions.NewUserControls;
-using caltaVan.UI.Sides.UserControls;
-using caltaVan.Utilities;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -16,6 +12,8 @@ using RalvoLio.DataClient.FeatureFlags;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.Models;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.FeatureFlags;
+using caltaVan.UI.Portfolio;
 
 namespace caltaVan.UI.OrdersPositions;
 

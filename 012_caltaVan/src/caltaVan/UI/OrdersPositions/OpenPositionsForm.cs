@@ -8,6 +8,8 @@ using caltaVan.SettingsUtilityTools.Implementation;
 using RalvoLio.DataClient.FeatureFlags;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.FeatureFlags;
+using caltaVan.UI.Portfolio;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -17,4 +17,7 @@ public class PortfolioExtensionForm : OnDemandLayoutForm
     public PortfolioExtensionForm(FormTypeEnum formType) : base(formType)
     {
     }
+
+    /// <summary>True for the window of the paired positions (made with <c>new OpenPositionsForm(true)</c>).</summary>
+    public bool IsPaired { get; set; }
 }

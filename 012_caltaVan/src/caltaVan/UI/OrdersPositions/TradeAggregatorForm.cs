@@ -13,6 +13,8 @@ using caltaVan.Forms;
 using caltaVan.DataManager.Components;
 using RalvoLio.DataClient;
 using RalvoLio.Models.DataClient.Interfaces;
+using RalvoLio.Models.FeatureFlags;
+using caltaVan.UI.Portfolio;
 using RalvoLio.DataClient.FeatureFlags;
 using RalvoLio.DataClient.Portfolio;
 

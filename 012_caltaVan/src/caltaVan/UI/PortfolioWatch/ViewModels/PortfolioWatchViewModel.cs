@@ -50,7 +50,7 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
     /// <summary>
     /// Position columns the position panes start with.
     /// </summary>
-    private static readonly string[] DefaultPositionColumns =
+    internal static readonly string[] DefaultPositionColumns =
     [
         "Position.Symbol",
         "Position.Shares",
@@ -65,7 +65,7 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
         "MarketData.Ask"
     ];
 
-    private static readonly string[] DefaultOrderColumns =
+    internal static readonly string[] DefaultOrderColumns =
     [
         "Symbol",
         "OrderSide",
@@ -79,7 +79,7 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
         "OrderStatus"
     ];
 
-    private static readonly string[] DefaultAggregatorColumns =
+    internal static readonly string[] DefaultAggregatorColumns =
     [
         "Symbol",
         "Side",

@@ -1,0 +1,35 @@
+using caltaVan.UI.PortfolioWatch.ViewModels;
+
+namespace caltaVan.UI.OrdersPositions.NewUserControls
+{
+    /// <summary>
+    /// The Open Positions window's grid: Portfolio Watch's open positions pane, or its paired
+    /// positions pane when <see cref="IsPaired"/>.
+    /// </summary>
+    public class NewOpenPositionsUserControl : PortfolioPaneUserControl<PositionsPaneViewModel>
+    {
+        private bool _isPaired;
+
+        public NewOpenPositionsUserControl() : base(Positions(PositionsPaneKind.Open))
+        {
+        }
+
+        public bool IsPaired
+        {
+            get => _isPaired;
+            set
+            {
+                if (_isPaired == value) return;
+                _isPaired = value;
+                ShowPane(Positions(value ? PositionsPaneKind.Paired : PositionsPaneKind.Open));
+            }
+        }
+
+        /// <summary>Portfolio Watch's open (or paired) positions pane, on the current account.</summary>
+        public static PortfolioPane<PositionsPaneViewModel> Positions(PositionsPaneKind kind)
+        {
+            var pane = new PositionsPaneViewModel(kind, PortfolioPane<PositionsPaneViewModel>.UiScheduler, PortfolioWatchViewModel.DefaultPositionColumns);
+            return new(pane, pane.Bind, pane.ColumnDefinitionProvider.ApplyColumnSettings, pane.EditColumnsCommand);
+        }
+    }
+}

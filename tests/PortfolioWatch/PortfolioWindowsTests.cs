@@ -1,0 +1,68 @@
+using caltaVan.Components;
+using caltaVan.Core.Component;
+using caltaVan.SettingsUtilityTools;
+using caltaVan.UI.OrdersPositions;
+using caltaVan.UI.OrdersPositions.NewUserControls;
+using caltaVan.ViewModels;
+using DalmeTix.Tests.caltaVan;
+using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.Subscriptions;
+using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
+
+namespace DalmeTix.Tests.PortfolioWatch;
+
+// The windows of the toolbar's "Portfolio" drop-down (UI/OrdersPositions), each hosting one of
+// Portfolio Watch's panes on the portfolio's current account. No WinForms control can be made here
+// (Control's static constructor calls user32): the toolbar's keys are resolved to the definitions
+// that make the windows, and a grid control's pane is driven as the control makes it.
+[Collection(nameof(ConnectTestSettings))]
+public class PortfolioWindowsTests
+{
+    [Fact]
+    public void Each_portfolio_item_resolves_to_the_definition_of_its_window()
+    {
+        // The registry ConfigureTraderCommon hands the definition provider, asked as the toolbar's
+        // tool asks (BaseMain.OpenNewWindow of the resolved key).
+        var definitions = new ComponentDefinitionProvider([new PortfolioWindowsRegistry()]);
+        var items = ComponentRegistrations.GetRegistrations().First(e => e.Key == "Portfolio").Items;
+
+        var kinds = items.ToDictionary(i => i.Key, i => definitions.GetComponent(WpfShellRibbonKeys.Resolve(i.Key))?.ComponentOptions.FormType);
+
+        Assert.Equal(new Dictionary<string, FormTypeEnum?>
+        {
+            ["OpenOrders"] = FormTypeEnum.OpenOrdersForm, ["OpenPositions"] = FormTypeEnum.OpenPositionsForm,
+            ["OpenPairedPositions"] = FormTypeEnum.OpenPositionsForm, ["ClosedPositions"] = FormTypeEnum.ClosedPositionsForm,
+            ["OrderHistory"] = FormTypeEnum.OrderHistoryForm, ["TradeAggregator"] = FormTypeEnum.TradeAggregatorForm,
+        }, kinds);
+        Assert.NotSame(definitions.GetComponent("OpenPositions"), definitions.GetComponent("OpenPairedPositions"));
+    }
+
+    [Fact]
+    public async Task The_open_orders_grid_lists_the_working_orders_of_the_account_taken_at_logon()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/Accounts/" => (200, """[{"account":"ACC7"}]"""),
+            "/api/accounts/orders/ACC7" => (200, """
+                [{"AccountId":"ACC7","UserOrderId":"U7","Symbol":"IBM","TradedSymbol":"IBM","OrderQuantity":100,"LeavesQuantity":100,"LimitPrice":120.5,"OrderStatus":48},
+                 {"AccountId":"ACC7","UserOrderId":"U8","Symbol":"MSFT","TradedSymbol":"MSFT","OrderQuantity":50,"LeavesQuantity":50,"LimitPrice":410,"OrderStatus":48}]
+                """),
+            _ => (200, "[]"),
+        });
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton<IUIThreadScheduler>(new ImmediateUi()));
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        // The pane as the Open Orders window's grid control makes it.
+        using var grid = NewOpenOrdersUserControl.WorkingOrders();
+
+        services.GetRequiredService<PortfolioManager>().ClearAccounts();
+        Assert.Equal("ACC7", await manager.GetAccounts());
+
+        await Until(() => grid.Pane.Rows.Count == 2);
+        Assert.Equal(["IBM", "MSFT"], grid.Pane.Rows.Select(r => r.Symbol).Order());
+    }
+}
