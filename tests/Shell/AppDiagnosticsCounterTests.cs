@@ -1,6 +1,10 @@
+using System.Collections.ObjectModel;
 using System.Diagnostics.Metrics;
+using System.Reflection;
 using caltaVan.UI.AppDiagnostics;
+using DalmeTix.Tests.caltaVan;
 using RalvoLio.DataClient.Diagnostics;
+using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 
 namespace DalmeTix.Tests.Shell;
 
@@ -79,5 +83,37 @@ public class AppDiagnosticsCounterTests
         Assert.True(latest[allocations].IsRate);
         Assert.NotEmpty(listener.GetHistory(cpu, TimeSpan.FromMinutes(1)));
         Assert.Empty(listener.GetHistory("System.Runtime|no-such-counter", TimeSpan.FromMinutes(1)));
+    }
+
+    // The view model takes WPF's Dispatcher for its refresh timer, so it is made without its
+    // constructor and given the collector it polls and its rows; the test ticks it as the timer does.
+    [Fact]
+    public async Task A_paused_dashboard_keeps_its_rows_over_a_tick_and_takes_the_new_counters_after_resume()
+    {
+        using var meter = new Meter("DalmeTix.Tests.Diagnostics." + Guid.NewGuid().ToString("N"));
+        var orders = meter.CreateCounter<long>("orders");
+        using var runtime = new RuntimeCountersListener();
+        using var collector = new MeterCounterCollector(runtime);
+        using var collecting = collector.StartCollecting();
+        var dashboard = LinkGroupTests.Uninitialized<AppDiagnosticsViewModel>();
+        foreach (var (field, value) in new (string, object)[] { ("_collector", collector), ("_rowsByKey", new Dictionary<string, CounterRowViewModel>()),
+                     ("<Rows>k__BackingField", new ObservableCollection<CounterRowViewModel>()), ("<ChartPanels>k__BackingField", new ObservableCollection<ChartPanelViewModel>()) })
+            typeof(AppDiagnosticsViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(dashboard, value);
+        void Tick() => typeof(AppDiagnosticsViewModel).GetMethod("OnRefreshTimerTick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(dashboard, [null, EventArgs.Empty]);
+        string Orders() => dashboard.Rows.ToList().SingleOrDefault(row => row.Source == meter.Name)?.ValueText;
+
+        orders.Add(5);
+        Tick();
+        await Until(() => Orders() == "5");
+
+        dashboard.TogglePauseCommand.Execute(null);
+        orders.Add(3);
+        Tick();
+        await Task.Delay(300);
+        Assert.Equal(("5", "Resume"), (Orders(), dashboard.PauseButtonText));
+
+        dashboard.TogglePauseCommand.Execute(null);
+        Tick();
+        await Until(() => Orders() == "8");
     }
 }

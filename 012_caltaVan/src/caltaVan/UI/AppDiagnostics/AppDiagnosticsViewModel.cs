@@ -288,8 +288,9 @@ public sealed partial class AppDiagnosticsViewModel :
     {
         // The timer keeps ticking on the dispatcher while the awaited snapshot fetch runs, so this
         // flag drops any tick that arrives before the previous one finishes; without it two sweeps
-        // could apply out of order. It is read and written only on the dispatcher thread.
-        if (_refreshInFlight) return;
+        // could apply out of order. It is read and written only on the dispatcher thread. A paused
+        // window takes no sweep: its grid, tiles and charts stay as they are until resumed.
+        if (_refreshInFlight || IsPaused) return;
         _refreshInFlight = true;
         try
         {
