@@ -1,11 +1,21 @@
+using System.Net;
+using System.Net.Sockets;
+using DalmeTix.Tests.caltaVanConnect;
+using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
+using RalvoLio.DataClient.Authentication;
+using RalvoLio.DataClient.DataServices.MarketData;
+using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.DataClient.TopLists;
 using RalvoLio.DataClient.WatchedLists;
 using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
+using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
+using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.DataClient;
 
+[Collection(nameof(ConnectTestSettings))]
 public class TopListTests
 {
     private sealed class Dispatcher : ITopListDispatcher
@@ -44,5 +54,36 @@ public class TopListTests
         Assert.DoesNotContain(key, provider.Keys);
         provider[key].Dispose();
         Assert.Equal(2, dispatcher.Requests.Count);
+    }
+
+    // A Top List opened before the logon asks while the line is down (the request is dropped); once
+    // the data server has taken the logon the provider asks again and the list gets its rows. The
+    // provider is made as its Instance makes it, from the data client's services.
+    [Fact]
+    public async Task A_list_watched_before_the_logon_is_asked_for_once_the_line_is_up()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        manager.UseLegacyForOrders = true;
+        services.GetRequiredService<IAuthenticationService>();
+        using var provider = new TopListSymbolProvider(services.GetRequiredService<ITopListDispatcher>(), services.GetRequiredService<IMarketDataService>());
+        using var list = provider[new TopListKey(ExchangeEnum.NASDAQ, TopListEnum.MostActive)];
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using var server = await LogOn(manager, listener);
+            var stream = server.GetStream();
+            await Write(stream, new Symbol { SymbolTicker = "SYSMSG" });
+
+            var request = await ReadMessage<ReqTopList>(stream);
+            Assert.Equal(((byte)ExchangeEnum.NASDAQ, (byte)TopListEnum.MostActive), (request.Exchange, request.ListType));
+            await Write(stream, new TopList { Exchange = request.Exchange, ListType = request.ListType, Rank = 1, Symbol = "AAPL" });
+            await Until(() => list.SymbolSource.Count == 1);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
     }
 }

@@ -4,6 +4,8 @@ using System.Linq;
 using DynamicData;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
+using RalvoLio.DataClient.Connectivity;
+using RalvoLio.DataClient.DataServices.MarketData;
 using RalvoLio.DataClient.WatchedLists;
 using RalvoLio.Models.DataClient.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
@@ -12,13 +14,14 @@ namespace RalvoLio.DataClient.TopLists;
 
 /// <summary>
 /// Serves the symbols of the top lists (exchange and sort) that windows watch. The first reference
-/// to a list asks the server for it; the rows the server sends, one per rank, fill the list's cache
-/// (a symbol that leaves every rank leaves the cache). When the last reference is disposed the list
-/// is dropped. Each symbol's category is the name of its list.
+/// to a list asks the server for it, and each held list is asked for again whenever the line comes
+/// up (a request sent while it is down is dropped); the rows the server sends, one per rank, fill
+/// the list's cache (a symbol that leaves every rank leaves the cache). When the last reference is
+/// disposed the list is dropped. Each symbol's category is the name of its list.
 /// </summary>
 public sealed class TopListSymbolProvider : IRefCountingWatchedListProvider<TopListKey, string>
 {
-    private static readonly Lazy<TopListSymbolProvider> Lazy = new(() => new TopListSymbolProvider(ServicesProvider.Services.GetService<ITopListDispatcher>()));
+    private static readonly Lazy<TopListSymbolProvider> Lazy = new(() => new TopListSymbolProvider(ServicesProvider.Services.GetService<ITopListDispatcher>(), ServicesProvider.Services.GetService<IMarketDataService>()));
 
     public static TopListSymbolProvider Instance => Lazy.Value;
 
@@ -55,12 +58,14 @@ public sealed class TopListSymbolProvider : IRefCountingWatchedListProvider<TopL
 
     private readonly ITopListDispatcher _dispatcher;
     private readonly Dictionary<TopListKey, TopListEntry> _lists = new();
+    private readonly IDisposable _connectionPhases;
 
-    public TopListSymbolProvider(ITopListDispatcher dispatcher)
+    public TopListSymbolProvider(ITopListDispatcher dispatcher, IMarketDataService marketDataService = null)
     {
         ArgumentNullException.ThrowIfNull(dispatcher);
         _dispatcher = dispatcher;
         _dispatcher.OnTopListMessage += OnTopListMessage;
+        _connectionPhases = marketDataService?.ConnectionPhaseObservable.Subscribe(OnConnectionPhase);
     }
 
     public IEnumerable<TopListKey> Keys
@@ -109,6 +114,19 @@ public sealed class TopListSymbolProvider : IRefCountingWatchedListProvider<TopL
         entry.Symbols.Dispose();
     }
 
+    /// <summary>
+    /// Once the line is up (after the logon or a re-logon) every held list is asked for again, as
+    /// the Hi/Low ticker does with its exchanges.
+    /// </summary>
+    private void OnConnectionPhase(ConnectionPhase phase)
+    {
+        if (phase != ConnectionPhase.MarketDataReady)
+            return;
+
+        foreach (var key in Keys)
+            _dispatcher.SendTopListRequest(key.Exchange, key.TopList);
+    }
+
     private void OnTopListMessage(object sender, ITopList message)
     {
         if (message is not TopList row)
@@ -135,6 +153,7 @@ public sealed class TopListSymbolProvider : IRefCountingWatchedListProvider<TopL
 
     public void Dispose()
     {
+        _connectionPhases?.Dispose();
         _dispatcher.OnTopListMessage -= OnTopListMessage;
         lock (_lists)
         {
