@@ -1,6 +1,8 @@
 // Stand-in for Dapfor.Net (grid and data-binding library): the attributes that mark a business
-// object's properties as grid fields, and the cell formats (IFormat, Format, DoubleFormat).
+// object's properties as grid fields, the cell formats (IFormat, Format, DoubleFormat) and the
+// thread-safe binding list.
 using System;
+using System.ComponentModel;
 using System.Globalization;
 
 namespace Dapfor.Net.Data
@@ -34,6 +36,19 @@ namespace Dapfor.Net.Data
     {
         string Id { get; }
         object Value { get; set; }
+    }
+
+    /// <summary>
+    /// A binding list whose changes are made one at a time, whichever thread makes them.
+    /// </summary>
+    public class ThreadSafeBindingList<T> : BindingList<T>
+    {
+        private readonly object _lock = new();
+
+        protected override void InsertItem(int index, T item) { lock (_lock) base.InsertItem(index, item); }
+        protected override void SetItem(int index, T item) { lock (_lock) base.SetItem(index, item); }
+        protected override void RemoveItem(int index) { lock (_lock) base.RemoveItem(index); }
+        protected override void ClearItems() { lock (_lock) base.ClearItems(); }
     }
 }
 

@@ -86,6 +86,7 @@ namespace Infragistics.Win.Misc
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public UIElementBorderStyle BorderStyle { get; set; }
+        public Infragistics.Win.UltraWinScrollBar.ScrollBarLook ScrollBarLook { get; set; } = new Infragistics.Win.UltraWinScrollBar.ScrollBarLook();
     }
 
     public class UltraGroupBox : GroupBox, UltraControlBase

@@ -453,7 +453,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
         public RibbonSettings Ribbon { get; } = new RibbonSettings();
 
-        public bool IsGlassSupported => false;
+        public bool IsGlassSupported { get; set; }
         private readonly List<UltraToolbarsDockArea> _dockAreas = new List<UltraToolbarsDockArea>();
         private bool _initializing;
 

@@ -47,6 +47,8 @@ namespace caltaVan.Extensions
             services.AddSingleton<DataManager.DataManager>();
             services.AddSingleton<UIFramework.IAppHealthMetrics, UIFramework.AppHealthMetrics>();
             services.AddSingleton<Json.IJsonSerializer, Json.NewtonSoftJsonSerializer>();
+            // The WinForms windows' colouring manager (BaseForm.Coloring, the chart's scroll bar).
+            services.AddSingleton<UI.WinFormsColoringManager>();
 
             // Window registries: the [ComponentDeclaration] views of this assembly and the Algo
             // Orders and Symbol Search windows (the WinForms windows' registry stays out: the other

@@ -1,21 +1,17 @@
 using System.Windows.Forms;
 using caltaVan.Extensions;
+using caltaVan.UI;
 using Infragistics.Win;
-using RalvoLio.Controls;
 
 namespace caltaVan.Forms
 {
     public partial class BaseForm
     {
-        /// <summary>The colours of editors, from the global options.</summary>
-        public static Infragistics.Win.Appearance AppearanceEditors => new("Editors")
-        {
-            BackColor = GlobalOptions.ControlBackColor,
-            BackColorDisabled = GlobalOptions.ControlBackDisabledColor,
-            BorderColor = GlobalOptions.BorderColor,
-            ForeColor = GlobalOptions.ControlForeColor,
-            ForeColorDisabled = GlobalOptions.ControlForeDisabledColor,
-        };
+        /// <summary>The program's colouring manager, a service as the chart's scroll bar takes it.</summary>
+        protected WinFormsColoringManager Coloring => ServicesUtils.ServiceForView<WinFormsColoringManager>();
+
+        /// <summary>The colouring manager's colours of editors.</summary>
+        public static Infragistics.Win.Appearance AppearanceEditors => ServicesUtils.ServiceForView<WinFormsColoringManager>().AppearanceEditors;
 
         /// <summary>
         /// Copies the back, border and fore colours (a disabled control keeps its back colour, only
@@ -27,20 +23,17 @@ namespace caltaVan.Forms
             AppearanceBaseExtensions.ApplyColorsFrom(dest, source);
 
         /// <summary>
-        /// Gives the control and the controls in it the panels' back colour and the editors' text
-        /// colour of the global options, then lets the window follow up.
+        /// Colours the control and the controls in it through the colouring manager, with this
+        /// window's entry there (or, when it has none, nothing ignored and the window's font on
+        /// buttons), then lets the window follow up.
         /// </summary>
         public void SetColorsOnControls(Control control)
         {
-            SetColors(control);
+            Coloring.ApplyColoring(Coloring.Find(this) ?? new ColoringInfo
+            {
+                Control = this, UltraButtonFont = Font, UltraButtonsToIgnore = [], ToolbarsManager = null, ControlsToIgnore = [],
+            }, control);
             OnAfterSetColorsOnControls();
-        }
-
-        private static void SetColors(Control control)
-        {
-            control.BackColor = GlobalOptions.PanelsColor;
-            control.ForeColor = GlobalOptions.ControlForeColor;
-            foreach (Control child in control.Controls) SetColors(child);
         }
     }
 }

@@ -1,11 +1,7 @@
-using Infragistics.Win;
-using RalvoLio.Controls;
-
 namespace caltaVan.Forms
 {
     /// <summary>
-    /// A WinForms window's title for the symbol it follows, and the label looks its status lines
-    /// take.
+    /// A WinForms window's title for the symbol it follows.
     /// </summary>
     public partial class BaseForm
     {
@@ -22,33 +18,6 @@ namespace caltaVan.Forms
             if (!string.IsNullOrEmpty(description))
                 title += " : " + description + (string.IsNullOrEmpty(currency) ? string.Empty : " : " + currency);
             Text = string.IsNullOrEmpty(account) ? title : $"[{account}] {title}";
-        }
-
-        /// <summary>
-        /// The label appearances of the colouring manager (UI/WinFormsColoringManager, out of the
-        /// build), made from the global options as it makes them.
-        /// </summary>
-        protected static class Coloring
-        {
-            /// <summary>Neutral text on the panel colour.</summary>
-            public static Appearance AppearanceLabelNeutral => new Appearance("LabelNeutral")
-            {
-                BackColor = GlobalOptions.PanelsColor,
-                BackColorDisabled = GlobalOptions.PanelsColor,
-                BorderColor = GlobalOptions.PanelsColor,
-                ForeColor = GlobalOptions.NeutralColor,
-                ForeColorDisabled = GlobalOptions.NeutralColor,
-            };
-
-            /// <summary>White text on the negative colour.</summary>
-            public static Appearance AppearanceLabelNegativeInverted => new Appearance("LabelNegativeInverted")
-            {
-                BackColor = GlobalOptions.NegativeColor,
-                BackColorDisabled = GlobalOptions.NegativeColor,
-                BorderColor = GlobalOptions.PanelsColor,
-                ForeColor = System.Drawing.Color.White,
-                ForeColorDisabled = System.Drawing.Color.Gray,
-            };
         }
     }
 }

@@ -52,7 +52,6 @@ public class UltraChartScrollBar: BaseChartScrollBar
       Width = Parent.Width - 145,
       Anchor = AnchorStyles.Left | AnchorStyles.Bottom | AnchorStyles.Right,
       Parent = Parent,
-      TabStop = false,
 
       UseAppStyling = false,
       UseOsThemes = DefaultableBoolean.False,

@@ -21,9 +21,7 @@ using Infragistics.Win.UltraWinScrollBar;
 using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
-using caltaVan.FastGrid.Grids;
 using caltaVan.UI.HotKeysForm;
-using caltaVan.UI.Util.HotKeysUtility;
 using caltaVan.UserControls;
 using CybeVio.WinControl;
 using RalvoLio.Controls;
@@ -319,12 +317,12 @@ namespace caltaVan.UI
         }
 
         /// <summary>
-        /// Charts and property grids are left entirely with their own styling, including everything
-        /// inside them.
+        /// Property grids are left entirely with their own styling, including everything inside
+        /// them.
         /// </summary>
         private bool ShouldIgnore(System.Windows.Forms.Control control)
         {
-            if (control is Chart || control is PropertyGrid)
+            if (control is PropertyGrid)
             {
                 return true;
             }
@@ -336,16 +334,10 @@ namespace caltaVan.UI
 
         public void ApplyColoring(ColoringInfo info, System.Windows.Forms.Control control)
         {
-            // This check runs before the ControlsToIgnore test and before recursion, so charts and
-            // property grids never have their children visited.
+            // This check runs before the ControlsToIgnore test and before recursion, so property grids
+            // never have their children visited.
             if (control == null || ShouldIgnore(control)) return; // Toss if control is null or if it is a type we shouldn't format
 
-            // hotkey deck control options
-            if (control is HotKeyDeckControlBase hkdControl)
-            {
-                // submit recolor request to parent
-                if (hkdControl.FindForm() is IHotKeyDeckHost hkdHost) hkdHost.UpdateHotKeyDeck();
-            }
 
 
 
@@ -360,19 +352,7 @@ namespace caltaVan.UI
                 ApplyWpf(info, elementHost);
             }
 
-            if (control is GridVirtual gridVirtual)
-            {
-                gridVirtual.SetColors(
-                    AppearanceLabelPassive.BackColor,
-                    AppearanceLabelPassive.ForeColor,
-                    AppearanceRow.BackColor,
-                    AppearanceRow.ForeColor,
-                    AppearanceAlternateRow.BackColor);
-                // Returns early, so the children of a GridVirtual are never recoloured and
-                // OnAfterSetColorsOnControls is not called for it.
-                return;
-            }
-            else if (control is UltraPanel ultraPanel)
+            if (control is UltraPanel ultraPanel)
             {
                 CopyAppearanceColors(AppearancePanels, ultraPanel.Appearance);
                 SetColorsOnUltraControl(ultraPanel);
@@ -1024,7 +1004,7 @@ namespace caltaVan.UI
                         // The row presenter has to find the column set of its enclosing ListView
                         // through an ancestor binding. Without it, the cells in a GridView would
                         // not line up with the header columns.
-                        var columnsBinding = new Binding("View.Columns")
+                        var columnsBinding = new System.Windows.Data.Binding("View.Columns")
                         {
                             RelativeSource = new RelativeSource(RelativeSourceMode.FindAncestor, typeof(ListView), 1)
                         };

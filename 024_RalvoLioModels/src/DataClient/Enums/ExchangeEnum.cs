@@ -17,6 +17,7 @@ namespace RalvoLio.Models.DataClient.Enums
         [Description("Pink Sheets")]
         PinkSheets = 4,
         [Description("")]
-        ALL = 5
+        ALL = 5,
+        US = 6
     }
 }

@@ -8,7 +8,7 @@ namespace caltaVan.UI.OptionsMontage;
 /// One leg of an option order ticket: what it trades (a stock, or an option's side, strike and
 /// expiry) and on which side. Option fields are null for a stock leg.
 /// </summary>
-public class OptionOrderLeg
+public class OptionOrderLeg : IDisposable
 {
     public SecurityType SecurityType { get; init; }
 
@@ -33,4 +33,9 @@ public class OptionOrderLeg
 
     /// <summary>The ratio signed by the side: negative for a sale.</summary>
     public int EffectiveQty => Side.IsSellSide() ? -Ratio : Ratio;
+
+    /// <summary>Called when the legs' collection drops the leg; a leg holds nothing of its own to release.</summary>
+    public void Dispose()
+    {
+    }
 }

@@ -49,7 +49,7 @@ public sealed class OrderParametersViewModel : ObservableObject, IDisposable
         Legs.ListChanged += OnLegsChanged;
     }
 
-    public ChangeNotificationCollection<OptionOrderLeg> Legs { get; } = new();
+    public OptionMontage.OptionLegsCollection Legs { get; } = new();
 
     /// <summary>The chain the legs are taken from; setting it sets the root.</summary>
     public IOptionsMetaData? OptionsMetaData
