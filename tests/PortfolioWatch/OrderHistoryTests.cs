@@ -29,7 +29,7 @@ public class OrderHistoryTests
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath == "/api/accounts/getAccount/ACC1" ? (200, """{"account":"ACC1"}""") : (200, "[]"));
         ConnectTestSettings.Set("AccountsUrl", server.Url);
         using var hub = new LocalSignalRHub();
-        using var services = ConnectTestSettings.DataClientServices();
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
         var manager = services.GetRequiredService<SubscriptionManager>();
         var portfolio = services.GetRequiredService<PortfolioManager>();
         // The pane as the window makes it, rebound to each account the portfolio takes.

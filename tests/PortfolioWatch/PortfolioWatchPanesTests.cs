@@ -52,7 +52,7 @@ public class PortfolioWatchPanesTests
         });
         ConnectTestSettings.Set("AccountsUrl", server.Url);
         using var hub = new LocalSignalRHub();
-        using var services = ConnectTestSettings.DataClientServices();
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
         var manager = services.GetRequiredService<SubscriptionManager>();
         var portfolio = services.GetRequiredService<PortfolioManager>();
         // The panes as the window makes them, rebound to each account the portfolio takes.

@@ -1,6 +1,8 @@
 using caltaVan;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI;
 using caltaVan.UI.Enums;
+using RalvoLio.Controls;
 
 namespace DalmeTix.Tests.caltaVan;
 
@@ -83,5 +85,28 @@ public class GlobalConfigurationTests
         ApplicationUtils.GlobalConfiguration = ApplicationUtils.LoadGlobalConfiguration();
 
         Assert.True(new DataManagerHotKeyConfiguration().HotKeyOnKeyUp);
+    }
+
+    // The WinForms windows' colouring manager (BaseForm.Coloring): the looks the Algo Orders window
+    // gives its status line are made again from the global options when they are saved.
+    [Fact]
+    public void SavedOptionsRemakeTheColouringManagersLabelLooks()
+    {
+        UseTempUserFolder();
+        var negative = GlobalOptions.NegativeColor;
+        using var coloring = new WinFormsColoringManager();
+        try
+        {
+            GlobalOptions.NegativeColor = System.Drawing.Color.Orange;
+            ApplicationUtils.SaveGlobalConfiguration();
+
+            Assert.Equal((System.Drawing.Color.Orange, System.Drawing.Color.White),
+                (coloring.AppearanceLabelNegativeInverted.BackColor, coloring.AppearanceLabelNegativeInverted.ForeColor));
+            Assert.Equal((GlobalOptions.PanelsColor, GlobalOptions.NeutralColor), (coloring.AppearanceLabelNeutral.BackColor, coloring.AppearanceLabelNeutral.ForeColor));
+        }
+        finally
+        {
+            GlobalOptions.NegativeColor = negative;
+        }
     }
 }

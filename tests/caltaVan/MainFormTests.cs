@@ -143,7 +143,7 @@ public class MainFormTests
     {
         using var accountsServer = new LocalHttpServer((_, _) => (503, "\"\""));
         ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
-        var services = ConnectTestSettings.DataClientServices();
+        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
         var subscriptions = services.GetRequiredService<SubscriptionManager>();
         var dataServer = new TcpListener(IPAddress.Loopback, 0);
         try
