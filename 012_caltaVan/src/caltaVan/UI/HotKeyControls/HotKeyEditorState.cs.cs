@@ -226,7 +226,11 @@ public partial class HotKeyEditorState : ObservableObject
                     : hotkey.GetString(HotkeyValueName.QuantityType).AsEnum<QuantityType>(false);
                 Quantity = hotkey.GetString(HotkeyValueName.Quantity).ToDouble();
                 DisplayQuantity = hotkey.GetString(HotkeyValueName.DisplayQuantity).ToInt();
-                OrderType = hotkey.GetString(HotkeyValueName.OrderType).ParseEnum<FixOrderType>();
+                // A missing or empty order type means "No change" (NotSet), as for the quantity type;
+                // ParseEnum would give None, which ApplyTo stores and the ticket cannot execute.
+                OrderType = string.IsNullOrEmpty(hotkey.GetString(HotkeyValueName.OrderType))
+                    ? FixOrderType.NotSet
+                    : hotkey.GetString(HotkeyValueName.OrderType).ParseEnum<FixOrderType>();
                 PeggedInstructions = string.IsNullOrEmpty(hotkey.GetString(HotkeyValueName.PeggedInstructions))
                     ? "<No Change>"
                     : hotkey.GetString(HotkeyValueName.PeggedInstructions);

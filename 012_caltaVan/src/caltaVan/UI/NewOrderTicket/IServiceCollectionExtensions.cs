@@ -10,5 +10,5 @@ public static class IServiceCollectionExtensions
     /// <summary>
     /// Every resolve returns a new instance; the hot-keys provider is always built with Guid.Empty.
     /// </summary>
-    public static IServiceCollection ConfigureNewOrderTicket(this IServiceCollection services) => services.AddTransient<IHotKeysProvider>(_ => new WinFormsHotKeysProvider(Guid.Empty)).AddTransient<NewOrderTicketViewModel>().AddTransient<SimpleTicketViewModel>().AddTransient<NewOrderTicketView>().AddTransient<TicketViewModel>();
+    public static IServiceCollection ConfigureNewOrderTicket(this IServiceCollection services) => services.AddTransient<IHotKeysProvider>(_ => new WinFormsHotKeysProvider(Guid.Empty)).AddTransient<NewOrderTicketViewModel>().AddTransient<SimpleTicketViewModel>().AddTransient<NewOrderTicketView>().AddTransient<TicketSettingsView>().AddTransient<TicketViewModel>();
 }

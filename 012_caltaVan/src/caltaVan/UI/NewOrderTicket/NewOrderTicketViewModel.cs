@@ -20,6 +20,7 @@ namespace caltaVan.UI.NewOrderTicket
     [ComponentDeclaration(
         "NewOrderTicket",
         typeof(NewOrderTicketView),
+        SettingsViewType = typeof(TicketSettingsView),
         FormType = FormTypeEnum.NewOrderTicket,
         TypeWindows = TypeWindows.NewOrderTicket,
         ToolbarKey = "NewOrderTicket",

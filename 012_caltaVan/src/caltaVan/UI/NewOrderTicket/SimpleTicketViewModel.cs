@@ -13,6 +13,7 @@ namespace caltaVan.UI.NewOrderTicket
     [ComponentDeclaration(
         SimpleTicketWpfComponent.ComponentName,
         typeof(NewOrderTicketView),
+        SettingsViewType = typeof(TicketSettingsView),
         FormType = FormTypeEnum.SimpleTicket,
         TypeWindows = TypeWindows.SimpleTicket,
         ToolbarKey = "SimpleTicket",
