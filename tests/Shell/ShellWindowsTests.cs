@@ -61,6 +61,7 @@ public class ShellWindowsTests
         }
 
         var declared = new List<string>();
+        var settingsViews = new Dictionary<string, string?>();
         foreach (var type in md.TypeDefinitions.Select(md.GetTypeDefinition))
         {
             foreach (var attribute in type.GetCustomAttributes().Select(md.GetCustomAttribute))
@@ -71,9 +72,14 @@ public class ShellWindowsTests
                 var value = attribute.DecodeValue(new TypeNames(md));
                 declared.Add(md.GetString(type.Namespace) + "." + md.GetString(type.Name));
                 declared.Add((string)value.FixedArguments[^1].Value!);
-                declared.AddRange(value.NamedArguments.Where(a => a.Name == nameof(ComponentDeclarationAttribute.SettingsViewType)).Select(a => (string)a.Value!));
+                var settingsView = value.NamedArguments.Where(a => a.Name == nameof(ComponentDeclarationAttribute.SettingsViewType)).Select(a => (string)a.Value!).ToList();
+                declared.AddRange(settingsView);
+                settingsViews[md.GetString(type.Name)] = settingsView.SingleOrDefault();
             }
         }
+
+        // Both tickets offer the ticket's settings from their chrome.
+        Assert.Equal(("caltaVan.UI.Ticket.TicketSettingsView", "caltaVan.UI.Ticket.TicketSettingsView"), (settingsViews["NewOrderTicketViewModel"], settingsViews["SimpleTicketViewModel"]));
 
         Assert.Contains("caltaVan.UI.LiveChat.LiveChatView", declared);
         Assert.Empty(declared.Where(type => !registered.Contains(type)));

@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI.HotKeyControls;
 using caltaVan.UI.HotKeysForm.Entities;
+using caltaVan.UI.Ticket;
 using caltaVan.UI.Util;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
@@ -99,6 +100,30 @@ public class HotKeyTests
         Assert.Equal(4, HotKeysManager.HotKeysV3.Hotkeys.Count);
         var read = Assert.Single(HotKeysManager.HotKeysV3.Hotkeys, h => h.Id == sell.Id);
         Assert.Equal(("CTRL+S", "200", true), (read.DisplayAs, read.GetString(HotkeyValueName.Quantity), read.IsValid));
+    }
+
+    // The file's CTRL+B hot key has its order type left at "No change" (none stored). Selected in the
+    // Hot Keys window, it is loaded into the editor (LoadEditorFromHotkey) and saved back unchanged
+    // (SaveCurrentHotKey); pressed, it still hands the ticket the order type Undefined (the result
+    // HotKeyAdapter.Execute gives), which the ticket reads as "keep the ticket's type", not as an
+    // unknown order type. The ticket's hot key path takes an IHotKey, whose font members are WPF
+    // types, so no hot key reaches it here.
+    [Fact]
+    public void AHotKeyLeftAtNoOrderTypeStillReachesTheTicketAsUndefinedAfterItIsEditedAgain()
+    {
+        LoadUserFile(File);
+        var package = HotKeysManager.ClonePersistedHotKeyPackage();
+        var buy = package.Hotkeys[0];
+        var editor = new HotKeyEditorState();
+        editor.LoadFrom(buy);
+        editor.ApplyTo(buy, buy.HotKeyAction);
+        Validate(buy);
+        HotKeysManager.SaveToHotKeysFile(package);
+
+        var service = new HotKeyService(new KeyUpConfiguration(), ConnectTestSettings.DataClientServices().GetRequiredService<IApplicationInfoProvider>());
+        var pressed = service.ProcessKeyEvent(new KeyEventArgs(Keys.Control | Keys.B), "MSFT");
+        var result = (IHotKeyExecutionResult)Activator.CreateInstance(typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!, pressed)!;
+        Assert.Equal((FixOrderType.Undefined, 100), (result.OrderType, result.Quantity));
     }
 
     [Fact]

@@ -200,6 +200,15 @@ public class TicketAreaTests
         var template = host.Descendants().Single(e => e.Name.LocalName == "DataTemplate");
         Assert.All(template.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketViewModel), p), p));
 
+        // The ticket's settings, over the window's view model: each box follows the settings property
+        // of its name, which the ticket's panels follow.
+        var settings = View("Ticket/TicketSettingsView.xaml").Elements().Single();
+        Assert.Equal("TicketVM.TicketSettingsVM", SourceMarkup.BindingPath(settings, "DataContext"));
+        Assert.True(Names(typeof(NewOrderTicketViewModel), "TicketVM.TicketSettingsVM"));
+        Assert.Equal([("DisplayOrderEntry", "DisplayOrderEntry"), ("DisplayPositionBar", "DisplayPositionBar"), ("DisplayHotKeyDeck", "DisplayHotKeyDeck"),
+                      ("TimeInSales", "DisplayTimeInSales"), ("DisplayDepthChart", "DisplayDepthChart"), ("DisplayMMaker", "DisplayLevel2MMaker")],
+            settings.Elements().Select(box => (box.Attributes().Single(a => a.Name.LocalName == "Name").Value, SourceMarkup.BindingPath(box, "IsChecked"))));
+
         // The Level 2 view's grids take the bid and ask sides.
         var level2 = View("Level2View/DevExLevel2View.xaml");
         Assert.All(Paths(level2), p => Assert.True(Names(typeof(Level2ViewModel), p), p));
@@ -220,6 +229,19 @@ public class TicketAreaTests
             Assert.Equal(model, typeof(TicketViewModel).GetProperty(property)!.PropertyType);
         }
 
+        // The margin button opens its popup and loads (the code-behind's press and click handlers;
+        // the template's inner button takes the bubbling mouse events), and the popup shows the six
+        // margins through the converter. The short-sale button shows while the symbol is restricted.
+        var margin = View("MarginRequirements/MarginRequirementView.xaml");
+        var button = Named(margin, "MrButton");
+        Assert.Equal(("OnMarginButtonPress", "OnMarginButtonClick"), (button.Attribute("PreviewMouseLeftButtonDown")?.Value, button.Attribute("PreviewMouseLeftButtonUp")?.Value));
+        Assert.All(Paths(margin), p => Assert.True(Names(typeof(MarginRequirementViewModel), p), p));
+        var shown = Named(margin, "MarginPopup").Descendants().Where(e => SourceMarkup.BindingPath(e, "Text") == "Margins")
+            .Select(e => System.Text.RegularExpressions.Regex.Match(e.Attribute("Text")!.Value, @"Converter=\{StaticResource (\w+)\}, ConverterParameter=\{x:Static margins:MarginParameter\.(\w+)\}"))
+            .Select(m => (m.Groups[1].Value, m.Groups[2].Value));
+        Assert.Equal(Enum.GetNames<MarginParameter>().Select(name => ("MarginsToString", name)).Order(), shown.Order());
+        Assert.Equal("IsShortSaleRestricted", SourceMarkup.BindingPath(Named(View("ShortSaleRestriction/ShortSaleRestrictionView.xaml"), "SsrButton"), "Visibility"));
+
         // The header shows its view model's quote; its price buttons hand their price to PriceButtonCommand.
         var header = View("SymbolHeaderDisplay/SymbolHeaderView.xaml");
         Assert.All(Paths(header), p => Assert.True(Names(typeof(SymbolHeaderDisplayViewModel), p), p));
@@ -227,12 +249,15 @@ public class TicketAreaTests
         Assert.All(prices, b => Assert.Equal("PriceButtonCommand", SourceMarkup.BindingPath(b, "Command")));
         Assert.Subset(prices.Select(b => SourceMarkup.BindingPath(b, "CommandParameter")).ToHashSet(), new HashSet<string?> { "Price.Value", "Bid.Value", "Ask.Value" });
 
-        // A Level 2 row clicked in either grid goes to L2SelectionCommand, which the ticket follows.
+        // A Level 2 row double-clicked in either grid goes to L2SelectionCommand, which the ticket
+        // follows. Its rows are read-only, so each grid's view has editing off: an editable cell
+        // would start an edit on the second click and take the double-click.
         var level2 = View("Level2View/DevExLevel2View.xaml");
         foreach (var grid in new[] { "BidGrid", "AskGrid" })
         {
             var click = Named(level2, grid).Descendants().Single(e => e.Name.LocalName == "MouseBinding");
             Assert.Equal(("L2SelectionCommand", $"{{Binding SelectedItem, ElementName={grid}}}"), (SourceMarkup.BindingPath(click, "Command"), click.Attribute("CommandParameter")!.Value));
+            Assert.Equal("False", Named(level2, grid).Descendants().Single(e => e.Name.LocalName == "TableView").Attribute("AllowEditing")?.Value);
         }
     }
 }

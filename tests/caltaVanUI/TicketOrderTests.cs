@@ -2,8 +2,6 @@ using System.Reactive.Subjects;
 using System.Reflection;
 using BaseUtils.Markets;
 using caltaVan.Ticket;
-using caltaVan.UI.HotKeyControls;
-using caltaVan.UI.HotKeysForm.Entities;
 using caltaVan.UI.PositionDisplay;
 using caltaVan.UI.Ticket;
 using DalmeTix.Tests.caltaVanConnect;
@@ -28,29 +26,43 @@ namespace DalmeTix.Tests.caltaVanUI;
 [Collection(nameof(ConnectTestSettings))]
 public class TicketOrderTests
 {
-    // The ticket as its window binds it: route, type, TIF, symbol, price and quantity set, on the
-    // data client's account. TicketViewModel takes WPF's Dispatcher, so it is made without its
-    // constructor and given what its pickers set; its Buy and Confirm buttons' commands then run.
-    private static TicketViewModel Ticket(IServiceProvider services, PortfolioManager portfolio, long quantity, bool confirm)
+    // The ticket as its component makes it: NewOrderTicketViewModel asks the services for a
+    // TicketViewModel, whose constructor takes WPF's Dispatcher and so cannot run here. The ticket is
+    // made without it and each field its constructor and initializers fill is given, by its type, the
+    // service the container would hand over or, where the type is made without arguments, a new one
+    // (its route, TIF and order type lists, its settings, its symbol subject); WPF's types (the
+    // Dispatcher, the hot key deck that takes it) do not load and stay out. As the constructor's
+    // route subscription does first, it takes the routes the data client holds; then the window
+    // sets the symbol, order type, price and quantity.
+    private static TicketViewModel Ticket(IServiceProvider services, long quantity, bool confirm)
     {
         var ticket = LinkGroupTests.Uninitialized<TicketViewModel>();
-        var smart = new RouteFeature { RouteName = "SMART", SecurityTypes = [SecurityType.Stock], OrderTypes = [FixOrderType.Limit], TimesInForce = [FixTimeInForce.Day] };
-        foreach (var (field, value) in new (string, object)[] { ("_portfolioAccountProvider", portfolio), ("_orderPlacementService", services.GetRequiredService<IOrderPlacementService>()),
-                     ("_route", new RouteFacade(smart)), ("_tif", FixTimeInForce.Day), ("_orderType", FixOrderType.Limit), ("_symbol", "MSFT"), ("_targetPrice", 10.5m),
-                     ("_quantity", quantity), ("<TicketSettingsVM>k__BackingField", new TicketSettingsViewModel { ConfirmOrderPlacement = confirm }) })
-            typeof(TicketViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(ticket, value);
+        foreach (var field in typeof(TicketViewModel).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Where(f => f.IsInitOnly || f.IsPublic))
+        {
+            try { field.SetValue(ticket, services.GetService(field.FieldType) ?? field.FieldType.GetConstructor(Type.EmptyTypes)?.Invoke(null)); }
+            catch (FileNotFoundException) { }
+        }
+        services.GetRequiredService<IRouteFeatureProvider>().ProcessRouteFeatures(
+            [new RouteFeature { RouteName = "SMART", SecurityTypes = [SecurityType.Stock], OrderTypes = [FixOrderType.Market, FixOrderType.Limit], TimesInForce = [FixTimeInForce.Day] }]);
+        typeof(TicketViewModel).GetMethod("OnRouteFeaturesChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(ticket, null);
+
+        ticket.TicketSettingsVM.ConfirmOrderPlacement = confirm;
+        ticket.Symbol = "MSFT";
+        ticket.OrderType = FixOrderType.Limit;
+        ticket.TargetPrice = 10.5m;
+        ticket.Quantity = quantity;
         return ticket;
     }
 
     [Fact]
-    public Task Buy_waits_for_the_confirmation_then_reaches_the_accounts_server_while_zero_shares_send_nothing() => OrderWindowsTests.LoggedOn(async (accountsServer, services, portfolio) =>
+    public Task Buy_waits_for_the_confirmation_then_reaches_the_accounts_server_while_zero_shares_send_nothing() => OrderWindowsTests.LoggedOn(async (accountsServer, services, _) =>
     {
-        var zero = Ticket(services, portfolio, 0, confirm: false);
+        var zero = Ticket(services, 0, confirm: false);
         await zero.OrderButtonCommand.ExecuteAsync("Buy");
         Assert.Empty(accountsServer.Requests);
         Assert.Equal("Order:  was rejected: 'Quantity' must be greater than '0'.", zero.MsgPayload.Message);
 
-        var ticket = Ticket(services, portfolio, 100, confirm: true);
+        var ticket = Ticket(services, 100, confirm: true);
         await ticket.OrderButtonCommand.ExecuteAsync("Buy");
         Assert.True(ticket.ConfirmingOrder);
         Assert.Empty(accountsServer.Requests);
@@ -61,26 +73,6 @@ public class TicketOrderTests
         Assert.Equal(("MSFT", 100m, FixOrderType.Limit, 10.5m, "SMART"), (order.Symbol, order.OrderQuantity, order.OrderType, order.LimitPrice, order.Route));
         Assert.Equal(($"Order: {order.UserOrderId} was received.", false), (ticket.MsgPayload.Message, ticket.ConfirmingOrder));
     });
-
-    // A hot key whose order type the editor leaves at no change stores none; the adapter hands it
-    // to the ticket as Undefined, which the ticket's hot key path reads as "keep the ticket's type"
-    // (TicketViewModel.OnHotKeyExecuted). The path itself takes an IHotKey, whose font members are
-    // WPF types, so no hot key can reach it here.
-    [Fact]
-    public void A_hot_key_left_at_no_order_type_reaches_the_ticket_as_Undefined()
-    {
-        var result = typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!;
-        IHotKeyExecutionResult Saved(HotKeyEditorState editor)
-        {
-            var hotkey = new Hotkey { HotKeyAction = HotKeyAction.SetupOrSendOrder };
-            editor.ApplyTo(hotkey, HotKeyAction.SetupOrSendOrder);
-            return (IHotKeyExecutionResult)Activator.CreateInstance(result, hotkey)!;
-        }
-
-        var buy = Saved(new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 200, AutoSendOrder = true });
-        Assert.Equal((FixOrderType.Undefined, "Buy", 200), (buy.OrderType, buy.Side, buy.Quantity));
-        Assert.Equal(FixOrderType.Stop, Saved(new HotKeyEditorState { Side = SidesType.Sell, OrderType = FixOrderType.Stop }).OrderType);
-    }
 
     [Fact]
     public async Task The_position_bar_shows_the_accounts_position_in_the_tickets_symbol()
