@@ -1,6 +1,7 @@
 // Stands in for the DevExpress WPF library (DevExpress.Xpf.Grid): the data grid, its columns and
 // bands, and the table and tree views that show its rows. Written from the project's calls only;
-// the grid shows its ItemsSource rows in a WPF DataGrid built from its visible columns.
+// the grid shows its ItemsSource rows in a WPF DataGrid built from its visible columns, and a view's
+// column chooser is a small window of check boxes, one per column shown in the chooser.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -708,6 +709,55 @@ namespace DevExpress.Xpf.Grid
             nameof(NavigationStyle), typeof(GridViewNavigationStyle), typeof(DataViewBase),
             new PropertyMetadata(GridViewNavigationStyle.Row, (d, e) => ((DataViewBase)d)._table.SelectionUnit =
                 (GridViewNavigationStyle)e.NewValue == GridViewNavigationStyle.Cell ? DataGridSelectionUnit.CellOrRowHeader : DataGridSelectionUnit.FullRow));
+
+        public static readonly DependencyProperty IsColumnChooserVisibleProperty = DependencyProperty.Register(
+            nameof(IsColumnChooserVisible), typeof(bool), typeof(DataViewBase),
+            new PropertyMetadata(false, (d, e) => ((DataViewBase)d).ShowColumnChooser((bool)e.NewValue)));
+
+        private Window _columnChooser;
+
+        /// <summary>
+        /// While true, the column chooser shows a check box per column shown in it (ShowInColumnChooser),
+        /// checked while the column is Visible; closing its window sets this back to false.
+        /// </summary>
+        public bool IsColumnChooserVisible
+        {
+            get => (bool)GetValue(IsColumnChooserVisibleProperty);
+            set => SetValue(IsColumnChooserVisibleProperty, value);
+        }
+
+        private void ShowColumnChooser(bool show)
+        {
+            if (!show)
+            {
+                _columnChooser?.Close();
+                return;
+            }
+            var list = new StackPanel { Margin = new Thickness(4) };
+            foreach (var column in Grid?.AllColumns().Where(c => c.ShowInColumnChooser) ?? Enumerable.Empty<GridColumn>())
+            {
+                var box = new System.Windows.Controls.CheckBox { Content = column.Header ?? column.FieldName, Margin = new Thickness(2) };
+                box.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty,
+                    new Binding(nameof(BaseColumn.Visible)) { Source = column, Mode = BindingMode.TwoWay });
+                list.Children.Add(box);
+            }
+            _columnChooser = new Window
+            {
+                Title = "Column Chooser",
+                Content = new ScrollViewer { Content = list, VerticalScrollBarVisibility = ScrollBarVisibility.Auto },
+                SizeToContent = SizeToContent.WidthAndHeight,
+                MaxHeight = 500,
+                WindowStyle = WindowStyle.ToolWindow,
+                WindowStartupLocation = WindowStartupLocation.CenterScreen,
+                ShowInTaskbar = false,
+            };
+            _columnChooser.Closed += (_, _) =>
+            {
+                _columnChooser = null;
+                SetCurrentValue(IsColumnChooserVisibleProperty, false);
+            };
+            _columnChooser.Show();
+        }
 
         /// <summary>The first shown row (scrolls it into view when set).</summary>
         public int TopRowIndex

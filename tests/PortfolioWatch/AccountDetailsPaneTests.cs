@@ -1,5 +1,8 @@
 using System.Globalization;
+using System.Reactive.Concurrency;
 using System.Reactive.Linq;
+using System.Reflection;
+using caltaVan.UI.AccountSelector;
 using caltaVan.UI.PortfolioWatch.ViewModels;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
@@ -17,7 +20,7 @@ namespace DalmeTix.Tests.PortfolioWatch;
 public class AccountDetailsPaneTests
 {
     [Fact]
-    public async Task The_account_details_pane_lists_the_totals_of_the_account_the_accounts_server_holds()
+    public async Task The_account_details_pane_lists_the_totals_of_the_account_taken_at_logon_and_of_an_account_picked_later()
     {
         var window = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/PortfolioWatchView.xaml").Descendants().ToList();
         Assert.Equal(("AccountDetails", "Navigator"),
@@ -37,15 +40,19 @@ public class AccountDetailsPaneTests
             (scroll.Attribute("PrevButton")!.Value, scroll.Attribute("NextButton")!.Value));
 
         // The account's record (cash, buying power) and its position load from the accounts server
-        // at logon, before Portfolio Watch opens on the current account.
+        // at logon, before Portfolio Watch opens on the current account. The server holds a second
+        // account, whose record, position and order load only when it is picked.
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
         {
-            "/api/Accounts/" => (200, """[{"account":"ACC1","Equity":50000,"Bp":200000,"Leverage":4}]"""),
+            "/api/Accounts/" => (200, """[{"account":"ACC1","Equity":50000,"Bp":200000,"Leverage":4},{"account":"ACC2"}]"""),
             "/api/accounts/positions/ACC1" => (200, """[{"Account":"ACC1","DBPositionId":5,"Symbol":"IBM","TradedSymbol":"IBM","Shares":200,"PriceAvg":118,"Realized":150,"DayOvr":""}]"""),
+            "/api/accounts/getAccount/ACC2" => (200, """{"account":"ACC2","Equity":80000,"Bp":320000,"Leverage":4}"""),
+            "/api/accounts/positions/ACC2" => (200, """[{"Account":"ACC2","DBPositionId":7,"Symbol":"MSFT","TradedSymbol":"MSFT","Shares":100,"PriceAvg":400,"Realized":40,"DayOvr":""}]"""),
+            "/api/accounts/orders/ACC2" => (200, """[{"AccountId":"ACC2","UserOrderId":"U9","Symbol":"AAPL","TradedSymbol":"AAPL","OrderQuantity":10,"LeavesQuantity":10,"LimitPrice":190,"OrderStatus":48}]"""),
             _ => (200, "[]"),
         });
         ConnectTestSettings.Set("AccountsUrl", server.Url);
-        using var services = ConnectTestSettings.DataClientServices();
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
         var portfolio = services.GetRequiredService<PortfolioManager>();
         // AccountDetailsViewModel cannot be made here (its chart's palette is WPF's Color, which
         // does not load on Linux): its fields are made as it makes them and refreshed as its
@@ -70,5 +77,26 @@ public class AccountDetailsPaneTests
         await Until(() => Shown("Account Value") == Money(50_150m));
         Assert.Equal(("ACC1", Money(150m), Money(200_000m), Money(50_000m), Money(50_000m)),
             (Shown("Account"), Shown("Day Realized"), Shown("Buying Power"), Shown("Cash BP"), Shown("SOD Equity")));
+
+        // The shell's account picker takes the second account (AccountSelectorViewModel cannot be
+        // made here, its constructor takes WPF's DispatcherScheduler: it is given the portfolio and
+        // data client its constructor keeps). Portfolio Watch's panes, as it makes them, follow.
+        using var working = new OrdersPaneViewModel(OrdersPaneKind.Working, ImmediateScheduler.Instance);
+        using var open = new PositionsPaneViewModel(PositionsPaneKind.Open, ImmediateScheduler.Instance);
+        using var panes = portfolio.ObserveCurrentAccount().Subscribe(account =>
+        {
+            working.Bind(account);
+            open.Bind(account);
+        });
+        var selector = LinkGroupTests.Uninitialized<AccountSelectorViewModel>();
+        foreach (var (field, value) in new (string, object)[] { ("_portfolio", portfolio), ("_subscriptions", services.GetRequiredService<SubscriptionManager>()) })
+            typeof(AccountSelectorViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(selector, value);
+        selector.SelectedAccount = portfolio.AllAccounts.Single(a => a.accountNumber == "ACC2");
+
+        await Until(() => Shown("Account Value") == Money(80_040m) && working.Rows.Count == 1 && open.Rows.Count == 1);
+        Assert.Equal(("ACC2", Money(40m), Money(320_000m), Money(80_000m)),
+            (Shown("Account"), Shown("Day Realized"), Shown("Buying Power"), Shown("SOD Equity")));
+        Assert.Equal(("MSFT", 100m), (open.Rows[0].Symbol, open.Rows[0].Position.Shares));
+        Assert.Equal(("AAPL", 10m), (working.Rows[0].Symbol, working.Rows[0].Shares));
     }
 }

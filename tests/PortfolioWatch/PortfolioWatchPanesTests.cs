@@ -1,10 +1,12 @@
 using System.Reactive.Concurrency;
-using caltaVan.UI.PortfolioWatch.Models;
+using caltaVan.UI.OrdersPositions.NewUserControls;
+using caltaVan.UI.PortfolioWatch.Services;
 using caltaVan.UI.PortfolioWatch.ViewModels;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
 using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.SignalR;
@@ -21,7 +23,7 @@ namespace DalmeTix.Tests.PortfolioWatch;
 public class PortfolioWatchPanesTests
 {
     [Fact]
-    public async Task Each_panel_binds_its_pane_whose_rows_hold_the_orders_and_positions_the_accounts_hub_sends()
+    public async Task Each_panel_binds_its_pane_whose_rows_hold_the_orders_and_positions_the_accounts_hub_sends_and_a_working_order_cancels()
     {
         var window = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/PortfolioWatchView.xaml");
         var panels = window.Descendants().Where(e => e.Name.LocalName == "WatchGridView")
@@ -43,25 +45,29 @@ public class PortfolioWatchPanesTests
             Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty("Rows"));
 
         // The account's positions load from the accounts server when the account is taken; its
-        // orders come through the accounts hub.
+        // orders come through the accounts hub. The server takes each cancel.
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
         {
             "/api/accounts/getAccount/ACC1" => (200, """{"account":"ACC1"}"""),
+            "/api/accounts/orders/cancelorder" => (200, "\"Success\""),
             "/api/accounts/positions/ACC1" => (200, """[{"Account":"ACC1","DBPositionId":5,"Symbol":"IBM","TradedSymbol":"IBM","Shares":200,"PriceAvg":118,"DayOvr":""}]"""),
             _ => (200, "[]"),
         });
         ConnectTestSettings.Set("AccountsUrl", server.Url);
         using var hub = new LocalSignalRHub();
-        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        using var services = ConnectTestSettings.DataClientServices(s => s
+            .AddSingleton(new PortfolioManager()).AddSingleton<IUIThreadScheduler>(new ImmediateUi()).AddTransient<OrderReplacementService>());
         var manager = services.GetRequiredService<SubscriptionManager>();
         var portfolio = services.GetRequiredService<PortfolioManager>();
-        // The panes as the window makes them, rebound to each account the portfolio takes.
-        using var working = new OrdersPaneViewModel(OrdersPaneKind.Working, ImmediateScheduler.Instance);
+        // The working orders pane as the Open Orders window's grid control makes it (Portfolio
+        // Watch's pane, joined to its cancel and replace); the others as Portfolio Watch makes them,
+        // rebound to each account the portfolio takes.
+        using var openOrders = NewOpenOrdersUserControl.WorkingOrders();
+        var working = openOrders.Pane;
         using var history = new OrdersPaneViewModel(OrdersPaneKind.History, ImmediateScheduler.Instance);
         using var open = new PositionsPaneViewModel(PositionsPaneKind.Open, ImmediateScheduler.Instance);
         using var _ = portfolio.ObserveCurrentAccount().Subscribe(account =>
         {
-            working.Bind(account);
             history.Bind(account);
             open.Bind(account);
         });
@@ -80,12 +86,15 @@ public class PortfolioWatchPanesTests
         await hub.Invoke("ReceivePositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":""}]""");
         await Until(() => open.Rows.Count == 2);
 
-        // The grid's menu cancels the selected working order; a filled one offers no cancel.
-        PortfolioOrderDataRow? cancelled = null;
-        working.CancelRequested += row => cancelled = row;
+        // The grid's menu cancels the selected working order: the accounts server gets its cancel,
+        // and the order shows cancelled once the hub reports it. A filled one offers no cancel.
         working.SelectedRow = working.Rows[0];
         working.CancelCommand.Execute(null);
-        Assert.Same(working.Rows[0], cancelled);
+        await Until(() => server.Requests.Any(r => r.PathAndQuery == "/api/accounts/orders/cancelorder"));
+        var cancel = JObject.Parse(server.Requests.Single(r => r.PathAndQuery == "/api/accounts/orders/cancelorder").Body);
+        Assert.Equal(("ACC1", "U1", "IBM"), ((string?)cancel["Account"], (string?)cancel["UserOrderId"], (string?)cancel["Symbol"]));
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U1","s":"IBM","ts":"IBM","er":52,"oq":100,"lvs":0,"p":120.5,"si":49,"ot":50}]""");
+        await Until(() => working.Rows.Count == 0);
         history.SelectedRow = history.Rows[0];
         Assert.False(history.CancelCommand.CanExecute(null));
     }

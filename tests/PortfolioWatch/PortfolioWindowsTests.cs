@@ -3,6 +3,9 @@ using caltaVan.Core.Component;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.UI.OrdersPositions;
 using caltaVan.UI.OrdersPositions.NewUserControls;
+using caltaVan.UI.PortfolioWatch.Services;
+using caltaVan.UI.PortfolioWatch.ViewModels;
+using caltaVan.SettingsUtilityTools.Implementation;
 using caltaVan.ViewModels;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
@@ -54,7 +57,7 @@ public class PortfolioWindowsTests
             _ => (200, "[]"),
         });
         ConnectTestSettings.Set("AccountsUrl", server.Url);
-        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton<IUIThreadScheduler>(new ImmediateUi()));
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton<IUIThreadScheduler>(new ImmediateUi()).AddTransient<OrderReplacementService>());
         var manager = services.GetRequiredService<SubscriptionManager>();
         // The pane as the Open Orders window's grid control makes it.
         using var grid = NewOpenOrdersUserControl.WorkingOrders();
@@ -64,5 +67,30 @@ public class PortfolioWindowsTests
 
         await Until(() => grid.Pane.Rows.Count == 2);
         Assert.Equal(["IBM", "MSFT"], grid.Pane.Rows.Select(r => r.Symbol).Order());
+    }
+
+    [Fact]
+    public void A_windows_settings_open_its_grids_column_chooser_and_a_column_unticked_there_is_saved_with_the_window()
+    {
+        // The grid's view shows its column chooser while the pane's IsColumnChooserOpen is set (and
+        // clears it when closed); each column's Visible follows its column definition both ways.
+        var view = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/WatchGridView.xaml").Descendants().ToList();
+        var (tree, column) = (view.Single(e => e.Name.LocalName == "TreeListView"), view.Single(e => e.Name.LocalName == "GridColumn"));
+        Assert.Equal(("IsColumnChooserOpen", "Visible"), (SourceMarkup.BindingPath(tree, "IsColumnChooserVisible"), SourceMarkup.BindingPath(column, "Visible")));
+        Assert.All(new[] { tree.Attribute("IsColumnChooserVisible")!, column.Attribute("Visible")! }, a => Assert.Contains("Mode=TwoWay", a.Value));
+
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton<IUIThreadScheduler>(new ImmediateUi()));
+        // The Open Positions window's grid as its control makes it; the window's Settings button
+        // (OnShowWindowSettings, the control's OpenPreferences) runs the pane's column editing.
+        using var grid = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
+        grid.EditColumns();
+        Assert.True(grid.Pane.IsColumnChooserOpen);
+
+        grid.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible = false;
+        var settings = new Settings(FormTypeEnum.OpenPositionsForm, false);
+        grid.SaveSettings(settings);
+        using var reopened = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
+        reopened.ApplySettings(settings);
+        Assert.False(reopened.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible);
     }
 }

@@ -42,13 +42,14 @@ public sealed class MainViewModel : ObservableObject, IDisposable
         NativeWpfViewFactory factory,
         IComponentDefinitionProvider definitions,
         RalvoLio.DataClient.Portfolio.PortfolioManager portfolio,
+        RalvoLio.DataClient.Subscriptions.SubscriptionManager subscriptions,
         DispatcherScheduler uiScheduler,
         IEnumerable<IRibbonPopupContentFactory> popupFactories,
         ShellMarketClockViewModel marketClock)
     {
         _factory = factory;
         MarketClock = marketClock ?? throw new ArgumentNullException(nameof(marketClock));
-        AccountSelector = new AccountSelectorViewModel(portfolio, uiScheduler);
+        AccountSelector = new AccountSelectorViewModel(portfolio, subscriptions, uiScheduler);
         OpenComponentCommand = new RelayCommand<string>(OpenComponent);
         // Layout commands do nothing while Host is null and are disabled while a layout is busy.
         NewLayoutCommand = new RelayCommand(

@@ -7,6 +7,7 @@ using System.Reactive.Linq;
 using System.Reactive.Subjects;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Portfolio.Interfaces;
+using RalvoLio.DataClient.Subscriptions;
 
 namespace caltaVan.UI.AccountSelector
 {
@@ -14,14 +15,16 @@ namespace caltaVan.UI.AccountSelector
     {
         private readonly CompositeDisposable _lifetime = new();
         private readonly PortfolioManager _portfolio;
+        private readonly SubscriptionManager _subscriptions;
         private AccountListEntry? _selectedAccount;
         private bool _suppressAccountChange;
 
         public ObservableCollection<AccountListEntry> Accounts { get; } = new();
 
-        public AccountSelectorViewModel(PortfolioManager portfolio, DispatcherScheduler uiScheduler)
+        public AccountSelectorViewModel(PortfolioManager portfolio, SubscriptionManager subscriptions, DispatcherScheduler uiScheduler)
         {
             _portfolio = portfolio ?? throw new ArgumentNullException(nameof(portfolio));
+            _subscriptions = subscriptions;
             ArgumentNullException.ThrowIfNull(uiScheduler);
 
             // Each of these sources rebuilds or clears the list on the UI scheduler, because
@@ -57,14 +60,15 @@ namespace caltaVan.UI.AccountSelector
 
                 OnPropertyChanged(nameof(HasSelectedAccount));
                 // Selections made while the list is being rebuilt only mirror the portfolio and
-                // must not call ChangeCurrentAccount back into it.
+                // must not ask for the account back.
                 if (_suppressAccountChange)
                     return;
 
-                // Only an entry with an account number switches the current account; null or an
-                // entry without a number changes only the selection.
+                // Only an entry with an account number switches the current account (asked of the
+                // server, which loads its record, positions and orders; the task is dropped); null
+                // or an entry without a number changes only the selection.
                 if (value is { } selected && !string.IsNullOrEmpty(selected.accountNumber))
-                    _portfolio.ChangeCurrentAccount(selected.accountNumber);
+                    _ = _subscriptions.SendChangeAccountRequest(selected.accountNumber);
             }
         }
 

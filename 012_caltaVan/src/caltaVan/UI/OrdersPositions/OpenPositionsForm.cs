@@ -10,6 +10,9 @@ using RalvoLio.DataClient.Portfolio;
 using RalvoLio.Models.DataClient.Interfaces;
 using RalvoLio.Models.FeatureFlags;
 using caltaVan.UI.Portfolio;
+using caltaVan.UI.Enums;
+using caltaVan.UI.PortfolioWatch.Models;
+using caltaVan.UI.PortfolioWatch.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -52,6 +55,18 @@ public class OpenPositionsForm : PortfolioExtensionForm
         Text = GetWindowsCaption();
         GetDisclaimer();
         _portfolioManager.PropertyChanged += _portfolioManager_PropertyChanged;
+        openPositionsControl.RowActivated += OnPositionActivated;
+    }
+
+    /// <summary>
+    /// Hands the activated position's symbol to the window's link group, as Portfolio Watch does;
+    /// a row without a symbol hands nothing on.
+    /// </summary>
+    private void OnPositionActivated(PortfolioPositionDataRow row)
+    {
+        var symbol = PortfolioWatchViewModel.ResolveSymbol(row);
+        if (!string.IsNullOrEmpty(symbol))
+            TriggerOnSymbol(symbol, GroupSymbolChangeStatus.NoChartsRequested);
     }
 
     public OpenPositionsForm(bool isPaired)

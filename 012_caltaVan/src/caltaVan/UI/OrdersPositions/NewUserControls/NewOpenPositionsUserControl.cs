@@ -1,3 +1,5 @@
+using System;
+using caltaVan.UI.PortfolioWatch.Models;
 using caltaVan.UI.PortfolioWatch.ViewModels;
 
 namespace caltaVan.UI.OrdersPositions.NewUserControls
@@ -12,7 +14,11 @@ namespace caltaVan.UI.OrdersPositions.NewUserControls
 
         public NewOpenPositionsUserControl() : base(Positions(PositionsPaneKind.Open))
         {
+            Pane.RowActivated += OnRowActivated;
         }
+
+        /// <summary>A row of the pane shown was activated (double-click or Enter).</summary>
+        public event Action<PortfolioPositionDataRow> RowActivated;
 
         public bool IsPaired
         {
@@ -22,8 +28,11 @@ namespace caltaVan.UI.OrdersPositions.NewUserControls
                 if (_isPaired == value) return;
                 _isPaired = value;
                 ShowPane(Positions(value ? PositionsPaneKind.Paired : PositionsPaneKind.Open));
+                Pane.RowActivated += OnRowActivated;
             }
         }
+
+        private void OnRowActivated(PortfolioPositionDataRow row) => RowActivated?.Invoke(row);
 
         /// <summary>Portfolio Watch's open (or paired) positions pane, on the current account.</summary>
         public static PortfolioPane<PositionsPaneViewModel> Positions(PositionsPaneKind kind)

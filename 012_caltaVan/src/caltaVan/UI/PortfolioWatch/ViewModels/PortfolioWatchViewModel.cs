@@ -90,9 +90,6 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
 
     private readonly PortfolioManager _portfolio;
     private readonly IFeatureFlagProvider _flags;
-    private readonly IOrderPlacementService _orders;
-    private readonly IClientOrderIdProvider _ids;
-    private readonly OrderReplacementService _replacementService;
     private readonly CompositeDisposable _lifetime = new();
     private readonly Subject<ISymbolContext> _symbolContext = new();
     private readonly Subject<IContext> _context = new();
@@ -111,13 +108,11 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
         IMarketDataService marketData,
         IMarketDataProvider marketDataProvider,
         DispatcherScheduler uiScheduler,
-        IComponentSettings settings)
+        IComponentSettings settings,
+        SubscriptionManager subscriptions)
     {
         _portfolio = portfolio;
         _flags = flags;
-        _orders = orders;
-        _ids = ids;
-        _replacementService = replacementService;
         _settings = settings;
 
         Navigator = new NavigatorViewModel(dataManager);
@@ -130,19 +125,15 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
         Aggregator = new AggregatorPaneViewModel(uiScheduler, DefaultAggregatorColumns);
         RefreshPairedPositionsVisibility();
 
-        // Selecting an account in the navigator only asks the portfolio to switch. The panes are
-        // rebound later, when ObserveCurrentAccount fires and OnAccountChanged runs on the UI
-        // scheduler.
-        Navigator.AccountSelected += account => _portfolio.ChangeCurrentAccount(account);
+        // Selecting an account in the navigator asks the server for it (its record, positions and
+        // orders) and makes it current. The panes are rebound when ObserveCurrentAccount fires and
+        // OnAccountChanged runs on the UI scheduler. The returned task is dropped.
+        Navigator.AccountSelected += account => _ = subscriptions.SendChangeAccountRequest(account);
         // Flipping the aggregated view rebinds only the open-positions pane, so its rows are
         // rebuilt in the new shape. The other panes keep their bindings.
         OpenPositions.AggregatedChanged += () =>
             OpenPositions.Bind(_portfolio.CurrentAccount);
-        // The returned task is dropped, so CancelAsync must report its own failures. It does this
-        // through its message boxes and its catch block.
-        WorkingOrders.CancelRequested += row => CancelAsync(row);
-        WorkingOrders.ReplaceRequested += BeginInlineReplace;
-        WorkingOrders.ConfirmReplaceRequested += row => SubmitReplaceAsync(row);
+        WorkingOrdersActions.Join(WorkingOrders, portfolio, orders, ids, replacementService);
 
         OpenPositions.RowActivated += OnPositionActivated;
         PairedPositions.RowActivated += OnPositionActivated;
@@ -378,7 +369,7 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
     /// Resolves the symbol a portfolio position activation refers to, by the
     /// position's security type.
     /// </summary>
-    private static string ResolveSymbol(PortfolioPositionDataRow row)
+    internal static string ResolveSymbol(PortfolioPositionDataRow row)
     {
         // The security type is taken from the parent or source position when there is one,
         // otherwise from the row itself.
@@ -401,6 +392,42 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
         _symbolContext.OnNext(new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, allowNotices: true));
         _ = ContextHost?.ApplyFromLocalAsync(new SymbolContext(symbol, GroupSymbolChangeStatus.NoChartsRequested, allowNotices: true));
     }
+}
+
+/// <summary>
+/// Portfolio Watch's cancel and replace of the orders of a working orders pane: its own pane's,
+/// and the Open Orders window's.
+/// </summary>
+internal sealed class WorkingOrdersActions
+{
+    private readonly PortfolioManager _portfolio;
+    private readonly IOrderPlacementService _orders;
+    private readonly IClientOrderIdProvider _ids;
+    private readonly OrderReplacementService _replacementService;
+
+    private WorkingOrdersActions(OrdersPaneViewModel workingOrders, PortfolioManager portfolio,
+        IOrderPlacementService orders, IClientOrderIdProvider ids, OrderReplacementService replacementService)
+    {
+        WorkingOrders = workingOrders;
+        _portfolio = portfolio;
+        _orders = orders;
+        _ids = ids;
+        _replacementService = replacementService;
+    }
+
+    private OrdersPaneViewModel WorkingOrders { get; }
+
+    /// <summary>Joins the pane's Cancel and Replace to the handlers below.</summary>
+    public static void Join(OrdersPaneViewModel workingOrders, PortfolioManager portfolio,
+        IOrderPlacementService orders, IClientOrderIdProvider ids, OrderReplacementService replacementService)
+    {
+        var actions = new WorkingOrdersActions(workingOrders, portfolio, orders, ids, replacementService);
+        // The returned task is dropped, so CancelAsync must report its own failures. It does this
+        // through its message boxes and its catch block.
+        workingOrders.CancelRequested += row => actions.CancelAsync(row);
+        workingOrders.ReplaceRequested += actions.BeginInlineReplace;
+        workingOrders.ConfirmReplaceRequested += row => actions.SubmitReplaceAsync(row);
+    }
 
     // ----- OMS actions ---------------------------------------------------
 
@@ -416,7 +443,7 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
         if (order == null) return;
         if (!_portfolio.CurrentAccount.IsValid())
         {
-            MessageBox.Show("Account information missing!", "Cancel Order", MessageBoxButton.OK, MessageBoxImage.Warning);
+            ShowMessage("Account information missing!", "Cancel Order", isError: false);
             return;
         }
         // A filled order has nothing left to cancel, so the call returns without sending a request
@@ -430,16 +457,14 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
             bool cancelResultSuccessful = await _orders.CancelOrder(OrderCancelRequest.FromPortfolioOrder(order, _ids));
             if (!cancelResultSuccessful)
             {
-                MessageBox.Show("Order could not be cancelled", "Cancellation Error",
-                    MessageBoxButton.OK, MessageBoxImage.Error);
+                ShowMessage("Order could not be cancelled", "Cancellation Error", isError: true);
                 return;
             }
             // A cancel request that is accepted is not treated as done until the order shows as
             // cancelled in the portfolio under its UserOrderId.
             if (!await _portfolio.CurrentAccount.AwaitOrderCancellation(order.UserOrderId))
             {
-                MessageBox.Show("Timed out waiting to cancel", "Cancellation Error",
-                    MessageBoxButton.OK, MessageBoxImage.Error);
+                ShowMessage("Timed out waiting to cancel", "Cancellation Error", isError: true);
             }
         }
         catch (Exception ex)
@@ -450,6 +475,14 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
             await _orders.CancelOrder(OrderCancelRequest.FromPortfolioOrder(order, _ids));
         }
     }
+
+    /// <summary>
+    /// The shell's modal message box, outside CancelAsync's body, so that the cancel itself loads no
+    /// WPF type until a box is shown.
+    /// </summary>
+    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+    private static void ShowMessage(string text, string caption, bool isError) =>
+        MessageBox.Show(text, caption, MessageBoxButton.OK, isError ? MessageBoxImage.Error : MessageBoxImage.Warning);
 
     /// <summary>
     /// Opens the inline replace editor on the working-orders row, replacing the
