@@ -30,7 +30,7 @@ public class OptionChainTicketTests
     private static readonly DateTime February = new(2027, 2, 19);
 
     [Fact]
-    public async Task Two_clicks_in_the_chain_after_a_closed_position_was_cleared_make_a_vertical_spread_placed_as_one_day_limit_order_for_1()
+    public async Task Two_clicks_in_the_chain_after_a_closed_positions_legs_were_deleted_make_a_vertical_spread_placed_as_one_day_limit_order_for_1()
     {
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath.TrimEnd('/') switch
         {
@@ -59,13 +59,15 @@ public class OptionChainTicketTests
             using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), portfolio, routes, new ImmediateUi());
             using var chain = await services.GetRequiredService<IOptionMetaDataProvider>().LoadForSymbol("QCHN").WaitAsync(TimeSpan.FromSeconds(20));
             ticket.SetMetaData(chain);
-            // Closing a position of 5 calls makes a market order for 5; cleared, the ticket starts again.
+            // Closing a position of 5 calls makes a market order for 5; its leg deleted in the legs
+            // grid (Delete key), the first click in the chain starts the ticket again.
             var held = new PortfolioPositionLeg { SecurityType = SecurityType.Option, Side = FixPositionSide.Long, Shares = 5, Symbol = "QCHN  270219C00095000", RootSymbol = "QCHN" };
             await ticket.LoadPositionContextAsync(new PositionLegContext(held), null!);
             Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
-            ticket.Clear();
-            Assert.Equal((FixOrderType.Limit, 1), (ticket.Order.OrderType, ticket.Order.Quantity));
+            ticket.Order.Legs.Remove(ticket.Order.Legs.Single());
+            Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
             await ticket.AddLegsFromChainAsync(February, 100m, FixPutCall.Call, QuoteType.AskOrFar, 3m);
+            Assert.Equal((FixOrderType.Limit, 1), (ticket.Order.OrderType, ticket.Order.Quantity));
             await ticket.AddLegsFromChainAsync(February, 105m, FixPutCall.Call, QuoteType.BidOrNear, 1m);
             await ticket.AddLegsFromChainAsync(February, 102m, FixPutCall.Call, QuoteType.AskOrFar, 2m);
             ticket.Order.IsConfirmOrderPlacement = false;

@@ -1,12 +1,19 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Reactive.Disposables;
 using System.Reactive.Subjects;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Xml.Linq;
+using caltaVan.UI.OptionChain;
 using caltaVan.UI.L1Header;
 using caltaVan.UI.SymbolHeaderDisplay;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
+using DynamicData.Binding;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
+using RalvoLio.DataClient.DataServices.MarketData;
 using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Provider;
 using RalvoLio.DataClient.Subscriptions;
@@ -16,33 +23,51 @@ using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 namespace DalmeTix.Tests.Options;
 
 // The option chain window's markup and header. The chain's and the montage's view models take WPF's
-// Dispatcher and the montage's strike rows WPF brushes, none of which load here: the montage's
-// expanding is checked in its markup (the tree behaviour is attached once the grid has its tree
-// view, so it hears every expiration's node events), and the header is built as the chain builds
-// it, with the symbol stream the chain feeds once it takes the header's symbol.
+// Dispatcher, and the montage's strike rows are WPF types (brushes), none of which load here: the
+// chain is made without its constructor, given the header and services its constructor gives it, and
+// hears its header's symbol as its constructor has it hear it. A load goes as far as the montage's
+// first touch of its strike rows (clearing them), so the expirations, their strikes and quotes are
+// not reached; the montage's expanding is checked in its markup.
 [Collection(nameof(ConnectTestSettings))]
 public class OptionChainWindowTests
 {
     [Fact]
-    public void The_montage_attaches_its_behaviours_once_its_grid_has_the_tree_view()
+    public void The_montage_opens_an_expiration_through_the_button_of_its_row_template_and_ties_expansion_to_IsExpanded()
     {
-        var grid = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainMontageView.xaml").Root!
-            .Descendants().Single(e => e.Name.LocalName == "GridControl");
+        var montage = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainMontageView.xaml").Root!;
+        var grid = montage.Descendants().Single(e => e.Name.LocalName == "GridControl");
         var parts = grid.Elements().Select(e => e.Name.LocalName).ToList();
+        var tree = grid.Descendants().Single(e => e.Name.LocalName == "TreeListViewEx");
+        // The resource a {StaticResource key} names.
+        XElement Resource(string reference) => montage.Descendants().Single(e =>
+            (string?)e.Attribute(XName.Get("Key", "http://schemas.microsoft.com/winfx/2006/xaml")) == Regex.Match(reference, @"^\{StaticResource (.+)\}$").Groups[1].Value);
+        var selector = Resource(tree.Attribute("DataRowTemplateSelector")!.Value);
+        var row = Resource(selector.Attribute("ExpirationRowTemplate")!.Value);
 
+        Assert.Equal(nameof(OptionChainNode.IsExpanded), tree.Attribute("ExpandStateFieldName")?.Value);
+        Assert.Equal("OptionChainRowTemplateSelector", selector.Name.LocalName);
+        Assert.Contains(row.Descendants(), e => e.Name.LocalName == "Button" && e.Attribute("Tag")?.Value == "ExpirationExpand");
+        Assert.Equal("Row.Label", SourceMarkup.BindingPath(row.Descendants().Single(e => e.Name.LocalName == "TextBlock"), "Text"));
+        // The tree behaviour is attached once the grid has its tree view, so it hears its node events.
         Assert.True(parts.IndexOf("GridControl.View") < parts.IndexOf("Interaction.Behaviors"));
         Assert.Contains(grid.Descendants(), e => e.Name.LocalName == "OptionChainTreeExpandCollapseBehavior");
     }
 
     [Fact]
-    public async Task A_symbol_typed_in_the_header_is_the_headers_symbol_and_the_header_shows_its_quote_from_the_data_server()
+    public async Task A_symbol_typed_in_the_header_becomes_the_chains_symbol_and_starts_its_load_and_the_header_shows_its_quote_from_the_data_server()
     {
-        var chain = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainView.xaml").Root!;
+        var chainMarkup = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainView.xaml").Root!;
         var header = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/L1Header/L1HeaderView.xaml").Root!;
         var quote = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/SymbolHeaderDisplay/SymbolHeaderView.xaml").Root!;
-        Assert.Equal("HeaderVm", SourceMarkup.BindingPath(chain.Descendants().Single(e => e.Name.LocalName == "L1HeaderView"), "DataContext"));
+        Assert.Equal("HeaderVm", SourceMarkup.BindingPath(chainMarkup.Descendants().Single(e => e.Name.LocalName == "L1HeaderView"), "DataContext"));
         Assert.Equal("Symbol", SourceMarkup.BindingPath(header.Descendants().Single(e => e.Name.LocalName == "SymbolSearch"), "Symbol"));
-        Assert.Equal("SymbolHeaderVm", SourceMarkup.BindingPath(header.Descendants().Single(e => e.Name.LocalName == "SymbolHeaderView"), "DataContext"));
+        // The header shows the symbol's quote and its short sale, margin and day-trade-only state.
+        foreach (var (view, property) in new[] { ("SymbolHeaderView", "SymbolHeaderVm"), ("ShortSaleRestrictionView", "ShortSaleRestrictionVm"),
+                     ("MarginRequirementView", "MarginRequirementVm"), ("DayTradeOnlyView", "DayTradeOnlyVm") })
+        {
+            Assert.Equal(property, SourceMarkup.BindingPath(header.Descendants().Single(e => e.Name.LocalName == view), "DataContext"));
+            Assert.NotNull(typeof(L1HeaderViewModel).GetProperty(property));
+        }
         Assert.All(quote.Descendants().SelectMany(e => new[] { SourceMarkup.BindingPath(e, "Text"), SourceMarkup.BindingPath(e, "Content"), SourceMarkup.BindingPath(e, "Command") }).OfType<string>(),
             path => Assert.NotNull(typeof(SymbolHeaderDisplayViewModel).GetProperty(path.Split('.')[0])));
 
@@ -51,22 +76,41 @@ public class OptionChainWindowTests
         var listener = new TcpListener(IPAddress.Loopback, 0);
         try
         {
-            using var server = await LogOn(manager, listener);
-            var stream = server.GetStream();
-            using var symbols = new Subject<string>();
-            using var headerVm = new L1HeaderViewModel(services.GetService<IDayTradingExclusionListProvider>(), manager.MarketDataProvider, symbols);
-            headerVm.Symbol = "QCH";
-            symbols.OnNext(headerVm.Symbol);
+            using var dataServer = await LogOn(manager, listener);
+            var stream = dataServer.GetStream();
+            var chain = Chain(services, manager);
+
+            chain.HeaderVm.Symbol = "QCH";
+
+            Assert.Equal("QCH", chain.Symbol);
+            Assert.Equal((true, "Loading option chain…"), (chain.Montage.IsLoading, chain.Montage.StatusText));
             Assert.Equal("QCH", (await ReadMessage<ReqOrDelLevel1or2>(stream)).Symbol);
             await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "QCH", Exchange = "NASDAQ" });
             await Write(stream, new Trade { symc = 7, price = 1_005_000, size = 100 });
-
-            await Locates.LocatorFlowTests.WaitUntil(() => headerVm.SymbolHeaderVm.Price?.Value == 100.5m);
+            await Locates.LocatorFlowTests.WaitUntil(() => chain.HeaderVm.SymbolHeaderVm.Price?.Value == 100.5m);
         }
         finally
         {
             manager.StandardQuotes?.Disconnect();
             listener.Stop();
         }
+    }
+
+    // The chain as its constructor makes it, less the Dispatcher: its header fed by its symbol
+    // subject, its montage and the data client's market data service; the header's symbol reaches
+    // its own OnHeaderSymbolChanged.
+    private static OptionChainViewModel Chain(IServiceProvider services, SubscriptionManager manager)
+    {
+        var montage = LinkGroupTests.Uninitialized<OptionChainMontageViewModel>();
+        typeof(OptionChainMontageViewModel).GetField("_underlyingSubscription", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(montage, new SerialDisposable());
+        var chain = LinkGroupTests.Uninitialized<OptionChainViewModel>();
+        var symbols = new Subject<string>();
+        var header = new L1HeaderViewModel(services.GetService<IDayTradingExclusionListProvider>(), manager.MarketDataProvider, symbols);
+        foreach (var (field, value) in new (string, object)[] { ("_symbolSubject", symbols), ("<HeaderVm>k__BackingField", header), ("<Montage>k__BackingField", montage),
+                     ("_marketDataService", services.GetRequiredService<IMarketDataService>()), ("_chainLoadTask", Task.CompletedTask) })
+            typeof(OptionChainViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(chain, value);
+        header.WhenValueChanged(x => x.Symbol).Subscribe(typeof(OptionChainViewModel).GetMethod("OnHeaderSymbolChanged", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .CreateDelegate<Action<string?>>(chain));
+        return chain;
     }
 }
