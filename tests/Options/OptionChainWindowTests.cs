@@ -57,15 +57,15 @@ public class OptionChainWindowTests
     public async Task A_symbol_typed_in_the_header_becomes_the_chains_symbol_and_starts_its_load_and_the_header_shows_its_quote_from_the_data_server()
     {
         var chainMarkup = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainView.xaml").Root!;
-        var header = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/L1Header/L1HeaderView.xaml").Root!;
+        var headerMarkup = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/L1Header/L1HeaderView.xaml").Root!;
         var quote = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/SymbolHeaderDisplay/SymbolHeaderView.xaml").Root!;
         Assert.Equal("HeaderVm", SourceMarkup.BindingPath(chainMarkup.Descendants().Single(e => e.Name.LocalName == "L1HeaderView"), "DataContext"));
-        Assert.Equal("Symbol", SourceMarkup.BindingPath(header.Descendants().Single(e => e.Name.LocalName == "SymbolSearch"), "Symbol"));
+        Assert.Equal("Symbol", SourceMarkup.BindingPath(headerMarkup.Descendants().Single(e => e.Name.LocalName == "SymbolSearch"), "Symbol"));
         // The header shows the symbol's quote and its short sale, margin and day-trade-only state.
         foreach (var (view, property) in new[] { ("SymbolHeaderView", "SymbolHeaderVm"), ("ShortSaleRestrictionView", "ShortSaleRestrictionVm"),
                      ("MarginRequirementView", "MarginRequirementVm"), ("DayTradeOnlyView", "DayTradeOnlyVm") })
         {
-            Assert.Equal(property, SourceMarkup.BindingPath(header.Descendants().Single(e => e.Name.LocalName == view), "DataContext"));
+            Assert.Equal(property, SourceMarkup.BindingPath(headerMarkup.Descendants().Single(e => e.Name.LocalName == view), "DataContext"));
             Assert.NotNull(typeof(L1HeaderViewModel).GetProperty(property));
         }
         Assert.All(quote.Descendants().SelectMany(e => new[] { SourceMarkup.BindingPath(e, "Text"), SourceMarkup.BindingPath(e, "Content"), SourceMarkup.BindingPath(e, "Command") }).OfType<string>(),
@@ -79,15 +79,16 @@ public class OptionChainWindowTests
             using var dataServer = await LogOn(manager, listener);
             var stream = dataServer.GetStream();
             var chain = Chain(services, manager);
+            using var header = chain.HeaderVm;
 
-            chain.HeaderVm.Symbol = "QCH";
+            header.Symbol = "QCH";
 
             Assert.Equal("QCH", chain.Symbol);
             Assert.Equal((true, "Loading option chain…"), (chain.Montage.IsLoading, chain.Montage.StatusText));
             Assert.Equal("QCH", (await ReadMessage<ReqOrDelLevel1or2>(stream)).Symbol);
             await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "QCH", Exchange = "NASDAQ" });
             await Write(stream, new Trade { symc = 7, price = 1_005_000, size = 100 });
-            await Locates.LocatorFlowTests.WaitUntil(() => chain.HeaderVm.SymbolHeaderVm.Price?.Value == 100.5m);
+            await Locates.LocatorFlowTests.WaitUntil(() => header.SymbolHeaderVm.Price?.Value == 100.5m);
         }
         finally
         {
