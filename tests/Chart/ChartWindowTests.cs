@@ -51,10 +51,11 @@ public class ChartWindowTests
         return model;
     }
 
-    // The window's load (CybeVioWpfComponent.LoadDataAsync): the model's update is closed for the
-    // symbol and bar size, the bars are subscribed into its main set, then (no saved range, none
-    // zoomed to) the range of the bars that fit is applied.
-    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval)
+    // The window's load, as both hosts run it (CybeVioWpfComponent.LoadDataAsync from the toolbar,
+    // CybeVioViewModel.LoadDataAsync in the shell): the model's update is closed for the symbol and
+    // bar size (keeping the view while a saved range waits), the bars are subscribed into its main
+    // set, then the hosts' range step takes the range and follows the bars.
+    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0)
     {
         model.BeginDataUpdate();
         model.Period = period;
@@ -62,11 +63,20 @@ public class ChartWindowTests
         model.ChartType = ChartType.Candlestick;
         model.Symbol = "AAA";
         model.ChartChanged();
-        model.EndDataUpdate();
+        model.EndDataUpdate(preserveViewport: savedRange != 0);
         var id = await charts.Subscribe("AAA", period, interval, model.MainSecurity.ValuesSet);
         model.IsSubscriptionDataReady = id != Guid.Empty;
-        model.OnCheckBestFitBars(true, out _);
+        if (model.IsSubscriptionDataReady)
+            new CybeVioLiveRange(model).Apply(model.MainSecurity.ValuesSet, ref savedRange);
         return id;
+    }
+
+    // The last bar's point lies inside the 800 x 600 surface.
+    private static void LastBarInside(ChartModel model)
+    {
+        var bars = model.MainSecurity.ValuesSet;
+        var last = model.GetPointFromPrice(bars.Last, bars.LastDateTime);
+        Assert.True(last.X is >= 0 and < 800 && last.Y is >= 0 and < 600, $"last bar at {last.X}, {last.Y}");
     }
 
     private static void Draw(ChartModel model)
@@ -91,8 +101,7 @@ public class ChartWindowTests
         var bars = model.MainSecurity.ValuesSet;
         Assert.Equal((80, 180d, 1079d), (bars.Count, bars.Last, bars.VolumeValues[79]));
         Draw(model);
-        var last = model.GetPointFromPrice(bars.Last, bars.LastDateTime);
-        Assert.True(last.X is >= 0 and < 800 && last.Y is >= 0 and < 600, $"last bar at {last.X}, {last.Y}");
+        LastBarInside(model);
         charts.Unsubscribe(id);
 
         // The toolbar's bar sizes: minutes, seconds, and the daily chart (which keeps no interval).
@@ -144,28 +153,53 @@ public class ChartWindowTests
     }
 
     [Fact]
-    public async Task The_symbols_trades_from_the_data_server_move_the_charts_last_bar()
+    public async Task The_chart_follows_the_symbols_trades_from_the_data_server_and_keeps_its_width()
     {
-        using var server = new LocalHttpServer((_, _) => (200, Bars(10)));
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
         ConnectTestSettings.Set("ChartsUrl", server.Url);
         await Level2BookTests.OnDataServer(async (manager, stream) =>
         {
             var model = NewChart();
-            await Load(model, ServicesProvider.Services.GetRequiredService<IChartDataProvider>(), Period.Minute, 5);
-            await Task.Delay(200);
-            // The symbol's trading day is 4 March.
-            await QuotesProtocolTests.Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAA", Exchange = "NASDAQ", Timebase = (uint)new DateTimeOffset(2026, 3, 4, 12, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() });
-
-            // Two trades at 10:00 and 10:01, in one 5 minute bar: the first starts it, the second
-            // moves its close.
-            await QuotesProtocolTests.Write(stream, new Trade { symc = 7, time = 36_000_000, price = 4_215_000, size = 100, market = 3 });
-            await QuotesProtocolTests.Write(stream, new Trade { symc = 7, time = 36_060_000, price = 4_216_000, size = 200, market = 3 });
+            await Load(model, ServicesProvider.Services.GetRequiredService<IChartDataProvider>(), Period.Minute, 1);
             var bars = model.MainSecurity.ValuesSet;
-            await PortfolioAccountTotalsTests.Until(() => bars.Last == 421.6);
+            var width = model.BottomAxis.GetPeriodsInRange(model.BottomAxis.AxisMinValue, model.BottomAxis.AxisMaxValue);
+            Draw(model);
+            LastBarInside(model);
+            await Task.Delay(200);
+            // The symbol's trading day is 3 March, the day of the last bars.
+            await QuotesProtocolTests.Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAA", Exchange = "NASDAQ", Timebase = (uint)new DateTimeOffset(2026, 3, 3, 12, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() });
+
+            // Six trades a minute apart from 10:10, after the last bar (10:09), each starting a
+            // one-minute bar.
+            for (int i = 0; i < 6; i++)
+                await QuotesProtocolTests.Write(stream, new Trade { symc = 7, time = 36_600_000 + (uint)i * 60_000, price = 4_215_000 + (uint)i * 1_000, size = 100, market = 3 });
+            await PortfolioAccountTotalsTests.Until(() => bars.Last == 421.5 + 0.5);
             int last = bars.LastBarIndex;
-            Assert.Equal((11, 421.5, 421.6, 421.5, 300d), (bars.Count, bars.OpenValues[last], bars.HighValues[last], bars.LowValues[last], bars.VolumeValues[last]));
-            Assert.Equal(new DateTime(2026, 3, 4, 10, 0, 0), DateTime.FromOADate(bars.LastDateTime));
+            Assert.Equal((86, 421.5, 100d), (bars.Count, bars.OpenValues[last - 5], bars.VolumeValues[last]));
+            Assert.Equal(new DateTime(2026, 3, 3, 10, 15, 0), DateTime.FromOADate(bars.LastDateTime));
+
+            // The view ends at the last bar (and the margin after it) and shows as many bars as before.
+            await PortfolioAccountTotalsTests.Until(() => model.BottomAxis.AxisMaxValue == model.GetRangeEnd());
+            Assert.Equal(width, model.BottomAxis.GetPeriodsInRange(model.BottomAxis.AxisMinValue, model.BottomAxis.AxisMaxValue));
+            Draw(model);
+            LastBarInside(model);
         });
+    }
+
+    [Fact]
+    public async Task A_range_restored_from_saved_settings_before_the_bars_arrive_still_draws()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+
+        // A shell workspace saved its chart with a range of 99 bars.
+        var model = NewChart();
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, savedRange: 99));
+        Assert.Equal((99, 99), (model.Range, model.InitialRange));
+        Assert.Equal(model.GetRangeEnd(), model.BottomAxis.AxisMaxValue);
+        Assert.True(Task.Run(() => Draw(model)).Wait(TimeSpan.FromSeconds(10)), "the draw did not return");
+        LastBarInside(model);
     }
 
     [Fact]

@@ -95,6 +95,15 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
+        /// The axis range in bars (the model's Range and its snap to the right count periods, not
+        /// days).
+        /// </summary>
+        public override double GetRange()
+        {
+            return GetPeriodsInRange(AxisMinValue, AxisMaxValue);
+        }
+
+        /// <summary>
         /// The label of a value: the bar's date and time on Ticks axes, the bar's date otherwise.
         /// </summary>
         public string GetAxisLabel(double value)

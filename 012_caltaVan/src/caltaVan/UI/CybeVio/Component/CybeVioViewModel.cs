@@ -73,6 +73,7 @@ namespace caltaVan.UI.CybeVio.Component
         private string? _pendingChartAttributes;
         private bool? _pendingShowTrades;
         private Guid _subscriptionId;
+        private CybeVioLiveRange? _liveRange;
         private int _initialRange;
 
         public CybeVioViewModel(
@@ -118,6 +119,7 @@ namespace caltaVan.UI.CybeVio.Component
             _native = true;
 
             _bars = new CybeVioBars(chartView, this);
+            _liveRange = new CybeVioLiveRange(_chart.Model);
             _chart.ContextMenuRequested += _bars.OnChartContextMenuRequested;
 
             _bars.BuildToolbars();
@@ -165,6 +167,7 @@ namespace caltaVan.UI.CybeVio.Component
             _portfolio.CurrentAccountChanged -= OnCurrentAccountChanged;
             UnsubscribeOrderUpdates();
             _tokenObservable.Dispose();
+            _liveRange?.Dispose();
             UnsubscribeChartData();
         }
 
@@ -503,20 +506,6 @@ namespace caltaVan.UI.CybeVio.Component
                 model.EndDataUpdate(preserveViewport: _initialRange != 0);
             }
 
-            // The saved range is applied only once, on the first load, and then cleared so later
-            // reloads keep whatever range the user has since chosen. If no saved range exists, the
-            // first positive range the model reports becomes its initial range.
-            if (_initialRange > 0)
-            {
-                model.Range = _initialRange;
-                model.InitialRange = _initialRange;
-                _initialRange = 0;
-            }
-            else if (model.InitialRange == 0 && model.Range > 0)
-            {
-                model.InitialRange = model.Range;
-            }
-
             try
             {
                 var valuesSet = model.MainSecurity?.ValuesSet;
@@ -540,6 +529,10 @@ namespace caltaVan.UI.CybeVio.Component
                 // An empty id from the provider is taken to mean no data is coming, so the chart
                 // is not marked ready.
                 model.IsSubscriptionDataReady = _subscriptionId != Guid.Empty;
+                // Once the bars are in, the range is applied (a saved one once) and the chart
+                // follows live bars, as in the toolbar's host.
+                if (model.IsSubscriptionDataReady)
+                    _liveRange?.Apply(valuesSet, ref _initialRange);
                 _bars?.HandleButtonHighlight();
                 _bars?.RestoreDrawingProperties();
                 ApplyOrdersToChart();

@@ -97,8 +97,7 @@ namespace caltaVan.UI.CybeVio.Component
         private bool? _pendingShowTrades;
 
         private Guid _subscriptionId = Guid.Empty;
-        private ValuesSet? _liveValues;
-        private int _liveBarCount;
+        private CybeVioLiveRange? _liveRange;
         private int _initialRange;
         protected override bool UseZoomViewer => false;
 
@@ -144,6 +143,7 @@ namespace caltaVan.UI.CybeVio.Component
             _chartsView = chartsView;
             _chart = chartsView.Chart;
             _bars = new CybeVioBars(chartsView, this);
+            _liveRange = new CybeVioLiveRange(_chart.Model!);
             _chart.SessionTimeData = SessionTimeData.Default;
             _chart.PreviewKeyUp += OnChartPreviewKeyUp;
             _chart.ContextMenuRequested += _bars.OnChartContextMenuRequested;
@@ -504,10 +504,7 @@ namespace caltaVan.UI.CybeVio.Component
                 // ready.
                 model.IsSubscriptionDataReady = _subscriptionId != Guid.Empty;
                 if (model.IsSubscriptionDataReady)
-                {
-                    ApplyRange(model);
-                    FollowLiveBars(valuesSet);
-                }
+                    _liveRange?.Apply(valuesSet, ref _initialRange);
                 // Level 1 data is read again after the subscription, so the title can show the
                 // description the data service now has.
                 _l1Data = _marketDataProvider.GetLevel1Data(CurrentSymbol, true);
@@ -524,63 +521,6 @@ namespace caltaVan.UI.CybeVio.Component
             {
                 Logging.LogException(ex);
             }
-        }
-
-        /// <summary>
-        /// Once the bars are in, the range is applied so the bottom axis ends at the last bar.
-        /// A range restored from settings is used once and then cleared to 0, so later reloads
-        /// keep whatever range the user has zoomed to; a chart with no range yet shows the bars
-        /// that fit.
-        /// </summary>
-        private void ApplyRange(ChartModel model)
-        {
-            if (_initialRange > 0)
-            {
-                model.Range = _initialRange;
-                model.InitialRange = _initialRange;
-                _initialRange = 0;
-            }
-            else if (model.Range > 0)
-            {
-                if (model.InitialRange == 0)
-                    model.InitialRange = model.Range;
-                model.Range = model.Range;
-            }
-            else
-            {
-                model.OnCheckBestFitBars(true, out _);
-            }
-        }
-
-        /// <summary>
-        /// The symbol's trades and bar updates change the subscribed bars on the feed's thread;
-        /// the chart takes each change through its update entry on the UI thread and repaints.
-        /// </summary>
-        private void FollowLiveBars(ValuesSet valuesSet)
-        {
-            if (_liveValues != null)
-                _liveValues.ValueModified -= OnLiveBar;
-            _liveValues = valuesSet;
-            _liveBarCount = valuesSet.Count;
-            valuesSet.ValueModified += OnLiveBar;
-        }
-
-        private void OnLiveBar(object? sender, ValuesSet.ValueModifiedEventArgs e)
-        {
-            if (InvokeRequired)
-            {
-                BeginInvoke(() => OnLiveBar(sender, e));
-                return;
-            }
-
-            if (_disposed || _chart?.Model == null || sender is not ValuesSet valuesSet)
-                return;
-
-            var newBar = valuesSet.Count != _liveBarCount;
-            _liveBarCount = valuesSet.Count;
-            _chart.ChartUpdate(valuesSet, true, newBar, false);
-            _chart.Model.PerformUpdates();
-            _chart.Invalidate();
         }
 
         private void OnChartPreviewKeyUp(object sender, KeyEventArgs e)
@@ -649,8 +589,7 @@ namespace caltaVan.UI.CybeVio.Component
             }
 
             _bars?.UnhookDrawingToolbarModelEvents();
-            if (_liveValues != null)
-                _liveValues.ValueModified -= OnLiveBar;
+            _liveRange?.Dispose();
             UnsubscribeChartData();
             UnsubscribePositionUpdates();
             UnsubscribeOrderUpdates();

@@ -1,0 +1,84 @@
+using System;
+using CybeVio.ChartControl;
+using CybeVio.Data;
+
+namespace caltaVan.UI.CybeVio.Component
+{
+    /// <summary>
+    /// The step both chart hosts (the toolbar's CybeVioWpfComponent and the shell's
+    /// CybeVioViewModel) take once a load's bars are in: the range is applied so the bottom axis
+    /// ends at the last bar, and the chart then follows the subscribed bars. Trades and bar
+    /// updates change the bars on the feed's thread; each change is taken on the chart's
+    /// dispatcher. Dispose unhooks the bars.
+    /// </summary>
+    public sealed class CybeVioLiveRange : IDisposable
+    {
+        private readonly ChartModel _model;
+        private ValuesSet? _values;
+        private int _barCount;
+
+        public CybeVioLiveRange(ChartModel model)
+        {
+            _model = model;
+        }
+
+        /// <summary>
+        /// A range restored from settings is used once and then cleared to 0, so later reloads
+        /// keep whatever range the user has zoomed to; a chart with no range yet shows the bars
+        /// that fit. With AutoScrollInRealTime the view then snaps to the right, so new bars move
+        /// it along.
+        /// </summary>
+        public void Apply(ValuesSet valuesSet, ref int initialRange)
+        {
+            if (initialRange > 0)
+            {
+                _model.Range = initialRange;
+                _model.InitialRange = initialRange;
+                initialRange = 0;
+            }
+            else if (_model.Range > 0)
+            {
+                if (_model.InitialRange == 0)
+                    _model.InitialRange = _model.Range;
+                _model.Range = _model.Range;
+            }
+            else
+            {
+                _model.OnCheckBestFitBars(true, out _);
+            }
+
+            if (_model.Profile.AutoScrollInRealTime)
+                _model.UpdateSnapToRightMode();
+
+            if (_values != null)
+                _values.ValueModified -= OnLiveBar;
+            _values = valuesSet;
+            _barCount = valuesSet.Count;
+            valuesSet.ValueModified += OnLiveBar;
+        }
+
+        private void OnLiveBar(object? sender, ValuesSet.ValueModifiedEventArgs e)
+        {
+            _model.Control?.InvokeOnDispatcher(() =>
+            {
+                // A bar change queued before Dispose or a reload to another set is dropped.
+                if (!ReferenceEquals(sender, _values) || _model.IsDisposed)
+                    return;
+
+                var valuesSet = (ValuesSet)sender!;
+                var newBar = valuesSet.Count != _barCount;
+                _barCount = valuesSet.Count;
+                _model.ChartUpdate(valuesSet, true, newBar, false);
+                _model.PerformUpdates();
+                _model.Control?.Invalidate();
+            });
+        }
+
+        public void Dispose()
+        {
+            if (_values != null)
+                _values.ValueModified -= OnLiveBar;
+            _values = null;
+        }
+    }
+}
