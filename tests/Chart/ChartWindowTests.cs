@@ -198,7 +198,7 @@ public class ChartWindowTests
         charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, savedRange: 99));
         Assert.Equal((99, 99), (model.Range, model.InitialRange));
         Assert.Equal(model.GetRangeEnd(), model.BottomAxis.AxisMaxValue);
-        Assert.True(Task.Run(() => Draw(model)).Wait(TimeSpan.FromSeconds(10)), "the draw did not return");
+        await Task.Run(() => Draw(model)).WaitAsync(TimeSpan.FromSeconds(10));
         LastBarInside(model);
     }
 

@@ -160,15 +160,20 @@ public class MicrostructureFeedWindowTests
     [Fact]
     public Task The_symbols_books_from_the_data_server_become_feed_rows() => Level2BookTests.OnDataServer(async (manager, stream) =>
     {
-        // As the view model's BuildL2Patch and ApplyL2Patch: each book against the previous one.
-        var coordinator = MicrostructureFeedTests.Coordinator();
-        var settings = new MicrostructureFeedSettings();
-        L2BookSnapshot previous = null;
+        // The view model's level 2 step as SubscribeLevel2 runs it: BuildL2PatchSafe diffs each
+        // book against the previous one with the view model's detectors and settings, and
+        // ApplyL2Patch puts a row in Items for each event of the patch, with FeedMessageGenerator's
+        // message for the window's symbol. A row (FeedItem) holds WPF brushes, which cannot load
+        // here, so the rows are read from the patches the view model builds.
+        var window = ChartWindow();
+        window.Symbol = "MSFT";
+        var build = typeof(MicrostructureFeedViewModel).GetMethod("BuildL2PatchSafe", BindingFlags.Instance | BindingFlags.NonPublic)!;
         var rows = new BlockingCollection<string>();
-        using var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook("MSFT").Subscribe(book =>
+        using var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook(window.Symbol).Subscribe(book =>
         {
-            foreach (var evt in coordinator.RunAll(book, previous, settings)) rows.Add(FeedMessageGenerator.Generate("MSFT", evt));
-            previous = book;
+            var patch = build.Invoke(window, [book])!;
+            foreach (var evt in (IReadOnlyList<MicrostructureFeedEvent>)patch.GetType().GetProperty("Events")!.GetValue(patch)!)
+                rows.Add(FeedMessageGenerator.Generate(window.Symbol, evt));
         });
 
         await Task.Delay(200);
