@@ -23,6 +23,16 @@ namespace caltaVan.Forms
             AppearanceBaseExtensions.ApplyColorsFrom(dest, source);
 
         /// <summary>
+        /// Registers the window with the colouring manager (its font on buttons, its toolbars
+        /// manager): the window takes the global options' colours now and again whenever they are
+        /// saved, and then <see cref="OnAfterSetColorsOnControls"/> runs. Dispose unregisters it.
+        /// </summary>
+        private void RegisterColoring() => Coloring.Register(new ColoringInfo
+        {
+            Control = this, UltraButtonFont = Font, UltraButtonsToIgnore = [], ToolbarsManager = ToolbarsManager, ControlsToIgnore = [],
+        });
+
+        /// <summary>
         /// Colours the control and the controls in it through the colouring manager, with this
         /// window's entry there (or, when it has none, nothing ignored and the window's font on
         /// buttons), then lets the window follow up.

@@ -18,7 +18,7 @@ namespace caltaVan.Forms
     /// settings (place, size, visibility and its own preferences) for layouts, follows the symbol of
     /// the link group it is in, and repaints when the global options change.
     /// </summary>
-    public partial class BaseForm : Form, ISettings
+    public partial class BaseForm : Form, ISettings, caltaVan.UI.IWithColoring
     {
         /// <summary>Keys of a window's place in <see cref="Settings.LayoutSettings"/>.</summary>
         public const string WindowLocationKey = "WindowLocation";
@@ -309,6 +309,8 @@ namespace caltaVan.Forms
                 if (WindowLocation != Point.Empty && TopLevel && MdiParent == null && StartPosition == FormStartPosition.Manual) Location = WindowLocation;
             }
             base.OnLoad(e);
+            // Once the window's Load handlers have made its controls and tools.
+            if (!this.IsRunningInDesigner()) RegisterColoring();
         }
 
         protected override void Dispose(bool disposing)
@@ -317,6 +319,7 @@ namespace caltaVan.Forms
             {
                 ApplicationUtils.GlobalOptionsUpdated -= ApplicationUtilsOnGlobalOptionsUpdated;
                 _subscribedToGlobalOptions = false;
+                Coloring.Unregister(this);
             }
             if (disposing)
             {
