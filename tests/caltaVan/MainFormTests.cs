@@ -198,4 +198,29 @@ public class MainFormTests
         Assert.True(watchRequest.FromLayout && timeAndSalesRequest.FromLayout);
         Assert.Equal(("IBM", "MSFT"), (watchRequest.LayoutSettings.GetPreference(BaseForm.SymbolKey, ""), timeAndSalesRequest.LayoutSettings.GetPreference(BaseForm.SymbolKey, "")));
     }
+
+    // The layout the main form saves as the program closes (its OnFormClosing, which needs a
+    // native window, saves it to LayoutFilePath) is the one the sound player reads the saved alarm
+    // volume from at the next start, in the user files folder the chart's Reset Defaults saves it
+    // to. The player is taken unconstructed: its volume setter keeps the level, then sets the wave
+    // device through winmm, which Linux lacks (the reader logs that).
+    [Fact]
+    public async Task TheLayoutSavedAtCloseGivesTheSoundPlayerItsAlarmVolumeAtTheNextStart()
+    {
+        var main = Main.Create();
+        main.MainSettings = new Settings(FormTypeEnum.MainForm, false);
+        main.MainSettings.ApplyPreference(MainPreferencesEnum.MainAlarmVolume, 70);
+        var sounds = LinkGroupTests.Uninitialized<global::caltaVan.UI.Sounds.SoundPlayerProvider>();
+        try
+        {
+            main.SaveSettingsForAllWindowsToFile(BaseMain.LayoutFilePath, LayoutVersion.Current);
+            await global::caltaVan.UI.Sounds.SoundPlayerProviderExtensions.ApplySavedAlarmVolumeAsync(sounds);
+
+            Assert.Equal(70, sounds.AlarmVolume);
+        }
+        finally
+        {
+            File.Delete(BaseMain.LayoutFilePath);
+        }
+    }
 }

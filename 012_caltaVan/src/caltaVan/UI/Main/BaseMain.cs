@@ -189,8 +189,11 @@ namespace caltaVan.UI.Main
             RegisterGlobalHotKeys();
         }
 
-        /// <summary>The layout file the open windows are saved to when the application closes.</summary>
-        public static string LayoutFilePath => System.IO.Path.Combine(ApplicationUtils.UserFilesFolder, "layout.tlay");
+        /// <summary>
+        /// The layout file the open windows are saved to when the application closes, in the user
+        /// files folder where the chart's Reset Defaults saves it and the sound player reads it.
+        /// </summary>
+        public static string LayoutFilePath => System.IO.Path.Combine(BaseUtils.Global.ApplicationUserFiles, "layout.tlay");
 
         /// <summary>
         /// Before the application closes the layout is saved, skipped or (when the user's strategy
