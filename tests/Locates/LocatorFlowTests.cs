@@ -171,6 +171,32 @@ public class LocatorFlowTests
         }
     }
 
+    // A symbol handed to the main form's Short Locate window (a link group, the Symbol Locate hot
+    // key, the toolbar) reaches the locate view model it hosts, which puts it on the locator's watch
+    // list. The inner view model takes WPF's Dispatcher, so it is made without its constructor and
+    // given the locator and its default quantity; the window's view model is the one its component
+    // makes (CreateViewModel, as WpfComponent.EnsureViewModelCreated keeps it), and the window is
+    // never constructed (WinForms makes no window here).
+    [Fact]
+    public void A_symbol_handed_to_the_main_forms_locate_window_goes_on_the_locators_watch_list()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, "[]"));
+        var (_, locator) = Start(server);
+        var locates = caltaVan.LinkGroupTests.Uninitialized<global::caltaVan.UI.Locates.ShortLocateViewModel>();
+        foreach (var (field, value) in new (string, object)[] { ("_locateProvider", locator), ("_locateQuantity", 100), ("_symbol", string.Empty) })
+            (typeof(global::caltaVan.UI.Locates.ShortLocateViewModel).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                ?? typeof(global::caltaVan.Core.SymbolViewModel).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))!.SetValue(locates, value);
+        var window = caltaVan.LinkGroupTests.Uninitialized<global::caltaVan.UI.Locates.ShortLocateWpfComponent>();
+        // As ConfigureShortLocate registers the two view models (its view is a WPF type).
+        var viewModel = window.CreateViewModel(new ServiceCollection().AddTransient<global::caltaVan.UI.Locates.NewShortLocateViewModel>().AddSingleton(locates).BuildServiceProvider());
+        typeof(global::caltaVan.Core.WpfComponent).GetField("_viewModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(window, viewModel);
+
+        window.OnSymbolChange("GME");
+
+        var watched = locator.LocateWatchList.Items.Single();
+        Assert.Equal(("GME", 100), (watched.Symbol, watched.Locate.Value));
+    }
+
     internal static async Task WaitUntil(Func<bool> condition)
     {
         for (var i = 0; i < 200 && !condition(); i++)

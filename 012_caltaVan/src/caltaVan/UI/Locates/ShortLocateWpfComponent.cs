@@ -30,7 +30,11 @@ namespace caltaVan.UI.Locates
         {
             // GetRequiredService throws if the view model type is not registered, rather than
             // returning null.
-            return services.GetRequiredService<NewShortLocateViewModel>();
+            var viewModel = services.GetRequiredService<NewShortLocateViewModel>();
+            // The same WPF view as the shell docks, so it takes a handed symbol as the shell's
+            // host (NativeFloatFactory) lets it.
+            viewModel.IsWpfHosted = true;
+            return viewModel;
         }
     }
 }
