@@ -86,7 +86,8 @@ public class AppDiagnosticsCounterTests
     }
 
     // The view model takes WPF's Dispatcher for its refresh timer, so it is made without its
-    // constructor and given the collector it polls and its rows; the test ticks it as the timer does.
+    // constructor and given the collector it polls and its rows; the test ticks it as the timer does
+    // and waits for each tick to end (its in-flight flag cleared), as the next timer tick finds it.
     [Fact]
     public async Task A_paused_dashboard_keeps_its_rows_over_a_tick_and_takes_the_new_counters_after_resume()
     {
@@ -99,21 +100,25 @@ public class AppDiagnosticsCounterTests
         foreach (var (field, value) in new (string, object)[] { ("_collector", collector), ("_rowsByKey", new Dictionary<string, CounterRowViewModel>()),
                      ("<Rows>k__BackingField", new ObservableCollection<CounterRowViewModel>()), ("<ChartPanels>k__BackingField", new ObservableCollection<ChartPanelViewModel>()) })
             typeof(AppDiagnosticsViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(dashboard, value);
-        void Tick() => typeof(AppDiagnosticsViewModel).GetMethod("OnRefreshTimerTick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(dashboard, [null, EventArgs.Empty]);
+        var inFlight = typeof(AppDiagnosticsViewModel).GetField("_refreshInFlight", BindingFlags.Instance | BindingFlags.NonPublic)!;
+        async Task Tick()
+        {
+            typeof(AppDiagnosticsViewModel).GetMethod("OnRefreshTimerTick", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(dashboard, [null, EventArgs.Empty]);
+            await Until(() => !(bool)inFlight.GetValue(dashboard)!);
+        }
         string Orders() => dashboard.Rows.ToList().SingleOrDefault(row => row.Source == meter.Name)?.ValueText;
 
         orders.Add(5);
-        Tick();
-        await Until(() => Orders() == "5");
+        await Tick();
+        Assert.Equal("5", Orders());
 
         dashboard.TogglePauseCommand.Execute(null);
         orders.Add(3);
-        Tick();
-        await Task.Delay(300);
+        await Tick();
         Assert.Equal(("5", "Resume"), (Orders(), dashboard.PauseButtonText));
 
         dashboard.TogglePauseCommand.Execute(null);
-        Tick();
-        await Until(() => Orders() == "8");
+        await Tick();
+        Assert.Equal("8", Orders());
     }
 }
