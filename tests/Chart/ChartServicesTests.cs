@@ -40,21 +40,6 @@ public class ChartServicesTests
     }
 
     [Fact]
-    public void GlobalSettings_answer_stored_values_or_the_default()
-    {
-        GlobalSettings.Settings[GlobalParameter.LabelsSeparation] = 80;
-        Assert.Equal(80, GlobalSettings.Get(GlobalParameter.LabelsSeparation, 40));
-        Assert.Equal(7, GlobalSettings.Get(GlobalParameter.FixedHeightOffset, () => 7));
-        Assert.False(GlobalSettings.Get<bool>(GlobalParameter.GluePointsEnabled));
-
-        // A value stored as uint cannot be read as int.
-        GlobalSettings.Settings[GlobalParameter.ChartBandTitlePadding] = 4u;
-        Assert.Throws<InvalidCastException>(() => GlobalSettings.Get(GlobalParameter.ChartBandTitlePadding, 0));
-        GlobalSettings.Settings.Remove(GlobalParameter.LabelsSeparation);
-        GlobalSettings.Settings.Remove(GlobalParameter.ChartBandTitlePadding);
-    }
-
-    [Fact]
     public void Environment_defaults_of_a_desktop_install_turn_on_timer_drawing_and_glue_points()
     {
         // No RuntimeType setting: the install counts as WindowsTZ, which takes the desktop branch

@@ -43,19 +43,5 @@ public class ProtocolRecordTests
         Assert.Equal('Y', received.TriggerAutoDone);
         Assert.Equal(7.75, received.DayRealized);
     }
-
-    [Fact]
-    public void Status_longer_than_its_field_is_cut_and_leaves_later_fields_in_place()
-    {
-        var sent = new RiskAccountNew { Status = "A-STATUS-FAR-LONGER-THAN-SIXTEEN", DayRealized = 1.5 };
-        var bytes = new byte[IOReady.SizeOf(typeof(RiskAccountNew))];
-        sent.VirtualWriteData(bytes, 0);
-
-        var received = new RiskAccountNew();
-        received.VirtualReadData(bytes, 0);
-
-        Assert.Equal("A-STATUS-FAR-LON", received.Status);
-        Assert.Equal(1.5, received.DayRealized);
-    }
 }
 

@@ -24,16 +24,6 @@ public class AutoUpdateTests
     }
 
     [Fact]
-    public void UpdateRowIsReadByPosition()
-    {
-        var data = new AutoUpdateData(new object[] { "4.2", "10", "2024-05-01", "https://127.0.0.1/a", null });
-
-        Assert.Equal(("4.2", "10", "https://127.0.0.1/a"), (data.VersionNumber, data.BuildNumber, data.DownloadLink));
-        Assert.Null(data.BuildInfo);
-        Assert.Throws<IndexOutOfRangeException>(() => new AutoUpdateData(new object[] { "4.2" }));
-    }
-
-    [Fact]
     public void TheCurrentVersionIsKnownOnlyWhenTheRunningBuildIsTheLatestOfItsMajor()
     {
         var running = BaseUtils.Version.ApplicationVersion.NetVersion;

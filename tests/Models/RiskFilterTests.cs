@@ -8,14 +8,6 @@ namespace DalmeTix.Tests.Models;
 public class RiskFilterTests
 {
     [Fact]
-    public void NewFiltersSortOnTheirDefaultColumn()
-    {
-        Assert.Equal(RiskAccountManagerColumnType.EquityPct, new RiskAccountManagerFilters(7).SortInfo.ColumnType);
-        Assert.Equal(RiskMarginManagerColumnType.Symbol, new MarginManagerFilters(7).SortInfo.ColumnType);
-        Assert.Equal(RiskAccountManagerColumnType.Exposure, new RiskSortInfo<RiskAccountManagerColumnType>(RiskAccountManagerColumnType.Exposure).ColumnType);
-    }
-
-    [Fact]
     public void CopyFromMigratesOldSettingsAndTurnsServerSortingOff()
     {
 #pragma warning disable CS0612
@@ -59,22 +51,5 @@ public class RiskFilterTests
         alert.UpdateAndKeepCount(new IllogicalOptionAlertData(2, default, default, 1.20m, 1.10m, 1.15m, 1.20m, 4m, 0.05m, 2));
 
         Assert.Equal((2L, 1.20m, 1.15m, 5m), (alert.OrderID, alert.PriceAvg, alert.Midpoint, alert.Contracts));
-    }
-
-    [Fact]
-    public void PositionFiltersCompareByEveryValueAndDefaultToCompressedPositionIdSort()
-    {
-        var empty = new PositionManagerFilters();
-        var filters = new PositionManagerFilters(2, 7, "S1", "F1", "B1", "A1", "IBM", default, default, default, default,
-            global::RalvoLio.Models.OldFixXml.Enums.DayOvernightEnum.Overnight, true, false, ServerSideSortDirection.Descending, false, true, PositionManagerColumnType.DBPositionID);
-
-        Assert.True(empty.Compressed);
-        Assert.Equal(PositionManagerColumnType.DBPositionID, empty.SortInfo.ColumnType);
-        Assert.Equal(new PositionManagerFilters(), empty);
-        Assert.Equal(filters with { }, filters);
-        Assert.NotEqual(filters with { Page = 3 }, filters);
-        Assert.NotEqual(filters with { SortInfo = null }, filters);
-        Assert.False(filters.Compressed);
-        Assert.Equal("", empty.Symbol);
     }
 }

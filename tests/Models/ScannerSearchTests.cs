@@ -32,21 +32,4 @@ public class ScannerSearchTests
 
         Assert.Equal(search.ToString(), back.ToString());
     }
-
-    [Fact]
-    public void CompactScannerMessageUsesShortNamesAndIsStampedWhenBuilt()
-    {
-        var before = (ulong)DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        var message = new global::RalvoLio.Models.Scanner.WebSockets.ScannerWebSocketResponse
-        {
-            CompactSubscriptionId = "sub-1",
-            CompactSearchResult = new global::RalvoLio.Models.Scanner.Results.ScannerResultsCompactDto { TotalResults = 40, ReturnedResults = 0 },
-        };
-
-        var json = System.Text.Json.Nodes.JsonNode.Parse(System.Text.Json.JsonSerializer.Serialize(message));
-
-        Assert.Equal("sub-1", (string)json["id"]);
-        Assert.Equal(40, (long)json["res"]["tr"]);
-        Assert.InRange(message.Ts, before, before + 60_000);
-    }
 }

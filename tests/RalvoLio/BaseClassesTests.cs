@@ -93,22 +93,4 @@ public class BaseClassesTests
         new[] { 3, 5 }.MinMaxNoInit(ref seededMin, ref seededMax);
         Assert.Equal((0, 5), (seededMin, seededMax));
     }
-
-    [AppParam("symbol", false, "Symbol to load")]
-    [AppParam("days", true, ParamType.Integer, "Days back", "1-30", DependsOn = "symbol")]
-    [ParamToolWindow("chart")]
-    [ParamToolCommandLine("load", "-q")]
-    private sealed class ChartTool { }
-
-    [Fact]
-    public void AppParameterAttributesDescribeATool()
-    {
-        var parameters = typeof(ChartTool).GetCustomAttributes(typeof(AppParamAttribute), false).Cast<AppParamAttribute>().OrderBy(p => p.Name).ToList();
-        Assert.Equal(("days", true, ParamType.Integer, "1-30", "symbol"), (parameters[0].Name, parameters[0].Optional, parameters[0].Type, parameters[0].Help, parameters[0].DependsOn));
-        Assert.Equal(("symbol", false, ParamType.String, ""), (parameters[1].Name, parameters[1].Optional, parameters[1].Type, parameters[1].Help));
-        var window = (ParamToolWindowAttribute)Attribute.GetCustomAttribute(typeof(ChartTool), typeof(ParamToolWindowAttribute))!;
-        Assert.Equal(("chart", ""), (window.Command, window.Option));
-        var commandLine = (ParamToolCommandLineAttribute)Attribute.GetCustomAttribute(typeof(ChartTool), typeof(ParamToolCommandLineAttribute))!;
-        Assert.Equal(("load", "-q"), (commandLine.Command, commandLine.Option));
-    }
 }

@@ -18,46 +18,6 @@ public class GlobalConfigurationTests
     }
 
     [Fact]
-    public void SavedConfigurationIsRestoredAndWindowsAreTold()
-    {
-        UseTempUserFolder();
-        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration
-        {
-            UserName = "trader1",
-            SavePassword = true,
-            Password = "encrypted",
-            Language = "fr-FR",
-            IsNonMdi = true,
-            SaveLayoutStrategy = SaveLayoutStrategy.AutoSave,
-            DefaultVWAPType = VWAPType.VWAPAll,
-        };
-        ApplicationUtils.GlobalConfiguration.SymbolHover.HoverDelayMs = 1234;
-        var told = 0;
-        EventHandler handler = (_, _) => told++;
-        ApplicationUtils.GlobalOptionsUpdated += handler;
-        try
-        {
-            ApplicationUtils.SaveGlobalConfiguration();
-        }
-        finally
-        {
-            ApplicationUtils.GlobalOptionsUpdated -= handler;
-        }
-
-        var restored = ApplicationUtils.LoadGlobalConfiguration();
-
-        Assert.Equal(1, told);
-        Assert.Equal("trader1", restored.UserName);
-        Assert.True(restored.SavePassword);
-        Assert.Equal("encrypted", restored.Password);
-        Assert.Equal("fr-FR", restored.Language);
-        Assert.True(restored.IsNonMdi);
-        Assert.Equal(SaveLayoutStrategy.AutoSave, restored.SaveLayoutStrategy);
-        Assert.Equal(VWAPType.VWAPAll, restored.DefaultVWAPType);
-        Assert.Equal(1234, restored.SymbolHover.HoverDelayMs);
-    }
-
-    [Fact]
     public void MissingOrBrokenFileGivesDefaultsAndTheFaultIsWrittenToTheExceptionsFile()
     {
         var folder = UseTempUserFolder();

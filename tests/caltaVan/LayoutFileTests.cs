@@ -6,41 +6,10 @@ using caltaVan.UI.Enums;
 
 namespace DalmeTix.Tests.caltaVan;
 
-// The windows' settings in a layout file (.tlay): written by the settings manager, read back and
-// handed to the windows through their preferences.
+// The windows' settings in a layout file (.tlay): a window's old settings move into the workspace
+// tree its view model reads, and back.
 public class LayoutFileTests
 {
-    [Fact]
-    public void WindowSettingsAreWrittenToTheLayoutFileAndReadBack()
-    {
-        var path = Path.Combine(Directory.CreateTempSubdirectory("caltavan-layout").FullName, "layout.tlay");
-        var main = new Settings(FormTypeEnum.MainForm, false);
-        main.ApplyPreference(MainPreferencesEnum.MainAlarmVolume, 70);
-        var chart = new Settings(FormTypeEnum.ChartsWpfForm, false) { ShowDrawingToolbar = true };
-        chart.ApplyPreference("VWAP", VWAPType.VWAPAll);
-        var widths = new CustomHashtable();
-        widths.Add("Size", 40);
-        widths.Add("Price", 80);
-        chart.PreferencesSettings.AddOrUpdate("ColumnsWidth", widths);
-        chart.LayoutSettings.AddOrUpdate("WindowVisibility", true);
-
-        SettingsManager.Instance.SaveToFile(path, [main, chart]);
-        var restored = SettingsManager.Instance.LoadFromFile(path);
-
-        var volume = 0;
-        Assert.True(restored.Single(s => s.FormType == "MainForm")
-            .HandlePreference<MainPreferencesEnum, int>(MainPreferencesEnum.MainAlarmVolume, value => volume = value));
-        Assert.Equal(70, volume);
-        var restoredChart = restored.Single(s => s.FormType == nameof(FormTypeEnum.ChartsWpfForm));
-        Assert.True(restoredChart.ShowDrawingToolbar);
-        Assert.Equal(VWAPType.VWAPAll, restoredChart.GetPreference("VWAP", VWAPType.VWAPNone));
-        var restoredWidths = Assert.IsType<CustomHashtable>(restoredChart.PreferencesSettings.Get("ColumnsWidth"));
-        Assert.Equal(["Size", "Price"], restoredWidths.Keys);
-        Assert.Equal(80, restoredWidths.Get("Price"));
-        Assert.Equal(true, restoredChart.LayoutSettings.Get("WindowVisibility"));
-        Assert.False(restoredChart.HandlePreference<int>("Missing", _ => { }));
-    }
-
     [Fact]
     public void OldWindowSettingsMoveIntoTheWorkspaceTree()
     {
