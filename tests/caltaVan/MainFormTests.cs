@@ -200,23 +200,26 @@ public class MainFormTests
     }
 
     // The layout the main form saves as the program closes (its OnFormClosing, which needs a
-    // native window, saves it to LayoutFilePath) is the one the sound player reads the saved alarm
-    // volume from at the next start, in the user files folder the chart's Reset Defaults saves it
-    // to. The player is taken unconstructed: its volume setter keeps the level, then sets the wave
-    // device through winmm, which Linux lacks (the reader logs that).
+    // native window, saves it to LayoutFilePath) carries the alarm volume the user gave the sound
+    // player, and the player of the next start reads it back. The players are taken unconstructed:
+    // the volume setter keeps the level, then sets the wave device through winmm, which Linux
+    // lacks (setting it here throws; the reader logs that).
     [Fact]
     public async Task TheLayoutSavedAtCloseGivesTheSoundPlayerItsAlarmVolumeAtTheNextStart()
     {
-        var main = Main.Create();
-        main.MainSettings = new Settings(FormTypeEnum.MainForm, false);
-        main.MainSettings.ApplyPreference(MainPreferencesEnum.MainAlarmVolume, 70);
         var sounds = LinkGroupTests.Uninitialized<global::caltaVan.UI.Sounds.SoundPlayerProvider>();
+        ConnectTestSettings.DataClientServices(services => services.AddSingleton<global::caltaVan.UI.Sounds.ISoundPlayerProvider>(sounds));
+        Assert.Throws<DllNotFoundException>(() => sounds.AlarmVolume = 70);
+        var nextStart = LinkGroupTests.Uninitialized<global::caltaVan.UI.Sounds.SoundPlayerProvider>();
         try
         {
+            // As the main form's initializer (not run for the unconstructed form) sets it.
+            var main = Main.Create();
+            main.MainSettings = new Settings(FormTypeEnum.MainForm, false);
             main.SaveSettingsForAllWindowsToFile(BaseMain.LayoutFilePath, LayoutVersion.Current);
-            await global::caltaVan.UI.Sounds.SoundPlayerProviderExtensions.ApplySavedAlarmVolumeAsync(sounds);
+            await global::caltaVan.UI.Sounds.SoundPlayerProviderExtensions.ApplySavedAlarmVolumeAsync(nextStart);
 
-            Assert.Equal(70, sounds.AlarmVolume);
+            Assert.Equal(70, nextStart.AlarmVolume);
         }
         finally
         {

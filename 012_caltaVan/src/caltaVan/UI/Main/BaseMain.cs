@@ -50,11 +50,13 @@ namespace caltaVan.UI.Main
         public Settings MainSettings { get; set; } = new(FormTypeEnum.MainForm, false);
 
         /// <summary>
-        /// The main window's settings followed by those of every open window that keeps settings,
-        /// each window saving its current state first.
+        /// The main window's settings (with the sound player's alarm volume, read back at the next
+        /// start) followed by those of every open window that keeps settings, each window saving
+        /// its current state first.
         /// </summary>
         public List<Settings> GetSettingsListFromChildren(LayoutVersion layoutVersion)
         {
+            MainSettings.ApplyPreference(MainPreferencesEnum.MainAlarmVolume, ServicesUtils.ServiceForView<Sounds.ISoundPlayerProvider>().AlarmVolume);
             var result = new List<Settings> { MainSettings };
             foreach (var window in Application.OpenForms.Cast<Form>().Where(form => form != this && !form.IsDisposed).OfType<ISettings>())
             {
