@@ -69,7 +69,7 @@ public class HotKeyTests
     private static TempUserFiles LoadUserFile(string text)
     {
         var userFiles = new TempUserFiles();
-        System.IO.File.WriteAllText(Path.Combine(userFiles.AppUserFilesLocation.FullName, "HotkeysV3.xml"), text);
+        System.IO.File.WriteAllText(Path.Combine(userFiles.AppUserFilesLocation.FullName, "DalmeTixHotKeys.hot"), text);
         new HotKeyPackageService(userFiles).LoadPersistedPackage();
         return userFiles;
     }

@@ -30,7 +30,8 @@ public static class ApplicationUtils
 
     /// <summary>
     /// Folder of the user's own files (configuration, exception log). Set by <see cref="Initialize"/>
-    /// under the user's application data; until then the temp folder.
+    /// to <see cref="BaseUtils.Global.ApplicationUserFiles"/>, where the log upload looks for them;
+    /// until then the temp folder.
     /// </summary>
     public static string UserFilesFolder { get; set; } = Path.GetTempPath();
 
@@ -54,8 +55,7 @@ public static class ApplicationUtils
     public static void Initialize(string platformName)
     {
         PlatformName = platformName;
-        UserFilesFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), platformName);
-        Directory.CreateDirectory(UserFilesFolder);
+        UserFilesFolder = BaseUtils.Global.ApplicationUserFiles;
         LoadUserSettings();
     }
 

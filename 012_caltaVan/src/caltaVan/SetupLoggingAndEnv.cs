@@ -8,7 +8,7 @@ namespace caltaVan
     /// <summary>
     /// Sets the process environment the program runs in before logging starts: the deploy
     /// environment (application setting "DeployEnvironment": Dev, UAT, QA or Prod, default Prod), the folder
-    /// of the user's files under the user's application data, and the user's log folder (the
+    /// of the user's files (<see cref="Global.ApplicationUserFiles"/>), and the user's log folder (the
     /// platform's "Logs" under the local application data). Calling it again gives the same result.
     /// </summary>
     public static class SetupLoggingAndEnv
@@ -18,9 +18,7 @@ namespace caltaVan
             var environment = ConfigUtils.GetConfigString("DeployEnvironment", nameof(LogEnvironment.Prod));
             Global.DeployEnvironment = Enum.TryParse(environment?.Trim(), true, out LogEnvironment parsed) ? parsed : LogEnvironment.Prod;
 
-            var userFiles = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), platformName);
-            Directory.CreateDirectory(userFiles);
-            ApplicationUtils.UserFilesFolder = userFiles;
+            ApplicationUtils.UserFilesFolder = Global.ApplicationUserFiles;
             PerfLogHelper.LogFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), platformName, "Logs");
         }
     }

@@ -14,7 +14,7 @@ namespace caltaVan.UI.HotKeysForm.Entities
     /// </summary>
     public static class HotKeysManager
     {
-        private const string HotKeysFileName = "HotkeysV3.xml";
+        private const string HotKeysFileName = "DalmeTixHotKeys.hot";
         private static readonly XmlSerializer Serializer = new XmlSerializer(typeof(HotkeysV3));
         private static readonly object Sync = new object();
 
