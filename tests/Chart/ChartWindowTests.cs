@@ -183,6 +183,20 @@ public class ChartWindowTests
             Assert.Equal(width, model.BottomAxis.GetPeriodsInRange(model.BottomAxis.AxisMinValue, model.BottomAxis.AxisMaxValue));
             Draw(model);
             LastBarInside(model);
+
+            // The next session (4 March) trades from 9:30, after the night's gap: each new bar
+            // moves the view on to end three minutes (the bar margin) after it, as wide as before.
+            await QuotesProtocolTests.Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAA", Exchange = "NASDAQ", Timebase = (uint)new DateTimeOffset(2026, 3, 4, 12, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() });
+            for (int i = 0; i < 3; i++)
+            {
+                var max = model.BottomAxis.AxisMaxValue;
+                await QuotesProtocolTests.Write(stream, new Trade { symc = 7, time = 34_200_000 + (uint)i * 60_000, price = 4_300_000 + (uint)i * 1_000, size = 100, market = 3 });
+                await PortfolioAccountTotalsTests.Until(() => bars.Count == 87 + i && model.BottomAxis.AxisMaxValue != max);
+                Assert.Equal(new DateTime(2026, 3, 4, 9, 33 + i, 0), DateTime.FromOADate(model.BottomAxis.AxisMaxValue));
+                Assert.Equal(width, model.BottomAxis.GetPeriodsInRange(model.BottomAxis.AxisMinValue, model.BottomAxis.AxisMaxValue));
+            }
+            Draw(model);
+            LastBarInside(model);
         });
     }
 

@@ -83,7 +83,7 @@ namespace CybeVio.ChartControl
             if (DTAxisType != DTAxisType.Ticks)
                 return value + periods;
 
-            return IndexToDate((int)ValueToSlot(value) + periods);
+            return IndexToDate((int)Math.Round(ValueToSlot(value)) + periods);
         }
 
         /// <summary>
@@ -96,11 +96,20 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// The axis range in bars (the model's Range and its snap to the right count periods, not
-        /// days).
+        /// days), counted when the range was set: once a new bar comes in after a gap, the dates
+        /// of the right margin before it lie inside the gap and would count short.
         /// </summary>
         public override double GetRange()
         {
-            return GetPeriodsInRange(AxisMinValue, AxisMaxValue);
+            return _periods;
+        }
+
+        private int _periods;
+
+        public override void SetAxisMinMax(double min, double max, bool force = false)
+        {
+            base.SetAxisMinMax(min, max, force);
+            _periods = GetPeriodsInRange(AxisMinValue, AxisMaxValue);
         }
 
         /// <summary>
@@ -174,10 +183,17 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// The spacing of the last two bars (one day with fewer than two bars).
+        /// The length of one bar of the chart's bar size (not the spacing of the last two bars,
+        /// which is the gap at a session's first bar); for bars without a fixed length (ticks,
+        /// weeks, months, days with no interval) that spacing (one day with fewer than two bars).
         /// </summary>
         private double BarDuration()
         {
+            var values = Owner.MainSecurity?.ValuesSet;
+            double length = values == null ? 0 : ValuesSet.PeriodLength(values.Period, values.Interval);
+            if (length > 0)
+                return length;
+
             var dates = DateValues;
             if (dates == null || dates.Count < 2)
                 return 1;

@@ -228,7 +228,7 @@ namespace CybeVio.Data
         /// <summary>
         /// The length of one bar in days (0 for tick bars).
         /// </summary>
-        private static double PeriodLength(Period period, int interval)
+        internal static double PeriodLength(Period period, int interval)
         {
             switch (period)
             {
