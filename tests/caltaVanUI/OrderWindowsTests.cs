@@ -3,6 +3,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using BaseUtils.Markets;
 using caltaVan;
+using caltaVan.Binding;
 using caltaVan.Ticket;
 using caltaVan.UI.AlgoOrders;
 using caltaVan.UI.ConditionalOrders.ViewModels;
@@ -37,11 +38,13 @@ public class OrderWindowsTests
         RouteName = name, SecurityTypes = [.. securityTypes], OrderTypes = [.. orderTypes], TimesInForce = [FixTimeInForce.Day, FixTimeInForce.ImmediateOrCancel],
     };
 
-    private static ConditionalOrderLegViewModel Leg(IPortfolioAccountProvider accounts, ConditionalOrderAction action, FixOrderType type, RouteFacade route, decimal? price = null, decimal? stop = null)
+    private static ConditionalOrderLegViewModel Leg(IPortfolioAccountProvider accounts, ConditionalOrderAction action, FixOrderType type, RouteFacade route, decimal? price = null, decimal? stop = null,
+        IRouteFeatureProvider? routes = null)
     {
         var leg = LinkGroupTests.Uninitialized<ConditionalOrderLegViewModel>();
         foreach (var (field, value) in new (string, object?)[] { ("_portfolioAccountProvider", accounts), ("_action", action), ("_orderType", type), ("_route", route),
-                     ("_timeInForce", FixTimeInForce.Day), ("_quantity", 100L), ("_price", price), ("_stopPrice", stop) })
+                     ("_timeInForce", FixTimeInForce.Day), ("_quantity", 100L), ("_price", price), ("_stopPrice", stop), ("_routeFeatureProvider", routes),
+                     ("<AllowedRoutes>k__BackingField", new SimpleBindingList<RouteFacade>()), ("<AllowedTimeInForces>k__BackingField", new SimpleBindingList<FixTimeInForce>()) })
             typeof(ConditionalOrderLegViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(leg, value);
         return leg;
     }
@@ -136,6 +139,26 @@ public class OrderWindowsTests
         var orders = new[] { Leg(portfolio, ConditionalOrderAction.Buy, FixOrderType.Limit, smart, price: 10m), Leg(portfolio, ConditionalOrderAction.Sell, FixOrderType.None, smart) }
             .Select((leg, i) => leg.BuildRequest(quote, i)).ToList();
         Assert.False(new ConditionalOrdersValidator().Validate(orders).IsValid);
+    }
+
+    // A range leg: picking Range (as the leg's type picker does) opens its Low and High boxes, the
+    // prices picked in the symbol header fill them, and the order carries its high as the limit and
+    // its low as the stop.
+    [Fact]
+    public void A_range_leg_takes_its_low_and_high_and_sends_them_as_limit_and_stop()
+    {
+        var (services, portfolio) = Services();
+        var routes = services.GetRequiredService<IRouteFeatureProvider>();
+        routes.ProcessRouteFeatures([Route("SMART", [SecurityType.Stock], FixOrderType.Limit, FixOrderType.Range)]);
+        var leg = Leg(portfolio, ConditionalOrderAction.Buy, FixOrderType.Limit, null!, routes: routes);
+
+        leg.OrderType = FixOrderType.Range;
+        leg.ApplyMarketPrice(9.5m, ConditionalOrderPriceField.LowPrice);
+        leg.ApplyMarketPrice(10.5m, ConditionalOrderPriceField.HighPrice);
+        var order = leg.BuildRequest(services.GetRequiredService<IMarketDataProvider>().GetLevel1Data("MSFT"), 0);
+
+        Assert.Equal((false, true, true), (leg.IsPriceEnabled, leg.IsLowPriceEnabled, leg.IsHighPriceEnabled));
+        Assert.Equal(("SMART", FixOrderType.Range, 10.5m, 9.5m), (order.Route.Route, order.OrderType, order.LimitPrice.Price, order.StopPrice.Price));
     }
 
     [Fact]

@@ -399,8 +399,9 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
                     IsLowPriceEnabled = false;
                     IsHighPriceEnabled = false;
                     break;
-                case FixOrderType.TrailingStopLimit:
-                    // Trailing Stop Limit order: Low (min price) and High (max price) enabled
+                case FixOrderType.Range:
+                    // Range order: Low (min price) and High (max price) enabled, sent as its stop
+                    // and limit (ConditionalOrderPricing)
                     IsPriceEnabled = false;
                     IsStopPriceEnabled = false;
                     IsLowPriceEnabled = true;
