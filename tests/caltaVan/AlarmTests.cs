@@ -173,6 +173,19 @@ public class AlarmTests
             (alarm.EventType, alarm.AlarmEventKind, alarm.Symbol, alarm.AlarmPrice, alarm.NotificationText));
     }
 
+    // The WPF host's popup for a fired alarm (WpfAlarmPopupPresenter gives it an
+    // AlarmTriggeredDialogModel, which holds a WPF brush and cannot be made here): its markup shows
+    // the model's symbol, the limit hit in its side's colour, the alarm limit and the last price.
+    [Fact]
+    public void TheFiredAlarmsPopupShowsItsSymbolSideLimitAndLastPrice()
+    {
+        var dialog = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/Alarms/AlarmTriggeredDialog.xaml").Root!;
+        var paths = dialog.Descendants().SelectMany(e => e.Attributes().Select(a => SourceMarkup.BindingPath(e, a.Name.LocalName))).OfType<string>().ToList();
+
+        Assert.All(paths, path => Assert.NotNull(typeof(AlarmTriggeredDialogModel).GetProperty(path)));
+        Assert.Equal(new[] { "AlarmLimit", "AlarmType", "AlarmTypeBrush", "LastPrice", "Symbol" }, paths.Distinct().Order());
+    }
+
     // The sound player's constructor hears the notifications, then sets the wave device's volume
     // through winmm, which Linux lacks: it is run on a player taken unconstructed, up to that line.
     // No sound file ships with the tests, so the player logs each file it is asked to play as missing.
