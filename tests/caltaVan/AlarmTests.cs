@@ -4,6 +4,10 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using caltaVan.Core;
+using caltaVan.Context;
+using caltaVan.Core.Component;
+using caltaVan.Forms;
+using caltaVan.UI.Enums;
 using caltaVan.Core.Settings;
 using caltaVan.Model;
 using caltaVan.Services.Alarms;
@@ -153,6 +157,34 @@ public class AlarmTests
             subscriptions.StandardQuotes?.Disconnect();
             listener.Stop();
         }
+    }
+
+    // The Alarm Manager in the main form's window (its WpfComponent, never constructed here: it is
+    // given the view model its handle makes) in link group A: a symbol typed into it adds an alarm,
+    // a symbol another window of the group hands on only selects that symbol's alarm, as in the
+    // shell. (The window's title, which a group's plain symbol also sets, needs Windows.)
+    [Fact]
+    public void InTheMainFormsWindowATypedSymbolAddsAnAlarmAndTheLinkGroupsSymbolOnlySelectsOne()
+    {
+        var manager = new Alarms.AlarmManager();
+        var marketData = ConnectTestSettings.DataClientServices().GetRequiredService<IMarketDataProvider>();
+        using var viewModel = new AlarmManagerViewModel(manager, marketData, new ImmediateUi(), new ComponentSettingsProvider().General);
+        WpfComponent window = LinkGroupTests.Uninitialized<GenericWpfComponent>();
+        window.DisableUpdateSymbolTitle = true;
+        typeof(WpfComponent).GetProperty(nameof(WpfComponent.ViewModel))!.SetValue(window, viewModel);
+        var (main, chart) = (LinkGroupTests.MainForm(), LinkGroupTests.Uninitialized<BaseForm>());
+        window.GroupName = chart.GroupName = "A";
+
+        LinkGroupTests.WithOpenForms([window, chart], () =>
+        {
+            window.OnSymbolChange("MSFT");
+            window.OnSymbolChange("AAPL");
+            main.OnContext(new SymbolContext("MSFT", GroupSymbolChangeStatus.NoChartsRequested, true), "A", chart);
+            main.OnContext(new SymbolContext("IBM", GroupSymbolChangeStatus.NoChartsRequested, true), "A", chart);
+        });
+
+        Assert.Equal(new[] { "MSFT", "AAPL" }, manager.Select(a => a.Symbol));
+        Assert.Equal("MSFT", viewModel.SelectedRow.Symbol);
     }
 
     [Fact]

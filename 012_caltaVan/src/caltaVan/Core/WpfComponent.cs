@@ -573,7 +573,9 @@ public abstract class WpfComponent : OnDemandLayoutForm
 
     /// <summary>
     /// The flag covers only the synchronous Symbol assignment; SymbolChanged sees it and does not
-    /// publish back to the group.
+    /// publish back to the group. The view model takes the context through its own ApplyContext,
+    /// as the WPF shell's ContextHost hands it, so a window that adds what it is given (Alarm
+    /// Manager, Market Watch) does not add a group's symbol.
     /// </summary>
     public Task ApplyContext(ISymbolContext context)
     {
@@ -582,7 +584,7 @@ public abstract class WpfComponent : OnDemandLayoutForm
             _applyingContext = true;
             if (ViewModel is SymbolViewModel svm)
             {
-                svm.Symbol = context.Symbol;
+                return svm.ApplyContext(context);
             }
 
             return Task.CompletedTask;
@@ -649,6 +651,12 @@ public abstract class WpfComponent : OnDemandLayoutForm
                     newSymbol,
                     GroupSymbolChangeStatus.NoChartsRequested,
                     true));
+            // A symbol given to this window itself (typed) also goes to a typed-entry view model,
+            // as the shell's caption hands it on.
+            if (!causedByGroupChange && ViewModel is ICaptionSymbolEntry entry)
+            {
+                entry.OnCaptionSymbolEntered(newSymbol);
+            }
         }
 
         return baseResult;
