@@ -4,6 +4,10 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using caltaVan.Core;
+using caltaVan.Context;
+using caltaVan.Core.Component;
+using caltaVan.Forms;
+using caltaVan.UI.Enums;
 using caltaVan.Core.Settings;
 using caltaVan.Model;
 using caltaVan.Services.Alarms;
@@ -155,6 +159,34 @@ public class AlarmTests
         }
     }
 
+    // The Alarm Manager in the main form's window (its WpfComponent, never constructed here: it is
+    // given the view model its handle makes) in link group A: a symbol typed into it adds an alarm,
+    // a symbol another window of the group hands on only selects that symbol's alarm, as in the
+    // shell. (The window's title, which a group's plain symbol also sets, needs Windows.)
+    [Fact]
+    public void InTheMainFormsWindowATypedSymbolAddsAnAlarmAndTheLinkGroupsSymbolOnlySelectsOne()
+    {
+        var manager = new Alarms.AlarmManager();
+        var marketData = ConnectTestSettings.DataClientServices().GetRequiredService<IMarketDataProvider>();
+        using var viewModel = new AlarmManagerViewModel(manager, marketData, new ImmediateUi(), new ComponentSettingsProvider().General);
+        WpfComponent window = LinkGroupTests.Uninitialized<GenericWpfComponent>();
+        window.DisableUpdateSymbolTitle = true;
+        typeof(WpfComponent).GetProperty(nameof(WpfComponent.ViewModel))!.SetValue(window, viewModel);
+        var (main, chart) = (LinkGroupTests.MainForm(), LinkGroupTests.Uninitialized<BaseForm>());
+        window.GroupName = chart.GroupName = "A";
+
+        LinkGroupTests.WithOpenForms([window, chart], () =>
+        {
+            window.OnSymbolChange("MSFT");
+            window.OnSymbolChange("AAPL");
+            main.OnContext(new SymbolContext("MSFT", GroupSymbolChangeStatus.NoChartsRequested, true), "A", chart);
+            main.OnContext(new SymbolContext("IBM", GroupSymbolChangeStatus.NoChartsRequested, true), "A", chart);
+        });
+
+        Assert.Equal(new[] { "MSFT", "AAPL" }, manager.Select(a => a.Symbol));
+        Assert.Equal("MSFT", viewModel.SelectedRow.Symbol);
+    }
+
     [Fact]
     public void AFiredAlarmComesOutOfTheNotificationServiceAsAnAlarmNotification()
     {
@@ -171,6 +203,19 @@ public class AlarmTests
         var alarm = Assert.IsAssignableFrom<IAlarmEvent>(Assert.Single(events));
         Assert.Equal((EventTypeEnum.Alarm, AlarmEventKindEnum.High, "MSFT", 200m, "Last Price: 200.5"),
             (alarm.EventType, alarm.AlarmEventKind, alarm.Symbol, alarm.AlarmPrice, alarm.NotificationText));
+    }
+
+    // The WPF host's popup for a fired alarm (WpfAlarmPopupPresenter gives it an
+    // AlarmTriggeredDialogModel, which holds a WPF brush and cannot be made here): its markup shows
+    // the model's symbol, the limit hit in its side's colour, the alarm limit and the last price.
+    [Fact]
+    public void TheFiredAlarmsPopupShowsItsSymbolSideLimitAndLastPrice()
+    {
+        var dialog = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/Alarms/AlarmTriggeredDialog.xaml").Root!;
+        var paths = dialog.Descendants().SelectMany(e => e.Attributes().Select(a => SourceMarkup.BindingPath(e, a.Name.LocalName))).OfType<string>().ToList();
+
+        Assert.All(paths, path => Assert.NotNull(typeof(AlarmTriggeredDialogModel).GetProperty(path)));
+        Assert.Equal(new[] { "AlarmLimit", "AlarmType", "AlarmTypeBrush", "LastPrice", "Symbol" }, paths.Distinct().Order());
     }
 
     // The sound player's constructor hears the notifications, then sets the wave device's volume
