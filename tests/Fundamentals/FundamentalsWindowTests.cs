@@ -20,7 +20,7 @@ public class FundamentalsWindowTests
     [Fact]
     public async Task The_window_shows_the_symbols_sections_with_the_servers_values_and_a_collapsed_section_stays_collapsed()
     {
-        using var server = new LocalHttpServer((_, _) => (200, """{"MarketCap":3000000000000,"Eps":6.42,"QuickRatio":0.83}"""));
+        using var server = new LocalHttpServer((_, _) => (200, """{"MarketCap":3000000000000,"Eps":6.42,"QuickRatio":0.83,"PriceToCashFlow":12.5,"PriceToFreeCash":30.1}"""));
         ConnectTestSettings.Set("FundamentalsUrl", server.Url);
         var services = ConnectTestSettings.DataClientServices();
         services.GetRequiredService<ISecurityTokenProvider>().SecurityToken = new DalmeTixToken(AuthenticationTests.Jwt("trader.one"), "enc", null);
@@ -34,6 +34,7 @@ public class FundamentalsWindowTests
         Assert.Equal("/api/rds/equity/AAPL", server.Requests.Take().PathAndQuery);
         Assert.Equal(["Share Structure and Ownership", "Growth and Profitability", "Valuation Ratios", "Return Metrics", "Liquidity", "Dividends"], window.Sections.Select(s => s.Title));
         Assert.Equal(("3.00T", "0.83"), (Row(window, FundamentalsSection.Growth, "Market Cap"), Row(window, FundamentalsSection.Liquidity, "Quick Ratio")));
+        Assert.Equal(("30.1", "12.5"), (Row(window, FundamentalsSection.Valuation, "P/FCF Ratio"), Row(window, FundamentalsSection.Valuation, "P/CF")));
 
         // Saved with the window and applied to the window restored from it, which then loads its symbol.
         Section(window, FundamentalsSection.Valuation).IsExpanded = false;

@@ -69,8 +69,8 @@ public static class FundamentalsExtensions
 					new() { Label = "P/E Ratio (TTM)", Content = model?.PeRatio.ToString() ?? string.Empty },
 					new() { Label = "P/S Ratio", Content = model?.PriceToSales.ToString() ?? string.Empty },
 					new() { Label = "P/B Ratio", Content = model?.PriceToBook.ToString() ?? string.Empty },
-					new() { Label = "P/FCF Ratio", Content = model?.PriceToCashFlow.ToString() ?? string.Empty },
-					new() { Label = "P/CF", Content = model?.PriceToFreeCash.ToString() ?? string.Empty },
+					new() { Label = "P/FCF Ratio", Content = model?.PriceToFreeCash.ToString() ?? string.Empty },
+					new() { Label = "P/CF", Content = model?.PriceToCashFlow.ToString() ?? string.Empty },
 					]
 			},
 			FundamentalsSection.Return => new SectionViewModel
