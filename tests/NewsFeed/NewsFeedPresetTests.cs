@@ -41,6 +41,18 @@ public class NewsFeedPresetTests
     }
 
     [Fact]
+    public void ABuiltInPresetPickedInTheWindowKeepsItsRequireTickerFilter()
+    {
+        using var manager = new PresetManager(new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer()));
+        var requireTicker = NewsFeedUtils.CreateGroupedFilters().SelectMany(g => g.Filters).Single(f => f.DisplayName == "Require Ticker");
+
+        // The window edits a copy of a picked built-in preset and loads its filters from the copy's query.
+        requireTicker.Load(manager.PresetByName("Small Cap News")!.Clone().Query);
+
+        Assert.True(requireTicker.IsActive);
+    }
+
+    [Fact]
     public void FocusingSymbolsPausesTheQuoteAndFundamentalFiltersButKeepsFeedsAndText()
     {
         var query = NewsFeedUtils.CreateDefaultQuery();

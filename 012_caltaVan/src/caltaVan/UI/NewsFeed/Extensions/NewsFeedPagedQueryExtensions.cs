@@ -51,6 +51,7 @@ public static class NewsFeedPagedQueryExtensions
         Channels = filter.Channels?.Clone(),
         TextSearch = filter.TextSearch,
         SingleSymbolOnly = filter.SingleSymbolOnly,
+        AtLeastOneSymbol = filter.AtLeastOneSymbol,
     };
 
     public static NewsFeedQuoteFilter Clone(this NewsFeedQuoteFilter filter) => new()
