@@ -52,6 +52,18 @@ public class NewsFeedPresetTests
         Assert.True(requireTicker.IsActive);
     }
 
+    // The preset picker opens at the preset the window picked (for a built-in one, the built-in
+    // entry rather than the window's copy of it).
+    [Fact]
+    public void ThePresetPickerIsHandedThePresetTheWindowPicked()
+    {
+        var picker = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/NewsFeed/Views/NewsFeedView.xaml")
+            .Descendants().Single(e => e.Name.LocalName == "PresetSelector");
+
+        Assert.Equal("SelectedPreset", SourceMarkup.BindingPath(picker, "SelectedPreset"));
+        Assert.NotNull(typeof(NewsFeedViewModel).GetProperty("SelectedPreset"));
+    }
+
     [Fact]
     public void FocusingSymbolsPausesTheQuoteAndFundamentalFiltersButKeepsFeedsAndText()
     {
