@@ -41,6 +41,30 @@ public class NewsFeedPresetTests
     }
 
     [Fact]
+    public void ABuiltInPresetPickedInTheWindowKeepsItsRequireTickerFilter()
+    {
+        using var manager = new PresetManager(new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer()));
+        var requireTicker = NewsFeedUtils.CreateGroupedFilters().SelectMany(g => g.Filters).Single(f => f.DisplayName == "Require Ticker");
+
+        // The window edits a copy of a picked built-in preset and loads its filters from the copy's query.
+        requireTicker.Load(manager.PresetByName("Small Cap News")!.Clone().Query);
+
+        Assert.True(requireTicker.IsActive);
+    }
+
+    // The preset picker opens at the preset the window picked (for a built-in one, the built-in
+    // entry rather than the window's copy of it).
+    [Fact]
+    public void ThePresetPickerIsHandedThePresetTheWindowPicked()
+    {
+        var picker = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/NewsFeed/Views/NewsFeedView.xaml")
+            .Descendants().Single(e => e.Name.LocalName == "PresetSelector");
+
+        Assert.Equal("SelectedPreset", SourceMarkup.BindingPath(picker, "SelectedPreset"));
+        Assert.NotNull(typeof(NewsFeedViewModel).GetProperty("SelectedPreset"));
+    }
+
+    [Fact]
     public void FocusingSymbolsPausesTheQuoteAndFundamentalFiltersButKeepsFeedsAndText()
     {
         var query = NewsFeedUtils.CreateDefaultQuery();
