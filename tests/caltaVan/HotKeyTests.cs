@@ -126,6 +126,26 @@ public class HotKeyTests
         Assert.Equal((FixOrderType.Undefined, 100), (result.OrderType, result.Quantity));
     }
 
+    // A hot key saved in the Hot Keys window keeps its time in force under the name the window
+    // offers ("GTC", TimeInForceHelper's display); pressed on a ticket whose route allows it, the
+    // ticket takes it. The pressed hot key's button (an IHotKey) has WPF-typed font members and is
+    // not made here, so the hot key carries an order type the route refuses: the ticket stops
+    // right after the TIF step (OnHotKeyExecuted's order), before it reads the button.
+    [Fact]
+    public void AHotKeysTimeInForceAsTheEditorOffersItReachesTheTicket()
+    {
+        var ticket = caltaVanUI.TicketOrderTests.Ticket(ConnectTestSettings.DataClientServices(), 100, confirm: false);
+        var gtc = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+G", Description = "GTC", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
+        new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 100, OrderType = FixOrderType.StopLimit, TimeInForce = "GTC" }
+            .ApplyTo(gtc, HotKeyAction.SetupOrSendOrder);
+
+        var result = (IHotKeyExecutionResult)Activator.CreateInstance(typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!, gtc)!;
+        typeof(TicketViewModel).GetMethod("OnHotKeyExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(ticket, [ValueTuple.Create<IHotKey, IHotKeyExecutionResult>(null!, result)]);
+
+        Assert.Equal(FixTimeInForce.GoodTillCancel, ticket.TIF);
+    }
+
     [Fact]
     public void AShortcutTakenByAnotherHotKeyIsRefused()
     {

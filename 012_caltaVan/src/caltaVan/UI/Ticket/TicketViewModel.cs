@@ -282,9 +282,9 @@ namespace caltaVan.UI.Ticket
 
       if (!string.IsNullOrEmpty(result.TimeInForce))
       {
-        FixTimeInForce tif = EnumExtensions.GetEnumValueFromDescription<FixTimeInForce>(result.TimeInForce);
-        // The TIF must parse from its description and be allowed by the current route; otherwise
-        // the hotkey stops with an error.
+        FixTimeInForce tif = RalvoLio.DataClient.Types.TimeInForceHelper.TIFByDisplay(result.TimeInForce);
+        // The TIF must be known by the display name the Hot Keys window stores ("GTC") and be
+        // allowed by the current route; otherwise the hotkey stops with an error.
         if (tif != FixTimeInForce.Null && tif != FixTimeInForce.Undefined && AllowedTIFs.Contains(tif))
         {
           TIF = tif;
