@@ -146,6 +146,25 @@ public class HotKeyTests
         Assert.Equal(FixTimeInForce.GoodTillCancel, ticket.TIF);
     }
 
+    // A Liquidate All hot key whose route the data client no longer offers is shown in the Hot Keys
+    // window flagged ("??? ARCA", as the window's NormalizeLiquidateRoute marks it); saved again
+    // with another percentage, it keeps its route (the one Liquidate All sends), not the flagged text.
+    [Fact]
+    public void ALiquidateHotKeysRouteNoLongerOfferedIsSavedBackUnflagged()
+    {
+        var liquidate = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+L", Description = "Liquidate", HotKeyAction = HotKeyAction.LiquidateAll, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
+        liquidate.SetString(HotkeyValueName.Route, "ARCA");
+        var editor = new HotKeyEditorState();
+        editor.LoadFrom(liquidate);
+        editor.LiquidateRoute = "??? " + editor.LiquidateRoute;
+        editor.LiquidateQtyPct = 50;
+
+        Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, "CTRL+L", "Liquidate", editor, new HotkeysV3(), null, out _));
+        editor.ApplyTo(liquidate, HotKeyAction.LiquidateAll);
+
+        Assert.Equal(("ARCA", 50d), (liquidate.GetString(HotkeyValueName.Route), liquidate.GetDouble(HotkeyValueName.LiquidateQtyPct)));
+    }
+
     [Fact]
     public void AShortcutTakenByAnotherHotKeyIsRefused()
     {

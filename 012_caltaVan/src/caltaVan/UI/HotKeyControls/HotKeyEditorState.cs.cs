@@ -388,8 +388,9 @@ public partial class HotKeyEditorState : ObservableObject
                 if (LiquidateQtyPct > 0 && LiquidateQtyPct <= 100)
                 {
                     hotkey.SetDouble(HotkeyValueName.LiquidateQtyPct, (double)LiquidateQtyPct);
+                    // The "??? " prefix of a route no longer offered is stripped, as for the order route.
                     if (!string.IsNullOrEmpty(LiquidateRoute) && !LiquidateRoute.Equals("<No Change>"))
-                        hotkey.SetString(HotkeyValueName.Route, LiquidateRoute);
+                        hotkey.SetString(HotkeyValueName.Route, LiquidateRoute.StartsWith("??? ", StringComparison.Ordinal) ? LiquidateRoute["??? ".Length..] : LiquidateRoute);
                     hotkey.SetBoolean(HotkeyValueName.IsGlobal, LiquidateGlobal);
                     hotkey.SetBoolean(HotkeyValueName.OrderConfirm, LiquidateConfirm);
                     // The security type is written only for LiquidateAll. SymbolLiquidate ignores
