@@ -572,7 +572,9 @@ public abstract class WpfComponent : OnDemandLayoutForm
     }
 
     /// <summary>
-    /// The flag covers only the synchronous Symbol assignment; SymbolChanged sees it and does not
+    /// The context goes to the view model's own context entry, as the shell hands it, so a view
+    /// model that takes it its own way (Market Watch takes no group symbol as a row) does so in
+    /// both hosts. The flag covers that synchronous call; SymbolChanged sees it and does not
     /// publish back to the group.
     /// </summary>
     public Task ApplyContext(ISymbolContext context)
@@ -582,7 +584,7 @@ public abstract class WpfComponent : OnDemandLayoutForm
             _applyingContext = true;
             if (ViewModel is SymbolViewModel svm)
             {
-                svm.Symbol = context.Symbol;
+                return svm.ApplyContext(context);
             }
 
             return Task.CompletedTask;
