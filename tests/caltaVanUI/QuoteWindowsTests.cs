@@ -36,11 +36,12 @@ public class QuoteWindowsTests
     }
 
     // Market Watch's grid shows its view model's rows (a tree by row and parent id) and columns, is
-    // refreshed from the rows' published updates and has a control for each list command. The
-    // rows it keeps for two added symbols, subscribed as its view model subscribes each row: the
-    // symbols are asked of the server, and each row's prices follow its quotes, raising the change
-    // its cells read and publishing its index for the grid's refresh. (The view model itself builds
-    // WPF colours for its groups, so the rows are made here as it makes them.)
+    // refreshed from the rows' published updates, keeps its group rows in place when a column is
+    // sorted and has a control for each list command. The rows it keeps for two added symbols,
+    // subscribed as its view model subscribes each row: the symbols are asked of the server, and
+    // each row's prices follow its quotes, raising the change its cells read and publishing its
+    // index for the grid's refresh. (The view model itself builds WPF colours for its groups, so the
+    // rows are made here as it makes them.)
     [Fact]
     public async Task TwoMarketWatchRowsFollowTheirQuotes()
     {
@@ -48,8 +49,9 @@ public class QuoteWindowsTests
         var grid = view.Descendants().Single(e => e.Name.LocalName == "GridControl");
         var tree = grid.Descendants().Single(e => e.Name.LocalName == "TreeListViewEx");
         var refresh = grid.Descendants().Single(e => e.Name.LocalName == "TreeListBatchedRefreshBehavior");
-        Assert.Equal(("MarketWatchResults", "Columns", "MarketWatchResults"),
-            (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource"), SourceMarkup.BindingPath(refresh, "Rows")));
+        var sort = grid.Descendants().Single(e => e.Name.LocalName == "TreeListGroupStableSortBehavior");
+        Assert.Equal(("MarketWatchResults", "Columns", "MarketWatchResults", "MarketWatchResults"),
+            (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource"), SourceMarkup.BindingPath(refresh, "Rows"), SourceMarkup.BindingPath(sort, "Rows")));
         Assert.Equal(typeof(MarketWatchResults), typeof(MarketWatchViewModel).GetProperty("MarketWatchResults")?.PropertyType);
         Assert.NotNull(typeof(MarketWatchViewModel).GetProperty("Columns"));
         Assert.All(new[] { "KeyFieldName", "ParentFieldName", "ExpandStateFieldName" },
