@@ -1,5 +1,8 @@
 using System.ComponentModel;
 using System.Reflection;
+using BaseUtils.Markets;
+using RalvoLio.DataClient.PositionService;
+using RalvoLio.Models.Accounts;
 using caltaVan.Context;
 using caltaVan.Core;
 using caltaVan.UI.Enums;
@@ -116,6 +119,27 @@ public class QuoteWindowsTests
             manager.StandardQuotes?.Disconnect();
             listener.Stop();
         }
+    }
+
+    // A Market Watch row's position columns follow the account's position for its symbol (which
+    // its view model sets on the row as it comes and goes): each swap raises their change, as a
+    // quote raises the pricing columns'.
+    [Fact]
+    public void AMarketWatchRowsPositionColumnsFollowItsPosition()
+    {
+        var row = new MarketWatchDataRow(new("IBM"));
+        var changes = 0;
+        row.Position.PropertyChanged += (_, _) => changes++;
+
+        row.SetPosition(new PortfolioPosition(new PositionNormalized
+        {
+            DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 100m, PriceAvg = 10m,
+            DayOvr = "", SecurityType = SecurityType.STK,
+        }));
+        Assert.Equal((1, (decimal?)100m), (changes, row.Position.PositionSize));
+
+        row.SetPosition(null);
+        Assert.Equal((2, (decimal?)null), (changes, row.Position.PositionSize));
     }
 
     // Market Watch linked to a group, in its WinForms window: a symbol the group is given reaches

@@ -39,11 +39,12 @@ namespace caltaVan.UI.MarketWatch
 
         /// <summary>
         /// Passing null clears the position so the columns go blank, for instance after the
-        /// position is closed.
+        /// position is closed. Swapping it raises a change of every column, as the pricing rows do.
         /// </summary>
         public void SetPosition(IPortfolioPosition? position)
         {
             _position = position;
+            OnPropertyChanged(string.Empty);
         }
     }
 }
