@@ -153,7 +153,6 @@ public class QuoteWindowsTests
         var main = LinkGroupTests.MainForm();
         var window = LinkGroupTests.Uninitialized<MarketWatchComponent>();
         window.GroupName = "A";
-        window.MyParentForm = main;
         var viewModel = LinkGroupTests.Uninitialized<MarketWatchViewModel>();
         var added = new List<string>();
         typeof(MarketWatchViewModel).GetField("<AddNewInstrumentCommand>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!
