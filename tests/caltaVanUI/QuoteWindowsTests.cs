@@ -1,4 +1,12 @@
 using System.ComponentModel;
+using System.Reflection;
+using BaseUtils.Markets;
+using RalvoLio.DataClient.PositionService;
+using RalvoLio.Models.Accounts;
+using caltaVan.Context;
+using caltaVan.Core;
+using caltaVan.UI.Enums;
+using CommunityToolkit.Mvvm.Input;
 using System.Net;
 using System.Net.Sockets;
 using caltaVan.Core.Settings;
@@ -31,11 +39,12 @@ public class QuoteWindowsTests
     }
 
     // Market Watch's grid shows its view model's rows (a tree by row and parent id) and columns, is
-    // refreshed from the rows' published updates and has a control for each list command. The
-    // rows it keeps for two added symbols, subscribed as its view model subscribes each row: the
-    // symbols are asked of the server, and each row's prices follow its quotes, raising the change
-    // its cells read and publishing its index for the grid's refresh. (The view model itself builds
-    // WPF colours for its groups, so the rows are made here as it makes them.)
+    // refreshed from the rows' published updates, keeps its group rows in place when a column is
+    // sorted and has a control for each list command. The rows it keeps for two added symbols,
+    // subscribed as its view model subscribes each row: the symbols are asked of the server, and
+    // each row's prices follow its quotes, raising the change its cells read and publishing its
+    // index for the grid's refresh. (The view model itself builds WPF colours for its groups, so the
+    // rows are made here as it makes them.)
     [Fact]
     public async Task TwoMarketWatchRowsFollowTheirQuotes()
     {
@@ -43,8 +52,9 @@ public class QuoteWindowsTests
         var grid = view.Descendants().Single(e => e.Name.LocalName == "GridControl");
         var tree = grid.Descendants().Single(e => e.Name.LocalName == "TreeListViewEx");
         var refresh = grid.Descendants().Single(e => e.Name.LocalName == "TreeListBatchedRefreshBehavior");
-        Assert.Equal(("MarketWatchResults", "Columns", "MarketWatchResults"),
-            (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource"), SourceMarkup.BindingPath(refresh, "Rows")));
+        var sort = grid.Descendants().Single(e => e.Name.LocalName == "TreeListGroupStableSortBehavior");
+        Assert.Equal(("MarketWatchResults", "Columns", "MarketWatchResults", "MarketWatchResults"),
+            (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource"), SourceMarkup.BindingPath(refresh, "Rows"), SourceMarkup.BindingPath(sort, "Rows")));
         Assert.Equal(typeof(MarketWatchResults), typeof(MarketWatchViewModel).GetProperty("MarketWatchResults")?.PropertyType);
         Assert.NotNull(typeof(MarketWatchViewModel).GetProperty("Columns"));
         Assert.All(new[] { "KeyFieldName", "ParentFieldName", "ExpandStateFieldName" },
@@ -109,6 +119,52 @@ public class QuoteWindowsTests
             manager.StandardQuotes?.Disconnect();
             listener.Stop();
         }
+    }
+
+    // A Market Watch row's position columns follow the account's position for its symbol (which
+    // its view model sets on the row as it comes and goes): each swap raises their change, as a
+    // quote raises the pricing columns'.
+    [Fact]
+    public void AMarketWatchRowsPositionColumnsFollowItsPosition()
+    {
+        var row = new MarketWatchDataRow(new("IBM"));
+        var changes = 0;
+        row.Position.PropertyChanged += (_, _) => changes++;
+
+        row.SetPosition(new PortfolioPosition(new PositionNormalized
+        {
+            DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 100m, PriceAvg = 10m,
+            DayOvr = "", SecurityType = SecurityType.STK,
+        }));
+        Assert.Equal((1, (decimal?)100m), (changes, row.Position.PositionSize));
+
+        row.SetPosition(null);
+        Assert.Equal((2, (decimal?)null), (changes, row.Position.PositionSize));
+    }
+
+    // Market Watch linked to a group, in its WinForms window: a symbol the group is given reaches
+    // its view model's own context entry, as in the shell, which takes no group symbol as a row;
+    // a symbol typed into it is still added. (Its view model is built with a WPF dispatcher context,
+    // which cannot load here: it is left unconstructed and holds only the add command it runs; the
+    // window is never constructed and holds the view model as its component keeps it.)
+    [Fact]
+    public void MarketWatchAddsNoRowForItsLinkGroupsSymbol()
+    {
+        var main = LinkGroupTests.MainForm();
+        var window = LinkGroupTests.Uninitialized<MarketWatchComponent>();
+        window.GroupName = "A";
+        var viewModel = LinkGroupTests.Uninitialized<MarketWatchViewModel>();
+        var added = new List<string>();
+        typeof(MarketWatchViewModel).GetField("<AddNewInstrumentCommand>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .SetValue(viewModel, new RelayCommand<string>(added.Add));
+        typeof(WpfComponent).GetField("_viewModel", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, viewModel);
+
+        LinkGroupTests.WithOpenForms([window],
+            () => main.OnContext(new SymbolContext("MSFT", GroupSymbolChangeStatus.NoChartsRequested, true), "A", null));
+        Assert.Empty(added);
+
+        viewModel.OnCaptionSymbolEntered("IBM");
+        Assert.Equal(["IBM"], added);
     }
 
     // The Time & Sales window, as its component builds it, given a symbol: it holds the symbol's
