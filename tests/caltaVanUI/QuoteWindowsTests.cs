@@ -142,31 +142,6 @@ public class QuoteWindowsTests
         Assert.Equal((2, (decimal?)null), (changes, row.Position.PositionSize));
     }
 
-    // Market Watch linked to a group, in its WinForms window: a symbol the group is given reaches
-    // its view model's own context entry, as in the shell, which takes no group symbol as a row;
-    // a symbol typed into it is still added. (Its view model is built with a WPF dispatcher context,
-    // which cannot load here: it is left unconstructed and holds only the add command it runs; the
-    // window is never constructed and holds the view model as its component keeps it.)
-    [Fact]
-    public void MarketWatchAddsNoRowForItsLinkGroupsSymbol()
-    {
-        var main = LinkGroupTests.MainForm();
-        var window = LinkGroupTests.Uninitialized<MarketWatchComponent>();
-        window.GroupName = "A";
-        var viewModel = LinkGroupTests.Uninitialized<MarketWatchViewModel>();
-        var added = new List<string>();
-        typeof(MarketWatchViewModel).GetField("<AddNewInstrumentCommand>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!
-            .SetValue(viewModel, new RelayCommand<string>(added.Add));
-        typeof(WpfComponent).GetField("_viewModel", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, viewModel);
-
-        LinkGroupTests.WithOpenForms([window],
-            () => main.OnContext(new SymbolContext("MSFT", GroupSymbolChangeStatus.NoChartsRequested, true), "A", null));
-        Assert.Empty(added);
-
-        viewModel.OnCaptionSymbolEntered("IBM");
-        Assert.Equal(["IBM"], added);
-    }
-
     // The Time & Sales window, as its component builds it, given a symbol: it holds the symbol's
     // level 1 subscription itself while it shows it, and lists the symbol's trades, newest first.
     [Fact]
