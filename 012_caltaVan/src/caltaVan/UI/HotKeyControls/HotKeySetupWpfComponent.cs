@@ -9,8 +9,8 @@ using System.Windows;
 namespace caltaVan.UI.HotKeyControls
 {
     /// <summary>
-    /// Hosts the hot key setup view; global hot keys are unregistered once the view host
-    /// initializes so key presses are captured by the editor.
+    /// Hosts the hot key setup view; global hot keys are unregistered while the view is shown so
+    /// key presses are captured by the editor, and registered again when it is hidden or closed.
     /// </summary>
     public class HotKeySetupWpfComponent : WpfComponent
     {
@@ -59,7 +59,7 @@ namespace caltaVan.UI.HotKeyControls
 
         /// <summary>
         /// Unhooks the same handlers attached at initialization so the view model does not keep
-        /// this host alive.
+        /// this host alive, and turns the global hot keys back on.
         /// </summary>
         protected override void OnDisposed()
         {
@@ -69,6 +69,9 @@ namespace caltaVan.UI.HotKeyControls
             }
 
             this.VisibleChanged -= this.OnVisibleChanged;
+            // Only while the main form still has its window, which the hot keys are registered to.
+            if (DataManager.DataManager.MainForm is { IsHandleCreated: true } mainForm)
+                mainForm.RegisterGlobalHotKeys();
             base.OnDisposed();
         }
 
@@ -90,8 +93,13 @@ namespace caltaVan.UI.HotKeyControls
         {
             if (!this.Visible)
             {
+                // As in OnDisposed: only while the main form still has its window.
+                if (DataManager.DataManager.MainForm is { IsHandleCreated: true } mainForm)
+                    mainForm.RegisterGlobalHotKeys();
                 return;
             }
+
+            DataManager.DataManager.MainForm?.UnRegisterHotkeys();
 
             // Deferred so the reload runs after the visibility change has finished; the window may
             // be hidden or disposed by then, hence the recheck.
