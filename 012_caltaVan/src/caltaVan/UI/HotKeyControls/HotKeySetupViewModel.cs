@@ -809,9 +809,11 @@ namespace caltaVan.UI.HotKeyControls
                 this.StatusMessage = String.Empty;
         }
 
+        /// <summary>Saves as Apply does, then closes the window; a failed save keeps it open.</summary>
         private void Ok()
         {
-            this.Apply();
+            if (this.PersistHotKeys())
+                this.RequestClose?.Invoke();
         }
 
         private void Cancel()
