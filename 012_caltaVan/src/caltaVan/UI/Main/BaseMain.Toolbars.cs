@@ -100,8 +100,8 @@ namespace caltaVan.UI.Main
                 page.Apply();
         }
 
-        /// <summary>Lists the open windows; the one picked there is brought to the front.</summary>
+        /// <summary>Lists the open windows in a dialog (its Close button and Esc end it); the one picked there is brought to the front.</summary>
         private void ShowOpenWindows() =>
-            new WindowSelectionForm { Windows = GetWindows().Select(window => (window.Item2.GetWindowName(), window.Item2)).ToList() }.Show(this);
+            new WindowSelectionForm { Windows = GetWindows().Select(window => (window.Item2.GetWindowName(), window.Item2)).ToList() }.ShowDialog(this);
     }
 }
