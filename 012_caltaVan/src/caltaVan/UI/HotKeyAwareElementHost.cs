@@ -4,6 +4,7 @@ using System.Windows.Input;
 using caltaVan.Context;
 using caltaVan.DataManager;
 using caltaVan.Services.HotKeys;
+using caltaVan.UI.HotKeyControls;
 using caltaVan.UI.HotKeysForm.Entities;
 
 namespace caltaVan.UI;
@@ -69,8 +70,9 @@ public class HotKeyAwareElementHost : ElementHost
 
   private void ChildOnPreviewKeyDown(object sender, KeyEventArgs e)
   {
-    // Cannot process hotkeys without the service
-    if (_wpfHotKeyService is null)
+    // Cannot process hotkeys without the service; while a capture box records a shortcut, the
+    // keys are its own, as in the WPF shell's listener
+    if (_wpfHotKeyService is null || HotKeyCaptureTextBox.IsCapturingShortcut)
       return;
     
     // If we're waiting for KeyUp or debounce is active, just mark as handled and return.
