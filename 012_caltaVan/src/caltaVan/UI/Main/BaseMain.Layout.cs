@@ -10,6 +10,9 @@ namespace caltaVan.UI.Main
     {
         private bool _loggedOn;
 
+        /// <summary>The saved layout was skipped at the start: it is then neither saved nor asked for at close.</summary>
+        private bool _layoutSkipped;
+
         /// <summary>
         /// The user is logged on: <see cref="DataManager.DataManager.IsBackOffice"/> follows the
         /// data client's; after the first logon the layout saved at the last close
@@ -24,6 +27,7 @@ namespace caltaVan.UI.Main
             if (SkipLayoutHotkey.ShouldSkipSavedLayout(out var reason))
             {
                 BaseUtils.Logging.Log(nameof(BaseMain), nameof(OnLoggedOn), $"Saved layout skipped: {reason}");
+                _layoutSkipped = true;
                 return;
             }
             LoadLayout(LayoutFilePath);

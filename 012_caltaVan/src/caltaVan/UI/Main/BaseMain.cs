@@ -201,11 +201,12 @@ namespace caltaVan.UI.Main
         /// Before the application closes the layout is saved, skipped or (when the user's strategy
         /// says ask) the user is asked "Save Current Layout?"; Cancel keeps the application open.
         /// Closing from outside (<see cref="DataManager.DataManager.ShowApplicationClosingConfirmation"/>
-        /// false) asks nothing.
+        /// false) asks nothing; nor, as in the WPF shell, does a start that skipped the saved layout
+        /// (Ctrl+Shift+D), so that layout is not overwritten.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!e.Cancel && DataManager.DataManager.ShowApplicationClosingConfirmation)
+            if (!e.Cancel && DataManager.DataManager.ShowApplicationClosingConfirmation && !_layoutSkipped)
             {
                 var strategy = ApplicationUtils.GlobalConfiguration?.SaveLayoutStrategy ?? SaveLayoutStrategy.AskAlways;
                 bool? save = strategy switch
