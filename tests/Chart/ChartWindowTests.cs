@@ -234,6 +234,22 @@ public class ChartWindowTests
         Assert.Equal((Period.Minute, 5), (minutes.ChartPeriod, minutes.Interval));
     }
 
+    // Building the window's toolbars (CybeVioBars.BuildToolbars, in both hosts) makes the drawing
+    // toolbar's line style and weight pickers, whose item template EnumComboItemTemplate loads from
+    // /Trader.Common;component/Themes/SystemControls/ComboBox.xaml by its key: the library carries
+    // that page (no page held it, so opening a chart threw), and the page holds the key.
+    [Fact]
+    public void The_drawing_toolbars_pen_pickers_find_the_item_template_they_load()
+    {
+        var library = typeof(CybeVioViewModel).Assembly;
+        using var pages = new System.Resources.ResourceReader(library.GetManifestResourceStream(library.GetName().Name + ".g.resources")!);
+        Assert.Contains("themes/systemcontrols/combobox.baml", pages.Cast<System.Collections.DictionaryEntry>().Select(page => (string)page.Key));
+
+        System.Xml.Linq.XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+        var markup = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/SystemControls/ComboBox.xaml").Root!;
+        Assert.Contains("ComboBox.ItemTemplate.Enum", markup.Elements().Where(e => e.Name.LocalName == "DataTemplate").Select(e => (string)e.Attribute(x + "Key")));
+    }
+
     [Fact]
     public void The_properties_dialogs_edits_reach_the_chart_and_the_attributes_it_saves()
     {
