@@ -8,6 +8,7 @@ using caltaVan.UI.CybeVio.Component;
 using CybeVio.Attribute;
 using CybeVio.ChartControl;
 using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.Data;
 using CybeVio.Interfaces;
 using CybeVio.Skia;
 using DalmeTix.Tests.caltaVan;
@@ -21,6 +22,7 @@ using MktDataProtocol;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
 using Sessions;
 using SkiaSharp;
 
@@ -198,6 +200,30 @@ public class ChartWindowTests
             Draw(model);
             LastBarInside(model);
         });
+    }
+
+    // The hosts hand the account's orders of the symbol to the model once the load's bars are in
+    // (ApplyOrdersToChart, after the range step): an open order is drawn as a line at its price in
+    // the buy colour. The load held orders and trades back from drawing until the range step let
+    // them through.
+    [Fact]
+    public async Task An_open_order_of_the_symbol_is_drawn_at_its_price_once_the_bars_are_in()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+
+        var model = NewChart();
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
+        model.SetOrders([new ChartTrade { Symbol = "AAA", TradedSymbol = "AAA", UserOrderId = "1", Side = FixSide.Buy, OrderType = FixOrderType.Limit,
+            Shares = 100, LvsQty = 100, LimitPrice = 150m, Status = FixOrderStatus.New, Date = DateTime.Now }]);
+
+        using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
+        using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
+        model.Draw(new SkiaChartCanvas(surface, model.Profile));
+        var onLine = model.GetPointFromPrice(150, model.MainSecurity.ValuesSet.LastDateTime);
+        Assert.Equal(new SKColor(unchecked((uint)(int)ChartModel.BuyOrderColor)), bitmap.GetPixel(100, onLine.Y));
+        Assert.Single(model.DrawnOrders);
     }
 
     [Fact]

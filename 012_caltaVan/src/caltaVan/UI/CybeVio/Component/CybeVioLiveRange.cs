@@ -7,7 +7,8 @@ namespace caltaVan.UI.CybeVio.Component
     /// <summary>
     /// The step both chart hosts (the toolbar's CybeVioWpfComponent and the shell's
     /// CybeVioViewModel) take once a load's bars are in: the range is applied so the bottom axis
-    /// ends at the last bar, and the chart then follows the subscribed bars. Trades and bar
+    /// ends at the last bar, the chart's orders and trades are drawn again, and the chart then
+    /// follows the subscribed bars. Trades and bar
     /// updates change the bars on the feed's thread; each change is taken on the chart's
     /// dispatcher. Dispose unhooks the bars.
     /// </summary>
@@ -49,6 +50,10 @@ namespace caltaVan.UI.CybeVio.Component
 
             if (_model.Profile.AutoScrollInRealTime)
                 _model.UpdateSnapToRightMode();
+
+            // The load's RefreshData held the orders and trades back from drawing; with the bars
+            // in they are let through and placed on them (nothing else lets them through).
+            _model.ChartUpdateUnsafe(valuesSet, false, false, true);
 
             if (_values != null)
                 _values.ValueModified -= OnLiveBar;
