@@ -202,8 +202,38 @@ public class MicrostructureFeedWindowTests
         Set("_coordinator", MicrostructureFeedTests.Coordinator());
         Set("_intention", new IntentionCalculator());
         Set("_absorption", new AbsorptionCalculator());
+        Set("_flow", new FlowCalculator());
         return window;
     }
+
+    // The symbol's time and sales reach the feed as SubscribeTimeSales hands them on (each batch to
+    // OnTimeSalesBatchSafe); once its prints are older than the chart's raw window, TrimChartTrades
+    // moves them into the chart's history buckets (PromoteAgedTradesToHistorical, given the cutoff of
+    // a later prune), split by where they printed: a trade above the ask stays above-the-ask volume.
+    [Fact]
+    public Task A_print_above_the_ask_keeps_its_side_in_the_charts_history() => Level2BookTests.OnDataServer(async (manager, stream) =>
+    {
+        var window = ChartWindow();
+        window.Symbol = "MSFT";
+        MethodInfo Method(string name) => typeof(MicrostructureFeedViewModel).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)!;
+        var printed = new SemaphoreSlim(0);
+        using var feed = manager.MarketDataProvider.GetTimeSalesObservable("MSFT").Subscribe(batch =>
+        {
+            Method("OnTimeSalesBatchSafe").Invoke(window, [batch]);
+            if (batch.Any(sale => sale.DataType == global::RalvoLio.DataClient.Subscriptions.TimeAndSaleDataType.Trade))
+                printed.Release();
+        });
+
+        await Task.Delay(200);
+        await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+        await Write(stream, new Quote { symc = 7, bid = 1_000_000, bidSize = 3, ask = 1_000_500, askSize = 5 });
+        await Write(stream, new Trade { symc = 7, price = 1_001_000, size = 300, market = 3 });
+        Assert.True(await printed.WaitAsync(TimeSpan.FromSeconds(10)));
+
+        Method("PromoteAgedTradesToHistorical").Invoke(window, [DateTime.Now.AddSeconds(30)]);
+        var bucket = window.ChartTradeBuckets.Single(b => Math.Abs(b.Price - 100.1) < 1e-9);
+        Assert.Equal((300, 0), (bucket.SizeAboveAsk, bucket.SizeInside));
+    });
 
     [Fact]
     public Task The_symbols_book_from_the_data_server_fills_the_series_the_charts_bind() => Level2BookTests.OnDataServer(async (manager, stream) =>

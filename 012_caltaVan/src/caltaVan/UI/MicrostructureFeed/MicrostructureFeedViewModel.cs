@@ -191,15 +191,15 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
     /// </summary>
     private struct HistoricalBucketAcc
     {
-        /// <summary>Size printed above the spread (TickType.Above).</summary>
+        /// <summary>Size printed above the spread (TickType.Above, AboveAsk).</summary>
         public int SizeAbove;
-        /// <summary>Size printed at the ask (TickType.Ask).</summary>
+        /// <summary>Size printed at the ask (TickType.Ask, AtAsk).</summary>
         public int SizeAtAsk;
         /// <summary>Size printed inside the spread (TickType.Inside).</summary>
         public int SizeInside;
-        /// <summary>Size printed at the bid (TickType.Bid).</summary>
+        /// <summary>Size printed at the bid (TickType.Bid, AtBid).</summary>
         public int SizeAtBid;
-        /// <summary>Size printed below the spread (TickType.Below).</summary>
+        /// <summary>Size printed below the spread (TickType.Below, BelowBid).</summary>
         public int SizeBelow;
     }
 
@@ -878,12 +878,14 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
             // 10.0006 gets key 10001.
             var priceKey = (long)Math.Round(trade.Price / HistoricalBucketPriceStep);
             var acc = _openHistoricalCells.GetValueOrDefault(priceKey);
+            // A trade carries AboveAsk, AtAsk, AtBid or BelowBid (as the level 1 data classes it
+            // and the chart's raw prints read it), counted with Above, Ask, Bid and Below.
             switch (trade.TickType)
             {
-                case TradeTickType.Above: acc.SizeAbove = SaturatingAdd(acc.SizeAbove, trade.Size); break;
-                case TradeTickType.Ask: acc.SizeAtAsk = SaturatingAdd(acc.SizeAtAsk, trade.Size); break;
-                case TradeTickType.Bid: acc.SizeAtBid = SaturatingAdd(acc.SizeAtBid, trade.Size); break;
-                case TradeTickType.Below: acc.SizeBelow = SaturatingAdd(acc.SizeBelow, trade.Size); break;
+                case TradeTickType.Above: case TradeTickType.AboveAsk: acc.SizeAbove = SaturatingAdd(acc.SizeAbove, trade.Size); break;
+                case TradeTickType.Ask: case TradeTickType.AtAsk: acc.SizeAtAsk = SaturatingAdd(acc.SizeAtAsk, trade.Size); break;
+                case TradeTickType.Bid: case TradeTickType.AtBid: acc.SizeAtBid = SaturatingAdd(acc.SizeAtBid, trade.Size); break;
+                case TradeTickType.Below: case TradeTickType.BelowBid: acc.SizeBelow = SaturatingAdd(acc.SizeBelow, trade.Size); break;
                 // Inside and any unlisted tick type are both counted as inside volume, so no size
                 // is dropped from the bucket.
                 default: acc.SizeInside = SaturatingAdd(acc.SizeInside, trade.Size); break;
