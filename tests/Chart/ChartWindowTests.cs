@@ -8,6 +8,7 @@ using caltaVan.UI.CybeVio.Component;
 using CybeVio.Attribute;
 using CybeVio.ChartControl;
 using CybeVio.ChartControl.ChartRenderer;
+using CybeVio.Data;
 using CybeVio.Interfaces;
 using CybeVio.Skia;
 using DalmeTix.Tests.caltaVan;
@@ -21,6 +22,7 @@ using MktDataProtocol;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
 using Sessions;
 using SkiaSharp;
 
@@ -200,6 +202,30 @@ public class ChartWindowTests
         });
     }
 
+    // The hosts hand the account's orders of the symbol to the model once the load's bars are in
+    // (ApplyOrdersToChart, after the range step): an open order is drawn as a line at its price in
+    // the buy colour. The load held orders and trades back from drawing until the range step let
+    // them through.
+    [Fact]
+    public async Task An_open_order_of_the_symbol_is_drawn_at_its_price_once_the_bars_are_in()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+
+        var model = NewChart();
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
+        model.SetOrders([new ChartTrade { Symbol = "AAA", TradedSymbol = "AAA", UserOrderId = "1", Side = FixSide.Buy, OrderType = FixOrderType.Limit,
+            Shares = 100, LvsQty = 100, LimitPrice = 150m, Status = FixOrderStatus.New, Date = DateTime.Now }]);
+
+        using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
+        using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
+        model.Draw(new SkiaChartCanvas(surface, model.Profile));
+        var onLine = model.GetPointFromPrice(150, model.MainSecurity.ValuesSet.LastDateTime);
+        Assert.Equal(new SKColor(unchecked((uint)(int)ChartModel.BuyOrderColor)), bitmap.GetPixel(100, onLine.Y));
+        Assert.Single(model.DrawnOrders);
+    }
+
     [Fact]
     public async Task A_range_restored_from_saved_settings_before_the_bars_arrive_still_draws()
     {
@@ -232,6 +258,22 @@ public class ChartWindowTests
         ICybeVioBarsHost daily = Restored(Periodicity.Daily, 0), minutes = Restored(Periodicity.ByMinute, 0);
         Assert.Equal((Period.Daily, 0), (daily.ChartPeriod, daily.Interval));
         Assert.Equal((Period.Minute, 5), (minutes.ChartPeriod, minutes.Interval));
+    }
+
+    // Building the window's toolbars (CybeVioBars.BuildToolbars, in both hosts) makes the drawing
+    // toolbar's line style and weight pickers, whose item template EnumComboItemTemplate loads from
+    // /Trader.Common;component/Themes/SystemControls/ComboBox.xaml by its key: the library carries
+    // that page (no page held it, so opening a chart threw), and the page holds the key.
+    [Fact]
+    public void The_drawing_toolbars_pen_pickers_find_the_item_template_they_load()
+    {
+        var library = typeof(CybeVioViewModel).Assembly;
+        using var pages = new System.Resources.ResourceReader(library.GetManifestResourceStream(library.GetName().Name + ".g.resources")!);
+        Assert.Contains("themes/systemcontrols/combobox.baml", pages.Cast<System.Collections.DictionaryEntry>().Select(page => (string)page.Key));
+
+        System.Xml.Linq.XNamespace x = "http://schemas.microsoft.com/winfx/2006/xaml";
+        var markup = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/SystemControls/ComboBox.xaml").Root!;
+        Assert.Contains("ComboBox.ItemTemplate.Enum", markup.Elements().Where(e => e.Name.LocalName == "DataTemplate").Select(e => (string)e.Attribute(x + "Key")));
     }
 
     [Fact]
