@@ -197,6 +197,33 @@ public class LocatorFlowTests
         Assert.Equal(("GME", 100), (watched.Symbol, watched.Locate.Value));
     }
 
+    // A watch-list row shows the quantity its symbol was put on the list with, and a quantity typed
+    // into it outlives the next short quote, which rebuilds the window's rows (ShortLocateViewModel
+    // makes a row of each item on every change of the list); its Locate asks for that quantity.
+    [Fact]
+    public async Task A_watch_list_rows_typed_quantity_outlives_the_next_quote_and_is_the_one_located()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath == "/api/accounts/locates/getall/ACC1"
+            ? (200, """{"LocatesShortList":[],"LocatesAvailability":[]}""") : (200, "\"ok\""));
+        var (portfolio, locator) = Start(server);
+        portfolio.ChangeCurrentAccount("ACC1");
+        locator.AddToWatchList("GME", 300);
+        var row = new global::caltaVan.UI.Locates.LocateWatchListViewModel(locator.LocateWatchList.Items.Single());
+        Assert.Equal(300, row.LocateQuantity);
+
+        row.LocateQuantity = 700;
+        var dispatcher = (ILocateDispatcher)ServicesProvider.Services.GetService(typeof(ILocateDispatcher))!;
+        dispatcher.DispatchQuote(new ShortQuoteResponse { Symbol = "GME", LocatePrice = 0.02, Available = 5000 });
+        row = new global::caltaVan.UI.Locates.LocateWatchListViewModel(locator.LocateWatchList.Items.Single());
+        Assert.Equal((0.02m, 700), (row.LastPrice, row.LocateQuantity));
+
+        while (server.Requests.TryTake(out _, TimeSpan.FromSeconds(1))) { }
+        await row.LocateCommand.ExecuteAsync(null);
+        var quote = server.Requests.Take(new CancellationTokenSource(TimeSpan.FromSeconds(10)).Token);
+        Assert.Equal("/api/accounts/locates/quote", quote.PathAndQuery);
+        Assert.Contains("\"Quantity\":700", quote.Body);
+    }
+
     internal static async Task WaitUntil(Func<bool> condition)
     {
         for (var i = 0; i < 200 && !condition(); i++)

@@ -27,14 +27,18 @@ public partial class LocateWatchListViewModel : ObservableObject
 
     [ObservableProperty] private LocateWatchListItem item;
     /// <summary>
-    /// Starts at one round lot of 100 shares.
+    /// The quantity the row's item keeps (its Locate.Value: the one it was added with, a locate's
+    /// shares, or one typed here), as the window rebuilds its rows on every change of the list.
     /// </summary>
-    [ObservableProperty] private int locateQuantity = 100;
+    [ObservableProperty] private int locateQuantity;
 
     public LocateWatchListViewModel(LocateWatchListItem item)
     {
         this.item = item;
+        locateQuantity = item.Locate.Value;
     }
+
+    partial void OnLocateQuantityChanged(int value) => Item.Locate.Value = value;
 
     public string Symbol => Item.Symbol;
     public decimal? LastPrice => Item.LastPrice;
