@@ -99,6 +99,20 @@ public class PortfolioWatchPanesTests
         Assert.False(history.CancelCommand.CanExecute(null));
     }
 
+    // Portfolio Watch opens in the layout its settings saved: its view model takes the saved layout
+    // (DockLayoutXml) as it is made, before the view hands it ApplyDockLayout, so the dock manager
+    // restores it itself, through the DockLayoutXmlBehavior bound to it.
+    [Fact]
+    public void The_dock_manager_restores_the_layout_the_view_model_read_from_the_windows_settings()
+    {
+        var dockManager = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/PortfolioWatchView.xaml")
+            .Root!.Elements().Single(e => e.Name.LocalName == "DockLayoutManager");
+        var restore = dockManager.Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Single();
+        Assert.Equal(nameof(global::caltaVan.UI.PortfolioWatch.DockLayoutXmlBehavior), restore.Name.LocalName);
+        Assert.Equal("DockLayoutXml", SourceMarkup.BindingPath(restore, "LayoutXml"));
+        Assert.True(typeof(PortfolioWatchViewModel).GetProperty("DockLayoutXml")?.CanWrite);
+    }
+
     [Fact]
     public async Task The_orders_of_the_account_taken_at_logon_fill_the_working_orders_pane()
     {

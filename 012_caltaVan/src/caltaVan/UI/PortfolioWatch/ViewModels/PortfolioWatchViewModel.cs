@@ -262,8 +262,9 @@ public sealed class PortfolioWatchViewModel : ObservableObject, IComponentSettin
             Navigator.ApplyFieldOrder(fieldOrder);
         }
 
-        // This only works if ApplyDockLayout was assigned before construction finished. If it is
-        // assigned later, the stored DockLayoutXml must be applied by whoever sets the delegate.
+        // This only works if ApplyDockLayout was assigned before construction finished. The view
+        // assigns it later, so the view's DockLayoutXmlBehavior restores the stored DockLayoutXml
+        // when its dock manager loads.
         if (!string.IsNullOrWhiteSpace(DockLayoutXml))
             ApplyDockLayout?.Invoke(DockLayoutXml);
     }
