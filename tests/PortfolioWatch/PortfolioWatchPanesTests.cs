@@ -41,8 +41,14 @@ public class PortfolioWatchPanesTests
             (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "SelectedItem"), SourceMarkup.BindingPath(grid, "ColumnsSource")));
         Assert.Equal(new[] { "ReplaceCommand", "CancelCommand" },
             grid.Descendants().Where(e => e.Name.LocalName == "MenuItem").Select(e => SourceMarkup.BindingPath(e, "Command")));
+        // The grid redraws the rows (and legs) its pane reports changed in place, and its tree opens
+        // a row's legs on a double-click where its pane allows it.
+        var refresh = grid.Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Single();
+        Assert.Equal((nameof(global::caltaVan.Core.Behaviors.TreeListDirtyRowRefreshBehavior), "{Binding}"), (refresh.Name.LocalName, refresh.Attribute("Source")?.Value));
+        var expand = grid.Descendants().Single(e => e.Name.LocalName == "TreeListView").Descendants().Single(e => e.Name.LocalName == "TreeListToggleExpandOnDoubleClickBehavior");
+        Assert.Equal("ExpandOnRowDoubleClick", SourceMarkup.BindingPath(expand, "IsEnabled"));
         foreach (var pane in panels.Values)
-            Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty("Rows"));
+            Assert.All(new[] { "Rows", "ExpandOnRowDoubleClick" }, name => Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty(name)));
 
         // The account's positions load from the accounts server when the account is taken; its
         // orders come through the accounts hub. The server takes each cancel.
