@@ -38,6 +38,10 @@ public class AccountDetailsPaneTests
         var scroll = navigator.Single(e => e.Name.LocalName == "NavigatorFieldsCarouselScrollBehavior");
         Assert.Equal(("{Binding ElementName=FieldsScrollPrev}", "{Binding ElementName=FieldsScrollNext}"),
             (scroll.Attribute("PrevButton")!.Value, scroll.Attribute("NextButton")!.Value));
+        // A field dragged onto another moves there: the reorder behaviour on the fields' list, over
+        // the navigator (its DataContext) whose MoveField it calls.
+        Assert.Equal(nameof(global::caltaVan.UI.PortfolioWatch.Behaviors.NavigatorFieldsReorderBehavior), navigator.Single(e => e.Name.LocalName == "ItemsControl")
+            .Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Single().Name.LocalName);
 
         // The account's record (cash, buying power) and its position load from the accounts server
         // at logon, before Portfolio Watch opens on the current account. The server holds a second
