@@ -34,4 +34,20 @@ public class LocateRowTests
         // A sell shows what is left of it over its size; a row being cancelled shows no count.
         Assert.Equal(("200/500", "Unavailable", "300"), (Text(sell, "Shares"), Text(cancelling, "Shares"), Text(rows[0], "Shares")));
     }
+
+    // The locate window shows the hot shorts its view model loads for the account (HotShorts, bound
+    // by nothing before), each row with its symbol, the shares located and its quantity to locate.
+    [Fact]
+    public void The_locate_window_lists_the_hot_shorts_its_view_model_loads_with_their_locate()
+    {
+        var tab = DalmeTix.Tests.caltaVan.SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/Locates/ShortLocateView.xaml").Descendants()
+            .Single(e => e.Name.LocalName == "TabItem" && (string?)e.Attribute("Header") == "Hot Shorts");
+        var list = tab.Descendants().Single(e => e.Name.LocalName == "ItemsControl");
+        Assert.Equal("HotShorts", DalmeTix.Tests.caltaVan.SourceMarkup.BindingPath(list, "ItemsSource"));
+        Assert.NotNull(Library.GetType("caltaVan.UI.Locates.ShortLocateViewModel")!.GetProperty("HotShorts"));
+        var row = Library.GetType("caltaVan.UI.Locates.HotShortViewModel")!;
+        var paths = list.Descendants().SelectMany(e => new[] { "Text", "Command" }.Select(a => DalmeTix.Tests.caltaVan.SourceMarkup.BindingPath(e, a))).OfType<string>().ToList();
+        Assert.Equal(new[] { "LocateCommand", "LocateQuantity", "MaxCommand", "SharesLocatedSum", "Symbol" }, paths.Order());
+        Assert.All(paths, path => Assert.NotNull(row.GetProperty(path)));
+    }
 }
