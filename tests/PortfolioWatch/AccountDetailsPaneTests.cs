@@ -30,6 +30,18 @@ public class AccountDetailsPaneTests
         var navigator = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/NavigatorView.xaml").Descendants().ToList();
         Assert.Equal("Fields", SourceMarkup.BindingPath(details.Single(e => e.Name.LocalName == "ItemsControl"), "ItemsSource"));
         Assert.Equal("VisibleFields", SourceMarkup.BindingPath(navigator.Single(e => e.Name.LocalName == "ItemsControl"), "ItemsSource"));
+        // The pane's button shows or hides the account's exposure chart: the donut of its slices,
+        // their legend and the total.
+        var chart = details.Single(e => e.Name.LocalName == "AccountChartView");
+        Assert.Equal(("ToggleChartCommand", "Chart", "DataContext.ShowChart"), (SourceMarkup.BindingPath(details.Single(e => e.Name.LocalName == "Button"), "Command"),
+            SourceMarkup.BindingPath(chart, "DataContext"), SourceMarkup.BindingPath(chart, "Visibility")));
+        Assert.All(new[] { "ToggleChartCommand", "Chart", "ShowChart" }, name => Assert.NotNull(typeof(AccountDetailsViewModel).GetProperty(name)));
+        var donut = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/AccountChartView.xaml").Descendants().ToList();
+        Assert.Equal("Slices", SourceMarkup.BindingPath(donut.Single(e => e.Name.LocalName == "ExposureDonutChart"), "Slices"));
+        Assert.Equal(new[] { "FormattedTotal", "Slices" }, donut.Select(e => SourceMarkup.BindingPath(e, "Text") ?? SourceMarkup.BindingPath(e, "ItemsSource")).OfType<string>()
+            .Where(path => typeof(AccountChartViewModel).GetProperty(path) != null).Order());
+        var legend = donut.Single(e => e.Name.LocalName == "DataTemplate").Descendants().Select(e => SourceMarkup.BindingPath(e, "Text") ?? SourceMarkup.BindingPath(e, "Fill")).OfType<string>();
+        Assert.All(legend, path => Assert.NotNull(typeof(ExposureSlice).GetProperty(path)));
         var picker = navigator.Single(e => e.Name.LocalName == "ComboBox");
         Assert.Equal(("Accounts", "SelectedAccount"), (SourceMarkup.BindingPath(picker, "ItemsSource"), SourceMarkup.BindingPath(picker, "SelectedItem")));
         foreach (var item in new[] { details, navigator })
