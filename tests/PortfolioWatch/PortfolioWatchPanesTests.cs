@@ -39,8 +39,11 @@ public class PortfolioWatchPanesTests
             .Descendants().Single(e => e.Name.LocalName == "GridControl");
         Assert.Equal(("Rows", "SelectedRow", "ColumnDefinition.Columns"),
             (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "SelectedItem"), SourceMarkup.BindingPath(grid, "ColumnsSource")));
-        Assert.Equal(new[] { "ReplaceCommand", "CancelCommand" },
-            grid.Descendants().Where(e => e.Name.LocalName == "MenuItem").Select(e => SourceMarkup.BindingPath(e, "Command")));
+        // The grid's menu: a working order's replace and cancel, the open positions' aggregated view
+        // and every pane's column chooser.
+        var menu = grid.Descendants().Where(e => e.Name.LocalName == "MenuItem").ToList();
+        Assert.Equal(new[] { "ReplaceCommand", "CancelCommand", "ToggleAggregatedCommand", "EditColumnsCommand" }, menu.Select(e => SourceMarkup.BindingPath(e, "Command")));
+        Assert.Equal(new[] { "ShowCancelReplace", "ShowCancelReplace", "AllowAggregated", null }, menu.Select(e => SourceMarkup.BindingPath(e, "Visibility")));
         // The grid redraws the rows (and legs) its pane reports changed in place, and its tree opens
         // a row's legs on a double-click where its pane allows it.
         var refresh = grid.Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Single();
@@ -48,7 +51,7 @@ public class PortfolioWatchPanesTests
         var expand = grid.Descendants().Single(e => e.Name.LocalName == "TreeListView").Descendants().Single(e => e.Name.LocalName == "TreeListToggleExpandOnDoubleClickBehavior");
         Assert.Equal("ExpandOnRowDoubleClick", SourceMarkup.BindingPath(expand, "IsEnabled"));
         foreach (var pane in panels.Values)
-            Assert.All(new[] { "Rows", "ExpandOnRowDoubleClick" }, name => Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty(name)));
+            Assert.All(new[] { "Rows", "ExpandOnRowDoubleClick", "ToggleAggregatedCommand", "AllowAggregated", "EditColumnsCommand" }, name => Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty(name)));
 
         // The account's positions load from the accounts server when the account is taken; its
         // orders come through the accounts hub. The server takes each cancel.
@@ -103,6 +106,31 @@ public class PortfolioWatchPanesTests
         await Until(() => working.Rows.Count == 0);
         history.SelectedRow = history.Rows[0];
         Assert.False(history.CancelCommand.CanExecute(null));
+    }
+
+    // The Open Positions window's grid offers the aggregated view as Portfolio Watch's does (the
+    // grid's menu): picking it shows the account's positions aggregated by symbol.
+    [Fact]
+    public async Task The_open_positions_windows_aggregated_view_shows_the_accounts_aggregated_positions()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/accounts/getAccount/ACC1" => (200, """{"account":"ACC1"}"""),
+            "/api/accounts/positions/ACC1" => (200, """[{"Account":"ACC1","DBPositionId":5,"Symbol":"IBM","TradedSymbol":"IBM","Shares":200,"PriceAvg":118,"DayOvr":""}]"""),
+            _ => (200, "[]"),
+        });
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()).AddSingleton<IUIThreadScheduler>(new ImmediateUi()));
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        using var window = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
+        var open = window.Pane;
+
+        await services.GetRequiredService<SubscriptionManager>().RequestChangeAccount("ACC1");
+        await Until(() => open.Rows.Count == 1 && portfolio.CurrentAccount!.FlatAggregatedPositions.Count == 1);
+        Assert.Same(portfolio.CurrentAccount!.FlatPositions.Items.Single(), open.Rows[0].Source);
+
+        open.ToggleAggregatedCommand.Execute(null);
+        await Until(() => open.Rows.Count == 1 && open.Rows[0].Source == portfolio.CurrentAccount!.FlatAggregatedPositions.Items.Single());
     }
 
     // Portfolio Watch opens in the layout its settings saved: its view model takes the saved layout

@@ -1,6 +1,7 @@
 using System;
 using caltaVan.UI.PortfolioWatch.Models;
 using caltaVan.UI.PortfolioWatch.ViewModels;
+using RalvoLio.DataClient.Portfolio;
 
 namespace caltaVan.UI.OrdersPositions.NewUserControls
 {
@@ -38,6 +39,8 @@ namespace caltaVan.UI.OrdersPositions.NewUserControls
         public static PortfolioPane<PositionsPaneViewModel> Positions(PositionsPaneKind kind)
         {
             var pane = new PositionsPaneViewModel(kind, PortfolioPane<PositionsPaneViewModel>.UiScheduler, PortfolioWatchViewModel.DefaultPositionColumns);
+            // As Portfolio Watch does: the aggregated view (the grid's menu) rebinds the pane.
+            pane.AggregatedChanged += () => pane.Bind(ServicesUtils.ServiceForView<PortfolioManager>().CurrentAccount);
             return new(pane, pane.Bind, pane.ColumnDefinitionProvider.ApplyColumnSettings, pane.EditColumnsCommand);
         }
     }
