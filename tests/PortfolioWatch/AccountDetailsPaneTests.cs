@@ -54,6 +54,12 @@ public class AccountDetailsPaneTests
         // the navigator (its DataContext) whose MoveField it calls.
         Assert.Equal(nameof(global::caltaVan.UI.PortfolioWatch.Behaviors.NavigatorFieldsReorderBehavior), navigator.Single(e => e.Name.LocalName == "ItemsControl")
             .Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Single().Name.LocalName);
+        // Its menu lists every field, ticked while shown, and shows or hides the one picked.
+        var fieldsMenu = navigator.Single(e => e.Name.LocalName == "ContextMenu");
+        Assert.Equal("Fields", SourceMarkup.BindingPath(fieldsMenu, "ItemsSource"));
+        Assert.Equal(new Dictionary<string, string?> { ["Header"] = "Title", ["IsChecked"] = "Show", ["Command"] = "DataContext.ToggleFieldCommand", ["CommandParameter"] = "Title" },
+            fieldsMenu.Descendants().Where(e => e.Name.LocalName == "Setter").ToDictionary(e => e.Attribute("Property")!.Value, e => SourceMarkup.BindingPath(e, "Value")));
+        Assert.NotNull(typeof(NavigatorViewModel).GetProperty("ToggleFieldCommand"));
 
         // The account's record (cash, buying power) and its position load from the accounts server
         // at logon, before Portfolio Watch opens on the current account. The server holds a second
