@@ -30,6 +30,18 @@ public class AccountDetailsPaneTests
         var navigator = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/NavigatorView.xaml").Descendants().ToList();
         Assert.Equal("Fields", SourceMarkup.BindingPath(details.Single(e => e.Name.LocalName == "ItemsControl"), "ItemsSource"));
         Assert.Equal("VisibleFields", SourceMarkup.BindingPath(navigator.Single(e => e.Name.LocalName == "ItemsControl"), "ItemsSource"));
+        // The pane's button shows or hides the account's exposure chart: the donut of its slices,
+        // their legend and the total.
+        var chart = details.Single(e => e.Name.LocalName == "AccountChartView");
+        Assert.Equal(("ToggleChartCommand", "Chart", "DataContext.ShowChart"), (SourceMarkup.BindingPath(details.Single(e => e.Name.LocalName == "Button"), "Command"),
+            SourceMarkup.BindingPath(chart, "DataContext"), SourceMarkup.BindingPath(chart, "Visibility")));
+        Assert.All(new[] { "ToggleChartCommand", "Chart", "ShowChart" }, name => Assert.NotNull(typeof(AccountDetailsViewModel).GetProperty(name)));
+        var donut = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/AccountChartView.xaml").Descendants().ToList();
+        Assert.Equal("Slices", SourceMarkup.BindingPath(donut.Single(e => e.Name.LocalName == "ExposureDonutChart"), "Slices"));
+        Assert.Equal(new[] { "FormattedTotal", "Slices" }, donut.Select(e => SourceMarkup.BindingPath(e, "Text") ?? SourceMarkup.BindingPath(e, "ItemsSource")).OfType<string>()
+            .Where(path => typeof(AccountChartViewModel).GetProperty(path) != null).Order());
+        var legend = donut.Single(e => e.Name.LocalName == "DataTemplate").Descendants().Select(e => SourceMarkup.BindingPath(e, "Text") ?? SourceMarkup.BindingPath(e, "Fill")).OfType<string>();
+        Assert.All(legend, path => Assert.NotNull(typeof(ExposureSlice).GetProperty(path)));
         var picker = navigator.Single(e => e.Name.LocalName == "ComboBox");
         Assert.Equal(("Accounts", "SelectedAccount"), (SourceMarkup.BindingPath(picker, "ItemsSource"), SourceMarkup.BindingPath(picker, "SelectedItem")));
         foreach (var item in new[] { details, navigator })
@@ -38,6 +50,16 @@ public class AccountDetailsPaneTests
         var scroll = navigator.Single(e => e.Name.LocalName == "NavigatorFieldsCarouselScrollBehavior");
         Assert.Equal(("{Binding ElementName=FieldsScrollPrev}", "{Binding ElementName=FieldsScrollNext}"),
             (scroll.Attribute("PrevButton")!.Value, scroll.Attribute("NextButton")!.Value));
+        // A field dragged onto another moves there: the reorder behaviour on the fields' list, over
+        // the navigator (its DataContext) whose MoveField it calls.
+        Assert.Equal(nameof(global::caltaVan.UI.PortfolioWatch.Behaviors.NavigatorFieldsReorderBehavior), navigator.Single(e => e.Name.LocalName == "ItemsControl")
+            .Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Single().Name.LocalName);
+        // Its menu lists every field, ticked while shown, and shows or hides the one picked.
+        var fieldsMenu = navigator.Single(e => e.Name.LocalName == "ContextMenu");
+        Assert.Equal("Fields", SourceMarkup.BindingPath(fieldsMenu, "ItemsSource"));
+        Assert.Equal(new Dictionary<string, string?> { ["Header"] = "Title", ["IsChecked"] = "Show", ["Command"] = "DataContext.ToggleFieldCommand", ["CommandParameter"] = "Title" },
+            fieldsMenu.Descendants().Where(e => e.Name.LocalName == "Setter").ToDictionary(e => e.Attribute("Property")!.Value, e => SourceMarkup.BindingPath(e, "Value")));
+        Assert.NotNull(typeof(NavigatorViewModel).GetProperty("ToggleFieldCommand"));
 
         // The account's record (cash, buying power) and its position load from the accounts server
         // at logon, before Portfolio Watch opens on the current account. The server holds a second
