@@ -2,6 +2,7 @@ using System.Reactive.Subjects;
 using System.Reflection;
 using BaseUtils.Markets;
 using caltaVan.Ticket;
+using caltaVan.UI.Ticket.OrderConfirmation;
 using caltaVan.UI.PositionDisplay;
 using caltaVan.UI.Ticket;
 using DalmeTix.Tests.caltaVanConnect;
@@ -99,4 +100,18 @@ public class TicketOrderTests
         symbols.OnNext("MSFT");
         Assert.Null(bar.Quantity);
     }
+    // A trailing stop bought with a dollar trail (the ticket's Price toggle): the confirmation the
+    // ticket shows over its pending request puts the initial stop the trail's dollars above the ask,
+    // not that percent of it.
+    [Fact]
+    public Task A_dollar_trail_puts_the_confirmations_initial_stop_its_dollars_above_the_ask() => OrderWindowsTests.LoggedOn(async (_, services, _) =>
+    {
+        var ticket = Ticket(services, 100, confirm: true);
+        ticket.OrderType = FixOrderType.TrailingStop;
+        ticket.TrailAmount = 0.5m;
+        await ticket.OrderButtonCommand.ExecuteAsync("Buy");
+
+        var quote = OrderRecapTests.Fake<ILevel1DataEx>.Of((m, _) => m.Name == "get_Ask" ? 50.0 : null);
+        Assert.Equal(50.5m, OrderConfirmationExtensions.GetTrailInitialStopPrice(ticket.OrderPlacementRequest, quote));
+    });
 }

@@ -310,13 +310,14 @@ public static class OrderConfirmationExtensions
         }
 
         // A percentage offset scales with the price: an ask of 50 and difference 2 gives 51 for a
-        // buy and 49 for a sell. An amount offset adds or subtracts 2 directly, giving 52 or 48.
+        // buy and 49 for a sell. An amount offset (the ticket's dollar trail, TrailingAmountDollars)
+        // adds or subtracts 2 directly, giving 52 or 48.
         return order.Side switch
         {
-            FixSide.Buy or FixSide.BuyMinus => order.PegInstructions.Value.PegOffsetType != FixPegOffsetType.Amount
+            FixSide.Buy or FixSide.BuyMinus => order.PegInstructions.Value.PegOffsetType is not (FixPegOffsetType.Amount or FixPegOffsetType.TrailingAmountDollars)
                 ? lastPrice + ((decimal)order.PegInstructions.Value.PegDifference / 100 * lastPrice)
                 : lastPrice + (decimal)order.PegInstructions.Value.PegDifference,
-            FixSide.Sell or FixSide.SellShort => order.PegInstructions.Value.PegOffsetType != FixPegOffsetType.Amount
+            FixSide.Sell or FixSide.SellShort => order.PegInstructions.Value.PegOffsetType is not (FixPegOffsetType.Amount or FixPegOffsetType.TrailingAmountDollars)
                 ? lastPrice - ((decimal)order.PegInstructions.Value.PegDifference / 100 * lastPrice)
                 : lastPrice - (decimal)order.PegInstructions.Value.PegDifference,
             _ => lastPrice,
