@@ -155,6 +155,8 @@ public class QuoteWindowsTests
         var grid = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/TimeAndSales/DevExTimeAndSalesView.xaml").Root!
             .Descendants().Single(e => e.Name.LocalName == "GridControl");
         Assert.Equal(("Items", "Columns"), (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource")));
+        // Its headers follow the settings' ShowTimeSalesHeader, which the window turns on.
+        Assert.Equal("TicketSettingsVm.ShowTimeSalesHeader", SourceMarkup.BindingPath(grid.Descendants().Single(e => e.Name.LocalName == "TableView"), "ShowColumnHeaders"));
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
         var (manager, server) = await LogOn(listener);
@@ -164,6 +166,7 @@ public class QuoteWindowsTests
             var listed = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
             window.TimeSalesVm.Items.ListChanged += (_, _) => { if (window.TimeSalesVm.Items.Count == 2) listed.TrySetResult(); };
 
+            Assert.True(window.TimeSalesVm.TicketSettingsVm.ShowTimeSalesHeader);
             window.Symbol = "MSFT";
 
             Assert.True(manager.MarketDataProvider.Level1Subscriptions.ContainsKey("MSFT"));
