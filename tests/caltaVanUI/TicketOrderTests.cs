@@ -100,18 +100,22 @@ public class TicketOrderTests
         symbols.OnNext("MSFT");
         Assert.Null(bar.Quantity);
     }
-    // A trailing stop bought with a dollar trail (the ticket's Price toggle): the confirmation the
-    // ticket shows over its pending request puts the initial stop the trail's dollars above the ask,
-    // not that percent of it.
+    // A trailing stop with a dollar trail (the ticket's Price toggle): the confirmation the ticket
+    // shows over its pending request puts the initial stop the trail's dollars above the ask for a
+    // buy, not that percent of it, and below the bid for a short sale (which the ticket keeps as
+    // ShortHilite for its confirmation).
     [Fact]
-    public Task A_dollar_trail_puts_the_confirmations_initial_stop_its_dollars_above_the_ask() => OrderWindowsTests.LoggedOn(async (_, services, _) =>
+    public Task A_dollar_trail_puts_the_confirmations_initial_stop_its_dollars_from_the_quote() => OrderWindowsTests.LoggedOn(async (_, services, _) =>
     {
+        var quote = OrderRecapTests.Fake<ILevel1DataEx>.Of((m, _) => m.Name switch { "get_Ask" => 50.0, "get_Bid" => 49.9, "get_Last" => 49.95, _ => null });
         var ticket = Ticket(services, 100, confirm: true);
         ticket.OrderType = FixOrderType.TrailingStop;
         ticket.TrailAmount = 0.5m;
         await ticket.OrderButtonCommand.ExecuteAsync("Buy");
-
-        var quote = OrderRecapTests.Fake<ILevel1DataEx>.Of((m, _) => m.Name == "get_Ask" ? 50.0 : null);
         Assert.Equal(50.5m, OrderConfirmationExtensions.GetTrailInitialStopPrice(ticket.OrderPlacementRequest, quote));
+
+        await ticket.ConfirmationCommand.ExecuteAsync("cancel");
+        await ticket.OrderButtonCommand.ExecuteAsync("SellShort");
+        Assert.Equal(49.4m, OrderConfirmationExtensions.GetTrailInitialStopPrice(ticket.OrderPlacementRequest, quote));
     });
 }

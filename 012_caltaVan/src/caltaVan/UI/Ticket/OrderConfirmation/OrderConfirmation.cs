@@ -317,7 +317,7 @@ public static class OrderConfirmationExtensions
             FixSide.Buy or FixSide.BuyMinus => order.PegInstructions.Value.PegOffsetType is not (FixPegOffsetType.Amount or FixPegOffsetType.TrailingAmountDollars)
                 ? lastPrice + ((decimal)order.PegInstructions.Value.PegDifference / 100 * lastPrice)
                 : lastPrice + (decimal)order.PegInstructions.Value.PegDifference,
-            FixSide.Sell or FixSide.SellShort => order.PegInstructions.Value.PegOffsetType is not (FixPegOffsetType.Amount or FixPegOffsetType.TrailingAmountDollars)
+            FixSide.Sell or FixSide.SellShort or FixSide.ShortHilite => order.PegInstructions.Value.PegOffsetType is not (FixPegOffsetType.Amount or FixPegOffsetType.TrailingAmountDollars)
                 ? lastPrice - ((decimal)order.PegInstructions.Value.PegDifference / 100 * lastPrice)
                 : lastPrice - (decimal)order.PegInstructions.Value.PegDifference,
             _ => lastPrice,
@@ -326,14 +326,15 @@ public static class OrderConfirmationExtensions
 
     /// <summary>
     /// Callers must pass non-null quotes. A null Ask, Bid or Last on the chosen side throws on the
-    /// cast.
+    /// cast. A short sale is on the sell side also as ShortHilite, the side the ticket keeps for its
+    /// confirmation.
     /// </summary>
     public static decimal GetTrailStopLastPrice(FixSide side, ILevel1DataEx? l1Data)
     {
         return side switch
         {
             FixSide.Buy or FixSide.BuyMinus => (decimal)l1Data!.Ask,
-            FixSide.Sell or FixSide.SellShort => (decimal)l1Data!.Bid,
+            FixSide.Sell or FixSide.SellShort or FixSide.ShortHilite => (decimal)l1Data!.Bid,
             _ => (decimal)l1Data!.Last,
         };
     }
