@@ -172,6 +172,14 @@ public class TicketAreaTests
              SourceMarkup.BindingPath(confirmation, "OrderPlacementRequest")));
         Assert.Equal("MsgPayload", SourceMarkup.BindingPath(ticket.Descendants().Single(e => e.Name.LocalName == "SnackBar"), "Payload"));
 
+        // The arrow keys' behaviour is attached over the ticket's nine number boxes, on while the
+        // settings' UseLeftRightArrowKeyForQtyChange says so, stepping the price of the order type.
+        var keys = ticket.Descendants().Single(e => e.Name.LocalName == "QuantityKeyboardBehavior");
+        Assert.Equal(("TicketSettingsVM.UseLeftRightArrowKeyForQtyChange", "OrderType"), (SourceMarkup.BindingPath(keys, "EnableBehavior"), SourceMarkup.BindingPath(keys, "OrderType")));
+        var boxes = keys.Attributes().Where(a => a.Name.LocalName.EndsWith("Control"))
+            .Select(a => Named(ticket, System.Text.RegularExpressions.Regex.Match(a.Value, @"\{Binding ElementName=(\w+)\}").Groups[1].Value).Name.LocalName);
+        Assert.Equal(9, boxes.Count(box => box is "IntNumberBox" or "DecimalNumberBox"));
+
         // The confirmation's template hands the command "send" (anything else drops the order).
         var theme = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Generic.xaml").Root!.Elements()
             .Single(e => e.Attribute("TargetType")?.Value == "{x:Type confirmation:OrderConfirmation}");
