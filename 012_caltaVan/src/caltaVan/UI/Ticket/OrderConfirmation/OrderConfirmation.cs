@@ -310,13 +310,14 @@ public static class OrderConfirmationExtensions
         }
 
         // A percentage offset scales with the price: an ask of 50 and difference 2 gives 51 for a
-        // buy and 49 for a sell. An amount offset adds or subtracts 2 directly, giving 52 or 48.
+        // buy and 49 for a sell. An amount offset (the ticket's dollar trail, TrailingAmountDollars)
+        // adds or subtracts 2 directly, giving 52 or 48.
         return order.Side switch
         {
-            FixSide.Buy or FixSide.BuyMinus => order.PegInstructions.Value.PegOffsetType != FixPegOffsetType.Amount
+            FixSide.Buy or FixSide.BuyMinus => order.PegInstructions.Value.PegOffsetType is not (FixPegOffsetType.Amount or FixPegOffsetType.TrailingAmountDollars)
                 ? lastPrice + ((decimal)order.PegInstructions.Value.PegDifference / 100 * lastPrice)
                 : lastPrice + (decimal)order.PegInstructions.Value.PegDifference,
-            FixSide.Sell or FixSide.SellShort => order.PegInstructions.Value.PegOffsetType != FixPegOffsetType.Amount
+            FixSide.Sell or FixSide.SellShort or FixSide.ShortHilite => order.PegInstructions.Value.PegOffsetType is not (FixPegOffsetType.Amount or FixPegOffsetType.TrailingAmountDollars)
                 ? lastPrice - ((decimal)order.PegInstructions.Value.PegDifference / 100 * lastPrice)
                 : lastPrice - (decimal)order.PegInstructions.Value.PegDifference,
             _ => lastPrice,
@@ -325,14 +326,15 @@ public static class OrderConfirmationExtensions
 
     /// <summary>
     /// Callers must pass non-null quotes. A null Ask, Bid or Last on the chosen side throws on the
-    /// cast.
+    /// cast. A short sale is on the sell side also as ShortHilite, the side the ticket keeps for its
+    /// confirmation.
     /// </summary>
     public static decimal GetTrailStopLastPrice(FixSide side, ILevel1DataEx? l1Data)
     {
         return side switch
         {
             FixSide.Buy or FixSide.BuyMinus => (decimal)l1Data!.Ask,
-            FixSide.Sell or FixSide.SellShort => (decimal)l1Data!.Bid,
+            FixSide.Sell or FixSide.SellShort or FixSide.ShortHilite => (decimal)l1Data!.Bid,
             _ => (decimal)l1Data!.Last,
         };
     }
