@@ -806,7 +806,8 @@ namespace caltaVan.UI.CybeVio.Component
                                 node.LoadFromString(_host.IndicatorManager[managerForm.SelectedSetName], false, null);
                                 // Apply/Manage replaces every indicator, while the Apply submenu
                                 // and Paste load into the current list without clearing it first.
-                                _chart.Model.Indicators.Clear();
+                                foreach (var indicator in _chart.Model.Indicators.ToList())
+                                    _chart.Model.RemoveIndicator(indicator);
                                 _chart.Model.LoadIndicatorsFromNode(node);
                                 // A loaded set may add or drop VWAP, so the VWAP radio state is
                                 // taken from the chart afterward.

@@ -114,6 +114,8 @@ namespace caltaVan.UI.CybeVio.Component
             ClientSize = new System.Drawing.Size(916, 640);
             WindowLocation = new System.Drawing.Point(40, 40);
             WindowSize = new System.Drawing.Size(916, 640);
+            // BaseForm always makes settings; a new chart shows its drawing toolbar.
+            CurrentSettings.ShowDrawingToolbar = true;
         }
 
         public ChartModel? Model => _chart?.Model;
@@ -193,7 +195,11 @@ namespace caltaVan.UI.CybeVio.Component
                 // A default set named in the global configuration is used only if the indicator
                 // manager holds a set with that name; otherwise the built-in price and volume set
                 // is loaded.
-                if (hasDefaultIndicatorSet)
+                if (_pendingIndicatorSet != null)
+                {
+                    // A set saved with the layout takes their place; ApplyPendingLayoutToChart loads it.
+                }
+                else if (hasDefaultIndicatorSet)
                 {
                     LoadIndicatorSet(_indicatorManager[defaultIndicatorSet!]);
                 }
