@@ -210,8 +210,10 @@ public class MicrostructureFeedWindowTests
     // OnTimeSalesBatchSafe); once its prints are older than the chart's raw window, TrimChartTrades
     // moves them into the chart's history buckets (PromoteAgedTradesToHistorical, given the cutoff of
     // a later prune), split by where they printed: a trade above the ask stays above-the-ask volume.
+    // The quote's bid and ask rows of the same stream are no prints: neither drawn nor counted as
+    // aggressor volume by the absorption calculator.
     [Fact]
-    public Task A_print_above_the_ask_keeps_its_side_in_the_charts_history() => Level2BookTests.OnDataServer(async (manager, stream) =>
+    public Task A_print_above_the_ask_keeps_its_side_in_the_charts_history_and_quotes_are_no_prints() => Level2BookTests.OnDataServer(async (manager, stream) =>
     {
         var window = ChartWindow();
         window.Symbol = "MSFT";
@@ -231,8 +233,9 @@ public class MicrostructureFeedWindowTests
         Assert.True(await printed.WaitAsync(TimeSpan.FromSeconds(10)));
 
         Method("PromoteAgedTradesToHistorical").Invoke(window, [DateTime.Now.AddSeconds(30)]);
-        var bucket = window.ChartTradeBuckets.Single(b => Math.Abs(b.Price - 100.1) < 1e-9);
-        Assert.Equal((300, 0), (bucket.SizeAboveAsk, bucket.SizeInside));
+        var bucket = Assert.Single(window.ChartTradeBuckets);
+        Assert.Equal((100.1, 300, 0), (Math.Round(bucket.Price, 6), bucket.SizeAboveAsk, bucket.SizeInside));
+        Assert.Equal(0, window.AbsorptionFlowScore);
     });
 
     [Fact]

@@ -168,6 +168,8 @@ namespace caltaVan.UI.MicrostructureFeed
 
         private void OnViewLoaded(object sender, RoutedEventArgs e)
         {
+            // OnUnloaded dropped the settings and items; a view loaded again keeps its DataContext.
+            if (_subscribedSettings is null) OnDataContextChanged(this, new DependencyPropertyChangedEventArgs(DataContextProperty, null, DataContext));
             AttachRowDefinitionHeightHooks();
             AttachPriceLadderDoubleClick();
         }

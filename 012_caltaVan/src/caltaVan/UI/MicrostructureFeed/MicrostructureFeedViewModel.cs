@@ -667,6 +667,8 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
 
     private void OnTimeSalesBatch(IList<ITimeSaleData> batch)
     {
+        // The stream also carries the level 1 bid/ask quote rows; only trades are prints.
+        batch = batch.Where(t => t.DataType == TimeAndSaleDataType.Trade).ToList();
         if (batch.Count == 0) return;
         if (!HasReceivedEvents) HasReceivedEvents = true;
 
