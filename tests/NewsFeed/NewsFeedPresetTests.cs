@@ -81,4 +81,38 @@ public class NewsFeedPresetTests
         Assert.Equal((5m, true), (query.Quote.Price.Min, query.Story.SingleSymbolOnly));   // the preset's own query is untouched
         Assert.Empty(query.Main.Symbols);
     }
+
+    private sealed class ImportDialog(string path) : global::caltaVan.UI.Scanner.Service.IDialogService
+    {
+        public Task<string> ShowNamingDialog(string currentName, string title = "Rename", string okButtonText = "OK", HashSet<string> forbiddenNames = null, bool forbiddenNamesIgnoresCasing = true) => Task.FromResult("");
+        public string ShowExportPresetDialog(string presetName) => null;
+        public string ShowImportPresetDialog() => path;
+    }
+
+    // An imported preset becomes the window's preset as the list holds it, so it can be renamed and
+    // deleted at once. The window's view model takes WPF's Dispatcher, so it is made without its
+    // constructor and given what ImportPreset and the preset change use.
+    [Fact]
+    public async Task AnImportedPresetCanBeRenamedAndDeletedAtOnce()
+    {
+        var file = Path.Combine(new TempUserFiles().AppUserFilesLocation.FullName, "Chip.json");
+        File.WriteAllText(file, new NewtonSoftJsonSerializer().ToJson(new Preset { Name = "Chip", Query = NewsFeedUtils.CreateDefaultQuery() }));
+        var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
+        var manager = new PresetManager(provider);
+        var window = LinkGroupTests.Uninitialized<NewsFeedViewModel>();
+        foreach (var (field, value) in new (string, object)[] {
+            ("<PresetProvider>k__BackingField", provider), ("<PresetManager>k__BackingField", manager), ("<Presets>k__BackingField", manager.Combined),
+            ("<DialogService>k__BackingField", new ImportDialog(file)), ("<JsonSerializer>k__BackingField", new NewtonSoftJsonSerializer()),
+            ("<FiltersGroups>k__BackingField", NewsFeedUtils.CreateGroupedFilters()), ("<Filters>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<FilterViewModel>()),
+            ("<RequestSummary>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<global::caltaVan.UI.Scanner.Records.FormattedText>()),
+            ("_notifyCanExecuteChangedActions", new List<Action>()),
+            ("_queryCooldown", new global::RalvoLio.Models.Threading.EventCooldown<global::RalvoLio.Models.News.NewsFeed.NewsFeedPagedQuery?>(TimeSpan.FromHours(1), _ => { })) })
+            typeof(NewsFeedViewModel).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(window, value);
+
+        await window.ImportPresetCommand.ExecuteAsync(null);
+
+        Assert.Equal("Chip", window.CurrentPreset!.Name);
+        Assert.True(window.RenamePresetCommand.CanExecute(null));
+        Assert.True(window.DeletePresetCommand.CanExecute(null));
+    }
 }

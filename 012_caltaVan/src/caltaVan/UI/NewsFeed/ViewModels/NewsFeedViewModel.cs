@@ -318,7 +318,7 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
         }
 
         PresetProvider.Add(preset);
-        CurrentPreset = PresetViewModel.FromPreset(preset);
+        CurrentPreset = Presets.ByPreset(preset);
     }
 
     [RelayCommand]
