@@ -46,6 +46,9 @@ public class TopListWpfComponent : WpfComponent
         return vm;
     }
 
+    // The host resets the caption to the component title once the view is hosted.
+    protected override void OnWpfViewHostInitialized() => UpdateTitle(TopListViewModel?.ListTitle);
+
     public override FrameworkElement CreateView(IServiceProvider services)
     {
         return new TopListView();

@@ -71,6 +71,12 @@ namespace caltaVan.UI.AlgoOrders
             return (true, status);
         }
 
+        // A symbol restored from a layout reaches the quote panel and the entry as a given one does.
+        protected override void OnAfterApplyingSettings()
+        {
+            if (!string.IsNullOrEmpty(CurrentSymbol)) OnSymbolChange(CurrentSymbol, false, GroupSymbolChangeStatus.NoChartsRequested);
+        }
+
         public override void OnAfterSetColorsOnControls()
         {
             // The designer has no live controls or colour scheme to copy from, so colouring is
