@@ -1,4 +1,7 @@
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using global::DraleNex.Forms;
+using RalvoLio.DataClient;
 using caltaVan.UI.Sounds;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
@@ -24,5 +27,37 @@ public class ProgramStartTests
         var start = services.GetServices<IHostedService>().OfType<SoundPlayerHostedService>().Single().StartAsync(default);
 
         Assert.True(start.IsCompleted);
+    }
+
+    private sealed class PostedRequests : SynchronizationContext
+    {
+        public int Count;
+        // Not run: the first would close the main form, the next end the process.
+        public override void Post(SendOrPostCallback d, object state) => Interlocked.Increment(ref Count);
+    }
+
+    // The running copy's monitor as Protect starts it (named events, which Protect makes, are not
+    // supported on Linux, so it gets unnamed ones in their place): the other copy asks it to exit
+    // again when the first request did not close it, and the second request must reach the main
+    // thread, which then ends the process.
+    [Fact]
+    public void TheRunningCopyHearsASecondExitRequest()
+    {
+        var posted = new PostedRequests();
+        ServicesProvider.Services = new ServiceCollection().AddSingleton<SynchronizationContext>(posted).BuildServiceProvider();
+        using var protector = new SingleApplicationProtector(() => { });
+        using var askForExit = new EventWaitHandle(false, EventResetMode.AutoReset);
+        using var askForShow = new EventWaitHandle(false, EventResetMode.AutoReset);
+        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(SingleApplicationProtector).GetField("_askForExitHandle", Private)!.SetValue(protector, askForExit);
+        typeof(SingleApplicationProtector).GetField("_askForShowHandle", Private)!.SetValue(protector, askForShow);
+        var monitor = typeof(SingleApplicationProtector).GetMethod("EventHandlesMonitoring", Private)!;
+        var monitoring = Task.Run(() => monitor.Invoke(protector, null));
+
+        for (var i = 0; i < 100 && Volatile.Read(ref posted.Count) < 1; i++) { askForExit.Set(); Thread.Sleep(50); }
+        for (var i = 0; i < 100 && Volatile.Read(ref posted.Count) < 2; i++) { askForExit.Set(); Thread.Sleep(50); }
+
+        Assert.Equal(2, Volatile.Read(ref posted.Count));
+        Assert.False(monitoring.IsCompleted);
     }
 }

@@ -123,13 +123,15 @@ public class SingleApplicationProtector : IDisposable
 
             if (!stopRequested && askedHandleIndex == 1)
             {
-                // Only a show request keeps monitoring; an exit request ends it.
+                // A show or exit request keeps monitoring; only cancellation ends it.
                 monitoringStopRequested = false;
                 BringToFront();
             }
 
             if (!stopRequested && askedHandleIndex == 0)
             {
+                // Kept monitoring, so a later request (the other copy asking again) ends the process.
+                monitoringStopRequested = false;
                 ExitApplication();
             }
         }
