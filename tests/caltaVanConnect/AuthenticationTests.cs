@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using System.Text;
 using BaseUtils;
 using DalmeTix.Tests.RalvoLio;
@@ -83,6 +84,22 @@ public class AuthenticationTests : IDisposable
 
         authentication.Disconnect();
         lock (_phases) Assert.Equal(ConnectionPhase.Idle, _phases.Last());
+    }
+
+    // After the mailed code, as after a plain login, a data server that refuses the line ends the
+    // login idle (the window's Connect is offered again).
+    [Fact]
+    public async Task A_login_confirmed_with_the_mailed_code_whose_data_server_refuses_ends_idle()
+    {
+        var authentication = _services.GetRequiredService<IAuthenticationService>();
+        await authentication.PerformLogin("trader.one", "pw", "device-1");
+        _dataServer.Stop();
+        var idle = _services.GetRequiredService<IMarketDataService>().ConnectionPhaseObservable.Skip(1)
+            .FirstAsync(phase => phase == ConnectionPhase.Idle).ToTask().WaitAsync(TimeSpan.FromSeconds(10));
+
+        Assert.Equal(LoginStatus.Success, (await authentication.SendIpValidationCode("246810")).Item1);
+
+        await idle;
     }
 
     [Fact]

@@ -1403,7 +1403,11 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         if (LastKnownLoginResult.Status == LoginStatus.Success)
         {
             SecurityTokenProvider.SecurityToken = _loginService.SecurityToken;
+            // As after PerformLogin's success, Connecting stays set while the data-server line is
+            // being opened, so a line that cannot be opened ends the login as a disconnect does.
+            this.Connecting = true;
             await Login();
+            this.Connecting = ConnectingOrConnected;
         }
 
         return LastKnownLoginResult;
@@ -1423,7 +1427,9 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
         if (LastKnownLoginResult.Status == LoginStatus.Success)
         {
             SecurityTokenProvider.SecurityToken = _loginService.SecurityToken;
+            this.Connecting = true;
             await Login();
+            this.Connecting = ConnectingOrConnected;
         }
 
         return LastKnownLoginResult;
