@@ -1,0 +1,64 @@
+using System.Reflection.Metadata;
+using System.Reflection.PortableExecutable;
+using System.Xml.Linq;
+using caltaVan.Core.Component;
+using DalmeTix.Tests.caltaVan;
+
+namespace DalmeTix.Tests.Shell;
+
+// The WPF shell the main form opens: its window markup against the view models it binds (read from
+// the library's metadata, as the view models carry WPF types that cannot load here).
+public class ShellMainWindowTests
+{
+    private static readonly XNamespace Wpf = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+
+    private static HashSet<string> Properties(string fullName)
+    {
+        using var pe = new PEReader(File.OpenRead(typeof(ComponentDeclarationAttribute).Assembly.Location));
+        var md = pe.GetMetadataReader();
+        var type = md.TypeDefinitions.Select(md.GetTypeDefinition)
+            .Single(t => md.GetString(t.Namespace) + "." + md.GetString(t.Name) == fullName);
+        return type.GetProperties().Select(p => md.GetString(md.GetPropertyDefinition(p).Name)).ToHashSet();
+    }
+
+    // The layout commands have their buttons, the ribbon follows the display flags, the status bar
+    // shows the status text, the busy overlay its status, and the account selector and market
+    // clock are placed in the window on their own view models; each bound name is a property of
+    // the view model it binds to.
+    [Fact]
+    public void TheShellBindsItsLayoutCommandsAccountSelectorAndMarketClock()
+    {
+        var window = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/MainWindow.xaml").Root!;
+        var main = Properties("caltaVan.ViewModels.MainViewModel");
+
+        var commands = window.Descendants(Wpf + "Button").Select(b => SourceMarkup.BindingPath(b, "Command")).ToList();
+        Assert.Equal(["NewLayoutCommand", "OpenLayoutCommand", "SaveLayoutCommand", "SaveLayoutAsCommand"], commands);
+
+        var ribbon = window.Descendants().Single(e => e.Name.LocalName == "WidgetPickerControl");
+        Assert.Equal(("IsRibbonSimplified", "ShowRibbonGroupCaptions"),
+            (SourceMarkup.BindingPath(ribbon, "IsSimplified"), SourceMarkup.BindingPath(ribbon, "ShowGroupCaptions")));
+
+        var account = window.Descendants().Single(e => e.Name.LocalName == "AccountSelectorView");
+        Assert.Equal("AccountSelector", SourceMarkup.BindingPath(account, "DataContext"));
+        var clocks = window.Descendants().Where(e => e.Name.LocalName == "ShellMarketClockView").ToList();
+        Assert.Equal(["MarketClock", "MarketClock"], clocks.Select(c => SourceMarkup.BindingPath(c, "DataContext")));
+        Assert.Equal(["ShowClockInRibbon", "ShowClockInStatusBar"], clocks.Select(c => SourceMarkup.BindingPath(c.Parent!, "Visibility")));
+
+        var bound = window.Descendants().SelectMany(e => e.Attributes().Select(a => SourceMarkup.BindingPath(e, a.Name.LocalName)))
+            .Where(path => path != null).Select(path => path!.Split('.')[0]).ToList();
+        Assert.Contains("StatusText", bound);
+        Assert.Contains("LayoutBusyStatus", bound);
+        Assert.Empty(bound.Where(path => !main.Contains(path)));
+
+        var clock = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/ShellMarketClockView.xaml").Root!;
+        var shown = clock.Descendants(Wpf + "TextBlock").Select(t => SourceMarkup.BindingPath(t, "Text")).ToList();
+        Assert.Equal(["CurrentSession", "CurrentTime"], shown);
+        Assert.Subset(Properties("caltaVan.UI.MainWindow.ShellMarketClockViewModel"), shown.ToHashSet());
+
+        var selector = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/AccountSelector/AccountSelectorView.xaml").Root!.Descendants(Wpf + "ComboBox").Single();
+        var selection = new HashSet<string> { SourceMarkup.BindingPath(selector, "ItemsSource")!, SourceMarkup.BindingPath(selector, "SelectedItem")! };
+        Assert.Equal(["Accounts", "SelectedAccount"], selection.Order());
+        Assert.Subset(Properties("caltaVan.UI.AccountSelector.AccountSelectorViewModel"), selection);
+        Assert.Contains((string)selector.Attribute("DisplayMemberPath")!, Properties("RalvoLio.DataClient.Portfolio.AccountListEntry"));
+    }
+}
