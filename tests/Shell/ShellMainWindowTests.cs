@@ -44,11 +44,11 @@ public class ShellMainWindowTests
         Assert.Equal(["MarketClock", "MarketClock"], clocks.Select(c => SourceMarkup.BindingPath(c, "DataContext")));
         Assert.Equal(["ShowClockInRibbon", "ShowClockInStatusBar"], clocks.Select(c => SourceMarkup.BindingPath(c.Parent!, "Visibility")));
 
-        var bound = window.Descendants().SelectMany(e => e.Attributes().Select(a => SourceMarkup.BindingPath(e, a.Name.LocalName)))
+        var bound = window.Elements().Where(e => e.Name.LocalName != "Window.Resources").Descendants().SelectMany(e => e.Attributes().Select(a => SourceMarkup.BindingPath(e, a.Name.LocalName)))
             .Where(path => path != null).Select(path => path!.Split('.')[0]).ToList();
         Assert.Contains("StatusText", bound);
         Assert.Contains("LayoutBusyStatus", bound);
-        Assert.Empty(bound.Where(path => !main.Contains(path)));
+        Assert.Subset(main, bound.ToHashSet());
 
         var clock = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/ShellMarketClockView.xaml").Root!;
         var shown = clock.Descendants(Wpf + "TextBlock").Select(t => SourceMarkup.BindingPath(t, "Text")).ToList();
@@ -60,5 +60,32 @@ public class ShellMainWindowTests
         Assert.Equal(["Accounts", "SelectedAccount"], selection.Order());
         Assert.Subset(Properties("caltaVan.UI.AccountSelector.AccountSelectorViewModel"), selection);
         Assert.Contains((string)selector.Attribute("DisplayMemberPath")!, Properties("RalvoLio.DataClient.Portfolio.AccountListEntry"));
+    }
+
+    private static XElement CaptionTemplate() =>
+        SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/MainWindow.xaml").Root!.Descendants(Wpf + "DataTemplate")
+            .Single(t => (string)t.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Key") == "DataTemplate.LayoutGroup.Caption");
+
+    // A workspace's caption menu: the menu behavior finds the lock item by its "Lock"/"Unlock"
+    // header to show it for composed workspaces and toggle its text.
+    [Fact]
+    public void TheWorkspaceMenuLockItemCarriesTheHeaderTheMenuBehaviorLooksFor()
+    {
+        var item = CaptionTemplate().Descendants(Wpf + "MenuItem").Single(m => (string)m.Attribute("Click") == "OnLockWorkspaceMenuClick");
+        Assert.Equal("Lock", (string)item.Attribute("Header"));
+    }
+
+    // Rename from a workspace caption with a host goes in-line (the host's IsRenaming): the caption's
+    // name editor is given that host and shown with the workspace caption, and the panel caption
+    // gives way while a name is shown or being typed.
+    [Fact]
+    public void TheWorkspaceCaptionsNameEditorIsGivenItsHost()
+    {
+        var template = CaptionTemplate();
+        var editor = template.Descendants().Single(e => e.Name.LocalName == "WorkspaceNameEditor");
+        Assert.Equal("{Binding}", (string)editor.Attribute("Host"));
+        var shown = (SourceMarkup.BindingPath(editor, "Visibility"), SourceMarkup.BindingPath(template.Descendants(Wpf + "TextBlock").Single(), "Visibility"));
+        Assert.Equal(("ShowWorkspaceCaption", "ShowPanelCaption"), shown);
+        Assert.Subset(Properties("caltaVan.Context.ContextHost"), new HashSet<string> { shown.Item1!, shown.Item2! });
     }
 }
