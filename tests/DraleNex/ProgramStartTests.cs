@@ -44,20 +44,28 @@ public class ProgramStartTests
     public void TheRunningCopyHearsASecondExitRequest()
     {
         var posted = new PostedRequests();
+        var services = ServicesProvider.Services;
         ServicesProvider.Services = new ServiceCollection().AddSingleton<SynchronizationContext>(posted).BuildServiceProvider();
-        using var protector = new SingleApplicationProtector(() => { });
-        using var askForExit = new EventWaitHandle(false, EventResetMode.AutoReset);
-        using var askForShow = new EventWaitHandle(false, EventResetMode.AutoReset);
-        const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-        typeof(SingleApplicationProtector).GetField("_askForExitHandle", Private)!.SetValue(protector, askForExit);
-        typeof(SingleApplicationProtector).GetField("_askForShowHandle", Private)!.SetValue(protector, askForShow);
-        var monitor = typeof(SingleApplicationProtector).GetMethod("EventHandlesMonitoring", Private)!;
-        var monitoring = Task.Run(() => monitor.Invoke(protector, null));
+        try
+        {
+            using var protector = new SingleApplicationProtector(() => { });
+            using var askForExit = new EventWaitHandle(false, EventResetMode.AutoReset);
+            using var askForShow = new EventWaitHandle(false, EventResetMode.AutoReset);
+            const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(SingleApplicationProtector).GetField("_askForExitHandle", Private)!.SetValue(protector, askForExit);
+            typeof(SingleApplicationProtector).GetField("_askForShowHandle", Private)!.SetValue(protector, askForShow);
+            var monitor = typeof(SingleApplicationProtector).GetMethod("EventHandlesMonitoring", Private)!;
+            var monitoring = Task.Run(() => monitor.Invoke(protector, null));
 
-        for (var i = 0; i < 100 && Volatile.Read(ref posted.Count) < 1; i++) { askForExit.Set(); Thread.Sleep(50); }
-        for (var i = 0; i < 100 && Volatile.Read(ref posted.Count) < 2; i++) { askForExit.Set(); Thread.Sleep(50); }
+            for (var i = 0; i < 100 && Volatile.Read(ref posted.Count) < 1; i++) { askForExit.Set(); Thread.Sleep(50); }
+            for (var i = 0; i < 100 && Volatile.Read(ref posted.Count) < 2; i++) { askForExit.Set(); Thread.Sleep(50); }
 
-        Assert.Equal(2, Volatile.Read(ref posted.Count));
-        Assert.False(monitoring.IsCompleted);
+            Assert.Equal(2, Volatile.Read(ref posted.Count));
+            Assert.False(monitoring.IsCompleted);
+        }
+        finally
+        {
+            ServicesProvider.Services = services;
+        }
     }
 }

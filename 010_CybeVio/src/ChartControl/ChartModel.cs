@@ -90,7 +90,9 @@ namespace CybeVio.ChartControl
 
         private void ReadVisibleFirstAndLastIndex()
         {
-            ResetVisibleFirstAndLastIndex(MainSecurity.ValuesSet.DateValues.IndexOf(BottomAxis.AxisMinValue, false), MainSecurity.ValuesSet.DateValues.IndexOf(BottomAxis.AxisMaxValue, false));
+            // A view that starts before the first bar shows from the first bar.
+            var dates = MainSecurity.ValuesSet.DateValues;
+            ResetVisibleFirstAndLastIndex(dates.Count == 0 ? -1 : Math.Max(0, dates.IndexOf(BottomAxis.AxisMinValue, false)), dates.IndexOf(BottomAxis.AxisMaxValue, false));
         }
 
         /// <summary>

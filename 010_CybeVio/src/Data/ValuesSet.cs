@@ -393,17 +393,13 @@ namespace CybeVio.Data
     {
         /// <summary>
         /// The index of the bar holding the date: the last bar whose date is not after it. A date
-        /// before the first bar answers the first bar and a date past the last bar the last bar
-        /// (the visible indexes of a view reaching past the data are read so), unless
-        /// dontAddIfNotExist asks for existing bars only, which answers -1 there.
+        /// before the first bar answers -1. A date past the last bar answers the last bar, unless
+        /// dontAddIfNotExist asks for existing bars only, which answers -1 there too.
         /// </summary>
         public int IndexOf(double date, bool dontAddIfNotExist)
         {
-            if (Count == 0 || (date < this[0] && dontAddIfNotExist))
+            if (Count == 0 || date < this[0])
                 return -1;
-
-            if (date < this[0])
-                return 0;
 
             if (date > this[LastBarIndex] && dontAddIfNotExist)
                 return -1;

@@ -651,8 +651,8 @@ public abstract class WpfComponent : OnDemandLayoutForm
                     newSymbol,
                     GroupSymbolChangeStatus.NoChartsRequested,
                     true));
-            // A symbol given to this window itself (typed) also goes to a typed-entry view model,
-            // as the shell's caption hands it on.
+            // A symbol given to this window itself (typed, or the one it is opened with) also goes
+            // to a typed-entry view model, as the shell's caption hands a typed one on.
             if (!causedByGroupChange && ViewModel is ICaptionSymbolEntry entry)
             {
                 entry.OnCaptionSymbolEntered(newSymbol);
