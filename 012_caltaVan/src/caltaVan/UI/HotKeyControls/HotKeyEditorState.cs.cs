@@ -353,8 +353,7 @@ public partial class HotKeyEditorState : ObservableObject
                 if (!string.IsNullOrEmpty(Route) && Route != "<No Change>")
                 {
                     // Strip the "??? " prefix before persisting.
-                    var routeValue = Route.StartsWith("??? ", StringComparison.Ordinal) ? Route["??? ".Length..] : Route;
-                    hotkey.SetString(HotkeyValueName.Route, routeValue);
+                    hotkey.SetString(HotkeyValueName.Route, WithoutUnavailableMark(Route));
                 }
 
                 if (!string.IsNullOrEmpty(TimeInForce) && TimeInForce != "<No Change>")
@@ -390,7 +389,7 @@ public partial class HotKeyEditorState : ObservableObject
                     hotkey.SetDouble(HotkeyValueName.LiquidateQtyPct, (double)LiquidateQtyPct);
                     // The "??? " prefix of a route no longer offered is stripped, as for the order route.
                     if (!string.IsNullOrEmpty(LiquidateRoute) && !LiquidateRoute.Equals("<No Change>"))
-                        hotkey.SetString(HotkeyValueName.Route, LiquidateRoute.StartsWith("??? ", StringComparison.Ordinal) ? LiquidateRoute["??? ".Length..] : LiquidateRoute);
+                        hotkey.SetString(HotkeyValueName.Route, WithoutUnavailableMark(LiquidateRoute));
                     hotkey.SetBoolean(HotkeyValueName.IsGlobal, LiquidateGlobal);
                     hotkey.SetBoolean(HotkeyValueName.OrderConfirm, LiquidateConfirm);
                     // The security type is written only for LiquidateAll. SymbolLiquidate ignores
@@ -549,6 +548,10 @@ public partial class HotKeyEditorState : ObservableObject
             // Sell / NoChange: signs are left as entered.
         }
     }
+
+    /// <summary>A route no longer offered is shown as "??? ROUTE"; the route itself is what is saved.</summary>
+    private static string WithoutUnavailableMark(string route) =>
+        route.StartsWith("??? ", StringComparison.Ordinal) ? route["??? ".Length..] : route;
 
     private static string NormalizeSignedIntegerText(string text, bool positive)
     {
