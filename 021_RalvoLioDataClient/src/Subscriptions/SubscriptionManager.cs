@@ -1402,15 +1402,23 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
 
         if (LastKnownLoginResult.Status == LoginStatus.Success)
         {
-            SecurityTokenProvider.SecurityToken = _loginService.SecurityToken;
-            // As after PerformLogin's success, Connecting stays set while the data-server line is
-            // being opened, so a line that cannot be opened ends the login as a disconnect does.
-            this.Connecting = true;
-            await Login();
-            this.Connecting = ConnectingOrConnected;
+            await LoginToDataServerAsync();
         }
 
         return LastKnownLoginResult;
+    }
+
+    /// <summary>
+    /// A login confirmed with a second factor or an e-mailed code goes on to the data server. As
+    /// after PerformLogin's success, Connecting stays set while the data-server line is being
+    /// opened, so a line that cannot be opened ends the login as a disconnect does.
+    /// </summary>
+    private async Task LoginToDataServerAsync()
+    {
+        SecurityTokenProvider.SecurityToken = _loginService.SecurityToken;
+        this.Connecting = true;
+        await Login();
+        this.Connecting = ConnectingOrConnected;
     }
 
     /// <summary>
@@ -1426,10 +1434,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
 
         if (LastKnownLoginResult.Status == LoginStatus.Success)
         {
-            SecurityTokenProvider.SecurityToken = _loginService.SecurityToken;
-            this.Connecting = true;
-            await Login();
-            this.Connecting = ConnectingOrConnected;
+            await LoginToDataServerAsync();
         }
 
         return LastKnownLoginResult;
