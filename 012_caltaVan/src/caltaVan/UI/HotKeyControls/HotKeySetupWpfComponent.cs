@@ -69,10 +69,18 @@ namespace caltaVan.UI.HotKeyControls
             }
 
             this.VisibleChanged -= this.OnVisibleChanged;
-            // Only while the main form still has its window, which the hot keys are registered to.
+            RegisterGlobalHotKeysAgain();
+            base.OnDisposed();
+        }
+
+        /// <summary>
+        /// Turns the global hot keys back on, only while the main form still has its window, which
+        /// they are registered to.
+        /// </summary>
+        private static void RegisterGlobalHotKeysAgain()
+        {
             if (DataManager.DataManager.MainForm is { IsHandleCreated: true } mainForm)
                 mainForm.RegisterGlobalHotKeys();
-            base.OnDisposed();
         }
 
         public void FreshLoad()
@@ -93,9 +101,7 @@ namespace caltaVan.UI.HotKeyControls
         {
             if (!this.Visible)
             {
-                // As in OnDisposed: only while the main form still has its window.
-                if (DataManager.DataManager.MainForm is { IsHandleCreated: true } mainForm)
-                    mainForm.RegisterGlobalHotKeys();
+                RegisterGlobalHotKeysAgain();
                 return;
             }
 
