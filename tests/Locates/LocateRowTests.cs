@@ -35,8 +35,8 @@ public class LocateRowTests
         Assert.Equal(("200/500", "Unavailable", "300"), (Text(sell, "Shares"), Text(cancelling, "Shares"), Text(rows[0], "Shares")));
     }
 
-    // The locate window shows the hot shorts its view model loads for the account (HotShorts, bound
-    // by nothing before), each row with its symbol, the shares located and its quantity to locate.
+    // The locate window shows the hot shorts its view model loads for the account, each row with
+    // its symbol, the shares located and its quantity to locate.
     [Fact]
     public void The_locate_window_lists_the_hot_shorts_its_view_model_loads_with_their_locate()
     {
