@@ -95,19 +95,7 @@ namespace Infragistics.Portable.Components
 
         public void SetValue(DependencyProperty property, object value)
         {
-            var old = GetValue(property);
             _values[property] = value;
-            if (!Equals(old, value)) OnPropertyChanged(property.Name, old, value);
         }
-
-        public void ClearValue(DependencyProperty property)
-        {
-            var old = GetValue(property);
-            _values.Remove(property);
-            var now = property.DefaultValue;
-            if (!Equals(old, now)) OnPropertyChanged(property.Name, old, now);
-        }
-
-        protected virtual void OnPropertyChanged(string propertyName, object oldValue, object newValue) { }
     }
 }
