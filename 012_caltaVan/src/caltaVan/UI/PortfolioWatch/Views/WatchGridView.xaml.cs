@@ -48,6 +48,7 @@ namespace caltaVan.UI.PortfolioWatch.Views
 			WatchTree.ShowingEditor += OnShowingEditor;
 			WatchTree.ShownEditor += OnShownEditor;
 			WatchTree.PreviewKeyDown += OnTreePreviewKeyDown;
+			WatchTree.RowDoubleClick += OnRowDoubleClick;
 			WatchTree.CustomRowAppearance += OnReplaceRowAppearance;
 			WatchTree.AddHandler(
 				UIElement.PreviewMouseLeftButtonDownEvent,
@@ -431,6 +432,15 @@ namespace caltaVan.UI.PortfolioWatch.Views
 				|| e.OriginalSource is Button)
 				return;
 
+			ActivateSelectedRow();
+			e.Handled = true;
+		}
+
+		// A double-click on a row the expand behaviour left unhandled (a leaf) activates it as Enter
+		// does, never while a row is being replaced.
+		private void OnRowDoubleClick(object sender, RowDoubleClickEventArgs e)
+		{
+			if (e.Handled || _ordersPane?.IsReplacing == true) return;
 			ActivateSelectedRow();
 			e.Handled = true;
 		}
