@@ -1,13 +1,15 @@
 using System.Globalization;
 using System.Reactive.Concurrency;
-using System.Reactive.Linq;
 using System.Reflection;
 using caltaVan.UI.AccountSelector;
+using caltaVan.UI.OrdersPositions.NewUserControls;
+using caltaVan.UI.PortfolioWatch.Services;
 using caltaVan.UI.PortfolioWatch.ViewModels;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
@@ -40,6 +42,9 @@ public class AccountDetailsPaneTests
         Assert.Equal("Slices", SourceMarkup.BindingPath(donut.Single(e => e.Name.LocalName == "ExposureDonutChart"), "Slices"));
         Assert.Equal(new[] { "FormattedTotal", "Slices" }, donut.Select(e => SourceMarkup.BindingPath(e, "Text") ?? SourceMarkup.BindingPath(e, "ItemsSource")).OfType<string>()
             .Where(path => typeof(AccountChartViewModel).GetProperty(path) != null).Order());
+        // Its picker over the ExposureGroupMode values regroups the chart (GroupMode).
+        Assert.Equal(("GroupMode", "viewModels:ExposureGroupMode"), (SourceMarkup.BindingPath(donut.Single(e => e.Name.LocalName == "ComboBox"), "SelectedItem"),
+            donut.Single(e => e.Name.LocalName == "Type").Attribute("TypeName")!.Value));
         var legend = donut.Single(e => e.Name.LocalName == "DataTemplate").Descendants().Select(e => SourceMarkup.BindingPath(e, "Text") ?? SourceMarkup.BindingPath(e, "Fill")).OfType<string>();
         Assert.All(legend, path => Assert.NotNull(typeof(ExposureSlice).GetProperty(path)));
         var picker = navigator.Single(e => e.Name.LocalName == "ComboBox");
@@ -74,18 +79,18 @@ public class AccountDetailsPaneTests
             _ => (200, "[]"),
         });
         ConnectTestSettings.Set("AccountsUrl", server.Url);
-        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager())
+            .AddSingleton<global::caltaVan.DataManager.DataManager>().AddSingleton<IUIThreadScheduler>(new ImmediateUi()).AddTransient<OrderReplacementService>());
         var portfolio = services.GetRequiredService<PortfolioManager>();
-        // AccountDetailsViewModel cannot be made here (its chart's palette is WPF's Color, which
-        // does not load on Linux): its fields are made as it makes them and refreshed as its
-        // BindAccount and the account's changes refresh them, for each account the portfolio takes.
-        var fields = AccountDetailsUtils.CreateFields().ToList();
-        using var _ = portfolio.ObserveCurrentAccount().Where(a => a != null).Subscribe(account =>
-        {
-            foreach (var field in fields)
-                field.Refresh(account);
-            account.PropertyChanged += (_, _) => fields.ForEach(f => f.Refresh(account));
-        });
+        // The Account Details pane as Portfolio Watch makes it, bound to each account the portfolio
+        // takes as its OnAccountChanged binds it (Portfolio Watch itself takes WPF's DispatcherScheduler
+        // and its navigator a ListCollectionView, which do not load here). The working orders and open
+        // positions panes as the Open Orders and Open Positions windows make them, on the current account.
+        using var accountDetails = new AccountDetailsViewModel(services.GetRequiredService<global::caltaVan.DataManager.DataManager>(),
+            services.GetRequiredService<IMarketDataProvider>(), Scheduler.Default);
+        using var _ = portfolio.ObserveCurrentAccount().Subscribe(accountDetails.BindAccount);
+        using var working = NewOpenOrdersUserControl.WorkingOrders();
+        using var open = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
 
         // As the logon does: no account is current, then the accounts and positions load.
         portfolio.ClearAccounts();
@@ -94,7 +99,7 @@ public class AccountDetailsPaneTests
         Assert.Contains(portfolio.AllAccounts, a => a.Account == "ACC1");
 
         string Money(decimal v) => v.ToString("#,##0.00;-#,##0.00", CultureInfo.CurrentCulture);
-        string Shown(string title) => fields.Single(f => f.Title == title).FormattedValue;
+        string Shown(string title) => accountDetails.Fields.Single(f => f.Title == title).FormattedValue;
         // The record's equity, buying power at leverage 4 and the position's realized 150 today.
         await Until(() => Shown("Account Value") == Money(50_150m));
         Assert.Equal(("ACC1", Money(150m), Money(200_000m), Money(50_000m), Money(50_000m)),
@@ -102,23 +107,16 @@ public class AccountDetailsPaneTests
 
         // The shell's account picker takes the second account (AccountSelectorViewModel cannot be
         // made here, its constructor takes WPF's DispatcherScheduler: it is given the portfolio and
-        // data client its constructor keeps). Portfolio Watch's panes, as it makes them, follow.
-        using var working = new OrdersPaneViewModel(OrdersPaneKind.Working, ImmediateScheduler.Instance);
-        using var open = new PositionsPaneViewModel(PositionsPaneKind.Open, ImmediateScheduler.Instance);
-        using var panes = portfolio.ObserveCurrentAccount().Subscribe(account =>
-        {
-            working.Bind(account);
-            open.Bind(account);
-        });
+        // data client its constructor keeps). The Account Details fields and the panes follow.
         var selector = LinkGroupTests.Uninitialized<AccountSelectorViewModel>();
         foreach (var (field, value) in new (string, object)[] { ("_portfolio", portfolio), ("_subscriptions", services.GetRequiredService<SubscriptionManager>()) })
             typeof(AccountSelectorViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(selector, value);
         selector.SelectedAccount = portfolio.AllAccounts.Single(a => a.accountNumber == "ACC2");
 
-        await Until(() => Shown("Account Value") == Money(80_040m) && working.Rows.Count == 1 && open.Rows.Count == 1);
+        await Until(() => Shown("Account Value") == Money(80_040m) && working.Pane.Rows.Count == 1 && open.Pane.Rows.Count == 1);
         Assert.Equal(("ACC2", Money(40m), Money(320_000m), Money(80_000m)),
             (Shown("Account"), Shown("Day Realized"), Shown("Buying Power"), Shown("SOD Equity")));
-        Assert.Equal(("MSFT", 100m), (open.Rows[0].Symbol, open.Rows[0].Position.Shares));
-        Assert.Equal(("AAPL", 10m), (working.Rows[0].Symbol, working.Rows[0].Shares));
+        Assert.Equal(("MSFT", 100m), (open.Pane.Rows[0].Symbol, open.Pane.Rows[0].Position.Shares));
+        Assert.Equal(("AAPL", 10m), (working.Pane.Rows[0].Symbol, working.Pane.Rows[0].Shares));
     }
 }

@@ -44,14 +44,19 @@ public class PortfolioWatchPanesTests
         var menu = grid.Descendants().Where(e => e.Name.LocalName == "MenuItem").ToList();
         Assert.Equal(new[] { "ReplaceCommand", "CancelCommand", "ToggleAggregatedCommand", "EditColumnsCommand" }, menu.Select(e => SourceMarkup.BindingPath(e, "Command")));
         Assert.Equal(new[] { "ShowCancelReplace", "ShowCancelReplace", "AllowAggregated", null }, menu.Select(e => SourceMarkup.BindingPath(e, "Visibility")));
-        // The grid redraws the rows (and legs) its pane reports changed in place, and its tree opens
-        // a row's legs on a double-click where its pane allows it.
-        var refresh = grid.Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Single();
-        Assert.Equal((nameof(global::caltaVan.Core.Behaviors.TreeListDirtyRowRefreshBehavior), "{Binding}"), (refresh.Name.LocalName, refresh.Attribute("Source")?.Value));
+        // The grid redraws the rows (and legs) its pane reports changed in place and colours them by
+        // its pane's format conditions, and its tree opens a row's legs on a double-click where its
+        // pane allows it.
+        Assert.Equal(new Dictionary<string, string>
+            {
+                [nameof(global::caltaVan.Core.Behaviors.TreeListDirtyRowRefreshBehavior)] = "{Binding}",
+                [nameof(global::caltaVan.Core.DevExpress.Behaviors.FormatConditionsBehavior)] = "{Binding FormatConditions}",
+            },
+            grid.Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().ToDictionary(e => e.Name.LocalName, e => e.Attributes().Single().Value));
         var expand = grid.Descendants().Single(e => e.Name.LocalName == "TreeListView").Descendants().Single(e => e.Name.LocalName == "TreeListToggleExpandOnDoubleClickBehavior");
         Assert.Equal("ExpandOnRowDoubleClick", SourceMarkup.BindingPath(expand, "IsEnabled"));
         foreach (var pane in panels.Values)
-            Assert.All(new[] { "Rows", "ExpandOnRowDoubleClick", "ToggleAggregatedCommand", "AllowAggregated", "EditColumnsCommand" }, name => Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty(name)));
+            Assert.All(new[] { "Rows", "ExpandOnRowDoubleClick", "ToggleAggregatedCommand", "AllowAggregated", "EditColumnsCommand", "FormatConditions" }, name => Assert.NotNull(typeof(PortfolioWatchViewModel).GetProperty(pane!)?.PropertyType.GetProperty(name)));
 
         // The account's positions load from the accounts server when the account is taken; its
         // orders come through the accounts hub. The server takes each cancel.
