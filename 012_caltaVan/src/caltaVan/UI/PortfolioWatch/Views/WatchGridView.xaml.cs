@@ -48,7 +48,13 @@ namespace caltaVan.UI.PortfolioWatch.Views
 			WatchTree.ShowingEditor += OnShowingEditor;
 			WatchTree.ShownEditor += OnShownEditor;
 			WatchTree.PreviewKeyDown += OnTreePreviewKeyDown;
-			WatchTree.RowDoubleClick += OnRowDoubleClick;
+			// Joined (again) on each Loaded, after the expand behaviour that attaches again then, so
+			// the behaviour sees a double-click first.
+			WatchTree.Loaded += (_, _) =>
+			{
+				WatchTree.RowDoubleClick -= OnRowDoubleClick;
+				WatchTree.RowDoubleClick += OnRowDoubleClick;
+			};
 			WatchTree.CustomRowAppearance += OnReplaceRowAppearance;
 			WatchTree.AddHandler(
 				UIElement.PreviewMouseLeftButtonDownEvent,
