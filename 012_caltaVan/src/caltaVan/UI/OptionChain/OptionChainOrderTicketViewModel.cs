@@ -165,15 +165,16 @@ public sealed class OptionChainOrderTicketViewModel : ObservableObject, IDisposa
             StatusText = sent.Successful ? $"Order {sent.OrderId.Id} placed." : $"REJECTED: {sent.RejectReason.Text}";
     }
 
-    /// <summary>The current route stays picked while it is still offered; otherwise the first route is.</summary>
+    /// <summary>The current route stays picked while its name is still offered; otherwise the first route is.</summary>
     private void LoadRoutes()
     {
+        var pickedRouteName = Order.Route?.Contained?.RouteName;
         Routes.Clear();
         foreach (var route in _routeFeatureProvider.AllRoutes(SecurityType.Option))
             Routes.Add(new RouteFacade(route));
 
-        if (Order.Route == null || !Routes.Contains(Order.Route))
-            Order.Route = Routes.FirstOrDefault();
+        Order.Route = Routes.FirstOrDefault(r => !string.IsNullOrEmpty(pickedRouteName) &&
+            string.Equals(r.Contained?.RouteName, pickedRouteName, StringComparison.OrdinalIgnoreCase)) ?? Routes.FirstOrDefault();
     }
 
     private static int GreatestCommonDivisor(int a, int b) => b == 0 ? a : GreatestCommonDivisor(b, a % b);
