@@ -96,6 +96,24 @@ public class OptionChainTicketTests
         }
     }
 
+    // The routes the data client gets again (new route objects, as each load of them gives) leave the
+    // route picked in the ticket's route box picked.
+    [Fact]
+    public void A_picked_route_stays_picked_when_the_routes_come_again()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        var routes = services.GetRequiredService<IRouteFeatureProvider>();
+        void Send() => routes.ProcessRouteFeatures([new RouteFeature { RouteName = "OPTA", SecurityTypes = [SecurityType.Option] }, new RouteFeature { RouteName = "OPTB", SecurityTypes = [SecurityType.Option] }]);
+        Send();
+        using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), new PortfolioManager(), routes, new ImmediateUi());
+        ticket.Order.Route = ticket.Routes.Single(r => r.Name == "OPTB");
+
+        Send();
+
+        Assert.Equal(["OPTA", "OPTB"], ticket.Routes.Select(r => r.Name));
+        Assert.Equal("OPTB", ticket.Order.Route?.Name);
+    }
+
     [Fact]
     public async Task The_confirmation_shows_the_order_with_its_legs_and_estimated_fees()
     {

@@ -5,12 +5,12 @@ using System.Reactive.Subjects;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
+using caltaVan.Core.Behaviors;
 using caltaVan.UI.OptionChain;
 using caltaVan.UI.L1Header;
 using caltaVan.UI.SymbolHeaderDisplay;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
-using DynamicData.Binding;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
 using RalvoLio.DataClient.DataServices.MarketData;
@@ -25,14 +25,14 @@ namespace DalmeTix.Tests.Options;
 // The option chain window's markup and header. The chain's and the montage's view models take WPF's
 // Dispatcher, and the montage's strike rows are WPF types (brushes), none of which load here: the
 // chain is made without its constructor, given the header and services its constructor gives it, and
-// hears its header's symbol as its constructor has it hear it. A load goes as far as the montage's
-// first touch of its strike rows (clearing them), so the expirations, their strikes and quotes are
-// not reached; the montage's expanding is checked in its markup.
+// is handed the symbol typed in its header through its own OnHeaderSymbolChanged. A load goes as far
+// as the montage's first touch of its strike rows (clearing them), so the expirations, their strikes
+// and quotes are not reached; the montage's expanding is checked in its markup.
 [Collection(nameof(ConnectTestSettings))]
 public class OptionChainWindowTests
 {
     [Fact]
-    public void The_montage_opens_an_expiration_through_the_button_of_its_row_template_and_ties_expansion_to_IsExpanded()
+    public void The_montage_opens_an_expiration_through_the_button_of_its_row_template_ties_expansion_to_IsExpanded_and_redraws_updated_rows()
     {
         var montage = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainMontageView.xaml").Root!;
         var grid = montage.Descendants().Single(e => e.Name.LocalName == "GridControl");
@@ -51,6 +51,10 @@ public class OptionChainWindowTests
         // The tree behaviour is attached once the grid has its tree view, so it hears its node events.
         Assert.True(parts.IndexOf("GridControl.View") < parts.IndexOf("Interaction.Behaviors"));
         Assert.Contains(grid.Descendants(), e => e.Name.LocalName == "OptionChainTreeExpandCollapseBehavior");
+        // A strike row's quote arriving after it is drawn redraws it: the rows' published updates
+        // reach the grid through the batched refresh behaviour.
+        Assert.Equal("Rows", SourceMarkup.BindingPath(grid.Descendants().Single(e => e.Name.LocalName == "TreeListBatchedRefreshBehavior"), "Rows"));
+        Assert.True(typeof(ITreeListIndexUpdateSource).IsAssignableFrom(typeof(OptionChainMontageViewModel).GetProperty("Rows")!.PropertyType));
     }
 
     [Fact]
@@ -81,7 +85,7 @@ public class OptionChainWindowTests
             var chain = Chain(services, manager);
             using var header = chain.HeaderVm;
 
-            header.Symbol = "QCH";
+            typeof(OptionChainViewModel).GetMethod("OnHeaderSymbolChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(chain, ["QCH"]);
 
             Assert.Equal("QCH", chain.Symbol);
             Assert.Equal((true, "Loading option chain…"), (chain.Montage.IsLoading, chain.Montage.StatusText));
@@ -98,8 +102,7 @@ public class OptionChainWindowTests
     }
 
     // The chain as its constructor makes it, less the Dispatcher: its header fed by its symbol
-    // subject, its montage and the data client's market data service; the header's symbol reaches
-    // its own OnHeaderSymbolChanged.
+    // subject, its montage and the data client's market data service.
     private static OptionChainViewModel Chain(IServiceProvider services, SubscriptionManager manager)
     {
         var montage = LinkGroupTests.Uninitialized<OptionChainMontageViewModel>();
@@ -110,8 +113,6 @@ public class OptionChainWindowTests
         foreach (var (field, value) in new (string, object)[] { ("_symbolSubject", symbols), ("<HeaderVm>k__BackingField", header), ("<Montage>k__BackingField", montage),
                      ("_marketDataService", services.GetRequiredService<IMarketDataService>()), ("_chainLoadTask", Task.CompletedTask) })
             typeof(OptionChainViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(chain, value);
-        header.WhenValueChanged(x => x.Symbol).Subscribe(typeof(OptionChainViewModel).GetMethod("OnHeaderSymbolChanged", BindingFlags.Instance | BindingFlags.NonPublic)!
-            .CreateDelegate<Action<string?>>(chain));
         return chain;
     }
 }

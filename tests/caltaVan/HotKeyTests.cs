@@ -146,6 +146,32 @@ public class HotKeyTests
         Assert.Equal(FixTimeInForce.GoodTillCancel, ticket.TIF);
     }
 
+    // A deck picked in a ticket's settings (the deck selector) becomes the deck the ticket's hot keys
+    // come from: the ticket, made as TicketOrderTests makes it (its constructor takes WPF's
+    // Dispatcher), hears its settings' HotKeyDeckId in its own OnTicketSettingsPropertyChanged and
+    // hands it to its hot keys provider (a deck's hot keys carry WPF fonts, so the provider here only
+    // notes the deck). The deck panel's redraw after it goes through WPF's Dispatcher and is not
+    // reached here.
+    [Fact]
+    public void ADeckPickedInATicketsSettingsBecomesTheTicketsDeck()
+    {
+        new HotKeyPackageService(new TempUserFiles()).LoadPersistedPackage();
+        var package = HotKeysManager.ClonePersistedHotKeyPackage();
+        HotKeysUtility.AddDeckToPackage(package, Guid.Empty, HotkeysV3.DefaultHotKeyDeckName, HotkeysV3.DefaultHotKeyDeckDescription);
+        var scalp = HotKeysUtility.AddDeckToPackage(package, Guid.NewGuid(), "Scalp", "");
+        HotKeysManager.SaveToHotKeysFile(package);
+        var decks = new List<Guid>();
+        var provider = OrderRecapTests.Fake<IHotKeysProvider>.Of((m, args) => { if (m.Name == nameof(IHotKeysProvider.SetDeck)) decks.Add((Guid)args![0]!); return null; });
+        var ticket = caltaVanUI.TicketOrderTests.Ticket(ConnectTestSettings.DataClientServices(s => s.AddSingleton(provider)), 100, confirm: false);
+
+        ticket.TicketSettingsVM.SelectedHotKeyDeck = ticket.TicketSettingsVM.HotKeyDecks.Single(d => d.Name == "Scalp");
+        var redraw = Record.Exception(() => typeof(TicketViewModel).GetMethod("OnTicketSettingsPropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(ticket, [ticket.TicketSettingsVM, new System.ComponentModel.PropertyChangedEventArgs(nameof(TicketSettingsViewModel.HotKeyDeckId))]));
+
+        Assert.IsType<NullReferenceException>(redraw?.InnerException);
+        Assert.Equal([scalp.Guid], decks);
+    }
+
     // A Liquidate All hot key whose route the data client no longer offers is shown in the Hot Keys
     // window flagged ("??? ARCA", as the window's NormalizeLiquidateRoute marks it); saved again
     // with another percentage, it keeps its route (the one Liquidate All sends), not the flagged text.

@@ -1,8 +1,5 @@
 using System.ComponentModel;
 using System.Reflection;
-using BaseUtils.Markets;
-using RalvoLio.DataClient.PositionService;
-using RalvoLio.Models.Accounts;
 using caltaVan.Context;
 using caltaVan.Core;
 using caltaVan.UI.Enums;
@@ -14,9 +11,11 @@ using caltaVan.UI.MarketWatch;
 using caltaVan.UI.TimeAndSales;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Enums;
 
@@ -121,25 +120,34 @@ public class QuoteWindowsTests
         }
     }
 
-    // A Market Watch row's position columns follow the account's position for its symbol (which
-    // its view model sets on the row as it comes and goes): each swap raises their change, as a
-    // quote raises the pricing columns'.
+    // A Market Watch row's position columns follow the account's position for its symbol, as its
+    // view model subscribes each row (SubscribeToPosition), raising the change the cells read; the
+    // view model's constructor takes WPF's dispatcher, so it is made without it and given the
+    // account provider the container gives it.
     [Fact]
-    public void AMarketWatchRowsPositionColumnsFollowItsPosition()
+    public async Task AMarketWatchRowsPositionColumnsFollowTheAccountsPosition()
     {
-        var row = new MarketWatchDataRow(new("IBM"));
-        var changes = 0;
-        row.Position.PropertyChanged += (_, _) => changes++;
-
-        row.SetPosition(new PortfolioPosition(new PositionNormalized
+        using var accountsServer = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
         {
-            DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 100m, PriceAvg = 10m,
-            DayOvr = "", SecurityType = SecurityType.STK,
-        }));
-        Assert.Equal((1, (decimal?)100m), (changes, row.Position.PositionSize));
+            "/api/accounts/getAccount/ACC1" => (200, """{"account":"ACC1"}"""),
+            "/api/accounts/positions/ACC1" => (200, """[{"Account":"ACC1","DBPositionId":1,"Symbol":"IBM","TradedSymbol":"IBM","Shares":100,"PriceAvg":10,"DayOvr":""}]"""),
+            _ => (200, "[]"),
+        });
+        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        await services.GetRequiredService<SubscriptionManager>().RequestChangeAccount("ACC1");
+        var watch = LinkGroupTests.Uninitialized<MarketWatchViewModel>();
+        foreach (var (field, value) in new (string, object)[] { ("_portfolioAccountProvider", services.GetRequiredService<PortfolioManager>()),
+                     ("_positionSubscriptions", new Dictionary<string, IDisposable>(StringComparer.OrdinalIgnoreCase)) })
+            typeof(MarketWatchViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(watch, value);
+        var row = new MarketWatchDataRow(new("IBM"));
+        var heard = new List<decimal?>();
+        row.Position.PropertyChanged += (_, _) => { lock (heard) heard.Add(row.Position.PositionSize); };
 
-        row.SetPosition(null);
-        Assert.Equal((2, (decimal?)null), (changes, row.Position.PositionSize));
+        typeof(MarketWatchViewModel).GetMethod("SubscribeToPosition", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(watch, [row]);
+
+        await DataClient.PortfolioAccountTotalsTests.Until(() => { lock (heard) return heard.Contains(100m); });
+        Assert.Equal(10m, row.Position.Cost);
     }
 
     // The Time & Sales window, as its component builds it, given a symbol: it holds the symbol's
@@ -157,6 +165,9 @@ public class QuoteWindowsTests
         Assert.Equal(("Items", "Columns"), (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource")));
         // Its headers follow the settings' ShowTimeSalesHeader, which the window turns on.
         Assert.Equal("TicketSettingsVm.ShowTimeSalesHeader", SourceMarkup.BindingPath(grid.Descendants().Single(e => e.Name.LocalName == "TableView"), "ShowColumnHeaders"));
+        // Its settings' minimum shares box hands on each typed digit (the view model waits before applying it).
+        var minimum = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/TimeAndSales/TimeAndSalesSettingsView.xaml").Root!.Descendants().Single(e => e.Name.LocalName == "TextBox");
+        Assert.Equal("{Binding MinSharesDisplayTimeAndSales, UpdateSourceTrigger=PropertyChanged}", minimum.Attribute("Text")?.Value);
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
         var (manager, server) = await LogOn(listener);

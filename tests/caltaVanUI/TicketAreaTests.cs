@@ -209,13 +209,21 @@ public class TicketAreaTests
         Assert.All(template.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketViewModel), p), p));
 
         // The ticket's settings, over the window's view model: each box follows the settings property
-        // of its name, which the ticket's panels follow.
+        // of its name, which the ticket's panels follow; the deck selector picks the deck the ticket's
+        // hot keys come from, and the theme box sets the Level 2 theme each label names.
         var settings = View("Ticket/TicketSettingsView.xaml").Elements().Single();
         Assert.Equal("TicketVM.TicketSettingsVM", SourceMarkup.BindingPath(settings, "DataContext"));
         Assert.True(Names(typeof(NewOrderTicketViewModel), "TicketVM.TicketSettingsVM"));
+        Assert.All(settings.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketSettingsViewModel), p), p));
         Assert.Equal([("DisplayOrderEntry", "DisplayOrderEntry"), ("DisplayPositionBar", "DisplayPositionBar"), ("DisplayHotKeyDeck", "DisplayHotKeyDeck"),
                       ("TimeInSales", "DisplayTimeInSales"), ("DisplayDepthChart", "DisplayDepthChart"), ("DisplayMMaker", "DisplayLevel2MMaker")],
-            settings.Elements().Select(box => (box.Attributes().Single(a => a.Name.LocalName == "Name").Value, SourceMarkup.BindingPath(box, "IsChecked"))));
+            settings.Elements().Where(e => e.Name.LocalName == "CheckBox").Select(box => (box.Attributes().Single(a => a.Name.LocalName == "Name").Value, SourceMarkup.BindingPath(box, "IsChecked"))));
+        var deck = Named(settings, "HotKeyDeck");
+        Assert.Equal(("HotKeyDecks", "SelectedHotKeyDeck"), (SourceMarkup.BindingPath(deck, "ItemsSource"), SourceMarkup.BindingPath(deck, "SelectedItem")));
+        var theme = Named(settings, "Level2Theme");
+        Assert.Equal(("Tag", "CurrentTheme"), (theme.Attribute("SelectedValuePath")?.Value, SourceMarkup.BindingPath(theme, "SelectedValue")));
+        Assert.Equal([("NewZP", "{x:Static level2:L2ColorTheme.NewDalmeTix}"), ("OldClassic", "{x:Static level2:L2ColorTheme.OldClassic}"), ("SterlingGreen", "{x:Static level2:L2ColorTheme.SterlingGreen}")],
+            theme.Elements().Select(item => (SourceMarkup.BindingPath(item, "Content"), item.Attribute("Tag")?.Value)));
 
         // The Level 2 view's grids take the bid and ask sides.
         var level2 = View("Level2View/DevExLevel2View.xaml");
