@@ -5,7 +5,7 @@ using RalvoLio.Models.Login;
 namespace caltaVan.UI.Connection;
 
 /// <summary>
-/// The WPF front end of the connection: shows the login window over its owner and answers the
+/// The WPF front end of the connection: shows the login window and answers the
 /// view model's questions with the two-factor and IP validation dialogs and a restart prompt.
 /// Every call runs on the login window's thread.
 /// </summary>
@@ -22,14 +22,13 @@ public sealed class ConnectionWindowHost : IConnectionUiPresenter
     }
 
     /// <summary>
-    /// Shows the login window in front of the owner.
+    /// Shows the login window and brings it to the front. The window it is asked from is not made
+    /// its Owner: WPF closes owned windows with their owner, and the login window outlives the shell.
     /// </summary>
     public void Show(Window owner)
     {
         _window.Dispatcher.Invoke(() =>
         {
-            if (!ReferenceEquals(owner, _window) && _window.Owner != owner)
-                _window.Owner = owner;
             _window.Show();
             _window.Activate();
         });
