@@ -28,6 +28,7 @@ namespace DraleNex.UI.Main
 
         private readonly UltraToolbarsManager _toolbarsManager = new();
         private readonly UltraStatusBar _statusBar = new() { Dock = DockStyle.Bottom };
+        private System.Windows.Window _shell;
 
         public MainForm(SplashScreenForm splashScreen) : base(splashScreen)
         {
@@ -70,21 +71,32 @@ namespace DraleNex.UI.Main
             base.OnShown(e);
             var services = ServicesProvider.Services;
 
-            System.Windows.Window shell = null;
             if (services?.GetService<IShellPreferencesProvider>()?.ShowOnStartup == true)
             {
-                shell = services.GetService<caltaVan.UI.MainWindow.MainWindow>();
-                shell?.Show();
+                _shell = services.GetService<caltaVan.UI.MainWindow.MainWindow>();
+                _shell?.Show();
+                if (_shell != null) _shell.Closed += (_, _) => _shell = null;
             }
 
             // Made before the logon, so that it holds the system messages from the logon on.
             services?.GetService<caltaVan.SystemMessage.SystemMessagesForm>();
-            services?.GetService<ConnectionWindowHost>()?.Show(shell);
+            services?.GetService<ConnectionWindowHost>()?.Show(_shell);
 
             if (services?.GetService<SubscriptionManager>() is { } subscriptionManager)
             {
                 subscriptionManager.ConnectedEvent += (_, _) => BeginInvoke(() => OnLoggedOn(subscriptionManager.IsBackOffice));
             }
+        }
+
+        /// <summary>
+        /// The WPF shell is closed first, so that its own closing saves its layout or asks as it
+        /// does; while it stays open (the user cancelled) this window stays open too.
+        /// </summary>
+        protected override void OnFormClosing(FormClosingEventArgs e)
+        {
+            _shell?.Close();
+            e.Cancel |= _shell != null;
+            base.OnFormClosing(e);
         }
     }
 }
