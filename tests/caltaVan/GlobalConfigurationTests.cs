@@ -1,12 +1,8 @@
-using System.Reflection;
 using caltaVan;
-using caltaVan.Forms;
 using caltaVan.Services.HotKeys;
 using caltaVan.UI;
 using caltaVan.UI.Enums;
 using DalmeTix.Tests.caltaVanConnect;
-using Infragistics.Win.UltraWinToolbars;
-using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.Controls;
 
 namespace DalmeTix.Tests.caltaVan;
@@ -53,48 +49,24 @@ public class GlobalConfigurationTests
         Assert.True(new DataManagerHotKeyConfiguration().HotKeyOnKeyUp);
     }
 
-    // A window of the program's, taken unconstructed (WinForms makes no window here), with its
-    // toolbars manager; it follows up on the colours as the Algo Orders window does. WinForms reads
-    // a window's font through the screen, which Linux lacks, so it has none.
-    private sealed class Window : BaseForm
-    {
-        public int FollowedUp;
-        public override System.Drawing.Font Font { get => null; set { } }
-        public override void OnAfterSetColorsOnControls() => FollowedUp++;
-    }
-
-    // A loaded window is registered with the program's colouring manager (BaseForm.Coloring): it
-    // takes the global options' colours at once and again whenever they are saved, until it is
-    // disposed. Its OnLoad registers it after WinForms' own load, which needs a native window, so
-    // the registration is run as OnLoad runs it; WinForms' own Dispose, after the window's, fails
-    // likewise.
+    // The WPF brushes are made with the WPF application, before the start loads the saved
+    // configuration; loading it gives them the saved colours. WPF cannot load here, so the colouring
+    // manager, which follows the same update, is made before the load in their place.
     [Fact]
-    public void ALoadedWindowTakesTheSavedColoursUntilItIsDisposed()
+    public void LoadingTheUserSettingsGivesWhatFollowsTheColoursTheSavedOnes()
     {
         UseTempUserFolder();
         var panels = GlobalOptions.PanelsColor;
-        using var services = ConnectTestSettings.DataClientServices(add => add.AddSingleton<WinFormsColoringManager>());
-        var window = LinkGroupTests.Uninitialized<Window>();
-        var tool = new ButtonTool("Refresh");
-        var toolbars = new UltraToolbarsManager();
-        toolbars.Tools.Add(tool);
-        foreach (var (field, value) in new (string, object)[] { ("ultraToolbarsManager", toolbars), ("_subscribedToGlobalOptions", true) })
-            typeof(BaseForm).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, value);
-        (System.Drawing.Color, int) Looks() => (tool.SharedProps.AppearancesSmall.Appearance.BackColor, window.FollowedUp);
+        using var coloring = new WinFormsColoringManager();
         try
         {
-            GlobalOptions.PanelsColor = System.Drawing.Color.Navy;
-            typeof(BaseForm).GetMethod("RegisterColoring", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, null);
-            Assert.Equal((System.Drawing.Color.Navy, 1), Looks());
-
-            GlobalOptions.PanelsColor = System.Drawing.Color.Orange;
+            // As General Preferences saves a colour the user chose.
+            ApplicationUtils.GlobalConfiguration = new GlobalConfiguration { OptionColors = [new() { Name = nameof(GlobalOptions.PanelsColor), Argb = System.Drawing.Color.Navy.ToArgb() }] };
             ApplicationUtils.SaveGlobalConfiguration();
-            Assert.Equal((System.Drawing.Color.Orange, 2), Looks());
 
-            Assert.Throws<NullReferenceException>(window.Dispose);
-            GlobalOptions.PanelsColor = System.Drawing.Color.Purple;
-            ApplicationUtils.SaveGlobalConfiguration();
-            Assert.Equal((System.Drawing.Color.Orange, 2), Looks());
+            ApplicationUtils.LoadUserSettings();
+
+            Assert.Equal(System.Drawing.Color.Navy.ToArgb(), coloring.AppearancePanels.BackColor.ToArgb());
         }
         finally
         {

@@ -61,13 +61,15 @@ public static class ApplicationUtils
 
     /// <summary>
     /// Loads the global configuration of <see cref="UserFilesFolder"/> and sets the program-wide
-    /// options it holds: the global options' colours and number decimals, the session calculator.
+    /// options it holds: the global options' colours and number decimals, the session calculator;
+    /// then tells those that follow the options (the WPF brushes, made before this runs).
     /// </summary>
     public static void LoadUserSettings()
     {
         GlobalConfiguration = LoadGlobalConfiguration();
         GlobalConfiguration.ApplyGlobalOptions();
         Sessions.SessionCalculator.UseNewCalculator = GlobalConfiguration.UseSessions2;
+        GlobalOptionsUpdated?.Invoke(null, EventArgs.Empty);
     }
 
     /// <summary>Reads the global configuration file of <see cref="UserFilesFolder"/>.</summary>
