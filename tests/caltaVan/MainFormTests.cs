@@ -51,6 +51,19 @@ public class MainFormTests
         public void AddTools(UltraToolbarsManager manager, IComponentsForToolbarService entries) => AddToolbarTools(manager, entries);
 
         public void Click(ToolBase tool) => OnToolbarToolClick(this, new ToolClickEventArgs(tool, null));
+
+        public void Closing() => OnFormClosing(new System.Windows.Forms.FormClosingEventArgs(System.Windows.Forms.CloseReason.UserClosing, false));
+    }
+
+    // The program's user files folder (BaseUtils.Global.ApplicationUserFiles, under the local
+    // application data folder, which .NET takes from XDG_DATA_HOME on Linux) in a temporary folder.
+    private sealed class TempApplicationUserFiles : IDisposable
+    {
+        private readonly string? _dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+
+        public TempApplicationUserFiles() => Environment.SetEnvironmentVariable("XDG_DATA_HOME", new TempUserFiles().AppUserFilesLocation.FullName);
+
+        public void Dispose() => Environment.SetEnvironmentVariable("XDG_DATA_HOME", _dataHome);
     }
 
     // The instance provider, less the attaching of a window to its main form (it needs a native window).
@@ -95,12 +108,14 @@ public class MainFormTests
     }
 
     [Fact]
-    public void TheToolbarHoldsATool_PerEntryAndADropDownForAnEntryWithItems()
+    public void TheToolbarHoldsTheApplicationMenuThenATool_PerEntryAndADropDownForAnEntryWithItems()
     {
         var (_, manager, _) = StartedMainForm();
 
         var expected = ComponentRegistrations.GetRegistrations().Where(e => e.Key != null && e.AddToToolBar).Select(e => e.Key);
-        Assert.Equal(expected, manager.Toolbars["Main"].Tools.Select(t => t.Key));
+        var menu = Assert.IsType<PopupMenuTool>(manager.Toolbars["Main"].Tools[0]);
+        Assert.Equal(expected, manager.Toolbars["Main"].Tools.Skip(1).Select(t => t.Key));
+        Assert.Equal(["Connection", "System Information", "Upload Log Files"], menu.Tools.Select(t => t.Key));
         var portfolio = Assert.IsType<PopupMenuTool>(manager.Tools["Portfolio"]);
         Assert.Equal(["OpenOrders", "OpenPositions", "OpenPairedPositions", "ClosedPositions", "OrderHistory", "TradeAggregator"], portfolio.Tools.Select(t => t.Key));
         Assert.Equal("Watch\u00A0List", manager.Tools["Watch List"].SharedProps.Caption);
@@ -203,27 +218,49 @@ public class MainFormTests
     // native window, saves it to LayoutFilePath) carries the alarm volume the user gave the sound
     // player, and the player of the next start reads it back. The players are taken unconstructed:
     // the volume setter keeps the level, then sets the wave device through winmm, which Linux
-    // lacks (setting it here throws; the reader logs that).
+    // lacks (what that throws is left aside; the reader logs it).
     [Fact]
     public async Task TheLayoutSavedAtCloseGivesTheSoundPlayerItsAlarmVolumeAtTheNextStart()
     {
         var sounds = LinkGroupTests.Uninitialized<global::caltaVan.UI.Sounds.SoundPlayerProvider>();
         ConnectTestSettings.DataClientServices(services => services.AddSingleton<global::caltaVan.UI.Sounds.ISoundPlayerProvider>(sounds));
-        Assert.Throws<DllNotFoundException>(() => sounds.AlarmVolume = 70);
+        Record.Exception(() => sounds.AlarmVolume = 70);
         var nextStart = LinkGroupTests.Uninitialized<global::caltaVan.UI.Sounds.SoundPlayerProvider>();
+        using var userFiles = new TempApplicationUserFiles();
+        // As the main form's initializer (not run for the unconstructed form) sets it.
+        var main = Main.Create();
+        main.MainSettings = new Settings(FormTypeEnum.MainForm, false);
+        main.SaveSettingsForAllWindowsToFile(BaseMain.LayoutFilePath, LayoutVersion.Current);
+        await global::caltaVan.UI.Sounds.SoundPlayerProviderExtensions.ApplySavedAlarmVolumeAsync(nextStart);
+
+        Assert.Equal(70, nextStart.AlarmVolume);
+    }
+
+    // The saved layout is read at the first logon; a close before it (a refused or skipped login)
+    // leaves it as it was, even where the user's strategy saves at every close.
+    [Fact]
+    public void ACloseBeforeTheFirstLogonLeavesTheSavedLayoutAsItWas()
+    {
+        var sounds = LinkGroupTests.Uninitialized<global::caltaVan.UI.Sounds.SoundPlayerProvider>();
+        ConnectTestSettings.DataClientServices(services => services.AddSingleton<global::caltaVan.UI.Sounds.ISoundPlayerProvider>(sounds));
+        using var userFiles = new TempApplicationUserFiles();
+        SettingsManager.Instance.SaveToFile(BaseMain.LayoutFilePath, [new Settings(FormTypeEnum.MainForm, false), new Settings(FormTypeEnum.MarketWatch, false), new Settings(FormTypeEnum.TimeSalesForm, false)]);
+        var saved = File.ReadAllBytes(BaseMain.LayoutFilePath);
+        var configuration = global::caltaVan.ApplicationUtils.GlobalConfiguration;
+        global::caltaVan.ApplicationUtils.GlobalConfiguration = new() { SaveLayoutStrategy = global::caltaVan.UI.Enums.SaveLayoutStrategy.AutoSave };
         try
         {
-            // As the main form's initializer (not run for the unconstructed form) sets it.
             var main = Main.Create();
             main.MainSettings = new Settings(FormTypeEnum.MainForm, false);
-            main.SaveSettingsForAllWindowsToFile(BaseMain.LayoutFilePath, LayoutVersion.Current);
-            await global::caltaVan.UI.Sounds.SoundPlayerProviderExtensions.ApplySavedAlarmVolumeAsync(nextStart);
 
-            Assert.Equal(70, nextStart.AlarmVolume);
+            main.Closing();
+
+            Assert.Equal(saved, File.ReadAllBytes(BaseMain.LayoutFilePath));
         }
         finally
         {
-            File.Delete(BaseMain.LayoutFilePath);
+            global::caltaVan.ApplicationUtils.GlobalConfiguration = configuration;
+            global::caltaVan.DataManager.DataManager.IsClosing = false;
         }
     }
 }

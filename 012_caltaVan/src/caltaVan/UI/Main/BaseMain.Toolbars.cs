@@ -23,11 +23,16 @@ namespace caltaVan.UI.Main
         /// Fills the main toolbar from the toolbar entries (the list the WPF shell's ribbon shows
         /// too): a tool per entry on the toolbar, a drop-down for an entry with items, a new group
         /// after each separator, a drop-down control for a popup entry. A click opens the entry's window.
+        /// The toolbar is led by the application menu: the entries marked AddToMenu, in their order,
+        /// then System Information and Upload Log Files.
         /// </summary>
         protected void AddToolbarTools(UltraToolbarsManager manager, IComponentsForToolbarService components)
         {
             var toolbar = new UltraToolbar("Main") { Text = "Main", DockedPosition = DockedPosition.Top };
             manager.Toolbars.Add(toolbar);
+            var menu = new PopupMenuTool("Application Menu");
+            manager.Tools.AddRange([menu, new ButtonTool("System Information"), new ButtonTool("Upload Log Files")]);
+            toolbar.Tools.AddTool(menu.Key);
 
             var firstInGroup = false;
             foreach (var info in components.Components)
@@ -45,6 +50,8 @@ namespace caltaVan.UI.Main
                 info.UpdateToolBarItem(toolbar.Tools.AddTool(info.Key), firstInGroup);
                 firstInGroup = false;
             }
+            foreach (var key in components.Components.Where(info => info.AddToMenu).Select(info => info.Key).Append("System Information").Append("Upload Log Files"))
+                menu.Tools.AddTool(key);
 
             manager.ToolClick += OnToolbarToolClick;
         }
@@ -65,7 +72,8 @@ namespace caltaVan.UI.Main
 
         /// <summary>
         /// A toolbar tool was clicked: "Connection" shows the login window, "Windows" the list of
-        /// open windows, "General Preferences" the preferences page; any other opens the window registered under its (legacy keys resolved) key.
+        /// open windows, "General Preferences" the preferences page, "System Information" and
+        /// "Upload Log Files" (the application menu's) their dialogs; any other opens the window registered under its (legacy keys resolved) key.
         /// </summary>
         protected void OnToolbarToolClick(object sender, ToolClickEventArgs e)
         {
@@ -79,6 +87,12 @@ namespace caltaVan.UI.Main
                     break;
                 case "General Preferences":
                     ShowGeneralPreferences();
+                    break;
+                case "System Information":
+                    using (var systemInfo = new SystemInfoForm()) systemInfo.ShowDialog(this);
+                    break;
+                case "Upload Log Files":
+                    using (var logUpload = new LogUploadForm()) logUpload.ShowDialog(this);
                     break;
                 default:
                     OpenNewWindow(WpfShellRibbonKeys.Resolve(e.Tool.Key));

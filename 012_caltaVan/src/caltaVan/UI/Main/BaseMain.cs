@@ -202,11 +202,12 @@ namespace caltaVan.UI.Main
         /// says ask) the user is asked "Save Current Layout?"; Cancel keeps the application open.
         /// Closing from outside (<see cref="DataManager.DataManager.ShowApplicationClosingConfirmation"/>
         /// false) asks nothing; nor, as in the WPF shell, does a start that skipped the saved layout
-        /// (Ctrl+Shift+D), so that layout is not overwritten.
+        /// (Ctrl+Shift+D) or a close before the first logon (the saved layout not yet loaded), so
+        /// that layout is not overwritten.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            if (!e.Cancel && DataManager.DataManager.ShowApplicationClosingConfirmation && !_layoutSkipped)
+            if (!e.Cancel && DataManager.DataManager.ShowApplicationClosingConfirmation && _loggedOn && !_layoutSkipped)
             {
                 var strategy = ApplicationUtils.GlobalConfiguration?.SaveLayoutStrategy ?? SaveLayoutStrategy.AskAlways;
                 bool? save = strategy switch
@@ -216,13 +217,7 @@ namespace caltaVan.UI.Main
                     _ => null,
                 };
 
-                if (save is null)
-                {
-                    var dialog = new CloseDialog();
-                    new System.Windows.Interop.WindowInteropHelper(dialog) { Owner = Handle };
-                    dialog.ShowDialog();
-                    save = dialog.Result;
-                }
+                save ??= AskSaveLayout();
 
                 if (save is null)
                 {
@@ -240,6 +235,17 @@ namespace caltaVan.UI.Main
             }
 
             base.OnFormClosing(e);
+        }
+
+        /// <summary>"Save Current Layout?": true to save, false not to, null to keep the application open.</summary>
+        // Kept apart, not inlined, so that a close that asks nothing loads no WPF type.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private bool? AskSaveLayout()
+        {
+            var dialog = new CloseDialog();
+            new System.Windows.Interop.WindowInteropHelper(dialog) { Owner = Handle };
+            dialog.ShowDialog();
+            return dialog.Result;
         }
 
         private void UpdateTitle()
