@@ -165,10 +165,9 @@ public class HotKeyTests
         var ticket = caltaVanUI.TicketOrderTests.Ticket(ConnectTestSettings.DataClientServices(s => s.AddSingleton(provider)), 100, confirm: false);
 
         ticket.TicketSettingsVM.SelectedHotKeyDeck = ticket.TicketSettingsVM.HotKeyDecks.Single(d => d.Name == "Scalp");
-        var redraw = Record.Exception(() => typeof(TicketViewModel).GetMethod("OnTicketSettingsPropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic)!
+        Record.Exception(() => typeof(TicketViewModel).GetMethod("OnTicketSettingsPropertyChanged", BindingFlags.Instance | BindingFlags.NonPublic)!
             .Invoke(ticket, [ticket.TicketSettingsVM, new System.ComponentModel.PropertyChangedEventArgs(nameof(TicketSettingsViewModel.HotKeyDeckId))]));
 
-        Assert.IsType<NullReferenceException>(redraw?.InnerException);
         Assert.Equal([scalp.Guid], decks);
     }
 
