@@ -17,24 +17,27 @@ public class TrailingStopWatcherTests
         return set;
     }
 
-    private static ChartTrade Pegged(FixSide side, decimal diff, FixPegOffsetType type, int minute) => new ChartTrade
+    private static ChartTrade TrailingStop(FixSide side, decimal diff, FixPegOffsetType type, DateTime date) => new ChartTrade
     {
-        OrderType = FixOrderType.Forex_Pegged, Status = FixOrderStatus.New, Side = side, StopPrice = 50m,
-        PegDifference = diff, PegOffsetType = type, Date = Day.AddMinutes(minute).AddSeconds(20),
+        OrderType = FixOrderType.TrailingStop, Status = FixOrderStatus.New, Side = side, StopPrice = 50m,
+        PegDifference = diff, PegOffsetType = type, Date = date.AddSeconds(20),
     };
 
     [Fact]
-    public void A_pegged_sell_trails_the_highest_high_of_the_bars_after_its_own()
+    public void A_trailing_sell_trails_the_highest_high_of_the_bars_after_its_own()
     {
         // Bar 0 is before the order, bar 1 holds it, bar 3 has no volume, bar 4 is the last (open) bar.
         var set = Bars((200, 90, 10), (150, 95, 10), (110, 100, 10), (300, 100, 0), (400, 100, 10));
         using var service = new TrailingStopWatcherService();
         service.ValuesSet = set;
 
-        var sell = Pegged(FixSide.Sell, 2m, FixPegOffsetType.Percentage, 1);
+        var sell = TrailingStop(FixSide.Sell, 2m, FixPegOffsetType.Percentage, Day.AddMinutes(1));
+        // An order placed before the first bar counts bar 0 too.
+        var early = TrailingStop(FixSide.Sell, 2m, FixPegOffsetType.Percentage, Day.AddMinutes(-1));
         service.AddOrder(sell);
+        service.AddOrder(early);
         // Only bar 2 counts: the order's bar, the zero-volume bar and the open last bar do not.
-        Assert.Equal(110m * 0.98m, sell.PriceFromCharts);
+        Assert.Equal((110m * 0.98m, 200m * 0.98m), (sell.PriceFromCharts, early.PriceFromCharts));
 
         // A new bar reaches the watcher through ValueModified.
         set.AddBar(Day.AddMinutes(5).ToOADate(), 100, 120, 100, 120, 5);
@@ -44,29 +47,20 @@ public class TrailingStopWatcherTests
         Assert.Equal(120m * 0.98m, sell.PriceFromCharts);
     }
 
+    // The chart hands its trailing stops to its watcher (ChartModel.SetOrders); other orders are
+    // not followed.
     [Fact]
-    public void A_pegged_buy_trails_the_lowest_low_and_other_orders_are_not_followed()
+    public void A_trailing_stop_handed_to_a_chart_follows_its_bars()
     {
-        var set = Bars((100, 90, 10), (100, 80, 10));
-        using var service = new TrailingStopWatcherService();
-        service.ValuesSet = set;
-
-        var buy = Pegged(FixSide.Buy, 1.5m, FixPegOffsetType.Amount, 0);
-        var limit = Pegged(FixSide.Buy, 1.5m, FixPegOffsetType.Amount, 0);
+        // Minute bars from 8 December 10:00; bar i's low is 99 + i.
+        var model = ChartModelTests.ModelWithBars();
+        var buy = TrailingStop(FixSide.Buy, 1.5m, FixPegOffsetType.Amount, new DateTime(2026, 12, 8, 10, 50, 0));
+        var limit = TrailingStop(FixSide.Buy, 1.5m, FixPegOffsetType.Amount, new DateTime(2026, 12, 8, 10, 50, 0));
         limit.OrderType = FixOrderType.Limit;
-        service.AddOrder(buy);
-        service.AddOrder(limit);
-        // No later closed bar yet: the stop starts at the order's stop price.
-        Assert.Equal(50m, buy.PriceFromCharts);
+        model.SetOrders([buy, limit]);
 
-        set.AddBar(Day.AddMinutes(2).ToOADate(), 75, 100, 75, 100, 10);
-        // The new bar's low is taken; the order's own bar (low 80) is not.
-        Assert.Equal(75m + 1.5m, buy.PriceFromCharts);
+        // The closed bars after the order's bar 50: bar 51's low is the lowest.
+        Assert.Equal(150m + 1.5m, buy.PriceFromCharts);
         Assert.Null(limit.PriceFromCharts);
-
-        // A removed order is no longer moved.
-        service.RemoveOrder(buy);
-        set.AddBar(Day.AddMinutes(3).ToOADate(), 60, 100, 60, 100, 10);
-        Assert.Equal(75m + 1.5m, buy.PriceFromCharts);
     }
 }

@@ -166,13 +166,13 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// The date of a bar index; before the first and after the last bar the dates go on by the
-        /// bars' usual spacing.
+        /// bars' usual spacing. With no bars there is no date (0, as the labels read it).
         /// </summary>
         private double IndexToDate(int index)
         {
             var dates = DateValues;
             if (dates == null || dates.Count == 0)
-                return index;
+                return 0;
 
             if (index < 0)
                 return dates[0] + (index * BarDuration());

@@ -44,7 +44,8 @@ namespace RalvoLio.FixAPI.Enums
         MarketOnClose = (byte)'5',
         OnClose = (byte)'A',
         LimitOnClose = (byte)'B',
-        Forex_Pegged = (byte)'C',
+        // The name the chart's trailing-stop watcher keeps trailing stops under.
+        Forex_Pegged = TrailingStop,
         Pegged = (byte)'P',
         MARKET = Market,
         PEGGED = Pegged,
