@@ -53,23 +53,11 @@ public class ChartWindowTests
         return model;
     }
 
-    // The window's load, as both hosts run it (CybeVioWpfComponent.LoadDataAsync from the toolbar,
-    // CybeVioViewModel.LoadDataAsync in the shell): the model's update is closed for the symbol and
-    // bar size (keeping the view while a saved range waits), the bars are subscribed into its main
-    // set, then the hosts' range step takes the range and follows the bars.
+    // The window's load as both hosts run it (CybeVioLiveRange.Load); answers the subscription id.
     private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0)
     {
-        model.BeginDataUpdate();
-        model.Period = period;
-        model.Interval = interval;
-        model.ChartType = ChartType.Candlestick;
-        model.Symbol = "AAA";
-        model.ChartChanged();
-        model.EndDataUpdate(preserveViewport: savedRange != 0);
-        var id = await charts.Subscribe("AAA", period, interval, model.MainSecurity.ValuesSet);
-        model.IsSubscriptionDataReady = id != Guid.Empty;
-        if (model.IsSubscriptionDataReady)
-            new CybeVioLiveRange(model).Apply(model.MainSecurity.ValuesSet, ref savedRange);
+        var id = Guid.Empty;
+        await new CybeVioLiveRange(model).Load(charts, "AAA", period, interval, true, savedRange, () => { }, subscribed => { id = subscribed; return true; });
         return id;
     }
 
@@ -227,15 +215,20 @@ public class ChartWindowTests
     }
 
     [Fact]
-    public async Task A_range_restored_from_saved_settings_before_the_bars_arrive_still_draws()
+    public async Task A_chart_paints_while_its_bars_load_and_then_draws_them_in_the_range_restored_from_saved_settings()
     {
-        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        using var answer = new ManualResetEventSlim();
+        using var server = new LocalHttpServer((_, _) => { answer.Wait(TimeSpan.FromSeconds(20)); return (200, Bars(80)); });
         ConnectTestSettings.Set("ChartsUrl", server.Url);
         var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
 
-        // A shell workspace saved its chart with a range of 99 bars.
+        // A shell workspace saved its chart with a range of 99 bars. The window's redraw timer
+        // paints while the chart server has not answered yet.
         var model = NewChart();
-        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, savedRange: 99));
+        var load = Load(model, charts, Period.Minute, 1, savedRange: 99);
+        await Task.Run(() => Draw(model)).WaitAsync(TimeSpan.FromSeconds(10));
+        answer.Set();
+        charts.Unsubscribe(await load);
         Assert.Equal((99, 99), (model.Range, model.InitialRange));
         Assert.Equal(model.GetRangeEnd(), model.BottomAxis.AxisMaxValue);
         await Task.Run(() => Draw(model)).WaitAsync(TimeSpan.FromSeconds(10));
@@ -263,7 +256,7 @@ public class ChartWindowTests
     // Building the window's toolbars (CybeVioBars.BuildToolbars, in both hosts) makes the drawing
     // toolbar's line style and weight pickers, whose item template EnumComboItemTemplate loads from
     // /Trader.Common;component/Themes/SystemControls/ComboBox.xaml by its key: the library carries
-    // that page (no page held it, so opening a chart threw), and the page holds the key.
+    // that page, and the page holds the key.
     [Fact]
     public void The_drawing_toolbars_pen_pickers_find_the_item_template_they_load()
     {

@@ -1,14 +1,17 @@
 using System;
+using System.Threading.Tasks;
 using CybeVio.ChartControl;
 using CybeVio.Data;
+using RalvoLio.DataClient.Subscriptions;
+using Sessions;
 
 namespace caltaVan.UI.CybeVio.Component
 {
     /// <summary>
-    /// The step both chart hosts (the toolbar's CybeVioWpfComponent and the shell's
-    /// CybeVioViewModel) take once a load's bars are in: the range is applied so the bottom axis
-    /// ends at the last bar, the chart's orders and trades are drawn again, and the chart then
-    /// follows the subscribed bars. Trades and bar
+    /// The load both chart hosts (the toolbar's CybeVioWpfComponent and the shell's
+    /// CybeVioViewModel) run, and the step they take once a load's bars are in: the range is
+    /// applied so the bottom axis ends at the last bar, the chart's orders and trades are drawn
+    /// again, and the chart then follows the subscribed bars. Trades and bar
     /// updates change the bars on the feed's thread; each change is taken on the chart's
     /// dispatcher. Dispose unhooks the bars.
     /// </summary>
@@ -21,6 +24,52 @@ namespace caltaVan.UI.CybeVio.Component
         public CybeVioLiveRange(ChartModel model)
         {
             _model = model;
+        }
+
+        /// <summary>
+        /// A load of the symbol's bars: the model's update is closed for the symbol and bar size
+        /// with the host's own steps inside it (keeping the view while a saved range waits), and
+        /// the chart paints so while the bars are awaited. The bars are subscribed into the main
+        /// set and the id handed to the host, which answers whether it is still open; then an id
+        /// marks the chart ready and the range step runs. Answers whether the host goes on.
+        /// </summary>
+        public async Task<bool> Load(IChartDataProvider charts, string symbol, Period period, int interval, bool vwapAll,
+            int initialRange, Action inside, Func<Guid, bool> subscribed)
+        {
+            _model.BeginDataUpdate();
+            try
+            {
+                _model.Period = period;
+                _model.Interval = interval;
+                _model.ChartType = ChartType.Candlestick;
+                _model.Symbol = symbol;
+                // Positions are cleared before the symbol's data loads so markers from the
+                // previous symbol never appear on the new one.
+                _model.Positions = null;
+                _model.ChartChanged();
+                inside();
+            }
+            finally
+            {
+                _model.EndDataUpdate(preserveViewport: initialRange != 0);
+            }
+
+            var valuesSet = _model.MainSecurity?.ValuesSet;
+            if (valuesSet == null)
+                return false;
+
+            valuesSet.VWAPAll = vwapAll;
+            // ConfigureAwait(true) resumes on the captured context so the model and the host's
+            // steps after the load stay on the UI thread.
+            var id = await charts.Subscribe(symbol, period, interval, valuesSet).ConfigureAwait(true);
+            if (!subscribed(id))
+                return false;
+
+            // An empty id means no data is coming, so the chart is not marked ready.
+            _model.IsSubscriptionDataReady = id != Guid.Empty;
+            if (_model.IsSubscriptionDataReady)
+                Apply(valuesSet, ref initialRange);
+            return true;
         }
 
         /// <summary>

@@ -471,68 +471,43 @@ namespace caltaVan.UI.CybeVio.Component
                 return;
 
             var model = _chart.Model;
-            model.BeginDataUpdate();
+            // A copy is taken because the toolbar may adjust the sessions flag for this
+            // particular symbol, and that adjustment must not overwrite the saved preference
+            // in _allSessions.
+            var allSessions = _allSessions;
+            _bars?.ApplyAllSessionsItemForSymbol(Symbol, ref allSessions);
 
             try
             {
-                // A copy is taken because the toolbar may adjust the sessions flag for this
-                // particular symbol, and that adjustment must not overwrite the saved preference
-                // in _allSessions.
-                var allSessions = _allSessions;
-                _bars?.ApplyAllSessionsItemForSymbol(Symbol, ref allSessions);
+                // Orders are resubscribed so that nothing from the previous symbol stays on the
+                // chart after a symbol change. Once the bars are in, the range is applied (a saved
+                // one once) and the chart follows live bars, as in the toolbar's host.
+                if (!await _liveRange!.Load(_chartDataProvider, Symbol, _chartPeriod, _interval, _vwapAll, _initialRange, () =>
+                    {
+                        SubscribeOrderUpdates();
 
-                model.Period = _chartPeriod;
-                model.Interval = _interval;
-                model.ChartType = ChartType.Candlestick;
-                model.Symbol = Symbol;
-                // Positions are cleared and orders are resubscribed so that nothing from the
-                // previous symbol stays on the chart after a symbol change.
-                model.Positions = null;
-                model.ChartChanged();
-
-                SubscribeOrderUpdates();
-
-                if (model.MainSecurity?.ValuesSet?.ChartCalculator != null)
-                {
-                    model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = allSessions
-                        ? (int)SessionTypes.All
-                        : (int)SessionTypes.RegularOnly;
-                }
-            }
-            finally
-            {
-                // When a saved range is waiting to be applied, the viewport is preserved so the
-                // data update does not reset the zoom before the range is applied below.
-                model.EndDataUpdate(preserveViewport: _initialRange != 0);
-            }
-
-            try
-            {
-                var valuesSet = model.MainSecurity?.ValuesSet;
-                if (valuesSet == null)
+                        if (model.MainSecurity?.ValuesSet?.ChartCalculator != null)
+                        {
+                            model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = allSessions
+                                ? (int)SessionTypes.All
+                                : (int)SessionTypes.RegularOnly;
+                        }
+                    },
+                    // The subscription id is stored as soon as it is known. A Reload that runs
+                    // during the await sees the previous id, or none, when it unsubscribes, so only
+                    // the latest stored id is released on the next reload or on dispose. Dispose may
+                    // run while the subscription is pending; the chart is then no longer touched,
+                    // and the id is not released by the Dispose that has already run.
+                    id =>
+                    {
+                        _subscriptionId = id;
+                        return !_disposed;
+                    }).ConfigureAwait(true))
                     return;
 
-                valuesSet.VWAPAll = _vwapAll;
-
-                // The subscription id is stored only after the await returns. A Reload that runs
-                // during the await sees the previous id, or none, when it unsubscribes, so only
-                // the latest stored id is released on the next reload or on dispose.
-                var subscriptionId = await _chartDataProvider.Subscribe(Symbol, _chartPeriod, _interval, valuesSet).ConfigureAwait(true);
-                _subscriptionId = subscriptionId;
-
-                // Dispose may run while the subscription is pending. In that case the chart is no
-                // longer touched, and the id stored just above is not released by the Dispose that
-                // has already run.
-                if (_disposed)
-                    return;
-
-                // An empty id from the provider is taken to mean no data is coming, so the chart
-                // is not marked ready.
-                model.IsSubscriptionDataReady = _subscriptionId != Guid.Empty;
-                // Once the bars are in, the range is applied (a saved one once) and the chart
-                // follows live bars, as in the toolbar's host.
+                // The range step has used a saved range up.
                 if (model.IsSubscriptionDataReady)
-                    _liveRange?.Apply(valuesSet, ref _initialRange);
+                    _initialRange = 0;
                 _bars?.HandleButtonHighlight();
                 _bars?.RestoreDrawingProperties();
                 ApplyOrdersToChart();

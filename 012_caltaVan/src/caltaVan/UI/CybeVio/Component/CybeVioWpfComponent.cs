@@ -453,64 +453,38 @@ namespace caltaVan.UI.CybeVio.Component
             }
 
             var model = _chart.Model;
-            model.BeginDataUpdate();
-
-            try
-            {
-                var allSessions = AllSessions;
-                // The all-sessions flag is copied so the toolbar can override it for this symbol
-                // without changing the window's stored AllSessions value.
-                _bars?.ApplyAllSessionsItemForSymbol(CurrentSymbol, ref allSessions);
-
-                model.Period = _chartPeriod;
-                model.Interval = _interval;
-                model.ChartType = ChartType.Candlestick;
-                model.Symbol = CurrentSymbol;
-                // Positions are cleared before the symbol's data loads so markers from the
-                // previous symbol never appear on the new one.
-                model.Positions = null;
-                model.ChartChanged();
-                SubscribePositionUpdates();
-                SubscribeOrderUpdates();
-
-                if (model.MainSecurity?.ValuesSet?.ChartCalculator != null)
-                {
-                    // 0xFFFFFF turns on every session bit; 1 << 1 (value 2) keeps only the single
-                    // session at bit 1 when all sessions are switched off for this symbol.
-                    model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = allSessions ? 0xFFFFFF : (1 << 1);
-                }
-            }
-            finally
-            {
-                // When a saved range is waiting to be applied, the viewport is preserved so the
-                // data update does not reset the zoom before the range is applied below.
-                model.EndDataUpdate(preserveViewport: _initialRange != 0);
-            }
-
+            var allSessions = AllSessions;
+            // The all-sessions flag is copied so the toolbar can override it for this symbol
+            // without changing the window's stored AllSessions value.
+            _bars?.ApplyAllSessionsItemForSymbol(CurrentSymbol, ref allSessions);
             UpdateChartFormTitle();
 
             try
             {
-                var valuesSet = model.MainSecurity?.ValuesSet;
-                if (valuesSet == null)
+                if (!await _liveRange!.Load(_chartDataProvider, CurrentSymbol, _chartPeriod, _interval, VWAPAll, _initialRange, () =>
+                    {
+                        SubscribePositionUpdates();
+                        SubscribeOrderUpdates();
+
+                        if (model.MainSecurity?.ValuesSet?.ChartCalculator != null)
+                        {
+                            // 0xFFFFFF turns on every session bit; 1 << 1 (value 2) keeps only the single
+                            // session at bit 1 when all sessions are switched off for this symbol.
+                            model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = allSessions ? 0xFFFFFF : (1 << 1);
+                        }
+                    },
+                    // The window may have closed while the subscription was awaited; nothing is
+                    // touched on a disposed chart. The new subscription id is already stored.
+                    id =>
+                    {
+                        _subscriptionId = id;
+                        return !_disposed;
+                    }).ConfigureAwait(true))
                     return;
 
-                valuesSet.VWAPAll = VWAPAll;
-                // ConfigureAwait(true) resumes on the captured context so the model and toolbar
-                // calls below stay on the UI thread.
-                var subscriptionId = await _chartDataProvider.Subscribe(CurrentSymbol, _chartPeriod, _interval, valuesSet).ConfigureAwait(true);
-                _subscriptionId = subscriptionId;
-
-                // The window may have closed while the subscription was awaited; nothing is
-                // touched on a disposed chart. The new subscription id is already stored above.
-                if (_disposed)
-                    return;
-
-                // Guid.Empty from Subscribe means no live data, so the model is told data is not
-                // ready.
-                model.IsSubscriptionDataReady = _subscriptionId != Guid.Empty;
+                // The range step has used a saved range up.
                 if (model.IsSubscriptionDataReady)
-                    _liveRange?.Apply(valuesSet, ref _initialRange);
+                    _initialRange = 0;
                 // Level 1 data is read again after the subscription, so the title can show the
                 // description the data service now has.
                 _l1Data = _marketDataProvider.GetLevel1Data(CurrentSymbol, true);
