@@ -1,4 +1,5 @@
 using System.Reactive.Concurrency;
+using System.Reflection;
 using caltaVan.UI.OrderHistory;
 using caltaVan.UI.PortfolioWatch.Models;
 using caltaVan.UI.PortfolioWatch.ViewModels;
@@ -32,11 +33,14 @@ public class OrderHistoryTests
         using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
         var manager = services.GetRequiredService<SubscriptionManager>();
         var portfolio = services.GetRequiredService<PortfolioManager>();
-        // The pane as the window makes it, rebound to each account the portfolio takes.
+        // The window's view model, whose constructor takes WPF's DispatcherScheduler and cannot run
+        // here, given the pane it makes; it binds the account the portfolio takes (OnAccountChanged).
+        var window = LinkGroupTests.Uninitialized<OrderHistoryViewModel>();
         using var history = new OrdersPaneViewModel(OrdersPaneKind.All, ImmediateScheduler.Instance, OrdersPaneViewModel.DefaultHistoryColumns);
-        using var _ = portfolio.ObserveCurrentAccount().Subscribe(history.Bind);
+        typeof(OrderHistoryViewModel).GetField("<History>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, history);
 
         await manager.RequestChangeAccount("ACC1");
+        typeof(OrderHistoryViewModel).GetMethod("OnAccountChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, [portfolio.CurrentAccount]);
         using var accounts = new SRAccountsManager(manager, portfolio, hub.Url + "/accountsHub");
         await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
         await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U1","s":"IBM","ts":"IBM","er":48,"oq":100,"lvs":100,"p":120.5,"si":49,"ot":50}]""");
@@ -47,7 +51,7 @@ public class OrderHistoryTests
         Assert.Contains("OrderStatus", history.ColumnDefinition.Columns.Where(c => c.Visible).Select(c => c.Binding));
 
         // A symbol from the link group (OnSymbolChanged) scopes the grid to it, in any case.
-        history.SetSymbolFilter("msft");
+        window.Symbol = "msft";
         await Until(() => history.Rows.Count == 1);
         Assert.Equal("MSFT", history.Rows[0].Symbol);
     }

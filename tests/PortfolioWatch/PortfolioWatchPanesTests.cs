@@ -68,18 +68,12 @@ public class PortfolioWatchPanesTests
             .AddSingleton(new PortfolioManager()).AddSingleton<IUIThreadScheduler>(new ImmediateUi()).AddTransient<OrderReplacementService>());
         var manager = services.GetRequiredService<SubscriptionManager>();
         var portfolio = services.GetRequiredService<PortfolioManager>();
-        // The working orders pane as the Open Orders window's grid control makes it (Portfolio
-        // Watch's pane, joined to its cancel and replace); the others as Portfolio Watch makes them,
-        // rebound to each account the portfolio takes.
+        // The panes as the Portfolio windows' grid controls make them (Portfolio Watch's panes, the
+        // working orders joined to its cancel and replace), each rebound to the account the portfolio takes.
         using var openOrders = NewOpenOrdersUserControl.WorkingOrders();
-        var working = openOrders.Pane;
-        using var history = new OrdersPaneViewModel(OrdersPaneKind.History, ImmediateScheduler.Instance);
-        using var open = new PositionsPaneViewModel(PositionsPaneKind.Open, ImmediateScheduler.Instance);
-        using var _ = portfolio.ObserveCurrentAccount().Subscribe(account =>
-        {
-            history.Bind(account);
-            open.Bind(account);
-        });
+        using var orderHistory = NewOrderHistoryUserControl.OrderHistory();
+        using var openPositions = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
+        var (working, history, open) = (openOrders.Pane, orderHistory.Pane, openPositions.Pane);
 
         await manager.RequestChangeAccount("ACC1");
         using var accounts = new SRAccountsManager(manager, portfolio, hub.Url + "/accountsHub");
@@ -163,11 +157,11 @@ public class PortfolioWatchPanesTests
         var quick = Fake<ISchedulerProvider>.Of((m, a) => m.Name == nameof(ISchedulerProvider.CreateSynchronizedJobQueueScheduler)
             ? new SynchronizedJobQueueScheduler(Fake<ISynchronizedJobQueue>.Of((_, job) => { ((Action)job![0]!)(); return null; }))
             : m.Invoke(schedulers, a));
-        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(quick));
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(quick).AddSingleton<IUIThreadScheduler>(new ImmediateUi()).AddTransient<OrderReplacementService>());
         var manager = services.GetRequiredService<SubscriptionManager>();
         var portfolio = services.GetRequiredService<PortfolioManager>();
-        using var working = new OrdersPaneViewModel(OrdersPaneKind.Working, ImmediateScheduler.Instance);
-        using var _ = portfolio.ObserveCurrentAccount().Subscribe(working.Bind);
+        using var openOrders = NewOpenOrdersUserControl.WorkingOrders();
+        var working = openOrders.Pane;
 
         // As the logon does: no account is current, then the accounts, positions and orders load.
         portfolio.ClearAccounts();

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using System.Reflection;
 using BaseUtils.Markets;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.PositionService;
 using RalvoLio.Models.Accounts;
 using caltaVan.Context;
@@ -40,11 +41,10 @@ public class QuoteWindowsTests
 
     // Market Watch's grid shows its view model's rows (a tree by row and parent id) and columns, is
     // refreshed from the rows' published updates, keeps its group rows in place when a column is
-    // sorted and has a control for each list command. The rows it keeps for two added symbols,
-    // subscribed as its view model subscribes each row: the symbols are asked of the server, and
+    // sorted and has a control for each list command. The rows its view model adds for two symbols
+    // (AddRowForInstrument; its constructor cannot run here): the symbols are asked of the server, and
     // each row's prices follow its quotes, raising the change its cells read and publishing its
-    // index for the grid's refresh. (The view model itself builds WPF colours for its groups, so the
-    // rows are made here as it makes them.)
+    // index for the grid's refresh.
     [Fact]
     public async Task TwoMarketWatchRowsFollowTheirQuotes()
     {
@@ -68,28 +68,27 @@ public class QuoteWindowsTests
         var (manager, server) = await LogOn(listener);
         try
         {
-            var results = new MarketWatchResults();
+            var watch = LinkGroupTests.Uninitialized<MarketWatchViewModel>();
+            foreach (var (field, value) in new (string, object)[] { ("<MarketWatchResults>k__BackingField", new MarketWatchResults()),
+                         ("_marketDataProvider", new MarketDataProviderFacade(manager.MarketDataProvider)), ("_portfolioAccountProvider", new PortfolioManager()),
+                         ("_instrumentSubscriptions", new Dictionary<string, IDisposable>()), ("_positionSubscriptions", new Dictionary<string, IDisposable>()) })
+                typeof(MarketWatchViewModel).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(watch, value);
+            var results = watch.MarketWatchResults;
             var updated = new List<int>();
             using var updates = results.RowUpdates.Subscribe(indexes => { lock (updated) updated.AddRange(indexes); });
-            var facade = new MarketDataProviderFacade(manager.MarketDataProvider);
-            var rows = new[] { new MarketWatchDataRow(new("MSFT")), new MarketWatchDataRow(new("AAPL")) };
-            var asks = rows.ToDictionary(row => row, _ => new TaskCompletionSource<double>(TaskCreationOptions.RunContinuationsAsynchronously));
-            var feeds = new List<IDisposable>();
-            foreach (var row in rows)
+            var asks = new[] { new TaskCompletionSource<double>(TaskCreationOptions.RunContinuationsAsynchronously), new TaskCompletionSource<double>(TaskCreationOptions.RunContinuationsAsynchronously) };
+            var add = typeof(MarketWatchViewModel).GetMethod("AddRowForInstrument", BindingFlags.Instance | BindingFlags.NonPublic)!;
+            var rows = new[] { "MSFT", "AAPL" }.Select((symbol, i) =>
             {
-                row.RowId = results.AllocateRowId();
-                results.AddInstrumentRow(row);
+                add.Invoke(watch, [new MarketInstrument(symbol), 0, null, true]);
+                var row = results.GetByInstrument(new(symbol))!;
                 row.LivePricing.PropertyChanged += (_, e) =>
                 {
                     if (e.PropertyName == string.Empty && row.LivePricing.AskPrice is double ask && ask > 0)
-                        asks[row].TrySetResult(ask);
+                        asks[i].TrySetResult(ask);
                 };
-                feeds.Add(facade.SubscribeToLevel1Data(row.Instrument).Subscribe(result =>
-                {
-                    row.SetLevel1(result.Level1Data);
-                    results.PublishRowUpdate(row);
-                }));
-            }
+                return row;
+            }).ToArray();
 
             var requested = new HashSet<string>();
             while (!requested.SetEquals(new[] { "MSFT", "AAPL" }))
@@ -100,8 +99,8 @@ public class QuoteWindowsTests
             await Write(server, new Quote { symc = 7, bid = 4_215_000, bidSize = 3, ask = 4_216_000, askSize = 5 });
             await Write(server, new Quote { symc = 8, bid = 2_301_000, bidSize = 1, ask = 2_302_000, askSize = 2 });
 
-            Assert.Equal(421.6, await asks[rows[0]].Task.WaitAsync(TimeSpan.FromSeconds(10)), 6);
-            Assert.Equal(230.2, await asks[rows[1]].Task.WaitAsync(TimeSpan.FromSeconds(10)), 6);
+            Assert.Equal(421.6, await asks[0].Task.WaitAsync(TimeSpan.FromSeconds(10)), 6);
+            Assert.Equal(230.2, await asks[1].Task.WaitAsync(TimeSpan.FromSeconds(10)), 6);
             Assert.Equal(421.5, rows[0].LivePricing.BidPrice.Value, 6);
             lock (updated)
                 Assert.Equal(new[] { 0, 1 }, updated.Distinct().Order());
@@ -112,7 +111,7 @@ public class QuoteWindowsTests
             await Write(server, new Quote { symc = 7, bid = 4_216_000, bidSize = 3, ask = 4_217_000, askSize = 5 });
             await moved.Task.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(421.6, rows[0].LivePricing.BidPrice.Value, 6);
-            feeds.ForEach(feed => feed.Dispose());
+            typeof(MarketWatchViewModel).GetMethod("DisposeAllInstrumentSubscriptions", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(watch, null);
         }
         finally
         {
