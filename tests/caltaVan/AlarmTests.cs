@@ -190,11 +190,12 @@ public class AlarmTests
     [Fact]
     public void AFiredAlarmComesOutOfTheNotificationServiceAsAnAlarmNotification()
     {
-        // The alarm list registered as ConfigureAlarms does (the rest of it names WPF views).
-        var services = ConnectTestSettings.DataClientServices(add => add.AddSingleton<Alarms.AlarmManager>());
+        // The alarm list made from the data client's services (ConfigureAlarms, which registers it,
+        // also names WPF views and cannot load here).
+        var services = ConnectTestSettings.DataClientServices();
         var events = new List<INotificationEvent>();
         using var sub = services.GetRequiredService<INotificationService>().NotificationsObservable.Subscribe(events.Add);
-        var manager = services.GetRequiredService<Alarms.AlarmManager>();
+        var manager = ActivatorUtilities.CreateInstance<Alarms.AlarmManager>(services);
         manager.Add(new AlarmSetupEntity(Guid.NewGuid(), "MSFT", "alarmmanager", true, 200m, AlarmCondition.Greater));
 
         manager.OnQuote("MSFT", 199m, null, null);
@@ -224,7 +225,7 @@ public class AlarmTests
     [Fact]
     public async Task AnAlarmFiredOnTheDataServersTradePlaysTheAlarmSoundOfItsSide()
     {
-        using var services = ConnectTestSettings.DataClientServices(add => add.AddSingleton<Alarms.AlarmManager>());
+        using var services = ConnectTestSettings.DataClientServices();
         var subscriptions = services.GetRequiredService<SubscriptionManager>();
         var sounds = (SoundPlayerProvider)RuntimeHelpers.GetUninitializedObject(typeof(SoundPlayerProvider));
         try
@@ -236,7 +237,7 @@ public class AlarmTests
         {
         }
         (sounds.WatchlistHighAlarmSound, sounds.WatchlistLowAlarmSound) = ("beep-3.wav", "beep-8.wav");
-        var manager = services.GetRequiredService<Alarms.AlarmManager>();
+        var manager = ActivatorUtilities.CreateInstance<Alarms.AlarmManager>(services);
         var played = new PlayedSounds();
         Trace.Listeners.Add(played);
         var listener = new TcpListener(IPAddress.Loopback, 0);

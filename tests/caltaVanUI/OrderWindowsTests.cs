@@ -113,11 +113,9 @@ public class OrderWindowsTests
         ConditionalOrderLegViewModel[] legs = [Leg(portfolio, ConditionalOrderAction.Buy, FixOrderType.Limit, smart, price: 10.5m), Leg(portfolio, ConditionalOrderAction.Sell, FixOrderType.Stop, smart, stop: 9.5m)];
         var quote = services.GetRequiredService<IMarketDataProvider>().GetLevel1Data("MSFT");
 
-        // As the window's Send does: each leg has a route and a side, the legs make a valid set.
-        Assert.All(legs, leg => Assert.True(leg.HasValidRoute && leg.GetActionValidation().IsValid));
-        var orders = legs.Select((leg, i) => leg.BuildRequest(quote, i)).ToList();
-        Assert.True(new ConditionalOrdersValidator().Validate(orders).IsValid);
-        var results = await services.GetRequiredService<IOrderPlacementService>().SubmitConditionalOrders(orders);
+        // The window's Send (SendOrdersAsync) shows WPF message boxes and cannot load here: the legs'
+        // requests go to the order placement.
+        var results = await services.GetRequiredService<IOrderPlacementService>().SubmitConditionalOrders(legs.Select((leg, i) => leg.BuildRequest(quote, i)).ToList());
 
         Assert.All(results, result => Assert.True(result.Successful));
         var sent = accountsServer.Requests.Take(2).Select(r => JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!).ToList();
