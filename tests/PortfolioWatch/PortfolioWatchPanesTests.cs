@@ -18,7 +18,7 @@ namespace DalmeTix.Tests.PortfolioWatch;
 
 // Portfolio Watch's panels each show a WatchGridView bound to one pane of the window's view model;
 // the panes fill from what the accounts server and hub send. The window itself (WPF) is not shown: its
-// markup is read, and the panes are made and bound as the view model makes and binds them.
+// markup is read, and its panes are made as the Portfolio windows' grid controls make them.
 [Collection(nameof(ConnectTestSettings))]
 public class PortfolioWatchPanesTests
 {
