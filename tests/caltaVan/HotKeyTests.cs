@@ -172,8 +172,9 @@ public class HotKeyTests
     }
 
     // A Liquidate All hot key whose route the data client no longer offers is shown in the Hot Keys
-    // window flagged ("??? ARCA", as the window's NormalizeLiquidateRoute marks it); saved again
-    // with another percentage, it keeps its route (the one Liquidate All sends), not the flagged text.
+    // window flagged by its NormalizeLiquidateRoute (the window, not made here, offering SMART only);
+    // saved again with another percentage, it keeps its route (the one Liquidate All sends), not the
+    // flagged text.
     [Fact]
     public void ALiquidateHotKeysRouteNoLongerOfferedIsSavedBackUnflagged()
     {
@@ -181,7 +182,10 @@ public class HotKeyTests
         liquidate.SetString(HotkeyValueName.Route, "ARCA");
         var editor = new HotKeyEditorState();
         editor.LoadFrom(liquidate);
-        editor.LiquidateRoute = "??? " + editor.LiquidateRoute;
+        var window = LinkGroupTests.Uninitialized<HotKeySetupViewModel>();
+        typeof(HotKeySetupViewModel).GetField("<AvailableRoutes>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, new System.Collections.ObjectModel.ObservableCollection<string> { "SMART" });
+        typeof(HotKeySetupViewModel).GetMethod("NormalizeLiquidateRoute", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, [editor]);
+        Assert.Equal("??? ARCA", editor.LiquidateRoute);
         editor.LiquidateQtyPct = 50;
 
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, "CTRL+L", "Liquidate", editor, new HotkeysV3(), null, out _));

@@ -1,4 +1,5 @@
-using System.Collections.Concurrent;
+using System.Reactive.Linq;
+using System.Reactive.Threading.Tasks;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
@@ -158,30 +159,25 @@ public class MicrostructureFeedWindowTests
     }
 
     [Fact]
-    public Task The_symbols_books_from_the_data_server_become_feed_rows() => Level2BookTests.OnDataServer(async (manager, stream) =>
+    public Task The_symbols_books_from_the_data_server_become_feed_events() => Level2BookTests.OnDataServer(async (manager, stream) =>
     {
-        // The view model's level 2 step as SubscribeLevel2 runs it: BuildL2PatchSafe diffs each
-        // book against the previous one with the view model's detectors and settings, and
-        // ApplyL2Patch puts a row in Items for each event of the patch, with FeedMessageGenerator's
-        // message for the window's symbol. A row (FeedItem) holds WPF brushes, which cannot load
-        // here, so the rows are read from the patches the view model builds.
+        // The view model's level 2 step, BuildL2PatchSafe, given the data client's first book for
+        // the window's symbol: it diffs the book against the previous one with the view model's
+        // detectors and settings, and the event's row reads FeedMessageGenerator's message.
+        // (SubscribeLevel2, which joins the two, takes WPF's timer, and a row (FeedItem) holds WPF
+        // brushes: neither loads here.)
         var window = ChartWindow();
         window.Symbol = "MSFT";
-        var build = typeof(MicrostructureFeedViewModel).GetMethod("BuildL2PatchSafe", BindingFlags.Instance | BindingFlags.NonPublic)!;
-        var rows = new BlockingCollection<string>();
-        using var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook(window.Symbol).Subscribe(book =>
-        {
-            var patch = build.Invoke(window, [book])!;
-            foreach (var evt in (IReadOnlyList<MicrostructureFeedEvent>)patch.GetType().GetProperty("Events")!.GetValue(patch)!)
-                rows.Add(FeedMessageGenerator.Generate(window.Symbol, evt));
-        });
+        var book = new Level2BookService(manager.MarketDataProvider).ObserveBook(window.Symbol).FirstAsync(b => b.Bids.Any()).ToTask();
 
         await Task.Delay(200);
         await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
         await Write(stream, Level2BookTests.Maker("ARCA", 1_000_000, 700, 1_000_500, 300));
 
-        Assert.True(rows.TryTake(out var row, TimeSpan.FromSeconds(10)));
-        Assert.Equal("Order book imbalance\nBids 70% vs Asks 30%", row);
+        var patch = typeof(MicrostructureFeedViewModel).GetMethod("BuildL2PatchSafe", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(window, [await book.WaitAsync(TimeSpan.FromSeconds(10))])!;
+        var events = (IReadOnlyList<MicrostructureFeedEvent>)patch.GetType().GetProperty("Events")!.GetValue(patch)!;
+        Assert.Equal("Order book imbalance\nBids 70% vs Asks 30%", FeedMessageGenerator.Generate(window.Symbol, events[0]));
     });
 
     // The window as its constructor leaves it for the level 2 path: its series and rows, and the
@@ -206,8 +202,8 @@ public class MicrostructureFeedWindowTests
         return window;
     }
 
-    // The symbol's time and sales reach the feed as SubscribeTimeSales hands them on (each batch to
-    // OnTimeSalesBatchSafe); once its prints are older than the chart's raw window, TrimChartTrades
+    // The symbol's time and sales from the data client, up to its first print, handed to the feed's
+    // OnTimeSalesBatchSafe (SubscribeTimeSales, which hands them on, takes WPF's timer); once its prints are older than the chart's raw window, TrimChartTrades
     // moves them into the chart's history buckets (PromoteAgedTradesToHistorical, given the cutoff of
     // a later prune), split by where they printed: a trade above the ask stays above-the-ask volume.
     // The quote's bid and ask rows of the same stream are no prints: neither drawn nor counted as
@@ -218,19 +214,15 @@ public class MicrostructureFeedWindowTests
         var window = ChartWindow();
         window.Symbol = "MSFT";
         MethodInfo Method(string name) => typeof(MicrostructureFeedViewModel).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)!;
-        var printed = new SemaphoreSlim(0);
-        using var feed = manager.MarketDataProvider.GetTimeSalesObservable("MSFT").Subscribe(batch =>
-        {
-            Method("OnTimeSalesBatchSafe").Invoke(window, [batch]);
-            if (batch.Any(sale => sale.DataType == global::RalvoLio.DataClient.Subscriptions.TimeAndSaleDataType.Trade))
-                printed.Release();
-        });
+        var batches = manager.MarketDataProvider.GetTimeSalesObservable("MSFT")
+            .TakeUntil(batch => batch.Any(sale => sale.DataType == global::RalvoLio.DataClient.Subscriptions.TimeAndSaleDataType.Trade)).ToList().ToTask();
 
         await Task.Delay(200);
         await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
         await Write(stream, new Quote { symc = 7, bid = 1_000_000, bidSize = 3, ask = 1_000_500, askSize = 5 });
         await Write(stream, new Trade { symc = 7, price = 1_001_000, size = 300, market = 3 });
-        Assert.True(await printed.WaitAsync(TimeSpan.FromSeconds(10)));
+        foreach (var batch in await batches.WaitAsync(TimeSpan.FromSeconds(10)))
+            Method("OnTimeSalesBatchSafe").Invoke(window, [batch]);
 
         Method("PromoteAgedTradesToHistorical").Invoke(window, [DateTime.Now.AddSeconds(30)]);
         var bucket = Assert.Single(window.ChartTradeBuckets);
@@ -241,22 +233,18 @@ public class MicrostructureFeedWindowTests
     [Fact]
     public Task The_symbols_book_from_the_data_server_fills_the_series_the_charts_bind() => Level2BookTests.OnDataServer(async (manager, stream) =>
     {
-        // SubscribeLevel2 hands each book to BuildL2PatchSafe and its patch to ApplyL2PatchSafe; its
-        // reconnect timer is WPF's, which cannot load here, so the book is handed to the two as it does.
+        // The data client's first book for the symbol, made a patch by BuildL2PatchSafe and applied
+        // by ApplyL2PatchSafe (SubscribeLevel2, which joins them, takes WPF's timer and cannot load here).
         var window = ChartWindow();
         window.Symbol = "MSFT";
         MethodInfo Method(string name) => typeof(MicrostructureFeedViewModel).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)!;
-        var drawn = new SemaphoreSlim(0);
-        window.ChartPoints.CollectionChanged += (_, _) => { if (window.ChartPoints.Count > 0) drawn.Release(); };
-        var feed = new Level2BookService(manager.MarketDataProvider).ObserveBook("MSFT")
-            .Subscribe(book => Method("ApplyL2PatchSafe").Invoke(window, [Method("BuildL2PatchSafe").Invoke(window, [book])]));
+        var book = new Level2BookService(manager.MarketDataProvider).ObserveBook("MSFT").FirstAsync(b => b.Bids.Any()).ToTask();
 
         await Task.Delay(200);
         await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
         await Write(stream, Level2BookTests.Maker("ARCA", 1_000_000, 500, 1_000_500, 500));
 
-        Assert.True(await drawn.WaitAsync(TimeSpan.FromSeconds(10)));
-        feed.Dispose();
+        Method("ApplyL2PatchSafe").Invoke(window, [Method("BuildL2PatchSafe").Invoke(window, [await book.WaitAsync(TimeSpan.FromSeconds(10))])]);
         Assert.Equal((100.0, 100.05), (window.ChartPoints[0].Bid, window.ChartPoints[0].Ask));
         var heat = window.ChartHeatmap[0];
         Assert.Equal((100.0, 500u, 100.05), (heat.Bids.Single().Price, heat.Bids.Single().Size, heat.Asks.Single().Price));
