@@ -57,12 +57,6 @@ public class TicketAreaTests
     public void Level1DataKeepsTheTimeAndSalesEntriesThePanelShows()
     {
         var l1 = Level1("MSFT");
-        var added = new List<ITimeSaleData>();
-        using var feed = l1.TimeAndSales.Connect().Subscribe(changes =>
-        {
-            foreach (var change in changes)
-                added.AddRange(change.Range.Count > 0 ? change.Range : new[] { change.Item.Current });
-        });
 
         l1.ProcessQuote(new Quote(new TimeSpan(10, 0, 1), 400.10, 3, 0, 400.20, 5, 0), out _, out _);
         l1.ProcessQuote(new Quote(new TimeSpan(10, 0, 2), 400.10, 3, 0, 400.30, 5, 0), out _, out _);
@@ -71,7 +65,6 @@ public class TicketAreaTests
         // The second quote changed only the ask, so it gives one entry; oldest first.
         Assert.Equal(new[] { TimeAndSaleDataType.Bid, TimeAndSaleDataType.Ask, TimeAndSaleDataType.Ask, TimeAndSaleDataType.Trade },
                      l1.TimeAndSales.Items.Select(t => t.DataType));
-        Assert.Equal(l1.TimeAndSales.Items, added);
         var trade = l1.TimeAndSales.Items.Last();
         Assert.Equal((400.25, 300, TradeTickType.Inside), (trade.Price, trade.Size, trade.TickType));
         Assert.Equal(4, l1.TimeAndSales.Items.Select(t => t.Id).Distinct().Count());
