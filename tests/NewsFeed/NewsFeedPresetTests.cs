@@ -43,13 +43,14 @@ public class NewsFeedPresetTests
     [Fact]
     public void ABuiltInPresetPickedInTheWindowKeepsItsRequireTickerFilter()
     {
-        using var manager = new PresetManager(new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer()));
-        var requireTicker = NewsFeedUtils.CreateGroupedFilters().SelectMany(g => g.Filters).Single(f => f.DisplayName == "Require Ticker");
+        var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
+        using var manager = new PresetManager(provider);
+        var window = Window(provider, manager, null);
 
         // The window edits a copy of a picked built-in preset and loads its filters from the copy's query.
-        requireTicker.Load(manager.PresetByName("Small Cap News")!.Clone().Query);
+        window.CurrentPreset = manager.PresetByName("Small Cap News");
 
-        Assert.True(requireTicker.IsActive);
+        Assert.True(window.FiltersGroups.SelectMany(g => g.Filters).Single(f => f.DisplayName == "Require Ticker").IsActive);
     }
 
     // The preset picker opens at the preset the window picked (for a built-in one, the built-in
@@ -89,25 +90,31 @@ public class NewsFeedPresetTests
         public string ShowImportPresetDialog() => path;
     }
 
+    // The window's view model takes WPF's Dispatcher, so it is made without its constructor and
+    // given what ImportPreset and the preset change use.
+    private static NewsFeedViewModel Window(PresetProvider provider, PresetManager manager, string importFile)
+    {
+        var window = LinkGroupTests.Uninitialized<NewsFeedViewModel>();
+        foreach (var (field, value) in new (string, object)[] {
+            ("<PresetProvider>k__BackingField", provider), ("<PresetManager>k__BackingField", manager), ("<Presets>k__BackingField", manager.Combined),
+            ("<DialogService>k__BackingField", new ImportDialog(importFile)), ("<JsonSerializer>k__BackingField", new NewtonSoftJsonSerializer()),
+            ("<FiltersGroups>k__BackingField", NewsFeedUtils.CreateGroupedFilters()), ("<Filters>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<FilterViewModel>()),
+            ("<RequestSummary>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<global::caltaVan.UI.Scanner.Records.FormattedText>()),
+            ("_notifyCanExecuteChangedActions", new List<Action>()),
+            ("_queryCooldown", new global::RalvoLio.Models.Threading.EventCooldown<global::RalvoLio.Models.News.NewsFeed.NewsFeedPagedQuery?>(TimeSpan.FromHours(1), _ => { })) })
+            typeof(NewsFeedViewModel).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(window, value);
+        return window;
+    }
+
     // An imported preset becomes the window's preset as the list holds it, so it can be renamed and
-    // deleted at once. The window's view model takes WPF's Dispatcher, so it is made without its
-    // constructor and given what ImportPreset and the preset change use.
+    // deleted at once.
     [Fact]
     public async Task AnImportedPresetCanBeRenamedAndDeletedAtOnce()
     {
         var file = Path.Combine(new TempUserFiles().AppUserFilesLocation.FullName, "Chip.json");
         File.WriteAllText(file, new NewtonSoftJsonSerializer().ToJson(new Preset { Name = "Chip", Query = NewsFeedUtils.CreateDefaultQuery() }));
         var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
-        var manager = new PresetManager(provider);
-        var window = LinkGroupTests.Uninitialized<NewsFeedViewModel>();
-        foreach (var (field, value) in new (string, object)[] {
-            ("<PresetProvider>k__BackingField", provider), ("<PresetManager>k__BackingField", manager), ("<Presets>k__BackingField", manager.Combined),
-            ("<DialogService>k__BackingField", new ImportDialog(file)), ("<JsonSerializer>k__BackingField", new NewtonSoftJsonSerializer()),
-            ("<FiltersGroups>k__BackingField", NewsFeedUtils.CreateGroupedFilters()), ("<Filters>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<FilterViewModel>()),
-            ("<RequestSummary>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<global::caltaVan.UI.Scanner.Records.FormattedText>()),
-            ("_notifyCanExecuteChangedActions", new List<Action>()),
-            ("_queryCooldown", new global::RalvoLio.Models.Threading.EventCooldown<global::RalvoLio.Models.News.NewsFeed.NewsFeedPagedQuery?>(TimeSpan.FromHours(1), _ => { })) })
-            typeof(NewsFeedViewModel).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(window, value);
+        var window = Window(provider, new PresetManager(provider), file);
 
         await window.ImportPresetCommand.ExecuteAsync(null);
 
