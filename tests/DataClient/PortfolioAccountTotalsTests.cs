@@ -98,11 +98,12 @@ public class PortfolioAccountTotalsTests
         Assert.True(await account.AwaitOrderCancellation("U1", TimeSpan.FromSeconds(5)));
         Assert.Equal(300m, account.SharesTraded);
 
-        // The account details pane shows these totals, formatted and toned.
-        var fields = AccountDetailsUtils.CreateFields().ToList();
-        foreach (var field in fields)
-            field.Refresh(account);
-        var shown = fields.ToDictionary(f => f.Title);
+        // The account details pane shows these totals, formatted and toned: its own Refresh on the
+        // account (its BindAccount also binds the exposure chart, whose slices take WPF brushes).
+        using var details = new AccountDetailsViewModel(new global::caltaVan.DataManager.DataManager(), market, System.Reactive.Concurrency.Scheduler.Default);
+        typeof(AccountDetailsViewModel).GetField("_account", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(details, account);
+        typeof(AccountDetailsViewModel).GetMethod("Refresh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.Invoke(details, null);
+        var shown = details.Fields.ToDictionary(f => f.Title);
         string Money(decimal v) => v.ToString("#,##0.00;-#,##0.00", CultureInfo.CurrentCulture);
         Assert.Equal(Money(10_250m), shown["Day Total"].FormattedValue);
         Assert.Equal(NavigatorValueTone.Positive, shown["Day Total"].ValueTone);
