@@ -203,9 +203,10 @@ public class MicrostructureFeedWindowTests
     }
 
     // The symbol's time and sales from the data client, up to its first print, handed to the feed's
-    // OnTimeSalesBatchSafe (SubscribeTimeSales, which hands them on, takes WPF's timer); once its prints are older than the chart's raw window, TrimChartTrades
-    // moves them into the chart's history buckets (PromoteAgedTradesToHistorical, given the cutoff of
-    // a later prune), split by where they printed: a trade above the ask stays above-the-ask volume.
+    // OnTimeSalesBatchSafe (SubscribeTimeSales, which hands them on, takes WPF's timer); once its
+    // prints are older than the chart's raw window, TrimChartTrades moves them into the chart's
+    // history buckets (PromoteAgedTradesToHistorical, given the cutoff of a later prune), split by
+    // where they printed: a trade above the ask stays above-the-ask volume.
     // The quote's bid and ask rows of the same stream are no prints: neither drawn nor counted as
     // aggressor volume by the absorption calculator.
     [Fact]
