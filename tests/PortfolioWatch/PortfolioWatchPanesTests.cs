@@ -146,6 +146,8 @@ public class PortfolioWatchPanesTests
         Assert.True(typeof(PortfolioWatchViewModel).GetProperty("DockLayoutXml")?.CanWrite);
     }
 
+    // The Open Orders window's grid (its pane as NewOpenOrdersUserControl makes it) lists the
+    // working orders of the account taken at logon.
     [Fact]
     public async Task The_orders_of_the_account_taken_at_logon_fill_the_working_orders_pane()
     {

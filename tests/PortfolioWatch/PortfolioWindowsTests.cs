@@ -45,31 +45,6 @@ public class PortfolioWindowsTests
     }
 
     [Fact]
-    public async Task The_open_orders_grid_lists_the_working_orders_of_the_account_taken_at_logon()
-    {
-        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
-        {
-            "/api/Accounts/" => (200, """[{"account":"ACC7"}]"""),
-            "/api/accounts/orders/ACC7" => (200, """
-                [{"AccountId":"ACC7","UserOrderId":"U7","Symbol":"IBM","TradedSymbol":"IBM","OrderQuantity":100,"LeavesQuantity":100,"LimitPrice":120.5,"OrderStatus":48},
-                 {"AccountId":"ACC7","UserOrderId":"U8","Symbol":"MSFT","TradedSymbol":"MSFT","OrderQuantity":50,"LeavesQuantity":50,"LimitPrice":410,"OrderStatus":48}]
-                """),
-            _ => (200, "[]"),
-        });
-        ConnectTestSettings.Set("AccountsUrl", server.Url);
-        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton<IUIThreadScheduler>(new ImmediateUi()).AddTransient<OrderReplacementService>());
-        var manager = services.GetRequiredService<SubscriptionManager>();
-        // The pane as the Open Orders window's grid control makes it.
-        using var grid = NewOpenOrdersUserControl.WorkingOrders();
-
-        services.GetRequiredService<PortfolioManager>().ClearAccounts();
-        Assert.Equal("ACC7", await manager.GetAccounts());
-
-        await Until(() => grid.Pane.Rows.Count == 2);
-        Assert.Equal(["IBM", "MSFT"], grid.Pane.Rows.Select(r => r.Symbol).Order());
-    }
-
-    [Fact]
     public void A_windows_settings_open_its_grids_column_chooser_and_a_column_unticked_there_is_saved_with_the_window()
     {
         // The grid's view shows its column chooser while the pane's IsColumnChooserOpen is set (and
