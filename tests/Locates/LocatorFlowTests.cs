@@ -173,13 +173,18 @@ public class LocatorFlowTests
 
     // A symbol handed to the main form's Short Locate window (a link group, the Symbol Locate hot
     // key, the toolbar) reaches the locate view model it hosts, which puts it on the locator's watch
-    // list. The inner view model takes WPF's Dispatcher, so it is made without its constructor and
-    // given the locator and its default quantity; the window's view model is the one its component
-    // makes (CreateViewModel, as WpfComponent.EnsureViewModelCreated keeps it), and the window is
-    // never constructed (WinForms makes no window here).
+    // list with the quantity in the box beside the window's symbol box (its Min button sets 100).
+    // The inner view model takes WPF's Dispatcher, so it is made without its constructor and given
+    // the locator and its default quantity; the window's view model is the one its component makes
+    // (CreateViewModel, as WpfComponent.EnsureViewModelCreated keeps it), and the window is never
+    // constructed (WinForms makes no window here).
     [Fact]
-    public void A_symbol_handed_to_the_main_forms_locate_window_goes_on_the_locators_watch_list()
+    public void A_symbol_handed_to_the_main_forms_locate_window_goes_on_the_locators_watch_list_with_the_quantity_in_its_box()
     {
+        var bar = caltaVan.SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/Locates/ShortLocateView.xaml").Descendants()
+            .Single(e => (string?)e.Attribute("{http://schemas.microsoft.com/winfx/2006/xaml}Name") == "LocateSearchBar").Parent!.Elements().ToList();
+        Assert.Equal(["SetMinLocateValueCommand", "LocateQuantity", "Symbol"],
+            bar.Select(e => caltaVan.SourceMarkup.BindingPath(e, "Command") ?? caltaVan.SourceMarkup.BindingPath(e, "Text") ?? caltaVan.SourceMarkup.BindingPath(e, "Symbol")));
         using var server = new LocalHttpServer((_, _) => (200, "[]"));
         var (_, locator) = Start(server);
         var locates = caltaVan.LinkGroupTests.Uninitialized<global::caltaVan.UI.Locates.ShortLocateViewModel>();
@@ -191,10 +196,13 @@ public class LocatorFlowTests
         var viewModel = window.CreateViewModel(new ServiceCollection().AddTransient<global::caltaVan.UI.Locates.NewShortLocateViewModel>().AddSingleton(locates).BuildServiceProvider());
         typeof(global::caltaVan.Core.WpfComponent).GetField("_viewModel", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(window, viewModel);
 
+        locates.LocateQuantity = 300;
         window.OnSymbolChange("GME");
 
         var watched = locator.LocateWatchList.Items.Single();
-        Assert.Equal(("GME", 100), (watched.Symbol, watched.Locate.Value));
+        Assert.Equal(("GME", 300), (watched.Symbol, watched.Locate.Value));
+        locates.SetMinLocateValueCommand.Execute(null);
+        Assert.Equal(100, locates.LocateQuantity);
     }
 
     // A watch-list row shows the quantity its symbol was put on the list with, and a quantity typed
