@@ -366,4 +366,15 @@ public class MicrostructureFeedWindowTests
         Assert.Empty(Unbound("MicrostructureFeedLegendWindow.xaml", null, typeof(LegendEventRow)));
         Assert.Empty(Unbound("MicrostructureFeedSettingsWindow.xaml", typeof(MicrostructureFeedSettings), null));
     }
+
+    // Each tab of the settings dialog has its Restore Defaults, whose handler (the dialog is a WPF
+    // window, which cannot load here) restores that tab's values of the edited copy.
+    [Fact]
+    public void Each_settings_tab_restores_its_own_defaults()
+    {
+        var tabs = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MicrostructureFeed/MicrostructureFeedSettingsWindow.xaml").Root!
+            .Descendants().Where(e => e.Name.LocalName == "TabItem");
+        Assert.Equal(["OnRestoreThresholds", "OnRestoreDetectors", "OnRestoreSettings"],
+            tabs.Select(t => (string)t.Descendants().Single(e => e.Name.LocalName == "Button").Attribute("Click")));
+    }
 }
