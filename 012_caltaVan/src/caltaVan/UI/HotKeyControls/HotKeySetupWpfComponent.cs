@@ -50,6 +50,7 @@ namespace caltaVan.UI.HotKeyControls
             if (this.HotKeySetupViewModel is not null)
             {
                 this.HotKeySetupViewModel.RequestClose += this.OnRequestClose;
+                this.HotKeySetupViewModel.Persisted += this.OnPersisted;
             }
 
             // Refresh on show matters because Singleton keeps one instance that is hidden on close
@@ -66,6 +67,7 @@ namespace caltaVan.UI.HotKeyControls
             if (this.HotKeySetupViewModel is not null)
             {
                 this.HotKeySetupViewModel.RequestClose -= this.OnRequestClose;
+                this.HotKeySetupViewModel.Persisted -= this.OnPersisted;
             }
 
             this.VisibleChanged -= this.OnVisibleChanged;
@@ -95,6 +97,16 @@ namespace caltaVan.UI.HotKeyControls
         private void OnRequestClose()
         {
             this.Visible = false;
+        }
+
+        /// <summary>
+        /// A save registers the global hot keys again from the saved file; while the window stays
+        /// shown (Apply) they are switched off again, so the editor keeps capturing their keys.
+        /// </summary>
+        private void OnPersisted()
+        {
+            if (this.Visible)
+                DataManager.DataManager.MainForm?.UnRegisterHotkeys();
         }
 
         private void OnVisibleChanged(object? sender, EventArgs e)
