@@ -83,6 +83,32 @@ public class NewsFeedPresetTests
         Assert.Empty(query.Main.Symbols);
     }
 
+    // A story's symbols show in the symbol list presenter, which offers the story's select and focus
+    // commands for its first symbol (beside it) and for the rest (in its "+n" popup); a symbol focused
+    // goes on the window's preset, whose filters pause while its news is asked for.
+    [Fact]
+    public void AStorysSymbolCanBeFocused()
+    {
+        var presenter = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/NewsFeed/Views/NewsFeedView.xaml")
+            .Descendants().Single(e => e.Name.LocalName == "SymbolListPresenter");
+        Assert.All(new[] { "Symbols", "SelectSymbolCommand", "FocusSymbolCommand" },
+            name => Assert.NotNull(typeof(NewsFeedStoryViewModel).GetProperty(SourceMarkup.BindingPath(presenter, name)!)));
+        var template = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Generic.xaml").Descendants()
+            .Single(e => e.Name.LocalName == "ControlTemplate" && e.Attribute("TargetType")?.Value == "{x:Type controls:SymbolListPresenter}");
+        Assert.Contains(template.Descendants(), e => e.Attribute("Command")?.Value == "{TemplateBinding FocusSymbolCommand}");
+        Assert.Contains(SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Controls/SymbolListPresenter.xaml").Descendants(),
+            e => SourceMarkup.BindingPath(e, "Command") == "DataContext.FocusSymbolCommand");
+
+        var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
+        var window = Window(provider, new PresetManager(provider), null);
+        window.CurrentPreset = NewsFeedUtils.CreateDefaultPreset();
+
+        window.FocusSymbolCommand.Execute("NVDA");
+
+        Assert.Equal(new[] { "NVDA" }, window.CurrentPreset.Query.Main.Symbols);
+        Assert.Equal(new[] { "Filters paused while viewing ", "NVDA" }, window.RequestSummary.Select(t => t.Text));
+    }
+
     private sealed class ImportDialog(string path) : global::caltaVan.UI.Scanner.Service.IDialogService
     {
         public Task<string> ShowNamingDialog(string currentName, string title = "Rename", string okButtonText = "OK", HashSet<string> forbiddenNames = null, bool forbiddenNamesIgnoresCasing = true) => Task.FromResult("");
