@@ -118,6 +118,19 @@ public class QuoteWindowsTests
         }
     }
 
+    // Market Watch's and Top List's grids show the quote popup for the symbol hovered, each under its
+    // own switch of the settings' symbol hover: the behaviour reads the symbol column of the rows.
+    [Theory]
+    [InlineData("012_caltaVan/src/caltaVan/UI/MarketWatch/MarketWatchView.xaml", typeof(MarketWatchDataRow), "MarketWatch")]
+    [InlineData("012_caltaVan/src/caltaVan/Components/TopList/TopListView.xaml", typeof(global::caltaVan.Components.TopList.TopListDataRow), "TopList")]
+    public void TheGridsShowTheSymbolHoverPopup(string view, Type row, string source)
+    {
+        var hover = SourceMarkup.Read(view).Descendants().Single(e => e.Name.LocalName == "SymbolHoverPopupBehavior");
+        Assert.Equal("GridControl", hover.Parent!.Parent!.Name.LocalName);
+        Assert.NotNull(row.GetProperty(hover.Attribute("SymbolBindingFieldName")!.Value));
+        Assert.Equal(source, Enum.Parse<global::caltaVan.Core.SymbolHoverPopup.SymbolHoverSourceWindow>(hover.Attribute("SourceWindowType")!.Value).ToString());
+    }
+
     // A Market Watch row's position columns follow the account's position for its symbol, as its
     // view model subscribes each row (SubscribeToPosition), raising the change the cells read; the
     // view model's constructor takes WPF's dispatcher, so it is made without it and given the
