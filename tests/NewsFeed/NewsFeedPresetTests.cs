@@ -84,10 +84,11 @@ public class NewsFeedPresetTests
     }
 
     // A story's symbols show in the symbol list presenter, which offers the story's select and focus
-    // commands for its first symbol (beside it) and for the rest (in its "+n" popup); a symbol focused
-    // goes on the window's preset, whose filters pause while its news is asked for.
+    // commands for its first symbol (beside it) and for the rest (in its "+n" popup), and shows the
+    // quote popup of the first hovered, as the news hover switch says; a symbol focused goes on the
+    // window's preset, whose filters pause while its news is asked for.
     [Fact]
-    public void AStorysSymbolCanBeFocused()
+    public void AStorysSymbolCanBeFocusedAndHovered()
     {
         var presenter = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/NewsFeed/Views/NewsFeedView.xaml")
             .Descendants().Single(e => e.Name.LocalName == "SymbolListPresenter");
@@ -96,6 +97,9 @@ public class NewsFeedPresetTests
         var template = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Generic.xaml").Descendants()
             .Single(e => e.Name.LocalName == "ControlTemplate" && e.Attribute("TargetType")?.Value == "{x:Type controls:SymbolListPresenter}");
         Assert.Contains(template.Descendants(), e => e.Attribute("Command")?.Value == "{TemplateBinding FocusSymbolCommand}");
+        var hover = template.Descendants().Single(e => e.Name.LocalName == "SymbolHoverBehavior");
+        Assert.Equal(("FirstSymbol", "SymbolHoverSourceWindow", "News"),
+            (SourceMarkup.BindingPath(hover, "Symbol"), SourceMarkup.BindingPath(hover, "SymbolHoverSource"), presenter.Attribute("SymbolHoverSourceWindow")?.Value));
         Assert.Contains(SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Controls/SymbolListPresenter.xaml").Descendants(),
             e => SourceMarkup.BindingPath(e, "Command") == "DataContext.FocusSymbolCommand");
 
