@@ -46,13 +46,13 @@ public class PortfolioWatchPanesTests
         Assert.Equal(new[] { "ShowCancelReplace", "ShowCancelReplace", "AllowAggregated", null }, menu.Select(e => SourceMarkup.BindingPath(e, "Visibility")));
         // The grid redraws the rows (and legs) its pane reports changed in place and colours them by
         // its pane's format conditions, and its tree opens a row's legs on a double-click where its
-        // pane allows it.
+        // pane allows it (its symbol hover popup is checked with the other grids').
         Assert.Equal(new Dictionary<string, string>
             {
                 [nameof(global::caltaVan.Core.Behaviors.TreeListDirtyRowRefreshBehavior)] = "{Binding}",
                 [nameof(global::caltaVan.Core.DevExpress.Behaviors.FormatConditionsBehavior)] = "{Binding FormatConditions}",
             },
-            grid.Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().ToDictionary(e => e.Name.LocalName, e => e.Attributes().Single().Value));
+            grid.Elements().Single(e => e.Name.LocalName == "Interaction.Behaviors").Elements().Where(e => e.Name.LocalName != "SymbolHoverPopupBehavior").ToDictionary(e => e.Name.LocalName, e => e.Attributes().Single().Value));
         var expand = grid.Descendants().Single(e => e.Name.LocalName == "TreeListView").Descendants().Single(e => e.Name.LocalName == "TreeListToggleExpandOnDoubleClickBehavior");
         Assert.Equal("ExpandOnRowDoubleClick", SourceMarkup.BindingPath(expand, "IsEnabled"));
         foreach (var pane in panels.Values)

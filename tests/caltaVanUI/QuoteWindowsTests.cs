@@ -118,11 +118,16 @@ public class QuoteWindowsTests
         }
     }
 
-    // Market Watch's and Top List's grids show the quote popup for the symbol hovered, each under its
-    // own switch of the settings' symbol hover: the behaviour reads the symbol column of the rows.
+    // Market Watch's, Top List's, Alarm Manager's, ProScanner's and Portfolio's (orders and trades)
+    // grids show the quote popup for the symbol hovered, each under its own switch of the settings'
+    // symbol hover: the behaviour reads the symbol column of the rows.
     [Theory]
     [InlineData("012_caltaVan/src/caltaVan/UI/MarketWatch/MarketWatchView.xaml", typeof(MarketWatchDataRow), "MarketWatch")]
     [InlineData("012_caltaVan/src/caltaVan/Components/TopList/TopListView.xaml", typeof(global::caltaVan.Components.TopList.TopListDataRow), "TopList")]
+    [InlineData("012_caltaVan/src/caltaVan/UI/Alarms/AlarmManagerView.xaml", typeof(global::caltaVan.UI.Alarms.AlarmDataRow), "AlarmManager")]
+    [InlineData("012_caltaVan/src/caltaVan/UI/Scanner/ScannerView.xaml", typeof(global::RalvoLio.Models.Scanner.Results.ScannerItemDto), "ProScanner")]
+    [InlineData("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/WatchGridView.xaml", typeof(global::caltaVan.UI.PortfolioWatch.Models.PortfolioOrderDataRow), "Portfolio")]
+    [InlineData("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/WatchGridView.xaml", typeof(global::caltaVan.UI.PortfolioWatch.Models.AggregatedTradeDataRow), "Portfolio")]
     public void TheGridsShowTheSymbolHoverPopup(string view, Type row, string source)
     {
         var hover = SourceMarkup.Read(view).Descendants().Single(e => e.Name.LocalName == "SymbolHoverPopupBehavior");
