@@ -55,6 +55,13 @@ public class OptionChainWindowTests
         // reach the grid through the batched refresh behaviour.
         Assert.Equal("Rows", SourceMarkup.BindingPath(grid.Descendants().Single(e => e.Name.LocalName == "TreeListBatchedRefreshBehavior"), "Rows"));
         Assert.True(typeof(ITreeListIndexUpdateSource).IsAssignableFrom(typeof(OptionChainMontageViewModel).GetProperty("Rows")!.PropertyType));
+        // The display mode picker offers the montage's three modes and sets its DisplayMode (the
+        // Classic tabs and the Compact list show only in their modes).
+        var picker = montage.Descendants().Single(e => (string?)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "DisplayModeCombo");
+        Assert.Equal(("DisplayModeOptions", "DisplayMode", "Value"),
+            (SourceMarkup.BindingPath(picker, "ItemsSource"), SourceMarkup.BindingPath(picker, "SelectedValue"), picker.Attribute("SelectedValuePath")?.Value));
+        Assert.Equal(Enum.GetValues<OptionChainDisplayMode>(),
+            LinkGroupTests.Uninitialized<OptionChainMontageViewModel>().DisplayModeOptions.Select(o => o.Value));
     }
 
     [Fact]
