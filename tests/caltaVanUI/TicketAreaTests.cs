@@ -177,6 +177,11 @@ public class TicketAreaTests
         var theme = SourceMarkup.Read("012_caltaVan/src/caltaVan/Themes/Generic.xaml").Root!.Elements()
             .Single(e => e.Attribute("TargetType")?.Value == "{x:Type confirmation:OrderConfirmation}");
         Assert.Contains(theme.Descendants(), e => e.Attribute("Content")?.Value == "Confirm" && e.Attribute("CommandParameter")?.Value == "send");
+        // A trailing stop's confirmation shows the quote and initial stop the control works out for it.
+        var trail = theme.Descendants().Single(e => (string?)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "TrailStopDetails");
+        Assert.Equal(["LastPrice", "InitialStopPrice"], trail.Elements().Select(e => SourceMarkup.BindingPath(e, "Text")));
+        var shown = theme.Descendants().Single(e => e.Attribute("TargetName")?.Value == "TrailStopDetails").Parent!;
+        Assert.Equal(("OrderPlacementRequest.OrderType", FixOrderType.TrailingStop), (SourceMarkup.BindingPath(shown, "Binding"), Enum.Parse<FixOrderType>(shown.Attribute("Value")!.Value)));
     }
 
     [Fact]
