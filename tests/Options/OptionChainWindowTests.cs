@@ -32,7 +32,7 @@ namespace DalmeTix.Tests.Options;
 public class OptionChainWindowTests
 {
     [Fact]
-    public void The_montage_opens_an_expiration_through_the_button_of_its_row_template_ties_expansion_to_IsExpanded_and_redraws_updated_rows()
+    public void The_montage_opens_an_expiration_through_the_button_of_its_row_template_ties_expansion_to_IsExpanded_redraws_updated_rows_and_picks_its_display_mode_strike_count_and_columns()
     {
         var montage = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainMontageView.xaml").Root!;
         var grid = montage.Descendants().Single(e => e.Name.LocalName == "GridControl");
@@ -55,13 +55,22 @@ public class OptionChainWindowTests
         // reach the grid through the batched refresh behaviour.
         Assert.Equal("Rows", SourceMarkup.BindingPath(grid.Descendants().Single(e => e.Name.LocalName == "TreeListBatchedRefreshBehavior"), "Rows"));
         Assert.True(typeof(ITreeListIndexUpdateSource).IsAssignableFrom(typeof(OptionChainMontageViewModel).GetProperty("Rows")!.PropertyType));
-        // The display mode picker offers the montage's three modes and sets its DisplayMode (the
-        // Classic tabs and the Compact list show only in their modes).
-        var picker = montage.Descendants().Single(e => (string?)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "DisplayModeCombo");
-        Assert.Equal(("DisplayModeOptions", "DisplayMode", "Value"),
-            (SourceMarkup.BindingPath(picker, "ItemsSource"), SourceMarkup.BindingPath(picker, "SelectedValue"), picker.Attribute("SelectedValuePath")?.Value));
-        Assert.Equal(Enum.GetValues<OptionChainDisplayMode>(),
-            LinkGroupTests.Uninitialized<OptionChainMontageViewModel>().DisplayModeOptions.Select(o => o.Value));
+        // The pickers of the display mode (the Classic tabs and the Compact list show only in their
+        // modes) and of the strike count set the montage's DisplayMode and StrikeCount from its options.
+        XElement Picker(string name) => montage.Descendants().Single(e => (string?)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == name);
+        Assert.Equal(("DisplayModeOptions", "DisplayMode", "Value", "AllowableStrikeCounts", "StrikeCount", "Value"),
+            (SourceMarkup.BindingPath(Picker("DisplayModeCombo"), "ItemsSource"), SourceMarkup.BindingPath(Picker("DisplayModeCombo"), "SelectedValue"), Picker("DisplayModeCombo").Attribute("SelectedValuePath")?.Value,
+             SourceMarkup.BindingPath(Picker("StrikeCountCombo"), "ItemsSource"), SourceMarkup.BindingPath(Picker("StrikeCountCombo"), "SelectedValue"), Picker("StrikeCountCombo").Attribute("SelectedValuePath")?.Value));
+        var montageVm = LinkGroupTests.Uninitialized<OptionChainMontageViewModel>();
+        Assert.Equal(Enum.GetValues<OptionChainDisplayMode>(), montageVm.DisplayModeOptions.Select(o => o.Value));
+        Assert.Equal([2, 4, 6, 8, 10, 12, 14, 0], montageVm.AllowableStrikeCounts.Select(o => o.Value));
+        // The column chooser shows the montage's toggle groups, a checkbox for each column's IsVisible.
+        var chooser = Picker("ColumnChooser");
+        var toggle = chooser.Descendants().Single(e => e.Name.LocalName == "CheckBox");
+        Assert.Equal(("ColumnToggleGroups", "Title", "Columns", "Header", "IsVisible"),
+            (SourceMarkup.BindingPath(chooser, "ItemsSource"), SourceMarkup.BindingPath(chooser.Descendants().First(e => e.Name.LocalName == "TextBlock"), "Text"),
+             SourceMarkup.BindingPath(chooser.Descendants().Last(e => e.Name.LocalName == "ItemsControl"), "ItemsSource"),
+             SourceMarkup.BindingPath(toggle, "Content"), SourceMarkup.BindingPath(toggle, "IsChecked")));
     }
 
     [Fact]
