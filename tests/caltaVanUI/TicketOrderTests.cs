@@ -118,4 +118,17 @@ public class TicketOrderTests
         await ticket.OrderButtonCommand.ExecuteAsync("SellShort");
         Assert.Equal(49.4m, OrderConfirmationExtensions.GetTrailInitialStopPrice(ticket.OrderPlacementRequest, quote));
     });
+
+    // A pegged order takes the Peg Offset typed in the ticket, in dollars, under the peg type its
+    // Peg list offers.
+    [Fact]
+    public Task A_pegged_order_carries_the_tickets_peg_offset() => OrderWindowsTests.LoggedOn(async (_, services, _) =>
+    {
+        var ticket = Ticket(services, 100, confirm: true);
+        ticket.OrderType = FixOrderType.Pegged;
+        ticket.SelectedExecInst = FixExecInst.Request_Discretion;
+        ticket.PegOffset = 0.05m;
+        await ticket.OrderButtonCommand.ExecuteAsync("Buy");
+        Assert.Equal((FixPegOffsetType.TrailingAmountDollars, 0.05m), (ticket.OrderPlacementRequest.PegInstructions!.Value.PegOffsetType, (decimal)ticket.OrderPlacementRequest.PegInstructions!.Value.PegDifference));
+    });
 }

@@ -245,7 +245,8 @@ namespace RalvoLio.FixAPI.Enums
         AlwaysPost = (byte)'p',
         PreferPost = (byte)'q',
         Request_Discretion = (byte)'r',
-        Discretion_Pegged = (byte)'s',
+        // The name the ticket sends a pegged order's offset under; its Peg list offers Request_Discretion.
+        Discretion_Pegged = Request_Discretion,
         Unknown = 255,
     }
 
