@@ -24,16 +24,18 @@ public class NtpTimeTests
     {
         using var server = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
         var port = ((IPEndPoint)server.Client.LocalEndPoint!).Port;
-        var answer = Task.Run(async () =>
+        // The server answers from a thread of its own, so a busy thread pool cannot hold the answer past the sync's timeout.
+        var answer = Task.Factory.StartNew(() =>
         {
-            var request = await server.ReceiveAsync();
+            IPEndPoint from = null;
+            server.Receive(ref from);
             var reply = new byte[48];
             reply[0] = 0x1C; // version 3, mode 4 (server)
             var serverNow = DateTime.UtcNow.AddSeconds(30);
             WriteTimestamp(reply, 32, serverNow);
             WriteTimestamp(reply, 40, serverNow);
-            await server.SendAsync(reply, reply.Length, request.RemoteEndPoint);
-        });
+            server.Send(reply, reply.Length, from);
+        }, TaskCreationOptions.LongRunning);
 
         Assert.True(NtpTime.Sync("127.0.0.1", port));
         await answer;
