@@ -88,4 +88,16 @@ public class ShellMainWindowTests
         Assert.Equal(("ShowWorkspaceCaption", "ShowPanelCaption"), shown);
         Assert.Subset(Properties("caltaVan.Context.ContextHost"), new HashSet<string> { shown.Item1!, shown.Item2! });
     }
+
+    // The link picker a panel's or a workspace's caption carries offers its host's sixteen groups,
+    // so choosing one sets the host's LinkGroup.
+    [Fact]
+    public void TheLinkGroupPickerOffersItsHostsGroups()
+    {
+        var picker = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/ContextGroupPicker.xaml").Root!;
+        var combo = picker.Descendants(Wpf + "ComboBox").Single();
+        Assert.Equal("Host.AvailableGroups", SourceMarkup.BindingPath(combo, "ItemsSource"));
+        Assert.Contains("ElementName=" + (string)picker.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Name"), (string)combo.Attribute("ItemsSource")!);
+        Assert.Contains("AvailableGroups", Properties("caltaVan.Context.ContextHost"));
+    }
 }

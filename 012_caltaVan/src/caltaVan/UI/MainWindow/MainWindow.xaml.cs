@@ -8,6 +8,7 @@ using DevExpress.Xpf.Docking;
 using Microsoft.Xaml.Behaviors;
 using caltaVan.Context;
 using caltaVan.Core.Component;
+using caltaVan.Core.DevExpress.Behaviors;
 using caltaVan.Extensions;
 using caltaVan.Services;
 using caltaVan.Services.HotKeys;
@@ -116,7 +117,8 @@ namespace caltaVan.UI.MainWindow
                 _workspaceTitles,
                 _desktopFloating,
                 _persistence,
-                ribbonDockDrag);
+                ribbonDockDrag,
+                new AutoHideExpandDelayBehavior());
 
             Ribbon.AddBehavior(ribbonComponentDrag);
             DockScroll.AddBehavior(_containedScroll);
