@@ -62,6 +62,22 @@ public class ShellMainWindowTests
         Assert.Contains((string)selector.Attribute("DisplayMemberPath")!, Properties("RalvoLio.DataClient.Portfolio.AccountListEntry"));
     }
 
+    // The shell's View menu sets the display choices its layout keeps and runs Exit; the widget
+    // picker (the ribbon) shows while open, and a paper account shows in the status bar.
+    [Fact]
+    public void TheShellsViewMenuSetsTheChoicesItsLayoutKeeps()
+    {
+        var window = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/MainWindow.xaml").Root!.Element(Wpf + "Grid")!;
+        var items = window.Descendants(Wpf + "MenuItem").Where(m => (string)m.Attribute("Header") != "View")
+            .Select(m => SourceMarkup.BindingPath(m, "IsChecked") ?? SourceMarkup.BindingPath(m, "Command")).ToList();
+        Assert.Equal(["IsDesktopFloating", "IsWidgetPickerOpen", "IsRibbonSimplified", "ShowRibbonGroupCaptions", "ShowClockInRibbon", "ShowClockInStatusBar", "ExitCommand"], items);
+        var toggle = window.Descendants(Wpf + "MenuItem").Single(m => (string)m.Attribute("Header") == "Widget Picker");
+        Assert.Equal("ToggleWidgetPickerCommand", SourceMarkup.BindingPath(toggle, "Command"));
+        var ribbon = window.Descendants().Single(e => e.Name.LocalName == "WidgetPickerControl");
+        Assert.Equal("IsWidgetPickerOpen", SourceMarkup.BindingPath(ribbon, "Visibility"));
+        Assert.Contains("IsPaperTradingAccount", window.Descendants(Wpf + "TextBlock").Select(t => SourceMarkup.BindingPath(t, "Visibility")));
+    }
+
     private static XElement CaptionTemplate() =>
         SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/MainWindow.xaml").Root!.Descendants(Wpf + "DataTemplate")
             .Single(t => (string)t.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Key") == "DataTemplate.LayoutGroup.Caption");
