@@ -105,15 +105,19 @@ public class ShellMainWindowTests
         Assert.Subset(Properties("caltaVan.Context.ContextHost"), new HashSet<string> { shown.Item1!, shown.Item2! });
     }
 
-    // The link picker a panel's or a workspace's caption carries offers its host's sixteen groups,
-    // so choosing one sets the host's LinkGroup.
+    // A group's caption picks the group's symbol (shown while a member takes symbols) and its link
+    // picker offers the host's sixteen groups, so choosing one sets the host's LinkGroup.
     [Fact]
-    public void TheLinkGroupPickerOffersItsHostsGroups()
+    public void TheGroupCaptionPicksTheGroupsSymbolAndLinkGroup()
     {
+        var search = CaptionTemplate().Descendants().Single(e => e.Name.LocalName == "SymbolSearch");
+        var symbol = (SourceMarkup.BindingPath(search, "Symbol"), SourceMarkup.BindingPath(search, "Visibility"));
+        Assert.Equal(("Symbol", "ShowSymbolSearch"), symbol);
+
         var picker = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/ContextGroupPicker.xaml").Root!;
         var combo = picker.Descendants(Wpf + "ComboBox").Single();
         Assert.Equal("Host.AvailableGroups", SourceMarkup.BindingPath(combo, "ItemsSource"));
         Assert.Contains("ElementName=" + (string)picker.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Name"), (string)combo.Attribute("ItemsSource")!);
-        Assert.Contains("AvailableGroups", Properties("caltaVan.Context.ContextHost"));
+        Assert.Subset(Properties("caltaVan.Context.ContextHost"), new HashSet<string> { symbol.Item1!, symbol.Item2!, "AvailableGroups" });
     }
 }
