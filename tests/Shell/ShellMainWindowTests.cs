@@ -62,6 +62,22 @@ public class ShellMainWindowTests
         Assert.Contains((string)selector.Attribute("DisplayMemberPath")!, Properties("RalvoLio.DataClient.Portfolio.AccountListEntry"));
     }
 
+    // The shell's View menu sets the display choices its layout keeps and runs Exit; the widget
+    // picker (the ribbon) shows while open, and a paper account shows in the status bar.
+    [Fact]
+    public void TheShellsViewMenuSetsTheChoicesItsLayoutKeeps()
+    {
+        var window = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/MainWindow.xaml").Root!.Element(Wpf + "Grid")!;
+        var items = window.Descendants(Wpf + "MenuItem").Where(m => (string)m.Attribute("Header") != "View")
+            .Select(m => SourceMarkup.BindingPath(m, "IsChecked") ?? SourceMarkup.BindingPath(m, "Command")).ToList();
+        Assert.Equal(["IsDesktopFloating", "IsWidgetPickerOpen", "IsRibbonSimplified", "ShowRibbonGroupCaptions", "ShowClockInRibbon", "ShowClockInStatusBar", "ExitCommand"], items);
+        var toggle = window.Descendants(Wpf + "MenuItem").Single(m => (string)m.Attribute("Header") == "Widget Picker");
+        Assert.Equal("ToggleWidgetPickerCommand", SourceMarkup.BindingPath(toggle, "Command"));
+        var ribbon = window.Descendants().Single(e => e.Name.LocalName == "WidgetPickerControl");
+        Assert.Equal("IsWidgetPickerOpen", SourceMarkup.BindingPath(ribbon, "Visibility"));
+        Assert.Contains("IsPaperTradingAccount", window.Descendants(Wpf + "TextBlock").Select(t => SourceMarkup.BindingPath(t, "Visibility")));
+    }
+
     private static XElement CaptionTemplate() =>
         SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/MainWindow/MainWindow.xaml").Root!.Descendants(Wpf + "DataTemplate")
             .Single(t => (string)t.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Key") == "DataTemplate.LayoutGroup.Caption");
@@ -87,5 +103,21 @@ public class ShellMainWindowTests
         var shown = (SourceMarkup.BindingPath(editor, "Visibility"), SourceMarkup.BindingPath(template.Descendants(Wpf + "TextBlock").Single(), "Visibility"));
         Assert.Equal(("ShowWorkspaceCaption", "ShowPanelCaption"), shown);
         Assert.Subset(Properties("caltaVan.Context.ContextHost"), new HashSet<string> { shown.Item1!, shown.Item2! });
+    }
+
+    // A group's caption picks the group's symbol (shown while a member takes symbols) and its link
+    // picker offers the host's sixteen groups, so choosing one sets the host's LinkGroup.
+    [Fact]
+    public void TheGroupCaptionPicksTheGroupsSymbolAndLinkGroup()
+    {
+        var search = CaptionTemplate().Descendants().Single(e => e.Name.LocalName == "SymbolSearch");
+        var symbol = (SourceMarkup.BindingPath(search, "Symbol"), SourceMarkup.BindingPath(search, "Visibility"));
+        Assert.Equal(("Symbol", "ShowSymbolSearch"), symbol);
+
+        var picker = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/ContextGroupPicker.xaml").Root!;
+        var combo = picker.Descendants(Wpf + "ComboBox").Single();
+        Assert.Equal("Host.AvailableGroups", SourceMarkup.BindingPath(combo, "ItemsSource"));
+        Assert.Contains("ElementName=" + (string)picker.Attribute(XNamespace.Get("http://schemas.microsoft.com/winfx/2006/xaml") + "Name"), (string)combo.Attribute("ItemsSource")!);
+        Assert.Subset(Properties("caltaVan.Context.ContextHost"), new HashSet<string> { symbol.Item1!, symbol.Item2!, "AvailableGroups" });
     }
 }
