@@ -77,14 +77,14 @@ public class ChartModelTests
     }
 
     [Fact]
-    public void Indicator_set_saved_through_the_manager_adds_its_studies_to_another_chart()
+    public void Indicator_set_saved_through_the_manager_adds_its_studies_under_their_names_to_another_chart()
     {
         const string macd = "E28F4FDB-FE36-4721-8A5E-836CC280FAFD", ma = "6E8D66F8-9309-4010-959C-7D06D02589FF";
         var file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "sets-" + Guid.NewGuid().ToString("N") + ".xml");
         try
         {
             var source = ModelWithBars();
-            source.AddIndicator(macd);
+            source.AddIndicator(macd).Name = "My MACD";
             source.AddIndicator(ma);
             var saved = new BaseClasses.XmlPersistFile(string.Empty);
             source.SaveIndicatorsToNode(saved);
@@ -103,6 +103,7 @@ public class ChartModelTests
                 Assert.Equal(new[] { ma, macd }, studies.Select(i => i.ObjectID).OrderBy(id => id == macd));
                 Assert.Same(target.BandPrice, studies.Single(i => i.ObjectID == ma).BandOwner);
                 Assert.NotSame(target.BandPrice, studies.Single(i => i.ObjectID == macd).BandOwner);
+                Assert.Equal(set == grouped ? "MACD" : "My MACD", studies.Single(i => i.ObjectID == macd).Name);
                 Assert.Equal(2, target.ChartBands.Count);
             }
         }

@@ -44,8 +44,8 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Applies the saved settings to the studies on the chart with the same object id, in
-        /// order, and adds the studies the chart lacks through the indicator factory (unknown ids
+        /// Applies the saved settings and name to the studies on the chart with the same object id,
+        /// in order, and adds the studies the chart lacks through the indicator factory (unknown ids
         /// are skipped). A set lists its studies either directly (INDICATOR nodes with their BAND
         /// index) or grouped in BAND nodes (the PRICE band, or one band per other BAND node).
         /// True when the node named at least one study.
@@ -64,6 +64,8 @@ namespace CybeVio.ChartControl
                     unmatched.Remove(indicator);
                     indicator.Indicator.Attributes.ReadAttributes(child);
                     indicator.Refresh();
+                    if (!string.IsNullOrEmpty(child["NAME"]))
+                        indicator.Name = child["NAME"];
                     any = true;
                     continue;
                 }
@@ -76,6 +78,8 @@ namespace CybeVio.ChartControl
                 var added = AddIndicator(objectId, band, child);
                 if (added == null)
                     continue;
+                if (!string.IsNullOrEmpty(child["NAME"]))
+                    added.Name = child["NAME"];
 
                 if (band == null && bandKey != null && added.BandOwner != BandPrice)
                     bands[bandKey] = added.BandOwner;
