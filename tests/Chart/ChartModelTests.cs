@@ -52,10 +52,10 @@ public class ChartModelTests
         public void InvokeOnDispatcher(Action action) => action();
     }
 
-    private static ValuesSet MinuteBars(int count, out DateTime first)
+    private static ValuesSet MinuteBars(int count, out DateTime first, string symbol = "AAA")
     {
         var values = new ValuesSet();
-        values.Initialize("AAA", "NYSE", Period.Minute, 1, 0, ChartBufferType.AllPresent, 0d, false, 0);
+        values.Initialize(symbol, "NYSE", Period.Minute, 1, 0, ChartBufferType.AllPresent, 0d, false, 0);
         first = new DateTime(2026, 12, 8, 10, 0, 0);
         for (int i = 0; i < count; i++)
         {
@@ -182,6 +182,35 @@ public class ChartModelTests
         Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
         var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
         Assert.Equal(new SKColor(255, 0, 0), bitmap.GetPixel(onLine.X, onLine.Y));
+    }
+
+    [Fact]
+    public void A_drawing_comes_back_for_its_symbol_in_the_pen_it_was_given()
+    {
+        ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
+        ChartModel Chart()
+        {
+            var chart = new ChartModel();
+            chart.Control = new Surface { Model = chart };
+            chart.AdjustChartBounds();
+            chart.AddSecurity("DRW", Period.Minute, 1, chart.BandPrice);
+            chart.LoadFromValuesSet(MinuteBars(60, out _, "DRW"), Period.Minute, 1, ChartType.Candlestick, 0);
+            chart.RecalculateBandHeights();
+            chart.AdjustChart(false);
+            return chart;
+        }
+
+        var model = Chart();
+        var line = new ChartHorizontalLine(model, model.BandPrice, model.GetPointFromPrice(150, model.MainSecurity.ValuesSet.DateValues[50]), ChartPoint.Empty);
+        line.SetColor(0xFF0000FFu);
+        line.SetStyle(global::CybeVio.PenStyle.Dash);
+        line.SetStyle(global::CybeVio.IndicatorPenWeight.Single);
+        model.SaveDrawingObjects();
+
+        var restored = Chart();
+        restored.LoadDrawingObjects();
+        var back = restored.Objects.OfType<ChartHorizontalLine>().Single();
+        Assert.Equal((line.Price, line.Color, global::CybeVio.PenStyle.Dash, global::CybeVio.IndicatorPenWeight.Single), (back.Price, back.Color, back.StylePen, back.StyleWeight));
     }
 
     // The logo server: a 4 x 4 PNG for AAA, 404 for any other symbol; it counts the requests.

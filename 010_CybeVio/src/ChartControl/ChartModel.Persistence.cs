@@ -143,7 +143,7 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Keeps the drawings of the symbol (tool type, band, pivots) under the symbol in the
+        /// Keeps the drawings of the symbol (tool type, band, pivots, pen) under the symbol in the
         /// drawings file shared by all charts, and writes the file.
         /// </summary>
         public void SaveDrawingObjects()
@@ -159,6 +159,9 @@ namespace CybeVio.ChartControl
                 child["TYPE"] = drawing.GetType().FullName;
                 child["BAND"] = ChartBands.IndexOf(drawing.BandOwner).ToString(CultureInfo.InvariantCulture);
                 child["PIVOTS"] = string.Join(";", drawing.Pivots.Select(p => string.Create(CultureInfo.InvariantCulture, $"{p.X:R},{p.Y:R}")));
+                child["COLOR"] = ((int)drawing.Color).ToString(CultureInfo.InvariantCulture);
+                child["STYLE"] = drawing.StylePen.ToString();
+                child["WEIGHT"] = drawing.StyleWeight.ToString();
                 if (drawing is ChartTextNote note)
                     child["TEXT"] = note.Text;
             }
@@ -239,6 +242,12 @@ namespace CybeVio.ChartControl
                     }
                 }
 
+                if (int.TryParse(child["COLOR"], NumberStyles.Integer, CultureInfo.InvariantCulture, out var color))
+                    drawing.SetColor((ChartColor)color);
+                if (Enum.TryParse(child["STYLE"], out PenStyle penStyle))
+                    drawing.SetStyle(penStyle);
+                if (Enum.TryParse(child["WEIGHT"], out IndicatorPenWeight penWeight))
+                    drawing.SetStyle(penWeight);
                 if (drawing is ChartTextNote note)
                     note.Text = child["TEXT"] ?? string.Empty;
             }
@@ -248,7 +257,7 @@ namespace CybeVio.ChartControl
 
         private static void CopyNode(BaseClasses.XmlPersistNode from, BaseClasses.XmlPersistNode to)
         {
-            foreach (var key in new[] { "TYPE", "BAND", "PIVOTS", "TEXT" })
+            foreach (var key in new[] { "TYPE", "BAND", "PIVOTS", "COLOR", "STYLE", "WEIGHT", "TEXT" })
             {
                 if (from[key] != null)
                     to[key] = from[key];
