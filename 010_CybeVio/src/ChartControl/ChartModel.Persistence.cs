@@ -44,8 +44,8 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Applies the saved settings to the studies on the chart with the same object id, in
-        /// order, and adds the studies the chart lacks through the indicator factory (unknown ids
+        /// Applies the saved settings and name to the studies on the chart with the same object id,
+        /// in order, and adds the studies the chart lacks through the indicator factory (unknown ids
         /// are skipped). A set lists its studies either directly (INDICATOR nodes with their BAND
         /// index) or grouped in BAND nodes (the PRICE band, or one band per other BAND node).
         /// True when the node named at least one study.
@@ -64,6 +64,8 @@ namespace CybeVio.ChartControl
                     unmatched.Remove(indicator);
                     indicator.Indicator.Attributes.ReadAttributes(child);
                     indicator.Refresh();
+                    if (!string.IsNullOrEmpty(child["NAME"]))
+                        indicator.Name = child["NAME"];
                     any = true;
                     continue;
                 }
@@ -76,6 +78,8 @@ namespace CybeVio.ChartControl
                 var added = AddIndicator(objectId, band, child);
                 if (added == null)
                     continue;
+                if (!string.IsNullOrEmpty(child["NAME"]))
+                    added.Name = child["NAME"];
 
                 if (band == null && bandKey != null && added.BandOwner != BandPrice)
                     bands[bandKey] = added.BandOwner;
@@ -139,7 +143,7 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Keeps the drawings of the symbol (tool type, band, pivots) under the symbol in the
+        /// Keeps the drawings of the symbol (tool type, band, pivots, pen) under the symbol in the
         /// drawings file shared by all charts, and writes the file.
         /// </summary>
         public void SaveDrawingObjects()
@@ -155,6 +159,9 @@ namespace CybeVio.ChartControl
                 child["TYPE"] = drawing.GetType().FullName;
                 child["BAND"] = ChartBands.IndexOf(drawing.BandOwner).ToString(CultureInfo.InvariantCulture);
                 child["PIVOTS"] = string.Join(";", drawing.Pivots.Select(p => string.Create(CultureInfo.InvariantCulture, $"{p.X:R},{p.Y:R}")));
+                child["COLOR"] = ((int)drawing.Color).ToString(CultureInfo.InvariantCulture);
+                child["STYLE"] = drawing.StylePen.ToString();
+                child["WEIGHT"] = drawing.StyleWeight.ToString();
                 if (drawing is ChartTextNote note)
                     child["TEXT"] = note.Text;
             }
@@ -235,6 +242,12 @@ namespace CybeVio.ChartControl
                     }
                 }
 
+                if (int.TryParse(child["COLOR"], NumberStyles.Integer, CultureInfo.InvariantCulture, out var color))
+                    drawing.SetColor((ChartColor)color);
+                if (Enum.TryParse(child["STYLE"], out PenStyle penStyle))
+                    drawing.SetStyle(penStyle);
+                if (Enum.TryParse(child["WEIGHT"], out IndicatorPenWeight penWeight))
+                    drawing.SetStyle(penWeight);
                 if (drawing is ChartTextNote note)
                     note.Text = child["TEXT"] ?? string.Empty;
             }
@@ -244,7 +257,7 @@ namespace CybeVio.ChartControl
 
         private static void CopyNode(BaseClasses.XmlPersistNode from, BaseClasses.XmlPersistNode to)
         {
-            foreach (var key in new[] { "TYPE", "BAND", "PIVOTS", "TEXT" })
+            foreach (var key in new[] { "TYPE", "BAND", "PIVOTS", "COLOR", "STYLE", "WEIGHT", "TEXT" })
             {
                 if (from[key] != null)
                     to[key] = from[key];
