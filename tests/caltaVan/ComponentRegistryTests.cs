@@ -145,8 +145,10 @@ public class ComponentInstanceTests
 
         var chart = Open("Charts", "AAPL");
         Open("Charts", "MSFT");
-        // The refusal message box needs Windows: here its call fails, after nothing was made.
-        Assert.ThrowsAny<Exception>(() => Open("Charts", "IBM"));
+        // The refusal message box needs Windows (what its call throws here is left aside): no window.
+        IComponentInstance refused = null;
+        Record.Exception(() => refused = Open("Charts", "IBM"));
+        Assert.Null(refused);
         Assert.Equal(5, made);
 
         windows.Remove(chart.Host);
