@@ -68,23 +68,22 @@ namespace caltaVan.UI.CybeVio.Component
             // An empty id means no data is coming, so the chart is not marked ready.
             _model.IsSubscriptionDataReady = id != Guid.Empty;
             if (_model.IsSubscriptionDataReady)
-                Apply(valuesSet, ref initialRange);
+                Apply(valuesSet, initialRange);
             return true;
         }
 
         /// <summary>
-        /// A range restored from settings is used once and then cleared to 0, so later reloads
-        /// keep whatever range the user has zoomed to; a chart with no range yet shows the bars
+        /// A range restored from settings is used once (the host then clears it to 0), so later
+        /// reloads keep whatever range the user has zoomed to; a chart with no range yet shows the bars
         /// that fit. With AutoScrollInRealTime the view then snaps to the right, so new bars move
         /// it along.
         /// </summary>
-        public void Apply(ValuesSet valuesSet, ref int initialRange)
+        private void Apply(ValuesSet valuesSet, int initialRange)
         {
             if (initialRange > 0)
             {
                 _model.Range = initialRange;
                 _model.InitialRange = initialRange;
-                initialRange = 0;
             }
             else if (_model.Range > 0)
             {
