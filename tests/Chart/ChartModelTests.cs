@@ -84,7 +84,11 @@ public class ChartModelTests
         try
         {
             var source = ModelWithBars();
-            source.AddIndicator(macd).Name = "My MACD";
+            var mine = source.AddIndicator(macd);
+            mine.Name = "My MACD";
+            // The properties dialog sets a line's looks through the line.
+            IChartLine line = mine.Series(0);
+            (line.Color, line.PenStyle, line.PenWeight, line.Visible, line.ShowLastIndicator) = (0xFF0000FFu, global::CybeVio.PenStyle.Dash, global::CybeVio.IndicatorPenWeight.Single, false, false);
             source.AddIndicator(ma);
             var saved = new BaseClasses.XmlPersistFile(string.Empty);
             source.SaveIndicatorsToNode(saved);
@@ -105,6 +109,16 @@ public class ChartModelTests
                 Assert.NotSame(target.BandPrice, studies.Single(i => i.ObjectID == macd).BandOwner);
                 Assert.Equal(set == grouped ? "MACD" : "My MACD", studies.Single(i => i.ObjectID == macd).Name);
                 Assert.Equal(2, target.ChartBands.Count);
+                if (set == grouped)
+                    continue;
+
+                // The lines keep their looks, whether the study is added or already on the chart.
+                IChartLine Looks() => studies.Single(i => i.ObjectID == macd).Series(0);
+                var kept = (line.Color, line.PenStyle, line.PenWeight, line.Visible, line.ShowLastIndicator);
+                Assert.Equal(kept, (Looks().Color, Looks().PenStyle, Looks().PenWeight, Looks().Visible, Looks().ShowLastIndicator));
+                (Looks().Color, Looks().Visible) = (0xFF00FF00u, true);
+                Assert.True(target.LoadIndicatorsFromNode(node));
+                Assert.Equal(kept, (Looks().Color, Looks().PenStyle, Looks().PenWeight, Looks().Visible, Looks().ShowLastIndicator));
             }
         }
         finally
@@ -185,7 +199,7 @@ public class ChartModelTests
     }
 
     [Fact]
-    public void A_drawing_comes_back_for_its_symbol_in_the_pen_it_was_given()
+    public void A_drawing_comes_back_for_its_symbol_in_the_pen_and_text_it_was_given()
     {
         ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
         ChartModel Chart()
@@ -205,12 +219,17 @@ public class ChartModelTests
         line.SetColor(0xFF0000FFu);
         line.SetStyle(global::CybeVio.PenStyle.Dash);
         line.SetStyle(global::CybeVio.IndicatorPenWeight.Single);
+        // A text note's text is typed in the properties dialog's attribute tree.
+        var note = new ChartTextNote(model, model.BandPrice, model.GetPointFromPrice(140, model.MainSecurity.ValuesSet.DateValues[20]), ChartPoint.Empty);
+        Assert.True(note.Attributes.Single(a => a.Name == "Text").ValueAsString(0, "Sell here"));
         model.SaveDrawingObjects();
 
         var restored = Chart();
         restored.LoadDrawingObjects();
         var back = restored.Objects.OfType<ChartHorizontalLine>().Single();
         Assert.Equal((line.Price, line.Color, global::CybeVio.PenStyle.Dash, global::CybeVio.IndicatorPenWeight.Single), (back.Price, back.Color, back.StylePen, back.StyleWeight));
+        var backNote = restored.Objects.OfType<ChartTextNote>().Single();
+        Assert.Equal(("Sell here", "Sell here"), (backNote.Text, backNote.Attributes.Single(a => a.Name == "Text").ValueAsString(0)));
     }
 
     // The logo server: a 4 x 4 PNG for AAA, 404 for any other symbol; it counts the requests.

@@ -54,10 +54,10 @@ public class ChartWindowTests
     }
 
     // The window's load as both hosts run it (CybeVioLiveRange.Load); answers the subscription id.
-    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0)
+    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0, bool vwapAll = true)
     {
         var id = Guid.Empty;
-        await new CybeVioLiveRange(model).Load(charts, "AAA", period, interval, true, savedRange, () => { }, subscribed => { id = subscribed; return true; });
+        await new CybeVioLiveRange(model).Load(charts, "AAA", period, interval, vwapAll, savedRange, () => { }, subscribed => { id = subscribed; return true; });
         return id;
     }
 
@@ -142,6 +142,30 @@ public class ChartWindowTests
         Draw(model);
     }
 
+    // The toolbar's VWAP choice adds the study by its id (AddRemoveVWAPIndicator) and reloads the
+    // chart with the host's VWAP All flag.
+    [Fact]
+    public async Task The_toolbars_VWAP_starts_again_each_session_and_VWAP_All_runs_over_all_bars()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+        var id = (string)typeof(CybeVioViewModel).Assembly.GetType("caltaVan.UI.CybeVio.Component.CybeVioBars", true)!.GetField("VWAP_INDICATOR_ID", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
+        // Bar i closes at 101 + i and trades 1000 + i; 2 March holds bars 0 to 39, 3 March the rest.
+        static double Vwap(int from, int to) => Math.Round(Enumerable.Range(from, to - from + 1).Sum(i => (101d + i) * (1000 + i)) / Enumerable.Range(from, to - from + 1).Sum(i => 1000d + i), 9);
+
+        var model = NewChart();
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, vwapAll: false));
+        var vwap = model.AddIndicator(id);
+        double[] At(params int[] bars) => bars.Select(i => Math.Round(vwap.SeriesValues(0)[i], 9)).ToArray();
+        Assert.Same(model.BandPrice, vwap.BandOwner);
+        Assert.Equal([101d, Vwap(0, 39), 141d, Vwap(40, 79)], At(0, 39, 40, 79));
+
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, vwapAll: true));
+        Assert.Equal([Vwap(0, 40), Vwap(0, 79)], At(40, 79));
+        Draw(model);
+    }
+
     [Fact]
     public async Task The_chart_follows_the_symbols_trades_from_the_data_server_and_keeps_its_width()
     {
@@ -217,7 +241,7 @@ public class ChartWindowTests
     [Fact]
     public async Task A_chart_paints_while_its_bars_load_and_then_draws_them_in_the_range_restored_from_saved_settings()
     {
-        using var answer = new ManualResetEventSlim();
+        using var answer = new SemaphoreSlim(0);
         using var server = new LocalHttpServer((_, _) => { answer.Wait(TimeSpan.FromSeconds(20)); return (200, Bars(80)); });
         ConnectTestSettings.Set("ChartsUrl", server.Url);
         var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
@@ -227,12 +251,22 @@ public class ChartWindowTests
         var model = NewChart();
         var load = Load(model, charts, Period.Minute, 1, savedRange: 99);
         await Task.Run(() => Draw(model)).WaitAsync(TimeSpan.FromSeconds(10));
-        answer.Set();
+        answer.Release();
         charts.Unsubscribe(await load);
         Assert.Equal((99, 99), (model.Range, model.InitialRange));
         Assert.Equal(model.GetRangeEnd(), model.BottomAxis.AxisMaxValue);
         await Task.Run(() => Draw(model)).WaitAsync(TimeSpan.FromSeconds(10));
         LastBarInside(model);
+
+        // A bar-size change: the axis keeps its dated range while the 5 minute bars load; the
+        // paint's session shading starts its scan two bars before that range (not in 1899).
+        load = Load(model, charts, Period.Minute, 5);
+        var axis = model.BottomAxis;
+        Assert.Equal(0, model.MainSecurity.ValuesSet.Count);
+        Assert.InRange(axis.CalcDateFromPeriods(axis.AxisMinValue, -2), axis.AxisMinValue - 1, axis.AxisMinValue);
+        await Task.Run(() => Draw(model)).WaitAsync(TimeSpan.FromSeconds(10));
+        answer.Release();
+        charts.Unsubscribe(await load);
     }
 
     [Fact]

@@ -17,6 +17,7 @@ public class MovingAverageIndicatorTests
         public Bars(params double[] values) => _values = values;
         public int SecurityCount => 1;
         public IInternalChartValues GetSourceValues(int securityIndex, IndicatorSourceType sourceType) => new ChartValues(_values);
+        public global::CybeVio.Data.ValuesSet GetValuesSet(int securityIndex) => null;
     }
 
     private static Indicator Create(string name, IStrategy bars, params (string Attribute, object Value)[] settings)

@@ -251,6 +251,23 @@ namespace CybeVio.Attribute
         }
     }
 
+    /// <summary>
+    /// A free text (empty allowed), as a text note's text.
+    /// </summary>
+    public class TextAttribute : SecurityValueAttribute<string>
+    {
+        public TextAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID, string defaultValue)
+            : base(owner, parent, name, id, helpID, defaultValue)
+        {
+        }
+
+        protected override bool TryParse(string text, out string value)
+        {
+            value = text;
+            return text != null;
+        }
+    }
+
     public class IntegerAttribute : SecurityValueAttribute<int>
     {
         public IntegerAttribute(Attributes owner, AttributeItem parent, string name, string id, int helpID, int defaultValue, int minValue, int maxValue)

@@ -340,17 +340,26 @@ namespace CybeVio.ChartControl
     [ChartDrawingObject("Text Note", 0)]
     public class ChartTextNote : ChartDrawingObject
     {
+        private readonly Attribute.Attributes _attributes = new Attribute.Attributes();
+        private readonly Attribute.TextAttribute _text;
+
         public ChartTextNote(ChartModel owner, ChartBand band, ChartPoint start, ChartPoint end)
             : base(owner, band, 1, start)
         {
             SetColor(ChartColor.ChartText);
+            _text = new Attribute.TextAttribute(_attributes, null, "Text", "Text", 0, string.Empty);
         }
 
         public override string DefaultName => "Note";
 
         public override string ObjectTypeName => "Text Note";
 
-        public string Text { get; set; } = string.Empty;
+        /// <summary>
+        /// The properties dialog edits the note's text here.
+        /// </summary>
+        public override Attribute.Attributes Attributes => _attributes;
+
+        public string Text { get => _text.Value; set => _text.Value = value; }
 
         /// <summary>A note has no pen; only its text colour is set.</summary>
         public override bool CanSetStyle => false;

@@ -165,7 +165,7 @@ namespace CybeVio.ChartControl
 
             public IInternalChartValues GetSourceValues(int securityIndex, IndicatorSourceType sourceType)
             {
-                var values = securityIndex >= 0 && securityIndex < _model.Securities.Count ? _model.Securities[securityIndex].ValuesSet : null;
+                var values = GetValuesSet(securityIndex);
                 return sourceType switch
                 {
                     IndicatorSourceType.MainVolume => values?.VolumeValues,
@@ -173,6 +173,9 @@ namespace CybeVio.ChartControl
                     _ => values?.CloseValues,
                 };
             }
+
+            public ValuesSet GetValuesSet(int securityIndex) =>
+                securityIndex >= 0 && securityIndex < _model.Securities.Count ? _model.Securities[securityIndex].ValuesSet : null;
         }
     }
 }

@@ -25,7 +25,8 @@ namespace CybeVio.ChartControl
         #region Indicator set
 
         /// <summary>
-        /// Writes the studies (object id and settings) under an INDICATOR_SET node.
+        /// Writes the studies (object id, name, band, settings and the look of each line) under an
+        /// INDICATOR_SET node.
         /// </summary>
         public void SaveIndicatorsToNode(BaseClasses.XmlPersistNode node)
         {
@@ -40,11 +41,21 @@ namespace CybeVio.ChartControl
                 child["NAME"] = indicator.Name;
                 child["BAND"] = ChartBands.IndexOf(indicator.BandOwner).ToString(CultureInfo.InvariantCulture);
                 indicator.Indicator.Attributes.SaveAttributes(child);
+                for (int i = 0; i < indicator.SeriesCnt; i++)
+                {
+                    var series = indicator.Series(i);
+                    var line = child.AddNode("LINE");
+                    line["COLOR"] = ((int)series.Color).ToString(CultureInfo.InvariantCulture);
+                    line["STYLE"] = series.PenStyle.ToString();
+                    line["WEIGHT"] = series.PenWeight.ToString();
+                    line.SetBoolAttr("VISIBLE", series.Visible);
+                    line.SetBoolAttr("SHOWVALUE", series.ShowLastIndicator);
+                }
             }
         }
 
         /// <summary>
-        /// Applies the saved settings and name to the studies on the chart with the same object id,
+        /// Applies the saved settings, line looks and name to the studies on the chart with the same object id,
         /// in order, and adds the studies the chart lacks through the indicator factory (unknown ids
         /// are skipped). A set lists its studies either directly (INDICATOR nodes with their BAND
         /// index) or grouped in BAND nodes (the PRICE band, or one band per other BAND node).
@@ -63,6 +74,7 @@ namespace CybeVio.ChartControl
                 {
                     unmatched.Remove(indicator);
                     indicator.Indicator.Attributes.ReadAttributes(child);
+                    ReadLines(indicator, child);
                     indicator.Refresh();
                     if (!string.IsNullOrEmpty(child["NAME"]))
                         indicator.Name = child["NAME"];
@@ -78,6 +90,7 @@ namespace CybeVio.ChartControl
                 var added = AddIndicator(objectId, band, child);
                 if (added == null)
                     continue;
+                ReadLines(added, child);
                 if (!string.IsNullOrEmpty(child["NAME"]))
                     added.Name = child["NAME"];
 
@@ -89,6 +102,30 @@ namespace CybeVio.ChartControl
             if (any)
                 Invalidate();
             return any;
+        }
+
+        /// <summary>
+        /// Gives the study's lines, in order, the looks saved in its LINE nodes.
+        /// </summary>
+        private static void ReadLines(ChartIndicator indicator, BaseClasses.XmlPersistNode node)
+        {
+            int i = 0;
+            for (int n = 0; n < node.NodeCount && i < indicator.SeriesCnt; n++)
+            {
+                var line = node[n];
+                if (line.Name != "LINE")
+                    continue;
+
+                var series = indicator.Series(i++);
+                if (int.TryParse(line["COLOR"], NumberStyles.Integer, CultureInfo.InvariantCulture, out var color))
+                    series.Color = (ChartColor)color;
+                if (Enum.TryParse(line["STYLE"], out PenStyle penStyle))
+                    series.PenStyle = penStyle;
+                if (Enum.TryParse(line["WEIGHT"], out IndicatorPenWeight penWeight))
+                    series.PenWeight = penWeight;
+                series.Visible = line.GetBoolAttr("VISIBLE", series.Visible);
+                series.ShowLastIndicator = line.GetBoolAttr("SHOWVALUE", series.ShowLastIndicator);
+            }
         }
 
         private static IEnumerable<(BaseClasses.XmlPersistNode Node, string BandKey)> IndicatorNodes(BaseClasses.XmlPersistNode node)

@@ -76,12 +76,16 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// The value the given number of bars after (or, negative, before) a value.
+        /// The value the given number of bars after (or, negative, before) a value; with no bars
+        /// the date goes on from the value by the bars' usual spacing.
         /// </summary>
         public double CalcDateFromPeriods(double value, int periods)
         {
             if (DTAxisType != DTAxisType.Ticks)
                 return value + periods;
+
+            if (DateValues == null || DateValues.Count == 0)
+                return value + (periods * BarDuration());
 
             return IndexToDate((int)Math.Round(ValueToSlot(value)) + periods);
         }

@@ -8,5 +8,10 @@ namespace CybeVio.Interfaces
         int SecurityCount { get; }
 
         IInternalChartValues GetSourceValues(int securityIndex, IndicatorSourceType sourceType);
+
+        /// <summary>
+        /// The bars of a security (their session calculator and VWAP setting); null when none.
+        /// </summary>
+        Data.ValuesSet GetValuesSet(int securityIndex);
     }
 }
