@@ -15,7 +15,7 @@ using RalvoLio.Models.DataClient.Interfaces;
 namespace DalmeTix.Tests.NewsFeed;
 
 // The hi/low ticker: its filter (taken over from the older saved shape) picks the exchanges it asks
-// the feed for and the hits it shows.
+// the feed for and the hits it shows; its markup colours the rows.
 [Collection(nameof(NewsFeedStoriesTests))]
 public class HiLowTickerTests
 {
@@ -38,6 +38,10 @@ public class HiLowTickerTests
     [Fact]
     public void LegacyFilterIsTakenOverAndPicksTheExchangesAndTheHitsShown()
     {
+        // The window's rows take the General Preferences' positive / negative colours.
+        var colours = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/HiLowTicker/HiLowTickerView.xaml").Descendants().Single(e => e.Name.LocalName == "HiLowTickerCustomFormatBehavior");
+        Assert.Equal(("TableView", "{DynamicResource Brushes.Data.Positive}", "{DynamicResource Brushes.Data.Negative}"),
+            (colours.Parent!.Parent!.Name.LocalName, (string)colours.Attribute("PositiveBrush"), (string)colours.Attribute("NegativeBrush")));
         var settings = new ComponentSettingsProvider().General;
         settings.Set("HiLowTickerShowConditions", new HiLowTickerShowConditions
         {

@@ -180,7 +180,13 @@ public class QuoteWindowsTests
             .Descendants().Single(e => e.Name.LocalName == "GridControl");
         Assert.Equal(("Items", "Columns"), (SourceMarkup.BindingPath(grid, "ItemsSource"), SourceMarkup.BindingPath(grid, "ColumnsSource")));
         // Its headers follow the settings' ShowTimeSalesHeader, which the window turns on.
-        Assert.Equal("TicketSettingsVm.ShowTimeSalesHeader", SourceMarkup.BindingPath(grid.Descendants().Single(e => e.Name.LocalName == "TableView"), "ShowColumnHeaders"));
+        var table = grid.Descendants().Single(e => e.Name.LocalName == "TableView");
+        Assert.Equal("TicketSettingsVm.ShowTimeSalesHeader", SourceMarkup.BindingPath(table, "ShowColumnHeaders"));
+        // Its trades take the General Preferences' positive / negative colours at the ask / bid, and the
+        // WinForms window's LawnGreen / Coral above the ask / below the bid.
+        var colours = table.Descendants().Single(e => e.Name.LocalName == "TimeSalesCustomFormatBehavior");
+        Assert.Equal(("LawnGreen", "{DynamicResource Brushes.Data.Positive}", "{DynamicResource Brushes.Data.Negative}", "Coral"),
+            ((string)colours.Attribute("AboveAskForeground"), (string)colours.Attribute("AtAskForeground"), (string)colours.Attribute("AtBidForeground"), (string)colours.Attribute("BelowBidForeground")));
         // Its settings' minimum shares box hands on each typed digit (the view model waits before applying it).
         var minimum = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/TimeAndSales/TimeAndSalesSettingsView.xaml").Root!.Descendants().Single(e => e.Name.LocalName == "TextBox");
         Assert.Equal("{Binding MinSharesDisplayTimeAndSales, UpdateSourceTrigger=PropertyChanged}", minimum.Attribute("Text")?.Value);
