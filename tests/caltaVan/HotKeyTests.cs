@@ -194,6 +194,23 @@ public class HotKeyTests
         Assert.Equal(("ARCA", 50d), (liquidate.GetString(HotkeyValueName.Route), liquidate.GetDouble(HotkeyValueName.LiquidateQtyPct)));
     }
 
+    // The Hot Keys window's order types (its InitializeSetupOrderLists, run on the window not made
+    // here) are listed once each, though the enum gives some of them a second name.
+    [Fact]
+    public void TheHotKeysWindowListsEachOrderTypeOnce()
+    {
+        var window = LinkGroupTests.Uninitialized<HotKeySetupViewModel>();
+        foreach (var list in new[] { "AvailableRoutes", "AvailableTimeInForces", "AvailablePeggedInstructions", "AvailableSetupOrderSides", "AvailableSetupOrderTypes", "EditorState" })
+        {
+            var field = typeof(HotKeySetupViewModel).GetField($"<{list}>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!;
+            field.SetValue(window, Activator.CreateInstance(field.FieldType));
+        }
+        typeof(HotKeySetupViewModel).GetMethod("InitializeSetupOrderLists", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, null);
+
+        Assert.Equal(window.AvailableSetupOrderTypes.Distinct(), window.AvailableSetupOrderTypes);
+        Assert.Contains(FixOrderType.Market, window.AvailableSetupOrderTypes);
+    }
+
     [Fact]
     public void AShortcutTakenByAnotherHotKeyIsRefused()
     {

@@ -463,7 +463,7 @@ namespace caltaVan.UI.HotKeyControls
             this.AvailablePeggedInstructions.Add("MARKET");
 
             this.AvailableSetupOrderTypes.Clear();
-            foreach (FixOrderType orderType in Enum.GetValues<FixOrderType>())
+            foreach (FixOrderType orderType in Enum.GetValues<FixOrderType>().Distinct())
             {
                 // These two order types are not offered in the setup order type list.
                 if (orderType == FixOrderType.Cl_Order_Offset_Pegged || orderType == FixOrderType.LimitOnClose)
