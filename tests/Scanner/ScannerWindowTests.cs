@@ -24,7 +24,7 @@ namespace DalmeTix.Tests.Scanner;
 
 // The scanner window's view model (no window shown): a picked preset runs through the data
 // client's scanner requests against a scanner server of the test's own, an edited filter changes
-// the request, and a scan saved under a name is read back from the user's file.
+// the request, and a scan saved under a name, renamed or deleted is read back from the user's file.
 [Collection(nameof(ConnectTestSettings))]
 public class ScannerWindowTests
 {
@@ -33,10 +33,11 @@ public class ScannerWindowTests
     {
         private readonly Queue<string> _names = new(names);
         public HashSet<string> Refused { get; private set; } = [];
+        public string Title { get; private set; }
 
         public Task<string> ShowNamingDialog(string currentName, string title = "Rename", string okButtonText = "OK", HashSet<string> forbiddenNames = null, bool forbiddenNamesIgnoresCasing = true)
         {
-            Refused = forbiddenNames;
+            (Refused, Title) = (forbiddenNames, title);
             return Task.FromResult(_names.Dequeue());
         }
 
@@ -149,5 +150,34 @@ public class ScannerWindowTests
         using var reopened = Window(folder);
         reopened.Request.CurrentPreset = reopened.Request.Presets.Single(p => p.Name == "Cheap movers");
         Assert.Equal(5m, Filter(reopened, "Price").Maximum);
+    }
+
+    [Fact]
+    public async Task A_saved_scan_renamed_and_another_deleted_through_the_selector_are_read_back_so()
+    {
+        var folder = new TempUserFiles();
+        var saved = new ScannerPresetProvider(folder, new NewtonSoftJsonSerializer());
+        saved.AddNewScanner("Cheap");
+        saved.AddNewScanner("Busy");
+        var dialogs = new NamingAnswers("Cheap movers");
+        string[] ReadBack() => new ScannerPresetProvider(folder, new NewtonSoftJsonSerializer()).Presets.Select(p => p.Name).ToArray();
+        using var window = Window(folder, dialogs);
+        var selector = window.Request.PresetSelector;
+        // A built-in scan is neither renamed nor deleted.
+        window.Request.CurrentPreset = window.Request.PresetsManager.ReadOnlyPresets[0];
+        Assert.False(selector.RenameCommand.CanExecute(null) || selector.DeleteCommand.CanExecute(null));
+
+        window.Request.CurrentPreset = window.Request.Presets.Single(p => p.Name == "Cheap");
+        await selector.RenameCommand.ExecuteAsync(null);
+        Assert.Equal("Rename", dialogs.Title);
+        Assert.Contains("Busy", dialogs.Refused);
+        Assert.Equal(["Cheap movers", "Busy"], ReadBack());
+        var busy = window.Request.Presets.Single(p => p.Name == "Busy");
+        window.Request.CurrentPreset = busy;
+        selector.DeleteCommand.Execute(null);
+
+        Assert.DoesNotContain(busy, window.Request.Presets);
+        Assert.NotSame(busy, window.Request.CurrentPreset);
+        Assert.Equal(["Cheap movers"], ReadBack());
     }
 }

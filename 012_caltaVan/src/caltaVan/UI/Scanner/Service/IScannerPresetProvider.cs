@@ -22,4 +22,15 @@ public interface IScannerPresetProvider
     /// Adds a preset to the user's list without saving it.
     /// </summary>
     void AddNewPreset(ScannerPresetViewModel preset);
+
+    /// <summary>
+    /// Removes a user preset and saves the list; a built-in preset is kept.
+    /// </summary>
+    void RemovePreset(ScannerPresetViewModel preset);
+
+    /// <summary>
+    /// Renames a user preset, or adds a renamed copy of a built-in one, without saving; the
+    /// preset returned is the one renamed.
+    /// </summary>
+    ScannerPresetViewModel RenamePreset(ScannerPresetViewModel preset, string newName);
 }
