@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using BaseUtils.Markets;
 using caltaVan.Components;
 using caltaVan.Components.Extensions;
@@ -10,13 +11,18 @@ using caltaVan.SettingsUtilityTools;
 using caltaVan.SettingsUtilityTools.Implementation;
 using caltaVan.UI.HotKeysForm.Entities;
 using caltaVan.UI.Main;
+using caltaVan.UI.OptionChain;
+using caltaVan.UI.OptionsMontage;
 using DalmeTix.Tests.caltaVanConnect;
+using DalmeTix.Tests.NewsFeed;
 using DalmeTix.Tests.RalvoLio;
 using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient;
+using RalvoLio.DataClient.Orders;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.PositionService;
 using RalvoLio.DataClient.Subscriptions;
@@ -34,19 +40,34 @@ namespace DalmeTix.Tests.caltaVan;
 public class MainFormTests
 {
     // The main form less its native window (WinForms cannot make one here): bringing a window to
-    // the front is recorded instead.
+    // the front is recorded instead, and so is opening a window beside an option chain (the window
+    // handed back is unconstructed).
     private sealed class Main : BaseMain
     {
         public List<BaseForm> Shown;
+        public List<(OrderParametersViewModel Order, int Width, int Height, bool SizeLocked)> FromMontage;
 
         public static Main Create()
         {
             var main = LinkGroupTests.Uninitialized<Main>();
             main.Shown = new();
+            main.FromMontage = new();
             return main;
         }
 
         protected override void ShowWindow(BaseForm window) => Shown.Add(window);
+
+        public override ProfitAnalysisForm OpenProfitAnalysisFormFromMontage(OrderParametersViewModel parameters, System.Drawing.Point location, int width, int height, bool sizeLocked)
+        {
+            FromMontage.Add((parameters, width, height, sizeLocked));
+            return LinkGroupTests.Uninitialized<ProfitAnalysisForm>();
+        }
+
+        public override StrikeSlidersForm OpenStrikeSlidersFormFromMontage(OrderParametersViewModel parameters, System.Drawing.Point location, int width, int height, bool sizeLocked)
+        {
+            FromMontage.Add((parameters, width, height, sizeLocked));
+            return LinkGroupTests.Uninitialized<StrikeSlidersForm>();
+        }
 
         public void AddTools(UltraToolbarsManager manager, IComponentsForToolbarService entries) => AddToolbarTools(manager, entries);
 
@@ -212,6 +233,57 @@ public class MainFormTests
         var timeAndSalesRequest = Assert.Single(opened["TimeAndSales"]);
         Assert.True(watchRequest.FromLayout && timeAndSalesRequest.FromLayout);
         Assert.Equal(("IBM", "MSFT"), (watchRequest.LayoutSettings.GetPreference(BaseForm.SymbolKey, ""), timeAndSalesRequest.LayoutSettings.GetPreference(BaseForm.SymbolKey, "")));
+    }
+
+    private const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
+
+    // An option chain window of the symbol with its order ticket's order, as its constructor and
+    // handle would make it (neither can run here).
+    private static OptionChainWpfComponent Chain(string symbol)
+    {
+        var ticket = LinkGroupTests.Uninitialized<OptionChainOrderTicketViewModel>();
+        typeof(OptionChainOrderTicketViewModel).GetField("<Order>k__BackingField", Private)!.SetValue(ticket, new OrderParametersViewModel(NullService.Of<IOrderPlacementService>(), NullService.Of<IPortfolioAccountProvider>()));
+        var viewModel = LinkGroupTests.Uninitialized<OptionChainViewModel>();
+        typeof(OptionChainViewModel).GetField("<OrderTicket>k__BackingField", Private)!.SetValue(viewModel, ticket);
+        var chain = LinkGroupTests.Uninitialized<OptionChainWpfComponent>();
+        typeof(global::caltaVan.Core.WpfComponent).GetProperty(nameof(global::caltaVan.Core.WpfComponent.ViewModel))!.SetValue(chain, viewModel);
+        chain.CurrentSymbol = symbol;
+        return chain;
+    }
+
+    // A layout saved with two option chains and the Profit Analysis and Strike Sliders windows
+    // they opened (listed before them): once the chains are open, each window opens on the chain
+    // of its saved symbol, for that chain's order and as the chain opens it, takes its saved
+    // settings, and the chain holds it as its own.
+    [Fact]
+    public void ALayoutWithOptionChainsReopensTheirProfitAnalysisAndStrikeSlidersOnThem()
+    {
+        var (aapl, msft) = (Chain("AAPL"), Chain("MSFT"));
+        var chains = new Queue<OptionChainWpfComponent>([aapl, msft]);
+        ConnectTestSettings.DataClientServices(services => services
+            .AddSingleton<IComponentDefinitionProvider>(new ComponentDefinitionProvider([new SimpleComponentRegistry([new ComponentDefinition(ComponentId.FromFormType(FormTypeEnum.OptionChain),
+                new DelegateComponentFactory(chains.Dequeue), new ComponentOptions { FormType = FormTypeEnum.OptionChain, MaxInstances = 0 })])]))
+            .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>(), new ComponentSettingsProvider()))));
+        Settings OnChain(FormTypeEnum formType, string symbol)
+        {
+            var settings = new Settings(formType, false);
+            settings.LayoutSettings.AddOrUpdate("OptionSymbol", symbol);
+            settings.LayoutSettings.AddOrUpdate(OptionChainWpfComponent.HostLayoutKey, OptionChainWpfComponent.ComponentName);
+            return settings;
+        }
+        var analysis = OnChain(FormTypeEnum.ProfitAnalysis, "MSFT");
+        analysis.LayoutSettings.AddOrUpdate("ProfitAnalysis.Filter.ShowTodayCurve", false);
+        var path = Path.Combine(new TempUserFiles().AppUserFilesLocation.FullName, "layout.tlay");
+        SettingsManager.Instance.SaveToFile(path, [new Settings(FormTypeEnum.MainForm, false), analysis, OnChain(FormTypeEnum.StrikeSliders, "AAPL"),
+            new Settings(FormTypeEnum.OptionChain, false), new Settings(FormTypeEnum.OptionChain, false)]);
+        var main = Main.Create();
+
+        main.LoadLayout(path);
+
+        Assert.Equal([(msft.GetOrderParametersViewModel(), 600, msft.Height, true), (aapl.GetOrderParametersViewModel(), aapl.Width, 240, true)], main.FromMontage);
+        var analysisForm = Assert.IsType<ProfitAnalysisForm>(typeof(OptionChainWpfComponent).GetField("_profitAnalysisForm", Private)!.GetValue(msft));
+        Assert.IsType<StrikeSlidersForm>(typeof(OptionChainWpfComponent).GetField("_strikeSlidersForm", Private)!.GetValue(aapl));
+        Assert.Equal(false, analysisForm.CurrentSettings.LayoutSettings.Get("ProfitAnalysis.Filter.ShowTodayCurve"));
     }
 
     // The layout the main form saves as the program closes (its OnFormClosing, which needs a

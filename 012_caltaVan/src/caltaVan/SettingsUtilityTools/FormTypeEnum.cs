@@ -44,6 +44,7 @@ public enum FormTypeEnum
     ShortLocateWpf,
     SimpleOrderEntry,
     SimpleTicket,
+    StrikeSliders,
     SymbolSearchForm,
     SystemMessagesForm,
     TestControls,

@@ -9,10 +9,10 @@ namespace caltaVan.UI.Main
     /// <summary>The windows an option chain opens beside itself for its order ticket's order.</summary>
     public partial class BaseMain
     {
-        public ProfitAnalysisForm OpenProfitAnalysisFormFromMontage(OrderParametersViewModel parameters, Point location, int width, int height, bool sizeLocked) =>
+        public virtual ProfitAnalysisForm OpenProfitAnalysisFormFromMontage(OrderParametersViewModel parameters, Point location, int width, int height, bool sizeLocked) =>
             ShowFromMontage(new ProfitAnalysisForm(parameters) { UseOptionChainChrome = true }, location, width, height, sizeLocked);
 
-        public StrikeSlidersForm OpenStrikeSlidersFormFromMontage(OrderParametersViewModel parameters, Point location, int width, int height, bool sizeLocked) =>
+        public virtual StrikeSlidersForm OpenStrikeSlidersFormFromMontage(OrderParametersViewModel parameters, Point location, int width, int height, bool sizeLocked) =>
             ShowFromMontage(new StrikeSlidersForm(parameters), location, width, height, sizeLocked);
 
         /// <summary>

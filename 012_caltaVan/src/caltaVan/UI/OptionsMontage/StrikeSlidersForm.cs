@@ -5,6 +5,9 @@ using System.Windows.Forms;
 using BaseUtils.FixAPI.Extensions;
 using BaseUtils.Markets;
 using caltaVan.Forms;
+using caltaVan.SettingsUtilityTools;
+using caltaVan.SettingsUtilityTools.Implementation;
+using caltaVan.UI.OptionChain;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 
@@ -24,6 +27,7 @@ namespace caltaVan.UI.OptionsMontage
     private bool _moving;
 
     public StrikeSlidersForm(OrderParametersViewModel order)
+      : base(FormTypeEnum.StrikeSliders)
     {
       _order = order ?? throw new ArgumentNullException(nameof(order));
       Text = "Strike Sliders";
@@ -36,6 +40,20 @@ namespace caltaVan.UI.OptionsMontage
         _quoteSubscription?.Dispose();
       };
       BuildSliders();
+    }
+
+    /// <summary>
+    /// Its layout entry names the chain's symbol and the chain as its host, as Profit Analysis's
+    /// does, so a restored layout reopens it on its chain.
+    /// </summary>
+    public override bool SaveSettings(Settings settings)
+    {
+      if (!base.SaveSettings(settings))
+        return false;
+
+      settings.LayoutSettings.AddOrUpdate("OptionSymbol", _order.OptionsMetaData?.Root ?? string.Empty);
+      settings.LayoutSettings.AddOrUpdate(OptionChainWpfComponent.HostLayoutKey, OptionChainWpfComponent.ComponentName);
+      return true;
     }
 
     private void OnLegsChanged(object sender, System.ComponentModel.ListChangedEventArgs e)
