@@ -28,6 +28,7 @@ namespace caltaVan.UI.NewOrderTicket
         /// </summary>
         private double _lastCombinedHostHeight;
         private GridSplitter _timeSalesSplitter;
+        private GridSplitter _depthSplitter;
 
         internal const double DefaultCombinedRowMinHeight = 240;
 
@@ -99,6 +100,12 @@ namespace caltaVan.UI.NewOrderTicket
             {
                 _timeSalesSplitter.DragCompleted -= OnTimeSalesSplitterDragCompleted;
                 _timeSalesSplitter = null;
+            }
+
+            if (_depthSplitter != null)
+            {
+                _depthSplitter.DragCompleted -= OnDepthSplitterDragCompleted;
+                _depthSplitter = null;
             }
         }
 
@@ -231,32 +238,39 @@ namespace caltaVan.UI.NewOrderTicket
             ApplyStar(leftGrid.RowDefinitions, 0, ViewModel.DepthChartRowStar);
             ApplyStar(leftGrid.RowDefinitions, 2, ViewModel.Level2RowStar);
 
-            HookTimeSalesSplitter(mainGrid);
+            HookSplitter(mainGrid, "SplitterVertical", ref _timeSalesSplitter, OnTimeSalesSplitterDragCompleted);
+            HookSplitter(mainGrid, "SplitterHorizontal", ref _depthSplitter, OnDepthSplitterDragCompleted);
         }
 
-        private void HookTimeSalesSplitter(Grid mainGrid)
+        private static void HookSplitter(Grid mainGrid, string name, ref GridSplitter hooked, DragCompletedEventHandler onDragCompleted)
         {
             // FindName covers a name in the grid's namescope; the visual-tree search covers one
             // that is not registered there.
-            if (mainGrid.FindName("SplitterVertical") is not GridSplitter splitter)
+            if (mainGrid.FindName(name) is not GridSplitter splitter)
             {
-                splitter = FindNamedVisualChild<GridSplitter>(mainGrid, "SplitterVertical");
+                splitter = FindNamedVisualChild<GridSplitter>(mainGrid, name);
             }
 
             // Re-hooking the same splitter is skipped so DragCompleted never gets a second
             // handler.
-            if (splitter == null || ReferenceEquals(splitter, _timeSalesSplitter))
+            if (splitter == null || ReferenceEquals(splitter, hooked))
             {
                 return;
             }
 
-            if (_timeSalesSplitter != null)
+            if (hooked != null)
             {
-                _timeSalesSplitter.DragCompleted -= OnTimeSalesSplitterDragCompleted;
+                hooked.DragCompleted -= onDragCompleted;
             }
 
-            _timeSalesSplitter = splitter;
-            _timeSalesSplitter.DragCompleted += OnTimeSalesSplitterDragCompleted;
+            hooked = splitter;
+            hooked.DragCompleted += onDragCompleted;
+        }
+
+        // The depth / Level 2 split is kept in the view model, which the WPF shell's layout save reads.
+        private void OnDepthSplitterDragCompleted(object sender, DragCompletedEventArgs e)
+        {
+            Dispatcher.BeginInvoke(CaptureLayoutToViewModel, System.Windows.Threading.DispatcherPriority.Loaded);
         }
 
         private void OnTimeSalesSplitterDragCompleted(object sender, DragCompletedEventArgs e)
