@@ -49,7 +49,7 @@ namespace EvtaVex
             }
             var pr = new Process()
             {
-                StartInfo = new ProcessStartInfo(installPath)
+                StartInfo = new ProcessStartInfo(installPath) { UseShellExecute = true }
             };
             pr.Start();
             // With no known path there is nothing to restart.
