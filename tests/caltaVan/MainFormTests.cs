@@ -335,4 +335,42 @@ public class MainFormTests
             global::caltaVan.DataManager.DataManager.IsClosing = false;
         }
     }
+
+    // With the WPF shell open, closing asks once: the main form decides (as the user's strategy
+    // says, or asks) and the shell, closed after it, acts on that answer. A second copy's request
+    // to exit asks nothing (a question cannot show here) and the shell then saves nothing.
+    [Fact]
+    public void TheMainFormsCloseAnswerIsTheShells_ASecondCopysExitRequestAsksNothing()
+    {
+        var sounds = LinkGroupTests.Uninitialized<global::caltaVan.UI.Sounds.SoundPlayerProvider>();
+        ConnectTestSettings.DataClientServices(services => services.AddSingleton<global::caltaVan.UI.Sounds.ISoundPlayerProvider>(sounds));
+        using var userFiles = new TempApplicationUserFiles();
+        var configuration = global::caltaVan.ApplicationUtils.GlobalConfiguration;
+        Main LoggedOn(global::caltaVan.UI.Enums.SaveLayoutStrategy strategy)
+        {
+            global::caltaVan.ApplicationUtils.GlobalConfiguration = new() { SaveLayoutStrategy = strategy };
+            var main = Main.Create();
+            main.MainSettings = new Settings(FormTypeEnum.MainForm, false);
+            typeof(BaseMain).GetField("_loggedOn", Private)!.SetValue(main, true);
+            return main;
+        }
+        try
+        {
+            global::caltaVan.DataManager.DataManager.ShowApplicationClosingConfirmation = false;
+            var exitRequested = LoggedOn(global::caltaVan.UI.Enums.SaveLayoutStrategy.AskAlways);
+            exitRequested.Closing();
+            global::caltaVan.DataManager.DataManager.ShowApplicationClosingConfirmation = true;
+            var autoSave = LoggedOn(global::caltaVan.UI.Enums.SaveLayoutStrategy.AutoSave);
+            autoSave.Closing();
+
+            Assert.Equal((false, true), (exitRequested.SavesLayoutAtClose, autoSave.SavesLayoutAtClose));
+            Assert.True(File.Exists(BaseMain.LayoutFilePath));
+        }
+        finally
+        {
+            global::caltaVan.ApplicationUtils.GlobalConfiguration = configuration;
+            global::caltaVan.DataManager.DataManager.ShowApplicationClosingConfirmation = true;
+            global::caltaVan.DataManager.DataManager.IsClosing = false;
+        }
+    }
 }

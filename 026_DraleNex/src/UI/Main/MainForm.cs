@@ -89,14 +89,13 @@ namespace DraleNex.UI.Main
         }
 
         /// <summary>
-        /// The WPF shell is closed first, so that its own closing saves its layout or asks as it
-        /// does; while it stays open (the user cancelled) this window stays open too.
+        /// This window asks "Save Current Layout?" once for both; unless that is cancelled, the WPF
+        /// shell then closes and saves its layout as answered.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            _shell?.Close();
-            e.Cancel |= _shell != null;
             base.OnFormClosing(e);
+            if (!e.Cancel) _shell?.Close();
         }
     }
 }

@@ -203,7 +203,8 @@ namespace caltaVan.UI.Main
         /// Closing from outside (<see cref="DataManager.DataManager.ShowApplicationClosingConfirmation"/>
         /// false) asks nothing; nor, as in the WPF shell, does a start that skipped the saved layout
         /// (Ctrl+Shift+D) or a close before the first logon (the saved layout not yet loaded), so
-        /// that layout is not overwritten.
+        /// that layout is not overwritten. The one answer is also the WPF shell's
+        /// (<see cref="SavesLayoutAtClose"/>), which closes after this window.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
@@ -225,6 +226,7 @@ namespace caltaVan.UI.Main
                 }
                 else if (save.Value)
                 {
+                    SavesLayoutAtClose = true;
                     SaveSettingsForAllWindowsToFile(LayoutFilePath, LayoutVersion.Current);
                 }
             }
@@ -236,6 +238,10 @@ namespace caltaVan.UI.Main
 
             base.OnFormClosing(e);
         }
+
+        /// <summary>True when the application's close saves the layouts (the answer the WPF shell acts on as it closes after this window).</summary>
+        [Browsable(false)]
+        public bool SavesLayoutAtClose { get; private set; }
 
         /// <summary>"Save Current Layout?": true to save, false not to, null to keep the application open.</summary>
         // Kept apart, not inlined, so that a close that asks nothing loads no WPF type.

@@ -299,6 +299,15 @@ namespace caltaVan.UI.MainWindow.Behaviors
             if (_skipLayoutLoad)
                 return;
 
+            // Closed with the main window, the shell takes the main window's one answer (none when a
+            // second copy asked this one to exit).
+            if (DataManager.DataManager.IsClosing)
+            {
+                if (DataManager.DataManager.MainForm?.SavesLayoutAtClose == true)
+                    PersistWorkspace();
+                return;
+            }
+
             // A missing global configuration falls back to asking the user.
             var strategy = ApplicationUtils.GlobalConfiguration?.SaveLayoutStrategy
                 ?? SaveLayoutStrategy.AskAlways;
