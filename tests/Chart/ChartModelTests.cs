@@ -128,6 +128,21 @@ public class ChartModelTests
     }
 
     [Fact]
+    public void A_study_setting_edited_in_the_properties_dialog_is_the_studys_own_and_recalculates_it()
+    {
+        var model = ModelWithBars();
+        ChartObject triangular = model.AddIndicator("A35A4C09-E395-4636-90D4-78A182242B1C");
+        // The dialog lists the object's Attributes and writes the typed text with ValueAsString;
+        // once closed, the hosts compute each study again from the first bar.
+        Assert.True(triangular.Attributes.Single(a => a.Name == "Period").ValueAsString(0, "5"));
+        var study = (ChartIndicator)triangular;
+        study.Indicator.Calculate(0, model.MainSecurity.ValuesSet.FirstBarIndex);
+
+        // Closes rise by one a bar (160 at bar 59); two 3-bar averages lag them by two.
+        Assert.Equal(158d, study.SeriesValues(0)[59], 6);
+    }
+
+    [Fact]
     public void Model_loads_bars_keeps_bands_indicators_trades_and_drawings_and_maps_prices_to_points()
     {
         ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();

@@ -39,6 +39,11 @@ namespace CybeVio.ChartControl
         public override ChartPart ChartPart => ChartPart.Indicator;
 
         /// <summary>
+        /// The study's settings, which the properties dialog edits; none for a security's bars.
+        /// </summary>
+        public override Attribute.Attributes Attributes => Indicator?.Attributes;
+
+        /// <summary>
         /// The study drawn; null for a security's bars.
         /// </summary>
         public Indicator Indicator { get; }
