@@ -18,7 +18,6 @@ namespace Infragistics.Controls.Charts
     public class NumericXAxis : NumericAxisBase { }
     public class NumericYAxis : NumericAxisBase { }
     public abstract class CategoryAxisBase : Axis { }
-    public class CategoryXAxis : CategoryAxisBase { }
     public class CategoryYAxis : CategoryAxisBase { }
 
     /// <summary>An engine series; it builds its WinForms wrapper on first use.</summary>

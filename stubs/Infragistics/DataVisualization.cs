@@ -45,11 +45,6 @@ namespace Infragistics.Win.DataVisualization
         internal new Infragistics.Controls.Charts.CategoryAxisBase Implementation => (Infragistics.Controls.Charts.CategoryAxisBase)_implementation;
     }
 
-    public class CategoryXAxis : CategoryAxisBase
-    {
-        public CategoryXAxis() : base(new Infragistics.Controls.Charts.CategoryXAxis()) { }
-    }
-
     public class CategoryYAxis : CategoryAxisBase
     {
         public CategoryYAxis() : base(new Infragistics.Controls.Charts.CategoryYAxis()) { }

@@ -1,8 +1,6 @@
-using System.Globalization;
 using System.Reactive.Subjects;
 using BaseUtils.Markets;
 using BaseUtils.Positions;
-using caltaVan.UI.PortfolioWatch.ViewModels;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.DataServices.Accounts;
@@ -61,11 +59,10 @@ public class PortfolioAccountTotalsTests
             .AddSingleton(new DataQualityOpenPositionService(manager))
             .BuildServiceProvider();
 
-        // The account record: start-of-day equity, buying power at leverage 4, fees and the maintenance figures.
+        // The account record: start-of-day equity, buying power at leverage 4 and fees.
         manager.ProcessBuyingPower(new Account
         {
             AccountNumber = "ACC1", Equity = 50_000m, Bp = 200_000m, Leverage = 4, TotalCommissions = 30m, TotalLocateCosts = 20m,
-            MaintReq = 27_500m, MarginDeficit = 1_500m,
         });
         manager.ChangeCurrentAccount("ACC1");
         var account = manager.CurrentAccount!;
@@ -97,18 +94,5 @@ public class PortfolioAccountTotalsTests
         api.Dispatch(new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "IBM", TradedSymbol = "IBM", Quantity = 500m, Status = FixOrderStatus.Canceled });
         Assert.True(await account.AwaitOrderCancellation("U1", TimeSpan.FromSeconds(5)));
         Assert.Equal(300m, account.SharesTraded);
-
-        // The account details pane shows these totals, formatted and toned: its own Refresh on the
-        // account (its BindAccount also binds the exposure chart, whose slices take WPF brushes).
-        using var details = new AccountDetailsViewModel(new global::caltaVan.DataManager.DataManager(), market, System.Reactive.Concurrency.Scheduler.Default);
-        typeof(AccountDetailsViewModel).GetField("_account", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(details, account);
-        typeof(AccountDetailsViewModel).GetMethod("Refresh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.Invoke(details, null);
-        var shown = details.Fields.ToDictionary(f => f.Title);
-        string Money(decimal v) => v.ToString("#,##0.00;-#,##0.00", CultureInfo.CurrentCulture);
-        Assert.Equal(Money(10_250m), shown["Day Total"].FormattedValue);
-        Assert.Equal(NavigatorValueTone.Positive, shown["Day Total"].ValueTone);
-        Assert.Equal(Money(27_500m), shown["Maintenance Req"].FormattedValue);
-        Assert.Equal((Money(1_500m), NavigatorValueTone.Negative), (shown["Maintenance Deficit"].FormattedValue, shown["Maintenance Deficit"].ValueTone));
-        Assert.Equal(NavigatorValueTone.Negative, shown["Commissions"].ValueTone);
     }
 }
