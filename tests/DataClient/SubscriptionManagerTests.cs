@@ -2,15 +2,19 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reactive.Linq;
 using BaseUtils;
+using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Extensions;
+using RalvoLio.DataClient.OrderService;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Interfaces;
 
 using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
+using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 
 namespace DalmeTix.Tests.DataClient;
 
@@ -51,5 +55,33 @@ public class SubscriptionManagerTests
             manager.StandardQuotes?.Disconnect();
             listener.Stop();
         }
+    }
+
+    // An account change reloads the order service with the new account's orders (a part-filled one
+    // is also a trade): none of the account before stays among the orders or the trades.
+    [Fact]
+    public async Task An_account_change_leaves_only_the_new_accounts_orders_and_trades()
+    {
+        static string Orders(string account, string symbol) =>
+            $$"""[{"AccountId":"{{account}}","UserOrderId":"{{account}}1","Symbol":"{{symbol}}","TradedSymbol":"{{symbol}}","SecurityType":1,"Side":49,"OrderQuantity":100,"LeavesQuantity":40,"PriceAvg":10,"OrderStatus":49}]""";
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/accounts/getAccount/A" => (200, """{"account":"A"}"""),
+            "/api/accounts/getAccount/B" => (200, """{"account":"B"}"""),
+            "/api/accounts/orders/A" => (200, Orders("A", "IBM")),
+            "/api/accounts/orders/B" => (200, Orders("B", "MSFT")),
+            _ => (200, "[]"),
+        });
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("AccountsUrl", server.Url);
+        using var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var orders = services.GetRequiredService<IOrderDataService>();
+
+        await manager.RequestChangeAccount("A");
+        await manager.RequestChangeAccount("B");
+
+        await Until(() => orders.AllOrders.Items.Any(o => o.Account == "B"));
+        Assert.Equal(["B"], orders.AllOrders.Items.Select(o => o.Account));
+        Assert.Equal(["MSFT"], orders.AggregatedTrades.Items.Select(t => t.Symbol));
     }
 }

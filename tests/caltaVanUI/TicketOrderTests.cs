@@ -10,6 +10,7 @@ using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
@@ -118,6 +119,33 @@ public class TicketOrderTests
         await ticket.OrderButtonCommand.ExecuteAsync("SellShort");
         Assert.Equal(49.4m, OrderConfirmationExtensions.GetTrailInitialStopPrice(ticket.OrderPlacementRequest, quote));
     });
+
+    // Cancel Last on an AA ticket takes AA's working order, not the newer one of AAPL, whose symbol
+    // starts with AA.
+    [Fact]
+    public async Task Cancel_last_takes_the_working_order_of_the_tickets_own_symbol()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/accounts/getAccount/ACC1" => (200, """{"account":"ACC1"}"""),
+            "/api/accounts/orders/ACC1" => (200, """
+                [{"AccountId":"ACC1","UserOrderId":"U1","Symbol":"AA","TradedSymbol":"AA","SecurityType":1,"Side":49,"OrderQuantity":100,"LeavesQuantity":100,"LimitPrice":40,"OrderStatus":48,"StartTime":"2026-12-14T09:30:00"},
+                 {"AccountId":"ACC1","UserOrderId":"U2","Symbol":"AAPL","TradedSymbol":"AAPL","SecurityType":1,"Side":49,"OrderQuantity":50,"LeavesQuantity":50,"LimitPrice":190,"OrderStatus":48,"StartTime":"2026-12-14T09:31:00"}]
+                """),
+            "/api/accounts/orders/cancelorder" => (200, "\"Success\""),
+            _ => (200, "[]"),
+        });
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        await services.GetRequiredService<SubscriptionManager>().RequestChangeAccount("ACC1");
+        var ticket = Ticket(services, 100, confirm: false);
+        ticket.TicketSettingsVM.ConfirmCxlLast = false;
+        ticket.Symbol = "AA";
+
+        await ticket.ReplaceCancelLastCommand.ExecuteAsync("cancel");
+        var cancel = JObject.Parse(server.Requests.Single(r => r.PathAndQuery == "/api/accounts/orders/cancelorder").Body);
+        Assert.Equal(("U1", "AA"), ((string?)cancel["UserOrderId"], (string?)cancel["Symbol"]));
+    }
 
     // A pegged order takes the Peg Offset typed in the ticket, in dollars, under the peg type its
     // Peg list offers.

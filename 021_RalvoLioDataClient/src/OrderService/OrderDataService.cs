@@ -25,9 +25,9 @@ namespace RalvoLio.DataClient.OrderService;
 using Logging = BaseUtils.Logging;
 
 /// <summary>
-/// Keeps raw account orders in one cache and their portfolio view in another; both subscriptions
-/// observe on the same synchronized scheduler, so cache changes and inbound messages are handled
-/// one at a time.
+/// Keeps raw account orders in one cache and their portfolio view in another; inbound messages are
+/// observed on a synchronized scheduler, and the raw cache's changes are handled on the thread that
+/// made them, so the handler sees the clear and initial-load flags as they were at the change.
 /// </summary>
 public class OrderDataService : IOrderDataService, IDisposable
 {
@@ -77,7 +77,6 @@ public class OrderDataService : IOrderDataService, IDisposable
             .Subscribe(OnOrder);
 
         var orderCacheSubscription = _orderCache.Connect()
-            .ObserveOn(scheduler)
             .Subscribe(OnOrderUpdate);
 
         _disposables = new CompositeDisposable
@@ -263,10 +262,10 @@ public class OrderDataService : IOrderDataService, IDisposable
     public IPortfolioOrder? GetOpenOrderBySymbol(OrderSelectionType orderSelectionType, string symbol,
         SecurityType securityType)
     {
-        // Matches by substring on either symbol, so a short symbol can match longer ones; oldest
+        // Matches the symbol itself on either symbol (an option's traded symbol included); oldest
         // first by creation time.
         var orders = _orders.Items.Where(o =>
-            (o.Symbol.Contains(symbol) || (o.TradedSymbol?.Contains(symbol) ?? false)) && o.IsOpenOrder() &&
+            (o.Symbol == symbol || o.TradedSymbol == symbol) && o.IsOpenOrder() &&
             o.SecurityType == securityType).OrderBy(o => o.Created);
 
         return orderSelectionType switch
