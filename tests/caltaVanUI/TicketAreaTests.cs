@@ -207,14 +207,16 @@ public class TicketAreaTests
         Assert.All(template.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketViewModel), p), p));
 
         // The ticket's settings, over the window's view model: each box follows the settings property
-        // of its name, which the ticket's panels follow; the deck selector picks the deck the ticket's
+        // of its name, which the ticket's panels follow (the depth chart's cumulative curve, Level 2's
+        // headers, LULD quotes and sizes in lots among them); the deck selector picks the deck the ticket's
         // hot keys come from, and the theme box sets the Level 2 theme each label names.
         var settings = View("Ticket/TicketSettingsView.xaml").Elements().Single();
         Assert.Equal("TicketVM.TicketSettingsVM", SourceMarkup.BindingPath(settings, "DataContext"));
         Assert.True(Names(typeof(NewOrderTicketViewModel), "TicketVM.TicketSettingsVM"));
         Assert.All(settings.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketSettingsViewModel), p), p));
         Assert.Equal([("DisplayOrderEntry", "DisplayOrderEntry"), ("DisplayPositionBar", "DisplayPositionBar"), ("DisplayHotKeyDeck", "DisplayHotKeyDeck"),
-                      ("TimeInSales", "DisplayTimeInSales"), ("DisplayDepthChart", "DisplayDepthChart"), ("DisplayMMaker", "DisplayLevel2MMaker")],
+                      ("TimeInSales", "DisplayTimeInSales"), ("DisplayDepthChart", "DisplayDepthChart"), ("CumulativeDepthChart", "IsCumulative"), ("DisplayMMaker", "DisplayLevel2MMaker"),
+                      ("ShowLevel2Header", "ShowLevel2Header"), ("ShowLULD", "ShowLULD"), ("MMakerSizesInLots", "DisplayMarketMakerSizesInLots")],
             settings.Elements().Where(e => e.Name.LocalName == "CheckBox").Select(box => (box.Attributes().Single(a => a.Name.LocalName == "Name").Value, SourceMarkup.BindingPath(box, "IsChecked"))));
         var deck = Named(settings, "HotKeyDeck");
         Assert.Equal(("HotKeyDecks", "SelectedHotKeyDeck"), (SourceMarkup.BindingPath(deck, "ItemsSource"), SourceMarkup.BindingPath(deck, "SelectedItem")));
