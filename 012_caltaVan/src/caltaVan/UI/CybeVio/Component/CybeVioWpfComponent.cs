@@ -208,9 +208,14 @@ namespace caltaVan.UI.CybeVio.Component
                     LoadIndicatorSet(DefaultIndicatorSet);
                 }
 
-                _vwapType = ApplicationUtils.GlobalConfiguration?.DefaultVWAPType ?? VWAPType.VWAPNone;
-                // VWAPAll follows the chosen VWAP type, so only VWAPType.VWAPAll turns it on.
-                VWAPAll = _vwapType == VWAPType.VWAPAll;
+                // A chart restored from a layout keeps the VWAP choice its settings gave before
+                // the view existed; a new chart takes the configured default.
+                if (!LoadedFromLayout)
+                {
+                    _vwapType = ApplicationUtils.GlobalConfiguration?.DefaultVWAPType ?? VWAPType.VWAPNone;
+                    // VWAPAll follows the chosen VWAP type, so only VWAPType.VWAPAll turns it on.
+                    VWAPAll = _vwapType == VWAPType.VWAPAll;
+                }
                 _bars?.AddRemoveVWAPIndicator();
                 _bars?.SetSelectedVWAPPopUp();
             }
