@@ -208,7 +208,8 @@ public class TicketAreaTests
 
         // The ticket's settings, over the window's view model: each box follows the settings property
         // of its name, which the ticket's panels follow (the depth chart's cumulative curve, Level 2's
-        // headers, LULD quotes and sizes in lots among them); the deck selector picks the deck the ticket's
+        // headers, LULD quotes, sizes in lots, the Replace/Cancel Last buttons, confirmations and increments among
+        // them); the deck selector picks the deck the ticket's
         // hot keys come from, and the theme box sets the Level 2 theme each label names.
         var settings = View("Ticket/TicketSettingsView.xaml").Elements().Single();
         Assert.Equal("TicketVM.TicketSettingsVM", SourceMarkup.BindingPath(settings, "DataContext"));
@@ -216,8 +217,12 @@ public class TicketAreaTests
         Assert.All(settings.Elements().SelectMany(Paths), p => Assert.True(Names(typeof(TicketSettingsViewModel), p), p));
         Assert.Equal([("DisplayOrderEntry", "DisplayOrderEntry"), ("DisplayPositionBar", "DisplayPositionBar"), ("DisplayHotKeyDeck", "DisplayHotKeyDeck"),
                       ("TimeInSales", "DisplayTimeInSales"), ("DisplayDepthChart", "DisplayDepthChart"), ("CumulativeDepthChart", "IsCumulative"), ("DisplayMMaker", "DisplayLevel2MMaker"),
-                      ("ShowLevel2Header", "ShowLevel2Header"), ("ShowLULD", "ShowLULD"), ("MMakerSizesInLots", "DisplayMarketMakerSizesInLots")],
+                      ("ShowLevel2Header", "ShowLevel2Header"), ("ShowLULD", "ShowLULD"), ("MMakerSizesInLots", "DisplayMarketMakerSizesInLots"),
+                      ("ShowTimeSalesHeader", "ShowTimeSalesHeader"), ("AbbreviatedPositionLabels", "UseAbbreviatedPositionLabels"), ("DisplayReplaceLast", "DisplayReplaceLastButton"),
+                      ("DisplayCancelLast", "DisplayCancelLastButton"), ("ConfirmOrderPlacement", "ConfirmOrderPlacement"), ("ConfirmRplLast", "ConfirmRplLast"),
+                      ("ConfirmCxlLast", "ConfirmCxlLast"), ("ArrowKeysForQty", "UseLeftRightArrowKeyForQtyChange")],
             settings.Elements().Where(e => e.Name.LocalName == "CheckBox").Select(box => (box.Attributes().Single(a => a.Name.LocalName == "Name").Value, SourceMarkup.BindingPath(box, "IsChecked"))));
+        Assert.Equal(("QuantityIncrement", "PriceIncrement"), (SourceMarkup.BindingPath(Named(settings, "QuantityIncrement"), "Value"), SourceMarkup.BindingPath(Named(settings, "PriceIncrement"), "Value")));
         var deck = Named(settings, "HotKeyDeck");
         Assert.Equal(("HotKeyDecks", "SelectedHotKeyDeck"), (SourceMarkup.BindingPath(deck, "ItemsSource"), SourceMarkup.BindingPath(deck, "SelectedItem")));
         var theme = Named(settings, "Level2Theme");
