@@ -52,4 +52,38 @@ public class SubscriptionManagerTests
             listener.Stop();
         }
     }
+
+    // The windows that follow the connection (Squawk's play button, the option montage) read the
+    // manager's state when it reports a status: a data line lost after logon must leave it
+    // Disconnected and be reported.
+    [Fact]
+    public async Task A_lost_data_line_is_reported_and_leaves_the_state_disconnected()
+    {
+        var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        manager.UseLegacyForOrders = true;
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            TcpClient server = await LogOn(manager, listener);
+            var connected = new TaskCompletionSource(TaskCreationOptions.RunContinuationsAsynchronously);
+            var lost = new TaskCompletionSource<ConnectionStateEnum>(TaskCreationOptions.RunContinuationsAsynchronously);
+            manager.OnConnectionStatus += (_, _) =>
+            {
+                if (manager.ConnectionState.Status == ConnectionStateEnum.Connected) connected.TrySetResult();
+                else lost.TrySetResult(manager.ConnectionState.Status);
+            };
+            await Write(server.GetStream(), new Symbol { SymbolTicker = "SYSMSG" });
+            await connected.Task.WaitAsync(TimeSpan.FromSeconds(10));
+
+            server.Dispose();
+
+            Assert.Equal(ConnectionStateEnum.Disconnected, await lost.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
 }

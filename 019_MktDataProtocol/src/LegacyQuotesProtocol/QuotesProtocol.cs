@@ -179,12 +179,17 @@ namespace MktDataProtocol.LegacyQuotesProtocol
             }
             finally
             {
-                // A live line that ends without the user's Disconnect is reported as lost; a line
-                // that could not be opened, with its reason, as the connection's status.
+                // A live line that ends without the user's Disconnect is reported as the
+                // connection's status (the manager's state goes Disconnected, its status listeners
+                // hear it) and then as lost; a line that could not be opened, with its reason, as
+                // the connection's status.
                 bool lost = Connected && _shouldConnect;
                 Close();
                 if (lost)
+                {
+                    (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.UpdateConnectionStatus("Connection lost");
                     (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.RaiseOnLostConnection();
+                }
                 else if (failure != null)
                     (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.UpdateConnectionStatus(failure);
             }
