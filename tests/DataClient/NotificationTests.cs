@@ -131,4 +131,36 @@ public class NotificationTests
             listener.Stop();
         }
     }
+
+    // A data server's clock in seconds of its (Eastern) day is dated by the Eastern day, not the
+    // user's: run in a time zone whose date now differs from New York's.
+    [Fact]
+    public async Task The_data_servers_seconds_of_day_fall_on_New_Yorks_date_wherever_the_user_is()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        var sessions = services.GetRequiredService<ISessionManagerService>();
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        DateTime newYork = BaseUtils.TimeConstants.ConvertToESTByOS(DateTime.UtcNow);
+        Environment.SetEnvironmentVariable("TZ", newYork.Hour >= 6 ? "Pacific/Kiritimati" : "Etc/GMT+12");
+        TimeZoneInfo.ClearCachedData();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            Assert.NotEqual(newYork.Date, DateTime.Today);
+            using TcpClient server = await LogOn(manager, listener);
+            await Write(server.GetStream(), new Time { Seconds = 10 * 3600 });
+            await Locates.LocatorFlowTests.WaitUntil(() => sessions.CalculateSessionTime().CurrentTime != DateTime.MinValue);
+
+            Assert.Equal(newYork.Date.AddHours(10), sessions.CalculateSessionTime().CurrentTime);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+            manager.StandardQuotes?.Disconnect();
+            manager.ResetServerTimeAndBufferPct();
+            listener.Stop();
+        }
+    }
 }

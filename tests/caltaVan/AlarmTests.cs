@@ -87,6 +87,26 @@ public class AlarmTests
         Assert.False(restored[0].Triggered);
     }
 
+    // A fired alarm stays quiet until armed again: Deactivate All then Activate All in the Alarm
+    // Manager lets it fire once more.
+    [Fact]
+    public void AFiredAlarmArmedAgainInTheAlarmManagerFiresOnceMore()
+    {
+        var popups = new Popups();
+        var manager = new Alarms.AlarmManager(popups);
+        var marketData = ConnectTestSettings.DataClientServices().GetRequiredService<IMarketDataProvider>();
+        using var window = new AlarmManagerViewModel(manager, marketData, new ImmediateUi(), new ComponentSettingsProvider().General);
+        manager.Add(new AlarmSetupEntity(Guid.NewGuid(), "AAPL", "alarmmanager", true, 100m, AlarmCondition.Less) { ShowPopup = true });
+
+        manager.OnQuote("AAPL", 99m, null, null);
+        manager.OnQuote("AAPL", 98m, null, null);
+        window.DeactivateAllCommand.Execute(null);
+        window.ActivateAllCommand.Execute(null);
+        manager.OnQuote("AAPL", 97m, null, null);
+
+        Assert.Equal(new[] { 99m, 97m }, popups.Shown.Select(s => s.Result.TriggerPrice));
+    }
+
     [Fact]
     public void AnAlarmsSymbolIsSubscribedWhileItHasAlarmsAndItsTradesFireTheAlarm()
     {

@@ -322,7 +322,7 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                     CurrentTime = timeEx.Time;
                     break;
                 case Time time:
-                    CurrentTime = DateTime.Today + time.TimeOfDay;
+                    CurrentTime = TimeConstants.ConvertToESTByOS(DateTime.UtcNow).Date + time.TimeOfDay; // the server's seconds are of its Eastern day
                     break;
                 case MktInfo mktInfo:
                     if (mktInfo.Timing is TimingEnum.Open or TimingEnum.Current)

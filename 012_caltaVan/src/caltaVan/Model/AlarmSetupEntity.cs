@@ -51,7 +51,16 @@ namespace caltaVan.Model
 
         public AlarmCondition Condition { get => _condition; set => SetProperty(ref _condition, value); }
         public decimal AlarmPrice { get => _alarmPrice; set => SetProperty(ref _alarmPrice, value); }
-        public bool Active { get => _active; set => SetProperty(ref _active, value); }
+        /// <summary>Arming an alarm again (Active, Activate All) starts it afresh, untriggered, so it can fire once more.</summary>
+        public bool Active
+        {
+            get => _active;
+            set
+            {
+                if (SetProperty(ref _active, value) && value)
+                    Triggered = false;
+            }
+        }
         public bool ShowPopup { get => _showPopup; set => SetProperty(ref _showPopup, value); }
         public bool Triggered { get => _triggered; private set => SetProperty(ref _triggered, value); }
         public decimal? TriggeredPrice { get => _triggeredPrice; private set => SetProperty(ref _triggeredPrice, value); }
@@ -62,7 +71,7 @@ namespace caltaVan.Model
 
         /// <summary>
         /// Takes a quote; returns the result when this quote fires the alarm, else null. An alarm
-        /// already triggered does not fire again.
+        /// already triggered does not fire again until it is armed anew.
         /// </summary>
         public AlarmResult Update(decimal last, decimal? dayHigh, decimal? dayLow)
         {
