@@ -61,7 +61,7 @@ public class OptionChainTicketTests
             ticket.SetMetaData(chain);
             // Closing a position of 5 calls makes a market order for 5; its leg deleted in the legs
             // grid (Delete key), the first click in the chain starts the ticket again.
-            var held = new PortfolioPositionLeg { SecurityType = SecurityType.Option, Side = FixPositionSide.Long, Shares = 5, Symbol = "QCHN  270219C00095000", RootSymbol = "QCHN" };
+            var held = new PortfolioPositionLeg { SecurityType = SecurityType.Option, Side = FixPositionSide.Long, Shares = 5, Symbol = "QCH", TradedSym = "QCHN  270219C00095000", RootSymbol = "QCHN" };
             await ticket.LoadPositionContextAsync(new PositionLegContext(held), null!);
             Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
             ticket.Order.Legs.Remove(ticket.Order.Legs.Single());
@@ -94,6 +94,20 @@ public class OptionChainTicketTests
             manager.StandardQuotes?.Disconnect();
             dataServer.Stop();
         }
+    }
+
+    // A position leg holds the option's contract as its traded symbol (its symbol is the
+    // underlying); a long call with no quote yet is closed by selling that contract.
+    [Fact]
+    public async Task Closing_a_long_call_with_no_quote_yet_sells_its_contract()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), new PortfolioManager(), services.GetRequiredService<IRouteFeatureProvider>(), new ImmediateUi());
+        var held = new PortfolioPositionLeg { SecurityType = SecurityType.Option, Side = FixPositionSide.Long, Shares = 2, Symbol = "QCH", TradedSym = "QCHN  270219C00095000", RootSymbol = "QCHN" };
+
+        await ticket.LoadPositionContextAsync(new PositionLegContext(held), null!);
+
+        Assert.Equal(("QCHN  270219C00095000", FixSide.Sell, 2), (ticket.Order.Legs.Single().Symbol, ticket.Order.Side, ticket.Order.Quantity));
     }
 
     // The routes the data client gets again (new route objects, as each load of them gives) leave the

@@ -125,7 +125,7 @@ public sealed class OptionChainOrderTicketViewModel : ObservableObject, IDisposa
                 PutCall = isOption ? leg.PutCall : null,
                 PriceStrike = isOption ? leg.PriceStrike : null,
                 OptionExpirationDate = isOption ? leg.OptionExpirationDate : null,
-                Symbol = leg.Symbol,
+                Symbol = isOption ? leg.TradedSym : leg.Symbol,
                 RootSymbol = leg.RootSymbol,
                 Ratio = (int)Math.Abs(leg.Qty) / quantity,
                 Premium = leg.Mid,

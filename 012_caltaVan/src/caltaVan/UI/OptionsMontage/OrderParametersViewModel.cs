@@ -168,8 +168,10 @@ public sealed class OrderParametersViewModel : ObservableObject, IDisposable
     private void OnLegsChanged(object? sender, ListChangedEventArgs e)
     {
         var net = Legs.Sum(leg => leg.EffectiveQty * (leg.Premium ?? 0m));
-        CreditOrDebit = net < 0 ? CreditDebitType.Credit : CreditDebitType.Debit;
-        Side = net < 0 ? FixSide.Sell : FixSide.Buy;
+        // Legs not yet priced (no quote) are sold when every one of them is a sale.
+        var sold = net < 0 || net == 0 && Legs.Count > 0 && Legs.All(leg => leg.Side.IsSellSide());
+        CreditOrDebit = sold ? CreditDebitType.Credit : CreditDebitType.Debit;
+        Side = sold ? FixSide.Sell : FixSide.Buy;
         TargetPrice = Math.Abs(net);
         (Strategy, PairType) = StrategyOfLegs();
     }
