@@ -70,4 +70,23 @@ public class Level2BookTests
         var ladder = Level2BookService.ToBookLadderSnapshot(snapshot, 1);
         Assert.Equal((100.05, 100.0, 400u), (ladder.Asks.Single().Price, ladder.Bids.Single().Price, ladder.MaxSize));
     });
+
+    // A symbol already quoted when its book opens: the data server named its code once, before the
+    // book existed, and its makers still reach the book.
+    [Fact]
+    public Task A_book_opened_after_the_symbols_code_came_takes_its_makers() => OnDataServer(async (manager, stream) =>
+    {
+        await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+        await DataClient.PortfolioAccountTotalsTests.Until(() => (manager.MarketDataProvider.GetLevel1Data("MSFT", false) as Level1Data)?.SymbolCode == 7);
+
+        var book = new Level2BookService(manager.MarketDataProvider);
+        var full = book.ObserveBook("MSFT", TimeSpan.FromMilliseconds(20))
+            .FirstAsync(snapshot => snapshot.Bids.Count > 0)
+            .Timeout(TimeSpan.FromSeconds(5))
+            .ToTask();
+        await Task.Delay(200);
+        await Write(stream, Maker("ARCA", 1_000_000, 300, 1_000_500, 200));
+
+        Assert.Equal((100.0, 100.05), ((await full).BestBid, (await full).BestAsk));
+    });
 }

@@ -1679,7 +1679,8 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                         string country = symbol.Country;
 
                         // Level 1 data is created if absent, but Level 2 is only looked up. Depth
-                        // is initialised only for symbols already subscribed at Level 2.
+                        // opened later is initialised from the symbol data kept here.
+                        MarketDataProvider.AddSymbol(symbol);
                         if (MarketDataProvider.GetLevel1Data(ticker, true) is Level1Data level1)
                         {
                             level1.InitializeSymbol(message.SymbolCode, baseTime, exchange, description, currency, country, symbol.IsShortRestricted > 0);
