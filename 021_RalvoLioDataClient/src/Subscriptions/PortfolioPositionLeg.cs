@@ -181,6 +181,13 @@ public class PortfolioPositionLeg : IPortfolioPositionLeg, INotifyPropertyChange
             RootSymbol = position.RootSymbol;
             UpdatedDate = position.UpdatedDate;
             MlegID = position.MlegID;
+            // An aggregate starts from its first position's P&L and adds the rest to it.
+            Unrealized = position.Unrealized;
+            DayUnrealized = position.DayUnrealized;
+            DayRealized = position.DayRealized;
+            Exposure = position.Exposure;
+            ValueIn = position.ValueIn;
+            ValueOut = position.ValueOut;
             GainLoss = Realized + Unrealized;
         }
         finally

@@ -1,0 +1,58 @@
+using System.Reactive.Subjects;
+using BaseUtils.Markets;
+using BaseUtils.Positions;
+using RalvoLio.DataClient;
+using RalvoLio.DataClient.DataServices.Accounts;
+using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.PositionService;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
+using RalvoLio.Models.Accounts;
+using RalvoLio.Models.DataClient.Interfaces;
+using static DalmeTix.Tests.caltaVan.OrderRecapTests;
+using Position = RalvoLio.Models.Accounts.Position;
+
+namespace DalmeTix.Tests.DataClient;
+
+public class AggregatedPositionTests
+{
+    private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
+    private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
+
+    private static Position Flat(long id, string symbol, decimal shares, decimal priceAvg, FixPositionSide side) => new()
+    {
+        DBPositionId = id, Account = "ACC1", Symbol = symbol, TradedSymbol = symbol, Shares = shares, PriceAvg = priceAvg,
+        DayOvr = "", SecurityType = SecurityType.STK, Side = side,
+    };
+
+    private static Level1Data Quote(string symbol, double last)
+    {
+        var l1 = new Level1Data(symbol, (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
+        l1.ProcessLimits(new Limits(96, 111, 95, 0, 150, 80, 95));
+        l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 0), last, 100, 1, 105, 1000));
+        return l1;
+    }
+
+    [Fact]
+    public async Task The_aggregated_position_the_position_bar_shows_sums_the_pnl_and_exposure_of_all_its_positions()
+    {
+        var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM"] = new(), ["TSLA"] = new() };
+        var market = Fake<IMarketDataProvider>.Of((_, a) => quotes[(string)a![0]!]);
+        using var positions = new PositionDataService(new AccountApiDataService(), market, Fake<IMultiLegDefinitionProvider>.Of((_, _) => null), new SchedulerProvider());
+
+        // IBM held twice (1000 at 100, 500 at 106) and TSLA short 100 at 200.
+        positions.InitializePositions(new IPosition[]
+        {
+            Flat(1, "IBM", 1000m, 100m, FixPositionSide.Long), Flat(2, "IBM", 500m, 106m, FixPositionSide.Long), Flat(3, "TSLA", -100m, 200m, FixPositionSide.Short),
+        }, Array.Empty<IPositionNormalized>());
+        quotes["IBM"].OnNext(Quote("IBM", 110));
+        quotes["TSLA"].OnNext(Quote("TSLA", 190));
+        await PortfolioAccountTotalsTests.Until(() => positions.FlatAggregatedPositions.Lookup("TSLA").Value.GainLoss != 0m);
+
+        var ibm = positions.FlatAggregatedPositions.Lookup("IBM").Value;
+        var tsla = positions.FlatAggregatedPositions.Lookup("TSLA").Value;
+        // IBM: 10,000 + 2,000 on 110,000 + 55,000; the short TSLA gains 1,000 as it falls to 190.
+        Assert.Equal((1500m, 12_000m, 165_000m), (ibm.Shares, ibm.Unrealized, ibm.Exposure));
+        Assert.Equal((1_000m, 1_000m, -19_000m), (tsla.Unrealized, tsla.DayUnrealized, tsla.Exposure));
+    }
+}
