@@ -43,7 +43,7 @@ public class PortfolioPositionLeg : IPortfolioPositionLeg, INotifyPropertyChange
     public long DBPositionId { get; set; }
     public long DTOptExp { get; set; }
     public string VirtualId { get; set; }
-    public string UniquePositionId => !string.IsNullOrEmpty(VirtualId) ? VirtualId : $"{Account}:{DBPositionId}:{TradedSym}:{LegIndex}";
+    public string UniquePositionId => !string.IsNullOrEmpty(VirtualId) ? VirtualId : DBPositionId.ToString();
 
     public DateTime? OptionExpirationDate { get; set; }
     public decimal PriceAvg { get; set; }

@@ -14,7 +14,7 @@ using Position = RalvoLio.Models.Accounts.Position;
 
 namespace DalmeTix.Tests.DataClient;
 
-public class AggregatedPositionTests
+public class PositionDataServiceTests
 {
     private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
     private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
@@ -54,5 +54,24 @@ public class AggregatedPositionTests
         // IBM: 10,000 + 2,000 on 110,000 + 55,000; the short TSLA gains 1,000 as it falls to 190.
         Assert.Equal((1500m, 12_000m, 165_000m), (ibm.Shares, ibm.Unrealized, ibm.Exposure));
         Assert.Equal((1_000m, 1_000m, -19_000m), (tsla.Unrealized, tsla.DayUnrealized, tsla.Exposure));
+    }
+
+    [Fact]
+    public async Task A_position_whose_symbol_changes_is_replaced_in_the_flat_view_and_quoted_under_its_new_symbol()
+    {
+        var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM"] = new(), ["IBMX"] = new() };
+        var market = Fake<IMarketDataProvider>.Of((_, a) => quotes[(string)a![0]!]);
+        var api = new AccountApiDataService();
+        using var positions = new PositionDataService(api, market, Fake<IMultiLegDefinitionProvider>.Of((_, _) => null), new SchedulerProvider());
+        positions.InitializePositions(new IPosition[] { Flat(1, "IBM", 1000m, 100m, FixPositionSide.Long) }, Array.Empty<IPositionNormalized>());
+
+        // The accounts hub sends the same position (database id 1) under its new symbol.
+        api.Dispatch<IPosition>(Flat(1, "IBMX", 1000m, 100m, FixPositionSide.Long));
+        await PortfolioAccountTotalsTests.Until(() => positions.FlatPositions.Items.Any(p => p.TradedSym == "IBMX"));
+        quotes["IBMX"].OnNext(Quote("IBMX", 110));
+        await PortfolioAccountTotalsTests.Until(() => positions.FlatPositions.Items.Any(p => p.Unrealized != 0m));
+
+        var position = Assert.Single(positions.FlatPositions.Items);
+        Assert.Equal(("IBMX", 10_000m), (position.TradedSym, position.Unrealized));
     }
 }
