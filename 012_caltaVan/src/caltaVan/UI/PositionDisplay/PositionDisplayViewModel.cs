@@ -180,10 +180,10 @@ public partial class PositionDisplayViewModel : ObservableObject, IDisposable
             .Subscribe(OnNewPositionData);
     }
     /// <summary>
-    /// An empty optional leaves the cleared defaults in place.
+    /// An empty optional (the position closed) clears the values back to the defaults.
     /// </summary>
     private void OnNewPositionData(DynamicData.Kernel.Optional<IPortfolioPosition> pos) =>
-        pos.IfHasValue(SetPositionValues);
+        pos.IfHasValue(SetPositionValues).Else(SetDefault);
 
     public void SetPositionValues(IPortfolioPosition pos)
     {
