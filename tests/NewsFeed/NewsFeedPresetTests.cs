@@ -83,6 +83,22 @@ public class NewsFeedPresetTests
         Assert.Empty(query.Main.Symbols);
     }
 
+    // The filter summary shows a price or percent range with its decimals (a bound under 1,000 was
+    // rounded to a whole number: 0.5 to 2.5 read "1 to 3").
+    [Fact]
+    public void TheFilterSummaryShowsPriceAndPercentBoundsWithTheirDecimals()
+    {
+        var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
+        var window = Window(provider, new PresetManager(provider), null);
+        var preset = new Preset { Name = "Cheap", Query = NewsFeedUtils.CreateDefaultQuery() };
+        preset.Query.Quote.Price = new() { Min = 0.5m, Max = 2.5m };
+        preset.Query.Quote.ChangePct = new() { Min = -1.25m };
+
+        window.CurrentPreset = global::caltaVan.UI.NewsFeed.ViewModels.PresetViewModel.FromPreset(preset);
+
+        Assert.Equal("Filters: Change % > -1.25, Price 0.5 to 2.5", string.Concat(window.RequestSummary.Select(t => t.Text)));
+    }
+
     // A story's symbols show in the symbol list presenter, which offers the story's select and focus
     // commands for its first symbol (beside it) and for the rest (in its "+n" popup), and shows the
     // quote popup of the first hovered, as the news hover switch says; a symbol focused goes on the

@@ -16,9 +16,8 @@ public static class NumberHumanizerConverter
         ToFinanceHuman((decimal)value, format);
 
     /// <summary>
-    /// Only positive values are shortened, so negatives print as plain whole numbers; 1_500_000
-    /// with "0.#" gives "1.5M". The suffix formats use the current culture, the plain case does not
-    /// apply the format.
+    /// Only positive values are shortened, so negatives print plainly in the format; 1_500_000
+    /// with "0.#" gives "1.5M", 2.5 with "0.##" gives "2.5". The formats use the current culture.
     /// </summary>
     public static string ToFinanceHuman(decimal value, string format = "0.#") =>
         value >= 1_000_000m
@@ -27,7 +26,7 @@ public static class NumberHumanizerConverter
                 : (value / 1_000_000m).ToString(format) + "M"
             : value >= 1_000m
                 ? (value / 1_000m).ToString(format) + "K"
-                : value.ToString("0");
+                : value.ToString(format);
 
     /// <summary>
     /// Accepts a number followed by a unit in any case, for example "2.5 M" gives 2500000. A bare
