@@ -96,6 +96,21 @@ public class MicrostructureFeedTests
         Assert.Empty(detector.Detect(narrow, null, settings));          // first book: nothing to compare
     }
 
+    // A ladder shift's row reads by the way the quote moved on either side, as the legend says:
+    // bullish on an up-shift, bearish on a down-shift.
+    [Fact]
+    public void A_ladder_shift_reads_bullish_up_and_bearish_down_on_either_side()
+    {
+        var low = Snapshot(new Quote { MMID = "A", Bid = 10.00, BidSize = 100, Ask = 10.02, AskSize = 100 });
+        var high = Snapshot(new Quote { MMID = "A", Bid = 10.05, BidSize = 100, Ask = 10.07, AskSize = 100 });
+        var detector = new LadderShiftDetector();
+        IntentionDirection[] Read(L2BookSnapshot cur, L2BookSnapshot prev) =>
+            detector.Detect(cur, prev, new MicrostructureFeedSettings()).Select(IntentionDirectionClassifier.Classify).ToArray();
+
+        Assert.Equal([IntentionDirection.Bullish, IntentionDirection.Bullish], Read(high, low));
+        Assert.Equal([IntentionDirection.Bearish, IntentionDirection.Bearish], Read(low, high));
+    }
+
     // The detectors as ConfigureMicrostructureFeed registers them: the coordinator takes each
     // one's switch by its place in that order. (ConfigureMicrostructureFeed also registers the WPF
     // view, which cannot load here, so its detector part is called on its own.)
@@ -208,7 +223,7 @@ public class MicrostructureFeedWindowTests
     // history buckets (PromoteAgedTradesToHistorical, given the cutoff of a later prune), split by
     // where they printed: a trade above the ask stays above-the-ask volume.
     // The quote's bid and ask rows of the same stream are no prints: neither drawn nor counted as
-    // aggressor volume by the absorption calculator.
+    // aggressor volume by the absorption calculator, whose buy volume is the print above the ask.
     [Fact]
     public Task A_print_above_the_ask_keeps_its_side_in_the_charts_history_and_quotes_are_no_prints() => Level2BookTests.OnDataServer(async (manager, stream) =>
     {
@@ -228,7 +243,7 @@ public class MicrostructureFeedWindowTests
         Method("PromoteAgedTradesToHistorical").Invoke(window, [DateTime.Now.AddSeconds(30)]);
         var bucket = Assert.Single(window.ChartTradeBuckets);
         Assert.Equal((100.1, 300, 0), (Math.Round(bucket.Price, 6), bucket.SizeAboveAsk, bucket.SizeInside));
-        Assert.Equal(0, window.AbsorptionFlowScore);
+        Assert.Equal(100, window.AbsorptionFlowScore);
     });
 
     [Fact]

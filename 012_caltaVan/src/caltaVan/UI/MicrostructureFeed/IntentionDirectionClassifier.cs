@@ -12,9 +12,7 @@ public static class IntentionDirectionClassifier
             FeedEventType.Cluster          => SideBias(evt.Side, IntentionDirection.Bullish),
             FeedEventType.LiquidityBuilding => SideBias(evt.Side, IntentionDirection.Bullish),
             FeedEventType.LiquidityMigration => SideBias(evt.Side, IntentionDirection.Bullish),
-            FeedEventType.LadderShift      => evt.Ratio >= 0
-                ? SideBias(evt.Side, IntentionDirection.Bullish)
-                : SideBias(evt.Side, IntentionDirection.Bearish),
+            FeedEventType.LadderShift      => evt.Ratio >= 0 ? IntentionDirection.Bullish : IntentionDirection.Bearish,
             FeedEventType.PressureShift    => evt.Ratio >= 1
                 ? SideBias(evt.Side, IntentionDirection.Bullish)
                 : SideBias(evt.Side, IntentionDirection.Bearish),

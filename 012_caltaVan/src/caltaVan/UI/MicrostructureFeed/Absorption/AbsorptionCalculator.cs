@@ -237,11 +237,13 @@ public sealed class AbsorptionCalculator
             {
                 case TradeTickType.Ask:
                 case TradeTickType.AtAsk:
+                case TradeTickType.AboveAsk:
                     buy += s.Size;
                     break;
 
                 case TradeTickType.Bid:
                 case TradeTickType.AtBid:
+                case TradeTickType.BelowBid:
                     sell += s.Size;
                     break;
             }
