@@ -319,7 +319,8 @@ namespace caltaVan.UI.HotKeysForm.Entities
 
         public void SetDouble(HotkeyValueName name, double? value)
         {
-            SetString(name, value == null ? null : value.ToString());
+            // Invariant, as the readers (ConvertUtils) parse it.
+            SetString(name, value?.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public static string CheckRemapPriceSource(string priceSource)
