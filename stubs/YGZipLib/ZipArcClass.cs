@@ -19,13 +19,14 @@ namespace YGZipLib
         }
 
         /// <summary>
-        /// Adds the file under its own name. The file may be open for writing elsewhere.
+        /// Adds the file under its own name. The file may be open for writing elsewhere; one that
+        /// cannot be opened adds no entry.
         /// </summary>
         public async Task AddFilePathAsync(string path)
         {
+            using var source = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
             var entry = Archive().CreateEntry(Path.GetFileName(path), CompressionLevel.Optimal);
             entry.LastWriteTime = File.GetLastWriteTime(path);
-            using var source = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
             using var target = entry.Open();
             await source.CopyToAsync(target).ConfigureAwait(false);
         }
@@ -38,13 +39,14 @@ namespace YGZipLib
         }
 
         /// <summary>
-        /// Writes the archive's directory; nothing can be added afterwards.
+        /// Writes the archive's directory and closes the file, so it can be read and sent; nothing
+        /// can be added afterwards.
         /// </summary>
         public async Task FinishAsync()
         {
             Archive().Dispose();
             _archive = null;
-            await _file.FlushAsync().ConfigureAwait(false);
+            await _file.DisposeAsync().ConfigureAwait(false);
         }
 
         private ZipArchive Archive()

@@ -1,5 +1,6 @@
 using RalvoLio.Logging;
 using RalvoLio.Logging.Viewer;
+using RalvoLio.Logging.Viewer.Items;
 
 namespace DalmeTix.Tests.Logging;
 
@@ -71,6 +72,28 @@ public class PerfLoggingLoaderTests
 
         var item = Assert.Single(loader.AllLogItems);
         Assert.Equal(("Entry", "Load"), (item.Name, item.Value));
+    }
+
+    // Shown in local time, each call of a method and of a looked-up text is shifted once by the
+    // viewer's offset (a file name without a date keeps the offset given).
+    [Fact]
+    public void LocalTimesOfCallsAreShiftedOnce()
+    {
+        var path = Path.Combine(Directory.CreateTempSubdirectory("perflog").FullName, "desk_PerfLog.txt");
+        File.WriteAllLines(path, [
+            "10:00:00.0000000\t7\tEntry\tLoad\tstart",
+            "10:00:00.5000000\t7\tExit\tLoad\tend",
+            "10:00:01.0000000\t7\tEntry\tLoad\tstart",
+            "10:00:01.2000000\t7\tExit\tLoad\tend"]);
+        var loader = new PerfLoggingOriginalLoader { LocalTimeOffset = TimeSpan.FromHours(-5) };
+
+        Assert.True(loader.Load(path, false, TimeSpan.Zero, TimeSpan.Zero, "Load", LogTextType.Value));
+
+        var method = loader.AllMethodsByName["Load"];
+        Assert.Equal(new TimeSpan(0, 5, 0, 1, 200), method.LastCall);
+        Assert.Equal(method.LastCall, Assert.Single(method.AllCalls).TimeOfDay);
+        Assert.Equal([new TimeSpan(0, 5, 0, 0, 500), new TimeSpan(0, 5, 0, 1, 0), new TimeSpan(0, 5, 0, 1, 200)],
+            loader.LogTextItem.AllLogText.Select(t => t.TimeOfDay));
     }
 
     // The start's logging configuration: a timed method goes to the perf log and a logged message

@@ -43,7 +43,7 @@ namespace RalvoLio.Logging.Viewer.Items {
         FirstCallItem = logItem;
       }
       if (Count > 1) {
-        AllLogText.Add(new LogTextItem.LogTextInfo(loader, isUtcTime, timeOfDay, elapsed.TotalMilliseconds, logItem));
+        AllLogText.Add(new LogTextItem.LogTextInfo(loader, isUtcTime, utcTime, elapsed.TotalMilliseconds, logItem));
         TotalTime = TotalTime.Add(elapsed);
       }
       LastCall = timeOfDay;

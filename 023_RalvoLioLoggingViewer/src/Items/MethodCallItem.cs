@@ -61,7 +61,7 @@ namespace RalvoLio.Logging.Viewer.Items {
         FirstCallItem = logItem;
       }
       if (Calls > 1) {
-        AllCalls.Add(new BaseMethodCallItem.CallInfo(loader, isUtcTime, timeOfDay, elapsed.TotalMilliseconds, indent, logItem));
+        AllCalls.Add(new BaseMethodCallItem.CallInfo(loader, isUtcTime, utcTime, elapsed.TotalMilliseconds, indent, logItem));
         TotalTime = TotalTime.Add(elapsed);
       }
       LastCall = timeOfDay;
