@@ -107,6 +107,7 @@ public class PerfLoggingLoaderTests
         {
             var start = PerfLogHelper.PerfLogEntry("L2OldProcessing", "Processing 20000 PendingUpdates");
             PerfLogHelper.PerfLogExit("L2OldProcessing", start, "Processing 20000 PendingUpdates");
+            using (BaseUtils.EntryExitHelper.LogEntryExitAutoWithMessage("api/Accounts")) { }
             BaseUtils.Logging.Log("Info", "SubscriptionManager", "Login entered");
         }
         finally
@@ -128,5 +129,8 @@ public class PerfLoggingLoaderTests
         var programLoader = new PerfLoggingOriginalLoader();
         Assert.True(programLoader.Load(programLog, true, TimeSpan.Zero, TimeSpan.Zero));
         Assert.Contains(("Info", "SubscriptionManager", "Login entered"), programLoader.AllLogItems.Select(i => (i.Name, i.Value, i.Data)));
+        // A REST call's entry and exit (EntryExitHelper) make a timed root call, and the lines after it are back at the root.
+        Assert.Contains(programLoader.AllRootMethods, r => r.Name == nameof(ReadsBackWhatTheProgramLogs));
+        Assert.Equal(0, programLoader.AllLogItems.Single(i => i.Data == "Login entered").Indent);
     }
 }

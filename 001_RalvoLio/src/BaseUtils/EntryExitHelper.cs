@@ -11,12 +11,12 @@ namespace BaseUtils
     public static class EntryExitHelper
     {
         /// <summary>
-        /// Logs "Enter" with <paramref name="message"/> under the caller's name now, and "Exit" with
+        /// Logs "Entry" with <paramref name="message"/> under the caller's name now, and "Exit" with
         /// <paramref name="exitMessage"/> (or the same message) and the milliseconds taken on dispose.
         /// </summary>
         public static IDisposable LogEntryExitAutoWithMessage(string message, string exitMessage = null, [CallerMemberName] string caller = null)
         {
-            Logging.LogDebug("Enter", caller ?? string.Empty, message);
+            Logging.LogDebug("Entry", caller ?? string.Empty, message);
             return new EntryExit(message, exitMessage, caller ?? string.Empty);
         }
 
