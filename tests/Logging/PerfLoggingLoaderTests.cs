@@ -1,5 +1,6 @@
 using RalvoLio.Logging;
 using RalvoLio.Logging.Viewer;
+using RalvoLio.Logging.Viewer.Items;
 
 namespace DalmeTix.Tests.Logging;
 
@@ -73,6 +74,28 @@ public class PerfLoggingLoaderTests
         Assert.Equal(("Entry", "Load"), (item.Name, item.Value));
     }
 
+    // Shown in local time, each call of a method and of a looked-up text is shifted once by the
+    // viewer's offset (a file name without a date keeps the offset given).
+    [Fact]
+    public void LocalTimesOfCallsAreShiftedOnce()
+    {
+        var path = Path.Combine(Directory.CreateTempSubdirectory("perflog").FullName, "desk_PerfLog.txt");
+        File.WriteAllLines(path, [
+            "10:00:00.0000000\t7\tEntry\tLoad\tstart",
+            "10:00:00.5000000\t7\tExit\tLoad\tend",
+            "10:00:01.0000000\t7\tEntry\tLoad\tstart",
+            "10:00:01.2000000\t7\tExit\tLoad\tend"]);
+        var loader = new PerfLoggingOriginalLoader { LocalTimeOffset = TimeSpan.FromHours(-5) };
+
+        Assert.True(loader.Load(path, false, TimeSpan.Zero, TimeSpan.Zero, "Load", LogTextType.Value));
+
+        var method = loader.AllMethodsByName["Load"];
+        Assert.Equal(new TimeSpan(0, 5, 0, 1, 200), method.LastCall);
+        Assert.Equal(method.LastCall, Assert.Single(method.AllCalls).TimeOfDay);
+        Assert.Equal([new TimeSpan(0, 5, 0, 0, 500), new TimeSpan(0, 5, 0, 1, 0), new TimeSpan(0, 5, 0, 1, 200)],
+            loader.LogTextItem.AllLogText.Select(t => t.TimeOfDay));
+    }
+
     // The start's logging configuration: a timed method goes to the perf log and a logged message
     // to the program's log, both in the log folder, and the viewer's loader reads them back.
     [Fact]
@@ -84,6 +107,7 @@ public class PerfLoggingLoaderTests
         {
             var start = PerfLogHelper.PerfLogEntry("L2OldProcessing", "Processing 20000 PendingUpdates");
             PerfLogHelper.PerfLogExit("L2OldProcessing", start, "Processing 20000 PendingUpdates");
+            using (BaseUtils.EntryExitHelper.LogEntryExitAutoWithMessage("api/Accounts")) { }
             BaseUtils.Logging.Log("Info", "SubscriptionManager", "Login entered");
         }
         finally
@@ -105,5 +129,8 @@ public class PerfLoggingLoaderTests
         var programLoader = new PerfLoggingOriginalLoader();
         Assert.True(programLoader.Load(programLog, true, TimeSpan.Zero, TimeSpan.Zero));
         Assert.Contains(("Info", "SubscriptionManager", "Login entered"), programLoader.AllLogItems.Select(i => (i.Name, i.Value, i.Data)));
+        // A REST call's entry and exit (EntryExitHelper) make a timed root call, and the lines after it are back at the root.
+        Assert.Contains(programLoader.AllRootMethods, r => r.Name == nameof(ReadsBackWhatTheProgramLogs));
+        Assert.Equal(0, programLoader.AllLogItems.Single(i => i.Data == "Login entered").Indent);
     }
 }
