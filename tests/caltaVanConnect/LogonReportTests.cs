@@ -71,6 +71,27 @@ public class LogonReportTests : IDisposable
         }
     }
 
+    // The user's logout closes the line with no failure text over the window's "Disconnected!", and
+    // the next login logs on again.
+    [Fact]
+    public async Task A_logout_gives_no_failure_text_and_the_next_login_logs_on_again()
+    {
+        var texts = new List<string>();
+        using var listening = _marketData.MessageStreamFor<string>().Subscribe(text => { lock (texts) texts.Add(text); });
+        await _authentication.PerformLogin("trader.one", "pw", "device-1");
+        using var first = await _dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+        await ReadMessage<AuthToken>(first.GetStream());
+        await Write(first.GetStream(), new Welcome { ServerVersion = 3, UserId = 42 });
+        await Locates.LocatorFlowTests.WaitUntil(() => ((QuotesProtocol)_manager.StandardQuotes).UserLoggedIn);
+
+        _authentication.Disconnect();
+        Assert.Equal(LoginStatus.Success, (await _authentication.PerformLogin("trader.one", "pw", "device-1")).result);
+
+        using var second = await _dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+        Assert.Equal("trader.one", (await ReadMessage<AuthToken>(second.GetStream())).UserName);
+        lock (texts) Assert.Empty(texts);
+    }
+
     [Fact]
     public async Task A_server_system_message_reaches_the_login_window_stream()
     {

@@ -174,7 +174,8 @@ namespace MktDataProtocol.LegacyQuotesProtocol
             catch (Exception ex)
             {
                 Logging.Log("Connection", "QuotesProtocol", $"Connection lost: {ex.Message}");
-                if (!Connected)
+                // A line the user's Disconnect closed is no failure.
+                if (!Connected && _shouldConnect)
                     failure = ex.Message;
             }
             finally
