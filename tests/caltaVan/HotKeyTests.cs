@@ -146,6 +146,53 @@ public class HotKeyTests
         Assert.Equal(FixTimeInForce.GoodTillCancel, ticket.TIF);
     }
 
+    private static IHotKeyExecutionResult Pressed(Hotkey hotkey) =>
+        (IHotKeyExecutionResult)Activator.CreateInstance(typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!, hotkey)!;
+
+    // A Limit hot key whose price source is left at "<No Change>" (the editor's default, listed as
+    // "at UserLoaded Price") keeps the ticket's price, as a user loaded one does; a hot key saved by
+    // an older version under the price source's old name "EntryPrice" prices from the average price.
+    // The ticket stops at the applied message, which reads the WPF-typed button not made here.
+    [Fact]
+    public void AHotKeysPriceSourceLeftUnchangedKeepsTheTicketsPriceAndTheOldNameReadsAsAvgPx()
+    {
+        var ticket = caltaVanUI.TicketOrderTests.Ticket(ConnectTestSettings.DataClientServices(), 100, confirm: false);
+        var limit = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+L", Description = "Limit 200", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
+        new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 200, OrderType = FixOrderType.Limit }.ApplyTo(limit, HotKeyAction.SetupOrSendOrder);
+
+        Record.Exception(() => typeof(TicketViewModel).GetMethod("OnHotKeyExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(ticket, [ValueTuple.Create<IHotKey, IHotKeyExecutionResult>(null!, Pressed(limit))]));
+        Assert.Equal((10.5m, 200L), (ticket.TargetPrice, ticket.Quantity));
+
+        limit.SetString(HotkeyValueName.PriceSource, "EntryPrice");
+        limit.SetString(HotkeyValueName.StopPriceSource, "EntryPrice");
+        Assert.Equal((PriceType.AvgPx, PriceType.AvgPx), (Pressed(limit).PriceSource, Pressed(limit).StopPriceSource));
+    }
+
+    // A hot key saved in the Hot Keys window with its side left at "<No Change>" is listed without
+    // a side, and its price offset, saved under a culture that writes a decimal comma, reaches the
+    // ticket as entered.
+    [Fact]
+    public void AHotKeySavedWithNoSideAndADecimalCommaOffsetIsListedAndPressedAsEntered()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var hotkey = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+G", Description = "Bid", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
+            new HotKeyEditorState { QuantityType = QuantityType.Shares, Quantity = 30, OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid, PriceOffset = -0.05m }
+                .ApplyTo(hotkey, HotKeyAction.SetupOrSendOrder);
+            Validate(hotkey);
+
+            Assert.Equal("\"CTRL+G\" Setup 30 Shares Limit at (Bid-0,05)", hotkey.Verbose());
+            Assert.Equal((-0.05m, ""), (Pressed(hotkey).PriceSourceOffset, Pressed(hotkey).Side));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
+    }
+
     // A deck picked in a ticket's settings (the deck selector) becomes the deck the ticket's hot keys
     // come from: the ticket, made as TicketOrderTests makes it (its constructor takes WPF's
     // Dispatcher), hears its settings' HotKeyDeckId in its own OnTicketSettingsPropertyChanged and

@@ -121,10 +121,10 @@ internal sealed class HotkeyExecutionResult : IHotKeyExecutionResult
                 ? parsed
                 : RalvoLio.FixAPI.Enums.FixOrderType.Undefined;
 
-        PriceSource = EnumUtils.ParseEnum<PriceType>(hotkey.GetString(HotkeyValueName.PriceSource));
+        PriceSource = EnumUtils.ParseEnum<PriceType>(Hotkey.CheckRemapPriceSource(hotkey.GetString(HotkeyValueName.PriceSource)));
         // Missing or unparsable offsets and quantities read as zero.
         PriceSourceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.PriceOffset), 0);
-        StopPriceSource = EnumUtils.ParseEnum<PriceType>(hotkey.GetString(HotkeyValueName.StopPriceSource));
+        StopPriceSource = EnumUtils.ParseEnum<PriceType>(Hotkey.CheckRemapPriceSource(hotkey.GetString(HotkeyValueName.StopPriceSource)));
         StopPriceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.StopPriceOffset), 0);
         Side = hotkey.GetString(HotkeyValueName.Side);
         Route = hotkey.GetString(HotkeyValueName.Route);

@@ -327,7 +327,7 @@ public partial class HotKeyEditorState : ObservableObject
                 break;
 
             case HotKeyAction.SetupOrSendOrder:
-                hotkey.SetString(HotkeyValueName.Side, Side.ToString());
+                if (Side != SidesType.NoChange) hotkey.SetString(HotkeyValueName.Side, Side.ToString());
                 hotkey.SetString(HotkeyValueName.QuantityType, QuantityType.ToString());
 
                 // A quantity or display quantity of zero or less is not written, so the key stays

@@ -378,16 +378,16 @@ namespace caltaVan.UI.Ticket
 
     private void SetStopPrice(PriceType priceType, decimal stopPrice, decimal offset)
     {
-      // UserLoaded means keep the price already on the ticket, so the offset is not applied
-      // either.
-      if (priceType != PriceType.UserLoaded)
+      // UserLoaded (and "<No Change>") means keep the price already on the ticket, so the offset
+      // is not applied either.
+      if (priceType is not (PriceType.UserLoaded or PriceType.NoChange))
       {
         StopPrice = stopPrice + offset;
       }
     }
     private void SetLimitPrice(PriceType priceType, decimal limitPrice, decimal offset)
     {
-      if (priceType != PriceType.UserLoaded)
+      if (priceType is not (PriceType.UserLoaded or PriceType.NoChange))
       {
         TargetPrice = limitPrice + offset;
       }

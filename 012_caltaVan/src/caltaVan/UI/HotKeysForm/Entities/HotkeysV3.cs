@@ -319,7 +319,8 @@ namespace caltaVan.UI.HotKeysForm.Entities
 
         public void SetDouble(HotkeyValueName name, double? value)
         {
-            SetString(name, value == null ? null : value.ToString());
+            // Written as GetDouble and the hot key's readers read it (invariant culture).
+            SetString(name, value == null ? null : value.Value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public static string CheckRemapPriceSource(string priceSource)
