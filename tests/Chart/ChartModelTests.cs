@@ -143,6 +143,20 @@ public class ChartModelTests
     }
 
     [Fact]
+    public void Studies_are_scaled_from_their_first_valid_bar()
+    {
+        var model = ModelWithBars();
+        // Bollinger bands of 20 bars have none before bar 19: the price band keeps to the prices.
+        model.AddIndicator("28E8282A-92AE-4AFB-B054-9D62CA960AF0");
+        // The 10 / 20 bar price oscillator of closes rising one a bar is 5 once both are valid.
+        var apo = model.AddIndicator("06C48274-7C66-481E-A08D-3170634F1207");
+        model.AdjustChart(false);
+
+        Assert.InRange(model.MainIndicator.ChartAxis.AxisMinValue, 80, 101);
+        Assert.InRange(apo.ChartAxis.AxisMaxValue, 5, 6);
+    }
+
+    [Fact]
     public void Model_loads_bars_keeps_bands_indicators_trades_and_drawings_and_maps_prices_to_points()
     {
         ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();

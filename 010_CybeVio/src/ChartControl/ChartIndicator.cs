@@ -153,8 +153,8 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Widens min and max by the visible values of every shown series (starting afresh with
-        /// reset); values marked missing (-999999, NaN) are skipped.
+        /// Widens min and max by the visible values of every shown series, from its first valid
+        /// bar (starting afresh with reset); values marked missing (-999999, NaN) are skipped.
         /// </summary>
         public virtual void GetMinMax(int first, int last, ref double min, ref double max, bool reset)
         {
@@ -168,7 +168,7 @@ namespace CybeVio.ChartControl
                 if (values == null)
                     continue;
 
-                int from = Math.Max(first, values.FirstBarIndex);
+                int from = Math.Max(first, values.FirstBarIndex + values.BeginValidOffset);
                 int to = Math.Min(last, values.LastBarIndex);
                 for (int i = from; i <= to; i++)
                 {
@@ -223,7 +223,8 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Draws each shown series as a line from bar to bar over the visible range.
+        /// Draws each shown series as a line from bar to bar over the visible range, from its first
+        /// valid bar.
         /// </summary>
         protected override void InternalDraw()
         {
@@ -240,7 +241,7 @@ namespace CybeVio.ChartControl
                 if (!series.Visible || values == null)
                     continue;
 
-                int from = Math.Max(Owner.FirstVisibleIndex, values.FirstBarIndex);
+                int from = Math.Max(Owner.FirstVisibleIndex, values.FirstBarIndex + values.BeginValidOffset);
                 int to = Math.Min(Owner.LastVisibleIndex, values.LastBarIndex);
                 Owner.TryConstrainSeriesDrawRange(ref from, ref to);
                 int? lastX = null, lastY = null;
