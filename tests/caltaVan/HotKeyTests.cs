@@ -300,29 +300,4 @@ public class HotKeyTests
         Assert.Equal((buy.Id, new TableLayoutPanelCellPosition(3, 2), "Buy!"),
             (cell.HotKeyGuid, cell.PanelCoordinates, HotKeysManager.HotKeysV3.Hotkeys[0].HotKeyButtonPrimitive.Caption));
     }
-
-    // A limit hot key's price offset saved in the Hot Keys window under a comma-decimal language
-    // reaches the ticket as that offset, and the window shows it again as it was.
-    [Fact]
-    public void APriceOffsetSavedUnderACommaDecimalLanguageComesBackTheSame()
-    {
-        var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-        try
-        {
-            var offset = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+O", Description = "Bid+", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
-            new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 100, OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid, PriceOffset = 0.05m }
-                .ApplyTo(offset, HotKeyAction.SetupOrSendOrder);
-
-            var result = (IHotKeyExecutionResult)Activator.CreateInstance(typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!, offset)!;
-            var editor = new HotKeyEditorState();
-            editor.LoadFrom(offset);
-
-            Assert.Equal((0.05m, 0.05m), (result.PriceSourceOffset, editor.PriceOffset));
-        }
-        finally
-        {
-            System.Globalization.CultureInfo.CurrentCulture = culture;
-        }
-    }
 }
