@@ -277,12 +277,12 @@ public class OrderDataService : IOrderDataService, IDisposable
     }
 
     /// <summary>
-    /// Partial and pending fills count at any timing, full fills only for Day or Good Till Cancel;
+    /// Partial and pending fills count at any time in force, full fills only for Day or Good Till Cancel;
     /// in all cases some quantity must be filled, e.g. 100 ordered, 30 left, 20 cancelled gives 50.
     /// </summary>
     private bool IsTradeAggregationNeeded(IBaseOrder order)
     {
-        return (((IClientEntity)order).Timing is TimingEnum.Day or TimingEnum.GoodTillCancel &&
+        return (order.Tif is FixTimeInForce.Day or FixTimeInForce.GoodTillCancel &&
                 FixOrderStatus.Filled == order.Status ||
                 (FixOrderStatus.PartiallyFilled == order.Status || FixOrderStatus.PendingFill == order.Status)) &&
                order.Quantity - order.LvsQty - order.Cancelled != 0;
