@@ -25,14 +25,14 @@ namespace DalmeTix.Tests.Chart;
 
 public class ChartModelTests
 {
-    // The control the model draws into: a fixed 800 x 600 surface, no scroll bar.
+    // The control the model draws into: a fixed 800 x 600 surface, no scroll bar unless given one.
     internal sealed class Surface : IChartControl
     {
         public ChartModel Model { get; set; }
         public int Width => 800;
         public int Height => 600;
         public bool Visible => true;
-        public IChartScrollBar ScrollBar => null;
+        public IChartScrollBar ScrollBar { get; init; }
         public ISessionTimeData SessionTimeData => null;
         public bool BottomPanelVisible { get; set; }
         public int BottomPanelHeight { get; set; }

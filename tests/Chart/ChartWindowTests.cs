@@ -43,10 +43,10 @@ public class ChartWindowTests
         return $$"""{"DateTime":"{{time:s}}","Open":{{100 + i}},"High":{{102 + i}},"Low":{{99 + i}},"Close":{{101 + i}},"Volume":{{1000 + i}}}""";
     })) + "]";
 
-    private static ChartModel NewChart()
+    private static ChartModel NewChart(BaseUtils.Interfaces.IChartScrollBar scrollBar = null)
     {
         var model = new ChartModel();
-        model.Control = new ChartModelTests.Surface { Model = model };
+        model.Control = new ChartModelTests.Surface { Model = model, ScrollBar = scrollBar };
         // Laid out as the window's surface does once it has its size (WpfChart.NotifySurfaceSize).
         model.AdjustChartBounds();
         model.RecalculateBandHeights();
@@ -267,6 +267,49 @@ public class ChartWindowTests
         await Task.Run(() => Draw(model)).WaitAsync(TimeSpan.FromSeconds(10));
         answer.Release();
         charts.Unsubscribe(await load);
+    }
+
+    private sealed class ScrollBarValues : BaseUtils.Interfaces.IChartScrollBar
+    {
+        public bool Visible { get; set; }
+        public int Minimum { get; set; }
+        public int Maximum { get; set; }
+        public int Value { get; set; }
+        public int SmallChange { get; set; }
+        public int LargeChange { get; set; }
+        public void SetOnValueChanged(EventHandler handler) { }
+        public void Invalidate() { }
+    }
+
+    // With a scroll bar (as the window's surface has), the range the hosts save (model.Range) comes
+    // back the same after each reopen, and a scroll step left or right moves the view one bar.
+    [Fact]
+    public async Task A_saved_range_survives_reopening_and_a_scroll_step_moves_the_view_one_bar()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(200)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+
+        ChartModel model = null;
+        int range = 99;
+        for (int reopen = 0; reopen < 3; reopen++)
+        {
+            model = NewChart(new ScrollBarValues());
+            charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, savedRange: range));
+            range = model.Range;
+            Assert.Equal(99, range);
+        }
+
+        // Steps as the window's scroll bar hands them on (WpfChart: UpdateFromScroll on a value
+        // change), away from the right end, where UpdateFromScroll pins the view m_Range + 1 wide.
+        var axis = model.BottomAxis;
+        foreach (var step in new[] { -1, -1, 1 })
+        {
+            var (min, max) = (axis.AxisMinValue, axis.AxisMaxValue);
+            model.ScrollBar.Value += step;
+            model.UpdateFromScroll(model.ScrollBar, EventArgs.Empty);
+            Assert.Equal((axis.CalcDateFromPeriods(min, step), axis.CalcDateFromPeriods(max, step)), (axis.AxisMinValue, axis.AxisMaxValue));
+        }
     }
 
     [Fact]

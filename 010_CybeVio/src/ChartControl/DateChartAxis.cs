@@ -91,17 +91,18 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// The number of bars from min to max.
+        /// The number of bars from min to max, both counted (the callers take one off for the
+        /// bars between them).
         /// </summary>
         public int GetPeriodsInRange(double min, double max)
         {
-            return (int)Math.Round(ValueToSlot(max) - ValueToSlot(min));
+            return (int)Math.Round(ValueToSlot(max) - ValueToSlot(min)) + 1;
         }
 
         /// <summary>
-        /// The axis range in bars (the model's Range and its snap to the right count periods, not
-        /// days), counted when the range was set: once a new bar comes in after a gap, the dates
-        /// of the right margin before it lie inside the gap and would count short.
+        /// The axis range in bars, both ends counted (the model's Range and its snap to the right
+        /// count periods, not days), counted when the range was set: once a new bar comes in after
+        /// a gap, the dates of the right margin before it lie inside the gap and would count short.
         /// </summary>
         public override double GetRange()
         {
