@@ -211,7 +211,7 @@ namespace CybeVio.ChartControl
             var target = snap ? Owner.SnapDrawingPoint(point, false) : point;
             var origin = ToAxisFromChart(_dragOrigin);
             var now = ToAxisFromChart(target);
-            int periods = Owner.BottomAxis.GetPeriodsInRange(origin.X, now.X) - 1;
+            int periods = Owner.BottomAxis.GetPeriodsInRange(origin.X, now.X) - DateChartAxis.BothEnds;
             double price = now.Y - origin.Y;
 
             for (int i = 0; i < _pivots.Length; i++)

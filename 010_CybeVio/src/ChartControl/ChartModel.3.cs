@@ -1106,8 +1106,8 @@ namespace CybeVio.ChartControl
                 return;
             }
 
-            // GetRange counts the bars shown, both ends included: the periods between them are one fewer.
-            var diff = (int) BottomAxis.GetRange() - 1;
+            // Under the old calculator GetRange counts both ends: the periods between them are one fewer.
+            var diff = (int) BottomAxis.GetRange() - DateChartAxis.BothEnds;
             // When snapping, the view keeps its width (at least 30 periods) and ends at the newest
             // bar.
             var startOffset = -Math.Max(30, diff);

@@ -216,7 +216,7 @@ namespace CybeVio.ChartControl
         /// </summary>
         public void ResetBarWidth()
         {
-            int periods = Math.Max(1, BottomAxis.GetPeriodsInRange(BottomAxis.AxisMinValue, BottomAxis.AxisMaxValue));
+            int periods = Math.Max(1, BottomAxis.GetPeriodsInRange(BottomAxis.AxisMinValue, BottomAxis.AxisMaxValue) + 1 - DateChartAxis.BothEnds);
             int width = PlotWidth;
             BarWidth = Math.Max(1, (width / periods) - 1);
         }

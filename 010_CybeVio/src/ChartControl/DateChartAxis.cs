@@ -91,16 +91,20 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// The number of bars from min to max, both counted (the callers take one off for the
-        /// bars between them).
+        /// The number of bars from min to max: both counted under the old session calculator (the
+        /// callers take one off for the bars between them), the bars between them under Sessions2,
+        /// as the chart model's callers branch on the calculator.
         /// </summary>
         public int GetPeriodsInRange(double min, double max)
         {
-            return (int)Math.Round(ValueToSlot(max) - ValueToSlot(min)) + 1;
+            return (int)Math.Round(ValueToSlot(max) - ValueToSlot(min)) + BothEnds;
         }
 
+        /// <summary>1 where a count of bars takes both ends (the old session calculator), else 0.</summary>
+        internal static int BothEnds => Sessions.SessionCalculator.UseNewCalculator ? 0 : 1;
+
         /// <summary>
-        /// The axis range in bars, both ends counted (the model's Range and its snap to the right
+        /// The axis range in bars, counted as GetPeriodsInRange counts (the model's Range and its snap to the right
         /// count periods, not days), counted when the range was set: once a new bar comes in after
         /// a gap, the dates of the right margin before it lie inside the gap and would count short.
         /// </summary>
