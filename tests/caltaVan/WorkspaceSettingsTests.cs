@@ -2,6 +2,8 @@ using caltaVan;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.SettingsUtilityTools;
+using caltaVan.UI.TimeAndSales;
+using RalvoLio.DataClient.Subscriptions;
 
 namespace DalmeTix.Tests.caltaVan;
 
@@ -50,5 +52,27 @@ public class WorkspaceSettingsTests
 
         provider.Remove(window);
         Assert.Empty(provider.EnumerateInstances());
+    }
+
+    // A Time & Sales window's list filters (its settings view) come back with the saved workspace.
+    [Fact]
+    public void TimeAndSalesFiltersAreSavedAndRestored()
+    {
+        var folder = new TempUserFiles();
+        var window = new ComponentInstanceId(ComponentId.FromName("TimeAndSales"), Guid.NewGuid());
+        var market = OrderRecapTests.Fake<IMarketDataProvider>.Of((_, _) => null);
+        var saved = new ComponentSettingsProvider();
+        var timeAndSales = new NewTimeAndSales(market, new ImmediateUi(), saved.SettingsFor(window));
+        timeAndSales.TimeSalesVm.TicketSettingsVm.MinSharesDisplayTimeAndSales = 500;
+        timeAndSales.TimeSalesVm.TicketSettingsVm.ShowBestBidAskTimeAndSales = true;
+        // As both hosts do before the layout is written.
+        (timeAndSales as IComponentSettingsSnapshot)?.SnapshotSettings();
+        new WorkspaceSettingsStore(saved, folder).Save();
+
+        var restored = new ComponentSettingsProvider();
+        new WorkspaceSettingsStore(restored, folder).Load();
+        var reopened = new NewTimeAndSales(market, new ImmediateUi(), restored.SettingsFor(window)).TimeSalesVm.TicketSettingsVm;
+
+        Assert.Equal((500, true), (reopened.MinSharesDisplayTimeAndSales, reopened.ShowBestBidAskTimeAndSales));
     }
 }

@@ -12,13 +12,14 @@ using caltaVan.ViewModels;
 namespace caltaVan.UI.TimeAndSales;
 
 [ComponentDeclaration("TimeAndSales", typeof(NewTimeAndSalesView), SettingsViewType = typeof(TimeAndSalesSettingsView), FormType = FormTypeEnum.TimeSalesForm, TypeWindows = TypeWindows.TimeSales, ToolbarKey = "Time Sale", Title = "Time And Sales", HostType = typeof(TimeAndSalesComponent), DefaultWidth = 360, DefaultHeight = 540, Aliases = "Symbol Time/Sale", RibbonGroup = WpfShellRibbonGroup.Symbol)]
-public class NewTimeAndSales : SymbolViewModel, IDisposable, IZoomViewerViewModelProvider, IContextReceiver<ISymbolContext>
+public class NewTimeAndSales : SymbolViewModel, IDisposable, IZoomViewerViewModelProvider, IComponentSettingsSnapshot, IContextReceiver<ISymbolContext>
 {
     /// <summary>
     /// Holds the zoom-hiding subscription so Dispose can end it; it accepts only one assignment.
     /// </summary>
     private readonly SingleAssignmentDisposable _zoomDisposable = new SingleAssignmentDisposable();
     private readonly IDisposable _columnsDisposable;
+    private readonly IComponentSettings _settings;
     /// <summary>
     /// Feeds symbol changes to the time-and-sales view model; each OnSymbolChanged call pushes the
     /// new symbol here.
@@ -36,7 +37,12 @@ public class NewTimeAndSales : SymbolViewModel, IDisposable, IZoomViewerViewMode
         // Column settings are read from the "Columns" child node; the returned handle is released
         // in Dispose.
         _columnsDisposable = TimeSalesVm.ColumnDefinitionProvider.ApplyColumnSettings(settings.Child("Columns"));
+        // The list's filters (its settings view) are kept in the window's node, as the ticket keeps them.
+        _settings = settings;
+        TimeSalesVm.TicketSettingsVm.ApplyFromNode(settings);
     }
+
+    public void SnapshotSettings() => TimeSalesVm.TicketSettingsVm.SnapshotSettings(_settings);
 
     public override Task ApplyContext(ISymbolContext? context)
     {
