@@ -43,4 +43,15 @@ public class Level1DataTests
         Assert.Equal(5.0 / 395 * 100, l1.DayPercentageChanged, 6);
         Assert.Null(l1.SpecialSessionNetChange); // regular hours
     }
+
+    // A window's title, as the symbol title service and the windows build it: the description
+    // and the currency once each after the symbol.
+    [Fact]
+    public void TheSymbolTitleNamesTheDescriptionOnce()
+    {
+        var l1 = NewLevel1("MSFT", []);
+        l1.InitializeSymbol(77, new DateTime(2026, 3, 2, 4, 0, 0), "NSDQ", "Microsoft", "USD", "US", false);
+
+        Assert.Equal("MSFT : Microsoft : USD", global::caltaVan.Core.Extensions.MarketDataProviderExtensions.AsSymbolTitle(l1));
+    }
 }
