@@ -97,9 +97,15 @@ public class TicketOrderTests
         await Until(() => bar.Quantity == -200);
         Assert.Equal(118m, bar.AvgPrice);
 
-        // A symbol the account holds none of shows blanks.
+        // A symbol the account holds none of shows blanks; so does the symbol once its position is
+        // closed (the accounts hub's update, as SRAccountsManager hands it on).
         symbols.OnNext("MSFT");
         Assert.Null(bar.Quantity);
+        symbols.OnNext("IBM");
+        await Until(() => bar.Quantity == -200);
+        services.GetRequiredService<global::RalvoLio.DataClient.DataServices.Accounts.IAccountApiDataService>().Dispatch(new global::RalvoLio.Models.Accounts.Position { Account = "ACC1", DBPositionId = 5, Symbol = "IBM", TradedSymbol = "IBM", Shares = 0, Realized = 40, DayOvr = "" });
+        await Until(() => bar.Quantity == null);
+        Assert.Null(bar.AvgPrice);
     }
     // A trailing stop with a dollar trail (the ticket's Price toggle): the confirmation the ticket
     // shows over its pending request puts the initial stop the trail's dollars above the ask for a
