@@ -86,7 +86,7 @@ public class PortfolioAccountTotalsTests
         Assert.Equal(60_200.0 / 110_000.0 * 100.0, account.EquityRatio, 6);
         Assert.Equal(110_000m / 60_200m, account.UsedLeverage);
         Assert.Equal(50_000m, account.AvailableCash);
-        Assert.Equal(10_200m / 50_000m, account.DayPctChange);
+        Assert.Equal(10_200m / 50_000m * 100, account.DayPctChange); // percent, as Account Details' "Day %" shows it
 
         // A live fill of 300 shares counts as shares traded; its cancel shows under its user order id.
         api.Dispatch(new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "IBM", TradedSymbol = "IBM", Quantity = 500m, LastQty = 300m, Status = FixOrderStatus.PartiallyFilled });

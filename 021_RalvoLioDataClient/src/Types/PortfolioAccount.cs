@@ -1140,10 +1140,10 @@ namespace RalvoLio.DataClient.Types
             // 200,000 at leverage 4 gives 50,000.
             AvailableCash = BuyingPower.SafeDiv(AllowedLeverage);
 
-            // Day change is a fraction, not a percent: 51,000 against a start of 50,000 gives
-            // 0.02. With no start-of-day value the result is decimal.MinValue, so readers can tell
-            // it apart from a real change.
-            DayPctChange = SodAccountValue != 0.0M ? (AccountValue - SodAccountValue) / SodAccountValue : decimal.MinValue;
+            // Day change in percent, as the Account Details' "Day %" shows it: 51,000 against a start
+            // of 50,000 gives 2. With no start-of-day value the result is decimal.MinValue, so
+            // readers can tell it apart from a real change.
+            DayPctChange = SodAccountValue != 0.0M ? (AccountValue - SodAccountValue) / SodAccountValue * 100 : decimal.MinValue;
         }
 
         private decimal TotalAccountFees()
