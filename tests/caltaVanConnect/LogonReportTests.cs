@@ -92,17 +92,21 @@ public class LogonReportTests : IDisposable
         lock (texts) Assert.Empty(texts);
     }
 
+    // The window reads each message later, on its own thread: each keeps its own values when the
+    // next one arrives.
     [Fact]
-    public async Task A_server_system_message_reaches_the_login_window_stream()
+    public async Task Server_system_messages_reach_the_login_window_stream_each_as_sent()
     {
-        var received = _marketData.SysMessageObservable.FirstAsync().ToTask().WaitAsync(TimeSpan.FromSeconds(10));
+        var received = _marketData.SysMessageObservable.Take(2).ToList().ToTask().WaitAsync(TimeSpan.FromSeconds(10));
         await _authentication.PerformLogin("trader.one", "pw", "device-1");
         using var client = await _dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
 
+        await Write(client.GetStream(), new SysMsg { MsgCode = MessageCodeEnum.ACK_AGREEMENT_EXPIRED, Remark = "https://agreements", Remark2 = "token" });
         await Write(client.GetStream(), new SysMsg { MsgCode = MessageCodeEnum.USER_ALREADY_CONNECTED, Remark = "elsewhere" });
 
-        ISystemMessage message = await received;
-        Assert.Equal((MessageCodeEnum.USER_ALREADY_CONNECTED, "elsewhere"), (message.MsgCode, message.Remark));
+        IList<ISystemMessage> messages = await received;
+        Assert.Equal([(MessageCodeEnum.ACK_AGREEMENT_EXPIRED, "https://agreements", "token"), (MessageCodeEnum.USER_ALREADY_CONNECTED, "elsewhere", "")],
+            messages.Select(m => (m.MsgCode, m.Remark, m.Remark2)));
     }
 
     [Fact]

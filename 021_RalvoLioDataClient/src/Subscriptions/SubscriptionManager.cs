@@ -1650,7 +1650,9 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
             case MessageType.SYSMSG:
                 if (message is ISystemMessage systemMessage)
                 {
-                    SendSystemMessage(systemMessage);
+                    // The protocol reuses one message object per type, and listeners read it on
+                    // their own threads, so a copy is handed on.
+                    SendSystemMessage(((MktDataProtocol.SysMsg)systemMessage).Clone<MktDataProtocol.SysMsg>());
                 }
                 break;
 
