@@ -150,7 +150,7 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
         {
             StrikeCount = settings.ValueOf("StrikeCount", Montage.StrikeCount),
             DisplayMode = settings.ValueOf("DisplayMode", Montage.DisplayMode),
-            MontageColumnsSelection = settings.ValueOf("MontageColumnsSelection", 0),
+            MontageColumnsSelection = settings.ValueOf("MontageColumnsSelection", (int)Montage.SelectedColumnLayout),
             UseCustomColumnTemplate = settings.ValueOf("UseCustomColumnTemplate", false),
             VisibleColumnMetrics = settings.ValueOf("VisibleColumnMetrics",
                 Montage.CaptureSettings().VisibleColumnMetrics) ?? new List<OptionChainColumnMetric>(),
