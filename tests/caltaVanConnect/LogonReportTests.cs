@@ -109,6 +109,21 @@ public class LogonReportTests : IDisposable
             messages.Select(m => (m.MsgCode, m.Remark, m.Remark2)));
     }
 
+    // The window reads the logon's SYSMSG symbol later, on its own thread, to hide itself: the
+    // symbols that follow it do not change it.
+    [Fact]
+    public async Task Data_server_symbols_reach_the_login_window_stream_each_as_sent()
+    {
+        var received = _marketData.MessageStreamFor<ISymbol>().Take(2).ToList().ToTask().WaitAsync(TimeSpan.FromSeconds(10));
+        await _authentication.PerformLogin("trader.one", "pw", "device-1");
+        using var client = await _dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+
+        await Write(client.GetStream(), new Symbol { SymbolTicker = "SYSMSG" });
+        await Write(client.GetStream(), new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+
+        Assert.Equal(["SYSMSG", "MSFT"], (await received).Select(s => s.SymbolTicker));
+    }
+
     [Fact]
     public async Task A_failed_token_refresh_takes_the_phase_back_and_asks_for_a_login()
     {

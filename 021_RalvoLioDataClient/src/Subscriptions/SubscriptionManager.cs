@@ -1702,7 +1702,9 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                         }
                     }
 
-                    SendOldProtocolEvent(OnSymbolMessage, symbol);
+                    // The protocol reuses one message object per type, and the login window reads it
+                    // on its own thread, so a copy is handed on.
+                    SendOldProtocolEvent(OnSymbolMessage, ((MktDataProtocol.Symbol)symbol).Clone<MktDataProtocol.Symbol>());
 
                     // Back-office branches are fetched only after logon completes. A fetch failure
                     // is logged and does not stop message handling.
