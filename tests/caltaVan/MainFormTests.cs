@@ -23,7 +23,6 @@ using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
-using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.PositionService;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;

@@ -323,7 +323,8 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                     CurrentTime = timeEx.Time;
                     break;
                 case Time time:
-                    CurrentTime = TimeConstants.ConvertToESTByOS(DateTime.UtcNow).Date + time.TimeOfDay; // the server's seconds are of its Eastern day
+                    // The server's seconds are of its Eastern day.
+                    CurrentTime = TimeConstants.ConvertToESTByOS(DateTime.UtcNow).Date + time.TimeOfDay;
                     break;
                 case MktInfo mktInfo:
                     if (mktInfo.Timing is TimingEnum.Open or TimingEnum.Current)
