@@ -83,8 +83,8 @@ public class NewsFeedPresetTests
         Assert.Empty(query.Main.Symbols);
     }
 
-    // The filter summary shows a price or percent range with its decimals (a bound under 1,000 was
-    // rounded to a whole number: 0.5 to 2.5 read "1 to 3").
+    // The filter summary shows a price or percent range with its decimals, also for a bound under
+    // 1,000: 0.5 to 2.5 reads "0.5 to 2.5".
     [Fact]
     public void TheFilterSummaryShowsPriceAndPercentBoundsWithTheirDecimals()
     {
