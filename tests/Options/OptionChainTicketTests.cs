@@ -59,11 +59,13 @@ public class OptionChainTicketTests
             using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), portfolio, routes, new ImmediateUi());
             using var chain = await services.GetRequiredService<IOptionMetaDataProvider>().LoadForSymbol("QCHN").WaitAsync(TimeSpan.FromSeconds(20));
             ticket.SetMetaData(chain);
-            // Closing a position of 5 calls makes a market order for 5; its leg deleted in the legs
-            // grid (Delete key), the first click in the chain starts the ticket again.
+            // Closing a position of 5 calls (no quote yet) makes a market order selling 5 of the
+            // contract (the leg's traded symbol; its symbol is the underlying); its leg deleted in the
+            // legs grid (Delete key), the first click in the chain starts the ticket again.
             var held = new PortfolioPositionLeg { SecurityType = SecurityType.Option, Side = FixPositionSide.Long, Shares = 5, Symbol = "QCH", TradedSym = "QCHN  270219C00095000", RootSymbol = "QCHN" };
             await ticket.LoadPositionContextAsync(new PositionLegContext(held), null!);
             Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
+            Assert.Equal(("QCHN  270219C00095000", FixSide.Sell), (ticket.Order.Legs.Single().Symbol, ticket.Order.Side));
             ticket.Order.Legs.Remove(ticket.Order.Legs.Single());
             Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
             await ticket.AddLegsFromChainAsync(February, 100m, FixPutCall.Call, QuoteType.AskOrFar, 3m);
@@ -94,20 +96,6 @@ public class OptionChainTicketTests
             manager.StandardQuotes?.Disconnect();
             dataServer.Stop();
         }
-    }
-
-    // A position leg holds the option's contract as its traded symbol (its symbol is the
-    // underlying); a long call with no quote yet is closed by selling that contract.
-    [Fact]
-    public async Task Closing_a_long_call_with_no_quote_yet_sells_its_contract()
-    {
-        var services = ConnectTestSettings.DataClientServices();
-        using var ticket = new OptionChainOrderTicketViewModel(services.GetRequiredService<IOrderPlacementService>(), new PortfolioManager(), services.GetRequiredService<IRouteFeatureProvider>(), new ImmediateUi());
-        var held = new PortfolioPositionLeg { SecurityType = SecurityType.Option, Side = FixPositionSide.Long, Shares = 2, Symbol = "QCH", TradedSym = "QCHN  270219C00095000", RootSymbol = "QCHN" };
-
-        await ticket.LoadPositionContextAsync(new PositionLegContext(held), null!);
-
-        Assert.Equal(("QCHN  270219C00095000", FixSide.Sell, 2), (ticket.Order.Legs.Single().Symbol, ticket.Order.Side, ticket.Order.Quantity));
     }
 
     // The routes the data client gets again (new route objects, as each load of them gives) leave the
