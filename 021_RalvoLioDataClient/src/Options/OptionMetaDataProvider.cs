@@ -30,11 +30,15 @@ public class OptionMetaDataProvider : IOptionMetaDataProvider
 
         var montage = ReactiveOptionMontage.GetMontageForSymbol(_subscriptionManager, symbol.Trim().ToUpperInvariant());
         // A download that already failed is not awaited: GetAllContractsAsync would wait for the
-        // montage's next retrieval instead, up to its 20-minute refresh.
+        // montage's next retrieval instead, up to its 20-minute refresh. The same holds for one that
+        // fails just as the wait starts, so the wait also ends on the montage's error.
         if (montage.Error && !montage.MetadataRetrieved)
             return null;
 
-        var contracts = await montage.GetAllContractsAsync().ConfigureAwait(false);
+        var load = montage.GetAllContractsAsync();
+        while (!load.IsCompleted && !montage.Error)
+            await Task.WhenAny(load, Task.Delay(100)).ConfigureAwait(false);
+        var contracts = load.IsCompleted ? await load.ConfigureAwait(false) : null;
         if (contracts == null)
             return null;
 
