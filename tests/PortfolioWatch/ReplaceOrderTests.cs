@@ -3,6 +3,7 @@ using caltaVan.UI.PortfolioWatch.Services;
 using caltaVan.UI.PortfolioWatch.ViewModels;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.DataClient.Validators;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 using RalvoLio.Models.DataClient.Interfaces;
@@ -62,5 +63,25 @@ public class ReplaceOrderTests
 
         // An order whose type was never set cannot be replaced at all.
         Assert.False(new ReplaceOrderViewModel(Working(FixOrderType.None, 0m, 0m), service).CanReplace);
+    }
+
+    // A multi-leg credit order (stored with a negative net limit) shows its limit as a magnitude;
+    // the replacement carries the negative back and the check Submit runs lets it through.
+    [Fact]
+    public void A_multi_leg_credit_order_is_replaced_with_its_negative_limit()
+    {
+        var service = Service();
+        var spread = new PortfolioOrder(new Order
+        {
+            Account = "ACC1", UserOrderId = "U9", Symbol = "IBM", Side = FixSide.Sell, Route = "SMART", MlegID = 77,
+            Type = FixOrderType.Limit, PriceLMT = -1.25m, Quantity = 5m, LvsQty = 5m,
+            Status = FixOrderStatus.New,
+        });
+        var editor = new ReplaceOrderViewModel(spread, service);
+        Assert.Equal(1.25m, editor.LimitPrice);
+
+        var request = Assert.Single(service.BuildReplacementRequests(spread, editor.Context, editor.Quantity, 1.30m, editor.StopPrice));
+        Assert.Equal((-1.30m, "U9"), ((decimal)request.LimitPrice, request.ReferenceUserOrderId));
+        Assert.True(new OrderValidator().Validate(request).IsValid);
     }
 }

@@ -19,8 +19,9 @@ public class OrderValidator : AbstractValidator<OrderPlacementRequest>
         RuleFor(r => r.OrderType).Must(type => type is not (FixOrderType.None or FixOrderType.NotSet or FixOrderType.Undefined))
             .WithMessage("Order type is not set.");
         RuleFor(r => r.Quantity.Quantity).GreaterThan(0m).WithName("Quantity");
+        // A multi-leg order's net limit is negative for a credit (as Portfolio Watch's replace sends it).
         RuleFor(r => r.LimitPrice.Price).GreaterThan(0m).WithName("Limit price")
-            .When(r => NeedsLimitPrice(r.OrderType));
+            .When(r => NeedsLimitPrice(r.OrderType) && r.MLegId == MultiLegId.Empty);
         RuleFor(r => r.StopPrice.Price).GreaterThan(0m).WithName("Stop price")
             .When(r => NeedsStopPrice(r.OrderType));
     }
