@@ -22,6 +22,8 @@ public class OrderValidator : AbstractValidator<OrderPlacementRequest>
         // A multi-leg order's net limit is negative for a credit (as Portfolio Watch's replace sends it).
         RuleFor(r => r.LimitPrice.Price).GreaterThan(0m).WithName("Limit price")
             .When(r => NeedsLimitPrice(r.OrderType) && r.MLegId == MultiLegId.Empty);
+        RuleFor(r => r.LimitPrice.Price).NotEqual(0m).WithName("Limit price")
+            .When(r => NeedsLimitPrice(r.OrderType) && r.MLegId != MultiLegId.Empty);
         RuleFor(r => r.StopPrice.Price).GreaterThan(0m).WithName("Stop price")
             .When(r => NeedsStopPrice(r.OrderType));
     }
