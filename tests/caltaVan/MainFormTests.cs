@@ -9,18 +9,23 @@ using caltaVan.Core.Settings;
 using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.SettingsUtilityTools.Implementation;
+using caltaVan.Services.HotKeys;
 using caltaVan.UI.HotKeysForm.Entities;
 using caltaVan.UI.Main;
 using caltaVan.UI.OptionChain;
 using caltaVan.UI.OptionsMontage;
+using caltaVan.UI.Ticket;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.NewsFeed;
 using DalmeTix.Tests.RalvoLio;
 using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
 using MktDataProtocol;
 using MktDataProtocol.LegacyQuotesProtocol;
 using RalvoLio.DataClient;
+using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.OrderService;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.PositionService;
@@ -28,6 +33,7 @@ using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 using Position = RalvoLio.Models.Accounts.Position;
+using Order = RalvoLio.Models.Accounts.Order;
 using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVan;
@@ -204,6 +210,61 @@ public class MainFormTests
                 .Select(r => Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!).OrderBy(o => o.Symbol).ToList();
             Assert.Equal([("IBM", FixSide.Sell, 150m), ("MSFT", FixSide.Buy, 100m)], orders.Select(o => (o.Symbol, o.Side, o.OrderQuantity)));
             Assert.All(orders, o => Assert.Equal((FixOrderType.Market, FixOpenClose.CLOSE, "SMART", "ACC1"), (o.OrderType, o.OpenClose, o.Route, o.Account)));
+        }
+        finally
+        {
+            subscriptions.StandardQuotes?.Disconnect();
+            dataServer.Stop();
+        }
+    }
+
+    // A ticket hands its Symbol Orders Action and Symbol Liquidate hot keys on to the main form with
+    // the ticket's symbol (the deck's own dispatch; its constructor takes WPF's Dispatcher, so it is
+    // made without it and given what the ticket gives it): only that symbol's orders are cancelled
+    // and only its position is closed, while the other symbol's open orders hold nothing back.
+    [Fact]
+    public async Task ATicketsSymbolHotKeysCancelAndLiquidateOnlyTheTicketsSymbol()
+    {
+        using var accountsServer = new LocalHttpServer((request, _) => (request.Url!.AbsolutePath == "/api/accounts/orders/cancelorder" ? 200 : 503, "\"Success\""));
+        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
+        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        var subscriptions = services.GetRequiredService<SubscriptionManager>();
+        var dataServer = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using var connection = await LogOn(subscriptions, dataServer);
+            var portfolio = services.GetRequiredService<PortfolioManager>();
+            portfolio.ProcessBuyingPower(new Account { AccountNumber = "ACC1", Equity = 50_000m, Bp = 200_000m, Leverage = 4 });
+            portfolio.ChangeCurrentAccount("ACC1");
+            services.GetRequiredService<IPositionDataService>().InitializePositions([
+                new Position { DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 300m, Side = FixPositionSide.Long, PriceAvg = 100m, DayOvr = "", SecurityType = SecurityType.STK },
+                new Position { DBPositionId = 2, Account = "ACC1", Symbol = "MSFT", TradedSymbol = "MSFT", Shares = -200m, Side = FixPositionSide.Short, PriceAvg = 400m, DayOvr = "", SecurityType = SecurityType.STK }], []);
+            services.GetRequiredService<IOrderDataService>().InitializeOrders([
+                new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "AA", TradedSymbol = "AA", Side = FixSide.Buy, Quantity = 100m, LvsQty = 100m, PriceLMT = 40m, Status = FixOrderStatus.New, SecurityType = SecurityType.STK },
+                new Order { Account = "ACC1", UserOrdId = "U2", Symbol = "MSFT", TradedSymbol = "MSFT", Side = FixSide.Buy, Quantity = 50m, LvsQty = 50m, PriceLMT = 390m, Status = FixOrderStatus.New, SecurityType = SecurityType.STK }]);
+            await DataClient.PortfolioAccountTotalsTests.Until(() => portfolio.CurrentAccount!.FlatPositions.Count >= 2);
+
+            var deck = LinkGroupTests.Uninitialized<HotKeyDeckViewModel>();
+            var symbol = "AA";
+            foreach (var (name, value) in new (string, object)[] { ("_hotKeyService", new HotKeyService(OrderRecapTests.Fake<IHotKeyConfiguration>.Of((_, _) => false), services.GetRequiredService<IApplicationInfoProvider>())), ("_symbolResolver", (Func<string>)(() => symbol)), ("_globalHotKeyExecutor", (Func<Hotkey, Task<bool>>)Main.Create().OnGlobalHotkey) })
+                typeof(HotKeyDeckViewModel).GetField(name, Private)!.SetValue(deck, value);
+            bool Press(Hotkey hotKey) => (bool)typeof(HotKeyDeckViewModel).GetMethod("TryDispatchGlobal", Private)!.Invoke(deck, [hotKey])!;
+
+            var cancelSymbolOrders = new Hotkey { HotKeyAction = HotKeyAction.SymbolOrdersAction };
+            cancelSymbolOrders.SetString(HotkeyValueName.OrderSelection, OrderSelectionType.AllOrders.ToString());
+            Assert.True(Press(cancelSymbolOrders));
+            await DataClient.PortfolioAccountTotalsTests.Until(() => accountsServer.Requests.Any(r => r.PathAndQuery == "/api/accounts/orders/cancelorder"));
+
+            symbol = "IBM";
+            var liquidateSymbol = new Hotkey { HotKeyAction = HotKeyAction.SymbolLiquidate };
+            liquidateSymbol.SetString(HotkeyValueName.Route, "SMART");
+            Assert.True(Press(liquidateSymbol));
+            await DataClient.PortfolioAccountTotalsTests.Until(() => accountsServer.Requests.Any(r => r.PathAndQuery == "/api/accounts/orders/placeorder"));
+
+            var sent = accountsServer.Requests.ToArray();
+            Assert.Equal(["AA"], sent.Where(r => r.PathAndQuery == "/api/accounts/orders/cancelorder").Select(r => (string)JObject.Parse(r.Body)["Symbol"]!));
+            var orders = sent.Where(r => r.PathAndQuery == "/api/accounts/orders/placeorder").Select(r => Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!);
+            Assert.Equal([("IBM", FixSide.Sell, 300m, "SMART")], orders.Select(o => (o.Symbol, o.Side, o.OrderQuantity, o.Route)));
         }
         finally
         {

@@ -39,7 +39,8 @@ namespace caltaVan.UI.Main
         /// that kind to the front, or the next open one when the user is in it already; All Orders
         /// Action cancels the account's orders the hot key selects; Liquidate All cancels the
         /// account's orders and closes its positions at market; Symbol Locate opens the locate
-        /// window for the hot key's symbol. True when it acted.
+        /// window for the hot key's symbol. Symbol Orders Action and Symbol Liquidate, which a ticket
+        /// hands on with its symbol, do as their "All" ones for that symbol only. True when it acted.
         /// </summary>
         public async Task<bool> OnGlobalHotkey(Hotkey hotKey)
         {
@@ -50,16 +51,18 @@ namespace caltaVan.UI.Main
                 case HotKeyAction.ToggleCharts:
                     return ToggleWindows("Charts");
                 case HotKeyAction.AllOrdersAction:
-                    if (Account is not { } account || !Confirmed(hotKey)) return false;
-                    await account.CancelOpenOrders(ToPortfolioSelection(hotKey.GetString(HotkeyValueName.OrderSelection).ParseEnum<OrderSelectionType>()), null);
+                case HotKeyAction.SymbolOrdersAction:
+                    if (Account is not { } account || SymbolOf(hotKey) is "" || !Confirmed(hotKey)) return false;
+                    await account.CancelOpenOrders(ToPortfolioSelection(hotKey.GetString(HotkeyValueName.OrderSelection).ParseEnum<OrderSelectionType>()), SymbolOf(hotKey));
                     return true;
                 case HotKeyAction.LiquidateAll:
-                    if (Account is not { } liquidated || !Confirmed(hotKey)) return false;
+                case HotKeyAction.SymbolLiquidate:
+                    if (Account is not { } liquidated || SymbolOf(hotKey) is "" || !Confirmed(hotKey)) return false;
                     // As the editor reads it: no percentage is 100%, no security type stocks only.
                     var percent = (int)Math.Round(hotKey.GetDouble(HotkeyValueName.LiquidateQtyPct) ?? 0);
                     var securityType = (PortfolioSecurityType)(hotKey.GetInt(HotkeyValueName.LiquidateSecurityType) ?? (int)LiquidateSecurityType.StocksOnly);
                     return await liquidated.CancelAllOpenOrdersAndSellPositionsAtMarketValue(
-                        hotKey.GetString(HotkeyValueName.Route), percent > 0 ? percent : 100, null, securityType);
+                        hotKey.GetString(HotkeyValueName.Route), percent > 0 ? percent : 100, SymbolOf(hotKey), securityType);
                 case HotKeyAction.SymbolLocate:
                     return OpenNewWindow(WpfShellRibbonKeys.Resolve("ShortList"), hotKey.CurrentSymbol) != null;
                 default:
@@ -87,6 +90,13 @@ namespace caltaVan.UI.Main
 
         private static RalvoLio.DataClient.Portfolio.Interfaces.IPortfolioAccount Account =>
             ServicesUtils.ServiceForView<PortfolioManager>().CurrentAccount;
+
+        /// <summary>
+        /// Null (all symbols) for a global action, else the symbol it acts on: empty when the ticket
+        /// had none, and then it does not act (the portfolio reads an empty symbol as all symbols).
+        /// </summary>
+        private static string SymbolOf(Hotkey hotKey) =>
+            hotKey.HotKeyAction < HotKeyAction.EndOfGlobal ? null : hotKey.CurrentSymbol ?? string.Empty;
 
         /// <summary>The hot key's orders as the portfolio picks them.</summary>
         private static PortfolioSelection ToPortfolioSelection(OrderSelectionType selection) => selection switch

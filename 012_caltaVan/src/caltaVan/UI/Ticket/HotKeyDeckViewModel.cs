@@ -14,8 +14,9 @@ using caltaVan.UI.HotKeysForm.Entities;
 namespace caltaVan.UI.Ticket
 {
     /// <summary>
-    /// Backs the 4x4 hot-key grid. Global hot keys go to the injected executor; all other hot keys
-    /// run locally, and each result is published on HotKeyInvocations.
+    /// Backs the 4x4 hot-key grid. Global hot keys, and the symbol's cancel and liquidate ones, go to
+    /// the injected executor; all other hot keys run locally, and each result is published on
+    /// HotKeyInvocations.
     /// </summary>
     public class HotKeyDeckViewModel : ObservableObject, IDisposable
     {
@@ -147,7 +148,8 @@ namespace caltaVan.UI.Ticket
 
         private bool TryDispatchGlobal(Hotkey hotKey)
         {
-            if (!_hotKeyService.IsGlobalHotKey(hotKey))
+            // The symbol's cancel and liquidate actions go the same way, with the ticket's symbol.
+            if (!_hotKeyService.IsGlobalHotKey(hotKey) && hotKey.HotKeyAction is not (HotKeyAction.SymbolOrdersAction or HotKeyAction.SymbolLiquidate))
                 return false;
 
             // A null resolved symbol becomes an empty string before execution.
