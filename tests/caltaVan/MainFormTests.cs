@@ -179,53 +179,10 @@ public class MainFormTests
         Assert.Equal([second, first], main.Shown);
     }
 
-    [Fact]
-    public async Task LiquidateAllSendsClosingOrdersForTheOpenPositions()
+    // Account ACC1 logged on to a local data server with a long 300 IBM (at 100) and a short 200 MSFT
+    // (at 400); the accounts server answers as given.
+    private static async Task OnAccountHoldingIbmAndShortMsft(LocalHttpServer accountsServer, Func<IServiceProvider, Task> test)
     {
-        using var accountsServer = new LocalHttpServer((_, _) => (503, "\"\""));
-        ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
-        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
-        var subscriptions = services.GetRequiredService<SubscriptionManager>();
-        var dataServer = new TcpListener(IPAddress.Loopback, 0);
-        try
-        {
-            using var connection = await LogOn(subscriptions, dataServer);
-
-            var portfolio = services.GetRequiredService<PortfolioManager>();
-            portfolio.ProcessBuyingPower(new Account { AccountNumber = "ACC1", Equity = 50_000m, Bp = 200_000m, Leverage = 4 });
-            portfolio.ChangeCurrentAccount("ACC1");
-            var ibm = new Position { DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 300m, Side = FixPositionSide.Long, PriceAvg = 100m, DayOvr = "", SecurityType = SecurityType.STK };
-            var msft = new Position { DBPositionId = 2, Account = "ACC1", Symbol = "MSFT", TradedSymbol = "MSFT", Shares = -200m, Side = FixPositionSide.Short, PriceAvg = 400m, DayOvr = "", SecurityType = SecurityType.STK };
-            services.GetRequiredService<IPositionDataService>().InitializePositions([ibm, msft], []);
-            await DataClient.PortfolioAccountTotalsTests.Until(() => portfolio.CurrentAccount!.FlatPositions.Count >= 2);
-
-            var liquidateAll = new Hotkey { HotKeyAction = HotKeyAction.LiquidateAll };
-            liquidateAll.SetString(HotkeyValueName.Route, "SMART");
-            liquidateAll.SetDouble(HotkeyValueName.LiquidateQtyPct, 50);
-            liquidateAll.SetInt(HotkeyValueName.LiquidateSecurityType, (int)LiquidateSecurityType.All);
-            Assert.True(await Main.Create().OnGlobalHotkey(liquidateAll));
-
-            // Each order was sent (and recorded) before the hot key's task ended.
-            var orders = accountsServer.Requests.ToArray().Where(r => r.PathAndQuery == "/api/accounts/orders/placeorder")
-                .Select(r => Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!).OrderBy(o => o.Symbol).ToList();
-            Assert.Equal([("IBM", FixSide.Sell, 150m), ("MSFT", FixSide.Buy, 100m)], orders.Select(o => (o.Symbol, o.Side, o.OrderQuantity)));
-            Assert.All(orders, o => Assert.Equal((FixOrderType.Market, FixOpenClose.CLOSE, "SMART", "ACC1"), (o.OrderType, o.OpenClose, o.Route, o.Account)));
-        }
-        finally
-        {
-            subscriptions.StandardQuotes?.Disconnect();
-            dataServer.Stop();
-        }
-    }
-
-    // A ticket hands its Symbol Orders Action and Symbol Liquidate hot keys on to the main form with
-    // the ticket's symbol (the deck's own dispatch; its constructor takes WPF's Dispatcher, so it is
-    // made without it and given what the ticket gives it): only that symbol's orders are cancelled
-    // and only its position is closed, while the other symbol's open orders hold nothing back.
-    [Fact]
-    public async Task ATicketsSymbolHotKeysCancelAndLiquidateOnlyTheTicketsSymbol()
-    {
-        using var accountsServer = new LocalHttpServer((request, _) => (request.Url!.AbsolutePath == "/api/accounts/orders/cancelorder" ? 200 : 503, "\"Success\""));
         ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);
         var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
         var subscriptions = services.GetRequiredService<SubscriptionManager>();
@@ -239,11 +196,49 @@ public class MainFormTests
             services.GetRequiredService<IPositionDataService>().InitializePositions([
                 new Position { DBPositionId = 1, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM", Shares = 300m, Side = FixPositionSide.Long, PriceAvg = 100m, DayOvr = "", SecurityType = SecurityType.STK },
                 new Position { DBPositionId = 2, Account = "ACC1", Symbol = "MSFT", TradedSymbol = "MSFT", Shares = -200m, Side = FixPositionSide.Short, PriceAvg = 400m, DayOvr = "", SecurityType = SecurityType.STK }], []);
+            await DataClient.PortfolioAccountTotalsTests.Until(() => portfolio.CurrentAccount!.FlatPositions.Count >= 2);
+            await test(services);
+        }
+        finally
+        {
+            subscriptions.StandardQuotes?.Disconnect();
+            dataServer.Stop();
+        }
+    }
+
+    [Fact]
+    public async Task LiquidateAllSendsClosingOrdersForTheOpenPositions()
+    {
+        using var accountsServer = new LocalHttpServer((_, _) => (503, "\"\""));
+        await OnAccountHoldingIbmAndShortMsft(accountsServer, async _ =>
+        {
+            var liquidateAll = new Hotkey { HotKeyAction = HotKeyAction.LiquidateAll };
+            liquidateAll.SetString(HotkeyValueName.Route, "SMART");
+            liquidateAll.SetDouble(HotkeyValueName.LiquidateQtyPct, 50);
+            liquidateAll.SetInt(HotkeyValueName.LiquidateSecurityType, (int)LiquidateSecurityType.All);
+            Assert.True(await Main.Create().OnGlobalHotkey(liquidateAll));
+
+            // Each order was sent (and recorded) before the hot key's task ended.
+            var orders = accountsServer.Requests.ToArray().Where(r => r.PathAndQuery == "/api/accounts/orders/placeorder")
+                .Select(r => Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!).OrderBy(o => o.Symbol).ToList();
+            Assert.Equal([("IBM", FixSide.Sell, 150m), ("MSFT", FixSide.Buy, 100m)], orders.Select(o => (o.Symbol, o.Side, o.OrderQuantity)));
+            Assert.All(orders, o => Assert.Equal((FixOrderType.Market, FixOpenClose.CLOSE, "SMART", "ACC1"), (o.OrderType, o.OpenClose, o.Route, o.Account)));
+        });
+    }
+
+    // A ticket hands its Symbol Orders Action and Symbol Liquidate hot keys on to the main form with
+    // the ticket's symbol (the deck's own dispatch; its constructor takes WPF's Dispatcher, so it is
+    // made without it and given what the ticket gives it): only that symbol's orders are cancelled
+    // and only its position is closed, while the other symbol's open orders hold nothing back.
+    [Fact]
+    public async Task ATicketsSymbolHotKeysCancelAndLiquidateOnlyTheTicketsSymbol()
+    {
+        using var accountsServer = new LocalHttpServer((request, _) => (request.Url!.AbsolutePath == "/api/accounts/orders/cancelorder" ? 200 : 503, "\"Success\""));
+        await OnAccountHoldingIbmAndShortMsft(accountsServer, async services =>
+        {
             services.GetRequiredService<IOrderDataService>().InitializeOrders([
                 new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "AA", TradedSymbol = "AA", Side = FixSide.Buy, Quantity = 100m, LvsQty = 100m, PriceLMT = 40m, Status = FixOrderStatus.New, SecurityType = SecurityType.STK },
                 new Order { Account = "ACC1", UserOrdId = "U2", Symbol = "MSFT", TradedSymbol = "MSFT", Side = FixSide.Buy, Quantity = 50m, LvsQty = 50m, PriceLMT = 390m, Status = FixOrderStatus.New, SecurityType = SecurityType.STK }]);
-            await DataClient.PortfolioAccountTotalsTests.Until(() => portfolio.CurrentAccount!.FlatPositions.Count >= 2);
-
             var deck = LinkGroupTests.Uninitialized<HotKeyDeckViewModel>();
             var symbol = "AA";
             foreach (var (name, value) in new (string, object)[] { ("_hotKeyService", new HotKeyService(OrderRecapTests.Fake<IHotKeyConfiguration>.Of((_, _) => false), services.GetRequiredService<IApplicationInfoProvider>())), ("_symbolResolver", (Func<string>)(() => symbol)), ("_globalHotKeyExecutor", (Func<Hotkey, Task<bool>>)Main.Create().OnGlobalHotkey) })
@@ -265,12 +260,7 @@ public class MainFormTests
             Assert.Equal(["AA"], sent.Where(r => r.PathAndQuery == "/api/accounts/orders/cancelorder").Select(r => (string)JObject.Parse(r.Body)["Symbol"]!));
             var orders = sent.Where(r => r.PathAndQuery == "/api/accounts/orders/placeorder").Select(r => Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!);
             Assert.Equal([("IBM", FixSide.Sell, 300m, "SMART")], orders.Select(o => (o.Symbol, o.Side, o.OrderQuantity, o.Route)));
-        }
-        finally
-        {
-            subscriptions.StandardQuotes?.Disconnect();
-            dataServer.Stop();
-        }
+        });
     }
 
     [Fact]
