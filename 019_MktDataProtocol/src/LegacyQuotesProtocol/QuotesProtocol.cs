@@ -186,13 +186,14 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                 // the connection's status.
                 bool lost = Connected && _shouldConnect;
                 Close();
+                var manager = ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager;
                 if (lost)
                 {
-                    (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.UpdateConnectionStatus("Connection lost");
-                    (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.RaiseOnLostConnection();
+                    manager?.UpdateConnectionStatus("Connection lost");
+                    manager?.RaiseOnLostConnection();
                 }
                 else if (failure != null)
-                    (ProtocolEvents as RalvoLio.Models.DataClient.ISubscriptionManager)?.UpdateConnectionStatus(failure);
+                    manager?.UpdateConnectionStatus(failure);
             }
         }
 

@@ -30,15 +30,17 @@ public class OptionMetaDataProvider : IOptionMetaDataProvider
 
         var montage = ReactiveOptionMontage.GetMontageForSymbol(_subscriptionManager, symbol.Trim().ToUpperInvariant());
         // A download that already failed is not awaited: GetAllContractsAsync would wait for the
-        // montage's next retrieval instead, up to its 20-minute refresh. The same holds for one that
-        // fails just as the wait starts, so the wait also ends on the montage's error.
+        // montage's next retrieval instead, up to its 20-minute refresh (and the montage would no
+        // longer be replaced by a fresh one). The same holds for one that failed just before the
+        // wait began; one failing later ends the wait with no contracts.
         if (montage.Error && !montage.MetadataRetrieved)
             return null;
 
         var load = montage.GetAllContractsAsync();
-        while (!load.IsCompleted && !montage.Error)
-            await Task.WhenAny(load, Task.Delay(100)).ConfigureAwait(false);
-        var contracts = load.IsCompleted ? await load.ConfigureAwait(false) : null;
+        if (!load.IsCompleted && montage.Error)
+            return null;
+
+        var contracts = await load.ConfigureAwait(false);
         if (contracts == null)
             return null;
 
