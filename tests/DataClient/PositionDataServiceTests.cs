@@ -57,7 +57,7 @@ public class PositionDataServiceTests
     }
 
     [Fact]
-    public async Task A_position_whose_symbol_changes_is_replaced_in_the_flat_view_and_quoted_under_its_new_symbol()
+    public async Task A_position_whose_symbol_changes_is_replaced_in_the_flat_and_aggregated_views_and_quoted_under_its_new_symbol()
     {
         var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM"] = new(), ["IBMX"] = new() };
         var market = Fake<IMarketDataProvider>.Of((_, a) => quotes[(string)a![0]!]);
@@ -73,5 +73,7 @@ public class PositionDataServiceTests
 
         var position = Assert.Single(positions.FlatPositions.Items);
         Assert.Equal(("IBMX", 10_000m), (position.TradedSym, position.Unrealized));
+        // One aggregated row, under the new symbol only.
+        Assert.Equal(["IBMX"], positions.FlatAggregatedPositions.Keys);
     }
 }

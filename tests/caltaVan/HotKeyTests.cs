@@ -152,9 +152,10 @@ public class HotKeyTests
     // A Limit hot key whose price source is left at "<No Change>" (the editor's default, listed as
     // "at UserLoaded Price") keeps the ticket's price, as a user loaded one does; a hot key saved by
     // an older version under the price source's old name "EntryPrice" prices from the average price.
+    // A Position % hot key saved at 12.5 takes 12 % of the position the ticket's bar shows.
     // The ticket stops at the applied message, which reads the WPF-typed button not made here.
     [Fact]
-    public void AHotKeysPriceSourceLeftUnchangedKeepsTheTicketsPriceAndTheOldNameReadsAsAvgPx()
+    public void AHotKeysPriceSourceLeftUnchangedKeepsTheTicketsPriceAndTheOldNameReadsAsAvgPxAndADecimalPercentKeepsItsWholePart()
     {
         var ticket = caltaVanUI.TicketOrderTests.Ticket(ConnectTestSettings.DataClientServices(), 100, confirm: false);
         var limit = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+L", Description = "Limit 200", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
@@ -167,6 +168,15 @@ public class HotKeyTests
         limit.SetString(HotkeyValueName.PriceSource, "EntryPrice");
         limit.SetString(HotkeyValueName.StopPriceSource, "EntryPrice");
         Assert.Equal((PriceType.AvgPx, PriceType.AvgPx), (Pressed(limit).PriceSource, Pressed(limit).StopPriceSource));
+
+        var bar = LinkGroupTests.Uninitialized<global::caltaVan.UI.PositionDisplay.PositionDisplayViewModel>();
+        bar.Quantity = 300;
+        typeof(TicketViewModel).GetField("<PositionDisplayVM>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(ticket, bar);
+        var percent = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+P", Description = "12.5%", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
+        new HotKeyEditorState { QuantityType = QuantityType.Position, Quantity = 12.5 }.ApplyTo(percent, HotKeyAction.SetupOrSendOrder);
+        Record.Exception(() => typeof(TicketViewModel).GetMethod("OnHotKeyExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(ticket, [ValueTuple.Create<IHotKey, IHotKeyExecutionResult>(null!, Pressed(percent))]));
+        Assert.Equal(36L, ticket.Quantity);
     }
 
     // A hot key saved in the Hot Keys window with its side left at "<No Change>" is listed without

@@ -229,7 +229,8 @@ public class MainFormTests
     // A ticket hands its Symbol Orders Action and Symbol Liquidate hot keys on to the main form with
     // the ticket's symbol (the deck's own dispatch; its constructor takes WPF's Dispatcher, so it is
     // made without it and given what the ticket gives it): only that symbol's orders are cancelled
-    // and only its position is closed, while the other symbol's open orders hold nothing back.
+    // and only its positions (its options too) are closed, while the other symbol's open orders
+    // hold nothing back.
     [Fact]
     public async Task ATicketsSymbolHotKeysCancelAndLiquidateOnlyTheTicketsSymbol()
     {
@@ -250,16 +251,19 @@ public class MainFormTests
             Assert.True(Press(cancelSymbolOrders));
             await DataClient.PortfolioAccountTotalsTests.Until(() => accountsServer.Requests.Any(r => r.PathAndQuery == "/api/accounts/orders/cancelorder"));
 
+            // The account also holds 2 IBM calls (the accounts hub's update): IBM's liquidation closes them too.
+            services.GetRequiredService<global::RalvoLio.DataClient.DataServices.Accounts.IAccountApiDataService>().Dispatch(new Position { DBPositionId = 3, Account = "ACC1", Symbol = "IBM", TradedSymbol = "IBM261218C00150000", RootSymbol = "IBM", Shares = 2m, Side = FixPositionSide.Long, PriceAvg = 5m, DayOvr = "", SecurityType = SecurityType.OPT, PutCall = FixPutCall.Call, PriceStrike = 150m });
+            await DataClient.PortfolioAccountTotalsTests.Until(() => services.GetRequiredService<PortfolioManager>().CurrentAccount!.FlatPositions.Count >= 3);
             symbol = "IBM";
             var liquidateSymbol = new Hotkey { HotKeyAction = HotKeyAction.SymbolLiquidate };
             liquidateSymbol.SetString(HotkeyValueName.Route, "SMART");
             Assert.True(Press(liquidateSymbol));
-            await DataClient.PortfolioAccountTotalsTests.Until(() => accountsServer.Requests.Any(r => r.PathAndQuery == "/api/accounts/orders/placeorder"));
+            await DataClient.PortfolioAccountTotalsTests.Until(() => accountsServer.Requests.Count(r => r.PathAndQuery == "/api/accounts/orders/placeorder") >= 2);
 
             var sent = accountsServer.Requests.ToArray();
             Assert.Equal(["AA"], sent.Where(r => r.PathAndQuery == "/api/accounts/orders/cancelorder").Select(r => (string)JObject.Parse(r.Body)["Symbol"]!));
             var orders = sent.Where(r => r.PathAndQuery == "/api/accounts/orders/placeorder").Select(r => Newtonsoft.Json.JsonConvert.DeserializeObject<PlaceOrderModel>(r.Body)!);
-            Assert.Equal([("IBM", FixSide.Sell, 300m, "SMART")], orders.Select(o => (o.Symbol, o.Side, o.OrderQuantity, o.Route)));
+            Assert.Equal([("IBM", FixSide.Sell, 300m, "SMART"), ("IBM261218C00150000", FixSide.Sell, 2m, "SMART")], orders.OrderBy(o => o.Symbol).Select(o => (o.Symbol, o.Side, o.OrderQuantity, o.Route)));
         });
     }
 

@@ -665,13 +665,14 @@ public partial class PositionDataService : IPositionDataService, IDisposable
     {
         Logging.Log("Debug", " ProcessSymbolChangeFlat", $" Position: Position ID:{position.DBPositionId} SecurityType:{position.SecurityType} Symbol:{position.Symbol} Traded Symbol: {position.TradedSymbol} Old Traded Symbol: {oldTradedSym} Old Symbol: {oldSymbol}");
 
-        // Aggregates are keyed by TradedSym, so the lookup uses the old traded symbol before the
-        // key is replaced.
+        // Aggregates are keyed by TradedSym, so the lookup uses the old traded symbol and that key
+        // is removed before the aggregate goes in under the new one.
         var portfolioTradedSymbol = position.SecurityType == SecurityType.OPT ? position.TradedSymbol : position.Symbol;
 
         var existingAgg = _flatAggregatedPositions.Lookup(oldTradedSym);
         existingAgg.IfHasValue(p =>
         {
+            _flatAggregatedPositions.RemoveKey(oldTradedSym);
             p.Symbol = position.Symbol;
             p.TradedSym = portfolioTradedSymbol;
             _flatAggregatedPositions.AddOrUpdate(p);

@@ -58,9 +58,13 @@ namespace caltaVan.UI.Main
                 case HotKeyAction.LiquidateAll:
                 case HotKeyAction.SymbolLiquidate:
                     if (Account is not { } liquidated || SymbolOf(hotKey) is "" || !Confirmed(hotKey)) return false;
-                    // As the editor reads it: no percentage is 100%, no security type stocks only.
+                    // As the editor reads it: no percentage is 100%; Liquidate All's missing security
+                    // type is stocks only. Symbol Liquidate saves none: all the symbol's positions,
+                    // its options (matched by root) too, as the account's method does by default.
                     var percent = (int)Math.Round(hotKey.GetDouble(HotkeyValueName.LiquidateQtyPct) ?? 0);
-                    var securityType = (PortfolioSecurityType)(hotKey.GetInt(HotkeyValueName.LiquidateSecurityType) ?? (int)LiquidateSecurityType.StocksOnly);
+                    var securityType = hotKey.HotKeyAction == HotKeyAction.LiquidateAll
+                        ? (PortfolioSecurityType)(hotKey.GetInt(HotkeyValueName.LiquidateSecurityType) ?? (int)LiquidateSecurityType.StocksOnly)
+                        : PortfolioSecurityType.AllOpenPositions;
                     return await liquidated.CancelAllOpenOrdersAndSellPositionsAtMarketValue(
                         hotKey.GetString(HotkeyValueName.Route), percent > 0 ? percent : 100, SymbolOf(hotKey), securityType);
                 case HotKeyAction.SymbolLocate:
