@@ -132,7 +132,7 @@ public class ComponentInstanceTests
             Kind(FormTypeEnum.ShortListForm, 1, ComponentOverflowBehavior.Block, "Short Locate"),
             Kind(FormTypeEnum.CybeVio, 2, ComponentOverflowBehavior.Block, "Charts"),
         ])]);
-        var windows = new ComponentInstanceProvider(definitions, new ComponentSettingsProvider());
+        var windows = new ComponentInstanceProvider(definitions);
         IComponentInstance Open(string name, string symbol) => windows.Create(name, new ComponentActivationRequest { Symbol = symbol });
 
         var first = Open("Level II", "AAPL");
@@ -173,7 +173,7 @@ public class ComponentInstanceTests
             new ComponentDefinition(ComponentId.FromFormType(FormTypeEnum.TimeSalesForm), new DelegateComponentFactory(() => host),
                 new ComponentOptions { FormType = FormTypeEnum.TimeSalesForm, MaxInstances = 1, Singleton = true, Aliases = ["Time Sale"] }),
         ])]);
-        var windows = new ComponentInstanceProvider(definitions, new ComponentSettingsProvider());
+        var windows = new ComponentInstanceProvider(definitions);
 
         windows.Create("Time Sale", new ComponentActivationRequest { Symbol = "AAPL" });
         Assert.Equal(("AAPL", "AAPL"), (viewModel.Symbol, host.CurrentSymbol));

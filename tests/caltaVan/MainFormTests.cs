@@ -112,7 +112,7 @@ public class MainFormTests
             new DelegateComponentFactory(LinkGroupTests.Uninitialized<BaseForm>, (_, request) => opened[w.Id].Add(request)),
             new ComponentOptions { FormType = w.FormType, ToolbarKey = w.Id, Title = w.Id, MaxInstances = 0 })).ToArray();
         services.AddSingleton<IComponentDefinitionProvider>(new ComponentDefinitionProvider([new SimpleComponentRegistry(definitions)]))
-            .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>(), new ComponentSettingsProvider())));
+            .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>())));
         return opened;
     }
 
@@ -313,7 +313,7 @@ public class MainFormTests
         ConnectTestSettings.DataClientServices(services => services
             .AddSingleton<IComponentDefinitionProvider>(new ComponentDefinitionProvider([new SimpleComponentRegistry([new ComponentDefinition(ComponentId.FromFormType(FormTypeEnum.OptionChain),
                 new DelegateComponentFactory(chains.Dequeue), new ComponentOptions { FormType = FormTypeEnum.OptionChain, MaxInstances = 0 })])]))
-            .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>(), new ComponentSettingsProvider()))));
+            .AddSingleton<IComponentInstanceProvider>(provider => new Unattached(new ComponentInstanceProvider(provider.GetRequiredService<IComponentDefinitionProvider>()))));
         Settings OnChain(FormTypeEnum formType, string symbol)
         {
             var settings = new Settings(formType, false);

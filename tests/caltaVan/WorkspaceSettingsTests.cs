@@ -1,8 +1,11 @@
+using System.Reflection;
 using caltaVan;
+using caltaVan.Core;
 using caltaVan.Core.Component;
 using caltaVan.Core.Settings;
 using caltaVan.SettingsUtilityTools;
 using caltaVan.UI.TimeAndSales;
+using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Subscriptions;
 
 namespace DalmeTix.Tests.caltaVan;
@@ -11,6 +14,10 @@ namespace DalmeTix.Tests.caltaVan;
 // read back into a new settings tree at the next start.
 public class WorkspaceSettingsTests
 {
+    // The WPF shell's own window comes back with its settings; a window of the main form open as
+    // the session closes (a Time & Sales opened through the instance provider, given the scope its
+    // constructor makes from the program's services, the shell's store among them) is not in the
+    // shell's file: it comes back from the main form's layout only, so once.
     [Fact]
     public void WindowSettingsAreSavedAndRestored()
     {
@@ -22,6 +29,13 @@ public class WorkspaceSettingsTests
         settings.Set(SettingsKeys.Zoom, 1.25);
         settings.Child(SettingsKeys.Columns).Child("Price").Set("Width", 80);
         saved.Shell.Set(SettingsKeys.WindowState, "Maximized");
+        WpfComponent mainFormWindow = LinkGroupTests.Uninitialized<GenericWpfComponent>();
+        typeof(WpfComponent).GetField("_serviceScope", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(mainFormWindow,
+            new ServiceCollection().AddSingleton<IComponentSettingsProvider>(saved).AddScoped<ComponentSettingsBinder>().BuildServiceProvider().CreateScope());
+        var definitions = new ComponentDefinitionProvider([new SimpleComponentRegistry([new ComponentDefinition(ComponentId.FromFormType(FormTypeEnum.TimeSalesForm),
+            new DelegateComponentFactory(() => mainFormWindow), new ComponentOptions { FormType = FormTypeEnum.TimeSalesForm, Aliases = ["Time Sale"] })])]);
+        new ComponentInstanceProvider(definitions).Create("Time Sale", new ComponentActivationRequest());
+        mainFormWindow.ServiceProvider.GetRequiredService<ComponentSettingsBinder>().Node!.Set(SettingsKeys.Symbol, "AAPL");
         new WorkspaceSettingsStore(saved, folder).Save();
 
         var restored = new ComponentSettingsProvider();

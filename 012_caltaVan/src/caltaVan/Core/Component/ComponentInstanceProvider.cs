@@ -17,16 +17,16 @@ namespace caltaVan.Core.Component;
 public sealed class ComponentInstanceProvider : IComponentInstanceProvider
 {
     private readonly IComponentDefinitionProvider _definitions;
-    private readonly IComponentSettingsProvider _settings;
+    // The main form's windows keep their settings with the main form's layout (layout.tlay): their
+    // nodes are in a tree of their own, not in the WPF shell's store, which the shell saves to
+    // layout.zpa and restores as its own panels.
+    private readonly IComponentSettingsProvider _settings = new ComponentSettingsProvider();
     private readonly List<IComponentInstance> _instances = [];
     private readonly object _gate = new();
 
-    public ComponentInstanceProvider(
-        IComponentDefinitionProvider definitions,
-        IComponentSettingsProvider settings)
+    public ComponentInstanceProvider(IComponentDefinitionProvider definitions)
     {
         _definitions = definitions;
-        _settings = settings;
     }
 
     public IComponentInstance Create(string key, ComponentActivationRequest request)
