@@ -15,12 +15,13 @@ namespace caltaVan.UI.LiveChat
         {
             InitializeComponent();
             // The host (the shell or the WinForms window) hands the view its view model; the chat
-            // opens at the address it holds.
+            // opens at the address it holds once that carries the session's token (at the logon
+            // when the view opened before it), on the view's thread.
             DataContextChanged += (_, e) =>
             {
                 if (e.NewValue is LiveChatViewModel viewModel)
                 {
-                    TryNavigateToUri(new Uri(viewModel.ChatUrl));
+                    viewModel.SignedInChatUrl.Subscribe(url => Dispatcher.BeginInvoke(() => TryNavigateToUri(new Uri(url))));
                 }
             };
         }

@@ -1,3 +1,4 @@
+using System.Reactive.Linq;
 using CommunityToolkit.Mvvm.ComponentModel;
 using caltaVan.Core.Component;
 using caltaVan.Core.Input;
@@ -49,6 +50,13 @@ namespace caltaVan.UI.LiveChat
         }
 
         public string ChatUrl => $"{Portal}{Token}";
+
+        /// <summary>
+        /// The chat address once the provider holds a security token (at once when it holds one
+        /// already): the portal signs nobody in without it.
+        /// </summary>
+        public IObservable<string> SignedInChatUrl => _tokenProvider.SecurityTokenObservable
+            .Where(token => !string.IsNullOrEmpty(token?.JWTToken)).Take(1).Select(_ => ChatUrl);
 
         /// <summary>
         /// Null when the provider has no current security token.
