@@ -181,6 +181,22 @@ public class PortfolioPositionLeg : IPortfolioPositionLeg, INotifyPropertyChange
             RootSymbol = position.RootSymbol;
             UpdatedDate = position.UpdatedDate;
             MlegID = position.MlegID;
+            // The symbol's quote, the same for every position an aggregate sums.
+            FullName = position.FullName;
+            Bid = position.Bid;
+            Ask = position.Ask;
+            LastPrice = position.LastPrice;
+            LastTime = position.LastTime;
+            PrevClose = position.PrevClose;
+            High = position.High;
+            Low = position.Low;
+            DayChange = position.DayChange;
+            DayChangePct = position.DayChangePct;
+            Delta = position.Delta;
+            Gamma = position.Gamma;
+            Theta = position.Theta;
+            Vega = position.Vega;
+            Rho = position.Rho;
             // An aggregate starts from its first position's P&L and adds the rest to it.
             Unrealized = position.Unrealized;
             DayUnrealized = position.DayUnrealized;
