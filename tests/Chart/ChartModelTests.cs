@@ -134,12 +134,14 @@ public class ChartModelTests
         ChartObject triangular = model.AddIndicator("A35A4C09-E395-4636-90D4-78A182242B1C");
         // The dialog lists the object's Attributes and writes the typed text with ValueAsString;
         // once closed, the hosts compute each study again from the first bar.
-        Assert.True(triangular.Attributes.Single(a => a.Name == "Period").ValueAsString(0, "5"));
+        Assert.True(triangular.Attributes.Single(a => a.Name == "Period").ValueAsString(0, "30"));
         var study = (ChartIndicator)triangular;
         study.Indicator.Calculate(0, model.MainSecurity.ValuesSet.FirstBarIndex);
 
-        // Closes rise by one a bar (160 at bar 59); two 3-bar averages lag them by two.
-        Assert.Equal(158d, study.SeriesValues(0)[59], 6);
+        // Closes rise by one a bar (160 at bar 59); two 16-bar averages lag them by 15, valid from
+        // bar 2 * (30 - 2) = 56, not the default period's 24.
+        var values = study.SeriesValues(0);
+        Assert.Equal((56, 142d, 145d), (values.FirstBarIndex + values.BeginValidOffset, values[56], values[59]));
     }
 
     [Fact]

@@ -131,9 +131,16 @@ namespace CybeVio.Indicators
         }
 
         /// <summary>
-        /// Computes one security again from the given bar; answers the last bar computed.
+        /// Computes one security again from the given bar; answers the last bar computed. From
+        /// the first bar on, the study starts afresh, as Calculate() does.
         /// </summary>
-        public int Calculate(int securityIndex, int fromIndex) => DoCalculate(securityIndex, fromIndex);
+        public int Calculate(int securityIndex, int fromIndex)
+        {
+            if (fromIndex > SourceValues[securityIndex]?.FirstBarIndex)
+                return DoCalculate(securityIndex, fromIndex);
+            Calculate();
+            return SourceValues[securityIndex]?.LastBarIndex ?? -1;
+        }
 
         protected virtual void ResetSources()
         {
