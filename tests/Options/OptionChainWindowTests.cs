@@ -32,7 +32,7 @@ namespace DalmeTix.Tests.Options;
 public class OptionChainWindowTests
 {
     [Fact]
-    public void The_montage_opens_an_expiration_through_the_button_of_its_row_template_ties_expansion_to_IsExpanded_redraws_updated_rows_and_picks_its_display_mode_strike_count_and_columns()
+    public void The_montage_opens_an_expiration_through_the_button_of_its_row_template_ties_expansion_to_IsExpanded_redraws_updated_rows_marks_the_at_the_money_strike_and_picks_its_display_mode_strike_count_and_columns()
     {
         var montage = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/OptionChain/OptionChainMontageView.xaml").Root!;
         var grid = montage.Descendants().Single(e => e.Name.LocalName == "GridControl");
@@ -61,6 +61,11 @@ public class OptionChainWindowTests
         Assert.Equal(("DisplayModeOptions", "DisplayMode", "Value", "AllowableStrikeCounts", "StrikeCount", "Value"),
             (SourceMarkup.BindingPath(Picker("DisplayModeCombo"), "ItemsSource"), SourceMarkup.BindingPath(Picker("DisplayModeCombo"), "SelectedValue"), Picker("DisplayModeCombo").Attribute("SelectedValuePath")?.Value,
              SourceMarkup.BindingPath(Picker("StrikeCountCombo"), "ItemsSource"), SourceMarkup.BindingPath(Picker("StrikeCountCombo"), "SelectedValue"), Picker("StrikeCountCombo").Attribute("SelectedValuePath")?.Value));
+        // The Strike column's cells take each strike row's shading and its at-the-money border.
+        var strikeCell = grid.Descendants().Single(e => e.Name.LocalName == "GridColumn" && e.Attribute("FieldName")?.Value == "Strike")
+            .Descendants().Single(e => e.Name.LocalName == "Border");
+        Assert.Equal(["RowData.Row.StrikeBackground", "RowData.Row.StrikeBorderBrush", "RowData.Row.StrikeBorderThickness"],
+            new[] { "Background", "BorderBrush", "BorderThickness" }.Select(a => SourceMarkup.BindingPath(strikeCell, a)));
         var montageVm = LinkGroupTests.Uninitialized<OptionChainMontageViewModel>();
         Assert.Equal(Enum.GetValues<OptionChainDisplayMode>(), montageVm.DisplayModeOptions.Select(o => o.Value));
         Assert.Equal([2, 4, 6, 8, 10, 12, 14, 0], montageVm.AllowableStrikeCounts.Select(o => o.Value));
