@@ -141,6 +141,22 @@ namespace caltaVan.Extensions
                         Aliases = ["System Messages"],
                     })]));
 
+            // The Trading Halts window (the toolbar shows it to back-office users): one for the
+            // session, made when first opened.
+            services.AddSingleton<UI.Halts.HaltsForm>()
+                .AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry([new ComponentDefinition(
+                    ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.HaltsForm),
+                    new DelegateComponentFactory(provider.GetRequiredService<UI.Halts.HaltsForm>),
+                    new ComponentOptions
+                    {
+                        FormType = SettingsUtilityTools.FormTypeEnum.HaltsForm,
+                        TypeWindows = SettingsUtilityTools.TypeWindows.Halts,
+                        Title = "Trading Halts",
+                        MaxInstances = 1,
+                        Singleton = true,
+                        Aliases = ["Halts", "Trading Halts"],
+                    })]));
+
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
             services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()
                 .AddSingleton<UI.Notifications.NotificationToastViewModelFactory>()

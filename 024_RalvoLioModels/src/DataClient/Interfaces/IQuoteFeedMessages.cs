@@ -10,6 +10,7 @@ namespace RalvoLio.Models.DataClient.Interfaces
     {
         FastString Symbol { get; }
         FastString HaltStatus { get; }
+        FastString Reason { get; }
     }
 
     /// <summary>
