@@ -229,21 +229,6 @@ namespace RalvoLio.Logging.Viewer
                             this, isUtcTime, CurrentDateTime, CurrentThreadId, lastIndentTemp,
                             CurrentName, CurrentValue, CurrentData, JsonLineText, CurrentHostName, CurrentAppName);
 
-                        if (textFilter)
-                        {
-                            var lookup = string.Empty;
-                            switch (logTextType)
-                            {
-                                case LogTextType.Name: lookup = logItem.Name; break;
-                                case LogTextType.Value: lookup = logItem.Value; break;
-                                case LogTextType.Data: lookup = logItem.Data; break;
-                            }
-                            if (string.Compare(logTextToFind, lookup, StringComparison.OrdinalIgnoreCase) == 0)
-                            {
-                                logTextItem.AddLogText(this, isUtcTime, CurrentTime, CurrentElapsed, logItem);
-                            }
-                        }
-
                         switch (CurrentName)
                         {
                             case "Trackers":
@@ -392,6 +377,21 @@ namespace RalvoLio.Logging.Viewer
                             CurrentData[CurrentData.Length - 14] == ':')
                         {
                             CurrentElapsed = CurrentData.Substring(CurrentData.Length - 16).ToTimeSpan();
+                        }
+
+                        if (textFilter)
+                        {
+                            var lookup = string.Empty;
+                            switch (logTextType)
+                            {
+                                case LogTextType.Name: lookup = logItem.Name; break;
+                                case LogTextType.Value: lookup = logItem.Value; break;
+                                case LogTextType.Data: lookup = logItem.Data; break;
+                            }
+                            if (string.Compare(logTextToFind, lookup, StringComparison.OrdinalIgnoreCase) == 0)
+                            {
+                                logTextItem.AddLogText(this, isUtcTime, CurrentTime, CurrentElapsed, logItem);
+                            }
                         }
 
                         logItem.Tracker = lastTrackers[CurrentThreadId];

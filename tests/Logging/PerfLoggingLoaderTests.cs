@@ -75,7 +75,8 @@ public class PerfLoggingLoaderTests
     }
 
     // Shown in local time, each call of a method and of a looked-up text is shifted once by the
-    // viewer's offset (a file name without a date keeps the offset given).
+    // viewer's offset (a file name without a date keeps the offset given); the looked-up text's
+    // lines carry their times (an exit's elapsed).
     [Fact]
     public void LocalTimesOfCallsAreShiftedOnce()
     {
@@ -94,6 +95,7 @@ public class PerfLoggingLoaderTests
         Assert.Equal(method.LastCall, Assert.Single(method.AllCalls).TimeOfDay);
         Assert.Equal([new TimeSpan(0, 5, 0, 0, 500), new TimeSpan(0, 5, 0, 1, 0), new TimeSpan(0, 5, 0, 1, 200)],
             loader.LogTextItem.AllLogText.Select(t => t.TimeOfDay));
+        Assert.Equal(TimeSpan.FromMilliseconds(700), loader.LogTextItem.TotalTime);
     }
 
     // The start's logging configuration: a timed method goes to the perf log and a logged message
