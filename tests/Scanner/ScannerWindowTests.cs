@@ -97,7 +97,7 @@ public class ScannerWindowTests
     }
 
     [Fact]
-    public void An_edited_filter_changes_the_request_of_a_custom_copy_and_leaves_the_built_in_preset()
+    public void An_edited_filter_changes_the_request_of_a_custom_copy_and_leaves_the_built_in_preset_and_clearing_empties_it()
     {
         using var window = Window(new TempUserFiles());
         var builtIn = window.Request.PresetsManager.ReadOnlyPresets.Single(p => p.Name == "% Change Up");
@@ -115,6 +115,11 @@ public class ScannerWindowTests
         Assert.Equal(("% Change Up", false, true), (window.Request.CurrentPreset!.Name, window.Request.CurrentPreset.IsReadOnly, window.Request.CurrentPreset.IsDirty));
         Assert.Same(window.Request.PresetsManager.Custom, window.Request.CurrentPreset);
         Assert.Single(builtIn.Request.Filters);
+
+        // Clear Filters on the custom copy empties its request and the summary.
+        window.Request.ClearFiltersCommand.Execute(null);
+        Assert.Empty(window.Request.CurrentScannerRequest.Filters);
+        Assert.Equal("Filters: None", string.Concat(window.Request.RequestTexts.Select(t => t.Text)));
 
         // Another preset brings its own filters only.
         window.Request.CurrentPreset = window.Request.PresetsManager.ReadOnlyPresets.Single(p => p.Name == "Most Active");

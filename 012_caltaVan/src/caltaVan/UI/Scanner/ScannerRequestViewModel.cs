@@ -221,9 +221,8 @@ public class ScannerRequestViewModel : ObservableObject, IDisposable {
 		finally {
 			_changingRequest = false;
 		}
-		// Called after the flag is reset; with a null filter it returns at once, so the summary
-		// text is not rebuilt here.
-		OnFilterChanged(filter: null);
+		// The summary follows the cleared filters ("Filters: None").
+		UpdateTexts();
 	}
 
 	/// <summary>
