@@ -165,6 +165,7 @@ public class AlarmTests
             // The edited alarm follows MSFT, and AAPL, alarmed no more, is dropped.
             row.Symbol = "msft";
             Assert.Equal(new[] { "MSFT" }, marketData.Level1Subscriptions.Keys);
+            Assert.Null(row.Last);   // not AAPL's last price under MSFT
             await Write(stream, new Symbol { SymbolCode = 8, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
             await Write(stream, new Trade { symc = 8, price = 1_010_000, size = 100 });
             await WaitUntil(() => popups.Shown.Count == 2);

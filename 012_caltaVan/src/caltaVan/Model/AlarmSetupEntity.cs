@@ -35,14 +35,17 @@ namespace caltaVan.Model
         public Guid Id { get; }
         public string Source { get; }
 
-        /// <summary>An alarm moved to another symbol starts afresh on it, untriggered, as a new alarm would.</summary>
+        /// <summary>An alarm moved to another symbol starts afresh on it, untriggered and without the old symbol's quote, as a new alarm would.</summary>
         public string Symbol
         {
             get => _symbol;
             set
             {
                 if (SetProperty(ref _symbol, value))
+                {
                     Triggered = false;
+                    Last = DayHigh = DayLow = null;
+                }
             }
         }
 
