@@ -202,7 +202,8 @@ public class QuantityKeyboardBehavior : Behavior<UIElement>
                         }
                         break;
                     // Both auction bounds move together, so one key press shifts the low and high
-                    // prices by one step each.
+                    // prices by one step each; the ticket's Range order has the same two boxes.
+                    case FixOrderType.Range:
                     case FixOrderType.AuctionLimitCross:
                         LowPriceControl?.SpinUp();
                         HighPriceControl?.SpinUp();
@@ -229,6 +230,7 @@ public class QuantityKeyboardBehavior : Behavior<UIElement>
                             TrailPercentControl?.SpinDown();
                         }
                         break;
+                    case FixOrderType.Range:
                     case FixOrderType.AuctionLimitCross:
                         LowPriceControl?.SpinDown();
                         HighPriceControl?.SpinDown();
