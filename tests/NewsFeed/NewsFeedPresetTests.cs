@@ -147,9 +147,28 @@ public class NewsFeedPresetTests
             ("<FiltersGroups>k__BackingField", NewsFeedUtils.CreateGroupedFilters()), ("<Filters>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<FilterViewModel>()),
             ("<RequestSummary>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<global::caltaVan.UI.Scanner.Records.FormattedText>()),
             ("_notifyCanExecuteChangedActions", new List<Action>()),
+            ("_settings", new global::caltaVan.Core.Settings.ComponentSettingsProvider().General),
             ("_queryCooldown", new global::RalvoLio.Models.Threading.EventCooldown<global::RalvoLio.Models.News.NewsFeed.NewsFeedPagedQuery?>(TimeSpan.FromHours(1), _ => { })) })
             typeof(NewsFeedViewModel).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.SetValue(window, value);
         return window;
+    }
+
+    // The window's unsaved custom preset (here a built-in one with a symbol focused) is kept with the
+    // window as it was left, not as the built-in it was copied from. (The restore, ApplyFromNode,
+    // touches WPF's Dispatcher; its FromPreset of the saved custom preset is driven here.)
+    [Fact]
+    public void AnUnsavedCustomPresetIsKeptWithTheWindowAsItWasLeft()
+    {
+        var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
+        var window = Window(provider, new PresetManager(provider), null);
+        window.CurrentPreset = window.PresetManager.PresetByName("Small Cap News");
+        window.FocusSymbolCommand.Execute("NVDA");
+
+        window.SnapshotSettings();
+
+        var settings = (global::caltaVan.Core.Settings.IComponentSettings)typeof(NewsFeedViewModel).GetField("_settings", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.GetValue(window)!;
+        var custom = PresetViewModel.FromPreset(Newtonsoft.Json.JsonConvert.DeserializeObject<NewsFeedJson>(settings.ToJson())!.Custom);
+        Assert.Equal(("New preset", false, "NVDA"), (custom.Name, custom.IsReadOnly, string.Join(",", custom.Symbols)));
     }
 
     // An imported preset becomes the window's preset as the list holds it, so it can be renamed and

@@ -593,7 +593,7 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
             CurrentPreset            = CurrentPreset?.Name,
             ShowFilters              = ShowEditor,
             PreferDirectArticleLinks = PreferDirectArticleLinks,
-            Custom                   = PresetManager.Custom?.Preset,
+            Custom                   = PresetManager.Custom?.Clone().Preset,
             TwoWaySymbolBinding      = TwoWaySymbolBinding
         };
 
