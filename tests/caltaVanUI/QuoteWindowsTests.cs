@@ -167,7 +167,8 @@ public class QuoteWindowsTests
     }
 
     // The Time & Sales window, as its component builds it, given a symbol: it holds the symbol's
-    // level 1 subscription itself while it shows it, and lists the symbol's trades, newest first.
+    // level 1 subscription itself while it shows it, and lists the symbol's trades, newest first, as
+    // large as its settings' minimum shares.
     [Fact]
     public async Task TimeAndSalesSubscribesItsSymbolAndListsItsTradesNewestFirst()
     {
@@ -211,6 +212,11 @@ public class QuoteWindowsTests
             await listed.Task.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(new[] { (421.6, 200, "10:00:01", "NSDQ"), (421.5, 100, "10:00:00", "NSDQ") },
                 window.TimeSalesVm.Items.Select(item => (Math.Round(item.Price, 6), item.Size, item.Time, item.Exchange)));
+            // A minimum of shares lists only the trades as large, taking it off lists all again, newest first.
+            window.TimeSalesVm.TicketSettingsVm.MinSharesDisplayTimeAndSales = 150;
+            await DataClient.PortfolioAccountTotalsTests.Until(() => window.TimeSalesVm.Items.Select(item => item.Size).SequenceEqual([200]));
+            window.TimeSalesVm.TicketSettingsVm.MinSharesDisplayTimeAndSales = 0;
+            await DataClient.PortfolioAccountTotalsTests.Until(() => window.TimeSalesVm.Items.Select(item => item.Size).SequenceEqual([200, 100]));
             window.Dispose();
             Assert.False(manager.MarketDataProvider.Level1Subscriptions.ContainsKey("MSFT"));
         }

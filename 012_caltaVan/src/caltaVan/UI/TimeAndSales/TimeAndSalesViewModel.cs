@@ -145,7 +145,8 @@ namespace caltaVan.UI.TimeAndSales
             }
 
             // The Filter operator re-evaluates the rows it holds against the new predicate on each
-            // push.
+            // push of another predicate, and lists the matching ones anew (a clear, then the rows in
+            // their order).
             _filterPredicate.OnNext(filter);
         }
 
@@ -210,7 +211,7 @@ namespace caltaVan.UI.TimeAndSales
                 .Connect()
                 .Buffer(BufferInterval)
                 .FlattenBufferResult()
-                .Filter(_filterPredicate)
+                .Filter(_filterPredicate.DistinctUntilChanged(), ListFilterPolicy.ClearAndReplace)
                 .Transform(ts => new TimeAndSalesItemViewModel(ts))
                 .ObserveOn(_scheduler)
                 .Subscribe(OnTimeAndSalesChanges) ?? System.Reactive.Disposables.Disposable.Empty);
