@@ -404,8 +404,8 @@ namespace DraleNex.UI.Squawk
 
             StateChanged?.Invoke(this, state);
             // Only settled states enable the button, so it cannot be clicked while Starting or
-            // Stopping.
-            btnPlayPause.Enabled = state == VastSignalingPlaybackClient.State.Connected || state == VastSignalingPlaybackClient.State.Stopped || state == VastSignalingPlaybackClient.State.Error || state == VastSignalingPlaybackClient.State.Disconnected;
+            // Stopping; and only while the market data connection is up, as OnConnectionStateChange says.
+            btnPlayPause.Enabled = _subscriptionManager.ConnectionState.Status == ConnectionStateEnum.Connected && (state == VastSignalingPlaybackClient.State.Connected || state == VastSignalingPlaybackClient.State.Stopped || state == VastSignalingPlaybackClient.State.Error || state == VastSignalingPlaybackClient.State.Disconnected);
             ulState.Text = state switch
             {
                 VastSignalingPlaybackClient.State.Error => "Error",
