@@ -1,3 +1,4 @@
+using System.Reflection;
 using caltaVan.Components;
 using caltaVan.Core.Component;
 using caltaVan.SettingsUtilityTools;
@@ -67,5 +68,37 @@ public class PortfolioWindowsTests
         using var reopened = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
         reopened.ApplySettings(settings);
         Assert.False(reopened.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible);
+    }
+
+    // An Open Positions window, paired or not, as its constructors make it (they need user32): its
+    // grid control showing the open (or paired) pane.
+    private static OpenPositionsForm PositionsWindow(bool isPaired)
+    {
+        var control = LinkGroupTests.Uninitialized<NewOpenPositionsUserControl>();
+        typeof(PortfolioPaneUserControl<PositionsPaneViewModel>).GetField("_pane", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(control, NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open));
+        var window = LinkGroupTests.Uninitialized<OpenPositionsForm>();
+        typeof(OpenPositionsForm).GetField("openPositionsControl", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, control);
+        window.IsPaired = control.IsPaired = isPaired;
+        return window;
+    }
+
+    // A paired window's layout entry has the open positions window's kind, which the layout's load
+    // resolves to the unpaired Open Positions entry; the window made there takes its pairing back
+    // from its saved settings (its caption follows after the settings are applied).
+    [Fact]
+    public void An_open_paired_positions_window_saved_with_the_layout_comes_back_paired()
+    {
+        using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton<IUIThreadScheduler>(new ImmediateUi()));
+        var definitions = new ComponentDefinitionProvider([new PortfolioWindowsRegistry()]);
+        Assert.Same(definitions.GetComponent("OpenPositions"), definitions.GetComponent(nameof(FormTypeEnum.OpenPositionsForm)));
+        var settings = new Settings(FormTypeEnum.OpenPositionsForm, false);
+        typeof(OpenPositionsForm).GetMethod("DoSavePreferencesSettings", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(PositionsWindow(isPaired: true), [settings]);
+
+        var reopened = PositionsWindow(isPaired: false);
+        typeof(OpenPositionsForm).GetMethod("DoApplyPreferencesSettings", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(reopened, [settings]);
+
+        var grid = (NewOpenPositionsUserControl)typeof(OpenPositionsForm).GetField("openPositionsControl", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(reopened)!;
+        Assert.True(reopened.IsPaired && grid.IsPaired);
+        Assert.False(grid.Pane.AllowAggregated);
     }
 }

@@ -123,15 +123,24 @@ public class OpenPositionsForm : PortfolioExtensionForm
         _colorListPortfolio = PortfolioUtil.GetDefaultColors(typeof(OrdersPositionColorsEnum));
     }
 
+    /// <summary>
+    /// A paired window is saved under the open positions window's kind, so a layout reopens it
+    /// through the unpaired entry: it takes its pairing back first, so its saved columns reach the
+    /// paired grid.
+    /// </summary>
     protected override bool DoApplyPreferencesSettings(Settings settings)
     {
+        settings.HandlePreference<bool>(nameof(IsPaired), paired => IsPaired = openPositionsControl.IsPaired = paired);
         return openPositionsControl.InternalApplyPreferencesSettings(settings);
     }
 
     protected override bool DoSavePreferencesSettings(Settings settings)
     {
+        settings.PreferencesSettings.AddOrUpdate(nameof(IsPaired), IsPaired);
         return openPositionsControl.InternalSavePreferencesSettings(ref settings);
     }
+
+    protected override void OnAfterApplyingSettings() => Text = GetWindowsCaption();
 
     public override void OnShowWindowSettings()
     {
