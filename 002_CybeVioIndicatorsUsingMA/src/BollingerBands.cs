@@ -88,8 +88,9 @@ namespace CybeVio.Indicators.UsingMA
         }
 
         /// <summary>
-        /// Marks where each plotted series becomes valid; triangular averages use no period lead-in
-        /// here, every other style waits Period bars past the source's own valid offset.
+        /// Marks where each plotted series becomes valid: every style waits Period bars past the
+        /// source's own valid offset (the bands are computed from bar Period - 1 only, and a
+        /// triangular mean is not valid sooner).
         /// </summary>
         protected override void AfterReset()
         {
@@ -97,15 +98,15 @@ namespace CybeVio.Indicators.UsingMA
             {
                 int m = m_MeanValues[i].FirstBarIndex;
                 m_MeanValues[i].BeginValidOffset =
-                    (m_MAStyle.Value == MovingAverageStyleEx.Triangular ? 0 : m_Period[i])
+                    m_Period[i]
                     + SourceValues[i].BeginValidOffset - m;
 
                 m_UpperValues[i].BeginValidOffset =
-                    (m_MAStyle.Value == MovingAverageStyleEx.Triangular ? 0 : m_Period[i])
+                    m_Period[i]
                     + SourceValues[i].BeginValidOffset - m;
 
                 m_LowerValues[i].BeginValidOffset =
-                    (m_MAStyle.Value == MovingAverageStyleEx.Triangular ? 0 : m_Period[i])
+                    m_Period[i]
                     + SourceValues[i].BeginValidOffset - m;
             }
         }

@@ -125,8 +125,9 @@ namespace CybeVio.Indicators.UsingMA
         }
 
         /// <summary>
-        /// All five series share one valid offset, set by the longer of the fast and slow periods
-        /// unless the style is exponential.
+        /// The series share one valid offset, set by the longer of the fast and slow periods unless
+        /// the style is exponential; with a simple average the trigger line (and histogram) waits
+        /// Trigger Line Period - 1 bars more, until its window holds MACD values only.
         /// </summary>
         protected override void AfterReset()
         {
@@ -138,8 +139,10 @@ namespace CybeVio.Indicators.UsingMA
 
                 _fastValues[s].BeginValidOffset = nBeginValidOffset;
                 _slowValues[s].BeginValidOffset = nBeginValidOffset;
-                _histoValues[s].BeginValidOffset = nBeginValidOffset;
                 _macdValues[s].BeginValidOffset = nBeginValidOffset;
+                if (_maStyle.Value != MovingAverageStyle.Exponential)
+                    nBeginValidOffset += TriggerLinePeriod - 1;
+                _histoValues[s].BeginValidOffset = nBeginValidOffset;
                 _triggerLineValues[s].BeginValidOffset = nBeginValidOffset;
             }
         }

@@ -142,14 +142,20 @@ public class ChartModelTests
         // bar 2 * (30 - 2) = 56, not the default period's 24.
         var values = study.SeriesValues(0);
         Assert.Equal((56, 142d, 145d), (values.FirstBarIndex + values.BeginValidOffset, values[56], values[59]));
+        // A moving average of prices is drawn with them.
+        Assert.Same(model.BandPrice, study.BandOwner);
     }
 
     [Fact]
     public void Studies_are_scaled_from_their_first_valid_bar()
     {
         var model = ModelWithBars();
-        // Bollinger bands of 20 bars have none before bar 19: the price band keeps to the prices.
+        // Bollinger bands of 20 bars have none before bar 19: the price band keeps to the prices,
+        // whatever average they are set to.
         model.AddIndicator("28E8282A-92AE-4AFB-B054-9D62CA960AF0");
+        var triangular = model.AddIndicator("28E8282A-92AE-4AFB-B054-9D62CA960AF0");
+        Assert.True(triangular.Attributes.Single(a => a.Name == "MA Style").ValueAsString(0, "Triangular"));
+        triangular.Indicator.Calculate(0, model.MainSecurity.ValuesSet.FirstBarIndex);
         // The 10 / 20 bar price oscillator of closes rising one a bar is 5 once both are valid.
         var apo = model.AddIndicator("06C48274-7C66-481E-A08D-3170634F1207");
         model.AdjustChart(false);

@@ -80,11 +80,16 @@ public class MovingAverageIndicatorTests
         Assert.Equal(ChartBandType.Secondary, macd.BandType);
         Assert.Single(macd.StaticLines);
 
-        // Other styles wait for the longer period before any value is written.
-        var simple = Create("MACD", new Bars(bars), ("Fast Period", 2), ("Slow Period", 3), ("MA Style", MovingAverageStyle.Simple));
+        // Other styles wait for the longer period before any value is written; the trigger line
+        // waits until its window holds MACD values only.
+        var simple = Create("MACD", new Bars(bars), ("Fast Period", 2), ("Slow Period", 3), ("Trigger Line Period", 2), ("MA Style", MovingAverageStyle.Simple));
         Assert.Equal(0, Value(simple, "MACD", 2));
-        Assert.Equal((13 + 12) / 2d - (11 + 13 + 12) / 3d, Value(simple, "MACD", 3), 10);
+        double macd3 = (13 + 12) / 2d - (11 + 13 + 12) / 3d, macd4 = (12 + 15) / 2d - (13 + 12 + 15) / 3d;
+        Assert.Equal(macd3, Value(simple, "MACD", 3), 10);
         Assert.Equal(3, simple.GetValues("MACD")[0].BeginValidOffset);
+        int firstTrigger = simple.GetValues("Trigger Line")[0].BeginValidOffset;
+        Assert.Equal((macd3 + macd4) / 2, Value(simple, "Trigger Line", firstTrigger), 10);
+        Assert.Equal(firstTrigger, simple.GetValues("Histogram")[0].BeginValidOffset);
     }
 
     [Fact]

@@ -32,8 +32,9 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// Adds the study registered under the object id, computed over the chart's bars with the
-        /// saved settings when given. Price studies are drawn on the price band, others in a new
-        /// band below unless a band is given. Null for an unknown id.
+        /// saved settings when given. Studies whose lines are drawn on the price band go there
+        /// (a triangular average too, whose own band type says Secondary), others in a new band
+        /// below unless a band is given. Null for an unknown id.
         /// </summary>
         public ChartIndicator AddIndicator(string objectId, ChartBand band = null, BaseClasses.XmlPersistNode settings = null)
         {
@@ -49,7 +50,7 @@ namespace CybeVio.ChartControl
 
             if (band == null)
             {
-                if (indicator.BandType == ChartBandType.Price)
+                if (indicator.Objects.Any(o => o.BandType == ChartBandType.Price))
                 {
                     band = BandPrice;
                 }
