@@ -157,6 +157,21 @@ namespace caltaVan.Extensions
                         Aliases = ["Halts", "Trading Halts"],
                     })]));
 
+            // The News window (the toolbar's "News"): one for the session, as the data client holds
+            // one news subscription, made when first opened.
+            services.AddSingleton<UI.News.NewsForm>()
+                .AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry([new ComponentDefinition(
+                    ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.NewsForm),
+                    new DelegateComponentFactory(provider.GetRequiredService<UI.News.NewsForm>),
+                    new ComponentOptions
+                    {
+                        FormType = SettingsUtilityTools.FormTypeEnum.NewsForm,
+                        Title = "News",
+                        MaxInstances = 1,
+                        Singleton = true,
+                        Aliases = ["News"],
+                    })]));
+
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
             services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()
                 .AddSingleton<UI.Notifications.NotificationToastViewModelFactory>()

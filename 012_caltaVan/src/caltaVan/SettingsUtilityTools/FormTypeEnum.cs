@@ -53,4 +53,6 @@ public enum FormTypeEnum
     TopTenForm,
     TradeAggregatorForm,
     WatchList,
+    /// <summary>The News window (the news service's headlines); appended, so the members above keep their values.</summary>
+    NewsForm,
 }

@@ -13,7 +13,7 @@ namespace caltaVan.UI.News;
 /// One grid row per news headline. Properties marked Browsable(false) stay off the grid but are
 /// kept for lookup and filtering.
 /// </summary>
-internal record NewsHeadlineRowViewModel(DateTime Date, string Story, string Symbol, string Headlines, string ID, string[] Symbols)
+public record NewsHeadlineRowViewModel(DateTime Date, string Story, string Symbol, string Headlines, string ID, string[] Symbols)
 {
     private const string NewsTypeStory    = "Story";
     private const string NewsTypeHeadline = "Headline";
