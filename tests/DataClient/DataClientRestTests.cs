@@ -10,7 +10,7 @@ using RalvoLio.Models.Login;
 
 namespace DalmeTix.Tests.DataClient;
 
-// Sets the process-wide news URL, which the news client reads once: runs alone.
+// Sets the process-wide news URL: runs alone.
 [Collection(nameof(DalmeTix.Tests.caltaVanConnect.ConnectTestSettings))]
 public class DataClientRestTests
 {

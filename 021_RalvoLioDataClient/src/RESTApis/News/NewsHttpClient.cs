@@ -14,7 +14,7 @@ namespace RalvoLio.DataClient.RESTApis.News;
 /// </summary>
 public class NewsHttpClient : INewsApi
 {
-    public static readonly string BaseUrl = ApiUrls.NewsUrl + "/api/news";
+    public static string BaseUrl => ApiUrls.NewsUrl + "/api/news";
     private readonly ISecurityTokenProvider _securityTokenProvider;
 
     public NewsHttpClient(ISecurityTokenProvider securityTokenProvider)
