@@ -217,6 +217,24 @@ public class ChartModelTests
         Assert.InRange(line.Price, 149, 151);
         Assert.Same(model.BandPrice, line.BandOwner);
 
+        // Parallel lines take their second price from a second click, or from where the mouse is
+        // let go after a drag, as the chart control hands the mouse on.
+        foreach (var drag in new[] { false, true })
+        {
+            model.DrawObject("Horizontal Parallel Lines");
+            int price = drag ? 125 : 145;
+            var (from, to) = (model.GetPointFromPrice(price, first.AddMinutes(10).ToOADate()), model.GetPointFromPrice(price - 10, first.AddMinutes(12).ToOADate()));
+            foreach (var (down, up) in drag ? new[] { (from, to) } : new[] { (from, from), (to, to) })
+            {
+                model.StartManipulation(down, ManipulationMode.Left);
+                model.HandleDrawingClick(down);
+                model.EndManipulation();
+                model.CompleteDrawingPivotOnMouseUp(up);
+            }
+            var lines = model.Objects.OfType<ChartHorizontalParallelLine>().Last();
+            Assert.InRange(lines.Pivots[1].Y, price - 10.5, price - 9.5);
+        }
+
         // The whole chart draws through a Skia canvas: the last candle's body is painted in the
         // up colour where the model maps it, and the horizontal line crosses the band at its price in the
         // chart's drawing pen (red until another colour is picked).

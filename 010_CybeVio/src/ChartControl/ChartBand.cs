@@ -267,19 +267,20 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// The nearest bar price point to the given chart point, in chart coordinates (or band
-        /// coordinates with convertToBand); null when none is near enough.
+        /// The nearest bar price point to the given point, in band coordinates: the point is in
+        /// band coordinates, or in chart coordinates with convertToBand; the point itself (in band
+        /// coordinates) when no bar's price is near enough.
         /// </summary>
         public ChartPoint? FindClosestGlue(ChartPoint point, bool convertToBand)
         {
             var model = _band.Owner;
             var security = _band.SecurityIndicator;
-            if (model?.BottomAxis == null || security?.ValuesSet == null)
-                return null;
-
-            int index = model.BottomAxis.CalcIndexByPos(point.X);
-            if (index < 0 || index >= security.ValuesSet.Count)
-                return null;
+            var bandPoint = convertToBand ? _band.ChartToBand(point) : point;
+            var bounds = _band.ChartBounds;
+            point = new ChartPoint(bandPoint.X + bounds.Left, bandPoint.Y + bounds.Top);
+            int index = model?.BottomAxis?.CalcIndexByPos(point.X) ?? -1;
+            if (security?.ValuesSet == null || index < 0 || index >= security.ValuesSet.Count)
+                return bandPoint;
 
             int x = model.BottomAxis.CalcXPosIndex(index);
             int tolerance = model.Profile?.Tolerance ?? 4;
@@ -297,10 +298,7 @@ namespace CybeVio.ChartControl
                 }
             }
 
-            if (best.HasValue && convertToBand)
-                return _band.ChartToBand(best.Value);
-
-            return best;
+            return best.HasValue ? _band.ChartToBand(best.Value) : bandPoint;
         }
     }
 }

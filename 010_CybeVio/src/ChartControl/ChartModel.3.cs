@@ -962,7 +962,7 @@ namespace CybeVio.ChartControl
             if (point.X < MovingObjectPos.X - 3 || point.X > MovingObjectPos.X + 3 ||
                 point.Y < MovingObjectPos.Y - 3 || point.Y > MovingObjectPos.Y + 3)
             {
-                DrawingObj.SetPivot(DrawingObj.CurrentPivot, point, true);
+                DrawingObj.SetPivot(DrawingObj.CurrentPivot, SnapDrawingPoint(point, true), true);
                 SetDrawingObjectCursor(point);
             }
         }
