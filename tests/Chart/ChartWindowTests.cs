@@ -112,10 +112,11 @@ public class ChartWindowTests
         var model = NewChart();
         charts.Unsubscribe(await Load(model, charts, Period.Minute, 5));
         var average = model.AddIndicator("6E8D66F8-9309-4010-959C-7D06D02589FF");
+        var macd = model.AddIndicator("E28F4FDB-FE36-4721-8A5E-836CC280FAFD");
 
         // The 1 minute button reloads the chart.
         charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
-        Assert.Equal(79, average.SeriesValues(0).LastBarIndex);
+        Assert.Equal((79, 79), (average.SeriesValues(0).LastBarIndex, macd.SeriesValues(1).LastBarIndex));
         Draw(model);
     }
 

@@ -117,7 +117,8 @@ namespace CybeVio.Indicators
         }
 
         /// <summary>
-        /// Resets and computes every security from its first bar.
+        /// Resets and computes every security with bars from its first bar (a chart's reload
+        /// hands its studies an empty set before the bars come in).
         /// </summary>
         public void Calculate()
         {
@@ -125,7 +126,7 @@ namespace CybeVio.Indicators
             for (int s = 0; s < SecurityCount; s++)
             {
                 IInternalChartValues source = SourceValues[s];
-                if (source != null)
+                if (source != null && source.LastBarIndex >= source.FirstBarIndex)
                     DoCalculate(s, source.FirstBarIndex);
             }
         }
