@@ -156,6 +156,8 @@ public class ChartModelTests
 
         Assert.InRange(model.MainIndicator.ChartAxis.AxisMinValue, 80, 101);
         Assert.InRange(apo.ChartAxis.AxisMaxValue, 5, 6);
+        // In its own band the oscillator is drawn higher for a higher value.
+        Assert.True(apo.ChartAxis.CalcChartYPosValue(5) < apo.ChartAxis.CalcChartYPosValue(0));
     }
 
     [Fact]

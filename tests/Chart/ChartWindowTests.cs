@@ -141,6 +141,8 @@ public class ChartWindowTests
         Assert.Equal(2, model.ChartBands.Count);
         Assert.Equal(1079d, volume.SeriesValues(0)[79]);
         Draw(model);
+        // The volume band's axis scales by the study: more volume is drawn higher.
+        Assert.True(volume.ChartAxis.CalcChartYPosValue(1079) < volume.ChartAxis.CalcChartYPosValue(1000));
     }
 
     // The toolbar's VWAP choice adds the study by its id (AddRemoveVWAPIndicator) and reloads the

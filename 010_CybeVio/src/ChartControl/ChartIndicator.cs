@@ -30,6 +30,18 @@ namespace CybeVio.ChartControl
                 foreach (var obj in indicator.Objects)
                     _series.Add(new ChartSeriesItem(obj));
             }
+
+            SetAxisValues();
+        }
+
+        /// <summary>
+        /// A band's axis scales only with values behind it: the price band's has the closes, a
+        /// study's own band takes the study's first line.
+        /// </summary>
+        private void SetAxisValues()
+        {
+            if (ChartAxis != null)
+                ChartAxis.Values ??= _series.FirstOrDefault()?.ValuesList?[0];
         }
 
         public override string DefaultName => Indicator?.Name ?? ObjectTypeName;
@@ -129,6 +141,7 @@ namespace CybeVio.ChartControl
             Indicator.Calculate();
             for (int i = 0; i < _series.Count; i++)
                 _series[i].Refresh();
+            SetAxisValues();
         }
 
         /// <summary>
