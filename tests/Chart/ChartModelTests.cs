@@ -162,6 +162,8 @@ public class ChartModelTests
 
         Assert.InRange(model.MainIndicator.ChartAxis.AxisMinValue, 80, 101);
         Assert.InRange(apo.ChartAxis.AxisMaxValue, 5, 6);
+        // In its own band the oscillator is drawn higher for a higher value.
+        Assert.True(apo.ChartAxis.CalcChartYPosValue(5) < apo.ChartAxis.CalcChartYPosValue(0));
     }
 
     [Fact]
@@ -222,6 +224,24 @@ public class ChartModelTests
         var line = model.Objects.OfType<ChartHorizontalLine>().Single();
         Assert.InRange(line.Price, 149, 151);
         Assert.Same(model.BandPrice, line.BandOwner);
+
+        // Parallel lines take their second price from a second click, or from where the mouse is
+        // let go after a drag, as the chart control hands the mouse on.
+        foreach (var drag in new[] { false, true })
+        {
+            model.DrawObject("Horizontal Parallel Lines");
+            int price = drag ? 125 : 145;
+            var (from, to) = (model.GetPointFromPrice(price, first.AddMinutes(10).ToOADate()), model.GetPointFromPrice(price - 10, first.AddMinutes(12).ToOADate()));
+            foreach (var (down, up) in drag ? new[] { (from, to) } : new[] { (from, from), (to, to) })
+            {
+                model.StartManipulation(down, ManipulationMode.Left);
+                model.HandleDrawingClick(down);
+                model.EndManipulation();
+                model.CompleteDrawingPivotOnMouseUp(up);
+            }
+            var lines = model.Objects.OfType<ChartHorizontalParallelLine>().Last();
+            Assert.InRange(lines.Pivots[1].Y, price - 10.5, price - 9.5);
+        }
 
         // The whole chart draws through a Skia canvas: the last candle's body is painted in the
         // up colour where the model maps it, and the horizontal line crosses the band at its price in the

@@ -112,10 +112,11 @@ public class ChartWindowTests
         var model = NewChart();
         charts.Unsubscribe(await Load(model, charts, Period.Minute, 5));
         var average = model.AddIndicator("6E8D66F8-9309-4010-959C-7D06D02589FF");
+        var macd = model.AddIndicator("E28F4FDB-FE36-4721-8A5E-836CC280FAFD");
 
         // The 1 minute button reloads the chart.
         charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
-        Assert.Equal(79, average.SeriesValues(0).LastBarIndex);
+        Assert.Equal((79, 79), (average.SeriesValues(0).LastBarIndex, macd.SeriesValues(1).LastBarIndex));
         Draw(model);
     }
 
@@ -140,6 +141,8 @@ public class ChartWindowTests
         Assert.Equal(2, model.ChartBands.Count);
         Assert.Equal(1079d, volume.SeriesValues(0)[79]);
         Draw(model);
+        // The volume band's axis scales by the study: more volume is drawn higher.
+        Assert.True(volume.ChartAxis.CalcChartYPosValue(1079) < volume.ChartAxis.CalcChartYPosValue(1000));
     }
 
     // The toolbar's VWAP choice adds the study by its id (AddRemoveVWAPIndicator) and reloads the
