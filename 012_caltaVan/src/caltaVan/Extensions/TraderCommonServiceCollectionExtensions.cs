@@ -172,6 +172,15 @@ namespace caltaVan.Extensions
                         Aliases = ["News"],
                     })]));
 
+            // The developer entries "WPF Samples" and "WPF Main": WPF windows, not BaseForms, so
+            // their factories show them and hand the instance provider no window to track. "WPF
+            // Main" shows the shell the main form shows at the start.
+            services.AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry(
+            [
+                new ComponentDefinition(ComponentId.FromName("WPF Samples"), new DelegateComponentFactory(() => { new Samples.SamplesWindow().Show(); return null; }), new ComponentOptions()),
+                new ComponentDefinition(ComponentId.FromName("WPF Main"), new DelegateComponentFactory(() => { provider.GetRequiredService<UI.Main.BaseMain>().ShowShell(); return null; }), new ComponentOptions()),
+            ]));
+
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
             services.AddSingleton<UI.Notifications.INotificationPreferencesProvider, UI.Notifications.NotificationPreferencesProvider>()
                 .AddSingleton<UI.Notifications.NotificationToastViewModelFactory>()

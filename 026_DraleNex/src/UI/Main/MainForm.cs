@@ -29,6 +29,7 @@ namespace DraleNex.UI.Main
         private readonly UltraToolbarsManager _toolbarsManager = new();
         private readonly UltraStatusBar _statusBar = new() { Dock = DockStyle.Bottom };
         private System.Windows.Window _shell;
+        private bool _shellClosed;
 
         public MainForm(SplashScreenForm splashScreen) : base(splashScreen)
         {
@@ -72,11 +73,7 @@ namespace DraleNex.UI.Main
             var services = ServicesProvider.Services;
 
             if (services?.GetService<IShellPreferencesProvider>()?.ShowOnStartup == true)
-            {
-                _shell = services.GetService<caltaVan.UI.MainWindow.MainWindow>();
-                _shell?.Show();
-                if (_shell != null) _shell.Closed += (_, _) => _shell = null;
-            }
+                ShowShell();
 
             // Made before the logon, so that it holds the system messages from the logon on.
             services?.GetService<caltaVan.SystemMessage.SystemMessagesForm>();
@@ -86,6 +83,22 @@ namespace DraleNex.UI.Main
             {
                 subscriptionManager.ConnectedEvent += (_, _) => BeginInvoke(() => OnLoggedOn(subscriptionManager.IsBackOffice));
             }
+        }
+
+        /// <summary>
+        /// Shows the WPF shell (at the start when the settings ask for it, and from the developer
+        /// entry "WPF Main") and brings it forward. There is one shell for the session: once closed,
+        /// it is not shown again.
+        /// </summary>
+        public override void ShowShell()
+        {
+            if (_shell == null && !_shellClosed)
+            {
+                _shell = ServicesProvider.Services?.GetService<caltaVan.UI.MainWindow.MainWindow>();
+                if (_shell != null) _shell.Closed += (_, _) => (_shell, _shellClosed) = (null, true);
+            }
+            _shell?.Show();
+            _shell?.Activate();
         }
 
         /// <summary>

@@ -24,6 +24,9 @@ namespace caltaVan.UI.Main
         public BaseForm OpenNewWindow(string name, string symbol = null) =>
             OpenWindow(Definitions.GetComponent(name), symbol, null, 0, false);
 
+        /// <summary>Shows the WPF shell and brings it forward; the program's main form holds it, none here.</summary>
+        public virtual void ShowShell() { }
+
         /// <summary>The open alarm manager window; null when none is open.</summary>
         public BaseForm frmAlarmManager => GetWindows()
             .Where(window => window.Item1 is FormTypeEnum.AlarmManagerWpf or FormTypeEnum.AlarmManagerForm)
