@@ -174,11 +174,13 @@ namespace caltaVan.Extensions
 
             // The developer entries "WPF Samples" and "WPF Main": WPF windows, not BaseForms, so
             // their factories show them and hand the instance provider no window to track. "WPF
-            // Main" shows the shell the main form shows at the start.
+            // Main" shows the shell the main form shows at the start. "TestSkin" opens the window
+            // of sample controls for checking their styling (a layout reopens it by its form type).
             services.AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry(
             [
                 new ComponentDefinition(ComponentId.FromName("WPF Samples"), new DelegateComponentFactory(() => { new Samples.SamplesWindow().Show(); return null; }), new ComponentOptions()),
                 new ComponentDefinition(ComponentId.FromName("WPF Main"), new DelegateComponentFactory(() => { provider.GetRequiredService<UI.Main.BaseMain>().ShowShell(); return null; }), new ComponentOptions()),
+                new ComponentDefinition(ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.TestControls), new DelegateComponentFactory(() => new UI.DebugTools.TestControlsLook()), new ComponentOptions { Aliases = ["TestSkin"] }),
             ]));
 
             // Toasts of the data client's notifications (orders, locates, alarms, market events).
