@@ -555,8 +555,7 @@ namespace caltaVan.UI.DebugTools
             ultraFormattedLinkLabel1.Size = new Size(235, 144);
             ultraFormattedLinkLabel1.TabIndex = 339;
             ultraFormattedLinkLabel1.TabStop = true;
-            // Its .resx sample text is not shipped (reading it threw); it shows its name, as the other samples do.
-            ultraFormattedLinkLabel1.Value = "ultraFormattedLinkLabel1";
+            ultraFormattedLinkLabel1.Value = resources.GetString("ultraFormattedLinkLabel1.Value");
             // 
             // textBox1
             // 
