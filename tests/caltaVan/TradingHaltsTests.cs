@@ -1,7 +1,12 @@
+using System.Net;
+using System.Net.Sockets;
 using caltaVan.UI.Halts;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.DataClient;
+using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
+using RalvoLio.DataClient.Connectivity;
+using RalvoLio.DataClient.Subscriptions;
 using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
 namespace DalmeTix.Tests.caltaVan;
@@ -31,4 +36,38 @@ public class TradingHaltsTests
         Assert.Equal([("MSFT", "Resumed", "", 2), ("IBM", "Halted", "Volatility", 1)], halts.Select(h => (h.Symbol, h.Status, h.Reason, h.HaltCount)));
         Assert.False(stream.DataAvailable);
     });
+
+    // A lost line is logged on again by the recovery; the new line is asked for the halts again.
+    [Fact]
+    public async Task After_a_lost_line_the_re_logon_asks_for_the_halts_again()
+    {
+        var services = ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        manager.UseLegacyForOrders = true;
+        var recovery = services.GetRequiredService<IConnectionRecoveryCoordinator>();
+        recovery.SetIntentionallyIdle(false);
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using (var first = await LogOn(manager, listener))
+            {
+                _ = new HaltsList(manager, null);
+                await ReadMessage<UpdateClientSubscriptionParam>(first.GetStream());
+            }
+
+            using var second = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
+            await ReadMessage<Authentication>(second.GetStream());
+            await Write(second.GetStream(), new Welcome { ServerVersion = 3, UserId = 42 });
+            await Write(second.GetStream(), new Symbol { SymbolTicker = "SYSMSG" });
+
+            var request = await ReadMessage<UpdateClientSubscriptionParam>(second.GetStream());
+            Assert.Equal(((uint)ClientSubscriptionParamType.OperationFlags, 1UL), (request.ParamType, request.Value));
+        }
+        finally
+        {
+            recovery.SetIntentionallyIdle(true);
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
 }

@@ -1662,11 +1662,13 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                     string ticker = symbol.SymbolTicker;
                     // A system Symbol message, rather than a real ticker, signals that logon
                     // completed. It fires DataReceivedEvent, moves the state to Connected and
-                    // starts OnConnected (accounts, then ConnectedEvent) without holding the reader.
+                    // starts OnConnected (accounts, then ConnectedEvent) without holding the reader;
+                    // OnReconnected first asks the new line again for the halts an earlier one had.
                     if (symbol.IsSysMessage())
                     {
                         DataReceivedEvent?.Invoke(this, EventArgs.Empty);
                         UpdateConnectionStatus("Successfully logged on");
+                        await OnReconnected();
                         _ = OnConnected();
                     }
                     else
