@@ -77,6 +77,14 @@ public class ChartWindowTests
     }
 
     [Fact]
+    public void The_properties_dialogs_attribute_tree_finds_its_designer_resources()
+    {
+        // Its InitializeComponent applies them; with none shipped, the dialog threw on opening.
+        var resources = new System.ComponentModel.ComponentResourceManager(typeof(global::caltaVan.UI.CybeVioUI.CybeVioAttributes));
+        Assert.Equal(System.Windows.Forms.DockStyle.Fill, resources.GetObject("ultraTree1.Dock"));
+    }
+
+    [Fact]
     public async Task A_symbols_bars_come_from_the_chart_server_into_the_chart_model_and_each_bar_size_asks_for_its_interval()
     {
         using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
