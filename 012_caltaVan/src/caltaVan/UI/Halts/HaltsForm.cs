@@ -1,4 +1,3 @@
-using System.Windows.Forms;
 using RalvoLio.DataClient.Subscriptions;
 using caltaVan.Forms;
 using caltaVan.SettingsUtilityTools;
@@ -7,35 +6,13 @@ namespace caltaVan.UI.Halts;
 
 /// <summary>
 /// The Trading Halts window (back-office users): one row per halted symbol, from
-/// <see cref="HaltsList"/>. One is made for the session, when first opened; closing it hides it.
+/// <see cref="HaltsList"/>. One is made for the session, when first opened, with its one halts
+/// request; closing it hides it.
 /// </summary>
-public class HaltsForm : BaseForm
+public class HaltsForm : SessionListForm
 {
-    public HaltsForm() : base(FormTypeEnum.HaltsForm)
+    public HaltsForm() : base(FormTypeEnum.HaltsForm, "Trading Halts", new System.Drawing.Size(800, 300),
+        new HaltsList(ServicesUtils.ServiceForView<SubscriptionManager>(), SynchronizationContext.Current))
     {
-        Text = "Trading Halts";
-        Size = new System.Drawing.Size(800, 300);
-        Controls.Add(new DataGridView
-        {
-            Dock = DockStyle.Fill,
-            ReadOnly = true,
-            AllowUserToAddRows = false,
-            RowHeadersVisible = false,
-            AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill,
-            DataSource = new HaltsList(ServicesUtils.ServiceForView<SubscriptionManager>(), SynchronizationContext.Current),
-        });
-    }
-
-    protected override void OnFormClosing(FormClosingEventArgs e)
-    {
-        // The one window of the session, and its one halts request, stay for the next time the
-        // toolbar shows it.
-        if (e.CloseReason == CloseReason.UserClosing)
-        {
-            e.Cancel = true;
-            Hide();
-        }
-
-        base.OnFormClosing(e);
     }
 }
