@@ -127,50 +127,15 @@ namespace caltaVan.Extensions
             // logon on) and shown by its toolbar entry.
             services.AddTransient<UI.InstrumentFundamentals.InstrumentFundamentalsViewModel>()
                 .AddTransient<UI.InstrumentFundamentals.InstrumentFundamentalsView>()
-                .AddSingleton<SystemMessage.SystemMessagesForm>()
-                .AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry([new ComponentDefinition(
-                    ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.SystemMessagesForm),
-                    new DelegateComponentFactory(provider.GetRequiredService<SystemMessage.SystemMessagesForm>),
-                    new ComponentOptions
-                    {
-                        FormType = SettingsUtilityTools.FormTypeEnum.SystemMessagesForm,
-                        TypeWindows = SettingsUtilityTools.TypeWindows.SystemMessages,
-                        Title = "System Messages",
-                        MaxInstances = 1,
-                        Singleton = true,
-                        Aliases = ["System Messages"],
-                    })]));
+                .AddSessionWindow<SystemMessage.SystemMessagesForm>(SettingsUtilityTools.FormTypeEnum.SystemMessagesForm,
+                    SettingsUtilityTools.TypeWindows.SystemMessages, "System Messages", "System Messages");
 
-            // The Trading Halts window (the toolbar shows it to back-office users): one for the
-            // session, made when first opened.
-            services.AddSingleton<UI.Halts.HaltsForm>()
-                .AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry([new ComponentDefinition(
-                    ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.HaltsForm),
-                    new DelegateComponentFactory(provider.GetRequiredService<UI.Halts.HaltsForm>),
-                    new ComponentOptions
-                    {
-                        FormType = SettingsUtilityTools.FormTypeEnum.HaltsForm,
-                        TypeWindows = SettingsUtilityTools.TypeWindows.Halts,
-                        Title = "Trading Halts",
-                        MaxInstances = 1,
-                        Singleton = true,
-                        Aliases = ["Halts", "Trading Halts"],
-                    })]));
-
-            // The News window (the toolbar's "News"): one for the session, as the data client holds
-            // one news subscription, made when first opened.
-            services.AddSingleton<UI.News.NewsForm>()
-                .AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry([new ComponentDefinition(
-                    ComponentId.FromFormType(SettingsUtilityTools.FormTypeEnum.NewsForm),
-                    new DelegateComponentFactory(provider.GetRequiredService<UI.News.NewsForm>),
-                    new ComponentOptions
-                    {
-                        FormType = SettingsUtilityTools.FormTypeEnum.NewsForm,
-                        Title = "News",
-                        MaxInstances = 1,
-                        Singleton = true,
-                        Aliases = ["News"],
-                    })]));
+            // The Trading Halts window (the toolbar shows it to back-office users) and the News
+            // window (the toolbar's "News"; the data client holds one news subscription): one for
+            // the session each, made when first opened.
+            services.AddSessionWindow<UI.Halts.HaltsForm>(SettingsUtilityTools.FormTypeEnum.HaltsForm,
+                    SettingsUtilityTools.TypeWindows.Halts, "Trading Halts", "Halts", "Trading Halts")
+                .AddSessionWindow<UI.News.NewsForm>(SettingsUtilityTools.FormTypeEnum.NewsForm, null, "News", "News");
 
             // The developer entries "WPF Samples" and "WPF Main": WPF windows, not BaseForms, so
             // their factories show them and hand the instance provider no window to track. "WPF
@@ -229,5 +194,26 @@ namespace caltaVan.Extensions
                 Singleton = true,
                 Aliases = ["SymbolSearch"],
             });
+
+        /// <summary>
+        /// A window of the session (<see cref="Forms.SessionListForm"/>): one made when first opened,
+        /// registered under its form type with its toolbar keys.
+        /// </summary>
+        private static IServiceCollection AddSessionWindow<TForm>(this IServiceCollection services,
+            SettingsUtilityTools.FormTypeEnum formType, SettingsUtilityTools.TypeWindows? typeWindows,
+            string title, params string[] aliases) where TForm : Forms.BaseForm
+            => services.AddSingleton<TForm>()
+                .AddSingleton<IComponentRegistry>(provider => new SimpleComponentRegistry([new ComponentDefinition(
+                    ComponentId.FromFormType(formType),
+                    new DelegateComponentFactory(provider.GetRequiredService<TForm>),
+                    new ComponentOptions
+                    {
+                        FormType = formType,
+                        TypeWindows = typeWindows,
+                        Title = title,
+                        MaxInstances = 1,
+                        Singleton = true,
+                        Aliases = aliases,
+                    })]));
     }
 }
