@@ -37,7 +37,8 @@ public class NotificationTests
         using var sub = services.GetRequiredService<INotificationService>().NotificationsObservable.Subscribe(events.Add);
 
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.New, OrderQty = 100 });
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.PartialFill, OrderQty = 100, CumQty = 40, LeavesQty = 60, AvgPx = 10.5m });
+        feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.PartialFill, OrderQty = 100, CumQty = 40, LeavesQty = 60, AvgPx = 10.5m,
+            EventTime = new DateTime(2026, 3, 10, 14, 30, 0, DateTimeKind.Utc) });
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "A0", Symbol = "MSFT", ExecType = FixExecutionReport.Fill, IsHistoric = true });
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "L1", Symbol = "SPY", ExecType = FixExecutionReport.Fill, IsLegOrder = true });
         feed.Dispatch(new ExecutionReportDto { UserOrderId = "B2", Symbol = "AAPL", ExecType = FixExecutionReport.Rejected, Text = "No buying power" });
@@ -49,6 +50,8 @@ public class NotificationTests
         Assert.Equal("A1", partial.OrderId.Id);
         Assert.Equal(40m, partial.Executed);
         Assert.Equal(60m, partial.Remaining);
+        // The report's UTC time is told in New York time (EDT), as the toast shows its clock.
+        Assert.Equal(new DateTime(2026, 3, 10, 10, 30, 0), partial.EventTime);
         var rejected = Assert.IsAssignableFrom<IOrderEvent>(events[1]);
         Assert.Equal(FixOrderStatus.Rejected, rejected.OrderStatus);
         Assert.Equal("No buying power", rejected.NotificationText);

@@ -1,3 +1,4 @@
+using BaseUtils;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
@@ -14,7 +15,8 @@ namespace RalvoLio.DataClient.Notifications
     /// <summary>
     /// Turns the execution reports of the accounts feed into order notifications: a fill, a
     /// partial fill or a reject of an order placed by the user. Reports replayed from history and
-    /// reports of single legs tell nothing new and are left out, as for the order sounds.
+    /// reports of single legs tell nothing new and are left out, as for the order sounds; the
+    /// report's time (UTC) is told in New York time, as the order windows show it.
     /// The locate service's notifications become locate notifications, the session calendar's
     /// change from pre-market to the regular session (and from it to post-market) a market open
     /// (close), and the price alarm list hands each alarm that fires to <see cref="RaiseAlarm"/>.
@@ -100,7 +102,7 @@ namespace RalvoLio.DataClient.Notifications
                 report.LeavesQty,
                 report.AvgPx,
                 report.Text ?? string.Empty,
-                report.EventTime));
+                report.EventTime.ToEasternTime()));
         }
 
         public void Dispose()
