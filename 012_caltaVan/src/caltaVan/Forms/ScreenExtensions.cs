@@ -18,13 +18,8 @@ namespace caltaVan.Forms
                 return (1.0, ScreenOrientation.Angle0);
             }
 
-            var orientation = (ScreenOrientation)mode.dmDisplayOrientation;
-            // A monitor turned by 90 or 270 degrees reports its width and height swapped.
-            var physicalWidth = orientation is ScreenOrientation.Angle90 or ScreenOrientation.Angle270
-                ? mode.dmPelsHeight
-                : mode.dmPelsWidth;
-
-            return ((double)physicalWidth / screen.Bounds.Width, orientation);
+            // The current mode's width is that of the turned monitor, as its bounds are.
+            return ((double)mode.dmPelsWidth / screen.Bounds.Width, (ScreenOrientation)mode.dmDisplayOrientation);
         }
     }
 }
