@@ -178,8 +178,8 @@ public sealed class OrderParametersViewModel : ObservableObject, IDisposable
 
     /// <summary>
     /// One leg is a single-leg order; two options of one kind and expiration, one bought and one
-    /// sold at different strikes, a vertical spread (bull when the lower strike is bought for calls,
-    /// or sold for puts); any other set of legs a multi-leg order of no named strategy.
+    /// sold at different strikes, a vertical spread (bull when the lower strike is bought, for calls
+    /// and puts alike); any other set of legs a multi-leg order of no named strategy.
     /// </summary>
     private (Strategy, PairType) StrategyOfLegs()
     {
