@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Interfaces;
+using caltaVan.Forms;
 
 namespace caltaVan.SystemMessage;
 
@@ -30,14 +31,7 @@ public class SystemMessagesList : BindingList<SystemMessageEntry>
     private void Receive(string text)
     {
         var entry = new SystemMessageEntry(DateTime.Now, text);
-        if (_context is null)
-        {
-            Insert(0, entry);
-        }
-        else
-        {
-            _context.Post(_ => Insert(0, entry), null);
-        }
+        _context.PostOrRun(() => Insert(0, entry));
     }
 }
 

@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Linq;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.Models.DataClient.Interfaces;
+using caltaVan.Forms;
 
 namespace caltaVan.UI.Halts;
 
@@ -27,10 +28,7 @@ public class HaltsList : BindingList<HaltStateEntry>
         subscriptionManager.OnSymbolHalt += (_, halt) =>
         {
             var received = DateTime.UtcNow;
-            if (_context is null)
-                Receive(halt, received);
-            else
-                _context.Post(_ => Receive(halt, received), null);
+            _context.PostOrRun(() => Receive(halt, received));
         };
         // Asked after the handler is set, so that no halt of the answer is missed.
         subscriptionManager.EnableReceivingHaltsForAllSymbolsICanSubscribeTo();

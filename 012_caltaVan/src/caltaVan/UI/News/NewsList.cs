@@ -1,5 +1,6 @@
 using System.ComponentModel;
 using RalvoLio.DataClient.Subscriptions;
+using caltaVan.Forms;
 
 namespace caltaVan.UI.News;
 
@@ -17,10 +18,7 @@ public class NewsList : BindingList<NewsHeadlineRowViewModel>
         subscriptionManager.HeadlineDataStream.Subscribe(headline =>
         {
             var row = new NewsHeadlineRowViewModel(headline);
-            if (context is null)
-                Insert(0, row);
-            else
-                context.Post(_ => Insert(0, row), null);
+            context.PostOrRun(() => Insert(0, row));
         });
         // Asked after the handler is set, so that no headline of the answer is missed.
         subscriptionManager.SendNewsRequest(null, null);
