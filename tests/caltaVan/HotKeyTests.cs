@@ -152,7 +152,8 @@ public class HotKeyTests
     // A Limit hot key whose price source is left at "<No Change>" (the editor's default, listed as
     // "at UserLoaded Price") keeps the ticket's price, as a user loaded one does; a hot key saved by
     // an older version under the price source's old name "EntryPrice" prices from the average price.
-    // A Position % hot key saved at 12.5 takes 12 % of the position the ticket's bar shows.
+    // A Position % hot key saved at 12.5 takes 12 % of the position the ticket's bar shows and is
+    // listed at 12 %.
     // The ticket stops at the applied message, which reads the WPF-typed button not made here.
     [Fact]
     public void AHotKeysPriceSourceLeftUnchangedKeepsTheTicketsPriceAndTheOldNameReadsAsAvgPxAndADecimalPercentKeepsItsWholePart()
@@ -177,6 +178,8 @@ public class HotKeyTests
         Record.Exception(() => typeof(TicketViewModel).GetMethod("OnHotKeyExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!
             .Invoke(ticket, [ValueTuple.Create<IHotKey, IHotKeyExecutionResult>(null!, Pressed(percent))]));
         Assert.Equal(36L, ticket.Quantity);
+        Validate(percent);
+        Assert.StartsWith("\"CTRL+P\" Setup 12% of Position", percent.Verbose());
     }
 
     // A hot key saved in the Hot Keys window with its side left at "<No Change>" is listed without

@@ -37,7 +37,8 @@ public class TradingHaltsTests
         Assert.False(stream.DataAvailable);
     });
 
-    // A lost line is logged on again by the recovery; the new line is asked for the halts again.
+    // A lost line is logged on again by the recovery; the new line is asked for the halts again,
+    // and a halt it sends again counts once.
     [Fact]
     public async Task After_a_lost_line_the_re_logon_asks_for_the_halts_again()
     {
@@ -49,10 +50,13 @@ public class TradingHaltsTests
         var listener = new TcpListener(IPAddress.Loopback, 0);
         try
         {
+            HaltsList halts;
             using (var first = await LogOn(manager, listener))
             {
-                _ = new HaltsList(manager, null);
+                halts = new HaltsList(manager, null);
                 await ReadMessage<UpdateClientSubscriptionParam>(first.GetStream());
+                await Write(first.GetStream(), Halt("MSFT", "Halted", "News pending"));
+                await PortfolioAccountTotalsTests.Until(() => halts.Count == 1);
             }
 
             using var second = await listener.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
@@ -62,6 +66,10 @@ public class TradingHaltsTests
 
             var request = await ReadMessage<UpdateClientSubscriptionParam>(second.GetStream());
             Assert.Equal(((uint)ClientSubscriptionParamType.OperationFlags, 1UL), (request.ParamType, request.Value));
+            await Write(second.GetStream(), Halt("MSFT", "Halted", "News pending"));
+            await Write(second.GetStream(), Halt("", "Loading-Complete", ""));
+            await PortfolioAccountTotalsTests.Until(() => !manager.LoadingHalts);
+            Assert.Equal(1, halts.Single().HaltCount);
         }
         finally
         {

@@ -9,9 +9,14 @@ namespace BaseUtils
     /// </summary>
     public static class ConvertUtils
     {
+        /// <summary>
+        /// The whole part of a number, so "12.5" gives 12; a number beyond the int range gives
+        /// <paramref name="defaultValue"/>.
+        /// </summary>
         public static int ToInt(this string value, int defaultValue = 0)
         {
-            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out int result) ? result : defaultValue;
+            return decimal.TryParse(value, NumberStyles.Integer | NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out decimal result)
+                && result > int.MinValue - 1m && result < int.MaxValue + 1m ? (int)result : defaultValue;
         }
 
         public static double ToDouble(this string value, double defaultValue = 0d)

@@ -122,15 +122,14 @@ internal sealed class HotkeyExecutionResult : IHotKeyExecutionResult
                 : RalvoLio.FixAPI.Enums.FixOrderType.Undefined;
 
         PriceSource = EnumUtils.ParseEnum<PriceType>(Hotkey.CheckRemapPriceSource(hotkey.GetString(HotkeyValueName.PriceSource)));
-        // Missing or unparsable offsets and quantities read as zero. The quantity is saved as a
-        // number, decimal for % and $ quantities: its whole part is kept.
+        // Missing or unparsable offsets and quantities read as zero.
         PriceSourceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.PriceOffset), 0);
         StopPriceSource = EnumUtils.ParseEnum<PriceType>(Hotkey.CheckRemapPriceSource(hotkey.GetString(HotkeyValueName.StopPriceSource)));
         StopPriceOffset = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.StopPriceOffset), 0);
         Side = hotkey.GetString(HotkeyValueName.Side);
         Route = hotkey.GetString(HotkeyValueName.Route);
         TimeInForce = hotkey.GetString(HotkeyValueName.TimeInForce);
-        Quantity = (int)ConvertUtils.ToDouble(hotkey.GetString(HotkeyValueName.Quantity), 0);
+        Quantity = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.Quantity), 0);
         DisplayQuantity = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.DisplayQuantity), 0);
         MaxPosition = ConvertUtils.ToInt(hotkey.GetString(HotkeyValueName.MaxPosition), 0);
         MaxExposure = ConvertUtils.ToDecimal(hotkey.GetString(HotkeyValueName.MaxExposure), 0);

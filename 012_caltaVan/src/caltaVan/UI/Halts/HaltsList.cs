@@ -9,8 +9,9 @@ namespace caltaVan.UI.Halts;
 /// <summary>
 /// The rows the Trading Halts window lists, one per symbol: the halts the data client already holds
 /// (<see cref="SubscriptionManager.AllSymbolHalts"/>), then each <see cref="SubscriptionManager.OnSymbolHalt"/>,
-/// which adds the symbol's row or updates it (status, reason, time received in UTC, one more halt)
-/// and takes the last price, trade size and volume the data client holds for the symbol. Made, it
+/// which adds the symbol's row or updates it (status, reason, time received in UTC, the count of the
+/// symbol's halts the data client holds) and takes the last price, trade size and volume the data
+/// client holds for the symbol. Made, it
 /// asks the data server for the halts of every symbol once. Halts are taken on the given context
 /// (the window's UI thread), at once when there is none.
 /// </summary>
@@ -44,7 +45,9 @@ public class HaltsList : BindingList<HaltStateEntry>
         entry.Status = halt.HaltStatus.AsString;
         entry.Reason = halt.Reason.AsString;
         entry.UtcDateTime = received;
-        entry.HaltCount++;
+        // The symbol's halts the data client holds: a halt sent again after a re-logon (which
+        // clears them) counts once.
+        entry.HaltCount = _subscriptionManager.AllSymbolHalts.Values.Count(h => h.Symbol.AsString == symbol);
         if (_subscriptionManager.MarketDataProvider.GetLevel1Data(symbol, false) is { } level1)
         {
             entry.LastPrice = (decimal)level1.Last;
