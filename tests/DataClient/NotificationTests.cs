@@ -47,6 +47,8 @@ public class NotificationTests
         var partial = Assert.IsAssignableFrom<IOrderEvent>(events[0]);
         Assert.Equal(EventTypeEnum.Order, partial.EventType);
         Assert.Equal(FixOrderStatus.PartiallyFilled, partial.OrderStatus);
+        // The toast's title (OrderNotificationToastViewModel, which holds a WPF image) reads the status so.
+        Assert.Equal("Part. Filled", BaseUtils.EnumUtils.GetDescription(partial.OrderStatus));
         Assert.Equal("A1", partial.OrderId.Id);
         Assert.Equal(40m, partial.Executed);
         Assert.Equal(60m, partial.Remaining);

@@ -51,8 +51,9 @@ public class PositionDataServiceTests
 
         var ibm = positions.FlatAggregatedPositions.Lookup("IBM").Value;
         var tsla = positions.FlatAggregatedPositions.Lookup("TSLA").Value;
-        // IBM: 10,000 + 2,000 on 110,000 + 55,000; the short TSLA gains 1,000 as it falls to 190.
-        Assert.Equal((1500m, 12_000m, 165_000m), (ibm.Shares, ibm.Unrealized, ibm.Exposure));
+        // IBM: 10,000 + 2,000 on 110,000 + 55,000 (exposure and market value); the short TSLA
+        // gains 1,000 as it falls to 190.
+        Assert.Equal((1500m, 12_000m, 165_000m, 165_000m), (ibm.Shares, ibm.Unrealized, ibm.Exposure, ibm.MarketValue));
         Assert.Equal((1_000m, 1_000m, -19_000m), (tsla.Unrealized, tsla.DayUnrealized, tsla.Exposure));
         // The aggregated Open Positions rows show the symbol's quote, as its positions do.
         Assert.Equal((110m, 95d, 15d), (ibm.LastPrice, ibm.PrevClose, ibm.DayChange));

@@ -58,12 +58,14 @@ public class SubscriptionManagerTests
     }
 
     // An account change reloads the order service with the new account's orders (a part-filled one
-    // is also a trade): none of the account before stays among the orders or the trades.
+    // is also a trade, beside a two-leg spread): none of the account before stays among the orders
+    // or the trades.
     [Fact]
     public async Task An_account_change_leaves_only_the_new_accounts_orders_and_trades()
     {
         static string Orders(string account, string symbol) =>
-            $$"""[{"AccountId":"{{account}}","UserOrderId":"{{account}}1","Symbol":"{{symbol}}","TradedSymbol":"{{symbol}}","SecurityType":1,"Side":49,"OrderQuantity":100,"LeavesQuantity":40,"PriceAvg":10,"OrderStatus":49}]""";
+            $$"""[{"AccountId":"{{account}}","UserOrderId":"{{account}}1","Symbol":"{{symbol}}","TradedSymbol":"{{symbol}}","SecurityType":1,"Side":49,"OrderQuantity":100,"LeavesQuantity":40,"PriceAvg":10,"OrderStatus":49},""" +
+            $$"""{"AccountId":"{{account}}","UserOrderId":"{{account}}2","Symbol":"SPRD","MlegID":9,"Side":49,"OrderQuantity":1,"LeavesQuantity":1,"OrderStatus":48,"Legs":[{"Index":0,"Symbol":"SPY   260320C00500000","Side":49,"Qty":1},{"Index":1,"Symbol":"SPY   260320C00510000","Side":50,"Qty":1}]}]""";
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
         {
             "/api/accounts/getAccount/A" => (200, """{"account":"A"}"""),
@@ -81,7 +83,7 @@ public class SubscriptionManagerTests
         await manager.RequestChangeAccount("B");
 
         await Until(() => orders.AllOrders.Items.Any(o => o.Account == "B"));
-        Assert.Equal(["B"], orders.AllOrders.Items.Select(o => o.Account));
+        Assert.Equal(["B1", "B2"], orders.AllOrders.Items.Select(o => o.UserOrderId).Order());
         Assert.Equal(["MSFT"], orders.AggregatedTrades.Items.Select(t => t.Symbol));
     }
 

@@ -410,6 +410,7 @@ public partial class PositionDataService : IPositionDataService, IDisposable
                 aggPosition.DayUnrealized += p.DayUnrealized;
                 aggPosition.GainLoss += p.GainLoss;
                 aggPosition.Exposure += p.Exposure;
+                aggPosition.MarketValue += p.MarketValue;
 
                 //YESOVR is checked on equity level
                 if (p.IsOvernight())
@@ -475,6 +476,7 @@ public partial class PositionDataService : IPositionDataService, IDisposable
                     p.DayRealized += positionsToUpdate[i].DayRealized;
                     p.DayUnrealized += positionsToUpdate[i].DayUnrealized;
                     p.Exposure += positionsToUpdate[i].Exposure;
+                    p.MarketValue += positionsToUpdate[i].MarketValue;
 
                     //YESOVR is checked on equity level
                     if (positionsToUpdate[i].IsOvernight())

@@ -19,7 +19,6 @@ using Logging = BaseUtils.Logging;
 [DebuggerDisplay("PortfolioOrder: {Symbol} {Shares} Side: {OrderSide} Type: {OrderType}")]
 public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
 {
-    // Set before the base constructor runs, because it calls UpdateFromOrder, which reads them.
     public List<IPortfolioOrderLeg> Legs { get; set; } = new List<IPortfolioOrderLeg>();
 
     /// <summary>

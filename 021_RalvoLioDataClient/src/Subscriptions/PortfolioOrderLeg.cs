@@ -24,7 +24,8 @@ public class PortfolioOrderLeg : IPortfolioOrderLeg
     {
         ArrivalTime = DateTime.Now;
         Created = order.StartTime == default ? DateTime.Now : order.StartTime;
-        UpdateFromOrder(order);
+        // Not the overridable UpdateFromOrder: a derived order's own fields are not set up yet.
+        TakeOrder(order);
     }
 
     /// <summary>One leg of a multi-leg order: the order's figures, then the leg's own.</summary>
@@ -202,7 +203,9 @@ public class PortfolioOrderLeg : IPortfolioOrderLeg
     #endregion
 
     /// <summary>Takes the order's figures from the server's order message.</summary>
-    public virtual void UpdateFromOrder(IBaseOrder order)
+    public virtual void UpdateFromOrder(IBaseOrder order) => TakeOrder(order);
+
+    private void TakeOrder(IBaseOrder order)
     {
         try
         {

@@ -202,6 +202,7 @@ public class PortfolioPositionLeg : IPortfolioPositionLeg, INotifyPropertyChange
             DayUnrealized = position.DayUnrealized;
             DayRealized = position.DayRealized;
             Exposure = position.Exposure;
+            MarketValue = position.MarketValue;
             ValueIn = position.ValueIn;
             ValueOut = position.ValueOut;
             GainLoss = Realized + Unrealized;

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace RalvoLio.FixAPI.Enums
 {
     /// <summary>
@@ -9,21 +11,32 @@ namespace RalvoLio.FixAPI.Enums
     {
         None = 0,
         DEFAULT = None,
+        [Description("Buy")]
         Buy = (byte)'1',
+        [Description("Sell")]
         Sell = (byte)'2',
+        [Description("Cover")]
         BuyMinus = (byte)'3',
         SellPlus = (byte)'4',
+        [Description("Short")]
         SellShort = (byte)'5',
         SellShort_Exempt = (byte)'6',
         Undisclosed = (byte)'7',
         Cross = (byte)'8',
         CrossShort = (byte)'9',
+        [Description("Buy")]
         BUY = Buy,
+        [Description("Sell")]
         SELL = Sell,
+        [Description("Short")]
         SELL_SHORT = SellShort,
+        [Description("Cover")]
         BuyToCover = BuyMinus,
+        [Description("Cover")]
         BuyCover = BuyMinus,
+        [Description("Cover")]
         BUY_CLOSE = BuyMinus,
+        [Description("Cover")]
         BuyBack = BuyMinus,
         ShortHilite = (byte)'h',
         Undefined = 254,
@@ -37,20 +50,32 @@ namespace RalvoLio.FixAPI.Enums
     public enum FixOrderType : byte
     {
         None = 0,
+        [Description("MKT")]
         Market = (byte)'1',
+        [Description("LMT")]
         Limit = (byte)'2',
+        [Description("Stop-MKT")]
         Stop = (byte)'3',
+        [Description("Stop-LMT")]
         StopLimit = (byte)'4',
+        [Description("MKT on Close")]
         MarketOnClose = (byte)'5',
         OnClose = (byte)'A',
+        [Description("LMT on Close")]
         LimitOnClose = (byte)'B',
         // The name the chart's trailing-stop watcher keeps trailing stops under.
         Forex_Pegged = TrailingStop,
+        [Description("Pegged")]
         Pegged = (byte)'P',
+        [Description("MKT")]
         MARKET = Market,
+        [Description("Pegged")]
         PEGGED = Pegged,
+        [Description("Pegged")]
         PegPrice = Pegged,
+        [Description("LOO")]
         LimitOnOpen = (byte)'a',
+        [Description("MOO")]
         MarketOnOpen = (byte)'b',
         MarketPreOpen = (byte)'c',
         LimitWithStop = (byte)'d',
@@ -58,7 +83,9 @@ namespace RalvoLio.FixAPI.Enums
         TrailingStopLimit = (byte)'f',
         TrailingStopPeg = (byte)'g',
         StopProtect = (byte)'h',
+        [Description("Range")]
         Range = (byte)'i',
+        [Description("Range")]
         RangeOrder = Range,
         OTOCO = (byte)'j',
         AuctionLimitCross = (byte)'k',
@@ -85,41 +112,69 @@ namespace RalvoLio.FixAPI.Enums
     public enum FixOrderStatus : byte
     {
         None = 0,
+        [Description("New")]
         New = (byte)'0',
+        [Description("Part. Filled")]
         PartiallyFilled = (byte)'1',
+        [Description("Filled")]
         Filled = (byte)'2',
+        [Description("Done for Day")]
         DoneForDay = (byte)'3',
+        [Description("Cancelled")]
         Canceled = (byte)'4',
+        [Description("Replaced")]
         Replaced = (byte)'5',
+        [Description("Pend. Cx")]
         PendingCancel = (byte)'6',
+        [Description("Stopped")]
         Stopped = (byte)'7',
+        [Description("Rejected")]
         Rejected = (byte)'8',
+        [Description("Suspended")]
         Suspended = (byte)'9',
+        [Description("Pending New")]
         PendingNew = (byte)'A',
+        [Description("Calculated")]
         Calculated = (byte)'B',
+        [Description("Expired")]
         Expired = (byte)'C',
+        [Description("Accepted for Bid")]
         AcceptedForBidding = (byte)'D',
+        [Description("Pending Replace")]
         PendingReplace = (byte)'E',
+        [Description("New")]
         NEW = New,
+        [Description("Part. Filled")]
         PARTIALLY_FILLED = PartiallyFilled,
+        [Description("Part. Filled")]
         PartialFill = PartiallyFilled,
+        [Description("Part. Filled")]
         PartialFilled = PartiallyFilled,
+        [Description("Part. Filled")]
         Partial_Fill = PartiallyFilled,
+        [Description("Filled")]
         FILLED = Filled,
+        [Description("Done for Day")]
         Done = DoneForDay,
+        [Description("Cancelled")]
         Cancelled = Canceled,
+        [Description("Stopped")]
         STOPPED = Stopped,
+        [Description("Rejected")]
         REJECTED = Rejected,
+        [Description("Pending New")]
         PENDING_NEW = PendingNew,
         Restated = (byte)'R',
         TradeCorrect = (byte)'T',
         Accepted = (byte)'a',
         CalculatedAccepted = (byte)'b',
+        [Description("Condition")]
         Condition = (byte)'c',
         ETB = (byte)'d',
         HealthSystemRemove = (byte)'e',
         InProcess = (byte)'f',
         PendingFill = (byte)'g',
+        [Description("Quoting")]
         Quoting = (byte)'h',
         InsertLocateSent = (byte)'i',
         InsertLocateAccept = (byte)'j',

@@ -51,7 +51,7 @@ namespace caltaVan.UI.Notifications
             string sidePrefix = string.IsNullOrEmpty(SideText) ? string.Empty : $"{SideText} ";
             string orderTypePrefix = string.IsNullOrEmpty(OrderTypeText) ? string.Empty : $"{OrderTypeText} ";
             // With neither side nor type this reads "Order"; example: Buy Limit, 100 shares of X,
-            // 40 left gives "Buy Limit order for 100 X shares, 40 remaining."
+            // 40 left gives "Buy LMT order for 100 X shares, 40 remaining."
             string orderType = sidePrefix.Length == 0 && orderTypePrefix.Length == 0 ? "Order" : $"{sidePrefix}{orderTypePrefix}order";
             return $"{orderType} for {notification.Shares:0.####} {Symbol} shares, {notification.Remaining:0.####} remaining.";
         }
