@@ -151,7 +151,7 @@ public class LocatorFlowTests
             await Write(stream, new ShortQuoteResponse { Symbol = "GME", LocatePrice = 0.02, Available = 5000 });
             await WaitUntil(() => locator.LocateWatchList.Items.Single().LastPrice == 0.02m);
 
-            var quote = new IncomingShortLocate { accountID = 7, shortListID = 55, shares = 200, locateShares = 200, locatePrice = 0.02, Symbol = "GME" };
+            var quote = new IncomingShortLocate { accountID = 7, shortListID = 55, shares = 200, locateShares = 200, locatePrice = 0.02, Symbol = "GME", firmID = 9, LocateType = 2 };
             quote.actionType.CopyFrom("QUOTE", true);
             quote.locateStatus.CopyFrom("A", true);   // PendingNew: a quote waiting for the user's accept
             await Write(stream, quote);
@@ -161,6 +161,8 @@ public class LocatorFlowTests
                 locator.PendingLocates.Items.Single())!;
             object Cell(string name) => row.GetType().GetProperty(name)!.GetValue(row)!;
             Assert.Equal(("GME", "200", 0.02m, 4m), ((string)Cell("Symbol"), (string)Cell("Shares"), (decimal)Cell("Price"), (decimal)Cell("Total")));
+            // The data server's locate type and firm (echoed back by an accept) are kept.
+            Assert.Equal((global::RalvoLio.Models.Locates.Enums.LocateType.PreBorrow, 9), ((global::RalvoLio.Models.Locates.Enums.LocateType)Cell("Type"), locator.PendingLocates.Items.Single().FirmId));
             // The view type the pending row's countdown waits for.
             Assert.Equal(global::RalvoLio.Models.Locates.Enums.LocateViewType.CONFIRM, ((global::RalvoLio.DataClient.ShortLocates.LocateStatusInfo)Cell("Action")).ViewType);
         }

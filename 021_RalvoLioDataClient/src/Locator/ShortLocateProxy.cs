@@ -60,7 +60,8 @@ namespace RalvoLio.DataClient.Locator
         }
 
         /// <summary>
-        /// Copies a locate of the protocol or the account service. Its text action is read by name
+        /// Copies a locate of the protocol or the account service (each carries its firm and locate
+        /// type under its own names). Its text action is read by name
         /// ("QUOTE", "accept", ...); "SELECT_ALL..." (a list replay) and unknown names give
         /// REQUEST_SHORT_LOCATE.
         /// </summary>
@@ -68,8 +69,9 @@ namespace RalvoLio.DataClient.Locator
             : this(source.CreatedDateDT, source.UpdatedDateDT, source.Symbol, source.RequestID,
                 (source as LocatesShortList)?.QuoteReqID, source.ShortListID, source.BranchID, source.AccountID,
                 source.Shares, (source as LocatesShortList)?.LocateError ?? default, ParseActionType(source.ActionType),
-                source.LocateStatus, source.LocatePrice, source.LocateShares, (source as LocatesShortList)?.FirmID ?? 0,
-                (int)((source as LocatesShortList)?.LocateType ?? default), source.Text,
+                source.LocateStatus, source.LocatePrice, source.LocateShares,
+                (source as LocatesShortList)?.FirmID ?? (int)((source as MktDataProtocol.ShortLocate)?.firmID ?? 0),
+                (int?)(source as LocatesShortList)?.LocateType ?? (source as MktDataProtocol.ShortLocate)?.LocateType ?? 0, source.Text,
                 (source as LocatesShortList)?.PreBorrow ?? false)
         {
         }
