@@ -253,6 +253,27 @@ public class ChartModelTests
         Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
         var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
         Assert.Equal(new SKColor(255, 0, 0), bitmap.GetPixel(onLine.X, onLine.Y));
+
+        // The mouse as the chart control hands it on (a press starts with All, a wheel step with
+        // ZoomIn | ZoomOut): a wheel step over the date axis narrows it, a left-drag in the plot
+        // pans it, and a dragged line takes the price it is let go at.
+        var dates = model.BottomAxis;
+        int Periods() => dates.GetPeriodsInRange(dates.AxisMinValue, dates.AxisMaxValue);
+        void Mouse(ChartPoint at, int dx, int dy, int wheel = 0)
+        {
+            var mode = wheel == 0 ? ManipulationMode.Left : ManipulationMode.Wheel;
+            model.StartManipulation(at, mode, wheel == 0 ? ManipulationAllowedActions.All : ManipulationAllowedActions.ZoomIn | ManipulationAllowedActions.ZoomOut);
+            model.HandleManipulation(new ChartPoint(at.X + dx, at.Y + dy), mode, wheel);
+            model.EndManipulation();
+        }
+        int periods = Periods();
+        Mouse(new ChartPoint(400, dates.Bounds.Top + dates.Bounds.Height / 2), 0, 0, 120);
+        Assert.True(Periods() < periods);
+        double start = dates.AxisMinValue, was = line.Price;
+        Mouse(model.GetPointFromPrice(140, first.AddMinutes(50).ToOADate()), 100, 0);
+        Assert.True(dates.AxisMinValue < start);
+        Mouse(model.GetPointFromPrice(was, first.AddMinutes(55).ToOADate()), 0, -40);
+        Assert.True(line.Price > was + 1);
     }
 
     [Fact]

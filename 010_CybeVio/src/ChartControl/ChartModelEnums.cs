@@ -62,7 +62,9 @@ namespace CybeVio.ChartControl.ChartRenderer
 namespace CybeVio.ChartControl
 {
     /// <summary>
-    /// What a manipulation (drag, wheel, touch) may do; the All values combine their kind.
+    /// What a manipulation (drag, wheel, touch) may do; the All values combine their kind. A
+    /// wheel step's ZoomIn / ZoomOut carry the zoom bits, and All leaves out ZoomToRectangle, so a
+    /// drag pans.
     /// </summary>
     [Flags]
     public enum ManipulationAllowedActions
@@ -75,12 +77,12 @@ namespace CybeVio.ChartControl
         ZoomAxis = 8,
         ZoomDate = 16,
         ZoomAll = ZoomAxis | ZoomDate,
-        ZoomIn = 32,
-        ZoomOut = 64,
+        ZoomIn = ZoomAll | 32,
+        ZoomOut = ZoomAll | 64,
         ZoomToRectangle = 128,
         ResizeBands = 256,
         MoveTrade = 512,
-        All = PanningAll | ZoomAll | ZoomIn | ZoomOut | ZoomToRectangle | ResizeBands | MoveTrade
+        All = PanningAll | ZoomAll | ZoomIn | ZoomOut | ResizeBands | MoveTrade
     }
 
     /// <summary>
