@@ -1,5 +1,6 @@
 using System.Net;
 using System.Net.Sockets;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using BaseUtils;
 using DalmeTix.Tests.RalvoLio;
@@ -49,6 +50,33 @@ public class SubscriptionManagerTests
             Assert.Equal("MSFT", level1.Symbol);
             Assert.Equal(421.5, (double)level1.Bid);
             Assert.Equal(421.6, (double)level1.Ask, 6);
+        }
+        finally
+        {
+            manager.StandardQuotes?.Disconnect();
+            listener.Stop();
+        }
+    }
+
+    // The first window of each symbol asks the data server once: the idle loop (which asks for
+    // recently read symbols no window holds) never sees a new entry before the window's count.
+    [Fact]
+    public async Task The_first_level1_window_of_a_symbol_asks_the_data_server_once()
+    {
+        var manager = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices().GetRequiredService<SubscriptionManager>();
+        var listener = new TcpListener(IPAddress.Loopback, 0);
+        try
+        {
+            using TcpClient server = await LogOn(manager, listener);
+            string[] symbols = ["AA", "BB", "CC", "DD", "EE", "FF", "GG", "HH", "II", "JJ"];
+            // Each window does some work with its first quote on the subscribing thread.
+            using var windows = new CompositeDisposable(symbols.Select(symbol =>
+                manager.MarketDataProvider.GetLevel1Observable(symbol).Subscribe(_ => Thread.Sleep(20))));
+
+            var requests = new List<string>();
+            foreach (var _ in symbols)
+                requests.Add((await ReadMessage<ReqOrDelLevel1or2>(server.GetStream())).Symbol);
+            Assert.Equal(symbols, requests);
         }
         finally
         {

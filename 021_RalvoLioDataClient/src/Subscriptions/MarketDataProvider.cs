@@ -193,9 +193,9 @@ namespace RalvoLio.DataClient.Subscriptions
 
                 observable = Observable.Create<ILevel1DataEx>(observer =>
                 {
-                    // SubscribeSymbolLevel1 is called after leaving this lock, even though it
-                    // takes the same lock. Only the first observer, the one that moved the count
-                    // from 0 to 1, triggers it.
+                    // SubscribeSymbolLevel1 is called inside this lock (it re-enters it), so the
+                    // idle loop never sees the new entry without its refcount. Only the first
+                    // observer, the one that moved the count from 0 to 1, triggers it.
                     var firstTime = false;
                     IDisposable compositeDisposable;
                     lock (_lockLevel1)
@@ -222,11 +222,11 @@ namespace RalvoLio.DataClient.Subscriptions
                             d,
                             Disposable.Create(() => RemoveL1Observable(symbol))
                         ]);
-                    }
 
-                    if (firstTime)
-                    {
-                        SubscribeSymbolLevel1(symbol);
+                        if (firstTime)
+                        {
+                            SubscribeSymbolLevel1(symbol);
+                        }
                     }
 
                     return compositeDisposable;
