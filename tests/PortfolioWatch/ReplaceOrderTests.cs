@@ -61,6 +61,10 @@ public class ReplaceOrderTests
         var stopRequest = Assert.Single(service.BuildReplacementRequests(stopOrder, service.Analyze(stopOrder), 200m, 0m, 96m));
         Assert.Equal((99.25m, 96m), ((decimal)stopRequest.LimitPrice, (decimal)stopRequest.StopPrice));
 
+        // A limit-on-close order takes the limit entered in the limit field it shows.
+        var onClose = Working(FixOrderType.LimitOnClose, 101.5m, 0m);
+        Assert.Equal(102m, (decimal)Assert.Single(service.BuildReplacementRequests(onClose, service.Analyze(onClose), 200m, 102m, 0m)).LimitPrice);
+
         // An order whose type was never set cannot be replaced at all.
         Assert.False(new ReplaceOrderViewModel(Working(FixOrderType.None, 0m, 0m), service).CanReplace);
     }

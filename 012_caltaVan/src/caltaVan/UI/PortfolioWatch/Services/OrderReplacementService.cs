@@ -304,6 +304,7 @@ namespace caltaVan.UI.PortfolioWatch.Services
             switch (order.OrderType)
             {
                 case FixOrderType.Limit:
+                case FixOrderType.LimitOnClose:
                     newLimit = TransformLimitPrice(PriceDirection.ToOrder, order, limitPrice);
                     break;
 
