@@ -102,10 +102,8 @@ namespace caltaVan.UI.CybeVio
 
             var marketData = ServicesUtils.ServiceForView<IMarketDataProvider>();
             var replacement = new OrderReplacementService(portfolio, marketData);
-            var editor = new ReplaceOrderViewModel(order, replacement)
-            {
-                Quantity = order.Shares
-            };
+            // The editor starts at what remains open: the old order is cancelled and a new one sent.
+            var editor = new ReplaceOrderViewModel(order, replacement);
 
             // The chart price is rounded to 4 decimals before use, e.g. 12.345678 becomes 12.3457.
             decimal newPrice = (decimal)BaseUtils.MathUtils.RoundDecs(e.Price, 4);
