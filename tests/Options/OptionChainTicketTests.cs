@@ -66,22 +66,25 @@ public class OptionChainTicketTests
             await ticket.LoadPositionContextAsync(new PositionLegContext(held), null!);
             Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
             Assert.Equal(("QCHN  270219C00095000", FixSide.Sell), (ticket.Order.Legs.Single().Symbol, ticket.Order.Side));
+            // Sent, it closes the position (as the portfolio's own liquidation marks it).
+            ticket.Order.IsConfirmOrderPlacement = false;
+            await Locates.LocatorFlowTests.WaitUntil(() => manager.Connected);
+            await ticket.SendOrderCommand.ExecuteAsync(null);
+            Assert.Equal(FixOpenClose.Close, Newtonsoft.Json.Linq.JObject.Parse(server.Requests.Single(r => r.PathAndQuery == "/api/accounts/orders/placeorder").Body)["OpenClose"]!.ToObject<FixOpenClose>());
             ticket.Order.Legs.Remove(ticket.Order.Legs.Single());
             Assert.Equal((FixOrderType.Market, 5), (ticket.Order.OrderType, ticket.Order.Quantity));
             await ticket.AddLegsFromChainAsync(February, 100m, FixPutCall.Call, QuoteType.AskOrFar, 3m);
             Assert.Equal((FixOrderType.Limit, 1), (ticket.Order.OrderType, ticket.Order.Quantity));
             await ticket.AddLegsFromChainAsync(February, 105m, FixPutCall.Call, QuoteType.BidOrNear, 1m);
             await ticket.AddLegsFromChainAsync(February, 102m, FixPutCall.Call, QuoteType.AskOrFar, 2m);
-            ticket.Order.IsConfirmOrderPlacement = false;
 
             Assert.Equal(["QCHN  270219C00100000", "QCHN  270219C00105000"], ticket.Order.Legs.Select(l => l.Symbol));
             Assert.Equal((Strategy.Spread, BaseUtils.MultiLeg.PairType.Vertical_BullcallSpread), (ticket.Order.Strategy, ticket.Order.PairType));
             Assert.Equal((FixSide.Buy, 2m), (ticket.Order.Side, ticket.Order.TargetPrice));
-            await Locates.LocatorFlowTests.WaitUntil(() => manager.Connected);
 
             await ticket.SendOrderCommand.ExecuteAsync(null);
 
-            var placed = server.Requests.Single(r => r.PathAndQuery == "/api/accounts/orders/placeorder");
+            var placed = server.Requests.Last(r => r.PathAndQuery == "/api/accounts/orders/placeorder");
             Assert.Contains("\"Symbol\":\"QCHN\"", placed.Body);
             Assert.Contains("\"Account\":\"ACC1\"", placed.Body);
             Assert.Contains("\"Route\":\"OPTX\"", placed.Body);

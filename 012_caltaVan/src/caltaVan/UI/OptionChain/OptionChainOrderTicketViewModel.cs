@@ -98,7 +98,7 @@ public sealed class OptionChainOrderTicketViewModel : ObservableObject, IDisposa
 
     /// <summary>
     /// Fills the ticket to close the position (or leg): each option or stock leg on the side
-    /// opposite its holding, the order's quantity the largest number all the legs' sizes share, as
+    /// opposite its holding, marked Close, the order's quantity the largest number all the legs' sizes share, as
     /// a market order.
     /// </summary>
     public Task LoadPositionContextAsync(IInstrumentContext context, IOptionMetaDataProvider optionMetaDataProvider)
@@ -129,6 +129,7 @@ public sealed class OptionChainOrderTicketViewModel : ObservableObject, IDisposa
                 RootSymbol = leg.RootSymbol,
                 Ratio = (int)Math.Abs(leg.Qty) / quantity,
                 Premium = leg.Mid,
+                OpenClose = FixOpenClose.Close,
             });
         }
 

@@ -31,6 +31,9 @@ public class OptionOrderLeg : IDisposable
     /// <summary>The price per contract (or share) the leg is taken at; null when no quote gave one.</summary>
     public decimal? Premium { get; init; }
 
+    /// <summary>Whether the leg opens or closes a position; Close for a leg that closes a held one, unset otherwise.</summary>
+    public FixOpenClose OpenClose { get; init; }
+
     /// <summary>The ratio signed by the side: negative for a sale.</summary>
     public int EffectiveQty => Side.IsSellSide() ? -Ratio : Ratio;
 

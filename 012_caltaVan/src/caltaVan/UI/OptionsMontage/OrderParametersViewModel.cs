@@ -110,7 +110,7 @@ public sealed class OrderParametersViewModel : ObservableObject, IDisposable
 
     /// <summary>
     /// One leg is sent as that option (or stock); several as one multi-leg order on the root, each
-    /// leg with its symbol, ratio and own side.
+    /// leg with its symbol, ratio, own side and open/close.
     /// </summary>
     private OrderPlacementRequest CreateRequest()
     {
@@ -135,7 +135,7 @@ public sealed class OrderParametersViewModel : ObservableObject, IDisposable
             condition: null,
             internalExecutionInstructions: Array.Empty<string>(),
             multiLegId: MultiLegId.Empty,
-            openClose: default,
+            openClose: single?.OpenClose ?? default,
             referenceUserOrderId: null)
         {
             Legs = single == null
@@ -144,6 +144,7 @@ public sealed class OrderParametersViewModel : ObservableObject, IDisposable
                     Symbol = leg.Symbol,
                     Ratio = (uint)leg.Ratio,
                     Side = leg.Side.IsSellSide() ? LegPlaceSide.Sell : LegPlaceSide.Buy,
+                    OpenClose = leg.OpenClose,
                 }).ToList()
                 : null,
         };
