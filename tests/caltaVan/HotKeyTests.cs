@@ -29,7 +29,7 @@ public class HotKeyTests
         <HotkeysV3>
           <Version>2.2</Version>
           <Hotkeys>
-            <Hotkey><DisplayAs>CTRL+B</DisplayAs><Description>Buy 100</Description><KeyValuePair>Quantity#@#100</KeyValuePair><HotKeyAction>SetupOrSendOrder</HotKeyAction></Hotkey>
+            <Hotkey><DisplayAs>CTRL+B</DisplayAs><Description>Buy 100</Description><KeyValuePair>Quantity#@#100</KeyValuePair><KeyValuePair>PriceSource#@#EntryPrice</KeyValuePair><HotKeyAction>SetupOrSendOrder</HotKeyAction></Hotkey>
             <Hotkey><DisplayAs>CTRL+K, L</DisplayAs><Description>Charts</Description><HotKeyAction>ToggleCharts</HotKeyAction></Hotkey>
             <Hotkey><DisplayAs>ctrl+q</DisplayAs><Description>Badly written</Description><HotKeyAction>LiquidateAll</HotKeyAction></Hotkey>
           </Hotkeys>
@@ -106,8 +106,9 @@ public class HotKeyTests
     // Hot Keys window, it is loaded into the editor (LoadEditorFromHotkey) and saved back unchanged
     // (SaveCurrentHotKey); pressed, it still hands the ticket the order type Undefined (the result
     // HotKeyAdapter.Execute gives), which the ticket reads as "keep the ticket's type", not as an
-    // unknown order type. The ticket's hot key path takes an IHotKey, whose font members are WPF
-    // types, so no hot key reaches it here.
+    // unknown order type; its price source, saved by an older version as "EntryPrice", stays AvgPx.
+    // The ticket's hot key path takes an IHotKey, whose font members are WPF types, so no hot key
+    // reaches it here.
     [Fact]
     public void AHotKeyLeftAtNoOrderTypeStillReachesTheTicketAsUndefinedAfterItIsEditedAgain()
     {
@@ -123,7 +124,7 @@ public class HotKeyTests
         var service = new HotKeyService(new KeyUpConfiguration(), ConnectTestSettings.DataClientServices().GetRequiredService<IApplicationInfoProvider>());
         var pressed = service.ProcessKeyEvent(new KeyEventArgs(Keys.Control | Keys.B), "MSFT");
         var result = (IHotKeyExecutionResult)Activator.CreateInstance(typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!, pressed)!;
-        Assert.Equal((FixOrderType.Undefined, 100), (result.OrderType, result.Quantity));
+        Assert.Equal((FixOrderType.Undefined, 100, PriceType.AvgPx), (result.OrderType, result.Quantity, result.PriceSource));
     }
 
     // A hot key saved in the Hot Keys window keeps its time in force under the name the window

@@ -240,9 +240,9 @@ public partial class HotKeyEditorState : ObservableObject
                 TimeInForce = string.IsNullOrEmpty(hotkey.GetString(HotkeyValueName.TimeInForce))
                     ? "<No Change>"
                     : hotkey.GetString(HotkeyValueName.TimeInForce);
-                PriceSource = hotkey.GetString(HotkeyValueName.PriceSource).ParseEnum<PriceType>();
+                PriceSource = Hotkey.CheckRemapPriceSource(hotkey.GetString(HotkeyValueName.PriceSource)).ParseEnum<PriceType>();
                 PriceOffset = hotkey.GetString(HotkeyValueName.PriceOffset).ToDecimal();
-                StopPriceSource = hotkey.GetString(HotkeyValueName.StopPriceSource).ParseEnum<PriceType>();
+                StopPriceSource = Hotkey.CheckRemapPriceSource(hotkey.GetString(HotkeyValueName.StopPriceSource)).ParseEnum<PriceType>();
                 StopPriceOffset = hotkey.GetString(HotkeyValueName.StopPriceOffset).ToDecimal();
                 MaxPosition = hotkey.GetString(HotkeyValueName.MaxPosition);
                 MaxExposure = hotkey.GetString(HotkeyValueName.MaxExposure);
