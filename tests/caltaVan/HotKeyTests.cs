@@ -272,6 +272,32 @@ public class HotKeyTests
         Assert.Contains(FixOrderType.Market, window.AvailableSetupOrderTypes);
     }
 
+    // An edit the Hot Keys window holds but has not written (a deck edit, or a hot key's edit taken
+    // into the window's copy as the user moves on) still offers Apply/OK and the Cancel prompt once
+    // another hot key is picked in the list (SelectedHotkey, which loads it into the editor). The
+    // list row and the button look take GDI+ fonts, so they are made bare here.
+    [Fact]
+    public void AnUnwrittenEditIsStillOfferedForSavingAfterAnotherHotKeyIsPicked()
+    {
+        var window = LinkGroupTests.Uninitialized<HotKeySetupViewModel>();
+        foreach (var member in new[] { "AvailableRoutes", "AvailableTimeInForces", "AvailablePeggedInstructions", "AvailableSetupOrderSides", "CreateNewCommand", "RemoveCommand", "CloneCommand", "UndoAllChangesCommand", "ApplyCommand", "OkCommand", "ButtonAppearance" })
+        {
+            var field = typeof(HotKeySetupViewModel).GetField($"<{member}>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!;
+            field.SetValue(window, member.EndsWith("Command") ? new CommunityToolkit.Mvvm.Input.RelayCommand(() => { })
+                : member == "ButtonAppearance" ? LinkGroupTests.Uninitialized<HotKeyButtonAppearanceViewModel>() : Activator.CreateInstance(field.FieldType));
+        }
+        foreach (var (look, value) in new[] { ("_backColor", "#3498DB"), ("_foreColor", "#FFFFFF"), ("_font", "Segoe UI") })
+            typeof(HotKeyButtonAppearanceViewModel).GetField(look, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window.ButtonAppearance, value);
+        var row = LinkGroupTests.Uninitialized<HotKeyListItemViewModel>();
+        typeof(HotKeyListItemViewModel).GetField("<Hotkey>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(row,
+            new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+B", Description = "Buy", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive { FontString = "Segoe UI" } });
+
+        typeof(HotKeySetupViewModel).GetMethod("OnDeckChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, [null, EventArgs.Empty]);
+        window.SelectedHotkey = row;
+
+        Assert.Equal(("CTRL+B", true, "Cancel"), (window.KeyboardShortcut, window.CanPersist, window.CancelButtonText));
+    }
+
     [Fact]
     public void AShortcutTakenByAnotherHotKeyIsRefused()
     {

@@ -642,7 +642,6 @@ namespace caltaVan.UI.HotKeyControls
                 this.SetEditorState(newState);
                 this.UpdateActionEditorContext();
                 this.ValueEdited = false;
-                this.IsDirty = false;
             }
             finally
             {
