@@ -272,12 +272,9 @@ public class HotKeyTests
         Assert.Contains(FixOrderType.Market, window.AvailableSetupOrderTypes);
     }
 
-    // An edit the Hot Keys window holds but has not written (a deck edit, or a hot key's edit taken
-    // into the window's copy as the user moves on) still offers Apply/OK and the Cancel prompt once
-    // another hot key is picked in the list (SelectedHotkey, which loads it into the editor). The
-    // list row and the button look take GDI+ fonts, so they are made bare here.
-    [Fact]
-    public void AnUnwrittenEditIsStillOfferedForSavingAfterAnotherHotKeyIsPicked()
+    // The Hot Keys window as it stands open (its list rows and button look take GDI+ fonts, so they
+    // are made bare and the look holds the caption the window would give it).
+    private static HotKeySetupViewModel BareWindow(string caption = "")
     {
         var window = LinkGroupTests.Uninitialized<HotKeySetupViewModel>();
         foreach (var member in new[] { "AvailableRoutes", "AvailableTimeInForces", "AvailablePeggedInstructions", "AvailableSetupOrderSides", "CreateNewCommand", "RemoveCommand", "CloneCommand", "UndoAllChangesCommand", "ApplyCommand", "OkCommand", "ButtonAppearance" })
@@ -286,8 +283,18 @@ public class HotKeyTests
             field.SetValue(window, member.EndsWith("Command") ? new CommunityToolkit.Mvvm.Input.RelayCommand(() => { })
                 : member == "ButtonAppearance" ? LinkGroupTests.Uninitialized<HotKeyButtonAppearanceViewModel>() : Activator.CreateInstance(field.FieldType));
         }
-        foreach (var (look, value) in new[] { ("_backColor", "#3498DB"), ("_foreColor", "#FFFFFF"), ("_font", "Segoe UI") })
+        foreach (var (look, value) in new[] { ("_backColor", "#3498DB"), ("_foreColor", "#FFFFFF"), ("_font", "Segoe UI"), ("_caption", caption) })
             typeof(HotKeyButtonAppearanceViewModel).GetField(look, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window.ButtonAppearance, value);
+        return window;
+    }
+
+    // An edit the Hot Keys window holds but has not written (a deck edit, or a hot key's edit taken
+    // into the window's copy as the user moves on) still offers Apply/OK and the Cancel prompt once
+    // another hot key is picked in the list (SelectedHotkey, which loads it into the editor).
+    [Fact]
+    public void AnUnwrittenEditIsStillOfferedForSavingAfterAnotherHotKeyIsPicked()
+    {
+        var window = BareWindow();
         var row = LinkGroupTests.Uninitialized<HotKeyListItemViewModel>();
         typeof(HotKeyListItemViewModel).GetField("<Hotkey>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(row,
             new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+B", Description = "Buy", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive { FontString = "Segoe UI" } });
@@ -296,6 +303,23 @@ public class HotKeyTests
         window.SelectedHotkey = row;
 
         Assert.Equal(("CTRL+B", true, "Cancel"), (window.KeyboardShortcut, window.CanPersist, window.CancelButtonText));
+    }
+
+    // A new hot key: in the window's blank editor (New) the user picks an action, which makes it an
+    // unsaved new entry (NewEdit), and types its keys; Apply/OK save it before writing the file
+    // (PersistHotKeys asks ShouldSaveCurrentHotKeyBeforePersist; the save itself makes a list row,
+    // whose GDI+ font is not made here).
+    [Fact]
+    public void ANewHotKeyWithItsActionPickedIsSavedByApply()
+    {
+        var window = BareWindow(BaseUtils.EnumUtils.GetDescription(HotKeyAction.SymbolLiquidate));
+        typeof(HotKeySetupViewModel).GetField("_dataEntryMode", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, HotkeyDataEntryMode.New);
+
+        window.SelectedAction = HotKeyAction.SymbolLiquidate;
+        window.KeyboardShortcut = "ALT+L";
+
+        Assert.True(window.CanPersist);
+        Assert.True((bool)typeof(HotKeySetupViewModel).GetMethod("ShouldSaveCurrentHotKeyBeforePersist", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, null)!);
     }
 
     [Fact]

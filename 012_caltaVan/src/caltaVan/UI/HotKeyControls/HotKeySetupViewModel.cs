@@ -1004,7 +1004,7 @@ namespace caltaVan.UI.HotKeyControls
             // An existing selection is saved if it was edited or if the mode is New or Browse; a
             // new entry is saved only if it was edited. The placeholder action is never saved.
             return this.SelectedHotkey != null && (this.ValueEdited || this.DataEntryMode is HotkeyDataEntryMode.New or HotkeyDataEntryMode.Browse)
-                || (this.SelectedHotkey == null && this.DataEntryMode == HotkeyDataEntryMode.New && this.ValueEdited);
+                || (this.SelectedHotkey == null && this.DataEntryMode == HotkeyDataEntryMode.NewEdit && this.ValueEdited);
         }
 
         private void RefreshEditorStateFromSelectedHotkey()
