@@ -29,7 +29,7 @@ public class HotKeyTests
         <HotkeysV3>
           <Version>2.2</Version>
           <Hotkeys>
-            <Hotkey><DisplayAs>CTRL+B</DisplayAs><Description>Buy 100</Description><KeyValuePair>Quantity#@#100</KeyValuePair><HotKeyAction>SetupOrSendOrder</HotKeyAction></Hotkey>
+            <Hotkey><DisplayAs>CTRL+B</DisplayAs><Description>Buy 100</Description><KeyValuePair>Quantity#@#100</KeyValuePair><KeyValuePair>PriceSource#@#EntryPrice</KeyValuePair><HotKeyAction>SetupOrSendOrder</HotKeyAction></Hotkey>
             <Hotkey><DisplayAs>CTRL+K, L</DisplayAs><Description>Charts</Description><HotKeyAction>ToggleCharts</HotKeyAction></Hotkey>
             <Hotkey><DisplayAs>ctrl+q</DisplayAs><Description>Badly written</Description><HotKeyAction>LiquidateAll</HotKeyAction></Hotkey>
           </Hotkeys>
@@ -106,8 +106,9 @@ public class HotKeyTests
     // Hot Keys window, it is loaded into the editor (LoadEditorFromHotkey) and saved back unchanged
     // (SaveCurrentHotKey); pressed, it still hands the ticket the order type Undefined (the result
     // HotKeyAdapter.Execute gives), which the ticket reads as "keep the ticket's type", not as an
-    // unknown order type. The ticket's hot key path takes an IHotKey, whose font members are WPF
-    // types, so no hot key reaches it here.
+    // unknown order type; its price source, saved by an older version as "EntryPrice", stays AvgPx.
+    // The ticket's hot key path takes an IHotKey, whose font members are WPF types, so no hot key
+    // reaches it here.
     [Fact]
     public void AHotKeyLeftAtNoOrderTypeStillReachesTheTicketAsUndefinedAfterItIsEditedAgain()
     {
@@ -123,7 +124,7 @@ public class HotKeyTests
         var service = new HotKeyService(new KeyUpConfiguration(), ConnectTestSettings.DataClientServices().GetRequiredService<IApplicationInfoProvider>());
         var pressed = service.ProcessKeyEvent(new KeyEventArgs(Keys.Control | Keys.B), "MSFT");
         var result = (IHotKeyExecutionResult)Activator.CreateInstance(typeof(HotKeyEditorState).Assembly.GetType("caltaVan.Services.HotKeys.HotkeyExecutionResult")!, pressed)!;
-        Assert.Equal((FixOrderType.Undefined, 100), (result.OrderType, result.Quantity));
+        Assert.Equal((FixOrderType.Undefined, 100, PriceType.AvgPx), (result.OrderType, result.Quantity, result.PriceSource));
     }
 
     // A hot key saved in the Hot Keys window keeps its time in force under the name the window
@@ -269,6 +270,56 @@ public class HotKeyTests
 
         Assert.Equal(window.AvailableSetupOrderTypes.Distinct(), window.AvailableSetupOrderTypes);
         Assert.Contains(FixOrderType.Market, window.AvailableSetupOrderTypes);
+    }
+
+    // The Hot Keys window as it stands open (its list rows and button look take GDI+ fonts, so they
+    // are made bare and the look holds the caption the window would give it).
+    private static HotKeySetupViewModel BareWindow(string caption = "")
+    {
+        var window = LinkGroupTests.Uninitialized<HotKeySetupViewModel>();
+        foreach (var member in new[] { "AvailableRoutes", "AvailableTimeInForces", "AvailablePeggedInstructions", "AvailableSetupOrderSides", "CreateNewCommand", "RemoveCommand", "CloneCommand", "UndoAllChangesCommand", "ApplyCommand", "OkCommand", "ButtonAppearance" })
+        {
+            var field = typeof(HotKeySetupViewModel).GetField($"<{member}>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!;
+            field.SetValue(window, member.EndsWith("Command") ? new CommunityToolkit.Mvvm.Input.RelayCommand(() => { })
+                : member == "ButtonAppearance" ? LinkGroupTests.Uninitialized<HotKeyButtonAppearanceViewModel>() : Activator.CreateInstance(field.FieldType));
+        }
+        foreach (var (look, value) in new[] { ("_backColor", "#3498DB"), ("_foreColor", "#FFFFFF"), ("_font", "Segoe UI"), ("_caption", caption) })
+            typeof(HotKeyButtonAppearanceViewModel).GetField(look, BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window.ButtonAppearance, value);
+        return window;
+    }
+
+    // An edit the Hot Keys window holds but has not written (a deck edit, or a hot key's edit taken
+    // into the window's copy as the user moves on) still offers Apply/OK and the Cancel prompt once
+    // another hot key is picked in the list (SelectedHotkey, which loads it into the editor).
+    [Fact]
+    public void AnUnwrittenEditIsStillOfferedForSavingAfterAnotherHotKeyIsPicked()
+    {
+        var window = BareWindow();
+        var row = LinkGroupTests.Uninitialized<HotKeyListItemViewModel>();
+        typeof(HotKeyListItemViewModel).GetField("<Hotkey>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(row,
+            new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+B", Description = "Buy", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive { FontString = "Segoe UI" } });
+
+        typeof(HotKeySetupViewModel).GetMethod("OnDeckChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, [null, EventArgs.Empty]);
+        window.SelectedHotkey = row;
+
+        Assert.Equal(("CTRL+B", true, "Cancel"), (window.KeyboardShortcut, window.CanPersist, window.CancelButtonText));
+    }
+
+    // A new hot key: in the window's blank editor (New) the user picks an action, which makes it an
+    // unsaved new entry (NewEdit), and types its keys; Apply/OK save it before writing the file
+    // (PersistHotKeys asks ShouldSaveCurrentHotKeyBeforePersist; the save itself makes a list row,
+    // whose GDI+ font is not made here).
+    [Fact]
+    public void ANewHotKeyWithItsActionPickedIsSavedByApply()
+    {
+        var window = BareWindow(BaseUtils.EnumUtils.GetDescription(HotKeyAction.SymbolLiquidate));
+        typeof(HotKeySetupViewModel).GetField("_dataEntryMode", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, HotkeyDataEntryMode.New);
+
+        window.SelectedAction = HotKeyAction.SymbolLiquidate;
+        window.KeyboardShortcut = "ALT+L";
+
+        Assert.True(window.CanPersist);
+        Assert.True((bool)typeof(HotKeySetupViewModel).GetMethod("ShouldSaveCurrentHotKeyBeforePersist", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, null)!);
     }
 
     [Fact]
