@@ -2,21 +2,22 @@ namespace Sessions
 {
     /// <summary>
     /// The phase of the trading day: before the regular session, in it, after it, and once the
-    /// after-hours session has ended.
+    /// after-hours session has ended. The name declared first is the one shown (the Clock's
+    /// "Regular", "Closed").
     /// </summary>
     public enum SessionType
     {
         None = 0,
-        PreSession = 1,
-        PreMarket = PreSession,
-        Pre = PreSession,
-        SessionStart = 2,
-        Regular = SessionStart,
-        RTH = SessionStart,
-        PostSessionStart = 3,
-        PostMarket = PostSessionStart,
-        PostSessionEnded = 4,
-        Closed = PostSessionEnded,
+        PreMarket = 1,
+        PreSession = PreMarket,
+        Pre = PreMarket,
+        Regular = 2,
+        SessionStart = Regular,
+        RTH = Regular,
+        PostMarket = 3,
+        PostSessionStart = PostMarket,
+        Closed = 4,
+        PostSessionEnded = Closed,
         // Days and phases the charts tell apart when they count down to the next bar.
         Contingency = 5,
         Overnight = 6,
