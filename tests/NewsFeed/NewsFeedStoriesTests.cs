@@ -13,7 +13,7 @@ namespace DalmeTix.Tests.NewsFeed;
 public class NewsFeedStoriesCollection { }
 
 // The news scanner's stories: the news feed service fills each window's stories by query and page.
-// (The story rows themselves hold a WPF dispatcher and cannot be made on Linux.)
+// (The story rows hold a WPF dispatcher: the day list test makes them without their constructor.)
 [Collection(nameof(NewsFeedStoriesTests))]
 public class NewsFeedStoriesTests
 {
@@ -72,6 +72,37 @@ public class NewsFeedStoriesTests
             await api.Subscribe(query, 4, 1);
             Assert.Equal(new[] { false, true, false }, states);
             Assert.Equal(0, stories.Count);
+        }
+        finally
+        {
+            DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", oldUrl ?? "");
+        }
+    }
+    // The window's list (StoriesObservableCache over the news feed service's stories): a story an
+    // older page brings back under another day moves under that day's header, which is added
+    // where the day falls.
+    [Fact]
+    public async Task AStoryMovedToAnotherDayIsListedUnderThatDaysHeader()
+    {
+        using var server = new LocalHttpServer((_, body) => (200, body.Contains("\"Page\":2")
+            ? """{"Stories":[{"Id":4,"Title":"d","Created":"2026-03-08T16:00:00Z","Updated":"2026-03-08T16:00:00Z"}],"TotalCount":3}"""
+            : """{"Stories":[{"Id":4,"Title":"d","Created":"2026-03-10T16:00:00Z","Updated":"2026-03-10T16:00:00Z"},{"Id":3,"Title":"c","Created":"2026-03-10T15:00:00Z","Updated":"2026-03-10T15:00:00Z"},{"Id":2,"Title":"b","Created":"2026-03-09T15:00:00Z","Updated":"2026-03-09T15:00:00Z"}],"TotalCount":3}"""));
+        var oldUrl = ConfigurationManager.AppSettings["NewsUrl"];
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", server.Url);
+        try
+        {
+            var api = new NewsfeedApi(new FixedToken());
+            using var list = new global::caltaVan.UI.NewsFeed.Utils.StoriesObservableCache(api.Stories(6).Connect(), story =>
+            {
+                var row = DalmeTix.Tests.caltaVan.LinkGroupTests.Uninitialized<global::caltaVan.UI.NewsFeed.ViewModels.NewsFeedStoryViewModel>();
+                row.UpdateFrom(story);
+                return row;
+            });
+            await api.Subscribe(new NewsFeedPagedQuery(), 6, 1);
+            await api.LoadHistoricalStories(new NewsFeedPagedQuery { Pagination = new PaginationFilter { Page = 2 } }, 6);
+
+            Assert.Equal(new[] { "2026-03-10", "3", "2026-03-09", "2", "2026-03-08", "4" },
+                list.ObservableCollection.Select(r => r.Key.IsHeader ? r.Date.ToString("yyyy-MM-dd") : r.Key.StoryId.ToString()));
         }
         finally
         {

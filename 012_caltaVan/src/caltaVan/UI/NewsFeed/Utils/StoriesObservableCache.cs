@@ -99,6 +99,9 @@ public sealed class StoriesObservableCache : IDisposable
             return;
         }
 
+        viewModel.UpdateFrom(story);
+        updater.AddOrUpdate(viewModel);
+
         // A story whose created time moved to another day shifts its count: the old day's header
         // may vanish and a new one appear.
         if (_storyDates.TryGetValue(story.Id, out DateOnly existingDate) && existingDate != date)
@@ -107,9 +110,6 @@ public sealed class StoriesObservableCache : IDisposable
             IncrementDate(date, updater);
             _storyDates[story.Id] = date;
         }
-
-        viewModel.UpdateFrom(story);
-        updater.AddOrUpdate(viewModel);
     }
 
     void RemoveStory(long storyId, ISourceUpdater<INewsFeedStoryRow, NewsFeedStoryRowKey> updater)
