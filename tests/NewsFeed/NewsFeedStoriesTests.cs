@@ -78,9 +78,9 @@ public class NewsFeedStoriesTests
             DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", oldUrl ?? "");
         }
     }
-    // The window's list (StoriesObservableCache over the news feed service's stories): a story an
-    // older page brings back under another day moves under that day's header, which is added
-    // where the day falls.
+    // The window's list (StoriesObservableCache over the news feed service's stories): asked again,
+    // it keeps its rows; a story an older page brings back under another day moves under that day's
+    // header, which is added where the day falls.
     [Fact]
     public async Task AStoryMovedToAnotherDayIsListedUnderThatDaysHeader()
     {
@@ -99,6 +99,10 @@ public class NewsFeedStoriesTests
                 return row;
             });
             await api.Subscribe(new NewsFeedPagedQuery(), 6, 1);
+            // The list asked again (as at each connection) keeps its rows: an open story stays in it.
+            var opened = list.ObservableCollection.Single(r => !r.Key.IsHeader && r.Key.StoryId == 3);
+            await api.Subscribe(new NewsFeedPagedQuery(), 6, 1);
+            Assert.Contains(opened, list.ObservableCollection);
             await api.LoadHistoricalStories(new NewsFeedPagedQuery { Pagination = new PaginationFilter { Page = 2 } }, 6);
 
             Assert.Equal(new[] { "2026-03-10", "3", "2026-03-09", "2", "2026-03-08", "4" },

@@ -87,11 +87,9 @@ public class NewsfeedApi : INewsfeedApi
                 return;
             }
 
-            state.Stories.Edit(updater =>
-            {
-                updater.Clear();
-                updater.AddOrUpdate(page.Stories ?? new List<NewsFeedStory>());
-            });
+            // The page replaces the stories; one kept by id is updated in place (a window's open
+            // story stays in its list).
+            state.Stories.EditDiff(page.Stories ?? new List<NewsFeedStory>(), (_, _) => false);
             state.TotalCount.OnNext(page.TotalCount);
         }
     }
