@@ -19,7 +19,7 @@ using Logging = BaseUtils.Logging;
 [DebuggerDisplay("PortfolioOrder: {Symbol} {Shares} Side: {OrderSide} Type: {OrderType}")]
 public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
 {
-    public List<IPortfolioOrderLeg> Legs { get; set; } = new List<IPortfolioOrderLeg>();
+    public List<IPortfolioOrderLeg> Legs { get; set; }
 
     /// <summary>
     /// Index of Legs by LegIndex; both are changed together under _legsLock.
