@@ -33,7 +33,7 @@ public class ChartModelTests
         public int Height => 600;
         public bool Visible => true;
         public IChartScrollBar ScrollBar { get; init; }
-        public ISessionTimeData SessionTimeData => null;
+        public ISessionTimeData SessionTimeData { get; init; }
         public bool BottomPanelVisible { get; set; }
         public int BottomPanelHeight { get; set; }
         public bool MouseWithinBounds => false;
@@ -274,6 +274,11 @@ public class ChartModelTests
         Assert.True(dates.AxisMinValue < start);
         Mouse(model.GetPointFromPrice(was, first.AddMinutes(55).ToOADate()), 0, -40);
         Assert.True(line.Price > was + 1);
+
+        // While the regular session trades (the session manager's SessionStart), the countdown to
+        // the next one-minute bar is drawn: 30 s into the last bar, 30 s remain.
+        model.Control = new Surface { Model = model, SessionTimeData = new SessionTimeData { CurrentSession = SessionType.SessionStart, CurrentTime = first.AddMinutes(59.5) } };
+        Assert.Equal("00:30", model.GetRemainingTimeInCandlePresentation());
     }
 
     [Fact]

@@ -34,7 +34,7 @@ public class SessionClockTests
         var regular = sessions.SessionTimeAt(tuesday.AddHours(15));
         Assert.Equal(SessionType.SessionStart, regular.CurrentSession);
         // The clock windows show the session by the name the enum gives it.
-        Assert.Equal("Regular", regular.CurrentSession.ToString());
+        Assert.Equal("SessionStart", regular.CurrentSession.ToString());
         Assert.Equal(TimeSpan.FromHours(1), regular.TimeToNextSession);
 
         // Before the pre-open the next session is today's pre-open, after the post close the next

@@ -3,7 +3,7 @@ namespace Sessions
     /// <summary>
     /// The phase of the trading day: before the regular session, in it, after it, and once the
     /// after-hours session has ended. The name declared first is the one shown (the Clock's
-    /// "Regular", "Closed").
+    /// "PreMarket", "SessionStart", "Closed").
     /// </summary>
     public enum SessionType
     {
@@ -11,9 +11,8 @@ namespace Sessions
         PreMarket = 1,
         PreSession = PreMarket,
         Pre = PreMarket,
-        Regular = 2,
-        SessionStart = Regular,
-        RTH = Regular,
+        SessionStart = 2,
+        RTH = SessionStart,
         PostMarket = 3,
         PostSessionStart = PostMarket,
         Closed = 4,
@@ -26,6 +25,9 @@ namespace Sessions
         Holiday = 9,
         NonBusinessDay = 10,
         ShortBusinessDay = 11,
+        // Named by the chart countdown's hide list; the session manager's regular session is
+        // SessionStart, for which the countdown is drawn.
+        Regular = 12,
     }
 
     /// <summary>

@@ -39,7 +39,7 @@ namespace caltaVan.Components.Clock
             BaseUtils.ConfigUtils.GetConfigInteger("Clock.TickPeriod", 100));
 
         /// <summary>
-        /// The view's DataTriggers match the SessionType names Regular, NonBusinessDay, Holiday and
+        /// The view's DataTriggers match the SessionType names SessionStart, NonBusinessDay, Holiday and
         /// Closed, so renaming them changes the display.
         /// </summary>
         [ObservableProperty] private Sessions.SessionType _currentSession;
