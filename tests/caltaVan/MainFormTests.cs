@@ -427,4 +427,15 @@ public class MainFormTests
             global::caltaVan.DataManager.DataManager.IsClosing = false;
         }
     }
+
+    // The question both hosts ask at close (CloseDialog, a WPF window: read as markup) says what it
+    // asks, as the first-commit CloseForm words it, above the buttons its answer is read from.
+    [Fact]
+    public void TheCloseQuestionAsksSaveCurrentLayout()
+    {
+        var dialog = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/Main/CloseDialog.xaml").Root!;
+
+        Assert.Equal("Save Layout", dialog.Attribute("Title")?.Value);
+        Assert.Equal(["Save Current Layout?", "Yes", "No", "Cancel"], dialog.Descendants().Select(e => (e.Attribute("Text") ?? e.Attribute("Content"))?.Value).OfType<string>());
+    }
 }
