@@ -108,7 +108,9 @@ namespace Infragistics.Win.UltraWinListView
         public UltraListViewItem(object value, object[] subItemValues, object tag) : this(value, subItemValues) { Tag = tag; }
 
         public string Key { get => Name; set => Name = value; }
-        public object Value { get; set; }
+        private object _value;
+        // The item shows its value.
+        public object Value { get => _value; set { _value = value; Text = value?.ToString(); } }
         public Appearance Appearance { get; set; } = new Appearance();
         public bool IsSelected => Selected;
     }
