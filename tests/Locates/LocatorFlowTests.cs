@@ -132,27 +132,35 @@ public class LocatorFlowTests
         Assert.Equal((null, false), await locator.RefreshMaxLocatableShares("GME"));
     }
 
+    // With the legacy locator flow on, the locator's requests go to the data server, under the action
+    // names the old locate manager sent it (SELECT_ALL for the account's list, LOCATE, ACCEPT).
     [Fact]
-    public async Task The_data_servers_short_quote_answers_the_watch_list_and_its_locate_quote_becomes_a_pending_row_to_confirm()
+    public async Task In_the_legacy_flow_the_data_server_is_asked_by_its_action_names_and_its_locate_quote_becomes_a_pending_row_to_confirm()
     {
-        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath == "/api/accounts/locates/getall/ACC1"
-            ? (200, """{"LocatesShortList":[],"LocatesAvailability":[]}""") : (200, "[]"));
+        using var server = new LocalHttpServer((_, _) => (200, "[]"));
+        caltaVanConnect.ConnectTestSettings.Set("FeatureFlag.LegacyLocatorFlow", "true");
         var (portfolio, locator) = Start(server);
-        portfolio.ChangeCurrentAccount("ACC1");
+        caltaVanConnect.ConnectTestSettings.Set("FeatureFlag.LegacyLocatorFlow", "false");
         var manager = (SubscriptionManager)ServicesProvider.Services.GetService(typeof(SubscriptionManager))!;
         var listener = new TcpListener(IPAddress.Loopback, 0);
         try
         {
             using TcpClient dataServer = await LogOn(manager, listener);
             NetworkStream stream = dataServer.GetStream();
+            portfolio.ChangeCurrentAccount("ACC1");
+            var list = await ReadMessage<ShortLocate>(stream);
+            Assert.Equal(("SELECT_ALL", 7L), (list.actionType.AsString, list.accountID));
 
             locator.AddToWatchList("GME", 200);
             Assert.Equal("GME", (await ReadMessage<ShortQuoteRequest>(stream)).Symbol);
             await Write(stream, new ShortQuoteResponse { Symbol = "GME", LocatePrice = 0.02, Available = 5000 });
             await WaitUntil(() => locator.LocateWatchList.Items.Single().LastPrice == 0.02m);
+            Assert.True(await locator.AttemptLocate("GME", 200));
+            var locate = await ReadMessage<ShortLocate>(stream);
+            Assert.Equal(("LOCATE", "GME", 200), (locate.actionType.AsString, locate.Symbol, locate.shares));
 
             var quote = new IncomingShortLocate { accountID = 7, shortListID = 55, shares = 200, locateShares = 200, locatePrice = 0.02, Symbol = "GME", firmID = 9, LocateType = 2 };
-            quote.actionType.CopyFrom("QUOTE", true);
+            quote.actionType.CopyFrom("LOCATE", true);
             quote.locateStatus.CopyFrom("A", true);   // PendingNew: a quote waiting for the user's accept
             await Write(stream, quote);
             await WaitUntil(() => locator.PendingLocates.Count == 1);
@@ -165,6 +173,10 @@ public class LocatorFlowTests
             Assert.Equal((global::RalvoLio.Models.Locates.Enums.LocateType.PreBorrow, 9), ((global::RalvoLio.Models.Locates.Enums.LocateType)Cell("Type"), locator.PendingLocates.Items.Single().FirmId));
             // The view type the pending row's countdown waits for.
             Assert.Equal(global::RalvoLio.Models.Locates.Enums.LocateViewType.CONFIRM, ((global::RalvoLio.DataClient.ShortLocates.LocateStatusInfo)Cell("Action")).ViewType);
+
+            Assert.True(await locator.AttemptAccept(55));
+            var accept = await ReadMessage<ShortLocate>(stream);
+            Assert.Equal(("ACCEPT", 55L, 9L), (accept.actionType.AsString, accept.shortListID, accept.firmID));
         }
         finally
         {

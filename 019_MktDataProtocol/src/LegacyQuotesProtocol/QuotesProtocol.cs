@@ -476,8 +476,9 @@ namespace MktDataProtocol.LegacyQuotesProtocol
         }
 
         /// <summary>
-        /// Sends the locate request the locator built: its ids, shares, action, status (as its FIX
-        /// code), price and text, times as epoch seconds.
+        /// Sends the locate request the locator built: its ids, shares, action (by the names the old
+        /// locate manager sent the data server: SELECT_ALL for the list, LOCATE, ACCEPT, CANCEL, SELL),
+        /// status (as its FIX code), price and text, times as epoch seconds.
         /// </summary>
         public bool RequestShortLocate(ShortLocateProxy proxy)
         {
@@ -496,7 +497,12 @@ namespace MktDataProtocol.LegacyQuotesProtocol
                 firmID = proxy.FirmID,
                 LocateType = (byte)proxy.LocateType
             };
-            shortLocate.actionType.CopyFrom(proxy.ActionType.ToString(), true);
+            shortLocate.actionType.CopyFrom(proxy.ActionType switch
+            {
+                ShortLocateActionTypeEnum.REQUEST_SHORT_LOCATE => "SELECT_ALL",
+                ShortLocateActionTypeEnum.QUOTE => "LOCATE",
+                _ => proxy.ActionType.ToString(),
+            }, true);
             shortLocate.locateStatus.CopyFrom(proxy.LocateStatus == FixOrderStatus.None ? string.Empty : ((char)(byte)proxy.LocateStatus).ToString(), true);
             shortLocate.text.CopyFrom(proxy.Text ?? string.Empty, true);
             return Send(shortLocate);
