@@ -19,13 +19,14 @@ namespace RalvoLio.DataClient
 
         /// <summary>
         /// The leg's shares as a quantity of the whole multi-leg position: divided by the leg's
-        /// ratio in the definition (matched by traded symbol), keeping the sign of the shares.
+        /// signed ratio in the definition (matched by traded symbol), so every leg of one position
+        /// gives the same quantity (a long spread's short leg, -2 at -1, gives 2).
         /// A position without a definition or a matching leg keeps its shares.
         /// </summary>
         public static decimal ToParentPositionQty(this IPositionNormalized position)
         {
             var leg = position.MlegDefinition?.Legs?.FirstOrDefault(l => l.Symbol == position.TradedSymbol);
-            var ratio = Math.Abs(leg?.LegQty ?? 0);
+            var ratio = leg?.LegQty ?? 0;
             return ratio == 0 ? position.Shares : position.Shares / ratio;
         }
     }

@@ -1,5 +1,6 @@
 using System.Reactive.Subjects;
 using BaseUtils.Markets;
+using BaseUtils.MultiLeg;
 using BaseUtils.Positions;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.DataServices.Accounts;
@@ -78,5 +79,31 @@ public class PositionDataServiceTests
         Assert.Equal(("IBMX", 10_000m), (position.TradedSym, position.Unrealized));
         // One aggregated row, under the new symbol only.
         Assert.Equal(["IBMX"], positions.FlatAggregatedPositions.Keys);
+    }
+
+    [Fact]
+    public void A_long_spread_shows_long_in_the_paired_positions_whichever_leg_comes_last()
+    {
+        using var positions = new PositionDataService(new AccountApiDataService(), Fake<IMarketDataProvider>.Of((_, _) => new Subject<ILevel1DataEx>()), Fake<IMultiLegDefinitionProvider>.Of((_, _) => null), new SchedulerProvider());
+        // Long 2 of the IBM 100/110 call vertical: long 2 of the 100 call (+1 a spread), short 2
+        // of the 110 call (-1 a spread), as the server's virtual positions give them decorated.
+        var vertical = new MlegDefinitionOSI
+        {
+            MlegID = 77, PairType = PairType.VerticalSpread,
+            Legs = [new() { Symbol = "IBM   261218C00100000", LegQty = 1 }, new() { Symbol = "IBM   261218C00110000", LegQty = -1 }],
+        };
+        PositionNormalized Leg(int index, string symbol, decimal shares, FixPositionSide side) => new()
+        {
+            VirtualId = "V" + index, DBPositionId = 8 + index, Account = "ACC1", Symbol = "IBM", TradedSymbol = symbol, SecurityType = SecurityType.OPT,
+            PutCall = FixPutCall.Call, Shares = shares, PriceAvg = 5m - 3m * index, DayOvr = "", Side = side, MlegID = 77, LegIndex = index, MlegDefinition = vertical,
+        };
+
+        positions.InitializePositions(Array.Empty<IPosition>(), new IPositionNormalized[]
+        {
+            Leg(0, "IBM   261218C00100000", 2m, FixPositionSide.Long), Leg(1, "IBM   261218C00110000", -2m, FixPositionSide.Short),
+        });
+
+        var spread = Assert.Single(positions.NormalizedPositions.Items);
+        Assert.Equal((2, 2m, 3m), (spread.Legs.Count, spread.Shares, spread.PriceAvg));
     }
 }
