@@ -11,6 +11,7 @@ using RalvoLio.DataClient.Infrastructure;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.SignalR;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
 using static DalmeTix.Tests.caltaVan.OrderRecapTests;
 using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 
@@ -85,13 +86,14 @@ public class PortfolioWatchPanesTests
         using var accounts = new SRAccountsManager(manager, portfolio, hub.Url + "/accountsHub");
         await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
         await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U1","s":"IBM","ts":"IBM","er":48,"oq":100,"lvs":100,"p":120.5,"si":49,"ot":50}]""");
-        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U2","s":"MSFT","ts":"MSFT","er":50,"oq":50,"cq":50,"apx":400,"si":50,"ot":49,"tif":48}]""");
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U2","s":"MSFT","ts":"MSFT","st":1,"er":50,"oq":50,"cq":50,"apx":400,"si":50,"ot":49,"tif":48}]""");
 
         await Until(() => working.Rows.Count == 1 && history.Rows.Count == 1 && open.Rows.Count == 1 && trades.Rows.Count == 1);
         Assert.Equal(("IBM", 100m, 120.5m), (working.Rows[0].Symbol, working.Rows[0].Shares, working.Rows[0].LimitPrice));
         Assert.Equal("MSFT", history.Rows[0].Symbol);
-        // The day order's fill shows in the trade aggregator (full fills of day and good-till-cancel orders count).
-        Assert.Equal(("MSFT", 50m, 400m), (trades.Rows[0].Symbol, trades.Rows[0].Shares, trades.Rows[0].Price));
+        // The day order's fill shows in the trade aggregator (full fills of day and good-till-cancel
+        // orders count); a stock's row has no put/call.
+        Assert.Equal(("MSFT", 50m, 400m, (FixPutCall?)null), (trades.Rows[0].Symbol, trades.Rows[0].Shares, trades.Rows[0].Price, trades.Rows[0].PutCall));
         Assert.Equal(("IBM", 200m), (open.Rows[0].Symbol, open.Rows[0].Position.Shares));
         // A position the hub opens shows on its first message, not on a later update.
         await hub.Invoke("ReceivePositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":""}]""");

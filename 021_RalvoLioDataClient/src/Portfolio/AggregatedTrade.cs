@@ -23,7 +23,7 @@ namespace RalvoLio.DataClient.Portfolio
             Side = order.Side;
             SecurityType = order.SecurityType;
             Key = GenerateKey(TradedSymbol, Side, SecurityType);
-            PutCall = order.PutCall;
+            PutCall = order.SecurityType.IsOption() ? order.PutCall : FixPutCall.INVALID;
             StrikePrice = order.SecurityType.IsOption() ? order.PriceStrike : null;
             OptionExpirationDate = order.SecurityType.IsOption() ? order.DTOptExpire : null;
             UpdateFromOrder(order);
