@@ -816,16 +816,18 @@ namespace DevExpress.Xpf.Docking
             writer.Flush();
         }
 
-        /// <summary>Reads a layout written by SaveLayoutToStream: items found by name take its orientation and float placement.</summary>
+        /// <summary>Reads a layout written by SaveLayoutToStream: items found by name (a float group also by a panel it held) take its orientation and float placement.</summary>
         public void RestoreLayoutFromStream(Stream stream)
         {
             var byName = AllItems().Where(i => !string.IsNullOrEmpty(i.Name)).GroupBy(i => i.Name).ToDictionary(g => g.Key, g => g.First());
-            var reader = new StreamReader(stream);
-            string line;
-            while ((line = reader.ReadLine()) != null)
+            var lines = new StreamReader(stream).ReadToEnd().Split('\n').Select(l => l.TrimEnd('\r').Split('\t')).ToList();
+            foreach (var parts in lines)
             {
-                var parts = line.Split('\t');
-                if (parts.Length < 5 || !byName.TryGetValue(parts[1], out var item)) continue;
+                if (parts.Length < 5) continue;
+                // A float group saved under a name no longer made (groups are named anew) is the one holding a panel it held.
+                if (!byName.TryGetValue(parts[1], out var item) && parts[0] == nameof(FloatGroup))
+                    item = lines.Where(l => l.Length > 2 && l[2] == parts[1]).Select(l => byName.GetValueOrDefault(l[1])?.Parent).OfType<FloatGroup>().FirstOrDefault();
+                if (item == null) continue;
                 if (item is LayoutGroup group && Enum.TryParse(parts[3], out Orientation orientation)) group.Orientation = orientation;
                 var placement = parts[4].Split(',');
                 if (item is FloatGroup floatGroup && placement.Length == 4
