@@ -227,8 +227,8 @@ public class ChartWindowTests
 
     // The hosts hand the account's orders of the symbol to the model once the load's bars are in
     // (ApplyOrdersToChart, after the range step): an open order is drawn as a line at its price in
-    // the buy colour. The load held orders and trades back from drawing until the range step let
-    // them through.
+    // the buy colour, a trailing stop at the stop its watcher trails behind the bars. The load held
+    // orders and trades back from drawing until the range step let them through.
     [Fact]
     public async Task An_open_order_of_the_symbol_is_drawn_at_its_price_once_the_bars_are_in()
     {
@@ -239,14 +239,17 @@ public class ChartWindowTests
         var model = NewChart();
         charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
         model.SetOrders([new ChartTrade { Symbol = "AAA", TradedSymbol = "AAA", UserOrderId = "1", Side = FixSide.Buy, OrderType = FixOrderType.Limit,
-            Shares = 100, LvsQty = 100, LimitPrice = 150m, Status = FixOrderStatus.New, Date = DateTime.Now }]);
+            Shares = 100, LvsQty = 100, LimitPrice = 150m, Status = FixOrderStatus.New, Date = DateTime.Now },
+            // Placed in the first bar: the highest high of the closed bars after it is 180.
+            new ChartTrade { Symbol = "AAA", TradedSymbol = "AAA", UserOrderId = "2", Side = FixSide.Sell, OrderType = FixOrderType.TrailingStop,
+            LvsQty = 100, StopPrice = 170m, PegDifference = 2m, PegOffsetType = FixPegOffsetType.Amount, Status = FixOrderStatus.New, Date = new DateTime(2026, 3, 2, 15, 0, 30) }]);
 
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         var onLine = model.GetPointFromPrice(150, model.MainSecurity.ValuesSet.LastDateTime);
         Assert.Equal(new SKColor(unchecked((uint)(int)ChartModel.BuyOrderColor)), bitmap.GetPixel(100, onLine.Y));
-        Assert.Single(model.DrawnOrders);
+        Assert.Equal([("2", 178d), ("1", 150d)], model.DrawnOrders.Select(o => (o.Trade.UserOrderId, o.Price)));
     }
 
     [Fact]

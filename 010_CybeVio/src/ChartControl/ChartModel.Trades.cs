@@ -66,6 +66,7 @@ namespace CybeVio.ChartControl
 
                 if (trade.OrderType == FixOrderType.OTOCO)
                     CalculateStopLimitOrderPrice(trade, ref price);
+                AdjustTradePrice(trade, ref price);
 
                 // The label shows side, order type, leaves quantity to two decimals, and price in
                 // the current culture's currency format.
