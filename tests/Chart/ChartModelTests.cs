@@ -20,6 +20,8 @@ using System.Threading.Tasks;
 using Apizr;
 using CybeVio.Services;
 using RalvoLio.DataClient.RESTApis.Logos;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Accounts;
 
 namespace DalmeTix.Tests.Chart;
 
@@ -198,13 +200,18 @@ public class ChartModelTests
         Assert.Equal(50, model.BottomAxis.CalcIndexByPos(low.X));
         Assert.InRange(low.Y, model.BandPrice.ChartBounds.Top, model.BandPrice.ChartBounds.Bottom);
 
-        // Trades are kept by date, and the price band reports each filled trade as a position.
+        // Trades are kept by date, and the price band reports each filled trade as a position; an
+        // order of the account that expired unfilled (as the hosts take it from its execution
+        // report) traded nothing and is none.
+        var expired = new ExecutionReportDto { Symbol = "AAA", Side = FixSide.Sell, ExecType = FixExecutionReport.Expired, OrderQty = 10, OrderPrice = 170m, LastUpdated = first.AddMinutes(45) };
         model.SetOrders(new List<ChartTrade>
         {
             new ChartTrade { Side = FixSide.Sell, Shares = 10, AvgPrice = 158m, Date = first.AddMinutes(40) },
             new ChartTrade { Side = FixSide.Buy, Shares = 10, AvgPrice = 131m, Date = first.AddMinutes(30) },
+            new ChartTrade(new PortfolioOrder(new Order(expired))),
         });
-        Assert.Equal(new[] { FixSide.Buy, FixSide.Sell }, model.Trades.Select(t => t.Side));
+        Assert.Equal(new[] { FixSide.Buy, FixSide.Sell, FixSide.Sell }, model.Trades.Select(t => t.Side));
+        Assert.Equal(new[] { FixSide.Buy, FixSide.Sell }, model.BandPrice.OrderHistory.Select(o => o.Order.Side));
         var positions = model.BandPrice.OrderHistory.SelectMany(o => o.Positions).ToList();
         Assert.Equal(131d, positions.Single(p => p.BuyTimestamp != 0).AvgBuyPrice);
 

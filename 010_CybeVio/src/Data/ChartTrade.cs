@@ -82,7 +82,8 @@ namespace CybeVio.Data
             TradedSymbol = order.TradedSymbol;
             UserOrderId = order.UserOrderId;
             Side = order.OrderSide;
-            Shares = order.Shares;
+            // The chart reads Shares as the shares traded (arrows, position), not the order's quantity.
+            Shares = order.Executed;
             AvgPrice = order.PriceAvg;
             OrderType = order.OrderType;
             LvsQty = order.LeavesQuantity;
