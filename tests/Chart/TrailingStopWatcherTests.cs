@@ -34,10 +34,13 @@ public class TrailingStopWatcherTests
         var sell = TrailingStop(FixSide.Sell, 2m, FixPegOffsetType.Percentage, Day.AddMinutes(1));
         // An order placed before the first bar counts bar 0 too.
         var early = TrailingStop(FixSide.Sell, 2m, FixPegOffsetType.Percentage, Day.AddMinutes(-1));
+        // The ticket sends its percent trail as TrailingAmountPercent.
+        var ticket = TrailingStop(FixSide.Sell, 2m, FixPegOffsetType.TrailingAmountPercent, Day.AddMinutes(1));
         service.AddOrder(sell);
         service.AddOrder(early);
+        service.AddOrder(ticket);
         // Only bar 2 counts: the order's bar, the zero-volume bar and the open last bar do not.
-        Assert.Equal((110m * 0.98m, 200m * 0.98m), (sell.PriceFromCharts, early.PriceFromCharts));
+        Assert.Equal((110m * 0.98m, 200m * 0.98m, 110m * 0.98m), (sell.PriceFromCharts, early.PriceFromCharts, ticket.PriceFromCharts));
 
         // A new bar reaches the watcher through ValueModified.
         set.AddBar(Day.AddMinutes(5).ToOADate(), 100, 120, 100, 120, 5);

@@ -388,10 +388,10 @@ namespace CybeVio.Services
                 {
                     case FixSide.Buy:
                     case FixSide.BuyMinus:
-                        return offsetType == FixPegOffsetType.Percentage ? Lowest * (decimal.One + ToPercentage(diff)) : Lowest + diff;
+                        return offsetType is FixPegOffsetType.Percentage or FixPegOffsetType.TrailingAmountPercent ? Lowest * (decimal.One + ToPercentage(diff)) : Lowest + diff;
                     case FixSide.Sell:
                     case FixSide.SellShort:
-                        return offsetType == FixPegOffsetType.Percentage ? Highest * (decimal.One - ToPercentage(diff)) : Highest - diff;
+                        return offsetType is FixPegOffsetType.Percentage or FixPegOffsetType.TrailingAmountPercent ? Highest * (decimal.One - ToPercentage(diff)) : Highest - diff;
                     default:
                         return decimal.Zero;
                 }
