@@ -49,6 +49,11 @@ public class OrderHistoryTests
         await Until(() => history.Rows.Count == 2);
         Assert.Equal(new[] { "IBM", "MSFT" }, history.Rows.Select(r => r.Symbol).Order());
         Assert.Contains("OrderStatus", history.ColumnDefinition.Columns.Where(c => c.Visible).Select(c => c.Binding));
+        // The grid places each column where the pane's definition puts it: Time first, as the
+        // history's default columns name it (not at the end, where the row declares it).
+        var column = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/WatchGridView.xaml").Descendants().Single(e => e.Name.LocalName == "GridColumn");
+        Assert.Equal(("Binding", "Index"), (SourceMarkup.BindingPath(column, "FieldName"), SourceMarkup.BindingPath(column, "VisibleIndex")));
+        Assert.Equal("ArrivalTime", history.ColumnDefinition.Columns.Single(c => c.Index == 0).Binding);
 
         // A symbol from the link group (OnSymbolChanged) scopes the grid to it, in any case.
         window.Symbol = "msft";
