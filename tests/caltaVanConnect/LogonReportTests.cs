@@ -25,9 +25,12 @@ namespace DalmeTix.Tests.caltaVanConnect;
 [Collection(nameof(ConnectTestSettings))]
 public class LogonReportTests : IDisposable
 {
-    private readonly LocalHttpServer _login = new((request, _) => request.Url!.AbsolutePath == "/api/login"
-        ? (200, $$"""{"JWTToken":"{{AuthenticationTests.Jwt("trader.one")}}","EncryptedJWTToken":"enc-token"}""")
+    // trader.late is given a token that expires two seconds after it is issued.
+    private readonly LocalHttpServer _login = new((request, body) => request.Url!.AbsolutePath == "/api/login"
+        ? (200, $$"""{"JWTToken":"{{(body.Contains("trader.late") ? Late() : AuthenticationTests.Jwt("trader.one"))}}","EncryptedJWTToken":"enc-token"}""")
         : (401, """{"Message":"Unauthorized"}"""));
+    private static string Late() => "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(
+        $$"""{"sub":"trader.late","jti":"1","exp":{{DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 2}}}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
     private readonly TcpListener _dataServer = new(IPAddress.Loopback, 0);
     private readonly ServiceProvider _services;
     private readonly SubscriptionManager _manager;
@@ -124,19 +127,25 @@ public class LogonReportTests : IDisposable
         Assert.Equal(["SYSMSG", "MSFT"], (await received).Select(s => s.SymbolTicker));
     }
 
-    [Fact]
-    public async Task A_failed_token_refresh_takes_the_phase_back_and_asks_for_a_login()
+    // Past the token's expiry by the server's clock, or by the local clock while the data server's
+    // clock is not known yet, a read of the token refreshes it, which the login server refuses.
+    [Theory]
+    [InlineData("trader.one")]
+    [InlineData("trader.late")]
+    public async Task A_failed_token_refresh_takes_the_phase_back_and_asks_for_a_login(string user)
     {
         var loginRequired = new TaskCompletionSource();
         _authentication.LoginRequired += (_, _) => loginRequired.TrySetResult();
-        await _authentication.PerformLogin("trader.one", "pw", "device-1");
+        _manager.ResetServerTimeAndBufferPct();
+        await _authentication.PerformLogin(user, "pw", "device-1");
         using var client = await _dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
         var idle = Next(ConnectionPhase.Idle);
         try
         {
-            // Past the token's expiry by the server's clock, a read of the token refreshes it, which
-            // the login server refuses.
-            _manager.SetServerTimeAndBufferPct(new DateTime(2101, 1, 1), 0, 0);
+            if (user == "trader.one")
+                _manager.SetServerTimeAndBufferPct(new DateTime(2101, 1, 1), 0, 0);
+            else
+                await Locates.LocatorFlowTests.WaitUntil(() => DateTime.UtcNow > _manager.SecurityTokenProvider.SecurityToken.Expires);
             Assert.Equal(string.Empty, _manager.SecurityTokenProvider.SecurityToken.JWTToken);
 
             await loginRequired.Task.WaitAsync(TimeSpan.FromSeconds(10));

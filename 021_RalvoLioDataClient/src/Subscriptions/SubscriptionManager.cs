@@ -2286,14 +2286,14 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
     /// <returns></returns>
     public DateTime? GetServerTime()
     {
-        // ServerTime is converted from the provider's timezone to UTC. MinValue passes through
-        // unchanged and means no server time is known.
+        // ServerTime is converted from the provider's timezone to UTC. No server time known
+        // (MinValue) gives null, so the token reads the local UTC clock.
         DateTime time = BaseSubscriptionManager.ServerTime; // the UTC of the server (GMT+0)
         if (time != DateTime.MinValue)
         {
             time = TimeZoneInfo.ConvertTimeToUtc(time, DateTimeProvider.Timezone);
         }
-        return time;
+        return time == DateTime.MinValue ? null : time;
     }
     #endregion
 
