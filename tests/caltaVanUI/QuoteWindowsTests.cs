@@ -136,6 +136,18 @@ public class QuoteWindowsTests
         Assert.Equal(source, Enum.Parse<global::caltaVan.Core.SymbolHoverPopup.SymbolHoverSourceWindow>(hover.Attribute("SourceWindowType")!.Value).ToString());
     }
 
+    // The popup those grids show is the symbol's quote card: its markup shows the quote the popup
+    // service writes into the window's view model (symbol, name, exchange, last, change, range,
+    // volume), each bound to a property of it.
+    [Fact]
+    public void TheSymbolHoverPopupShowsTheSymbolsQuote()
+    {
+        var bound = SourceMarkup.Read("012_caltaVan/src/caltaVan/Core/SymbolHoverPopup/SymbolHoverPopupWindow.xaml").Descendants()
+            .Select(e => SourceMarkup.BindingPath(e, "Text")).OfType<string>().ToList();
+        Assert.Superset(new HashSet<string> { "Symbol", "FullName", "Exchange", "LastPrice", "ChangeArrow", "ChangeText", "ChangePctText", "PriceRange", "VolumeFormatted" }, bound.ToHashSet());
+        Assert.All(bound, path => Assert.NotNull(typeof(global::caltaVan.Core.SymbolHoverPopup.SymbolHoverPopupViewModel).GetProperty(path)));
+    }
+
     // A Market Watch row's position columns follow the account's position for its symbol, as its
     // view model subscribes each row (SubscribeToPosition), raising the change the cells read; the
     // view model's constructor takes WPF's dispatcher, so it is made without it and given the

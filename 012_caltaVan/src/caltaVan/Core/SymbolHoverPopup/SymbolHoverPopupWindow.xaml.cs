@@ -25,6 +25,7 @@ public partial class SymbolHoverPopupWindow : Window
     {
         InitializeComponent();
         ViewModel = new SymbolHoverPopupViewModel();
+        DataContext = ViewModel;
         ViewModel.PropertyChanged += OnViewModelPropertyChanged;
     }
 
