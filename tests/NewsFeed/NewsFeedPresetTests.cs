@@ -20,13 +20,17 @@ public class NewsFeedPresetTests
         Assert.Equal("Empty", Assert.Single(provider.Presets).Name);   // no file yet: one empty preset
         var builtIn = provider.ReadOnlyPresets[0];
 
-        provider.Add(new Preset { Name = "Chip", Query = NewsFeedUtils.CreateDefaultQuery(), SelectedFilterNames = ["Price"] });
+        var chip = NewsFeedUtils.CreateDefaultQuery();
+        (chip.Main.Feeds, chip.Story.Channels) = (["BZ_PR"], ["Biotech"]);
+        provider.Add(new Preset { Name = "Chip", Query = chip, SelectedFilterNames = ["Price"] });
         provider.Add(new Preset { Name = "Rates", Query = NewsFeedUtils.CreateDefaultQuery() });
         provider.Rename(provider.Presets[1], "Chips");
 
         var again = new PresetProvider(folder, new NewtonSoftJsonSerializer());
         Assert.Equal(new[] { "Empty", "Chips", "Rates" }, again.Presets.Select(p => p.Name));
         Assert.Equal(new[] { "Price" }, again.Presets[1].SelectedFilterNames);
+        Assert.Equal(new[] { "BZ_PR" }, again.Presets[1].Query.Main.Feeds);   // read back as saved, not added to the default query's
+        Assert.Equal(new[] { "Biotech" }, again.Presets[1].Query.Story.Channels);
 
         using var manager = new PresetManager(again) { Custom = NewsFeedUtils.CreateDefaultPreset() };
         again.Add(new Preset { Name = "Energy", Query = NewsFeedUtils.CreateDefaultQuery() });

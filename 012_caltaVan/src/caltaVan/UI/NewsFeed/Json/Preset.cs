@@ -13,6 +13,7 @@ public class Preset
     /// </summary>
     [JsonIgnore(Condition = JsonIgnoreCondition.WhenWritingDefault)]
     public bool IsReadOnly { get; set; }
+    [Newtonsoft.Json.JsonProperty(ObjectCreationHandling = Newtonsoft.Json.ObjectCreationHandling.Replace)]
     public NewsFeedPagedQuery Query { get; set; } = NewsFeedUtils.CreateDefaultQuery();
     public List<string> SelectedFilterNames { get; set; } = [];
 }
