@@ -383,15 +383,17 @@ namespace CybeVio.Services
             public decimal CalculatePrice(decimal diff, FixPegOffsetType offsetType)
             {
                 Calculated = true;
+                // The ticket sends its percent trail as TrailingAmountPercent.
+                bool percent = offsetType is FixPegOffsetType.Percentage or FixPegOffsetType.TrailingAmountPercent;
 
                 switch (Side)
                 {
                     case FixSide.Buy:
                     case FixSide.BuyMinus:
-                        return offsetType is FixPegOffsetType.Percentage or FixPegOffsetType.TrailingAmountPercent ? Lowest * (decimal.One + ToPercentage(diff)) : Lowest + diff;
+                        return percent ? Lowest * (decimal.One + ToPercentage(diff)) : Lowest + diff;
                     case FixSide.Sell:
                     case FixSide.SellShort:
-                        return offsetType is FixPegOffsetType.Percentage or FixPegOffsetType.TrailingAmountPercent ? Highest * (decimal.One - ToPercentage(diff)) : Highest - diff;
+                        return percent ? Highest * (decimal.One - ToPercentage(diff)) : Highest - diff;
                     default:
                         return decimal.Zero;
                 }
