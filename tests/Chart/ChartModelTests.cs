@@ -67,14 +67,16 @@ public class ChartModelTests
         return values;
     }
 
-    internal static ChartModel ModelWithBars()
+    internal static ChartModel ModelWithBars() => ModelWithBars(60, out _);
+
+    private static ChartModel ModelWithBars(int count, out DateTime first)
     {
         ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
         var model = new ChartModel();
         model.Control = new Surface { Model = model };
         model.AdjustChartBounds();
         model.AddSecurity("AAA", Period.Minute, 1, model.BandPrice);
-        model.LoadFromValuesSet(MinuteBars(60, out _), Period.Minute, 1, ChartType.Candlestick, 0);
+        model.LoadFromValuesSet(MinuteBars(count, out first), Period.Minute, 1, ChartType.Candlestick, 0);
         return model;
     }
 
@@ -166,6 +168,26 @@ public class ChartModelTests
         Assert.InRange(apo.ChartAxis.AxisMaxValue, 5, 6);
         // In its own band the oscillator is drawn higher for a higher value.
         Assert.True(apo.ChartAxis.CalcChartYPosValue(5) < apo.ChartAxis.CalcChartYPosValue(0));
+    }
+
+    // Intraday bars over the 16:00 close with the profile's date separation defaults (For Day on,
+    // For Open and For Close off): the close gets its dashed line only once For Close is on.
+    [Fact]
+    public void The_closes_date_separator_follows_Show_Date_Separation_For_Close()
+    {
+        foreach (var forClose in new[] { false, true })
+        {
+            var model = ModelWithBars(400, out var first);
+            model.Profile.AllAttributes.ShowDateSeparationForClose.Value = forClose;
+            model.AdjustChart(false);
+            using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
+            using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
+            model.Draw(new SkiaChartCanvas(surface, model.Profile));
+            // The line is 2 px wide left of the close's x; the after-hours shading covers its right half.
+            int x = model.BottomAxis.CalcXPosValue(first.AddHours(6).ToOADate()) - model.ChartBounds.Left - 1;
+            var band = model.BandPrice.ChartBounds;
+            Assert.Equal(forClose, Enumerable.Range(band.Top, band.Height).Any(y => bitmap.GetPixel(x, y) == SKColors.Gray));
+        }
     }
 
     [Fact]

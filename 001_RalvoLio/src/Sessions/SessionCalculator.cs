@@ -29,7 +29,8 @@ namespace Sessions
         double CalcCurrentSessionEndDateOld(double dateTime);
 
         /// <summary>
-        /// The session the time falls in; PostSessionEnded when the market is shut.
+        /// The session the time falls in; PostSessionEnded (the charts' Closed) from the close on:
+        /// in the post-market session and when the market is shut.
         /// </summary>
         SessionType GetSessionTypeOld(double dateTime);
 
@@ -196,7 +197,7 @@ namespace Sessions
         {
             var time = DateTime.FromOADate(dateTime);
             var session = FindSession(time, true);
-            return session.Start <= time ? session.Type : SessionType.PostSessionEnded;
+            return session.Start <= time && session.Type != SessionType.PostSessionStart ? session.Type : SessionType.PostSessionEnded;
         }
 
         /// <summary>
