@@ -312,7 +312,11 @@ public class ChartModelTests
         // A text note's text is typed in the properties dialog's attribute tree.
         var note = new ChartTextNote(model, model.BandPrice, model.GetPointFromPrice(140, model.MainSecurity.ValuesSet.DateValues[20]), ChartPoint.Empty);
         Assert.True(note.Attributes.Single(a => a.Name == "Text").ValueAsString(0, "Sell here"));
+        // The drawing toolbar's pen for new drawings is saved with them, and read back from the
+        // file (as after a restart) by the next chart of the symbol.
+        model.DrawingPersistenceProperties.PenStyle = global::CybeVio.PenStyle.Dot;
         model.SaveDrawingObjects();
+        ChartModel.DrawingObjectsXmlFile = null;
 
         var restored = Chart();
         restored.LoadDrawingObjects();
@@ -320,6 +324,7 @@ public class ChartModelTests
         Assert.Equal((line.Price, line.Color, global::CybeVio.PenStyle.Dash, global::CybeVio.IndicatorPenWeight.Single), (back.Price, back.Color, back.StylePen, back.StyleWeight));
         var backNote = restored.Objects.OfType<ChartTextNote>().Single();
         Assert.Equal(("Sell here", "Sell here"), (backNote.Text, backNote.Attributes.Single(a => a.Name == "Text").ValueAsString(0)));
+        Assert.Equal(global::CybeVio.PenStyle.Dot, new ChartHorizontalLine(restored, restored.BandPrice, ChartPoint.Empty, ChartPoint.Empty).StylePen);
     }
 
     // The logo server: a 4 x 4 PNG for AAA, 404 for any other symbol; it counts the requests.

@@ -180,8 +180,9 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Keeps the drawings of the symbol (tool type, band, pivots, pen) under the symbol in the
-        /// drawings file shared by all charts, and writes the file.
+        /// Keeps the drawings of the symbol (tool type, band, pivots, pen) and the pen the chart
+        /// draws new ones in under the symbol in the drawings file shared by all charts, and writes
+        /// the file.
         /// </summary>
         public void SaveDrawingObjects()
         {
@@ -190,6 +191,7 @@ namespace CybeVio.ChartControl
 
             var node = new BaseClasses.XmlPersistNode("SYMBOL");
             node["NAME"] = _symbol;
+            DrawingPersistenceProperties.PopulateNode(node);
             foreach (var drawing in Objects.OfType<ChartDrawingObject>())
             {
                 var child = node.AddNode("DRAWING");
@@ -212,6 +214,9 @@ namespace CybeVio.ChartControl
                 {
                     var symbolNode = file.AddNode("SYMBOL");
                     symbolNode["NAME"] = pair.Key;
+                    var pen = new DrawingPersistenceProperties();
+                    pen.LoadValues(pair.Value);
+                    pen.PopulateNode(symbolNode);
                     for (int i = 0; i < pair.Value.NodeCount; i++)
                         CopyNode(pair.Value[i], symbolNode.AddNode(pair.Value[i].Name));
                 }
@@ -223,8 +228,8 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Replaces the drawings on the chart with the ones kept for its symbol (the drawings file
-        /// is read once).
+        /// Replaces the drawings on the chart with the ones kept for its symbol, and the pen for new
+        /// ones with the one kept with them (the drawings file is read once).
         /// </summary>
         public void LoadDrawingObjects()
         {
@@ -255,6 +260,8 @@ namespace CybeVio.ChartControl
                 if (!SymbolsDrawObjectNodes.TryGetValue(_symbol, out node))
                     return;
             }
+
+            DrawingPersistenceProperties.LoadValues(node);
 
             for (int i = 0; i < node.NodeCount; i++)
             {
