@@ -154,11 +154,11 @@ public class TicketAreaTests
         Assert.All(Paths(ticket), p => Assert.True(Names(typeof(TicketViewModel), p), p));
         Assert.All(Paths(position), p => Assert.True(Names(typeof(PositionDisplayViewModel), p), p));
 
-        // Buy and Sell hand OrderButton the sides it reads; the confirmation sends through
+        // Buy, Sell and Short hand OrderButton the sides it reads; the confirmation sends through
         // ConfirmationCommand while an order waits; MsgPayload shows the result.
         var sides = ticket.Descendants().Where(e => e.Attribute("Command")?.Value == "{Binding OrderButtonCommand}")
             .Select(e => SideHelpers.GetStringToFixSide(e.Attribute("CommandParameter")!.Value));
-        Assert.Equal(new[] { FixSide.Buy, FixSide.Sell }, sides);
+        Assert.Equal(new[] { FixSide.Buy, FixSide.Sell, FixSide.ShortHilite }, sides);
         var confirmation = ticket.Descendants().Single(e => e.Name.LocalName == "OrderConfirmation");
         Assert.Equal(("ConfirmationCommand", "ConfirmingOrder", "OrderPlacementRequest"),
             (SourceMarkup.BindingPath(confirmation, "ConfirmationCommand"), SourceMarkup.BindingPath(confirmation, "Visibility"),
