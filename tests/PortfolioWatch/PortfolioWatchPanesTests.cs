@@ -98,6 +98,11 @@ public class PortfolioWatchPanesTests
         // A position the hub opens shows on its first message, not on a later update.
         await hub.Invoke("ReceivePositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":""}]""");
         await Until(() => open.Rows.Count == 2);
+        // Its virtual position, which the hub sends as well, joins the paired view only: still one
+        // row, and 300 shares held, not twice.
+        await hub.Invoke("ReceiveVirtualPositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"VirtualId":"V9","Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":""}]""");
+        await Until(() => portfolio.CurrentAccount!.NormalizedPositions.Count == 1);
+        Assert.Equal((2, 300m), (open.Rows.Count, portfolio.CurrentAccount!.GetSharesForSymbol("AAPL")));
 
         // The grid's menu cancels the selected working order: the accounts server gets its cancel,
         // and the order shows cancelled once the hub reports it. A filled one offers no cancel.

@@ -99,7 +99,8 @@ public partial class PositionDataService : IPositionDataService, IDisposable
         _normalizedPositions = new SourceCache<IPortfolioPosition, PositionId>(p => new PositionId(p.UniquePositionId));
         _normalizedAggregatedPositions  = new SourceCache<IPortfolioPosition, string>(p => p.TradedSym);
 
-        var flatPositionStream = _accountApiDataService.MessageStreamFor<IPosition>();
+        // A virtual position is an IPosition too; it belongs to the normalized stream only.
+        var flatPositionStream = _accountApiDataService.MessageStreamFor<IPosition>().Where(p => p is not IPositionNormalized);
         var normalizedPositionStream = _accountApiDataService.MessageStreamFor<IPositionNormalized>();
 
         _flatPositionMessageSubscription.Disposable = flatPositionStream
