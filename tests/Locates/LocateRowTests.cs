@@ -14,7 +14,7 @@ public class LocateRowTests
 
     private static object Row(string symbol, FixOrderStatus status, int shares, int locateShares, bool isAsk)
         => Activator.CreateInstance(Library.GetType("caltaVan.UI.ShortLocate.PendingLocateRowViewModel")!,
-            new LocatePendingItem(new(symbol.Length), symbol, LocateType.Locate, 0.01m, locateShares, shares,
+            new LocatePendingItem(new(symbol.Length), symbol, LocateType.Locate, 0.01m, shares, locateShares,
                 DateTime.Today, status, isAsk, 1, 1, "q", 1))!;
 
     [Fact]

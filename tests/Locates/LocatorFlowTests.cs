@@ -34,7 +34,7 @@ public class LocatorFlowTests
 
     private const string LocateList = """
         {"LocatesShortList":[
-          {"Symbol":"GME","ShortListID":55,"AccountID":7,"Account":"ACC1","QuoteReqID":"Q1","Shares":300,"LocateShares":0,
+          {"Symbol":"GME","ShortListID":55,"AccountID":7,"Account":"ACC1","QuoteReqID":"Q1","Shares":0,"LocateShares":300,
            "LocatePrice":0.02,"LocateStatus":65,"LocateType":1,"ActionType":"SELECT_ALL"},
           {"Symbol":"AMC","ShortListID":56,"AccountID":8,"Account":"ACC2","QuoteReqID":"Q2","Shares":100,"LocateStatus":65}],
          "LocatesAvailability":[{"s":"TSLA","acc":"ACC1","lacc":7,"t":1,"a":400,"u":100,"so":200,"is":true}]}
@@ -60,7 +60,9 @@ public class LocatorFlowTests
         // the service's easy-to-borrow list is kept.
         Assert.Equal("AAPL", locator.EasyToBorrow.Items.Single().Instrument);
         var pending = locator.PendingLocates.Items.Single();
-        Assert.Equal((55L, "GME", 300), (pending.ShortListId, pending.Symbol, pending.AbsShares));
+        // A quote carries the shares asked for as its LocateShares (Shares are those filled); the row
+        // shows them and their cost.
+        Assert.Equal((55L, "GME", 300, 6m), (pending.ShortListId, pending.Symbol, pending.AbsShares, pending.Total));
         Assert.Equal(global::RalvoLio.Models.Locates.Enums.LocateViewType.CONFIRM, pending.Action.ViewType);
         var inventory = locator.LocateInventory.Items.Single();
         Assert.Equal((400, 200), ((int)inventory.Available, inventory.TotalCredited.Quantity));

@@ -82,13 +82,17 @@ public record LocateWatchListItem(
 /// </summary>
 public readonly record struct LocatePendingItemId(long ShortListId);
 
+/// <summary>
+/// Shares are the shares asked for (a locate's LocateShares, negative for a sale), LocateShares
+/// those located so far (its Shares), as the legacy pending row keeps them.
+/// </summary>
 public record LocatePendingItem(
     LocatePendingItemId Id,
     string Symbol,
     LocateType Type,
     decimal? LocatePrice,
-    int LocateShares,
     int Shares,
+    int LocateShares,
     DateTime Time,
     FixOrderStatus Status,
     bool IsAsk,
