@@ -82,6 +82,12 @@ public class LocatorFlowTests
         Assert.Equal(("POST", "/api/accounts/locates/cancel"), (cancel.Method, cancel.PathAndQuery));
         Assert.Contains("\"QuoteReqID\":\"Q1\"", cancel.Body);
         Assert.Empty(server.Requests);
+
+        // The hub's answer: 200 of the 300 located; the window's history row costs what was located.
+        ((ILocateDispatcher)ServicesProvider.Services.GetService(typeof(ILocateDispatcher))!).DispatchLocate(new global::RalvoLio.Models.Accounts.Types.LocatesShortList
+            { Symbol = "GME", ShortListID = 55, AccountID = 7, Shares = 200, LocateShares = 300, LocatePrice = 0.02, LocateStatus = global::RalvoLio.FixAPI.Enums.FixOrderStatus.PartiallyFilled, ActionType = "ACCEPT" });
+        var partial = new global::caltaVan.UI.Locates.LocateHistoryViewModel(locator.LocateHistoryList.Items.Single(h => h.Status == global::RalvoLio.FixAPI.Enums.FixOrderStatus.PartiallyFilled));
+        Assert.Equal((300, 200, 4m), (partial.Shares, partial.Filled, partial.Total));
     }
 
     // The data client as the program registers it, pointed at the test's server, with an account

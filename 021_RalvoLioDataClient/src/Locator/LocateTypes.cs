@@ -146,7 +146,8 @@ public record LocateHistoryItem(
     long ShortListId)
 {
     /// <summary>
-    /// The price of the row: the price per share times the located shares.
+    /// The price of the row: the price per share times the located (filled) shares, or the shares
+    /// asked for while none are located, as the legacy history row.
     /// </summary>
-    public decimal? Total => Price * LocateShares.Quantity;
+    public decimal? Total => Price * (Filled.Quantity == 0 ? LocateShares.Quantity : Filled.Quantity);
 }
