@@ -82,13 +82,17 @@ public record LocateWatchListItem(
 /// </summary>
 public readonly record struct LocatePendingItemId(long ShortListId);
 
+/// <summary>
+/// Shares are the shares asked for (a locate's LocateShares, negative for a sale), LocateShares
+/// those located so far (its Shares), as the legacy pending row keeps them.
+/// </summary>
 public record LocatePendingItem(
     LocatePendingItemId Id,
     string Symbol,
     LocateType Type,
     decimal? LocatePrice,
-    int LocateShares,
     int Shares,
+    int LocateShares,
     DateTime Time,
     FixOrderStatus Status,
     bool IsAsk,
@@ -142,7 +146,8 @@ public record LocateHistoryItem(
     long ShortListId)
 {
     /// <summary>
-    /// The price of the row: the price per share times the located shares.
+    /// The price of the row: the price per share times the located (filled) shares, or the shares
+    /// asked for while none are located, as the legacy history row.
     /// </summary>
-    public decimal? Total => Price * LocateShares.Quantity;
+    public decimal? Total => Price * (Filled.Quantity == 0 ? LocateShares.Quantity : Filled.Quantity);
 }
