@@ -35,7 +35,7 @@ public class ChartModelTests
         public int Height => 600;
         public bool Visible => true;
         public IChartScrollBar ScrollBar { get; init; }
-        public ISessionTimeData SessionTimeData { get; init; }
+        public ISessionTimeData SessionTimeData { get; set; }
         public bool BottomPanelVisible { get; set; }
         public int BottomPanelHeight { get; set; }
         public bool MouseWithinBounds => false;

@@ -110,8 +110,13 @@ public class NotificationTests
         var markets = services.GetRequiredService<INotificationService>().NotificationsObservable
             .Where(n => n.EventType == EventTypeEnum.Market).Cast<IMarketEvent>().Replay();
         using var connection = markets.Connect();
-        var preMarket = services.GetRequiredService<ISessionManagerService>().SessionTimeDataObservable
+        var sessions = services.GetRequiredService<ISessionManagerService>();
+        var preMarket = sessions.SessionTimeDataObservable
             .FirstAsync(t => t.Connected && t.CurrentSession == SessionType.PreSession).Timeout(TimeSpan.FromSeconds(10)).ToTask();
+        // A one-minute chart (last bar 10:59, 8 Dec) takes the stream as both chart hosts do
+        // (CybeVioWpfComponent / CybeVioWpfForm.OnSessionTimeUpdate, WinForms controls, can't be built here).
+        var chart = Chart.ChartModelTests.ModelWithBars();
+        using var chartWindow = sessions.ThrottledSessionTimeObservable.Subscribe(t => ((Chart.ChartModelTests.Surface)chart.Control).SessionTimeData = t);
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
         try
@@ -125,6 +130,12 @@ public class NotificationTests
             var open = await markets.FirstAsync().Timeout(TimeSpan.FromSeconds(10));
             await Write(stream, new TimeEx { Ticks = tuesday.AddHours(16).Ticks });
             var close = await markets.Skip(1).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
+            // The candle countdown counts down with each server second, not only at a session change.
+            foreach (var (second, left) in new[] { (30, "00:30"), (45, "00:15") })
+            {
+                await Write(stream, new TimeEx { Ticks = new DateTime(2026, 12, 8, 10, 59, second).Ticks });
+                await Locates.LocatorFlowTests.WaitUntil(() => chart.GetRemainingTimeInCandlePresentation() == left);
+            }
 
             Assert.Equal((MarketEventKindEnum.Open, tuesday.AddHours(9.5)), (open.MarketEventKind, open.EventTime));
             Assert.Equal((MarketEventKindEnum.Close, tuesday.AddHours(16)), (close.MarketEventKind, close.EventTime));

@@ -37,7 +37,7 @@ namespace RalvoLio.DataClient.Notifications
                 accountApiDataService.MessageStreamFor<ExecutionReportDto>().Subscribe(OnReport),
                 locateDataProvider.Notifications.Subscribe(n => Raise(new LocateEvent(
                     n.locateStatus, n.symbol, n.shares, n.locateShares, n.message, DateTime.Now))),
-                sessionManagerService.ThrottledSessionTimeObservable.Where(data => data.Connected).Subscribe(OnSession));
+                sessionManagerService.SessionTimeDataObservable.Where(data => data.Connected).Subscribe(OnSession));
         }
 
         public IObservable<INotificationEvent> NotificationsObservable => _notifications.AsObservable();

@@ -15,7 +15,7 @@ namespace RalvoLio.DataClient.SessionManager
         /// <summary>The session data, at most once a second while connected; the last one on subscribing.</summary>
         IObservable<SessionTimeData> SessionTimeDataObservable { get; }
 
-        /// <summary>The session data only when the connection or the session changes.</summary>
+        /// <summary>The session data as it changes, at most once a polling period.</summary>
         IObservable<SessionTimeData> ThrottledSessionTimeObservable { get; }
     }
 }

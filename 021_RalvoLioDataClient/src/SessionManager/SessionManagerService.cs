@@ -62,8 +62,7 @@ namespace RalvoLio.DataClient.SessionManager
                 Logging.LogException(e);
             }
 
-            ThrottledSessionTimeObservable = _sessionTimeData
-                .DistinctUntilChanged(data => (data.Connected, data.CurrentSession, data.NextSession));
+            ThrottledSessionTimeObservable = _sessionTimeData.Sample(TimeSpan.FromMilliseconds(PollingInterval));
         }
 
         private ISessionCalculator? Calculator { get; }
