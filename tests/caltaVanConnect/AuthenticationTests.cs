@@ -19,7 +19,8 @@ using RalvoLio.Models.Login;
 namespace DalmeTix.Tests.caltaVanConnect;
 
 // The login steps of the connection window (IAuthenticationService) and the recovery of a lost
-// connection, against a login server and a data server of the test's own.
+// connection, against a login server (also the risk server of the user's roles) and a data server
+// of the test's own.
 [Collection(nameof(ConnectTestSettings))]
 public class AuthenticationTests : IDisposable
 {
@@ -27,6 +28,7 @@ public class AuthenticationTests : IDisposable
     private readonly TcpListener _dataServer = new(IPAddress.Loopback, 0);
     private readonly ServiceProvider _services;
     private readonly List<ConnectionPhase> _phases = new();
+    private readonly BaseUtils.RestHelpers.RestOptions _riskServer = QuotesProtocol.RiskServerRestOptions;
 
     internal static string Jwt(string login) =>
         "eyJhbGciOiJIUzI1NiJ9." + Convert.ToBase64String(Encoding.UTF8.GetBytes($$"""{"sub":"{{login}}","jti":"1","exp":4102444800}""")).TrimEnd('=').Replace('+', '-').Replace('/', '_') + ".c2ln";
@@ -37,10 +39,12 @@ public class AuthenticationTests : IDisposable
         {
             "/api/login" => (200, """{"Status":"IpValidation","Message":"Confirm the new address"}"""),
             "/api/login/ipvalidation" when body.Contains("\"Code\":\"246810\"") => (200, $$"""{"JWTToken":"{{Jwt("trader.one")}}","EncryptedJWTToken":"enc-token"}"""),
+            "/api/RiskServer/Identity/GetRolesFeaturesOmnibusAndPseudoEntityMappings" => (200, """{"Item2":["OMS.MustConfirmOrderPlacement"]}"""),
             _ => (400, """{"Message":"Wrong code"}"""),
         });
         ConnectTestSettings.Set("LoginUrl", _login.Url);
         ConnectTestSettings.Set("FeatureFlagsUrl", _login.Url);
+        QuotesProtocol.RiskServerRestOptions = new(_login.Url);
         _dataServer.Start();
         _services = ConnectTestSettings.DataClientServices();
         _services.GetRequiredService<SubscriptionManager>().SetConnectionConfig(new QuotesConfig
@@ -79,6 +83,8 @@ public class AuthenticationTests : IDisposable
         Assert.Equal(LoginStatus.Success, authentication.LastKnownLoginResult.result);
 
         Assert.Equal("trader.one", (await logon).UserName);
+        // The token's OMS roles are read from the risk server (a role that requires order confirmation).
+        await Locates.LocatorFlowTests.WaitUntil(() => _services.GetRequiredService<RolesAndPseudoManager>().MustConfirmOrderPlacement);
         var requests = _login.Requests.Select(r => r.PathAndQuery).Take(3).ToList();
         Assert.Equal(new[] { "/api/login", "/api/login/ipvalidation", "/api/login/ipvalidation" }, requests);
 
@@ -124,5 +130,6 @@ public class AuthenticationTests : IDisposable
         _services.GetRequiredService<SubscriptionManager>().StandardQuotes?.Disconnect();
         _dataServer.Stop();
         _login.Dispose();
+        QuotesProtocol.RiskServerRestOptions = _riskServer;
     }
 }

@@ -311,6 +311,8 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
             // Feature flags are reloaded synchronously for every non-null token, so code reading
             // flags after a token change sees the new set.
             RefreshFeatureFlags(token);
+            // The user's OMS roles (e.g. a required order confirmation) are read again for the token.
+            _ = RolesAndPseudoManager.Fetch();
         }
     }
 
