@@ -77,11 +77,14 @@ public class HotKeyTests
     private static void Validate(Hotkey hotkey) =>
         typeof(Hotkey).GetMethod("Validate", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(hotkey, null);
 
+    // The window's copy of a file without decks gets its default deck (NormalizeHotKeyPackage),
+    // which is saved with the new hot key.
     [Fact]
     public void AHotKeyAddedInTheEditorIsWrittenToTheUsersFileAndHeardAtOnce()
     {
         var userFiles = LoadUserFile(File);
         var package = HotKeysManager.ClonePersistedHotKeyPackage();
+        typeof(HotKeySetupViewModel).GetMethod("NormalizeHotKeyPackage", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, [package]);
         var editor = new HotKeyEditorState { Side = SidesType.Sell, QuantityType = QuantityType.Shares, Quantity = 200, OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid };
 
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+S", "Sell 200", editor, package, null, out _));
@@ -100,6 +103,7 @@ public class HotKeyTests
         Assert.Equal(4, HotKeysManager.HotKeysV3.Hotkeys.Count);
         var read = Assert.Single(HotKeysManager.HotKeysV3.Hotkeys, h => h.Id == sell.Id);
         Assert.Equal(("CTRL+S", "200", true), (read.DisplayAs, read.GetString(HotkeyValueName.Quantity), read.IsValid));
+        Assert.Equal((Guid.Empty, HotkeysV3.DefaultHotKeyDeckName), (HotKeysManager.HotKeysV3.HotKeyDecks.Single().Guid, HotKeysManager.HotKeysV3.HotKeyDecks.Single().Name));
     }
 
     // The file's CTRL+B hot key has its order type left at "No change" (none stored). Selected in the

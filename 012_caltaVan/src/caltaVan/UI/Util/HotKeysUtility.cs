@@ -25,10 +25,12 @@ namespace caltaVan.UI.Util
                 .ToList();
 
         /// <summary>
-        /// The deck with the Guid, or null when the package has none.
+        /// The deck with the Guid, or null when the package has none; for Guid.Empty a new default
+        /// deck (not added to the package) when the package has none.
         /// </summary>
         public static HotKeyDeckData GetHotKeyDeckData(HotkeysV3 package, Guid deckGuid) =>
-            package?.HotKeyDecks.FirstOrDefault(d => d != null && d.Guid == deckGuid);
+            package?.HotKeyDecks.FirstOrDefault(d => d != null && d.Guid == deckGuid)
+            ?? (deckGuid == Guid.Empty ? new HotKeyDeckData { Name = HotkeysV3.DefaultHotKeyDeckName, Description = HotkeysV3.DefaultHotKeyDeckDescription } : null);
 
         /// <summary>
         /// Adds an empty deck of the default layout under the Guid, name and description.
