@@ -10,6 +10,7 @@ using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.SignalR;
 using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.FixAPI.Enums;
 using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 
 namespace DalmeTix.Tests.PortfolioWatch;
@@ -27,7 +28,13 @@ public class OrderHistoryTests
         Assert.Equal("History", SourceMarkup.BindingPath(grid, "DataContext"));
         Assert.Equal(typeof(OrdersPaneViewModel), typeof(OrderHistoryViewModel).GetProperty("History")!.PropertyType);
 
-        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath == "/api/accounts/getAccount/ACC1" ? (200, """{"account":"ACC1"}""") : (200, "[]"));
+        // The account's orders at logon hold a working two-leg spread.
+        using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
+        {
+            "/api/accounts/getAccount/ACC1" => (200, """{"account":"ACC1"}"""),
+            "/api/accounts/orders/ACC1" => (200, """[{"AccountId":"ACC1","UserOrderId":"S1","Symbol":"SPRD","MlegID":9,"Side":49,"OrderQuantity":1,"LeavesQuantity":1,"OrderStatus":48,"Legs":[{"Index":0,"Symbol":"SPY   260320C00500000","Side":49,"Qty":1,"LvsQty":1},{"Index":1,"Symbol":"SPY   260320C00510000","Side":50,"Qty":1,"LvsQty":1}]}]"""),
+            _ => (200, "[]"),
+        });
         ConnectTestSettings.Set("AccountsUrl", server.Url);
         using var hub = new LocalSignalRHub();
         using var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
@@ -44,10 +51,16 @@ public class OrderHistoryTests
         using var accounts = new SRAccountsManager(manager, portfolio, hub.Url + "/accountsHub");
         await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
         await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U1","s":"IBM","ts":"IBM","er":48,"oq":100,"lvs":100,"p":120.5,"si":49,"ot":50}]""");
+        // The spread's first leg fills, then the spread itself (a report of no leg).
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"S1","s":"SPY   260320C00500000","ml":9,"ilo":true,"li":0,"er":50,"oq":1,"cq":1,"si":49}]""");
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"S1","s":"SPRD","ml":9,"er":50,"oq":1,"cq":1,"si":49}]""");
         await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"U2","s":"MSFT","ts":"MSFT","er":50,"oq":50,"cq":50,"si":50,"ot":49}]""");
 
-        await Until(() => history.Rows.Count == 2);
-        Assert.Equal(new[] { "IBM", "MSFT" }, history.Rows.Select(r => r.Symbol).Order());
+        await Until(() => history.Rows.Count == 3);
+        Assert.Equal(new[] { "IBM", "MSFT", "SPRD" }, history.Rows.Select(r => r.Symbol).Order());
+        // The spread shows filled, with its two legs (the leg's fill updates its leg, not a third).
+        var spread = history.Rows.Single(r => r.Symbol == "SPRD");
+        Assert.Equal((FixOrderStatus.Filled, 2), (spread.OrderStatus, spread.Children.Count));
         Assert.Contains("OrderStatus", history.ColumnDefinition.Columns.Where(c => c.Visible).Select(c => c.Binding));
         // The grid places each column where the pane's definition puts it: Time first, as the
         // history's default columns name it (not at the end, where the row declares it).

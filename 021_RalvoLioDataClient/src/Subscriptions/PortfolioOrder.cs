@@ -153,6 +153,9 @@ public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
         {
             lock (_legsLock)
             {
+                // Legs the order service put straight into Legs (an order loaded at logon) join the
+                // index first, so their updates reach them instead of adding them again.
+                foreach (var known in Legs.OfType<PortfolioOrderLeg>()) _legs.TryAdd(known.LegIndex, known);
                 if (_legs.ContainsKey(order.LegIndex))
                 {
                     _legs[order.LegIndex].UpdateFromOrder(order);

@@ -96,7 +96,9 @@ namespace RalvoLio.Models.Accounts
             PriceStop = report.StopPx;
             SecurityType = report.SecurityType;
             MlegID = report.MlegID;
-            LegIndex = report.LegIndex;
+            // A report that is no leg's is the order itself: -1, as the orders loaded at logon mark a
+            // multi-leg parent (its leg index is sent for legs only).
+            LegIndex = report.IsLegOrder ? report.LegIndex : -1;
             TimeInForce = report.Tif;
             OrderType = report.OrderType;
             PegDifference = report.PegDifference;
