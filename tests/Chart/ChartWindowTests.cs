@@ -69,11 +69,20 @@ public class ChartWindowTests
         Assert.True(last.X is >= 0 and < 800 && last.Y is >= 0 and < 600, $"last bar at {last.X}, {last.Y}");
     }
 
-    private static void Draw(ChartModel model)
+    // Answers the price labels the chart drew on its axis.
+    private static List<string> Draw(ChartModel model)
     {
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
-        model.Draw(new SkiaChartCanvas(surface, model.Profile));
+        var canvas = new LabelCanvas(surface, model.Profile);
+        model.Draw(canvas);
+        return canvas.Labels;
+    }
+
+    private sealed class LabelCanvas(SKSurface surface, ChartProfile profile) : SkiaChartCanvas(surface, profile), global::CybeVio.ChartControl.Renderer.IChartCanvas
+    {
+        public List<string> Labels { get; } = new();
+        public new void DrawSideIndicator(string text, ChartRectangle rect, int radius, ChartColor color) => Labels.Add(text);
     }
 
     [Fact]
@@ -148,7 +157,11 @@ public class ChartWindowTests
         Assert.NotSame(model.BandPrice, volume.BandOwner);
         Assert.Equal(2, model.ChartBands.Count);
         Assert.Equal(1079d, volume.SeriesValues(0)[79]);
-        Draw(model);
+        // The toolbar host hands the chart the account's open position: held overnight, its day
+        // P&L by the last price (180) counts from that previous close, as its Portfolio row does.
+        model.Positions = [new ChartPosition { AveragePrice = 120, Quantity = 10, Overnight = true }];
+        model.Profile.AllAttributes.ShowPnlOnPriceAxis.Value = ShowPnlMode.AmountDay;
+        Assert.Contains("180.00    400.00", Draw(model));
         // The volume band's axis scales by the study: more volume is drawn higher.
         Assert.True(volume.ChartAxis.CalcChartYPosValue(1079) < volume.ChartAxis.CalcChartYPosValue(1000));
     }

@@ -103,9 +103,20 @@ namespace CybeVio.Data
         public double Low => LastValue(LowValues);
 
         /// <summary>
-        /// The close of the bar before the last one.
+        /// The previous day's close: the close of the last bar dated before the last bar's day (on
+        /// a daily chart, the bar before the last one), as the Previous Close study draws it; 0
+        /// without one.
         /// </summary>
-        public double PrevClose => CloseValues.Count > 1 ? CloseValues[CloseValues.Count - 2] : 0d;
+        public double PrevClose
+        {
+            get
+            {
+                for (int i = LastBarIndex; i > FirstBarIndex; i--)
+                    if (Math.Floor(DateValues[i - 1]) != Math.Floor(DateValues[LastBarIndex]))
+                        return CloseValues[i - 1];
+                return 0d;
+            }
+        }
 
         private int _suspendRecalc;
         private bool _recalcPending;
