@@ -1118,7 +1118,8 @@ namespace caltaVan.UI.CybeVio.Component
             if (objBand?.Axis != null)
             {
                 var bandPos = objBand.ChartToBand(cursorPos);
-                _alarmPrice = objBand.Axis.CalcYPosPoint(bandPos.Y);
+                // Into the axis's own space (below the band's title row), as the cursor's price reads it.
+                _alarmPrice = objBand.Axis.CalcYPosPoint(bandPos.Y + objBand.ChartBounds.Top - objBand.Axis.Bounds.Top);
             }
         }
 
