@@ -71,7 +71,7 @@ public class AccountDetailsPaneTests
         // account, whose record, position and order load only when it is picked.
         using var server = new LocalHttpServer((request, _) => request.Url!.AbsolutePath switch
         {
-            "/api/Accounts/" => (200, """[{"account":"ACC1","Equity":50000,"Bp":200000,"Leverage":4},{"account":"ACC2"}]"""),
+            "/api/Accounts/" => (200, """[{"account":"ACC1","Equity":50000,"Bp":200000,"Leverage":4},{"account":"ACC2","AccountType":2}]"""),
             "/api/accounts/positions/ACC1" => (200, """[{"Account":"ACC1","DBPositionId":5,"Symbol":"IBM","TradedSymbol":"IBM","Shares":200,"PriceAvg":118,"Realized":150,"DayOvr":""}]"""),
             "/api/accounts/getAccount/ACC2" => (200, """{"account":"ACC2","Equity":80000,"Bp":320000,"Leverage":4}"""),
             "/api/accounts/positions/ACC2" => (200, """[{"Account":"ACC2","DBPositionId":7,"Symbol":"MSFT","TradedSymbol":"MSFT","Shares":100,"PriceAvg":400,"Realized":40,"DayOvr":""}]"""),
@@ -118,5 +118,10 @@ public class AccountDetailsPaneTests
             (Shown("Account"), Shown("Day Realized"), Shown("Buying Power"), Shown("SOD Equity")));
         Assert.Equal(("MSFT", 100m), (open.Pane.Rows[0].Symbol, open.Pane.Rows[0].Position.Shares));
         Assert.Equal(("AAPL", 10m), (working.Pane.Rows[0].Symbol, working.Pane.Rows[0].Shares));
+        // ACC2 is a paper account: the shell's status bar says so (MainViewModel, made without its
+        // constructor, which takes WPF's types, handed the current account as its subscription does).
+        var shell = LinkGroupTests.Uninitialized<global::caltaVan.ViewModels.MainViewModel>();
+        shell.GetType().GetMethod("OnCurrentAccountChange", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(shell, [portfolio.CurrentAccount]);
+        Assert.True(shell.IsPaperTradingAccount);
     }
 }

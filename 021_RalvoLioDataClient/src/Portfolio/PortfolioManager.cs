@@ -117,7 +117,9 @@ public class PortfolioManager : IPortfolioAccountProvider, INotifyPropertyChange
                 {
                     // Whether the account must locate before it sells short, as the account
                     // service reports it; the locator reads it.
-                    CheckShortList = (account as global::RalvoLio.Models.Accounts.Account)?.CheckShortList == true
+                    CheckShortList = (account as global::RalvoLio.Models.Accounts.Account)?.CheckShortList == true,
+                    // Live or paper, as the account service reports it; the shell's status bar reads it.
+                    AccountType = (account as global::RalvoLio.Models.Accounts.Account)?.AccountType ?? default
                 });
                 _order.Add(account.AccountNumber);
             }
