@@ -23,7 +23,8 @@ namespace DalmeTix.Tests.DataClient;
 
 // The phase the windows wait on before they subscribe (Portfolio Watch and the chart: Ready, Hi/Low
 // ticker: MarketDataReady, News Feed: StreamingStarted) comes once the data server has taken the
-// logon; the login window sees it as Connected.
+// logon; the login window sees it as Connected. The "UseLegacyForOrders" setting, read with the
+// token's flags, picks the data server's account path over the accounts API flag.
 [Collection(nameof(ConnectTestSettings))]
 public class ConnectionPhaseTests
 {
@@ -33,16 +34,16 @@ public class ConnectionPhaseTests
     [Fact]
     public async Task After_the_data_server_logon_a_window_waiting_for_Ready_gets_it()
     {
-        using var login = new LocalHttpServer((_, _) => (200, $$"""{"JWTToken":"{{Jwt}}","EncryptedJWTToken":"enc-token"}"""));
+        using var login = new LocalHttpServer((_, _) => (200, $$"""{"JWTToken":"{{Jwt}}","EncryptedJWTToken":"enc-token","UseAccountsAPI":"true"}"""));
         using var news = new LocalSignalRHub();
         ConnectTestSettings.Set("LoginUrl", login.Url);
         ConnectTestSettings.Set("FeatureFlagsUrl", login.Url);
         ConnectTestSettings.Set("NewsUrl", news.Url);
+        ConnectTestSettings.Set("UseLegacyForOrders", "true");
         var dataServer = new TcpListener(IPAddress.Loopback, 0);
         dataServer.Start();
         var services = ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
-        manager.UseLegacyForOrders = true;
         manager.SetConnectionConfig(new QuotesConfig { HostName = "127.0.0.1", DataServerPort1 = (ushort)((IPEndPoint)dataServer.LocalEndpoint).Port, ApplicationName = "tests" });
         var marketData = services.GetRequiredService<IMarketDataService>();
         var ready = marketData.ConnectionPhaseObservable.Where(phase => phase == ConnectionPhase.Ready).FirstAsync().ToTask();
@@ -50,6 +51,7 @@ public class ConnectionPhaseTests
         {
             var result = await services.GetRequiredService<IAuthenticationService>().PerformLogin("trader.one", "pw", "device-1");
             Assert.Equal(LoginStatus.Success, result.result);
+            Assert.True(manager.UseLegacyForOrders);
 
             using var client = await dataServer.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(10));
             var stream = client.GetStream();
@@ -65,6 +67,7 @@ public class ConnectionPhaseTests
         }
         finally
         {
+            ConnectTestSettings.Set("UseLegacyForOrders", "");
             manager.StandardQuotes?.Disconnect();
             dataServer.Stop();
         }

@@ -2302,6 +2302,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
     public void RefreshFeatureFlags(DalmeTixToken token)
     {
         AsyncHelper.RunSync(() => FeatureFlagProvider.Initialize(token.JWTToken));
+        UpdateUseLegacy();
     }
 
     // all these require send delegates
