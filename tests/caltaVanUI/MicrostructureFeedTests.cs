@@ -91,6 +91,7 @@ public class MicrostructureFeedTests
         var widened = Assert.Single(detector.Detect(wide, narrow, settings));
         Assert.Equal(FeedEventType.SpreadChange, widened.Type);
         Assert.True(widened.Ratio >= multiplier);
+        Assert.Equal("Spread widening\n0.02 → 0.06", FeedMessageGenerator.Generate("ABC", widened)); // 10.02 − 10.00 is 0.0199…
         Assert.Single(detector.Detect(narrow, wide, settings));        // and back
         Assert.Empty(detector.Detect(same, narrow, settings));
         Assert.Empty(detector.Detect(narrow, null, settings));          // first book: nothing to compare

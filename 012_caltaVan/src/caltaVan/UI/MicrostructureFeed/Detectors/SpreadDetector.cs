@@ -27,7 +27,7 @@ public sealed class SpreadDetector : IMicrostructureDetector
                     Side = BookSide.Both,
                     Ratio = ratio,
                     Price = current.Spread,
-                    PreviousSize = (uint)(previous.Spread * 100),
+                    PreviousSize = (uint)Math.Round(previous.Spread * 100),
                     Size = (uint)(current.Spread * 100),
                 },
             };
