@@ -1,4 +1,6 @@
 using System.Windows.Forms;
+using caltaVan.Context;
+using caltaVan.UI.Enums;
 
 namespace caltaVan.Forms
 {
@@ -31,7 +33,8 @@ namespace caltaVan.Forms
         /// <summary>
         /// Typing into a window that takes typed symbols: a letter, digit, '.', '/' (and a space
         /// for option symbols) is added, Backspace takes the last one back, Escape drops the
-        /// typing and Enter gives the window the typed symbol.
+        /// typing and Enter gives the window the typed symbol (as a symbol context to a window that
+        /// takes its symbol so).
         /// </summary>
         protected override void OnKeyUp(KeyEventArgs e)
         {
@@ -59,7 +62,10 @@ namespace caltaVan.Forms
             else if (key == Keys.Enter && typed.Trim().Length > 0)
             {
                 EndSymbolKeyPresses();
-                OnSymbolChange(typed.Trim());
+                if (UsesLegacySymbolContext)
+                    OnSymbolChange(typed.Trim());
+                else
+                    _ = OnContext(new SymbolContext(typed.Trim(), GroupSymbolChangeStatus.NoChartsRequested, true), false);
                 e.Handled = true;
                 return;
             }
