@@ -99,10 +99,11 @@ public class PortfolioWatchPanesTests
         await hub.Invoke("ReceivePositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":""}]""");
         await Until(() => open.Rows.Count == 2);
         // Its virtual position, which the hub sends as well, joins the paired view only: still one
-        // row, and 300 shares held, not twice.
-        await hub.Invoke("ReceiveVirtualPositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"VirtualId":"V9","Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":""}]""");
+        // row, and 300 shares held, not twice. Its UTC time shows in New York time, as at load.
+        await hub.Invoke("ReceiveVirtualPositionUpdate", """[{"Account":"ACC1","DBPositionId":9,"VirtualId":"V9","Symbol":"AAPL","TradedSymbol":"AAPL","Shares":300,"PriceAvg":190,"DayOvr":"","UpdatedDate":"2026-01-15T14:40:00Z"}]""");
         await Until(() => portfolio.CurrentAccount!.NormalizedPositions.Count == 1);
         Assert.Equal((2, 300m), (open.Rows.Count, portfolio.CurrentAccount!.GetSharesForSymbol("AAPL")));
+        Assert.Equal(new DateTime(2026, 1, 15, 9, 40, 0), portfolio.CurrentAccount!.NormalizedPositions.Items.Single().UpdatedDate);
 
         // The grid's menu cancels the selected working order: the accounts server gets its cancel,
         // and the order shows cancelled once the hub reports it. A filled one offers no cancel.

@@ -99,6 +99,8 @@ namespace RalvoLio.DataClient.SignalR
                         if (SubscriptionManager.UseVirtualPositions)
                         {
                             Logging.LogInfo("Info", ValueForLogging, $"on:ReceiveVirtualPositionUpdate {update.VirtualId} {update.Symbol} {update.TradedSymbol} {update.Account} {update.Shares} {update.Side} {update.MlegID} {update.LegIndex} {update.DBPositionId}", true);
+                            update.CreatedDate = TimeConstants.ConvertToESTByOS(update.CreatedDate);
+                            update.UpdatedDate = TimeConstants.ConvertToESTByOS(update.UpdatedDate);
                             // The dispatch is awaited synchronously so the portfolio is updated
                             // before the account API service is notified and before this handler
                             // returns.
