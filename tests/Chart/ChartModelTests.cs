@@ -38,7 +38,7 @@ public class ChartModelTests
         public ISessionTimeData SessionTimeData { get; set; }
         public bool BottomPanelVisible { get; set; }
         public int BottomPanelHeight { get; set; }
-        public bool MouseWithinBounds => false;
+        public bool MouseWithinBounds { get; set; }
         public bool MouseWithinBoundsCrossHair => false;
         public bool IsLeftMouseDown => false;
         public bool IsControlPressed => false;
@@ -282,6 +282,9 @@ public class ChartModelTests
         Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
         var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
         Assert.Equal(new SKColor(255, 0, 0), bitmap.GetPixel(onLine.X, onLine.Y));
+        // The price labels (100.00, 102.50, ...) are drawn in the axis column right of the plot.
+        var column = model.BandPrice.AxisBounds;
+        Assert.Contains(Enumerable.Range(column.Left, column.Width), x => Enumerable.Range(axis.CalcChartYPosValue(105), 20).Any(y => bitmap.GetPixel(x, y) != SKColors.White));
 
         // The mouse as the chart control hands it on (a press starts with All, a wheel step with
         // ZoomIn | ZoomOut): a wheel step over the date axis narrows it, a left-drag in the plot

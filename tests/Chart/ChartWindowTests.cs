@@ -69,7 +69,7 @@ public class ChartWindowTests
         Assert.True(last.X is >= 0 and < 800 && last.Y is >= 0 and < 600, $"last bar at {last.X}, {last.Y}");
     }
 
-    // Answers the price labels the chart drew on its axis.
+    // Answers the price labels the chart drew on its axis and its band titles' texts.
     private static List<string> Draw(ChartModel model)
     {
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
@@ -83,6 +83,12 @@ public class ChartWindowTests
     {
         public List<string> Labels { get; } = new();
         public new void DrawSideIndicator(string text, ChartRectangle rect, int radius, ChartColor color) => Labels.Add(text);
+        // The band titles' texts (the axes' labels are in the axis font).
+        public new void DrawString(string s, FontItemType font, ChartColor color, ChartRectangleF rect, ChartStringFormat format)
+        {
+            if (font == FontItemType.Chart)
+                Labels.Add(s);
+        }
     }
 
     [Fact]
@@ -164,6 +170,13 @@ public class ChartWindowTests
         Assert.Contains("180.00    400.00", Draw(model));
         // The volume band's axis scales by the study: more volume is drawn higher.
         Assert.True(volume.ChartAxis.CalcChartYPosValue(1079) < volume.ChartAxis.CalcChartYPosValue(1000));
+        // Band titles set to show the studies' values show those of the bar under the mouse, the
+        // first bar too, as precise as the axis.
+        model.BandTitleVisibility = ChartBandTitleVisibility.OnlyIndicatorData;
+        ((ChartModelTests.Surface)model.Control).MouseWithinBounds = true;
+        model.Range = 99;
+        model.UpdateCursorData(model.BottomAxis.CalcXPosIndex(0), 300);
+        Assert.Contains("1000.00", Draw(model));
     }
 
     // The toolbar's VWAP choice adds the study by its id (AddRemoveVWAPIndicator) and reloads the

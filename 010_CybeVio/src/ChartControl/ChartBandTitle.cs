@@ -276,15 +276,15 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// Uses the hovered bar while the mouse is over the chart, otherwise the last bar. The
-        /// hovered index is used only when it lies in (FirstBarIndex, LastBarIndex]; the lower
-        /// bound is exclusive because AddTitlesInfo reads the bar before it.
+        /// hovered index is used only when it lies in [FirstBarIndex, LastBarIndex]; at the first
+        /// bar AddTitlesInfo reads the bar after it for the interval.
         /// </summary>
         internal int GetValuesIndex()
         {
             var valuesSet = Model.MainSecurity.ValuesSet;
             var xPos = Model.MouseWithinBounds ? Model.BottomAxis.CalcIndexByPos(Model.CursorData.X) : Model.LastBarIndex;
             int dataIndex = Model.FirstBarIndex + Model.MainSecurity.ValuesSet.Count - 1;
-            if (valuesSet.Count > 0 && xPos > valuesSet.FirstBarIndex && xPos <= valuesSet.LastBarIndex)
+            if (valuesSet.Count > 0 && xPos >= valuesSet.FirstBarIndex && xPos <= valuesSet.LastBarIndex)
             {
                 dataIndex = xPos;
             }

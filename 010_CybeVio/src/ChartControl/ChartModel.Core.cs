@@ -205,6 +205,8 @@ namespace CybeVio.ChartControl
 
                 band.Axis.SetBounds(area.Left, top, area.Width, height);
                 band.SetBounds(band.Axis.Bounds);
+                // Axes are drawn unmoved, so the labels start at the axis column's own x.
+                band.Axis.AxisLine = band.AxisBounds.Left;
                 band.Axis.InternalCalcRange();
                 top += height;
             }

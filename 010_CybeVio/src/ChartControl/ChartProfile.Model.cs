@@ -273,7 +273,8 @@ namespace CybeVio.ChartControl
             all.ShowConfirmationOnReplacement = new BoolAttribute(a, group, "Show Confirmation On Replacement", "ShowConfirmationOnReplacement", 0, true);
             all.PriceLabelOverlapping = new BoolAttribute(a, group, "Price Label Overlapping", "PriceLabelOverlapping", 0, false);
             all.BandTitleVisibility = new PickEnumAttribute<ChartBandTitleVisibility>(a, group, "Band Title Visibility", "BandTitleVisibility", 0, default);
-            all.BandTitleValueDecimals = new PickEnumAttribute<BarSpacing>(a, group, "Band Title Value Decimals", "BandTitleValueDecimals", 0, default);
+            // The title reads the pick as its count of decimals: two, as prices are shown.
+            all.BandTitleValueDecimals = new PickEnumAttribute<BarSpacing>(a, group, "Band Title Value Decimals", "BandTitleValueDecimals", 0, (BarSpacing)2);
             all.ShowPnlOnPriceAxis = new PickEnumAttribute<ShowPnlMode>(a, group, "Show Pnl On Price Axis", "ShowPnlOnPriceAxis", 0, default);
             all.ShowCursorCross = new BoolAttribute(a, group, "Show Cursor Cross", "ShowCursorCross", 0, true);
             all.ShowCrosshairBarValues = new BoolAttribute(a, group, "Show Crosshair Bar Values", "ShowCrosshairBarValues", 0, true);
