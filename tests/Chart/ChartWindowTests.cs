@@ -69,12 +69,13 @@ public class ChartWindowTests
         Assert.True(last.X is >= 0 and < 800 && last.Y is >= 0 and < 600, $"last bar at {last.X}, {last.Y}");
     }
 
-    // Answers the price labels the chart drew on its axis and its band titles' texts.
-    private static List<string> Draw(ChartModel model)
+    // Answers the price labels the chart drew on its axis and its band titles' texts; the texts in
+    // the axis font go to axisTexts.
+    private static List<string> Draw(ChartModel model, List<string> axisTexts = null)
     {
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
-        var canvas = new LabelCanvas(surface, model.Profile);
+        var canvas = new LabelCanvas(surface, model.Profile) { AxisTexts = axisTexts };
         model.Draw(canvas);
         return canvas.Labels;
     }
@@ -82,12 +83,15 @@ public class ChartWindowTests
     private sealed class LabelCanvas(SKSurface surface, ChartProfile profile) : SkiaChartCanvas(surface, profile), global::CybeVio.ChartControl.Renderer.IChartCanvas
     {
         public List<string> Labels { get; } = new();
+        public List<string> AxisTexts { get; init; }
         public new void DrawSideIndicator(string text, ChartRectangle rect, int radius, ChartColor color) => Labels.Add(text);
         // The band titles' texts (the axes' labels are in the axis font).
         public new void DrawString(string s, FontItemType font, ChartColor color, ChartRectangleF rect, ChartStringFormat format)
         {
             if (font == FontItemType.Chart)
                 Labels.Add(s);
+            else if (font == FontItemType.Axis)
+                AxisTexts?.Add(s);
         }
     }
 
@@ -113,8 +117,13 @@ public class ChartWindowTests
         Assert.Equal("/api/charts/bars/AAA?interval=300000&bars=960", server.Requests.Take().PathAndQuery);
         var bars = model.MainSecurity.ValuesSet;
         Assert.Equal((80, 180d, 1079d), (bars.Count, bars.Last, bars.VolumeValues[79]));
-        Draw(model);
+        var axisTexts = new List<string>();
+        Draw(model, axisTexts);
         LastBarInside(model);
+        // The date axis labels bars in view with their date and time, and shows no raw axis number.
+        var inView = Enumerable.Range(0, 80).Where(i => bars.DateValues[i] >= model.BottomAxis.AxisMinValue).Select(i => DateTime.FromOADate(bars.DateValues[i]).ToString("MM/dd HH:mm"));
+        Assert.Contains(axisTexts, inView.Contains);
+        Assert.DoesNotContain(axisTexts, t => double.TryParse(t, out var v) && v >= model.BottomAxis.AxisMinValue);
         charts.Unsubscribe(id);
 
         // The toolbar's bar sizes: minutes, seconds, and the daily chart (which keeps no interval).

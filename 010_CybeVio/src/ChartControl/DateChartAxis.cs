@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.Data;
 
@@ -144,12 +145,48 @@ namespace CybeVio.ChartControl
                 return;
 
             var bounds = band.ChartBounds;
-            int step = Math.Max(1, (int)Math.Ceiling(Slots / Math.Max(1, bounds.Width / 80.0)));
-            for (double v = Math.Ceiling(ValueToSlot(AxisMinValue) / step) * step; v <= ValueToSlot(AxisMaxValue); v += step)
+            foreach (double value in LabelledValues(bounds.Width))
             {
-                int x = CalcXPosValue(DTAxisType == DTAxisType.Ticks ? IndexToDate((int)v) : v);
+                int x = CalcXPosValue(value);
                 canvas.DrawLine(x, bounds.Top, x, bounds.Bottom, ChartColor.ChartMinorGridLines, 1, PenStyle.Dot);
             }
+        }
+
+        /// <summary>
+        /// Draws the labels of the labelled bars along the axis (not the base axis' number labels),
+        /// each centred on its bar in the axis font and colour; a label that would overlap the one
+        /// before it or run past the axis is left out.
+        /// </summary>
+        protected override void InternalDraw()
+        {
+            var canvas = Owner.Canvas;
+            int top = (MinHeight - TextHeight) / 2;
+            if (canvas == null || top + TextHeight > Height)
+                return;
+
+            int previousRight = int.MinValue;
+            foreach (double value in LabelledValues(PlotBounds.Width))
+            {
+                string text = GetAxisLabel(value);
+                int width = LabelWidth(text);
+                int left = CalcXPosValue(value) - (width / 2);
+                if (text.Length == 0 || left <= previousRight || left < Bounds.Left || left + width > Bounds.Right)
+                    continue;
+
+                canvas.DrawString(text, LabelFont, ChartColor.ChartAxisText, new ChartRectangleF(left, top, width, TextHeight), ChartStringFormat.TitleFormatCenterVertical);
+                previousRight = left + width;
+            }
+        }
+
+        /// <summary>
+        /// The values (dates on Ticks axes, indexes otherwise) of the bars that get a grid line and
+        /// a label: every step-th bar, the step giving about one per 80 px of the width.
+        /// </summary>
+        private IEnumerable<double> LabelledValues(int width)
+        {
+            int step = Math.Max(1, (int)Math.Ceiling(Slots / Math.Max(1, width / 80.0)));
+            for (double v = Math.Ceiling(ValueToSlot(AxisMinValue) / step) * step; v <= ValueToSlot(AxisMaxValue); v += step)
+                yield return DTAxisType == DTAxisType.Ticks ? IndexToDate((int)v) : v;
         }
 
         /// <summary>
