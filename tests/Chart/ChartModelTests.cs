@@ -335,9 +335,13 @@ public class ChartModelTests
         var note = new ChartTextNote(model, model.BandPrice, model.GetPointFromPrice(140, model.MainSecurity.ValuesSet.DateValues[20]), ChartPoint.Empty);
         Assert.True(note.Attributes.Single(a => a.Name == "Text").ValueAsString(0, "Sell here"));
         // The drawing toolbar's pen for new drawings is saved with them, and read back from the
-        // file (as after a restart) by the next chart of the symbol.
+        // file (as after a restart) by the next chart of the symbol, also when saved under a culture
+        // that writes its minus as U+2212 (an opaque colour's ARGB is negative) and read under another.
         model.DrawingPersistenceProperties.PenStyle = global::CybeVio.PenStyle.Dot;
-        model.SaveDrawingObjects();
+        model.DrawingPersistenceProperties.PenColor = 0xFF0000FFu;
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("sv-SE");
+        try { model.SaveDrawingObjects(); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         ChartModel.DrawingObjectsXmlFile = null;
 
         var restored = Chart();
@@ -346,7 +350,8 @@ public class ChartModelTests
         Assert.Equal((line.Price, line.Color, global::CybeVio.PenStyle.Dash, global::CybeVio.IndicatorPenWeight.Single), (back.Price, back.Color, back.StylePen, back.StyleWeight));
         var backNote = restored.Objects.OfType<ChartTextNote>().Single();
         Assert.Equal(("Sell here", "Sell here"), (backNote.Text, backNote.Attributes.Single(a => a.Name == "Text").ValueAsString(0)));
-        Assert.Equal(global::CybeVio.PenStyle.Dot, new ChartHorizontalLine(restored, restored.BandPrice, ChartPoint.Empty, ChartPoint.Empty).StylePen);
+        var drawn = new ChartHorizontalLine(restored, restored.BandPrice, ChartPoint.Empty, ChartPoint.Empty);
+        Assert.Equal((global::CybeVio.PenStyle.Dot, (ChartColor)0xFF0000FFu), (drawn.StylePen, drawn.Color));
     }
 
     // The logo server: a 4 x 4 PNG for AAA, 404 for any other symbol; it counts the requests.

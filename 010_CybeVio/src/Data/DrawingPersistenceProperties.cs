@@ -37,14 +37,14 @@ namespace CybeVio.Data
                 node[PenStyleXmlAttributeName] = $"{(Int32)PenStyle}";
 
             if (PenColor != DefaultStyle.PenColor)
-                node[PenColorXmlAttributeName] = $"{(Int32)PenColor}";
+                node[PenColorXmlAttributeName] = ((Int32)PenColor).ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public void LoadValues(XmlPersistNode node)
         {
             PenWeight = Int32.TryParse(node[PenWeightXmlAttributeName], out var penWeight) ? (IndicatorPenWeight)penWeight : DefaultStyle.PenWeight;
             PenStyle = Int32.TryParse(node[PenStyleXmlAttributeName], out var penStyle) ? (PenStyle)penStyle : DefaultStyle.PenStyle;
-            PenColor = Int32.TryParse(node[PenColorXmlAttributeName], out var penColor) ? (ChartColor)penColor : DefaultStyle.PenColor;
+            PenColor = Int32.TryParse(node[PenColorXmlAttributeName], System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var penColor) ? (ChartColor)penColor : DefaultStyle.PenColor;
         }
 
         public static class DefaultStyle
