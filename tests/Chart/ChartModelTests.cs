@@ -146,8 +146,10 @@ public class ChartModelTests
         // bar 2 * (30 - 2) = 56, not the default period's 24.
         var values = study.SeriesValues(0);
         Assert.Equal((56, 142d, 145d), (values.FirstBarIndex + values.BeginValidOffset, values[56], values[59]));
-        // A moving average of prices is drawn with them.
+        // A moving average of prices is drawn with them, on an axis still spanning the bars (99 to 161).
         Assert.Same(model.BandPrice, study.BandOwner);
+        model.AdjustChart(false);
+        Assert.True(study.ChartAxis.AxisMinValue <= 99 && study.ChartAxis.AxisMaxValue >= 161, $"{study.ChartAxis.AxisMinValue} - {study.ChartAxis.AxisMaxValue}");
     }
 
     [Fact]

@@ -167,11 +167,18 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// Widens min and max by the visible values of every shown series, from its first valid
-        /// bar (starting afresh with reset); values marked missing (-999999, NaN) are skipped.
+        /// bar (starting afresh with reset); values marked missing (-999999, NaN) are skipped. A
+        /// study drawn on its band's security axis (an average on the price band) takes the bars'
+        /// range too, as the model sets that axis from each indicator in turn.
         /// </summary>
         public virtual void GetMinMax(int first, int last, ref double min, ref double max, bool reset)
         {
             bool any = !reset;
+            if (Security != null && ReferenceEquals(ChartAxis, Security.ChartAxis))
+            {
+                Security.GetMinMax(first, last, ref min, ref max, reset);
+                any = true;
+            }
             foreach (var series in _series)
             {
                 if (!series.Visible)
