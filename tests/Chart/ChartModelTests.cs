@@ -166,8 +166,13 @@ public class ChartModelTests
 
         Assert.InRange(model.MainIndicator.ChartAxis.AxisMinValue, 80, 101);
         Assert.InRange(apo.ChartAxis.AxisMaxValue, 5, 6);
-        // In its own band the oscillator is drawn higher for a higher value.
+        // In its own band the oscillator is drawn higher for a higher value, over its zero line
+        // (the study's static line, in magenta).
         Assert.True(apo.ChartAxis.CalcChartYPosValue(5) < apo.ChartAxis.CalcChartYPosValue(0));
+        using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
+        using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
+        model.Draw(new SkiaChartCanvas(surface, model.Profile));
+        Assert.Equal(SKColors.Magenta, bitmap.GetPixel(10, apo.ChartAxis.CalcChartYPosValue(0)));
     }
 
     // Intraday bars over the 16:00 close with the profile's date separation defaults (For Day on,
@@ -280,6 +285,9 @@ public class ChartModelTests
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         var body = model.GetPointFromPrice(159, first.AddMinutes(59).ToOADate());
         Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(body.X, body.Y));
+        // The highest visible price (the last bar's high, 161) is marked with a dot in that colour.
+        var top = model.GetPointFromPrice(161, first.AddMinutes(59).ToOADate());
+        Assert.Equal(new SKColor(0, 128, 0), bitmap.GetPixel(top.X + 3, top.Y));
         var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
         Assert.Equal(new SKColor(255, 0, 0), bitmap.GetPixel(onLine.X, onLine.Y));
         // The price labels (100.00, 102.50, ...) are drawn in the axis column right of the plot.

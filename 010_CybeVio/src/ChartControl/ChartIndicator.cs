@@ -275,6 +275,11 @@ namespace CybeVio.ChartControl
                     lastY = y;
                 }
             }
+
+            // The study's static lines (MACD's zero line) run across the band at their values.
+            foreach (var line in Indicator?.StaticLines ?? [])
+                if (line.Visible)
+                    canvas.DrawLine(0, axis.CalcChartYPosValue(line.Value) - bandTop, Width, axis.CalcChartYPosValue(line.Value) - bandTop, line.Color, (int)line.PenWeight + 1, line.PenStyle);
         }
 
         private double FirstSeriesValue(int index)

@@ -174,6 +174,9 @@ namespace CybeVio.ChartControl
                 int low = axis.CalcChartYPosValue(LowValue(i)) - bandTop;
                 int close = axis.CalcChartYPosValue(CloseValue(i)) - bandTop;
                 var color = IsUpColorBar(i) ? ChartColor.CandleUp : ChartColor.CandleDown;
+                // The main security's visible bars give the high and low the chart marks.
+                if (ReferenceEquals(this, Owner.MainSecurity))
+                    Owner.VisibleHighLowPrices.Calculate(x, this, i);
 
                 canvas.DrawLine(x, high, x, low, color, 1, PenStyle.Solid);
                 int top = System.Math.Min(open, close);
