@@ -285,8 +285,11 @@ namespace CybeVio.ChartControl
 
             // The study's static lines (MACD's zero line) run across the band at their values.
             foreach (var line in Indicator?.StaticLines ?? [])
+            {
+                int y = axis.CalcChartYPosValue(line.Value) - bandTop;
                 if (line.Visible)
-                    canvas.DrawLine(0, axis.CalcChartYPosValue(line.Value) - bandTop, Width, axis.CalcChartYPosValue(line.Value) - bandTop, line.Color, (int)line.PenWeight + 1, line.PenStyle);
+                    canvas.DrawLine(0, y, Width, y, line.Color, (int)line.PenWeight + 1, line.PenStyle);
+            }
         }
 
         private double FirstSeriesValue(int index)
