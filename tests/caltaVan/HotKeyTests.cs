@@ -335,6 +335,12 @@ public class HotKeyTests
         Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.ToggleMarketDepths, "ctrl+k, l", "Depths", new HotKeyEditorState(), package, null, out var error));
         Assert.Equal("The keyboard shortcut [ctrl+k, l] is already used by \"Charts\".", error);
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.ToggleCharts, "CTRL+K, L", "Charts", new HotKeyEditorState(), package, package.Hotkeys[1], out _));
+
+        // Ctrl+Esc as the window's capture box spells it (its KeysSequenceProcessor) is Windows' Start menu.
+        var typed = new global::caltaVan.UI.HotKeysForm.KeysSequenceProcessor();
+        typed.AddKey(new KeyEventArgs(Keys.Control | Keys.Escape));
+        Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, typed.ToString(), "Liquidate", new HotKeyEditorState { LiquidateGlobal = true, LiquidateRoute = "SMART" }, package, null, out error));
+        Assert.Contains("Start Menu", error);
     }
 
     [Fact]

@@ -30,11 +30,11 @@ namespace caltaVan.UI.HotKeysForm.Entities
             ["CTRL+Z"] = "Undo",
             ["CTRL+Y"] = "Redo",
             ["CTRL+A"] = "Select All",
-            ["CTRL+Escape"] = "Start Menu",
+            ["CTRL+ESC"] = "Start Menu",
             ["CTRL+F4"] = "Close Document",
             ["ALT+F4"] = "Close Window",
             ["ALT+Tab"] = "Switch Windows",
-            ["ALT+Escape"] = "Cycle Windows",
+            ["ALT+ESC"] = "Cycle Windows",
             ["ALT+Space"] = "Window Menu",
         };
 
