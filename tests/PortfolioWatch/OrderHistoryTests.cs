@@ -61,6 +61,8 @@ public class OrderHistoryTests
         // The spread shows filled, with its two legs (the leg's fill updates its leg, not a third).
         var spread = history.Rows.Single(r => r.Symbol == "SPRD");
         Assert.Equal((FixOrderStatus.Filled, 2), (spread.OrderStatus, spread.Children.Count));
+        // A report names no put/call or strike: the filled call leg stays a 500 call, the IBM order has none (not Put).
+        Assert.Equal((FixPutCall.Call, 500m, null), (spread.Children[0].PutCall, spread.Children[0].PriceStrike, history.Rows.Single(r => r.Symbol == "IBM").PutCall));
         Assert.Contains("OrderStatus", history.ColumnDefinition.Columns.Where(c => c.Visible).Select(c => c.Binding));
         // The grid places each column where the pane's definition puts it: Time first, as the
         // history's default columns name it (not at the end, where the row declares it).

@@ -95,6 +95,10 @@ namespace RalvoLio.Models.Accounts
             Side = report.Side;
             PriceStop = report.StopPx;
             SecurityType = report.SecurityType;
+            // A report names no put/call, strike or expiry: an option's are read from its (OSI)
+            // symbol, as a loaded order carries them; any other order has no put/call (None, not Put).
+            BaseUtils.Options.OptionsUtils.ParseOsiOptionSymbol(report.TradedSymbol ?? report.Symbol, out _, out var putCall, out var expiry, out var strike);
+            (PutCall, DTOptExpire, PriceStrike) = (putCall, expiry, strike);
             MlegID = report.MlegID;
             // A report that is no leg's is the order itself: -1, as the orders loaded at logon mark a
             // multi-leg parent (its leg index is sent for legs only).
