@@ -37,18 +37,23 @@ public class PositionDataServiceTests
     [Fact]
     public async Task The_aggregated_position_the_position_bar_shows_sums_the_pnl_and_exposure_of_all_its_positions()
     {
-        var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM"] = new(), ["TSLA"] = new() };
+        var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM"] = new(), ["TSLA"] = new(), ["BRK.B"] = new() };
         var market = Fake<IMarketDataProvider>.Of((_, a) => quotes[(string)a![0]!]);
         using var positions = new PositionDataService(new AccountApiDataService(), market, Fake<IMultiLegDefinitionProvider>.Of((_, _) => null), new SchedulerProvider());
 
-        // IBM held twice (1000 at 100, 500 at 106) and TSLA short 100 at 200.
+        // IBM held twice (1000 at 100, 500 at 106) and TSLA short 100 at 200; BRK.B, traded as
+        // BRK/B, is quoted under its symbol.
+        var brk = Flat(4, "BRK.B", 10m, 400m, FixPositionSide.Long);
+        brk.TradedSymbol = "BRK/B";
         positions.InitializePositions(new IPosition[]
         {
-            Flat(1, "IBM", 1000m, 100m, FixPositionSide.Long), Flat(2, "IBM", 500m, 106m, FixPositionSide.Long), Flat(3, "TSLA", -100m, 200m, FixPositionSide.Short),
+            Flat(1, "IBM", 1000m, 100m, FixPositionSide.Long), Flat(2, "IBM", 500m, 106m, FixPositionSide.Long), Flat(3, "TSLA", -100m, 200m, FixPositionSide.Short), brk,
         }, Array.Empty<IPositionNormalized>());
         quotes["IBM"].OnNext(Quote("IBM", 110));
         quotes["TSLA"].OnNext(Quote("TSLA", 190));
+        quotes["BRK.B"].OnNext(Quote("BRK.B", 410));
         await PortfolioAccountTotalsTests.Until(() => positions.FlatAggregatedPositions.Lookup("TSLA").Value.GainLoss != 0m);
+        await PortfolioAccountTotalsTests.Until(() => positions.FlatPositions.Items.Single(p => p.Symbol == "BRK.B").Unrealized == 100m);
 
         var ibm = positions.FlatAggregatedPositions.Lookup("IBM").Value;
         var tsla = positions.FlatAggregatedPositions.Lookup("TSLA").Value;

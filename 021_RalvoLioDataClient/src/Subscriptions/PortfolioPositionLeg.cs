@@ -136,14 +136,16 @@ public class PortfolioPositionLeg : IPortfolioPositionLeg, INotifyPropertyChange
             Side = position.Side;
             Sym = position.Sym;
             Symbol = position.Symbol;
-            TradedSym = position.TradedSymbol;
+            // An option is quoted and aggregated under its traded symbol, anything else under its
+            // symbol, as the position service looks positions up (ActualSymbol).
+            TradedSym = position.SecurityType == SecurityType.OPT ? position.TradedSymbol : position.Symbol;
             RootSymbol = position.RootSymbol;
             UpdatedDate = position.UpdatedDate;
             MlegID = position.MlegID;
             LegIndex = position.LegIndex;
             MlegDefinition = position.MlegDefinition;
 
-            var option = new OptionProperties(TradedSym ?? string.Empty);
+            var option = new OptionProperties(position.TradedSymbol ?? string.Empty);
             OptionExpirationDate = option.IsValid ? option.Expiry : null;
             SymbolForDisplay ??= option.IsValid ? option.Display : TradedSym;
             GainLoss = Realized + Unrealized;
