@@ -286,9 +286,10 @@ namespace CybeVio.ChartControl
             // The study's static lines (MACD's zero line) run across the band at their values.
             foreach (var line in Indicator?.StaticLines ?? [])
             {
+                if (!line.Visible)
+                    continue;
                 int y = axis.CalcChartYPosValue(line.Value) - bandTop;
-                if (line.Visible)
-                    canvas.DrawLine(0, y, Width, y, line.Color, (int)line.PenWeight + 1, line.PenStyle);
+                canvas.DrawLine(0, y, Width, y, line.Color, (int)line.PenWeight + 1, line.PenStyle);
             }
         }
 
