@@ -17,7 +17,7 @@ using static DalmeTix.Tests.DataClient.PortfolioAccountTotalsTests;
 namespace DalmeTix.Tests.PortfolioWatch;
 
 // Portfolio Watch's Account Details pane lists AccountDetails.Fields and its navigator the
-// Navigator's VisibleFields (title and formatted value) with the account picker.
+// Navigator's VisibleFields (title and formatted value, coloured by its tone) with the account picker.
 [Collection(nameof(ConnectTestSettings))]
 public class AccountDetailsPaneTests
 {
@@ -51,6 +51,11 @@ public class AccountDetailsPaneTests
         Assert.Equal(("Accounts", "SelectedAccount"), (SourceMarkup.BindingPath(picker, "ItemsSource"), SourceMarkup.BindingPath(picker, "SelectedItem")));
         foreach (var item in new[] { details, navigator })
             Assert.Equal(new[] { "FormattedValue", "Title" }, item.Where(e => e.Name.LocalName == "TextBlock").Select(e => SourceMarkup.BindingPath(e, "Text")).Order());
+        // Each value is shown in the positive / negative colour its field's ValueTone gives.
+        foreach (var item in new[] { details, navigator })
+            Assert.Equal(new[] { ("Positive", "{DynamicResource Brushes.Data.Positive}"), ("Negative", "{DynamicResource Brushes.Data.Negative}") },
+                item.Where(e => e.Name.LocalName == "DataTrigger" && SourceMarkup.BindingPath(e, "Binding") == nameof(NavigatorFieldViewModelBase.ValueTone))
+                    .Select(e => (e.Attribute("Value")!.Value, e.Elements().Single(s => (string?)s.Attribute("Property") == "Foreground").Attribute("Value")!.Value)));
         // The arrows the navigator names step its fields (the carousel behaviour on its scroll viewer).
         var scroll = navigator.Single(e => e.Name.LocalName == "NavigatorFieldsCarouselScrollBehavior");
         Assert.Equal(("{Binding ElementName=FieldsScrollPrev}", "{Binding ElementName=FieldsScrollNext}"),
