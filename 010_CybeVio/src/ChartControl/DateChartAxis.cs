@@ -145,7 +145,7 @@ namespace CybeVio.ChartControl
                 return;
 
             var bounds = band.ChartBounds;
-            foreach (double value in LabelledValues(bounds.Width))
+            foreach (double value in LabelledValues())
             {
                 int x = CalcXPosValue(value);
                 canvas.DrawLine(x, bounds.Top, x, bounds.Bottom, ChartColor.ChartMinorGridLines, 1, PenStyle.Dot);
@@ -165,7 +165,7 @@ namespace CybeVio.ChartControl
                 return;
 
             int previousRight = int.MinValue;
-            foreach (double value in LabelledValues(PlotBounds.Width))
+            foreach (double value in LabelledValues())
             {
                 string text = GetAxisLabel(value);
                 int width = LabelWidth(text);
@@ -180,11 +180,11 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// The values (dates on Ticks axes, indexes otherwise) of the bars that get a grid line and
-        /// a label: every step-th bar, the step giving about one per 80 px of the width.
+        /// a label: every step-th bar, the step giving about one per 80 px of the plot's width.
         /// </summary>
-        private IEnumerable<double> LabelledValues(int width)
+        private IEnumerable<double> LabelledValues()
         {
-            int step = Math.Max(1, (int)Math.Ceiling(Slots / Math.Max(1, width / 80.0)));
+            int step = Math.Max(1, (int)Math.Ceiling(Slots / Math.Max(1, PlotBounds.Width / 80.0)));
             for (double v = Math.Ceiling(ValueToSlot(AxisMinValue) / step) * step; v <= ValueToSlot(AxisMaxValue); v += step)
                 yield return DTAxisType == DTAxisType.Ticks ? IndexToDate((int)v) : v;
         }

@@ -4,6 +4,7 @@ using BaseUtils.Markets;
 using BaseUtils.MultiLeg;
 using BaseUtils.Positions;
 using RalvoLio.DataClient.Portfolio.Interfaces;
+using RalvoLio.DataClient.PositionService;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Interfaces;
 
@@ -136,9 +137,8 @@ public class PortfolioPositionLeg : IPortfolioPositionLeg, INotifyPropertyChange
             Side = position.Side;
             Sym = position.Sym;
             Symbol = position.Symbol;
-            // An option is quoted and aggregated under its traded symbol, anything else under its
-            // symbol, as the position service looks positions up (ActualSymbol).
-            TradedSym = position.SecurityType == SecurityType.OPT ? position.TradedSymbol : position.Symbol;
+            // The symbol the position service quotes and aggregates the position under.
+            TradedSym = position.ActualSymbol();
             RootSymbol = position.RootSymbol;
             UpdatedDate = position.UpdatedDate;
             MlegID = position.MlegID;
