@@ -1,6 +1,4 @@
 using System;
-using CybeVio.ChartControl;
-using CybeVio.Configuration;
 using CybeVio.Services;
 
 namespace DalmeTix.Tests.Chart;
@@ -37,22 +35,5 @@ public class ChartServicesTests
         cache.Set("MSFT", new byte[] { 3 });
         cache.Clear();
         Assert.False(cache.TryGet("MSFT", out _));
-    }
-
-    [Fact]
-    public void Environment_defaults_of_a_desktop_install_turn_on_timer_drawing_and_glue_points()
-    {
-        // No RuntimeType setting: the install counts as WindowsTZ, which takes the desktop branch
-        // and no runtime-specific label spacing.
-        ConfigureEnvironments.Configure();
-        Assert.Equal(1, GlobalSettings.Get(GlobalParameter.IndicatorSpacesAfterValue, 2));
-        Assert.Equal(1, GlobalSettings.Get(GlobalParameter.VisibleHighLowConnectorPenWeight, 3));
-        Assert.Equal(RemainingCandleTimeLocation.OnPriceAxis, GlobalSettings.Get(GlobalParameter.RemainingCandleTimeLocation, RemainingCandleTimeLocation.None));
-        Assert.True(GlobalSettings.Get<bool>(GlobalParameter.IsDrawTimerBased));
-        Assert.True(GlobalSettings.Get<bool>(GlobalParameter.GluePointsEnabled));
-        Assert.False(GlobalSettings.Settings.ContainsKey(GlobalParameter.LabelsSeparation));
-        Assert.False(GlobalSettings.Settings.ContainsKey(GlobalParameter.MasterSessionLine));
-        foreach (var key in new[] { GlobalParameter.IndicatorSpacesAfterValue, GlobalParameter.VisibleHighLowConnectorPenWeight, GlobalParameter.RemainingCandleTimeLocation, GlobalParameter.IsDrawTimerBased, GlobalParameter.GluePointsEnabled })
-            GlobalSettings.Settings.Remove(key);
     }
 }

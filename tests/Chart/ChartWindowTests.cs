@@ -71,7 +71,7 @@ public class ChartWindowTests
 
     // Answers the price labels the chart drew on its axis and its band titles' texts; the texts in
     // the axis font go to axisTexts.
-    private static List<string> Draw(ChartModel model, List<string> axisTexts = null)
+    internal static List<string> Draw(ChartModel model, List<string> axisTexts = null)
     {
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
@@ -80,7 +80,7 @@ public class ChartWindowTests
         return canvas.Labels;
     }
 
-    private sealed class LabelCanvas(SKSurface surface, ChartProfile profile) : SkiaChartCanvas(surface, profile), global::CybeVio.ChartControl.Renderer.IChartCanvas
+    internal sealed class LabelCanvas(SKSurface surface, ChartProfile profile) : SkiaChartCanvas(surface, profile), global::CybeVio.ChartControl.Renderer.IChartCanvas
     {
         public List<string> Labels { get; } = new();
         public List<string> AxisTexts { get; init; }

@@ -4,6 +4,8 @@ using System.Reflection;
 using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using caltaVan.UI.Notifications;
+using CybeVio.ChartControl;
+using CybeVio.Configuration;
 using DalmeTix.Tests.caltaVan;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
@@ -113,9 +115,23 @@ public class NotificationTests
         var sessions = services.GetRequiredService<ISessionManagerService>();
         var preMarket = sessions.SessionTimeDataObservable
             .FirstAsync(t => t.Connected && t.CurrentSession == SessionType.PreSession).Timeout(TimeSpan.FromSeconds(10)).ToTask();
-        // A one-minute chart (last bar 10:59, 8 Dec) takes the stream as both chart hosts do
-        // (CybeVioWpfComponent / CybeVioWpfForm.OnSessionTimeUpdate, WinForms controls, can't be built here).
-        var chart = Chart.ChartModelTests.ModelWithBars();
+        // A new one-minute chart (last bar 10:59, 8 Dec), made after the program's start configured
+        // the charts (GlobalSettings put back after, for the other tests), takes the stream as both
+        // chart hosts do (CybeVioWpfComponent / CybeVioWpfForm.OnSessionTimeUpdate, WinForms
+        // controls, can't be built here).
+        var settings = GlobalSettings.Settings;
+        GlobalSettings.Settings = new Dictionary<GlobalParameter, object>(settings);
+        ChartModel chart;
+        try
+        {
+            typeof(global::DraleNex.Forms.SingleApplicationProtector).Assembly.GetType("DraleNex.Forms.Program")!
+                .GetMethod("ConfigureCharts", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, null);
+            chart = Chart.ChartModelTests.ModelWithBars();
+        }
+        finally
+        {
+            GlobalSettings.Settings = settings;
+        }
         using var chartWindow = sessions.ThrottledSessionTimeObservable.Subscribe(t => ((Chart.ChartModelTests.Surface)chart.Control).SessionTimeData = t);
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -130,11 +146,12 @@ public class NotificationTests
             var open = await markets.FirstAsync().Timeout(TimeSpan.FromSeconds(10));
             await Write(stream, new TimeEx { Ticks = tuesday.AddHours(16).Ticks });
             var close = await markets.Skip(1).FirstAsync().Timeout(TimeSpan.FromSeconds(10));
-            // The candle countdown counts down with each server second, not only at a session change.
+            // The candle countdown counts down with each server second, not only at a session change,
+            // and is drawn on the price axis without its location picked by hand.
             foreach (var (second, left) in new[] { (30, "00:30"), (45, "00:15") })
             {
                 await Write(stream, new TimeEx { Ticks = new DateTime(2026, 12, 8, 10, 59, second).Ticks });
-                await Locates.LocatorFlowTests.WaitUntil(() => chart.GetRemainingTimeInCandlePresentation() == left);
+                await Locates.LocatorFlowTests.WaitUntil(() => Chart.ChartWindowTests.Draw(chart).Contains(left));
             }
 
             Assert.Equal((MarketEventKindEnum.Open, tuesday.AddHours(9.5)), (open.MarketEventKind, open.EventTime));

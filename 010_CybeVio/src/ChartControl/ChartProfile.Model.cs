@@ -233,7 +233,7 @@ namespace CybeVio.ChartControl
             all.SwitchToOhclOnZoomOut = new BoolAttribute(a, group, "Switch To Ohcl On Zoom Out", "SwitchToOhclOnZoomOut", 0, false);
             all.RemainingCandleTimeGrouping = new GroupingAttribute(a, null, "Remaining Candle Time Grouping", "RemainingCandleTimeGrouping", 0);
             group = all.RemainingCandleTimeGrouping;
-            all.RemainingCandleTimeLocation = new PickEnumAttribute<RemainingCandleTimeLocation>(a, group, "Remaining Candle Time Location", "RemainingCandleTimeLocation", 0, default);
+            all.RemainingCandleTimeLocation = new PickEnumAttribute<RemainingCandleTimeLocation>(a, group, "Remaining Candle Time Location", "RemainingCandleTimeLocation", 0, Configuration.GlobalSettings.Get(Configuration.GlobalParameter.RemainingCandleTimeLocation, RemainingCandleTimeLocation.None));
             all.RemainingCandleTimeFlavor = new PickEnumAttribute<RemainingCandleTimeFlavor>(a, group, "Remaining Candle Time Flavor", "RemainingCandleTimeFlavor", 0, default);
             all.OtherPriceGrouping = new GroupingAttribute(a, null, "Other Price Grouping", "OtherPriceGrouping", 0);
             group = all.OtherPriceGrouping;

@@ -12,6 +12,7 @@ namespace DraleNex.Forms {
     using caltaVan.Extensions;
     using caltaVan.UI.Main;
     using caltaVan.UI.SplashScreen;
+    using CybeVio.Configuration;
     using Streaming;
     using System;
     using System.Diagnostics;
@@ -81,6 +82,7 @@ namespace DraleNex.Forms {
                 // Global.DeployEnvironment.
                 PerfLogHelper.InitLoggingConfiguration(true, Global.DeployEnvironment);
                 "DalmeTix".LogInfo(nameof(RunMainProcess), $"Application stared with environment - {Global.DeployEnvironment}, PerfLogDate: {logDate}");
+                ConfigureCharts();
 
                 // Created before the host so the same instance can be registered and passed to
                 // MainForm.
@@ -163,6 +165,13 @@ namespace DraleNex.Forms {
             return Path.Combine(Path.GetDirectoryName(BaseUtils.Logging.LoggingIntf.LastWrittenFileName()) ?? Path.GetTempPath(), "streaminglog.txt");
         }
         /* VAST END */
+
+        // The charts' display defaults for this runtime type, written once before any chart is
+        // made: both chart hosts read them when a chart and its profile are created.
+        private static void ConfigureCharts()
+        {
+            ConfigureEnvironments.Configure();
+        }
 
         private static void ConfigureServices(IServiceCollection services)
         {
