@@ -80,7 +80,7 @@ public class ChartWindowTests
         return canvas.Labels;
     }
 
-    internal sealed class LabelCanvas(SKSurface surface, ChartProfile profile) : SkiaChartCanvas(surface, profile), global::CybeVio.ChartControl.Renderer.IChartCanvas
+    private sealed class LabelCanvas(SKSurface surface, ChartProfile profile) : SkiaChartCanvas(surface, profile), global::CybeVio.ChartControl.Renderer.IChartCanvas
     {
         public List<string> Labels { get; } = new();
         public List<string> AxisTexts { get; init; }

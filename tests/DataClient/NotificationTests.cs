@@ -115,8 +115,8 @@ public class NotificationTests
         var sessions = services.GetRequiredService<ISessionManagerService>();
         var preMarket = sessions.SessionTimeDataObservable
             .FirstAsync(t => t.Connected && t.CurrentSession == SessionType.PreSession).Timeout(TimeSpan.FromSeconds(10)).ToTask();
-        // A new one-minute chart (last bar 10:59, 8 Dec), made after the program's start configured
-        // the charts (GlobalSettings put back after, for the other tests), takes the stream as both
+        // A new one-minute chart (last bar 10:59, 8 Dec), made after the charts' configuration that the
+        // program's start runs (GlobalSettings put back after, for the other tests), takes the stream as both
         // chart hosts do (CybeVioWpfComponent / CybeVioWpfForm.OnSessionTimeUpdate, WinForms
         // controls, can't be built here).
         var settings = GlobalSettings.Settings;
@@ -124,8 +124,7 @@ public class NotificationTests
         ChartModel chart;
         try
         {
-            typeof(global::DraleNex.Forms.SingleApplicationProtector).Assembly.GetType("DraleNex.Forms.Program")!
-                .GetMethod("ConfigureCharts", BindingFlags.Static | BindingFlags.NonPublic)!.Invoke(null, null);
+            ConfigureEnvironments.Configure();
             chart = Chart.ChartModelTests.ModelWithBars();
         }
         finally

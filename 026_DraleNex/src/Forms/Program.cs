@@ -82,7 +82,8 @@ namespace DraleNex.Forms {
                 // Global.DeployEnvironment.
                 PerfLogHelper.InitLoggingConfiguration(true, Global.DeployEnvironment);
                 "DalmeTix".LogInfo(nameof(RunMainProcess), $"Application stared with environment - {Global.DeployEnvironment}, PerfLogDate: {logDate}");
-                ConfigureCharts();
+                // The charts' display defaults for this runtime type, before any chart is made.
+                ConfigureEnvironments.Configure();
 
                 // Created before the host so the same instance can be registered and passed to
                 // MainForm.
@@ -165,13 +166,6 @@ namespace DraleNex.Forms {
             return Path.Combine(Path.GetDirectoryName(BaseUtils.Logging.LoggingIntf.LastWrittenFileName()) ?? Path.GetTempPath(), "streaminglog.txt");
         }
         /* VAST END */
-
-        // The charts' display defaults for this runtime type, written once before any chart is
-        // made: both chart hosts read them when a chart and its profile are created.
-        private static void ConfigureCharts()
-        {
-            ConfigureEnvironments.Configure();
-        }
 
         private static void ConfigureServices(IServiceCollection services)
         {
