@@ -12,6 +12,7 @@ namespace DraleNex.Forms {
     using caltaVan.Extensions;
     using caltaVan.UI.Main;
     using caltaVan.UI.SplashScreen;
+    using CybeVio.Configuration;
     using Streaming;
     using System;
     using System.Diagnostics;
@@ -81,6 +82,8 @@ namespace DraleNex.Forms {
                 // Global.DeployEnvironment.
                 PerfLogHelper.InitLoggingConfiguration(true, Global.DeployEnvironment);
                 "DalmeTix".LogInfo(nameof(RunMainProcess), $"Application stared with environment - {Global.DeployEnvironment}, PerfLogDate: {logDate}");
+                // The charts' display defaults for this runtime type, before any chart is made.
+                ConfigureEnvironments.Configure();
 
                 // Created before the host so the same instance can be registered and passed to
                 // MainForm.
