@@ -84,6 +84,8 @@ public class OptionChainTicketTests
 
             await ticket.SendOrderCommand.ExecuteAsync(null);
 
+            // Taken by the server but with no status on the data feed, the order's state is unknown: an alert, not a rejection.
+            Assert.Equal("ALERT: Order status cannot be determined. Contact support ASAP.", ticket.StatusText);
             var placed = server.Requests.Last(r => r.PathAndQuery == "/api/accounts/orders/placeorder");
             Assert.Contains("\"Symbol\":\"QCHN\"", placed.Body);
             Assert.Contains("\"Account\":\"ACC1\"", placed.Body);

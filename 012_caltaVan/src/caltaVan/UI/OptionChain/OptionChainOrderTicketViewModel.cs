@@ -163,7 +163,10 @@ public sealed class OptionChainOrderTicketViewModel : ObservableObject, IDisposa
 
         var result = await Order.SendOrder(Order.IsConfirmOrderPlacement).ConfigureAwait(true);
         if (result is { } sent)
-            StatusText = sent.Successful ? $"Order {sent.OrderId.Id} placed." : $"REJECTED: {sent.RejectReason.Text}";
+            StatusText = sent.Successful ? $"Order {sent.OrderId.Id} placed."
+                // As the multi-leg order entry did: an order whose status never came is an alert, not a rejection.
+                : sent.RejectReason.Text.Equals("Order status cannot be determined. Contact support ASAP.", StringComparison.OrdinalIgnoreCase) ? $"ALERT: {sent.RejectReason.Text}"
+                : $"REJECTED: {sent.RejectReason.Text}";
     }
 
     /// <summary>The current route stays picked while its name is still offered; otherwise the first route is.</summary>
