@@ -171,6 +171,8 @@ public class ChartWindowTests
         var volume = model.Indicators.Single(i => i.Name == "Volume");
         Assert.NotSame(model.BandPrice, volume.BandOwner);
         Assert.Equal(2, model.ChartBands.Count);
+        // The bands take the set's shares of the height (83.5 % and 16.5 %).
+        Assert.Equal(0.165, volume.BandOwner.Percent / (volume.BandOwner.Percent + model.BandPrice.Percent), 3);
         Assert.Equal(1079d, volume.SeriesValues(0)[79]);
         // The toolbar host hands the chart the account's open position: held overnight, its day
         // P&L by the last price (180) counts from that previous close, as its Portfolio row does.

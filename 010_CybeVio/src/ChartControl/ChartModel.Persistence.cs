@@ -66,7 +66,7 @@ namespace CybeVio.ChartControl
             bool any = false;
             var unmatched = Indicators.Where(i => i.Indicator != null).ToList();
             var bands = new Dictionary<string, ChartBand>(StringComparer.OrdinalIgnoreCase);
-            foreach (var (child, bandKey) in IndicatorNodes(node))
+            foreach (var (child, bandKey, bandSize) in IndicatorNodes(node))
             {
                 var objectId = child["OBJECTID"];
                 var indicator = unmatched.FirstOrDefault(i => i.ObjectID == objectId);
@@ -96,6 +96,9 @@ namespace CybeVio.ChartControl
 
                 if (band == null && bandKey != null && added.BandOwner != BandPrice)
                     bands[bandKey] = added.BandOwner;
+                // A grouped set gives its band's share of the height as a fraction (SIZE_PCT).
+                if (double.TryParse(bandSize, NumberStyles.Float, CultureInfo.InvariantCulture, out var share))
+                    added.BandOwner.Percent = share * 100;
                 any = true;
             }
 
@@ -128,7 +131,7 @@ namespace CybeVio.ChartControl
             }
         }
 
-        private static IEnumerable<(BaseClasses.XmlPersistNode Node, string BandKey)> IndicatorNodes(BaseClasses.XmlPersistNode node)
+        private static IEnumerable<(BaseClasses.XmlPersistNode Node, string BandKey, string BandSize)> IndicatorNodes(BaseClasses.XmlPersistNode node)
         {
             for (int n = 0; n < node.NodeCount; n++)
             {
@@ -137,11 +140,11 @@ namespace CybeVio.ChartControl
                 {
                     var bandKey = child["NAME"] ?? "BAND" + n.ToString(CultureInfo.InvariantCulture);
                     for (int i = 0; i < child.NodeCount; i++)
-                        yield return (child[i], bandKey);
+                        yield return (child[i], bandKey, child["SIZE_PCT"]);
                 }
                 else
                 {
-                    yield return (child, child["BAND"]);
+                    yield return (child, child["BAND"], null);
                 }
             }
         }
