@@ -309,8 +309,9 @@ namespace caltaVan.Forms
                 if (WindowLocation != Point.Empty && TopLevel && MdiParent == null && StartPosition == FormStartPosition.Manual) Location = WindowLocation;
             }
             base.OnLoad(e);
-            // Once the window's Load handlers have made its controls and tools.
-            if (!this.IsRunningInDesigner()) RegisterColoring();
+            // Once the window's Load handlers have made its controls and tools; the second copy's
+            // already-running question is shown before the start makes the services.
+            if (!this.IsRunningInDesigner() && RalvoLio.DataClient.ServicesProvider.Services != null) RegisterColoring();
         }
 
         protected override void Dispose(bool disposing)
