@@ -251,8 +251,6 @@ public class ChartModelTests
         Assert.Equal(2, model.ChartBands.Count);
         Assert.Equal(59, macd.SeriesValues(1).LastBarIndex);
         Assert.True(model.ChartBands[1].AllBounds.Top >= model.BandPrice.AllBounds.Bottom);
-        model.RemoveIndicator(macd);
-        Assert.Single(model.ChartBands);
 
         // A horizontal line drawn with one click keeps the price under the click.
         model.DrawObject("Horizontal Line");
@@ -278,6 +276,19 @@ public class ChartModelTests
             var lines = model.Objects.OfType<ChartHorizontalParallelLine>().Last();
             Assert.InRange(lines.Pivots[1].Y, price - 10.5, price - 9.5);
         }
+        // A second click in the study's band below is taken where it is, under the price band's
+        // prices, not at the same height within the price band.
+        model.DrawObject("Horizontal Parallel Lines");
+        var upper = model.GetPointFromPrice(128, first.AddMinutes(10).ToOADate());
+        foreach (var click in new[] { upper, new ChartPoint(upper.X, model.ChartBands[1].ChartBounds.Top + 10) })
+        {
+            model.StartManipulation(click, ManipulationMode.Left);
+            model.HandleDrawingClick(click);
+            model.EndManipulation();
+        }
+        Assert.True(model.Objects.OfType<ChartHorizontalParallelLine>().Last().Pivots[1].Y < axis.AxisMinValue);
+        model.RemoveIndicator(macd);
+        Assert.Single(model.ChartBands);
 
         // The whole chart draws through a Skia canvas: the last candle's body is painted in the
         // up colour where the model maps it, and the horizontal line crosses the band at its price in the

@@ -137,12 +137,14 @@ namespace CybeVio.ChartControl
         public bool Dragging { get; private set; }
 
         /// <summary>
-        /// Moves a pivot to a point in band coordinates; with commit the pivot is placed and the
-        /// next one becomes current.
+        /// Moves a pivot to a point in the coordinates SnapDrawingPoint gives: those of the band
+        /// under the last press (the chart's CurrentBand), which may be another band than the
+        /// drawing's; with commit the pivot is placed and the next one becomes current.
         /// </summary>
         public void SetPivot(int index, ChartPoint point, bool commit)
         {
-            SetPivot(index, ToAxis(point), commit);
+            var bounds = Owner?.CurrentBand?.ChartBounds ?? ChartRectangle.Empty;
+            SetPivot(index, ToAxisFromChart(new ChartPoint(point.X + bounds.Left, point.Y + bounds.Top)), commit);
         }
 
         public void SetPivot(int index, AxisPoint point, bool commit)
