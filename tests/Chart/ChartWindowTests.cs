@@ -188,6 +188,9 @@ public class ChartWindowTests
         model.Range = 99;
         model.UpdateCursorData(model.BottomAxis.CalcXPosIndex(0), 300);
         Assert.Contains("1000.00", Draw(model));
+        // On this view, reaching back before the first bar, the mouse on bar 1 shows bar 1 (not bar 0).
+        model.UpdateCursorData(model.BottomAxis.CalcXPosIndex(1), 300);
+        Assert.Contains("1001.00", Draw(model));
     }
 
     // The toolbar's VWAP choice adds the study by its id (AddRemoveVWAPIndicator) and reloads the

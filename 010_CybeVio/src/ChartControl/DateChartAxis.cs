@@ -64,7 +64,7 @@ namespace CybeVio.ChartControl
         /// </summary>
         public double CalcXPosPoint(int x)
         {
-            double slot = ValueToSlot(AxisMinValue) + Math.Floor((x - PlotBounds.Left) / SlotWidth);
+            double slot = Math.Floor(ValueToSlot(AxisMinValue) + ((x - PlotBounds.Left) / SlotWidth));
             return DTAxisType == DTAxisType.Ticks ? IndexToDate((int)slot) : slot;
         }
 
@@ -73,7 +73,7 @@ namespace CybeVio.ChartControl
         /// </summary>
         public int CalcIndexByPos(int x)
         {
-            return (int)(ValueToSlot(AxisMinValue) + Math.Floor((x - PlotBounds.Left) / SlotWidth));
+            return (int)Math.Floor(ValueToSlot(AxisMinValue) + ((x - PlotBounds.Left) / SlotWidth));
         }
 
         /// <summary>
