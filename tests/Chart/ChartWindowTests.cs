@@ -163,6 +163,8 @@ public class ChartWindowTests
         var model = NewChart();
         model.LoadIndicatorsFromNode(new XmlPersistFile(string.Empty).LoadFromString(defaultSet, false));
         charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
+        // The 80 bars are fewer than fit: the new chart shows them all, from the first.
+        Assert.Equal(model.MainSecurity.ValuesSet.RangeStart, model.BottomAxis.AxisMinValue);
 
         // The previous close is 3 March's 2 March close (bar 39's, 140); 2 March has none.
         var previousClose = model.Indicators.Single(i => i.Name == "Previous Close");

@@ -242,7 +242,7 @@ namespace CybeVio.ChartControl
                 return;
 
             double max = GetRangeEnd();
-            double min = BottomAxis.CalcDateFromPeriods(max, -bestFitBars);
+            double min = BottomAxis.CalcDateFromPeriods(values != null && values.Count > 0 ? values.RangeEnd : max, -bestFitBars);
             DoSetMinMax(min, max, true);
         }
 
