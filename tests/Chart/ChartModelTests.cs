@@ -162,19 +162,31 @@ public class ChartModelTests
         var triangular = model.AddIndicator("28E8282A-92AE-4AFB-B054-9D62CA960AF0");
         Assert.True(triangular.Attributes.Single(a => a.Name == "MA Style").ValueAsString(0, "Triangular"));
         triangular.Indicator.Calculate(0, model.MainSecurity.ValuesSet.FirstBarIndex);
-        // The 10 / 20 bar price oscillator of closes rising one a bar is 5 once both are valid.
-        var apo = model.AddIndicator("06C48274-7C66-481E-A08D-3170634F1207");
+        // The 10 / 20 bar price oscillator of closes rising one a bar is 5 once both are valid;
+        // added to a MACD's band (lines up to 6.87), the band's axis spans both studies.
+        var macd = model.AddIndicator("E28F4FDB-FE36-4721-8A5E-836CC280FAFD");
+        var apo = model.AddIndicator("06C48274-7C66-481E-A08D-3170634F1207", macd.BandOwner);
         model.AdjustChart(false);
 
         Assert.InRange(model.MainIndicator.ChartAxis.AxisMinValue, 80, 101);
-        Assert.InRange(apo.ChartAxis.AxisMaxValue, 5, 6);
-        // In its own band the oscillator is drawn higher for a higher value, over its zero line
+        Assert.InRange(apo.ChartAxis.AxisMaxValue, 6.87, 8);
+        // In its band the oscillator is drawn higher for a higher value, over its zero line
         // (the study's static line, in magenta).
         Assert.True(apo.ChartAxis.CalcChartYPosValue(5) < apo.ChartAxis.CalcChartYPosValue(0));
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         Assert.Equal(SKColors.Magenta, bitmap.GetPixel(10, apo.ChartAxis.CalcChartYPosValue(0)));
+
+        // Studies selected and deleted by key (the chart's Delete) take their band with them, and
+        // the price band's bottom, now the chart's, is no split to drag.
+        foreach (var study in new[] { apo, macd })
+        {
+            model.SelectedObj = study;
+            Assert.True(model.TryDeleteSelectedObject());
+        }
+        Assert.Single(model.ChartBands);
+        Assert.NotEqual(global::CybeVio.ChartPart.BandSplit, model.GetChartPart(new ChartPoint(300, model.BandPrice.AllBounds.Bottom - 1)).Part);
     }
 
     // Intraday bars over the 16:00 close with the profile's date separation defaults (For Day on,

@@ -169,7 +169,8 @@ namespace CybeVio.ChartControl
         /// Widens min and max by the visible values of every shown series, from its first valid
         /// bar (starting afresh with reset); values marked missing (-999999, NaN) are skipped. A
         /// study drawn on its band's security axis (an average on the price band) takes the bars'
-        /// range too, as the model sets that axis from each indicator in turn.
+        /// range too, as the model sets that axis from each indicator in turn; so do the lines of
+        /// the shown studies sharing the axis (several studies in one band).
         /// </summary>
         public virtual void GetMinMax(int first, int last, ref double min, ref double max, bool reset)
         {
@@ -179,7 +180,8 @@ namespace CybeVio.ChartControl
                 Security.GetMinMax(first, last, ref min, ref max, reset);
                 any = true;
             }
-            foreach (var series in _series)
+            var sharing = BandOwner?.Indicators.Where(i => i == this || (i.Active && ReferenceEquals(i.ChartAxis, ChartAxis))).ToList() ?? [this];
+            foreach (var series in sharing.SelectMany(i => i._series))
             {
                 if (!series.Visible)
                     continue;
@@ -208,9 +210,9 @@ namespace CybeVio.ChartControl
                 }
             }
 
-            if (Indicator != null)
+            foreach (var study in sharing.Where(i => i.Indicator != null))
             {
-                foreach (var line in Indicator.StaticLines)
+                foreach (var line in study.Indicator.StaticLines)
                 {
                     if (!line.Visible)
                         continue;

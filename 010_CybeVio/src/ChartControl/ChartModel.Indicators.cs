@@ -102,6 +102,9 @@ namespace CybeVio.ChartControl
             if (band != null && band != BandPrice && band.Indicators.Count == 0)
             {
                 ChartBands.Remove(band);
+                // The band above no longer splits with it (a draw relinks only the shown bands).
+                if (band.Previous != null)
+                    band.Previous.Next = band.Next;
                 RemoveObject(band.Axis);
                 RemoveObject(band);
             }

@@ -171,7 +171,7 @@ namespace CybeVio.ChartControl
                     SaveDrawingObjects();
                     return true;
                 case ChartIndicator indicator when !indicator.IsSecurityIndicator:
-                    RemoveObject(indicator);
+                    RemoveIndicator(indicator);
                     SelectedObj = null;
                     return true;
                 case IDeletable deletable:
