@@ -173,6 +173,13 @@ public class ScannerWindowTests
         Assert.False(selector.RenameCommand.CanExecute(null) || selector.DeleteCommand.CanExecute(null));
 
         window.Request.CurrentPreset = window.Request.Presets.Single(p => p.Name == "Cheap");
+        // An edit of a saved scan is saved in place, and the Save button is told it has gone off.
+        Filter(window, "Price").ToggleCommand.Execute(true);
+        Filter(window, "Price").Minimum = 3;
+        var saveTurnedOff = false;
+        selector.SaveCommand.CanExecuteChanged += (_, _) => saveTurnedOff = !selector.SaveCommand.CanExecute(null);
+        selector.SaveCommand.Execute(null);
+        Assert.True(saveTurnedOff);
         await selector.RenameCommand.ExecuteAsync(null);
         Assert.Equal("Rename", dialogs.Title);
         Assert.Contains("Busy", dialogs.Refused);

@@ -47,7 +47,11 @@ public sealed class PresetSelectorViewModel
     private bool CanSave() => _request.CurrentPreset is { IsReadOnly: false, IsDirty: true } preset
                               && _request.PresetProvider.Presets.Contains(preset);
 
-    private void Save() => _request.PresetProvider.SaveScannerPresets();
+    private void Save()
+    {
+        _request.PresetProvider.SaveScannerPresets();
+        UpdateCommands();
+    }
 
     /// <summary>
     /// The dialog refuses a blank name and the names of the presets listed; a cancelled dialog
