@@ -175,6 +175,11 @@ public class ChartModelTests
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         Assert.Equal(SKColors.Magenta, bitmap.GetPixel(10, apo.ChartAxis.CalcChartYPosValue(0)));
+        // Studies hidden from the toolbar (Hide All) leave the price band to the bars: lows from
+        // 99, highs to 161, a tenth of that added each side.
+        model.ChangeIndicatorsVisibility(false);
+        model.AdjustChart(false);
+        Assert.Equal((92.8, 167.2), (Math.Round(model.MainIndicator.ChartAxis.AxisMinValue, 6), Math.Round(model.MainIndicator.ChartAxis.AxisMaxValue, 6)));
     }
 
     // Intraday bars over the 16:00 close with the profile's date separation defaults (For Day on,

@@ -169,7 +169,8 @@ namespace CybeVio.ChartControl
         /// Widens min and max by the visible values of every shown series, from its first valid
         /// bar (starting afresh with reset); values marked missing (-999999, NaN) are skipped. A
         /// study drawn on its band's security axis (an average on the price band) takes the bars'
-        /// range too, as the model sets that axis from each indicator in turn.
+        /// range too, as the model sets that axis from each indicator in turn; a hidden study
+        /// (not Active) adds nothing of its own, as it is not drawn.
         /// </summary>
         public virtual void GetMinMax(int first, int last, ref double min, ref double max, bool reset)
         {
@@ -179,6 +180,8 @@ namespace CybeVio.ChartControl
                 Security.GetMinMax(first, last, ref min, ref max, reset);
                 any = true;
             }
+            if (!Active)
+                return;
             foreach (var series in _series)
             {
                 if (!series.Visible)
