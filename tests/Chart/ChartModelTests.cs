@@ -177,6 +177,11 @@ public class ChartModelTests
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         Assert.Equal(SKColors.Magenta, bitmap.GetPixel(10, apo.ChartAxis.CalcChartYPosValue(0)));
+        // Studies hidden from the toolbar (Hide All) leave the price band to the bars: lows from
+        // 99, highs to 161, a tenth of that added each side.
+        model.ChangeIndicatorsVisibility(false);
+        model.AdjustChart(false);
+        Assert.Equal((92.8, 167.2), (Math.Round(model.MainIndicator.ChartAxis.AxisMinValue, 6), Math.Round(model.MainIndicator.ChartAxis.AxisMaxValue, 6)));
 
         // Studies selected and deleted by key (the chart's Delete) take their band with them, and
         // the price band's bottom, now the chart's, is no split to drag.

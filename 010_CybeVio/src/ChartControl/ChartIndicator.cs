@@ -170,7 +170,8 @@ namespace CybeVio.ChartControl
         /// bar (starting afresh with reset); values marked missing (-999999, NaN) are skipped. A
         /// study drawn on its band's security axis (an average on the price band) takes the bars'
         /// range too, as the model sets that axis from each indicator in turn; so do the lines of
-        /// the shown studies sharing the axis (several studies in one band).
+        /// the shown studies sharing the axis (several studies in one band). A hidden study (not
+        /// Active) adds nothing of its own, as it is not drawn.
         /// </summary>
         public virtual void GetMinMax(int first, int last, ref double min, ref double max, bool reset)
         {
@@ -180,7 +181,7 @@ namespace CybeVio.ChartControl
                 Security.GetMinMax(first, last, ref min, ref max, reset);
                 any = true;
             }
-            var sharing = BandOwner?.Indicators.Where(i => i == this || (i.Active && ReferenceEquals(i.ChartAxis, ChartAxis))).ToList() ?? [this];
+            var sharing = BandOwner?.Indicators.Where(i => i.Active && ReferenceEquals(i.ChartAxis, ChartAxis)).ToList() ?? (Active ? [this] : []);
             foreach (var series in sharing.SelectMany(i => i._series))
             {
                 if (!series.Visible)
