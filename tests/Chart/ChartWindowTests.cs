@@ -132,6 +132,14 @@ public class ChartWindowTests
             charts.Unsubscribe(await charts.Subscribe("AAA", period, interval, model.MainSecurity.ValuesSet));
             Assert.EndsWith(asked, server.Requests.Take().PathAndQuery);
         }
+
+        // A 5 second chart's date axis times its bars to the second, as its band title does.
+        var seconds = NewChart();
+        charts.Unsubscribe(await Load(seconds, charts, Period.Seconds, 5));
+        server.Requests.Take();
+        axisTexts.Clear();
+        Draw(seconds, axisTexts);
+        Assert.Contains(axisTexts, Enumerable.Range(0, 80).Select(i => DateTime.FromOADate(seconds.MainSecurity.ValuesSet.DateValues[i]).ToString("MM/dd HH:mm:ss")).Contains);
     }
 
     [Fact]

@@ -123,7 +123,8 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// The label of a value: the bar's date and time on Ticks axes, the bar's date otherwise.
+        /// The label of a value: the bar's date and time on Ticks axes (to the second on seconds
+        /// charts, as their band title times them), the bar's date otherwise.
         /// </summary>
         public string GetAxisLabel(double value)
         {
@@ -132,7 +133,7 @@ namespace CybeVio.ChartControl
                 return string.Empty;
 
             var dateTime = DateTime.FromOADate(date);
-            return Owner.IsIntraday ? dateTime.ToString("MM/dd HH:mm") : dateTime.ToString("MM/dd/yyyy");
+            return Owner.IsIntraday ? dateTime.ToString(Owner.Period == Sessions.Period.Second ? "MM/dd HH:mm:ss" : "MM/dd HH:mm") : dateTime.ToString("MM/dd/yyyy");
         }
 
         /// <summary>
