@@ -292,6 +292,20 @@ public class ChartWindowTests
         var onLine = model.GetPointFromPrice(150, model.MainSecurity.ValuesSet.LastDateTime);
         Assert.Equal(new SKColor(unchecked((uint)(int)ChartModel.BuyOrderColor)), bitmap.GetPixel(100, onLine.Y));
         Assert.Equal([("2", 178d), ("1", 150d)], model.DrawnOrders.Select(o => (o.Trade.UserOrderId, o.Price)));
+
+        // The limit's line dragged as the window hands the mouse on (WpfChart: press, move,
+        // release) hands the replacement (ChartOrderReplacement) the price it is dropped at.
+        ChartTradeMovedEventArgs moved = null;
+        model.TradePriceMoved += (_, e) => moved = e;
+        var axis = model.MainIndicator.ChartAxis;
+        var drop = model.GetPointFromPrice(145, model.MainSecurity.ValuesSet.LastDateTime);
+        model.StartManipulation(new ChartPoint(100, onLine.Y), ManipulationMode.Left);
+        model.HandleManipulation(new ChartPoint(100, drop.Y), ManipulationMode.Left);
+        model.EndManipulation();
+        Assert.Equal("1", moved?.Trade.UserOrderId);
+        // Within two pixels' price (the band's title row is 14 pixels).
+        var pixels = 2 * (axis.CalcYPosPoint(0) - axis.CalcYPosPoint(1));
+        Assert.InRange(moved.Price, 145 - pixels, 145 + pixels);
     }
 
     [Fact]

@@ -59,10 +59,12 @@ namespace CybeVio.ChartControl
 
         /// <summary>
         /// The chart's trades with shares, each as an order with its one position: the buy or the
-        /// sell it made, at its time and price.
+        /// sell it made, at its time and price; then the orders drawn as lines (the ones a drag
+        /// moves), each with a position at its line's price on both sides.
         /// </summary>
         public IEnumerable<ChartOrderHistory> OrderHistory =>
-            this == Owner?.BandPrice ? Owner.Trades.Where(t => t.HasShares() && !t.IsOrder()).Select(t => new ChartOrderHistory(t)) : Enumerable.Empty<ChartOrderHistory>();
+            this == Owner?.BandPrice ? Owner.Trades.Where(t => t.HasShares() && !t.IsOrder()).Select(t => new ChartOrderHistory(t))
+                .Concat(Owner.DrawnOrders.Select(d => new ChartOrderHistory(d.Trade, d.Price))) : Enumerable.Empty<ChartOrderHistory>();
 
         /// <summary>
         /// The shown band above this one; the model links the shown bands while it draws the axes.
@@ -216,6 +218,12 @@ namespace CybeVio.ChartControl
             Positions = new[] { new ChartOrderPosition(order) };
         }
 
+        public ChartOrderHistory(ChartTrade order, double price)
+        {
+            Order = order;
+            Positions = new[] { new ChartOrderPosition(order, price) };
+        }
+
         public ChartTrade Order { get; }
 
         public IReadOnlyList<ChartOrderPosition> Positions { get; }
@@ -240,6 +248,16 @@ namespace CybeVio.ChartControl
                 SellTimestamp = trade.DateAsOADate;
                 AvgSellPrice = (double)trade.AvgPrice;
             }
+        }
+
+        /// <summary>
+        /// An order drawn as a line at price: both sides at its time and that price.
+        /// </summary>
+        public ChartOrderPosition(ChartTrade order, double price)
+        {
+            Trade = order;
+            BuyTimestamp = SellTimestamp = order.DateAsOADate;
+            AvgBuyPrice = AvgSellPrice = price;
         }
 
         public ChartTrade Trade { get; }

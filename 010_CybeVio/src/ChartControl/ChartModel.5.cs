@@ -193,7 +193,8 @@ namespace CybeVio.ChartControl
         private ManipulationAllowedActions TryMoveTrade(ChartVector vector, ManipulationAllowedActions allowedActions)
         {
             if (!CanMoveTrade(allowedActions)) return ManipulationAllowedActions.None;
-            var y = _manipulationData.Point.Y - (int)vector.Y - _manipulationData.Band.ChartBounds.Top;
+            // In the axis's space (from the band's top, above its title row), as the axis reads y.
+            var y = _manipulationData.Point.Y - (int)vector.Y - _manipulationData.Band.Axis.Top;
             y = Math.Max(Math.Min(_manipulationData.TradeData.PriceMaxY, y), _manipulationData.TradeData.PriceMinY);
             var price = _manipulationData.Band.Axis.CalcYPosPoint(y);
 

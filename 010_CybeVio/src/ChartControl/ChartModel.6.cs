@@ -119,8 +119,8 @@ namespace CybeVio.ChartControl
             if (!_manipulationData.TradeData.YCoordinate.HasValue)
                 return;
 
-            // The drag Y is relative to its band, so the band's top is added.
-            y = _manipulationData.TradeData.YCoordinate.Value + _manipulationData.Band.ChartBounds.Top;
+            // The drag Y is relative to its band's axis, so the axis's top is added.
+            y = _manipulationData.TradeData.YCoordinate.Value + _manipulationData.Band.Axis.Top;
             p = _manipulationData.TradeData.Price.Value;
             color = _manipulationData.TradeData.Trade.Trade.IsBuy() ? BuyOrderColor : SellOrderColor;
 
