@@ -418,6 +418,8 @@ public class ChartWindowTests
         var restored = ChartModelTests.ModelWithBars();
         restored.Profile.Attributes.ReadAttributes(new XmlPersistFile(string.Empty).LoadFromString(saved.SaveToString(false), false));
         Assert.Equal(blue, restored.Profile.AllAttributes.CurrentPriceColor.Value);
+        // The current price line takes the style picked for it (dashed: gaps on its row).
+        Assert.True(model.Profile.Attributes.Single(a => a.ID == "CurrentPriceLineStyle").ValueAsString(0, "Dash"));
 
         // A drawing is listed as its one line; the colour picked there is the colour it is drawn in.
         var first = new DateTime(2026, 12, 8, 10, 0, 0);
@@ -433,5 +435,8 @@ public class ChartWindowTests
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         var onLine = model.GetPointFromPrice(line.Price, first.AddMinutes(10).ToOADate());
         Assert.Equal(new SKColor(0, 0, 255), bitmap.GetPixel(onLine.X, onLine.Y));
+        var priceRow = model.GetPointFromPrice(model.MainSecurity.ValuesSet.Last, first.AddMinutes(10).ToOADate()).Y;
+        var dashed = Enumerable.Range(priceRow - 2, 5).Select(y => Enumerable.Range(0, 300).Count(x => bitmap.GetPixel(x, y) == new SKColor(0, 0, 255))).Max();
+        Assert.InRange(dashed, 100, 250);
     }
 }
