@@ -252,14 +252,25 @@ public class ChartModelTests
         var expired = new ExecutionReportDto { Symbol = "AAA", Side = FixSide.Sell, ExecType = FixExecutionReport.Expired, OrderQty = 10, OrderPrice = 170m, LastUpdated = first.AddMinutes(45) };
         model.SetOrders(new List<ChartTrade>
         {
-            new ChartTrade { Side = FixSide.Sell, Shares = 10, AvgPrice = 158m, Date = first.AddMinutes(40) },
-            new ChartTrade { Side = FixSide.Buy, Shares = 10, AvgPrice = 131m, Date = first.AddMinutes(30) },
+            new ChartTrade { Symbol = "AAA", Side = FixSide.Sell, Shares = 10, AvgPrice = 158m, Date = first.AddMinutes(40) },
+            new ChartTrade { Symbol = "AAA", Side = FixSide.Buy, Shares = 10, AvgPrice = 131m, Date = first.AddMinutes(30) },
             new ChartTrade(new PortfolioOrder(new Order(expired))),
         });
         Assert.Equal(new[] { FixSide.Buy, FixSide.Sell, FixSide.Sell }, model.Trades.Select(t => t.Side));
         Assert.Equal(new[] { FixSide.Buy, FixSide.Sell }, model.BandPrice.OrderHistory.Select(o => o.Order.Side));
         var positions = model.BandPrice.OrderHistory.SelectMany(o => o.Positions).ToList();
         Assert.Equal(131d, positions.Single(p => p.BuyTimestamp != 0).AvgBuyPrice);
+        // With "Show In Position Shaded" on, the chart is shaded from the buy to the sell, a bar
+        // either side: the background three bars before the buy is as after the sell, not shaded.
+        model.Profile.AllAttributes.ShowInPositionShaded.Value = true;
+        using (var shaded = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul)))
+        using (var shadedSurface = SKSurface.Create(shaded.Info, shaded.GetPixels(), shaded.RowBytes))
+        {
+            model.Draw(new SkiaChartCanvas(shadedSurface, model.Profile));
+            SKColor At(int minute) { var p = model.GetPointFromPrice(110, first.AddMinutes(minute).ToOADate()); return shaded.GetPixel(p.X, p.Y); }
+            Assert.Equal(At(44), At(27));
+            Assert.NotEqual(At(44), At(35));
+        }
 
         // A study goes in a band of its own below the price band, computed over the bars, and
         // the band leaves with it.

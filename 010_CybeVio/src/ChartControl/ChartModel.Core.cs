@@ -210,6 +210,9 @@ namespace CybeVio.ChartControl
                 band.Axis.InternalCalcRange();
                 top += height;
             }
+
+            // The bottom axis' unit (a bar slot) follows the plot's new width.
+            BottomAxis.InternalCalcRange();
         }
 
         /// <summary>

@@ -43,6 +43,16 @@ namespace CybeVio.ChartControl
         private double SlotWidth => PlotBounds.Width / Slots;
 
         /// <summary>
+        /// One unit along this axis is one bar slot: AxisUnitSize is its width in pixels (the
+        /// in-position shading reaches one unit past its entry and exit).
+        /// </summary>
+        public override void InternalCalcRange()
+        {
+            base.InternalCalcRange();
+            AxisUnitSize = SlotWidth;
+        }
+
+        /// <summary>
         /// The x of the centre of the bar slot holding the value.
         /// </summary>
         public int CalcXPosValue(double value)
