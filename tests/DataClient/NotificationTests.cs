@@ -59,6 +59,16 @@ public class NotificationTests
         var rejected = Assert.IsAssignableFrom<IOrderEvent>(events[1]);
         Assert.Equal(FixOrderStatus.Rejected, rejected.OrderStatus);
         Assert.Equal("No buying power", rejected.NotificationText);
+
+        // A fill names the symbol the ticket shows: a stock's symbol (BRK.B, traded as BRK/B), an
+        // option's traded (OSI) symbol; the BRK.B ticket tells of its fill (TicketViewModel.OnOrderExecuted).
+        feed.Dispatch(new ExecutionReportDto { UserOrderId = "C3", Symbol = "BRK.B", TradedSymbol = "BRK/B", SecurityType = BaseUtils.Markets.SecurityType.CommonStock, OrderType = FixOrderType.Market, ExecType = FixExecutionReport.Fill, OrderQty = 10, CumQty = 10 });
+        feed.Dispatch(new ExecutionReportDto { UserOrderId = "D4", Symbol = "IBM", TradedSymbol = "IBM   260320C00150000", SecurityType = BaseUtils.Markets.SecurityType.Option, ExecType = FixExecutionReport.Fill, OrderQty = 1, CumQty = 1 });
+        Assert.Equal(new[] { "BRK.B", "IBM   260320C00150000" }, events.Skip(2).Cast<IOrderEvent>().Select(e => e.Symbol));
+        var ticket = caltaVanUI.TicketOrderTests.Ticket(services, 10, confirm: false);
+        ticket.Symbol = "BRK.B";
+        typeof(global::caltaVan.UI.Ticket.TicketViewModel).GetMethod("OnOrderExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(ticket, [events[2]]);
+        Assert.Equal("Order: C3 Executed 10 BRK.B MKT", ticket.MsgPayload?.Message);
     }
 
     // A locate toast's text, from the toast's own builder: the toast holds a WPF image, so it is

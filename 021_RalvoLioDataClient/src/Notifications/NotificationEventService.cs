@@ -1,4 +1,5 @@
 using BaseUtils;
+using BaseUtils.Markets;
 using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Reactive.Subjects;
@@ -94,7 +95,7 @@ namespace RalvoLio.DataClient.Notifications
             Raise(new OrderEvent(
                 new ClientOrderId(report.UserOrderId),
                 status.Value,
-                report.TradedSymbol ?? report.Symbol,
+                report.SecurityType.IsOption() ? report.TradedSymbol ?? report.Symbol : report.Symbol,
                 report.Side,
                 report.OrderType,
                 report.OrderQty,
