@@ -314,6 +314,14 @@ public class ChartWindowTests
         // Within two pixels' price (the band's title row is 14 pixels).
         var pixels = 2 * (axis.CalcYPosPoint(0) - axis.CalcYPosPoint(1));
         Assert.InRange(moved.Price, 145 - pixels, 145 + pixels);
+
+        // A sell limit above the bars (the highest high is 181) is scaled into the price axis at
+        // the chart's next layout (AdjustChart, as a new bar or a scroll runs it) and drawn.
+        model.SetOrders([.. model.Trades, new ChartTrade { Symbol = "AAA", TradedSymbol = "AAA", UserOrderId = "3", Side = FixSide.Sell, OrderType = FixOrderType.Limit,
+            Shares = 100, LvsQty = 100, LimitPrice = 230m, Status = FixOrderStatus.New, Date = DateTime.Now }]);
+        model.AdjustChart(false);
+        model.Draw(new SkiaChartCanvas(surface, model.Profile));
+        Assert.Contains(("3", 230d), model.DrawnOrders.Select(o => (o.Trade.UserOrderId, o.Price)));
     }
 
     [Fact]

@@ -138,7 +138,9 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// The lows and highs of the visible bars.
+        /// The lows and highs of the visible bars, widened by the working orders' prices the chart
+        /// gathered (OrdersMinPrice, OrdersMaxPrice; zero when none): the price axis is a custom
+        /// axis, so AdjustChart scales it by this range, and an order outside it is not drawn.
         /// </summary>
         public override void GetMinMax(int first, int last, ref double min, ref double max, bool reset)
         {
@@ -147,6 +149,10 @@ namespace CybeVio.ChartControl
 
             ValuesSet.HighValues.InternalMinMax(ref min, ref max, first, last, reset);
             ValuesSet.LowValues.InternalMinMax(ref min, ref max, first, last);
+            if (Owner?.OrdersMinPrice > decimal.Zero)
+                min = System.Math.Min((double)Owner.OrdersMinPrice, min);
+            if (Owner?.OrdersMaxPrice > decimal.Zero)
+                max = System.Math.Max((double)Owner.OrdersMaxPrice, max);
         }
 
         /// <summary>
