@@ -61,8 +61,10 @@ public class ReplaceOrderTests
         var stopRequest = Assert.Single(service.BuildReplacementRequests(stopOrder, service.Analyze(stopOrder), 200m, 0m, 96m));
         Assert.Equal((99.25m, 96m), ((decimal)stopRequest.LimitPrice, (decimal)stopRequest.StopPrice));
 
-        // A limit-on-close order takes the limit entered in the limit field it shows.
+        // A limit-on-close order's limit field opens at its limit (not 0, which the replacement
+        // would be refused for once the order is cancelled) and takes the limit entered.
         var onClose = Working(FixOrderType.LimitOnClose, 101.5m, 0m);
+        Assert.Equal(101.5m, new ReplaceOrderViewModel(onClose, service).LimitPrice);
         Assert.Equal(102m, (decimal)Assert.Single(service.BuildReplacementRequests(onClose, service.Analyze(onClose), 200m, 102m, 0m)).LimitPrice);
 
         // An order whose type was never set cannot be replaced at all.

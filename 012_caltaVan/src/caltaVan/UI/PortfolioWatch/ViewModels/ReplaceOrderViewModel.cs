@@ -142,6 +142,9 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
                     limit = order.LimitPrice;
                     stop = order.StopPrice;
                     break;
+                case FixOrderType.LimitOnClose:
+                    limit = order.LimitPrice;
+                    break;
             }
 
             // The read-only "current" texts use the raw order prices in four-decimal currency
