@@ -254,6 +254,9 @@ namespace caltaVan.UI.MarketDepth
                 .Subscribe(l2 =>
                 {
                     L2Data = l2;
+                    // The provider hands on the symbol's one book object with each update, which
+                    // raises no property change after the first, so the update redraws here.
+                    RequestRender(updatePriceRange: false);
                 }));
         }
 
