@@ -35,11 +35,12 @@ namespace DalmeTix.Tests.Chart;
 [Collection(nameof(ConnectTestSettings))]
 public class ChartWindowTests
 {
-    // AAA's bars as the chart server sends them: half on 2 March from 15:00, half on 3 March from
-    // 9:30, a minute apart; bar i opens at 100 + i, closes at 101 + i and trades 1000 + i.
-    private static string Bars(int count) => "[" + string.Join(",", Enumerable.Range(0, count).Select(i =>
+    // AAA's bars as the chart server sends them: half on 2 March from 15:00 (or from the given
+    // time), half on 3 March from 9:30, a minute apart; bar i opens at 100 + i, closes at 101 + i
+    // and trades 1000 + i.
+    private static string Bars(int count, int fromMinute = 15 * 60) => "[" + string.Join(",", Enumerable.Range(0, count).Select(i =>
     {
-        var time = i < count / 2 ? new DateTime(2026, 3, 2, 15, 0, 0).AddMinutes(i) : new DateTime(2026, 3, 3, 9, 30, 0).AddMinutes(i - count / 2);
+        var time = i < count / 2 ? new DateTime(2026, 3, 2).AddMinutes(fromMinute + i) : new DateTime(2026, 3, 3, 9, 30, 0).AddMinutes(i - count / 2);
         return $$"""{"DateTime":"{{time:s}}","Open":{{100 + i}},"High":{{102 + i}},"Low":{{99 + i}},"Close":{{101 + i}},"Volume":{{1000 + i}}}""";
     })) + "]";
 
@@ -163,7 +164,8 @@ public class ChartWindowTests
     [Fact]
     public async Task A_new_charts_default_set_has_the_previous_close_on_the_price_and_a_volume_band()
     {
-        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        // 2 March's bars run from 15:30 into the post-market: bars 30 to 39 from 16:00.
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80, 15 * 60 + 30)));
         ConnectTestSettings.Set("ChartsUrl", server.Url);
         var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
         var defaultSet = (string)typeof(CybeVioViewModel).GetField("DefaultIndicatorSet", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
@@ -174,10 +176,11 @@ public class ChartWindowTests
         // The 80 bars are fewer than fit: the new chart shows them all, from the first.
         Assert.Equal(model.MainSecurity.ValuesSet.RangeStart, model.BottomAxis.AxisMinValue);
 
-        // The previous close is 3 March's 2 March close (bar 39's, 140); 2 March has none.
+        // The previous close is 3 March's 2 March close, the regular session's (bar 29's at 15:59,
+        // 130) as Level 1's previous close, not the post-market's last; 2 March has none.
         var previousClose = model.Indicators.Single(i => i.Name == "Previous Close");
         Assert.Same(model.BandPrice, previousClose.BandOwner);
-        Assert.Equal((double.NaN, 140d, 140d), (previousClose.SeriesValues(0)[39], previousClose.SeriesValues(0)[40], previousClose.SeriesValues(0)[79]));
+        Assert.Equal((double.NaN, 130d, 130d), (previousClose.SeriesValues(0)[39], previousClose.SeriesValues(0)[40], previousClose.SeriesValues(0)[79]));
         var volume = model.Indicators.Single(i => i.Name == "Volume");
         Assert.NotSame(model.BandPrice, volume.BandOwner);
         Assert.Equal(2, model.ChartBands.Count);
@@ -188,7 +191,7 @@ public class ChartWindowTests
         // P&L by the last price (180) counts from that previous close, as its Portfolio row does.
         model.Positions = [new ChartPosition { AveragePrice = 120, Quantity = 10, Overnight = true }];
         model.Profile.AllAttributes.ShowPnlOnPriceAxis.Value = ShowPnlMode.AmountDay;
-        Assert.Contains("180.00    400.00", Draw(model));
+        Assert.Contains("180.00    500.00", Draw(model));
         // The volume band's axis scales by the study: more volume is drawn higher.
         Assert.True(volume.ChartAxis.CalcChartYPosValue(1079) < volume.ChartAxis.CalcChartYPosValue(1000));
         // Band titles set to show the studies' values show those of the bar under the mouse, the

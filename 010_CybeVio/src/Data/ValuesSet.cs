@@ -104,7 +104,8 @@ namespace CybeVio.Data
 
         /// <summary>
         /// The previous day's close: the close of the last bar dated before the last bar's day (on
-        /// a daily chart, the bar before the last one), as the Previous Close study draws it; 0
+        /// a daily chart, the bar before the last one) that is not a post-market bar, so the
+        /// regular session's close, as Level 1's previous close and the Previous Close study; 0
         /// without one.
         /// </summary>
         public double PrevClose
@@ -112,11 +113,17 @@ namespace CybeVio.Data
             get
             {
                 for (int i = LastBarIndex; i > FirstBarIndex; i--)
-                    if (Math.Floor(DateValues[i - 1]) != Math.Floor(DateValues[LastBarIndex]))
+                    if (Math.Floor(DateValues[i - 1]) != Math.Floor(DateValues[LastBarIndex]) && !IsPostMarket(DateValues[i - 1]))
                         return CloseValues[i - 1];
                 return 0d;
             }
         }
+
+        /// <summary>
+        /// True for a date in its exchange's post-market session (whose session's start reads as
+        /// PostSessionEnded); false without a session calculator.
+        /// </summary>
+        internal bool IsPostMarket(double date) => ChartCalculator?.GetSessionTypeOld(ChartCalculator.CalcCurrentSessionOld(date)) == SessionType.PostSessionEnded;
 
         private int _suspendRecalc;
         private bool _recalcPending;

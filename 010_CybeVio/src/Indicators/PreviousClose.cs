@@ -7,8 +7,8 @@ namespace CybeVio.Indicators
 {
     /// <summary>
     /// The previous day's close, drawn on the price band: each bar takes the close of the last bar
-    /// dated before its own day (on a daily chart, the bar before). Bars of the first day have
-    /// none (NaN, not drawn).
+    /// dated before its own day (on a daily chart, the bar before), post-market bars left out, so
+    /// the regular session's close. Bars of the first day have none (NaN, not drawn).
     /// </summary>
     [StrategyExtensible(ExtensibleType.Custom, PreviousCloseObjectID, PreviousCloseName, PreviousCloseName, "General", true)]
     class PreviousClose : IndicatorValuesSet
@@ -37,11 +37,14 @@ namespace CybeVio.Indicators
             var dates = SourceValues[securityIndex];
             var closes = CloseValues[securityIndex];
             var values = m_Values[securityIndex];
-            double previous = double.NaN;
+            var bars = Strategy.GetValuesSet(securityIndex);
+            double previous = double.NaN, close = double.NaN;
             for (int i = dates.FirstBarIndex; i <= dates.LastBarIndex; i++)
             {
                 if (i > dates.FirstBarIndex && Math.Floor(dates[i]) != Math.Floor(dates[i - 1]))
-                    previous = closes[i - 1];
+                    previous = close;
+                if (bars?.IsPostMarket(dates[i]) != true)
+                    close = closes[i];
                 values[i] = previous;
             }
             return values.LastBarIndex;
