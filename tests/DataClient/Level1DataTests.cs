@@ -34,6 +34,12 @@ public class Level1DataTests
         Assert.Equal(string.Empty, bid.Exch); // unchanged side: nothing to show
         Assert.Equal(400.15, ask.Price);
 
+        // A pre-market print is no part of the day's open, high and low (the limits keep the
+        // pre-market's apart); its change is the special session's, against the previous close.
+        l1.ProcessLimits(new Limits(0, 0, 0, 0, 450, 300, 395, 396, 396));
+        l1.ProcessTrade(new Trade(new TimeSpan(8, 0, 0), 396, 50, 3, 0, 0));
+        Assert.Equal((0.0, 0.0, 0.0, 1.0), (l1.Open, l1.High, l1.Low, l1.SpecialSessionNetChange));
+
         l1.ProcessLimits(new Limits(399, 401, 398, 0, 450, 300, 395));
         var trade = l1.ProcessTrade(new Trade(new TimeSpan(10, 0, 7), 400.15, 100, 3, 399.9, 12345));
         Assert.Equal(TradeTickType.AtAsk, trade.TickType);
@@ -42,6 +48,12 @@ public class Level1DataTests
         Assert.Equal(5.0, l1.DayChanged, 6);
         Assert.Equal(5.0 / 395 * 100, l1.DayPercentageChanged, 6);
         Assert.Null(l1.SpecialSessionNetChange); // regular hours
+
+        // After the close, a post-market print moves the last price but not the day's high or its
+        // close; its change is against the close.
+        l1.ProcessLimits(new Limits(399, 401, 398, 400, 450, 300, 395));
+        l1.ProcessTrade(new Trade(new TimeSpan(16, 30, 0), 402, 10, 3, 0, 0));
+        Assert.Equal((402.0, 401.0, 400.0, 2.0), (l1.Last, l1.High, l1.Close, l1.SpecialSessionNetChange));
     }
 
     // A window's title, as the symbol title service and the windows build it: the description

@@ -237,8 +237,10 @@ public class Level1Data : BaseData, ILevel1DataEx
     }
 
     /// <summary>
-    /// Takes a trade print: last price, size and time, the day's running VWAP and volume, and the
-    /// high and low. The entry's tick type says where the print stood against the quote.
+    /// Takes a trade print: last price, size and time, the day's running VWAP and volume, and, for
+    /// a print in regular hours, the day's open, high and low (pre- and post-market prints are not
+    /// the day's: the feed's limits keep the pre-market's apart). The entry's tick type says where
+    /// the print stood against the quote.
     /// </summary>
     public ITimeSaleData ProcessTrade(ITrade trade)
     {
@@ -250,9 +252,10 @@ public class Level1Data : BaseData, ILevel1DataEx
         LastTime = time;
         if (trade.VWAP != 0) VWAP = trade.VWAP;
         if (trade.Volume != 0) Volume = trade.Volume;
-        if (High == 0 || trade.Price > High) High = trade.Price;
-        if (Low == 0 || trade.Price < Low) Low = trade.Price;
-        if (Open == 0) Open = trade.Price;
+        var regular = time.TimeOfDay >= MarketOpen && time.TimeOfDay < MarketClose;
+        if (regular && (High == 0 || trade.Price > High)) High = trade.Price;
+        if (regular && (Low == 0 || trade.Price < Low)) Low = trade.Price;
+        if (regular && Open == 0) Open = trade.Price;
         LastUpdated = DateTime.UtcNow;
         lock (_chartLock)
         {
