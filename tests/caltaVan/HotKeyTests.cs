@@ -189,7 +189,7 @@ public class HotKeyTests
 
     // A hot key saved in the Hot Keys window with its side left at "<No Change>" is listed without
     // a side, and its price offset, saved under a culture that writes a decimal comma, reaches the
-    // ticket as entered.
+    // ticket as entered; so does a short sale's max exposure typed as 1500.25 (not 150025).
     [Fact]
     public void AHotKeySavedWithNoSideAndADecimalCommaOffsetIsListedAndPressedAsEntered()
     {
@@ -204,6 +204,11 @@ public class HotKeyTests
 
             Assert.Equal("\"CTRL+G\" Setup 30 Shares Limit at (Bid-0,05)", hotkey.Verbose());
             Assert.Equal((-0.05m, ""), (Pressed(hotkey).PriceSourceOffset, Pressed(hotkey).Side));
+
+            var limits = new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 30, OrderType = FixOrderType.Market, SetupOrderMaxExposure = 1500.25m };
+            limits.Side = SidesType.SellShort;
+            limits.ApplyTo(hotkey, HotKeyAction.SetupOrSendOrder);
+            Assert.Equal((1500.25m, -1500.25m), (limits.SetupOrderMaxExposure, Pressed(hotkey).MaxExposure));
         }
         finally
         {

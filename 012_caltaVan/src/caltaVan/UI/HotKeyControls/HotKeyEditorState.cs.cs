@@ -451,7 +451,7 @@ public partial class HotKeyEditorState : ObservableObject
             }
             // For SellShort, the amount goes through double before negating, so 1500.25 becomes
             // the text of -1500.25 as a double.
-            MaxExposure = Side == SidesType.SellShort ? (-(double)value).ToString() : value.ToString();
+            MaxExposure = Side == SidesType.SellShort ? (-(double)value).ToString(System.Globalization.CultureInfo.InvariantCulture) : value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -572,9 +572,9 @@ public partial class HotKeyEditorState : ObservableObject
         // The same zero rule applies here. The result is formatted from a double, so the text may
         // differ from what was typed, for example "1.50" becomes "1.5".
         if (value == 0d) return string.Empty;
-        if (positive && value < 0) return (-value).ToString();
-        if (!positive && value > 0) return (-value).ToString();
-        return value.ToString();
+        if (positive && value < 0) return (-value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        if (!positive && value > 0) return (-value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     partial void OnQuantityTypeChanged(QuantityType value) => NotifySetupOrderPresentationChanged();
