@@ -74,8 +74,8 @@ namespace CybeVio.ChartControl
         /// </summary>
         public double CalcXPosPoint(int x)
         {
-            double slot = Math.Floor(ValueToSlot(AxisMinValue) + ((x - PlotBounds.Left) / SlotWidth));
-            return DTAxisType == DTAxisType.Ticks ? IndexToDate((int)slot) : slot;
+            int slot = CalcIndexByPos(x);
+            return DTAxisType == DTAxisType.Ticks ? IndexToDate(slot) : slot;
         }
 
         /// <summary>
