@@ -16,7 +16,8 @@ using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 namespace DalmeTix.Tests.caltaVanConnect;
 
 // The connection-info broker as the status bar and the diagnostics window get it: after a logon to
-// a data server of the test's own it hands out the connection's messages, bytes and speed.
+// a data server of the test's own it hands out the connection's messages, bytes and speed, and is
+// green "Connected" while the server's clock arrives, amber once it has not for over two seconds.
 [Collection(nameof(ConnectTestSettings))]
 public class ConnectionMetricsTests
 {
@@ -28,8 +29,10 @@ public class ConnectionMetricsTests
         var broker = services.GetRequiredService<IConnectionInfoMetricsBroker>();
         var listener = new TcpListener(IPAddress.Loopback, 0);
         var received = new TaskCompletionSource<ConnectionInfoMetricsSnapshot>(TaskCreationOptions.RunContinuationsAsynchronously);
+        ConnectionInfoMetricsSnapshot latest = null;
         using var subscription = broker.Subscribe(snapshot =>
         {
+            Volatile.Write(ref latest, snapshot);
             if (snapshot.MsgsIn >= 3 && snapshot.SpeedKbps > 0 && snapshot.RxTxTimeSeconds > 0) received.TrySetResult(snapshot);
         });
         try
@@ -42,8 +45,10 @@ public class ConnectionMetricsTests
                 await Write(stream, message);
                 written += IOReady.SizeOf(message.GetType());
             }
-            // The server reads what the client sends and answers its pings.
+            // The server reads what the client sends and answers its pings; while clock is set it
+            // sends its clock with each answer (once a second, as the broker pings).
             long serverBytes = written + logon;
+            bool clock = false;
             var echo = Task.Run(async () =>
             {
                 var frame = new byte[64 * 1024];
@@ -57,6 +62,8 @@ public class ConnectionMetricsTests
                     Interlocked.Add(ref serverBytes, header.MsgType == MessageType.PING ? 2 * length : length);
                     if (header.MsgType == MessageType.PING)
                         await stream.WriteAsync(frame.AsMemory(0, length));
+                    if (header.MsgType == MessageType.PING && Volatile.Read(ref clock))
+                        await Write(stream, new TimeEx { Ticks = DateTime.Now.Ticks });
                 }
             });
 
@@ -68,10 +75,19 @@ public class ConnectionMetricsTests
             Assert.InRange(Math.Round(snapshot.TotalMegabytes * 1024 * 1024), written + logon, Interlocked.Read(ref serverBytes) + 4096);
             Assert.Equal(ConnectionInfoStatus.Degraded, snapshot.Status); // no data delay measured yet
             Assert.Contains(broker.GetSamples(TimeSpan.FromMinutes(1)), sample => sample.SpeedKbps == snapshot.SpeedKbps);
+
+            // The data delay is measured from the server's clock messages.
+            Volatile.Write(ref clock, true);
+            await Locates.LocatorFlowTests.WaitUntil(() => Volatile.Read(ref latest).Status == ConnectionInfoStatus.Connected);
+            Assert.Equal("Connected", Volatile.Read(ref latest).StatusText);
+            Volatile.Write(ref clock, false);
+            await Locates.LocatorFlowTests.WaitUntil(() => Volatile.Read(ref latest).EstimatedDelay > SubscriptionManager.CONNECTION_GREEN);
+            Assert.Equal((ConnectionInfoStatus.Degraded, "Connected (delayed)"), (latest.Status, latest.StatusText));
         }
         finally
         {
             manager.StandardQuotes?.Disconnect();
+            manager.ResetServerTimeAndBufferPct();
             listener.Stop();
         }
     }

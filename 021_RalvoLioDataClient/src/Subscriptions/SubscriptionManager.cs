@@ -1895,10 +1895,11 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 break;
 
             // The quotes client has taken the server's clock (Eastern time) from the message; the
-            // session calendar (the clock, market open and close) reads it as ServerTime.
+            // session calendar (the clock, market open and close) reads it as ServerTime, and the
+            // data delay is measured from this server update.
             case MessageType.TIME:
             case MessageType.TIMEEX:
-                ServerTime = CurrentTime;
+                SetServerTimeAndBufferPct(CurrentTime, QueuedBytes, BufferPct);
                 break;
 
             case MessageType.BAR_UPDATE:
