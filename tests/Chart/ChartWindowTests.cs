@@ -247,6 +247,17 @@ public class ChartWindowTests
             // The symbol's trading day is 3 March, the day of the last bars.
             await QuotesProtocolTests.Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAA", Exchange = "NASDAQ", Timebase = (uint)new DateTimeOffset(2026, 3, 3, 12, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() });
 
+            // With the bid and ask shown, the symbol's quote draws their labels (and lines) at its
+            // prices before any trade, and the next quote moves them (the ask past the bars' highs).
+            var attributes = model.Profile.AllAttributes;
+            attributes.BidPriceShowIndicator.Value = attributes.BidPriceShowLine.Value = attributes.AskPriceShowIndicator.Value = attributes.AskPriceShowLine.Value = true;
+            await QuotesProtocolTests.Write(stream, new Quote { symc = 7, bid = 1_795_000, bidSize = 3, ask = 1_805_000, askSize = 5 });
+            await PortfolioAccountTotalsTests.Until(() => Draw(model).Contains("180.50"));
+            Assert.Contains("179.50", Draw(model));
+            await QuotesProtocolTests.Write(stream, new Quote { symc = 7, bid = 1_782_500, bidSize = 3, ask = 1_827_500, askSize = 5 });
+            await PortfolioAccountTotalsTests.Until(() => Draw(model).Contains("182.75"));
+            Assert.Equal((true, false, false), (Draw(model).Contains("178.25"), Draw(model).Contains("179.50"), Draw(model).Contains("180.50")));
+
             // Six trades a minute apart from 10:10, after the last bar (10:09), each starting a
             // one-minute bar.
             for (int i = 0; i < 6; i++)

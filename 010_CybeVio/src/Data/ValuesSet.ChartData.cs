@@ -16,7 +16,8 @@ namespace CybeVio.Data
 
         /// <summary>
         /// Replaces the bars with the history bars given (dates as OLE automation dates, in the
-        /// order given), then asks the indicators to compute again.
+        /// order given), the last one taking the symbol's bid and ask from its level 1 data, then
+        /// asks the indicators to compute again.
         /// </summary>
         public void LoadData(string symbol, IChartBar[] bars, ILevel1DataEx level1Data)
         {
@@ -28,6 +29,9 @@ namespace CybeVio.Data
                 {
                     AddBar(bar.DateTime.ToOADate(), bar.Open, bar.High, bar.Low, bar.Close, bar.Volume);
                 }
+
+                if (level1Data != null)
+                    UpdateQuote(level1Data.Bid, level1Data.Ask);
 
                 RecalcAllIndicators();
             }
@@ -54,6 +58,19 @@ namespace CybeVio.Data
             {
                 AddBar(slot, price, price, price, price, size);
             }
+        }
+
+        /// <summary>
+        /// The symbol's bid and ask: the last bar takes them (the bars after it start with them).
+        /// </summary>
+        public void UpdateQuote(double bid, double ask)
+        {
+            if (Count == 0)
+                return;
+
+            BidValues[LastBarIndex] = bid;
+            AskValues[LastBarIndex] = ask;
+            ValueModified?.Invoke(this, new ValueModifiedEventArgs(LastBarIndex));
         }
 
         /// <summary>

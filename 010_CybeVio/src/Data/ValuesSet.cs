@@ -8,9 +8,9 @@ using Sessions;
 namespace CybeVio.Data
 {
     /// <summary>
-    /// The bars of one security: one date, open, high, low, close and volume value per bar index,
-    /// from FirstBarIndex to LastBarIndex. Each added or changed bar raises ValueModified with its
-    /// index.
+    /// The bars of one security: one date, open, high, low, close, volume, bid and ask value per
+    /// bar index, from FirstBarIndex to LastBarIndex. Each added or changed bar (and each quote
+    /// the last bar takes) raises ValueModified with its index.
     /// </summary>
     public partial class ValuesSet : IPriceData
     {
@@ -301,6 +301,9 @@ namespace CybeVio.Data
                 LowValues.Add(low);
                 CloseValues.Add(close);
                 VolumeValues.Add(volume);
+                // A new bar starts at the last bar's bid and ask; the first has none.
+                BidValues.Add(Count > 1 ? Bid : double.NaN);
+                AskValues.Add(Count > 1 ? Ask : double.NaN);
                 index = LastBarIndex;
             }
 

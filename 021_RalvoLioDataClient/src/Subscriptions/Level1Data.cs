@@ -14,7 +14,7 @@ namespace RalvoLio.DataClient.Subscriptions;
 /// The level 1 data of one symbol, kept up to date from the feed's quote, trade, current and
 /// limits messages. Each message that changes a side or prints a trade also gives a time and
 /// sales entry; an entry whose Exch is empty means "nothing to show" and is filtered out by the
-/// provider. Trades and the data server's bar updates go on to the charts following the symbol. Fundamentals are read from the fundamentals service's cache for the symbol.
+/// provider. Quotes, trades and the data server's bar updates go on to the charts following the symbol. Fundamentals are read from the fundamentals service's cache for the symbol.
 /// Prices read through the properties mark the data as accessed, so data still shown is kept.
 /// </summary>
 public class Level1Data : BaseData, ILevel1DataEx
@@ -230,6 +230,7 @@ public class Level1Data : BaseData, ILevel1DataEx
         if (askChanged) AskTime = time;
 
         BidAskUtcTime = LastQuotesUpdated = LastUpdated = DateTime.UtcNow;
+        QuoteToCharts();
 
         bidSale = bidChanged ? Sale(TimeAndSaleDataType.Bid, time, quote.Bid, quote.BidSize, BidExchange, TradeTickType.Bid, quote.Condition, quote.Flags) : Empty(time);
         askSale = askChanged ? Sale(TimeAndSaleDataType.Ask, time, quote.Ask, quote.AskSize, AskExchange, TradeTickType.Ask, quote.Condition, quote.Flags) : Empty(time);
@@ -295,6 +296,7 @@ public class Level1Data : BaseData, ILevel1DataEx
         if (current.Volume != 0) Volume = current.Volume;
 
         BidAskUtcTime = LastCurrentUpdated = LastUpdated = DateTime.UtcNow;
+        QuoteToCharts();
 
         return (bidChanged ? Sale(TimeAndSaleDataType.Bid, quoteTime, current.Bid, current.BidSize, BidExchange, TradeTickType.Bid, 0, 0) : Empty(quoteTime),
                 askChanged ? Sale(TimeAndSaleDataType.Ask, quoteTime, current.Ask, current.AskSize, AskExchange, TradeTickType.Ask, 0, 0) : Empty(quoteTime));
@@ -386,6 +388,16 @@ public class Level1Data : BaseData, ILevel1DataEx
         {
             foreach (var chart in _charts.Values)
                 chart.UpdateBar(start, minutes, open, high, low, close, volume);
+        }
+    }
+
+    /// <summary>Hands the symbol's bid and ask to the charts following the symbol.</summary>
+    private void QuoteToCharts()
+    {
+        lock (_chartLock)
+        {
+            foreach (var chart in _charts.Values)
+                chart.UpdateQuote(_bid, _ask);
         }
     }
 
