@@ -36,8 +36,10 @@ namespace Sessions
         public DateTime NextSessionTime { get; set; }
 
         /// <summary>
-        /// How long until the next session starts, counted from <see cref="CurrentTime"/>.
+        /// How long until the next session starts, counted from <see cref="CurrentTime"/>. Both are
+        /// Eastern (server) times, so a daylight-saving change between them adds or takes its hour.
         /// </summary>
-        public TimeSpan TimeToNextSession => NextSessionTime - CurrentTime;
+        public TimeSpan TimeToNextSession => NextSessionTime - CurrentTime
+            - (BaseUtils.TimeConstants.EasternTimeZone.GetUtcOffset(NextSessionTime) - BaseUtils.TimeConstants.EasternTimeZone.GetUtcOffset(CurrentTime));
     }
 }
