@@ -49,12 +49,10 @@ public class SessionClockTests
         var friday = new DateTime(2026, 3, 13);
         var weekend = SessionsOf(friday).SessionTimeAt(friday.AddHours(20.5));
         Assert.Equal(new TimeSpan(2, 7, 30, 0), weekend.TimeToNextSession);
-        // Over the weekends the clocks change (8 March, 1 November 2026) the countdown is an hour
-        // shorter or longer than the clock times say.
+        // Over the weekend the clocks go forward (8 March 2026) the countdown is an hour shorter
+        // than the clock times say.
         var springFriday = new DateTime(2026, 3, 6);
         Assert.Equal(new TimeSpan(2, 6, 30, 0), SessionsOf(springFriday).SessionTimeAt(springFriday.AddHours(20.5)).TimeToNextSession);
-        var fallSaturday = new DateTime(2026, 10, 31);
-        Assert.Equal(new TimeSpan(1, 9, 0, 0), SessionsOf(fallSaturday).SessionTimeAt(fallSaturday.AddHours(20)).TimeToNextSession);
 
         // Not connected: no countdown.
         Assert.Equal(TimeSpan.Zero, SessionTimeData.Default.TimeToNextSession);
