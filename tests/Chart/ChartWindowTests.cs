@@ -55,10 +55,10 @@ public class ChartWindowTests
     }
 
     // The window's load as both hosts run it (CybeVioLiveRange.Load); answers the subscription id.
-    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0, bool vwapAll = true)
+    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0, bool vwapAll = true, string symbol = "AAA")
     {
         var id = Guid.Empty;
-        await new CybeVioLiveRange(model).Load(charts, "AAA", period, interval, vwapAll, savedRange, () => { }, subscribed => { id = subscribed; return true; });
+        await new CybeVioLiveRange(model).Load(charts, symbol, period, interval, vwapAll, savedRange, () => { }, subscribed => { id = subscribed; return true; });
         return id;
     }
 
@@ -204,6 +204,12 @@ public class ChartWindowTests
         // On this view, reaching back before the first bar, the mouse on bar 1 shows bar 1 (not bar 0).
         model.UpdateCursorData(model.BottomAxis.CalcXPosIndex(1), 300);
         Assert.Contains("1001.00", Draw(model));
+        // An option's chart values a contract at 100 times its price, as the option's Portfolio
+        // row does: 2 calls bought at 170, last 180, gain 2000.
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, symbol: "AAPL  261218C00180000"));
+        model.Positions = [new ChartPosition { AveragePrice = 170, Quantity = 2 }];
+        model.Profile.AllAttributes.ShowPnlOnPriceAxis.Value = ShowPnlMode.Amount;
+        Assert.Contains("180.00    2000.00", Draw(model));
     }
 
     // The toolbar's VWAP choice adds the study by its id (AddRemoveVWAPIndicator) and reloads the

@@ -15,12 +15,19 @@ namespace CybeVio.Data
         public bool VWAPAll { get; set; } = true;
 
         /// <summary>
+        /// What one unit of the price is worth per contract (100 for an option), from the symbol's
+        /// level 1 data, so the price axis values a position as the portfolio does.
+        /// </summary>
+        public double ContractMultiplier { get; private set; } = 1d;
+
+        /// <summary>
         /// Replaces the bars with the history bars given (dates as OLE automation dates, in the
         /// order given), then asks the indicators to compute again.
         /// </summary>
         public void LoadData(string symbol, IChartBar[] bars, ILevel1DataEx level1Data)
         {
             Symbol = symbol;
+            ContractMultiplier = level1Data?.ContractMultiplier ?? 1d;
             using (SuspendIndicatorsRecalc())
             {
                 Clear();
