@@ -15,6 +15,12 @@ namespace CybeVio.Data
         public bool VWAPAll { get; set; } = true;
 
         /// <summary>
+        /// What one unit of the price is worth per contract (100 for an option), from the symbol's
+        /// level 1 data, so the price axis values a position as the portfolio does.
+        /// </summary>
+        public double ContractMultiplier { get; private set; } = 1d;
+
+        /// <summary>
         /// Replaces the bars with the history bars given (dates as OLE automation dates, in the
         /// order given), the last one taking the symbol's bid and ask from its level 1 data, then
         /// asks the indicators to compute again.
@@ -22,6 +28,7 @@ namespace CybeVio.Data
         public void LoadData(string symbol, IChartBar[] bars, ILevel1DataEx level1Data)
         {
             Symbol = symbol;
+            ContractMultiplier = level1Data?.ContractMultiplier ?? 1d;
             using (SuspendIndicatorsRecalc())
             {
                 Clear();
