@@ -141,9 +141,19 @@ public class ScannerWindowTests
         await window.Request.PresetSelector.SaveAsCommand.ExecuteAsync(null);
         Assert.Empty(window.PresetProvider.Presets);
         Assert.False(File.Exists(Path.Combine(folder.AppUserFilesLocation.FullName, "Scanner.Presets.json")));
-        // The dialog refuses blank names and those of the listed presets, in any case.
-        Assert.False(new NamingDialogViewModel { ForbiddenNames = dialogs.Refused, Name = "  " }.IsNameAccepted);
-        Assert.False(new NamingDialogViewModel { ForbiddenNames = dialogs.Refused, Name = "most ACTIVE" }.IsNameAccepted);
+        // The dialog refuses blank names and those of the listed presets, in any case, also under a
+        // Turkish culture (where "I" is not the upper case of "i"), as its callers compare names.
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("tr-TR");
+        try
+        {
+            Assert.False(new NamingDialogViewModel { ForbiddenNames = dialogs.Refused, Name = "  " }.IsNameAccepted);
+            Assert.False(new NamingDialogViewModel { ForbiddenNames = dialogs.Refused, Name = "most ACTIVE" }.IsNameAccepted);
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
+        }
 
         await window.Request.PresetSelector.SaveAsCommand.ExecuteAsync(null);
         Assert.Equal("Cheap movers", window.Request.CurrentPreset!.Name);

@@ -51,7 +51,7 @@ public class NamingDialogViewModel : ObservableObject
             if (string.IsNullOrEmpty(name)) return false;
             if (ForbiddenNames is null) return true;
 
-            var comparer = ForbiddenNamesIgnoresCasing ? StringComparer.CurrentCultureIgnoreCase : StringComparer.CurrentCulture;
+            var comparer = ForbiddenNamesIgnoresCasing ? StringComparer.InvariantCultureIgnoreCase : StringComparer.CurrentCulture;
             return !ForbiddenNames.Contains(name, comparer);
         }
     }
