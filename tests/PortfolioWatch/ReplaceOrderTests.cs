@@ -66,6 +66,10 @@ public class ReplaceOrderTests
         var onClose = Working(FixOrderType.LimitOnClose, 101.5m, 0m);
         Assert.Equal(101.5m, new ReplaceOrderViewModel(onClose, service).LimitPrice);
         Assert.Equal(102m, (decimal)Assert.Single(service.BuildReplacementRequests(onClose, service.Analyze(onClose), 200m, 102m, 0m)).LimitPrice);
+        // So does a limit-on-open order, whose limit the ticket sets as a limit-on-close order's.
+        var onOpen = new ReplaceOrderViewModel(Working(FixOrderType.LimitOnOpen, 101.5m, 0m), service);
+        Assert.Equal((true, 101.5m), (onOpen.ShowLimit, onOpen.LimitPrice));
+        Assert.Equal(102m, (decimal)Assert.Single(service.BuildReplacementRequests(onOpen.Order, onOpen.Context, 200m, 102m, 0m)).LimitPrice);
 
         // An order whose type was never set cannot be replaced at all.
         Assert.False(new ReplaceOrderViewModel(Working(FixOrderType.None, 0m, 0m), service).CanReplace);

@@ -305,6 +305,7 @@ namespace caltaVan.UI.PortfolioWatch.Services
             {
                 case FixOrderType.Limit:
                 case FixOrderType.LimitOnClose:
+                case FixOrderType.LimitOnOpen:
                     newLimit = TransformLimitPrice(PriceDirection.ToOrder, order, limitPrice);
                     break;
 

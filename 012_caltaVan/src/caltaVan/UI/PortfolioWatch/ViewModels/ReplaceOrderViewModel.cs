@@ -70,6 +70,7 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
                     showShares = true;
                     break;
                 case FixOrderType.LimitOnClose:
+                case FixOrderType.LimitOnOpen:
                     showLimit = true;
                     showShares = true;
                     break;
@@ -143,6 +144,7 @@ namespace caltaVan.UI.PortfolioWatch.ViewModels
                     stop = order.StopPrice;
                     break;
                 case FixOrderType.LimitOnClose:
+                case FixOrderType.LimitOnOpen:
                     limit = order.LimitPrice;
                     break;
             }
