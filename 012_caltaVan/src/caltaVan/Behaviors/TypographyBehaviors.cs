@@ -36,9 +36,22 @@ public static class TypographyBehaviors
     public static System.Windows.Media.Typeface MonospaceTypeface => new(BaselGroteskBook, System.Windows.FontStyles.Normal, System.Windows.FontWeights.Normal, System.Windows.FontStretches.Normal);
 
     /// <summary>
-    /// GlyphTypeface for the body font, loaded once from the absolute glyph file URI held in the resources.
+    /// GlyphTypeface for the body font, loaded once from the absolute glyph file URI held in the resources;
+    /// without that file (it ships in no part) the body font family's own glyphs stand in.
     /// </summary>
-    public static System.Windows.Media.GlyphTypeface BaselGroteskBookGlyphTypeface => _baselGroteskBookGlyphTypeface ??= new System.Windows.Media.GlyphTypeface(new System.Uri(FindResource<string>(BaselGroteskBookGlyphFileKey), System.UriKind.Absolute));
+    public static System.Windows.Media.GlyphTypeface BaselGroteskBookGlyphTypeface => _baselGroteskBookGlyphTypeface ??= LoadBaselGroteskBookGlyphTypeface();
+
+    private static System.Windows.Media.GlyphTypeface LoadBaselGroteskBookGlyphTypeface()
+    {
+        try
+        {
+            return new System.Windows.Media.GlyphTypeface(new System.Uri(FindResource<string>(BaselGroteskBookGlyphFileKey), System.UriKind.Absolute));
+        }
+        catch (System.IO.IOException)
+        {
+            return MonospaceTypeface.TryGetGlyphTypeface(out var glyphTypeface) ? glyphTypeface : null;
+        }
+    }
 
     /// <summary>
     /// Gets whether the body font with tabular lining numerals is applied to the element.

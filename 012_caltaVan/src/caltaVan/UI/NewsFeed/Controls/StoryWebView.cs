@@ -236,9 +236,17 @@ public class StoryWebView: WebView2
 
     private static string LoadFontDataUri(string resourceUri)
     {
-        var info = System.Windows.Application.GetResourceStream(new Uri(resourceUri, UriKind.Absolute));
         // If the font resource is missing the data URI is empty and the page falls back to Segoe
-        // UI or sans-serif.
+        // UI or sans-serif (a missing part of this assembly throws rather than answering null).
+        System.Windows.Resources.StreamResourceInfo info;
+        try
+        {
+            info = System.Windows.Application.GetResourceStream(new Uri(resourceUri, UriKind.Absolute));
+        }
+        catch (IO.IOException)
+        {
+            return string.Empty;
+        }
         if (info?.Stream == null)
             return string.Empty;
 
