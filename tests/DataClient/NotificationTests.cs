@@ -33,17 +33,23 @@ public class NotificationTests
     [Fact]
     public void Fills_and_rejects_of_the_accounts_feed_become_order_notifications()
     {
-        var services = ConnectTestSettings.DataClientServices();
+        var services = ConnectTestSettings.DataClientServices(s => s.AddSingleton(new PortfolioManager()));
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        portfolio.ProcessAccount(new Account { AccountId = "ACC1" });
+        portfolio.ProcessAccount(new Account { AccountId = "ACC2" });
+        portfolio.ChangeCurrentAccount("ACC1");
         var feed = services.GetRequiredService<IAccountApiDataService>();
         var events = new List<INotificationEvent>();
         using var sub = services.GetRequiredService<INotificationService>().NotificationsObservable.Subscribe(events.Add);
 
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.New, OrderQty = 100 });
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.PartialFill, OrderQty = 100, CumQty = 40, LeavesQty = 60, AvgPx = 10.5m,
+        // A fill of another of the user's accounts (not in the order windows, no order sound) tells nothing.
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC2", UserOrderId = "Z9", Symbol = "MSFT", ExecType = FixExecutionReport.Fill, OrderQty = 100, CumQty = 100 });
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.New, OrderQty = 100 });
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "A1", Symbol = "MSFT", ExecType = FixExecutionReport.PartialFill, OrderQty = 100, CumQty = 40, LeavesQty = 60, AvgPx = 10.5m,
             EventTime = new DateTime(2026, 3, 10, 14, 30, 0, DateTimeKind.Utc) });
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "A0", Symbol = "MSFT", ExecType = FixExecutionReport.Fill, IsHistoric = true });
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "L1", Symbol = "SPY", ExecType = FixExecutionReport.Fill, IsLegOrder = true });
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "B2", Symbol = "AAPL", ExecType = FixExecutionReport.Rejected, Text = "No buying power" });
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "A0", Symbol = "MSFT", ExecType = FixExecutionReport.Fill, IsHistoric = true });
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "L1", Symbol = "SPY", ExecType = FixExecutionReport.Fill, IsLegOrder = true });
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "B2", Symbol = "AAPL", ExecType = FixExecutionReport.Rejected, Text = "No buying power" });
 
         Assert.Equal(2, events.Count);
         var partial = Assert.IsAssignableFrom<IOrderEvent>(events[0]);
@@ -62,8 +68,8 @@ public class NotificationTests
 
         // A fill names the symbol the ticket shows: a stock's symbol (BRK.B, traded as BRK/B), an
         // option's traded (OSI) symbol; the BRK.B ticket tells of its fill (TicketViewModel.OnOrderExecuted).
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "C3", Symbol = "BRK.B", TradedSymbol = "BRK/B", SecurityType = BaseUtils.Markets.SecurityType.CommonStock, OrderType = FixOrderType.Market, ExecType = FixExecutionReport.Fill, OrderQty = 10, CumQty = 10 });
-        feed.Dispatch(new ExecutionReportDto { UserOrderId = "D4", Symbol = "IBM", TradedSymbol = "IBM   260320C00150000", SecurityType = BaseUtils.Markets.SecurityType.Option, ExecType = FixExecutionReport.Fill, OrderQty = 1, CumQty = 1 });
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "C3", Symbol = "BRK.B", TradedSymbol = "BRK/B", SecurityType = BaseUtils.Markets.SecurityType.CommonStock, OrderType = FixOrderType.Market, ExecType = FixExecutionReport.Fill, OrderQty = 10, CumQty = 10 });
+        feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "D4", Symbol = "IBM", TradedSymbol = "IBM   260320C00150000", SecurityType = BaseUtils.Markets.SecurityType.Option, ExecType = FixExecutionReport.Fill, OrderQty = 1, CumQty = 1 });
         Assert.Equal(new[] { "BRK.B", "IBM   260320C00150000" }, events.Skip(2).Cast<IOrderEvent>().Select(e => e.Symbol));
         var ticket = caltaVanUI.TicketOrderTests.Ticket(services, 10, confirm: false);
         ticket.Symbol = "BRK.B";

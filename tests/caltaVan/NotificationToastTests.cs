@@ -4,6 +4,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Hosting;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Notifications;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 
@@ -38,11 +39,15 @@ public class NotificationToastTests
             .AddSingleton<SynchronizationContext>(new Inline())
             .AddSingleton<INotificationUIService>(shown)
             .AddSingleton<INotificationPreferencesProvider, NotificationPreferencesProvider>()
-            .AddHostedService<NotificationToastHostedService>());
+            .AddHostedService<NotificationToastHostedService>()
+            .AddSingleton(new PortfolioManager()));
+        var portfolio = services.GetRequiredService<PortfolioManager>();
+        portfolio.ProcessAccount(new Account { AccountId = "ACC1" });
+        portfolio.ChangeCurrentAccount("ACC1");
         await services.GetServices<IHostedService>().OfType<NotificationToastHostedService>().Single().StartAsync(default);
 
         ((AccountApiDataService)services.GetRequiredService<IAccountApiDataService>()).Dispatch(
-            new ExecutionReportDto { UserOrderId = "B2", Symbol = "AAPL", ExecType = FixExecutionReport.Rejected, Text = "No buying power" });
+            new ExecutionReportDto { Account = "ACC1", UserOrderId = "B2", Symbol = "AAPL", ExecType = FixExecutionReport.Rejected, Text = "No buying power" });
 
         Assert.Equal(toasts, shown.Shown.Count);
         Assert.All(shown.Shown, toast => Assert.Equal("No buying power", toast.NotificationText));

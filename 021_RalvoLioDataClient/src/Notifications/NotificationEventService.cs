@@ -6,6 +6,7 @@ using System.Reactive.Subjects;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Locator;
 using RalvoLio.DataClient.Orders;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.SessionManager;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
@@ -15,9 +16,10 @@ namespace RalvoLio.DataClient.Notifications
 {
     /// <summary>
     /// Turns the execution reports of the accounts feed into order notifications: a fill, a
-    /// partial fill or a reject of an order placed by the user. Reports replayed from history and
-    /// reports of single legs tell nothing new and are left out, as for the order sounds; the
-    /// report's time (UTC) is told in New York time, as the order windows show it.
+    /// partial fill or a reject of an order of the current account. Reports of other accounts and
+    /// FX crosses, reports replayed from history and reports of single legs are left out, as for
+    /// the order sounds (OrderDispatcher); the report's time (UTC) is told in New York time, as
+    /// the order windows show it.
     /// The locate service's notifications become locate notifications, the session calendar's
     /// change from pre-market to the regular session (and from it to post-market) a market open
     /// (close), and the price alarm list hands each alarm that fires to <see cref="RaiseAlarm"/>.
@@ -26,14 +28,16 @@ namespace RalvoLio.DataClient.Notifications
     {
         private readonly Subject<INotificationEvent> _notifications = new();
         private readonly CompositeDisposable _subscriptions;
+        private readonly IPortfolioAccountProvider _portfolioAccountProvider;
         private SessionType? _session;
 
         public NotificationEventService(IAccountApiDataService accountApiDataService, ILocateDataProvider locateDataProvider,
-            ISessionManagerService sessionManagerService)
+            ISessionManagerService sessionManagerService, IPortfolioAccountProvider portfolioAccountProvider)
         {
             ArgumentNullException.ThrowIfNull(accountApiDataService);
             ArgumentNullException.ThrowIfNull(locateDataProvider);
             ArgumentNullException.ThrowIfNull(sessionManagerService);
+            _portfolioAccountProvider = portfolioAccountProvider ?? throw new ArgumentNullException(nameof(portfolioAccountProvider));
             _subscriptions = new CompositeDisposable(
                 accountApiDataService.MessageStreamFor<ExecutionReportDto>().Subscribe(OnReport),
                 locateDataProvider.Notifications.Subscribe(n => Raise(new LocateEvent(
@@ -79,7 +83,8 @@ namespace RalvoLio.DataClient.Notifications
 
         private void OnReport(ExecutionReportDto report)
         {
-            if (report.IsHistoric || report.IsLegOrder)
+            if (!_portfolioAccountProvider.IsForCurrentAccount(report) || report.SecurityType == SecurityType.FxCross
+                || report.IsHistoric || report.IsLegOrder)
                 return;
 
             FixOrderStatus? status = report.ExecType switch
