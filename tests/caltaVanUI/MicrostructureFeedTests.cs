@@ -112,6 +112,32 @@ public class MicrostructureFeedTests
         Assert.Equal([IntentionDirection.Bearish, IntentionDirection.Bearish], Read(low, high));
     }
 
+    // An absorption episode from the calculator, fed as the feed feeds it (the book's mid with each
+    // level 2 push, the prints with each time-and-sales batch, an evaluation each time): buying at
+    // the ask while the mid holds begins a buy episode, and the evaluation that ends it (the prints
+    // aged out of the window) carries the episode's side, which the feed needs to word and place
+    // the "absorption ended" row (it drops a side-less event).
+    [Fact]
+    public void An_absorption_episodes_end_carries_its_side()
+    {
+        var settings = new MicrostructureFeedSettings();
+        var absorption = new AbsorptionCalculator();
+        var start = DateTime.Now;
+        var events = new List<(AbsorptionEventKind Kind, AbsorptionSide Side)>();
+        for (var i = 0; i < 90; i++)
+        {
+            var now = start.AddSeconds(i * 0.5);
+            absorption.PushMarketContext(10.00, 0, 0.01, now);
+            if (i < 24)
+                absorption.Append([new global::RalvoLio.DataClient.Subscriptions.TimeSaleData { Price = 10.01, Size = 5000, TickType = TradeTickType.AtAsk }], now);
+            var (live, kind) = absorption.Evaluate(now, settings);
+            if (kind != AbsorptionEventKind.None) events.Add((kind, live.ActiveSide));
+        }
+
+        Assert.Equal((AbsorptionEventKind.Begin, AbsorptionSide.Buy), events[0]);
+        Assert.Equal((AbsorptionEventKind.End, AbsorptionSide.Buy), events[^1]);
+    }
+
     // The detectors as ConfigureMicrostructureFeed registers them: the coordinator takes each
     // one's switch by its place in that order. (ConfigureMicrostructureFeed also registers the WPF
     // view, which cannot load here, so its detector part is called on its own.)

@@ -131,6 +131,7 @@ public sealed class AbsorptionCalculator
 
         var evt = AbsorptionEventKind.None;
         double eventDurationSec = 0.0;
+        var endedSide = AbsorptionSide.None;
 
         switch (_state)
         {
@@ -169,6 +170,7 @@ public sealed class AbsorptionCalculator
                     // End is emitted on the first evaluation where the side no longer qualifies.
                     evt = AbsorptionEventKind.End;
                     eventDurationSec = (now - _episodeStartedAt).TotalSeconds;
+                    endedSide = _armingSide;
                     _state = EpisodeState.Idle;
                     _armingSide = AbsorptionSide.None;
                 }
@@ -203,7 +205,10 @@ public sealed class AbsorptionCalculator
             _ => strength
         };
 
-        var reportedSide = _state == EpisodeState.Active ? _armingSide
+        // The End evaluation reports the side of the episode it ends, as it does its length and
+        // peak strength, so the feed can word and place the end of that episode.
+        var reportedSide = evt == AbsorptionEventKind.End ? endedSide
+            : _state == EpisodeState.Active ? _armingSide
             : _state == EpisodeState.Arming ? _armingSide
             : AbsorptionSide.None;
 

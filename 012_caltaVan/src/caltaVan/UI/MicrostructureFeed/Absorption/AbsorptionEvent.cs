@@ -1,8 +1,9 @@
 namespace caltaVan.UI.MicrostructureFeed.Absorption;
 
 /// <summary>
-/// Snapshot of the calculator's state for display; ActiveSide is None while idle and Mid is 0 when
-/// no price sample is in the window.
+/// Snapshot of the calculator's state for display; ActiveSide is None while idle (the evaluation
+/// that ends an episode carries that episode's side) and Mid is 0 when no price sample is in the
+/// window.
 /// </summary>
 public readonly record struct AbsorptionLive(
     double FlowScore,
