@@ -88,6 +88,9 @@ public class HotKeyTests
         var editor = new HotKeyEditorState { Side = SidesType.Sell, QuantityType = QuantityType.Shares, Quantity = 200, OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid };
 
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+S", "Sell 200", editor, package, null, out _));
+        // A hot key that leaves the quantity at "<No Change>" (the editor's default, its quantity
+        // box hidden) is saved as well.
+        Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+A", "At the bid", new HotKeyEditorState { OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid }, package, null, out var error), error);
         var sell = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+S", Description = "Sell 200", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
         editor.ApplyTo(sell, HotKeyAction.SetupOrSendOrder);
         Validate(sell);

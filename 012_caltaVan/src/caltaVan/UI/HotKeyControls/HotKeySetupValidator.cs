@@ -71,8 +71,9 @@ namespace caltaVan.UI.HotKeyControls
                     break;
 
                 case HotKeyAction.SetupOrSendOrder:
-                    // Dollar quantities skip both quantity checks.
-                    if (editorState.QuantityType is not QuantityType.Dollar)
+                    // Dollar quantities and a quantity left at "<No Change>" (its box hidden)
+                    // skip both quantity checks.
+                    if (editorState.QuantityType is not (QuantityType.Dollar or QuantityType.NoChange))
                     {
                         if (editorState.Quantity == 0)
                         {
