@@ -52,7 +52,7 @@ namespace RalvoLio.DataClient.Notifications
     }
 
     /// <summary>
-    /// A locate request's new state; LocateShares are the shares located so far.
+    /// A locate request's new state; LocateShares are the shares asked for, Shares those located so far.
     /// </summary>
     public interface ILocateEvent : INotificationEvent
     {

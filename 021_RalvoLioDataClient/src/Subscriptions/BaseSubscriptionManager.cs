@@ -2,7 +2,7 @@ namespace RalvoLio.DataClient.Subscriptions;
 
 /// <summary>
 /// What every subscription manager shares: the server time last reported by the quote feed, in
-/// UTC, or DateTime.MinValue while none is known.
+/// Eastern (market) time, or DateTime.MinValue while none is known.
 /// </summary>
 public abstract class BaseSubscriptionManager
 {
