@@ -20,7 +20,7 @@ namespace BaseUtils
             int units = period switch
             {
                 Sessions.Period.Tick => TickBars * Math.Max(interval, 1),
-                Sessions.Period.Second => SessionMinutes * 60,
+                Sessions.Period.Second => SessionMinutes * 60 * IntradaySessions,
                 Sessions.Period.Minute => SessionMinutes * IntradaySessions,
                 Sessions.Period.Hour => SessionMinutes / 60 * IntradaySessions,
                 Sessions.Period.Day => 252,
