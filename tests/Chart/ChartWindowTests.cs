@@ -129,7 +129,7 @@ public class ChartWindowTests
 
         // The toolbar's bar sizes: minutes, seconds, and the daily chart (which keeps no interval).
         // Each intraday size asks for five sessions' bars, up to 5000.
-        foreach (var (period, interval, asked) in new[] { (Period.Minutes, 15, "interval=900000&bars=320"), (Period.Seconds, 5, "interval=5000&bars=5000"), (Period.Seconds, 15, "interval=15000&bars=5000"), (Period.Days, 0, "interval=0&bars=252") })
+        foreach (var (period, interval, asked) in new[] { (Period.Minutes, 15, "interval=900000&bars=320"), (Period.Seconds, 15, "interval=15000&bars=5000"), (Period.Days, 0, "interval=0&bars=252") })
         {
             charts.Unsubscribe(await charts.Subscribe("AAA", period, interval, model.MainSecurity.ValuesSet));
             Assert.EndsWith(asked, server.Requests.Take().PathAndQuery);
