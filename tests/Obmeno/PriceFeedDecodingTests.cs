@@ -1,6 +1,7 @@
 using System.Collections;
 using lib.exception;
 using obmeno.hkex.prsplus;
+using obmeno.hkmex.emapi;
 using obmeno.pricefeed;
 
 namespace DalmeTix.Tests.Obmeno;
@@ -47,5 +48,7 @@ public class PriceFeedDecodingTests
 
         Assert.Throws<AppException>(() => PRSPlusMessage.create("\u0001QD1093000\u0002HSI  0040324000000\\1"));
         Assert.Throws<AppException>(() => PRSPlusMessage.create("QD1093000\u0002\u0003"));
+        // An EMAPI header whose content length is no number fails the length check (toInt reads it as 0).
+        Assert.Throws<AppException>(() => EMAPIMessage.create("XMMA1000001x0001AB CID=[A=1]"));
     }
 }

@@ -24,11 +24,11 @@ namespace lib.util
             return isEmpty(a_value) ? string.Empty : Convert.ToString(a_value, CultureInfo.InvariantCulture);
         }
 
-        /// <summary>An empty value is 0; text may carry thousands separators.</summary>
+        /// <summary>An empty value, or text that is no number, is 0; text may carry thousands separators.</summary>
         public static decimal toDecimal(object a_value)
         {
             if (isEmpty(a_value)) return 0m;
-            if (a_value is string s) return decimal.Parse(s.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture);
+            if (a_value is string s) return decimal.TryParse(s.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture, out var number) ? number : 0m;
             return Convert.ToDecimal(a_value, CultureInfo.InvariantCulture);
         }
 
