@@ -182,6 +182,12 @@ public class TicketAreaTests
         Assert.Equal(["LastPrice", "InitialStopPrice"], trail.Elements().Select(e => SourceMarkup.BindingPath(e, "Text")));
         var shown = theme.Descendants().Single(e => e.Attribute("TargetName")?.Value == "TrailStopDetails").Parent!;
         Assert.Equal(("OrderPlacementRequest.OrderType", FixOrderType.TrailingStop), (SourceMarkup.BindingPath(shown, "Binding"), Enum.Parse<FixOrderType>(shown.Attribute("Value")!.Value)));
+        // A range order's legs, which the control works out for a range order only and keeps for the
+        // orders after it, show only while the order is a range order.
+        var range = theme.Descendants().Single(e => e.Attribute("Text")?.Value == "{TemplateBinding RangeDetails}");
+        Assert.Equal("Collapsed", range.Attribute("Visibility")?.Value);
+        var rangeShown = theme.Descendants().Single(e => e.Attribute("TargetName")?.Value == (string?)range.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml"))).Parent!;
+        Assert.Equal(("OrderPlacementRequest.OrderType", FixOrderType.Range), (SourceMarkup.BindingPath(rangeShown, "Binding"), Enum.Parse<FixOrderType>(rangeShown.Attribute("Value")!.Value)));
     }
 
     [Fact]
