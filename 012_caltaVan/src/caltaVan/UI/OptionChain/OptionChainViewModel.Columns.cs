@@ -222,7 +222,7 @@ internal static class OptionChainColumnLayouts
 	}
 
 	/// <summary>
-	/// Only bid, ask, last and volume get their own kinds. High, low and change fall into the Greek
+	/// Only bid, ask, last and volume get their own kinds. High, low and change fall into the decimal
 	/// kind along with the Greeks.
 	/// </summary>
 	private static OptionChainColumnKind ToKind(this OptionChainColumnMetric metric, bool isCall)
