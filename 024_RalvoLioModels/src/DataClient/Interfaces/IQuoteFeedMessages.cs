@@ -28,8 +28,8 @@ namespace RalvoLio.Models.DataClient.Interfaces
     }
 
     /// <summary>
-    /// A chat message; it is handed on to the chat window and no caller reads a member through this
-    /// interface yet.
+    /// A chat message as the stream handler reads it; nothing hands it on (no window listens for
+    /// chat) and no caller reads a member through this interface yet.
     /// </summary>
     public interface IChat
     {
