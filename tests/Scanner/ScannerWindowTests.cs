@@ -106,6 +106,8 @@ public class ScannerWindowTests
 
         var price = Filter(window, "Price");
         price.ToggleCommand.Execute(true);
+        // A filter switched on without values adds nothing to the summary.
+        Assert.Equal("Filters: Change % > 0", string.Concat(window.Request.RequestTexts.Select(t => t.Text)));
         price.Minimum = 5;
         price.Maximum = 20;
 

@@ -312,7 +312,8 @@ public class ScannerRequestViewModel : ObservableObject, IDisposable {
 	/// the <see cref="RequestTexts">RequestTexts</see> collection to reflect the current filter state.
 	/// </remarks>
 	private void UpdateTexts() {
-		var texts = Filters.Select(x => x.ToRequestText());
+		// A filter with no values gives no text, and no separator.
+		var texts = Filters.Select(x => x.ToRequestText().ToList()).Where(x => x.Count > 0);
 		var combined = new List<FormattedText> { new("Filters: ") };
 		foreach (var filter in texts) {
 			// Count above one means a filter text was already added after the "Filters: " prefix,
