@@ -264,6 +264,10 @@ public class ChartWindowTests
             await QuotesProtocolTests.Write(stream, new Quote { symc = 7, bid = 1_782_500, bidSize = 3, ask = 1_827_500, askSize = 5 });
             await PortfolioAccountTotalsTests.Until(() => Draw(model).Contains("182.75"));
             Assert.Equal((true, false, false), (Draw(model).Contains("178.25"), Draw(model).Contains("179.50"), Draw(model).Contains("180.50")));
+            // A quote beyond the bars' range (highs reach 181) widens the price scale to draw both.
+            await QuotesProtocolTests.Write(stream, new Quote { symc = 7, bid = 1_950_000, bidSize = 3, ask = 2_000_000, askSize = 5 });
+            await PortfolioAccountTotalsTests.Until(() => bars.Bid == 195);
+            Assert.Equal((true, true), (Draw(model).Contains("195.00"), Draw(model).Contains("200.00")));
 
             // Six trades a minute apart from 10:10, after the last bar (10:09), each starting a
             // one-minute bar.

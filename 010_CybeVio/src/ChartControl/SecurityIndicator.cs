@@ -149,6 +149,18 @@ namespace CybeVio.ChartControl
 
             ValuesSet.HighValues.InternalMinMax(ref min, ref max, first, last, reset);
             ValuesSet.LowValues.InternalMinMax(ref min, ref max, first, last);
+            // The shown bid and ask widen the range as the first pass does; as there, a zero bid or
+            // ask cannot pull the minimum down to 0.
+            var attributes = Owner?.Profile?.AllAttributes;
+            if (attributes != null)
+                foreach (var (shown, values) in new[] { (attributes.BidPriceShowLine.Value || attributes.BidPriceShowIndicator.Value, ValuesSet.BidValues), (attributes.AskPriceShowLine.Value || attributes.AskPriceShowIndicator.Value, ValuesSet.AskValues) })
+                {
+                    var low = min;
+                    if (shown)
+                        values.InternalMinMax(ref low, ref max, first, last);
+                    if (low > 0)
+                        min = low;
+                }
             if (Owner?.OrdersMinPrice > decimal.Zero)
                 min = System.Math.Min((double)Owner.OrdersMinPrice, min);
             if (Owner?.OrdersMaxPrice > decimal.Zero)
