@@ -18,6 +18,7 @@ namespace DalmeTix.Tests.DataClient;
 public class PositionDataServiceTests
 {
     private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
+    private sealed record BidAsk(TimeSpan Time, double Bid, int BidSize, byte BidExch, double Ask, int AskSize, byte AskExch, byte Condition = 0, byte Flags = 0) : IQuote;
     private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
 
     private static Position Flat(long id, string symbol, decimal shares, decimal priceAvg, FixPositionSide side) => new()
@@ -110,5 +111,47 @@ public class PositionDataServiceTests
 
         var spread = Assert.Single(positions.NormalizedPositions.Items);
         Assert.Equal((2, 2m, 3m), (spread.Legs.Count, spread.Shares, spread.PriceAvg));
+    }
+
+    [Fact]
+    public async Task A_covered_call_in_the_paired_positions_is_exposed_per_share_of_its_contracts()
+    {
+        var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM"] = new(), ["IBM   261218C00055000"] = new() };
+        using var positions = new PositionDataService(new AccountApiDataService(), Fake<IMarketDataProvider>.Of((_, a) => quotes[(string)a![0]!]), Fake<IMultiLegDefinitionProvider>.Of((_, _) => null), new SchedulerProvider());
+        // Long 200 IBM and short 2 of its 55 call: 2 covered calls of 100 shares and a call each.
+        var coveredCall = new MlegDefinitionOSI
+        {
+            MlegID = 78, PairType = PairType.CoveredCall,
+            Legs = [new() { Symbol = "IBM", LegQty = 100 }, new() { Symbol = "IBM   261218C00055000", LegQty = -1 }],
+        };
+        PositionNormalized Leg(int index, string symbol, SecurityType type, decimal shares, FixPositionSide side) => new()
+        {
+            VirtualId = "C" + index, DBPositionId = 20 + index, Account = "ACC1", Symbol = "IBM", TradedSymbol = symbol, SecurityType = type,
+            PutCall = type == SecurityType.OPT ? FixPutCall.Call : FixPutCall.None, Shares = shares, PriceAvg = index == 0 ? 50m : 2m, DayOvr = "",
+            Side = side, MlegID = 78, LegIndex = index, MlegDefinition = coveredCall,
+        };
+        // The account's flat positions of the two symbols, whose quotes the paired legs take.
+        var call = Flat(31, "IBM", -2m, 2m, FixPositionSide.Short);
+        (call.TradedSymbol, call.SecurityType, call.PutCall) = ("IBM   261218C00055000", SecurityType.OPT, FixPutCall.Call);
+        positions.InitializePositions(new IPosition[] { Flat(30, "IBM", 200m, 50m, FixPositionSide.Long), call }, new IPositionNormalized[]
+        {
+            Leg(0, "IBM", SecurityType.STK, 200m, FixPositionSide.Long), Leg(1, "IBM   261218C00055000", SecurityType.OPT, -2m, FixPositionSide.Short),
+        });
+
+        Level1Data Quoted(string symbol, double bid, double ask)
+        {
+            var l1 = new Level1Data(symbol, (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
+            l1.ProcessQuote(new BidAsk(new TimeSpan(11, 0, 0), bid, 1, 0, ask, 1, 0), out _, out _);
+            l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 1), (bid + ask) / 2, 100, 1, bid, 1000));
+            return l1;
+        }
+        quotes["IBM"].OnNext(Quoted("IBM", 50.00, 50.10));
+        quotes["IBM   261218C00055000"].OnNext(Quoted("IBM   261218C00055000", 1.90, 2.00));
+        var paired = Assert.Single(positions.NormalizedPositions.Items);
+        await PortfolioAccountTotalsTests.Until(() => paired.Bid == 48m && paired.MarketValue != 0m);
+
+        // Its bid is 50.00 less the call's 2.00 ask a share; 2 covered calls of 100 shares: 9,600,
+        // beside their market value of 200 x 50.05 less 2 x 100 x 1.95.
+        Assert.Equal((2m, 9_620m, 9_600m), (paired.Shares, paired.MarketValue, paired.Exposure));
     }
 }

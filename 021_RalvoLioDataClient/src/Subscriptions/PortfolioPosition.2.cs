@@ -132,7 +132,7 @@ namespace RalvoLio.DataClient.Subscriptions
                                     // a sign of 0, so Shares becomes 0.
                                     Shares = Math.Abs(Legs.FirstOrDefault(l => l.SecurityType == SecurityType.OPT)?.Qty ?? 0) * Math.Sign(Legs.FirstOrDefault(l => l.SecurityType == SecurityType.STK)?.Qty ?? 0);
 
-                                    Exposure = Math.Abs(Shares * Bid);
+                                    Exposure = Math.Abs(100.0m * Shares * Bid);
 
                                     MarketValue = Math.Abs(Legs.First(l => l.SecurityType == SecurityType.STK).MarketValue) - Math.Abs(Legs.First(l => l.SecurityType == SecurityType.OPT).MarketValue);
 
