@@ -2,10 +2,16 @@ using System.Reflection.Metadata;
 using System.Reflection.Metadata.Ecma335;
 using System.Reflection.PortableExecutable;
 using caltaVan;
+using caltaVan.Components;
 using caltaVan.Core.Component;
 using caltaVan.UI.Enums;
 using caltaVan.UI.GeneralPreferences;
+using caltaVan.UI.LiveChat;
 using caltaVan.UI.Ticket;
+using caltaVan.ViewModels;
+using Microsoft.Extensions.DependencyInjection;
+using RalvoLio.DataClient.Subscriptions;
+using RalvoLio.Models.Login;
 using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
 using RalvoLio.Controls;
@@ -83,6 +89,57 @@ public class ShellWindowsTests
 
         Assert.Contains("caltaVan.UI.LiveChat.LiveChatView", declared);
         Assert.Empty(declared.Where(type => !registered.Contains(type)));
+    }
+
+    // Each toolbar tool of a declared window opens it: BaseMain.OnToolbarToolClick opens
+    // WpfShellRibbonKeys.Resolve(key) through the registry ConfigureTraderCommon scans the
+    // declarations with (read here from the metadata, an object standing in for the WPF view). The
+    // others are the main form's own or ConfigureTraderCommon's other registries' (WPF: cannot run).
+    [Fact]
+    public void EachToolbarToolOpensTheDeclaredWindowItsKeyResolvesTo()
+    {
+        using var pe = new PEReader(File.OpenRead(typeof(ComponentDeclarationAttribute).Assembly.Location));
+        var md = pe.GetMetadataReader();
+        var declared = md.CustomAttributes.Select(md.GetCustomAttribute).Where(a => a.Constructor.Kind == HandleKind.MethodDefinition
+            && Name(md, md.GetMethodDefinition((MethodDefinitionHandle)a.Constructor).GetDeclaringType()) == typeof(ComponentDeclarationAttribute).FullName)
+            .Select(a => a.DecodeValue(new TypeNames(md))).Select(value =>
+            {
+                var declaration = value.FixedArguments.Length == 2 ? new ComponentDeclarationAttribute((string)value.FixedArguments[0].Value!, typeof(object)) : new ComponentDeclarationAttribute(typeof(object));
+                foreach (var property in value.NamedArguments.Select(a => (Info: typeof(ComponentDeclarationAttribute).GetProperty(a.Name!)!, a.Value)).Where(p => p.Info.PropertyType != typeof(Type)))
+                    property.Info.SetValue(declaration, property.Info.PropertyType.IsEnum ? Enum.ToObject(property.Info.PropertyType, property.Value!) : property.Value);
+                return (typeof(object), declaration);
+            }).ToList();
+        var windows = new ComponentDefinitionProvider([new ScanningComponentRegistry(declared)]);
+        ConnectTestSettings.DataClientServices(services => services.AddSingleton<global::caltaVan.DataManager.DataManager>());
+        ConnectTestSettings.Set("IsWpfHost", "true");
+        ConnectTestSettings.Set("MicrostructureFeed.IsEnabled", "true");
+        try
+        {
+            var keys = ComponentRegistrations.GetRegistrations().Where(e => e.Key != null && e.AddToToolBar).Select(e => e.Key).ToList();
+            Assert.Equal(["Portfolio", "Squawk", "News", "Algo Order", "SymbolSearch", "Connection", "Windows", "General Preferences", "System Messages"],
+                keys.Where(key => windows.GetComponent(WpfShellRibbonKeys.Resolve(key)) == null));
+            Assert.Equal(20, keys.Select(key => windows.GetComponent(WpfShellRibbonKeys.Resolve(key))).OfType<IComponentDefinition>().Distinct().Count());
+        }
+        finally
+        {
+            ConnectTestSettings.Set("IsWpfHost", null);
+            ConnectTestSettings.Set("MicrostructureFeed.IsEnabled", null);
+        }
+    }
+
+    // Live Chat opens its address (LiveChatView's SignedInChatUrl) only once the session's token
+    // is there (a window restored before the logon signs in at the logon), with that token.
+    [Fact]
+    public void LiveChatOpensItsAddressOnceTheSessionHasItsToken()
+    {
+        var tokens = ConnectTestSettings.DataClientServices().GetRequiredService<ISecurityTokenProvider>();
+        var opened = new List<string>();
+        using var chat = new LiveChatViewModel(tokens).SignedInChatUrl.Subscribe(opened.Add);
+        Assert.Empty(opened);
+
+        var jwt = AuthenticationTests.Jwt("trader.one");
+        tokens.SecurityToken = new DalmeTixToken(jwt, "enc", null);
+        Assert.Equal(["https://portal.example/support?jwt=" + jwt], opened);
     }
 
     // The symbol search window's query goes to the symbology service the settings name, and the
