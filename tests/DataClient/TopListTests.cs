@@ -1,5 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
+using caltaVan.Components.TopList;
+using caltaVan.Core.Settings;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
@@ -56,9 +58,10 @@ public class TopListTests
         Assert.Equal(2, dispatcher.Requests.Count);
     }
 
-    // A Top List opened before the logon asks while the line is down (the request is dropped); once
-    // the data server has taken the logon the provider asks again and the list gets its rows. The
-    // provider is made as its Instance makes it, from the data client's services.
+    // A Top List window opened before the logon asks while the line is down (the request is
+    // dropped); once the data server has taken the logon the provider asks again and the window
+    // gets its rows (All, Most Active: the window's first choices). Its view model takes the provider
+    // and market data the start registers.
     [Fact]
     public async Task A_list_watched_before_the_logon_is_asked_for_once_the_line_is_up()
     {
@@ -66,8 +69,8 @@ public class TopListTests
         var manager = services.GetRequiredService<SubscriptionManager>();
         manager.UseLegacyForOrders = true;
         services.GetRequiredService<IAuthenticationService>();
-        using var provider = new TopListSymbolProvider(services.GetRequiredService<ITopListDispatcher>(), services.GetRequiredService<IMarketDataService>());
-        using var list = provider[new TopListKey(ExchangeEnum.NASDAQ, TopListEnum.MostActive)];
+        SynchronizationContext.SetSynchronizationContext(SynchronizationContext.Current ?? new SynchronizationContext());
+        using var list = new TopListViewModel(services.GetRequiredService<IMarketDataProvider>(), services.GetRequiredService<TopListSymbolProvider>(), new ComponentSettingsProvider().General);
         var listener = new TcpListener(IPAddress.Loopback, 0);
         try
         {
@@ -76,9 +79,9 @@ public class TopListTests
             await Write(stream, new Symbol { SymbolTicker = "SYSMSG" });
 
             var request = await ReadMessage<ReqTopList>(stream);
-            Assert.Equal(((byte)ExchangeEnum.NASDAQ, (byte)TopListEnum.MostActive), (request.Exchange, request.ListType));
+            Assert.Equal(((byte)ExchangeEnum.ALL, (byte)TopListEnum.MostActive), (request.Exchange, request.ListType));
             await Write(stream, new TopList { Exchange = request.Exchange, ListType = request.ListType, Rank = 1, Symbol = "AAPL" });
-            await Until(() => list.SymbolSource.Count == 1);
+            await Until(() => list.TopListData.Count == 1 && list.TopListData[0].Symbol == "AAPL");
         }
         finally
         {
