@@ -40,7 +40,8 @@ public class HiLoResearchTests
     {
         var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
         var manager = services.GetRequiredService<SubscriptionManager>();
-        using var hiLo = new HiLoProvider(manager.HiLoDispatcher);
+        // The Hi/Low ticker's provider as the start registers it (the one its view model is given).
+        var hiLo = services.GetRequiredService<IHiLoProvider>();
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
         try
