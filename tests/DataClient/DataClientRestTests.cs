@@ -1,6 +1,7 @@
 using System.Configuration;
 using System.Reactive.Linq;
 using DalmeTix.Tests.RalvoLio;
+using Microsoft.Extensions.DependencyInjection;
 using BaseUtils.RestHelpers;
 using RalvoLio.DataClient.RESTApis;
 using RalvoLio.DataClient.RESTApis.News;
@@ -67,5 +68,20 @@ public class DataClientRestTests
         call = server.Requests.Take();
         Assert.Equal(("DELETE", "/api/watchlist/42/delete"), (call.Method, call.PathAndQuery));
         Assert.True(deleted.IsSuccessful);
+    }
+
+    // Upload Log Files sends the zip its form made (LogUploadForm, WinForms: not made here) through
+    // the data client's LogsSender: the zip's bytes base64-encoded, posted to PlatformSupportUrl.
+    [Fact]
+    public async Task TheLogUploadPostsTheZipBase64EncodedToTheSupportService()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, "true"));
+        DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("PlatformSupportUrl", server.Url);
+        var zip = Path.GetTempFileName();
+        File.WriteAllBytes(zip, [0x50, 0x4B, 3, 4]);
+
+        Assert.True(await DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices().GetRequiredService<LogsSender>().SendLogs(zip));
+        var call = server.Requests.Take();
+        Assert.Equal(("POST", "/api/log/upload/", "UEsDBA=="), (call.Method, call.PathAndQuery, call.Body));
     }
 }
