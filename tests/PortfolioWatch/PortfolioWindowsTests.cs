@@ -68,6 +68,13 @@ public class PortfolioWindowsTests
         using var reopened = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
         reopened.ApplySettings(settings);
         Assert.False(reopened.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible);
+        // A column ticked again in the window restored from the layout is saved with it too.
+        reopened.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible = true;
+        var resaved = new Settings(FormTypeEnum.OpenPositionsForm, false);
+        reopened.SaveSettings(resaved);
+        using var again = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
+        again.ApplySettings(resaved);
+        Assert.True(again.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible);
     }
 
     // An Open Positions window, paired or not, as its constructors make it (they need user32): its

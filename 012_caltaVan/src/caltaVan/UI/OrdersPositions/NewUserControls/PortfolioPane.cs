@@ -43,6 +43,10 @@ namespace caltaVan.UI.OrdersPositions.NewUserControls
         public void ApplySettings(Settings settings)
         {
             ComponentSettingsLayoutAdapter.Import(_settings, settings);
+            // The columns' earlier lease is released first: released after, it would end the new
+            // one's write-through (a lease ends whatever its provider holds), and column changes
+            // made from then on would not be saved.
+            _columns.Disposable = null;
             _columns.Disposable = _applyColumns(_settings.Child(ColumnsKey));
         }
 
