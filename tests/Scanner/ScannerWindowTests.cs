@@ -192,7 +192,11 @@ public class ScannerWindowTests
         selector.SaveCommand.CanExecuteChanged += (_, _) => saveTurnedOff = !selector.SaveCommand.CanExecute(null);
         selector.SaveCommand.Execute(null);
         Assert.True(saveTurnedOff);
+        // A rename saves the edits too, so Save goes off again.
+        Filter(window, "Price").Minimum = 4;
+        saveTurnedOff = false;
         await selector.RenameCommand.ExecuteAsync(null);
+        Assert.True(saveTurnedOff);
         Assert.Equal("Rename", dialogs.Title);
         Assert.Contains("Busy", dialogs.Refused);
         Assert.Equal(["Cheap movers", "Busy"], ReadBack());

@@ -94,6 +94,7 @@ public sealed class PresetSelectorViewModel
 
         _request.CurrentPreset = _request.PresetProvider.RenamePreset(current, name.Trim());
         _request.PresetProvider.SaveScannerPresets();
+        UpdateCommands();
     }
 
     /// <summary>
