@@ -166,7 +166,13 @@ public class NewsFeedPresetTests
         var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
         var window = Window(provider, new PresetManager(provider), null);
         window.CurrentPreset = window.PresetManager.PresetByName("Small Cap News");
+        // The preset selector's buttons, as the window's constructor lists them for UpdateCommands.
+        typeof(NewsFeedViewModel).GetMethod("CreateActions", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)!.Invoke(window, null);
+        bool? deleteShown = null;
+        window.DeletePresetCommand.CanExecuteChanged += (_, _) => deleteShown = window.DeletePresetCommand.CanExecute(null);
         window.FocusSymbolCommand.Execute("NVDA");
+        // The edited copy is the custom preset now, which Delete drops: its button is told it is on.
+        Assert.True(deleteShown);
 
         window.SnapshotSettings();
 

@@ -834,6 +834,7 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
             }
         }
 
+        UpdateCommands();
         _cloneDisposable?.Dispose();
     }
 
