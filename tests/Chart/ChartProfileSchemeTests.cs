@@ -28,4 +28,19 @@ public class ChartProfileSchemeTests
         Assert.Equal(Color.White.ToArgb(), profile.GetColor(ChartColor.ChartBackground).ToArgb());
         Assert.Equal(Color.Black.ToArgb(), profile.GetColor(ChartColor.ChartText).ToArgb());
     }
+
+    [Fact]
+    public void Picking_a_colour_profile_keeps_the_charts_trades_hidden()
+    {
+        ServicesProvider.Services ??= new ServiceCollection().BuildServiceProvider();
+        var model = new ChartModel();
+        model.Profile.ShowTrades = ShowTradesStyle.NoTrades;
+        model.Profile.AllAttributes.ShowLogos.Value = false;
+
+        model.ResetProfile(ChartProfile.SystemColorsArray[1]);
+
+        Assert.Equal(Color.Black.ToArgb(), model.Profile.GetColor(ChartColor.ChartBackground).ToArgb());
+        Assert.False(model.Profile.AllAttributes.ShowLogos.Value);
+        Assert.Equal(ShowTradesStyle.NoTrades, model.Profile.ShowTrades);
+    }
 }

@@ -611,21 +611,25 @@ namespace CybeVio.ChartControl
         }
 
         /// <summary>
-        /// Attributes are copied out before replacing the profile, because the Profile setter
-        /// disposes the old one.
+        /// Attributes and the trades style are copied out before replacing the profile, because
+        /// the Profile setter disposes the old one.
         /// </summary>
         public void ResetProfile( SystemColorsArray colors )
         {
             BaseClasses.XmlPersistNode attrs = null;
+            ShowTradesStyle? showTrades = null;
             if (Profile != null)
             {
                 attrs = new BaseClasses.XmlPersistNode("Attributes_temp");
                 Profile.Attributes.SaveAttributes(attrs);
+                showTrades = Profile.ShowTrades;
             }
 
             Profile = new ChartProfile(this, "New", colors);
             if (attrs != null)
                 Profile.Attributes.ReadAttributes(attrs);
+            if (showTrades.HasValue)
+                Profile.ShowTrades = showTrades.Value;
         }
 
         public ChartProfile Profile
