@@ -128,8 +128,11 @@ public class LocatorFlowTests
         locator.SetSharesToMaxLocatable("GME");
         Assert.Equal(1500, locator.LocateWatchList.Items.Single().Locate.Value);
         Assert.False(locator.IsEasyToBorrow("GME"));
-
+        // A later short quote rebuilds the row; the figure (and the row's Max button) stays.
         var dispatcher = (ILocateDispatcher)ServicesProvider.Services.GetService(typeof(ILocateDispatcher))!;
+        dispatcher.DispatchQuote(new ShortQuoteResponse { Symbol = "GME", LocatePrice = 0.02 });
+        Assert.Equal(1500, locator.LocateWatchList.Items.Single().MaxLocatable);
+
         dispatcher.DispatchLocate(new global::RalvoLio.Models.Accounts.Types.LocatesShortList
         {
             Symbol = "GME", LocateStatus = global::RalvoLio.FixAPI.Enums.FixOrderStatus.LocateRated,

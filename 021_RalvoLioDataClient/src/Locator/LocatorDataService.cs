@@ -145,8 +145,8 @@ public class LocatorDataService : ILocateDataProvider, ILocatorRequestProvider, 
     }
 
     /// <summary>
-    /// A short quote rebuilds the watch-list item. The user's chosen quantity in Locate.Value is
-    /// carried over so a quote does not reset it.
+    /// A short quote rebuilds the watch-list item. The user's chosen quantity in Locate.Value and
+    /// the maximum locatable shares already fetched are carried over so a quote does not reset them.
     /// </summary>
     private void OnReceivedShortQuote(ClientShortQuoteResponse shortQuote)
     {
@@ -157,6 +157,7 @@ public class LocatorDataService : ILocateDataProvider, ILocatorRequestProvider, 
         if (existing.HasValue)
         {
             watchItem.Locate.Value = existing.Value.Locate.Value;
+            watchItem = watchItem with { MaxLocatable = existing.Value.MaxLocatable };
         }
 
         _watchListCache.AddOrUpdate(watchItem);
