@@ -188,6 +188,22 @@ public class HotKeyTests
         Assert.Equal(36L, ticket.Quantity);
         Validate(percent);
         Assert.StartsWith("\"CTRL+P\" Setup 12% of Position", percent.Verbose());
+
+        // A Limit hot key of $1,100, or of 10 % of 11,000 buying power, at the ticket's 1.10 takes
+        // 1,000 shares (not 999).
+        ticket.TargetPrice = 1.1m;
+        new HotKeyEditorState { QuantityType = QuantityType.Dollar, Quantity = 1100, OrderType = FixOrderType.Limit }.ApplyTo(percent, HotKeyAction.SetupOrSendOrder);
+        Record.Exception(() => typeof(TicketViewModel).GetMethod("OnHotKeyExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(ticket, [ValueTuple.Create<IHotKey, IHotKeyExecutionResult>(null!, Pressed(percent))]));
+        Assert.Equal(1000L, ticket.Quantity);
+        var portfolio = (global::RalvoLio.DataClient.Portfolio.PortfolioManager)typeof(TicketViewModel).GetField("_portfolioManager", BindingFlags.Instance | BindingFlags.NonPublic)!.GetValue(ticket)!;
+        portfolio.ProcessBuyingPower(new global::RalvoLio.Models.Accounts.Account { AccountNumber = "ACC1", Bp = 11_000m, Leverage = 4 });
+        portfolio.ChangeCurrentAccount("ACC1");
+        ticket.Quantity = 100;
+        new HotKeyEditorState { QuantityType = QuantityType.BuyPower, Quantity = 10, OrderType = FixOrderType.Limit }.ApplyTo(percent, HotKeyAction.SetupOrSendOrder);
+        Record.Exception(() => typeof(TicketViewModel).GetMethod("OnHotKeyExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(ticket, [ValueTuple.Create<IHotKey, IHotKeyExecutionResult>(null!, Pressed(percent))]));
+        Assert.Equal(1000L, ticket.Quantity);
     }
 
     // A hot key saved in the Hot Keys window with its side left at "<No Change>" is listed without

@@ -421,18 +421,19 @@ namespace caltaVan.UI.Ticket
           return 0; // if position is 0 and quantityType = Position, then it results in an order reject.
         case QuantityType.BuyPower:
           //calculate full buying power, calculate full share amount, return percentage of full share amount
-          var buyPower = (double)_portfolioManager.BuyingPower();
+          var buyPower = _portfolioManager.BuyingPower();
           //calculate price in an order agnostic way
           var price = HotKeyExtensions.CalculateQuantityPrice(orderType, side, (double)TargetPrice.GetValueOrDefault(), L1DataEx);
           // Percent of buying power divided by the price, e.g. 10 with 50,000 buying power at 25
-          // gives 200 shares. SafeDiv guards a zero price.
-          return (int)Math.Abs(MathUtils.SafeDiv((buyPower * quantity / 100), price));
+          // gives 200 shares. SafeDiv guards a zero price; in decimal, so 10 % of 11,000 at 1.10
+          // gives 1,000 shares, not 999 (1,100 / 1.1 is 999.9999999999999 in double).
+          return (int)Math.Abs(MathUtils.SafeDiv((buyPower * quantity / 100), (decimal)price));
         case QuantityType.Dollar:
           //fill percent of specified dollar amount 
           var quantityPrice = HotKeyExtensions.CalculateQuantityPrice(orderType, side, (double)TargetPrice.GetValueOrDefault(), L1DataEx);
           // The hotkey quantity is a dollar amount here, e.g. 1,000 at 20 gives 50 shares,
-          // truncated toward zero.
-          return (int)Math.Abs(MathUtils.SafeDiv(quantity, quantityPrice)); ;
+          // truncated toward zero (in decimal: 1,100 at 1.10 gives 1,000, not 999).
+          return (int)Math.Abs(MathUtils.SafeDiv(quantity, (decimal)quantityPrice)); ;
         case QuantityType.LocateAvailable:
           return 0;
         default:
