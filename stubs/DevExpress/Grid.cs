@@ -251,6 +251,15 @@ namespace DevExpress.Xpf.Grid
 
         public void RefreshRow(int rowHandle) => View?.RefreshRows();
 
+        /// <summary>Whether the row's field (the last property of its path) has no setter: its cell opens no editor.</summary>
+        internal static bool IsReadOnlyField(object row, string fieldName)
+        {
+            if (string.IsNullOrEmpty(fieldName)) return false;
+            var dot = fieldName.LastIndexOf('.');
+            var owner = dot < 0 ? row : ReadField(row, fieldName.Substring(0, dot));
+            return owner != null && TypeDescriptor.GetProperties(owner)[fieldName.Substring(dot + 1)]?.IsReadOnly == true;
+        }
+
         internal static object ReadField(object row, string fieldName)
         {
             if (row == null || string.IsNullOrEmpty(fieldName)) return null;
@@ -640,7 +649,7 @@ namespace DevExpress.Xpf.Grid
             _table.BeginningEdit += (_, e) =>
             {
                 var column = ColumnOf(e.Column);
-                if (!RaiseShowingEditor(e.Row.GetIndex(), column)) e.Cancel = true;
+                if (!RaiseShowingEditor(e.Row.GetIndex(), column) || DataControlBase.IsReadOnlyField(e.Row.Item, column?.FieldName)) e.Cancel = true;
             };
             _table.PreparingCellForEdit += (_, e) =>
             {
@@ -1083,7 +1092,8 @@ namespace DevExpress.Xpf.Grid
                 }
                 else
                 {
-                    var binding = new Binding(path) { Mode = column.ReadOnly || !AllowEditing || column.AllowEditing == DevExpress.Utils.DefaultBoolean.False ? BindingMode.OneWay : BindingMode.TwoWay };
+                    // An editable column binds in the cell's own mode: one way in its text, two way in its editor (a read-only field bound two way throws).
+                    var binding = new Binding(path) { Mode = column.ReadOnly || !AllowEditing || column.AllowEditing == DevExpress.Utils.DefaultBoolean.False ? BindingMode.OneWay : BindingMode.Default };
                     if (column.EditSettings?.DisplayFormat is string format && format.Length > 0) binding.StringFormat = format;
                     shown = new DataGridTextColumn { Binding = binding };
                 }
