@@ -644,6 +644,16 @@ namespace DevExpress.Xpf.Grid
                 for (var d = e.OriginalSource as DependencyObject; d != null; d = VisualTreeHelper.GetParent(d))
                     if (d is System.Windows.Controls.Primitives.DataGridColumnHeader header) { OnHeaderMenu(header, e); break; }
             }));
+            // A header click sorts the grid by that column (again: the other way), as a DevExpress grid does; the table's
+            // own sort would scramble a tree's rows, raise no sort events and be dropped with the next rows.
+            _table.Sorting += (_, e) =>
+            {
+                e.Handled = true;
+                if (ColumnOf(e.Column) is not { } column || Grid == null) return;
+                var order = column.SortOrder == ColumnSortOrder.Ascending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
+                Grid.ClearSorting();
+                Grid.SortBy(column, order);
+            };
             _table.CellEditEnding += (_, _) => { IsEditing = false; ActiveEditor = null; };
             FormatConditions.CollectionChanged += (_, _) => { RefreshColumns(); RefreshRows(); };
             _table.BeginningEdit += (_, e) =>
@@ -1033,6 +1043,8 @@ namespace DevExpress.Xpf.Grid
             if (sorted.Count > 0) Grid.RaiseEndSorting();
             var selected = Grid.SelectedItem;
             _table.ItemsSource = _visibleRows;
+            foreach (var shown in _table.Columns)
+                shown.SortDirection = ColumnOf(shown)?.SortOrder switch { ColumnSortOrder.Ascending => ListSortDirection.Ascending, ColumnSortOrder.Descending => ListSortDirection.Descending, _ => null };
             SyncSelection(selected);
         }
 
