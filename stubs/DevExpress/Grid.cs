@@ -999,7 +999,17 @@ namespace DevExpress.Xpf.Grid
 
         public void PostEditor() => _table.CommitEdit(DataGridEditingUnit.Cell, true);
 
-        public void ShowEditor() => _table.BeginEdit();
+        /// <summary>Opens the editor of the selected row's cell in the grid's CurrentColumn (without one, of the table's current cell).</summary>
+        public void ShowEditor()
+        {
+            var shown = _columnMap.FirstOrDefault(c => c.Value == Grid?.CurrentColumn).Key;
+            if (shown != null && _table.SelectedItem != null)
+            {
+                _table.UpdateLayout();
+                _table.CurrentCell = new DataGridCellInfo(_table.SelectedItem, shown);
+            }
+            _table.BeginEdit();
+        }
 
         public void HideEditor() => _table.CancelEdit();
 
