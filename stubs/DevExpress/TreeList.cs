@@ -31,7 +31,18 @@ namespace DevExpress.Xpf.Grid
         public int Id { get; internal set; }
         public int Level { get; internal set; }
         public int RowHandle { get; internal set; } = DataControlBase.InvalidRowHandle;
-        public bool IsExpanded { get; set; }
+
+        /// <summary>Whether the node's children show; set on a node of a view, the view expands or collapses it.</summary>
+        public bool IsExpanded
+        {
+            get => Expanded;
+            set { if (View != null && this is TreeListNode node) View.SetExpanded(node, value); else Expanded = value; }
+        }
+
+        internal bool Expanded { get; set; }
+
+        /// <summary>The view whose controller made the node.</summary>
+        internal TreeListView View { get; set; }
     }
 
     public class TreeListNode : TreeListNodeBase
@@ -280,13 +291,13 @@ namespace DevExpress.Xpf.Grid
 
         public void CollapseNode(int rowHandle) => SetExpanded(GetNodeByRowHandle(rowHandle), false);
 
-        private void SetExpanded(TreeListNode node, bool expanded)
+        internal void SetExpanded(TreeListNode node, bool expanded)
         {
             if (node == null || node.IsExpanded == expanded) return;
             var allow = new TreeListNodeAllowEventArgs(node);
             (expanded ? NodeExpanding : NodeCollapsing)?.Invoke(this, allow);
             if (!allow.Allow) return;
-            node.IsExpanded = expanded;
+            node.Expanded = expanded;
             if (!string.IsNullOrEmpty(ExpandStateFieldName) && node.Content != null)
                 TypeDescriptor.GetProperties(node.Content)[ExpandStateFieldName]?.SetValue(node.Content, expanded);
             RefreshRows();
@@ -468,7 +479,7 @@ namespace DevExpress.Xpf.Grid.TreeList
 
         protected abstract TreeListDataHelperBase CreateDataHelper();
 
-        internal TreeListNode NewNode(object content) => new TreeListNode(content) { Id = _nextId++ };
+        internal TreeListNode NewNode(object content) => new TreeListNode(content) { Id = _nextId++, View = (this as TreeListDataController)?.DataProvider.View };
 
         internal void Rebuild(object dataSource)
         {
@@ -486,7 +497,7 @@ namespace DevExpress.Xpf.Grid.TreeList
             helper.BuildNodes(Nodes);
             var expandField = (this as TreeListDataController)?.DataProvider.View.ExpandStateFieldName;
             foreach (var node in new TreeListNodeIterator(Nodes, false))
-                node.IsExpanded = string.IsNullOrEmpty(expandField)
+                node.Expanded = string.IsNullOrEmpty(expandField)
                     ? node.Content != null && expanded.Contains(node.Content)
                     : DataControlBase.ReadField(node.Content, expandField) is true;
             NodesInfo.CreateCache();
