@@ -809,47 +809,38 @@ namespace DevExpress.Xpf.Grid
         /// <summary>Conditions that color the cells or rows whose value matches.</summary>
         public FormatConditionCollection FormatConditions { get; } = new FormatConditionCollection();
 
-        /// <summary>Cell style that colors a cell by the conditions on its column's field.</summary>
+        /// <summary>
+        /// Cell style that colors a cell by the conditions on its column's field, the last matching one over the others: one trigger
+        /// a condition, so a cell no condition matches keeps its row's colours and the selection highlight (a setter whose binding
+        /// gives no value would set the property's default over them).
+        /// </summary>
         private Style CellStyleFor(GridColumn column)
         {
             if (string.IsNullOrEmpty(column.FieldName)) return null;
             var style = new Style(typeof(DataGridCell));
-            foreach (var (property, pick) in new (DependencyProperty, Func<Format, Brush>)[]
+            foreach (var condition in FormatConditions.Where(c => !c.ApplyToRow && c.Format != null && c.FieldName == column.FieldName))
             {
-                (Control.BackgroundProperty, f => f.Background),
-                (Control.ForegroundProperty, f => f.Foreground),
-            })
-            {
-                var binding = new MultiBinding { Converter = new CellConditionConverter(this, column.FieldName, pick) };
-                binding.Bindings.Add(new Binding(BindingPathOf(column)));
-                binding.Bindings.Add(new Binding());
-                style.Setters.Add(new Setter(property, binding));
+                var matches = new MultiBinding { Converter = new CellConditionConverter(condition) };
+                matches.Bindings.Add(new Binding(BindingPathOf(column)));
+                matches.Bindings.Add(new Binding());
+                var trigger = new DataTrigger { Binding = matches, Value = true };
+                // Bound, not set: a style freezes the brushes set in it, and the colour resources are recoloured in place.
+                foreach (var (property, brush) in new[] { (Control.BackgroundProperty, condition.Format.Background), (Control.ForegroundProperty, condition.Format.Foreground) })
+                    if (brush != null) trigger.Setters.Add(new Setter(property, new Binding { Source = brush }));
+                style.Triggers.Add(trigger);
             }
             return style;
         }
 
-        /// <summary>The brush of the last matching cell condition of a field (or no value, to keep the default).</summary>
+        /// <summary>Whether a cell condition matches the cell's value (in its row).</summary>
         private sealed class CellConditionConverter : IMultiValueConverter
         {
-            private readonly DataViewBase _view;
-            private readonly string _fieldName;
-            private readonly Func<Format, Brush> _pick;
+            private readonly FormatConditionBase _condition;
 
-            public CellConditionConverter(DataViewBase view, string fieldName, Func<Format, Brush> pick)
-            {
-                _view = view;
-                _fieldName = fieldName;
-                _pick = pick;
-            }
+            public CellConditionConverter(FormatConditionBase condition) => _condition = condition;
 
             public object Convert(object[] values, Type targetType, object parameter, System.Globalization.CultureInfo culture)
-            {
-                Brush result = null;
-                foreach (var condition in _view.FormatConditions)
-                    if (!condition.ApplyToRow && condition.Format != null && condition.FieldName == _fieldName && condition.Matches(values[0], values[1]))
-                        result = _pick(condition.Format) ?? result;
-                return result ?? DependencyProperty.UnsetValue;
-            }
+                => _condition.Matches(values[0], values[1]);
 
             public object[] ConvertBack(object value, Type[] targetTypes, object parameter, System.Globalization.CultureInfo culture)
                 => throw new NotSupportedException();
