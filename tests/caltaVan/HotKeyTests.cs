@@ -91,6 +91,9 @@ public class HotKeyTests
         // A hot key that leaves the quantity at "<No Change>" (the editor's default, its quantity
         // box hidden) is saved as well.
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+A", "At the bid", new HotKeyEditorState { OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid }, package, null, out var error), error);
+        // A negative share quantity is refused, as the message says (it was saved with no quantity).
+        Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+N", "Sell", new HotKeyEditorState { QuantityType = QuantityType.Shares, Quantity = -200 }, package, null, out error));
+        Assert.Equal("Quantity must be greater than zero.", error);
         var sell = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+S", Description = "Sell 200", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
         editor.ApplyTo(sell, HotKeyAction.SetupOrSendOrder);
         Validate(sell);

@@ -75,7 +75,7 @@ namespace caltaVan.UI.HotKeyControls
                     // skip both quantity checks.
                     if (editorState.QuantityType is not (QuantityType.Dollar or QuantityType.NoChange))
                     {
-                        if (editorState.Quantity == 0)
+                        if (editorState.Quantity <= 0)
                         {
                             errorMessage = "Quantity must be greater than zero.";
                             return false;
