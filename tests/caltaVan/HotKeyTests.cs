@@ -278,6 +278,14 @@ public class HotKeyTests
         typeof(HotKeySetupViewModel).GetField("<AvailableRoutes>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, new System.Collections.ObjectModel.ObservableCollection<string> { "SMART" });
         typeof(HotKeySetupViewModel).GetMethod("NormalizeLiquidateRoute", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, [editor]);
         Assert.Equal("??? ARCA", editor.LiquidateRoute);
+        // Below 1 % is refused, as the message says: -5 was saved with no route and no
+        // confirmation, 0.4 was pressed as 0 %, which Liquidate All reads as 100 %.
+        foreach (var refused in new[] { -5m, 0.4m })
+        {
+            editor.LiquidateQtyPct = refused;
+            Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, "CTRL+L", "Liquidate", editor, new HotkeysV3(), null, out var error));
+            Assert.Equal("Liquidate quantity percent must be between 1 and 100.", error);
+        }
         editor.LiquidateQtyPct = 50;
 
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, "CTRL+L", "Liquidate", editor, new HotkeysV3(), null, out _));

@@ -104,8 +104,8 @@ namespace caltaVan.UI.HotKeyControls
                         }
                     }
 
-                    // Accepts 1 to 100 inclusive; 0 and anything above 100 are rejected.
-                    if (editorState.LiquidateQtyPct > 100 || editorState.LiquidateQtyPct == 0)
+                    // Accepts 1 to 100 inclusive; below 1 and above 100 are rejected.
+                    if (editorState.LiquidateQtyPct > 100 || editorState.LiquidateQtyPct < 1)
                     {
                         errorMessage = "Liquidate quantity percent must be between 1 and 100.";
                         return false;
