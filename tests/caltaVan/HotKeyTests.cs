@@ -91,6 +91,9 @@ public class HotKeyTests
         // A hot key that leaves the quantity at "<No Change>" (the editor's default, its quantity
         // box hidden) is saved as well.
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+A", "At the bid", new HotKeyEditorState { OrderType = FixOrderType.Limit, PriceSource = PriceType.Bid }, package, null, out var error), error);
+        // A negative share quantity is refused, as the message says (it was saved with no quantity).
+        Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, "CTRL+N", "Sell", new HotKeyEditorState { QuantityType = QuantityType.Shares, Quantity = -200 }, package, null, out error));
+        Assert.Equal("Quantity must be greater than zero.", error);
         var sell = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+S", Description = "Sell 200", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
         editor.ApplyTo(sell, HotKeyAction.SetupOrSendOrder);
         Validate(sell);
@@ -275,6 +278,14 @@ public class HotKeyTests
         typeof(HotKeySetupViewModel).GetField("<AvailableRoutes>k__BackingField", BindingFlags.Instance | BindingFlags.NonPublic)!.SetValue(window, new System.Collections.ObjectModel.ObservableCollection<string> { "SMART" });
         typeof(HotKeySetupViewModel).GetMethod("NormalizeLiquidateRoute", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(window, [editor]);
         Assert.Equal("??? ARCA", editor.LiquidateRoute);
+        // Below 1 % is refused, as the message says: -5 was saved with no route and no
+        // confirmation, 0.4 was pressed as 0 %, which Liquidate All reads as 100 %.
+        foreach (var refused in new[] { -5m, 0.4m })
+        {
+            editor.LiquidateQtyPct = refused;
+            Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, "CTRL+L", "Liquidate", editor, new HotkeysV3(), null, out var error));
+            Assert.Equal("Liquidate quantity percent must be between 1 and 100.", error);
+        }
         editor.LiquidateQtyPct = 50;
 
         Assert.True(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, "CTRL+L", "Liquidate", editor, new HotkeysV3(), null, out _));
