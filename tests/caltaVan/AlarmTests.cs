@@ -162,8 +162,13 @@ public class AlarmTests
             await Write(stream, new Trade { symc = 7, price = 1_005_000, size = 100 });
             await WaitUntil(() => popups.Shown.Count == 1);
 
-            // The edited alarm follows MSFT, and AAPL, alarmed no more, is dropped.
+            // The edited alarm follows MSFT, and AAPL, alarmed no more, is dropped; the grid menu's
+            // delete item names MSFT.
+            var changed = new List<string>();
+            window.PropertyChanged += (_, e) => changed.Add(e.PropertyName);
             row.Symbol = "msft";
+            Assert.Contains(nameof(window.DeleteRowHeader), changed);
+            Assert.Equal("Delete Alarm for MSFT", window.DeleteRowHeader);
             Assert.Equal(new[] { "MSFT" }, marketData.Level1Subscriptions.Keys);
             Assert.Null(row.Last);   // not AAPL's last price under MSFT
             await Write(stream, new Symbol { SymbolCode = 8, SymbolTicker = "MSFT", Exchange = "NASDAQ" });

@@ -322,6 +322,8 @@ namespace caltaVan.UI.Alarms
             }
 
             row.Alarm.Symbol = normalized;
+            // The grid menu's "Delete Alarm for ..." names the selected row's symbol.
+            OnPropertyChanged(nameof(DeleteRowHeader));
 
             // Only a price that was never set is filled from the market; a price the user chose is
             // kept across symbol edits.
