@@ -201,7 +201,10 @@ public class ChartWindowTests
         ((ChartModelTests.Surface)model.Control).MouseWithinBounds = true;
         model.Range = 99;
         model.UpdateCursorData(model.BottomAxis.CalcXPosIndex(0), 300);
-        Assert.Contains("1000.00", Draw(model));
+        var titles = Draw(model);
+        Assert.Contains("1000.00", titles);
+        // 2 March has no previous close (NaN): its title shows it missing, not "NaN".
+        Assert.Equal("N/A", titles[titles.IndexOf("Previous Close") + 1]);
         // On this view, reaching back before the first bar, the mouse on bar 1 shows bar 1 (not bar 0).
         model.UpdateCursorData(model.BottomAxis.CalcXPosIndex(1), 300);
         Assert.Contains("1001.00", Draw(model));

@@ -278,7 +278,7 @@ namespace CybeVio.ChartControl
   			double numAbove = MathUtils.SafeDiv(bottomTop, MaxLabels);
 			var useLongFormat = !Owner.Profile.AllAttributes.UseShortNumbersFormat.Value;
 
-			if (value == -999999)
+			if (value == -999999 || double.IsNaN(value))
                 return "N/A";
 
             if (numAbove < 0.000009)
