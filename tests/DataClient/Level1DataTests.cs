@@ -58,12 +58,22 @@ public class Level1DataTests
 
     // A window's title, as the symbol title service and the windows build it: the description
     // and the currency once each after the symbol.
+    // A caption asks as its symbol is set, before the data server has described the symbol: the
+    // title service waits for the description rather than keeping "MSFT : ".
     [Fact]
-    public void TheSymbolTitleNamesTheDescriptionOnce()
+    public async Task TheSymbolTitleNamesTheDescriptionOnce()
     {
         var l1 = NewLevel1("MSFT", []);
+        var quotes = new System.Reactive.Subjects.BehaviorSubject<ILevel1DataEx>(l1);
+        var market = global::DalmeTix.Tests.caltaVan.OrderRecapTests.Fake<IMarketDataProvider>.Of((m, _) => m.Name == "GetLevel1Data" ? l1 : m.Name == "GetLevel1Observable" ? quotes : null);
+        var phases = global::DalmeTix.Tests.caltaVan.OrderRecapTests.Fake<global::RalvoLio.DataClient.DataServices.MarketData.IMarketDataService>.Of((m, _) =>
+            m.Name == "get_ConnectionPhaseObservable" ? System.Reactive.Linq.Observable.Return(global::RalvoLio.DataClient.Connectivity.ConnectionPhase.Connected) : null);
+        var titles = new List<string>();
+        using var titled = new global::caltaVan.Services.SymbolTitleService(market, phases).ObserveTitle("MSFT").Subscribe(titles.Add);
         l1.InitializeSymbol(77, new DateTime(2026, 3, 2, 4, 0, 0), "NSDQ", "Microsoft", "USD", "US", false);
+        quotes.OnNext(l1);
 
+        await PortfolioAccountTotalsTests.Until(() => titles.LastOrDefault() == "MSFT : Microsoft : USD");
         Assert.Equal("MSFT : Microsoft : USD", global::caltaVan.Core.Extensions.MarketDataProviderExtensions.AsSymbolTitle(l1));
     }
 }

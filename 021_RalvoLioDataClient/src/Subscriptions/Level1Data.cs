@@ -108,8 +108,8 @@ public class Level1Data : BaseData, ILevel1DataEx
     public OptionProperties? OptionProperties { get; }
     public bool IsOption => OptionProperties != null;
     public string SymbolForDisplay => OptionProperties?.Display ?? Symbol;
-    /// <summary>The symbol part of a window title; its readers add the description and currency themselves ("SYM : description : currency").</summary>
-    public string SymbolForTitle => SymbolForDisplay;
+    /// <summary>The symbol part of a window title; its readers add the description and currency themselves ("SYM : description : currency"). Empty until the feed has described the symbol, which the title's readers wait for.</summary>
+    public string SymbolForTitle => BaseTime == default ? string.Empty : SymbolForDisplay;
     /// <summary>Shares per contract: 100 for an option, 1 for a share.</summary>
     public double ContractMultiplier => IsOption ? 100 : 1;
     /// <summary>The round lot: one contract for an option, 100 shares otherwise.</summary>
