@@ -55,7 +55,7 @@ namespace SharpVectors.Converters
                 // the view box, so icons of one size scale alike whatever they draw.
                 group.Children.Add(new GeometryDrawing(null, null, new RectangleGeometry(viewBox.Value)));
             }
-            AddChildren(root, group, Style.Default);
+            AddChildren(root, group, Style.Default.With(root));
             Drawing = group;
             return group;
         }
