@@ -352,16 +352,29 @@ namespace DevExpress.Xpf.Docking
             new PropertyMetadata(Orientation.Horizontal, (d, e) => ((LayoutGroup)d).Rebuild()));
 
         public static readonly DependencyProperty GroupBorderStyleProperty = DependencyProperty.Register(
-            nameof(GroupBorderStyle), typeof(GroupBorderStyle), typeof(LayoutGroup), new PropertyMetadata(GroupBorderStyle.NoBorder));
+            nameof(GroupBorderStyle), typeof(GroupBorderStyle), typeof(LayoutGroup),
+            new PropertyMetadata(GroupBorderStyle.NoBorder, (d, e) => ((LayoutGroup)d).UpdateHeader()));
 
         public static readonly DependencyProperty SelectedTabIndexProperty = DependencyProperty.Register(
             nameof(SelectedTabIndex), typeof(int), typeof(LayoutGroup),
             new PropertyMetadata(0, (d, e) => ((LayoutGroup)d).Rebuild()));
 
         private readonly System.Windows.Controls.Grid _layout = new System.Windows.Controls.Grid();
+        private readonly DockPanel _frame = new DockPanel();
+        private readonly ContentPresenter _caption = new ContentPresenter();
+        private readonly ContentPresenter _controlBox = new ContentPresenter();
 
         public LayoutGroup()
         {
+            // A float group, or a group with a border, shows its caption and control box above its items.
+            var header = new DockPanel();
+            DockPanel.SetDock(_controlBox, Dock.Right);
+            header.Children.Add(_controlBox);
+            header.Children.Add(_caption);
+            DockPanel.SetDock(header, Dock.Top);
+            _frame.Children.Add(header);
+            _frame.Children.Add(_layout);
+            UpdateHeader();
             Items = new BaseLayoutItemCollection();
             Items.CollectionChanged += (_, e) =>
             {
@@ -377,8 +390,8 @@ namespace DevExpress.Xpf.Docking
                     }
                 Rebuild();
             };
-            AddLogicalChild(_layout);
-            AddVisualChild(_layout);
+            AddLogicalChild(_frame);
+            AddVisualChild(_frame);
         }
 
         public BaseLayoutItemCollection Items { get; }
@@ -412,7 +425,25 @@ namespace DevExpress.Xpf.Docking
             set => SelectedTabIndex = Items.IndexOf(value);
         }
 
-        internal override FrameworkElement Presenter => _layout;
+        internal override FrameworkElement Presenter => _frame;
+
+        internal override void OnItemPropertyChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnItemPropertyChanged(e);
+            UpdateHeader();
+        }
+
+        private void UpdateHeader()
+        {
+            _caption.Content = Caption;
+            _caption.ContentTemplate = CaptionTemplate;
+            _caption.ContentTemplateSelector = CaptionTemplateSelector;
+            _controlBox.Content = ControlBoxContent;
+            _controlBox.ContentTemplate = ControlBoxContentTemplate;
+            _controlBox.Visibility = ShowControlBox ? Visibility.Visible : Visibility.Collapsed;
+            ((FrameworkElement)_caption.Parent).Visibility = ShowCaption && (this is FloatGroup || GroupBorderStyle != GroupBorderStyle.NoBorder)
+                ? Visibility.Visible : Visibility.Collapsed;
+        }
 
         /// <summary>The panel that holds the shown items (their logical and visual parent).</summary>
         protected override IEnumerator LogicalChildren => new object[] { Presenter }.GetEnumerator();
