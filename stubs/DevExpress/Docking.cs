@@ -523,7 +523,7 @@ namespace DevExpress.Xpf.Docking
                     IsChecked = item == selected,
                 };
                 var target = item;
-                tab.Click += (_, _) => SelectedItem = target;
+                tab.Click += (_, _) => { tab.IsChecked = true; SelectedItem = target; };
                 _tabs.Children.Add(tab);
             }
             if (selected != null && !selected.IsClosed)
