@@ -51,9 +51,10 @@ namespace SharpVectors.Converters
             var viewBox = ViewBox(root);
             if (viewBox.HasValue && !AutoSize)
             {
-                // An invisible frame the size of the view box keeps the drawing's bounds equal to
-                // the view box, so icons of one size scale alike whatever they draw.
-                group.Children.Add(new GeometryDrawing(null, null, new RectangleGeometry(viewBox.Value)));
+                // A transparent frame the size of the view box keeps the drawing's bounds equal to
+                // the view box, so icons of one size scale alike whatever they draw (a frame with
+                // neither brush nor pen adds nothing to the bounds).
+                group.Children.Add(new GeometryDrawing(System.Windows.Media.Brushes.Transparent, null, new RectangleGeometry(viewBox.Value)));
             }
             AddChildren(root, group, Style.Default.With(root));
             Drawing = group;
