@@ -224,8 +224,10 @@ namespace Infragistics.Win.UltraWinEditors
 
     public enum GlyphStyle { Default, Standard, Office2007 }
 
-    public class UltraRadioButton : RadioButton
+    public class UltraRadioButton : RadioButton, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -296,8 +298,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A button showing a color; clicking it lets the user pick another.</summary>
-    public class UltraColorPicker : Button
+    public class UltraColorPicker : Button, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public DropDownStyle DropDownStyle { get; set; }
         private Color _color = Color.Black;
 
@@ -330,8 +334,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A set of radio buttons, one per item; the checked one gives the value.</summary>
-    public class UltraOptionSet : FlowLayoutPanel
+    public class UltraOptionSet : FlowLayoutPanel, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         private int _checkedIndex = -1;
 
         public UltraOptionSet()
@@ -386,8 +392,10 @@ namespace Infragistics.Win.UltraWinEditors
         }
     }
 
-    public class UltraDateTimeEditor : DateTimePicker
+    public class UltraDateTimeEditor : DateTimePicker, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -423,8 +431,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A combo box listing the installed font names.</summary>
-    public class UltraFontNameEditor : ComboBox
+    public class UltraFontNameEditor : ComboBox, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public UltraFontNameEditor()
         {
             foreach (var family in FontFamily.Families) Items.Add(family.Name);
@@ -504,7 +514,11 @@ namespace Infragistics.Win.UltraWinEditors
 namespace Infragistics.Win.UltraWinEditors.UltraWinCalc
 {
     /// <summary>A drop-down calculator: a text box whose value is the result of the expression typed.</summary>
-    public class UltraCalculatorDropDown : TextBox { }
+    public class UltraCalculatorDropDown : TextBox, ISupportInitialize
+    {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
+    }
 }
 
 namespace Infragistics.Win.UltraWinEditors

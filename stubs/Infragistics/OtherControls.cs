@@ -67,8 +67,10 @@ namespace Infragistics.Win.UltraWinStatusBar
     }
 
     /// <summary>A status strip with one item per panel: a label, or the panel's control.</summary>
-    public class UltraStatusBar : StatusStrip
+    public class UltraStatusBar : StatusStrip, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public UltraStatusBar() { Panels = new StatusPanelsCollection(this); }
 
         public StatusPanelsCollection Panels { get; }

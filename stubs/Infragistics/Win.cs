@@ -28,13 +28,16 @@ namespace Infragistics.Win
     public enum UIElementButtonStyle { Default, Button, Flat, FlatBorderless }
     public enum ImageBackgroundStyle { Default, Centered, Stretched, Tiled }
 
-    /// <summary>What every stand-in control shares: its colors and how it takes the theme.</summary>
-    public interface UltraControlBase
+    /// <summary>What every stand-in control shares: its colors, how it takes the theme, and the
+    /// designer's BeginInit/EndInit (ISupportInitialize, as every Infragistics control takes it).</summary>
+    public interface UltraControlBase : ISupportInitialize
     {
         Color BackColor { get; set; }
         DefaultableBoolean UseFlatMode { get; set; }
         DefaultableBoolean UseOsThemes { get; set; }
         bool UseAppStyling { get; set; }
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
     }
 
     /// <summary>Font settings of an appearance; "AsString" members take "True"/"False" as the designer writes them.</summary>
