@@ -237,6 +237,33 @@ public class ChartWindowTests
         Draw(model);
     }
 
+
+    // With Auto Scroll off the view stays put: it ends three bars (the margin) past the last bar,
+    // 10:06, at 10:09 worked out by adding bar lengths; the bar that comes in at 10:09 is the
+    // view's last, drawn inside the plot.
+    [Fact]
+    public async Task Without_auto_scroll_the_bar_reaching_the_views_end_is_shown()
+    {
+        using var server = new LocalHttpServer((_, _) => (200, Bars(74)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        await Level2BookTests.OnDataServer(async (manager, stream) =>
+        {
+            var model = NewChart();
+            model.Profile.AutoScrollInRealTime = false;
+            await Load(model, ServicesProvider.Services.GetRequiredService<IChartDataProvider>(), Period.Minute, 1);
+            var bars = model.MainSecurity.ValuesSet;
+            await Task.Delay(200);
+            await QuotesProtocolTests.Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "AAA", Exchange = "NASDAQ", Timebase = (uint)new DateTimeOffset(2026, 3, 3, 12, 0, 0, TimeSpan.Zero).ToUnixTimeSeconds() });
+            for (int i = 0; i < 3; i++)
+                await QuotesProtocolTests.Write(stream, new Trade { symc = 7, time = 36_420_000 + (uint)i * 60_000, price = 4_215_000, size = 100, market = 3 });
+            await PortfolioAccountTotalsTests.Until(() => bars.Count == 77);
+            Assert.Equal(new DateTime(2026, 3, 3, 10, 9, 0), DateTime.FromOADate(model.BottomAxis.AxisMaxValue));
+            Draw(model);
+            Assert.Equal(bars.LastBarIndex, model.LastVisibleIndex);
+            Assert.InRange(model.GetPointFromPrice(bars.Last, bars.LastDateTime).X, 0, model.BandPrice.ChartBounds.Right);
+        });
+    }
+
     [Fact]
     public async Task The_chart_follows_the_symbols_trades_from_the_data_server_and_keeps_its_width()
     {

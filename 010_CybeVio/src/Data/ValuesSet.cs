@@ -415,15 +415,20 @@ namespace CybeVio.Data
         /// <summary>
         /// The index of the bar holding the date: the last bar whose date is not after it. A date
         /// before the first bar answers -1. A date past the last bar answers the last bar, unless
-        /// dontAddIfNotExist asks for existing bars only, which answers -1 there too.
+        /// dontAddIfNotExist asks for existing bars only, which answers -1 there too. A date within
+        /// 1E-9 of a day (under a millisecond) of a bar's date is that bar's: a date worked out by
+        /// adding bar lengths (the view's end three one-minute bars past 10:06) can fall a hair
+        /// short of the bar's own date (10:09).
         /// </summary>
         public int IndexOf(double date, bool dontAddIfNotExist)
         {
-            if (Count == 0 || date < this[0])
+            if (Count == 0 || date < this[0] - 1E-9)
                 return -1;
 
-            if (date > this[LastBarIndex] && dontAddIfNotExist)
+            if (date > this[LastBarIndex] + 1E-9 && dontAddIfNotExist)
                 return -1;
+
+            date += 1E-9;
 
             int low = 0;
             int high = LastBarIndex;
