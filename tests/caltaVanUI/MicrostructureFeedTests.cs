@@ -95,6 +95,10 @@ public class MicrostructureFeedTests
         Assert.Single(detector.Detect(narrow, wide, settings));        // and back
         Assert.Empty(detector.Detect(same, narrow, settings));
         Assert.Empty(detector.Detect(narrow, null, settings));          // first book: nothing to compare
+        // A spread that grows by just the multiplier (Mid's 2) is flagged: 1.13 − 1.11 over 1.12 − 1.11.
+        var penny = Snapshot(new Quote { MMID = "A", Bid = 1.11, BidSize = 100, Ask = 1.12, AskSize = 100 });
+        var twoPennies = Snapshot(new Quote { MMID = "A", Bid = 1.11, BidSize = 100, Ask = 1.13, AskSize = 100 });
+        Assert.Equal((2d, 1), (multiplier, detector.Detect(twoPennies, penny, settings).Count));
     }
 
     // A ladder shift's row reads by the way the quote moved on either side, as the legend says:

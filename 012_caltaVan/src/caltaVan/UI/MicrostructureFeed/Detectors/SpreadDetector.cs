@@ -13,8 +13,10 @@ public sealed class SpreadDetector : IMicrostructureDetector
             return Array.Empty<MicrostructureFeedEvent>();
 
         // For example, 0.02 to 0.06 gives a ratio of 3. With a multiplier of 2, that counts as
-        // widening, and 0.01 to a ratio of 0.5 counts as narrowing.
-        var ratio = current.Spread / previous.Spread;
+        // widening, and 0.01 to a ratio of 0.5 counts as narrowing. The spreads are compared in
+        // the feed's 0.0001 units, rounded to absorb floating-point error: 1.13 − 1.11 over
+        // 1.12 − 1.11 is 2, not 1.99999.
+        var ratio = Math.Round(current.Spread * 10000) / Math.Round(previous.Spread * 10000);
         var threshold = settings.SpreadWideningMultiplier;
 
         if (ratio >= threshold)
