@@ -152,6 +152,25 @@ public class MicrostructureFeedTests
         return new DetectorCoordinator(services.BuildServiceProvider().GetServices<IMicrostructureDetector>());
     }
 
+    // A book at just a detector's threshold raises its row: 57 % on the bid under the High tier's 57,
+    // a bid side grown by the High tier's 18 %, 7 of 50 levels gone under the Low tier's 14 %, and
+    // a wall that lost 20 % under a removal percent of 20.
+    [Fact]
+    public void A_book_at_just_a_detectors_threshold_raises_its_row()
+    {
+        static L2BookSnapshot Bids(params uint[] sizes) => Snapshot(sizes.Select((size, i) => (ILevel2QuoteData)new Quote { MMID = "M" + i, Bid = 10.00 - i * 0.01, BidSize = size, Ask = 10.05, AskSize = 100 }).ToArray());
+        var settings = new MicrostructureFeedSettings { ActiveSensitivityColumn = FeedSensitivityColumn.High, EnableDetectorDepthBook = true };
+        bool Row(FeedEventType type, L2BookSnapshot current, L2BookSnapshot previous) => Coordinator().RunAll(current, previous, settings).Any(e => e.Type == type);
+
+        Assert.True(Row(FeedEventType.BookImbalance, Snapshot(new Quote { MMID = "A", Bid = 10.00, BidSize = 570, Ask = 10.02, AskSize = 430 }), null));
+        Assert.True(Row(FeedEventType.BookExpansion, Bids(11800), Bids(10000)));
+        settings.ActiveSensitivityColumn = FeedSensitivityColumn.Low;
+        Assert.True(Row(FeedEventType.BookContraction, Bids(Enumerable.Repeat(100u, 43).ToArray()), Bids(Enumerable.Repeat(100u, 50).ToArray())));
+        settings.ActiveSensitivityColumn = FeedSensitivityColumn.Mid;
+        settings.TierMid.WallRemovalPercent = 20;
+        Assert.True(Row(FeedEventType.WallRemoved, Bids(4000, 100, 100, 100, 100), Bids(5000, 100, 100, 100, 100)));
+    }
+
     // The settings dialog's OK hands its edited copy to the feed's settings: the detectors follow
     // a changed threshold, the active tier and a detector's switch.
     [Fact]

@@ -35,9 +35,10 @@ public sealed class DepthChangeDetector : IMicrostructureDetector
         if (levelsDropped < settings.BookContractionMinLevelsDropped) return;
 
         // Both an absolute count and a percentage must be met. For example, 12 previous levels at
-        // 30% give Ceiling(3.6) = 4 required dropped levels.
+        // 30% give Ceiling(3.6) = 4 required dropped levels (multiplied before dividing, so 50 at
+        // 14% give 7, not Ceiling(7.000001) = 8).
         var requiredDrop = Math.Ceiling(previousLevelCount
-            * (settings.BookContractionLevelDropPercent / 100.0));
+            * settings.BookContractionLevelDropPercent / 100.0);
         if (levelsDropped < requiredDrop) return;
 
         // A negative levelsDropped (the book grew) is rejected above by the minimum-dropped check,
@@ -63,8 +64,8 @@ public sealed class DepthChangeDetector : IMicrostructureDetector
         if (previousTotal == 0) return;
 
         // The change is a relative figure. For example, 8,000 after 10,000 gives −0.2, which is
-        // thinning at a 20% threshold.
-        var change = (double)currentTotal / previousTotal - 1.0;
+        // thinning at a 20% threshold (the difference divided once: 8,000 / 10,000 − 1 is −0.19999).
+        var change = ((double)currentTotal - previousTotal) / previousTotal;
 
         if (change <= -dropThreshold)
         {

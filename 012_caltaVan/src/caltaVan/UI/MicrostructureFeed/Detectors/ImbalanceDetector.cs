@@ -14,7 +14,8 @@ public sealed class ImbalanceDetector : IMicrostructureDetector
         // An empty book on both sides has no meaningful percentage.
         if (total == 0) return Array.Empty<MicrostructureFeedEvent>();
 
-        var bidPct = (double)totalBid / total * 100.0;
+        // Multiplied before dividing, as the contraction's percent, so 570 of 1000 is 57, not 56.99999.
+        var bidPct = totalBid * 100.0 / total;
         // The bid side is checked first. With a threshold of 50 or lower, a 50/50 book reports the
         // bid side.
         var askPct = 100.0 - bidPct;

@@ -72,7 +72,8 @@ public sealed class WallDetector : IMicrostructureDetector
 
             // E.g. 1000 shrinking to 300 gives 70 percent removed; growth gives a negative value
             // and is skipped.
-            var removedPercent = level.Size > 0 ? (1.0 - (double)cur / level.Size) * 100.0 : 0.0;
+            // (1000 shrinking to 800 is 20, not 19.99999.)
+            var removedPercent = level.Size > 0 ? ((double)level.Size - cur) * 100.0 / level.Size : 0.0;
             if (removedPercent < removalPercent) continue;
 
             events.Add(new MicrostructureFeedEvent
