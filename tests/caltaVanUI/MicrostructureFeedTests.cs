@@ -140,6 +140,14 @@ public class MicrostructureFeedTests
 
         Assert.Equal((AbsorptionEventKind.Begin, AbsorptionSide.Buy), events[0]);
         Assert.Equal((AbsorptionEventKind.End, AbsorptionSide.Buy), events[^1]);
+
+        // A mid that rose by just the small-move limit (Mid's 2 ticks, 1.00 to 1.02) has not risen
+        // more than it: strong buying there arms a buy episode.
+        var rising = new AbsorptionCalculator();
+        rising.PushMarketContext(1.00, 0, 0.01, start);
+        rising.PushMarketContext(1.02, 0, 0.01, start.AddSeconds(1));
+        rising.Append([new global::RalvoLio.DataClient.Subscriptions.TimeSaleData { Price = 1.03, Size = 50000, TickType = TradeTickType.AtAsk }], start.AddSeconds(1));
+        Assert.Equal(AbsorptionSide.Buy, rising.Evaluate(start.AddSeconds(1), settings).Live.ActiveSide);
     }
 
     // The detectors as ConfigureMicrostructureFeed registers them: the coordinator takes each

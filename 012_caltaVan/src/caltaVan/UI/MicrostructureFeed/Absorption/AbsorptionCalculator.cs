@@ -278,13 +278,15 @@ public sealed class AbsorptionCalculator
     {
         // Guards against division by a zero or tiny tick.
         var tick = Math.Max(1e-6, _tickSize);
-        return metric switch
+        // Rounded to absorb floating-point error, so a move of just the small-move limit is not
+        // more than it: 1.02 − 1.00 is 2 ticks, not 2.0000000000000018.
+        return Math.Round(metric switch
         {
             AbsorptionPriceMetric.MidTicks when midNow > 0 && midThen > 0 => (midNow - midThen) / tick,
             AbsorptionPriceMetric.MidBps when midNow > 0 && midThen > 0 => (midNow - midThen) / midThen * 10_000.0,
             AbsorptionPriceMetric.LastTrade when lastNow > 0 && lastThen > 0 => (lastNow - lastThen) / tick,
             _ => 0.0,
-        };
+        }, 9);
     }
 
     private static AbsorptionSide DetermineCandidateSide(
