@@ -95,6 +95,10 @@ public class MicrostructureFeedTests
         Assert.Single(detector.Detect(narrow, wide, settings));        // and back
         Assert.Empty(detector.Detect(same, narrow, settings));
         Assert.Empty(detector.Detect(narrow, null, settings));          // first book: nothing to compare
+        // A spread that grows by just the multiplier (Mid's 2) is flagged: 1.13 − 1.11 over 1.12 − 1.11.
+        var penny = Snapshot(new Quote { MMID = "A", Bid = 1.11, BidSize = 100, Ask = 1.12, AskSize = 100 });
+        var twoPennies = Snapshot(new Quote { MMID = "A", Bid = 1.11, BidSize = 100, Ask = 1.13, AskSize = 100 });
+        Assert.Equal((2d, 1), (multiplier, detector.Detect(twoPennies, penny, settings).Count));
     }
 
     // A ladder shift's row reads by the way the quote moved on either side, as the legend says:
@@ -136,6 +140,14 @@ public class MicrostructureFeedTests
 
         Assert.Equal((AbsorptionEventKind.Begin, AbsorptionSide.Buy), events[0]);
         Assert.Equal((AbsorptionEventKind.End, AbsorptionSide.Buy), events[^1]);
+
+        // A mid that rose by just the small-move limit (Mid's 2 ticks, 1.00 to 1.02) has not risen
+        // more than it: strong buying there arms a buy episode.
+        var rising = new AbsorptionCalculator();
+        rising.PushMarketContext(1.00, 0, 0.01, start);
+        rising.PushMarketContext(1.02, 0, 0.01, start.AddSeconds(1));
+        rising.Append([new global::RalvoLio.DataClient.Subscriptions.TimeSaleData { Price = 1.03, Size = 50000, TickType = TradeTickType.AtAsk }], start.AddSeconds(1));
+        Assert.Equal(AbsorptionSide.Buy, rising.Evaluate(start.AddSeconds(1), settings).Live.ActiveSide);
     }
 
     // The detectors as ConfigureMicrostructureFeed registers them: the coordinator takes each
@@ -146,6 +158,25 @@ public class MicrostructureFeedTests
         var services = new ServiceCollection();
         typeof(IServiceCollectionExtensions).GetMethod("AddDetectors", BindingFlags.NonPublic | BindingFlags.Static)!.Invoke(null, [services]);
         return new DetectorCoordinator(services.BuildServiceProvider().GetServices<IMicrostructureDetector>());
+    }
+
+    // A book at just a detector's threshold raises its row: 57 % on the bid under the High tier's 57,
+    // a bid side grown by the High tier's 18 %, 7 of 50 levels gone under the Low tier's 14 %, and
+    // a wall that lost 20 % under a removal percent of 20.
+    [Fact]
+    public void A_book_at_just_a_detectors_threshold_raises_its_row()
+    {
+        static L2BookSnapshot Bids(params uint[] sizes) => Snapshot(sizes.Select((size, i) => (ILevel2QuoteData)new Quote { MMID = "M" + i, Bid = 10.00 - i * 0.01, BidSize = size, Ask = 10.05, AskSize = 100 }).ToArray());
+        var settings = new MicrostructureFeedSettings { ActiveSensitivityColumn = FeedSensitivityColumn.High, EnableDetectorDepthBook = true };
+        bool Row(FeedEventType type, L2BookSnapshot current, L2BookSnapshot previous) => Coordinator().RunAll(current, previous, settings).Any(e => e.Type == type);
+
+        Assert.True(Row(FeedEventType.BookImbalance, Snapshot(new Quote { MMID = "A", Bid = 10.00, BidSize = 570, Ask = 10.02, AskSize = 430 }), null));
+        Assert.True(Row(FeedEventType.BookExpansion, Bids(11800), Bids(10000)));
+        settings.ActiveSensitivityColumn = FeedSensitivityColumn.Low;
+        Assert.True(Row(FeedEventType.BookContraction, Bids(Enumerable.Repeat(100u, 43).ToArray()), Bids(Enumerable.Repeat(100u, 50).ToArray())));
+        settings.ActiveSensitivityColumn = FeedSensitivityColumn.Mid;
+        settings.TierMid.WallRemovalPercent = 20;
+        Assert.True(Row(FeedEventType.WallRemoved, Bids(4000, 100, 100, 100, 100), Bids(5000, 100, 100, 100, 100)));
     }
 
     // The settings dialog's OK hands its edited copy to the feed's settings: the detectors follow
