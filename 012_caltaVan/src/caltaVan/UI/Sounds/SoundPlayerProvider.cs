@@ -47,7 +47,7 @@ public class SoundPlayerProvider : ISoundPlayerProvider
         // Sets both channels of the device to 0x0FFF, about 6% of full scale, until AlarmVolume is
         // first assigned. _alarmVolume starts at 0, so assigning 0 later does not change the
         // device.
-        waveOutSetVolume(IntPtr.Zero, 0xFFF);
+        waveOutSetVolume(IntPtr.Zero, 0x0FFF0FFF);
     }
 
     public int AlarmVolume
