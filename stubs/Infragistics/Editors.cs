@@ -404,8 +404,10 @@ namespace Infragistics.Win.UltraWinEditors
         public object DateTime { get => Value; set => Value = value is DateTime d ? d : System.DateTime.Now; }
     }
 
-    public class UltraTimeSpanEditor : TextBox
+    public class UltraTimeSpanEditor : TextBox, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         private TimeSpan _value;
 
         public event EventHandler ValueChanged;

@@ -159,8 +159,10 @@ namespace Infragistics.Win.Misc
     }
 
     /// <summary>A panel that lays out its children by the grid-bag constraints set on them.</summary>
-    public partial class UltraGridBagLayoutPanel : Panel
+    public partial class UltraGridBagLayoutPanel : Panel, ISupportInitialize
     {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
     }
