@@ -96,6 +96,8 @@ namespace DraleNex.UI.Main
             {
                 _shell = ServicesProvider.Services?.GetService<caltaVan.UI.MainWindow.MainWindow>();
                 if (_shell != null) _shell.Closed += (_, _) => (_shell, _shellClosed) = (null, true);
+                // A modeless WPF window in the WinForms message loop gets its keys only through this.
+                if (_shell != null) System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(_shell);
             }
             _shell?.Show();
             _shell?.Activate();
