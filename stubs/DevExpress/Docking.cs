@@ -905,7 +905,8 @@ namespace DevExpress.Xpf.Docking
 
         private static BaseLayoutItem FindItem(DependencyObject d)
         {
-            while (d != null && d is not BaseLayoutItem) d = VisualTreeHelper.GetParent(d) ?? LogicalTreeHelper.GetParent(d);
+            // A text element (a Run the mouse is over) is no Visual: VisualTreeHelper throws for it, so it goes up its logical parent.
+            while (d != null && d is not BaseLayoutItem) d = (d is Visual ? VisualTreeHelper.GetParent(d) : null) ?? LogicalTreeHelper.GetParent(d);
             return d as BaseLayoutItem;
         }
 
