@@ -121,6 +121,31 @@ namespace DevExpress.Xpf.Docking
             DockLayoutManager.SetLayoutItem(this, this);
         }
 
+        /// <summary>Puts a header row (the caption, the control box at its right) above the body in the frame; gives the header.</summary>
+        private protected static DockPanel AddHeader(DockPanel frame, ContentPresenter caption, ContentPresenter controlBox, UIElement body)
+        {
+            var header = new DockPanel();
+            DockPanel.SetDock(controlBox, Dock.Right);
+            header.Children.Add(controlBox);
+            header.Children.Add(caption);
+            DockPanel.SetDock(header, Dock.Top);
+            frame.Children.Add(header);
+            frame.Children.Add(body);
+            return header;
+        }
+
+        /// <summary>Shows the item's caption and control box in their presenters, and their header while shown.</summary>
+        private protected void ShowHeader(ContentPresenter caption, ContentPresenter controlBox, bool shown)
+        {
+            caption.Content = Caption;
+            caption.ContentTemplate = CaptionTemplate;
+            caption.ContentTemplateSelector = CaptionTemplateSelector;
+            controlBox.Content = ControlBoxContent;
+            controlBox.ContentTemplate = ControlBoxContentTemplate;
+            controlBox.Visibility = ShowControlBox ? Visibility.Visible : Visibility.Collapsed;
+            ((FrameworkElement)caption.Parent).Visibility = shown ? Visibility.Visible : Visibility.Collapsed;
+        }
+
         private static DependencyProperty Reg<T>(string name, T defaultValue)
             => DependencyProperty.Register(name, typeof(T), typeof(BaseLayoutItem),
                 new FrameworkPropertyMetadata(defaultValue, (d, e) => ((BaseLayoutItem)d).OnItemPropertyChanged(e)));
@@ -248,13 +273,7 @@ namespace DevExpress.Xpf.Docking
 
         protected ContentItem()
         {
-            var header = new DockPanel();
-            DockPanel.SetDock(_controlBox, Dock.Right);
-            header.Children.Add(_controlBox);
-            header.Children.Add(_caption);
-            DockPanel.SetDock(header, Dock.Top);
-            _frame.Children.Add(header);
-            _frame.Children.Add(_body);
+            var header = AddHeader(_frame, _caption, _controlBox, _body);
             AddVisualChild(_frame);
             UpdateHeader();
             header.MouseLeftButtonDown += (_, e) =>
@@ -323,13 +342,7 @@ namespace DevExpress.Xpf.Docking
             if (look?.FontFamily != null) TextElement.SetFontFamily(header, look.FontFamily); else header.ClearValue(TextElement.FontFamilyProperty);
             if (look?.Foreground != null) TextElement.SetForeground(header, look.Foreground); else header.ClearValue(TextElement.ForegroundProperty);
             header.Background = look?.Background;
-            _caption.Content = Caption;
-            _caption.ContentTemplate = CaptionTemplate;
-            _caption.ContentTemplateSelector = CaptionTemplateSelector;
-            _controlBox.Content = ControlBoxContent;
-            _controlBox.ContentTemplate = ControlBoxContentTemplate;
-            _controlBox.Visibility = ShowControlBox ? Visibility.Visible : Visibility.Collapsed;
-            ((FrameworkElement)_caption.Parent).Visibility = ShowCaption ? Visibility.Visible : Visibility.Collapsed;
+            ShowHeader(_caption, _controlBox, ShowCaption);
         }
     }
 
@@ -367,13 +380,7 @@ namespace DevExpress.Xpf.Docking
         public LayoutGroup()
         {
             // A float group, or a group with a border, shows its caption and control box above its items.
-            var header = new DockPanel();
-            DockPanel.SetDock(_controlBox, Dock.Right);
-            header.Children.Add(_controlBox);
-            header.Children.Add(_caption);
-            DockPanel.SetDock(header, Dock.Top);
-            _frame.Children.Add(header);
-            _frame.Children.Add(_layout);
+            AddHeader(_frame, _caption, _controlBox, _layout);
             UpdateHeader();
             Items = new BaseLayoutItemCollection();
             Items.CollectionChanged += (_, e) =>
@@ -433,17 +440,7 @@ namespace DevExpress.Xpf.Docking
             UpdateHeader();
         }
 
-        private void UpdateHeader()
-        {
-            _caption.Content = Caption;
-            _caption.ContentTemplate = CaptionTemplate;
-            _caption.ContentTemplateSelector = CaptionTemplateSelector;
-            _controlBox.Content = ControlBoxContent;
-            _controlBox.ContentTemplate = ControlBoxContentTemplate;
-            _controlBox.Visibility = ShowControlBox ? Visibility.Visible : Visibility.Collapsed;
-            ((FrameworkElement)_caption.Parent).Visibility = ShowCaption && (this is FloatGroup || GroupBorderStyle != GroupBorderStyle.NoBorder)
-                ? Visibility.Visible : Visibility.Collapsed;
-        }
+        private void UpdateHeader() => ShowHeader(_caption, _controlBox, ShowCaption && (this is FloatGroup || GroupBorderStyle != GroupBorderStyle.NoBorder));
 
         /// <summary>The panel that holds the shown items (their logical and visual parent).</summary>
         protected override IEnumerator LogicalChildren => new object[] { Presenter }.GetEnumerator();
