@@ -62,19 +62,20 @@ public class PortfolioWindowsTests
         grid.EditColumns();
         Assert.True(grid.Pane.IsColumnChooserOpen);
 
-        grid.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible = false;
-        var settings = new Settings(FormTypeEnum.OpenPositionsForm, false);
-        grid.SaveSettings(settings);
-        using var reopened = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
-        reopened.ApplySettings(settings);
-        Assert.False(reopened.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible);
-        // A column ticked again in the window restored from the layout is saved with it too.
-        reopened.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible = true;
-        var resaved = new Settings(FormTypeEnum.OpenPositionsForm, false);
-        reopened.SaveSettings(resaved);
-        using var again = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
-        again.ApplySettings(resaved);
-        Assert.True(again.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible);
+        // The Bid column switched off is saved with the window and comes back so in a window restored
+        // from it; ticked again in that restored window, it is saved with it too.
+        PortfolioPane<PositionsPaneViewModel> SavedAndReopened(PortfolioPane<PositionsPaneViewModel> window, bool visible)
+        {
+            window.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible = visible;
+            var settings = new Settings(FormTypeEnum.OpenPositionsForm, false);
+            window.SaveSettings(settings);
+            var reopened = NewOpenPositionsUserControl.Positions(PositionsPaneKind.Open);
+            reopened.ApplySettings(settings);
+            Assert.Equal(visible, reopened.Pane.ColumnDefinition.Columns.Single(c => c.Binding == "MarketData.Bid").Visible);
+            return reopened;
+        }
+        using var reopened = SavedAndReopened(grid, false);
+        using var again = SavedAndReopened(reopened, true);
     }
 
     // An Open Positions window, paired or not, as its constructors make it (they need user32): its
