@@ -96,6 +96,8 @@ namespace DraleNex.UI.Main
             {
                 _shell = ServicesProvider.Services?.GetService<caltaVan.UI.MainWindow.MainWindow>();
                 if (_shell != null) _shell.Closed += (_, _) => (_shell, _shellClosed) = (null, true);
+                // The shell is the Application.MainWindow its parts look for, also when the (hidden) login window was made first.
+                if (_shell != null) System.Windows.Application.Current.MainWindow = _shell;
             }
             _shell?.Show();
             _shell?.Activate();
