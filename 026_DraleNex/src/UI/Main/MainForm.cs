@@ -95,9 +95,14 @@ namespace DraleNex.UI.Main
             if (_shell == null && !_shellClosed)
             {
                 _shell = ServicesProvider.Services?.GetService<caltaVan.UI.MainWindow.MainWindow>();
-                if (_shell != null) _shell.Closed += (_, _) => (_shell, _shellClosed) = (null, true);
-                // A modeless WPF window in the WinForms message loop gets its keys only through this.
-                if (_shell != null) System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(_shell);
+                if (_shell != null)
+                {
+                    _shell.Closed += (_, _) => (_shell, _shellClosed) = (null, true);
+                    // A modeless WPF window in the WinForms message loop gets its keys only through this.
+                    System.Windows.Forms.Integration.ElementHost.EnableModelessKeyboardInterop(_shell);
+                    // The shell is the Application.MainWindow its parts look for, also when the (hidden) login window was made first.
+                    System.Windows.Application.Current.MainWindow = _shell;
+                }
             }
             _shell?.Show();
             _shell?.Activate();
