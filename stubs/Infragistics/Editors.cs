@@ -99,6 +99,8 @@ namespace Infragistics.Win.UltraWinEditors
 
         public object Value { get => Text; set => Text = value?.ToString() ?? string.Empty; }
 
+        /// <summary>The value is the text: each change of it raises ValueChanged.</summary>
+        protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); ValueChanged?.Invoke(this, EventArgs.Empty); }
     }
 
     /// <summary>A text box that holds a number of its NumericType within MinValue..MaxValue.</summary>
