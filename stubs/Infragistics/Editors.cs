@@ -272,10 +272,10 @@ namespace Infragistics.Win.UltraWinEditors
             set => SelectedIndex = value == null ? -1 : Items.IndexOf(value);
         }
 
-        /// <summary>The data value of the selected item; setting it selects the item holding it.</summary>
+        /// <summary>The data value of the selected item (bound to a DataSource: its ValueMember); setting it selects the item holding it.</summary>
         public object Value
         {
-            get => SelectedItem?.DataValue;
+            get => DataSource != null ? SelectedValue : SelectedItem?.DataValue;
             set
             {
                 var item = Items.ValueListItemFromDataValue(value);
