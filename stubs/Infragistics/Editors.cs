@@ -299,7 +299,7 @@ namespace Infragistics.Win.UltraWinEditors
         }
     }
 
-    /// <summary>A button showing a color; clicking it lets the user pick another.</summary>
+    /// <summary>A button showing a color and its name; clicking it lets the user pick another.</summary>
     public class UltraColorPicker : Button, ISupportInitialize
     {
         void ISupportInitialize.BeginInit() { }
@@ -321,6 +321,7 @@ namespace Infragistics.Win.UltraWinEditors
                 if (_color == value) return;
                 _color = value;
                 BackColor = value;
+                Text = new ColorConverter().ConvertToString(value);
                 ColorChanged?.Invoke(this, EventArgs.Empty);
             }
         }
