@@ -352,6 +352,29 @@ namespace Infragistics.Win.UltraWinTree
         /// <summary>The node of the key anywhere in the tree, or null.</summary>
         public UltraTreeNode GetNodeByKey(string key) => base.Nodes.Find(key, true).FirstOrDefault() as UltraTreeNode;
 
+        /// <summary>Nodes of a tree whose SelectionType is None are not selected.</summary>
+        protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeSelect(e);
+            if (Override.SelectionType == SelectType.None) e.Cancel = true;
+        }
+
+        /// <summary>The WinForms tree shows check boxes on all nodes or none: on all once a top-level node takes the CheckBox style; only such nodes can be checked.</summary>
+        protected override void CreateHandle()
+        {
+            CheckBoxes |= base.Nodes.Cast<TreeNode>().Any(HasCheckBox);
+            base.CreateHandle();
+        }
+
+        protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeCheck(e);
+            if (!HasCheckBox(e.Node)) e.Cancel = true;
+        }
+
+        private bool HasCheckBox(TreeNode node) =>
+            ((node as UltraTreeNode)?.Override.NodeStyle is { } style && style != NodeStyle.Default ? style : Override.NodeStyle) is NodeStyle.CheckBox or NodeStyle.CheckBoxTriState;
+
         protected override void OnAfterSelect(TreeViewEventArgs e)
         {
             base.OnAfterSelect(e);
