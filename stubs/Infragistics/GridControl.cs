@@ -285,7 +285,11 @@ namespace Infragistics.Win.UltraWinGrid
             var rows = VisibleRows;
             int y = Top0;
             for (int i = _firstRow; i < rows.Count && y < ClientSize.Height; i++, y += RowHeight)
-                new RowUIElement(region, new Rectangle(0, y, ClientSize.Width, RowHeight), rows[i]);
+            {
+                var row = new RowUIElement(region, new Rectangle(0, y, ClientSize.Width, RowHeight), rows[i]);
+                int x = 0;
+                foreach (var c in Columns) { new UIElement(row, new Rectangle(x, y, c.Width, RowHeight), rows[i].Cells[c]); x += c.Width; }
+            }
             return root;
         }
 
