@@ -157,7 +157,9 @@ namespace Infragistics.Win.UltraWinListView
     public class UltraListViewItemSettings
     {
         public DefaultableBoolean AllowEdit { get; set; }
-        public bool HideSelection { get; set; } = true;
+        internal ListView View;
+        /// <summary>False keeps the selected items shown selected while the list has no focus.</summary>
+        public bool HideSelection { get => View.HideSelection; set => View.HideSelection = value; }
         public SelectionType SelectionType { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance SelectedAppearance { get; set; } = new Appearance();
@@ -185,6 +187,7 @@ namespace Infragistics.Win.UltraWinListView
         {
             Items = new UltraListViewItemsCollection(this);
             SelectedItems = new SelectedItemsCollection(this);
+            ItemSettings.View = this;
             base.View = System.Windows.Forms.View.Details;
         }
 
