@@ -18,8 +18,7 @@ namespace Infragistics.Win.Misc
         public Color BackColorInternal { get => BackColor; set => BackColor = value; }
         private Appearance _appearance = new Appearance();
 
-        /// <summary>The button shows its appearance's image, also when the image is changed later.</summary>
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.Changed += (s, e) => { if (_appearance.Image is Image image) Image = image; }; _appearance.ApplyTo(this); } }
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
         public Appearance HotTrackAppearance { get; set; } = new Appearance();
         public Appearance PressedAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }

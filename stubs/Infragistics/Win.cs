@@ -94,8 +94,7 @@ namespace Infragistics.Win
         public GradientAlignment BackGradientAlignment { get; set; }
         public Alpha BorderAlpha { get; set; }
         public Alpha ThemedElementAlpha { get; set; }
-        private object _image;
-        public object Image { get => _image; set { _image = value; OnChanged(); } }
+        public object Image { get; set; }
         public Image ImageBackground { get; set; }
         public HAlign ImageHAlign { get; set; }
         public VAlign ImageVAlign { get; set; }
@@ -124,10 +123,9 @@ namespace Infragistics.Win
             if (!source.BorderColor.IsEmpty) BorderColor = source.BorderColor;
         }
 
-        /// <summary>Applies the colors and font that are set to a WinForms control, and the image to a button.</summary>
+        /// <summary>Applies the colors and font that are set to a WinForms control.</summary>
         public void ApplyTo(Control control)
         {
-            if (control is ButtonBase button && Image is Image image) button.Image = image;
             if (!BackColor.IsEmpty) control.BackColor = BackColor;
             if (!ForeColor.IsEmpty) control.ForeColor = ForeColor;
             var font = FontData.ToFont(control.Font);
