@@ -99,6 +99,8 @@ namespace Infragistics.Win.UltraWinEditors
 
         public object Value { get => Text; set => Text = value?.ToString() ?? string.Empty; }
 
+        /// <summary>The value is the text: each change of it raises ValueChanged.</summary>
+        protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); ValueChanged?.Invoke(this, EventArgs.Empty); }
     }
 
     /// <summary>A text box that holds a number of its NumericType within MinValue..MaxValue.</summary>
@@ -270,10 +272,10 @@ namespace Infragistics.Win.UltraWinEditors
             set => SelectedIndex = value == null ? -1 : Items.IndexOf(value);
         }
 
-        /// <summary>The data value of the selected item; setting it selects the item holding it.</summary>
+        /// <summary>The data value of the selected item (bound to a DataSource: its ValueMember); setting it selects the item holding it.</summary>
         public object Value
         {
-            get => SelectedItem?.DataValue;
+            get => DataSource != null ? SelectedValue : SelectedItem?.DataValue;
             set
             {
                 var item = Items.ValueListItemFromDataValue(value);
@@ -297,7 +299,7 @@ namespace Infragistics.Win.UltraWinEditors
         }
     }
 
-    /// <summary>A button showing a color; clicking it lets the user pick another.</summary>
+    /// <summary>A button showing a color and its name; clicking it lets the user pick another.</summary>
     public class UltraColorPicker : Button, ISupportInitialize
     {
         void ISupportInitialize.BeginInit() { }
@@ -319,6 +321,7 @@ namespace Infragistics.Win.UltraWinEditors
                 if (_color == value) return;
                 _color = value;
                 BackColor = value;
+                Text = new ColorConverter().ConvertToString(value);
                 ColorChanged?.Invoke(this, EventArgs.Empty);
             }
         }

@@ -157,7 +157,9 @@ namespace Infragistics.Win.UltraWinListView
     public class UltraListViewItemSettings
     {
         public DefaultableBoolean AllowEdit { get; set; }
-        public bool HideSelection { get; set; } = true;
+        internal ListView View;
+        /// <summary>False keeps the selected items shown selected while the list has no focus.</summary>
+        public bool HideSelection { get => View.HideSelection; set => View.HideSelection = value; }
         public SelectionType SelectionType { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance SelectedAppearance { get; set; } = new Appearance();
@@ -185,6 +187,7 @@ namespace Infragistics.Win.UltraWinListView
         {
             Items = new UltraListViewItemsCollection(this);
             SelectedItems = new SelectedItemsCollection(this);
+            ItemSettings.View = this;
             base.View = System.Windows.Forms.View.Details;
         }
 
@@ -351,6 +354,29 @@ namespace Infragistics.Win.UltraWinTree
 
         /// <summary>The node of the key anywhere in the tree, or null.</summary>
         public UltraTreeNode GetNodeByKey(string key) => base.Nodes.Find(key, true).FirstOrDefault() as UltraTreeNode;
+
+        /// <summary>Nodes of a tree whose SelectionType is None are not selected.</summary>
+        protected override void OnBeforeSelect(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeSelect(e);
+            if (Override.SelectionType == SelectType.None) e.Cancel = true;
+        }
+
+        /// <summary>The WinForms tree shows check boxes on all nodes or none: on all once a top-level node takes the CheckBox style; only such nodes can be checked.</summary>
+        protected override void CreateHandle()
+        {
+            CheckBoxes |= base.Nodes.Cast<TreeNode>().Any(HasCheckBox);
+            base.CreateHandle();
+        }
+
+        protected override void OnBeforeCheck(TreeViewCancelEventArgs e)
+        {
+            base.OnBeforeCheck(e);
+            if (!HasCheckBox(e.Node)) e.Cancel = true;
+        }
+
+        private bool HasCheckBox(TreeNode node) =>
+            ((node as UltraTreeNode)?.Override.NodeStyle is { } style && style != NodeStyle.Default ? style : Override.NodeStyle) is NodeStyle.CheckBox or NodeStyle.CheckBoxTriState;
 
         protected override void OnAfterSelect(TreeViewEventArgs e)
         {
