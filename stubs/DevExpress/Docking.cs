@@ -967,6 +967,8 @@ namespace DevExpress.Xpf.Docking
             window.SizeChanged += (_, e) => group.FloatSize = e.NewSize;
             window.Closed += (_, _) =>
             {
+                // A window CloseWindow took away (the manager unloaded, the group removed) leaves the group as it is.
+                if (group.Window != window) return;
                 group.Window = null;
                 group.IsOpen = false;
                 if (FloatGroups.Contains(group)) DockController.Close(group);
