@@ -48,15 +48,16 @@ public class OrderConfirmation : Control
         // Render priority lets quote updates land before the next frame without blocking input.
         _scheduler = new(dispatcher, DispatcherPriority.Render);
         Unloaded += OnUnloaded;
+        Loaded += (_, _) => { if (OrderPlacementRequest != null) OnNewOrder(); };
     }
 
     /// <summary>
-    /// Disposing a SerialDisposable also disposes any subscription assigned to it later, so once
-    /// unloaded the control takes no more live quotes.
+    /// Out of the tree (the ticket in a background tab, re-docked or re-hosted) the control takes no
+    /// live quotes; the SerialDisposable stays usable, so Loaded follows the order's quotes again.
     /// </summary>
     private void OnUnloaded(object? sender, RoutedEventArgs e)
     {
-        _l1DataSubscription.Dispose();
+        _l1DataSubscription.Disposable = null;
     }
 
     public static readonly DependencyProperty SymbolProperty =
