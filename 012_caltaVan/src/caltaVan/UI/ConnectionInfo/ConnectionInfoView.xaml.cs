@@ -28,7 +28,13 @@ public partial class ConnectionInfoView : UserControl
         // Subscribed in the constructor so a DataContext set before loading still binds the view
         // model.
         DataContextChanged += OnDataContextChanged;
-        Loaded += (_, _) => RefreshCharts();
+        // A view loaded again (shown from a background tab, re-docked or re-hosted) binds again the
+        // view model its DataContext still holds.
+        Loaded += (_, _) =>
+        {
+            if (_boundViewModel is null && DataContext is ConnectionInfoViewModel viewModel) BindViewModel(viewModel);
+            RefreshCharts();
+        };
         // Unloading drops the PropertyChanged subscription so the view model does not keep this
         // view alive.
         Unloaded += OnUnloaded;
