@@ -14,7 +14,7 @@ public abstract class SessionListForm : BaseForm
     {
         Text = title;
         Size = size;
-        Controls.Add(new DataGridView
+        BaseForm_Fill_Panel.ClientArea.Controls.Add(new DataGridView
         {
             Dock = DockStyle.Fill,
             ReadOnly = true,
