@@ -142,12 +142,12 @@ namespace caltaVan.UI.AlgoOrders
             quantityEditor = new NumericUpDown { Maximum = 10_000_000m, Minimum = 0m, Value = 100m, Increment = 100m, Width = 80 };
             limitPriceEditor = new NumericUpDown { Maximum = 1_000_000m, DecimalPlaces = 2, Increment = 0.01m, Width = 80 };
             routeCombo = new ComboBox { Width = 90 };
-            algoCombo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 80 };
+            algoCombo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 80, FormattingEnabled = true };
             startTimePicker = new DateTimePicker { Format = DateTimePickerFormat.Time, ShowUpDown = true, ShowCheckBox = true, Checked = false, Width = 100 };
             stopTimePicker = new DateTimePicker { Format = DateTimePickerFormat.Time, ShowUpDown = true, ShowCheckBox = true, Checked = false, Width = 100 };
             minVolEditor = new NumericUpDown { Maximum = 100m, Width = 50 };
             maxVolEditor = new NumericUpDown { Maximum = 100m, Width = 50 };
-            urgencyCombo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110 };
+            urgencyCombo = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 110, FormattingEnabled = true };
             sendButton = new Button { Text = "Send", Width = 80 };
 
             foreach (var side in Sides)
