@@ -51,7 +51,8 @@ namespace Infragistics.Win.Misc
 
         public DefaultableBoolean UseFlatMode { get; set; }
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        /// <summary>Its colours, font and text alignment (TextHAlign, TextVAlign: Default is left, top) go to the label.</summary>
+        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); TextAlign = (ContentAlignment)(1 << (Math.Max(0, (int)_appearance.TextHAlign - 1) + 4 * Math.Max(0, (int)_appearance.TextVAlign - 1))); } }
         public Appearance HotTrackAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
