@@ -138,7 +138,7 @@ namespace DevExpress.Xpf.Bars
         public static readonly DependencyProperty CommandProperty = DependencyProperty.Register(nameof(Command), typeof(ICommand), typeof(BarItem));
         public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register(nameof(CommandParameter), typeof(object), typeof(BarItem));
 
-        private readonly List<BarItemLinkBase> _links = new List<BarItemLinkBase>();
+        private protected readonly List<BarItemLinkBase> _links = new List<BarItemLinkBase>();
 
         public object Content { get => GetValue(ContentProperty); set => SetValue(ContentProperty, value); }
         public ImageSource Glyph { get => (ImageSource)GetValue(GlyphProperty); set => SetValue(GlyphProperty, value); }
@@ -249,10 +249,15 @@ namespace DevExpress.Xpf.Bars
 
         public event ItemClickEventHandler CheckedChanged;
 
-        protected override void OnClick() => IsChecked = IsChecked != true;
+        /// <summary>A click checks an item of a group (GroupIndex set); it toggles any other.</summary>
+        protected override void OnClick() => IsChecked = GroupIndex >= 0 || IsChecked != true;
 
+        /// <summary>A checked item of a group unchecks the other items of its group beside its links.</summary>
         private void OnIsCheckedChanged()
         {
+            if (IsChecked == true && GroupIndex >= 0)
+                foreach (var other in _links.Where(l => l.Owner != null).SelectMany(l => l.Owner).Select(l => l.Item).OfType<BarCheckItem>())
+                    if (other != this && other.GroupIndex == GroupIndex) other.IsChecked = false;
             UpdateLinks();
             CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null));
         }
@@ -277,7 +282,7 @@ namespace DevExpress.Xpf.Bars
         }
     }
 
-    /// <summary>A sub menu: its links drop down when it is clicked.</summary>
+    /// <summary>A sub menu: its links drop down when it is clicked (Popup is raised first, so its handlers can fill them).</summary>
     public class BarSubItem : BarItem
     {
         public BarSubItem()
@@ -294,8 +299,9 @@ namespace DevExpress.Xpf.Bars
         {
             if (inMenu)
             {
+                // Raised as the menu holding it is built, before its own entries are: a sub menu left without links never opens.
+                Popup?.Invoke(this, EventArgs.Empty);
                 var menuItem = new MenuItem { Header = Content };
-                menuItem.SubmenuOpened += (_, _) => Popup?.Invoke(this, EventArgs.Empty);
                 foreach (var child in ItemLinks.Where(l => l.Item != null)) menuItem.Items.Add(child.Item.CreateElement(child, true));
                 Decorate(menuItem);
                 return menuItem;
@@ -364,6 +370,7 @@ namespace DevExpress.Xpf.Bars
 
         internal FrameworkElement Element { get; set; }
         internal Action Changed { get; set; }
+        internal BarItemLinkCollection Owner { get; set; }
 
         internal void Refresh() => Changed?.Invoke();
     }
@@ -375,6 +382,11 @@ namespace DevExpress.Xpf.Bars
 
     public class BarItemLinkCollection : ObservableCollection<BarItemLinkBase>
     {
+        protected override void InsertItem(int index, BarItemLinkBase item)
+        {
+            item.Owner = this;
+            base.InsertItem(index, item);
+        }
     }
 
     /// <summary>A toolbar: its links in a row.</summary>
