@@ -1108,7 +1108,7 @@ namespace DevExpress.Xpf.Grid
                     // An editable column binds in the cell's own mode: one way in its text, two way in its editor (a read-only field bound two way throws).
                     var binding = new Binding(path) { Mode = column.ReadOnly || !AllowEditing || column.AllowEditing == DevExpress.Utils.DefaultBoolean.False ? BindingMode.OneWay : BindingMode.Default };
                     if (column.EditSettings?.DisplayFormat is string format && format.Length > 0) binding.StringFormat = format;
-                    shown = new DataGridTextColumn { Binding = binding };
+                    shown = column.EditSettings == null ? new DataGridTextColumn { Binding = binding } : new EditSettingsColumn(column.EditSettings) { Binding = binding };
                 }
                 shown.Header = column.Header ?? column.FieldName;
                 if (FormatConditions.Any(c => !c.ApplyToRow && c.FieldName == column.FieldName)) shown.CellStyle = CellStyleFor(column);
@@ -1133,6 +1133,31 @@ namespace DevExpress.Xpf.Grid
             presenter.SetValue(ContentPresenter.ContentTemplateProperty, template);
             presenter.SetValue(ContentPresenter.ContentTemplateSelectorProperty, selector);
             return new DataTemplate { VisualTree = presenter };
+        }
+
+        /// <summary>A column whose editor its edit settings create (a TextEdit for text); a check or combo box also shows its value, taking no clicks.</summary>
+        private sealed class EditSettingsColumn : DataGridTextColumn
+        {
+            private readonly BaseEditSettings _settings;
+
+            public EditSettingsColumn(BaseEditSettings settings) => _settings = settings;
+
+            protected override FrameworkElement GenerateElement(DataGridCell cell, object dataItem)
+            {
+                if (_settings is TextEditSettings) return base.GenerateElement(cell, dataItem);
+                var shown = _settings.CreateEditor();
+                shown.IsHitTestVisible = false;
+                shown.Focusable = false;
+                BindingOperations.SetBinding(shown, _settings.ValueProperty(shown), new Binding(((Binding)Binding).Path.Path) { Mode = BindingMode.OneWay });
+                return shown;
+            }
+
+            protected override FrameworkElement GenerateEditingElement(DataGridCell cell, object dataItem)
+            {
+                var editor = _settings.CreateEditor();
+                BindingOperations.SetBinding(editor, _settings.ValueProperty(editor), Binding);
+                return editor;
+            }
         }
 
         /// <summary>The cell data of a shown row in one column.</summary>
