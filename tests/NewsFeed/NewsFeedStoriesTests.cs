@@ -113,4 +113,17 @@ public class NewsFeedStoriesTests
             DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.Set("NewsUrl", oldUrl ?? "");
         }
     }
+
+    // The story picked shows over the list; with none picked its panel is collapsed, since WPF shows
+    // a content template for no content too (an empty story panel would cover the list).
+    [Fact]
+    public void TheStoryPanelIsHiddenWhileNoStoryIsPicked()
+    {
+        var panel = DalmeTix.Tests.caltaVan.SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/NewsFeed/Views/NewsFeedView.xaml").Descendants()
+            .Single(e => e.Name.LocalName == "ContentControl" && e.Attributes().Any(a => a.Name.LocalName == "Name" && a.Value == "SelectedStory"));
+        var hidden = panel.Descendants().Single(e => e.Name.LocalName == "Trigger" && e.Attribute("Value")?.Value == "{x:Null}");
+
+        Assert.Equal(("Content", "Visibility", "Collapsed"), (hidden.Attribute("Property")?.Value,
+            hidden.Elements().Single().Attribute("Property")?.Value, hidden.Elements().Single().Attribute("Value")?.Value));
+    }
 }
