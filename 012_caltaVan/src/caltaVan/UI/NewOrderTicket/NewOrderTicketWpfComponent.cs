@@ -218,7 +218,9 @@ namespace caltaVan.UI.NewOrderTicket
                     return;
                 }
 
-                SetZPFormSize(new System.Drawing.Size(Width, targetHeight));
+                // SetZPFormSize takes the client area; this width and target height are the window's,
+                // title bar and borders included.
+                SetZPFormSize(new System.Drawing.Size(Width, targetHeight) - SizeFromClientSize(System.Drawing.Size.Empty));
 
                 if (expandCombinedRowToStar && View is NewOrderTicketView ticketView)
                 {
