@@ -69,9 +69,12 @@ namespace Infragistics.Win.UltraWinEditors
     /// <summary>What the text-like editors share.</summary>
     public abstract class TextEditorControlBase : TextBox, UltraControlBase
     {
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        protected TextEditorControlBase() { Appearance = null; }
+
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) => _appearance.ApplyTo(this);
         public DefaultableBoolean UseOsThemes { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -107,9 +110,12 @@ namespace Infragistics.Win.UltraWinEditors
     /// <summary>What the numeric editors share.</summary>
     public abstract class UltraNumericEditorBase : TextBox, UltraControlBase
     {
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        protected UltraNumericEditorBase() { Appearance = null; }
+
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) => _appearance.ApplyTo(this);
         public Appearance ButtonAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
@@ -213,11 +219,14 @@ namespace Infragistics.Win.UltraWinEditors
 
     public class UltraCheckEditor : UltraToggleEditorBase, UltraControlBase
     {
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
+
+        public UltraCheckEditor() { Appearance = null; }
 
         public DefaultableBoolean UseFlatMode { get; set; }
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) => _appearance.ApplyTo(this);
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public GlyphStyle GlyphStyle { get; set; }
@@ -239,7 +248,7 @@ namespace Infragistics.Win.UltraWinEditors
     public class UltraComboEditor : ComboBox, UltraControlBase
     {
         public event EventHandler SelectionChanged;
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
 
         public DefaultableBoolean UseFlatMode { get; set; }
         public Appearance ItemAppearance { get; set; } = new Appearance();
@@ -249,11 +258,13 @@ namespace Infragistics.Win.UltraWinEditors
         {
             Items = new ValueListItemsCollection();
             Items.Changed += (s, e) => SyncItems();
+            Appearance = null;
         }
 
         public event EventHandler ValueChanged;
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) => _appearance.ApplyTo(this);
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public new ValueListItemsCollection Items { get; }

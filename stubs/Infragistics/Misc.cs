@@ -16,9 +16,12 @@ namespace Infragistics.Win.Misc
     {
 
         public Color BackColorInternal { get => BackColor; set => BackColor = value; }
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public UltraButton() { Appearance = null; }
+
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) => _appearance.ApplyTo(this);
         public Appearance HotTrackAppearance { get; set; } = new Appearance();
         public Appearance PressedAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
@@ -47,12 +50,15 @@ namespace Infragistics.Win.Misc
     {
 
         public Size ImageSize { get; set; }
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
+
+        public UltraLabel() { Appearance = null; }
 
         public DefaultableBoolean UseFlatMode { get; set; }
 
         /// <summary>Its colours, font and text alignment (TextHAlign, TextVAlign: Default is left, top) go to the label.</summary>
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); TextAlign = (ContentAlignment)(1 << (Math.Max(0, (int)_appearance.TextHAlign - 1) + 4 * Math.Max(0, (int)_appearance.TextVAlign - 1))); } }
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) { _appearance.ApplyTo(this); TextAlign = (ContentAlignment)(1 << (Math.Max(0, (int)_appearance.TextHAlign - 1) + 4 * Math.Max(0, (int)_appearance.TextVAlign - 1))); }
         public Appearance HotTrackAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -72,7 +78,7 @@ namespace Infragistics.Win.Misc
     /// <summary>A panel whose children go into its ClientArea.</summary>
     public class UltraPanel : Panel, UltraControlBase
     {
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
 
         public DefaultableBoolean UseFlatMode { get; set; }
 
@@ -80,10 +86,12 @@ namespace Infragistics.Win.Misc
         {
             ClientArea = new Panel { Dock = DockStyle.Fill };
             Controls.Add(ClientArea);
+            Appearance = null;
         }
 
         public Panel ClientArea { get; }
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) => _appearance.ApplyTo(this);
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
         public UIElementBorderStyle BorderStyle { get; set; }
@@ -96,11 +104,14 @@ namespace Infragistics.Win.Misc
         public void BeginInit() { }
 
         public void EndInit() { }
-        private Appearance _appearance = new Appearance();
+        private Appearance _appearance;
+
+        public UltraGroupBox() { Appearance = null; }
 
         public DefaultableBoolean UseFlatMode { get; set; }
 
-        public Appearance Appearance { get => _appearance; set { _appearance = value ?? new Appearance(); _appearance.ApplyTo(this); } }
+        public Appearance Appearance { get => _appearance; set => AppearanceBase.Hold(ref _appearance, value, ShowAppearance); }
+        private void ShowAppearance(object sender, EventArgs e) => _appearance.ApplyTo(this);
         public Appearance HeaderAppearance { get; set; } = new Appearance();
         public Appearance ContentAreaAppearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }

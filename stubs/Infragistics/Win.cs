@@ -110,6 +110,16 @@ namespace Infragistics.Win
 
         protected void OnChanged() => Changed?.Invoke(this, EventArgs.Empty);
 
+        /// <summary>Makes <paramref name="value"/> (a new appearance when null) the appearance a control holds:
+        /// <paramref name="show"/> applies it now and again on each change of it; the one held before no longer reaches the control.</summary>
+        internal static void Hold(ref Appearance held, Appearance value, EventHandler show)
+        {
+            if (held != null) held.Changed -= show;
+            held = value ?? new Appearance();
+            held.Changed += show;
+            show(held, EventArgs.Empty);
+        }
+
         /// <summary>A copy of the settings.</summary>
         public abstract object Clone();
 
