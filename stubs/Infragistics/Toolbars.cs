@@ -84,6 +84,26 @@ namespace Infragistics.Win.UltraWinToolbars
             ToolbarsManager?.RaiseToolValueChanged(this);
         }
 
+        /// <summary>The item of <see cref="CreateItem"/> in the colours and font set in the small appearance (a text
+        /// or combo box takes its own): on a toolbar it follows their changes; a menu makes its items afresh at each opening.</summary>
+        internal ToolStripItem CreateShownItem()
+        {
+            var item = CreateItem();
+            var appearance = SharedProps.AppearancesSmall.Appearance;
+            if (item is ToolStripControlHost) return item;
+            void Show(object sender, EventArgs e)
+            {
+                if (sender != null && item.Owner?.Parent == null) { appearance.Changed -= Show; return; }
+                if (!appearance.BackColor.IsEmpty) item.BackColor = appearance.BackColor;
+                if (!appearance.ForeColor.IsEmpty) item.ForeColor = appearance.ForeColor;
+                var font = appearance.FontData.ToFont(item.Font);
+                if (!ReferenceEquals(font, item.Font)) item.Font = font;
+            }
+            appearance.Changed += Show;
+            Show(null, EventArgs.Empty);
+            return item;
+        }
+
         /// <summary>The WinForms item that shows this tool.</summary>
         internal virtual ToolStripItem CreateItem()
         {
@@ -169,7 +189,7 @@ namespace Infragistics.Win.UltraWinToolbars
             {
                 item.DropDownItems.Clear();
                 if (!RaiseBeforeToolDropdown()) return;
-                foreach (var t in Tools) { t.ToolbarsManager = ToolbarsManager; item.DropDownItems.Add(t.CreateItem()); }
+                foreach (var t in Tools) { t.ToolbarsManager = ToolbarsManager; item.DropDownItems.Add(t.CreateShownItem()); }
             };
             item.DropDownItems.Add(new ToolStripSeparator());
             return item;
@@ -180,7 +200,7 @@ namespace Infragistics.Win.UltraWinToolbars
         {
             if (!RaiseBeforeToolDropdown()) return;
             var menu = new ContextMenuStrip();
-            foreach (var t in Tools) { t.ToolbarsManager = ToolbarsManager; menu.Items.Add(t.CreateItem()); }
+            foreach (var t in Tools) { t.ToolbarsManager = ToolbarsManager; menu.Items.Add(t.CreateShownItem()); }
             menu.Show(screenPoint);
         }
 
@@ -525,7 +545,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 foreach (var bar in _manager.Toolbars.Where(t => t.Visible && t.DockedPosition == DockedPosition).OrderByDescending(t => t.DockedRow))
                 {
                     var strip = new ToolStrip { Dock = DockedPosition == DockedPosition.Left || DockedPosition == DockedPosition.Right ? DockStyle.Left : DockStyle.Top, Text = bar.Text };
-                    foreach (var tool in bar.Tools.Where(t => t.SharedProps.Visible)) strip.Items.Add(tool.CreateItem());
+                    foreach (var tool in bar.Tools.Where(t => t.SharedProps.Visible)) strip.Items.Add(tool.CreateShownItem());
                     Controls.Add(strip);
                 }
             }
