@@ -540,7 +540,7 @@ namespace DevExpress.Xpf.Docking
     {
     }
 
-    /// <summary>A group shown in a window of its own, at FloatLocation with FloatSize.</summary>
+    /// <summary>A group shown in a window of its own, at FloatLocation (relative to the manager) with FloatSize.</summary>
     public class FloatGroup : LayoutGroup
     {
         public static readonly DependencyProperty FloatLocationProperty = DependencyProperty.Register(
@@ -573,8 +573,9 @@ namespace DevExpress.Xpf.Docking
         private void MoveWindow()
         {
             if (Window == null) return;
-            Window.Left = FloatLocation.X;
-            Window.Top = FloatLocation.Y;
+            var screen = Manager.ToScreen(FloatLocation);
+            Window.Left = screen.X;
+            Window.Top = screen.Y;
             Window.Width = FloatSize.Width;
             Window.Height = FloatSize.Height;
         }
@@ -611,8 +612,7 @@ namespace DevExpress.Xpf.Docking
             if (closing.Cancel) return false;
             var parent = item.Parent;
             RemoveFromParent(item);
-            if (parent != null && parent.DestroyOnClosingChildren && parent.Items.Count == 0 && parent.Parent != null)
-                RemoveFromParent(parent);
+            RemoveIfEmpty(parent);
             if (item is FloatGroup floatGroup) _manager.FloatGroups.Remove(floatGroup);
             else if (item is AutoHideGroup autoHide) _manager.AutoHideGroups.Remove(autoHide);
             item.IsClosed = true;
@@ -654,6 +654,7 @@ namespace DevExpress.Xpf.Docking
             var docking = new DockItemDockingEventArgs(item, target, type);
             _manager.RaiseDockItemDocking(docking);
             if (docking.Cancel) return false;
+            var oldParent = item.Parent;
             RemoveFromParent(item);
             if (item is LayoutPanel closed) _manager.ClosedPanels.Remove(closed);
             item.IsClosed = false;
@@ -680,6 +681,7 @@ namespace DevExpress.Xpf.Docking
                     else Wrap(target, group, target, item);
                 }
             }
+            RemoveIfEmpty(oldParent);
             _manager.RaiseDockItemEndDocking(new DockItemDockingEventArgs(item, target, type));
             _manager.RaiseDockOperationCompleted(item, DockOperation.Dock);
             return true;
@@ -704,6 +706,15 @@ namespace DevExpress.Xpf.Docking
         }
 
         private static void RemoveFromParent(BaseLayoutItem item) => item.Parent?.Items.Remove(item);
+
+        /// <summary>Removes a group its last item left (and so on up); an emptied float group leaves the manager, closing its window.</summary>
+        private void RemoveIfEmpty(LayoutGroup group)
+        {
+            if (group == null || !group.DestroyOnClosingChildren || group.Items.Count > 0) return;
+            var parent = group.Parent;
+            if (group is FloatGroup floatGroup) _manager.FloatGroups.Remove(floatGroup);
+            else if (parent != null) { RemoveFromParent(group); RemoveIfEmpty(parent); }
+        }
 
         private static FloatGroup FindFloatGroup(BaseLayoutItem item)
         {
@@ -952,18 +963,19 @@ namespace DevExpress.Xpf.Docking
         private void OpenWindow(FloatGroup group)
         {
             if (group.Window != null) return;
+            var screen = ToScreen(group.FloatLocation);
             var window = new FloatingPaneWindow
             {
                 Owner = OwnsFloatWindows && FloatingMode == FloatingMode.Window ? Window.GetWindow(this) : null,
-                Left = group.FloatLocation.X,
-                Top = group.FloatLocation.Y,
+                Left = screen.X,
+                Top = screen.Y,
                 Width = group.FloatSize.Width,
                 Height = group.FloatSize.Height,
                 ShowInTaskbar = ShowFloatWindowsInTaskbar,
                 Content = group,
             };
             SetDockLayoutManager(window, this);
-            window.LocationChanged += (_, _) => group.FloatLocation = new Point(window.Left, window.Top);
+            window.LocationChanged += (_, _) => group.FloatLocation = FromScreen(new Point(window.Left, window.Top));
             window.SizeChanged += (_, e) => group.FloatSize = e.NewSize;
             window.Closed += (_, _) =>
             {
@@ -977,6 +989,13 @@ namespace DevExpress.Xpf.Docking
             group.IsOpen = true;
             window.Show();
         }
+
+        /// <summary>A FloatLocation (relative to the manager) as a window position on the screen (DIPs), and back; unchanged while the manager is on no screen.</summary>
+        internal Point ToScreen(Point point)
+            => PresentationSource.FromVisual(this)?.CompositionTarget is { } target ? target.TransformFromDevice.Transform(PointToScreen(point)) : point;
+
+        internal Point FromScreen(Point point)
+            => PresentationSource.FromVisual(this)?.CompositionTarget is { } target ? PointFromScreen(target.TransformToDevice.Transform(point)) : point;
 
         private static void CloseWindow(FloatGroup group)
         {
