@@ -48,7 +48,8 @@ public class OrderConfirmation : Control
         // Render priority lets quote updates land before the next frame without blocking input.
         _scheduler = new(dispatcher, DispatcherPriority.Render);
         Unloaded += OnUnloaded;
-        Loaded += (_, _) => { if (OrderPlacementRequest != null) OnNewOrder(); };
+        // Loaded again after Unloaded (which let the quotes go), it follows the order's quotes again.
+        Loaded += (_, _) => { if (OrderPlacementRequest != null && _l1DataSubscription.Disposable == null) OnNewOrder(); };
     }
 
     /// <summary>
