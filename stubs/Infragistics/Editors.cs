@@ -235,10 +235,8 @@ namespace Infragistics.Win.UltraWinEditors
 
     public enum GlyphStyle { Default, Standard, Office2007 }
 
-    public class UltraRadioButton : RadioButton, ISupportInitialize
+    public class UltraRadioButton : RadioButton, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -311,10 +309,8 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A button showing a color and its name; clicking it lets the user pick another.</summary>
-    public class UltraColorPicker : Button, ISupportInitialize
+    public class UltraColorPicker : Button, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         public DropDownStyle DropDownStyle { get; set; }
         private Color _color = Color.Black;
 
@@ -348,10 +344,8 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A set of radio buttons, one per item; the checked one gives the value.</summary>
-    public class UltraOptionSet : FlowLayoutPanel, ISupportInitialize
+    public class UltraOptionSet : FlowLayoutPanel, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         private int _checkedIndex = -1;
 
         public UltraOptionSet()
@@ -406,10 +400,8 @@ namespace Infragistics.Win.UltraWinEditors
         }
     }
 
-    public class UltraDateTimeEditor : DateTimePicker, ISupportInitialize
+    public class UltraDateTimeEditor : DateTimePicker, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
@@ -418,10 +410,8 @@ namespace Infragistics.Win.UltraWinEditors
         public object DateTime { get => Value; set => Value = value is DateTime d ? d : System.DateTime.Now; }
     }
 
-    public class UltraTimeSpanEditor : TextBox, ISupportInitialize
+    public class UltraTimeSpanEditor : TextBox, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         private TimeSpan _value;
 
         public event EventHandler ValueChanged;
@@ -447,10 +437,8 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A combo box listing the installed font names.</summary>
-    public class UltraFontNameEditor : ComboBox, ISupportInitialize
+    public class UltraFontNameEditor : ComboBox, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         public UltraFontNameEditor()
         {
             foreach (var family in FontFamily.Families) Items.Add(family.Name);
@@ -530,11 +518,7 @@ namespace Infragistics.Win.UltraWinEditors
 namespace Infragistics.Win.UltraWinEditors.UltraWinCalc
 {
     /// <summary>A drop-down calculator: a text box whose value is the result of the expression typed.</summary>
-    public class UltraCalculatorDropDown : TextBox, ISupportInitialize
-    {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
-    }
+    public class UltraCalculatorDropDown : TextBox, TakesDesignerInit { }
 }
 
 namespace Infragistics.Win.UltraWinEditors

@@ -171,10 +171,8 @@ namespace Infragistics.Win.Misc
     }
 
     /// <summary>A panel that lays out its children by the grid-bag constraints set on them.</summary>
-    public partial class UltraGridBagLayoutPanel : Panel, ISupportInitialize
+    public partial class UltraGridBagLayoutPanel : Panel, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool UseAppStyling { get; set; } = true;
     }

@@ -67,10 +67,8 @@ namespace Infragistics.Win.UltraWinStatusBar
     }
 
     /// <summary>A status strip with one item per panel: a label, or the panel's control.</summary>
-    public class UltraStatusBar : StatusStrip, ISupportInitialize
+    public class UltraStatusBar : StatusStrip, TakesDesignerInit
     {
-        void ISupportInitialize.BeginInit() { }
-        void ISupportInitialize.EndInit() { }
         public UltraStatusBar() { Panels = new StatusPanelsCollection(this); }
 
         public StatusPanelsCollection Panels { get; }

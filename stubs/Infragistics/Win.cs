@@ -40,6 +40,13 @@ namespace Infragistics.Win
         void ISupportInitialize.EndInit() { }
     }
 
+    /// <summary>A stand-in control (not an <see cref="UltraControlBase"/>) that takes the designer's BeginInit/EndInit, needing nothing from them.</summary>
+    internal interface TakesDesignerInit : ISupportInitialize
+    {
+        void ISupportInitialize.BeginInit() { }
+        void ISupportInitialize.EndInit() { }
+    }
+
     /// <summary>Font settings of an appearance; "AsString" members take "True"/"False" as the designer writes them.</summary>
     public class FontData
     {
