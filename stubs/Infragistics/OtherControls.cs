@@ -326,7 +326,7 @@ namespace Infragistics.Win.UltraWinTree
     {
         private SelectedNodesCollection _selected = new SelectedNodesCollection();
 
-        public UltraTree() { Nodes = new TreeNodesCollection(base.Nodes); }
+        public UltraTree() { Nodes = new TreeNodesCollection(base.Nodes); DrawMode = TreeViewDrawMode.OwnerDrawText; }
 
         public new event AfterNodeSelectEventHandler AfterSelect;
         public new event AfterNodeChangedEventHandler AfterCheck;
@@ -391,28 +391,63 @@ namespace Infragistics.Win.UltraWinTree
             if (e.Node is UltraTreeNode n) AfterCheck?.Invoke(this, new NodeEventArgs(n));
         }
 
-        protected override void OnAfterLabelEdit(NodeLabelEditEventArgs e)
+        private TextBox _editor;
+        private UltraTreeNodeCell _editCell;
+
+        private List<UltraTreeNodeColumn> VisibleColumns => ColumnSettings.RootColumnSet.Columns.Where(c => c.Visible).ToList();
+
+        /// <summary>The visible columns share the client width evenly; the first starts at the node's indent.</summary>
+        private Rectangle CellBounds(TreeNode node, int i, int count) =>
+            Rectangle.FromLTRB(i == 0 ? node.Bounds.X : ClientSize.Width * i / count, node.Bounds.Y, ClientSize.Width * (i + 1) / count, node.Bounds.Bottom);
+
+        /// <summary>A tree with columns shows each node's cells in them (a cell without a value stays blank); one without is drawn as a plain tree.</summary>
+        protected override void OnDrawNode(DrawTreeNodeEventArgs e)
         {
-            base.OnAfterLabelEdit(e);
-            if (e.Node is UltraTreeNode n && EditedColumn is { } column && e.Label != null)
+            base.OnDrawNode(e);
+            var columns = VisibleColumns;
+            if (columns.Count == 0 || e.Node is not UltraTreeNode node) { e.DrawDefault = true; return; }
+            using (var back = new SolidBrush(BackColor)) e.Graphics.FillRectangle(back, Rectangle.FromLTRB(e.Bounds.X, e.Bounds.Y, ClientSize.Width, e.Bounds.Bottom));
+            for (int i = 0; i < columns.Count; i++)
+                TextRenderer.DrawText(e.Graphics, node.GetCellValue(columns[i])?.ToString(), Font, CellBounds(node, i, columns.Count), ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
+        }
+
+        /// <summary>With CellClickAction.EditCell a click on a cell of a Full-edit column opens a text box over it.</summary>
+        protected override void OnNodeMouseClick(TreeNodeMouseClickEventArgs e)
+        {
+            base.OnNodeMouseClick(e);
+            var columns = VisibleColumns;
+            if (Override.CellClickAction != CellClickAction.EditCell || e.Button != MouseButtons.Left || columns.Count == 0 || e.Node is not UltraTreeNode node) return;
+            int i = Math.Clamp(e.X * columns.Count / Math.Max(1, ClientSize.Width), 0, columns.Count - 1);
+            if (columns[i].AllowCellEdit != AllowCellEdit.Full) return;
+            _editCell = node.Cells[columns[i]];
+            _editor = new TextBox { Bounds = CellBounds(node, i, columns.Count), Text = _editCell.Value?.ToString() ?? string.Empty, BorderStyle = System.Windows.Forms.BorderStyle.None, Font = Font };
+            // Enter and Escape reach the text box rather than the dialog's OK/Cancel buttons.
+            _editor.PreviewKeyDown += (s, k) => k.IsInputKey |= k.KeyCode == Keys.Enter || k.KeyCode == Keys.Escape;
+            _editor.KeyDown += (s, k) =>
             {
-                var cell = n.Cells[column];
-                cell.Value = e.Label;
-                AfterCellExitEditMode?.Invoke(this, new AfterCellExitEditModeEventArgs(cell));
-            }
+                if (k.KeyCode == Keys.Enter || k.KeyCode == Keys.Escape) { ExitEditMode(k.KeyCode == Keys.Enter); k.SuppressKeyPress = true; }
+            };
+            _editor.LostFocus += (s, a) => ExitEditMode(true);
+            Controls.Add(_editor);
+            _editor.Focus();
+            AfterCellEnterEditMode?.Invoke(this, new AfterCellEnterEditModeEventArgs(_editCell));
         }
 
-        protected override void OnBeforeLabelEdit(NodeLabelEditEventArgs e)
+        /// <summary>Closes the editor; unless cancelled (Escape) its text becomes the cell's value and AfterCellExitEditMode is raised.</summary>
+        private void ExitEditMode(bool commit)
         {
-            base.OnBeforeLabelEdit(e);
-            if (e.Node is UltraTreeNode n && EditedColumn is { } column)
-                AfterCellEnterEditMode?.Invoke(this, new AfterCellEnterEditModeEventArgs(n.Cells[column]));
+            if (_editor == null) return;
+            var editor = _editor;
+            var cell = _editCell;
+            var text = editor.Text;
+            _editor = null;
+            _editCell = null;
+            Controls.Remove(editor);
+            editor.Dispose();
+            if (!commit) return;
+            cell.Value = text;
+            AfterCellExitEditMode?.Invoke(this, new AfterCellExitEditModeEventArgs(cell));
         }
-
-        /// <summary>A label edit edits the first column that allows full editing, else the first column.</summary>
-        private UltraTreeNodeColumn EditedColumn =>
-            ColumnSettings.RootColumnSet.Columns.FirstOrDefault(c => c.AllowCellEdit == AllowCellEdit.Full)
-            ?? ColumnSettings.RootColumnSet.Columns.FirstOrDefault();
 
     }
 }
