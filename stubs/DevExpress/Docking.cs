@@ -509,7 +509,8 @@ namespace DevExpress.Xpf.Docking
             _body.Child = null;
             _tabs.Children.Clear();
             var shown = Items.Where(i => !i.IsClosed).ToList();
-            var selected = SelectedItem ?? shown.FirstOrDefault();
+            // A closed selected tab (or none) gives the selection to the first shown tab.
+            var selected = SelectedItem is { IsClosed: false } open ? open : shown.FirstOrDefault();
             foreach (var item in shown)
             {
                 var tab = new ToggleButton
@@ -708,7 +709,7 @@ namespace DevExpress.Xpf.Docking
         private static void RemoveFromParent(BaseLayoutItem item) => item.Parent?.Items.Remove(item);
 
         /// <summary>Removes a group its last item left (and so on up); an emptied float group leaves the manager, closing its window.</summary>
-        private void RemoveIfEmpty(LayoutGroup group)
+        internal void RemoveIfEmpty(LayoutGroup group)
         {
             if (group == null || !group.DestroyOnClosingChildren || group.Items.Count > 0) return;
             var parent = group.Parent;
@@ -842,6 +843,8 @@ namespace DevExpress.Xpf.Docking
             var invariant = System.Globalization.CultureInfo.InvariantCulture;
             foreach (var item in AllItems())
             {
+                // A group is named (if not yet) so the items it holds can be put back in it.
+                if (item is LayoutGroup && string.IsNullOrEmpty(item.Name)) item.Name = "g" + Guid.NewGuid().ToString("N");
                 // Each property is written only when no AllowProperty handler vetoes it.
                 bool orientation = item is LayoutGroup && DevExpress.Xpf.Core.Serialization.DXSerializer.IsPropertyAllowed(this, LayoutGroup.OrientationProperty);
                 bool placement = item is FloatGroup
@@ -855,18 +858,42 @@ namespace DevExpress.Xpf.Docking
             writer.Flush();
         }
 
-        /// <summary>Reads a layout written by SaveLayoutToStream: items found by name (a float group also by a panel it held) take its orientation and float placement.</summary>
+        /// <summary>
+        /// Reads a layout written by SaveLayoutToStream: items found by name (a float group also by a panel it held, a
+        /// group docking made is made again) go back into their saved group and take its orientation and float placement.
+        /// </summary>
         public void RestoreLayoutFromStream(Stream stream)
         {
             var byName = AllItems().Where(i => !string.IsNullOrEmpty(i.Name)).GroupBy(i => i.Name).ToDictionary(g => g.Key, g => g.First());
             var lines = new StreamReader(stream).ReadToEnd().Split('\n').Select(l => l.TrimEnd('\r').Split('\t')).ToList();
+            var savedParent = lines.Where(l => l.Length >= 5).GroupBy(l => l[1]).ToDictionary(g => g.Key, g => g.First()[2]);
+            bool SavedBelow(string name, string group)
+            {
+                for (var p = savedParent.GetValueOrDefault(name); !string.IsNullOrEmpty(p); p = savedParent.GetValueOrDefault(p))
+                    if (p == group) return true;
+                return false;
+            }
+            // Lines come parents first, so a group is found or made again before the items saved in it.
             foreach (var parts in lines)
             {
                 if (parts.Length < 5) continue;
-                // A float group saved under a name no longer made (groups are named anew) is the one holding a panel it held.
-                if (!byName.TryGetValue(parts[1], out var item) && parts[0] == nameof(FloatGroup))
-                    item = lines.Where(l => l.Length > 2 && l[2] == parts[1]).Select(l => byName.GetValueOrDefault(l[1])?.Parent).OfType<FloatGroup>().FirstOrDefault();
+                // A float group saved under a name no longer made (groups are named anew) is the one holding a panel saved in it;
+                // a group docking made, gone since, is made again of its saved kind when its saved group is there.
+                if (!byName.TryGetValue(parts[1], out var item) && parts[1].Length > 0)
+                    byName[parts[1]] = item = parts[0] == nameof(FloatGroup)
+                        ? lines.Where(l => l.Length > 2 && SavedBelow(l[1], parts[1])).Select(l => byName.GetValueOrDefault(l[1])?.Parent).OfType<FloatGroup>().FirstOrDefault()
+                        : byName.GetValueOrDefault(parts[2]) is not LayoutGroup ? null
+                        : parts[0] == nameof(TabbedGroup) ? new TabbedGroup()
+                        : parts[0] == nameof(DocumentGroup) ? new DocumentGroup()
+                        : parts[0] == nameof(LayoutGroup) ? new LayoutGroup() : null;
                 if (item == null) continue;
+                // An item saved in another group goes back into it; the group it left, if emptied, goes as after a dock.
+                if (byName.GetValueOrDefault(parts[2]) is LayoutGroup target && item.Parent != target)
+                {
+                    var left = item.Parent;
+                    target.Items.Add(item);
+                    DockController.RemoveIfEmpty(left);
+                }
                 if (item is LayoutGroup group && Enum.TryParse(parts[3], out Orientation orientation)) group.Orientation = orientation;
                 var placement = parts[4].Split(',');
                 if (item is FloatGroup floatGroup && placement.Length == 4
