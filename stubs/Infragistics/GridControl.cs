@@ -390,6 +390,20 @@ namespace Infragistics.Win.UltraWinGrid
             PaintSummaries(g, columns);
         }
 
+        internal override void OnRowsChanged() { FitColumns(); base.OnRowsChanged(); }
+
+        protected override void OnResize(EventArgs e) { base.OnResize(e); FitColumns(); }
+
+        /// <summary>AutoFitStyle ResizeAllColumns: the shown columns share the width beside the scroll bar, each in proportion to its width.</summary>
+        private void FitColumns()
+        {
+            var columns = Columns;
+            int room = ClientSize.Width - _scroll.Width, total = columns.Sum(c => c.Width);
+            if (DisplayLayout.AutoFitStyle != AutoFitStyle.ResizeAllColumns || room <= 0 || total <= 0 || total == room) return;
+            foreach (var c in columns) c.Width = c.Width * room / total;
+            columns[columns.Count - 1].Width += room - columns.Sum(c => c.Width);
+        }
+
         private void ScrollTo(int firstRow)
         {
             if (firstRow == _firstRow) return;
