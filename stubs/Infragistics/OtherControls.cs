@@ -158,7 +158,9 @@ namespace Infragistics.Win.UltraWinListView
         internal ListView View;
         /// <summary>False keeps the selected items shown selected while the list has no focus.</summary>
         public bool HideSelection { get => View.HideSelection; set => View.HideSelection = value; }
-        public SelectionType SelectionType { get; set; }
+        /// <summary>Single lets only one item be selected at a time.</summary>
+        public SelectionType SelectionType { get => _selectionType; set { _selectionType = value; View.MultiSelect = value != SelectionType.Single; } }
+        private SelectionType _selectionType;
         public Appearance Appearance { get; set; } = new Appearance();
         public Appearance SelectedAppearance { get; set; } = new Appearance();
         public Appearance HotTrackAppearance { get; set; } = new Appearance();
