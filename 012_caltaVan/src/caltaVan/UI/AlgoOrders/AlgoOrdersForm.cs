@@ -48,6 +48,8 @@ namespace caltaVan.UI.AlgoOrders
 
         private void OnSymbolChangeFromL1Control(object sender, SymbolChangedEventArgs e)
         {
+            // The typed symbol is the window's: its layout keeps it and its link group follows it.
+            TriggerOnSymbol(e.Symbol, GroupSymbolChangeStatus.NoChartsRequested);
             l1DataUserControl1.RegisterSymbol(e.Symbol);
             algoOrderEntry.OnSymbolChange(e.Symbol);
             // An empty update clears the status label, so a message about the previous symbol is
