@@ -944,7 +944,7 @@ namespace DevExpress.Xpf.Grid
             }
             Add("ItemSortAscending", "Sort Ascending", () => { Grid.ClearSorting(); Grid.SortBy(column, ColumnSortOrder.Ascending); });
             Add("ItemSortDescending", "Sort Descending", () => { Grid.ClearSorting(); Grid.SortBy(column, ColumnSortOrder.Descending); });
-            Add("ItemClearSorting", "Clear Sorting", () => Grid.ClearSorting());
+            Add("ItemClearSorting", "Clear Sorting", () => { Grid.ClearSorting(); Grid.RaiseStartSorting(); Grid.RaiseEndSorting(); });
             var args = new GridMenuEventArgs(GridMenuType.Column, new ColumnMenuInfoBase(column));
             ShowGridMenu?.Invoke(this, args);
             foreach (var action in args.Customizations) action.Apply(menu);
