@@ -430,6 +430,7 @@ namespace DevExpress.Xpf.Grid
         public DevExpress.Utils.DefaultBoolean AllowResizing { get; set; } = DevExpress.Utils.DefaultBoolean.Default;
         public bool ShowInColumnChooser { get; set; } = true;
 
+        /// <summary>The width the column is shown at (followed while it is shown, so a width the user drags is read back).</summary>
         public double ActualWidth
         {
             get => (double)GetValue(ActualWidthProperty);
@@ -1115,6 +1116,7 @@ namespace DevExpress.Xpf.Grid
                 shown.IsReadOnly = column.ReadOnly;
                 shown.Width = column.Width.ToDataGridLength();
                 shown.MinWidth = column.MinWidth;
+                BindingOperations.SetBinding(column, BaseColumn.ActualWidthProperty, new Binding(nameof(DataGridColumn.ActualWidth)) { Source = shown, Mode = BindingMode.OneWay });
                 shown.CanUserResize = !column.FixedWidth && column.AllowResizing != DevExpress.Utils.DefaultBoolean.False;
                 shown.CanUserReorder = column.AllowMoving != DevExpress.Utils.DefaultBoolean.False;
                 shown.CanUserSort = column.AllowSorting != DevExpress.Utils.DefaultBoolean.False;
