@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using BaseUtils;
 
@@ -16,14 +17,41 @@ public partial class SoundSettingsControl : UserControl
     /// <summary>The user's own sounds, kept with the user's files.</summary>
     public static string CustomSoundDirectory => Path.Combine(Global.ApplicationUserFiles, "Sounds");
 
-    public int Volume { get; set; }
-    public string WatchlistHighAlarmSound { get; set; }
-    public string WatchlistLowAlarmSound { get; set; }
-    public string FillSound { get; set; }
-    public string RejectSound { get; set; }
-    public string PartialFillSound { get; set; }
-    public string MarketOpenSound { get; set; }
-    public string MarketCloseSound { get; set; }
+    private readonly TableLayoutPanel _table = new() { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true };
+    private readonly NumericUpDown _volume = new() { Maximum = 100 };
+    private readonly ComboBox _watchlistHigh, _watchlistLow, _fill, _reject, _partialFill, _marketOpen, _marketClose;
+
+    /// <summary>The page shows the volume and, per cue, its sound file, picked from the stock and custom sounds or typed.</summary>
+    public SoundSettingsControl()
+    {
+        _table.Controls.AddRange([new Label { Text = "Volume", AutoSize = true }, _volume]);
+        _watchlistHigh = SoundBox("Watchlist High Alarm", SoundEvent.WatchlistHighAlarm);
+        _watchlistLow = SoundBox("Watchlist Low Alarm", SoundEvent.WatchlistLowAlarm);
+        _fill = SoundBox("Fill", SoundEvent.Fill);
+        _reject = SoundBox("Reject", SoundEvent.Reject);
+        _partialFill = SoundBox("Partial Fill", SoundEvent.PartialFill);
+        _marketOpen = SoundBox("Market Open", SoundEvent.MarketOpen);
+        _marketClose = SoundBox("Market Close", SoundEvent.MarketClose);
+        Controls.Add(_table);
+    }
+
+    private ComboBox SoundBox(string caption, SoundEvent soundEvent)
+    {
+        var box = new ComboBox { Width = 300 };
+        foreach (var sound in Enum.GetValues<Sound>()) if (sound > Sound.None) box.Items.Add(Sounds.GetStockSoundFilename(sound, soundEvent));
+        if (Directory.Exists(CustomSoundDirectory)) box.Items.AddRange(Directory.GetFiles(CustomSoundDirectory, "TZ_Custom_*").Select(Path.GetFileName).ToArray());
+        _table.Controls.AddRange([new Label { Text = caption, AutoSize = true }, box]);
+        return box;
+    }
+
+    public int Volume { get => (int)_volume.Value; set => _volume.Value = Math.Clamp(value, 0, 100); }
+    public string WatchlistHighAlarmSound { get => _watchlistHigh.Text; set => _watchlistHigh.Text = value; }
+    public string WatchlistLowAlarmSound { get => _watchlistLow.Text; set => _watchlistLow.Text = value; }
+    public string FillSound { get => _fill.Text; set => _fill.Text = value; }
+    public string RejectSound { get => _reject.Text; set => _reject.Text = value; }
+    public string PartialFillSound { get => _partialFill.Text; set => _partialFill.Text = value; }
+    public string MarketOpenSound { get => _marketOpen.Text; set => _marketOpen.Text = value; }
+    public string MarketCloseSound { get => _marketClose.Text; set => _marketClose.Text = value; }
 
     /// <summary>Shows the sound player's volume and sounds.</summary>
     public void ShowSounds(ISoundPlayerProvider player)
