@@ -289,10 +289,10 @@ namespace DevExpress.Xpf.Grid
             View?.RefreshRows();
         }
 
-        /// <summary>A binding list (rows added, removed, moved or reset, or a tree row's expand state changed) reshows the rows.</summary>
+        /// <summary>A binding list (rows added, removed, moved, reset or replaced, or a tree row's expand state changed) reshows the rows.</summary>
         private void OnSourceListChanged(object sender, ListChangedEventArgs e)
         {
-            if (e.ListChangedType != ListChangedType.ItemChanged
+            if (e.ListChangedType != ListChangedType.ItemChanged || e.PropertyDescriptor == null
                 || (View is TreeListView tree && !string.IsNullOrEmpty(tree.ExpandStateFieldName) && e.PropertyDescriptor?.Name == tree.ExpandStateFieldName))
                 View?.RefreshRows();
         }
