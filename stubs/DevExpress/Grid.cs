@@ -289,10 +289,15 @@ namespace DevExpress.Xpf.Grid
             View?.RefreshRows();
         }
 
-        /// <summary>A binding list (rows added, removed, moved, reset or replaced, or a tree row's expand state changed) reshows the rows.</summary>
+        /// <summary>
+        /// A binding list (rows added, removed, moved or reset, or a tree row's expand state changed) reshows the rows;
+        /// an item replaced or reset in place (no property named) reshows its row.
+        /// </summary>
         private void OnSourceListChanged(object sender, ListChangedEventArgs e)
         {
-            if (e.ListChangedType != ListChangedType.ItemChanged || e.PropertyDescriptor == null
+            if (e.ListChangedType == ListChangedType.ItemChanged && e.PropertyDescriptor == null && sender is IList list && e.NewIndex >= 0 && e.NewIndex < list.Count)
+                View?.RefreshItem(list[e.NewIndex]);
+            else if (e.ListChangedType != ListChangedType.ItemChanged
                 || (View is TreeListView tree && !string.IsNullOrEmpty(tree.ExpandStateFieldName) && e.PropertyDescriptor?.Name == tree.ExpandStateFieldName))
                 View?.RefreshRows();
         }
@@ -1021,6 +1026,13 @@ namespace DevExpress.Xpf.Grid
         }
 
         protected virtual IEnumerable<object> ShapeRows(IList<object> rows) => rows;
+
+        /// <summary>Shows an item's values again: its shown row is bound anew and takes its row colours again (one not shown yet is bound when shown); an item shown through a tree node reshows the rows.</summary>
+        internal void RefreshItem(object item)
+        {
+            if (!_visibleRows.Contains(item)) RefreshRows();
+            else if (_table.ItemContainerGenerator.ContainerFromItem(item) is DataGridRow row) { row.DataContext = null; row.DataContext = item; OnLoadingRow(row); }
+        }
 
         internal void RefreshRows()
         {
