@@ -394,14 +394,28 @@ namespace Infragistics.Win.UltraWinGrid
 
         protected override void OnResize(EventArgs e) { base.OnResize(e); FitColumns(); }
 
-        /// <summary>AutoFitStyle ResizeAllColumns: the shown columns share the width beside the scroll bar, each in proportion to its width.</summary>
+        /// <summary>Each column's width as given (set by the program, not by a fit) and as the last fit left it.</summary>
+        private readonly Dictionary<UltraGridColumn, (int Given, int Fitted)> _fitWidths = new();
+
+        /// <summary>
+        /// AutoFitStyle ResizeAllColumns: the shown columns share the width beside the scroll bar, each in proportion to its
+        /// given width (a fit is never scaled again, so rounding does not add up over resizes and no column shrinks away).
+        /// </summary>
         private void FitColumns()
         {
+            if (DisplayLayout.AutoFitStyle != AutoFitStyle.ResizeAllColumns) return;
             var columns = Columns;
-            int room = ClientSize.Width - _scroll.Width, total = columns.Sum(c => c.Width);
-            if (DisplayLayout.AutoFitStyle != AutoFitStyle.ResizeAllColumns || room <= 0 || total <= 0 || total == room) return;
-            foreach (var c in columns) c.Width = c.Width * room / total;
-            columns[columns.Count - 1].Width += room - columns.Sum(c => c.Width);
+            foreach (var c in columns) if (!_fitWidths.TryGetValue(c, out var w) || w.Fitted != c.Width) _fitWidths[c] = (c.Width, c.Width);
+            int room = ClientSize.Width - _scroll.Width, total = columns.Sum(c => _fitWidths[c].Given), given = 0, edge = 0;
+            if (room <= 0 || total <= 0 || columns.Sum(c => c.Width) == room) return;
+            foreach (var c in columns)
+            {
+                given += _fitWidths[c].Given;
+                int next = (int)((long)given * room / total);
+                c.Width = next - edge;
+                _fitWidths[c] = (_fitWidths[c].Given, next - edge);
+                edge = next;
+            }
         }
 
         private void ScrollTo(int firstRow)
