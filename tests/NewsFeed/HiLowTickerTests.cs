@@ -42,6 +42,8 @@ public class HiLowTickerTests
         var colours = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/HiLowTicker/HiLowTickerView.xaml").Descendants().Single(e => e.Name.LocalName == "HiLowTickerCustomFormatBehavior");
         Assert.Equal(("TableView", "{DynamicResource Brushes.Data.Positive}", "{DynamicResource Brushes.Data.Negative}"),
             (colours.Parent!.Parent!.Name.LocalName, (string)colours.Attribute("PositiveBrush"), (string)colours.Attribute("NegativeBrush")));
+        // No cell opens an editor, which would take a row's second click from the grid's double-click binding.
+        Assert.Equal("False", (string)colours.Parent!.Parent!.Attribute("AllowEditing"));
         var settings = new ComponentSettingsProvider().General;
         settings.Set("HiLowTickerShowConditions", new HiLowTickerShowConditions
         {
