@@ -29,12 +29,23 @@ public static class ScannerGridSorting
             grid.EndSorting += OnEndSorting;
     }
 
+    /// <summary>
+    /// The order last handed to the scan: the grid sorts each answer's rows again, which asks for no
+    /// new order (else a preset picked after a column sort would be scanned in that column's order).
+    /// </summary>
+    private static readonly DependencyProperty HandedOrderProperty = DependencyProperty.RegisterAttached(
+        "HandedOrder", typeof(object), typeof(ScannerGridSorting), new PropertyMetadata(null));
+
     private static void OnEndSorting(object sender, RoutedEventArgs e)
     {
         var grid = (GridControl)sender;
         var sort = grid.SortInfo.FirstOrDefault();
-        GetRequest(grid)?.UpdateOrdering(sort == null
+        var orderBy = sort == null
             ? ScannerOrderBy.Empty
-            : new ScannerOrderBy(sort.FieldName, sort.SortOrder == ColumnSortOrder.Descending ? FilterSortDirection.Desc : FilterSortDirection.Asc));
+            : new ScannerOrderBy(sort.FieldName, sort.SortOrder == ColumnSortOrder.Descending ? FilterSortDirection.Desc : FilterSortDirection.Asc);
+        if (Equals(grid.GetValue(HandedOrderProperty), orderBy))
+            return;
+        grid.SetValue(HandedOrderProperty, orderBy);
+        GetRequest(grid)?.UpdateOrdering(orderBy);
     }
 }
