@@ -289,27 +289,13 @@ namespace DevExpress.Xpf.Grid
             View?.RefreshRows();
         }
 
-        /// <summary>
-        /// A binding list (rows added, removed, moved or reset, or a tree row's expand state changed) reshows the rows; a row
-        /// replaced (changed with no property named, as a Top List quote update replaces its row) reshows them once the
-        /// dispatcher is idle, so a burst of replacements reshows them once.
-        /// </summary>
+        /// <summary>A binding list (rows added, removed, moved or reset, or a tree row's expand state changed) reshows the rows.</summary>
         private void OnSourceListChanged(object sender, ListChangedEventArgs e)
         {
-            if (e.ListChangedType == ListChangedType.ItemChanged && e.PropertyDescriptor == null)
-            {
-                // The selected row replaced: its replacement is selected.
-                if (SelectedItem != null && sender is IList list && e.NewIndex >= 0 && e.NewIndex < list.Count && !list.Contains(SelectedItem)) SelectedItem = list[e.NewIndex];
-                if (_rowsReplaced) return;
-                _rowsReplaced = true;
-                Dispatcher.BeginInvoke(new Action(() => { _rowsReplaced = false; View?.RefreshRows(); }), System.Windows.Threading.DispatcherPriority.Background);
-            }
-            else if (e.ListChangedType != ListChangedType.ItemChanged
+            if (e.ListChangedType != ListChangedType.ItemChanged
                 || (View is TreeListView tree && !string.IsNullOrEmpty(tree.ExpandStateFieldName) && e.PropertyDescriptor?.Name == tree.ExpandStateFieldName))
                 View?.RefreshRows();
         }
-
-        private bool _rowsReplaced;
 
         protected virtual void OnSelectedItemChanged(object oldValue, object newValue)
         {
