@@ -180,6 +180,12 @@ public class TicketAreaTests
         // A trailing stop's confirmation shows the quote and initial stop the control works out for it.
         var trail = theme.Descendants().Single(e => (string?)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "TrailStopDetails");
         Assert.Equal(["LastPrice", "InitialStopPrice"], trail.Elements().Select(e => SourceMarkup.BindingPath(e, "Text")));
+        // The confirmation shows the order it is to send: the request's side (a short sale kept as
+        // ShortHilite for it), quantity and type, which the ticket's fields do not all show (a hot key sets the side).
+        var order = theme.Descendants().Single(e => (string?)e.Attribute(XName.Get("Name", "http://schemas.microsoft.com/winfx/2006/xaml")) == "OrderText")
+            .Descendants().Where(e => e.Name.LocalName == "Binding").Select(e => e.Attribute("Path")!.Value).ToList();
+        Assert.Equal(["OrderPlacementRequest.Side", "OrderPlacementRequest.Quantity.Quantity", "OrderPlacementRequest.OrderType"], order);
+        Assert.All(order, p => Assert.True(Names(typeof(TicketViewModel), p), p));
         var shown = theme.Descendants().Single(e => e.Attribute("TargetName")?.Value == "TrailStopDetails").Parent!;
         Assert.Equal(("OrderPlacementRequest.OrderType", FixOrderType.TrailingStop), (SourceMarkup.BindingPath(shown, "Binding"), Enum.Parse<FixOrderType>(shown.Attribute("Value")!.Value)));
         // A range order's legs, which the control works out for a range order only and keeps for the
