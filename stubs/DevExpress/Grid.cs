@@ -1027,11 +1027,11 @@ namespace DevExpress.Xpf.Grid
 
         protected virtual IEnumerable<object> ShapeRows(IList<object> rows) => rows;
 
-        /// <summary>Shows an item's values again: its shown row is bound anew and takes its row colours again (one not shown yet is bound when shown); an item shown through a tree node reshows the rows.</summary>
+        /// <summary>Shows an item's values again: its shown row, unless being edited, is bound anew and takes its row colours again (one not shown yet is bound when shown); an item shown through a tree node reshows the rows.</summary>
         internal void RefreshItem(object item)
         {
             if (!_visibleRows.Contains(item)) RefreshRows();
-            else if (_table.ItemContainerGenerator.ContainerFromItem(item) is DataGridRow row) { row.DataContext = null; row.DataContext = item; OnLoadingRow(row); }
+            else if (_table.ItemContainerGenerator.ContainerFromItem(item) is DataGridRow { IsEditing: false } row) { row.DataContext = null; row.DataContext = item; OnLoadingRow(row); }
         }
 
         internal void RefreshRows()
