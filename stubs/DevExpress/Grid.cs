@@ -291,9 +291,9 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>
         /// A binding list (rows added, removed, moved or reset, or a tree row's expand state changed) reshows the rows;
-        /// an item replaced or reset in place (no property named) reshows its row.
+        /// an item replaced or reset in place (no property named) reshows its row. A tree's child lists report here too.
         /// </summary>
-        private void OnSourceListChanged(object sender, ListChangedEventArgs e)
+        internal void OnSourceListChanged(object sender, ListChangedEventArgs e)
         {
             if (e.ListChangedType == ListChangedType.ItemChanged && e.PropertyDescriptor == null && sender is IList list && e.NewIndex >= 0 && e.NewIndex < list.Count)
                 View?.RefreshItem(list[e.NewIndex]);

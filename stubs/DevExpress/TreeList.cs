@@ -613,7 +613,7 @@ namespace DevExpress.Xpf.Grid.TreeList
         }
     }
 
-    /// <summary>Each row lists its children in the property ChildNodesPath names.</summary>
+    /// <summary>Each row lists its children in the property ChildNodesPath names; a binding list of children is followed.</summary>
     public class TreeListHierarchicalDataHelper : TreeListDataHelperBase
     {
         private readonly object _dataSource;
@@ -629,8 +629,14 @@ namespace DevExpress.Xpf.Grid.TreeList
         private TreeListNode Build(object item, string path)
         {
             var node = Controller.NewNode(item);
-            if (!string.IsNullOrEmpty(path))
-                foreach (var child in Items(DataControlBase.ReadField(item, path))) node.Nodes.Add(Build(child, path));
+            var children = string.IsNullOrEmpty(path) ? null : DataControlBase.ReadField(item, path);
+            // A child list that changes (a leg added, removed or reset in place) reshows its rows, as the grid's own list does.
+            if (children is IBindingList list && (Controller as TreeListDataController)?.DataProvider.View.Grid is { } grid)
+            {
+                list.ListChanged -= grid.OnSourceListChanged;
+                list.ListChanged += grid.OnSourceListChanged;
+            }
+            foreach (var child in Items(children)) node.Nodes.Add(Build(child, path));
             return node;
         }
     }
