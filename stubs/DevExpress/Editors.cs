@@ -150,9 +150,12 @@ namespace DevExpress.Xpf.Editors.Settings
     }
 
     /// <summary>How a column or bar item edits its value: which editor it creates and how it shows the value.</summary>
-    public abstract class BaseEditSettings : DependencyObject
+    public abstract class BaseEditSettings : FrameworkContentElement
     {
-        public string DisplayFormat { get; set; }
+        /// <summary>A change redraws the grid of the column that holds these settings (its logical parent).</summary>
+        public static readonly DependencyProperty DisplayFormatProperty = DependencyProperty.Register(nameof(DisplayFormat), typeof(string), typeof(BaseEditSettings),
+            new PropertyMetadata(null, (d, e) => (((BaseEditSettings)d).Parent as DevExpress.Xpf.Grid.ColumnBase)?.Owner?.View?.RefreshColumns()));
+        public string DisplayFormat { get => (string)GetValue(DisplayFormatProperty); set => SetValue(DisplayFormatProperty, value); }
         public EditSettingsHorizontalAlignment HorizontalContentAlignment { get; set; }
 
         internal abstract FrameworkElement CreateEditor();

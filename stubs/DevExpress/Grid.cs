@@ -455,7 +455,7 @@ namespace DevExpress.Xpf.Grid
             nameof(FieldName), typeof(string), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
 
         public static readonly DependencyProperty EditSettingsProperty = DependencyProperty.Register(
-            nameof(EditSettings), typeof(BaseEditSettings), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
+            nameof(EditSettings), typeof(BaseEditSettings), typeof(ColumnBase), new PropertyMetadata(null, OnEditSettingsChanged));
 
         public static readonly DependencyProperty CellTemplateProperty = DependencyProperty.Register(
             nameof(CellTemplate), typeof(DataTemplate), typeof(ColumnBase), new PropertyMetadata(null, OnColumnChanged));
@@ -562,6 +562,14 @@ namespace DevExpress.Xpf.Grid
 
         private static void OnColumnChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
             => ((ColumnBase)d).Owner?.View?.RefreshColumns();
+
+        /// <summary>The edit settings are the column's logical child, so their bindings see its DataContext.</summary>
+        private static void OnEditSettingsChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            ((ColumnBase)d).RemoveLogicalChild(e.OldValue);
+            ((ColumnBase)d).AddLogicalChild(e.NewValue);
+            OnColumnChanged(d, e);
+        }
 
         private static void OnSortChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
@@ -1295,6 +1303,7 @@ namespace DevExpress.Xpf.Grid
     }
 
     /// <summary>A column width: pixels, a star share of the free width, or automatic.</summary>
+    [TypeConverter(typeof(GridColumnWidthConverter))]
     public readonly struct GridColumnWidth : IEquatable<GridColumnWidth>
     {
         public static readonly GridColumnWidth Auto = new GridColumnWidth(1, GridColumnUnitType.Auto);
@@ -1320,6 +1329,13 @@ namespace DevExpress.Xpf.Grid
         public bool Equals(GridColumnWidth other) => Value.Equals(other.Value) && UnitType == other.UnitType;
         public override bool Equals(object obj) => obj is GridColumnWidth other && Equals(other);
         public override int GetHashCode() => HashCode.Combine(Value, UnitType);
+    }
+
+    /// <summary>Reads a width in pixels from a number (a bound int or double).</summary>
+    public class GridColumnWidthConverter : TypeConverter
+    {
+        public override bool CanConvertFrom(ITypeDescriptorContext context, Type sourceType) => sourceType == typeof(int) || sourceType == typeof(double) || base.CanConvertFrom(context, sourceType);
+        public override object ConvertFrom(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value) => value is int or double ? new GridColumnWidth(Convert.ToDouble(value)) : base.ConvertFrom(context, culture, value);
     }
 
     /// <summary>One sorted field of a grid.</summary>
