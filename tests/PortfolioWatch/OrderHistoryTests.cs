@@ -69,6 +69,15 @@ public class OrderHistoryTests
         var column = SourceMarkup.Read("012_caltaVan/src/caltaVan/UI/PortfolioWatch/Views/WatchGridView.xaml").Descendants().Single(e => e.Name.LocalName == "GridColumn");
         Assert.Equal(("Binding", "Index"), (SourceMarkup.BindingPath(column, "FieldName"), SourceMarkup.BindingPath(column, "VisibleIndex")));
         Assert.Equal("ArrivalTime", history.ColumnDefinition.Columns.Single(c => c.Index == 0).Binding);
+        // Each column shows at its definition's width and in its format (Time at 80 as HH:mm:ss), as in
+        // every grid built from column definitions.
+        Assert.Equal((80, "HH:mm:ss"), history.ColumnDefinition.Columns.Where(c => c.Index == 0).Select(c => (c.Width, c.Format)).Single());
+        foreach (var view in new[] { "UI/PortfolioWatch/Views/WatchGridView", "UI/TimeAndSales/DevExTimeAndSalesView", "UI/MarketWatch/MarketWatchView",
+                     "UI/HiLowTicker/HiLowTickerView", "Components/TopList/TopListView", "UI/Alarms/AlarmManagerView", "UI/Scanner/ScannerView" })
+        {
+            var generated = SourceMarkup.Read($"012_caltaVan/src/caltaVan/{view}.xaml").Descendants().Single(e => e.Name.LocalName == "GridColumn" && SourceMarkup.BindingPath(e, "FieldName") == "Binding");
+            Assert.Equal(("Width", "Format"), (SourceMarkup.BindingPath(generated, "Width"), SourceMarkup.BindingPath(generated.Descendants().Single(e => e.Name.LocalName == "TextEditSettings"), "DisplayFormat")));
+        }
 
         // A symbol from the link group (OnSymbolChanged) scopes the grid to it, in any case.
         window.Symbol = "msft";
