@@ -269,6 +269,9 @@ public sealed class ComponentInstanceProvider : IComponentInstanceProvider
         // ForceBringToFront then brings it forward.
         host.Visible = false;
 
+        // Unless windows float, the window opens inside the main window, as one restored from a layout does.
+        host.MdiParent = parent.IsMdiContainer ? parent : null;
+
         // A default location keeps the window's current position.
         if (request.Location != default)
             host.Location = request.Location;
