@@ -582,9 +582,10 @@ public sealed class NativeFloatFactory
             return null;
 
         // A new view is created from the component name instead of copying the source view. If
-        // creation fails, the panel is skipped.
+        // creation fails, or hands back a copy already open (singleton or at its cap), the panel
+        // is skipped.
         var clone = _viewModel.TryCreateView(sourceView.ComponentId.Name);
-        if (clone == null)
+        if (clone == null || _hosted.Views.Contains(clone))
             return null;
 
         var panel = CreateLayoutPanel(clone);
