@@ -103,6 +103,7 @@ public class NotificationTests
 
         using var accounts = new SRAccountsManager(services.GetRequiredService<SubscriptionManager>(), portfolio, hub.Url + "/accountsHub");
         await accounts.Connect().WaitAsync(TimeSpan.FromSeconds(10));
+        DateTime before = BaseUtils.TimeConstants.ConvertToESTByOS(DateTime.UtcNow);
         // A list replay and another account's locate tell the user nothing; a partial fill, a fill,
         // a sale of located shares (filled, no shares) and a reject of the account's own locates do.
         await hub.Invoke("ReceiveLocateUpdate", """[{"Symbol":"GME","ShortListID":55,"AccountID":7,"Shares":200,"LocateStatus":50,"ActionType":"SELECT_ALL"}]""");
@@ -118,6 +119,8 @@ public class NotificationTests
             replies.Select(e => (e.Symbol, e.OrderStatus, e.Shares, e.LocateShares, e.NotificationText)));
         Assert.Equal(new[] { "Located 200 of 500 GME shares.", "Located 500 GME shares.", "Sold 300 located AMC shares.", "TSLA, 300 shares." },
             replies.Select(ToastText));
+        // Stamped in New York time, as the order toasts beside them are (not the machine's zone).
+        Assert.All(replies, e => Assert.InRange(e.EventTime, before, BaseUtils.TimeConstants.ConvertToESTByOS(DateTime.UtcNow)));
     }
 
     [Fact]

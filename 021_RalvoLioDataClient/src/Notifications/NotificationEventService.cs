@@ -41,7 +41,7 @@ namespace RalvoLio.DataClient.Notifications
             _subscriptions = new CompositeDisposable(
                 accountApiDataService.MessageStreamFor<ExecutionReportDto>().Subscribe(OnReport),
                 locateDataProvider.Notifications.Subscribe(n => Raise(new LocateEvent(
-                    n.locateStatus, n.symbol, n.shares, n.locateShares, n.message, DateTime.Now))),
+                    n.locateStatus, n.symbol, n.shares, n.locateShares, n.message, DateTime.UtcNow.ToEasternTime()))),
                 sessionManagerService.SessionTimeDataObservable.Where(data => data.Connected).Subscribe(OnSession));
         }
 
