@@ -75,8 +75,8 @@ public partial class PendingLocateViewModel : ObservableObject, IDisposable
 
     private void OnTick(object? sender, EventArgs e)
     {
-        // Uses local time, so Item.Time is expected in local time too.
-        var now = DateTime.Now;
+        // Item.Time is the locate's UTC time (the protocol's epoch seconds, or UtcNow when unset).
+        var now = DateTime.UtcNow;
         var elapsed = _expiration - now;
         var secondsLeft = elapsed.TotalSeconds;
 
