@@ -571,6 +571,9 @@ namespace DevExpress.Xpf.Grid
             OnColumnChanged(d, e);
         }
 
+        /// <summary>The edit settings, so a DataContext given to the column (after its template made it) reaches them.</summary>
+        protected override IEnumerator LogicalChildren => EditSettings == null ? null : new object[] { EditSettings }.GetEnumerator();
+
         private static void OnSortChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var owner = ((ColumnBase)d).Owner;
