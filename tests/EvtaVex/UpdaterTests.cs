@@ -24,11 +24,11 @@ public class UpdaterTests
     public void WaitsForTheProgramThenInstallsAndRestartsIt()
     {
         var dir = Directory.CreateTempSubdirectory("evtavex").FullName;
-        // The running "program": a shell binary under the program's process name, alive until ten seconds after the updater's process appears (longer than the updater takes to look on a busy machine).
+        // The running "program": a shell binary under the program's process name, alive until twenty seconds after the updater's process appears (longer than the updater takes to look on a busy machine).
         var program = Path.Combine(dir, "DalmeTix");
         File.Copy("/bin/sh", program);
         File.SetUnixFileMode(program, UnixFileMode.UserRead | UnixFileMode.UserWrite | UnixFileMode.UserExecute);
-        var running = Process.Start(program, new[] { "-c", "until pgrep -f 'EvtaVex[.]dll' >/dev/null; do sleep 0.1; done; sleep 10" });
+        var running = Process.Start(program, new[] { "-c", "until pgrep -f 'EvtaVex[.]dll' >/dev/null; do sleep 0.1; done; sleep 20" });
         // The installer puts a new version of the program in place; the new version marks that it was started.
         var newVersion = Script(Path.Combine(dir, "new-version"), $"touch '{dir}/restarted'");
         var installer = Script(Path.Combine(dir, "installer.sh"),
