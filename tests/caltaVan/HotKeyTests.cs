@@ -211,12 +211,13 @@ public class HotKeyTests
 
     // A hot key saved in the Hot Keys window with its side left at "<No Change>" is listed without
     // a side, and its price offset, saved under a culture that writes a decimal comma, reaches the
-    // ticket as entered; so does a short sale's max exposure typed as 1500.25 (not 150025).
+    // ticket as entered; so does a short sale's max exposure typed as 1500.25 (not 150025), and its
+    // max position of 200 under a culture whose minus sign is U+2212 (not 0).
     [Fact]
     public void AHotKeySavedWithNoSideAndADecimalCommaOffsetIsListedAndPressedAsEntered()
     {
         var culture = System.Globalization.CultureInfo.CurrentCulture;
-        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("sv-SE");
         try
         {
             var hotkey = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+G", Description = "Bid", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
@@ -227,10 +228,11 @@ public class HotKeyTests
             Assert.Equal("\"CTRL+G\" Setup 30 Shares Limit at (Bid-0,05)", hotkey.Verbose());
             Assert.Equal((-0.05m, ""), (Pressed(hotkey).PriceSourceOffset, Pressed(hotkey).Side));
 
-            var limits = new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 30, OrderType = FixOrderType.Market, SetupOrderMaxExposure = 1500.25m };
+            var limits = new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 30, OrderType = FixOrderType.Market, SetupOrderMaxExposure = 1500.25m, SetupOrderMaxPosition = 200 };
             limits.Side = SidesType.SellShort;
             limits.ApplyTo(hotkey, HotKeyAction.SetupOrSendOrder);
             Assert.Equal((1500.25m, -1500.25m), (limits.SetupOrderMaxExposure, Pressed(hotkey).MaxExposure));
+            Assert.Equal((200, -200), (limits.SetupOrderMaxPosition, Pressed(hotkey).MaxPosition));
         }
         finally
         {

@@ -433,7 +433,7 @@ public partial class HotKeyEditorState : ObservableObject
             }
             // The sign comes from the side at the time of setting. Entering 200 gives "-200" for
             // SellShort and "200" for any other side.
-            MaxPosition = Side == SidesType.SellShort ? (-value).ToString() : value.ToString();
+            MaxPosition = Side == SidesType.SellShort ? (-value).ToString(System.Globalization.CultureInfo.InvariantCulture) : value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 
@@ -560,9 +560,9 @@ public partial class HotKeyEditorState : ObservableObject
         // A zero or unparseable-to-nonzero value becomes empty, so a normalized limit is never the
         // text "0".
         if (value == 0) return string.Empty;
-        if (positive && value < 0) return (-value).ToString();
-        if (!positive && value > 0) return (-value).ToString();
-        return value.ToString();
+        if (positive && value < 0) return (-value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        if (!positive && value > 0) return (-value).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        return value.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 
     private static string NormalizeSignedDecimalText(string text, bool positive)
