@@ -177,6 +177,11 @@ public class ChartModelTests
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
         model.Draw(new SkiaChartCanvas(surface, model.Profile));
         Assert.Equal(SKColors.Magenta, bitmap.GetPixel(10, apo.ChartAxis.CalcChartYPosValue(0)));
+        // A left press on the oscillator's line (as the chart control hands it on) selects it,
+        // for the chart's Delete and the properties a double-click opens.
+        model.StartManipulation(new ChartPoint(model.BottomAxis.CalcXPosIndex(40), apo.ChartAxis.CalcChartYPosValue(5)), ManipulationMode.Left);
+        model.EndManipulation();
+        Assert.Same(apo, model.SelectedObj);
         // Studies hidden from the toolbar (Hide All) leave the price band to the bars: lows from
         // 99, highs to 161, a tenth of that added each side.
         model.ChangeIndicatorsVisibility(false);

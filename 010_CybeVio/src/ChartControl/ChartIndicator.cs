@@ -296,6 +296,33 @@ namespace CybeVio.ChartControl
             }
         }
 
+        /// <summary>
+        /// A shown study is hit on one of its shown lines at the bar under the point (chart
+        /// coordinates), within tolerance pixels; a press there selects it, as StartManipulation
+        /// takes an Indicator hit.
+        /// </summary>
+        protected internal override bool HitTest(ChartPoint pos, int tolerance, ref ChartPartHit hitPart)
+        {
+            base.HitTest(pos, tolerance, ref hitPart);
+            if (!Active || IsSecurityIndicator || ChartAxis == null || BandOwner?.ChartBounds.Contains(pos) != true)
+                return false;
+
+            int index = Owner.BottomAxis.CalcIndexByPos(pos.X);
+            foreach (var series in _series)
+            {
+                var values = series.ValuesList?[0];
+                if (!series.Visible || values == null || index < values.FirstBarIndex + values.BeginValidOffset || index > values.LastBarIndex)
+                    continue;
+                double v = values[index];
+                if (double.IsNaN(v) || v == -999999 || Math.Abs(ChartAxis.CalcChartYPosValue(v) - pos.Y) > tolerance)
+                    continue;
+                FillHitPart(ChartPartType.Body, ChartCursor.HoverLine, ref hitPart);
+                return true;
+            }
+
+            return false;
+        }
+
         private double FirstSeriesValue(int index)
         {
             var values = _series.Count > 0 ? _series[0].ValuesList?[0] : null;
