@@ -356,6 +356,15 @@ public class ChartWindowTests
         Assert.Equal(new SKColor(unchecked((uint)(int)ChartModel.BuyOrderColor)), bitmap.GetPixel(100, onLine.Y));
         Assert.Equal([("2", 178d), ("1", 150d)], model.DrawnOrders.Select(o => (o.Trade.UserOrderId, o.Price)));
 
+        // A press on the trailing stop's line selects it, and the chart's Delete (WpfChart) hands
+        // its cancel (ChartOrderReplacement) that order.
+        ChartTradeDeletingEventArgs deleting = null;
+        model.TradeDeleting += (_, e) => deleting = e;
+        model.StartManipulation(model.GetPointFromPrice(178, model.MainSecurity.ValuesSet.LastDateTime), ManipulationMode.Left);
+        model.EndManipulation();
+        Assert.True(model.TryDeleteSelectedObject());
+        Assert.Equal("2", deleting?.Trade.UserOrderId);
+
         // The limit's line dragged as the window hands the mouse on (WpfChart: press, move,
         // release) hands the replacement (ChartOrderReplacement) the price it is dropped at.
         ChartTradeMovedEventArgs moved = null;

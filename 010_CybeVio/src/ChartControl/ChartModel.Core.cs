@@ -325,6 +325,10 @@ namespace CybeVio.ChartControl
                 }
             }
 
+            // Drawn orders are not in Objects; a drawing over one keeps the hit.
+            foreach (var order in DrawnOrders)
+                order.HitTest(point, tolerance, ref hit);
+
             if (!hit.AlreadyHit)
             {
                 GetBandFromPos(point)?.HitTest(point, tolerance, ref hit);

@@ -33,8 +33,24 @@ namespace CybeVio.Data
 			return false;
 		}
 
+		public override ChartPart ChartPart => ChartPart.Trade;
+
 		/// <summary>
-		/// Deleting an order drawing does nothing here.
+		/// A drawn order is hit on its line or label (chart coordinates); a press there selects it,
+		/// as StartManipulation takes a Trade hit, for the chart's Delete to cancel it.
+		/// </summary>
+		protected internal override bool HitTest(ChartPoint pos, int tolerance, ref ChartPartHit hitPart)
+		{
+			base.HitTest(pos, tolerance, ref hitPart);
+			if (!Contains(pos, (uint)tolerance))
+				return false;
+			FillHitPart(ChartPartType.Body, ChartCursor.Hand, ref hitPart);
+			return true;
+		}
+
+		/// <summary>
+		/// Does nothing: the chart's TradeDeleting handler cancels the order, and the line goes once
+		/// the order shows as cancelled.
 		/// </summary>
 		public void Delete()
 		{
