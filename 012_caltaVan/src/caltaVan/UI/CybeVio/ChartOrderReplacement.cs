@@ -16,7 +16,7 @@ namespace caltaVan.UI.CybeVio
 {
     /// <summary>
     /// Reacts to a dragged order line on one chart by cancelling the open order and submitting a
-    /// replacement at the new price.
+    /// replacement at the new price, and to a deleted one by cancelling the order.
     /// </summary>
     internal sealed class ChartOrderReplacement
     {
@@ -29,6 +29,30 @@ namespace caltaVan.UI.CybeVio
             // The handler is attached here and never detached in the code shown, so this object
             // lives as long as the chart model's event holds it.
             _chart.Model.TradePriceMoved += this.OnTradePriceMoved;
+            _chart.Model.TradeDeleting += this.OnTradeDeleting;
+        }
+
+        /// <summary>
+        /// The chart's Delete on a selected order line cancels the open order as a replacement's
+        /// cancel does (without asking, as Portfolio Watch's Cancel); the line goes once the order
+        /// shows as cancelled.
+        /// </summary>
+        private async void OnTradeDeleting(object? sender, ChartTradeDeletingEventArgs e)
+        {
+            try
+            {
+                var account = ServicesUtils.ServiceForView<IPortfolioAccountProvider>().CurrentAccount;
+                var order = account?.GetOpenOrderByOrderId(e.Trade.UserOrderId);
+                if (order == null || !account.IsValid())
+                    MessageBox.Show("Order Not Found", "Error", MessageBoxButton.OK, MessageBoxImage.Warning);
+                else
+                    await CancelForReplaceAsync(ServicesUtils.ServiceForView<IOrderPlacementService>(),
+                        ServicesUtils.ServiceForView<IClientOrderIdProvider>(), account, order, new OrderReplacementContext()).ConfigureAwait(true);
+            }
+            catch (Exception ex)
+            {
+                BaseUtils.Logging.LogException(ex);
+            }
         }
 
         /// <summary>
