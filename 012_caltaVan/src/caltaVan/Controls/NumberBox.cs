@@ -125,8 +125,6 @@ public partial class NumberBox<T> : NumberBoxBase where T : INumber<T>, IMinMaxV
             Source = this,
             Mode = BindingMode.TwoWay,
             UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged,
-            // Shown and read in the culture whose decimal separator the key handling lets in.
-            ConverterCulture = CultureInfo.CurrentUICulture,
             Converter = new NumberBoxValueConverter<T>()
             {
                 FallBack = FallBackValue
