@@ -18,6 +18,11 @@ public partial class NumberBoxValueConverter<T>
             return FallBack is T fallBack ? fallBack : T.Zero;
 
         var format = NumberFormatInfo.GetInstance(culture);
+        // The box lets in the decimal separator of the user's culture too (a comma on comma-decimal
+        // systems, see NumberBox's key handling): it reads as the decimal separator, not as a group one.
+        var typedSeparator = CultureInfo.CurrentUICulture.NumberFormat.NumberDecimalSeparator;
+        if (typedSeparator.Length > 0 && typedSeparator != format.NumberDecimalSeparator)
+            text = text.Replace(typedSeparator, format.NumberDecimalSeparator);
         if (IsIncompleteNumberText(text, format))
             return System.Windows.Data.Binding.DoNothing;
 
