@@ -1042,8 +1042,18 @@ namespace DevExpress.Xpf.Grid
         internal void RefreshItem(object item)
         {
             if (!_visibleRows.Contains(item)) RefreshRows();
-            // Each cell holds the item as its own DataContext (its row's cells presenter sets it), so the cells' contents are bound anew too.
-            else if (_table.ItemContainerGenerator.ContainerFromItem(item) is DataGridRow { IsEditing: false } row) { row.DataContext = null; row.DataContext = item; foreach (var content in _table.Columns.Select(c => c.GetCellContent(row)).OfType<FrameworkElement>()) { content.DataContext = null; content.ClearValue(DataContextProperty); } OnLoadingRow(row); }
+            else if (_table.ItemContainerGenerator.ContainerFromItem(item) is DataGridRow { IsEditing: false } row)
+            {
+                row.DataContext = null;
+                row.DataContext = item;
+                // Each cell holds the item as its own DataContext (its row's cells presenter sets it), so the cells' contents are bound anew too.
+                foreach (var content in _table.Columns.Select(c => c.GetCellContent(row)).OfType<FrameworkElement>())
+                {
+                    content.DataContext = null;
+                    content.ClearValue(DataContextProperty);
+                }
+                OnLoadingRow(row);
+            }
         }
 
         internal void RefreshRows()
