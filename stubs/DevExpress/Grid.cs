@@ -671,6 +671,8 @@ namespace DevExpress.Xpf.Grid
                 Grid.ClearSorting();
                 Grid.SortBy(column, order);
             };
+            // The cell the keys or a click move to is the grid's current column, as a DevExpress grid's is (Alarm Manager's Space reads it).
+            _table.CurrentCellChanged += (_, _) => { if (Grid != null && ColumnOf(_table.CurrentColumn) is { } current) Grid.CurrentColumn = current; };
             _table.CellEditEnding += (_, _) => { IsEditing = false; ActiveEditor = null; };
             FormatConditions.CollectionChanged += (_, _) => { RefreshColumns(); RefreshRows(); };
             _table.BeginningEdit += (_, e) =>
