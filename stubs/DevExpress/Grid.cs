@@ -685,6 +685,9 @@ namespace DevExpress.Xpf.Grid
                 IsEditing = true;
                 ActiveEditor = e.EditingElement;
                 RaiseShownEditor(e.Row.GetIndex(), ColumnOf(e.Column), e.EditingElement);
+                // A template's editor takes the typed keys, as a text column's does (the table focuses only that one).
+                if (e.EditingElement is ContentPresenter presenter)
+                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(() => FirstFocusable(presenter)?.Focus()));
             };
             AddVisualChild(_table);
             AddLogicalChild(_table);
@@ -722,6 +725,13 @@ namespace DevExpress.Xpf.Grid
             if (d is ScrollViewer viewer) return viewer;
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(d); i++)
                 if (FindScrollViewer(VisualTreeHelper.GetChild(d, i)) is { } found) return found;
+            return null;
+        }
+
+        private static UIElement FirstFocusable(DependencyObject d)
+        {
+            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(d); i++)
+                if (VisualTreeHelper.GetChild(d, i) is var child && (child is UIElement { Focusable: true } element ? element : FirstFocusable(child)) is { } found) return found;
             return null;
         }
 
