@@ -648,6 +648,11 @@ namespace DevExpress.Xpf.Grid
                 finally { _syncingSelection = false; }
             };
             _table.MouseDoubleClick += (_, e) => OnRowDoubleClick(e);
+            // A press on a row shown through a DataRowTemplateSelector template (no cells, which alone select on a press) selects and focuses it, as a DevExpress row does (Market Watch group rows: Enter/Delete keys).
+            _table.PreviewMouseLeftButtonDown += (_, e) =>
+            {
+                if (_table.ContainerFromElement(e.OriginalSource as DependencyObject) is DataGridRow row && row.ReadLocalValue(Control.TemplateProperty) != DependencyProperty.UnsetValue) { _table.SelectedItem = row.Item; row.Focus(); }
+            };
             _table.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((_, e) =>
             {
                 // Rows scroll by item, so the vertical offset is the index of the first shown row.
