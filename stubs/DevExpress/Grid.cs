@@ -291,12 +291,17 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>
         /// A binding list (rows added, removed, moved or reset, or a tree row's expand state changed) reshows the rows;
-        /// an item replaced or reset in place (no property named) reshows its row. A tree's child lists report here too.
+        /// an item replaced or reset in place (no property named) reshows its row, a replaced selected or current row handing its place on. A tree's child lists report here too.
         /// </summary>
         internal void OnSourceListChanged(object sender, ListChangedEventArgs e)
         {
             if (e.ListChangedType == ListChangedType.ItemChanged && e.PropertyDescriptor == null && sender is IList list && e.NewIndex >= 0 && e.NewIndex < list.Count)
+            {
+                // A selected or current row replaced by another object hands its place to the replacement before the rows are reshown, as a DevExpress grid keeps its focused row (Top List quotes; Enter reads CurrentItem).
+                if (sender == ItemsSource && SelectedItem != null && !list.Contains(SelectedItem)) SelectedItem = list[e.NewIndex];
+                if (sender == ItemsSource && CurrentItem != null && !list.Contains(CurrentItem)) CurrentItem = list[e.NewIndex];
                 View?.RefreshItem(list[e.NewIndex]);
+            }
             else if (e.ListChangedType != ListChangedType.ItemChanged
                 || (View is TreeListView tree && !string.IsNullOrEmpty(tree.ExpandStateFieldName) && e.PropertyDescriptor?.Name == tree.ExpandStateFieldName))
                 View?.RefreshRows();
@@ -1095,7 +1100,11 @@ namespace DevExpress.Xpf.Grid
             _visibleRows = (ordered ?? rows).ToList();
             if (sorted.Count > 0) Grid.RaiseEndSorting();
             var selected = Grid.SelectedItem;
-            _table.ItemsSource = _visibleRows;
+            // The table drops a selection its new rows do not hold; a selected row they hold (a replaced row's replacement, handed on before) stays the grid's.
+            var syncing = _syncingSelection;
+            _syncingSelection |= _visibleRows.Contains(selected);
+            try { _table.ItemsSource = _visibleRows; }
+            finally { _syncingSelection = syncing; }
             foreach (var shown in _table.Columns)
                 shown.SortDirection = ColumnOf(shown)?.SortOrder switch { ColumnSortOrder.Ascending => ListSortDirection.Ascending, ColumnSortOrder.Descending => ListSortDirection.Descending, _ => null };
             SyncSelection(selected);
