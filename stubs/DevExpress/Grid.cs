@@ -297,9 +297,11 @@ namespace DevExpress.Xpf.Grid
         {
             if (e.ListChangedType == ListChangedType.ItemChanged && e.PropertyDescriptor == null && sender is IList list && e.NewIndex >= 0 && e.NewIndex < list.Count)
             {
-                // A selected or current row replaced by another object hands its place to the replacement before the rows are reshown, as a DevExpress grid keeps its focused row (Top List quotes; Enter reads CurrentItem).
-                if (sender == ItemsSource && SelectedItem != null && !list.Contains(SelectedItem)) SelectedItem = list[e.NewIndex];
-                if (sender == ItemsSource && CurrentItem != null && !list.Contains(CurrentItem)) CurrentItem = list[e.NewIndex];
+                // A selected or current row replaced by another object (shown, no longer in the list) hands its place to the replacement before the rows are reshown,
+                // as a DevExpress grid keeps its focused row (Top List quotes; Enter reads CurrentItem). A tree's rows, children among them, are left as they are.
+                var flat = sender == ItemsSource && View is not (null or TreeListView);
+                if (flat && View.VisibleRows.Contains(SelectedItem) && !list.Contains(SelectedItem)) SelectedItem = list[e.NewIndex];
+                if (flat && View.VisibleRows.Contains(CurrentItem) && !list.Contains(CurrentItem)) CurrentItem = list[e.NewIndex];
                 View?.RefreshItem(list[e.NewIndex]);
             }
             else if (e.ListChangedType != ListChangedType.ItemChanged
