@@ -133,21 +133,21 @@ public class NewsFeedPresetTests
         Assert.Equal(new[] { "Filters paused while viewing ", "NVDA" }, window.RequestSummary.Select(t => t.Text));
     }
 
-    private sealed class ImportDialog(string path) : global::caltaVan.UI.Scanner.Service.IDialogService
+    private sealed class ImportDialog(string path, string name) : global::caltaVan.UI.Scanner.Service.IDialogService
     {
-        public Task<string> ShowNamingDialog(string currentName, string title = "Rename", string okButtonText = "OK", HashSet<string> forbiddenNames = null, bool forbiddenNamesIgnoresCasing = true) => Task.FromResult("");
+        public Task<string> ShowNamingDialog(string currentName, string title = "Rename", string okButtonText = "OK", HashSet<string> forbiddenNames = null, bool forbiddenNamesIgnoresCasing = true) => Task.FromResult(name);
         public string ShowExportPresetDialog(string presetName) => null;
         public string ShowImportPresetDialog() => path;
     }
 
     // The window's view model takes WPF's Dispatcher, so it is made without its constructor and
     // given what ImportPreset and the preset change use.
-    private static NewsFeedViewModel Window(PresetProvider provider, PresetManager manager, string importFile)
+    private static NewsFeedViewModel Window(PresetProvider provider, PresetManager manager, string importFile, string name = "")
     {
         var window = LinkGroupTests.Uninitialized<NewsFeedViewModel>();
         foreach (var (field, value) in new (string, object)[] {
             ("<PresetProvider>k__BackingField", provider), ("<PresetManager>k__BackingField", manager), ("<Presets>k__BackingField", manager.Combined),
-            ("<DialogService>k__BackingField", new ImportDialog(importFile)), ("<JsonSerializer>k__BackingField", new NewtonSoftJsonSerializer()),
+            ("<DialogService>k__BackingField", new ImportDialog(importFile, name)), ("<JsonSerializer>k__BackingField", new NewtonSoftJsonSerializer()),
             ("<FiltersGroups>k__BackingField", NewsFeedUtils.CreateGroupedFilters()), ("<Filters>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<FilterViewModel>()),
             ("<RequestSummary>k__BackingField", new System.Collections.ObjectModel.ObservableCollection<global::caltaVan.UI.Scanner.Records.FormattedText>()),
             ("_notifyCanExecuteChangedActions", new List<Action>()),
@@ -182,19 +182,23 @@ public class NewsFeedPresetTests
     }
 
     // An imported preset becomes the window's preset as the list holds it, so it can be renamed and
-    // deleted at once.
+    // deleted at once; a rename keeps the filters edited since the last save.
     [Fact]
     public async Task AnImportedPresetCanBeRenamedAndDeletedAtOnce()
     {
         var file = Path.Combine(new TempUserFiles().AppUserFilesLocation.FullName, "Chip.json");
         File.WriteAllText(file, new NewtonSoftJsonSerializer().ToJson(new Preset { Name = "Chip", Query = NewsFeedUtils.CreateDefaultQuery() }));
         var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
-        var window = Window(provider, new PresetManager(provider), file);
+        var window = Window(provider, new PresetManager(provider), file, "Chips");
 
         await window.ImportPresetCommand.ExecuteAsync(null);
 
         Assert.Equal("Chip", window.CurrentPreset!.Name);
         Assert.True(window.RenamePresetCommand.CanExecute(null));
         Assert.True(window.DeletePresetCommand.CanExecute(null));
+
+        window.CurrentPreset.Symbols.Add("NVDA");
+        await window.RenamePresetCommand.ExecuteAsync(null);
+        Assert.Equal(("Chips", "NVDA", true), (window.CurrentPreset.Name, string.Join(",", window.CurrentPreset.Query.Main.Symbols), window.CurrentPreset.IsDirty));
     }
 }

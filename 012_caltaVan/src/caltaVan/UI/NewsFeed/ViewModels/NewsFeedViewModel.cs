@@ -194,7 +194,7 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
             return;
         }
 
-        current.Load(PresetProvider.Rename(current.Preset, newName));
+        current.Name = PresetProvider.Rename(current.Preset, newName).Name;
     }
 
     [MemberNotNullWhen(true, nameof(CurrentPreset))]
