@@ -375,7 +375,9 @@ namespace caltaVan.UI.CybeVio.Component
 
             switch (status.NewStatus)
             {
+                // The model reports a picked tool or an unselected drawing as NoObject.
                 case DrawingObjectStatus.New:
+                case DrawingObjectStatus.NoObject:
                     _penStyleEdit.IsEnabled = true;
                     _penWeightEdit.IsEnabled = true;
                     _penColorEdit.IsEnabled = true;
@@ -396,8 +398,11 @@ namespace caltaVan.UI.CybeVio.Component
                     if (enableColorTool && active != null && _penColorEdit.EditValue is System.Windows.Media.Color c0)
                         active.SetColor(System.Drawing.Color.FromArgb(c0.A, c0.R, c0.G, c0.B).ToChartColor());
                     break;
+                // The model reports a press that selects a drawing as PreEditing or EditingInteraction.
                 case DrawingObjectStatus.Selected:
                 case DrawingObjectStatus.Modified:
+                case DrawingObjectStatus.PreEditing:
+                case DrawingObjectStatus.EditingInteraction:
                     activeModel.InitiateDrawing = false;
                     _penStyleEdit.IsEnabled = enableStyleTool;
                     _penWeightEdit.IsEnabled = enableStyleTool;
