@@ -355,6 +355,13 @@ public class HotKeyDeckManagerViewModel : ObservableObject
         {
             Catalog.Add(HotKeyDeckButtonViewModel.FromHotkey(item));
         }
+
+        // The first hot key saved into an empty package brings up its decks, as a reload does.
+        if (!HasHotkeys && Catalog.Count > 0)
+        {
+            HasHotkeys = true;
+            RefreshDeckList(Guid.Empty);
+        }
     }
 
     public void RemoveHotKeyFromDecks(Guid hotKeyGuid)
