@@ -138,11 +138,11 @@ namespace caltaVan.UI.SymbolSearch
 
         private void SymbolSearchForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // The close is always cancelled so the instance survives. When the MDI parent is
-            // closing, the form is left as it is instead of hidden.
-            e.Cancel = true;
-            if (e.CloseReason != CloseReason.MdiFormClosing)
+            // The user's close is cancelled so the instance survives, hidden. Any other close (the
+            // main window's, whose own close a child's cancel would cancel too) goes through.
+            if (e.CloseReason == CloseReason.UserClosing)
             {
+                e.Cancel = true;
                 Hide();
             }
         }
