@@ -29,6 +29,15 @@ public class HiLowTickerTests
         public void Dispose() { }
     }
 
+    private sealed class Dispatcher : IHiLoDispatcher
+    {
+        public readonly List<(string Exchange, bool Add)> Requests = new();
+        public IObservable<ResearchOrAlarm> ResearchDataStream { get; } = new Subject<ResearchOrAlarm>();
+        public ISubscriptionClient StandardQuotes { get; set; } = null!;
+        public void SendResearchRequest(string exchange, bool add) => Requests.Add((exchange, add));
+        public void PushResearchOrAlarm(ResearchOrAlarm value) { }
+    }
+
     private sealed record Hit(string Symbol, int Type, double Price, long Volume) : IRspResearchOrAlarm
     {
         public double NetChg => 0.5;
@@ -76,6 +85,24 @@ public class HiLowTickerTests
         ticker.IncludeNyse = false;                                   // a changed filter drops the rows and the exchange
         Assert.Empty(ticker.Items);
         Assert.Equal(HiLowTickerExchangeGroups.Nyse.Select(e => (e, false)), provider.Requests);
+        ServicesProvider.Services = oldServices;
+    }
+
+    [Fact]
+    public void ClosingOneTickerLeavesTheExchangesAnotherShows()
+    {
+        var feed = new Dispatcher();
+        var provider = new HiLoProvider(feed);
+        var oldServices = ServicesProvider.Services;
+        ServicesProvider.Services = new ServiceCollection().AddSingleton<IAppHealthMetrics, AppHealthMetrics>().BuildServiceProvider();
+        using var open = new HiLowTickerViewModel(provider, NullService.Of<IMarketDataService>(), new ImmediateUi(), new ComponentSettingsProvider().General);
+        var closed = new HiLowTickerViewModel(provider, NullService.Of<IMarketDataService>(), new ImmediateUi(), new ComponentSettingsProvider().General);
+
+        closed.IncludeNasdaq = false;
+        closed.Dispose();                                             // the open ticker still shows every exchange
+        Assert.DoesNotContain(feed.Requests, r => !r.Add);
+        open.IncludeNasdaq = false;                                   // the last one showing them lets them go
+        Assert.Equal(HiLowTickerExchangeGroups.Nasdaq.Select(e => (e, false)), feed.Requests.Where(r => !r.Add));
         ServicesProvider.Services = oldServices;
     }
 }

@@ -21,20 +21,30 @@ public class HiLoProvider:IHiLoProvider, IDisposable
     public IObservable<Subscriptions.ResearchOrAlarm> HiLoTickerObservable => _dispatcher.ResearchDataStream;
     private bool _started = true;
     private HashSet<string> _exchanges = new HashSet<string>();
+    private readonly Dictionary<string, int> _asks = new Dictionary<string, int>();
     public HiLoProvider(IHiLoDispatcher hiLoDispatcher)
     {
         _dispatcher = hiLoDispatcher;
     }
 
     /// <summary>
-    /// The exchange set tracks the last add or remove per exchange, so duplicates collapse and a
-    /// remove clears an earlier add.
+    /// The exchange set tracks the exchanges asked for, and how many asks each holds (one per open
+    /// Hi/Low Ticker showing it): a remove goes out only when the last ask is let go, so closing one
+    /// ticker, or one dropping an exchange from its filter, does not stop another one's feed.
     /// </summary>
     public void SendResearchRequest(string[] exchanges, bool add)
     {
         foreach (var x in exchanges)
         {
-            // The request goes out even when the exchange is already tracked or was never added.
+            _asks.TryGetValue(x, out var asks);
+            _asks[x] = asks = add ? asks + 1 : Math.Max(0, asks - 1);
+            if (!add && asks > 0)
+            {
+                continue;
+            }
+
+            // An add goes out even when the exchange is already asked for (a ticker asks again
+            // after a reconnect), and a remove even when it was never added.
             _dispatcher.SendResearchRequest(x, add);
             if (add)
             {

@@ -529,14 +529,14 @@ namespace caltaVan.UI.HiLowTicker
         }
 
         /// <summary>
-        /// Every exchange is unsubscribed and the local set is cleared, so UpdateSubscription sends
-        /// fresh subscribe requests for the current selection.
+        /// The exchanges this ticker asked for are let go and the local set is cleared, so
+        /// UpdateSubscription sends fresh subscribe requests for the current selection.
         /// </summary>
         private void ResyncSubscriptions()
         {
-            // The provider does not resubscribe on reconnect, so every exchange
-            // is dropped and the current selection is requested again.
-            foreach (string exchange in HiLowTickerExchangeGroups.All)
+            // The provider does not resubscribe on reconnect, so this ticker's exchanges
+            // are dropped and the current selection is requested again.
+            foreach (string exchange in subscribedExchanges.ToArray())
             {
                 provider.SendResearchRequest(new[] { exchange }, false);
             }
@@ -825,12 +825,12 @@ namespace caltaVan.UI.HiLowTicker
         }
 
         /// <summary>
-        /// Every exchange is unsubscribed, not only the tracked ones, before the stream and timer
-        /// subscriptions are disposed.
+        /// The exchanges this ticker asked for are let go (another open ticker's stay subscribed)
+        /// before the stream and timer subscriptions are disposed.
         /// </summary>
         public void Dispose()
         {
-            foreach (string ex in HiLowTickerExchangeGroups.All)
+            foreach (string ex in subscribedExchanges)
             {
                 provider.SendResearchRequest(new[] { ex }, false);
             }
