@@ -378,6 +378,14 @@ public class HotKeyTests
         typed.AddKey(new KeyEventArgs(Keys.Control | Keys.Escape));
         Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.LiquidateAll, typed.ToString(), "Liquidate", new HotKeyEditorState { LiquidateGlobal = true, LiquidateRoute = "SMART" }, package, null, out error));
         Assert.Contains("Start Menu", error);
+
+        // The box records each key as it is released: B with Ctrl held, then Ctrl itself (WPF's
+        // left Ctrl) is still Ctrl+B, so it is Buy 100's shortcut.
+        var released = new global::caltaVan.UI.HotKeysForm.KeysSequenceProcessor();
+        released.AddKey(new KeyEventArgs(Keys.Control | Keys.B));
+        released.AddKey(new KeyEventArgs(Keys.LControlKey));
+        Assert.False(HotKeySetupValidator.TryValidate(HotKeyAction.SetupOrSendOrder, released.ToString(), "Buy", new HotKeyEditorState(), package, null, out error));
+        Assert.Contains("Buy 100", error);
     }
 
     [Fact]

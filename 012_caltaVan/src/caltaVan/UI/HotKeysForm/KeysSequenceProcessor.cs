@@ -212,6 +212,12 @@ namespace caltaVan.UI.HotKeysForm
             {
                 return false;
             }
+            // a modifier key alone (as WPF names it too: left/right Ctrl, Shift, Alt) is no key
+            if (keyEvent.KeyCode is Keys.ControlKey or Keys.ShiftKey or Keys.Menu or Keys.LControlKey or Keys.RControlKey
+                or Keys.LShiftKey or Keys.RShiftKey or Keys.LMenu or Keys.RMenu)
+            {
+                return false;
+            }
             return (count!= 0 || (keyEvent.Shift || keyEvent.Control || keyEvent.Alt || KeysUtils.IsValidHotkeyStandalone(keyEvent.KeyCode, keyEvent)));
         }
 
