@@ -170,6 +170,8 @@ namespace caltaVan.UI.Main
         {
             if (m.Msg == WM_HOTKEY && _systemHotKeys.TryGetValue((int)m.WParam, out var hotKey))
             {
+                // While a capture box records a shortcut, its keys are its own (as in the windows' key listeners).
+                if (UI.HotKeyControls.HotKeyCaptureTextBox.IsCapturingShortcut) return;
                 FormUtils.ForceBringToFront(this);
                 _ = OnGlobalHotkey(hotKey);
                 return;
