@@ -71,12 +71,12 @@ public class ChartWindowTests
     }
 
     // Answers the price labels the chart drew on its axis and its band titles' texts; the texts in
-    // the axis font go to axisTexts.
-    internal static List<string> Draw(ChartModel model, List<string> axisTexts = null)
+    // the axis font go to axisTexts (with their colours to axisColours).
+    internal static List<string> Draw(ChartModel model, List<string> axisTexts = null, List<(string Text, ChartColor Color)> axisColours = null)
     {
         using var bitmap = new SKBitmap(new SKImageInfo(800, 600, SKColorType.Bgra8888, SKAlphaType.Premul));
         using var surface = SKSurface.Create(bitmap.Info, bitmap.GetPixels(), bitmap.RowBytes);
-        var canvas = new LabelCanvas(surface, model.Profile) { AxisTexts = axisTexts };
+        var canvas = new LabelCanvas(surface, model.Profile) { AxisTexts = axisTexts, AxisColours = axisColours };
         model.Draw(canvas);
         return canvas.Labels;
     }
@@ -85,6 +85,7 @@ public class ChartWindowTests
     {
         public List<string> Labels { get; } = new();
         public List<string> AxisTexts { get; init; }
+        public List<(string Text, ChartColor Color)> AxisColours { get; init; }
         public new void DrawSideIndicator(string text, ChartRectangle rect, int radius, ChartColor color) => Labels.Add(text);
         // The band titles' texts (the axes' labels are in the axis font).
         public new void DrawString(string s, FontItemType font, ChartColor color, ChartRectangleF rect, ChartStringFormat format)
@@ -92,7 +93,10 @@ public class ChartWindowTests
             if (font == FontItemType.Chart)
                 Labels.Add(s);
             else if (font == FontItemType.Axis)
+            {
                 AxisTexts?.Add(s);
+                AxisColours?.Add((s, color));
+            }
         }
     }
 
@@ -193,6 +197,13 @@ public class ChartWindowTests
         model.Positions = [new ChartPosition { AveragePrice = 120, Quantity = 10, Overnight = true }];
         model.Profile.AllAttributes.ShowPnlOnPriceAxis.Value = ShowPnlMode.AmountDay;
         Assert.Contains("180.00    500.00", Draw(model));
+        // Swedish writes a loss with U+2212, not '-': the axis still draws those day P&L figures
+        // (below the previous close) in the down colour.
+        var culture = CultureInfo.CurrentCulture;
+        var drawn = new List<(string Text, ChartColor Color)>();
+        CultureInfo.CurrentCulture = new CultureInfo("sv-SE");
+        try { model.ClearPnlCache(); Draw(model, axisColours: drawn); } finally { CultureInfo.CurrentCulture = culture; model.ClearPnlCache(); }
+        Assert.Equal([ChartColor.CandleDown], drawn.Where(d => d.Text.StartsWith('\u2212')).Select(d => d.Color).Distinct());
         // The volume band's axis scales by the study: more volume is drawn higher.
         Assert.True(volume.ChartAxis.CalcChartYPosValue(1079) < volume.ChartAxis.CalcChartYPosValue(1000));
         // Band titles set to show the studies' values show those of the bar under the mouse, the

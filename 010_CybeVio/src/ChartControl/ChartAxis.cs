@@ -673,7 +673,9 @@ namespace CybeVio.ChartControl
             {
                 int offsetX = SecondColumnOffset(MeasureLabel(tmpStr).Width, secondColumnString);
                 ChartColor color;
-                if (secondColumnString.StartsWith("-"))
+                // The P&L text is formatted in the current culture, whose minus may not be '-'
+                // (U+2212 in Swedish, Norwegian or Finnish).
+                if (secondColumnString.StartsWith(System.Globalization.NumberFormatInfo.CurrentInfo.NegativeSign, StringComparison.Ordinal))
                 {
                     color = ChartColor.CandleDown;
                 }
