@@ -109,6 +109,11 @@ public class AccountDetailsPaneTests
         await Until(() => Shown("Account Value") == Money(50_150m));
         Assert.Equal(("ACC1", Money(150m), Money(200_000m), Money(50_000m), Money(50_000m)),
             (Shown("Account"), Shown("Day Realized"), Shown("Buying Power"), Shown("Cash BP"), Shown("SOD Equity")));
+        // An account with no start-of-day equity has no day change (the account's decimal.MinValue):
+        // Day % shows it blank and uncoloured, not as a loss of 79 octillion percent.
+        var dayPct = AccountDetailsUtils.CreateFields().Single(f => f.Title == "Day %");
+        dayPct.Refresh(OrderRecapTests.Fake<global::RalvoLio.DataClient.Portfolio.Interfaces.IPortfolioAccount>.Of((m, _) => m.Name == "get_DayPctChange" ? decimal.MinValue : null));
+        Assert.Equal((null, NavigatorValueTone.Neutral), (dayPct.FormattedValue, dayPct.ValueTone));
 
         // The shell's account picker takes the second account (AccountSelectorViewModel cannot be
         // made here, its constructor takes WPF's DispatcherScheduler: it is given the portfolio and

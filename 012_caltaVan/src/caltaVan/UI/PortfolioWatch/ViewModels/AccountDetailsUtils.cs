@@ -57,12 +57,13 @@ public static class AccountDetailsUtils
         // The value is shown as it arrives with two decimals and no percent sign, so the account
         // is expected to supply the change already scaled, for example 1.25 for one and a quarter
         // percent.
-        yield return new NavigatorFieldViewModel<decimal>
+        // An account with no start-of-day value gives decimal.MinValue: shown blank, uncoloured.
+        yield return new NavigatorFieldViewModel<decimal?>
         {
             Title  = "Day %",
             Format = "#,##0.00;-#,##0.00",
-            Binding = a => a.DayPctChange,
-            Color   = a => NavigatorValueColoring.Signed(a.DayPctChange),
+            Binding = a => a.DayPctChange == decimal.MinValue ? null : a.DayPctChange,
+            Color   = a => a.DayPctChange == decimal.MinValue ? NavigatorValueTone.Neutral : NavigatorValueColoring.Signed(a.DayPctChange),
             Preferences = PortfolioPreferencesEnum.DayUnrealized,
         };
 
