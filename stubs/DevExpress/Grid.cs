@@ -660,6 +660,11 @@ namespace DevExpress.Xpf.Grid
             {
                 if (_table.ContainerFromElement(e.OriginalSource as DependencyObject) is DataGridRow row && row.ReadLocalValue(Control.TemplateProperty) != DependencyProperty.UnsetValue) { _table.SelectedItem = row.Item; row.Focus(); }
             };
+            // A right press on a row not selected selects it before the grid's menu opens, as a DevExpress row does (the table selects only on a left press; Portfolio Watch's Cancel/Replace and Alarm Manager's Delete act on the selected row).
+            _table.PreviewMouseRightButtonDown += (_, e) =>
+            {
+                if (_table.ContainerFromElement(e.OriginalSource as DependencyObject) is DataGridRow { IsSelected: false } row) _table.SelectedItem = row.Item;
+            };
             _table.AddHandler(ScrollViewer.ScrollChangedEvent, new ScrollChangedEventHandler((_, e) =>
             {
                 // Rows scroll by item, so the vertical offset is the index of the first shown row.
