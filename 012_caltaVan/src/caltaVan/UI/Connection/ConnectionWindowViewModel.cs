@@ -561,8 +561,8 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
         if (DataManager.AgreementWebPageToken != null && DataManager.UserName != null)
         {
             agreementUrl += "Account/Logintk";
-            agreementUrl += "?username=" + DataManager.UserName;
-            agreementUrl += "&tk=" + DataManager.AgreementWebPageToken;
+            agreementUrl += "?username=" + Uri.EscapeDataString(DataManager.UserName);
+            agreementUrl += "&tk=" + Uri.EscapeDataString(DataManager.AgreementWebPageToken);
             agreementUrl += "&spl=D";
             agreementUrl += "&returl=-";
         }
