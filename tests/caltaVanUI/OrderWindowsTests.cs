@@ -59,14 +59,16 @@ public class OrderWindowsTests
     }
 
     // The data client logged on to a local data server, on account ACC1, with a local accounts
-    // server that takes every order and acknowledges it as new through its feed.
+    // server that takes every order and acknowledges it as new (a cancel as cancelled) through its feed.
     internal static async Task LoggedOn(Func<LocalHttpServer, ServiceProvider, PortfolioManager, Task> test)
     {
         IAccountApiDataService feed = null!;
-        using var accountsServer = new LocalHttpServer((_, body) =>
+        using var accountsServer = new LocalHttpServer((request, body) =>
         {
             var order = JObject.Parse(body);
-            feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = (string)order["UserOrderId"]!, Symbol = (string)order["Symbol"]!, ExecType = FixExecutionReport.New, OrderQty = (decimal)order["OrderQuantity"]! });
+            var cancel = request.Url!.AbsolutePath.EndsWith("/cancelorder");
+            feed.Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = (string)order["UserOrderId"]!, Symbol = (string)order["Symbol"]!,
+                ExecType = cancel ? FixExecutionReport.Canceled : FixExecutionReport.New, OrderQty = (decimal?)order["OrderQuantity"] ?? 0m });
             return (200, "\"Success\"");
         });
         ConnectTestSettings.Set("AccountsUrl", accountsServer.Url);

@@ -11,6 +11,7 @@ using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
@@ -152,6 +153,22 @@ public class TicketOrderTests
         var cancel = JObject.Parse(server.Requests.Single(r => r.PathAndQuery == "/api/accounts/orders/cancelorder").Body);
         Assert.Equal(("U1", "AA"), ((string?)cancel["UserOrderId"], (string?)cancel["Symbol"]));
     }
+
+    // Replace Last cancels the ticket symbol's working order and sends the replacement once the
+    // cancel shows, so the old order does not stay working beside it.
+    [Fact]
+    public Task Replace_last_cancels_the_working_order_before_sending_its_replacement() => OrderWindowsTests.LoggedOn(async (accountsServer, services, _) =>
+    {
+        services.GetRequiredService<IAccountApiDataService>().Dispatch(new ExecutionReportDto { Account = "ACC1", UserOrderId = "U1", Symbol = "MSFT", SecurityType = SecurityType.Stock,
+            Side = FixSide.Buy, OrderType = FixOrderType.Limit, OrderPrice = 10m, OrderQty = 100m, LeavesQty = 100m, Route = "SMART", ExecType = FixExecutionReport.New });
+        var ticket = Ticket(services, 100, confirm: false);
+        ticket.TicketSettingsVM.ConfirmRplLast = false;
+
+        await ticket.ReplaceCancelLastCommand.ExecuteAsync("replace");
+        Assert.Equal("/api/accounts/orders/cancelorder", accountsServer.Requests.Take().PathAndQuery);
+        var placed = accountsServer.Requests.Take();
+        Assert.Equal(("/api/accounts/orders/placeorder", "U1", 10.5m), (placed.PathAndQuery, (string?)JObject.Parse(placed.Body)["ReferenceUserOrderId"], (decimal)JObject.Parse(placed.Body)["LimitPrice"]!));
+    });
 
     // A pegged order takes the Peg Offset typed in the ticket, in dollars, under the peg type its
     // Peg list offers.

@@ -5,6 +5,7 @@ using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.OrderService;
 using RalvoLio.DataClient.Orders;
+using RalvoLio.DataClient.Portfolio;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.DataClient.Enums;
 
@@ -68,7 +69,16 @@ namespace caltaVan.DataManager
                 return;
             }
 
-            await services.GetRequiredService<IOrderPlacementService>().Submit(request);
+            // As Portfolio Watch replaces: the order is cancelled, and the replacement sent once the
+            // cancel shows, so the old order does not stay working beside it.
+            var orders = services.GetRequiredService<IOrderPlacementService>();
+            if (!await orders.CancelOrder(OrderCancelRequest.FromPortfolioOrder(order, services.GetRequiredService<IClientOrderIdProvider>()))
+                || !await services.GetRequiredService<IPortfolioAccountProvider>().CurrentAccount.AwaitOrderCancellation(order.UserOrderId))
+            {
+                return;
+            }
+
+            await orders.Submit(request);
         }
 
         private static bool ConfirmOrderAction(string message, string caption)
