@@ -114,6 +114,11 @@ public class AccountDetailsPaneTests
         var dayPct = AccountDetailsUtils.CreateFields().Single(f => f.Title == "Day %");
         dayPct.Refresh(OrderRecapTests.Fake<global::RalvoLio.DataClient.Portfolio.Interfaces.IPortfolioAccount>.Of((m, _) => m.Name == "get_DayPctChange" ? decimal.MinValue : null));
         Assert.Equal((null, NavigatorValueTone.Neutral), (dayPct.FormattedValue, dayPct.ValueTone));
+        // Equity Ratio is in the loss colour below what the allowed leverage leaves (100 / 4 = 25 %):
+        // 12.5 % is exposure at 8 times the equity.
+        var equityRatio = AccountDetailsUtils.CreateFields().Single(f => f.Title == "Equity Ratio");
+        equityRatio.Refresh(OrderRecapTests.Fake<global::RalvoLio.DataClient.Portfolio.Interfaces.IPortfolioAccount>.Of((m, _) => m.Name switch { "get_EquityRatio" => 12.5, "get_AllowedLeverage" => 4m, _ => null }));
+        Assert.Equal(NavigatorValueTone.Negative, equityRatio.ValueTone);
 
         // The shell's account picker takes the second account (AccountSelectorViewModel cannot be
         // made here, its constructor takes WPF's DispatcherScheduler: it is given the portfolio and

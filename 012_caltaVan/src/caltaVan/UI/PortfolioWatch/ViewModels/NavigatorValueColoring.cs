@@ -30,12 +30,12 @@ public static class NavigatorValueColoring
     }
 
     /// <summary>
-    /// Threshold is 0.1 divided by allowed leverage, scaled to percent; with leverage 4 that is
-    /// 2.5, so a ratio above 2.5 is positive.
+    /// Threshold is 1 divided by allowed leverage, scaled to percent; with leverage 4 that is
+    /// 25, so a ratio above 25 is positive.
     /// </summary>
     public static NavigatorValueTone EquityRatio(IPortfolioAccount account)
     {
-        return Signed((decimal)account.EquityRatio, MathUtils.SafeDiv(0.1m, account.AllowedLeverage) * 100m);
+        return Signed((decimal)account.EquityRatio, MathUtils.SafeDiv(1m, account.AllowedLeverage) * 100m);
     }
 
     public static NavigatorValueTone UsedLeverage(IPortfolioAccount account)
