@@ -177,6 +177,9 @@ public class MicrostructureFeedTests
         settings.ActiveSensitivityColumn = FeedSensitivityColumn.Mid;
         settings.TierMid.WallRemovalPercent = 20;
         Assert.True(Row(FeedEventType.WallRemoved, Bids(4000, 100, 100, 100, 100), Bids(5000, 100, 100, 100, 100)));
+        // A wall's row tells its size against the book's typical (median) level size: 5,000 over 100.
+        var wall = Coordinator().RunAll(Bids(5000, 100, 100, 100, 100), null, settings).Single(e => e.Type == FeedEventType.WallAppearing);
+        Assert.Equal("Large bid wall appeared\n10.00 — 5,000 shares (50.0× typical depth)", FeedMessageGenerator.Generate("ABC", wall));
     }
 
     // The settings dialog's OK hands its edited copy to the feed's settings: the detectors follow

@@ -26,7 +26,7 @@ namespace caltaVan.UI.MicrostructureFeed
                     return
                         $"Large {sideWord} wall appeared\n" +
                         $"{FormatPrice(evt.Price)} — {FormatSize(evt.Size)} shares " +
-                        $"({(double)evt.Size / Math.Max(1u, (uint)(evt.PreviousSize > 0 ? evt.PreviousSize : 1)):F1}× typical depth)";
+                        $"({evt.Ratio:F1}× typical depth)";
 
                 case FeedEventType.WallRemoved:
                     return

@@ -14,8 +14,8 @@ public sealed class WallDetector : IMicrostructureDetector
         var threshold = settings.WallSizeMultiplier * current.MedianLevelSize;
         var minSize = settings.WallAbsoluteMinSize;
 
-        DetectSide(current.Bids, previous?.Bids, BookSide.Bid, threshold, minSize, settings.WallRemovalPercent, events);
-        DetectSide(current.Asks, previous?.Asks, BookSide.Ask, threshold, minSize, settings.WallRemovalPercent, events);
+        DetectSide(current.Bids, previous?.Bids, BookSide.Bid, threshold, current.MedianLevelSize, minSize, settings.WallRemovalPercent, events);
+        DetectSide(current.Asks, previous?.Asks, BookSide.Ask, threshold, current.MedianLevelSize, minSize, settings.WallRemovalPercent, events);
 
         return events;
     }
@@ -25,6 +25,7 @@ public sealed class WallDetector : IMicrostructureDetector
         IReadOnlyList<PriceLevel>? previousLevels,
         BookSide side,
         double threshold,
+        double typicalSize,
         uint minSize,
         double removalPercent,
         List<MicrostructureFeedEvent> events)
@@ -51,7 +52,7 @@ public sealed class WallDetector : IMicrostructureDetector
                 Price = level.Price,
                 Size = level.Size,
                 PreviousSize = prev,
-                Ratio = level.Size / Math.Max(1.0, threshold / Math.Max(1.0, threshold / level.Size))
+                Ratio = level.Size / Math.Max(1.0, typicalSize)
             });
         }
 
