@@ -79,9 +79,16 @@ public class OrderHistoryTests
             Assert.Equal(("Width", "Format"), (SourceMarkup.BindingPath(generated, "Width"), SourceMarkup.BindingPath(generated.Descendants().Single(e => e.Name.LocalName == "TextEditSettings"), "DisplayFormat")));
         }
 
+        // An option order's row shows the contract's description; activating it hands the link group
+        // its traded (OSI) symbol, as Portfolio Watch does, and the grid scopes to that option.
+        await hub.Invoke("ReceiveExecutionReport", """[{"aid":"ACC1","oid":"O1","s":"IBM","ts":"IBM   261218C00150000","st":2,"er":48,"oq":2,"lvs":2,"p":5.5,"si":49,"ot":50}]""");
+        await Until(() => history.Rows.Count == 4);
+        typeof(OrderHistoryViewModel).GetMethod("OnRowActivated", BindingFlags.Instance | BindingFlags.NonPublic)!
+            .Invoke(window, [history.Rows.Single(r => r.TradedSymbol == "IBM   261218C00150000")]);
+        Assert.Equal(("IBM   261218C00150000", 1), (window.Symbol, history.Rows.Count));
+
         // A symbol from the link group (OnSymbolChanged) scopes the grid to it, in any case.
         window.Symbol = "msft";
-        await Until(() => history.Rows.Count == 1);
-        Assert.Equal("MSFT", history.Rows[0].Symbol);
+        await Until(() => history.Rows.SingleOrDefault()?.Symbol == "MSFT");
     }
 }

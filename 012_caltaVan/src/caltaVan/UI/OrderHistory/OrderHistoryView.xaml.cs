@@ -145,8 +145,8 @@ public sealed class OrderHistoryViewModel : SymbolViewModel, IDisposable, IZoomV
     }
 
     /// <summary>
-    /// Resolves the symbol to push for a row: equities key on <c>Symbol</c>, crypto on
-    /// <c>TradedSymbol</c>, futures on <c>RootSymbol</c>; anything else falls back to
+    /// Resolves the symbol to push for a row: equities key on <c>Symbol</c>, options and crypto
+    /// on <c>TradedSymbol</c>, futures on <c>RootSymbol</c>; anything else falls back to
     /// the row's <c>Symbol</c>.
     /// </summary>
     private static string? ResolveSymbol(PortfolioOrderDataRow row)
@@ -157,6 +157,7 @@ public sealed class OrderHistoryViewModel : SymbolViewModel, IDisposable, IZoomV
         return order?.SecurityType switch
         {
             SecurityType.UsEquity => order.Symbol,
+            SecurityType.Option => order.TradedSymbol,
             SecurityType.Crypto => order.TradedSymbol,
             SecurityType.Future => order.RootSymbol,
             _ => row.Symbol,
