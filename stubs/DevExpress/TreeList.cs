@@ -256,11 +256,11 @@ namespace DevExpress.Xpf.Grid
             return (null, DropPosition.Append);
         }
 
-        /// <summary>No drop on the dragged row or below it; otherwise what DragRecordOver handlers allow.</summary>
+        /// <summary>Only this view's own row drag, and no drop on the dragged row or below it; otherwise what DragRecordOver handlers allow.</summary>
         private DragDropEffects DropEffects(DragEventArgs e)
         {
             var (target, position) = DropTarget(e.OriginalSource, e.GetPosition);
-            if (_dragged == null || target == null)
+            if (_dragged == null || target == null || !ReferenceEquals(e.Data.GetData(typeof(object)), _dragged))
                 return DragDropEffects.None;
             for (var node = GetNodeByContent(target); node != null; node = node.ParentNode)
                 if (Equals(node.Content, _dragged))
