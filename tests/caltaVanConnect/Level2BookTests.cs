@@ -4,6 +4,9 @@ using System.Reactive.Linq;
 using System.Reactive.Threading.Tasks;
 using BaseUtils;
 using caltaVan.Services;
+using caltaVan.UI.Level2View;
+using caltaVan.UI.Ticket;
+using DalmeTix.Tests.caltaVan;
 using caltaVan.UI.MicrostructureFeed;
 using Microsoft.Extensions.DependencyInjection;
 using MktDataProtocol;
@@ -88,5 +91,26 @@ public class Level2BookTests
         await Write(stream, Maker("ARCA", 1_000_000, 300, 1_000_500, 200));
 
         Assert.Equal((100.0, 100.05), ((await full).BestBid, (await full).BestAsk));
+    });
+
+    // The ticket's market maker list: its Show LULD setting takes the limit-band quote off the list
+    // it already shows, and puts it back, with no new quote from the data server.
+    [Fact]
+    public Task Show_LULD_narrows_the_market_makers_shown() => OnDataServer(async (manager, stream) =>
+    {
+        var settings = new TicketSettingsViewModel();
+        using var level2 = new Level2ViewModel(manager.MarketDataProvider, new ImmediateUi(), settings, Observable.Return("MSFT"));
+        await Task.Delay(200);
+        await Write(stream, new Symbol { SymbolCode = 7, SymbolTicker = "MSFT", Exchange = "NASDAQ" });
+        await Write(stream, Maker("ARCA", 1_000_000, 300, 1_000_500, 200));
+        await Write(stream, Maker("LULD", 900_000, 0, 1_100_000, 0));
+        string[] Makers() => level2.MakerBidSide.ToList().Select(q => q.MMID).ToArray();
+        await DataClient.PortfolioAccountTotalsTests.Until(() => Makers().Length == 2);
+
+        settings.ShowLULD = false;
+        await DataClient.PortfolioAccountTotalsTests.Until(() => Makers().Length == 1);
+        Assert.Equal(new[] { "ARCA" }, Makers());
+        settings.ShowLULD = true;
+        await DataClient.PortfolioAccountTotalsTests.Until(() => Makers().Length == 2);
     });
 }

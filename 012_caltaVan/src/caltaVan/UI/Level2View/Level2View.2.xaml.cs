@@ -76,8 +76,8 @@ public class Level2ViewModel : ObservableObject, IDisposable
             .WhenValueChanged(x => x.ShowLULD)
             .Subscribe(onOff =>
             {
-                // Toggling limit-band quotes only flips a flag on the live updater, so the
-                // subscription is kept rather than rebuilt.
+                // Toggling limit-band quotes flips a flag on the live updater, which filters its
+                // quotes again, so the subscription is kept rather than rebuilt.
                 if (_l2Updater.Disposable is not null)
                     _l2Updater.Disposable.ExcludeLULD = !onOff;
             }));

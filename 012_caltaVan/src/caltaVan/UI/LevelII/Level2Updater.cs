@@ -220,7 +220,19 @@ internal class Level2Updater : IDisposable
         PopulateCache();
     }
 
-    public bool ExcludeLULD { get; set; }
+    private bool _excludeLULD;
+
+    public bool ExcludeLULD
+    {
+        get => _excludeLULD;
+        set
+        {
+            _excludeLULD = value;
+            // The quotes already held are filtered again, so the rows shown follow the setting at once.
+            lock (_sync)
+                _level2Cache.Refresh();
+        }
+    }
 
     public IDisposable BindToBids(BindingList<ILevel2QuoteView> bids, IScheduler? scheduler = null
         , Action<IReadOnlyList<PriceTierSize>>? onTierSizes = null)
@@ -254,8 +266,7 @@ internal class Level2Updater : IDisposable
 
     private bool FilterLULD(ILevel2QuoteData quote)
     {
-        // ExcludeLULD is read when the filter runs, so a change affects quotes as they are next
-        // added or updated.
+        // ExcludeLULD is read when the filter runs: as quotes come, and for all held quotes when it is set.
         return !ExcludeLULD || !quote.IsLULD();
     }
 
