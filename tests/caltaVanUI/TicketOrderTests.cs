@@ -163,6 +163,7 @@ public class TicketOrderTests
             Side = FixSide.Buy, OrderType = FixOrderType.Limit, OrderPrice = 10m, OrderQty = 100m, LeavesQty = 100m, Route = "SMART", ExecType = FixExecutionReport.New });
         var ticket = Ticket(services, 100, confirm: false);
         ticket.TicketSettingsVM.ConfirmRplLast = false;
+        await Until(() => services.GetRequiredService<global::RalvoLio.DataClient.OrderService.IOrderDataService>().GetOpenOrderBySymbol(global::RalvoLio.Models.DataClient.Enums.OrderSelectionType.Last, "MSFT", SecurityType.Stock) != null);
 
         await ticket.ReplaceCancelLastCommand.ExecuteAsync("replace");
         Assert.Equal("/api/accounts/orders/cancelorder", accountsServer.Requests.Take().PathAndQuery);
