@@ -2,9 +2,11 @@ using System.Drawing;
 using System.Globalization;
 using System.Reflection;
 using BaseClasses;
+using caltaVan;
 using caltaVan.Core.Settings;
 using caltaVan.UI.CybeVio;
 using caltaVan.UI.CybeVio.Component;
+using caltaVan.UI.Enums;
 using CybeVio.Attribute;
 using CybeVio.ChartControl;
 using CybeVio.ChartControl.ChartRenderer;
@@ -489,6 +491,11 @@ public class ChartWindowTests
         ICybeVioBarsHost daily = Restored(Periodicity.Daily, 0), minutes = Restored(Periodicity.ByMinute, 0);
         Assert.Equal((Period.Daily, 0), (daily.ChartPeriod, daily.Interval));
         Assert.Equal((Period.Minute, 5), (minutes.ChartPeriod, minutes.Interval));
+
+        // A chart saved with no VWAP takes General Preferences' default VWAP, as the toolbar's host does.
+        ApplicationUtils.GlobalConfiguration = new GlobalConfiguration { DefaultVWAPType = VWAPType.VWAPAll };
+        ICybeVioBarsHost fresh = Restored(Periodicity.ByMinute, 1);
+        Assert.Equal((VWAPType.VWAPAll, true), (fresh.VwapType, fresh.VWAPAll));
     }
 
     // Building the window's toolbars (CybeVioBars.BuildToolbars, in both hosts) makes the drawing

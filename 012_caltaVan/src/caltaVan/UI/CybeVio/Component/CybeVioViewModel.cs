@@ -306,6 +306,13 @@ namespace caltaVan.UI.CybeVio.Component
                     // on all-session VWAP.
                     _vwapAll = _vwapType == VWAPType.VWAPAll;
                 }
+                else
+                {
+                    // A new chart takes General Preferences' default VWAP, as the toolbar's host
+                    // does (CybeVioWpfComponent.ApplyChartToolbarDefaults).
+                    _vwapType = ApplicationUtils.GlobalConfiguration?.DefaultVWAPType ?? VWAPType.VWAPNone;
+                    _vwapAll = _vwapType == VWAPType.VWAPAll;
+                }
 
                 if (_settings.HasValue("ChartsFilterAfterHours"))
                 {
@@ -394,8 +401,9 @@ namespace caltaVan.UI.CybeVio.Component
             }
 
             // A saved indicator set is applied once, then cleared and marked as the layout's own
-            // set. Without a saved set, the default price and volume bands are loaded, including
-            // on any later call.
+            // set. Without a saved set, General Preferences' default set (when the indicator
+            // manager holds it) or else the default price and volume bands are loaded, with the
+            // chart's VWAP, as the toolbar's host does, including on any later call.
             if (_pendingIndicatorSet != null)
             {
                 LoadIndicatorSet(_pendingIndicatorSet);
@@ -404,7 +412,9 @@ namespace caltaVan.UI.CybeVio.Component
             }
             else
             {
-                LoadIndicatorSet(DefaultIndicatorSet);
+                var defaultIndicatorSet = ApplicationUtils.GlobalConfiguration?.DefaultIndicatorSet;
+                LoadIndicatorSet(_indicatorManager.HasSet(defaultIndicatorSet) ? _indicatorManager[defaultIndicatorSet] : DefaultIndicatorSet);
+                _bars?.AddRemoveVWAPIndicator();
             }
 
             _bars?.SyncRestoredToolbarState();
