@@ -166,6 +166,35 @@ public class ChartWindowTests
         Draw(model);
     }
 
+    // A symbol given while the chart still awaits the last one's bars: that answer, come late, is
+    // not handed to the host, and the chart goes on following the new symbol's bars.
+    [Fact]
+    public async Task A_late_answer_for_the_symbol_before_leaves_the_chart_on_the_new_symbol()
+    {
+        using var asked = new ManualResetEventSlim();
+        using var release = new ManualResetEventSlim();
+        using var slow = new LocalHttpServer((_, _) => { asked.Set(); release.Wait(TimeSpan.FromSeconds(10)); return (200, Bars(80)); });
+        using var server = new LocalHttpServer((_, _) => (200, Bars(80)));
+        var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
+        var model = NewChart();
+        var range = new CybeVioLiveRange(model);
+        var handed = new List<Guid>();
+        ConnectTestSettings.Set("ChartsUrl", slow.Url);
+        var first = range.Load(charts, "AAA", Period.Minute, 1, true, 0, () => { }, id => { handed.Add(id); return true; });
+        Assert.True(asked.Wait(TimeSpan.FromSeconds(10)));
+        ConnectTestSettings.Set("ChartsUrl", server.Url);
+        Assert.True(await range.Load(charts, "BBB", Period.Minute, 1, true, 0, () => { }, id => { handed.Add(id); return true; }));
+        release.Set();
+        Assert.False(await first);
+        Assert.Single(handed);
+
+        var bars = model.MainSecurity.ValuesSet;
+        var max = model.BottomAxis.AxisMaxValue;
+        bars.AddBar(bars.LastDateTime + 1 / 1440d, 200, 200, 200, 200, 100);
+        Assert.NotEqual(max, model.BottomAxis.AxisMaxValue);
+        charts.Unsubscribe(handed[0]);
+    }
+
     [Fact]
     public async Task A_new_charts_default_set_has_the_previous_close_on_the_price_and_a_volume_band()
     {

@@ -62,6 +62,13 @@ namespace caltaVan.UI.CybeVio.Component
             // ConfigureAwait(true) resumes on the captured context so the model and the host's
             // steps after the load stay on the UI thread.
             var id = await charts.Subscribe(symbol, period, interval, valuesSet).ConfigureAwait(true);
+            // A later load (another symbol or bar size) has put its own set in the chart while
+            // this one's bars were awaited: their subscription is let go, not handed to the host.
+            if (!ReferenceEquals(_model.MainSecurity?.ValuesSet, valuesSet))
+            {
+                charts.Unsubscribe(id);
+                return false;
+            }
             if (!subscribed(id))
                 return false;
 
