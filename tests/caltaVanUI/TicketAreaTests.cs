@@ -98,12 +98,13 @@ public class TicketAreaTests
     {
         var asked = new List<(string Account, string Symbol)>();
         Optional<MarginRequirements> answer = new MarginRequirements(10m, 20m, 30m, 25m, 500m, 1000m, 4200);
+        Task<Optional<MarginRequirements>> pending = null;
         var account = Fake<IPortfolioAccount>.Of((m, _) => m.Name == "get_Account" ? "ACC1" : null);
         var accounts = Fake<IPortfolioAccountProvider>.Of((m, _) => m.Name == "get_CurrentAccount" ? account : null);
         var data = Fake<IAccountDataService>.Of((m, a) =>
         {
             asked.Add(((string)a![0]!, (string)a[1]!));
-            return Task.FromResult(answer);
+            return pending ?? Task.FromResult(answer);
         });
         ServicesProvider.Services = new ServiceCollection().AddSingleton(accounts).AddSingleton(data).BuildServiceProvider();
         var symbols = new Subject<string>();
@@ -126,6 +127,20 @@ public class TicketAreaTests
         await vm.LoadCommand.ExecuteAsync(null);
         Assert.Equal(("ACC1", "IBM"), asked[^1]);
         Assert.Null(vm.Margins.ShortPrice);
+
+        // An answer that comes after another symbol was given is not shown for it, and that
+        // symbol's own load is not held back.
+        symbols.OnNext("AAPL");
+        var late = new TaskCompletionSource<Optional<MarginRequirements>>();
+        pending = late.Task;
+        var loading = vm.LoadCommand.ExecuteAsync(null);
+        pending = null;
+        symbols.OnNext("TSLA");
+        late.SetResult(new MarginRequirements(10m, 20m, 30m, 25m, 500m, 1000m, 4200));
+        await loading;
+        Assert.Null(vm.Margins.LongPrice);
+        await vm.LoadCommand.ExecuteAsync(null);
+        Assert.Equal(("ACC1", "TSLA"), asked[^1]);
     }
 
     // WPF does not load here, so the tickets' markup is read as XML.

@@ -86,9 +86,15 @@ public partial class MarginRequirementViewModel : ObservableObject, IDisposable
         // Skipped on cooldown or with no symbol, in which case the current Margins stay shown.
         if (!_onCooldown && !string.IsNullOrEmpty(Symbol))
         {
+            var symbol = Symbol;
             try
             {
-                Optional<RalvoLio.Models.Accounts.MarginRequirements> value = await _dataService.GetMarginRequirementsPlatformView(_portfolioAccountProvider.CurrentAccount?.Account, Symbol);
+                Optional<RalvoLio.Models.Accounts.MarginRequirements> value = await _dataService.GetMarginRequirementsPlatformView(_portfolioAccountProvider.CurrentAccount?.Account, symbol);
+
+                // A symbol given meanwhile wins: this answer is not its figures, and its own load
+                // is not held back by a cooldown.
+                if (symbol != Symbol)
+                    return;
 
                 // With no value returned, an empty MarginRequirements replaces the previous
                 // symbol's figures.
