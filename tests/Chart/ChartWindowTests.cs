@@ -169,8 +169,9 @@ public class ChartWindowTests
     [Fact]
     public async Task A_new_charts_default_set_has_the_previous_close_on_the_price_and_a_volume_band()
     {
-        // 2 March's bars run from 15:30 into the post-market: bars 30 to 39 from 16:00.
-        using var server = new LocalHttpServer((_, _) => (200, Bars(80, 15 * 60 + 30)));
+        // 2 March's bars run from 15:30 into the post-market: bars 30 to 39 from 16:00. The 190
+        // call has not traded: it has no bars.
+        using var server = new LocalHttpServer((request, _) => (200, request.RawUrl!.Contains("C00190000") ? "[]" : Bars(80, 15 * 60 + 30)));
         ConnectTestSettings.Set("ChartsUrl", server.Url);
         var charts = ConnectTestSettings.DataClientServices().GetRequiredService<IChartDataProvider>();
         var defaultSet = (string)typeof(CybeVioViewModel).GetField("DefaultIndicatorSet", BindingFlags.NonPublic | BindingFlags.Static)!.GetValue(null)!;
@@ -225,6 +226,9 @@ public class ChartWindowTests
         model.Positions = [new ChartPosition { AveragePrice = 170, Quantity = 2 }];
         model.Profile.AllAttributes.ShowPnlOnPriceAxis.Value = ShowPnlMode.Amount;
         Assert.Contains("180.00    2000.00", Draw(model));
+        // A contract with no bars: its chart draws, its studies' values missing.
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, symbol: "AAPL  261218C00190000"));
+        Assert.Equal(["Previous Close", "N/A", "Volume", "N/A"], Draw(model));
     }
 
     // The toolbar's VWAP choice adds the study by its id (AddRemoveVWAPIndicator) and reloads the

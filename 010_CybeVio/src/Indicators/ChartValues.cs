@@ -7,7 +7,7 @@ namespace CybeVio.Indicators
 {
     /// <summary>
     /// A series held in an array over the bars FirstBarIndex to LastBarIndex; bars not yet
-    /// computed read 0.
+    /// computed read 0, and a bar outside them (a chart with no bars) reads as missing (NaN).
     /// </summary>
     public class ChartValues : IInternalChartValues
     {
@@ -33,7 +33,7 @@ namespace CybeVio.Indicators
 
         public double this[int barIndex]
         {
-            get => _values[barIndex - FirstBarIndex];
+            get => barIndex < FirstBarIndex || barIndex > LastBarIndex ? double.NaN : _values[barIndex - FirstBarIndex];
             set => _values[barIndex - FirstBarIndex] = value;
         }
 
