@@ -228,7 +228,11 @@ public class ChartWindowTests
         // P&L by the last price (180) counts from that previous close, as its Portfolio row does.
         model.Positions = [new ChartPosition { AveragePrice = 120, Quantity = 10, Overnight = true }];
         model.Profile.AllAttributes.ShowPnlOnPriceAxis.Value = ShowPnlMode.AmountDay;
-        Assert.Contains("180.00    500.00", Draw(model));
+        var axisTexts = new List<string>();
+        Assert.Contains("180.00    500.00", Draw(model, axisTexts));
+        // The P&L column is the price axis's alone: the volume axis's last label, 1000.00, has no
+        // 8700.00 beside it (a P&L as if 1000 were a price).
+        Assert.Equal(["1000.00"], axisTexts.SkipWhile(t => t != "1000.00"));
         // Swedish writes a loss with U+2212, not '-': the axis still draws those day P&L figures
         // (below the previous close) in the down colour.
         var culture = CultureInfo.CurrentCulture;

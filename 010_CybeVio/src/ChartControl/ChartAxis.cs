@@ -311,9 +311,9 @@ namespace CybeVio.ChartControl
 
         internal string GetPnlText(double value, bool cache = false, bool useRefPrice = false)
         {
-            // The PnL column appears only on the custom price axis when positions exist and a
-            // display mode is on.
-            if (AxisType != ChartAxisType.Custom || Owner.ShowPnlOnPriceAxis == ShowPnlMode.None || Owner?.Positions == null)
+            // The PnL column appears only on the custom price axis (the price band's; a study
+            // band's axis is Custom too) when positions exist and a display mode is on.
+            if (AxisType != ChartAxisType.Custom || BandOwner != Owner.BandPrice || Owner.ShowPnlOnPriceAxis == ShowPnlMode.None || Owner?.Positions == null)
             {
                 return string.Empty;
             }
@@ -500,7 +500,7 @@ namespace CybeVio.ChartControl
             // The margins and the widest PnL sample make sure the axis is wide enough for both
             // columns.
             int retVal = Math.Max(LabelWidth(AxisMinValue), LabelWidth(AxisMaxValue)) + this.FirstColumnMargin;
-            if (AxisType == ChartAxisType.Custom && Owner.ShowPnlOnPriceAxis != ShowPnlMode.None)
+            if (AxisType == ChartAxisType.Custom && BandOwner == Owner.BandPrice && Owner.ShowPnlOnPriceAxis != ShowPnlMode.None)
             {
                 retVal = retVal + LabelWidth(this.SecondColumnMaxValue) + this.SecondColumnMargin;
             }
