@@ -641,6 +641,8 @@ namespace DevExpress.Xpf.Grid
                 CanUserDeleteRows = false,
                 HeadersVisibility = DataGridHeadersVisibility.Column,
                 SelectionUnit = DataGridSelectionUnit.FullRow,
+                // One selected row, as a DevExpress grid's (SelectionMode None: the focused row); the grid's SelectedItem is its only selection.
+                SelectionMode = DataGridSelectionMode.Single,
             };
             _table.SelectionChanged += (_, _) =>
             {
