@@ -67,9 +67,9 @@ public partial class NewsFeedView : IDisposable
 
     private void OnPreviewKeyDown(object sender, KeyEventArgs e)
     {
-        // Keys typed into a text field (the search text, a filter's bounds) stay with it, so its
-        // arrows and Home move the caret rather than the story or the list.
-        if (DataContext is not NewsFeedViewModel viewModel || e.OriginalSource is TextBox)
+        // The caret keys typed into a text field (the search text, a filter's bounds) stay with it,
+        // so its arrows and Home move the caret rather than the story or the list.
+        if (DataContext is not NewsFeedViewModel viewModel || e.OriginalSource is TextBox && e.Key is Key.Left or Key.Right or Key.Home)
         {
             return;
         }
