@@ -518,7 +518,7 @@ public class ChartWindowTests
             settings.Set("Periodicity", (int)periodicity);
             settings.Set("BarSize", barSize);
             return new CybeVioViewModel(NullService.Of<IChartDataProvider>(), NullService.Of<IPortfolioAccountProvider>(), NullService.Of<ISecurityTokenProvider>(),
-                new ImmediateUi(), new global::caltaVan.IndicatorManager.IndicatorManager(file), new global::caltaVan.AlarmManager.AlarmManager(), settings);
+                new ImmediateUi(), new global::caltaVan.IndicatorManager.IndicatorManager(file), new global::caltaVan.AlarmManager.AlarmManager(), settings, NullService.Of<global::RalvoLio.DataClient.SessionManager.ISessionManagerService>());
         }
 
         ICybeVioBarsHost daily = Restored(Periodicity.Daily, 0), minutes = Restored(Periodicity.ByMinute, 0);

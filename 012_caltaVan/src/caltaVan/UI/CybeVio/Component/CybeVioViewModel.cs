@@ -29,6 +29,7 @@ using System.Threading.Tasks;
 using RalvoLio.DataClient.Charts;
 using CybeVio.Data;
 using RalvoLio.DataClient.OrderService;
+using RalvoLio.DataClient.SessionManager;
 
 
 namespace caltaVan.UI.CybeVio.Component
@@ -59,7 +60,9 @@ namespace caltaVan.UI.CybeVio.Component
         private readonly IndicatorManager.IndicatorManager _indicatorManager;
         private readonly AlarmManager.AlarmManager _alarmManager;
         private readonly IComponentSettings _settings;
+        private readonly ISessionManagerService _sessionManagerService;
         private readonly IDisposable _tokenObservable;
+        private IDisposable? _sessionTimeSubscription;
         private CybeVioBars? _bars;
         private WpfChart? _chart;
         private Period _chartPeriod = Period.Min;
@@ -83,7 +86,8 @@ namespace caltaVan.UI.CybeVio.Component
             IUIThreadScheduler scheduler,
             IndicatorManager.IndicatorManager indicatorManager,
             AlarmManager.AlarmManager alarmManager,
-            IComponentSettings settings)
+            IComponentSettings settings,
+            ISessionManagerService sessionManagerService)
         {
             _chartDataProvider = chartDataProvider ?? throw new ArgumentNullException(nameof(chartDataProvider));
             _portfolio = portfolio ?? throw new ArgumentNullException(nameof(portfolio));
@@ -92,6 +96,7 @@ namespace caltaVan.UI.CybeVio.Component
             _indicatorManager = indicatorManager ?? throw new ArgumentNullException(nameof(indicatorManager));
             _alarmManager = alarmManager ?? throw new ArgumentNullException(nameof(alarmManager));
             _settings = settings ?? throw new ArgumentNullException(nameof(settings));
+            _sessionManagerService = sessionManagerService ?? throw new ArgumentNullException(nameof(sessionManagerService));
 
             _portfolio.CurrentAccountChanged += OnCurrentAccountChanged;
 
@@ -117,6 +122,11 @@ namespace caltaVan.UI.CybeVio.Component
             _chart = chartView.Chart;
             _chart.SessionTimeData = SessionTimeData.Default;
             _native = true;
+            // The chart's candle countdown runs on the data server's session time, as in the
+            // toolbar's host (CybeVioWpfComponent.SubscribeSessionTime).
+            _sessionTimeSubscription = _sessionManagerService.ThrottledSessionTimeObservable
+                .ObserveOn(_scheduler)
+                .Subscribe(OnSessionTimeUpdate);
 
             _bars = new CybeVioBars(chartView, this);
             _liveRange = new CybeVioLiveRange(_chart.Model);
@@ -140,6 +150,15 @@ namespace caltaVan.UI.CybeVio.Component
             {
                 Reload();
             }
+        }
+
+        private void OnSessionTimeUpdate(SessionTimeData sessionTime)
+        {
+            if (_chart == null || _disposed)
+                return;
+
+            _chart.SessionTimeData = sessionTime;
+            _chart.Invalidate();
         }
 
         public override void OnSymbolChanged(string symbol)
@@ -167,6 +186,7 @@ namespace caltaVan.UI.CybeVio.Component
             _portfolio.CurrentAccountChanged -= OnCurrentAccountChanged;
             UnsubscribeOrderUpdates();
             _tokenObservable.Dispose();
+            _sessionTimeSubscription?.Dispose();
             _liveRange?.Dispose();
             UnsubscribeChartData();
         }
