@@ -39,5 +39,20 @@ public class ValuesSetChartDataTests
         Assert.Equal(12.5, values.Last);
         Assert.Equal(250, values.VolumeValues[1]);
         Assert.Equal(1, recalcs);
+
+        // All Sessions off (the chart hosts' regular-session mask): pre- and post-market bars,
+        // trades and bar updates are not shown.
+        values.Initialize("ABC", "", Sessions.Period.Minute, 30, 100, CybeVio.ChartControl.ChartBufferType.AllPresent, 0d, true, (int)CybeVio.ChartControl.SessionTypes.RegularOnly);
+        chartData.LoadData("ABC", new IChartBar[]
+        {
+            new Bar { DateTime = t0.AddMinutes(-30), Close = 1 },
+            new Bar { DateTime = t0, Close = 2 },
+            new Bar { DateTime = t0.AddHours(6), Close = 3 },
+            new Bar { DateTime = t0.AddHours(6.5), Close = 4 },
+        }, null);
+        chartData.AddTrade(t0.AddHours(7), 5, 10);
+        chartData.UpdateBar(t0.AddHours(7), 30, 6, 6, 6, 6, 10);
+        Assert.Equal(new[] { 2d, 3d }, new[] { values.CloseValues[0], values.CloseValues[1] });
+        Assert.Equal(2, values.Count);
     }
 }

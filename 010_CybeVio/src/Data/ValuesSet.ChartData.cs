@@ -34,6 +34,8 @@ namespace CybeVio.Data
                 Clear();
                 foreach (var bar in bars ?? System.Array.Empty<IChartBar>())
                 {
+                    if (!InShownSession(bar.DateTime, PeriodLength(Period, Interval)))
+                        continue;
                     AddBar(bar.DateTime.ToOADate(), bar.Open, bar.High, bar.Low, bar.Close, bar.Volume);
                 }
 
@@ -52,7 +54,7 @@ namespace CybeVio.Data
         public void AddTrade(System.DateTime time, double price, long size)
         {
             double length = PeriodLength(Period, Interval);
-            if (Period != Sessions.Period.Day && length <= 0)
+            if (Period != Sessions.Period.Day && length <= 0 || !InShownSession(time, 0))
                 return;
 
             double slot = BarSlot(time, Period, length);
@@ -65,6 +67,20 @@ namespace CybeVio.Data
             {
                 AddBar(slot, price, price, price, price, size);
             }
+        }
+
+        /// <summary>
+        /// Whether a bar (its start and length in days) or a trade (length 0) falls in a session
+        /// the chart shows: with All Sessions off (the session calculator's visible sessions) an
+        /// intraday bar is kept when its last moment lies in the regular session, so pre- and
+        /// post-market bars are not shown. Daily bars, and sets showing every session, keep all.
+        /// </summary>
+        private bool InShownSession(System.DateTime time, double length)
+        {
+            if (ChartCalculator == null || Period >= Sessions.Period.Day || ChartCalculator.GetSessionTypesVisible() == ChartCalculator.GetSessionTypesAvailable())
+                return true;
+            ChartCalculator.FitDateTimeIntoBarOld(time.ToOADate() + System.Math.Max(0d, length - (1d / 86400)), false, out var visualX);
+            return visualX != 0;
         }
 
         /// <summary>
@@ -87,7 +103,7 @@ namespace CybeVio.Data
         /// </summary>
         public void UpdateBar(System.DateTime time, int minutes, double open, double high, double low, double close, double volume)
         {
-            if (PeriodLength(Period, Interval) == minutes / 1440d)
+            if (PeriodLength(Period, Interval) == minutes / 1440d && InShownSession(time, minutes / 1440d))
                 AddBar(time.ToOADate(), open, high, low, close, volume);
         }
     }
