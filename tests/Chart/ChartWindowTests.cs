@@ -57,10 +57,10 @@ public class ChartWindowTests
     }
 
     // The window's load as both hosts run it (CybeVioLiveRange.Load); answers the subscription id.
-    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0, bool vwapAll = true, string symbol = "AAA")
+    private static async Task<Guid> Load(ChartModel model, IChartDataProvider charts, Period period, int interval, int savedRange = 0, bool vwapAll = true, string symbol = "AAA", bool allSessions = true)
     {
         var id = Guid.Empty;
-        await new CybeVioLiveRange(model).Load(charts, symbol, period, interval, vwapAll, savedRange, () => { }, subscribed => { id = subscribed; return true; });
+        await new CybeVioLiveRange(model).Load(charts, symbol, period, interval, vwapAll, allSessions, savedRange, () => { }, subscribed => { id = subscribed; return true; });
         return id;
     }
 
@@ -182,10 +182,10 @@ public class ChartWindowTests
         var range = new CybeVioLiveRange(model);
         var handed = new List<Guid>();
         ConnectTestSettings.Set("ChartsUrl", slow.Url);
-        var first = range.Load(charts, "AAA", Period.Minute, 1, true, 0, () => { }, id => { handed.Add(id); return true; });
+        var first = range.Load(charts, "AAA", Period.Minute, 1, true, true, 0, () => { }, id => { handed.Add(id); return true; });
         Assert.True(asked.Wait(TimeSpan.FromSeconds(10)));
         ConnectTestSettings.Set("ChartsUrl", server.Url);
-        Assert.True(await range.Load(charts, "BBB", Period.Minute, 1, true, 0, () => { }, id => { handed.Add(id); return true; }));
+        Assert.True(await range.Load(charts, "BBB", Period.Minute, 1, true, true, 0, () => { }, id => { handed.Add(id); return true; }));
         release.Set();
         Assert.False(await first);
         Assert.Single(handed);
@@ -483,6 +483,8 @@ public class ChartWindowTests
 
     // With a scroll bar (as the window's surface has), the range the hosts save (model.Range) comes
     // back the same after each reopen, and a scroll step left or right moves the view one bar.
+    // Saved with All Sessions off, each reopened chart's first load keeps 2 March's regular bars
+    // only (60 of its 100, to 15:59); ticked again, the chart shows them all.
     [Fact]
     public async Task A_saved_range_survives_reopening_and_a_scroll_step_moves_the_view_one_bar()
     {
@@ -495,9 +497,9 @@ public class ChartWindowTests
         for (int reopen = 0; reopen < 3; reopen++)
         {
             model = NewChart(new ScrollBarValues());
-            charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, savedRange: range));
+            charts.Unsubscribe(await Load(model, charts, Period.Minute, 1, savedRange: range, allSessions: false));
             range = model.Range;
-            Assert.Equal(99, range);
+            Assert.Equal((99, 160), (range, model.MainSecurity.ValuesSet.Count));
         }
 
         // Steps as the window's scroll bar hands them on (WpfChart: UpdateFromScroll on a value
@@ -510,6 +512,8 @@ public class ChartWindowTests
             model.UpdateFromScroll(model.ScrollBar, EventArgs.Empty);
             Assert.Equal((axis.CalcDateFromPeriods(min, step), axis.CalcDateFromPeriods(max, step)), (axis.AxisMinValue, axis.AxisMaxValue));
         }
+        charts.Unsubscribe(await Load(model, charts, Period.Minute, 1));
+        Assert.Equal(200, model.MainSecurity.ValuesSet.Count);
     }
 
     [Fact]

@@ -33,7 +33,7 @@ namespace caltaVan.UI.CybeVio.Component
         /// set and the id handed to the host, which answers whether it is still open; then an id
         /// marks the chart ready and the range step runs. Answers whether the host goes on.
         /// </summary>
-        public async Task<bool> Load(IChartDataProvider charts, string symbol, Period period, int interval, bool vwapAll,
+        public async Task<bool> Load(IChartDataProvider charts, string symbol, Period period, int interval, bool vwapAll, bool allSessions,
             int initialRange, Action inside, Func<Guid, bool> subscribed)
         {
             _model.BeginDataUpdate();
@@ -59,6 +59,11 @@ namespace caltaVan.UI.CybeVio.Component
                 return false;
 
             valuesSet.VWAPAll = vwapAll;
+            // The host's All Sessions goes to the new set's own calculator before its bars come
+            // (the set it replaced may have had none, as a new chart's first): off keeps only the
+            // regular session.
+            if (valuesSet.ChartCalculator != null)
+                valuesSet.ChartCalculator.SessionsVisible = allSessions ? (int)SessionTypes.All : (int)SessionTypes.RegularOnly;
             // ConfigureAwait(true) resumes on the captured context so the model and the host's
             // steps after the load stay on the UI thread.
             var id = await charts.Subscribe(symbol, period, interval, valuesSet).ConfigureAwait(true);

@@ -512,16 +512,9 @@ namespace caltaVan.UI.CybeVio.Component
                 // Orders are resubscribed so that nothing from the previous symbol stays on the
                 // chart after a symbol change. Once the bars are in, the range is applied (a saved
                 // one once) and the chart follows live bars, as in the toolbar's host.
-                if (!await _liveRange!.Load(_chartDataProvider, Symbol, _chartPeriod, _interval, _vwapAll, _initialRange, () =>
+                if (!await _liveRange!.Load(_chartDataProvider, Symbol, _chartPeriod, _interval, _vwapAll, allSessions, _initialRange, () =>
                     {
                         SubscribeOrderUpdates();
-
-                        if (model.MainSecurity?.ValuesSet?.ChartCalculator != null)
-                        {
-                            model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = allSessions
-                                ? (int)SessionTypes.All
-                                : (int)SessionTypes.RegularOnly;
-                        }
                     },
                     // The subscription id is stored as soon as it is known. A Reload that runs
                     // during the await sees the previous id, or none, when it unsubscribes, so only

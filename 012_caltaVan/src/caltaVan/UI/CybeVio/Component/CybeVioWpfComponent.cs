@@ -466,17 +466,10 @@ namespace caltaVan.UI.CybeVio.Component
 
             try
             {
-                if (!await _liveRange!.Load(_chartDataProvider, CurrentSymbol, _chartPeriod, _interval, VWAPAll, _initialRange, () =>
+                if (!await _liveRange!.Load(_chartDataProvider, CurrentSymbol, _chartPeriod, _interval, VWAPAll, allSessions, _initialRange, () =>
                     {
                         SubscribePositionUpdates();
                         SubscribeOrderUpdates();
-
-                        if (model.MainSecurity?.ValuesSet?.ChartCalculator != null)
-                        {
-                            // 0xFFFFFF turns on every session bit; 1 << 1 (value 2) keeps only the single
-                            // session at bit 1 when all sessions are switched off for this symbol.
-                            model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = allSessions ? 0xFFFFFF : (1 << 1);
-                        }
                     },
                     // The window may have closed while the subscription was awaited; nothing is
                     // touched on a disposed chart. The new subscription id is already stored.
