@@ -224,6 +224,8 @@ public class QuoteWindowsTests
             await listed.Task.WaitAsync(TimeSpan.FromSeconds(10));
             Assert.Equal(new[] { (421.6, 200, "10:00:01", "NSDQ"), (421.5, 100, "10:00:00", "NSDQ") },
                 window.TimeSalesVm.Items.Select(item => (Math.Round(item.Price, 6), item.Size, item.Time, item.Exchange)));
+            // A trade's Type names where it printed against the quote, in words.
+            Assert.Equal("Above Ask", new TimeAndSalesItemViewModel(new TimeSaleData { TickType = BaseUtils.Markets.TradeTickType.AboveAsk }).Type);
             // A minimum of shares lists only the trades as large, taking it off lists all again, newest first.
             window.TimeSalesVm.TicketSettingsVm.MinSharesDisplayTimeAndSales = 150;
             await DataClient.PortfolioAccountTotalsTests.Until(() => window.TimeSalesVm.Items.Select(item => item.Size).SequenceEqual([200]));

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+
 namespace BaseUtils.Markets
 {
     /// <summary>
@@ -75,10 +77,14 @@ namespace BaseUtils.Markets
     public enum TradeTickType : byte
     {
         Unknown = 0,
+        [Description("Below Bid")]
         BelowBid = 1,
+        [Description("At Bid")]
         AtBid = 2,
         Inside = 3,
+        [Description("At Ask")]
         AtAsk = 4,
+        [Description("Above Ask")]
         AboveAsk = 5,
         Below = 6,
         Bid = 7,
