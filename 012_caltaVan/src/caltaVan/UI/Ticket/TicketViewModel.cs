@@ -373,6 +373,19 @@ namespace caltaVan.UI.Ticket
           SetLimitPrice(result.PriceSource, limitPrice, result.PriceSourceOffset);
           SetStopPrice(result.StopPriceSource, stopPrice, result.StopPriceOffset);
           break;
+
+        // The Hot Keys window names a Range's price source and offset its high side, and its stop
+        // price source and offset its low side.
+        case FixOrderType.Range:
+          if (result.PriceSource is not (PriceType.UserLoaded or PriceType.NoChange))
+          {
+            HighPrice = limitPrice + result.PriceSourceOffset;
+          }
+          if (result.StopPriceSource is not (PriceType.UserLoaded or PriceType.NoChange))
+          {
+            LowPrice = stopPrice + result.StopPriceOffset;
+          }
+          break;
       }
     }
 
