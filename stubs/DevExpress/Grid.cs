@@ -706,7 +706,7 @@ namespace DevExpress.Xpf.Grid
                 RaiseShownEditor(e.Row.GetIndex(), ColumnOf(e.Column), e.EditingElement);
                 // A template's editor takes the typed keys, as a text column's does (the table focuses only that one).
                 if (e.EditingElement is ContentPresenter presenter)
-                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(() => FirstFocusable(presenter)?.Focus()));
+                    Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Loaded, new Action(() => FindDescendant<UIElement>(presenter, element => element.Focusable)?.Focus()));
             };
             AddVisualChild(_table);
             AddLogicalChild(_table);
@@ -734,23 +734,17 @@ namespace DevExpress.Xpf.Grid
         private void OnTopRowIndexChanged(int index)
         {
             if (_trackingScroll) return;
-            var viewer = FindScrollViewer(_table);
+            var viewer = FindDescendant<ScrollViewer>(_table, _ => true);
             if (viewer != null) viewer.ScrollToVerticalOffset(index);
             else ScrollIntoView(index);
         }
 
-        private static ScrollViewer FindScrollViewer(DependencyObject d)
+        /// <summary>The first element of the type, itself or a descendant (depth first), that matches.</summary>
+        private static T FindDescendant<T>(DependencyObject d, Func<T, bool> match) where T : DependencyObject
         {
-            if (d is ScrollViewer viewer) return viewer;
+            if (d is T element && match(element)) return element;
             for (int i = 0; i < VisualTreeHelper.GetChildrenCount(d); i++)
-                if (FindScrollViewer(VisualTreeHelper.GetChild(d, i)) is { } found) return found;
-            return null;
-        }
-
-        private static UIElement FirstFocusable(DependencyObject d)
-        {
-            for (int i = 0; i < VisualTreeHelper.GetChildrenCount(d); i++)
-                if (VisualTreeHelper.GetChild(d, i) is var child && (child is UIElement { Focusable: true } element ? element : FirstFocusable(child)) is { } found) return found;
+                if (FindDescendant(VisualTreeHelper.GetChild(d, i), match) is { } found) return found;
             return null;
         }
 
