@@ -32,9 +32,10 @@ namespace CybeVio.Data
             using (SuspendIndicatorsRecalc())
             {
                 Clear();
+                double length = PeriodLength(Period, Interval);
                 foreach (var bar in bars ?? System.Array.Empty<IChartBar>())
                 {
-                    if (!InShownSession(bar.DateTime, PeriodLength(Period, Interval)))
+                    if (!InShownSession(bar.DateTime, length))
                         continue;
                     AddBar(bar.DateTime.ToOADate(), bar.Open, bar.High, bar.Low, bar.Close, bar.Volume);
                 }
