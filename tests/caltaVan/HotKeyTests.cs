@@ -169,8 +169,7 @@ public class HotKeyTests
     [Fact]
     public void AHotKeysPriceSourceLeftUnchangedKeepsTheTicketsPriceAndTheOldNameReadsAsAvgPxAndADecimalPercentKeepsItsWholePart()
     {
-        var services = ConnectTestSettings.DataClientServices();
-        var ticket = caltaVanUI.TicketOrderTests.Ticket(services, 100, confirm: false);
+        var ticket = caltaVanUI.TicketOrderTests.Ticket(ConnectTestSettings.DataClientServices(), 100, confirm: false, [FixOrderType.Market, FixOrderType.Limit, FixOrderType.Range]);
         var limit = new Hotkey { Id = Guid.NewGuid(), DisplayAs = "CTRL+L", Description = "Limit 200", HotKeyAction = HotKeyAction.SetupOrSendOrder, HotKeyButtonPrimitive = new HotKeyButtonPrimitive() };
         new HotKeyEditorState { Side = SidesType.Buy, QuantityType = QuantityType.Shares, Quantity = 200, OrderType = FixOrderType.Limit }.ApplyTo(limit, HotKeyAction.SetupOrSendOrder);
 
@@ -211,9 +210,6 @@ public class HotKeyTests
 
         // A Range hot key of Last+0.25 high and Last-0.25 low, at a last of 10.50, prices the
         // ticket's high at 10.75 and its low at 10.25.
-        services.GetRequiredService<global::RalvoLio.DataClient.Subscriptions.IRouteFeatureProvider>().ProcessRouteFeatures(
-            [new global::RalvoLio.Models.Accounts.RouteFeature { RouteName = "SMART", SecurityTypes = [global::BaseUtils.Markets.SecurityType.Stock], OrderTypes = [FixOrderType.Limit, FixOrderType.Range], TimesInForce = [FixTimeInForce.Day] }]);
-        typeof(TicketViewModel).GetMethod("OnRouteFeaturesChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(ticket, null);
         ((global::RalvoLio.DataClient.Subscriptions.Level1Data)ticket.L1DataEx).ProcessTrade(new global::DalmeTix.Tests.DataClient.Level1DataTests.Trade(new TimeSpan(11, 0, 0), 10.5, 100, 1, 105, 1000));
         new HotKeyEditorState { OrderType = FixOrderType.Range, PriceSource = PriceType.Last, PriceOffset = 0.25m, StopPriceSource = PriceType.Last, StopPriceOffset = -0.25m }.ApplyTo(percent, HotKeyAction.SetupOrSendOrder);
         Record.Exception(() => typeof(TicketViewModel).GetMethod("OnHotKeyExecuted", BindingFlags.Instance | BindingFlags.NonPublic)!

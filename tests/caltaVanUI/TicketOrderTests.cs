@@ -37,7 +37,7 @@ public class TicketOrderTests
     // Dispatcher, the hot key deck that takes it) do not load and stay out. As the constructor's
     // route subscription does first, it takes the routes the data client holds; then the window
     // sets the symbol, order type, price and quantity.
-    internal static TicketViewModel Ticket(IServiceProvider services, long quantity, bool confirm)
+    internal static TicketViewModel Ticket(IServiceProvider services, long quantity, bool confirm, List<FixOrderType>? orderTypes = null)
     {
         var ticket = LinkGroupTests.Uninitialized<TicketViewModel>();
         foreach (var field in typeof(TicketViewModel).GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Where(f => f.IsInitOnly || f.IsPublic))
@@ -46,7 +46,7 @@ public class TicketOrderTests
             catch (FileNotFoundException) { }
         }
         services.GetRequiredService<IRouteFeatureProvider>().ProcessRouteFeatures(
-            [new RouteFeature { RouteName = "SMART", SecurityTypes = [SecurityType.Stock], OrderTypes = [FixOrderType.Market, FixOrderType.Limit], TimesInForce = [FixTimeInForce.Day, FixTimeInForce.GoodTillCancel] }]);
+            [new RouteFeature { RouteName = "SMART", SecurityTypes = [SecurityType.Stock], OrderTypes = orderTypes ?? [FixOrderType.Market, FixOrderType.Limit], TimesInForce = [FixTimeInForce.Day, FixTimeInForce.GoodTillCancel] }]);
         typeof(TicketViewModel).GetMethod("OnRouteFeaturesChanged", BindingFlags.Instance | BindingFlags.NonPublic)!.Invoke(ticket, null);
 
         ticket.TicketSettingsVM.ConfirmOrderPlacement = confirm;
