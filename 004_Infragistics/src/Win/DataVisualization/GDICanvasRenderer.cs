@@ -321,9 +321,9 @@ namespace Infragistics.Win.DataVisualization {
 				);
 			}
             if (pen != null) {
-                // The portable DashCap is mapped to GDI+ by enum member name, so both enums need
-                // matching names or Parse throws.
-                pen.DashCap = (DashCap)Enum.Parse(typeof(DashCap), shape.StrokeDashCap.ToString());
+                // The portable dash cap is mapped to GDI+ through ToDashCap, which turns Square
+                // into Flat.
+                pen.DashCap = ToDashCap(shape.StrokeDashCap);
                 if (shape.StrokeDashArray != null)
                 {
                     // The dash array values are converted to float and used as GDI+ dash lengths,
@@ -734,9 +734,9 @@ namespace Infragistics.Win.DataVisualization {
 				        this.currentGradientBounds = rect;
 			        }
 
-			        // The fill brush gets no rectangle opacity here, unlike in the degenerate line
+			        // The fill brush is scaled by the rectangle's opacity, as in the degenerate line
 			        // branches.
-			        System.Drawing.Brush brush = GetDrawingFillBrush(rectangle.Fill);
+			        System.Drawing.Brush brush = GetDrawingFillBrush(rectangle.Fill, (short)(rectangle.Opacity * 255));
 			        if (null != brush) {
 				        if (rectangle.RadiusX == 0 && rectangle.RadiusY == 0) {
 					        this.graphics.FillRectangle(brush, RendererUtilities.GetDrawingRectangle(rectangle));
@@ -878,11 +878,17 @@ namespace Infragistics.Win.DataVisualization {
 		}
 
 		public void RenderPolygon(Infragistics.Portable.Graphics.Shapes.Polygon polygon) {
-			// An empty polygon draws nothing. This method never checks visibility or a null
-			// graphics.
+			// An empty or hidden polygon draws nothing, and nothing is drawn without a graphics.
 			if (polygon.Points == null || polygon.Points.Count < 1) {
 				return;
 			}
+
+			if (polygon.Visibility != Infragistics.Portable.Components.UI.Visibility.Visible) {
+				return;
+			}
+
+			if (this.graphics == null)
+				return;
 
             PointF[] points = RendererUtilities.GetPointFArrayFromPointCollection(polygon.Points, RendererUtilities.GetDrawingPoint(polygon.Points[0]));
 
@@ -1411,8 +1417,13 @@ namespace Infragistics.Win.DataVisualization {
 				return;
 			}
 
-			// The rectangle is always clipped through the rounded-rect path. A zero radius gives
-			// zero-size corner arcs.
+			// A rectangle with a zero radius is clipped as a plain rectangle. Otherwise the
+			// rounded-rect path is used.
+			if (rectangle.RadiusX == 0 || rectangle.RadiusY == 0) {
+				graphics.SetClip(RendererUtilities.GetDrawingRectangle(rectangle));
+				return;
+			}
+
 			GraphicsPath gdiPath = this.GetRoundedRect(rectangle);
 			if (gdiPath == null) {
 				return;
