@@ -88,11 +88,12 @@ namespace CybeVio.WinControl
         #endregion
         #region Ctor UnInit
         /// <summary>
-        /// This sets the backing fields only. The Timed and TimeOut auto-properties keep their own
-        /// defaults, false and 0.
+        /// This applies the designer settings and sets the backing fields. The Timed and TimeOut
+        /// auto-properties keep their own defaults, false and 0.
         /// </summary>
         public ChartHintWindow1()
         {
+            InitializeComponent();
             m_Timed = false;
             m_Timeout = 2500;
         }
