@@ -452,7 +452,7 @@ namespace CybeVio.ChartControl
                     AddToTitle(indicator.Name, ChartColor.ChartText, 1);
                     var titleVisibleSeriesCnt = Enumerable.Range(0, indicator.SeriesCnt).Count((seriesIndex) => indicator.Series(seriesIndex).TitleVisible);
                     // Indicator values use two fewer decimals than price values, floored at 0.
-                    int dec = Math.Max(0, (int)Model.Profile.AllAttributes.BandTitleValueDecimals.Value) - 2;
+                    int dec = Math.Max(0, (int)Model.Profile.AllAttributes.BandTitleValueDecimals.Value - 2);
 
                     for (int i = 0; i < indicator.SeriesCnt; ++i)
                     {
