@@ -774,6 +774,7 @@ namespace CybeVio.ChartControl
             {
                 diff = maxBars - pIr;
             }
+            newPIR = pIr + diff;
 
             // A change of one period or less is treated as no zoom, and false is returned.
             if (diff <= 1)
@@ -889,8 +890,8 @@ namespace CybeVio.ChartControl
             {
                 var snappedPoint = SnapDrawingPoint(point, true);
                 DrawingObj.SetPivot(DrawingObj.CurrentPivot, snappedPoint, true);
-                SetDrawingObjectCursor(point);
                 DrawingObjectStatus = DrawingObjectStatus.Drawing;
+                SetDrawingObjectCursor(point);
                 return DrawingObjectStatus != DrawingObjectStatus.NoObject;
             }
 
