@@ -175,8 +175,8 @@ namespace CybeVio.ChartControl
         private bool CanDrawTrade(ChartTrade trade)
         {
             //filter out cancelled orders and trades
-            if (trade.Status == FixOrderStatus.Cancelled)
-                return trade.Executed > 0 && trade.AvgPrice > 0;
+            if (trade.Status == FixOrderStatus.Cancelled && !(trade.Executed > 0 && trade.AvgPrice > 0))
+                return false;
             if (trade.Status == FixOrderStatus.Rejected)
                 return false;
 
