@@ -23,8 +23,8 @@ namespace CybeVio.Extensions
                 periodDays *= Math.Max(0, stickInterval);
                 double deltaY = point1.Y - point0.Y;
                 // Example: with a 1-day period, stickInterval 10, deltaX 0.5 and deltaY 1, newY is
-                // point1.Y + 20.
-                double newY = point1.Y + deltaY / Math.Abs(deltaX) * periodDays;
+                // point0.Y + 20.
+                double newY = point0.Y + deltaY / Math.Abs(deltaX) * periodDays;
                 double newX = chartDrawingObject.Owner.BottomAxis.CalcDateFromPeriods(point0.X, stickInterval * (deltaX >= 0 ? 1 : -1));
                 point1 = new AxisPoint(newX, newY);
                 chartDrawingObject.SetPivot(pivotIndex, point1, true);
