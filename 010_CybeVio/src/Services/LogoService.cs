@@ -58,11 +58,11 @@ namespace CybeVio.Services
                 return null;
             }
 
-            if (_failedSymbols.Contains(symbol))
-                return null;
-
             lock (_lock)
             {
+                if (_failedSymbols.Contains(symbol))
+                    return null;
+
                 // Add returns false while a fetch for this symbol is running, so concurrent calls
                 // start at most one fetch.
                 if (!_inflight.Add(symbol))
@@ -90,7 +90,8 @@ namespace CybeVio.Services
             {
                 if (!IsValidSymbol(symbol))
                 {
-                    _failedSymbols.Add(symbol);
+                    lock (_lock)
+                        _failedSymbols.Add(symbol);
                     return;
                 }
 
@@ -117,7 +118,8 @@ namespace CybeVio.Services
                 // a later call retries.
                 if (logoResponse.ApiResponse == null || logoResponse.ApiResponse.StatusCode == HttpStatusCode.NotFound)
                 {
-                    _failedSymbols.Add(symbol);
+                    lock (_lock)
+                        _failedSymbols.Add(symbol);
                     return;
                 }
 
