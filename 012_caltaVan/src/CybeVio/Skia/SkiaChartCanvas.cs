@@ -10,8 +10,8 @@ namespace CybeVio.Skia;
 
 public class SkiaChartCanvas : IChartCanvas
 {
-    private static ulong _lastChartProfileTimesChanged;
-    private static ChartProfile _lastChartProfile;
+    [ThreadStatic] private static ulong _lastChartProfileTimesChanged;
+    [ThreadStatic] private static ChartProfile _lastChartProfile;
 
     /// <summary>
     /// Matrix present when the canvas was created. Captured in the constructor so
@@ -82,7 +82,7 @@ public class SkiaChartCanvas : IChartCanvas
     public void Clear(ChartColor color)
     {
         // Caches are static and per thread, so the last profile and its change count are tracked
-        // statically; a different profile instance or a bumped TimesChanged both invalidate cached
+        // per thread too; a different profile instance or a bumped TimesChanged both invalidate cached
         // colours and text paints. Only Clear checks this, so a profile change shows up from the
         // next Clear onward.
         if (!ReferenceEquals(ChartProfile, _lastChartProfile) || ChartProfile.TimesChanged != _lastChartProfileTimesChanged)
@@ -90,8 +90,8 @@ public class SkiaChartCanvas : IChartCanvas
             _lastChartProfile = ChartProfile;
             _lastChartProfileTimesChanged = ChartProfile.TimesChanged;
             // Only the calling thread's caches are cleared here, because the fields are
-            // ThreadStatic; other threads keep their entries, and the shared marker fields are
-            // already updated.
+            // ThreadStatic; other threads clear their own entries on their next Clear, since the
+            // marker fields are per thread as well.
             _colorCache?.Clear();
             _fontBrushAndSizeCache?.Clear();
         }
@@ -548,8 +548,8 @@ public class SkiaChartCanvas : IChartCanvas
         var skFont = new SKFont(SKTypeface.FromFamilyName(fontFamily, fontStyle.ToSKFontStyle()), fontSize + NoteFontSizeDelta, 1f, 0f);
         var textBlob = SKTextBlob.Create(text, skFont);
 
-        // The text is drawn with a 1 px stroke pen from the shared cache rather than a fill paint.
-        var paint = SkiaCache.GetPen(ColorMap(textColor), 1, PenStyle.Solid, SKPaintStyle.Stroke);
+        // The text is drawn with a fill paint from the shared pen cache.
+        var paint = SkiaCache.GetPen(ColorMap(textColor), 1, PenStyle.Solid, SKPaintStyle.Fill);
 
         // y is treated as the baseline here, with no ascent shift, unlike the other TextOut
         // overloads.
