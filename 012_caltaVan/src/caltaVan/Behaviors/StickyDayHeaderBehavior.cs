@@ -39,8 +39,8 @@ public class StickyDayHeaderBehavior : Behavior<ScrollViewer>
     protected override void OnAttached()
     {
         base.OnAttached();
-        // Searched once on attach: nearest ItemsControl above the viewer, else the first one
-        // inside it; if none, the overlay stays collapsed.
+        // Searched on attach and again on each update until found: nearest ItemsControl above the
+        // viewer, else the first one inside it; until then, the overlay stays collapsed.
         _itemsControl = FindItemsControl();
         _cooldown = new EventCooldown(_accumulate, OnCooldown, _accumulate);
         AssociatedObject.LayoutUpdated += OnLayoutUpdated;
@@ -110,6 +110,11 @@ public class StickyDayHeaderBehavior : Behavior<ScrollViewer>
             if (Overlay == null)
             {
                 return;
+            }
+
+            if (_itemsControl == null && AssociatedObject != null)
+            {
+                _itemsControl = FindItemsControl();
             }
 
             if (_itemsControl == null)
