@@ -236,9 +236,11 @@ namespace caltaVan.Binding
                 return false;
             }
 
-            // Reset is published when a muted change cannot be replayed (clear, item change),
-            // replay is off, there were no muted adds, or too many adds were muted.
+            // Reset is published when a muted change cannot be replayed (clear, item change, a
+            // removal no add follows), replay is off, there were no muted adds, or too many adds
+            // were muted.
             if (_pendingHardReset
+                || _lastMutedWasDelete
                 || _incrementalNotifyMaxAdds <= 0
                 || _pendingAddEvictions.Count <= 0
                 || _pendingAddEvictions.Count > _incrementalNotifyMaxAdds)
@@ -329,7 +331,12 @@ namespace caltaVan.Binding
             // An owed notification is published first so the listener's view is in step before
             // this incremental event arrives.
             if (_notifyPending)
+            {
                 FlushNotifications(force: true);
+                // A Reset from that flush already shows this change, so it is not published again.
+                if (type != ListChangedType.ItemChanged && _listenerCount == _count)
+                    return;
+            }
 
             // Keeps _listenerCount in step with the size each published event implies, for use by
             // a later replay.
@@ -354,6 +361,8 @@ namespace caltaVan.Binding
             switch (type)
             {
                 case ListChangedType.ItemDeleted:
+                    if (_lastMutedWasDelete)
+                        _pendingHardReset = true;
                     _lastMutedWasDelete = true;
                     break;
 
