@@ -16,13 +16,14 @@ public static class ComponentInfoExtensions
         // resolves to caltaVan.Components.Images.Foo.png.
         var assembly = typeof(ComponentsForToolbarServiceExtensions).Assembly;
         var resourceName = $"caltaVan.Components.Images.{name}.png";
-        // The stream is disposed on return after Image.FromStream has read it.
+        // The stream is disposed on return, so a Bitmap copy that does not need it is returned.
         using var stream = assembly.GetManifestResourceStream(resourceName);
         // A missing resource gives no image instead of throwing.
         if (stream == null)
             return null;
 
-        return Image.FromStream(stream);
+        using var image = Image.FromStream(stream);
+        return new Bitmap(image);
     }
 
     private static ToolDisplayStyle ToToolDisplayStyle(this ComponentInfo info)
