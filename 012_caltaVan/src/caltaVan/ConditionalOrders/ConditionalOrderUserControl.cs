@@ -501,7 +501,7 @@ namespace caltaVan.ConditionalOrders
 			if(value == "COVER")
 			{
 				openClose = "C";
-				return ActionTypeEnum.BuyOpen;
+				return ActionTypeEnum.BuyClose;
 			}
 
 			return null;
