@@ -37,6 +37,8 @@ public sealed class ContextHost : ObservableObject, ILinkReceiver, IDisposable
   /// second apply from inside the first.
   /// </summary>
   private bool _applying;
+  /// <summary>A symbol written through the setter during an apply, applied once that apply ends.</summary>
+  private string? _pendingSymbol;
   private bool _receivingFromBus;
   /// <summary>
   /// Set while PublishToGroup runs so that, if the bus delivers synchronously back to this host,
@@ -176,11 +178,12 @@ public sealed class ContextHost : ObservableObject, ILinkReceiver, IDisposable
     get => _symbol;
     set
     {
-      // During an apply the value is only stored, without applying to children again or
-      // publishing.
+      // During an apply the value is stored and queued; ApplyAsync applies and publishes it after
+      // the current apply ends if it differs from the applied symbol.
       if (_applying || _receivingFromBus)
       {
         SetProperty(ref _symbol, value ?? string.Empty);
+        _pendingSymbol = value ?? string.Empty;
         return;
       }
 
@@ -436,6 +439,13 @@ public sealed class ContextHost : ObservableObject, ILinkReceiver, IDisposable
       {
         await PublishContextAsync(context).ConfigureAwait(true);
       }
+    }
+
+    var pendingSymbol = _pendingSymbol;
+    _pendingSymbol = null;
+    if (pendingSymbol is not null && !(context is ISymbolContext appliedContext && string.Equals(appliedContext.Symbol ?? string.Empty, pendingSymbol, StringComparison.Ordinal)))
+    {
+      await ApplyFromLocalAsync(new SymbolContext(pendingSymbol, GroupSymbolChangeStatus.NoChartsRequested, allowNotices: true)).ConfigureAwait(true);
     }
   }
 
