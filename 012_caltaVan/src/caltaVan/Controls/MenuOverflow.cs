@@ -185,8 +185,8 @@ public static class MenuOverflow
         }
 
         /// <summary>
-        /// The overflow item's children are appended after the menu items, which keeps the order
-        /// the items had before they were split.
+        /// The overflow item's children are taken at the overflow item's own position, which keeps
+        /// the order the items had before they were split.
         /// </summary>
         private void CaptureOriginalItems()
         {
@@ -197,10 +197,13 @@ public static class MenuOverflow
                 {
                     _originalItems.Add(item);
                 }
-            }
-            foreach (var item in _overflowItem.Items)
-            {
-                _originalItems.Add(item);
+                else
+                {
+                    foreach (var child in _overflowItem.Items)
+                    {
+                        _originalItems.Add(child);
+                    }
+                }
             }
         }
 
