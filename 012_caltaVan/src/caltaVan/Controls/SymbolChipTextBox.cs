@@ -207,10 +207,11 @@ namespace caltaVan.Controls
                 });
 
             // Throttle emits on a pool thread, so the search is marshalled back to the dispatcher
-            // before it touches UI state and the inner TextBox.
+            // before it touches UI state and the inner TextBox. A caret move within the same word
+            // sends no search; the resets send an empty term, so a word returned to passes again.
             _serialDisposable.Disposable = _termSubject
-                .Throttle(TimeSpan.FromMilliseconds(200))
                 .DistinctUntilChanged()
+                .Throttle(TimeSpan.FromMilliseconds(200))
                 .Subscribe(_ => _dispatcher.InvokeAsync(async () => await PerformSearchAsync()));
         }
 
@@ -363,7 +364,7 @@ namespace caltaVan.Controls
             // clicked, before deciding whether to close.
             Dispatcher.BeginInvoke(new Action(() =>
             {
-                if (IsKeyboardFocusWithin || IsPopupOpen)
+                if (IsKeyboardFocusWithin || _popup is { IsKeyboardFocusWithin: true })
                 {
                     return;
                 }
@@ -384,6 +385,7 @@ namespace caltaVan.Controls
             IsPopupOpen = false;
             _activeWord = null;
             _oldSearchTerm = string.Empty;
+            _termSubject.OnNext(string.Empty);
             _searchItems.Clear();
             UpdateItems();
             UpdateClearVisibility();
@@ -458,6 +460,7 @@ namespace caltaVan.Controls
             {
                 _activeWord = null;
                 _oldSearchTerm = string.Empty;
+                _termSubject.OnNext(string.Empty);
                 CancelSearch();
                 _searchItems.Clear();
                 UpdateItems();
@@ -530,8 +533,8 @@ namespace caltaVan.Controls
             }
 
             // A repeated term skips the backend call and only reopens the popup, so refocusing the
-            // same word shows the previous results again. The throttle's DistinctUntilChanged
-            // already drops consecutive repeats, so this covers a term that returns after a reset.
+            // same word shows the previous results again. After a reset the stored term is empty,
+            // so a term that returns then runs a new search.
             if (string.Equals(_oldSearchTerm, term, StringComparison.Ordinal))
             {
                 if (_textBox is { IsKeyboardFocusWithin: true } || IsKeyboardFocusWithin)
@@ -790,6 +793,7 @@ namespace caltaVan.Controls
             IsPopupOpen = false;
             _activeWord = null;
             _oldSearchTerm = string.Empty;
+            _termSubject.OnNext(string.Empty);
             _searchItems.Clear();
             UpdateItems();
             UpdateClearVisibility();
