@@ -245,7 +245,7 @@ namespace caltaVan.Controls {
         /// there.
         /// </summary>
         private void TryAddSymbol(string symbol) {
-            if (ItemsSource is not IList list) {
+            if (ItemsSource is not IList list || list.IsReadOnly || list.IsFixedSize) {
                 return;
             }
 
