@@ -216,7 +216,7 @@ internal sealed class SymbolListPresenterMorePopup
     {
         // The collection may change off the UI thread, so the refresh is marshalled through the
         // owner's dispatcher and re-reads the owner's current symbols.
-        _owner?.Dispatcher.BeginInvoke(new Action(() => RefreshSymbols(_owner.Symbols)));
+        _owner?.Dispatcher.BeginInvoke(new Action(() => RefreshSymbols(_owner?.Symbols)));
     }
 
     private void OnPopupContentMouseEnter(object? sender, MouseEventArgs e)
