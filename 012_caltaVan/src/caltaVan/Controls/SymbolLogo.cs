@@ -121,7 +121,7 @@ namespace caltaVan.Controls
 
             // The SerialDisposable disposes the previous subscription whenever a new one is
             // assigned.
-            _subscription.Disposable = obs.Subscribe(ApplyImage);
+            _subscription.Disposable = obs.Subscribe(ApplyImage, _ => ApplyImage(null));
         }
 
         private static async Task<BitmapSource?> RenderAsync(string symbol, string svg, int width, int height)
