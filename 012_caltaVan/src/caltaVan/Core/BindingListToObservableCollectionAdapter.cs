@@ -90,11 +90,12 @@ namespace caltaVan.Core
             // from here on go through the sampled stream.
             source.ListChanged += Source_ListChanged;
 
-            // Sample passes on only the latest change seen in each interval, so a burst of adds
-            // and deletes reaches ApplyChange as one event. Most branches rebuild the whole window
-            // because that one event can stand for several unseen ones.
+            // Changes are collected per interval. A single change reaches ApplyChange as it is,
+            // while a burst of adds and deletes reaches it as one Reset, which rebuilds the window.
             _sampledSubscription = _events
-                .Sample(_sampleInterval, _rxScheduler)
+                .Buffer(_sampleInterval, _rxScheduler)
+                .Where(b => b.Count > 0)
+                .Select(b => b.Count == 1 ? b[0] : new ListChangedEventArgs(ListChangedType.Reset, -1))
                 .Subscribe(
                     e => ApplyChange(e),
                     ex => { }
@@ -285,7 +286,7 @@ namespace caltaVan.Core
             _subscription?.Dispose();
             _subscription = null;
 
-            Clear();
+            RunOnUi(Clear);
         }
 
         public void Dispose() => Unbind();
