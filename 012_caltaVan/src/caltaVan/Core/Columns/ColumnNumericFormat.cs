@@ -209,11 +209,11 @@ public static class ColumnNumericFormat
         var sections = format.Split(';');
         for (var i = 0; i < sections.Length; i++)
         {
-            // A blank zero section is normalized to "''" and kept free of digits. Every other
-            // section, including a custom zero section, is rewritten.
+            // A blank zero section is normalized to "''" and kept free of digits. A dash or custom
+            // text zero section is kept as is; every other section is rewritten.
             if (i == 2 && (string.IsNullOrEmpty(sections[i]) || sections[i] == "''" || sections[i] == "#"))
                 sections[i] = "''";
-            else
+            else if (i != 2 || IsExplicitZeroNumber(sections[i]))
                 sections[i] = RewriteCustomSection(sections[i], decimals);
         }
         return string.Join(";", sections);
