@@ -194,7 +194,7 @@ namespace caltaVan.Core.DevExpress.Controls
             // context decides.
             if (ReadLocalValue(ColumnProperty) != DependencyProperty.UnsetValue && Column != null)
                 return;
-            Column = ResolveColumn(e.NewValue);
+            SetCurrentValue(ColumnProperty, ResolveColumn(e.NewValue));
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace caltaVan.Core.DevExpress.Controls
             // The data context may already be in place before Loaded, so the column is resolved
             // again here.
             if (Column == null)
-                Column = ResolveColumn(DataContext);
+                SetCurrentValue(ColumnProperty, ResolveColumn(DataContext));
             // Column changes already subscribe through AttachColumn; this covers a reload after
             // Unloaded removed the subscription.
             if (_subscribedColumn == null)
