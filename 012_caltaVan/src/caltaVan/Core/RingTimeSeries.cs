@@ -16,7 +16,7 @@ namespace caltaVan.Core
     //   * `maxCapacity` is the soft ceiling beyond which `Append` overwrites the head (ring
     //     semantics) when it cannot trim back in time. Set this to the largest period the
     //     viewer can request plus a small safety margin.
-    //   * `Append` grows the buffer geometrically, in powers of two not above `maxCapacity`,
+    //   * `Append` grows the buffer geometrically, in powers of two up to the first one not below `maxCapacity`,
     //     before evicting.
     public sealed class RingTimeSeries<T> : IReadOnlyList<T>, INotifyCollectionChanged
     {
@@ -83,7 +83,7 @@ namespace caltaVan.Core
 
         public void Append(T item)
         {
-            if (_count == _buffer.Length)
+            if (_count == _buffer.Length || _count >= _maxCapacity)
             {
                 if (_buffer.Length < _maxCapacity)
                 {
@@ -92,12 +92,13 @@ namespace caltaVan.Core
 
                 // Grow can leave the length unchanged, so fullness is checked again before
                 // overwriting.
-                if (_count == _buffer.Length)
+                if (_count == _buffer.Length || _count >= _maxCapacity)
                 {
                     // Buffer cannot grow and caller did not trim fast enough: overwrite the
                     // oldest entry (this is what a ring buffer is for; calling code should
                     // trim first via TrimWhileFront so this is rarely reached).
-                    _buffer[_head] = item;
+                    _buffer[_head] = default!;
+                    _buffer[(_head + _count) & _mask] = item;
                     _head = (_head + 1) & _mask;
                     _version++;
                     return;
@@ -258,11 +259,11 @@ namespace caltaVan.Core
         private void Grow()
         {
             // For example, with maxCapacity 300, 128 grows to 256, then min(512, 300) = 300 rounds
-            // down to 256. Growth stops there and Append overwrites instead.
+            // up to 512. Append still caps Count at maxCapacity and overwrites beyond it.
             int newCapacity = Math.Min(_buffer.Length * 2, _maxCapacity);
-            // Round down to a power of two so & mask keeps working after growth.
+            // Round up to a power of two so & mask keeps working after growth.
             if ((newCapacity & (newCapacity - 1)) != 0)
-                newCapacity = PrevPow2(newCapacity);
+                newCapacity = NextPow2(newCapacity);
 
             // Returning here leaves the buffer as is, and the caller falls back to overwriting.
             if (newCapacity <= _buffer.Length) return;
