@@ -103,7 +103,12 @@ public sealed class ComponentSettings : DynamicObject, IComponentSettings
 
         // Attaches this node, and any detached ancestors, to the tree before adding a child.
         // Otherwise a child written through a detached node would be lost.
-        Materialize();
+        ComponentSettings owner = Resolve();
+
+        if (!ReferenceEquals(owner, this))
+        {
+            return owner.Child(key);
+        }
 
         lock (_gate)
         {
@@ -214,7 +219,13 @@ public sealed class ComponentSettings : DynamicObject, IComponentSettings
     {
         // Attach first so that the write lands in the tree and the notification can reach the
         // ancestors.
-        Materialize();
+        ComponentSettings target = Resolve();
+
+        if (!ReferenceEquals(target, this))
+        {
+            target.SetOwnValue(value);
+            return;
+        }
 
         object? oldValue;
 
@@ -343,15 +354,35 @@ public sealed class ComponentSettings : DynamicObject, IComponentSettings
 
     private void AttachChild(ComponentSettings child)
     {
+        ComponentSettings owner = Resolve();
+
+        lock (owner._gate)
+        {
+            // A node already attached under that key is kept, including one created by a
+            // concurrent Child call; the detached node then forwards its writes to it.
+            if (!owner._children.ContainsKey(child.Key))
+            {
+                owner._children[child.Key] = child;
+                child.Parent = owner;
+                child._attached = true;
+            }
+        }
+    }
+
+    private ComponentSettings Resolve()
+    {
         Materialize();
 
-        lock (_gate)
+        if (_attached || Parent is not ComponentSettings parent)
         {
-            // Adding by key replaces any node already attached under that key, including one
-            // created by a concurrent Child call.
-            _children[child.Key] = child;
-            child.Parent = this;
-            child._attached = true;
+            return this;
+        }
+
+        ComponentSettings owner = parent.Resolve();
+
+        lock (owner._gate)
+        {
+            return owner._children.TryGetValue(Key, out ComponentSettings? node) ? node : this;
         }
     }
 
@@ -444,7 +475,9 @@ public sealed class ComponentSettings : DynamicObject, IComponentSettings
         value is null ? JValue.CreateNull() : JToken.FromObject(value);
 
     private static T ConvertTo<T>(object? value, T defaultValue) =>
-        ConvertTo(value, typeof(T)) is T typed ? typed : defaultValue;
+        ConvertTo(value, typeof(T).IsValueType && Nullable.GetUnderlyingType(typeof(T)) is null
+            ? typeof(Nullable<>).MakeGenericType(typeof(T))
+            : typeof(T)) is T typed ? typed : defaultValue;
 
     private static object? ConvertTo(object? value, Type targetType)
     {
