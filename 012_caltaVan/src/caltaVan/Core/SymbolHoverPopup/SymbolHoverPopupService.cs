@@ -111,6 +111,8 @@ public sealed class SymbolHoverPopupService : ISymbolHoverPopupService
             var vm = _window.ViewModel;
             vm.Symbol = symbol;
             vm.LogoSymbol = ResolveLogoSymbol(symbol);
+            vm.FullName = string.Empty;
+            vm.Exchange = string.Empty;
             vm.IsLoading = true;
             vm.IsNoData = false;
             vm.HasChart = false;
