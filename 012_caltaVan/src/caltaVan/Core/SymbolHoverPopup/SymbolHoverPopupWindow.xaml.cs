@@ -24,6 +24,7 @@ public partial class SymbolHoverPopupWindow : Window
     public SymbolHoverPopupWindow()
     {
         InitializeComponent();
+        ShowActivated = false;
         ViewModel = new SymbolHoverPopupViewModel();
         DataContext = ViewModel;
         ViewModel.PropertyChanged += OnViewModelPropertyChanged;
@@ -80,8 +81,7 @@ public partial class SymbolHoverPopupWindow : Window
         Left = x;
         Top = y;
 
-        // Activate also brings the topmost window to the front each time it is repositioned.
-        Activate();
+        // The popup is never activated, so keyboard focus stays with the window under the cursor.
     }
 
     private Point DevicePixelsToDip(Point devicePixels)
