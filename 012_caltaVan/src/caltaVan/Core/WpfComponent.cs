@@ -368,21 +368,7 @@ public abstract class WpfComponent : OnDemandLayoutForm
             throw new InvalidOperationException("WPF component service scope is not initialized.");
         }
 
-        var binder = _serviceScope.ServiceProvider.GetRequiredService<ComponentSettingsBinder>();
-        // Binding happens once per scope, whichever of OnHandleCreated or
-        // DoApplyPreferencesSettings runs first; an unset instance id first gets a new Guid.
-        if (binder.Node is null)
-        {
-            if (ComponentInstanceId.InstanceId == Guid.Empty)
-            {
-                ComponentInstanceId = new ComponentInstanceId(
-                    ComponentId.FromFormType(FormType),
-                    Guid.NewGuid());
-            }
-
-            var provider = _serviceScope.ServiceProvider.GetRequiredService<IComponentSettingsProvider>();
-            ComponentSettingsScope.Bind(_serviceScope.ServiceProvider, provider, ComponentInstanceId);
-        }
+        EnsureSettingsBound();
 
         // Settings are bound before CreateViewModel so the VM can read them.
         ViewModel = CreateViewModel(_serviceScope.ServiceProvider);
@@ -392,6 +378,34 @@ public abstract class WpfComponent : OnDemandLayoutForm
         {
             seeded.Symbol = s;
         }
+    }
+
+    /// <summary>
+    /// Binding happens once per scope, whichever of OnHandleCreated or DoApplyPreferencesSettings
+    /// runs first; an unset instance id first gets a new Guid.
+    /// </summary>
+    private void EnsureSettingsBound()
+    {
+        if (ControlExtensions.IsRunningInDesigner(this) || _serviceScope is null)
+        {
+            return;
+        }
+
+        var binder = _serviceScope.ServiceProvider.GetRequiredService<ComponentSettingsBinder>();
+        if (binder.Node is not null)
+        {
+            return;
+        }
+
+        if (ComponentInstanceId.InstanceId == Guid.Empty)
+        {
+            ComponentInstanceId = new ComponentInstanceId(
+                ComponentId.FromFormType(FormType),
+                Guid.NewGuid());
+        }
+
+        var provider = _serviceScope.ServiceProvider.GetRequiredService<IComponentSettingsProvider>();
+        ComponentSettingsScope.Bind(_serviceScope.ServiceProvider, provider, ComponentInstanceId);
     }
 
     protected virtual void OnWpfViewHostInitialized()
@@ -504,8 +518,8 @@ public abstract class WpfComponent : OnDemandLayoutForm
 
     protected override bool DoApplyPreferencesSettings(SettingsUtilityTools.Implementation.Settings settings)
     {
-        // Taken before EnsureViewModelCreated binds settings; when it is null, the import, zoom
-        // and symbol restore below do nothing.
+        // Settings are bound first so the import, zoom and symbol restore below have a node.
+        EnsureSettingsBound();
         var node = SettingsNode;
         if (node is not null)
         {
