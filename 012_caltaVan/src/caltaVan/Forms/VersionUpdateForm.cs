@@ -228,7 +228,12 @@ public class VersionUpdateForm : BaseForm
         {
             upbDownload.SendToBack();
             upbDownload.Visible = false;
-            if (!e.Cancelled)
+            if (e.Error != null)
+            {
+                Logging.LogException(e.Error);
+                IsInstalling = false;
+            }
+            else if (!e.Cancelled)
             {
                 var p = new Process();
                 p.StartInfo.UseShellExecute = true;
