@@ -62,6 +62,7 @@ public partial class WindowSelectionForm : BaseForm
 
     private void BringToFront(BaseForm form)
     {
+        UnminimizeForm(form);
         if (caltaVan.DataManager.DataManager.IsFloatingWindows)
         {
             // Floating mode: this dialog goes to the top first, then the target window is placed
@@ -70,8 +71,10 @@ public partial class WindowSelectionForm : BaseForm
             NativeMethods.SetWindowPos(Handle, HWND_TOP, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE | SWP_NOACTIVATE);
             NativeMethods.SetWindowPos(form.Handle, Handle, 0, 0, 0, 0, SWP_NOSIZE | SWP_NOMOVE | SWP_NOACTIVATE);
         }
-        UnminimizeForm(form);
-        form.BringToFront();
+        else
+        {
+            form.BringToFront();
+        }
     }
 
     private void btnCenter_Click(object sender, EventArgs e)
