@@ -845,10 +845,9 @@ namespace caltaVan.HiLowTicker
 		}
         private void SetSpinValue(Infragistics.Win.UltraWinEditors.UltraNumericEditor editor, double value)
         {
-            // NaN and zero both load as an empty editor, so a stored zero bound shows as cleared
-            // and is saved back as NaN on OK. Any non-zero value, including a negative net or
+            // NaN loads as an empty editor. Any other value, including zero or a negative net or
             // percent change, is shown as entered.
-            if (Double.IsNaN(value) || value == 0) { editor.Value = DBNull.Value; }
+            if (Double.IsNaN(value)) { editor.Value = DBNull.Value; }
             else { editor.Value = value; }
         }
 
