@@ -370,8 +370,8 @@ namespace caltaVan.LevelII
                 var element = grid?.DisplayLayout?.UIElement?.ElementFromPoint(new Point(e.X, e.Y));
                 if (element?.GetContext(typeof(UltraGridCell)) is UltraGridCell cell)
                 {
-                    // The value of whichever cell was hit is stored as the maker id to erase.
-                    string destinationMakerId = cell.Value.ToString();
+                    // The maker id of the row that was hit is stored as the maker id to erase.
+                    string destinationMakerId = cell.Row.Cells[MMID].Value.ToString();
                     _lastRightClickData = (dt, destinationMakerId);
                 }
                 else
