@@ -702,6 +702,11 @@ namespace caltaVan.LevelII
                         }
                     }
                 }
+
+                if (this.Preferences.DisplayMMakerChart)
+                {
+                    setChartValue(colorIndex, isBid, volumeSummary);
+                }
             }
         }
 
