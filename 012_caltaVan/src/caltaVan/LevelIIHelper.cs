@@ -235,9 +235,8 @@ namespace caltaVan
             stopPrice = 0;
             type = "";
 
-            // This test calls ToString on the editor itself, unlike the stop price check, which
-            // calls it on the Value.
-            if (priceNumericEditor.Value != null && !String.IsNullOrEmpty(priceNumericEditor.ToString()))
+            // This test calls ToString on the Value, like the stop price check.
+            if (priceNumericEditor.Value != null && !String.IsNullOrEmpty(priceNumericEditor.Value.ToString()))
                 price = (double)priceNumericEditor.Value;
 
             if (stopPriceNumericEditor.Value != null && !String.IsNullOrEmpty(stopPriceNumericEditor.Value.ToString()))
@@ -271,7 +270,7 @@ namespace caltaVan
                         // For a range order the high price goes into price and the low price into
                         // stopPrice, and an empty editor resets either one to 0.
                         case Enums.OrderTypeEnum.Range:
-                            if (highPriceNumericEditor.Value != null && !String.IsNullOrEmpty(highPriceNumericEditor.ToString()))
+                            if (highPriceNumericEditor.Value != null && !String.IsNullOrEmpty(highPriceNumericEditor.Value.ToString()))
                                 price = (double)highPriceNumericEditor.Value;
                             else
                                 price = 0;
