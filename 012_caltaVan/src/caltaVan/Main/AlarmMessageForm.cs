@@ -78,6 +78,10 @@ namespace caltaVan.Main
                     t.Start();
                 }
             }
+            else
+            {
+                t.Stop();
+            }
         }
 
         public long Priority { get; set; }
@@ -95,6 +99,8 @@ namespace caltaVan.Main
 		{
 			if (disposing)
 			{
+				t.Stop();
+				t.Dispose();
 				if (components != null)
 				{
 					components.Dispose();
