@@ -155,6 +155,8 @@ namespace caltaVan.Portfolio
 
 						rsOrder.fn_type       = ((enumOrdType)enumOrdType.Stop_Limit).GetHashCode();
 
+						isStopField = true;
+
 						break;
 
 					case OrderTypeEnum.PeggedLast:
@@ -212,8 +214,8 @@ namespace caltaVan.Portfolio
 					rsOrder.ff_priceLMT = order.ApproxMKTPrice.Value;
 				}
 
-				// The stop price is sent only for Stop, Stop_Key and TrailingStop_Key, and only
-				// when it is positive.
+				// The stop price is sent only for Stop, Stop_Limit, Stop_Key and TrailingStop_Key,
+				// and only when it is positive.
 				if (isStopField == true &&
 					order.StopPrice    > 0)
 				{
