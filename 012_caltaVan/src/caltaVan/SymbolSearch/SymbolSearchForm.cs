@@ -136,10 +136,13 @@ namespace caltaVan.SymbolSearch
 
         private void SymbolSearchForm_FormClosing(object sender, FormClosingEventArgs e)
         {
-            // Closing is cancelled and the form only hidden, so the instance, its event
+            // When the user closes it, closing is cancelled and the form only hidden, so the instance, its event
             // subscription and its results stay alive for the next time it is shown.
-            e.Cancel = true;
-            base.Hide();
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                base.Hide();
+            }
         }
 
         protected override void Dispose(bool disposing)
