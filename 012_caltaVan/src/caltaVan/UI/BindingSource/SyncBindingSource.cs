@@ -16,7 +16,7 @@ namespace caltaVan.UI.BindingSource {
 		readonly SynchronizationContext? _syncContext = SynchronizationContext.Current; // This should be UI thread.
 
 		/// <summary>
-		/// Every override follows one pattern: post to the captured context when there is one,
+		/// Every override follows one pattern: hand off to the captured context when there is one,
 		/// otherwise call the base directly. Either way, handler exceptions are logged as warnings
 		/// rather than rethrown.
 		/// </summary>
@@ -40,11 +40,12 @@ namespace caltaVan.UI.BindingSource {
 			}
 		}
 		/// <summary>
-		/// As with every override here, handlers run later when a context exists.
+		/// Unlike the other overrides, handlers run synchronously on the context, so a supplied
+		/// new object is in place before AddNew reads it.
 		/// </summary>
 		protected override void OnAddingNew(AddingNewEventArgs e) {
 			if (_syncContext != null) {
-				_syncContext.Post(_ => {
+				_syncContext.Send(_ => {
 					try { base.OnAddingNew(e); }
 					catch (Exception ex) { BaseUtils.Logging.Log("Warning", nameof(OnAddingNew), ex.ToString(), true); }
 				}, null);
