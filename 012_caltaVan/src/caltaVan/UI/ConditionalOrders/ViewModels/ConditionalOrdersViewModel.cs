@@ -98,9 +98,8 @@ namespace caltaVan.UI.ConditionalOrders.ViewModels
             {
                 SymbolHeaderVM.LastSelectedPrice.Subscribe(OnMarketPriceSelected),
                 _symbolSubject
-                    .Select(symbol => _marketDataProvider.GetLevel1Observable(symbol))
+                    .Select(symbol => _marketDataProvider.GetLevel1Observable(symbol).Sample(Level1SampleRate))
                     .Switch()
-                    .Sample(Level1SampleRate)
                     .ObserveOn(scheduler)
                     .Subscribe(OnLevel1Changed),
                 ZoomViewerViewModel.HideZoomOnDefaultScale(),
