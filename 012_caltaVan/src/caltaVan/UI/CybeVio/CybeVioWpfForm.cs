@@ -133,6 +133,7 @@ namespace caltaVan.UI.CybeVio
         private Sessions.Period _chartPeriod = Sessions.Period.Minute;
         private int _interval = 5;
         private Guid _subscriptionId = Guid.Empty;
+        private int _chartLoadVersion;
         private bool AllSessions { get; set; } = true;
         private VWAPType _vwapType;
         private bool _vwapAll = true;
@@ -500,7 +501,7 @@ namespace caltaVan.UI.CybeVio
             }
 
             // A symbol that was not found falls back to the plain symbol title.
-            if (_l1Data != null && !_l1Data.Description.Contains("Symbol Not Found"))
+            if (_l1Data != null && !(_l1Data.Description?.Contains("Symbol Not Found") ?? false))
             {
                 string description = !string.IsNullOrEmpty(_l1Data.Description) ? ": " + _l1Data.Description : string.Empty;
                 Text = $"{_l1Data.SymbolForTitle} {description} ({periodText})";
@@ -603,11 +604,18 @@ namespace caltaVan.UI.CybeVio
                 // ConfigureAwait(true) resumes on the UI context, so the model and toolbar calls
                 // below stay on the UI thread. The form can be disposed while the subscribe call
                 // is pending, so _disposed is checked again before anything touches the chart.
-                _subscriptionId = await _chartDataProvider.Subscribe(CurrentSymbol, _chartPeriod, _interval, valuesSet).ConfigureAwait(true);
-                if (_disposed)
+                int loadVersion = _chartLoadVersion;
+                Guid subscriptionId = await _chartDataProvider.Subscribe(CurrentSymbol, _chartPeriod, _interval, valuesSet).ConfigureAwait(true);
+                if (_disposed || loadVersion != _chartLoadVersion)
                 {
+                    if (subscriptionId != Guid.Empty)
+                    {
+                        _chartDataProvider.Unsubscribe(subscriptionId);
+                    }
                     return;
                 }
+
+                _subscriptionId = subscriptionId;
 
                 // An empty subscription id leaves the chart marked as not ready.
                 model.IsSubscriptionDataReady = _subscriptionId != Guid.Empty;
@@ -657,6 +665,9 @@ namespace caltaVan.UI.CybeVio
 
         private void UnsubscribeChartData()
         {
+            // Any subscribe call still pending is marked stale, so its result is released.
+            _chartLoadVersion++;
+
             // Guid.Empty means no subscription is active, and the same value marks data as not
             // ready.
             if (_subscriptionId == Guid.Empty)
