@@ -218,9 +218,9 @@ public CybeVioAttributes()
 				//  Update the value if it changed
 				if (value is BoolAttribute)
 				{
-					// Yes/no attributes are stored as 1/0. Only cell text exactly equal to "true"
+					// Yes/no attributes are stored as 1/0. Only cell text equal to "true", ignoring case,
 					// writes "1"; any other text writes "0".
-					value.ValueAsString(0, (e.Cell.Value.ToString() == "true") ? "1" : "0");
+					value.ValueAsString(0, string.Equals(e.Cell.Value.ToString(), "true", StringComparison.OrdinalIgnoreCase) ? "1" : "0");
 				}
 				else
 				{
@@ -246,9 +246,9 @@ public CybeVioAttributes()
 				//  Set the current checked state of the editor
 				Infragistics.Win.UltraWinEditors.UltraCheckEditor toggle = e.Cell.EditorControl as UltraCheckEditor;
 				// Only a check editor needs its state synced. It is checked only when the cell
-				// text is exactly "true".
+				// text is "true", ignoring case.
 				if (toggle != null)
-					toggle.Checked = (e.Cell.Value.ToString() == "true");
+					toggle.Checked = string.Equals(e.Cell.Value.ToString(), "true", StringComparison.OrdinalIgnoreCase);
 			}
 		}
 		//--------------------------------------------------
