@@ -240,13 +240,13 @@ namespace caltaVan.UI.DebugTools
                         {
                             status = "Warning";
                             row[13] = status;
-                            ugvDataServer.DisplayLayout.Rows[0].Cells[11].Appearance.ForeColor = NegativeColor;
-                            ugvDataServer.DisplayLayout.Rows[0].Cells[13].Appearance.ForeColor = NegativeColor;
+                            ugvDataServer.Rows.GetRowWithListIndex(row.Index).Cells[11].Appearance.ForeColor = NegativeColor;
+                            ugvDataServer.Rows.GetRowWithListIndex(row.Index).Cells[13].Appearance.ForeColor = NegativeColor;
                         }
                         else
                         {
-                            ugvDataServer.DisplayLayout.Rows[0].Cells[11].Appearance.ForeColor = PositiveColor;
-                            ugvDataServer.DisplayLayout.Rows[0].Cells[13].Appearance.ForeColor = PositiveColor;
+                            ugvDataServer.Rows.GetRowWithListIndex(row.Index).Cells[11].Appearance.ForeColor = PositiveColor;
+                            ugvDataServer.Rows.GetRowWithListIndex(row.Index).Cells[13].Appearance.ForeColor = PositiveColor;
                         }
 
 
@@ -366,7 +366,7 @@ namespace caltaVan.UI.DebugTools
 
                         row["Status"] = status;
 
-                        ugvUsersList.DisplayLayout.Rows[0].Cells["Status"].Appearance.ForeColor = statusColor;
+                        ugvUsersList.Rows.GetRowWithListIndex(row.Index).Cells["Status"].Appearance.ForeColor = statusColor;
 
                         row["SenderSubID"] = loadBalancerMan.param7.AsString;
                         row["Description"] = loadBalancerMan.param8.AsString;
