@@ -102,7 +102,7 @@ public partial class UltraTreePropertyGrid : System.Windows.Forms.UserControl
 
         ultraTree1.ViewStyle = ViewStyle.OutlookExpress;
         ultraTree1.Indent = 15;
-        ultraTree1.Override.SelectionType = SelectType.None;
+        ultraTree1.Override.SelectionType = SelectType.Single;
         ultraTree1.ColumnSettings.BorderStyleCell = UIElementBorderStyle.Solid;
         ultraTree1.ColumnSettings.CellAppearance.BorderColor = SystemColors.Control;
         ultraTree1.ColumnSettings.LabelPosition = NodeLayoutLabelPosition.None;
