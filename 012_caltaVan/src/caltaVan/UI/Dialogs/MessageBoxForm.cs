@@ -269,6 +269,7 @@ namespace caltaVan.UI.Dialogs {
 			btnYesNo_No.Size = new System.Drawing.Size(75, 23);
 			btnYesNo_No.TabIndex = 16;
 			btnYesNo_No.Text = "No";
+			btnYesNo_No.DialogResult = System.Windows.Forms.DialogResult.No;
 			//
 			// btnYesNo_Yes
 			//
@@ -277,6 +278,7 @@ namespace caltaVan.UI.Dialogs {
 			btnYesNo_Yes.Size = new System.Drawing.Size(75, 23);
 			btnYesNo_Yes.TabIndex = 15;
 			btnYesNo_Yes.Text = "Yes";
+			btnYesNo_Yes.DialogResult = System.Windows.Forms.DialogResult.Yes;
 			//
 			// panelYesNoCancel
 			//
@@ -298,6 +300,7 @@ namespace caltaVan.UI.Dialogs {
 			btnYesNoCancel_Yes.Size = new System.Drawing.Size(75, 23);
 			btnYesNoCancel_Yes.TabIndex = 17;
 			btnYesNoCancel_Yes.Text = "Yes";
+			btnYesNoCancel_Yes.DialogResult = System.Windows.Forms.DialogResult.Yes;
 			//
 			// btnYesNoCancel_Cancel
 			//
@@ -306,6 +309,7 @@ namespace caltaVan.UI.Dialogs {
 			btnYesNoCancel_Cancel.Size = new System.Drawing.Size(75, 23);
 			btnYesNoCancel_Cancel.TabIndex = 16;
 			btnYesNoCancel_Cancel.Text = "Cancel";
+			btnYesNoCancel_Cancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			//
 			// btnYesNoCancel_No
 			//
@@ -314,6 +318,7 @@ namespace caltaVan.UI.Dialogs {
 			btnYesNoCancel_No.Size = new System.Drawing.Size(75, 23);
 			btnYesNoCancel_No.TabIndex = 15;
 			btnYesNoCancel_No.Text = "No";
+			btnYesNoCancel_No.DialogResult = System.Windows.Forms.DialogResult.No;
 			//
 			// panelOkCancel
 			//
@@ -334,6 +339,7 @@ namespace caltaVan.UI.Dialogs {
 			btnOkCancel_Cancel.Size = new System.Drawing.Size(75, 23);
 			btnOkCancel_Cancel.TabIndex = 16;
 			btnOkCancel_Cancel.Text = "Cancel";
+			btnOkCancel_Cancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
 			//
 			// btnOkCancel_Ok
 			//
@@ -342,6 +348,7 @@ namespace caltaVan.UI.Dialogs {
 			btnOkCancel_Ok.Size = new System.Drawing.Size(75, 23);
 			btnOkCancel_Ok.TabIndex = 15;
 			btnOkCancel_Ok.Text = "Ok";
+			btnOkCancel_Ok.DialogResult = System.Windows.Forms.DialogResult.OK;
 			//
 			// panelOk
 			//
@@ -361,6 +368,7 @@ namespace caltaVan.UI.Dialogs {
 			btnOk_Ok.Size = new System.Drawing.Size(75, 23);
 			btnOk_Ok.TabIndex = 16;
 			btnOk_Ok.Text = "Ok";
+			btnOk_Ok.DialogResult = System.Windows.Forms.DialogResult.OK;
 			//
 			// panelDontShowAgainFromTimeToTime
 			//
