@@ -313,7 +313,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.netChgLow.Location = new System.Drawing.Point(56, 27);
             this.netChgLow.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.netChgLow.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.netChgLow.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.netChgLow.MinValue = -9.999999999E7D;
             this.netChgLow.MaxValue = 9.999999999E7D;
             this.netChgLow.Name = "netChgLow";
@@ -386,7 +386,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.percChgLow.Location = new System.Drawing.Point(55, 27);
             this.percChgLow.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.percChgLow.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.percChgLow.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.percChgLow.MinValue = -9.999999999E7D;
             this.percChgLow.MaxValue = 9.999999999E7D;
             this.percChgLow.Name = "percChgLow";
