@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Runtime.InteropServices;
+using Microsoft.Win32.SafeHandles;
 using System.Windows.Input;
 
 namespace caltaVan.UI.HotKeyControls.HotKeyDeck
@@ -27,7 +28,17 @@ namespace caltaVan.UI.HotKeyControls.HotKeyDeck
         public static Cursor Swap => _swap ??= TryCreate(Properties.Resources.swapbuttoncursor, xHotSpot: 6, yHotSpot: 4, Cursors.SizeAll);
 
         [DllImport("user32.dll", EntryPoint = "CreateIconIndirect")]
-        private static extern SafeHandle CreateIconIndirect(ref IconInfo icon);
+        private static extern SafeIconHandle CreateIconIndirect(ref IconInfo icon);
+
+        [DllImport("user32.dll", EntryPoint = "DestroyIcon")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        private sealed class SafeIconHandle : SafeHandleZeroOrMinusOneIsInvalid
+        {
+            public SafeIconHandle() : base(true) { }
+
+            protected override bool ReleaseHandle() => DestroyIcon(handle);
+        }
 
         [DllImport("user32.dll", EntryPoint = "GetIconInfo", SetLastError = true)]
         private static extern bool GetIconInfo(IntPtr hIcon, ref IconInfo pIconInfo);
