@@ -406,6 +406,8 @@ public static class HotKeyDeckDragDrop {
       for (DependencyObject? current = source; current != null; current = GetParent(current)) {
          if (ReferenceEquals(current, root))
             break;
+         if (current is Button { DataContext: HotKeyDeckButtonViewModel })
+            return false;
          if (current is Button)
             return true;
          if (current is ListBoxItem)
