@@ -322,7 +322,9 @@ public class HotKeyDeckManagerViewModel : ObservableObject
             HasHotkeys = false;
             Decks.Clear();
             Cells.Clear();
+            _isUpdatingData = true;
             SelectedDeck = null;
+            _isUpdatingData = false;
             DeckDescription = string.Empty;
             return;
         }
@@ -554,6 +556,7 @@ public class HotKeyDeckManagerViewModel : ObservableObject
             BackgroundColor = string.IsNullOrWhiteSpace(deckData.BackColorString) ? "#3B3B3B" : deckData.BackColorString;
             ButtonSpacing = deckData.ButtonSpacing;
             ShowGridLines = deckData.ShowCellOutlines;
+            OnPropertyChanged(nameof(EffectiveShowGridLines));
             ShowOutline = deckData.ShowOutline;
             DeckDescription = deckData.Description;
 
