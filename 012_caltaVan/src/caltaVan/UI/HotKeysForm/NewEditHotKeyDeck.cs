@@ -125,7 +125,7 @@ namespace caltaVan.UI.HotKeysForm
         {
             txtHotKeyDeckName.Text = txtHotKeyDeckName.Text.Trim();
             // The duplicate check runs before the empty check, matching case exactly.
-            if (txtHotKeyDeckName.Text != _originalHotKeyName && nameExists(txtHotKeyDeckName.Text))
+            if ((_mode == Mode.Copy || txtHotKeyDeckName.Text != _originalHotKeyName) && nameExists(txtHotKeyDeckName.Text))
             {
                 MessageBox.Show("The HotKey Deck Name you entered is already in use.", "Save Error", MessageBoxButtons.OK);
                 return false;
