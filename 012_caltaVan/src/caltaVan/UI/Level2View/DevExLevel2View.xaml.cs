@@ -98,8 +98,8 @@ public partial class DevExLevel2View : UserControl
     {
         // The palette hands out new brush instances, so rows already drawn must be redrawn to pick
         // them up.
-        BidGridView.InvalidateVisual();
-        AskGridView.InvalidateVisual();
+        BidGridView.Grid.RefreshData();
+        AskGridView.Grid.RefreshData();
     }
 
     private void OnCustomRowAppearance(object sender, CustomRowAppearanceEventArgs e)
