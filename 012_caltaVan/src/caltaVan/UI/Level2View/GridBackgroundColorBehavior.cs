@@ -94,8 +94,8 @@ public class GridBackgroundColorBehavior : Behavior<Grid>
 
     private static void OnIsAnimatedChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        // IsAnimated has no side effect when it changes; it is read only by Animate.
-        _ = (GridBackgroundColorBehavior)d;
+        // Setting IsAnimated to true starts a flash; Animate ignores the change back to false.
+        ((GridBackgroundColorBehavior)d).Animate();
     }
 
     private static void OnColorThemeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
