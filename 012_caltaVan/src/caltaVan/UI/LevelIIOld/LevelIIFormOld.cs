@@ -381,7 +381,7 @@ namespace caltaVan.UI.LevelIIOld
 
         void HandleMouseDown(UltraGrid grid, DataTable dt, MouseEventArgs e)
         {
-            // Reacts to right-clicks only. It remembers the table and the clicked cell's text for
+            // Reacts to right-clicks only. It remembers the table and the clicked row's MMID for
             // OnEraseMMakerQuote; a click outside any cell clears them.
             if (e.Button != MouseButtons.Right)
                 return;
@@ -389,7 +389,7 @@ namespace caltaVan.UI.LevelIIOld
             try
             {
                 if (grid?.DisplayLayout?.UIElement?.ElementFromPoint(new Point(e.X, e.Y))?.GetContext(typeof(UltraGridCell)) is UltraGridCell cell)
-                    _lastRightClickData = (dt, cell.Value.ToString());
+                    _lastRightClickData = (dt, cell.Row.Cells[MMID].Value.ToString());
                 else
                     _lastRightClickData = (null, string.Empty);
             }
@@ -714,19 +714,23 @@ namespace caltaVan.UI.LevelIIOld
 
         /// <summary>
         /// Collapses the entries from startIndex up to LastInsertedDepth to the newest quote per
-        /// (MMID, feed) pair; a later index overwrites an earlier one. Null entries are skipped but
+        /// (MMID, feed) pair, and per price as well for Cboe and SIP; a later index overwrites an
+        /// earlier one. Null entries are skipped but
         /// still counted. The returned index is the LastInsertedDepth seen on the final loop check,
         /// so the next call starts right after the last entry read.
         /// </summary>
         private static (IReadOnlyCollection<ILevel2QuoteData> values, long newIndex) Conflate(ILevel2Data level2, long startIndex)
         {
-            var distinct = new Dictionary<(string MMID, BaseUtils.Markets.SourceFeed Feed), ILevel2QuoteData>();
+            var distinct = new Dictionary<(string MMID, BaseUtils.Markets.SourceFeed Feed, double Ask, double Bid), ILevel2QuoteData>();
             var idx = startIndex;
             for (; idx < level2.LastInsertedDepth; idx++)
             {
                 var item = level2.DepthByIndex(idx);
                 if (item != null)
-                    distinct[(item.MMID, item.SourceFeed)] = item;
+                {
+                    var byPrice = item.SourceFeed == BaseUtils.Markets.SourceFeed.Cboe || item.SourceFeed == BaseUtils.Markets.SourceFeed.Sip;
+                    distinct[(item.MMID, item.SourceFeed, byPrice ? item.Ask : 0, byPrice ? item.Bid : 0)] = item;
+                }
             }
 
             return (distinct.Values, idx);
