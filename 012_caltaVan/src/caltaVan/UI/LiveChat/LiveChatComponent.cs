@@ -21,6 +21,8 @@ namespace caltaVan.UI.LiveChat
 
         private readonly WebView2 _webView;
 
+        private readonly Task _coreWebViewInit;
+
         public LiveChatComponent() : base(FormTypeEnum.LiveChat)
         {
             Singleton = true;
@@ -38,7 +40,7 @@ namespace caltaVan.UI.LiveChat
                 {
                     Dock = DockStyle.Fill
                 };
-                InitializeCoreWebView();
+                _coreWebViewInit = InitializeCoreWebView();
             }
         }
 
@@ -90,13 +92,15 @@ namespace caltaVan.UI.LiveChat
 
         public LiveChatViewModel ViewModel { get; }
 
-        public void InitializeChat()
+        public async void InitializeChat()
         {
             // Without a token the portal cannot sign the user in, so nothing is loaded.
             if (_webView == null || ViewModel.Token.IsNullOrEmpty()) return;
 
             try
             {
+                await _coreWebViewInit;
+
                 if (_webView.Source?.AbsoluteUri == Support) return;
 
                 _webView.Source = new Uri(ViewModel.ChatUrl);
