@@ -200,8 +200,8 @@ namespace caltaVan.UI.MainWindow.Behaviors
 
                 // The path is recorded only after the load succeeded, so a failed open keeps the
                 // previous save target.
-                _currentLayoutPath = dialog.FileName;
                 ApplyLoadedWorkspace();
+                _currentLayoutPath = dialog.FileName;
             }
             catch (Exception ex)
             {
@@ -266,7 +266,12 @@ namespace caltaVan.UI.MainWindow.Behaviors
                     _workspaceStore.SaveTo(namedPath);
                 }
             }
-            catch { /* best effort */ }
+            catch (Exception ex)
+            {
+                // A named save was asked for by the user, so its failure is reported.
+                if (!string.IsNullOrEmpty(namedPath))
+                    MessageBox.Show(_window, ex.Message, "Save Layout", MessageBoxButton.OK, MessageBoxImage.Warning);
+            }
         }
 
         public void PersistShellLayout()
@@ -547,12 +552,10 @@ namespace caltaVan.UI.MainWindow.Behaviors
                 SeedRestoredLinkGroups();
                 InferAndApplyWorkspaceLocks();
             }
-            catch
-            {
-                /* best effort */
-            }
             finally
             {
+                // An error goes on to the callers, which reset the restoring flag and busy state
+                // and report it.
                 _floats.DeferFloatWindows = false;
                 _captions.Resume();
             }
