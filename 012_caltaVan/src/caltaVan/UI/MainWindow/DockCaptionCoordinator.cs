@@ -1075,7 +1075,10 @@ public sealed class DockCaptionCoordinator
         // Any existing single control-box element is moved into the new stack so it is kept beside
         // the picker.
         if (group.ControlBoxContent is UIElement existing)
+        {
+            group.ControlBoxContent = null;
             stack.Children.Add(existing);
+        }
 
         group.ControlBoxContent = stack;
         group.ShowControlBox = true;
@@ -1098,7 +1101,10 @@ public sealed class DockCaptionCoordinator
         };
 
         if (panel.ControlBoxContent is UIElement existing)
+        {
+            panel.ControlBoxContent = null;
             stack.Children.Add(existing);
+        }
 
         panel.ControlBoxContent = stack;
         panel.ShowControlBox = true;
