@@ -34,7 +34,9 @@ internal static class FloatGroupZoomInput
         {
             if (node is ZoomViewer)
                 return true;
-            node = VisualTreeHelper.GetParent(node) ?? LogicalTreeHelper.GetParent(node);
+            node = node is Visual or System.Windows.Media.Media3D.Visual3D
+                ? VisualTreeHelper.GetParent(node) ?? LogicalTreeHelper.GetParent(node)
+                : LogicalTreeHelper.GetParent(node);
         }
 
         return false;
