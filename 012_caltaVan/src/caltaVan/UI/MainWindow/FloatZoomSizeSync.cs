@@ -232,7 +232,7 @@ namespace caltaVan.UI.MainWindow
 
             var host = _manager.Parent as FrameworkElement;
             var bounds = DockFloatNavigator.GetContainedFloatBounds(_group, _manager, host);
-            if (bounds != null)
+            if (bounds != null && bounds.Value.Item2.Width > SizeEpsilon && bounds.Value.Item2.Height > SizeEpsilon)
             {
                 size = bounds.Value.Item2;
                 return true;
