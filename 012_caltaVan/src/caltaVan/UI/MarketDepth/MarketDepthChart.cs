@@ -468,6 +468,8 @@ namespace caltaVan.UI.MarketDepth
                 centerPrice = 1.0;
 
             var priceHalfSpan = Math.Clamp(_priceHalfSpan, MinPriceHalfSpan, MaxPriceHalfSpan);
+            var previousPriceMin = _priceMin;
+            var previousPriceMax = _priceMax;
             _priceMin = centerPrice - priceHalfSpan;
             _priceMax = centerPrice + priceHalfSpan;
 
@@ -500,8 +502,8 @@ namespace caltaVan.UI.MarketDepth
                 // Example: the window is 98..102 around 100 and the center moves to 100.5. The
                 // shift is 0.5, so the window becomes 98.5..102.5 and its width is kept.
                 var shift = centerPrice - _centerPriceAtLastRangeUpdate;
-                _priceMin += shift;
-                _priceMax += shift;
+                _priceMin = previousPriceMin + shift;
+                _priceMax = previousPriceMax + shift;
                 _centerPriceAtLastRangeUpdate = centerPrice;
             }
             var bidsToPlot = IsCumulative
