@@ -94,6 +94,7 @@ namespace caltaVan.UI.MarketWatch
             LivePricing.SetLevel1(level1Data);
             InstrumentMetrics.SetLevel1(level1Data);
             InstrumentFundamentals.SetLevel1(level1Data);
+            OnPropertyChanged(nameof(Description));
         }
     }
 }
