@@ -157,7 +157,12 @@ namespace caltaVan.UI.MicrostructureFeed
             Focusable = true;
             Cursor = Cursors.Arrow;
             // The DPI scale is read once at load; until then glyphs use 1.0.
-            Loaded += (_, _) => _pixelsPerDip = VisualTreeHelper.GetDpi(this).PixelsPerDip;
+            Loaded += (_, _) =>
+            {
+                _pixelsPerDip = VisualTreeHelper.GetDpi(this).PixelsPerDip;
+                _redrawTimer.Start();
+            };
+            Unloaded += (_, _) => _redrawTimer.Stop();
         }
 
         /// <summary>
