@@ -67,8 +67,9 @@ public sealed class IntentionCalculator
         // No-trade deadzone: below DeadZone the intention compresses toward neutral to kill chop noise.
         double alpha = Math.Clamp(SmoothingAlpha, 0.01, 1.0);
         // The first frame after Reset seeds the EMA with raw. The value stored as _prevSmoothed
-        // has already gone through the deadzone compression below.
+        // is the EMA before the deadzone compression below.
         double smoothed = _hasPrev ? (alpha * raw + (1.0 - alpha) * _prevSmoothed) : raw;
+        double ema = smoothed;
         // Example: with DeadZone 8, a smoothed value of 5 becomes 1.75, while 8 and above pass
         // through unchanged.
         if (Math.Abs(smoothed) < DeadZone)
@@ -86,7 +87,7 @@ public sealed class IntentionCalculator
         // frame contributes a slope of 0.
         _slopeSmoothed = 0.50 * rawSlope + 0.50 * _slopeSmoothed;
 
-        _prevSmoothed = smoothed;
+        _prevSmoothed = ema;
         _prevPublished = published;
         _hasPrev = true;
 
