@@ -60,6 +60,8 @@ public sealed class IntentionRawValueMultiConverter : IMultiValueConverter
         if (values.Length < 2)
             return string.Empty;
 
+        if (values[0] == System.Windows.DependencyProperty.UnsetValue)
+            return string.Empty;
         // The binding culture is used to parse the value, while the output is always in
         // InvariantCulture.
         double raw = values[0] == null ? 0d : System.Convert.ToDouble(values[0], culture);
