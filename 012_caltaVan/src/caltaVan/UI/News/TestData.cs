@@ -220,7 +220,7 @@ namespace caltaVan.UI.News
                 {
                     // The last entry is always appended, with no emptiness check. An empty last
                     // entry yields "Symbol=''".
-                    stringBuilder.Append("Symbol='" + symbols[i].Replace("'", "''") + "'");
+                    stringBuilder.Append("Symbol='" + (symbols[i] ?? string.Empty).Replace("'", "''") + "'");
                 }
             }
 
