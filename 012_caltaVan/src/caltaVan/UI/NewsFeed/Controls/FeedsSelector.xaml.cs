@@ -273,14 +273,17 @@ namespace caltaVan.UI.NewsFeed.Controls
         private void EnsureCurrentFeed()
         {
             // An existing current feed is kept even if it is later deselected; only a null current
-            // feed is replaced.
-            if (CurrentFeedItem != null)
+            // feed or one no longer in FeedItems is replaced, by the rebuilt item of that feed if any.
+            if (CurrentFeedItem != null && FeedItems.Contains(CurrentFeedItem))
                 return;
+
+            var currentId = CurrentFeedItem?.Id;
 
             var selectedIds = SelectedFeedIds?.Where(s => !string.IsNullOrWhiteSpace(s)).ToHashSet() ?? new HashSet<string>();
             // Prefers the first selected feed in Feeds order, then the first feed of any kind;
             // stays null only when there are no feeds.
-            CurrentFeedItem = FeedItems.FirstOrDefault(f => selectedIds.Contains(f.Id)) ?? FeedItems.FirstOrDefault();
+            CurrentFeedItem = FeedItems.FirstOrDefault(f => currentId != null && f.Id == currentId)
+                ?? FeedItems.FirstOrDefault(f => selectedIds.Contains(f.Id)) ?? FeedItems.FirstOrDefault();
         }
 
         private void UpdateCurrentFeedFlags()
