@@ -28,7 +28,8 @@ public static class HtmlToFlowDocumentConverter
     private static readonly HashSet<string> BlockElements = new(StringComparer.OrdinalIgnoreCase)
     {
         "p", "div", "section", "article", "header", "footer", "main", "aside",
-        "blockquote", "pre", "address", "figcaption", "figure", "details", "summary"
+        "blockquote", "pre", "address", "figcaption", "figure", "details", "summary",
+        "html", "body"
     };
 
     private static readonly HashSet<string> HeadingElements = new(StringComparer.OrdinalIgnoreCase)
