@@ -210,12 +210,24 @@ public class PresetViewModel : ObservableObject
     }
 
     /// <summary>
-    /// Unlike SingleSymbolOnly and TextSearch, this setter does not write into Query.
+    /// Like SingleSymbolOnly and TextSearch, this setter writes into Query.
     /// </summary>
     public bool RequireTicker
     {
         get => _requireTicker;
-        set => SetProperty(ref _requireTicker, value);
+        set
+        {
+            if (!SetProperty(ref _requireTicker, value))
+                return;
+
+            if (_isLoading)
+                return;
+
+            Query.Story ??= new NewsFeedStoryFilter();
+            Query.Story.AtLeastOneSymbol = value;
+            NotifyQueryChanged();
+            IsDirty = true;
+        }
     }
 
     public bool SingleSymbolOnly
@@ -232,6 +244,7 @@ public class PresetViewModel : ObservableObject
             Query.Story ??= new NewsFeedStoryFilter();
             Query.Story.SingleSymbolOnly = value;
             NotifyQueryChanged();
+            IsDirty = true;
         }
     }
 
@@ -249,6 +262,7 @@ public class PresetViewModel : ObservableObject
             Query.Story ??= new NewsFeedStoryFilter();
             Query.Story.TextSearch = value;
             NotifyQueryChanged();
+            IsDirty = true;
         }
     }
 
@@ -286,6 +300,7 @@ public class PresetViewModel : ObservableObject
             // assigned right after.
             SingleSymbolOnly = query.Story?.SingleSymbolOnly ?? false;
             TextSearch = query.Story?.TextSearch ?? string.Empty;
+            RequireTicker = query.Story?.AtLeastOneSymbol ?? false;
 
             Query = query;
             if (!ignoreSave)
