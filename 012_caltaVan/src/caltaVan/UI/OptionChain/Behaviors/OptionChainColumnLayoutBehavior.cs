@@ -258,6 +258,7 @@ namespace caltaVan.UI.OptionChain.Behaviors
 				}
 			}
 
+			var matched = new HashSet<string>(StringComparer.Ordinal);
 			foreach (Column model in source)
 			{
 				string binding = model.Binding;
@@ -265,6 +266,8 @@ namespace caltaVan.UI.OptionChain.Behaviors
 				{
 					continue;
 				}
+
+				matched.Add(binding);
 
 				if (existing.TryGetValue(binding, out GridColumn current))
 				{
@@ -289,6 +292,19 @@ namespace caltaVan.UI.OptionChain.Behaviors
 				// Recording the new column means a duplicate Binding later in the source reuses
 				// this column instead of adding a second one.
 				existing[binding] = created;
+			}
+
+			// Columns whose model is no longer in the source are taken out of the band; the strike
+			// column and columns without a Column model are left in place.
+			foreach (KeyValuePair<string, GridColumn> pair in existing)
+			{
+				if (!matched.Contains(pair.Key) &&
+					pair.Value.DataContext is Column &&
+					!string.Equals(pair.Key, "Strike", StringComparison.Ordinal) &&
+					band.Columns.Contains(pair.Value))
+				{
+					band.Columns.Remove(pair.Value);
+				}
 			}
 		}
 
