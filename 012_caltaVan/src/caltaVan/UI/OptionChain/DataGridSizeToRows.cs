@@ -237,7 +237,7 @@ public static class DataGridSizeToRows
             var target = headers + rows + HorizontalScrollBarHeight();
             // The half-pixel tolerance stops rounding noise from setting Height again, which would
             // raise SizeChanged and loop.
-            if (Math.Abs(_grid.Height - target) > 0.5)
+            if (double.IsNaN(_grid.Height) || Math.Abs(_grid.Height - target) > 0.5)
             {
                 _grid.Height = target;
             }
