@@ -57,11 +57,13 @@ namespace caltaVan.UI.OptionMontage
         }
 
         /// <summary>
-        /// Each call adds bindings without clearing the earlier ones, so it expects a non-null
+        /// Each call replaces the earlier bindings and expects a non-null
         /// context. Order, EstimatedFees and ConfirmationProperties are dereferenced directly.
         /// </summary>
         private void BindToDataContext()
         {
+            _disableConfirmationCheckBox.DataBindings.Clear();
+            _overrideRiskChecksCheckBox.DataBindings.Clear();
             _disableConfirmationCheckBox.DataBindings.Add("Visible", DataContext, "CanDisableConfirmation");
             _disableConfirmationCheckBox.DataBindings.Add("Checked", DataContext, "IsConfirmationDisabled", false, DataSourceUpdateMode.OnPropertyChanged);
             _overrideRiskChecksCheckBox.DataBindings.Add("Visible", DataContext, "CanAllowManualRiskOverride");
