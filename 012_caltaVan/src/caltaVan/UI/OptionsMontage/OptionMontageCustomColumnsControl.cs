@@ -90,7 +90,14 @@ namespace caltaVan.UI.OptionsMontage
                     if (visColumns[key] != col.ToString())
                         continue;
                     this.listOrderEntryVisibleColumns.Items.Add(col);
+                    this.listOrderEntryAvailableColumns.Items.Remove(col);
                 }
+            }
+
+            foreach (GridColumns col in OrderEntryGridColumn)
+            {
+                if (!this.listOrderEntryVisibleColumns.Items.Contains(col) && !this.listOrderEntryAvailableColumns.Items.Contains(col))
+                    this.listOrderEntryAvailableColumns.Items.Add(col);
             }
         }
 
@@ -149,16 +156,20 @@ namespace caltaVan.UI.OptionsMontage
 
         private void ubtnMakeColVisibleOptionChain_Click(object sender, System.EventArgs e)
         {
-            foreach (var item in this.listOptionsChainAvailableColumns.Items)
+            foreach (var item in this.listOptionsChainAvailableColumns.SelectedItems.Cast<object>().ToList())
+            {
                 this.listOptionsChainVisibleColumns.Items.Add(item);
-            this.listOptionsChainAvailableColumns.Items.Clear();
+                this.listOptionsChainAvailableColumns.Items.Remove(item);
+            }
         }
 
         private void ubtnMakeColHiddenOptionChain_Click(object sender, System.EventArgs e)
         {
-            foreach (var item in this.listOptionsChainVisibleColumns.Items)
+            foreach (var item in this.listOptionsChainVisibleColumns.SelectedItems.Cast<object>().ToList())
+            {
                 this.listOptionsChainAvailableColumns.Items.Add(item);
-            this.listOptionsChainVisibleColumns.Items.Clear();
+                this.listOptionsChainVisibleColumns.Items.Remove(item);
+            }
         }
 
         private void ubtnMakeColVisibleOrderEntry_Click(object sender, System.EventArgs e)
