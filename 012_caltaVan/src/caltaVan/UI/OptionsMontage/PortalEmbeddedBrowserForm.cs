@@ -28,6 +28,8 @@ namespace caltaVan.UI.OptionsMontage {
         private ElementHost? _elementHost;
         private Microsoft.Web.WebView2.WinForms.WebView2? _webView;
         private PortalWebNavigateViewModel? _navModel;
+        private bool _coreWebViewReady;
+        private Uri? _pendingUri;
         private System.ComponentModel.IContainer? components;
         private System.Windows.Forms.Panel _contentPanel;
 
@@ -88,6 +90,12 @@ namespace caltaVan.UI.OptionsMontage {
             await _webView!.EnsureCoreWebView2Async(environment);
             _webView.CoreWebView2.Settings.AreBrowserAcceleratorKeysEnabled = false;
             _webView.CoreWebView2.Settings.AreDefaultContextMenusEnabled = false;
+            _coreWebViewReady = true;
+            if (_pendingUri is not null) {
+                Uri pending = _pendingUri;
+                _pendingUri = null;
+                LoadUrl(pending);
+            }
         }
 
         /// <summary>
@@ -166,6 +174,12 @@ namespace caltaVan.UI.OptionsMontage {
 
         public void LoadUrl(Uri uri) {
             if (_webView is null) {
+                return;
+            }
+
+            // Navigation waits until CoreWebView2 is ready with the custom environment.
+            if (!_coreWebViewReady) {
+                _pendingUri = uri;
                 return;
             }
 
