@@ -149,6 +149,7 @@ namespace caltaVan.UI.OptionsMontage
                     }
                     else
                         ((WFControls.SpinEditorButton)numEditor.ButtonsRight[0]).CanSpinPreviousItem = true;
+                    ((WFControls.SpinEditorButton)numEditor.ButtonsRight[0]).CanSpinNextItem = true;
                     numEditor.Value = previousVolValue;
                 }
 
@@ -203,6 +204,7 @@ namespace caltaVan.UI.OptionsMontage
             // 
             this.unedPrice.AutoSize = false;
             spinEditorButton1.Interval = 100;
+            this.unedPrice.ButtonsRight.Add(spinEditorButton1);
             this.unedPrice.Dock = System.Windows.Forms.DockStyle.Fill;
             this.unedPrice.Location = new System.Drawing.Point(0, 0);
             this.unedPrice.Margin = new System.Windows.Forms.Padding(0, 0, 0, 3);
