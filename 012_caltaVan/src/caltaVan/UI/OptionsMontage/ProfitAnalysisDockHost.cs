@@ -117,6 +117,7 @@ namespace caltaVan.UI.OptionsMontage {
 
             // Falls back to the shell's own placement when no chain panel can be joined; a failed
             // add disposes the document and rethrows.
+            panel.Content = null;
             try {
                 shell.AddDocument(document);
             } catch {
