@@ -95,14 +95,18 @@ namespace caltaVan.UI.OrdersPositions
             {
                 // PropertyChanged may be raised off the UI thread. BeginInvoke queues the caption
                 // and disclaimer update for the UI thread without blocking the caller, and it
-                // needs the window handle to exist.
-                BeginInvoke(new Action(() =>
+                // needs the window handle to exist; before that the update is applied directly.
+                Action update = new Action(() =>
                 {
                     Text = GetWindowsCaption();
                     // The disclaimer flag is checked again on every account change, not only at
                     // construction.
                     ulDisclaimer.Visible = _featureFlagProvider.IsEnabled(FeatureFlagOption.CryptocurrencyDisclaimer);
-                }));
+                });
+                if (IsHandleCreated)
+                    BeginInvoke(update);
+                else
+                    update();
             }
         }
         private void OrderHistoryForm_FormClosed(object sender, FormClosedEventArgs e)
