@@ -172,6 +172,7 @@ public sealed class ExposureDonutChart : Canvas
         }
 
         // Frozen geometry is read-only and can be shared without change notifications.
+        context.Close();
         geometry.Freeze();
         return geometry;
     }
