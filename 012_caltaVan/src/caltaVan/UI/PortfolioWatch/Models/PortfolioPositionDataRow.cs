@@ -13,6 +13,7 @@ public sealed class PortfolioPositionDataRow
 {
   private readonly IScheduler _childListScheduler;
   private readonly SerialDisposable _childStructure = new();
+  private readonly object _childLock = new();
 
   public PositionBookPart Position { get; } = new();
   public PositionPnlPart Pnl { get; } = new();
@@ -51,20 +52,26 @@ public sealed class PortfolioPositionDataRow
     {
       // Clearing the list can also be marshalled, because a bound grid may require that list
       // changes happen on its thread.
-      RunChildStructure(marshalChildStructure, () => Children.Clear());
+      RunChildStructure(marshalChildStructure, () => { lock (_childLock) Children.Clear(); });
     }
   }
 
   private void SyncChildren(IPortfolioPosition parent, bool marshalChildStructure)
   {
     // Update existing rows in place; only add or remove rows if the leg count changed.
-    var shared = Math.Min(Children.Count, parent.Legs.Count);
+    PortfolioPositionDataRow[] rows;
+    lock (_childLock)
+    {
+      rows = new PortfolioPositionDataRow[Children.Count];
+      Children.CopyTo(rows, 0);
+    }
+    var shared = Math.Min(rows.Length, parent.Legs.Count);
     // Rows that still exist are updated in place on the calling thread. Only adding or removing
     // rows goes through the scheduler.
     for (var i = 0; i < shared; i++)
-      Children[i].Apply(parent.Legs[i], parent, includeLegs: false);
+      rows[i].Apply(parent.Legs[i], parent, includeLegs: false);
 
-    if (Children.Count == parent.Legs.Count)
+    if (rows.Length == parent.Legs.Count)
       return;
 
     // AlignChildren reads parent.Legs again when it runs, so a delayed run uses the leg list as it
@@ -73,6 +80,12 @@ public sealed class PortfolioPositionDataRow
   }
 
   private void AlignChildren(IPortfolioPosition parent)
+  {
+    lock (_childLock)
+      AlignChildrenLocked(parent);
+  }
+
+  private void AlignChildrenLocked(IPortfolioPosition parent)
   {
     var legs = parent.Legs;
     var count = legs?.Count ?? 0;
