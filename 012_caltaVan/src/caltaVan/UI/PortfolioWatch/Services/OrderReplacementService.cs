@@ -357,7 +357,7 @@ namespace caltaVan.UI.PortfolioWatch.Services
             switch (order.OrderType)
             {
                 case FixOrderType.Limit:
-                    newLimit = limitPrice;
+                    newLimit = TransformLimitPrice(PriceDirection.ToOrder, order, limitPrice);
                     break;
 
                 case FixOrderType.Stop:
