@@ -61,6 +61,11 @@ public sealed class NavigatorViewModel : ObservableObject, IDisposable
             field.PropertyChanged -= OnFieldPropertyChanged;
         }
 
+        if (_account is not null)
+        {
+            _account.PropertyChanged -= OnAccountChanged;
+        }
+
         _disposable.Dispose();
     }
 
