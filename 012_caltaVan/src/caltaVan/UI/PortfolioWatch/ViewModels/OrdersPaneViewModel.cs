@@ -272,7 +272,7 @@ public sealed class OrdersPaneViewModel : ObservableObject, IDisposable
 
         for (int i = 0; i < Rows.Count; i++)
         {
-            if (ReferenceEquals(Rows[i].Source, parent) || ReferenceEquals(Rows[i].ParentOrder, parent))
+            if (ReferenceEquals(Rows[i].Source, parent))
             {
                 return Rows[i];
             }
