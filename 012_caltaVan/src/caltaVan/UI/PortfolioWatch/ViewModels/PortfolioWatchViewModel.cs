@@ -609,9 +609,11 @@ internal sealed class WorkingOrdersActions
         }
         catch (Exception ex)
         {
-            // Errors during submission are only logged. The original order has already been
-            // cancelled, so the user sees no message.
+            // Errors during submission are logged and shown. The original order has already been
+            // cancelled, so the user is told the replacement failed.
             Logging.Log("Error", nameof(SubmitReplaceAsync), $"Unexpected error occurred: {ex.Message}");
+            MessageBox.Show($"The original order was cancelled, but submitting the replacement failed: {ex.Message}",
+                "Error submitting new order", MessageBoxButton.OK, MessageBoxImage.Error);
         }
     }
 
