@@ -17,6 +17,7 @@ public class ScannerPresetProvider : IScannerPresetProvider
     /// Scanner.Presets.json under the user files folder, resolved on first access.
     /// </summary>
     private readonly Lazy<string> _scannerFileLocation;
+    private bool _presetFileUnreadable;
 
     /// <summary>
     /// Built-in presets live only here, never in Presets, and are never written to file.
@@ -38,6 +39,7 @@ public class ScannerPresetProvider : IScannerPresetProvider
     {
         string GetPresetContent()
         {
+            _presetFileUnreadable = false;
             // A missing file is not an error; it just means no saved presets.
             if (!File.Exists(_scannerFileLocation.Value)) { return string.Empty; }
 
@@ -47,8 +49,9 @@ public class ScannerPresetProvider : IScannerPresetProvider
             }
             catch (Exception ex)
             {
-                // Read failures are logged and treated as an empty file. The next save then
-                // overwrites the file with the in-memory list.
+                // Read failures are logged and treated as an empty file. The next save first
+                // reads the file again and keeps its presets, and skips writing while it stays unreadable.
+                _presetFileUnreadable = true;
                 ex.LogException("Failed to access scanner preset file: " + _scannerFileLocation.Value);
             }
 
@@ -61,6 +64,14 @@ public class ScannerPresetProvider : IScannerPresetProvider
 
     public void SaveScannerPresets()
     {
+        if (_presetFileUnreadable)
+        {
+            // The stored file could not be read earlier; keep its presets before writing over it.
+            var storedPresets = LoadScannerPresets();
+            if (_presetFileUnreadable) { return; }
+            foreach (var storedPreset in storedPresets) { Presets.Add(storedPreset); }
+        }
+
         // Read-only presets are filtered out even if one was added to Presets.
         var canBeSaved = Presets.Where(CanSavePreset).ToList();
 
