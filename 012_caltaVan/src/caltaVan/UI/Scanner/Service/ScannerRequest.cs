@@ -4,6 +4,7 @@ using System;
 using System.Runtime.CompilerServices;
 using RalvoLio.Models.Scanner.Requests;
 using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 
 namespace caltaVan.UI.Scanner.Service;
@@ -30,6 +31,7 @@ public record ScannerRequest
     /// The number of items to return from the Scanner Engine limited to <see cref="ScannerLimit.MaxLimit"/>
     /// </param>
     /// <param name="Page">The page index of results from the Scanner Engine</param>
+    [SetsRequiredMembers]
     public ScannerRequest(
         IReadOnlyCollection<ScannerFilterItem> Filters,
         ScannerOrderBy? OrderBy = default,
