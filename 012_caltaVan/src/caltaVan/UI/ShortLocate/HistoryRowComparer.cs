@@ -45,7 +45,7 @@ internal class HistoryRowComparer( ShortLocateForm form ) : IComparer
         if ( cell1.Column.Index != cell2.Column.Index )
             return 0;
 
-        // Column types outside this list, such as decimal? Price and Total, keep comparison at 0
+        // Column types outside this list keep comparison at 0
         // and so never reorder.
         if ( cell1.Column.DataType.Equals( typeof( double ) ) )
             comparison = ( (double)value1 ).CompareTo( (double)value2 );
