@@ -187,6 +187,7 @@ namespace caltaVan.UI.ShortLocate
         private static readonly List<string> _invalidSymbols = new List<string>();
 
         private static readonly EssorConcurrentQueue<object> MessageQueue = new EssorConcurrentQueue<object>("LocateManager", 50000);
+        private static readonly object ReconnectMarker = new object();
 
         private static DateTime _WindowTitleLastStatusTime { get; set; } = DateTime.MinValue;
         private static string _WindowTitleText = string.Empty;  
@@ -354,10 +355,9 @@ namespace caltaVan.UI.ShortLocate
             else
             {
                 // Later fills for an existing short list id add only the difference from the last
-                // recorded share count. For a positive share count it is last minus current, for a
-                // negative one current minus last; for example a prior -100 followed by -250 gives
-                // -150.
-                sharesToAdd = shortLocate.shares > 0 ? lastFilledShares - shortLocate.shares : shortLocate.shares - lastFilledShares;
+                // recorded share count, current minus last for either sign; for example a prior
+                // -100 followed by -250 gives -150.
+                sharesToAdd = shortLocate.shares - lastFilledShares;
                 if (sharesToAdd != 0)
                 {
                     // The stored count is rewritten only when it changed, so a repeated message
@@ -600,8 +600,8 @@ namespace caltaVan.UI.ShortLocate
         }
 
         /// <summary>
-        /// Clears everything built from locate messages but leaves the watchlist, branches and
-        /// source aggregates in place.
+        /// Clears everything built from locate messages but leaves the watchlist and branches
+        /// in place.
         /// </summary>
         public static void ClearShortLocateList()
         {
@@ -621,6 +621,8 @@ namespace caltaVan.UI.ShortLocate
             AllLocatesByBranch.Clear();
             AllLocatesBySymbol.Clear();
             AllLocatesByAccoundId.Clear();
+            DataBySource.Clear();
+            AllLocatesBySource.Clear();
         }
 
         public static void ClearBranchAndAccountsList()
@@ -1253,11 +1255,8 @@ namespace caltaVan.UI.ShortLocate
                 case "SYSMSG":
                     // A SYSMSG means a reconnect: all locate state is cleared and rebuilt from
                     // fresh branch, account and SELECT_ALL requests.
-                    ClearShortLocateList();
-                    ClearBranchAndAccountsList();
-                    // Resetting the count lets the next tick with queued messages re-run its
-                    // first-message setup.
-                    LastKnownAccountCount = 0;
+                    // The clearing is queued so it runs on the UI thread before the responses.
+                    MessageQueue.Enqueue(ReconnectMarker);
                     SendRequestEntitledAccounts();
                     SendRequestBranchList();
                     _NeedRefresh = true;
@@ -1369,6 +1368,16 @@ namespace caltaVan.UI.ShortLocate
                     for(object m=null; MessageQueue.TryDequeue(ref m); m = null)
                     {
                         TimingMessages++;
+
+                        if (ReferenceEquals(m, ReconnectMarker))
+                        {
+                            ClearShortLocateList();
+                            ClearBranchAndAccountsList();
+                            // Resetting the count lets the next tick with queued messages re-run its
+                            // first-message setup.
+                            LastKnownAccountCount = 0;
+                            continue;
+                        }
 
                         BranchList branchList;
                         branchList = m as BranchList;
