@@ -84,10 +84,14 @@ public class OrderRecapService : IOrderRecapService
             case FixOrderType.MarketOnClose:
                 estimatedPrice = lastPrice;
                 break;
-            case FixOrderType.Limit:
             case FixOrderType.Stop:
+                estimatedPrice = order.StopPrice!.Price;
+                builder = builder.AddField(new OrderRecapField(_stopPrice,
+                    order.StopPrice!.Price.ToPriceString(CultureInfo.InvariantCulture)));
+                break;
+            case FixOrderType.Limit:
             case FixOrderType.StopLimit:
-                // Limit, Stop and StopLimit all estimate from the limit price, so LimitPrice must
+                // Limit and StopLimit both estimate from the limit price, so LimitPrice must
                 // be set for these types.
                 estimatedPrice = order.LimitPrice!.Price;
                 builder = builder.AddField(new OrderRecapField(_limitPrice,
