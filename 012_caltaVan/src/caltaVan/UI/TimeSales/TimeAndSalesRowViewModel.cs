@@ -15,10 +15,10 @@ internal class TimeAndSalesRowViewModel: IEquatable<TimeAndSalesRowViewModel>
     public TimeAndSalesRowViewModel(ITimeSaleData data)
     {
         this._underlying = data;
-        // Type is computed once here, so rows show the tick kind only for trading actions and the
-        // data type for every other row. A later change to the data is not reflected in this
+        // Type is computed once here, so rows show the data type only for trading actions and the
+        // tick kind for every other row. A later change to the data is not reflected in this
         // column.
-        Type = DataType == TimeAndSaleDataType.TradingAction ? TickType.GetDescription() : DataType.GetDescription();
+        Type = DataType == TimeAndSaleDataType.TradingAction ? DataType.GetDescription() : TickType.GetDescription();
     }
 
     [ColumnDefinition("Price", Width = 54, Alignment = ColumnContentAlignment.Right, Format = "#,##0.000;-#,##0.000")]
