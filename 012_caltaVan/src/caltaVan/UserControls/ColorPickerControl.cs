@@ -85,7 +85,7 @@ namespace caltaVan.UserControls
             // The editors are Nullable, so a cleared box gives an empty value and the swatch is
             // then left as it was. Only the swatch follows the spin boxes; the picker's Color and
             // ColorChanged are not updated here.
-            if (((UltraNumericEditor)sender).Value.ToString() != "")
+            if (unedRedFore.Value.ToString() != "" && unedGreenFore.Value.ToString() != "" && unedBlueFore.Value.ToString() != "")
                 ulblForeBox.Appearance.BackColor = Color.FromArgb(int.Parse(unedRedFore.Value.ToString()), int.Parse(unedGreenFore.Value.ToString()), int.Parse(unedBlueFore.Value.ToString()));
         }
 
