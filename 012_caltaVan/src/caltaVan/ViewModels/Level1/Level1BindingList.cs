@@ -25,7 +25,7 @@ public class Level1BindingList : SimpleBindingList<Level1ViewModel>
     /// </summary>
     public void Add(Level1Data data)
     {
-        var existing = Items.FirstOrDefault(x => x.Symbol == data.SymbolForDisplay);
+        var existing = Items.FirstOrDefault(x => x.Symbol == data.Symbol);
         if (existing != null)
         {
             return;
@@ -42,7 +42,7 @@ public class Level1BindingList : SimpleBindingList<Level1ViewModel>
     /// </summary>
     public void Update(Level1Data data)
     {
-        var existing = Items.FirstOrDefault(x => x.Symbol == data.SymbolForDisplay);
+        var existing = Items.FirstOrDefault(x => x.Symbol == data.Symbol);
         if (existing == null)
         {
             return;
@@ -61,7 +61,7 @@ public class Level1BindingList : SimpleBindingList<Level1ViewModel>
     /// </summary>
     internal void Remove(Level1Data data)
     {
-        var existing = Items.FirstOrDefault(x => x.Symbol == data.SymbolForDisplay);
+        var existing = Items.FirstOrDefault(x => x.Symbol == data.Symbol);
         if (existing == null)
         {
             return;
