@@ -30,12 +30,12 @@ public static class Level1ListUtils
     {
         var group = GenerateGroupedColumns().ToList();
         // DayChanged and DayPercentageChanged are the same objects in the General and Changes
-        // groups, so they appear twice in this flattened list.
-        var columns = group.SelectMany(x => x.Columns).ToList();
+        // groups, so only their first occurrence is kept in this flattened list.
+        var columns = group.SelectMany(x => x.Columns).Distinct().ToList();
 
         var index = 0;
-        // Indexes run in group order. A column that appears twice keeps the index of its later
-        // position, so the General group's copies end up numbered inside the Changes range.
+        // Indexes run in group order. A column shared by two groups is numbered at its first
+        // position.
         foreach (var column in columns)
         {
             column.Index = index++;
