@@ -304,8 +304,8 @@ namespace obmeno.common.DapforBusinessData
                 // does not.
                 Notify(FieldHistory);
                 // Last, Change and ChangePercent are raised only when the price actually differs.
-                // Change and ChangePercent are computed from Last and have no setter of their own,
-                // so this is the only place their columns are told to refresh.
+                // Change and ChangePercent are computed from Last or Nominal and have no setter of
+                // their own, so the Last and Nominal setters tell their columns to refresh.
                 if (_last != value)
                 {
                     _last = value;
@@ -341,6 +341,8 @@ namespace obmeno.common.DapforBusinessData
                 {
                     _nominal = value;
                     Notify(FieldNominal);
+                    Notify(FieldChange);
+                    Notify(FieldChangePercent);
                 }
                 // Hi and Low are compared against _last here, not against the value just set.
                 if (_last > _hi)
