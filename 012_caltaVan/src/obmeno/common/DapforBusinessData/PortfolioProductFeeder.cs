@@ -631,7 +631,7 @@ namespace obmeno.common.DapforBusinessData
                 if (_action_pq != value)
                 {
                     _action_pq = value;
-                    this.Notify("actionPriceQuote");
+                    this.Notify(PortfolioProductFeeder.FieldActionPriceQuote);
                 }
             }
         }
