@@ -20,6 +20,7 @@ namespace obmeno.common.DapforBusinessData.Warrant
         public WarrantProduct()
            
         {
+            PropertyChanged += _underlyingProduct_PropertyChanged;
         }
 
         private UnderlyingProduct _underlyingProduct;
@@ -29,8 +30,8 @@ namespace obmeno.common.DapforBusinessData.Warrant
         private string _expiryDate;
 
         /// <summary>
-        /// Premium depends on the underlying's nominal, so a nominal change on the underlying must
-        /// refresh the premium cell.
+        /// Premium depends on the underlying's nominal and the warrant's own, so a nominal change on
+        /// either (the constructor hooks the warrant's own event) refreshes the premium cell.
         /// </summary>
         private void _underlyingProduct_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
@@ -120,9 +121,9 @@ namespace obmeno.common.DapforBusinessData.Warrant
         {
             get
             {
-                // Throws if no underlying is set; a zero underlying price returns null instead of
+                // No underlying set returns null; a zero underlying price returns null instead of
                 // dividing by zero.
-                if (underlyingProduct.nominal == decimal.Zero)
+                if (underlyingProduct == null || underlyingProduct.nominal == decimal.Zero)
                 {
                     return null;
                 }
