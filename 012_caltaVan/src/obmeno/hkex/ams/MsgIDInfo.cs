@@ -39,6 +39,7 @@ namespace obmeno.hkex.ams
         /// Created lazily by getInfo. It stays null until the first lookup.
         /// </summary>
         private static IDictionary map = null;
+        private static readonly object mapLock = new object();
         /// <summary>
         /// Use this constructor when the message carries a known field tag sequence.
         /// </summary>
@@ -69,17 +70,19 @@ namespace obmeno.hkex.ams
         /// </summary>
         public static MsgIDInfo getInfo(String a_id)
         {
-            // The null check and the build are not locked. Two threads calling at the same moment
-            // can each create and fill a separate table. A caller may also see the map while it is
-            // only partly filled, because the map is assigned before createDictionary runs.
-            if (map == null)
+            // The null check, the build and the lookup all run under one lock, so the table is
+            // built only once and no caller sees it while it is only partly filled.
+            lock (mapLock)
             {
-                // The field must be assigned before createDictionary is called, because put writes
-                // straight into map.
-                map = new Hashtable();
-                createDictionary();
+                if (map == null)
+                {
+                    // The field must be assigned before createDictionary is called, because put writes
+                    // straight into map.
+                    map = new Hashtable();
+                    createDictionary();
+                }
+                return (MsgIDInfo)map[a_id];
             }
-            return (MsgIDInfo)map[a_id];
         }
 
         /// <summary>
