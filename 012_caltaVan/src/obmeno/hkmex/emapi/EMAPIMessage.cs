@@ -116,9 +116,10 @@ namespace obmeno.hkmex.emapi
             // Header layout: magic(4), version(2), content length(6), tx ref(4), type(1), content
             // type(1), compressed flag(1), format(1) = 20 bytes.
             sb.Append(padString(Library.toString(content.Length), 6, '0'));
-            // A ClientTxRef longer than 4 characters is not truncated and would shift every later
-            // header field.
-            sb.Append(padString(this.ClientTxRef, 4, '0'));
+            // A ClientTxRef longer than 4 characters is cut to its last 4 characters so every later
+            // header field keeps its position.
+            string txRef = padString(this.ClientTxRef, 4, '0');
+            sb.Append(txRef.Substring(txRef.Length - 4));
             sb.Append(this.msgType);
             sb.Append(this.contentType);
             sb.Append((compressed ? "Y" : " "));
