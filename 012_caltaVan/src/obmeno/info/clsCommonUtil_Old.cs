@@ -182,6 +182,10 @@ namespace obmeno.info
                 {
                     return lib.util.Library.msg(a_lang, "SPOrderStatus.Inactive");
                 }
+                if (order_status == obmeno.order.OrderStatus.PartialExec)
+                {
+                    return lib.util.Library.msg(a_lang, "Lookup.ORDER_STATUS." + order_status);
+                }
                 return lib.util.Library.msg(a_lang, "SPOrderStatus.Q");
             }
             if (OBMENOInfo.isPendingOrder(order_status))
