@@ -350,6 +350,7 @@ public class OrderCondition {
 				if (_stopPriceStr == MKT_PRICE) {
 					this.marketStop = true;
 				} else {
+					this.marketStop = false;
 					decimal _stopPriceDelta = Math.Abs(Library.toDecimal(_stopPriceStr));
 					// M= holds a delta, so the stop is rebuilt as trigger plus delta, e.g. 9 + 0.2
 					// = 9.2.
@@ -380,6 +381,7 @@ public class OrderCondition {
 					if (_stopPriceValue == MKT_PRICE) {
 						this.marketStop = true;
 					} else {
+						this.marketStop = false;
 						this.stopPrice = Library.toDecimal(_stopPriceValue);
 					}
 				} else if (_stopPriceStr == "(") {
