@@ -577,16 +577,15 @@ namespace obmeno.order
 				decimal priceStep = (decimal)a_price_spread_table.Rows[0]["price_step"];
 				if (countUp > a_step_count)
 				{
-					// This line subtracts even though the method steps up. The result for sub type
-					// "S" prices at or below zero depends on this sign, so compare it with
-					// getPriceDown before changing it.
-					a_price -= ((decimal)a_step_count) * priceStep;
+					// All requested steps are taken upward with the first row's step, since they
+					// do not reach the first price_from.
+					a_price += ((decimal)a_step_count) * priceStep;
 					a_step_count = 0;
 					return a_price;
 				}
 				else
 				{
-					a_price -= ((decimal)countUp)*priceStep;
+					a_price += ((decimal)countUp)*priceStep;
 					a_step_count -= countUp;
 				}
 			}
