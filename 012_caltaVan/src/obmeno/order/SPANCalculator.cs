@@ -389,7 +389,7 @@ namespace obmeno.order
                                 // 2500 shares with a contract size of 1000 cover 2 contracts.
                                 decimal covered = decimal.Truncate(lib.util.Library.toDecimal(type["qty"]) / cs);
                                 if (type["exchange_code"].ToString() == exchange &&
-                                    type["product_group"].ToString() == group && covered > 0)
+                                    type["product_group"].ToString() == group && covered > 0 && qty < 0)
                                 {
                                     decimal cost1 = lib.util.Library.toDecimal(order["cost"]);
                                     // Offset is capped by both the short quantity and the whole
@@ -401,6 +401,7 @@ namespace obmeno.order
                                     // qty -5 with cost -100 and offset 2 leaves qty -3 and cost
                                     // -60.
                                     order["cost"] = lib.util.Library.round(cost1 * (qty + offset) / qty, 8);
+                                    qty = qty + offset;
                                     // The leftover shares below one whole contract are dropped
                                     // from the holding here. For example, 2500 with cs 1000 and
                                     // offset 1 leaves 1000, not 1500.
@@ -985,12 +986,12 @@ namespace obmeno.order
             {
                 hasOptions[code] = code;
 
-                // For order margin, delta_1 is computed from lqty minus the same row's qty, which
-                // is the value lqty holds. Only the position path uses the full delta.
+                // For order margin, delta_1 is computed from lqty minus the row's settle_qty, the
+                // part that settles against positions. Only the position path uses the full delta.
                 decimal delta_1 = delta;
                 if (a_order_margin == true)
                 {
-                    decimal opos_qty = lib.util.Library.toDecimal(a_span_row["qty"]);
+                    decimal opos_qty = lib.util.Library.toDecimal(a_span_row["settle_qty"]);
                     delta_1 = (lqty - opos_qty) * lib.util.Library.toDecimal(isrow["delta_scale"]);
                 }
 
@@ -1102,8 +1103,14 @@ namespace obmeno.order
             tbl.Columns.Add("cnt_month", typeof(string));
             if (getSystemFeature().SeparateSPANMarginForExpiringContract)
             {
-                // This first pass only fills cnt_month from SPAN info, so the main pass below can
+                // This first pass only fills cnt_month (and product_group when the table lacks it)
+                // from SPAN info, so the main pass below can
                 // sort by contract month. Rows with qty 0 or no SPAN info keep an empty cnt_month.
+                bool addProductGroup = !tbl.Columns.Contains("product_group");
+                if (addProductGroup)
+                {
+                    tbl.Columns.Add("product_group", typeof(string));
+                }
                 foreach (DataRow row in tbl.Select("", "exchange_code, product_code asc"))
                 {
                     decimal qty = lib.util.Library.toDecimal(row["qty"]);
@@ -1128,6 +1135,10 @@ namespace obmeno.order
                     {
                         DataRow srow = spanInfo.Rows[0];
                         row["cnt_month"] = srow["contract_month"];
+                        if (addProductGroup)
+                        {
+                            row["product_group"] = srow["product_group"];
+                        }
                     }
                 }
                 // This sort only applies when the expiring-contract feature is on. It groups rows
