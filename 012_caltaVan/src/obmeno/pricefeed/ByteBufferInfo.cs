@@ -85,11 +85,11 @@ namespace obmeno.pricefeed
 				this.debugOut("data buffer is full, data will be trimmed");
 				return true;
 			}
-			else if(dataLen >= this.data.Length)//buffer full
+			else if(dataOffset + dataLen >= this.data.Length)//buffer full
 			{
 				if(this.autoResizeBuffer)
 				{
-					int newLen = (int)(dataLen*1.5);
+					int newLen = Math.Max((int)(this.data.Length*1.5), this.data.Length+1);
 					debugOut("data buffer is full, resize buffer len from "+this.data.Length.ToString()+" to "+newLen.ToString());
 					byte[] newBuffer = new byte[newLen];
 					System.Array.Copy(this.data,newBuffer,this.data.Length);
