@@ -230,9 +230,12 @@ namespace obmeno.pricefeed
                     registeredProducts.Remove(product_id);
                 }
             }
-            // Assumes a connector is attached; the refresh drops subscriptions no other receiver
+            // When a connector is attached, the refresh drops subscriptions no other receiver
             // still needs.
-            quoteConnector.refreshReceiverFilter();
+            if (quoteConnector != null)
+            {
+                quoteConnector.refreshReceiverFilter();
+            }
         }
 
         public void unregisterProductCode(string a_exchange, string a_product_code)
@@ -255,7 +258,7 @@ namespace obmeno.pricefeed
             {
                 registeredProducts.Clear();
             }
-            if (a_refresh_filter)
+            if (a_refresh_filter && quoteConnector != null)
             {
                 quoteConnector.refreshReceiverFilter();
             }
