@@ -223,7 +223,7 @@ namespace obmeno.pricefeed.solace
             MessageEventArgs args = (MessageEventArgs)o;
             try
             {
-                string[] keys = args.Message.Destination.Name.Split('/');
+                string[] keys = ("/" + args.Message.Destination.Name).Split('/');
                 if (keys[1] == "chart" && keys.Length > 2)
                 {
                     if (keys[2] == "data" && PriceChartDataReceived != null)
@@ -270,6 +270,7 @@ namespace obmeno.pricefeed.solace
                                     {
                                         debugOut("send reply to request failed " + returnCode.ToString());
                                     }
+                                    replyMsg.Dispose();
                                 }
                                 else if (keys[3] == "unsubscribe")
                                 {
@@ -383,6 +384,7 @@ namespace obmeno.pricefeed.solace
             {
                 debugOut("distribute chart data failed = " + result.ToString());
             }
+            sendMsg.Dispose();
         }
 
         private void initContext(SolLogLevel logLevel)
