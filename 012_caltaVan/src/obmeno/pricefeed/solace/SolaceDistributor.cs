@@ -343,6 +343,13 @@ namespace obmeno.pricefeed.solace
             // ones. FlowThru lets live data pass through while the request is outstanding. This
             // needs cacheConnect to have run, because connect creates no cache session.
             cacheSession.SendCacheRequest(1L, topic, true, subscribeFlag, HandleCacheRequestResponse);
+            if (a_product_id.Contains("HKF:"))
+            {
+                // The wildcard does not match the snapshot topic itself, so it is subscribed too.
+                ITopic snapshot_topic = ContextFactory.Instance.CreateTopic("price/" + a_product_id);
+                cacheSession.SendCacheRequest(1L, snapshot_topic, true, subscribeFlag, HandleCacheRequestResponse);
+                session.Subscribe(snapshot_topic, true);
+            }
             ReturnCode result = session.Subscribe(topic, true);
             if (ReturnCode.SOLCLIENT_OK == result)
             {
@@ -368,6 +375,8 @@ namespace obmeno.pricefeed.solace
             
             ITopic topic = ContextFactory.Instance.CreateTopic(topic_str);  
             debugOut("About to unsubscribe to topic" + topic);
+            if (a_product_id.Contains("HKF:"))
+                session.Unsubscribe(ContextFactory.Instance.CreateTopic("price/" + a_product_id), true);
             ReturnCode result = session.Unsubscribe(topic, true);
             if (ReturnCode.SOLCLIENT_OK == result)
             {
