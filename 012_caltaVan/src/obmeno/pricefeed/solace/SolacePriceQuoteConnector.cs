@@ -117,6 +117,17 @@ namespace obmeno.pricefeed.solace
             sessionProps.ReconnectRetries = 20;
             sessionProps.ReconnectRetriesWaitInMsecs = 3000;
 
+			if (session != null)
+			{
+				session.Dispose();
+				session = null;
+			}
+			if (context != null)
+			{
+				context.Dispose();
+				context = null;
+			}
+
             initContext(SolaceSystems.Solclient.Messaging.SolLogLevel.Debug);
 
 			// Create the context
@@ -226,15 +237,18 @@ namespace obmeno.pricefeed.solace
 					PriceQuoteData compressed_data = data;
 
 					// cache
-					PriceQuoteData priceQuoteDataCache = (PriceQuoteData)this.priceQuoteDataCache[compressed_data.product_id];
-					if (priceQuoteDataCache == null)
+					lock (this.priceQuoteDataCache)
 					{
-						priceQuoteDataCache = (PriceQuoteData)lib.util.Library.cloneObject(compressed_data);
-						this.priceQuoteDataCache[compressed_data.product_id] = priceQuoteDataCache;
-					}
-					else
-					{
-						priceQuoteDataCache.updateFromPriceQuoteData(compressed_data);
+						PriceQuoteData priceQuoteDataCache = (PriceQuoteData)this.priceQuoteDataCache[compressed_data.product_id];
+						if (priceQuoteDataCache == null)
+						{
+							priceQuoteDataCache = (PriceQuoteData)lib.util.Library.cloneObject(compressed_data);
+							this.priceQuoteDataCache[compressed_data.product_id] = priceQuoteDataCache;
+						}
+						else
+						{
+							priceQuoteDataCache.updateFromPriceQuoteData(compressed_data);
+						}
 					}
 					
 					// dispatch to client
@@ -368,7 +382,10 @@ namespace obmeno.pricefeed.solace
 				{
 					// Cached quotes for dropped products are evicted so a later registration
 					// cannot replay a stale value.
-					priceQuoteDataCache.Remove(product_id);
+					lock (priceQuoteDataCache)
+					{
+						priceQuoteDataCache.Remove(product_id);
+					}
 					removedProductIds.Add(product_id);
 				}
 				unregisterProduct(removedProductIds.ToArray());
@@ -499,6 +516,9 @@ namespace obmeno.pricefeed.solace
 		public override void disconnect()
 		{
 			cleanUpContext();
+			isSolaceClientReady = false;
+			session = null;
+			context = null;
 		}
 
 		// dispose the Context and Session properly
