@@ -81,9 +81,9 @@ namespace obmeno.streaming
             if (objMsg != null)
             {
                 DataRow row = objMsg.data.Rows[0];
-                // Stored values are trimmed, message values are not, so padded codes in the
-                // message fail to match.
-                isMatch = this.ae.Contains(row["ae_code"].ToString()) || this.cacc.Contains(row["client_acc_id"].ToString());
+                // Stored values are trimmed, so message values are trimmed the same way before
+                // matching.
+                isMatch = this.ae.Contains(row["ae_code"].ToString().Trim()) || this.cacc.Contains(row["client_acc_id"].ToString().Trim());
                 // An empty or null client_acc_id or product_id means no narrowing on that field.
                 if (!string.IsNullOrEmpty(this.client_acc_id))
                 {
