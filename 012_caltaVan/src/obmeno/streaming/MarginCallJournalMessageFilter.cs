@@ -63,9 +63,9 @@ namespace obmeno.streaming
         {      
             // Direct cast and row 0 reads: another type or an empty table throws here.
             MarginCallJournalMessage objMsg = (MarginCallJournalMessage)a_obj;
-            string ae_code = objMsg.data.Rows[0]["ae_code"].ToString();
-            string cacc_id = objMsg.data.Rows[0]["client_acc_id"].ToString();            
-            // Stored codes are trimmed but message codes are not, so padded values never match.
+            string ae_code = objMsg.data.Rows[0]["ae_code"].ToString().Trim();
+            string cacc_id = objMsg.data.Rows[0]["client_acc_id"].ToString().Trim();            
+            // Message codes are trimmed like the stored codes, so padded values still match.
             return this.isManagedAE(ae_code)||
                 this.isManagedCacc(cacc_id);            
         }
