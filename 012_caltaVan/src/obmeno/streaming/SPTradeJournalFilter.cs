@@ -30,7 +30,8 @@ namespace obmeno.streaming
 			// A row whose input or order channel is TradingStation is treated as TradingStation
 			// input, so channel filters match either column.
 			if(a_row["input_channel"].ToString() == OrderInputChannel.TradingStation
-				|| a_row["order_channel"].ToString() == OrderInputChannel.TradingStation)
+				|| (a_row.Table.Columns.Contains("order_channel")
+					&& a_row["order_channel"].ToString() == OrderInputChannel.TradingStation))
 			{
 				inputChannel = OrderInputChannel.TradingStation;
 			}
