@@ -306,14 +306,14 @@ namespace Infragistics.Controls.Grids.Core
 				// If the totals row is visible, we don't want to actually go to the last row in the table.
 				else if (table.IsTotalsRowVisible)
 				{
-					// Moving backward with a totals row shows stops one row early so the totals
+					// Moving backward with a totals row shown stops one row early so the totals
 					// row is skipped.
 					availableLastRow = tableAddress.LastRowIndex - 1;
 				}
 
-				// Starting in the data area leaves out the header row; starting on the header
-				// keeps it so the header can be reached.
-				if ( isActiveCellInHeaders == false )
+				// Starting in the data area leaves out a shown header row; starting on the header
+				// keeps it so the header can be reached. A hidden header is not in the table range.
+				if ( isActiveCellInHeaders == false && table.IsHeaderRowVisible )
 					availableFirstRow += 1;
 
 				SpreadsheetCellRange range = new SpreadsheetCellRange(
