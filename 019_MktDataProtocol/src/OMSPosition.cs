@@ -101,16 +101,16 @@ namespace MktDataProtocol
 
 
         /// <summary>
-        ///     Constructor with account. It also sets MsgType to Type Position.
+        ///     Constructor with account. It also sets MsgType to Type OMSPosition.
         /// </summary>
         /// <param name="account"></param>
         public OMSPosition(string account)
-            : base(_IOSize, MessageType.Position)
+            : base(_IOSize, MessageType.OMSPosition)
         {
             Account = account;
-            // A message built from an account is tagged as Position, not as OMSPosition. A
-            // receiver that dispatches on MsgType will treat it as the other message type.
-            MsgType = MessageType.Position;
+            // The base constructor already receives the same type. This line sets it again on the
+            // property.
+            MsgType = MessageType.OMSPosition;
         }
 
         /// <summary>
