@@ -32,7 +32,10 @@ namespace BaseClasses
         /// </summary>
         public static List<TZThread> GetAllRunningThreads()
         {
-            return new List<TZThread>(AllRunningThreads);
+            lock (AllRunningThreads)
+            {
+                return new List<TZThread>(AllRunningThreads);
+            }
         }
 
         private static bool IsTerminatingAll { get; set; }
@@ -282,7 +285,13 @@ namespace BaseClasses
                     Console.WriteLine(crashMessage);
                     Logging.LogException(ex);
                 }
-                ThreadIsFinishedEvent.Set();
+                try
+                {
+                    ThreadIsFinishedEvent?.Set();
+                }
+                catch (ObjectDisposedException)
+                {
+                }
             }
             finally
             {
@@ -328,15 +337,15 @@ namespace BaseClasses
         /// </summary>
         public void Stop()
         {
-            if (IsRunning)
+            if (Thread != null && Thread.IsAlive)
             {
                 if (!IsTerminated)
                 {
                     Terminate();
-                    if (!ThreadIsFinishedEvent.WaitOne(KillTimeout, true))
-                    {
-                        Thread.Abort();
-                    }
+                }
+                if (!ThreadIsFinishedEvent.WaitOne(KillTimeout, true))
+                {
+                    Thread.Abort();
                 }
                 Thread = null;
             }
