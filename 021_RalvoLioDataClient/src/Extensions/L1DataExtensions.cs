@@ -44,9 +44,9 @@ public static class L1DataExtensions
 
         try
         {
-            // ✅ WHY: Timeout enforces ts budget; TakeUntil stops on predicate success.
+            // ✅ WHY: Timeout enforces overall ts budget; TakeUntil stops on predicate success.
             ILevel1DataEx level1 = await provider.GetLevel1Observable(symbol)
-                .Timeout(ts)
+                .Timeout(DateTimeOffset.UtcNow.Add(ts))
                 .TakeUntil(isValid);
 
             return level1;
