@@ -176,6 +176,8 @@ namespace RalvoLio.DataClient.Orders
             {
                 var clientOrderId = _clientOrderIdProvider.CreateNew(request[i].Method);
                 var order = request[i].AsPlaceOrderModel(clientOrderId, _applicationInfoProvider.SourceSystem);
+                if (optionalOrderParameters.HasValue)
+                    order = OptionalOrderParametersExtensions.Apply(order, optionalOrderParameters.Value);
                 // Tags follow request order: the first order is "2.1", the second "2.2".
                 order.Condition = $"2.{i + 1}";
                 orders.Add(order);
