@@ -37,8 +37,8 @@ public class CryptoDisclaimer
         if (_initialized)
             return;
 
-        // Always points at a local address; the serviceUrl argument is never used.
-        _cryptoDisclaimerInfoUrl = "http://localhost:34000/";
+        // Uses the given serviceUrl, or the default service URL when none is given.
+        _cryptoDisclaimerInfoUrl = serviceUrl ?? DefaultServiceUrl;
         _cryptoDisclaimerInfoApi = cryptoDisclaimerInfoApi ?? ConfigUtils.GetConfigString("CryptoDisclaimerInfoApi", DefaultCryptoDisclaimerInfoApi);
         _cryptoDisclaimer = null;
         _tokenProvider = ServicesProvider.Services.GetService<ISecurityTokenProvider>();
