@@ -50,7 +50,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 ("watchlistName", watchlistName)
             };
             var response = ApiRequestHelper.SendApiRequest(
-                "create/account/{accountId}/name/{watchlistName}",
+                baseUrl + "create/account/{accountId}/name/{watchlistName}",
                 Method.POST,
                 queryParameters,
                 bearerToken: "Bearer " + instance.Jwt);
@@ -76,7 +76,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 ("watchlistName", watchlistName)
             };
             var response = ApiRequestHelper.SendApiRequest(
-                "{watchlistId}/rename/account/{accountId}/name/{watchlistName}",
+                baseUrl + "{watchlistId}/rename/account/{accountId}/name/{watchlistName}",
                 Method.PUT,
                 queryParameters,
                 bearerToken: "Bearer " + instance.Jwt);
@@ -99,7 +99,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 ("watchlistId", watchlistId)
             };
             var response = ApiRequestHelper.SendApiRequest(
-                "{watchlistId}/delete/account/{accountId}",
+                baseUrl + "{watchlistId}/delete/account/{accountId}",
                 Method.DELETE,
                 queryParameters,
                 bearerToken: "Bearer " + instance.Jwt);
@@ -122,7 +122,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 ("accountId", accountId),
             };
             var response = ApiRequestHelper.SendApiRequest(
-                "addSymbol/account/{accountId}",
+                baseUrl + "addSymbol/account/{accountId}",
                 Method.PUT,
                 queryParameters,
                 body: addSymbolToWatchlist,
@@ -137,7 +137,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
         }
 
         /// <summary>
-        /// This sends exactly the same request as Create with these arguments.
+        /// This sends Create's route and arguments, but without the base URL.
         /// </summary>
         public static string RemoveSymbol(this SubscriptionManager instance, string accountId, string watchlistName)
         {
