@@ -247,7 +247,7 @@ namespace RalvoLio.DataClient.ShortLocates
                 },
                 (k, s) =>
                 {
-                    newShares = shortLocate.Shares > 0 ? s - shortLocate.Shares : shortLocate.Shares - s;
+                    newShares = shortLocate.Shares - s;
                     // When the delta is zero the stored fill count is kept, so an identical repeat
                     // leaves the totals unchanged.
                     if (newShares == 0)
@@ -533,6 +533,7 @@ namespace RalvoLio.DataClient.ShortLocates
             AllLocatesByBranch.Clear();
             AllLocatesBySymbol.Clear();
             AllLocatesByAccoundId.Clear();
+            AllLocatesBySource.Clear();
 
             // Entities are disposed as they are removed.
             _shortLocates.Clear(x => x.Dispose());
@@ -551,6 +552,7 @@ namespace RalvoLio.DataClient.ShortLocates
             BranchListA.Clear();
             BranchByNameA.Clear();
             BranchByIdA.Clear();
+            AllBranches.Clear();
         }
 
         private static void ProcessFills(IShortLocate shortLocate)
@@ -584,7 +586,7 @@ namespace RalvoLio.DataClient.ShortLocates
                     {
                         return false;
                     }
-                    AddAggregatedRequest(shortLocate, accountName);
+                    AddAggregatedRequest(shortLocate, branchName);
                     // The return value is true only for a negative LocateShares, which asks the
                     // caller to send a short indicator request.
                     flag = shortLocate.LocateShares < 0; // We don't count as a request if this is a positive locate.
@@ -1204,8 +1206,18 @@ namespace RalvoLio.DataClient.ShortLocates
             // scratch.
             if (current.SymbolTicker == "SYSMSG")
             {
-                ReallyInitialize();
-                ShortLocateSync?.OnReconnected();
+                _TimerUpdates.Schedule(() =>
+                {
+                    try
+                    {
+                        ReallyInitialize();
+                        ShortLocateSync?.OnReconnected();
+                    }
+                    catch (Exception ex)
+                    {
+                        ExceptionLogging.LogException(ex);
+                    }
+                });
             }
         }
 
