@@ -39,12 +39,12 @@ namespace RalvoLio.DataClient.ShortLocates
         /// (leaves +200) give PendingShares -100, FilledShares 200, AbsShares 500, SharesVisual
         /// "200/500".
         /// </summary>
-        public long PendingShares => _pending.Values.Sum(p => p.Shares);
+        public long PendingShares { get { lock(_pendingLock) return _pending.Values.Sum(p => p.Shares); } }
         public string SharesVisual => $"{FilledShares}/{AbsShares}";
-        public long FilledShares => _pending.Values.Sum(p => Math.Abs(p.Shares - p.LvsShares));
-        internal long LeavesShares => _pending.Values.Sum(p => p.LvsShares);
-        internal long AbsShares => _pending.Values.Sum(p => p.AbsShares);
-        public decimal Total => _pending.Values.Sum(p => (decimal)p.Total);
+        public long FilledShares { get { lock(_pendingLock) return _pending.Values.Sum(p => Math.Abs(p.Shares - p.LvsShares)); } }
+        internal long LeavesShares { get { lock(_pendingLock) return _pending.Values.Sum(p => p.LvsShares); } }
+        internal long AbsShares { get { lock(_pendingLock) return _pending.Values.Sum(p => p.AbsShares); } }
+        public decimal Total { get { lock(_pendingLock) return _pending.Values.Sum(p => (decimal)p.Total); } }
 
         /// <summary>
         /// Returns the live dictionary itself. Unlike AllHistory, no copy is made and _pendingLock
