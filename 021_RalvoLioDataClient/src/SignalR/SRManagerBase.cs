@@ -299,24 +299,26 @@ public abstract class SRManagerBase : IDisposable
             {
                 for (var i = 0; i < _allowedRetries; i++)
                 {
+                    var connected = false;
                     try
                     {
                         await Task.Delay(_retryWait);
                         await ManageReconnect(callingMethodName);
                         // The blocking Wait runs inside Task.Run so the caller's thread is not
                         // held while waiting.
-                        if (_connectedEvent.Wait(timeout))
+                        connected = _connectedEvent.Wait(timeout);
+                        if (connected)
                             return await withValidConnection(Connection);
                         // A timed-out wait stops further attempts, so this overload tries at most
                         // once unless an exception was thrown; the void overload retries up to
                         // three times.
                         break;
                     }
-                    catch (ObjectDisposedException)
+                    catch (ObjectDisposedException) when (!connected)
                     {
                         //ignore
                     }
-                    catch (Exception ex)
+                    catch (Exception ex) when (!connected)
                     {
                         Logging.LogException(ex);
                     }
@@ -341,21 +343,23 @@ public abstract class SRManagerBase : IDisposable
             {
                 for (var i = 0; i < _allowedRetries; i++)
                 {
+                    var connected = false;
                     try
                     {
                         await Task.Delay(_retryWait);
                         await ManageReconnect(callingMethodName);
-                        if (_connectedEvent.Wait(timeout))
+                        connected = _connectedEvent.Wait(timeout);
+                        if (connected)
                         {
                             await withValidConnection(Connection);
                             return;
                         }
                     }
-                    catch (ObjectDisposedException)
+                    catch (ObjectDisposedException) when (!connected)
                     {
                         //ignore
                     }
-                    catch (Exception ex)
+                    catch (Exception ex) when (!connected)
                     {
                         Logging.LogException(ex);
                     }
