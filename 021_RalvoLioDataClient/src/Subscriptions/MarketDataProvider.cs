@@ -764,7 +764,7 @@ namespace RalvoLio.DataClient.Subscriptions
                             // A symbol with a live refcount is never dropped by the idle timer.
                             // Only entries that nothing holds open are unsubscribed once
                             // UnsubscribeDelay passes.
-                            if (!subscriptions.ContainsKey(symbol) || subscriptions[symbol] == 0)
+                            if (!subscriptions.ContainsKey(symbol.ToUpper()) || subscriptions[symbol.ToUpper()] == 0)
                             {
                                 level1Data.Subscribed = false;
                                 // doRefcount false goes straight to the client with force set, so
@@ -815,7 +815,7 @@ namespace RalvoLio.DataClient.Subscriptions
                     {
                         if (level2Data.Subscribed && timeRemaining.TotalSeconds >= UnsubscribeDelay)
                         {
-                            if (!subscriptions.ContainsKey(symbol) || subscriptions[symbol] == 0)
+                            if (!subscriptions.ContainsKey(symbol.ToUpper()) || subscriptions[symbol.ToUpper()] == 0)
                             {
                                 level2Data.Subscribed = false;
                                 UnsubscribeSymbolLevel2(symbol, false);
