@@ -290,10 +290,10 @@ namespace RalvoLio.DataClient.Subscriptions
 
                                     Shares = Math.Abs(orderedLegs[0].Shares) * (Side == RalvoLio.FixAPI.Enums.FixPositionSide.SELL ? -1.0m : 1.0m);
 
-                                    // Risk reversal exposure and market value use only the put
-                                    // legs.
-                                    var putLongLeg = Legs.First(l => l.Side == RalvoLio.FixAPI.Enums.FixPositionSide.BUY && l.PutCall == RalvoLio.FixAPI.Enums.FixPutCall.PUT);
-                                    var putShortLeg = Legs.First(l => l.Side == RalvoLio.FixAPI.Enums.FixPositionSide.SELL && l.PutCall == RalvoLio.FixAPI.Enums.FixPutCall.PUT);
+                                    // Risk reversal exposure and market value use the bought leg
+                                    // and the sold leg.
+                                    var putLongLeg = Legs.First(l => l.Side == RalvoLio.FixAPI.Enums.FixPositionSide.BUY);
+                                    var putShortLeg = Legs.First(l => l.Side == RalvoLio.FixAPI.Enums.FixPositionSide.SELL);
 
                                     Exposure = Math.Abs(100 * Shares * putLongLeg.Bid - 100 * Shares * putShortLeg.Ask);
 
@@ -492,7 +492,7 @@ namespace RalvoLio.DataClient.Subscriptions
 
                                     // Only the Abs(100 * Shares) factor is made non-negative. The
                                     // premium term keeps its own sign.
-                                    Exposure = Math.Abs(100.0m * Shares) * (orderedLegs[1].Bid + orderedLegs[2].Bid - orderedLegs[0].Ask + orderedLegs[3].Ask);
+                                    Exposure = Math.Abs(100.0m * Shares) * (orderedLegs[1].Bid + orderedLegs[2].Bid - orderedLegs[0].Ask - orderedLegs[3].Ask);
 
                                     MarketValue = Legs.Sum(l => l.MarketValue);
 
@@ -545,10 +545,9 @@ namespace RalvoLio.DataClient.Subscriptions
                 // price per unit of the combination. For example, with legs of LegQty +1 and -2
                 // and PriceIn values summing to 3.00, totalLegQty is 3 and PriceIn is 1.00. This
                 // requires at least one leg that matched the definition with a nonzero LegQty.
-                // Otherwise the divisor is zero, the decimal division throws
-                // DivideByZeroException, and nothing here catches it.
-                PriceIn = priceIn / totalLegQty;
-                PriceOut = priceOut / totalLegQty;
+                // Otherwise the divisor is zero, and PriceIn and PriceOut are set to 0.
+                PriceIn = totalLegQty != 0 ? priceIn / totalLegQty : 0.0m;
+                PriceOut = totalLegQty != 0 ? priceOut / totalLegQty : 0.0m;
                 // Unlike PriceIn and PriceOut, PriceClose is a plain sum and is not divided by the
                 // leg ratio.
                 PriceClose = priceClose;
