@@ -191,7 +191,7 @@ namespace RalvoLio.DataClient.Subscriptions
         public async Task GetRoutesForAccount(string account)
         {
             var routeNames = await AccountApi.GetAccountRoutes(account);
-            if (routeNames.Count == 0)
+            if (routeNames == null || routeNames.Count == 0)
             {
                 await Task.Delay(TimeSpan.FromSeconds(1));
                 routeNames = await AccountApi.GetAccountRoutes(account);
@@ -279,21 +279,21 @@ namespace RalvoLio.DataClient.Subscriptions
             RoutesLastUpdated = DateTime.MinValue;
             lock (_routeLock)
             {
-                if (itemSequence == ItemSequence.First)
+                if (itemSequence.HasFlag(ItemSequence.First))
                 {
                     ClearRoutes();
                 }
 
                 AddRoute(route);
 
-                if (itemSequence == ItemSequence.Last)
+                if (itemSequence.HasFlag(ItemSequence.Last))
                 {
                     FinalizeRoutes();
 
                 }
             }
 
-            if (itemSequence == ItemSequence.Last)
+            if (itemSequence.HasFlag(ItemSequence.Last))
             {
                 OnRoutesUpdated?.Invoke(this, EventArgs.Empty);
             }
