@@ -129,6 +129,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
     public readonly ConcurrentDictionary<SupplementalNumericFieldType, SupplementalNumericFld> GlobalSupplementalNumericFlds = new();
     public readonly ConcurrentDictionary<SupplementalStringFieldType, SupplementalStringFld> GlobalSupplementalStringFlds = new();
     public readonly ConcurrentDictionary<SupplementalNumericFieldType, SupplementalNumericFld> UserSpecificSupplementalNumericFlds = new();
+    public readonly ConcurrentDictionary<SupplementalStringFieldType, SupplementalStringFld> UserSpecificSupplementalStringFlds = new();
 
     public delegate void SymbolSupplementalNumericEventHandler(ILevel1DataEx level1Ex, SupplementalNumericFld field);
     public delegate void SymbolSupplementalStringEventHandler(ILevel1DataEx level1Ex, SupplementalStringFld field);
@@ -807,11 +808,11 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                     var supFld = fields[i];
                     if (supFld.FieldType != SupplementalStringFieldType.SupplementalStringFieldType_Unknown)
                     {
-                        if (!this.GlobalSupplementalStringFlds.TryGetValue(supFld.FieldType, out var existingVal))
+                        if (!this.UserSpecificSupplementalStringFlds.TryGetValue(supFld.FieldType, out var existingVal))
                         {
                             existingVal = new SupplementalStringFld();
                             existingVal.FieldType = supFld.FieldType;
-                            this.GlobalSupplementalStringFlds.TryAdd(supFld.FieldType, existingVal);
+                            this.UserSpecificSupplementalStringFlds.TryAdd(supFld.FieldType, existingVal);
                         }
                         existingVal.ValueStr.Value = supFld.ValueStr.Value;
                         OnUserSpecificSupplementalStringField?.Invoke(dimensionType, dimensionKey, supFld);
@@ -1155,8 +1156,8 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
             {
                 return TimeSpan.Zero;
             }
-            // LastQuoteTime is assigned from UtcNow but compared here against local Now.
-            return DateTime.Now.Subtract(LastQuoteTime);
+            // LastQuoteTime is in market time, so it is compared against the market's now.
+            return TimeZoneInfo.ConvertTime(DateTime.UtcNow, TimeZoneInfo.Utc, DateTimeProvider.Timezone).Subtract(LastQuoteTime);
         }
     }
 
@@ -1734,9 +1735,10 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
                 {
                     if (message is IQuote quote)
                     {
-                        // The quote carries only a time of day, so it is added to today's UTC
-                        // date. For example, 14:30:05 becomes today at 14:30:05 UTC.
-                        LastQuoteTime = DateTime.UtcNow.Date.AddTicks(quote.Time.Ticks);
+                        // The quote carries only a time of day in market (Eastern) time, so it
+                        // is added to today's market date. For example, 14:30:05 becomes today
+                        // at 14:30:05 Eastern.
+                        LastQuoteTime = TimeZoneInfo.ConvertTime(DateTime.UtcNow, TimeZoneInfo.Utc, DateTimeProvider.Timezone).Date.AddTicks(quote.Time.Ticks);
                         CurrentTime = level1Data.ProcessQuote(quote, out var bidSale, out var askSale);
                         MarketDataProvider.AddTimeSaleDataToSubscription(bidSale);
                         MarketDataProvider.AddTimeSaleDataToSubscription(askSale);
