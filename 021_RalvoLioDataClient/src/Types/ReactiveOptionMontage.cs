@@ -52,6 +52,7 @@ public class ReactiveOptionMontage : IDisposable
             // is returned as is.
             if (montage._metadataTcs.Task.IsCompleted && montage.ExpirationDates.Count == 0)
             {
+                montage.Dispose();
                 montage = new ReactiveOptionMontage(subscriptionManager, rootSymbol);
                 _montageCache[rootSymbol] = montage;
             }
@@ -67,6 +68,7 @@ public class ReactiveOptionMontage : IDisposable
     private readonly SerialDisposable _optionChainSub = new();
     private readonly SerialDisposable _underlyingL1Subscription = new();
     private readonly object _metadataLock = new();
+    private bool _retrievalInProgress;
 
     internal ReactiveOptionMontage(SubscriptionManager subscriptionManager, string rootSymbol)
     {
@@ -169,9 +171,13 @@ public class ReactiveOptionMontage : IDisposable
     private async Task GetMetadata()
     {
         // if we're in the process of calling for data, skip it
-        if (_metadataTcs.Task.Status == TaskStatus.Running || _metadataTcs.Task.Status == TaskStatus.WaitingToRun)
+        lock (_metadataLock)
         {
-            return;
+            if (_retrievalInProgress)
+            {
+                return;
+            }
+            _retrievalInProgress = true;
         }
 
         Exception? lastException = null;
@@ -194,20 +200,28 @@ public class ReactiveOptionMontage : IDisposable
         {
             SetExceptionInDataRetrieval(lastException);
 
-            _timer.Start();
+            _retrievalInProgress = false;
+            try
+            {
+                _timer.Start();
+            }
+            catch (ObjectDisposedException ex)
+            {
+                Logging.LogException(ex);
+            }
             return;
         }
 
         try
         {
-            // Contracts are built only once per instance. A later refresh waits for the flag and
-            // returns without rebuilding the chain or restarting the timer.
+            // Contracts are built only once per instance. A later refresh marks the data as
+            // retrieved and returns without rebuilding the chain or restarting the timer.
             if (AllContracts.Count > 0)
             {
-                while (!MetadataRetrieved)
-                {
-                    await Task.Delay(10);
-                }
+                MetadataRetrieved = true;
+                Error = false;
+                _metadataTcs.TrySetResult(MetadataRetrieved);
+                _retrievalInProgress = false;
                 return;
             }
 
@@ -302,7 +316,15 @@ public class ReactiveOptionMontage : IDisposable
             SetExceptionInDataRetrieval(ex);
         }
 
-        _timer.Start();
+        _retrievalInProgress = false;
+        try
+        {
+            _timer.Start();
+        }
+        catch (ObjectDisposedException ex)
+        {
+            Logging.LogException(ex);
+        }
     }
 
     /// <summary>
