@@ -232,7 +232,7 @@ namespace HelpBubbleEngineHelpers
             if(e.Component != this)
                 return;
 
-            if(!e.Member.Name.Equals("Name"))
+            if(e.Member == null || !e.Member.Name.Equals("Name"))
                 return;
 
             _name = (string)e.NewValue;
