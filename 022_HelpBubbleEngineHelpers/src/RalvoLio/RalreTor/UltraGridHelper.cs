@@ -78,7 +78,7 @@ namespace RalvoLio.RalreTor
         {
             // Looks the column up by the data column's key in the first band only. Any child bands
             // are never touched.
-            var gridCol = grid.DisplayLayout.Bands[0].Columns[srcDataColumn.Key];
+            var gridCol = grid.DisplayLayout.Bands[0].Columns.IndexOf(srcDataColumn.Key) != -1 ? grid.DisplayLayout.Bands[0].Columns[srcDataColumn.Key] : null;
             if (gridCol == null)
                 gridCol = grid.DisplayLayout.Bands[0].Columns.Add(srcDataColumn.Key, string.IsNullOrEmpty(caption) ? srcDataColumn.Key : caption);
 
