@@ -79,10 +79,10 @@ namespace RalvoLio.Logging.Viewer
 
             if (!IsNewSeparators)
             {
-                // The separator probe looks only at characters 10..19; IndexOf throws if the line
-                // is shorter than 20 characters. Once true it stays set for the rest of the file,
+                // The separator probe looks only at characters 10..19; shorter lines are probed up
+                // to their end. Once true it stays set for the rest of the file,
                 // so later lines are never re-checked.
-                IsNewSeparators = stringLine.IndexOf((char)2, 10, 10) > 0;
+                IsNewSeparators = stringLine.Length > 10 && stringLine.IndexOf((char)2, 10, Math.Min(10, stringLine.Length - 10)) > 0;
             }
 
             if (IsNewSeparators)
@@ -96,8 +96,10 @@ namespace RalvoLio.Logging.Viewer
 
             LineItems = stringLine.Split(ControlChar2);
             this.LineItemsLength = LineItems.Length;
-            // Fields 0 and 1 are read without a length check, so each entry line needs at least
-            // three fields.
+            // Fields 0 to 2 are always read, so lines with fewer than three fields are skipped.
+            if (this.LineItemsLength < 3)
+                return ReadLineStatus.SkipLine;
+
             CurrentTime = ConvertUtils.ToTimeSpan(LineItems[0]);
 
             if (IsNotWithinTimeRange()) 
