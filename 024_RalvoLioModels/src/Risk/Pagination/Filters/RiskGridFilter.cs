@@ -4,10 +4,10 @@ public class RiskGridFilter<T> where T : Enum
 {
     public RiskGridFilter(T columnType)
     {
+        ColumnType = columnType;
     }
     /// <summary>
-    /// The constructor argument is never stored, so this stays at the enum's default until
-    /// assigned.
+    /// The column type passed to the constructor.
     /// </summary>
     public T ColumnType { get; set; }
 }
