@@ -166,7 +166,7 @@ namespace RalvoLio.Win32.Sockets.Tools
                 // address it returns is used.
                 var Host = Dns.GetHostEntry(HostNameOrAddress);
 
-                _Destination = new IPAddress(Host.AddressList[0].Address);
+                _Destination = Host.AddressList[0];
             }
 
             _Nodes = new List<PingNode>();
