@@ -564,8 +564,12 @@ namespace DraleNex.UI.Connection
 
         public async Task Connect()
         {
-            var userName   = utextUserName.Text.Trim();
-            var password   = utextPassword.Text.Trim();
+            string userName = string.Empty, password = string.Empty;
+            RunOnUiThread(() =>
+            {
+                userName = utextUserName.Text.Trim();
+                password = utextPassword.Text.Trim();
+            });
 
             DataManager.AgreementWebPage = string.Empty;
             DataManager.AgreementWebPageToken = string.Empty;
@@ -576,7 +580,7 @@ namespace DraleNex.UI.Connection
             {
                 if (this._useCertificate)
                 {
-                    SetForUserNameAndPassword();
+                    RunOnUiThread(SetForUserNameAndPassword);
                     Authentication.Login(ShowPromptDelegate, "-", true, null);
                     _subscriptionManager.SecurityTokenProvider.SecurityToken = TZToken.DalmeTixToken;
                     await _subscriptionManager.Login((Action<Exception>)LogLoginFailure);
@@ -594,7 +598,7 @@ namespace DraleNex.UI.Connection
                 }
                 else
                 {
-                    SetForUserNameAndPassword();
+                    RunOnUiThread(SetForUserNameAndPassword);
                     var result = await _subscriptionManager.PerformLogin(userName, password, DeviceIdHelper.GenerateDeviceId(), (Action<Exception>)LogLoginFailure);
                     Logging.Log("Info", nameof(ConnectionForm), $"Login Returned: {result.Item1}");
 
@@ -627,6 +631,18 @@ namespace DraleNex.UI.Connection
             finally
             {
                 SetConnectButtonEnable(true);
+            }
+        }
+
+        private void RunOnUiThread(Action action)
+        {
+            if (InvokeRequired)
+            {
+                Invoke(action);
+            }
+            else
+            {
+                action();
             }
         }
 
