@@ -439,7 +439,7 @@ namespace DraleNex.UI.Squawk
                 // being torn down.
                 _subscription.Dispose();
                 _subscriptionManager.OnConnectionStatus -= OnConnectionStateChange;
-                Stop();
+                StopCore();
 
                 if (_player != null && IsHandleCreated)
                 {
