@@ -36,7 +36,16 @@ namespace EvtaVex
                     // is gone.
                     if (string.IsNullOrEmpty(currentPath))
                     {
-                        currentPath = processes[0].MainModule?.FileName;
+                        try
+                        {
+                            currentPath = processes[0].MainModule?.FileName;
+                        }
+                        catch (System.ComponentModel.Win32Exception)
+                        {
+                        }
+                        catch (System.InvalidOperationException)
+                        {
+                        }
                     }
                     Thread.Sleep(1000);
                     failsafe++;
