@@ -75,14 +75,19 @@ public class OpenOrdersForm : PortfolioExtensionForm
         // changes are ignored.
         if (e.PropertyName == "CurrentAccount")
         {
-            // using BeginInvoke to ensure UI updates happen on the UI thread
-            BeginInvoke(new Action(() =>
+            // using BeginInvoke to ensure UI updates happen on the UI thread; it needs the window
+            // handle, so before that the update is applied directly
+            Action update = new Action(() =>
             {
                 Text = GetWindowsCaption();
                 // The flag is checked again on each account change, because it may differ per
                 // account.
                 ulDisclaimer.Visible = _featureFlagProvider.IsEnabled(FeatureFlagOption.BreezeLandingPage);
-            }));
+            });
+            if (IsHandleCreated)
+                BeginInvoke(update);
+            else
+                update();
         }
     }
 
