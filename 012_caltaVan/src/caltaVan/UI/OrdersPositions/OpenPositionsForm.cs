@@ -96,12 +96,17 @@ public class OpenPositionsForm : PortfolioExtensionForm
         // IsPaired value.
         if (e.PropertyName == "CurrentAccount")
         {
-            // using BeginInvoke to ensure UI updates happen on the UI thread
-            BeginInvoke(new Action(() =>
+            // using BeginInvoke to ensure UI updates happen on the UI thread; it needs the window
+            // handle, so before that the update is applied directly
+            Action update = new Action(() =>
             {
                 Text = GetWindowsCaption();
                 ulDisclaimer.Visible = _featureFlagProvider.IsEnabled(FeatureFlagOption.BreezeLandingPage);
-            }));
+            });
+            if (IsHandleCreated)
+                BeginInvoke(update);
+            else
+                update();
         }
     }
 
