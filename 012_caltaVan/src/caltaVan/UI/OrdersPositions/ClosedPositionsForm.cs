@@ -55,14 +55,19 @@ public partial class ClosedPositionsForm : PortfolioExtensionForm
         if (e.PropertyName == nameof(_portfolioManager.CurrentAccount))
         {
             // PropertyChanged may be raised off the UI thread, so the caption and disclaimer are
-            // updated through BeginInvoke rather than directly.
-            BeginInvoke(() =>
+            // updated through BeginInvoke rather than directly, once the window handle exists;
+            // before that BeginInvoke would throw, so they are updated directly.
+            Action update = () =>
             {
                 this.Text = GetWindowsCaption();
                 // Re-read on each account change so the disclaimer follows the flag without
                 // reopening the window.
                 ulDisclaimer.Visible = _featureFlagProvider.IsEnabled(FeatureFlagOption.EnableZeroHash);
-            });
+            };
+            if (IsHandleCreated)
+                BeginInvoke(update);
+            else
+                update();
         }
     }
     private void OpenOrdersForm_FormClosed(object sender, FormClosedEventArgs e)
