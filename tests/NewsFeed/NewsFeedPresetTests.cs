@@ -201,4 +201,21 @@ public class NewsFeedPresetTests
         await window.RenamePresetCommand.ExecuteAsync(null);
         Assert.Equal(("Chips", "NVDA", true), (window.CurrentPreset.Name, string.Join(",", window.CurrentPreset.Query.Main.Symbols), window.CurrentPreset.IsDirty));
     }
+
+    // A search text typed into the window's box is an edit of the preset, which Save writes to
+    // the user's preset file.
+    [Fact]
+    public async Task ASearchTextTypedIsSavedWithThePreset()
+    {
+        var folder = new TempUserFiles();
+        var provider = new PresetProvider(folder, new NewtonSoftJsonSerializer());
+        provider.Add(new Preset { Name = "Chip", Query = NewsFeedUtils.CreateDefaultQuery() });
+        var window = Window(provider, new PresetManager(provider), null);
+        window.CurrentPreset = window.PresetManager.PresetByName("Chip");
+
+        window.CurrentPreset!.TextSearch = "merger";
+        await window.SavePresetCommand.ExecuteAsync(null);
+
+        Assert.Equal("merger", new PresetProvider(folder, new NewtonSoftJsonSerializer()).Presets.Single(p => p.Name == "Chip").Query.Story.TextSearch);
+    }
 }
