@@ -285,6 +285,10 @@ public sealed class BidAskChartControlSkia : SkiaCanvasElement
 
       Focusable = true;
       Cursor = Cursors.Arrow;
+      // The redraw timer runs only while the chart is in the visual tree; a removed chart is
+      // otherwise kept alive by the dispatcher and redrawn every 100 ms.
+      Loaded += (_, _) => _redrawTimer.Start();
+      Unloaded += (_, _) => _redrawTimer.Stop();
    }
 
    private void OnThrottleTimerTick(object? sender, EventArgs e)
