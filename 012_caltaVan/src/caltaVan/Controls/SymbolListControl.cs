@@ -259,7 +259,7 @@ namespace caltaVan.Controls {
         }
 
         private void RemoveCore(string? symbol) {
-            if (ItemsSource is not IList list || string.IsNullOrEmpty(symbol)) {
+            if (ItemsSource is not IList list || list.IsReadOnly || list.IsFixedSize || string.IsNullOrEmpty(symbol)) {
                 return;
             }
 
