@@ -199,6 +199,17 @@ public class ChartModelTests
         Assert.NotEqual(global::CybeVio.ChartPart.BandSplit, model.GetChartPart(new ChartPoint(300, model.BandPrice.AllBounds.Bottom - 1)).Part);
     }
 
+    // A symbol with no bars yet (or a period its bars cannot be cut into) loads as an empty chart.
+    [Fact]
+    public void A_symbol_with_no_bars_loads_as_an_empty_chart()
+    {
+        var model = ModelWithBars();
+        var none = new ValuesSet();
+        none.Initialize("BBB", "NYSE", Period.Minute, 1, 0, ChartBufferType.AllPresent, 0d, false, 0);
+        model.LoadFromValuesSet(none, Period.Minute, 1, ChartType.Candlestick, 0);
+        Assert.Equal(0, model.MainSecurity.ValuesSet.Count);
+    }
+
     // Intraday bars over the 16:00 close with the profile's date separation defaults (For Day on,
     // For Open and For Close off): the close gets its dashed line only once For Close is on.
     [Fact]
