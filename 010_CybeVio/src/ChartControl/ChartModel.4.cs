@@ -222,6 +222,8 @@ public partial class ChartModel
 
             OnCheckBestFitBars(false, out int bestFitBars);
 
+            if (Period == Sessions.Period.Day && MainSecurity.ValuesSet.DateValues.Count == 0) return;
+
             double minDate, maxDate;
             if (Period == Sessions.Period.Minute || Period == Sessions.Period.Second)
             {
