@@ -354,7 +354,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.netChgHigh.Location = new System.Drawing.Point(56, 58);
             this.netChgHigh.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.netChgHigh.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.netChgHigh.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.netChgHigh.MinValue = -9.999999999E7D;
             this.netChgHigh.MaxValue = 9.999999999E7D;
             this.netChgHigh.Name = "netChgHigh";
@@ -427,7 +427,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.percChgHigh.Location = new System.Drawing.Point(56, 58);
             this.percChgHigh.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.percChgHigh.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.percChgHigh.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.percChgHigh.MinValue = -9.999999999E7D;
             this.percChgHigh.MaxValue = 9.999999999E7D;
             this.percChgHigh.Name = "percChgHigh";
