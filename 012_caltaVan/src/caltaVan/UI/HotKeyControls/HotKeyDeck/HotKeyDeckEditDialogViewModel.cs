@@ -85,10 +85,11 @@ namespace caltaVan.UI.HotKeyControls.HotKeyDeck
                 errorMessage = "Please specify a HotKey Deck Description.";
                 return false;
             }
-            // Keeping the original name in Edit is allowed; the match is case-sensitive, so names
-            // differing only in case count as distinct. In New mode the original is empty, and an
-            // empty name has already been rejected.
-            if (!Name.Equals(_originalName, StringComparison.Ordinal) &&
+            // Keeping the original name in Edit is allowed, but not in Copy, where the source deck
+            // still holds it; the match is case-sensitive, so names differing only in case count as
+            // distinct. In New mode the original is empty, and an empty name has already been
+            // rejected.
+            if ((_mode == HotKeyDeckEditMode.Copy || !Name.Equals(_originalName, StringComparison.Ordinal)) &&
                 _hotKeyPackage.HotKeyDecks.Any(d => d.Name == Name))
             {
                 errorMessage = "The HotKey Deck Name you entered is already in use.";
