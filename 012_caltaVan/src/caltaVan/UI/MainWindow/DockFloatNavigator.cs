@@ -24,8 +24,9 @@ public static class DockFloatNavigator
     }
 
     /// <summary>
-    /// Climbs the visual tree, falling back to the logical parent when there is no visual one,
-    /// until an element maps to a layout item; null at the top.
+    /// Climbs the visual tree, falling back to the logical parent when there is no visual one (a
+    /// non-visual node, such as a text run, has only a logical parent), until an element maps to
+    /// a layout item; null at the top.
     /// </summary>
     public static BaseLayoutItem FindLayoutItem(this DependencyObject current)
     {
@@ -34,7 +35,9 @@ public static class DockFloatNavigator
             var layoutItem = DockLayoutManager.GetLayoutItem(current);
             if (layoutItem != null)
                 return layoutItem;
-            current = VisualTreeHelper.GetParent(current) ?? LogicalTreeHelper.GetParent(current);
+            current = current is Visual or System.Windows.Media.Media3D.Visual3D
+                ? VisualTreeHelper.GetParent(current) ?? LogicalTreeHelper.GetParent(current)
+                : LogicalTreeHelper.GetParent(current);
         }
         return null;
     }
