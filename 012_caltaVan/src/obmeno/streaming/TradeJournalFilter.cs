@@ -133,7 +133,8 @@ namespace obmeno.streaming
 		{
 		
 			// Without a managed AE or account the trade is always rejected.
-			if(this.ae.Contains(ae_code) || this.cacc.Contains(client_acc_id))
+			// Stored codes are trimmed, so the message's codes are trimmed before matching.
+			if(this.ae.Contains(ae_code.Trim()) || this.cacc.Contains(client_acc_id.Trim()))
 			{	
 				string bsFlag = (string)this.settingRow["bs_flag"];
 				if(Library.isEmpty(bsFlag) || bsFlag == OrderJournal_BSFlag.All || bsFlag == bs)
