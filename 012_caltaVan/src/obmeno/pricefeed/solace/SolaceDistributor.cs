@@ -407,6 +407,7 @@ namespace obmeno.pricefeed.solace
             {
                 debugOut("send failed = " + result);
             }
+            message.Dispose();
             
 
         }
