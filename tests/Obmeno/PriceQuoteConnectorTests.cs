@@ -96,4 +96,15 @@ public class PriceQuoteConnectorTests
         Assert.False(connector.ensureConnected());
         listener.Stop();
     }
+
+    [Fact]
+    public void ReceiverWithoutAConnectorUnregistersItsProducts()
+    {
+        using var receiver = new PriceQuoteReceiver();
+        receiver.registerProductId("HKEX:00700", "HKEX:00005");
+        receiver.unregisterProductId("HKEX:00700");
+        Assert.Equal(new[] { "HKEX:00005" }, receiver.getRegisteredProducts().Keys.Cast<string>());
+        receiver.unregisterAllProducts();
+        Assert.Empty(receiver.getRegisteredProducts());
+    }
 }
