@@ -667,7 +667,7 @@ namespace caltaVan.UI.HiLowTicker
 
         private void SetSpinValue(Infragistics.Win.UltraWinEditors.UltraNumericEditor editor, Nullable<double> value)
         {
-            if ((value == null) || (value == 0) || double.IsNaN((double)value))
+            if ((value == null) || double.IsNaN((double)value))
             {
                 editor.Value = null;
             }
