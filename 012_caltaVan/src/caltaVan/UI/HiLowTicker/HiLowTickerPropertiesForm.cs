@@ -22,8 +22,7 @@ namespace caltaVan.UI.HiLowTicker
             this.cbxBATSListed.Checked = preferences.BATS;
             this.cbxISEListed.Checked = preferences.ISE;
 
-            // SetSpinValue shows null, zero and NaN as an empty field, so a stored 0 bound appears
-            // as no limit and is saved back as null on OK.
+            // SetSpinValue shows null and NaN as an empty field; a stored 0 bound is shown as 0.
             SetSpinValue(priceLow, preferences.MinPrice);
             SetSpinValue(priceHigh, preferences.MaxPrice);
 
