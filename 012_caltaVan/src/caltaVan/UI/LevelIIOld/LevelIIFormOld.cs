@@ -1253,6 +1253,11 @@ namespace caltaVan.UI.LevelIIOld
                 if (current_colorIndex < 5)
                     row = row2;
             }
+
+            if (Preferences.DisplayMMakerChart)
+            {
+                setChartValue(current_colorIndex, isBid, VolumeSummary);
+            }
         }
         /// <summary>
         /// Series 0 holds ten points with the best prices in the middle. Bid level k goes to point
