@@ -426,7 +426,7 @@ namespace caltaVan.UI.CybeVio.Component
 
             // A description containing "Symbol Not Found" is not shown; the raw symbol text is
             // shown instead.
-            if (_l1Data != null && !_l1Data.Description.Contains("Symbol Not Found"))
+            if (_l1Data != null && !(_l1Data.Description?.Contains("Symbol Not Found") ?? false))
             {
                 var symbolDesc = !string.IsNullOrEmpty(_l1Data.Description) ? $": {_l1Data.Description}" : string.Empty;
                 Text = $"{_l1Data.SymbolForTitle} {symbolDesc} ({periodString})";
