@@ -74,8 +74,12 @@ namespace caltaVan.UI.CybeVio.Component
                 charts.Unsubscribe(id);
                 return false;
             }
+            // A host that closed while the bars were awaited lets its subscription go here too.
             if (!subscribed(id))
+            {
+                charts.Unsubscribe(id);
                 return false;
+            }
 
             // An empty id means no data is coming, so the chart is not marked ready.
             _model.IsSubscriptionDataReady = id != Guid.Empty;
