@@ -472,7 +472,7 @@ namespace caltaVan.UI.CybeVio.Component
                         SubscribeOrderUpdates();
                     },
                     // The window may have closed while the subscription was awaited; nothing is
-                    // touched on a disposed chart. The new subscription id is already stored.
+                    // touched on a disposed chart, and Load releases the subscription.
                     id =>
                     {
                         _subscriptionId = id;
