@@ -520,7 +520,7 @@ namespace caltaVan.UI.CybeVio.Component
                     // during the await sees the previous id, or none, when it unsubscribes, so only
                     // the latest stored id is released on the next reload or on dispose. Dispose may
                     // run while the subscription is pending; the chart is then no longer touched,
-                    // and the id is not released by the Dispose that has already run.
+                    // and Load releases the id that Dispose could not.
                     id =>
                     {
                         _subscriptionId = id;
