@@ -659,7 +659,7 @@ namespace caltaVan.UI.ShortLocate
                         // type, status and remaining shares.
                         LocateInventory locateInventory = InternalCreateUpdateLocateInventory(InternalCreateUpdateLocatePending(shortLocate, accountName), shortLocate, accountName);
                         InternalUpdateWatchlistSymbol(shortLocate, locateInventory);
-                        AddAggregatedRequest(shortLocate, accountName); // "New Locates"
+                        AddAggregatedRequest(shortLocate, branchName); // "New Locates"
                         // A Sent request with negative locate shares is a sell-back, and is
                         // reported as a fill so the portfolio refreshes.
                         wasFilled = shortLocate.locateShares < 0;
