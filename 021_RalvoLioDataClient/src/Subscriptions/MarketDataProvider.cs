@@ -741,10 +741,9 @@ namespace RalvoLio.DataClient.Subscriptions
                         // was subscribed here.
                         level1Data.LastAccessed = lastKnownUtcNow;
                         // Symbols held by the refcounted path are skipped, so the server gets no
-                        // second request for them. The lookup uses the key exactly as stored in
-                        // AllLevel1Data, while the refcount keys are upper-cased, so a mixed-case
-                        // key never matches here.
-                        if (UseV3Subscriptions && !subscriptions.ContainsKey(symbol))
+                        // second request for them. The refcount keys are upper-cased, so the
+                        // lookup upper-cases the key stored in AllLevel1Data.
+                        if (UseV3Subscriptions && !subscriptions.ContainsKey(symbol.ToUpper()))
                         {
                             SubscribeSymbolLevel1(symbol, false);
                             var level1 = GetLevel1Data(symbol) as Level1Data;
@@ -803,7 +802,7 @@ namespace RalvoLio.DataClient.Subscriptions
                         // Book depth is cleared before each (re)subscribe so levels from an
                         // earlier session are not mixed with the fresh snapshot.
                         level2Data.Clear();
-                        if (UseV3Subscriptions && !subscriptions.ContainsKey(symbol))
+                        if (UseV3Subscriptions && !subscriptions.ContainsKey(symbol.ToUpper()))
                         {
                             SubscribeSymbolLevel2(symbol, false);
                         }
