@@ -1,8 +1,8 @@
 namespace RalvoLio.Models.Risk.Pagination.Filters;
 
 /// <summary>
-/// The column a risk grid is sorted on. Unlike its base, the constructor keeps the column it is
-/// given, so new RiskSortInfo&lt;T&gt;(column) starts sorted on that column. Two sorts on the same
+/// The column a risk grid is sorted on. The constructor keeps the column it is given, so
+/// new RiskSortInfo&lt;T&gt;(column) starts sorted on that column. Two sorts on the same
 /// column are equal, so filter records holding them compare by value.
 /// </summary>
 public class RiskSortInfo<T> : RiskGridFilter<T> where T : Enum
