@@ -60,7 +60,7 @@ public class PerfLoggingLoaderTests
     }
 
     [Fact]
-    public void StopsAtAMalformedLineAndKeepsWhatWasRead()
+    public void SkipsAMalformedLineAndReadsOn()
     {
         var path = WriteLog(
             "10:00:00.0000000\t7\tEntry\tLoad\tstart",
@@ -68,10 +68,9 @@ public class PerfLoggingLoaderTests
             "10:00:01.0000000\t7\tExit\tLoad\tend");
         var loader = new PerfLoggingOriginalLoader();
 
-        Assert.False(loader.Load(path, true, TimeSpan.Zero, TimeSpan.Zero));
+        Assert.True(loader.Load(path, true, TimeSpan.Zero, TimeSpan.Zero));
 
-        var item = Assert.Single(loader.AllLogItems);
-        Assert.Equal(("Entry", "Load"), (item.Name, item.Value));
+        Assert.Equal(new[] { ("Entry", "Load"), ("Exit", "Load") }, loader.AllLogItems.Select(i => (i.Name, i.Value)));
     }
 
     // Shown in local time, each call of a method and of a looked-up text is shifted once by the
