@@ -154,4 +154,49 @@ public class PositionDataServiceTests
         // beside their market value of 200 x 50.05 less 2 x 100 x 1.95.
         Assert.Equal((2m, 9_620m, 9_600m), (paired.Shares, paired.MarketValue, paired.Exposure));
     }
+    [Fact]
+    public async Task A_risk_reversal_in_the_paired_positions_gets_its_exposure_and_market_value()
+    {
+        var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM   261218C00110000"] = new(), ["IBM   261218P00090000"] = new() };
+        using var positions = new PositionDataService(new AccountApiDataService(), Fake<IMarketDataProvider>.Of((_, a) => quotes[(string)a![0]!]), Fake<IMultiLegDefinitionProvider>.Of((_, _) => null), new SchedulerProvider());
+        // Long 2 of the IBM 110 call and short 2 of its 90 put: one call and one put, no two puts.
+        var riskReversal = new MlegDefinitionOSI
+        {
+            MlegID = 79, PairType = PairType.RiskReversal,
+            Legs = [new() { Symbol = "IBM   261218C00110000", LegQty = 1 }, new() { Symbol = "IBM   261218P00090000", LegQty = -1 }],
+        };
+        PositionNormalized Leg(int index, string symbol, FixPutCall putCall, decimal shares, FixPositionSide side) => new()
+        {
+            VirtualId = "R" + index, DBPositionId = 40 + index, Account = "ACC1", Symbol = "IBM", TradedSymbol = symbol, SecurityType = SecurityType.OPT,
+            PutCall = putCall, Shares = shares, PriceAvg = 2m, DayOvr = "", Side = side, MlegID = 79, LegIndex = index, MlegDefinition = riskReversal,
+        };
+        Position Option(long id, string symbol, FixPutCall putCall, decimal shares, FixPositionSide side)
+        {
+            var option = Flat(id, "IBM", shares, 2m, side);
+            (option.TradedSymbol, option.SecurityType, option.PutCall) = (symbol, SecurityType.OPT, putCall);
+            return option;
+        }
+        positions.InitializePositions(
+            new IPosition[] { Option(50, "IBM   261218C00110000", FixPutCall.Call, 2m, FixPositionSide.Long), Option(51, "IBM   261218P00090000", FixPutCall.Put, -2m, FixPositionSide.Short) },
+            new IPositionNormalized[]
+            {
+                Leg(0, "IBM   261218C00110000", FixPutCall.Call, 2m, FixPositionSide.Long), Leg(1, "IBM   261218P00090000", FixPutCall.Put, -2m, FixPositionSide.Short),
+            });
+
+        Level1Data Quoted(string symbol, double bid, double ask)
+        {
+            var l1 = new Level1Data(symbol, (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
+            l1.ProcessQuote(new BidAsk(new TimeSpan(11, 0, 0), bid, 1, 0, ask, 1, 0), out _, out _);
+            l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 1), (bid + ask) / 2, 100, 1, bid, 1000));
+            return l1;
+        }
+        quotes["IBM   261218C00110000"].OnNext(Quoted("IBM   261218C00110000", 1.90, 2.00));
+        quotes["IBM   261218P00090000"].OnNext(Quoted("IBM   261218P00090000", 2.90, 3.00));
+        var paired = Assert.Single(positions.NormalizedPositions.Items);
+        await PortfolioAccountTotalsTests.Until(() => paired.Bid == 0.90m && paired.MarketValue != 0m);
+
+        // 2 x 100 x the bought call's 1.90 bid against 2 x 100 x the sold put's 3.00 ask: 220,
+        // beside their market value of 2 x 100 x 1.95 less 2 x 100 x 2.95.
+        Assert.Equal((2m, -200m, 220m), (paired.Shares, paired.MarketValue, paired.Exposure));
+    }
 }
