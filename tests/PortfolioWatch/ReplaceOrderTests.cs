@@ -1,6 +1,9 @@
 using BaseUtils.Markets;
 using caltaVan.UI.PortfolioWatch.Services;
 using caltaVan.UI.PortfolioWatch.ViewModels;
+using DynamicData;
+using RalvoLio.DataClient.OrderService;
+using RalvoLio.DataClient.Portfolio.Interfaces;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.DataClient.Validators;
@@ -22,12 +25,15 @@ public class ReplaceOrderTests
         Status = FixOrderStatus.PartiallyFilled,
     });
 
-    private static OrderReplacementService Service()
+    private static OrderReplacementService Service(params IPortfolioOrder[] open)
     {
-        // No other open orders (so no range or conditional pair); IBM last traded at 99.25.
+        // Only the given open orders (none: no range or conditional pair); IBM last traded at 99.25.
         var l1 = new Level1Data("IBM", (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
         l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 0), 99.25, 100, 1, 99, 1000));
-        var accounts = Fake<IPortfolioAccountProvider>.Of((_, _) => null);
+        var orders = new SourceCache<IPortfolioOrder, OrderId>(o => new OrderId(o.UserOrderId));
+        orders.AddOrUpdate(open);
+        var account = Fake<IPortfolioAccount>.Of((m, _) => m.Name == "get_AllOrders" ? orders.AsObservableCache() : null);
+        var accounts = Fake<IPortfolioAccountProvider>.Of((m, _) => m.Name == "get_CurrentAccount" && open.Length > 0 ? account : null);
         var market = Fake<IMarketDataProvider>.Of((m, _) => m.Name == "GetLevel1Data" ? l1 : null);
         return new OrderReplacementService(accounts, market);
     }
@@ -93,5 +99,18 @@ public class ReplaceOrderTests
         var request = Assert.Single(service.BuildReplacementRequests(spread, editor.Context, editor.Quantity, 1.30m, editor.StopPrice));
         Assert.Equal((-1.30m, "U9"), ((decimal)request.LimitPrice, request.ReferenceUserOrderId));
         Assert.True(new OrderValidator().Validate(request).IsValid);
+
+        // So is one that is the first leg of a conditional order.
+        PortfolioOrder Leg(string id, long mleg, decimal limit) => new(new Order
+        {
+            Account = "ACC1", UserOrderId = id, Symbol = "IBM", Side = FixSide.Sell, Route = "SMART", MlegID = mleg,
+            Type = FixOrderType.Limit, PriceLMT = limit, Quantity = 5m, LvsQty = 5m, Status = FixOrderStatus.New,
+        });
+        var (first, second) = (Leg("X.B1.1", 77, -1.25m), Leg("X.B1.2", 78, 101m));
+        service = Service(first, second);
+        editor = new ReplaceOrderViewModel(first, service);
+        Assert.Equal((true, 1.25m), (editor.Context.IsConditional, editor.LimitPrice));
+        var requests = service.BuildReplacementRequests(first, editor.Context, editor.Quantity, 1.30m, editor.StopPrice);
+        Assert.Equal([(-1.30m, "X.B1.1"), (101m, "X.B1.2")], requests.Select(r => ((decimal)r.LimitPrice, r.ReferenceUserOrderId)));
     }
 }
