@@ -208,4 +208,19 @@ public class ScannerWindowTests
         Assert.NotSame(busy, window.Request.CurrentPreset);
         Assert.Equal(["Cheap movers"], ReadBack());
     }
+
+    [Fact]
+    public void Scans_saved_before_a_start_that_found_the_file_held_open_are_kept_by_the_next_save()
+    {
+        var folder = new TempUserFiles();
+        new ScannerPresetProvider(folder, new NewtonSoftJsonSerializer()).AddNewScanner("Cheap");
+        ScannerPresetProvider provider;
+        // Another program holds the file open, unshared, while the window starts.
+        using (new FileStream(Path.Combine(folder.AppUserFilesLocation.FullName, "Scanner.Presets.json"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+            provider = new ScannerPresetProvider(folder, new NewtonSoftJsonSerializer());
+        Assert.Empty(provider.Presets);
+
+        provider.AddNewScanner("Busy");
+        Assert.Equal(["Busy", "Cheap"], new ScannerPresetProvider(folder, new NewtonSoftJsonSerializer()).Presets.Select(p => p.Name));
+    }
 }
