@@ -29,8 +29,8 @@ public class OrderRecapTests
         }
     }
 
-    private static OrderPlacementRequest Order(FixSide side, FixOrderType type, decimal limit, string route) => new(
-        new OrderInstrumentId("MSFT"), "ACC1", side, type, FixTimeInForce.Day, new OrderPrice(limit), new OrderPrice(0),
+    private static OrderPlacementRequest Order(FixSide side, FixOrderType type, decimal limit, string route, decimal stop = 0) => new(
+        new OrderInstrumentId("MSFT"), "ACC1", side, type, FixTimeInForce.Day, new OrderPrice(limit), new OrderPrice(stop),
         new OrderQuantity(100), new OrderQuantity(0), new OrderRoute(route), SecurityType.Stock, OrderMethod.Regular,
         null, null, null, string.Empty, Array.Empty<string>(), MultiLegId.Empty, default, string.Empty);
 
@@ -62,5 +62,9 @@ public class OrderRecapTests
         var limit = await Recap(Order(FixSide.Buy, FixOrderType.Limit, 9.5m, "SMART"));
         Assert.Equal("9.500", limit["Limit Price"]);
         Assert.Equal("950.00", limit["Total (est.)"]);
+
+        // A stop order (the ticket sends the last price as its limit) shows and is priced at its stop.
+        var stop = await Recap(Order(FixSide.Buy, FixOrderType.Stop, 400.15m, "SMART", stop: 405m));
+        Assert.Equal(("405.00", (405m * 100).ToString("N2", CultureInfo.InvariantCulture), false), (stop["Stop Price"], stop["Total (est.)"], stop.ContainsKey("Limit Price")));
     }
 }
