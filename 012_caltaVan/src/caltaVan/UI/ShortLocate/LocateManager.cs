@@ -630,6 +630,7 @@ namespace caltaVan.UI.ShortLocate
             BranchListA.Clear();
             BranchByNameA.Clear();
             BranchByIdA.Clear();
+            AllBranches.Clear();
         }
 
         private static void ProcessFills(ShortLocate shortLocate)
