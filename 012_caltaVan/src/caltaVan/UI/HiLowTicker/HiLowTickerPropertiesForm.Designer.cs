@@ -313,7 +313,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.netChgLow.Location = new System.Drawing.Point(56, 27);
             this.netChgLow.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.netChgLow.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.netChgLow.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.netChgLow.MinValue = -9.999999999E7D;
             this.netChgLow.MaxValue = 9.999999999E7D;
             this.netChgLow.Name = "netChgLow";
@@ -354,7 +354,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.netChgHigh.Location = new System.Drawing.Point(56, 58);
             this.netChgHigh.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.netChgHigh.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.netChgHigh.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.netChgHigh.MinValue = -9.999999999E7D;
             this.netChgHigh.MaxValue = 9.999999999E7D;
             this.netChgHigh.Name = "netChgHigh";
@@ -386,7 +386,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.percChgLow.Location = new System.Drawing.Point(55, 27);
             this.percChgLow.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.percChgLow.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.percChgLow.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.percChgLow.MinValue = -9.999999999E7D;
             this.percChgLow.MaxValue = 9.999999999E7D;
             this.percChgLow.Name = "percChgLow";
@@ -427,7 +427,7 @@ namespace caltaVan.UI.HiLowTicker
             // 
             this.percChgHigh.Location = new System.Drawing.Point(56, 58);
             this.percChgHigh.Margin = new System.Windows.Forms.Padding(4, 3, 4, 3);
-            this.percChgHigh.MaskInput = "{LOC}nn,nnn,nnn.nn";
+            this.percChgHigh.MaskInput = "{LOC}-nn,nnn,nnn.nn";
             this.percChgHigh.MinValue = -9.999999999E7D;
             this.percChgHigh.MaxValue = 9.999999999E7D;
             this.percChgHigh.Name = "percChgHigh";
@@ -667,7 +667,7 @@ namespace caltaVan.UI.HiLowTicker
 
         private void SetSpinValue(Infragistics.Win.UltraWinEditors.UltraNumericEditor editor, Nullable<double> value)
         {
-            if ((value == null) || (value == 0) || double.IsNaN((double)value))
+            if ((value == null) || double.IsNaN((double)value))
             {
                 editor.Value = null;
             }
