@@ -16,7 +16,7 @@ namespace CybeVio.ChartControl
     public partial class ChartModel
     {
         /// <summary>
-        /// Counts the bands made in the process; ChartModel.3 hands out the next one.
+        /// Counts the bands made in the process; NextBandUniqueIdentifier hands out the next one.
         /// </summary>
         private static int BandUniqueIdentifier;
 
