@@ -429,7 +429,7 @@ public class MainFormTests
     }
 
     // The question both hosts ask at close (CloseDialog, a WPF window: read as markup) says what it
-    // asks, as the first-commit CloseForm words it, above the buttons its answer is read from.
+    // asks, as CloseForm words it, above the buttons its answer is read from.
     [Fact]
     public void TheCloseQuestionAsksSaveCurrentLayout()
     {
