@@ -201,7 +201,7 @@ namespace CybeVio.ChartControl
 
         #endregion
 
-        #region Default Indicators
+        #region Logo service
 
         /// <summary>
         /// This is resolved once, when the type is first used. GetService yields null if nothing is
