@@ -167,7 +167,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		ScoreTimelineChartControl scoreTimelineChartControl=(ScoreTimelineChartControl)d;
 		// Any change to HomeSignal resets the value zoom to the default ±100. The value itself is
 		// only used as a trigger.
-		scoreTimelineChartControl._yHalfRange=100.0;
+		scoreTimelineChartControl._yHalfRange=DefaultYHalfRange;
 		scoreTimelineChartControl.ScheduleRender();
 	}
 	public DateTime? CrosshairTime
@@ -226,7 +226,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		_axisCacheMid=double.NaN;
 		_axisCacheBottom=double.NaN;
 		_lastPointerPos=new Point(double.NegativeInfinity,double.NegativeInfinity);
-		_yHalfRange=100.0;
+		_yHalfRange=DefaultYHalfRange;
 		AddVisualChild(_visual);
 		AddVisualChild(_overlayVisual);
 		base.SnapsToDevicePixels=true;
@@ -389,10 +389,10 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			return;
 		}
 		drawingContext.DrawRectangle(BackgroundBrush,null,new Rect(0.0,0.0,actualWidth,actualHeight));
-		double num=0.0;
-		double num2=actualWidth-72.0;
-		double num3=0.0;
-		double num4=actualHeight-4.0;
+		double num=PlotLeftPad;
+		double num2=actualWidth-PlotRightPad;
+		double num3=PlotTopPad;
+		double num4=actualHeight-PlotBottomPad;
 		double num5=num2-num;
 		double num6=num4-num3;
 		if (num5<=4.0||num6<=4.0)
@@ -487,7 +487,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			// Value mapping: y = mid - value / halfRange * halfHeight. With halfRange 100 and a
 			// half height of 150 px, a value of +50 sits 75 px above the zero line. Out-of-range
 			// values are left to the clip.
-			double num11=((_yHalfRange>0.0) ? _yHalfRange : 100.0);
+			double num11=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
 			// Series are drawn back to front (absorption, strength, flow, then intention), so the
 			// intention line is always on top.
 			if (list3.Count>0)
@@ -602,12 +602,12 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		if (_axisLabelCache==null||_axisCacheYHalfRange!=_yHalfRange||_axisCacheRight!=num2||_axisCacheTop!=num3||_axisCacheMid!=num9||_axisCacheBottom!=num4)
 		{
 			string text=_yHalfRange.ToString("0",CultureInfo.InvariantCulture);
-			double baselineOffset=Glyphs.GetBaselineOffset(11.0);
+			double baselineOffset=Glyphs.GetBaselineOffset(AxisFontSize);
 			_axisLabelCache=new(GlyphRun?, Brush)[3]
 			{
 				(BuildAxisGlyph("+"+text,num12,num3+1.0,baselineOffset),AxisTextBrush),
 				(BuildAxisGlyph("0",num12,num9-5.5,baselineOffset),AxisTextBrush),
-				(BuildAxisGlyph("-"+text,num12,num4-11.0-2.0,baselineOffset),AxisTextBrush)
+				(BuildAxisGlyph("-"+text,num12,num4-AxisFontSize-2.0,baselineOffset),AxisTextBrush)
 			};
 			_axisCacheYHalfRange=_yHalfRange;
 			_axisCacheRight=num2;
@@ -679,7 +679,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		try
 		{
 			drawingContext.DrawLine(CrosshairPen,new Point(num,_plotTop),new Point(num,num2));
-			double num3=((_yHalfRange>0.0) ? _yHalfRange : 100.0);
+			double num3=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
 			if (absorptionPoint.HasValue)
 			{
 				AbsorptionPoint value=absorptionPoint.Value;
@@ -1028,25 +1028,25 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		Point position=e.GetPosition(this);
 		// One wheel notch scales by 1.15, or by 1/1.15 when zooming in. Over the right-hand 72 px
 		// axis strip the value range zooms; elsewhere the time window zooms.
-		double num=((e.Delta>0) ? 0.8695652173913044 : 1.15);
-		if (position.X>actualWidth-72.0)
+		double num=((e.Delta>0) ? 1.0/YZoomStep : YZoomStep);
+		if (position.X>actualWidth-PlotRightPad)
 		{
 			double num2=_yHalfRange*num;
-			if (num2<5.0)
+			if (num2<MinYHalfRange)
 			{
-				num2=5.0;
+				num2=MinYHalfRange;
 			}
-			if (num2>100.0)
+			if (num2>MaxYHalfRange)
 			{
-				num2=100.0;
+				num2=MaxYHalfRange;
 			}
 			// Rounding can turn a sub-unit step into no change. For example, 5 × 1.15 = 5.75
 			// rounds to 6, but 6 / 1.15 = 5.2 rounds back to 5. Equal results return early without
 			// a re-render.
 			num2=Math.Round(num2);
-			if (num2<5.0)
+			if (num2<MinYHalfRange)
 			{
-				num2=5.0;
+				num2=MinYHalfRange;
 			}
 			if (Math.Abs(num2-_yHalfRange)<1E-09)
 			{
@@ -1059,13 +1059,13 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		else
 		{
 			double num3=WindowDuration.TotalSeconds*num;
-			if (num3<10.0)
+			if (num3<MinWindowSeconds)
 			{
-				num3=10.0;
+				num3=MinWindowSeconds;
 			}
-			if (num3>3600.0)
+			if (num3>MaxWindowSeconds)
 			{
-				num3=3600.0;
+				num3=MaxWindowSeconds;
 			}
 			// Setting WindowDuration re-renders through its property callback. It also flows back
 			// to any two-way binding.
@@ -1081,9 +1081,9 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		if (e.ClickCount>=2)
 		{
 			bool flag=false;
-			if (Math.Abs(_yHalfRange-100.0)>1E-09)
+			if (Math.Abs(_yHalfRange-DefaultYHalfRange)>1E-09)
 			{
-				_yHalfRange=100.0;
+				_yHalfRange=DefaultYHalfRange;
 				flag=true;
 			}
 			if (ManualXEnd.HasValue)
@@ -1297,13 +1297,13 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	}
 	private void DrawAxisLabel(DrawingContext dc,string text,double x,double y)
 	{
-		double num=Glyphs.MeasureWidth(text,11.0);
+		double num=Glyphs.MeasureWidth(text,AxisFontSize);
 		double num2=Math.Min(x,base.ActualWidth-num-2.0);
 		if (num2<x)
 		{
 			num2=x;
 		}
-		GlyphRun? glyphRun=Glyphs.Create(text,11.0,new Point(num2,y+Glyphs.GetBaselineOffset(11.0)));
+		GlyphRun? glyphRun=Glyphs.Create(text,AxisFontSize,new Point(num2,y+Glyphs.GetBaselineOffset(AxisFontSize)));
 		if (glyphRun!=null)
 		{
 			dc.DrawGlyphRun(AxisTextBrush,glyphRun);
@@ -1311,7 +1311,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	}
 	private GlyphRun? BuildAxisGlyph(string text,double x,double y,double baselineOffset)
 	{
-		double num=Glyphs.MeasureWidth(text,11.0);
+		double num=Glyphs.MeasureWidth(text,AxisFontSize);
 		// The label is pulled left to fit inside the control width, but never left of x. When
 		// there is too little room, it overflows to the right instead.
 		double num2=Math.Min(x,base.ActualWidth-num-2.0);
@@ -1319,7 +1319,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			num2=x;
 		}
-		return Glyphs.Create(text,11.0,new Point(num2,y+baselineOffset));
+		return Glyphs.Create(text,AxisFontSize,new Point(num2,y+baselineOffset));
 	}
 	private static T Freeze<T>(T f) where T : Freezable
 	{
