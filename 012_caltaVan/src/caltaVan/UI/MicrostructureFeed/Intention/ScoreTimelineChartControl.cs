@@ -389,121 +389,121 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			return;
 		}
 		drawingContext.DrawRectangle(BackgroundBrush,null,new Rect(0.0,0.0,actualWidth,actualHeight));
-		double num=PlotLeftPad;
-		double num2=actualWidth-PlotRightPad;
-		double num3=PlotTopPad;
-		double num4=actualHeight-PlotBottomPad;
-		double num5=num2-num;
-		double num6=num4-num3;
-		if (num5<=4.0||num6<=4.0)
+		double plotLeft=PlotLeftPad;
+		double plotRight=actualWidth-PlotRightPad;
+		double plotTop=PlotTopPad;
+		double plotBottom=actualHeight-PlotBottomPad;
+		double plotWidth=plotRight-plotLeft;
+		double plotHeight=plotBottom-plotTop;
+		if (plotWidth<=4.0||plotHeight<=4.0)
 		{
 			return;
 		}
 		// A set ManualXEnd freezes the right edge. Otherwise the window trails DateTime.Now and
 		// the 250 ms ticker keeps it scrolling.
 		DateTime now=ManualXEnd??DateTime.Now;
-		DateTime dateTime2=now-WindowDuration;
-		double num7=dateTime2.Ticks;
+		DateTime windowStart=now-WindowDuration;
+		double startTicks=windowStart.Ticks;
 		double ticks=now.Ticks;
 		// Span in ticks is kept at least 1, so a zero or negative WindowDuration cannot make the
 		// time ticks divide by zero.
-		double num8=Math.Max(1.0,ticks-num7);
-		double num9=(num3+num4)/2.0;
-		double num10=num6/2.0;
-		List<IntentionPoint> list=new List<IntentionPoint>(64);
+		double spanTicks=Math.Max(1.0,ticks-startTicks);
+		double plotMid=(plotTop+plotBottom)/2.0;
+		double plotHalf=plotHeight/2.0;
+		List<IntentionPoint> intentionPoints=new List<IntentionPoint>(64);
 		if (Points!=null)
 		{
 			foreach (object? point in Points)
 			{
 				// Points outside [start, end] are dropped and the rest are sorted by Time. The
 				// nearest-point binary searches depend on this order.
-				if (point is IntentionPoint intentionPoint&&intentionPoint.Time>=dateTime2&&intentionPoint.Time<=now)
+				if (point is IntentionPoint intentionPoint&&intentionPoint.Time>=windowStart&&intentionPoint.Time<=now)
 				{
-					list.Add(intentionPoint);
+					intentionPoints.Add(intentionPoint);
 				}
 			}
-			list.Sort((IntentionPoint a,IntentionPoint b)=>a.Time.CompareTo(b.Time));
+			intentionPoints.Sort((IntentionPoint a,IntentionPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		List<FlowPoint> list2=new List<FlowPoint>(64);
+		List<FlowPoint> flowPoints=new List<FlowPoint>(64);
 		if (FlowPoints!=null)
 		{
 			foreach (object? flowPoint in FlowPoints)
 			{
-				if (flowPoint is FlowPoint flowPoint2&&flowPoint2.Time>=dateTime2&&flowPoint2.Time<=now)
+				if (flowPoint is FlowPoint flowPoint2&&flowPoint2.Time>=windowStart&&flowPoint2.Time<=now)
 				{
-					list2.Add(flowPoint2);
+					flowPoints.Add(flowPoint2);
 				}
 			}
-			list2.Sort((FlowPoint a,FlowPoint b)=>a.Time.CompareTo(b.Time));
+			flowPoints.Sort((FlowPoint a,FlowPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		List<AbsorptionPoint> list3=new List<AbsorptionPoint>(64);
+		List<AbsorptionPoint> absorptionPoints=new List<AbsorptionPoint>(64);
 		if (AbsorptionPoints!=null)
 		{
 			foreach (object? absorptionPoint in AbsorptionPoints)
 			{
-				if (absorptionPoint is AbsorptionPoint absorptionPoint2&&absorptionPoint2.Time>=dateTime2&&absorptionPoint2.Time<=now)
+				if (absorptionPoint is AbsorptionPoint absorptionPoint2&&absorptionPoint2.Time>=windowStart&&absorptionPoint2.Time<=now)
 				{
-					list3.Add(absorptionPoint2);
+					absorptionPoints.Add(absorptionPoint2);
 				}
 			}
-			list3.Sort((AbsorptionPoint a,AbsorptionPoint b)=>a.Time.CompareTo(b.Time));
+			absorptionPoints.Sort((AbsorptionPoint a,AbsorptionPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		List<AbsorptionStrengthPoint> list4=new List<AbsorptionStrengthPoint>(64);
+		List<AbsorptionStrengthPoint> strengthPoints=new List<AbsorptionStrengthPoint>(64);
 		if (AbsorptionStrengthPoints!=null)
 		{
 			foreach (object? absorptionStrengthPoint in AbsorptionStrengthPoints)
 			{
-				if (absorptionStrengthPoint is AbsorptionStrengthPoint absorptionStrengthPoint2&&absorptionStrengthPoint2.Time>=dateTime2&&absorptionStrengthPoint2.Time<=now)
+				if (absorptionStrengthPoint is AbsorptionStrengthPoint absorptionStrengthPoint2&&absorptionStrengthPoint2.Time>=windowStart&&absorptionStrengthPoint2.Time<=now)
 				{
-					list4.Add(absorptionStrengthPoint2);
+					strengthPoints.Add(absorptionStrengthPoint2);
 				}
 			}
-			list4.Sort((AbsorptionStrengthPoint a,AbsorptionStrengthPoint b)=>a.Time.CompareTo(b.Time));
+			strengthPoints.Sort((AbsorptionStrengthPoint a,AbsorptionStrengthPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		_plotLeft=num;
-		_plotTop=num3;
-		_plotWidth=num5;
-		_plotHeight=num6;
-		_plotMid=num9;
-		_plotHalf=num10;
-		_windowStart=dateTime2;
+		_plotLeft=plotLeft;
+		_plotTop=plotTop;
+		_plotWidth=plotWidth;
+		_plotHeight=plotHeight;
+		_plotMid=plotMid;
+		_plotHalf=plotHalf;
+		_windowStart=windowStart;
 		_windowEnd=now;
-		_renderedPoints=list;
-		_renderedFlowPoints=list2;
-		_renderedAbsorptionPoints=list3;
-		_renderedAbsorptionStrengthPoints=list4;
+		_renderedPoints=intentionPoints;
+		_renderedFlowPoints=flowPoints;
+		_renderedAbsorptionPoints=absorptionPoints;
+		_renderedAbsorptionStrengthPoints=strengthPoints;
 		_hasPlot=true;
-		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(num,num3,num5,num6));
+		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(plotLeft,plotTop,plotWidth,plotHeight));
 		Freeze(rectangleGeometry);
 		drawingContext.PushClip(rectangleGeometry);
 		try
 		{
-			TimeAxisGridPainter.DrawVerticalTimeTicks(drawingContext,num,num3,num4,num5,num7,num8,dateTime2,now);
+			TimeAxisGridPainter.DrawVerticalTimeTicks(drawingContext,plotLeft,plotTop,plotBottom,plotWidth,startTicks,spanTicks,windowStart,now);
 			// Dashed guides sit at half the visible range, for example at ±50 when the range is
 			// ±100.
-			drawingContext.DrawLine(GuidePen,new Point(num,num9-num10*0.5),new Point(num2,num9-num10*0.5));
-			drawingContext.DrawLine(GuidePen,new Point(num,num9+num10*0.5),new Point(num2,num9+num10*0.5));
-			drawingContext.DrawLine(ZeroPen,new Point(num,num9),new Point(num2,num9));
+			drawingContext.DrawLine(GuidePen,new Point(plotLeft,plotMid-plotHalf*0.5),new Point(plotRight,plotMid-plotHalf*0.5));
+			drawingContext.DrawLine(GuidePen,new Point(plotLeft,plotMid+plotHalf*0.5),new Point(plotRight,plotMid+plotHalf*0.5));
+			drawingContext.DrawLine(ZeroPen,new Point(plotLeft,plotMid),new Point(plotRight,plotMid));
 			// Value mapping: y = mid - value / halfRange * halfHeight. With halfRange 100 and a
 			// half height of 150 px, a value of +50 sits 75 px above the zero line. Out-of-range
 			// values are left to the clip.
-			double num11=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
+			double halfRange=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
 			// Series are drawn back to front (absorption, strength, flow, then intention), so the
 			// intention line is always on top.
-			if (list3.Count>0)
+			if (absorptionPoints.Count>0)
 			{
 				StreamGeometry streamGeometry=new StreamGeometry();
 				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
-					bool flag=false;
-					foreach (AbsorptionPoint item in list3)
+					bool figureStarted=false;
+					foreach (AbsorptionPoint item in absorptionPoints)
 					{
 						double x=TimeToX(item.Time);
-						double y=num9-item.Value/num11*num10;
-						if (!flag)
+						double y=plotMid-item.Value/halfRange*plotHalf;
+						if (!figureStarted)
 						{
 							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
-							flag=true;
+							figureStarted=true;
 						}
 						else
 						{
@@ -514,23 +514,23 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 				Freeze(streamGeometry);
 				drawingContext.DrawGeometry(null,AbsorptionLinePen,streamGeometry);
 			}
-			if (list4.Count>0)
+			if (strengthPoints.Count>0)
 			{
 				StreamGeometry streamGeometry2=new StreamGeometry();
 				using (StreamGeometryContext streamGeometryContext2=streamGeometry2.Open())
 				{
-					bool flag2=false;
-					foreach (AbsorptionStrengthPoint item2 in list4)
+					bool figureStarted=false;
+					foreach (AbsorptionStrengthPoint item2 in strengthPoints)
 					{
 						double x2=TimeToX(item2.Time);
 						// Strength is clamped to 0..100, so this line is always drawn at or above
 						// the zero line.
 						double strength=Math.Clamp(item2.Strength,0.0,100.0);
-						double y2=num9-strength/num11*num10;
-						if (!flag2)
+						double y2=plotMid-strength/halfRange*plotHalf;
+						if (!figureStarted)
 						{
 							streamGeometryContext2.BeginFigure(new Point(x2,y2),isFilled: false,isClosed: false);
-							flag2=true;
+							figureStarted=true;
 						}
 						else
 						{
@@ -541,20 +541,20 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 				Freeze(streamGeometry2);
 				drawingContext.DrawGeometry(null,AbsorptionStrengthLinePen,streamGeometry2);
 			}
-			if (list2.Count>0)
+			if (flowPoints.Count>0)
 			{
 				StreamGeometry streamGeometry3=new StreamGeometry();
 				using (StreamGeometryContext streamGeometryContext3=streamGeometry3.Open())
 				{
-					bool flag3=false;
-					foreach (FlowPoint item3 in list2)
+					bool figureStarted=false;
+					foreach (FlowPoint item3 in flowPoints)
 					{
 						double x3=TimeToX(item3.Time);
-						double y3=num9-item3.Value/num11*num10;
-						if (!flag3)
+						double y3=plotMid-item3.Value/halfRange*plotHalf;
+						if (!figureStarted)
 						{
 							streamGeometryContext3.BeginFigure(new Point(x3,y3),isFilled: false,isClosed: false);
-							flag3=true;
+							figureStarted=true;
 						}
 						else
 						{
@@ -565,20 +565,20 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 				Freeze(streamGeometry3);
 				drawingContext.DrawGeometry(null,FlowLinePen,streamGeometry3);
 			}
-			if (list.Count>0)
+			if (intentionPoints.Count>0)
 			{
 				StreamGeometry streamGeometry4=new StreamGeometry();
 				using (StreamGeometryContext streamGeometryContext4=streamGeometry4.Open())
 				{
-					bool flag4=false;
-					foreach (IntentionPoint item4 in list)
+					bool figureStarted=false;
+					foreach (IntentionPoint item4 in intentionPoints)
 					{
 						double x4=TimeToX(item4.Time);
-						double y4=num9-item4.Value/num11*num10;
-						if (!flag4)
+						double y4=plotMid-item4.Value/halfRange*plotHalf;
+						if (!figureStarted)
 						{
 							streamGeometryContext4.BeginFigure(new Point(x4,y4),isFilled: false,isClosed: false);
-							flag4=true;
+							figureStarted=true;
 						}
 						else
 						{
@@ -594,26 +594,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			drawingContext.Pop();
 		}
-		drawingContext.DrawLine(AxisFramePen,new Point(num2,num3),new Point(num2,num4));
-		drawingContext.DrawLine(AxisFramePen,new Point(num,num4),new Point(num2,num4));
-		double num12=num2+4.0;
+		drawingContext.DrawLine(AxisFramePen,new Point(plotRight,plotTop),new Point(plotRight,plotBottom));
+		drawingContext.DrawLine(AxisFramePen,new Point(plotLeft,plotBottom),new Point(plotRight,plotBottom));
+		double axisLabelX=plotRight+4.0;
 		// Axis labels are rebuilt only when the range or plot geometry changes. The NaN seed
 		// values set in the constructor never compare equal, which forces the first build.
-		if (_axisLabelCache==null||_axisCacheYHalfRange!=_yHalfRange||_axisCacheRight!=num2||_axisCacheTop!=num3||_axisCacheMid!=num9||_axisCacheBottom!=num4)
+		if (_axisLabelCache==null||_axisCacheYHalfRange!=_yHalfRange||_axisCacheRight!=plotRight||_axisCacheTop!=plotTop||_axisCacheMid!=plotMid||_axisCacheBottom!=plotBottom)
 		{
 			string text=_yHalfRange.ToString("0",CultureInfo.InvariantCulture);
 			double baselineOffset=Glyphs.GetBaselineOffset(AxisFontSize);
 			_axisLabelCache=new(GlyphRun?, Brush)[3]
 			{
-				(BuildAxisGlyph("+"+text,num12,num3+1.0,baselineOffset),AxisTextBrush),
-				(BuildAxisGlyph("0",num12,num9-5.5,baselineOffset),AxisTextBrush),
-				(BuildAxisGlyph("-"+text,num12,num4-AxisFontSize-2.0,baselineOffset),AxisTextBrush)
+				(BuildAxisGlyph("+"+text,axisLabelX,plotTop+1.0,baselineOffset),AxisTextBrush),
+				(BuildAxisGlyph("0",axisLabelX,plotMid-5.5,baselineOffset),AxisTextBrush),
+				(BuildAxisGlyph("-"+text,axisLabelX,plotBottom-AxisFontSize-2.0,baselineOffset),AxisTextBrush)
 			};
 			_axisCacheYHalfRange=_yHalfRange;
-			_axisCacheRight=num2;
-			_axisCacheTop=num3;
-			_axisCacheMid=num9;
-			_axisCacheBottom=num4;
+			_axisCacheRight=plotRight;
+			_axisCacheTop=plotTop;
+			_axisCacheMid=plotMid;
+			_axisCacheBottom=plotBottom;
 		}
 		for (int i=0;i<_axisLabelCache.Length;i++)
 		{
