@@ -636,16 +636,16 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return _plotLeft;
 		}
-		double num=(t-_windowStart).TotalSeconds/totalSeconds;
-		if (num<0.0)
+		double fraction=(t-_windowStart).TotalSeconds/totalSeconds;
+		if (fraction<0.0)
 		{
-			num=0.0;
+			fraction=0.0;
 		}
-		else if (num>1.0)
+		else if (fraction>1.0)
 		{
-			num=1.0;
+			fraction=1.0;
 		}
-		return _plotLeft+num*_plotWidth;
+		return _plotLeft+fraction*_plotWidth;
 	}
 	private void RenderOverlay()
 	{
