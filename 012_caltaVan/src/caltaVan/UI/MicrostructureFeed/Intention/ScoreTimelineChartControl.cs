@@ -661,10 +661,10 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			return;
 		}
 		DateTime t=crosshairTime.Value;
-		double num=TimeToX(t);
+		double crosshairX=TimeToX(t);
 		// Because TimeToX clamps, this test never rejects a time. A crosshair outside the window
 		// is drawn at the nearest edge.
-		if (num<_plotLeft||num>_plotLeft+_plotWidth)
+		if (crosshairX<_plotLeft||crosshairX>_plotLeft+_plotWidth)
 		{
 			return;
 		}
@@ -672,71 +672,71 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		FlowPoint? flowPoint=FindNearestFlowPoint(t);
 		AbsorptionPoint? absorptionPoint=FindNearestAbsorptionPoint(t);
 		AbsorptionStrengthPoint? absorptionStrengthPoint=FindNearestAbsorptionStrengthPoint(t);
-		double num2=_plotTop+_plotHeight;
+		double plotBottom=_plotTop+_plotHeight;
 		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(_plotLeft,_plotTop,_plotWidth,_plotHeight));
 		Freeze(rectangleGeometry);
 		drawingContext.PushClip(rectangleGeometry);
 		try
 		{
-			drawingContext.DrawLine(CrosshairPen,new Point(num,_plotTop),new Point(num,num2));
-			double num3=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
+			drawingContext.DrawLine(CrosshairPen,new Point(crosshairX,_plotTop),new Point(crosshairX,plotBottom));
+			double halfRange=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
 			if (absorptionPoint.HasValue)
 			{
-				AbsorptionPoint value=absorptionPoint.Value;
-				double num4=_plotMid-value.Value/num3*_plotHalf;
-				if (num4<_plotTop)
+				AbsorptionPoint absorption=absorptionPoint.Value;
+				double absorptionY=_plotMid-absorption.Value/halfRange*_plotHalf;
+				if (absorptionY<_plotTop)
 				{
-					num4=_plotTop;
+					absorptionY=_plotTop;
 				}
-				else if (num4>_plotTop+_plotHeight)
+				else if (absorptionY>_plotTop+_plotHeight)
 				{
-					num4=_plotTop+_plotHeight;
+					absorptionY=_plotTop+_plotHeight;
 				}
-				drawingContext.DrawEllipse(AbsorptionBrush,null,new Point(num,num4),2.5,2.5);
+				drawingContext.DrawEllipse(AbsorptionBrush,null,new Point(crosshairX,absorptionY),2.5,2.5);
 			}
 			if (absorptionStrengthPoint.HasValue)
 			{
-				AbsorptionStrengthPoint value2=absorptionStrengthPoint.Value;
-				double num5=Math.Clamp(value2.Strength,0.0,100.0);
-				double num6=_plotMid-num5/num3*_plotHalf;
-				if (num6<_plotTop)
+				AbsorptionStrengthPoint strengthPoint=absorptionStrengthPoint.Value;
+				double strength=Math.Clamp(strengthPoint.Strength,0.0,100.0);
+				double strengthY=_plotMid-strength/halfRange*_plotHalf;
+				if (strengthY<_plotTop)
 				{
-					num6=_plotTop;
+					strengthY=_plotTop;
 				}
-				else if (num6>_plotTop+_plotHeight)
+				else if (strengthY>_plotTop+_plotHeight)
 				{
-					num6=_plotTop+_plotHeight;
+					strengthY=_plotTop+_plotHeight;
 				}
-				drawingContext.DrawEllipse(AbsorptionStrengthBrush,null,new Point(num,num6),2.2,2.2);
+				drawingContext.DrawEllipse(AbsorptionStrengthBrush,null,new Point(crosshairX,strengthY),2.2,2.2);
 			}
 			if (flowPoint.HasValue)
 			{
-				FlowPoint value3=flowPoint.Value;
-				double num7=_plotMid-value3.Value/num3*_plotHalf;
-				if (num7<_plotTop)
+				FlowPoint flow=flowPoint.Value;
+				double flowY=_plotMid-flow.Value/halfRange*_plotHalf;
+				if (flowY<_plotTop)
 				{
-					num7=_plotTop;
+					flowY=_plotTop;
 				}
-				else if (num7>_plotTop+_plotHeight)
+				else if (flowY>_plotTop+_plotHeight)
 				{
-					num7=_plotTop+_plotHeight;
+					flowY=_plotTop+_plotHeight;
 				}
-				drawingContext.DrawEllipse(FlowBrush,null,new Point(num,num7),2.5,2.5);
+				drawingContext.DrawEllipse(FlowBrush,null,new Point(crosshairX,flowY),2.5,2.5);
 			}
 			if (intentionPoint.HasValue)
 			{
-				IntentionPoint value4=intentionPoint.Value;
-				double num8=_plotMid-value4.Value/num3*_plotHalf;
-				if (num8<_plotTop)
+				IntentionPoint intention=intentionPoint.Value;
+				double intentionY=_plotMid-intention.Value/halfRange*_plotHalf;
+				if (intentionY<_plotTop)
 				{
-					num8=_plotTop;
+					intentionY=_plotTop;
 				}
-				else if (num8>_plotTop+_plotHeight)
+				else if (intentionY>_plotTop+_plotHeight)
 				{
-					num8=_plotTop+_plotHeight;
+					intentionY=_plotTop+_plotHeight;
 				}
-				Brush brush=((!(value4.Value>=0.0)) ? BearBrush : BullBrush);
-				drawingContext.DrawEllipse(brush,null,new Point(num,num8),3.0,3.0);
+				Brush brush=((!(intention.Value>=0.0)) ? BearBrush : BullBrush);
+				drawingContext.DrawEllipse(brush,null,new Point(crosshairX,intentionY),3.0,3.0);
 			}
 		}
 		finally
@@ -750,7 +750,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		// The pointer position only matters while the mouse is over the control. Otherwise no
 		// avoidance is applied and the label keeps its default placement.
 		Point? pointerAvoid=(IsMouseOver ? new Point?(_lastPointerPos) : ((Point?)null));
-		DrawCrosshairLabel(drawingContext,num,intentionPoint,flowPoint,absorptionPoint,absorptionStrengthPoint,pointerAvoid);
+		DrawCrosshairLabel(drawingContext,crosshairX,intentionPoint,flowPoint,absorptionPoint,absorptionStrengthPoint,pointerAvoid);
 	}
 	private void DrawCrosshairLabel(DrawingContext dc,double cx,IntentionPoint? pt,FlowPoint? flowAtT,AbsorptionPoint? absAtT,AbsorptionStrengthPoint? strAtT,Point? pointerAvoid)
 	{
