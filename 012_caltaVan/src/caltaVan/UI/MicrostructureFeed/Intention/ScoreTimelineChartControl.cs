@@ -754,241 +754,241 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	}
 	private void DrawCrosshairLabel(DrawingContext dc,double cx,IntentionPoint? pt,FlowPoint? flowAtT,AbsorptionPoint? absAtT,AbsorptionStrengthPoint? strAtT,Point? pointerAvoid)
 	{
-		LabelRow? value=null;
-		LabelRow? value2=null;
-		LabelRow? value3=null;
-		LabelRow? value4=null;
-		LabelRow? value5=null;
+		LabelRow? intentionRow=null;
+		LabelRow? timeRow=null;
+		LabelRow? flowRow=null;
+		LabelRow? absorptionRow=null;
+		LabelRow? strengthRow=null;
 		// The first series present in the order intention, flow, absorption, strength becomes the
 		// headline row: bold at size 11 and followed by the time row. The flags mark which
 		// fallback is the headline.
-		bool flag=!pt.HasValue&&flowAtT.HasValue;
-		bool flag2=!pt.HasValue&&!flowAtT.HasValue&&absAtT.HasValue;
-		bool flag3=!pt.HasValue&&!flowAtT.HasValue&&!absAtT.HasValue&&strAtT.HasValue;
+		bool flowIsHeadline=!pt.HasValue&&flowAtT.HasValue;
+		bool absorptionIsHeadline=!pt.HasValue&&!flowAtT.HasValue&&absAtT.HasValue;
+		bool strengthIsHeadline=!pt.HasValue&&!flowAtT.HasValue&&!absAtT.HasValue&&strAtT.HasValue;
 		if (pt.HasValue)
 		{
-			IntentionPoint value6=pt.Value;
-			string text="int "+((value6.Value>=0.0) ? "+" : "")+value6.Value.ToString("0",CultureInfo.InvariantCulture);
-			Brush brush=((value6.Value>=0.0) ? BullBrush : BearBrush);
-			value=new LabelRow(text,11.0,brush,true);
+			IntentionPoint intention=pt.Value;
+			string intentionText="int "+((intention.Value>=0.0) ? "+" : "")+intention.Value.ToString("0",CultureInfo.InvariantCulture);
+			Brush brush=((intention.Value>=0.0) ? BullBrush : BearBrush);
+			intentionRow=new LabelRow(intentionText,11.0,brush,true);
 			// Confidence is scaled by 100 for display, so 0.73 shows as "73%". The value is
 			// assumed to be a fraction.
-			string text2=(value6.Confidence*100.0).ToString("0",CultureInfo.InvariantCulture)+"%";
-			string text3=value6.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-			value2=new LabelRow("conf "+text2+"  "+text3,10.0,AxisTextBrush,false);
+			string confidenceText=(intention.Confidence*100.0).ToString("0",CultureInfo.InvariantCulture)+"%";
+			string timeText=intention.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+			timeRow=new LabelRow("conf "+confidenceText+"  "+timeText,10.0,AxisTextBrush,false);
 		}
 		if (flowAtT.HasValue)
 		{
-			FlowPoint value7=flowAtT.Value;
-			string text4="flow "+((value7.Value>=0.0) ? "+" : "")+value7.Value.ToString("0",CultureInfo.InvariantCulture);
-			double fontSize=(flag ? 11.0 : 10.0);
-			value3=new LabelRow(text4,fontSize,FlowBrush,flag);
-			if (flag)
+			FlowPoint flow=flowAtT.Value;
+			string flowText="flow "+((flow.Value>=0.0) ? "+" : "")+flow.Value.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize=(flowIsHeadline ? 11.0 : 10.0);
+			flowRow=new LabelRow(flowText,fontSize,FlowBrush,flowIsHeadline);
+			if (flowIsHeadline)
 			{
-				string text5=value7.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-				value2=new LabelRow(text5,10.0,AxisTextBrush,false);
+				string timeText=flow.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				timeRow=new LabelRow(timeText,10.0,AxisTextBrush,false);
 			}
 		}
 		if (absAtT.HasValue)
 		{
-			AbsorptionPoint value8=absAtT.Value;
-			string text6="abs "+((value8.Value>=0.0) ? "+" : "")+value8.Value.ToString("0",CultureInfo.InvariantCulture);
-			double fontSize2=(flag2 ? 11.0 : 10.0);
-			value4=new LabelRow(text6,fontSize2,AbsorptionBrush,flag2);
-			if (flag2)
+			AbsorptionPoint absorption=absAtT.Value;
+			string absorptionText="abs "+((absorption.Value>=0.0) ? "+" : "")+absorption.Value.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize=(absorptionIsHeadline ? 11.0 : 10.0);
+			absorptionRow=new LabelRow(absorptionText,fontSize,AbsorptionBrush,absorptionIsHeadline);
+			if (absorptionIsHeadline)
 			{
-				string text7=value8.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-				value2=new LabelRow(text7,10.0,AxisTextBrush,false);
+				string timeText=absorption.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				timeRow=new LabelRow(timeText,10.0,AxisTextBrush,false);
 			}
 		}
 		if (strAtT.HasValue)
 		{
-			AbsorptionStrengthPoint value9=strAtT.Value;
-			string text8="str "+value9.Strength.ToString("0",CultureInfo.InvariantCulture);
-			double fontSize3=(flag3 ? 11.0 : 10.0);
-			value5=new LabelRow(text8,fontSize3,AbsorptionStrengthBrush,flag3);
-			if (flag3)
+			AbsorptionStrengthPoint strength=strAtT.Value;
+			string strengthText="str "+strength.Strength.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize=(strengthIsHeadline ? 11.0 : 10.0);
+			strengthRow=new LabelRow(strengthText,fontSize,AbsorptionStrengthBrush,strengthIsHeadline);
+			if (strengthIsHeadline)
 			{
-				string text9=value9.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-				value2=new LabelRow(text9,10.0,AxisTextBrush,false);
+				string timeText=strength.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				timeRow=new LabelRow(timeText,10.0,AxisTextBrush,false);
 			}
 		}
-		List<LabelRow> list=new List<LabelRow>(5);
-		if (flag3)
+		List<LabelRow> rows=new List<LabelRow>(5);
+		if (strengthIsHeadline)
 		{
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
 		}
-		else if (flag2)
+		else if (absorptionIsHeadline)
 		{
-			if (value4.HasValue)
+			if (absorptionRow.HasValue)
 			{
-				list.Add(value4.Value);
+				rows.Add(absorptionRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
 		}
-		else if (flag)
+		else if (flowIsHeadline)
 		{
-			if (value3.HasValue)
+			if (flowRow.HasValue)
 			{
-				list.Add(value3.Value);
+				rows.Add(flowRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
-			if (value4.HasValue)
+			if (absorptionRow.HasValue)
 			{
-				list.Add(value4.Value);
+				rows.Add(absorptionRow.Value);
 			}
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
 		}
 		else
 		{
-			if (value.HasValue)
+			if (intentionRow.HasValue)
 			{
-				list.Add(value.Value);
+				rows.Add(intentionRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
-			if (value3.HasValue)
+			if (flowRow.HasValue)
 			{
-				list.Add(value3.Value);
+				rows.Add(flowRow.Value);
 			}
-			if (value4.HasValue)
+			if (absorptionRow.HasValue)
 			{
-				list.Add(value4.Value);
+				rows.Add(absorptionRow.Value);
 			}
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
 		}
-		double num=0.0;
+		double textWidth=0.0;
 		// Height starts at 8 px for padding, then adds each row's line height plus 2 px between
 		// rows. The width gets 12 px for 6 px side padding.
-		double num2=8.0;
-		for (int i=0;i<list.Count;i++)
+		double labelHeight=8.0;
+		for (int i=0;i<rows.Count;i++)
 		{
-			num=Math.Max(num,list[i].Width);
-			num2+=list[i].Height+((i==0) ? 0 : 2);
+			textWidth=Math.Max(textWidth,rows[i].Width);
+			labelHeight+=rows[i].Height+((i==0) ? 0 : 2);
 		}
-		double num3=num+12.0;
-		double num4=_plotLeft+_plotWidth;
-		double num5=_plotTop+_plotHeight;
-		bool flag4=false;
+		double labelWidth=textWidth+12.0;
+		double plotRight=_plotLeft+_plotWidth;
+		double plotBottom=_plotTop+_plotHeight;
+		bool pointerInPlot=false;
 		if (pointerAvoid.HasValue)
 		{
-			Point value10=pointerAvoid.Value;
-			flag4=value10.X>=_plotLeft&&value10.X<=num4&&value10.Y>=_plotTop&&value10.Y<=num5;
+			Point pointer=pointerAvoid.Value;
+			pointerInPlot=pointer.X>=_plotLeft&&pointer.X<=plotRight&&pointer.Y>=_plotTop&&pointer.Y<=plotBottom;
 		}
 		// The label sits 8 px right of the crosshair and flips to the left side when it would
 		// cross the plot's right edge. It is then pinned to plotLeft if it would start before it.
-		double num7=cx+8.0;
-		if (num7+num3>num4)
+		double labelX=cx+8.0;
+		if (labelX+labelWidth>plotRight)
 		{
-			num7=cx-8.0-num3;
+			labelX=cx-8.0-labelWidth;
 		}
-		if (num7<_plotLeft)
+		if (labelX<_plotLeft)
 		{
-			num7=_plotLeft;
+			labelX=_plotLeft;
 		}
-		double num8=_plotTop+2.0;
-		if (flag4)
+		double labelY=_plotTop+2.0;
+		if (pointerInPlot)
 		{
 			// Candidate spots are tried in order: top beside the line, bottom beside the line,
 			// just below or above the pointer, then the top corners. Each spot is clamped inside
 			// the plot, and the first whose rect misses the 24x24 box around the pointer is used.
-			Point value11=pointerAvoid!.Value;
-			(double, double)[] array=new(double, double)[10]
+			Point pointer=pointerAvoid!.Value;
+			(double, double)[] candidates=new(double, double)[10]
 			{
 				(cx+8.0,_plotTop+2.0),
-				(cx-8.0-num3,_plotTop+2.0),
-				(cx+8.0,num5-num2-2.0),
-				(cx-8.0-num3,num5-num2-2.0),
-				(cx+8.0,value11.Y+12.0),
-				(cx+8.0,value11.Y-num2-12.0),
-				(cx-8.0-num3,value11.Y+12.0),
-				(cx-8.0-num3,value11.Y-num2-12.0),
+				(cx-8.0-labelWidth,_plotTop+2.0),
+				(cx+8.0,plotBottom-labelHeight-2.0),
+				(cx-8.0-labelWidth,plotBottom-labelHeight-2.0),
+				(cx+8.0,pointer.Y+12.0),
+				(cx+8.0,pointer.Y-labelHeight-12.0),
+				(cx-8.0-labelWidth,pointer.Y+12.0),
+				(cx-8.0-labelWidth,pointer.Y-labelHeight-12.0),
 				(_plotLeft+2.0,_plotTop+2.0),
-				(num4-num3-2.0,_plotTop+2.0)
+				(plotRight-labelWidth-2.0,_plotTop+2.0)
 			};
-			bool flag5=false;
-			(double, double)[] array2=array;
+			bool placed=false;
+			(double, double)[] array2=candidates;
 			for (int j=0;j<array2.Length;j++)
 			{
 				(double, double) tuple=array2[j];
 				double item=tuple.Item1;
 				double item2=tuple.Item2;
-				double num9=item;
-				double num10=item2;
-				if (num9<_plotLeft)
+				double candidateX=item;
+				double candidateY=item2;
+				if (candidateX<_plotLeft)
 				{
-					num9=_plotLeft;
+					candidateX=_plotLeft;
 				}
-				if (num10<_plotTop)
+				if (candidateY<_plotTop)
 				{
-					num10=_plotTop;
+					candidateY=_plotTop;
 				}
-				if (num9+num3>num4)
+				if (candidateX+labelWidth>plotRight)
 				{
-					num9=num4-num3;
+					candidateX=plotRight-labelWidth;
 				}
-				if (num10+num2>num5)
+				if (candidateY+labelHeight>plotBottom)
 				{
-					num10=num5-num2;
+					candidateY=plotBottom-labelHeight;
 				}
-				if (!LabelHitsCursorBox(new Rect(num9,num10,num3,num2),value11))
+				if (!LabelHitsCursorBox(new Rect(candidateX,candidateY,labelWidth,labelHeight),pointer))
 				{
-					num7=num9;
-					num8=num10;
-					flag5=true;
+					labelX=candidateX;
+					labelY=candidateY;
+					placed=true;
 					break;
 				}
 			}
 			// If every candidate overlaps the pointer box, the label goes to the corner diagonally
 			// opposite the pointer's quadrant.
-			if (!flag5)
+			if (!placed)
 			{
-				num7=((value11.X<_plotLeft+_plotWidth/2.0) ? (num4-num3-2.0) : (_plotLeft+2.0));
-				num8=((value11.Y<_plotTop+_plotHeight/2.0) ? (num5-num2-2.0) : (_plotTop+2.0));
+				labelX=((pointer.X<_plotLeft+_plotWidth/2.0) ? (plotRight-labelWidth-2.0) : (_plotLeft+2.0));
+				labelY=((pointer.Y<_plotTop+_plotHeight/2.0) ? (plotBottom-labelHeight-2.0) : (_plotTop+2.0));
 			}
 		}
-		Rect rect=new Rect(num7,num8,num3,num2);
+		Rect rect=new Rect(labelX,labelY,labelWidth,labelHeight);
 		dc.DrawRectangle(CrosshairLabelBg,CrosshairLabelBorderPen,rect);
-		double num11=num8+3.0;
-		for (int k=0;k<list.Count;k++)
+		double rowY=labelY+3.0;
+		for (int k=0;k<rows.Count;k++)
 		{
 			if (k>0)
 			{
-				num11+=2.0;
+				rowY+=2.0;
 			}
-			LabelRow labelRow=list[k];
+			LabelRow labelRow=rows[k];
 			GlyphRunHelper glyphRunHelper=(labelRow.Bold ? GlyphsBold : Glyphs);
-			GlyphRun? glyphRun=glyphRunHelper.Create(labelRow.Text,labelRow.FontSize,new Point(num7+6.0,num11+glyphRunHelper.GetBaselineOffset(labelRow.FontSize)));
+			GlyphRun? glyphRun=glyphRunHelper.Create(labelRow.Text,labelRow.FontSize,new Point(labelX+6.0,rowY+glyphRunHelper.GetBaselineOffset(labelRow.FontSize)));
 			if (glyphRun!=null)
 			{
 				dc.DrawGlyphRun(labelRow.Brush,glyphRun);
 			}
-			num11+=labelRow.Height;
+			rowY+=labelRow.Height;
 		}
 	}
 	/// <summary>
