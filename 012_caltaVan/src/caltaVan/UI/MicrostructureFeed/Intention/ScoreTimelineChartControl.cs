@@ -932,14 +932,11 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 				(plotRight-labelWidth-2.0,_plotTop+2.0)
 			};
 			bool placed=false;
-			(double, double)[] array2=candidates;
-			for (int j=0;j<array2.Length;j++)
+			for (int j=0;j<candidates.Length;j++)
 			{
-				(double, double) tuple=array2[j];
-				double item=tuple.Item1;
-				double item2=tuple.Item2;
-				double candidateX=item;
-				double candidateY=item2;
+				(double, double) candidate=candidates[j];
+				double candidateX=candidate.Item1;
+				double candidateY=candidate.Item2;
 				if (candidateX<_plotLeft)
 				{
 					candidateX=_plotLeft;
