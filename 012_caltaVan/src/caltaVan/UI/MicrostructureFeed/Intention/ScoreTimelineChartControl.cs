@@ -1025,48 +1025,48 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		Point position=e.GetPosition(this);
 		// One wheel notch scales by 1.15, or by 1/1.15 when zooming in. Over the right-hand 72 px
 		// axis strip the value range zooms; elsewhere the time window zooms.
-		double num=((e.Delta>0) ? 1.0/YZoomStep : YZoomStep);
+		double scale=((e.Delta>0) ? 1.0/YZoomStep : YZoomStep);
 		if (position.X>actualWidth-PlotRightPad)
 		{
-			double num2=_yHalfRange*num;
-			if (num2<MinYHalfRange)
+			double newHalfRange=_yHalfRange*scale;
+			if (newHalfRange<MinYHalfRange)
 			{
-				num2=MinYHalfRange;
+				newHalfRange=MinYHalfRange;
 			}
-			if (num2>MaxYHalfRange)
+			if (newHalfRange>MaxYHalfRange)
 			{
-				num2=MaxYHalfRange;
+				newHalfRange=MaxYHalfRange;
 			}
 			// Rounding can turn a sub-unit step into no change. For example, 5 × 1.15 = 5.75
 			// rounds to 6, but 6 / 1.15 = 5.2 rounds back to 5. Equal results return early without
 			// a re-render.
-			num2=Math.Round(num2);
-			if (num2<MinYHalfRange)
+			newHalfRange=Math.Round(newHalfRange);
+			if (newHalfRange<MinYHalfRange)
 			{
-				num2=MinYHalfRange;
+				newHalfRange=MinYHalfRange;
 			}
-			if (Math.Abs(num2-_yHalfRange)<1E-09)
+			if (Math.Abs(newHalfRange-_yHalfRange)<1E-09)
 			{
 				e.Handled=true;
 				return;
 			}
-			_yHalfRange=num2;
+			_yHalfRange=newHalfRange;
 			ScheduleRender();
 		}
 		else
 		{
-			double num3=WindowDuration.TotalSeconds*num;
-			if (num3<MinWindowSeconds)
+			double newWindowSeconds=WindowDuration.TotalSeconds*scale;
+			if (newWindowSeconds<MinWindowSeconds)
 			{
-				num3=MinWindowSeconds;
+				newWindowSeconds=MinWindowSeconds;
 			}
-			if (num3>MaxWindowSeconds)
+			if (newWindowSeconds>MaxWindowSeconds)
 			{
-				num3=MaxWindowSeconds;
+				newWindowSeconds=MaxWindowSeconds;
 			}
 			// Setting WindowDuration re-renders through its property callback. It also flows back
 			// to any two-way binding.
-			WindowDuration=TimeSpan.FromSeconds(num3);
+			WindowDuration=TimeSpan.FromSeconds(newWindowSeconds);
 		}
 		e.Handled=true;
 	}
