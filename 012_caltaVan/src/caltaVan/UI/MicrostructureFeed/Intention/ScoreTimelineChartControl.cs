@@ -1077,18 +1077,18 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		// ManualXEnd. The click is handled even when nothing changed.
 		if (e.ClickCount>=2)
 		{
-			bool flag=false;
+			bool changed=false;
 			if (Math.Abs(_yHalfRange-DefaultYHalfRange)>1E-09)
 			{
 				_yHalfRange=DefaultYHalfRange;
-				flag=true;
+				changed=true;
 			}
 			if (ManualXEnd.HasValue)
 			{
 				ManualXEnd=null;
-				flag=true;
+				changed=true;
 			}
-			if (flag)
+			if (changed)
 			{
 				ScheduleRender();
 			}
