@@ -1108,26 +1108,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			ClearCrosshair();
 			return;
 		}
-		double num=(pos.X-_plotLeft)/_plotWidth;
-		if (num<0.0)
+		double fraction=(pos.X-_plotLeft)/_plotWidth;
+		if (fraction<0.0)
 		{
-			num=0.0;
+			fraction=0.0;
 		}
-		else if (num>1.0)
+		else if (fraction>1.0)
 		{
-			num=1.0;
+			fraction=1.0;
 		}
-		DateTime dateTime=_windowStart+TimeSpan.FromSeconds(num*totalSeconds);
-		IntentionPoint? intentionPoint=FindNearestPoint(dateTime);
+		DateTime pointerTime=_windowStart+TimeSpan.FromSeconds(fraction*totalSeconds);
+		IntentionPoint? intentionPoint=FindNearestPoint(pointerTime);
 		// The crosshair snaps to the nearest intention point's time when one exists. The other
 		// series' markers are then looked up against that snapped time, not the raw pointer time.
-		DateTime value=(intentionPoint.HasValue ? intentionPoint.Value.Time : dateTime);
+		DateTime snappedTime=(intentionPoint.HasValue ? intentionPoint.Value.Time : pointerTime);
 		// Guards the two-way CrosshairTime write. The property callback still redraws the overlay,
 		// so this write and the explicit call below both draw it.
 		_isSettingCrosshairLocally=true;
 		try
 		{
-			CrosshairTime=value;
+			CrosshairTime=snappedTime;
 		}
 		finally
 		{
