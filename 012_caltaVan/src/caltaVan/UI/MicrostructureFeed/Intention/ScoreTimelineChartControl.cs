@@ -1146,31 +1146,31 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedPoints.Count-1;
+		while (low<high)
 		{
 			// Lower-bound search: the loop stops at the first point whose Time is not earlier than
 			// t, or at the last index if every point is earlier.
-			int num3=num+num2>>1;
-			if (renderedPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		// The point just before the lower bound may be closer. On a tie the later point wins,
 		// because only a strictly smaller distance moves the index back. With points at 10s and
 		// 20s and t at 15s, 20s is returned.
 		if (index>0)
 		{
-			IntentionPoint intentionPoint=renderedPoints[index-1];
-			IntentionPoint intentionPoint2=renderedPoints[index];
-			if ((t-intentionPoint.Time).Duration()<(intentionPoint2.Time-t).Duration())
+			IntentionPoint before=renderedPoints[index-1];
+			IntentionPoint after=renderedPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
@@ -1184,26 +1184,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedFlowPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedFlowPoints.Count-1;
+		while (low<high)
 		{
-			int num3=num+num2>>1;
-			if (renderedFlowPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedFlowPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		if (index>0)
 		{
-			FlowPoint flowPoint=renderedFlowPoints[index-1];
-			FlowPoint flowPoint2=renderedFlowPoints[index];
-			if ((t-flowPoint.Time).Duration()<(flowPoint2.Time-t).Duration())
+			FlowPoint before=renderedFlowPoints[index-1];
+			FlowPoint after=renderedFlowPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
@@ -1217,26 +1217,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedAbsorptionPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedAbsorptionPoints.Count-1;
+		while (low<high)
 		{
-			int num3=num+num2>>1;
-			if (renderedAbsorptionPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedAbsorptionPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		if (index>0)
 		{
-			AbsorptionPoint absorptionPoint=renderedAbsorptionPoints[index-1];
-			AbsorptionPoint absorptionPoint2=renderedAbsorptionPoints[index];
-			if ((t-absorptionPoint.Time).Duration()<(absorptionPoint2.Time-t).Duration())
+			AbsorptionPoint before=renderedAbsorptionPoints[index-1];
+			AbsorptionPoint after=renderedAbsorptionPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
@@ -1250,26 +1250,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedAbsorptionStrengthPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedAbsorptionStrengthPoints.Count-1;
+		while (low<high)
 		{
-			int num3=num+num2>>1;
-			if (renderedAbsorptionStrengthPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedAbsorptionStrengthPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		if (index>0)
 		{
-			AbsorptionStrengthPoint absorptionStrengthPoint=renderedAbsorptionStrengthPoints[index-1];
-			AbsorptionStrengthPoint absorptionStrengthPoint2=renderedAbsorptionStrengthPoints[index];
-			if ((t-absorptionStrengthPoint.Time).Duration()<(absorptionStrengthPoint2.Time-t).Duration())
+			AbsorptionStrengthPoint before=renderedAbsorptionStrengthPoints[index-1];
+			AbsorptionStrengthPoint after=renderedAbsorptionStrengthPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
