@@ -1294,13 +1294,13 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	}
 	private void DrawAxisLabel(DrawingContext dc,string text,double x,double y)
 	{
-		double num=Glyphs.MeasureWidth(text,AxisFontSize);
-		double num2=Math.Min(x,base.ActualWidth-num-2.0);
-		if (num2<x)
+		double textWidth=Glyphs.MeasureWidth(text,AxisFontSize);
+		double labelX=Math.Min(x,base.ActualWidth-textWidth-2.0);
+		if (labelX<x)
 		{
-			num2=x;
+			labelX=x;
 		}
-		GlyphRun? glyphRun=Glyphs.Create(text,AxisFontSize,new Point(num2,y+Glyphs.GetBaselineOffset(AxisFontSize)));
+		GlyphRun? glyphRun=Glyphs.Create(text,AxisFontSize,new Point(labelX,y+Glyphs.GetBaselineOffset(AxisFontSize)));
 		if (glyphRun!=null)
 		{
 			dc.DrawGlyphRun(AxisTextBrush,glyphRun);
@@ -1308,15 +1308,15 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	}
 	private GlyphRun? BuildAxisGlyph(string text,double x,double y,double baselineOffset)
 	{
-		double num=Glyphs.MeasureWidth(text,AxisFontSize);
+		double textWidth=Glyphs.MeasureWidth(text,AxisFontSize);
 		// The label is pulled left to fit inside the control width, but never left of x. When
 		// there is too little room, it overflows to the right instead.
-		double num2=Math.Min(x,base.ActualWidth-num-2.0);
-		if (num2<x)
+		double labelX=Math.Min(x,base.ActualWidth-textWidth-2.0);
+		if (labelX<x)
 		{
-			num2=x;
+			labelX=x;
 		}
-		return Glyphs.Create(text,AxisFontSize,new Point(num2,y+baselineOffset));
+		return Glyphs.Create(text,AxisFontSize,new Point(labelX,y+baselineOffset));
 	}
 	private static T Freeze<T>(T f) where T : Freezable
 	{
