@@ -27,9 +27,9 @@ namespace CybeVio.ChartControl
       }
       if (trade.IsSell())
       {
-        int num2 = ((price < 100m) ? 3 : 2);
-        int num3 = (int)Math.Pow(10, num2);
-        price = decimal.Truncate(price * (decimal)num3) / (decimal)num3;
+        int decimals = ((price < 100m) ? 3 : 2);
+        int scale = (int)Math.Pow(10, decimals);
+        price = decimal.Truncate(price * (decimal)scale) / (decimal)scale;
       }
     }
 
