@@ -29,7 +29,7 @@ namespace CybeVio.ChartControl
       {
         int decimals = ((price < 100m) ? 3 : 2);
         int scale = (int)Math.Pow(10, decimals);
-        price = decimal.Truncate(price * (decimal)scale) / (decimal)scale;
+        price = decimal.Truncate(price * scale) / scale;
       }
     }
 
