@@ -96,22 +96,22 @@ namespace CybeVio.ChartControl
 				{
 					return;
 				}
-				double num = indicator.OpenValue(index);
-				double num2 = indicator.CloseValue(index);
+				double open = indicator.OpenValue(index);
+				double close = indicator.CloseValue(index);
 				// Open and close are included as well as high and low, so the extremes still cover
 				// the body if a bar's high or low lies inside it.
-				double num3 = Math.Max(Math.Max(num, indicator.HighValue(index)), num2);
-				double num4 = Math.Min(Math.Min(num, indicator.LowValue(index)), num2);
+				double barHigh = Math.Max(Math.Max(open, indicator.HighValue(index)), close);
+				double barLow = Math.Min(Math.Min(open, indicator.LowValue(index)), close);
 				// The sentinel check lets the first bar set the value even though Clear left the
 				// price at 0.0. Without it, a low above zero would never be taken.
-				if (HighPrice < num3 || HighXPos == -999999)
+				if (HighPrice < barHigh || HighXPos == -999999)
 				{
-					HighPrice = num3;
+					HighPrice = barHigh;
 					HighXPos = xPos;
 				}
-				if (LowPrice > num4 || LowXPos == -999999)
+				if (LowPrice > barLow || LowXPos == -999999)
 				{
-					LowPrice = num4;
+					LowPrice = barLow;
 					LowXPos = xPos;
 				}
 			}
