@@ -96,34 +96,34 @@ namespace obmeno.order
         {
             if (isTimeBetween(a_systime) && twapInterval > 0m)
             {
-                decimal num = 0m;
+                decimal remainingMinutes = 0m;
                 if (a_exchange == "HKEX")
                 {
                     // The lunch times are parsed against a_systime's date with seconds, so they
                     // must be given as "HH:mm:ss".
-                    DateTime dateTime = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_start_time, "yyyy-MM-dd HH:mm:ss");
-                    DateTime dateTime2 = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_end_time, "yyyy-MM-dd HH:mm:ss");
-                    num = (decimal)(endTime - a_systime).TotalMinutes;
+                    DateTime lunchStart = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_start_time, "yyyy-MM-dd HH:mm:ss");
+                    DateTime lunchEnd = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_end_time, "yyyy-MM-dd HH:mm:ss");
+                    remainingMinutes = (decimal)(endTime - a_systime).TotalMinutes;
                     // Subtracts only the part of the lunch break that overlaps the remaining
                     // window. With a_systime 11:30, endTime 14:00, lunch 12:00-13:00 and an
                     // interval of 5, this gives 150 - 60 = 90 minutes, so 90 / 5 + 1 = 19 orders.
-                    if (dateTime2 > a_systime && endTime > dateTime)
+                    if (lunchEnd > a_systime && endTime > lunchStart)
                     {
-                        DateTime dateTime3 = (a_systime > dateTime) ? a_systime : dateTime;
-                        DateTime dateTime4 = (endTime < dateTime2) ? endTime : dateTime2;
-                        if (dateTime4 > dateTime3)
+                        DateTime overlapStart = (a_systime > lunchStart) ? a_systime : lunchStart;
+                        DateTime overlapEnd = (endTime < lunchEnd) ? endTime : lunchEnd;
+                        if (overlapEnd > overlapStart)
                         {
-                            num -= (decimal)(dateTime4 - dateTime3).TotalMinutes;
+                            remainingMinutes -= (decimal)(overlapEnd - overlapStart).TotalMinutes;
                         }
                     }
                 }
                 else
                 {
-                    num = (decimal)(endTime - a_systime).TotalMinutes;
+                    remainingMinutes = (decimal)(endTime - a_systime).TotalMinutes;
                 }
                 // Floor keeps a partial last interval from counting as a full order, and the +1
                 // counts the order due at a_systime itself.
-                return (int)Math.Floor(num / twapInterval) + 1;
+                return (int)Math.Floor(remainingMinutes / twapInterval) + 1;
             }
             return 0;
         }
