@@ -164,56 +164,56 @@ namespace obmeno.order
                 algoMode = null;
                 return;
             }
-            string[] array = a_prog_trade.Split(',');
+            string[] fields = a_prog_trade.Split(',');
             // At least three fields are required. Fields left out keep their current values,
             // including the field-initialiser intervals.
-            if (array[0] == "VWAP" && array.Length >= 3)
+            if (fields[0] == "VWAP" && fields.Length >= 3)
             {
-                algoMode = array[0];
-                if (array.Length > 1)
+                algoMode = fields[0];
+                if (fields.Length > 1)
                 {
-                    string[] array2 = array[1].Split('-');
-                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array2[0]);
-                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array2[1]);
+                    string[] timeRange = fields[1].Split('-');
+                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[0]);
+                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[1]);
                 }
-                if (array.Length > 2)
+                if (fields.Length > 2)
                 {
-                    vwapPercent = Library.toDecimal(array[2].Substring(0, array[2].Length - 1));
+                    vwapPercent = Library.toDecimal(fields[2].Substring(0, fields[2].Length - 1));
                 }
-                if (array.Length > 3)
+                if (fields.Length > 3)
                 {
-                    vwapInterval = Library.toDecimal(array[3].Substring(0, array[3].Length - 1));
+                    vwapInterval = Library.toDecimal(fields[3].Substring(0, fields[3].Length - 1));
                 }
-                if (array.Length > 4)
+                if (fields.Length > 4)
                 {
-                    vwapQty = Library.toDecimal(array[4]);
+                    vwapQty = Library.toDecimal(fields[4]);
                     return;
                 }
             }
-            else if (array[0] == "TWAP" && array.Length >= 3)
+            else if (fields[0] == "TWAP" && fields.Length >= 3)
             {
-                algoMode = array[0];
-                if (array.Length > 1)
+                algoMode = fields[0];
+                if (fields.Length > 1)
                 {
-                    string[] array3 = array[1].Split('-');
-                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array3[0]);
-                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array3[1]);
+                    string[] timeRange = fields[1].Split('-');
+                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[0]);
+                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[1]);
                 }
-                if (array.Length > 2)
+                if (fields.Length > 2)
                 {
-                    twapInterval = Library.toDecimal(array[2].Substring(0, array[2].Length - 3));
+                    twapInterval = Library.toDecimal(fields[2].Substring(0, fields[2].Length - 3));
                 }
-                if (array.Length > 3)
+                if (fields.Length > 3)
                 {
-                    twapPrice = Library.toDecimal(array[3].Substring(1));
+                    twapPrice = Library.toDecimal(fields[3].Substring(1));
                 }
-                if (array.Length > 4)
+                if (fields.Length > 4)
                 {
-                    twapQty = Library.toDecimal(array[4]);
+                    twapQty = Library.toDecimal(fields[4]);
                     return;
                 }
             }
-            else if (array[0] != "ERROR")
+            else if (fields[0] != "ERROR")
             {
                 throw new Exception("Invalid AlgoTradingSetting: " + a_prog_trade);
             }
