@@ -122,22 +122,22 @@ public class AlignableWrapPanel : Panel
     /// </summary>
     private void ArrangeLine(double y, Size lineSize, double boundsWidth, int start, int end)
     {
-        double num = 0.0;
+        double x = 0.0;
         switch (HorizontalContentAlignment)
         {
             case HorizontalAlignment.Center:
                 // Example: a 500-wide panel with a 320-wide row gives an offset of 90.
-                num = (boundsWidth - lineSize.Width) / 2.0;
+                x = (boundsWidth - lineSize.Width) / 2.0;
                 break;
             case HorizontalAlignment.Right:
-                num = boundsWidth - lineSize.Width;
+                x = boundsWidth - lineSize.Width;
                 break;
         }
         for (int index = start; index < end; ++index)
         {
             UIElement internalChild = this.InternalChildren[index];
-            internalChild.Arrange(new Rect(num, y, internalChild.DesiredSize.Width, lineSize.Height));
-            num += internalChild.DesiredSize.Width;
+            internalChild.Arrange(new Rect(x, y, internalChild.DesiredSize.Width, lineSize.Height));
+            x += internalChild.DesiredSize.Width;
         }
     }
 }
