@@ -12,10 +12,10 @@ public class DecimalNumberRoundingProvider : INumberRoundingProvider<decimal>
         {
             throw new ArgumentOutOfRangeException(nameof(step));
         }
-        var num = Math.Ceiling(value / step) * step;
-        if (num <= value) num += step;
+        var multiple = Math.Ceiling(value / step) * step;
+        if (multiple <= value) multiple += step;
         // The result is kept to the step's decimal places, 2 for 0.05.
-        return Math.Round(num, GetDecimalPlaces(step), MidpointRounding.AwayFromZero);
+        return Math.Round(multiple, GetDecimalPlaces(step), MidpointRounding.AwayFromZero);
     }
 
     /// <summary>
@@ -27,9 +27,9 @@ public class DecimalNumberRoundingProvider : INumberRoundingProvider<decimal>
         {
             throw new ArgumentOutOfRangeException(nameof(step));
         }
-        var num = Math.Floor(value / step) * step;
-        if (num >= value) num -= step;
-        return Math.Round(num, GetDecimalPlaces(step), MidpointRounding.AwayFromZero);
+        var multiple = Math.Floor(value / step) * step;
+        if (multiple >= value) multiple -= step;
+        return Math.Round(multiple, GetDecimalPlaces(step), MidpointRounding.AwayFromZero);
     }
 
     /// <summary>
