@@ -17,16 +17,16 @@ namespace RalvoLio.BaseClasses.REST.PerfLogService
         {
             var client = new RestClient (job.SplunkServiceUrl);
 
-            var request1 = new RestRequest (job.EndPoint, Method.Get);
+            var request = new RestRequest (job.EndPoint, Method.Get);
 
-            var result1 = await client.ExecuteAsync (request1);
+            var result = await client.ExecuteAsync (request);
 
-            if (result1 == null || result1.StatusCode != HttpStatusCode.OK)
+            if (result == null || result.StatusCode != HttpStatusCode.OK)
             {
-                return $"Failed: [{(int) result1.StatusCode}]{result1.StatusCode}  {result1.Content}";
+                return $"Failed: [{(int) result.StatusCode}]{result.StatusCode}  {result.Content}";
             }
 
-            return result1.Content;
+            return result.Content;
         }
     }
 
