@@ -70,7 +70,7 @@ namespace obmeno.hkex.omd.derivatives
         /*Tester Code*/
         public void printMessage()
         {
-            string str1 = "CS:|" + commodityCode.ToString()
+            string debugText = "CS:|" + commodityCode.ToString()
                 + "|" + country.ToString()
                 + "|" + market.ToString()
                           + "|" + tickStepSize.ToString()
@@ -78,7 +78,7 @@ namespace obmeno.hkex.omd.derivatives
                           + "|" + contractSize.ToString()
                 + "|" + decimalInContractPrice.ToString();
 
-            Library.debugOut(this, str1, null);
+            Library.debugOut(this, debugText, null);
         }
     }
 
@@ -121,9 +121,9 @@ namespace obmeno.hkex.omd.derivatives
         public void printMessage()
         {
             // Prints only four fields; strike, expiry and put/call are left out of the debug line.
-            string str1 = "SD:" + symbol + "|" + orderBookID.ToString() + "|" + numberOfDecimalsPrice.ToString() + "|" + numberOfLegs.ToString();
+            string debugText = "SD:" + symbol + "|" + orderBookID.ToString() + "|" + numberOfDecimalsPrice.ToString() + "|" + numberOfLegs.ToString();
 
-            Library.debugOut(this, str1, null);
+            Library.debugOut(this, debugText, null);
         }
     }
 
