@@ -356,25 +356,20 @@ public static class MicrostructureFeedPersistence {
         if (int.TryParse(n["LIQUIDITYGAPMINLEVELS"], NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) t.LiquidityGapMinLevels = i;
         if (uint.TryParse(n["LIQUIDITYGAPMAXSHARES"], NumberStyles.Integer, CultureInfo.InvariantCulture, out u)) t.LiquidityGapMaxShares = u;
         if (double.TryParse(n["SPREADWIDENINGMULTIPLIER"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.SpreadWideningMultiplier = d;
-        int i2;
-        if (int.TryParse(n["QUOTEACTIVITYUPDATESPERSEC"], NumberStyles.Integer, CultureInfo.InvariantCulture, out i2)) t.QuoteActivityUpdatesPerSec = i2;
+        if (int.TryParse(n["QUOTEACTIVITYUPDATESPERSEC"], NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) t.QuoteActivityUpdatesPerSec = i;
         if (double.TryParse(n["QUOTEACTIVITYWINDOWSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.QuoteActivityWindowSec = d;
         if (double.TryParse(n["LIQUIDITYBUILDWINDOWSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.LiquidityBuildWindowSec = d;
-        uint u2;
-        if (uint.TryParse(n["LIQUIDITYBUILDMINSIZEINCREASE"], NumberStyles.Integer, CultureInfo.InvariantCulture, out u2)) t.LiquidityBuildMinSizeIncrease = u2;
-        double d2;
-        if (double.TryParse(n["DEPTHDROPPERCENT"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.DepthDropPercent = d2;
-        if (double.TryParse(n["DEPTHDROPWINDOWSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.DepthDropWindowSec = d2;
-        int i3;
-        if (int.TryParse(n["BOOKCONTRACTIONMINPREVIOUSLEVELS"], NumberStyles.Integer, CultureInfo.InvariantCulture, out i3)) t.BookContractionMinPreviousLevels = i3;
-        if (int.TryParse(n["BOOKCONTRACTIONMINLEVELSDROPPED"], NumberStyles.Integer, CultureInfo.InvariantCulture, out i3)) t.BookContractionMinLevelsDropped = i3;
-        if (double.TryParse(n["BOOKCONTRACTIONLEVELDROPPERCENT"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.BookContractionLevelDropPercent = d2;
-        if (double.TryParse(n["ABSORPTIONFLOWTHRESHOLD"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.AbsorptionFlowThreshold = d2;
-        if (double.TryParse(n["ABSORPTIONSMALLMOVETICKS"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.AbsorptionSmallMoveTicks = d2;
-        if (double.TryParse(n["ABSORPTIONSMALLMOVEBPS"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.AbsorptionSmallMoveBps = d2;
-        if (double.TryParse(n["ABSORPTIONMINDURATIONSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.AbsorptionMinDurationSec = d2;
-        uint u3;
-        if (uint.TryParse(n["ABSORPTIONMINVOLUME"], NumberStyles.Integer, CultureInfo.InvariantCulture, out u3)) t.AbsorptionMinVolume = u3;
-        if (double.TryParse(n["ABSORPTIONWINDOWSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d2)) t.AbsorptionWindowSec = d2;
+        if (uint.TryParse(n["LIQUIDITYBUILDMINSIZEINCREASE"], NumberStyles.Integer, CultureInfo.InvariantCulture, out u)) t.LiquidityBuildMinSizeIncrease = u;
+        if (double.TryParse(n["DEPTHDROPPERCENT"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.DepthDropPercent = d;
+        if (double.TryParse(n["DEPTHDROPWINDOWSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.DepthDropWindowSec = d;
+        if (int.TryParse(n["BOOKCONTRACTIONMINPREVIOUSLEVELS"], NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) t.BookContractionMinPreviousLevels = i;
+        if (int.TryParse(n["BOOKCONTRACTIONMINLEVELSDROPPED"], NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) t.BookContractionMinLevelsDropped = i;
+        if (double.TryParse(n["BOOKCONTRACTIONLEVELDROPPERCENT"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.BookContractionLevelDropPercent = d;
+        if (double.TryParse(n["ABSORPTIONFLOWTHRESHOLD"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.AbsorptionFlowThreshold = d;
+        if (double.TryParse(n["ABSORPTIONSMALLMOVETICKS"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.AbsorptionSmallMoveTicks = d;
+        if (double.TryParse(n["ABSORPTIONSMALLMOVEBPS"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.AbsorptionSmallMoveBps = d;
+        if (double.TryParse(n["ABSORPTIONMINDURATIONSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.AbsorptionMinDurationSec = d;
+        if (uint.TryParse(n["ABSORPTIONMINVOLUME"], NumberStyles.Integer, CultureInfo.InvariantCulture, out u)) t.AbsorptionMinVolume = u;
+        if (double.TryParse(n["ABSORPTIONWINDOWSEC"], NumberStyles.Float, CultureInfo.InvariantCulture, out d)) t.AbsorptionWindowSec = d;
     }
 }
