@@ -233,7 +233,7 @@ public class HotKeyButtonAppearanceViewModel : ObservableObject
         private set => SetProperty(ref _previewFontFamily, value);
     }
 
-    private double _previewFontSize = HotKeysUtility.ToWpfFontSize(9.0);
+    private double _previewFontSize = HotKeysUtility.ToWpfFontSize(DefaultPreviewFontSize);
     public double PreviewFontSize
     {
         get => _previewFontSize;
@@ -411,7 +411,7 @@ public class HotKeyButtonAppearanceViewModel : ObservableObject
         if (font == null)
         {
             PreviewFontFamily = new System.Windows.Media.FontFamily("Segoe UI");
-            PreviewFontSize = HotKeysUtility.ToWpfFontSize(9.0);
+            PreviewFontSize = HotKeysUtility.ToWpfFontSize(DefaultPreviewFontSize);
             PreviewFontWeight = System.Windows.FontWeights.Normal;
             PreviewFontStyle = System.Windows.FontStyles.Normal;
             return;
