@@ -26,7 +26,7 @@ public class PortfolioAccountTotalsCollection { }
 public class PortfolioAccountTotalsTests
 {
     private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
-    private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
+    private sealed record Limits(double Open, double High, double Low, double Close, double YearHigh, double YearLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
 
     internal static async Task Until(Func<bool> condition)
     {

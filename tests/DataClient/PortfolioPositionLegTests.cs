@@ -9,7 +9,7 @@ namespace DalmeTix.Tests.DataClient;
 public class PortfolioPositionLegTests
 {
     private sealed record Trade(TimeSpan Time, double Price, int Size, byte Market, double VWAP, long Volume, byte Flags = 0, byte Condition = 0) : ITrade;
-    private sealed record Limits(double Open, double High, double Low, double Close, double YeahHigh, double YeahLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
+    private sealed record Limits(double Open, double High, double Low, double Close, double YearHigh, double YearLow, double PrevClose, double PreMktHigh = 0, double PreMktLow = 0) : ISymbolLimits;
 
     [Theory]
     [InlineData("YESOVR", 150)] // held overnight: the day's gain is against the previous close

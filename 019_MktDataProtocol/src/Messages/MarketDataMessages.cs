@@ -366,8 +366,8 @@ namespace MktDataProtocol
         public double High => MakePrice(high);
         public double Low => MakePrice(low);
         public double Close => MakePrice(close);
-        public double YeahHigh => MakePrice(yearHigh);
-        public double YeahLow => MakePrice(yearLow);
+        public double YearHigh => MakePrice(yearHigh);
+        public double YearLow => MakePrice(yearLow);
         public double PrevClose => MakePrice(prevClose);
         public double PreMktHigh => MakePrice(preMktHigh);
         public double PreMktLow => MakePrice(preMktLow);

@@ -9,8 +9,8 @@ namespace RalvoLio.Models.DataClient.Interfaces
         double High { get; }
         double Low { get; }
         double Close { get; }
-        double YeahHigh { get; }
-        double YeahLow { get; }
+        double YearHigh { get; }
+        double YearLow { get; }
         double PrevClose { get; }
         double PreMktHigh { get; }
         double PreMktLow { get; }

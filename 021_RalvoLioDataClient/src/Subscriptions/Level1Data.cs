@@ -310,8 +310,8 @@ public class Level1Data : BaseData, ILevel1DataEx
         Low = limits.Low;
         Close = limits.Close;
         PrevClose = limits.PrevClose;
-        YearHigh = limits.YeahHigh;
-        YearLow = limits.YeahLow;
+        YearHigh = limits.YearHigh;
+        YearLow = limits.YearLow;
         PreMarketHigh = limits.PreMktHigh;
         PreMarketLow = limits.PreMktLow;
         LastUpdated = DateTime.UtcNow;
