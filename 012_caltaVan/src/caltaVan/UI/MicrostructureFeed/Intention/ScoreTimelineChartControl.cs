@@ -496,10 +496,10 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
 					bool figureStarted=false;
-					foreach (AbsorptionPoint item in absorptionPoints)
+					foreach (AbsorptionPoint point in absorptionPoints)
 					{
-						double x=TimeToX(item.Time);
-						double y=plotMid-item.Value/halfRange*plotHalf;
+						double x=TimeToX(point.Time);
+						double y=plotMid-point.Value/halfRange*plotHalf;
 						if (!figureStarted)
 						{
 							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
@@ -516,78 +516,78 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			}
 			if (strengthPoints.Count>0)
 			{
-				StreamGeometry streamGeometry2=new StreamGeometry();
-				using (StreamGeometryContext streamGeometryContext2=streamGeometry2.Open())
+				StreamGeometry streamGeometry=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
 					bool figureStarted=false;
-					foreach (AbsorptionStrengthPoint item2 in strengthPoints)
+					foreach (AbsorptionStrengthPoint point in strengthPoints)
 					{
-						double x2=TimeToX(item2.Time);
+						double x=TimeToX(point.Time);
 						// Strength is clamped to 0..100, so this line is always drawn at or above
 						// the zero line.
-						double strength=Math.Clamp(item2.Strength,0.0,100.0);
-						double y2=plotMid-strength/halfRange*plotHalf;
+						double strength=Math.Clamp(point.Strength,0.0,100.0);
+						double y=plotMid-strength/halfRange*plotHalf;
 						if (!figureStarted)
 						{
-							streamGeometryContext2.BeginFigure(new Point(x2,y2),isFilled: false,isClosed: false);
+							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
 							figureStarted=true;
 						}
 						else
 						{
-							streamGeometryContext2.LineTo(new Point(x2,y2),isStroked: true,isSmoothJoin: false);
+							streamGeometryContext.LineTo(new Point(x,y),isStroked: true,isSmoothJoin: false);
 						}
 					}
 				}
-				Freeze(streamGeometry2);
-				drawingContext.DrawGeometry(null,AbsorptionStrengthLinePen,streamGeometry2);
+				Freeze(streamGeometry);
+				drawingContext.DrawGeometry(null,AbsorptionStrengthLinePen,streamGeometry);
 			}
 			if (flowPoints.Count>0)
 			{
-				StreamGeometry streamGeometry3=new StreamGeometry();
-				using (StreamGeometryContext streamGeometryContext3=streamGeometry3.Open())
+				StreamGeometry streamGeometry=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
 					bool figureStarted=false;
-					foreach (FlowPoint item3 in flowPoints)
+					foreach (FlowPoint point in flowPoints)
 					{
-						double x3=TimeToX(item3.Time);
-						double y3=plotMid-item3.Value/halfRange*plotHalf;
+						double x=TimeToX(point.Time);
+						double y=plotMid-point.Value/halfRange*plotHalf;
 						if (!figureStarted)
 						{
-							streamGeometryContext3.BeginFigure(new Point(x3,y3),isFilled: false,isClosed: false);
+							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
 							figureStarted=true;
 						}
 						else
 						{
-							streamGeometryContext3.LineTo(new Point(x3,y3),isStroked: true,isSmoothJoin: false);
+							streamGeometryContext.LineTo(new Point(x,y),isStroked: true,isSmoothJoin: false);
 						}
 					}
 				}
-				Freeze(streamGeometry3);
-				drawingContext.DrawGeometry(null,FlowLinePen,streamGeometry3);
+				Freeze(streamGeometry);
+				drawingContext.DrawGeometry(null,FlowLinePen,streamGeometry);
 			}
 			if (intentionPoints.Count>0)
 			{
-				StreamGeometry streamGeometry4=new StreamGeometry();
-				using (StreamGeometryContext streamGeometryContext4=streamGeometry4.Open())
+				StreamGeometry streamGeometry=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
 					bool figureStarted=false;
-					foreach (IntentionPoint item4 in intentionPoints)
+					foreach (IntentionPoint point in intentionPoints)
 					{
-						double x4=TimeToX(item4.Time);
-						double y4=plotMid-item4.Value/halfRange*plotHalf;
+						double x=TimeToX(point.Time);
+						double y=plotMid-point.Value/halfRange*plotHalf;
 						if (!figureStarted)
 						{
-							streamGeometryContext4.BeginFigure(new Point(x4,y4),isFilled: false,isClosed: false);
+							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
 							figureStarted=true;
 						}
 						else
 						{
-							streamGeometryContext4.LineTo(new Point(x4,y4),isStroked: true,isSmoothJoin: false);
+							streamGeometryContext.LineTo(new Point(x,y),isStroked: true,isSmoothJoin: false);
 						}
 					}
 				}
-				Freeze(streamGeometry4);
-				drawingContext.DrawGeometry(null,LinePen,streamGeometry4);
+				Freeze(streamGeometry);
+				drawingContext.DrawGeometry(null,LinePen,streamGeometry);
 			}
 		}
 		finally
