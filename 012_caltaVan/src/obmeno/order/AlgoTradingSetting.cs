@@ -96,34 +96,34 @@ namespace obmeno.order
         {
             if (isTimeBetween(a_systime) && twapInterval > 0m)
             {
-                decimal num = 0m;
+                decimal remainingMinutes = 0m;
                 if (a_exchange == "HKEX")
                 {
                     // The lunch times are parsed against a_systime's date with seconds, so they
                     // must be given as "HH:mm:ss".
-                    DateTime dateTime = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_start_time, "yyyy-MM-dd HH:mm:ss");
-                    DateTime dateTime2 = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_end_time, "yyyy-MM-dd HH:mm:ss");
-                    num = (decimal)(endTime - a_systime).TotalMinutes;
+                    DateTime lunchStart = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_start_time, "yyyy-MM-dd HH:mm:ss");
+                    DateTime lunchEnd = Library.toDateTime(a_systime.Date.ToString("yyyy-MM-dd") + " " + a_hk_lunch_end_time, "yyyy-MM-dd HH:mm:ss");
+                    remainingMinutes = (decimal)(endTime - a_systime).TotalMinutes;
                     // Subtracts only the part of the lunch break that overlaps the remaining
                     // window. With a_systime 11:30, endTime 14:00, lunch 12:00-13:00 and an
                     // interval of 5, this gives 150 - 60 = 90 minutes, so 90 / 5 + 1 = 19 orders.
-                    if (dateTime2 > a_systime && endTime > dateTime)
+                    if (lunchEnd > a_systime && endTime > lunchStart)
                     {
-                        DateTime dateTime3 = (a_systime > dateTime) ? a_systime : dateTime;
-                        DateTime dateTime4 = (endTime < dateTime2) ? endTime : dateTime2;
-                        if (dateTime4 > dateTime3)
+                        DateTime overlapStart = (a_systime > lunchStart) ? a_systime : lunchStart;
+                        DateTime overlapEnd = (endTime < lunchEnd) ? endTime : lunchEnd;
+                        if (overlapEnd > overlapStart)
                         {
-                            num -= (decimal)(dateTime4 - dateTime3).TotalMinutes;
+                            remainingMinutes -= (decimal)(overlapEnd - overlapStart).TotalMinutes;
                         }
                     }
                 }
                 else
                 {
-                    num = (decimal)(endTime - a_systime).TotalMinutes;
+                    remainingMinutes = (decimal)(endTime - a_systime).TotalMinutes;
                 }
                 // Floor keeps a partial last interval from counting as a full order, and the +1
                 // counts the order due at a_systime itself.
-                return (int)Math.Floor(num / twapInterval) + 1;
+                return (int)Math.Floor(remainingMinutes / twapInterval) + 1;
             }
             return 0;
         }
@@ -164,56 +164,56 @@ namespace obmeno.order
                 algoMode = null;
                 return;
             }
-            string[] array = a_prog_trade.Split(',');
+            string[] fields = a_prog_trade.Split(',');
             // At least three fields are required. Fields left out keep their current values,
             // including the field-initialiser intervals.
-            if (array[0] == "VWAP" && array.Length >= 3)
+            if (fields[0] == "VWAP" && fields.Length >= 3)
             {
-                algoMode = array[0];
-                if (array.Length > 1)
+                algoMode = fields[0];
+                if (fields.Length > 1)
                 {
-                    string[] array2 = array[1].Split('-');
-                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array2[0]);
-                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array2[1]);
+                    string[] timeRange = fields[1].Split('-');
+                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[0]);
+                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[1]);
                 }
-                if (array.Length > 2)
+                if (fields.Length > 2)
                 {
-                    vwapPercent = Library.toDecimal(array[2].Substring(0, array[2].Length - 1));
+                    vwapPercent = Library.toDecimal(fields[2].Substring(0, fields[2].Length - 1));
                 }
-                if (array.Length > 3)
+                if (fields.Length > 3)
                 {
-                    vwapInterval = Library.toDecimal(array[3].Substring(0, array[3].Length - 1));
+                    vwapInterval = Library.toDecimal(fields[3].Substring(0, fields[3].Length - 1));
                 }
-                if (array.Length > 4)
+                if (fields.Length > 4)
                 {
-                    vwapQty = Library.toDecimal(array[4]);
+                    vwapQty = Library.toDecimal(fields[4]);
                     return;
                 }
             }
-            else if (array[0] == "TWAP" && array.Length >= 3)
+            else if (fields[0] == "TWAP" && fields.Length >= 3)
             {
-                algoMode = array[0];
-                if (array.Length > 1)
+                algoMode = fields[0];
+                if (fields.Length > 1)
                 {
-                    string[] array3 = array[1].Split('-');
-                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array3[0]);
-                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + array3[1]);
+                    string[] timeRange = fields[1].Split('-');
+                    startTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[0]);
+                    endTime = Library.toDateTime(a_today.ToString("yyyy-MM-dd") + " " + timeRange[1]);
                 }
-                if (array.Length > 2)
+                if (fields.Length > 2)
                 {
-                    twapInterval = Library.toDecimal(array[2].Substring(0, array[2].Length - 3));
+                    twapInterval = Library.toDecimal(fields[2].Substring(0, fields[2].Length - 3));
                 }
-                if (array.Length > 3)
+                if (fields.Length > 3)
                 {
-                    twapPrice = Library.toDecimal(array[3].Substring(1));
+                    twapPrice = Library.toDecimal(fields[3].Substring(1));
                 }
-                if (array.Length > 4)
+                if (fields.Length > 4)
                 {
-                    twapQty = Library.toDecimal(array[4]);
+                    twapQty = Library.toDecimal(fields[4]);
                     return;
                 }
             }
-            else if (array[0] != "ERROR")
+            else if (fields[0] != "ERROR")
             {
                 throw new Exception("Invalid AlgoTradingSetting: " + a_prog_trade);
             }

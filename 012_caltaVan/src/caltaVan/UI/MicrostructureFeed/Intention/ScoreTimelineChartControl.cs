@@ -167,7 +167,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		ScoreTimelineChartControl scoreTimelineChartControl=(ScoreTimelineChartControl)d;
 		// Any change to HomeSignal resets the value zoom to the default ±100. The value itself is
 		// only used as a trigger.
-		scoreTimelineChartControl._yHalfRange=100.0;
+		scoreTimelineChartControl._yHalfRange=DefaultYHalfRange;
 		scoreTimelineChartControl.ScheduleRender();
 	}
 	public DateTime? CrosshairTime
@@ -226,7 +226,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		_axisCacheMid=double.NaN;
 		_axisCacheBottom=double.NaN;
 		_lastPointerPos=new Point(double.NegativeInfinity,double.NegativeInfinity);
-		_yHalfRange=100.0;
+		_yHalfRange=DefaultYHalfRange;
 		AddVisualChild(_visual);
 		AddVisualChild(_overlayVisual);
 		base.SnapsToDevicePixels=true;
@@ -389,121 +389,121 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			return;
 		}
 		drawingContext.DrawRectangle(BackgroundBrush,null,new Rect(0.0,0.0,actualWidth,actualHeight));
-		double num=0.0;
-		double num2=actualWidth-72.0;
-		double num3=0.0;
-		double num4=actualHeight-4.0;
-		double num5=num2-num;
-		double num6=num4-num3;
-		if (num5<=4.0||num6<=4.0)
+		double plotLeft=PlotLeftPad;
+		double plotRight=actualWidth-PlotRightPad;
+		double plotTop=PlotTopPad;
+		double plotBottom=actualHeight-PlotBottomPad;
+		double plotWidth=plotRight-plotLeft;
+		double plotHeight=plotBottom-plotTop;
+		if (plotWidth<=4.0||plotHeight<=4.0)
 		{
 			return;
 		}
 		// A set ManualXEnd freezes the right edge. Otherwise the window trails DateTime.Now and
 		// the 250 ms ticker keeps it scrolling.
 		DateTime now=ManualXEnd??DateTime.Now;
-		DateTime dateTime2=now-WindowDuration;
-		double num7=dateTime2.Ticks;
+		DateTime windowStart=now-WindowDuration;
+		double startTicks=windowStart.Ticks;
 		double ticks=now.Ticks;
 		// Span in ticks is kept at least 1, so a zero or negative WindowDuration cannot make the
 		// time ticks divide by zero.
-		double num8=Math.Max(1.0,ticks-num7);
-		double num9=(num3+num4)/2.0;
-		double num10=num6/2.0;
-		List<IntentionPoint> list=new List<IntentionPoint>(64);
+		double spanTicks=Math.Max(1.0,ticks-startTicks);
+		double plotMid=(plotTop+plotBottom)/2.0;
+		double plotHalf=plotHeight/2.0;
+		List<IntentionPoint> intentionPoints=new List<IntentionPoint>(64);
 		if (Points!=null)
 		{
 			foreach (object? point in Points)
 			{
 				// Points outside [start, end] are dropped and the rest are sorted by Time. The
 				// nearest-point binary searches depend on this order.
-				if (point is IntentionPoint intentionPoint&&intentionPoint.Time>=dateTime2&&intentionPoint.Time<=now)
+				if (point is IntentionPoint intentionPoint&&intentionPoint.Time>=windowStart&&intentionPoint.Time<=now)
 				{
-					list.Add(intentionPoint);
+					intentionPoints.Add(intentionPoint);
 				}
 			}
-			list.Sort((IntentionPoint a,IntentionPoint b)=>a.Time.CompareTo(b.Time));
+			intentionPoints.Sort((IntentionPoint a,IntentionPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		List<FlowPoint> list2=new List<FlowPoint>(64);
+		List<FlowPoint> flowPoints=new List<FlowPoint>(64);
 		if (FlowPoints!=null)
 		{
 			foreach (object? flowPoint in FlowPoints)
 			{
-				if (flowPoint is FlowPoint flowPoint2&&flowPoint2.Time>=dateTime2&&flowPoint2.Time<=now)
+				if (flowPoint is FlowPoint flowPoint2&&flowPoint2.Time>=windowStart&&flowPoint2.Time<=now)
 				{
-					list2.Add(flowPoint2);
+					flowPoints.Add(flowPoint2);
 				}
 			}
-			list2.Sort((FlowPoint a,FlowPoint b)=>a.Time.CompareTo(b.Time));
+			flowPoints.Sort((FlowPoint a,FlowPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		List<AbsorptionPoint> list3=new List<AbsorptionPoint>(64);
+		List<AbsorptionPoint> absorptionPoints=new List<AbsorptionPoint>(64);
 		if (AbsorptionPoints!=null)
 		{
 			foreach (object? absorptionPoint in AbsorptionPoints)
 			{
-				if (absorptionPoint is AbsorptionPoint absorptionPoint2&&absorptionPoint2.Time>=dateTime2&&absorptionPoint2.Time<=now)
+				if (absorptionPoint is AbsorptionPoint absorptionPoint2&&absorptionPoint2.Time>=windowStart&&absorptionPoint2.Time<=now)
 				{
-					list3.Add(absorptionPoint2);
+					absorptionPoints.Add(absorptionPoint2);
 				}
 			}
-			list3.Sort((AbsorptionPoint a,AbsorptionPoint b)=>a.Time.CompareTo(b.Time));
+			absorptionPoints.Sort((AbsorptionPoint a,AbsorptionPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		List<AbsorptionStrengthPoint> list4=new List<AbsorptionStrengthPoint>(64);
+		List<AbsorptionStrengthPoint> strengthPoints=new List<AbsorptionStrengthPoint>(64);
 		if (AbsorptionStrengthPoints!=null)
 		{
 			foreach (object? absorptionStrengthPoint in AbsorptionStrengthPoints)
 			{
-				if (absorptionStrengthPoint is AbsorptionStrengthPoint absorptionStrengthPoint2&&absorptionStrengthPoint2.Time>=dateTime2&&absorptionStrengthPoint2.Time<=now)
+				if (absorptionStrengthPoint is AbsorptionStrengthPoint absorptionStrengthPoint2&&absorptionStrengthPoint2.Time>=windowStart&&absorptionStrengthPoint2.Time<=now)
 				{
-					list4.Add(absorptionStrengthPoint2);
+					strengthPoints.Add(absorptionStrengthPoint2);
 				}
 			}
-			list4.Sort((AbsorptionStrengthPoint a,AbsorptionStrengthPoint b)=>a.Time.CompareTo(b.Time));
+			strengthPoints.Sort((AbsorptionStrengthPoint a,AbsorptionStrengthPoint b)=>a.Time.CompareTo(b.Time));
 		}
-		_plotLeft=num;
-		_plotTop=num3;
-		_plotWidth=num5;
-		_plotHeight=num6;
-		_plotMid=num9;
-		_plotHalf=num10;
-		_windowStart=dateTime2;
+		_plotLeft=plotLeft;
+		_plotTop=plotTop;
+		_plotWidth=plotWidth;
+		_plotHeight=plotHeight;
+		_plotMid=plotMid;
+		_plotHalf=plotHalf;
+		_windowStart=windowStart;
 		_windowEnd=now;
-		_renderedPoints=list;
-		_renderedFlowPoints=list2;
-		_renderedAbsorptionPoints=list3;
-		_renderedAbsorptionStrengthPoints=list4;
+		_renderedPoints=intentionPoints;
+		_renderedFlowPoints=flowPoints;
+		_renderedAbsorptionPoints=absorptionPoints;
+		_renderedAbsorptionStrengthPoints=strengthPoints;
 		_hasPlot=true;
-		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(num,num3,num5,num6));
+		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(plotLeft,plotTop,plotWidth,plotHeight));
 		Freeze(rectangleGeometry);
 		drawingContext.PushClip(rectangleGeometry);
 		try
 		{
-			TimeAxisGridPainter.DrawVerticalTimeTicks(drawingContext,num,num3,num4,num5,num7,num8,dateTime2,now);
+			TimeAxisGridPainter.DrawVerticalTimeTicks(drawingContext,plotLeft,plotTop,plotBottom,plotWidth,startTicks,spanTicks,windowStart,now);
 			// Dashed guides sit at half the visible range, for example at ±50 when the range is
 			// ±100.
-			drawingContext.DrawLine(GuidePen,new Point(num,num9-num10*0.5),new Point(num2,num9-num10*0.5));
-			drawingContext.DrawLine(GuidePen,new Point(num,num9+num10*0.5),new Point(num2,num9+num10*0.5));
-			drawingContext.DrawLine(ZeroPen,new Point(num,num9),new Point(num2,num9));
+			drawingContext.DrawLine(GuidePen,new Point(plotLeft,plotMid-plotHalf*0.5),new Point(plotRight,plotMid-plotHalf*0.5));
+			drawingContext.DrawLine(GuidePen,new Point(plotLeft,plotMid+plotHalf*0.5),new Point(plotRight,plotMid+plotHalf*0.5));
+			drawingContext.DrawLine(ZeroPen,new Point(plotLeft,plotMid),new Point(plotRight,plotMid));
 			// Value mapping: y = mid - value / halfRange * halfHeight. With halfRange 100 and a
 			// half height of 150 px, a value of +50 sits 75 px above the zero line. Out-of-range
 			// values are left to the clip.
-			double num11=((_yHalfRange>0.0) ? _yHalfRange : 100.0);
+			double halfRange=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
 			// Series are drawn back to front (absorption, strength, flow, then intention), so the
 			// intention line is always on top.
-			if (list3.Count>0)
+			if (absorptionPoints.Count>0)
 			{
 				StreamGeometry streamGeometry=new StreamGeometry();
 				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
-					bool flag=false;
-					foreach (AbsorptionPoint item in list3)
+					bool figureStarted=false;
+					foreach (AbsorptionPoint point in absorptionPoints)
 					{
-						double x=TimeToX(item.Time);
-						double y=num9-item.Value/num11*num10;
-						if (!flag)
+						double x=TimeToX(point.Time);
+						double y=plotMid-point.Value/halfRange*plotHalf;
+						if (!figureStarted)
 						{
 							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
-							flag=true;
+							figureStarted=true;
 						}
 						else
 						{
@@ -514,106 +514,106 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 				Freeze(streamGeometry);
 				drawingContext.DrawGeometry(null,AbsorptionLinePen,streamGeometry);
 			}
-			if (list4.Count>0)
+			if (strengthPoints.Count>0)
 			{
-				StreamGeometry streamGeometry2=new StreamGeometry();
-				using (StreamGeometryContext streamGeometryContext2=streamGeometry2.Open())
+				StreamGeometry streamGeometry=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
-					bool flag2=false;
-					foreach (AbsorptionStrengthPoint item2 in list4)
+					bool figureStarted=false;
+					foreach (AbsorptionStrengthPoint point in strengthPoints)
 					{
-						double x2=TimeToX(item2.Time);
+						double x=TimeToX(point.Time);
 						// Strength is clamped to 0..100, so this line is always drawn at or above
 						// the zero line.
-						double strength=Math.Clamp(item2.Strength,0.0,100.0);
-						double y2=num9-strength/num11*num10;
-						if (!flag2)
+						double strength=Math.Clamp(point.Strength,0.0,100.0);
+						double y=plotMid-strength/halfRange*plotHalf;
+						if (!figureStarted)
 						{
-							streamGeometryContext2.BeginFigure(new Point(x2,y2),isFilled: false,isClosed: false);
-							flag2=true;
+							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
+							figureStarted=true;
 						}
 						else
 						{
-							streamGeometryContext2.LineTo(new Point(x2,y2),isStroked: true,isSmoothJoin: false);
+							streamGeometryContext.LineTo(new Point(x,y),isStroked: true,isSmoothJoin: false);
 						}
 					}
 				}
-				Freeze(streamGeometry2);
-				drawingContext.DrawGeometry(null,AbsorptionStrengthLinePen,streamGeometry2);
+				Freeze(streamGeometry);
+				drawingContext.DrawGeometry(null,AbsorptionStrengthLinePen,streamGeometry);
 			}
-			if (list2.Count>0)
+			if (flowPoints.Count>0)
 			{
-				StreamGeometry streamGeometry3=new StreamGeometry();
-				using (StreamGeometryContext streamGeometryContext3=streamGeometry3.Open())
+				StreamGeometry streamGeometry=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
-					bool flag3=false;
-					foreach (FlowPoint item3 in list2)
+					bool figureStarted=false;
+					foreach (FlowPoint point in flowPoints)
 					{
-						double x3=TimeToX(item3.Time);
-						double y3=num9-item3.Value/num11*num10;
-						if (!flag3)
+						double x=TimeToX(point.Time);
+						double y=plotMid-point.Value/halfRange*plotHalf;
+						if (!figureStarted)
 						{
-							streamGeometryContext3.BeginFigure(new Point(x3,y3),isFilled: false,isClosed: false);
-							flag3=true;
+							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
+							figureStarted=true;
 						}
 						else
 						{
-							streamGeometryContext3.LineTo(new Point(x3,y3),isStroked: true,isSmoothJoin: false);
+							streamGeometryContext.LineTo(new Point(x,y),isStroked: true,isSmoothJoin: false);
 						}
 					}
 				}
-				Freeze(streamGeometry3);
-				drawingContext.DrawGeometry(null,FlowLinePen,streamGeometry3);
+				Freeze(streamGeometry);
+				drawingContext.DrawGeometry(null,FlowLinePen,streamGeometry);
 			}
-			if (list.Count>0)
+			if (intentionPoints.Count>0)
 			{
-				StreamGeometry streamGeometry4=new StreamGeometry();
-				using (StreamGeometryContext streamGeometryContext4=streamGeometry4.Open())
+				StreamGeometry streamGeometry=new StreamGeometry();
+				using (StreamGeometryContext streamGeometryContext=streamGeometry.Open())
 				{
-					bool flag4=false;
-					foreach (IntentionPoint item4 in list)
+					bool figureStarted=false;
+					foreach (IntentionPoint point in intentionPoints)
 					{
-						double x4=TimeToX(item4.Time);
-						double y4=num9-item4.Value/num11*num10;
-						if (!flag4)
+						double x=TimeToX(point.Time);
+						double y=plotMid-point.Value/halfRange*plotHalf;
+						if (!figureStarted)
 						{
-							streamGeometryContext4.BeginFigure(new Point(x4,y4),isFilled: false,isClosed: false);
-							flag4=true;
+							streamGeometryContext.BeginFigure(new Point(x,y),isFilled: false,isClosed: false);
+							figureStarted=true;
 						}
 						else
 						{
-							streamGeometryContext4.LineTo(new Point(x4,y4),isStroked: true,isSmoothJoin: false);
+							streamGeometryContext.LineTo(new Point(x,y),isStroked: true,isSmoothJoin: false);
 						}
 					}
 				}
-				Freeze(streamGeometry4);
-				drawingContext.DrawGeometry(null,LinePen,streamGeometry4);
+				Freeze(streamGeometry);
+				drawingContext.DrawGeometry(null,LinePen,streamGeometry);
 			}
 		}
 		finally
 		{
 			drawingContext.Pop();
 		}
-		drawingContext.DrawLine(AxisFramePen,new Point(num2,num3),new Point(num2,num4));
-		drawingContext.DrawLine(AxisFramePen,new Point(num,num4),new Point(num2,num4));
-		double num12=num2+4.0;
+		drawingContext.DrawLine(AxisFramePen,new Point(plotRight,plotTop),new Point(plotRight,plotBottom));
+		drawingContext.DrawLine(AxisFramePen,new Point(plotLeft,plotBottom),new Point(plotRight,plotBottom));
+		double axisLabelX=plotRight+4.0;
 		// Axis labels are rebuilt only when the range or plot geometry changes. The NaN seed
 		// values set in the constructor never compare equal, which forces the first build.
-		if (_axisLabelCache==null||_axisCacheYHalfRange!=_yHalfRange||_axisCacheRight!=num2||_axisCacheTop!=num3||_axisCacheMid!=num9||_axisCacheBottom!=num4)
+		if (_axisLabelCache==null||_axisCacheYHalfRange!=_yHalfRange||_axisCacheRight!=plotRight||_axisCacheTop!=plotTop||_axisCacheMid!=plotMid||_axisCacheBottom!=plotBottom)
 		{
 			string text=_yHalfRange.ToString("0",CultureInfo.InvariantCulture);
-			double baselineOffset=Glyphs.GetBaselineOffset(11.0);
+			double baselineOffset=Glyphs.GetBaselineOffset(AxisFontSize);
 			_axisLabelCache=new(GlyphRun?, Brush)[3]
 			{
-				(BuildAxisGlyph("+"+text,num12,num3+1.0,baselineOffset),AxisTextBrush),
-				(BuildAxisGlyph("0",num12,num9-5.5,baselineOffset),AxisTextBrush),
-				(BuildAxisGlyph("-"+text,num12,num4-11.0-2.0,baselineOffset),AxisTextBrush)
+				(BuildAxisGlyph("+"+text,axisLabelX,plotTop+1.0,baselineOffset),AxisTextBrush),
+				(BuildAxisGlyph("0",axisLabelX,plotMid-5.5,baselineOffset),AxisTextBrush),
+				(BuildAxisGlyph("-"+text,axisLabelX,plotBottom-AxisFontSize-2.0,baselineOffset),AxisTextBrush)
 			};
 			_axisCacheYHalfRange=_yHalfRange;
-			_axisCacheRight=num2;
-			_axisCacheTop=num3;
-			_axisCacheMid=num9;
-			_axisCacheBottom=num4;
+			_axisCacheRight=plotRight;
+			_axisCacheTop=plotTop;
+			_axisCacheMid=plotMid;
+			_axisCacheBottom=plotBottom;
 		}
 		for (int i=0;i<_axisLabelCache.Length;i++)
 		{
@@ -636,16 +636,16 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return _plotLeft;
 		}
-		double num=(t-_windowStart).TotalSeconds/totalSeconds;
-		if (num<0.0)
+		double fraction=(t-_windowStart).TotalSeconds/totalSeconds;
+		if (fraction<0.0)
 		{
-			num=0.0;
+			fraction=0.0;
 		}
-		else if (num>1.0)
+		else if (fraction>1.0)
 		{
-			num=1.0;
+			fraction=1.0;
 		}
-		return _plotLeft+num*_plotWidth;
+		return _plotLeft+fraction*_plotWidth;
 	}
 	private void RenderOverlay()
 	{
@@ -661,10 +661,10 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			return;
 		}
 		DateTime t=crosshairTime.Value;
-		double num=TimeToX(t);
+		double crosshairX=TimeToX(t);
 		// Because TimeToX clamps, this test never rejects a time. A crosshair outside the window
 		// is drawn at the nearest edge.
-		if (num<_plotLeft||num>_plotLeft+_plotWidth)
+		if (crosshairX<_plotLeft||crosshairX>_plotLeft+_plotWidth)
 		{
 			return;
 		}
@@ -672,71 +672,71 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		FlowPoint? flowPoint=FindNearestFlowPoint(t);
 		AbsorptionPoint? absorptionPoint=FindNearestAbsorptionPoint(t);
 		AbsorptionStrengthPoint? absorptionStrengthPoint=FindNearestAbsorptionStrengthPoint(t);
-		double num2=_plotTop+_plotHeight;
+		double plotBottom=_plotTop+_plotHeight;
 		RectangleGeometry rectangleGeometry=new RectangleGeometry(new Rect(_plotLeft,_plotTop,_plotWidth,_plotHeight));
 		Freeze(rectangleGeometry);
 		drawingContext.PushClip(rectangleGeometry);
 		try
 		{
-			drawingContext.DrawLine(CrosshairPen,new Point(num,_plotTop),new Point(num,num2));
-			double num3=((_yHalfRange>0.0) ? _yHalfRange : 100.0);
+			drawingContext.DrawLine(CrosshairPen,new Point(crosshairX,_plotTop),new Point(crosshairX,plotBottom));
+			double halfRange=((_yHalfRange>0.0) ? _yHalfRange : DefaultYHalfRange);
 			if (absorptionPoint.HasValue)
 			{
-				AbsorptionPoint value=absorptionPoint.Value;
-				double num4=_plotMid-value.Value/num3*_plotHalf;
-				if (num4<_plotTop)
+				AbsorptionPoint absorption=absorptionPoint.Value;
+				double absorptionY=_plotMid-absorption.Value/halfRange*_plotHalf;
+				if (absorptionY<_plotTop)
 				{
-					num4=_plotTop;
+					absorptionY=_plotTop;
 				}
-				else if (num4>_plotTop+_plotHeight)
+				else if (absorptionY>_plotTop+_plotHeight)
 				{
-					num4=_plotTop+_plotHeight;
+					absorptionY=_plotTop+_plotHeight;
 				}
-				drawingContext.DrawEllipse(AbsorptionBrush,null,new Point(num,num4),2.5,2.5);
+				drawingContext.DrawEllipse(AbsorptionBrush,null,new Point(crosshairX,absorptionY),2.5,2.5);
 			}
 			if (absorptionStrengthPoint.HasValue)
 			{
-				AbsorptionStrengthPoint value2=absorptionStrengthPoint.Value;
-				double num5=Math.Clamp(value2.Strength,0.0,100.0);
-				double num6=_plotMid-num5/num3*_plotHalf;
-				if (num6<_plotTop)
+				AbsorptionStrengthPoint strengthPoint=absorptionStrengthPoint.Value;
+				double strength=Math.Clamp(strengthPoint.Strength,0.0,100.0);
+				double strengthY=_plotMid-strength/halfRange*_plotHalf;
+				if (strengthY<_plotTop)
 				{
-					num6=_plotTop;
+					strengthY=_plotTop;
 				}
-				else if (num6>_plotTop+_plotHeight)
+				else if (strengthY>_plotTop+_plotHeight)
 				{
-					num6=_plotTop+_plotHeight;
+					strengthY=_plotTop+_plotHeight;
 				}
-				drawingContext.DrawEllipse(AbsorptionStrengthBrush,null,new Point(num,num6),2.2,2.2);
+				drawingContext.DrawEllipse(AbsorptionStrengthBrush,null,new Point(crosshairX,strengthY),2.2,2.2);
 			}
 			if (flowPoint.HasValue)
 			{
-				FlowPoint value3=flowPoint.Value;
-				double num7=_plotMid-value3.Value/num3*_plotHalf;
-				if (num7<_plotTop)
+				FlowPoint flow=flowPoint.Value;
+				double flowY=_plotMid-flow.Value/halfRange*_plotHalf;
+				if (flowY<_plotTop)
 				{
-					num7=_plotTop;
+					flowY=_plotTop;
 				}
-				else if (num7>_plotTop+_plotHeight)
+				else if (flowY>_plotTop+_plotHeight)
 				{
-					num7=_plotTop+_plotHeight;
+					flowY=_plotTop+_plotHeight;
 				}
-				drawingContext.DrawEllipse(FlowBrush,null,new Point(num,num7),2.5,2.5);
+				drawingContext.DrawEllipse(FlowBrush,null,new Point(crosshairX,flowY),2.5,2.5);
 			}
 			if (intentionPoint.HasValue)
 			{
-				IntentionPoint value4=intentionPoint.Value;
-				double num8=_plotMid-value4.Value/num3*_plotHalf;
-				if (num8<_plotTop)
+				IntentionPoint intention=intentionPoint.Value;
+				double intentionY=_plotMid-intention.Value/halfRange*_plotHalf;
+				if (intentionY<_plotTop)
 				{
-					num8=_plotTop;
+					intentionY=_plotTop;
 				}
-				else if (num8>_plotTop+_plotHeight)
+				else if (intentionY>_plotTop+_plotHeight)
 				{
-					num8=_plotTop+_plotHeight;
+					intentionY=_plotTop+_plotHeight;
 				}
-				Brush brush=((!(value4.Value>=0.0)) ? BearBrush : BullBrush);
-				drawingContext.DrawEllipse(brush,null,new Point(num,num8),3.0,3.0);
+				Brush brush=((!(intention.Value>=0.0)) ? BearBrush : BullBrush);
+				drawingContext.DrawEllipse(brush,null,new Point(crosshairX,intentionY),3.0,3.0);
 			}
 		}
 		finally
@@ -750,245 +750,242 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		// The pointer position only matters while the mouse is over the control. Otherwise no
 		// avoidance is applied and the label keeps its default placement.
 		Point? pointerAvoid=(IsMouseOver ? new Point?(_lastPointerPos) : ((Point?)null));
-		DrawCrosshairLabel(drawingContext,num,intentionPoint,flowPoint,absorptionPoint,absorptionStrengthPoint,pointerAvoid);
+		DrawCrosshairLabel(drawingContext,crosshairX,intentionPoint,flowPoint,absorptionPoint,absorptionStrengthPoint,pointerAvoid);
 	}
 	private void DrawCrosshairLabel(DrawingContext dc,double cx,IntentionPoint? pt,FlowPoint? flowAtT,AbsorptionPoint? absAtT,AbsorptionStrengthPoint? strAtT,Point? pointerAvoid)
 	{
-		LabelRow? value=null;
-		LabelRow? value2=null;
-		LabelRow? value3=null;
-		LabelRow? value4=null;
-		LabelRow? value5=null;
+		LabelRow? intentionRow=null;
+		LabelRow? timeRow=null;
+		LabelRow? flowRow=null;
+		LabelRow? absorptionRow=null;
+		LabelRow? strengthRow=null;
 		// The first series present in the order intention, flow, absorption, strength becomes the
 		// headline row: bold at size 11 and followed by the time row. The flags mark which
 		// fallback is the headline.
-		bool flag=!pt.HasValue&&flowAtT.HasValue;
-		bool flag2=!pt.HasValue&&!flowAtT.HasValue&&absAtT.HasValue;
-		bool flag3=!pt.HasValue&&!flowAtT.HasValue&&!absAtT.HasValue&&strAtT.HasValue;
+		bool flowIsHeadline=!pt.HasValue&&flowAtT.HasValue;
+		bool absorptionIsHeadline=!pt.HasValue&&!flowAtT.HasValue&&absAtT.HasValue;
+		bool strengthIsHeadline=!pt.HasValue&&!flowAtT.HasValue&&!absAtT.HasValue&&strAtT.HasValue;
 		if (pt.HasValue)
 		{
-			IntentionPoint value6=pt.Value;
-			string text="int "+((value6.Value>=0.0) ? "+" : "")+value6.Value.ToString("0",CultureInfo.InvariantCulture);
-			Brush brush=((value6.Value>=0.0) ? BullBrush : BearBrush);
-			value=new LabelRow(text,11.0,brush,true);
+			IntentionPoint intention=pt.Value;
+			string intentionText="int "+((intention.Value>=0.0) ? "+" : "")+intention.Value.ToString("0",CultureInfo.InvariantCulture);
+			Brush brush=((intention.Value>=0.0) ? BullBrush : BearBrush);
+			intentionRow=new LabelRow(intentionText,11.0,brush,true);
 			// Confidence is scaled by 100 for display, so 0.73 shows as "73%". The value is
 			// assumed to be a fraction.
-			string text2=(value6.Confidence*100.0).ToString("0",CultureInfo.InvariantCulture)+"%";
-			string text3=value6.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-			value2=new LabelRow("conf "+text2+"  "+text3,10.0,AxisTextBrush,false);
+			string confidenceText=(intention.Confidence*100.0).ToString("0",CultureInfo.InvariantCulture)+"%";
+			string timeText=intention.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+			timeRow=new LabelRow("conf "+confidenceText+"  "+timeText,10.0,AxisTextBrush,false);
 		}
 		if (flowAtT.HasValue)
 		{
-			FlowPoint value7=flowAtT.Value;
-			string text4="flow "+((value7.Value>=0.0) ? "+" : "")+value7.Value.ToString("0",CultureInfo.InvariantCulture);
-			double fontSize=(flag ? 11.0 : 10.0);
-			value3=new LabelRow(text4,fontSize,FlowBrush,flag);
-			if (flag)
+			FlowPoint flow=flowAtT.Value;
+			string flowText="flow "+((flow.Value>=0.0) ? "+" : "")+flow.Value.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize=(flowIsHeadline ? 11.0 : 10.0);
+			flowRow=new LabelRow(flowText,fontSize,FlowBrush,flowIsHeadline);
+			if (flowIsHeadline)
 			{
-				string text5=value7.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-				value2=new LabelRow(text5,10.0,AxisTextBrush,false);
+				string timeText=flow.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				timeRow=new LabelRow(timeText,10.0,AxisTextBrush,false);
 			}
 		}
 		if (absAtT.HasValue)
 		{
-			AbsorptionPoint value8=absAtT.Value;
-			string text6="abs "+((value8.Value>=0.0) ? "+" : "")+value8.Value.ToString("0",CultureInfo.InvariantCulture);
-			double fontSize2=(flag2 ? 11.0 : 10.0);
-			value4=new LabelRow(text6,fontSize2,AbsorptionBrush,flag2);
-			if (flag2)
+			AbsorptionPoint absorption=absAtT.Value;
+			string absorptionText="abs "+((absorption.Value>=0.0) ? "+" : "")+absorption.Value.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize=(absorptionIsHeadline ? 11.0 : 10.0);
+			absorptionRow=new LabelRow(absorptionText,fontSize,AbsorptionBrush,absorptionIsHeadline);
+			if (absorptionIsHeadline)
 			{
-				string text7=value8.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-				value2=new LabelRow(text7,10.0,AxisTextBrush,false);
+				string timeText=absorption.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				timeRow=new LabelRow(timeText,10.0,AxisTextBrush,false);
 			}
 		}
 		if (strAtT.HasValue)
 		{
-			AbsorptionStrengthPoint value9=strAtT.Value;
-			string text8="str "+value9.Strength.ToString("0",CultureInfo.InvariantCulture);
-			double fontSize3=(flag3 ? 11.0 : 10.0);
-			value5=new LabelRow(text8,fontSize3,AbsorptionStrengthBrush,flag3);
-			if (flag3)
+			AbsorptionStrengthPoint strength=strAtT.Value;
+			string strengthText="str "+strength.Strength.ToString("0",CultureInfo.InvariantCulture);
+			double fontSize=(strengthIsHeadline ? 11.0 : 10.0);
+			strengthRow=new LabelRow(strengthText,fontSize,AbsorptionStrengthBrush,strengthIsHeadline);
+			if (strengthIsHeadline)
 			{
-				string text9=value9.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
-				value2=new LabelRow(text9,10.0,AxisTextBrush,false);
+				string timeText=strength.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				timeRow=new LabelRow(timeText,10.0,AxisTextBrush,false);
 			}
 		}
-		List<LabelRow> list=new List<LabelRow>(5);
-		if (flag3)
+		List<LabelRow> rows=new List<LabelRow>(5);
+		if (strengthIsHeadline)
 		{
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
 		}
-		else if (flag2)
+		else if (absorptionIsHeadline)
 		{
-			if (value4.HasValue)
+			if (absorptionRow.HasValue)
 			{
-				list.Add(value4.Value);
+				rows.Add(absorptionRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
 		}
-		else if (flag)
+		else if (flowIsHeadline)
 		{
-			if (value3.HasValue)
+			if (flowRow.HasValue)
 			{
-				list.Add(value3.Value);
+				rows.Add(flowRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
-			if (value4.HasValue)
+			if (absorptionRow.HasValue)
 			{
-				list.Add(value4.Value);
+				rows.Add(absorptionRow.Value);
 			}
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
 		}
 		else
 		{
-			if (value.HasValue)
+			if (intentionRow.HasValue)
 			{
-				list.Add(value.Value);
+				rows.Add(intentionRow.Value);
 			}
-			if (value2.HasValue)
+			if (timeRow.HasValue)
 			{
-				list.Add(value2.Value);
+				rows.Add(timeRow.Value);
 			}
-			if (value3.HasValue)
+			if (flowRow.HasValue)
 			{
-				list.Add(value3.Value);
+				rows.Add(flowRow.Value);
 			}
-			if (value4.HasValue)
+			if (absorptionRow.HasValue)
 			{
-				list.Add(value4.Value);
+				rows.Add(absorptionRow.Value);
 			}
-			if (value5.HasValue)
+			if (strengthRow.HasValue)
 			{
-				list.Add(value5.Value);
+				rows.Add(strengthRow.Value);
 			}
 		}
-		double num=0.0;
+		double textWidth=0.0;
 		// Height starts at 8 px for padding, then adds each row's line height plus 2 px between
 		// rows. The width gets 12 px for 6 px side padding.
-		double num2=8.0;
-		for (int i=0;i<list.Count;i++)
+		double labelHeight=8.0;
+		for (int i=0;i<rows.Count;i++)
 		{
-			num=Math.Max(num,list[i].Width);
-			num2+=list[i].Height+((i==0) ? 0 : 2);
+			textWidth=Math.Max(textWidth,rows[i].Width);
+			labelHeight+=rows[i].Height+((i==0) ? 0 : 2);
 		}
-		double num3=num+12.0;
-		double num4=_plotLeft+_plotWidth;
-		double num5=_plotTop+_plotHeight;
-		bool flag4=false;
+		double labelWidth=textWidth+12.0;
+		double plotRight=_plotLeft+_plotWidth;
+		double plotBottom=_plotTop+_plotHeight;
+		bool pointerInPlot=false;
 		if (pointerAvoid.HasValue)
 		{
-			Point value10=pointerAvoid.Value;
-			flag4=value10.X>=_plotLeft&&value10.X<=num4&&value10.Y>=_plotTop&&value10.Y<=num5;
+			Point pointer=pointerAvoid.Value;
+			pointerInPlot=pointer.X>=_plotLeft&&pointer.X<=plotRight&&pointer.Y>=_plotTop&&pointer.Y<=plotBottom;
 		}
 		// The label sits 8 px right of the crosshair and flips to the left side when it would
 		// cross the plot's right edge. It is then pinned to plotLeft if it would start before it.
-		double num7=cx+8.0;
-		if (num7+num3>num4)
+		double labelX=cx+8.0;
+		if (labelX+labelWidth>plotRight)
 		{
-			num7=cx-8.0-num3;
+			labelX=cx-8.0-labelWidth;
 		}
-		if (num7<_plotLeft)
+		if (labelX<_plotLeft)
 		{
-			num7=_plotLeft;
+			labelX=_plotLeft;
 		}
-		double num8=_plotTop+2.0;
-		if (flag4)
+		double labelY=_plotTop+2.0;
+		if (pointerInPlot)
 		{
 			// Candidate spots are tried in order: top beside the line, bottom beside the line,
 			// just below or above the pointer, then the top corners. Each spot is clamped inside
 			// the plot, and the first whose rect misses the 24x24 box around the pointer is used.
-			Point value11=pointerAvoid!.Value;
-			(double, double)[] array=new(double, double)[10]
+			Point pointer=pointerAvoid!.Value;
+			(double, double)[] candidates=new(double, double)[10]
 			{
 				(cx+8.0,_plotTop+2.0),
-				(cx-8.0-num3,_plotTop+2.0),
-				(cx+8.0,num5-num2-2.0),
-				(cx-8.0-num3,num5-num2-2.0),
-				(cx+8.0,value11.Y+12.0),
-				(cx+8.0,value11.Y-num2-12.0),
-				(cx-8.0-num3,value11.Y+12.0),
-				(cx-8.0-num3,value11.Y-num2-12.0),
+				(cx-8.0-labelWidth,_plotTop+2.0),
+				(cx+8.0,plotBottom-labelHeight-2.0),
+				(cx-8.0-labelWidth,plotBottom-labelHeight-2.0),
+				(cx+8.0,pointer.Y+12.0),
+				(cx+8.0,pointer.Y-labelHeight-12.0),
+				(cx-8.0-labelWidth,pointer.Y+12.0),
+				(cx-8.0-labelWidth,pointer.Y-labelHeight-12.0),
 				(_plotLeft+2.0,_plotTop+2.0),
-				(num4-num3-2.0,_plotTop+2.0)
+				(plotRight-labelWidth-2.0,_plotTop+2.0)
 			};
-			bool flag5=false;
-			(double, double)[] array2=array;
-			for (int j=0;j<array2.Length;j++)
+			bool placed=false;
+			for (int j=0;j<candidates.Length;j++)
 			{
-				(double, double) tuple=array2[j];
-				double item=tuple.Item1;
-				double item2=tuple.Item2;
-				double num9=item;
-				double num10=item2;
-				if (num9<_plotLeft)
+				(double, double) candidate=candidates[j];
+				double candidateX=candidate.Item1;
+				double candidateY=candidate.Item2;
+				if (candidateX<_plotLeft)
 				{
-					num9=_plotLeft;
+					candidateX=_plotLeft;
 				}
-				if (num10<_plotTop)
+				if (candidateY<_plotTop)
 				{
-					num10=_plotTop;
+					candidateY=_plotTop;
 				}
-				if (num9+num3>num4)
+				if (candidateX+labelWidth>plotRight)
 				{
-					num9=num4-num3;
+					candidateX=plotRight-labelWidth;
 				}
-				if (num10+num2>num5)
+				if (candidateY+labelHeight>plotBottom)
 				{
-					num10=num5-num2;
+					candidateY=plotBottom-labelHeight;
 				}
-				if (!LabelHitsCursorBox(new Rect(num9,num10,num3,num2),value11))
+				if (!LabelHitsCursorBox(new Rect(candidateX,candidateY,labelWidth,labelHeight),pointer))
 				{
-					num7=num9;
-					num8=num10;
-					flag5=true;
+					labelX=candidateX;
+					labelY=candidateY;
+					placed=true;
 					break;
 				}
 			}
 			// If every candidate overlaps the pointer box, the label goes to the corner diagonally
 			// opposite the pointer's quadrant.
-			if (!flag5)
+			if (!placed)
 			{
-				num7=((value11.X<_plotLeft+_plotWidth/2.0) ? (num4-num3-2.0) : (_plotLeft+2.0));
-				num8=((value11.Y<_plotTop+_plotHeight/2.0) ? (num5-num2-2.0) : (_plotTop+2.0));
+				labelX=((pointer.X<_plotLeft+_plotWidth/2.0) ? (plotRight-labelWidth-2.0) : (_plotLeft+2.0));
+				labelY=((pointer.Y<_plotTop+_plotHeight/2.0) ? (plotBottom-labelHeight-2.0) : (_plotTop+2.0));
 			}
 		}
-		Rect rect=new Rect(num7,num8,num3,num2);
+		Rect rect=new Rect(labelX,labelY,labelWidth,labelHeight);
 		dc.DrawRectangle(CrosshairLabelBg,CrosshairLabelBorderPen,rect);
-		double num11=num8+3.0;
-		for (int k=0;k<list.Count;k++)
+		double rowY=labelY+3.0;
+		for (int k=0;k<rows.Count;k++)
 		{
 			if (k>0)
 			{
-				num11+=2.0;
+				rowY+=2.0;
 			}
-			LabelRow labelRow=list[k];
+			LabelRow labelRow=rows[k];
 			GlyphRunHelper glyphRunHelper=(labelRow.Bold ? GlyphsBold : Glyphs);
-			GlyphRun? glyphRun=glyphRunHelper.Create(labelRow.Text,labelRow.FontSize,new Point(num7+6.0,num11+glyphRunHelper.GetBaselineOffset(labelRow.FontSize)));
+			GlyphRun? glyphRun=glyphRunHelper.Create(labelRow.Text,labelRow.FontSize,new Point(labelX+6.0,rowY+glyphRunHelper.GetBaselineOffset(labelRow.FontSize)));
 			if (glyphRun!=null)
 			{
 				dc.DrawGlyphRun(labelRow.Brush,glyphRun);
 			}
-			num11+=labelRow.Height;
+			rowY+=labelRow.Height;
 		}
 	}
 	/// <summary>
@@ -1028,48 +1025,48 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		Point position=e.GetPosition(this);
 		// One wheel notch scales by 1.15, or by 1/1.15 when zooming in. Over the right-hand 72 px
 		// axis strip the value range zooms; elsewhere the time window zooms.
-		double num=((e.Delta>0) ? 0.8695652173913044 : 1.15);
-		if (position.X>actualWidth-72.0)
+		double scale=((e.Delta>0) ? 1.0/YZoomStep : YZoomStep);
+		if (position.X>actualWidth-PlotRightPad)
 		{
-			double num2=_yHalfRange*num;
-			if (num2<5.0)
+			double newHalfRange=_yHalfRange*scale;
+			if (newHalfRange<MinYHalfRange)
 			{
-				num2=5.0;
+				newHalfRange=MinYHalfRange;
 			}
-			if (num2>100.0)
+			if (newHalfRange>MaxYHalfRange)
 			{
-				num2=100.0;
+				newHalfRange=MaxYHalfRange;
 			}
 			// Rounding can turn a sub-unit step into no change. For example, 5 × 1.15 = 5.75
 			// rounds to 6, but 6 / 1.15 = 5.2 rounds back to 5. Equal results return early without
 			// a re-render.
-			num2=Math.Round(num2);
-			if (num2<5.0)
+			newHalfRange=Math.Round(newHalfRange);
+			if (newHalfRange<MinYHalfRange)
 			{
-				num2=5.0;
+				newHalfRange=MinYHalfRange;
 			}
-			if (Math.Abs(num2-_yHalfRange)<1E-09)
+			if (Math.Abs(newHalfRange-_yHalfRange)<1E-09)
 			{
 				e.Handled=true;
 				return;
 			}
-			_yHalfRange=num2;
+			_yHalfRange=newHalfRange;
 			ScheduleRender();
 		}
 		else
 		{
-			double num3=WindowDuration.TotalSeconds*num;
-			if (num3<10.0)
+			double newWindowSeconds=WindowDuration.TotalSeconds*scale;
+			if (newWindowSeconds<MinWindowSeconds)
 			{
-				num3=10.0;
+				newWindowSeconds=MinWindowSeconds;
 			}
-			if (num3>3600.0)
+			if (newWindowSeconds>MaxWindowSeconds)
 			{
-				num3=3600.0;
+				newWindowSeconds=MaxWindowSeconds;
 			}
 			// Setting WindowDuration re-renders through its property callback. It also flows back
 			// to any two-way binding.
-			WindowDuration=TimeSpan.FromSeconds(num3);
+			WindowDuration=TimeSpan.FromSeconds(newWindowSeconds);
 		}
 		e.Handled=true;
 	}
@@ -1080,18 +1077,18 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		// ManualXEnd. The click is handled even when nothing changed.
 		if (e.ClickCount>=2)
 		{
-			bool flag=false;
-			if (Math.Abs(_yHalfRange-100.0)>1E-09)
+			bool changed=false;
+			if (Math.Abs(_yHalfRange-DefaultYHalfRange)>1E-09)
 			{
-				_yHalfRange=100.0;
-				flag=true;
+				_yHalfRange=DefaultYHalfRange;
+				changed=true;
 			}
 			if (ManualXEnd.HasValue)
 			{
 				ManualXEnd=null;
-				flag=true;
+				changed=true;
 			}
-			if (flag)
+			if (changed)
 			{
 				ScheduleRender();
 			}
@@ -1111,26 +1108,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 			ClearCrosshair();
 			return;
 		}
-		double num=(pos.X-_plotLeft)/_plotWidth;
-		if (num<0.0)
+		double fraction=(pos.X-_plotLeft)/_plotWidth;
+		if (fraction<0.0)
 		{
-			num=0.0;
+			fraction=0.0;
 		}
-		else if (num>1.0)
+		else if (fraction>1.0)
 		{
-			num=1.0;
+			fraction=1.0;
 		}
-		DateTime dateTime=_windowStart+TimeSpan.FromSeconds(num*totalSeconds);
-		IntentionPoint? intentionPoint=FindNearestPoint(dateTime);
+		DateTime pointerTime=_windowStart+TimeSpan.FromSeconds(fraction*totalSeconds);
+		IntentionPoint? intentionPoint=FindNearestPoint(pointerTime);
 		// The crosshair snaps to the nearest intention point's time when one exists. The other
 		// series' markers are then looked up against that snapped time, not the raw pointer time.
-		DateTime value=(intentionPoint.HasValue ? intentionPoint.Value.Time : dateTime);
+		DateTime snappedTime=(intentionPoint.HasValue ? intentionPoint.Value.Time : pointerTime);
 		// Guards the two-way CrosshairTime write. The property callback still redraws the overlay,
 		// so this write and the explicit call below both draw it.
 		_isSettingCrosshairLocally=true;
 		try
 		{
-			CrosshairTime=value;
+			CrosshairTime=snappedTime;
 		}
 		finally
 		{
@@ -1149,31 +1146,31 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedPoints.Count-1;
+		while (low<high)
 		{
 			// Lower-bound search: the loop stops at the first point whose Time is not earlier than
 			// t, or at the last index if every point is earlier.
-			int num3=num+num2>>1;
-			if (renderedPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		// The point just before the lower bound may be closer. On a tie the later point wins,
 		// because only a strictly smaller distance moves the index back. With points at 10s and
 		// 20s and t at 15s, 20s is returned.
 		if (index>0)
 		{
-			IntentionPoint intentionPoint=renderedPoints[index-1];
-			IntentionPoint intentionPoint2=renderedPoints[index];
-			if ((t-intentionPoint.Time).Duration()<(intentionPoint2.Time-t).Duration())
+			IntentionPoint before=renderedPoints[index-1];
+			IntentionPoint after=renderedPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
@@ -1187,26 +1184,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedFlowPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedFlowPoints.Count-1;
+		while (low<high)
 		{
-			int num3=num+num2>>1;
-			if (renderedFlowPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedFlowPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		if (index>0)
 		{
-			FlowPoint flowPoint=renderedFlowPoints[index-1];
-			FlowPoint flowPoint2=renderedFlowPoints[index];
-			if ((t-flowPoint.Time).Duration()<(flowPoint2.Time-t).Duration())
+			FlowPoint before=renderedFlowPoints[index-1];
+			FlowPoint after=renderedFlowPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
@@ -1220,26 +1217,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedAbsorptionPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedAbsorptionPoints.Count-1;
+		while (low<high)
 		{
-			int num3=num+num2>>1;
-			if (renderedAbsorptionPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedAbsorptionPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		if (index>0)
 		{
-			AbsorptionPoint absorptionPoint=renderedAbsorptionPoints[index-1];
-			AbsorptionPoint absorptionPoint2=renderedAbsorptionPoints[index];
-			if ((t-absorptionPoint.Time).Duration()<(absorptionPoint2.Time-t).Duration())
+			AbsorptionPoint before=renderedAbsorptionPoints[index-1];
+			AbsorptionPoint after=renderedAbsorptionPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
@@ -1253,26 +1250,26 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		{
 			return null;
 		}
-		int num=0;
-		int num2=renderedAbsorptionStrengthPoints.Count-1;
-		while (num<num2)
+		int low=0;
+		int high=renderedAbsorptionStrengthPoints.Count-1;
+		while (low<high)
 		{
-			int num3=num+num2>>1;
-			if (renderedAbsorptionStrengthPoints[num3].Time<t)
+			int mid=low+high>>1;
+			if (renderedAbsorptionStrengthPoints[mid].Time<t)
 			{
-				num=num3+1;
+				low=mid+1;
 			}
 			else
 			{
-				num2=num3;
+				high=mid;
 			}
 		}
-		int index=num;
+		int index=low;
 		if (index>0)
 		{
-			AbsorptionStrengthPoint absorptionStrengthPoint=renderedAbsorptionStrengthPoints[index-1];
-			AbsorptionStrengthPoint absorptionStrengthPoint2=renderedAbsorptionStrengthPoints[index];
-			if ((t-absorptionStrengthPoint.Time).Duration()<(absorptionStrengthPoint2.Time-t).Duration())
+			AbsorptionStrengthPoint before=renderedAbsorptionStrengthPoints[index-1];
+			AbsorptionStrengthPoint after=renderedAbsorptionStrengthPoints[index];
+			if ((t-before.Time).Duration()<(after.Time-t).Duration())
 			{
 				index--;
 			}
@@ -1297,13 +1294,13 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	}
 	private void DrawAxisLabel(DrawingContext dc,string text,double x,double y)
 	{
-		double num=Glyphs.MeasureWidth(text,11.0);
-		double num2=Math.Min(x,base.ActualWidth-num-2.0);
-		if (num2<x)
+		double textWidth=Glyphs.MeasureWidth(text,AxisFontSize);
+		double labelX=Math.Min(x,base.ActualWidth-textWidth-2.0);
+		if (labelX<x)
 		{
-			num2=x;
+			labelX=x;
 		}
-		GlyphRun? glyphRun=Glyphs.Create(text,11.0,new Point(num2,y+Glyphs.GetBaselineOffset(11.0)));
+		GlyphRun? glyphRun=Glyphs.Create(text,AxisFontSize,new Point(labelX,y+Glyphs.GetBaselineOffset(AxisFontSize)));
 		if (glyphRun!=null)
 		{
 			dc.DrawGlyphRun(AxisTextBrush,glyphRun);
@@ -1311,15 +1308,15 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	}
 	private GlyphRun? BuildAxisGlyph(string text,double x,double y,double baselineOffset)
 	{
-		double num=Glyphs.MeasureWidth(text,11.0);
+		double textWidth=Glyphs.MeasureWidth(text,AxisFontSize);
 		// The label is pulled left to fit inside the control width, but never left of x. When
 		// there is too little room, it overflows to the right instead.
-		double num2=Math.Min(x,base.ActualWidth-num-2.0);
-		if (num2<x)
+		double labelX=Math.Min(x,base.ActualWidth-textWidth-2.0);
+		if (labelX<x)
 		{
-			num2=x;
+			labelX=x;
 		}
-		return Glyphs.Create(text,11.0,new Point(num2,y+baselineOffset));
+		return Glyphs.Create(text,AxisFontSize,new Point(labelX,y+baselineOffset));
 	}
 	private static T Freeze<T>(T f) where T : Freezable
 	{
