@@ -187,10 +187,10 @@ namespace CybeVio.ChartControl
 			var val = (AxisMaxValue - value) * AxisUnitSize;
 			// Clamps to plus or minus 2^26 px so the int cast and later drawing coordinates cannot
 			// overflow on extreme zoom.
-			if (val > (double)0x3FFFFFF)
-				val = (double)0x3FFFFFF;
-			else if (val < (double)-0x3FFFFFF)
-				val = (double)-0x3FFFFFF;
+			if (val > 0x3FFFFFF)
+				val = 0x3FFFFFF;
+			else if (val < -0x3FFFFFF)
+				val = -0x3FFFFFF;
 			
 			return (int)Math.Round(val);
         }

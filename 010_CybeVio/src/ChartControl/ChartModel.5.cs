@@ -553,7 +553,7 @@ namespace CybeVio.ChartControl
         {
             HasAnyTrades = _trades?.Count > 0;
             if (!HasAnyTrades) return;
-            TickSizeMultiplier = 0.5f * (int)Profile.ShowTradeTickSize + 1f;
+            TickSizeMultiplier = 0.5f * Profile.ShowTradeTickSize + 1f;
             OrderLowest = MainIndicator.Top + MainIndicator.Height - ArrowOffset;
             OrderHighest = MainIndicator.Top + ArrowOffset;
         }

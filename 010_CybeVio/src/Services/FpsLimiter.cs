@@ -17,7 +17,7 @@ namespace CybeVio.Services
             _fps = fps;
 
             if (null != fps && 0 < fps.Value)
-                _ticksPerFrame = (double)Stopwatch.Frequency / fps.Value;
+                _ticksPerFrame = Stopwatch.Frequency / fps.Value;
         }
 
         public bool ShouldDraw()
