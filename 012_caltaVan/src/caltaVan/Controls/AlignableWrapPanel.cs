@@ -12,7 +12,7 @@ namespace caltaVan.Controls;
 public class AlignableWrapPanel : Panel
 {
     /// <summary>Identifies the <see cref="HorizontalContentAlignment"/> dependency property.</summary>
-    public static readonly DependencyProperty HorizontalContentAlignmentProperty = DependencyProperty.Register("HorizontalContentAlignment", typeof(HorizontalAlignment), typeof(AlignableWrapPanel), (PropertyMetadata) new FrameworkPropertyMetadata((object) HorizontalAlignment.Left, FrameworkPropertyMetadataOptions.AffectsArrange));
+    public static readonly DependencyProperty HorizontalContentAlignmentProperty = DependencyProperty.Register("HorizontalContentAlignment", typeof(HorizontalAlignment), typeof(AlignableWrapPanel), new FrameworkPropertyMetadata(HorizontalAlignment.Left, FrameworkPropertyMetadataOptions.AffectsArrange));
 
     /// <summary>
     /// Gets or sets a value that indicates how a child element is horizontally positioned within a stack panel.
@@ -28,7 +28,7 @@ public class AlignableWrapPanel : Panel
         }
         set
         {
-            SetValue(HorizontalContentAlignmentProperty, (object) value);
+            SetValue(HorizontalContentAlignmentProperty, value);
         }
     }
 

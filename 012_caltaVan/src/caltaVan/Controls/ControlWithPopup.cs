@@ -248,7 +248,7 @@ namespace caltaVan.Controls
           // The offsets are taken relative to the content's screen origin, not the target's, so
           // the result is only correct when the popup's placement target sits at that origin.
           // PopupPrimaryAxis.None stops WPF from repositioning along an axis.
-          Point popupOffset = ((Visual) (Content as UIElement ?? this))
+          Point popupOffset = (Content as UIElement ?? this)
             .PointToScreen(new Point(0, 0));
           double offsetX = popupX - popupOffset.X;
           double offsetY = popupY - popupOffset.Y;

@@ -67,21 +67,21 @@ public sealed class PriceLadderControl : FrameworkElement
     {
         // Freeze the static brushes post-construction so we can use them across cells without
         // any per-render allocation. (Freeze requires all values set first.)
-        ((Freezable)BidBarBrush).Freeze();
-        ((Freezable)AskBarBrush).Freeze();
+        BidBarBrush.Freeze();
+        AskBarBrush.Freeze();
 
         MidLinePen = new Pen(new SolidColorBrush(Color.FromRgb(0x4A, 0x4A, 0x4A)), 1.0);
-        ((Freezable)MidLinePen).Freeze();
+        MidLinePen.Freeze();
 
         HoverRowBrush = new SolidColorBrush(Color.FromArgb(0x50, 0xFF, 0xC1, 0x07));  // amber @ ~30% alpha
-        ((Freezable)(SolidColorBrush)HoverRowBrush).Freeze();
+        ((SolidColorBrush)HoverRowBrush).Freeze();
 
-        ((Freezable)(SolidColorBrush)BackgroundBrush).Freeze();
-        ((Freezable)(SolidColorBrush)GridBrush).Freeze();
-        ((Freezable)(SolidColorBrush)PriceTextBrush).Freeze();
-        ((Freezable)(SolidColorBrush)SizeTextBrush).Freeze();
-        ((Freezable)(SolidColorBrush)MidTextBrush).Freeze();
-        ((Freezable)(SolidColorBrush)PlaceholderBrush).Freeze();
+        ((SolidColorBrush)BackgroundBrush).Freeze();
+        ((SolidColorBrush)GridBrush).Freeze();
+        ((SolidColorBrush)PriceTextBrush).Freeze();
+        ((SolidColorBrush)SizeTextBrush).Freeze();
+        ((SolidColorBrush)MidTextBrush).Freeze();
+        ((SolidColorBrush)PlaceholderBrush).Freeze();
     }
 
     // -------------------------------------------------------------

@@ -37,7 +37,7 @@ namespace caltaVan.NewOrderInfo
         public long n_MaxDisplayQty = 0;
         public string s_OrderTypeText = "";
         public double d_StrikePrice;
-        public decimal d_RootPrice = (Decimal)0;
+        public decimal d_RootPrice = 0;
         /// <summary>
         /// -1 marks that no allocation group was chosen.
         /// </summary>

@@ -14,7 +14,7 @@ public static class MarketDataProviderExtensions
     public static string AsSymbolTitle(this RalvoLio.Models.DataClient.Interfaces.ILevel1DataEx? quote)
         => quote is null
             ? string.Empty
-            : quote.SymbolForTitle + " : " + quote.Description + (string.IsNullOrEmpty(((BaseUtils.Markets.ILevel1Data)quote).Currency) ? string.Empty : " : " + ((BaseUtils.Markets.ILevel1Data)quote).Currency);
+            : quote.SymbolForTitle + " : " + quote.Description + (string.IsNullOrEmpty(quote.Currency) ? string.Empty : " : " + quote.Currency);
 
     /// <summary>
     /// By default this waits 200 ms for a quote whose SymbolForTitle is non-empty.
