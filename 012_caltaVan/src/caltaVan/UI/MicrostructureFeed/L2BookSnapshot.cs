@@ -68,7 +68,7 @@ public sealed class L2BookSnapshot
 
         // An empty book does not feed the rolling median; the snapshot reuses its current value.
         if (allQuotes.Count == 0)
-            return new L2BookSnapshot(((ISubscriptionData)l2Data).Symbol, DateTime.UtcNow,
+            return new L2BookSnapshot(l2Data.Symbol, DateTime.UtcNow,
                 Array.Empty<PriceLevel>(), Array.Empty<PriceLevel>(),
                 rollingMedian.Current,
                 new Dictionary<string, MmidDepth>(), new Dictionary<string, MmidDepth>(),
@@ -91,7 +91,7 @@ public sealed class L2BookSnapshot
             {
                 // Levels are merged on exact double equality, so prices that differ in the last
                 // bit form separate levels.
-                bidByPrice[q.Bid] = (uint)(bidByPrice.TryGetValue(q.Bid, out var ex) ? ex : 0) + q.BidSize;
+                bidByPrice[q.Bid] = (bidByPrice.TryGetValue(q.Bid, out var ex) ? ex : 0) + q.BidSize;
                 bidCountByPrice[q.Bid] = (bidCountByPrice.TryGetValue(q.Bid, out var bc) ? bc : 0) + 1;
                 if (!string.IsNullOrEmpty(q.MMID))
                 {
@@ -108,7 +108,7 @@ public sealed class L2BookSnapshot
             // Extract ask side
             if (q.Ask > 0 && q.AskSize > 0)
             {
-                askByPrice[q.Ask] = (uint)(askByPrice.TryGetValue(q.Ask, out var ex) ? ex : 0) + q.AskSize;
+                askByPrice[q.Ask] = (askByPrice.TryGetValue(q.Ask, out var ex) ? ex : 0) + q.AskSize;
                 askCountByPrice[q.Ask] = (askCountByPrice.TryGetValue(q.Ask, out var ac) ? ac : 0) + 1;
                 if (!string.IsNullOrEmpty(q.MMID))
                 {
@@ -131,7 +131,7 @@ public sealed class L2BookSnapshot
         foreach (var l in bids) rollingMedian.Add(l.Size);
         foreach (var l in asks) rollingMedian.Add(l.Size);
 
-        return new L2BookSnapshot(((ISubscriptionData)l2Data).Symbol, DateTime.UtcNow, bids, asks,
+        return new L2BookSnapshot(l2Data.Symbol, DateTime.UtcNow, bids, asks,
             rollingMedian.Current, bidMmid, askMmid, quoteUpdateCount);
     }
 }

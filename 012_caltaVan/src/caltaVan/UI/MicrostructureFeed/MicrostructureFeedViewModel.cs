@@ -1213,7 +1213,7 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
         // buy as negative.
         var rows = new (string key, string label, IntentionFeatureCategory cat, string units, double current)[]
         {
-            ("abs.state",     "State",        IntentionFeatureCategory.Summary,      "count",  (double)(int)live.ActiveSide),
+            ("abs.state",     "State",        IntentionFeatureCategory.Summary,      "count",  (int)live.ActiveSide),
             ("abs.flow",      "Flow score",   IntentionFeatureCategory.Dynamic,      "score",  live.FlowScore),
             ("abs.buy",       "Buy volume",   IntentionFeatureCategory.Dynamic,      "volume", live.BuyVolume),
             ("abs.sell",      "Sell volume",  IntentionFeatureCategory.Dynamic,      "volume", live.SellVolume),

@@ -14,8 +14,8 @@ public sealed class MigrationDetector : IMicrostructureDetector
 
         if (current.BestBid > 0 && previous.BestBid > 0 && current.BestBid != previous.BestBid)
         {
-            var prevBestSize = (uint)(previous.Bids.Count > 0 ? previous.Bids[0].Size : 0);
-            var currBestSize = (uint)(current.Bids.Count > 0 ? current.Bids[0].Size : 0);
+            var prevBestSize = previous.Bids.Count > 0 ? previous.Bids[0].Size : 0;
+            var currBestSize = current.Bids.Count > 0 ? current.Bids[0].Size : 0;
             // For bids, "inward" means a higher price.
             if (currBestSize > prevBestSize && current.BestBid > previous.BestBid)
             {
@@ -33,8 +33,8 @@ public sealed class MigrationDetector : IMicrostructureDetector
 
         if (current.BestAsk > 0 && previous.BestAsk > 0 && current.BestAsk != previous.BestAsk)
         {
-            var prevBestSize = (uint)(previous.Asks.Count > 0 ? previous.Asks[0].Size : 0);
-            var currBestSize = (uint)(current.Asks.Count > 0 ? current.Asks[0].Size : 0);
+            var prevBestSize = previous.Asks.Count > 0 ? previous.Asks[0].Size : 0;
+            var currBestSize = current.Asks.Count > 0 ? current.Asks[0].Size : 0;
             // For asks, "inward" means a lower price.
             if (currBestSize > prevBestSize && current.BestAsk < previous.BestAsk)
             {

@@ -339,7 +339,7 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 			double plotWidth = ActualWidth - PlotLeftPad - PlotRightPad;
 			if (plotWidth > 2.0)
 			{
-				double tickPerPixel = (double)WindowDuration.Ticks / plotWidth;
+				double tickPerPixel = WindowDuration.Ticks / plotWidth;
 				if (tickPerPixel > 0)
 				{
 					// This pixel edge has to be computed the same way as _lastBaseRebuildPixelEdge
@@ -743,7 +743,7 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 			// Per-bucket stacked rendering.
 			for (int i = 0; i < bucketCount; i++)
 			{
-				long bucketStart = firstBucketStart + (long)i * bucketTicks;
+				long bucketStart = firstBucketStart + i * bucketTicks;
 				long bucketEnd = bucketStart + bucketTicks;
 				double xLeft = TimeToX(new DateTime(bucketStart));
 				// The 1 px subtracted leaves a gap between neighbouring columns. Columns narrower
@@ -771,14 +771,14 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 						{
 							double upBottom = plotTop + (plotBottom - plotTop) / 2.0;
 							double upTop = plotTop + (plotBottom - plotTop) / 2.0
-								- (double)inUp / (double)yMax * halfPlotHeight;
+								- (double)inUp / yMax * halfPlotHeight;
 							canvas.DrawRect(new SKRect(leftEdge, (float)upTop, rightEdge, (float)upBottom), _columnPaint);
 						}
 						if (inDown > 0)
 						{
 							double downTop = plotTop + (plotBottom - plotTop) / 2.0;
 							double downBottom = plotTop + (plotBottom - plotTop) / 2.0
-								+ (double)inDown / (double)yMax * halfPlotHeight;
+								+ (double)inDown / yMax * halfPlotHeight;
 							canvas.DrawRect(new SKRect(leftEdge, (float)downTop, rightEdge, (float)downBottom), _columnPaint);
 						}
 					}
@@ -786,43 +786,43 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 
 				// Ask side (growing upward from the inside half). Two
 				// stacked sub-bars: AtAsk first, then AboveAsk above it.
-				double up_accum = (double)inUp / (double)yMax * halfPlotHeight;
+				double up_accum = (double)inUp / yMax * halfPlotHeight;
 				if (ShowAtAsk && bucketAtAsk[i] > 0)
 				{
 					double upTop = plotTop + halfPlotHeight - up_accum;
 					double upBottom = plotTop + halfPlotHeight - up_accum
-						- (double)bucketAtAsk[i] / (double)yMax * halfPlotHeight;
+						- (double)bucketAtAsk[i] / yMax * halfPlotHeight;
 					_columnPaint.Color = AtAskColor;
 					canvas.DrawRect(new SKRect(leftEdge, (float)upBottom, rightEdge, (float)upTop), _columnPaint);
-					up_accum += (double)bucketAtAsk[i] / (double)yMax * halfPlotHeight;
+					up_accum += (double)bucketAtAsk[i] / yMax * halfPlotHeight;
 				}
 				// up_accum is not advanced after AboveAsk because nothing stacks beyond it.
 				if (ShowAboveAsk && bucketAboveAsk[i] > 0)
 				{
 					double upTop = plotTop + halfPlotHeight - up_accum;
 					double upBottom = plotTop + halfPlotHeight - up_accum
-						- (double)bucketAboveAsk[i] / (double)yMax * halfPlotHeight;
+						- (double)bucketAboveAsk[i] / yMax * halfPlotHeight;
 					_columnPaint.Color = AboveAskColor;
 					canvas.DrawRect(new SKRect(leftEdge, (float)upBottom, rightEdge, (float)upTop), _columnPaint);
 				}
 
 				// Bid side (growing downward from the inside half). Two
 				// stacked sub-bars: AtBid first, then BelowBid below it.
-				double down_accum = (double)inDown / (double)yMax * halfPlotHeight;
+				double down_accum = (double)inDown / yMax * halfPlotHeight;
 				if (ShowAtBid && bucketAtBid[i] > 0)
 				{
 					double downTop = plotTop + halfPlotHeight + down_accum;
 					double downBottom = plotTop + halfPlotHeight + down_accum
-						+ (double)bucketAtBid[i] / (double)yMax * halfPlotHeight;
+						+ (double)bucketAtBid[i] / yMax * halfPlotHeight;
 					_columnPaint.Color = AtBidColor;
 					canvas.DrawRect(new SKRect(leftEdge, (float)downTop, rightEdge, (float)downBottom), _columnPaint);
-					down_accum += (double)bucketAtBid[i] / (double)yMax * halfPlotHeight;
+					down_accum += (double)bucketAtBid[i] / yMax * halfPlotHeight;
 				}
 				if (ShowBelowBid && bucketBelowBid[i] > 0)
 				{
 					double downTop = plotTop + halfPlotHeight + down_accum;
 					double downBottom = plotTop + halfPlotHeight + down_accum
-						+ (double)bucketBelowBid[i] / (double)yMax * halfPlotHeight;
+						+ (double)bucketBelowBid[i] / yMax * halfPlotHeight;
 					_columnPaint.Color = BelowBidColor;
 					canvas.DrawRect(new SKRect(leftEdge, (float)downTop, rightEdge, (float)downBottom), _columnPaint);
 				}
@@ -862,7 +862,7 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 			// Remember the pixel edge of this rebuild for the data-tick gate.
 			if (ManualXEnd == null && effectivePlotWidth > 2)
 			{
-				double tickPerPixel = (double)WindowDuration.Ticks / effectivePlotWidth;
+				double tickPerPixel = WindowDuration.Ticks / effectivePlotWidth;
 				if (tickPerPixel > 0)
 				{
 					_lastBaseRebuildPixelEdge = (long)(now.Ticks / tickPerPixel);
@@ -878,7 +878,7 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 		{
 			// Zero or negative input returns 1, so an empty window still gets a nonzero axis.
 			if (value <= 0) return 1;
-			double x = (double)value;
+			double x = value;
 			// Example: 3,400 gives pow 1,000 and frac 3.4, so mul is 5 and the result is 5,000.
 			// Exact powers such as 1,000 stay unchanged because frac is 1.0.
 			double pow = Math.Pow(10, Math.Floor(Math.Log10(x)));
@@ -970,7 +970,7 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 				// reads +2,500.
 				double halfPlot = _plotHeight * 0.5;
 				double value = halfPlot > 0
-					? (_plotMid - cy) / halfPlot * (double)maxV
+					? (_plotMid - cy) / halfPlot * maxV
 					: 0;
 				DrawCrosshairValueTag(canvas, cy, value);
 			}
@@ -1042,7 +1042,7 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 			long atBid = _bucketAtBid?[bucketIdx] ?? 0L;
 			long belowBid = _bucketBelowBid?[bucketIdx] ?? 0L;
 			long total = aboveAsk + atAsk + inside + atBid + belowBid;
-			long bucketStart = _firstBucketTicks + (long)bucketIdx * _bucketTicks;
+			long bucketStart = _firstBucketTicks + bucketIdx * _bucketTicks;
 			// The label shows the bucket centre, which matches the time UpdateCrosshair publishes
 			// for the hovered column.
 			DateTime bucketTimeLabel = new DateTime(bucketStart + _bucketTicks / 2);
@@ -1299,7 +1299,7 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 			// inside one column publishes the same time, and the tooltip's bucket lookup cannot
 			// fall on a boundary.
 			DateTime collapsed = idx >= 0 && _bucketTicks > 0
-				? new DateTime(_firstBucketTicks + (long)idx * _bucketTicks + _bucketTicks / 2)
+				? new DateTime(_firstBucketTicks + idx * _bucketTicks + _bucketTicks / 2)
 				: hit;
 
 			// The flag must be set before the assignment and cleared in finally.
