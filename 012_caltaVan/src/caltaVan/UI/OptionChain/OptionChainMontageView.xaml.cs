@@ -118,7 +118,7 @@ namespace caltaVan.UI.OptionChain
             if (hit.Column is null || hit.HitTest != TreeListViewHitTest.RowCell) return false;
 
             var column = (GridColumn?)hit.Column;
-            var rowHandle = ((GridViewHitInfoBase)hit).RowHandle;
+            var rowHandle = hit.RowHandle;
             if (rowHandle == GridControl.InvalidRowHandle) return false;
             if (ChainGrid.GetRow(rowHandle) is not OptionChainStrikeNode row) return false;
 

@@ -189,7 +189,7 @@ namespace caltaVan.UI.OptionChain
                 return;
             }
 
-            ((ILevel1Data)level1).GetOptionsValuesWithoutSettingAccessed(
+            level1.GetOptionsValuesWithoutSettingAccessed(
                 out var bid,
                 out var ask,
                 out var last,

@@ -30,7 +30,7 @@ internal static class OptionChainHostedWindowChrome
 		contentPanel.BackColor = SurfaceDrawing;
 		if (elementHost != null)
 		{
-			((Control)elementHost).BackColor = SurfaceDrawing;
+			elementHost.BackColor = SurfaceDrawing;
 		}
 		if (fillPanel != null)
 		{

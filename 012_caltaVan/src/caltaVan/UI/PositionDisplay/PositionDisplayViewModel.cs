@@ -194,7 +194,7 @@ public partial class PositionDisplayViewModel : ObservableObject, IDisposable
             : pos.GainLoss > 0 ? GainLossStatus.Gain : GainLossStatus.Loss;
 
         // The quantity is truncated toward zero, e.g. 10.7 shares shows as 10.
-        Quantity = (long)((IAggregatedLeg)pos).Qty;
+        Quantity = (long)pos.Qty;
         AvgPrice = pos.PriceAvg;
         Exposure = pos.Exposure;
 

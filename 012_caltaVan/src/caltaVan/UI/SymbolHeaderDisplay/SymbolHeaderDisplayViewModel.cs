@@ -124,13 +124,13 @@ public partial class SymbolHeaderDisplayViewModel : ObservableObject, IDisposabl
         ChangePercentage = new ChangePercentageQuote(gainLoss, l1.DayPercentageChanged.ToDecimal());
         Bid              = new PriceQuote(gainLoss, l1.Bid.ToDecimal());
         Ask              = new PriceQuote(gainLoss, l1.Ask.ToDecimal());
-        BidSize          = new SizeQuote((decimal)l1.BidSize, GainLossStatus.Neutral);
-        AskSize          = new SizeQuote((decimal)l1.AskSize, GainLossStatus.Neutral);
+        BidSize          = new SizeQuote(l1.BidSize, GainLossStatus.Neutral);
+        AskSize          = new SizeQuote(l1.AskSize, GainLossStatus.Neutral);
         Open             = new PriceQuote(gainLoss, l1.Open.ToDecimal());
         Close            = new PriceQuote(gainLoss, close.ToDecimal());
         Low              = new PriceQuote(gainLoss, l1.Low.ToDecimal());
         High             = new PriceQuote(gainLoss, l1.High.ToDecimal());
-        Volume           = new VolumeQuote((decimal)l1.Volume, GainLossStatus.Neutral);
+        Volume           = new VolumeQuote(l1.Volume, GainLossStatus.Neutral);
         Exchange         = new StringQuote("Exch", l1.Exchange);
         VWap             = new PriceQuote(gainLoss, l1.VWAP.ToDecimal());
     }

@@ -234,7 +234,7 @@ namespace caltaVan.UI.Ticket
           // order types are reloaded.
           if (OrderType != FixOrderType.Undefined)
           {
-            await _dataManager.ReplaceLastOrderForSymbol(Symbol, SecurityType.Equity, TicketSettingsVM.ConfirmRplLast, (decimal)Quantity, TargetPrice, StopPrice);
+            await _dataManager.ReplaceLastOrderForSymbol(Symbol, SecurityType.Equity, TicketSettingsVM.ConfirmRplLast, Quantity, TargetPrice, StopPrice);
           }
         }
         else

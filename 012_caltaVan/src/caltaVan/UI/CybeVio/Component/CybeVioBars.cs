@@ -1759,7 +1759,7 @@ namespace caltaVan.UI.CybeVio.Component
             IsTextEditable = false,
             ApplyItemTemplateToSelectedItem = true,
             ItemTemplate = EnumComboItemTemplate,
-            ItemsSource = BaseUtils.EnumUtils.GetDataSource<TEnum>().Select(d => (Enum)d.Value).ToList()
+            ItemsSource = BaseUtils.EnumUtils.GetDataSource<TEnum>().Select(d => d.Value).ToList()
         };
 
         #endregion

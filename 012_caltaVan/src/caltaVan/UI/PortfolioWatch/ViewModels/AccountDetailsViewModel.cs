@@ -47,12 +47,12 @@ public sealed partial class AccountDetailsViewModel : ObservableObject, IDisposa
     public void BindAccount(IPortfolioAccount? account)
     {
         if (_account is not null)
-            ((INotifyPropertyChanged)_account).PropertyChanged -= OnChanged;
+            _account.PropertyChanged -= OnChanged;
 
         _account = account;
 
         if (_account is not null)
-            ((INotifyPropertyChanged)_account).PropertyChanged += OnChanged;
+            _account.PropertyChanged += OnChanged;
 
         Chart.BindAccount(account);
 
