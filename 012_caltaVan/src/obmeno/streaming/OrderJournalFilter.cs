@@ -268,9 +268,9 @@ namespace obmeno.streaming
 				if(isJournalOrder(m.checkStatus,order) || isJournalOrder(m.checkStatus
 															,order.client_acc_id
 															,order.ae_code
-															,(string)m.old_order_status
+															,m.old_order_status
 															,order.create_user
-															,(string)m.old_acknowledged
+															,m.old_acknowledged
 															,order.product_id
 															,order.bs_flag
 															,order.exchange_code

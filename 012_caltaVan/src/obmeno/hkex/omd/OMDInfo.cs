@@ -80,7 +80,7 @@ namespace obmeno.hkex.omd
             }
             catch
             {
-                return (DateTime?)null;
+                return null;
             }
         }
 
