@@ -72,7 +72,7 @@ namespace MktDataProtocol
         /// overwrites the fields left by the previous one.
         /// </summary>
         HostVector HostVector = new HostVector();
-        Authentication Authentication = new Authentication((UInt32)1);
+        Authentication Authentication = new Authentication(1);
         Auth Auth = new Auth();
         ReqOrDelLevel1or2 ReqOrDelLevel1Or2 = new ReqOrDelLevel1or2(MessageType.L2_SUBSCRIBE);
         ReqOrDelChartBar ReqOrDelChartBar = new ReqOrDelChartBar(MessageType.SUBSCRIBE_CHART_BAR_HISTORY_DATA);
@@ -625,7 +625,7 @@ namespace MktDataProtocol
             TotalOffset += (ulong)parsedRead;
 
             ProtocolParsingStatus parsingStatus = ProtocolParsingStatus.NONE;
-            EventsEx?.OnCompressedMessage(TotalOffset, Compress, data, offset, (int)Compress.Len, recursive, false, 0, ref parsingStatus);
+            EventsEx?.OnCompressedMessage(TotalOffset, Compress, data, offset, Compress.Len, recursive, false, 0, ref parsingStatus);
 
             // The wrapper frame is not counted as a packet or as payload bytes; the messages
             // inside it are counted one by one.
@@ -660,7 +660,7 @@ namespace MktDataProtocol
                         throw new InvalidOperationException($"Compressed buffer overflow: payloadLen={Compress.payloadLen} buffered={buffered} size={CompressedBuffer.Size}");
                     }
 
-                    Memory.Copy(Compress.payload, 0, CompressedBuffer.Buffer, CompressedBuffer.Count, (int)Compress.payloadLen);
+                    Memory.Copy(Compress.payload, 0, CompressedBuffer.Buffer, CompressedBuffer.Count, Compress.payloadLen);
                     CompressedBuffer.Count += Compress.payloadLen;
                 }
 
@@ -679,13 +679,13 @@ namespace MktDataProtocol
                         DecompressedBuffer.Position = 0;
 
                         tracker.Stopwatch.Stop();
-                        EventsEx?.OnCompressedMessage(TotalOffset, Compress, data, offset, (int)Compress.Len, recursive, false, DecompressedBuffer.Count, ref parsingStatus);
+                        EventsEx?.OnCompressedMessage(TotalOffset, Compress, data, offset, Compress.Len, recursive, false, DecompressedBuffer.Count, ref parsingStatus);
                     }
                     catch (Exception ex)
                     {
                         tracker.Stopwatch.Stop();
                         BaseUtils.Logging.Log("Snappy", "Crash", $"DecompressedBuffer.Count={DecompressedBuffer.Count} vs expected {length}");
-                        EventsEx?.OnCompressedMessage(TotalOffset, Compress, data, offset, (int)Compress.Len, recursive, true, 0, ref parsingStatus);
+                        EventsEx?.OnCompressedMessage(TotalOffset, Compress, data, offset, Compress.Len, recursive, true, 0, ref parsingStatus);
                         // Rethrown to the outer catch, which logs it. The method then returns
                         // false.
                         throw ex;
