@@ -249,7 +249,7 @@ public partial class PortfolioPosition : PortfolioPositionLeg, IPortfolioPositio
     // PrevClose) * SharesOut * multiplier, sign-flipped for shorts. With PriceOut 5.20, PrevClose
     // 5.00, SharesOut 2 and multiplier 100 this gives 40, or -40 when short. A missing or
     // non-positive PrevClose gives 0. Intraday positions take Realized unchanged.
-    DayRealized = isOvernight ? PrevClose != null && PrevClose > 0 ? ((decimal)PriceOut - (decimal)PrevClose) * priceExposure : 0 : Realized;
+    DayRealized = isOvernight ? PrevClose != null && PrevClose > 0 ? (PriceOut - (decimal)PrevClose) * priceExposure : 0 : Realized;
     // Options use a factor of 1 and all other types 100. Math.Abs keeps the sign of GainLoss for
     // shorts: GainLoss 50, PriceAvg 10 and Shares -5 give 1, shown as 100 for stock.
     GainLossPct = (securityType == SecurityType.Options ? 1.0m : 100) * MathUtils.SafeDiv(GainLoss, PriceAvg * Math.Abs(Shares));

@@ -14,7 +14,7 @@ namespace RalvoLio.DataClient.Types
         /// Computed from pltfHTML, so this is 165 and the next two are 166 and 167; changing
         /// pltfHTML moves all three.
         /// </summary>
-        pltfHTML5 = (int)pltfHTML + 1,
+        pltfHTML5 = pltfHTML + 1,
         pltfNITMobile,
         pltfNITDesktop
     }

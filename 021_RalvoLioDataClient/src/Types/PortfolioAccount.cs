@@ -928,7 +928,7 @@ namespace RalvoLio.DataClient.Types
                 _totalsUpdate = true;
 
                 TrdStat = (char)acctInfo.TrdStat;
-                AllowedLeverage = (decimal)acctInfo.BpMultiplier;
+                AllowedLeverage = acctInfo.BpMultiplier;
                 OptTrading = acctInfo.OptTrading;
                 BuyingPower = acctInfo.BpMargin.ToDecimal();
                 SodAccountValue = acctInfo.Equity.ToDecimal();
@@ -1254,7 +1254,7 @@ namespace RalvoLio.DataClient.Types
                 // The percent is capped at 100 and applied to the absolute share count, rounding
                 // halves away from zero. At least one unit is always sent. Example: 15 shares at
                 // 50% gives 7.5, which rounds to 8.
-                var qty = (int)Math.Round(Math.Abs(position.Shares) * ((decimal)Math.Min(percent, 100) / 100.0M), MidpointRounding.AwayFromZero);
+                var qty = (int)Math.Round(Math.Abs(position.Shares) * (Math.Min(percent, 100) / 100.0M), MidpointRounding.AwayFromZero);
                 if (qty < 1)
                 {
                     qty = 1;
