@@ -63,7 +63,7 @@ namespace RalvoLio.Models.Accounts
         /// Margin buying power divided by the multiplier, for example 40000 / 4 gives 10000;
         /// SafeDiv covers a zero multiplier.
         /// </summary>
-        public decimal AvailableCash => (decimal)MathUtils.SafeDiv(BpMargin, (double)BpMultiplier);
+        public decimal AvailableCash => (decimal)MathUtils.SafeDiv(BpMargin, BpMultiplier);
         public decimal MarginRatio { get; set; }
         public decimal MaintenanceDeficit { get; set; }
         public decimal MarginDeficit { get; set; }
