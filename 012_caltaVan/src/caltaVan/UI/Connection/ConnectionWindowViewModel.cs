@@ -329,9 +329,9 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
                 StatusMessage = loginResult.StatusMessage;
             }
         }
-        catch (Exception eX)
+        catch (Exception ex)
         {
-            LogLoginFailure(eX);
+            LogLoginFailure(ex);
             StatusMessage = "Server Unreachable";
         }
         finally
@@ -437,9 +437,9 @@ public partial class ConnectionWindowViewModel : ObservableObject, IDisposable
             _recoveryCoordinator.SetIntentionallyIdle(true);
             _authenticationService.Disconnect();
         }
-        catch (Exception c)
+        catch (Exception ex)
         {
-            Logging.LogException(c);
+            Logging.LogException(ex);
         }
     }
 
