@@ -30,10 +30,10 @@ namespace caltaVan.UI.HotKeysForm.Entities
         /// </summary>
         public HotkeysV3 Clone()
         {
-            var hotkices = new HotkeysV3();
-            foreach (var hk in Hotkeys) hotkices.Hotkeys.Add(hk.Clone());
-            foreach (var hkd in HotKeyDecks) hotkices.HotKeyDecks.Add(hkd.Clone());
-            return hotkices;
+            var copy = new HotkeysV3();
+            foreach (var hk in Hotkeys) copy.Hotkeys.Add(hk.Clone());
+            foreach (var hkd in HotKeyDecks) copy.HotKeyDecks.Add(hkd.Clone());
+            return copy;
         }
 
         public string Version { get; set; } = CurrentHotKeyVersion;
@@ -374,18 +374,18 @@ namespace caltaVan.UI.HotKeysForm.Entities
 
         public string Verbose()
         {
-            string hkKeyStr = ActualHotkey;
+            string keyText = ActualHotkey;
             // Only F1 to F9 get a space, as in "F 5". F10 and higher are not in the list and stay
             // as they are.
             var FKeys = "F1, F2, F3, F4, F5, F6, F7, F8, F9".Split(',').Select(k => k.Trim()).ToList();
-            if (FKeys.Contains(hkKeyStr))
+            if (FKeys.Contains(keyText))
             {
                 //Splitting function key addes space between 'F' and the function key number.
-                hkKeyStr = hkKeyStr.Substring(0, 1) + " " + hkKeyStr.Substring(1);
+                keyText = keyText.Substring(0, 1) + " " + keyText.Substring(1);
             }
             // This checks the bound key first. A hotkey with no key gets this fixed text whatever
             // its action.
-            if (string.IsNullOrEmpty(hkKeyStr))
+            if (string.IsNullOrEmpty(keyText))
             {
                 return "(No keyboard shortcut was defined for this HotKey.)";
             }
@@ -400,87 +400,87 @@ namespace caltaVan.UI.HotKeysForm.Entities
                     break;
                 case HotKeyAction.AllOrdersAction:
                 case HotKeyAction.SymbolOrdersAction:
-                    // If the selection fails to parse, selType is left at the enum default.
-                    Enum.TryParse(GetString(HotkeyValueName.OrderSelection), out OrderSelectionType selType);
-                    var bConfirm = string.Empty;
+                    // If the selection fails to parse, selectionType is left at the enum default.
+                    Enum.TryParse(GetString(HotkeyValueName.OrderSelection), out OrderSelectionType selectionType);
+                    var cancelConfirmText = string.Empty;
                     if (HotKeyAction == HotKeyAction.AllOrdersAction && GetString(HotkeyValueName.OrderConfirm) == "1")
                     {
-                        bConfirm = " with Confirm Prompt";
+                        cancelConfirmText = " with Confirm Prompt";
                     }
-                    var bSymbol = (HotKeyAction == HotKeyAction.AllOrdersAction) ? "All" : "Active Symbol";
-                    actionString = $"to Cancel {selType.GetDescription()} on {bSymbol}{bConfirm}";
+                    var cancelTarget = (HotKeyAction == HotKeyAction.AllOrdersAction) ? "All" : "Active Symbol";
+                    actionString = $"to Cancel {selectionType.GetDescription()} on {cancelTarget}{cancelConfirmText}";
                     break;
                 case HotKeyAction.LiquidateAll:
                 case HotKeyAction.SymbolLiquidate:
-                    var bRoute = GetString(HotkeyValueName.Route);
-                    var bQty = ConvertUtils.ToInt(GetString(HotkeyValueName.LiquidateQtyPct), 0);
+                    var liquidateRoute = GetString(HotkeyValueName.Route);
+                    var liquidatePercent = ConvertUtils.ToInt(GetString(HotkeyValueName.LiquidateQtyPct), 0);
                     // A missing, zero or unparsable percentage is shown as 100%.
-                    if (bQty == 0) bQty = 100;
-                    var lConfirm = string.Empty;
+                    if (liquidatePercent == 0) liquidatePercent = 100;
+                    var liquidateConfirmText = string.Empty;
                     if (GetString(HotkeyValueName.OrderConfirm) == "1")
                     {
-                        lConfirm = " with Confirm Prompt";
+                        liquidateConfirmText = " with Confirm Prompt";
                     }
-                    string liqWhat;
+                    string liquidateTarget;
                     if (HotKeyAction == HotKeyAction.LiquidateAll)
                     {
                         // If no security type is stored, value 1 of LiquidateSecurityType is used.
-                        liqWhat = ((LiquidateSecurityType)GetInt(HotkeyValueName.LiquidateSecurityType).GetValueOrDefault(1)).GetDescription();
+                        liquidateTarget = ((LiquidateSecurityType)GetInt(HotkeyValueName.LiquidateSecurityType).GetValueOrDefault(1)).GetDescription();
                     }
-                    else liqWhat = "Liquidate Active Symbol";
-                    actionString = $"to {liqWhat} by {bQty}% using {bRoute}{lConfirm}";
+                    else liquidateTarget = "Liquidate Active Symbol";
+                    actionString = $"to {liquidateTarget} by {liquidatePercent}% using {liquidateRoute}{liquidateConfirmText}";
                     break;
                 case HotKeyAction.SetupOrSendOrder:
                     actionString += (GetString(HotkeyValueName.AutoSendOrder) == "1") ? "AutoSend " : "Setup ";
-                    var boSide = GetString(HotkeyValueName.Side);
-                    if (!string.IsNullOrEmpty(boSide) && !boSide.Equals(NoChange))
+                    var side = GetString(HotkeyValueName.Side);
+                    if (!string.IsNullOrEmpty(side) && !side.Equals(NoChange))
                     {
-                        actionString += boSide + " ";
+                        actionString += side + " ";
                     }
-                    var boQty = ConvertUtils.ToInt(GetString(HotkeyValueName.Quantity), 0);
-                    if (boQty > 0)
+                    var quantity = ConvertUtils.ToInt(GetString(HotkeyValueName.Quantity), 0);
+                    if (quantity > 0)
                     {
                         // The quantity type parse ignores case. A missing or unknown type is
                         // described as shares.
-                        if (!Enum.TryParse(GetString(HotkeyValueName.QuantityType), true, out QuantityType dfType)) dfType = QuantityType.Shares;
-                        switch (dfType)
+                        if (!Enum.TryParse(GetString(HotkeyValueName.QuantityType), true, out QuantityType quantityType)) quantityType = QuantityType.Shares;
+                        switch (quantityType)
                         {
                             case QuantityType.Position:
-                                actionString += $"{boQty}% of Position ";
+                                actionString += $"{quantity}% of Position ";
                                 break;
                             case QuantityType.Shares:
-                                actionString += $"{boQty} Shares ";
+                                actionString += $"{quantity} Shares ";
                                 break;
                             case QuantityType.BuyPower:
-                                actionString += $"{boQty}% of Buying Power ";
+                                actionString += $"{quantity}% of Buying Power ";
                                 break;
                             case QuantityType.Dollar:
-                                actionString += $"{boQty} Dollars ";
+                                actionString += $"{quantity} Dollars ";
                                 break;
                             case QuantityType.LocateAvailable:
-                                actionString += $"{boQty}% of Available Locates ";
+                                actionString += $"{quantity}% of Available Locates ";
                                 break;
                         }
                     }
-                    var boOrdType = string.Empty;
-                    if (Enum.TryParse(GetString(HotkeyValueName.OrderType), out FixOrderType boType))
+                    var priceText = string.Empty;
+                    if (Enum.TryParse(GetString(HotkeyValueName.OrderType), out FixOrderType orderType))
                     {
-                        actionString += boType.DisplayName() + " ";
+                        actionString += orderType.DisplayName() + " ";
                         double priceSource = 0.0;
                         // PriceSource can be stored under the old name, so it is remapped before
                         // parsing.
-                        if (Enum.TryParse(CheckRemapPriceSource(GetString(HotkeyValueName.PriceSource)), out PriceType priPriceType))
+                        if (Enum.TryParse(CheckRemapPriceSource(GetString(HotkeyValueName.PriceSource)), out PriceType priceType))
                         {
-                            priceSource = (int)priPriceType;
+                            priceSource = (int)priceType;
                         }
                         double stopPriceSource = 0.0;
-                        if (Enum.TryParse(CheckRemapPriceSource(GetString(HotkeyValueName.StopPriceSource)), out PriceType secPriceType))
+                        if (Enum.TryParse(CheckRemapPriceSource(GetString(HotkeyValueName.StopPriceSource)), out PriceType stopPriceType))
                         {
-                            stopPriceSource = (int)secPriceType;
+                            stopPriceSource = (int)stopPriceType;
                         }
                         var priceOffset = ConvertUtils.ToDouble(GetString(HotkeyValueName.PriceOffset), 0.0);
-                        var stopPirceOffset = ConvertUtils.ToDouble(GetString(HotkeyValueName.StopPriceOffset), 0.0);
-                        switch (boType)
+                        var stopPriceOffset = ConvertUtils.ToDouble(GetString(HotkeyValueName.StopPriceOffset), 0.0);
+                        switch (orderType)
                         {
                             case FixOrderType.Market:
                             case FixOrderType.MarketOnClose:
@@ -492,62 +492,62 @@ namespace caltaVan.UI.HotKeysForm.Entities
                                 // or a failed parse, counts as a user-loaded price.
                                 if (priceSource < -1)
                                 {
-                                    boOrdType =
-                                        $"at ({priPriceType}{priceOffset:+0.00;-0.00})";
+                                    priceText =
+                                        $"at ({priceType}{priceOffset:+0.00;-0.00})";
                                 }
                                 else
-                                    boOrdType += "at UserLoaded Price";
+                                    priceText += "at UserLoaded Price";
                                 break;
                             case FixOrderType.Stop:
                                 if (stopPriceSource < -1)
                                 {
-                                    boOrdType =
-                                        $"at Stop ({secPriceType}{stopPirceOffset:+0.00;-0.00})";
+                                    priceText =
+                                        $"at Stop ({stopPriceType}{stopPriceOffset:+0.00;-0.00})";
                                 }
                                 else
-                                    boOrdType += "at UserLoaded StopPrice";
+                                    priceText += "at UserLoaded StopPrice";
                                 break;
                             case FixOrderType.StopLimit:
                                 if (stopPriceSource < -1)
                                 {
-                                    boOrdType =
-                                        $"at Stop ({secPriceType}{stopPirceOffset:+0.00;-0.00})";
+                                    priceText =
+                                        $"at Stop ({stopPriceType}{stopPriceOffset:+0.00;-0.00})";
                                 }
                                 else
-                                    boOrdType += "at UserLoaded StopPrice";
+                                    priceText += "at UserLoaded StopPrice";
                                 if (priceSource < -1)
                                 {
-                                    boOrdType +=
-                                        $" LMT at ({priPriceType}{priceOffset:+0.00;-0.00})";
+                                    priceText +=
+                                        $" LMT at ({priceType}{priceOffset:+0.00;-0.00})";
                                 }
                                 else
-                                    boOrdType += " LMT at UserLoaded Price";
+                                    priceText += " LMT at UserLoaded Price";
                                 break;
                             case FixOrderType.TrailingStopLimit:
-                                boOrdType = $"for Price Type of {priPriceType} and Trail Amount of {GetString(HotkeyValueName.TrailAmount):+0.00;-0.00})";
+                                priceText = $"for Price Type of {priceType} and Trail Amount of {GetString(HotkeyValueName.TrailAmount):+0.00;-0.00})";
                                 break;
                         }
                     }
 
-                    var boRoute = GetString(HotkeyValueName.Route);
-                    if (!string.IsNullOrEmpty(boRoute) && !boRoute.Equals(NoChange))
+                    var route = GetString(HotkeyValueName.Route);
+                    if (!string.IsNullOrEmpty(route) && !route.Equals(NoChange))
                     {
-                        actionString += "on " + boRoute + " ";
+                        actionString += "on " + route + " ";
                     }
-                    var boAutoPos = GetString(HotkeyValueName.TimeInForce);
-                    if (!string.IsNullOrEmpty(boAutoPos) && !boAutoPos.Equals(NoChange))
+                    var timeInForce = GetString(HotkeyValueName.TimeInForce);
+                    if (!string.IsNullOrEmpty(timeInForce) && !timeInForce.Equals(NoChange))
                     {
-                        actionString += "for " + boAutoPos + " ";
+                        actionString += "for " + timeInForce + " ";
                     }
 
-                    actionString += boOrdType;
+                    actionString += priceText;
                     break;
                 case HotKeyAction.SymbolLocate:
                     break;
             }
             // The key is quoted ahead of the action, for example "F 5" to Toggle Chart Windows.
             // Locate actions get only the quoted key and a trailing space.
-            return "\"" + hkKeyStr + "\" " + actionString;
+            return "\"" + keyText + "\" " + actionString;
         }
     }
 
