@@ -741,8 +741,8 @@ namespace caltaVan.UI.HiLowTicker
                     case HiLowTickerFilterSettings typed:
                         value = typed;
                         return true;
-                    case JObject obj:
-                        value = obj.ToObject<HiLowTickerFilterSettings>() ?? value;
+                    case JObject jsonObject:
+                        value = jsonObject.ToObject<HiLowTickerFilterSettings>() ?? value;
                         return true;
                     case string json when !string.IsNullOrWhiteSpace(json):
                         // Malformed JSON throws from Parse here and is not caught.
@@ -804,9 +804,9 @@ namespace caltaVan.UI.HiLowTicker
                 return true;
             }
 
-            if (legacy is caltaVan.SettingsUtilityTools.HiLowConditions v2)
+            if (legacy is caltaVan.SettingsUtilityTools.HiLowConditions conditions)
             {
-                value = HiLowTickerFilterSettings.FromLegacy(v2);
+                value = HiLowTickerFilterSettings.FromLegacy(conditions);
                 return true;
             }
 
