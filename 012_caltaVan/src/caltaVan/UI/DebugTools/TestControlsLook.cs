@@ -140,15 +140,15 @@ namespace caltaVan.UI.DebugTools
                 RecurseAddControls( c, pre + "." );
 
                 // Do we have pages or other visual object lists
-                IVisualObjectList list = c as IVisualObjectList;
+                IVisualObjectList visualObjectList = c as IVisualObjectList;
 
                 // Entries from VisualObjects get the owner's prefix and come after the owner's
                 // whole subtree.
-                if( list != null )
+                if( visualObjectList != null )
                 {
-                    foreach (VisualObject obj in list.VisualObjects)
+                    foreach (VisualObject visualObject in visualObjectList.VisualObjects)
                     {
-                        this.comboControls.Items.Add(obj.Object, pre + obj.Name);
+                        this.comboControls.Items.Add(visualObject.Object, pre + visualObject.Name);
                     }
                 }
             }
