@@ -194,9 +194,9 @@ namespace caltaVan.UI.CybeVio.Component
                 // prefer resource image named after the type, otherwise skip the button
                 if (Properties.Resources.ResourceManager.GetObject(drawingObj.TypeOf.Name) is System.Drawing.Bitmap bm)
                 {
-                    var b = CreateButton(drawingObj.ObjectID, drawingObj.Name, ToImageSource(bm), $"Select to draw '{drawingObj.Name}'");
-                    drawingButtons.Add(b);
-                    _drawingButtonMap[drawingObj.ObjectID] = b;
+                    var drawingButton = CreateButton(drawingObj.ObjectID, drawingObj.Name, ToImageSource(bm), $"Select to draw '{drawingObj.Name}'");
+                    drawingButtons.Add(drawingButton);
+                    _drawingButtonMap[drawingObj.ObjectID] = drawingButton;
                 }
             }
 
@@ -322,10 +322,10 @@ namespace caltaVan.UI.CybeVio.Component
         internal void RestoreDrawingProperties()
         {
             if (_chart?.Model == null || _penStyleEdit == null || _penWeightEdit == null || _penColorEdit == null) return;
-            var p = _chart.Model.DrawingPersistenceProperties;
-            _penStyleEdit.EditValue = p.PenStyle;
-            _penWeightEdit.EditValue = p.PenWeight;
-            var penColor = p.PenColor.ToColor(_chart.Model);
+            var persisted = _chart.Model.DrawingPersistenceProperties;
+            _penStyleEdit.EditValue = persisted.PenStyle;
+            _penWeightEdit.EditValue = persisted.PenWeight;
+            var penColor = persisted.PenColor.ToColor(_chart.Model);
             _penColorEdit.EditValue = System.Windows.Media.Color.FromArgb(penColor.A, penColor.R, penColor.G, penColor.B);
         }
 
@@ -395,8 +395,8 @@ namespace caltaVan.UI.CybeVio.Component
                     if (enableStyleTool) ApplyToolbarStyleToDrawing(active, activeModel);
                     // A freshly drawn object takes the color currently in the picker. When it is
                     // only selected, the picker shows the object's color instead.
-                    if (enableColorTool && active != null && _penColorEdit.EditValue is System.Windows.Media.Color c0)
-                        active.SetColor(System.Drawing.Color.FromArgb(c0.A, c0.R, c0.G, c0.B).ToChartColor());
+                    if (enableColorTool && active != null && _penColorEdit.EditValue is System.Windows.Media.Color pickerColor)
+                        active.SetColor(System.Drawing.Color.FromArgb(pickerColor.A, pickerColor.R, pickerColor.G, pickerColor.B).ToChartColor());
                     break;
                 // The model reports a press that selects a drawing as PreEditing or EditingInteraction.
                 case DrawingObjectStatus.Selected:
@@ -419,8 +419,8 @@ namespace caltaVan.UI.CybeVio.Component
                         }
                         if (enableColorTool)
                         {
-                            var c1 = active.Color.ToColor(activeModel);
-                            _penColorEdit.EditValue = System.Windows.Media.Color.FromArgb(c1.A, c1.R, c1.G, c1.B);
+                            var drawingColor = active.Color.ToColor(activeModel);
+                            _penColorEdit.EditValue = System.Windows.Media.Color.FromArgb(drawingColor.A, drawingColor.R, drawingColor.G, drawingColor.B);
                         }
                     }
                     break;
@@ -681,9 +681,9 @@ namespace caltaVan.UI.CybeVio.Component
                         return;
 
                     case ALL_SESSIONS_TOOL_KEY:
-                        if (e.Item is DevExpress.Xpf.Bars.BarCheckItem sc)
+                        if (e.Item is DevExpress.Xpf.Bars.BarCheckItem allSessionsCheck)
                         {
-                            _host.AllSessions = sc.IsChecked ?? false;
+                            _host.AllSessions = allSessionsCheck.IsChecked ?? false;
                             if (_chart.Model.MainSecurity?.ValuesSet?.ChartCalculator != null)
                                 _chart.Model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible = _host.AllSessions ? 0xFFFFFF : 0x02;
                             _host.ReloadChartWithNewSettings(_host.ChartPeriod, _host.Interval, true);
@@ -1003,10 +1003,10 @@ namespace caltaVan.UI.CybeVio.Component
                 VWAPType.VWAPAll => VWAP_ALL_KEY,
                 _ => VWAP_NONE_KEY
             };
-            foreach (var k in new[] { VWAP_NONE_KEY, VWAP_KEY, VWAP_ALL_KEY })
+            foreach (var vwapKey in new[] { VWAP_NONE_KEY, VWAP_KEY, VWAP_ALL_KEY })
             {
-                if (_barItems.TryGetValue(k, out var item) && item is DevExpress.Xpf.Bars.BarCheckItem checkItem)
-                    checkItem.IsChecked = k == key;
+                if (_barItems.TryGetValue(vwapKey, out var item) && item is DevExpress.Xpf.Bars.BarCheckItem checkItem)
+                    checkItem.IsChecked = vwapKey == key;
             }
         }
 
@@ -1476,9 +1476,9 @@ namespace caltaVan.UI.CybeVio.Component
                 if (ts.Days == 1) human = "Daily";
                 // The key ends with the humanized text and starts with IntervalFavoritesItem.
                 // OnBarItemClick matches on that prefix and reads the TimeSpan from Tag.
-                var it = CreateButton($"{ObjectIds.ChartMenu.IntervalFavoritesItem}_{human}", human, tag: ts);
-                _intervalFavoriteItems.Add(it);
-                _popupIntervalFavorites.ItemLinks.Add(it.CreateLink());
+                var favoriteItem = CreateButton($"{ObjectIds.ChartMenu.IntervalFavoritesItem}_{human}", human, tag: ts);
+                _intervalFavoriteItems.Add(favoriteItem);
+                _popupIntervalFavorites.ItemLinks.Add(favoriteItem.CreateLink());
             }
 
             foreach (var ts in CybeVioForm.ExtraChartIntervals)
@@ -1486,9 +1486,9 @@ namespace caltaVan.UI.CybeVio.Component
                 var human = ts.ToHumanizedFormat();
                 if (ts.Days > 0)
                     human = $"{ts.Days} Days";
-                var it = CreateButton($"{ObjectIds.ChartMenu.IntervalFavoritesItem}_{human}", human, tag: ts);
-                _intervalFavoriteItems.Add(it);
-                _popupIntervalFavorites.ItemLinks.Add(it.CreateLink());
+                var favoriteItem = CreateButton($"{ObjectIds.ChartMenu.IntervalFavoritesItem}_{human}", human, tag: ts);
+                _intervalFavoriteItems.Add(favoriteItem);
+                _popupIntervalFavorites.ItemLinks.Add(favoriteItem.CreateLink());
             }
 
             _popupIntervalFavorites.Popup += (_, _) =>
@@ -1496,10 +1496,10 @@ namespace caltaVan.UI.CybeVio.Component
                 var model = _chart?.Model;
                 if (model == null || _intervalFavoriteItems == null) return;
                 var currentSpan = model.GetIntervalAsTimeSpan();
-                foreach (var it in _intervalFavoriteItems)
+                foreach (var favoriteItem in _intervalFavoriteItems)
                 {
-                    if (it.Tag is not TimeSpan span) continue;
-                    it.Foreground = new System.Windows.Media.SolidColorBrush(
+                    if (favoriteItem.Tag is not TimeSpan span) continue;
+                    favoriteItem.Foreground = new System.Windows.Media.SolidColorBrush(
                         span == currentSpan
                             ? System.Windows.Media.Color.FromRgb(50, 205, 50)
                             : System.Windows.Media.Color.FromRgb(195, 195, 195));
@@ -1718,12 +1718,12 @@ namespace caltaVan.UI.CybeVio.Component
         {
             // Every character that is not a letter or digit becomes '_'. A GUID key such as
             // "ad88e4b4-a98a-..." turns into "ad88e4b4_a98a_...".
-            var s = new string(key.Select(c => char.IsLetterOrDigit(c) ? c : '_').ToArray());
+            var sanitized = new string(key.Select(c => char.IsLetterOrDigit(c) ? c : '_').ToArray());
             // The result is an element Name, so it may not start with a digit or be empty. For
             // example "6DC571CF-8C53-..." starts with a digit, so it becomes
             // "b_6DC571CF_8C53_...".
-            if (s.Length == 0 || char.IsDigit(s[0])) s = "b_" + s;
-            return s;
+            if (sanitized.Length == 0 || char.IsDigit(sanitized[0])) sanitized = "b_" + sanitized;
+            return sanitized;
         }
 
         /// <summary>Converts a GDI+ bitmap to a WPF ImageSource for BarItem glyphs.</summary>
