@@ -1871,8 +1871,8 @@ namespace caltaVan.UI.CybeVio
 
                 settings.HandlePreference<ChartsWpfPreferencesEnum, int>(ChartsWpfPreferencesEnum.Periodicity, periodicityValue =>
                 {
-                    var p = (Periodicity)periodicityValue;
-                    _chartPeriod = p switch
+                    var periodicity = (Periodicity)periodicityValue;
+                    _chartPeriod = periodicity switch
                     {
                         Periodicity.ByMinute => Sessions.Period.Minute,
                         Periodicity.Daily => Sessions.Period.Day,
@@ -1932,9 +1932,9 @@ namespace caltaVan.UI.CybeVio
                         _chart.Model.Profile.Attributes.SaveAttributes(xmlAttrs);
                         attrString = xmlAttrs.SaveToString();
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        Logging.LogException(e2);
+                        Logging.LogException(ex);
                     }
 
                     settings.PreferencesSettings.AddOrUpdate(ChartsWpfPreferencesEnum.ChartAttributes, attrString);
@@ -1946,9 +1946,9 @@ namespace caltaVan.UI.CybeVio
                         _chart.Model.SaveIndicatorsToNode(node);
                         indicatorsString = node.SaveToString();
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        Logging.LogException(e2);
+                        Logging.LogException(ex);
                     }
 
                     settings.PreferencesSettings.AddOrUpdate(ChartsWpfPreferencesEnum.IndicatorSet, indicatorsString);
@@ -2038,9 +2038,9 @@ namespace caltaVan.UI.CybeVio
 
                 _chart.Model.Profile.Attributes.ReadAttributes(node);
             }
-            catch (Exception e2)
+            catch (Exception ex)
             {
-                Logging.LogException(e2);
+                Logging.LogException(ex);
             }
         }
 
@@ -2213,8 +2213,8 @@ namespace caltaVan.UI.CybeVio
                 if (interval.Days == 1) text = "Daily";
                 // Each item carries its TimeSpan in Tag. The drop-down handler below and
                 // DoToolbarToolClick read it back.
-                var b = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
-                intervalItems.Add(b);
+                var intervalButton = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
+                intervalItems.Add(intervalButton);
                 firstInGroup = false;
             }
 
@@ -2223,8 +2223,8 @@ namespace caltaVan.UI.CybeVio
             {
                 string text = interval.ToHumanizedFormat(" Hrs", " Min", " Sec");
                 if (interval.Days > 0) text = $"{interval.Days} Days";
-                var b = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
-                intervalItems.Add(b);
+                var intervalButton = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
+                intervalItems.Add(intervalButton);
                 firstInGroup = false;
             }
 
@@ -2463,11 +2463,11 @@ namespace caltaVan.UI.CybeVio
                         return true;
 
                     case ALL_SESSIONS_TOOL_KEY:
-                        if (e.Tool is StateButtonTool sBtn)
+                        if (e.Tool is StateButtonTool allSessionsTool)
                         {
                             // The session filter is applied to the current calculator at once, and
                             // then reloaded so the new subscription uses it.
-                            AllSessions = sBtn.Checked;
+                            AllSessions = allSessionsTool.Checked;
                             if (_chart.Model.MainSecurity?.ValuesSet?.ChartCalculator != null)
                             {
                                 _chart.Model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible =
