@@ -165,41 +165,41 @@ namespace caltaVan.UI.CybeVioUI
         /// </summary>
         private void UpdateSelectedProperties()
         {
-            SelectedNodesCollection nodeCol = treeChartObjects.SelectedNodes;
-            if (nodeCol.Count == 1)
+            SelectedNodesCollection selectedNodes = treeChartObjects.SelectedNodes;
+            if (selectedNodes.Count == 1)
             {
-                UltraTreeNode node = nodeCol[0];
+                UltraTreeNode node = selectedNodes[0];
 
                 bool isChart = node.Tag is ChartModel;
                 bool isSecurityIndicator = node.Tag is SecurityIndicator;
 
                 // Every node that is not the chart node holds a ChartObject in its Tag, so this
                 // cast is assumed to succeed.
-                ChartObject o = isChart ? null : (ChartObject)node.Tag;
+                ChartObject chartObject = isChart ? null : (ChartObject)node.Tag;
 
-                textObjectType.Text = isChart ? "Chart" : o.ObjectTypeName;
+                textObjectType.Text = isChart ? "Chart" : chartObject.ObjectTypeName;
 
-                textFriendlyName.Text = isChart ? "Chart" : o.Name;
+                textFriendlyName.Text = isChart ? "Chart" : chartObject.Name;
                 // Renaming is blocked for the chart node and for security indicators; the name
                 // shown for the chart is a fixed label, not a stored name.
                 textFriendlyName.ReadOnly = isChart | isSecurityIndicator;
 
-                cybeVioAttributes1.Attributes = isChart ? Model.Profile.Attributes : o.Attributes;
+                cybeVioAttributes1.Attributes = isChart ? Model.Profile.Attributes : chartObject.Attributes;
 
                 listSeries.Items.Clear();
 
                 if (!isChart)
                 {
-                    var indicator = o as ChartIndicator;
+                    var indicator = chartObject as ChartIndicator;
                     if (indicator != null)
                     {
                         for (int i = 0; i < indicator.SeriesCnt; i++)
                             listSeries.Items.Add(new UltraListViewItem(indicator.Series(i).DisplayName, null, indicator.Series(i)));
                     }
-                    else if (o is ChartDrawingObject drawingOj)
+                    else if (chartObject is ChartDrawingObject drawingObject)
                     {
                         // A drawing is drawn in one pen, so it is its own one line.
-                        listSeries.Items.Add(new UltraListViewItem(drawingOj.Name, null, drawingOj));
+                        listSeries.Items.Add(new UltraListViewItem(drawingObject.Name, null, drawingObject));
                     }
                 }
 
