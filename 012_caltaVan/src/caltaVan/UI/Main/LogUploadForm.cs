@@ -96,9 +96,9 @@ namespace caltaVan.UI.Main
                         {
                             await zip.AddFilePathAsync(logFiles[i]);
                         }
-                        catch (Exception e2)
+                        catch (Exception ex)
                         {
-                            errors.Add(e2);
+                            errors.Add(ex);
                         }
                         upbProgress.PerformStep();
                     }
@@ -111,9 +111,9 @@ namespace caltaVan.UI.Main
                             await zip.AddFileBytesAsync("currentlayout.tlay", layout);
                         }
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        errors.Add(e2);
+                        errors.Add(ex);
                     }
                     upbProgress.PerformStep();
                     // The archive is finished and sent only if at least one of the files or the
