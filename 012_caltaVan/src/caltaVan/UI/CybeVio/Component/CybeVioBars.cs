@@ -585,8 +585,8 @@ namespace caltaVan.UI.CybeVio.Component
             }
             // Every indicator is recalculated from bar 0 to the first bar index, since the dialog
             // may have changed inputs that affect past values.
-            foreach (var ind in _chart.Model.Indicators)
-                ind.Indicator.Calculate(0, _chart.Model.MainSecurity.ValuesSet.FirstBarIndex);
+            foreach (var chartIndicator in _chart.Model.Indicators)
+                chartIndicator.Indicator.Calculate(0, _chart.Model.MainSecurity.ValuesSet.FirstBarIndex);
             _chart.Model.SaveDrawingObjects();
             _chart.Invalidate();
             QueueDrawingStyleComboSync();
@@ -777,12 +777,12 @@ namespace caltaVan.UI.CybeVio.Component
                     case INDICATOR_SET_SAVE_CURRENT:
                         try
                         {
-                            var frmNew = new AddIndicatorForm();
-                            if (ShowOwnedDialog(frmNew) == DialogResult.OK)
+                            var addIndicatorForm = new AddIndicatorForm();
+                            if (ShowOwnedDialog(addIndicatorForm) == DialogResult.OK)
                             {
                                 var node = new XmlPersistFile(string.Empty);
                                 _chart.Model.SaveIndicatorsToNode(node);
-                                _host.IndicatorManager.AddOrUpdate(frmNew.SetName, node.SaveToString(false));
+                                _host.IndicatorManager.AddOrUpdate(addIndicatorForm.SetName, node.SaveToString(false));
                             }
                         }
                         catch (Exception ex)
@@ -874,20 +874,20 @@ namespace caltaVan.UI.CybeVio.Component
 
         private void DoIndicatorToolClick(DevExpress.Xpf.Bars.BarItem item)
         {
-            if (item.Tag is not StrategyExtensibleAttribute rIndicatorObject || _chart?.Model == null) return;
-            var exIndicatorChart = FindIndicator(rIndicatorObject.ObjectID);
+            if (item.Tag is not StrategyExtensibleAttribute indicatorAttribute || _chart?.Model == null) return;
+            var existingIndicator = FindIndicator(indicatorAttribute.ObjectID);
             // Add if new
-            if (!rIndicatorObject.SingleInstance || exIndicatorChart == null)
+            if (!indicatorAttribute.SingleInstance || existingIndicator == null)
             {
-                _chart.Model.AddIndicator(rIndicatorObject.ObjectID, null, null);
+                _chart.Model.AddIndicator(indicatorAttribute.ObjectID, null, null);
                 _chart.Invalidate();
                 return;
             }
 
             // Toggle indicator visibility
-            if (rIndicatorObject.SingleInstance)
+            if (indicatorAttribute.SingleInstance)
             {
-                exIndicatorChart.Active = !exIndicatorChart.Active;
+                existingIndicator.Active = !existingIndicator.Active;
                 _chart.Invalidate();
                 return;
             }
@@ -1119,12 +1119,12 @@ namespace caltaVan.UI.CybeVio.Component
         {
             if (_chart?.Model == null) return;
             var cursorPos = new ChartPoint(_chart.Model.CursorData.X, _chart.Model.CursorData.Y);
-            var objBand = _chart.Model.GetBandFromPos(cursorPos);
-            if (objBand?.Axis != null)
+            var band = _chart.Model.GetBandFromPos(cursorPos);
+            if (band?.Axis != null)
             {
-                var bandPos = objBand.ChartToBand(cursorPos);
+                var bandPos = band.ChartToBand(cursorPos);
                 // Into the axis's own space (below the band's title row), as the cursor's price reads it.
-                _alarmPrice = objBand.Axis.CalcYPosPoint(bandPos.Y + objBand.ChartBounds.Top - objBand.Axis.Bounds.Top);
+                _alarmPrice = band.Axis.CalcYPosPoint(bandPos.Y + band.ChartBounds.Top - band.Axis.Bounds.Top);
             }
         }
 
@@ -1567,18 +1567,18 @@ namespace caltaVan.UI.CybeVio.Component
                     popCategory.IsVisible = true;
                 firstCategory = false;
 
-                foreach (var rIndicatorObject in category.Value)
+                foreach (var indicatorAttribute in category.Value)
                 {
                     // VWAP is left out here because it is driven only by the VWAP popup through
                     // AddRemoveVWAPIndicator.
-                    if (rIndicatorObject.ObjectID != VWAP_INDICATOR_ID)
+                    if (indicatorAttribute.ObjectID != VWAP_INDICATOR_ID)
                     {
                         var item = CreateCheckItem(
-                          $"{MenuKeyIndicatorPrefix}{rIndicatorObject.ObjectID}",
-                          rIndicatorObject.Name + (rIndicatorObject.SingleInstance ? "¹" : ""),
+                          $"{MenuKeyIndicatorPrefix}{indicatorAttribute.ObjectID}",
+                          indicatorAttribute.Name + (indicatorAttribute.SingleInstance ? "¹" : ""),
                           -1,
                           false,
-                          rIndicatorObject);
+                          indicatorAttribute);
 
                         popCategory.ItemLinks.Add(item.CreateLink());
                     }
@@ -1589,17 +1589,17 @@ namespace caltaVan.UI.CybeVio.Component
                     foreach (var link in popCategory.ItemLinks)
                     {
                         if (link.Item is not DevExpress.Xpf.Bars.BarCheckItem check ||
-                            check.Tag is not StrategyExtensibleAttribute rIndicatorObject)
+                            check.Tag is not StrategyExtensibleAttribute indicatorAttribute)
                             continue;
 
-                        var exIndicatorChart = FindIndicator(rIndicatorObject.ObjectID);
+                        var existingIndicator = FindIndicator(indicatorAttribute.ObjectID);
 
                         // Only a single-instance indicator that is active shows a check.
                         // Multi-instance items always appear unchecked, because each click adds
                         // another one.
                         check.IsChecked =
-                          rIndicatorObject.SingleInstance &&
-                          exIndicatorChart?.Active == true;
+                          indicatorAttribute.SingleInstance &&
+                          existingIndicator?.Active == true;
                     }
                 };
 
