@@ -1025,9 +1025,9 @@ namespace caltaVan.UI.CybeVio
             }
 
             var comboboxLinePen = new ComboBoxTool(DRAWING_TOOLBAR_STYLE_PEN);
-            foreach (EnumData ed in BaseUtils.EnumUtils.GetDataSource<PenStyle>())
+            foreach (EnumData enumData in BaseUtils.EnumUtils.GetDataSource<PenStyle>())
             {
-                comboboxLinePen.ValueList.ValueListItems.Add(ed.Value, ed.Name);
+                comboboxLinePen.ValueList.ValueListItems.Add(enumData.Value, enumData.Name);
             }
             comboboxLinePen.SharedProps.ToolTipText = "Select line style for drawing object";
             comboboxLinePen.Value = DrawingPersistenceProperties.DefaultStyle.PenStyle;
@@ -1036,9 +1036,9 @@ namespace caltaVan.UI.CybeVio
             ToolbarsManager.Tools.Add(comboboxLinePen);
 
             var comboboxLineWeight = new ComboBoxTool(DRAWING_TOOLBAR_STYLE_WEIGHT);
-            foreach (EnumData ed in BaseUtils.EnumUtils.GetDataSource<IndicatorPenWeight>())
+            foreach (EnumData enumData in BaseUtils.EnumUtils.GetDataSource<IndicatorPenWeight>())
             {
-                comboboxLineWeight.ValueList.ValueListItems.Add(ed.Value, ed.Name);
+                comboboxLineWeight.ValueList.ValueListItems.Add(enumData.Value, enumData.Name);
             }
             comboboxLineWeight.SharedProps.ToolTipText = "Select line weight for drawing object";
             comboboxLineWeight.Value = DrawingPersistenceProperties.DefaultStyle.PenWeight;
@@ -2266,9 +2266,9 @@ namespace caltaVan.UI.CybeVio
                 // The set list is rebuilt on each drop-down. Tools tagged with this popup are
                 // removed first, and new ones get fresh GUID keys. DoToolbarToolClick recognises
                 // them by that tag and uses the caption as the set name.
-                foreach (ToolBase tBase in ToolbarsManager.Tools.All.Where(t => ((ToolBase)t).Tag == popIndicatorSetApplySelect).ToArray())
+                foreach (ToolBase setTool in ToolbarsManager.Tools.All.Where(t => ((ToolBase)t).Tag == popIndicatorSetApplySelect).ToArray())
                 {
-                    ToolbarsManager.Tools.Remove(tBase);
+                    ToolbarsManager.Tools.Remove(setTool);
                 }
 
                 foreach (var availableSet in _indicatorManager.AvailableSets)
@@ -2370,11 +2370,11 @@ namespace caltaVan.UI.CybeVio
             {
                 var staticButton = CreateButtonTool(MenuKeyDrawPrefix + attr.ObjectID, attr.Name ?? "", attr.TypeOf, false, ToolDisplayStyle.ImageAndText);
                 var overlayImage = attr.TypeOf.Name + "_invert";
-                if (Properties.Resources.ResourceManager.GetObject(overlayImage) is Bitmap resObj)
+                if (Properties.Resources.ResourceManager.GetObject(overlayImage) is Bitmap invertedImage)
                 {
                     staticButton.SharedProps.DisplayStyle = ToolDisplayStyle.ImageOnly;
                     staticButton.SharedPropsInternal.DisplayStyle = ToolDisplayStyle.ImageOnly;
-                    staticButton.CustomizedImage = resObj;
+                    staticButton.CustomizedImage = invertedImage;
                 }
             }
 
@@ -2605,8 +2605,8 @@ namespace caltaVan.UI.CybeVio
                         try
                         {
                             var manager = new ManageIndicatorSetsForm(setForCurrentChart: true);
-                            var res = manager.ShowDialog(this);
-                            if (res == DialogResult.OK)
+                            var result = manager.ShowDialog(this);
+                            if (result == DialogResult.OK)
                             {
                                 var node = new XmlPersistNode(string.Empty);
                                 node.LoadFromString(_indicatorManager[manager.SelectedSetName]);
