@@ -1025,9 +1025,9 @@ namespace caltaVan.UI.CybeVio
             }
 
             var comboboxLinePen = new ComboBoxTool(DRAWING_TOOLBAR_STYLE_PEN);
-            foreach (EnumData ed in BaseUtils.EnumUtils.GetDataSource<PenStyle>())
+            foreach (EnumData enumData in BaseUtils.EnumUtils.GetDataSource<PenStyle>())
             {
-                comboboxLinePen.ValueList.ValueListItems.Add(ed.Value, ed.Name);
+                comboboxLinePen.ValueList.ValueListItems.Add(enumData.Value, enumData.Name);
             }
             comboboxLinePen.SharedProps.ToolTipText = "Select line style for drawing object";
             comboboxLinePen.Value = DrawingPersistenceProperties.DefaultStyle.PenStyle;
@@ -1036,9 +1036,9 @@ namespace caltaVan.UI.CybeVio
             ToolbarsManager.Tools.Add(comboboxLinePen);
 
             var comboboxLineWeight = new ComboBoxTool(DRAWING_TOOLBAR_STYLE_WEIGHT);
-            foreach (EnumData ed in BaseUtils.EnumUtils.GetDataSource<IndicatorPenWeight>())
+            foreach (EnumData enumData in BaseUtils.EnumUtils.GetDataSource<IndicatorPenWeight>())
             {
-                comboboxLineWeight.ValueList.ValueListItems.Add(ed.Value, ed.Name);
+                comboboxLineWeight.ValueList.ValueListItems.Add(enumData.Value, enumData.Name);
             }
             comboboxLineWeight.SharedProps.ToolTipText = "Select line weight for drawing object";
             comboboxLineWeight.Value = DrawingPersistenceProperties.DefaultStyle.PenWeight;
@@ -1871,8 +1871,8 @@ namespace caltaVan.UI.CybeVio
 
                 settings.HandlePreference<ChartsWpfPreferencesEnum, int>(ChartsWpfPreferencesEnum.Periodicity, periodicityValue =>
                 {
-                    var p = (Periodicity)periodicityValue;
-                    _chartPeriod = p switch
+                    var periodicity = (Periodicity)periodicityValue;
+                    _chartPeriod = periodicity switch
                     {
                         Periodicity.ByMinute => Sessions.Period.Minute,
                         Periodicity.Daily => Sessions.Period.Day,
@@ -1932,9 +1932,9 @@ namespace caltaVan.UI.CybeVio
                         _chart.Model.Profile.Attributes.SaveAttributes(xmlAttrs);
                         attrString = xmlAttrs.SaveToString();
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        Logging.LogException(e2);
+                        Logging.LogException(ex);
                     }
 
                     settings.PreferencesSettings.AddOrUpdate(ChartsWpfPreferencesEnum.ChartAttributes, attrString);
@@ -1946,9 +1946,9 @@ namespace caltaVan.UI.CybeVio
                         _chart.Model.SaveIndicatorsToNode(node);
                         indicatorsString = node.SaveToString();
                     }
-                    catch (Exception e2)
+                    catch (Exception ex)
                     {
-                        Logging.LogException(e2);
+                        Logging.LogException(ex);
                     }
 
                     settings.PreferencesSettings.AddOrUpdate(ChartsWpfPreferencesEnum.IndicatorSet, indicatorsString);
@@ -2038,9 +2038,9 @@ namespace caltaVan.UI.CybeVio
 
                 _chart.Model.Profile.Attributes.ReadAttributes(node);
             }
-            catch (Exception e2)
+            catch (Exception ex)
             {
-                Logging.LogException(e2);
+                Logging.LogException(ex);
             }
         }
 
@@ -2213,8 +2213,8 @@ namespace caltaVan.UI.CybeVio
                 if (interval.Days == 1) text = "Daily";
                 // Each item carries its TimeSpan in Tag. The drop-down handler below and
                 // DoToolbarToolClick read it back.
-                var b = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
-                intervalItems.Add(b);
+                var intervalButton = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
+                intervalItems.Add(intervalButton);
                 firstInGroup = false;
             }
 
@@ -2223,8 +2223,8 @@ namespace caltaVan.UI.CybeVio
             {
                 string text = interval.ToHumanizedFormat(" Hrs", " Min", " Sec");
                 if (interval.Days > 0) text = $"{interval.Days} Days";
-                var b = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
-                intervalItems.Add(b);
+                var intervalButton = CreateButtonTool(ObjectIds.ChartMenu.IntervalFavoritesItem + "_" + text, text, interval, firstInGroup, ToolDisplayStyle.Default);
+                intervalItems.Add(intervalButton);
                 firstInGroup = false;
             }
 
@@ -2266,9 +2266,9 @@ namespace caltaVan.UI.CybeVio
                 // The set list is rebuilt on each drop-down. Tools tagged with this popup are
                 // removed first, and new ones get fresh GUID keys. DoToolbarToolClick recognises
                 // them by that tag and uses the caption as the set name.
-                foreach (ToolBase tBase in ToolbarsManager.Tools.All.Where(t => ((ToolBase)t).Tag == popIndicatorSetApplySelect).ToArray())
+                foreach (ToolBase setTool in ToolbarsManager.Tools.All.Where(t => ((ToolBase)t).Tag == popIndicatorSetApplySelect).ToArray())
                 {
-                    ToolbarsManager.Tools.Remove(tBase);
+                    ToolbarsManager.Tools.Remove(setTool);
                 }
 
                 foreach (var availableSet in _indicatorManager.AvailableSets)
@@ -2370,11 +2370,11 @@ namespace caltaVan.UI.CybeVio
             {
                 var staticButton = CreateButtonTool(MenuKeyDrawPrefix + attr.ObjectID, attr.Name ?? "", attr.TypeOf, false, ToolDisplayStyle.ImageAndText);
                 var overlayImage = attr.TypeOf.Name + "_invert";
-                if (Properties.Resources.ResourceManager.GetObject(overlayImage) is Bitmap resObj)
+                if (Properties.Resources.ResourceManager.GetObject(overlayImage) is Bitmap invertedImage)
                 {
                     staticButton.SharedProps.DisplayStyle = ToolDisplayStyle.ImageOnly;
                     staticButton.SharedPropsInternal.DisplayStyle = ToolDisplayStyle.ImageOnly;
-                    staticButton.CustomizedImage = resObj;
+                    staticButton.CustomizedImage = invertedImage;
                 }
             }
 
@@ -2463,11 +2463,11 @@ namespace caltaVan.UI.CybeVio
                         return true;
 
                     case ALL_SESSIONS_TOOL_KEY:
-                        if (e.Tool is StateButtonTool sBtn)
+                        if (e.Tool is StateButtonTool allSessionsTool)
                         {
                             // The session filter is applied to the current calculator at once, and
                             // then reloaded so the new subscription uses it.
-                            AllSessions = sBtn.Checked;
+                            AllSessions = allSessionsTool.Checked;
                             if (_chart.Model.MainSecurity?.ValuesSet?.ChartCalculator != null)
                             {
                                 _chart.Model.MainSecurity.ValuesSet.ChartCalculator.SessionsVisible =
@@ -2605,8 +2605,8 @@ namespace caltaVan.UI.CybeVio
                         try
                         {
                             var manager = new ManageIndicatorSetsForm(setForCurrentChart: true);
-                            var res = manager.ShowDialog(this);
-                            if (res == DialogResult.OK)
+                            var result = manager.ShowDialog(this);
+                            if (result == DialogResult.OK)
                             {
                                 var node = new XmlPersistNode(string.Empty);
                                 node.LoadFromString(_indicatorManager[manager.SelectedSetName]);
