@@ -373,7 +373,7 @@ namespace CybeVio.ChartControl
 			IChartCanvasState savedState = canvas.Save();
 			try
 			{
-				int num = Top - offSetY;
+				int offsetTop = Top - offSetY;
 				// Axes are neither clipped nor moved horizontally. They are only shifted
 				// vertically by Top minus offSetY.
 				if (!(this is ChartAxis))
@@ -385,7 +385,7 @@ namespace CybeVio.ChartControl
 				}
 				else
 				{
-					canvas.TranslateTransform(0f, num);
+					canvas.TranslateTransform(0f, offsetTop);
 				}
 				InternalDraw();
 				if (IsSelected())
@@ -448,13 +448,13 @@ namespace CybeVio.ChartControl
 			}
 			// Appends 1, 2, and so on until the owner accepts the name. For example, "Line"
 			// becomes "Line1", or "Line2" if "Line1" is also taken.
-			int num = 1;
-			string name2;
-			for (name2 = name + num.ToString(); !InternalValidateName(name2); name2 = name + num.ToString())
+			int suffix = 1;
+			string candidateName;
+			for (candidateName = name + suffix.ToString(); !InternalValidateName(candidateName); candidateName = name + suffix.ToString())
 			{
-				num++;
+				suffix++;
 			}
-			name = name2;
+			name = candidateName;
 		}
 
 		protected void FillHitPart(ChartPartType partType, ChartCursor cursor, ref ChartPartHit hitPart)
