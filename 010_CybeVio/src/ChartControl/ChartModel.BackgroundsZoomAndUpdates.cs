@@ -206,11 +206,11 @@ namespace CybeVio.ChartControl
             P1 = P2 = ChartBounds.Left;
             while (dateValue <= BottomAxis.AxisMaxValue)
             {
-                double tempDT1 = MainSecurity.BarCalc.CalcCurrentSessionOld(dateValue);
-                SessionType sessionType = MainSecurity.BarCalc.GetSessionTypeOld(tempDT1);
-                var tempDT2 = MainSecurity.BarCalc.CalcNextSessionOld(tempDT1);
+                double sessionStart = MainSecurity.BarCalc.CalcCurrentSessionOld(dateValue);
+                SessionType sessionType = MainSecurity.BarCalc.GetSessionTypeOld(sessionStart);
+                var nextSessionStart = MainSecurity.BarCalc.CalcNextSessionOld(sessionStart);
                 // Give an extra second
-                double nextDT = tempDT2 + 1.0 / (60 * 60 * 24);
+                double nextDT = nextSessionStart + 1.0 / (60 * 60 * 24);
 
                 // The last session is cut at the right edge of the chart, so shading always
                 // reaches ChartBounds.Right even when that session ends beyond the axis.
@@ -223,7 +223,7 @@ namespace CybeVio.ChartControl
                 {
                     // The x position is made relative to ChartBounds.Left, the same origin that P1
                     // starts from.
-                    P2 = BottomAxis.CalcXPosValue(tempDT2) - ChartBounds.Left;
+                    P2 = BottomAxis.CalcXPosValue(nextSessionStart) - ChartBounds.Left;
                 }
 
                 if (sessionType != Sessions.SessionType.RTH)
@@ -250,8 +250,8 @@ namespace CybeVio.ChartControl
                 // asking for the next session until dateValue actually changes.
                 while (dateValue == nextDT)
                 {
-                    tempDT2 = MainSecurity.BarCalc.CalcNextSessionOld(nextDT);
-                    nextDT = tempDT2 + 1.0 / (60 * 60 * 24);
+                    nextSessionStart = MainSecurity.BarCalc.CalcNextSessionOld(nextDT);
+                    nextDT = nextSessionStart + 1.0 / (60 * 60 * 24);
                 }
                 dateValue = nextDT;
             }
@@ -362,10 +362,10 @@ namespace CybeVio.ChartControl
             int prevPx = -1;
             while (dt <= BottomAxis.AxisMaxValue)
             {
-                double tempDT1 = MainSecurity.BarCalc.CalcCurrentSessionOld(dt);
-                double tempDT2 = MainSecurity.BarCalc.CalcNextSessionOld(tempDT1);
+                double sessionStart = MainSecurity.BarCalc.CalcCurrentSessionOld(dt);
+                double nextSessionStart = MainSecurity.BarCalc.CalcNextSessionOld(sessionStart);
                 var oldDT = dt;
-                dt = tempDT2 + 1.0 / (60 * 60 * 24);
+                dt = nextSessionStart + 1.0 / (60 * 60 * 24);
                 // If the next session start plus one second equals the current date, the
                 // calculator is not advancing. Stop here instead of looping forever.
                 if (oldDT == dt)
@@ -373,7 +373,7 @@ namespace CybeVio.ChartControl
                     break;
                 }
 
-                var sessionType = MainSecurity.BarCalc.GetSessionTypeOld(tempDT2);
+                var sessionType = MainSecurity.BarCalc.GetSessionTypeOld(nextSessionStart);
                 // It is opening time of a new session
                 switch (sessionType)
                 {
@@ -384,7 +384,7 @@ namespace CybeVio.ChartControl
                     case Sessions.SessionType.RTH when !showForDay:
                         continue;
                 }
-                int px = BottomAxis.CalcXPosValue(tempDT2) - ChartBounds.Left;
+                int px = BottomAxis.CalcXPosValue(nextSessionStart) - ChartBounds.Left;
                 if (px > ChartBounds.Right)
                 {
                     break;
