@@ -731,9 +731,9 @@ public partial class ChartModel
 
         foreach (var task in tasks)
         {
-            var task1 = task();
-            if (task1 != ManipulationAllowedActions.None)
-                return task1;
+            var zoomAction = task();
+            if (zoomAction != ManipulationAllowedActions.None)
+                return zoomAction;
         }
 
         tasks = new List<Func<ManipulationAllowedActions>>
