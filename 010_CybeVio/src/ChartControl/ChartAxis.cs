@@ -161,8 +161,7 @@ namespace CybeVio.ChartControl
 		{
 			if(base.HitTest(pos, tolerance, ref hitPart))
 				return true;
-			bool retVal = false;
-			return retVal;
+			return false;
         }
 
         public double CalcYPosPoint(int value)
