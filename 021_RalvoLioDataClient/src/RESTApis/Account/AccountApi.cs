@@ -533,12 +533,12 @@ public class AccountApi
                 await PlaceLocateAccept(action);
                 break;
             case ShortLocateActionTypeEnum.CANCEL:
-                var action2 = new LocateAction
+                var cancelAction = new LocateAction
                 {
                     AccountId = account,
                     QuoteReqID = proxy.QuoteReqID,
                 };
-                await PlaceLocateCancel(action2);
+                await PlaceLocateCancel(cancelAction);
                 break;
             case ShortLocateActionTypeEnum.SELL:
                 var creditRequest = new LocateQuoteRequest
