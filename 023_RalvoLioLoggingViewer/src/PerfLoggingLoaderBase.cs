@@ -74,13 +74,13 @@ namespace RalvoLio.Logging.Viewer
             {
                 using (var sr = new StreamReader(fs))
                 {
-                    var val = sr.Peek();
-                    while (val == '\n')
+                    var nextChar = sr.Peek();
+                    while (nextChar == '\n')
                     {
                         sr.Read();
-                        val = sr.Peek();
+                        nextChar = sr.Peek();
                     }
-                    return val == '{' ? LoggerFormat.Json : LoggerFormat.Original;
+                    return nextChar == '{' ? LoggerFormat.Json : LoggerFormat.Original;
                 }
             }
         }
@@ -109,20 +109,20 @@ namespace RalvoLio.Logging.Viewer
 
             if (!string.IsNullOrWhiteSpace(FileName))
             {
-                var strs = Path.GetFileName(FileName).Split(CharArrayConst.Underscore);
-                if (strs.Length > 1)
+                var underscoreSeparatedParts = Path.GetFileName(FileName).Split(CharArrayConst.Underscore);
+                if (underscoreSeparatedParts.Length > 1)
                 {
-                    if (DateTimeOffset.TryParseExact(strs[0], "yyyy-MM-dd", null, DateTimeStyles.None, out var dtOffset))
+                    if (DateTimeOffset.TryParseExact(underscoreSeparatedParts[0], "yyyy-MM-dd", null, DateTimeStyles.None, out var dtOffset))
                         LocalTimeOffset = dtOffset.Offset;
                 }
                 else
                 {
-                    var strs2 = Path.GetFileName(FileName).Split(CharArrayConst.DashOrMinus);
-                    if (strs2.Length >= 3)
+                    var dashSeparatedParts = Path.GetFileName(FileName).Split(CharArrayConst.DashOrMinus);
+                    if (dashSeparatedParts.Length >= 3)
                     {
                         try
                         {
-                            var dtTemp = new DateTime(strs2[0].ToInt(0), strs2[1].ToInt(0), strs2[2].ToInt(0));
+                            var dtTemp = new DateTime(dashSeparatedParts[0].ToInt(0), dashSeparatedParts[1].ToInt(0), dashSeparatedParts[2].ToInt(0));
                             dtTemp = new DateTime(dtTemp.Ticks, DateTimeKind.Local);
                             LocalTimeOffset = new DateTimeOffset(dtTemp).Offset;
                         }
