@@ -752,8 +752,8 @@ namespace RalvoLio.DataClient.Subscriptions
                                 DoNotThrottleTradesOnSymbol(symbol, true); // after successful subscription
                             }
                         }
-                        var v = $"Subscribed Level1 {symbol} Elapsed {timeRemaining.TotalSeconds}";
-                        Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), v);
+                        var logMessage = $"Subscribed Level1 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                        Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                     }
 
                     if (UseV3Subscriptions)
@@ -769,8 +769,8 @@ namespace RalvoLio.DataClient.Subscriptions
                                 // doRefcount false goes straight to the client with force set, so
                                 // this call reaches the server even when UseV3Subscriptions is on.
                                 UnsubscribeSymbolLevel1(symbol, false);
-                                var v = $"--Unsubscribed Level1 {symbol} Elapsed {timeRemaining.TotalSeconds}";
-                                Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), v);
+                                var logMessage = $"--Unsubscribed Level1 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                                Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                             }
                         }
                     }
@@ -806,8 +806,8 @@ namespace RalvoLio.DataClient.Subscriptions
                         {
                             SubscribeSymbolLevel2(symbol, false);
                         }
-                        var v = $"Subscribed Level2 {symbol} Elapsed {timeRemaining.TotalSeconds}";
-                        Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), v);
+                        var logMessage = $"Subscribed Level2 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                        Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                     }
 
                     if (UseV3Subscriptions)
@@ -818,8 +818,8 @@ namespace RalvoLio.DataClient.Subscriptions
                             {
                                 level2Data.Subscribed = false;
                                 UnsubscribeSymbolLevel2(symbol, false);
-                                var v = $"--Unsubscribed Level2 {symbol} Elapsed {timeRemaining.TotalSeconds}";
-                                Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), v);
+                                var logMessage = $"--Unsubscribed Level2 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                                Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                             }
                         }
                     }
