@@ -295,18 +295,18 @@ public class AccountApi
             {
                 // The cancellation token is passed as an argument to InvokeAsync, so it does not
                 // cancel the hub call.
-                var s = await SubscriptionManager.SignalRAccountsManager.FireWhenConnected(
+                var status = await SubscriptionManager.SignalRAccountsManager.FireWhenConnected(
                     async c => await c.InvokeAsync<string>("PlaceOrder", order, cancellationToken)).ConfigureAwait(false);
                 
                 // The hub returns a status string, and only the exact text "Success" counts as
                 // accepted. Any other text, including null, is logged and reported as false.
-                var isSucccess = s == "Success";
-                if (!isSucccess)
+                var isSuccess = status == "Success";
+                if (!isSuccess)
                 {
-                    Logging.LogError("SR Message Error", "PlaceOrder", s);
+                    Logging.LogError("SR Message Error", "PlaceOrder", status);
                 }
                 
-                return isSucccess;
+                return isSuccess;
             }
             catch (Exception e)
             {
@@ -340,14 +340,14 @@ public class AccountApi
         {
             try
             {
-                var s = await SubscriptionManager.SignalRAccountsManager.FireWhenConnected(
+                var status = await SubscriptionManager.SignalRAccountsManager.FireWhenConnected(
                     async c => await c.InvokeAsync<string>("CancelOrder", request));
-                var isSucccess = s == "Success";
-                if (!isSucccess)
+                var isSuccess = status == "Success";
+                if (!isSuccess)
                 {
-                    Logging.LogError("SR Message Error", "CancelOrder", s);
+                    Logging.LogError("SR Message Error", "CancelOrder", status);
                 }
-                return isSucccess;
+                return isSuccess;
                 
             }
             catch (Exception e)
@@ -640,14 +640,14 @@ public class AccountApi
         {
             try
             {
-                var s = await SubscriptionManager.SignalRAccountsManager.FireWhenConnected(
+                var status = await SubscriptionManager.SignalRAccountsManager.FireWhenConnected(
                     async c => await c.InvokeAsync<string>("LocateQuote", (LocateQuoteRequest)locate));
-                var isSucccess = s == "Success";
-                if (!isSucccess)
+                var isSuccess = status == "Success";
+                if (!isSuccess)
                 {
-                    Logging.LogError("SR Message Error", "PlaceLocateQuote", s);
+                    Logging.LogError("SR Message Error", "PlaceLocateQuote", status);
                 }
-                return isSucccess;
+                return isSuccess;
                 
             }
             catch (Exception e)
