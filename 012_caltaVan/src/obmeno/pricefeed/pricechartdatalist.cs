@@ -40,47 +40,47 @@ namespace obmeno.pricefeed
 				vol = 0;
 				avg = 0;
 				decimal sum = Decimal.Zero;
-				int n = 0;
+				int nonZeroAvgCount = 0;
 			
 				for (int i = 0; i < a_list.Count; i++)
 				{
-					ChartHistoryData cc = (ChartHistoryData)a_list[i];
-					if (cc.high > high)
+					ChartHistoryData bar = (ChartHistoryData)a_list[i];
+					if (bar.high > high)
 					{
-						high = cc.high;
+						high = bar.high;
 					}
 					// The lowest non-zero low is kept. A zero starting low takes the next value.
-					if (low == Decimal.Zero || cc.low < low && cc.low != Decimal.Zero)
+					if (low == Decimal.Zero || bar.low < low && bar.low != Decimal.Zero)
 					{
-						low = cc.low;
+						low = bar.low;
 					}
 					if (open == Decimal.Zero)
 					{
-						open = cc.open;
+						open = bar.open;
 					}
 					// Close comes from the last bar whose close is non-zero.
-					if (cc.close != Decimal.Zero)
+					if (bar.close != Decimal.Zero)
 					{
-						close = cc.close;
+						close = bar.close;
 					}
-					vol += cc.vol;
-					sum += cc.avg;
+					vol += bar.vol;
+					sum += bar.avg;
 					// Bars with zero avg add nothing to sum and are not counted. For example, avgs
 					// 10, 0, 14 give 24/2 = 12.
-					if (cc.avg != Decimal.Zero)
+					if (bar.avg != Decimal.Zero)
 					{
-						n++;
+						nonZeroAvgCount++;
 					}
 				}
-				avg = (n == 0) ? Decimal.Zero : Math.Round(sum / n, 6);
+				avg = (nonZeroAvgCount == 0) ? Decimal.Zero : Math.Round(sum / nonZeroAvgCount, 6);
 			}
 			this.time = a_time;
 		}
 
 		public int CompareTo(object x)
 		{
-			ChartHistoryData tmp = x as ChartHistoryData;
-			return time.CompareTo(tmp.time);
+			ChartHistoryData other = x as ChartHistoryData;
+			return time.CompareTo(other.time);
 		}
 	
 		private static void debugOut (object a_msg, params object [] a_param)
