@@ -316,9 +316,9 @@ public class OrderCondition {
       if (Library.isEmpty(a_condition)) {
         return OrderConditionCode.Normal;
       } else {
-        string[] tmp = a_condition.Split(' ');
-        if (tmp.Length > 0) {
-          return tmp[0];
+        string[] tokens = a_condition.Split(' ');
+        if (tokens.Length > 0) {
+          return tokens[0];
         } else {
           return OrderConditionCode.Normal;
         }
@@ -333,20 +333,20 @@ public class OrderCondition {
 		if (Library.isEmpty(a_value)) {
 			this.conditionCode = OrderConditionCode.Normal;
 		} else {
-			string[] tmp = a_value.Split(' ');
-			if (tmp.Length > 0) {
-				this.conditionCode = tmp[0];
+			string[] tokens = a_value.Split(' ');
+			if (tokens.Length > 0) {
+				this.conditionCode = tokens[0];
 			}
 			if (this.conditionCode == OrderConditionCode.TimeToSend) {
 				// Time is rebuilt from two tokens, date and time.
-				this.timeToSend = tmp[1] + " " + tmp[2];
+				this.timeToSend = tokens[1] + " " + tokens[2];
 				return;
 			} else if (this.conditionCode ==OrderConditionCode.TradeCloseByOCO) {
 				// Signs from the "-" and "+" prefixes are dropped with Math.Abs.
-				this.triggerPrice =Math.Abs(Library.toDecimal(tmp[1]));
-				this.targetPrice = Math.Abs(Library.toDecimal(tmp[2]));
-				this.trailingStopPrice =Math.Abs(Library.toDecimal(tmp[3].Substring(3))); //TS=
-				string _stopPriceStr =tmp[4].Substring(2);//M=
+				this.triggerPrice =Math.Abs(Library.toDecimal(tokens[1]));
+				this.targetPrice = Math.Abs(Library.toDecimal(tokens[2]));
+				this.trailingStopPrice =Math.Abs(Library.toDecimal(tokens[3].Substring(3))); //TS=
+				string _stopPriceStr =tokens[4].Substring(2);//M=
 				if (_stopPriceStr == MKT_PRICE) {
 					this.marketStop = true;
 				} else {
@@ -358,26 +358,26 @@ public class OrderCondition {
 				}
 				return;
 			} else if (this.conditionCode ==OrderConditionCode.TradeNominalTrigger) {
-				this.triggerProductId = tmp[1];
+				this.triggerProductId = tokens[1];
 				// The operator is the first two characters of the token, e.g. ">=12.5" gives ">="
 				// and 12.5.
-				this.compareOperator =tmp[2].Substring(0,2);
-				this.triggerPrice =  Math.Abs(Library.toDecimal(tmp[2].Substring(2)));
-				this.triggerVolume =Math.Abs(Library.toDecimal(tmp[3]));
+				this.compareOperator =tokens[2].Substring(0,2);
+				this.triggerPrice =  Math.Abs(Library.toDecimal(tokens[2].Substring(2)));
+				this.triggerVolume =Math.Abs(Library.toDecimal(tokens[3]));
 				return;
 			}
 			// Codes not handled above must be conditional or parsing stops here.
 			if (!isConditionalOrder(this.conditionCode)) {
 				throw new Exception("Invalid Condition Code: " +this.conditionCode);
 			}
-			if (tmp.Length > 1) {
-				this.compareOperator = tmp[1].Substring(0,2);
-				this.triggerPrice = Library.toDecimal(tmp[1].Substring(2));
+			if (tokens.Length > 1) {
+				this.compareOperator = tokens[1].Substring(0,2);
+				this.triggerPrice = Library.toDecimal(tokens[1].Substring(2));
 			}
-			if (tmp.Length > 2) {
-				string _stopPriceStr = tmp[2].Substring(0,1);
+			if (tokens.Length > 2) {
+				string _stopPriceStr = tokens[2].Substring(0,1);
 				if (_stopPriceStr == "$") {
-					string _stopPriceValue = tmp[2].Substring(1);
+					string _stopPriceValue = tokens[2].Substring(1);
 					if (_stopPriceValue == MKT_PRICE) {
 						this.marketStop = true;
 					} else {
@@ -387,21 +387,21 @@ public class OrderCondition {
 				} else if (_stopPriceStr == "(") {
 					// Strips "(P>=" and ")" from the token, e.g. "(P>=9.8,+0.2)" gives "9.8" and
 					// "+0.2".
-					string[] tmp2 = tmp[2].Trim().Substring(4,tmp[2].Trim().Length - 5).Split(',');
+					string[] trailPrices = tokens[2].Trim().Substring(4,tokens[2].Trim().Length - 5).Split(',');
 					//ignore compare operator, cause it is same as <-- condition's compare operator 
-					this.nextTrailStopTriggerPrice = Library.toDecimal(tmp2[0]);
-					this.trailingStopPrice = Math.Abs(Library.toDecimal(tmp2[1]));
+					this.nextTrailStopTriggerPrice = Library.toDecimal(trailPrices[0]);
+					this.trailingStopPrice = Math.Abs(Library.toDecimal(trailPrices[1]));
 				}
 			}
-			if (tmp.Length > 3) {
-				string _targetPriceStr = tmp[3].Substring(0,1);
+			if (tokens.Length > 3) {
+				string _targetPriceStr = tokens[3].Substring(0,1);
 				if (_targetPriceStr == "$") {
-					this.targetPrice = Library.toDecimal(tmp[3].Substring(1));
+					this.targetPrice = Library.toDecimal(tokens[3].Substring(1));
 				} else if (_targetPriceStr == "(") {
-					string[] tmp2 = tmp[3].Trim().Substring(4,tmp[3].Trim().Length - 5).Split(',');
+					string[] trailPrices = tokens[3].Trim().Substring(4,tokens[3].Trim().Length - 5).Split(',');
 					//ignore compare operator, cause it is same as <-- condition's compare operator 
-					this.nextTrailStopTriggerPrice = Library.toDecimal(tmp2[0]);
-					this.trailingStopPrice = Math.Abs(Library.toDecimal(tmp2[1]));
+					this.nextTrailStopTriggerPrice = Library.toDecimal(trailPrices[0]);
+					this.trailingStopPrice = Math.Abs(Library.toDecimal(trailPrices[1]));
 				}
 			}
 		}
