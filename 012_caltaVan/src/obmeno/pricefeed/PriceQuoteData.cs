@@ -166,15 +166,15 @@ namespace obmeno.pricefeed
 
             for (int i = 0; i < (int)PQField.TotalCount; i++)
             {
-                object obj = a_new_data.getObject(i);
+                object fieldValue = a_new_data.getObject(i);
                 // Null fields in the source never clear fields here, so this merges rather than
                 // replaces. Values pass with factor 1.0, so no scaling is applied.
-                if (obj != null)
+                if (fieldValue != null)
                 {
                     if (PQMapping.getAttribute(i).isListOfField)
-                        setValueList((PQFieldList)i, (IList)obj);
+                        setValueList((PQFieldList)i, (IList)fieldValue);
                     else
-                        setValue((PQField)i, Library.toString(obj), 1.0m);
+                        setValue((PQField)i, Library.toString(fieldValue), 1.0m);
 
                     if (changedDataFields != null)
                     {

@@ -428,10 +428,10 @@ namespace obmeno.pricefeed.solace
             // '|'.
             output.Append(l_list.Count);
 
-            foreach (object obj in l_list)
+            foreach (object entry in l_list)
             {
                 output.Append('|');
-                ChartHistoryData data = (ChartHistoryData)obj;
+                ChartHistoryData data = (ChartHistoryData)entry;
                 output.Append(data.toRawString());
             }
             return output.ToString();

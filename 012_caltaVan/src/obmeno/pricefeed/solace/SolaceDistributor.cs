@@ -254,16 +254,16 @@ namespace obmeno.pricefeed.solace
                     string[] topic_strs = args.Message.Destination.Name.Split('/');
                     if (topic_strs.Length > 3)
                     {
-                        string s = topic_strs[3];
+                        string fieldSegment = topic_strs[3];
                         try
                         {
-                            int i = lib.util.Library.toInt(s);
+                            int fieldNumber = lib.util.Library.toInt(fieldSegment);
 
-                            PQField field = (PQField)i;
+                            PQField field = (PQField)fieldNumber;
                             // The same number is cast to both enums. Only the four bid/ask queue
                             // values take the queue parser; every other number is set as a single
                             // field.
-                            PQFieldList queue = (PQFieldList)i;
+                            PQFieldList queue = (PQFieldList)fieldNumber;
                             // A field topic with no binary attachment raises no event.
                             if (args.Message.BinaryAttachment != null)
                             {
@@ -288,7 +288,7 @@ namespace obmeno.pricefeed.solace
                         {
                             // A non-numeric field segment lands here, and the message is dropped
                             // without raising an event.
-                            debugOut("Cannot parse topic message: " + s + " : " + e1.Message);
+                            debugOut("Cannot parse topic message: " + fieldSegment + " : " + e1.Message);
                         }
                     }
                     else
@@ -444,17 +444,17 @@ namespace obmeno.pricefeed.solace
             object[] all_data = a_data.getAllData();
             for (int i = 0; i < all_data.Length; i++)
             {
-                object obj = all_data[i];
-                if (null != obj)
+                object fieldValue = all_data[i];
+                if (null != fieldValue)
                 {
-                    if (obj is String)
+                    if (fieldValue is String)
                     {
-                        string s_val = (string)obj;
+                        string s_val = (string)fieldValue;
                         // Blank or whitespace-only strings are not published.
                         if (!"".Equals( s_val.Trim() ))
                         {
                             this.distributeData(a_data.product_id + "/" + i.ToString(),   
-                            System.Text.Encoding.UTF8.GetBytes((string)obj));
+                            System.Text.Encoding.UTF8.GetBytes((string)fieldValue));
                         }
                     }
                     else
