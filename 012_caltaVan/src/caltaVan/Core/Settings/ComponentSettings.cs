@@ -252,21 +252,21 @@ public sealed class ComponentSettings : DynamicObject, IComponentSettings
                 return _hasOwnValue ? ToToken(_value) : new JObject();
             }
 
-            var obj = new JObject();
+            var json = new JObject();
 
             if (_hasOwnValue)
             {
                 // "$" carries a node's own value when it also has children, and MergeJson reads it
                 // back the same way.
-                obj["$"] = ToToken(_value);
+                json["$"] = ToToken(_value);
             }
 
             foreach ((string key, ComponentSettings child) in _children)
             {
-                obj[key] = child.ToJsonToken();
+                json[key] = child.ToJsonToken();
             }
 
-            return obj;
+            return json;
         }
     }
 
@@ -279,12 +279,12 @@ public sealed class ComponentSettings : DynamicObject, IComponentSettings
             return;
         }
 
-        if (token is not JObject obj)
+        if (token is not JObject jsonObject)
         {
             return;
         }
 
-        foreach (JProperty property in obj.Properties())
+        foreach (JProperty property in jsonObject.Properties())
         {
             // "$" holds the node's own value alongside named children.
             if (property.Name == "$")
