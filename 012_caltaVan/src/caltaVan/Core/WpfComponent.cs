@@ -230,17 +230,17 @@ public abstract class WpfComponent : OnDemandLayoutForm
 
         _lastSizeIsMaximized = isMaximized;
 
-        var b = VisibleToolbarButtons;
+        var buttons = VisibleToolbarButtons;
         if (!isMaximized)
         {
-            b |= ToolbarButtons.LinkToGroup;
+            buttons |= ToolbarButtons.LinkToGroup;
         }
         else
         {
-            b &= ~ToolbarButtons.LinkToGroup;
+            buttons &= ~ToolbarButtons.LinkToGroup;
         }
 
-        SetVisibleToolbarButtons(b);
+        SetVisibleToolbarButtons(buttons);
     }
 
     /// <summary>
