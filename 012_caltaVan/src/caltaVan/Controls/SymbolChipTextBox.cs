@@ -754,7 +754,7 @@ namespace caltaVan.Controls
             return true;
         }
 
-        private void Select(SymbolSearchPopupItem obj)
+        private void Select(SymbolSearchPopupItem clickedItem)
         {
             // Clearing every selection first ensures only the clicked item is selected, even when
             // arrow keys had selected a different one.
@@ -763,13 +763,13 @@ namespace caltaVan.Controls
                 item.IsSelected = false;
             }
 
-            if (obj == null)
+            if (clickedItem == null)
             {
                 return;
             }
 
-            obj.IsSelected = true;
-            CommitSymbol(obj);
+            clickedItem.IsSelected = true;
+            CommitSymbol(clickedItem);
         }
 
         private void CommitSymbol(SymbolSearchPopupItem item)

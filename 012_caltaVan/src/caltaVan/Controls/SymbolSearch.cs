@@ -563,19 +563,19 @@ public class SymbolSearch
   /// <summary>
   /// Clicking a row replaces any keyboard highlight, then commits it like Enter.
   /// </summary>
-  private void Select(SymbolSearchPopupItem? obj)
+  private void Select(SymbolSearchPopupItem? clickedItem)
   {
     foreach (var item in _items.Where(x => x.IsSelected))
     {
       item.IsSelected = false;
     }
 
-    if (obj is null)
+    if (clickedItem is null)
     {
       return;
     }
 
-    obj.IsSelected = true;
+    clickedItem.IsSelected = true;
     ApplySelectedItem();
     IsPopupOpen = false;
     RestoreTextBoxFocus();
