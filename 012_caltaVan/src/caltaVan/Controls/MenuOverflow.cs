@@ -254,13 +254,13 @@ public static class MenuOverflow
                     // Each item is measured with unbounded space so its natural width is used, not
                     // a width clipped by the current layout.
                     item.Measure(new Size(double.PositiveInfinity, double.PositiveInfinity));
-                    var w = item.DesiredSize.Width;
-                    if (used + w > available)
+                    var itemWidth = item.DesiredSize.Width;
+                    if (used + itemWidth > available)
                     {
                         cutIndex = i;
                         break;
                     }
-                    used += w;
+                    used += itemWidth;
                 }
 
                 if (cutIndex < 0)
