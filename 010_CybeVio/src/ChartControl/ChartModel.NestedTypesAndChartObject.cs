@@ -176,7 +176,7 @@ namespace CybeVio.ChartControl
 					_bounds = value;
 					if (!_suspendInvalidation)
 					{
-						((ChartModel)Owner).Invalidate();
+						Owner.Invalidate();
 					}
 				}
 			}
@@ -267,7 +267,7 @@ namespace CybeVio.ChartControl
 				string name = value;
 				ValidateName(ref name);
 				_name = name;
-				((ChartModel)Owner).Invalidate();
+				Owner.Invalidate();
 				// Raised on every assignment, even when validation leaves the name unchanged.
 				this.NameChanged?.Invoke(this, EventArgs.Empty);
 			}
@@ -283,7 +283,7 @@ namespace CybeVio.ChartControl
 			{
 				// Assigning the current owner does nothing. Otherwise the object is removed from
 				// the old owner before it is added to the new one.
-				if (!((object)_owner == (object)value))
+				if (!(_owner == value))
 				{
 					_owner?.RemoveObject(this);
 					_owner = value;
@@ -403,7 +403,7 @@ namespace CybeVio.ChartControl
 
 		protected virtual bool IsSelected()
 		{
-			return (object)Owner?.SelectedObj == (object)this;
+			return Owner?.SelectedObj == this;
 		}
 
 		protected virtual void InternalDraw()
@@ -421,7 +421,7 @@ namespace CybeVio.ChartControl
 
 		private bool InternalValidateName(string name)
 		{
-			return ((ChartModel)Owner).ValidateObjectName(this, name);
+			return Owner.ValidateObjectName(this, name);
 		}
 
 		/// <summary>
