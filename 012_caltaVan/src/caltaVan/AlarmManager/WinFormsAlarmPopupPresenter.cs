@@ -29,8 +29,9 @@ public class WinFormsAlarmPopupPresenter : IAlarmPopupPresenter
                 AlarmType = result.AlarmType == AlarmTriggerType.High ? "High Limit Hit" : "Low Limit Hit",
                 TrigerType = "Last Price:"
             };
-            // Throws when MainForm is not a Form; the catch below logs it and no popup is shown.
-            form.Show((Form)DataManager.DataManager.MainForm);
+            // MainForm is a BaseMain, so a Form, and owns the popup. Whatever Show throws is
+            // logged by the catch below, and no popup is shown.
+            form.Show(DataManager.DataManager.MainForm);
         }
         catch (Exception e)
         {
