@@ -1615,7 +1615,7 @@ namespace caltaVan.UI.CybeVio
 
             try
             {
-                if (Convert.ToInt32(data) == Convert.ToInt32((object)value))
+                if (Convert.ToInt32(data) == Convert.ToInt32(value))
                 {
                     return true;
                 }
@@ -2084,7 +2084,7 @@ namespace caltaVan.UI.CybeVio
             txtActiveSymbol.SharedProps.Visible = false;
 
             var popupVwap = CreatePopupMenuTool(PopUpKeyVWAP, "VWAP");
-            var allSessions = CreateStateButtonTool(ALL_SESSIONS_TOOL_KEY, "All Sessions", null, string.Empty, true, true) as StateButtonTool;
+            var allSessions = CreateStateButtonTool(ALL_SESSIONS_TOOL_KEY, "All Sessions", null, string.Empty, true, true);
             var popupIndicators = CreatePopupMenuTool(INDICATORS_TOOL_KEY, "Indicators");
             var popupDrawing = CreatePopupMenuTool(DRAW_TOOL_KEY, "Draw");
 

@@ -713,10 +713,10 @@ namespace caltaVan.UI.MarketDepth
                 float x = bidX(price);
                 float barHeight = (float)(size / maxSize) * (plotHeight - 2f);
                 if (barHeight < 1) barHeight = 1;
-                float centerMinusBar = centerX - (float)BarWidth;
+                float centerMinusBar = centerX - BarWidth;
                 // A bid bar's left edge is kept between plotLeft and centerX − BarWidth, so the
                 // bar never overlaps the center line or runs off the plot.
-                float barLeft = Math.Max(plotLeft, Math.Min(centerMinusBar, x - (float)BarWidth / 2f));
+                float barLeft = Math.Max(plotLeft, Math.Min(centerMinusBar, x - BarWidth / 2f));
                 canvas.DrawRect(barLeft, baselineY - barHeight, BarWidth, barHeight, _bidBarPaint);
             }
 
@@ -727,7 +727,7 @@ namespace caltaVan.UI.MarketDepth
                 if (barHeight < 1) barHeight = 1;
                 // An ask bar's left edge is kept between centerX and plotRight − BarWidth, which
                 // mirrors the bid side.
-                float barLeft = Math.Min(plotRight - BarWidth, Math.Max(centerX, x - (float)BarWidth / 2f));
+                float barLeft = Math.Min(plotRight - BarWidth, Math.Max(centerX, x - BarWidth / 2f));
                 canvas.DrawRect(barLeft, baselineY - barHeight, BarWidth, barHeight, _askBarPaint);
             }
         }

@@ -607,7 +607,7 @@ namespace caltaVan.UI.MainWindow.Behaviors
                 // key keeps what the view already has.
                 var group = settings.HasValue("LinkGroup")
                     ? ContextGroups.Normalize(settings.ValueOf("LinkGroup", "x"))
-                    : (string?)view.LinkGroup;
+                    : view.LinkGroup;
                 view.LinkGroup = group;
                 _captions.RememberLinkGroup(view.ViewModel, group);
             }

@@ -749,7 +749,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		}
 		// The pointer position only matters while the mouse is over the control. Otherwise no
 		// avoidance is applied and the label keeps its default placement.
-		Point? pointerAvoid=(IsMouseOver ? new Point?(_lastPointerPos) : ((Point?)null));
+		Point? pointerAvoid=(IsMouseOver ? new Point?(_lastPointerPos) : null);
 		DrawCrosshairLabel(drawingContext,crosshairX,intentionPoint,flowPoint,absorptionPoint,absorptionStrengthPoint,pointerAvoid);
 	}
 	private void DrawCrosshairLabel(DrawingContext dc,double cx,IntentionPoint? pt,FlowPoint? flowAtT,AbsorptionPoint? absAtT,AbsorptionStrengthPoint? strAtT,Point? pointerAvoid)
