@@ -465,7 +465,7 @@ namespace obmeno.info
             {
                 if (lastList != null && j < lastList.Count)
                 {
-                    obmeno.pricefeed.PriceQuoteData best = (obmeno.pricefeed.PriceQuoteData)lastList[j];
+                    obmeno.pricefeed.PriceQuoteData best = lastList[j];
                     lastPrices[j] = lib.util.Library.toDecimal(best.getValue(obmeno.pricefeed.PQField.last)).ToString("0.##########");
                     lastQtys[j] = lib.util.Library.toDecimal(best.getValue(obmeno.pricefeed.PQField.last_vol)).ToString("0.##########");
                 }

@@ -579,13 +579,13 @@ namespace obmeno.order
 				{
 					// All requested steps are taken upward with the first row's step, since they
 					// do not reach the first price_from.
-					a_price += ((decimal)a_step_count) * priceStep;
+					a_price += a_step_count * priceStep;
 					a_step_count = 0;
 					return a_price;
 				}
 				else
 				{
-					a_price += ((decimal)countUp)*priceStep;
+					a_price += countUp*priceStep;
 					a_step_count -= countUp;
 				}
 			}
