@@ -426,7 +426,7 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
     /// </summary>
     public IObservable<IList<IPositionNormalized>> BufferedPositionStream =>
         PositionDataStream
-            .GroupBy(p => ((IPosition)p).Account)
+            .GroupBy(p => p.Account)
             .SelectMany(group => group.Buffer(POSITION_BUFFER_TIME))
             .Where(buffer => buffer.Any());
 

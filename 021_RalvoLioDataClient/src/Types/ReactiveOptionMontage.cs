@@ -239,7 +239,7 @@ public class ReactiveOptionMontage : IDisposable
 
             foreach (var expiry in optionMetadata.All)
             {
-                var expirationDate = ((OptionExpiration)expiry).Date.ToDateTime();
+                var expirationDate = expiry.Date.ToDateTime();
                 // An expiration date seen twice keeps only its first occurrence's strikes.
                 if (!ContractsByExpiration.ContainsKey(expirationDate))
                 {
