@@ -1198,16 +1198,16 @@ public sealed class BidAskChartControlSkia : SkiaCanvasElement
       // The stride rounds up, so at most 4000 samples are kept before the tail. For example, n =
       // 9000 gives stride 3 and 3000 samples.
       int stride = (n + HeatmapMaxSamplesPerFrame - 1) / HeatmapMaxSamplesPerFrame;
-      var tmp = new List<BidAskHeatmapSample>(HeatmapMaxSamplesPerFrame + 2);
+      var thinned = new List<BidAskHeatmapSample>(HeatmapMaxSamplesPerFrame + 2);
       for (int i = 0; i < n; i += stride)
-         tmp.Add(list[i]);
+         thinned.Add(list[i]);
       // The newest sample is always kept, so the heatmap still reaches the live edge after
       // thinning.
-      if (tmp[^1].Time != list[^1].Time)
-         tmp.Add(list[^1]);
+      if (thinned[^1].Time != list[^1].Time)
+         thinned.Add(list[^1]);
 
       list.Clear();
-      list.AddRange(tmp);
+      list.AddRange(thinned);
    }
 
    protected override void OnPrepareFrame(double widthDip, double heightDip)
