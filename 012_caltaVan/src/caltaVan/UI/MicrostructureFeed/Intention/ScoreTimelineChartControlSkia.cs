@@ -854,35 +854,35 @@ public sealed partial class ScoreTimelineChartControlSkia : SkiaCanvasElement
         var rows = new List<RowSpec>(5);
         if (pt.HasValue)
         {
-            IntentionPoint val = pt.Value;
-            rows.Add(new RowSpec($"int {(val.Value >= 0 ? "+" : "")}{val.Value.ToString("0", CultureInfo.InvariantCulture)}", AxisFontSize, (val.Value >= 0 ? BullColor : BearColor), true));
-            rows.Add(new RowSpec($"conf {(val.Confidence * 100).ToString("0", CultureInfo.InvariantCulture)}%  {val.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture)}", 10.0, AxisTextColor, false));
+            IntentionPoint intentionPoint = pt.Value;
+            rows.Add(new RowSpec($"int {(intentionPoint.Value >= 0 ? "+" : "")}{intentionPoint.Value.ToString("0", CultureInfo.InvariantCulture)}", AxisFontSize, (intentionPoint.Value >= 0 ? BullColor : BearColor), true));
+            rows.Add(new RowSpec($"conf {(intentionPoint.Confidence * 100).ToString("0", CultureInfo.InvariantCulture)}%  {intentionPoint.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture)}", 10.0, AxisTextColor, false));
         }
         if (flowAtT.HasValue)
         {
-            FlowPoint val = flowAtT.Value;
-            rows.Add(new RowSpec($"flow {(val.Value >= 0 ? "+" : "")}{val.Value.ToString("0", CultureInfo.InvariantCulture)}", flowEmphasized ? AxisFontSize : 10.0, FlowColor, flowEmphasized));
+            FlowPoint flowPoint = flowAtT.Value;
+            rows.Add(new RowSpec($"flow {(flowPoint.Value >= 0 ? "+" : "")}{flowPoint.Value.ToString("0", CultureInfo.InvariantCulture)}", flowEmphasized ? AxisFontSize : 10.0, FlowColor, flowEmphasized));
             if (flowEmphasized)
             {
-                rows.Add(new RowSpec(val.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture), 10.0, AxisTextColor, false));
+                rows.Add(new RowSpec(flowPoint.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture), 10.0, AxisTextColor, false));
             }
         }
         if (absAtT.HasValue)
         {
-            AbsorptionPoint val = absAtT.Value;
-            rows.Add(new RowSpec($"abs {(val.Value >= 0 ? "+" : "")}{val.Value.ToString("0", CultureInfo.InvariantCulture)}", absEmphasized ? AxisFontSize : 10.0, AbsorptionColor, absEmphasized));
+            AbsorptionPoint absorptionPoint = absAtT.Value;
+            rows.Add(new RowSpec($"abs {(absorptionPoint.Value >= 0 ? "+" : "")}{absorptionPoint.Value.ToString("0", CultureInfo.InvariantCulture)}", absEmphasized ? AxisFontSize : 10.0, AbsorptionColor, absEmphasized));
             if (absEmphasized)
             {
-                rows.Add(new RowSpec(val.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture), 10.0, AxisTextColor, false));
+                rows.Add(new RowSpec(absorptionPoint.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture), 10.0, AxisTextColor, false));
             }
         }
         if (strAtT.HasValue)
         {
-            AbsorptionStrengthPoint val = strAtT.Value;
-            rows.Add(new RowSpec($"str {val.Strength.ToString("0", CultureInfo.InvariantCulture)}", strEmphasized ? AxisFontSize : 10.0, AbsorptionStrengthColor, strEmphasized));
+            AbsorptionStrengthPoint strengthPoint = strAtT.Value;
+            rows.Add(new RowSpec($"str {strengthPoint.Strength.ToString("0", CultureInfo.InvariantCulture)}", strEmphasized ? AxisFontSize : 10.0, AbsorptionStrengthColor, strEmphasized));
             if (strEmphasized)
             {
-                rows.Add(new RowSpec(val.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture), 10.0, AxisTextColor, false));
+                rows.Add(new RowSpec(strengthPoint.Time.ToString("HH:mm:ss", CultureInfo.InvariantCulture), 10.0, AxisTextColor, false));
             }
         }
 
