@@ -216,11 +216,11 @@ public static class MicrostructureFeedPersistence {
         if (int.TryParse(n["ACTIVESENSITIVITYCOLUMN"], out colInt) && Enum.IsDefined(typeof(FeedSensitivityColumn), colInt))
             s.ActiveSensitivityColumn = (FeedSensitivityColumn)colInt;
 
-        int intInt;
+        int maxEventAgeSec;
         // MAXEVENTAGESEC is taken as any parsed integer, including zero or negative values; no
         // range is enforced here.
-        if (int.TryParse(n["MAXEVENTAGESEC"], NumberStyles.Integer, CultureInfo.InvariantCulture, out intInt))
-            s.MaxEventAgeSec = intInt;
+        if (int.TryParse(n["MAXEVENTAGESEC"], NumberStyles.Integer, CultureInfo.InvariantCulture, out maxEventAgeSec))
+            s.MaxEventAgeSec = maxEventAgeSec;
 
         int chartEventDisplayInt;
         if (int.TryParse(n["CHARTEVENTDISPLAY"], out chartEventDisplayInt) && Enum.IsDefined(typeof(ChartEventDisplay), chartEventDisplayInt))
@@ -256,9 +256,9 @@ public static class MicrostructureFeedPersistence {
             s.FlowSmoothingAlpha = dbl;
         if (double.TryParse(n["FLOWDEADZONE"], NumberStyles.Float, CultureInfo.InvariantCulture, out dbl))
             s.FlowDeadZone = dbl;
-        int intOut;
-        if (int.TryParse(n["FLOWCONFIDENCEFULLVOLUME"], NumberStyles.Integer, CultureInfo.InvariantCulture, out intOut))
-            s.FlowConfidenceFullVolume = intOut;
+        int confidenceFullVolume;
+        if (int.TryParse(n["FLOWCONFIDENCEFULLVOLUME"], NumberStyles.Integer, CultureInfo.InvariantCulture, out confidenceFullVolume))
+            s.FlowConfidenceFullVolume = confidenceFullVolume;
         s.EnableDetectorWalls = n.GetBoolAttr("ENABLEDETECTORWALLS", s.EnableDetectorWalls);
         s.EnableDetectorDepthBook = n.GetBoolAttr("ENABLEDETECTORDEPTHBOOK", s.EnableDetectorDepthBook);
         s.EnableDetectorImbalance = n.GetBoolAttr("ENABLEDETECTORIMBALANCE", s.EnableDetectorImbalance);
