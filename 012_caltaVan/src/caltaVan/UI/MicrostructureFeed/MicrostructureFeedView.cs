@@ -97,34 +97,34 @@ namespace caltaVan.UI.MicrostructureFeed
                 // Only persist while the row is shown; collapsing the row sets Height to 0, and
                 // that must not overwrite the saved height.
                 if (_subscribedSettings?.ShowChartRow != true) return;
-                GridLength len = IntentionChartRow.Height;
+                GridLength rowHeight = IntentionChartRow.Height;
                 // Skips Star/Auto heights and the collapsed 0 value, so only a real pixel height
                 // from the user is stored. The "> 1.0" threshold also rejects near-zero values
                 // seen during collapse.
-                if (len.IsAbsolute && len.Value > 1.0)
+                if (rowHeight.IsAbsolute && rowHeight.Value > 1.0)
                 {
-                    _savedIntentionChartHeight = len.Value;
-                    _subscribedSettings.IntentionChartHeight = len.Value;
+                    _savedIntentionChartHeight = rowHeight.Value;
+                    _subscribedSettings.IntentionChartHeight = rowHeight.Value;
                 }
             };
             _calcPanelRowHeightChanged ??= (_, _) =>
             {
                 if (_subscribedSettings?.ShowCalculationsPanel != true) return;
-                GridLength len = CalcPanelRow.Height;
-                if (len.IsAbsolute && len.Value > 1.0)
+                GridLength rowHeight = CalcPanelRow.Height;
+                if (rowHeight.IsAbsolute && rowHeight.Value > 1.0)
                 {
-                    _savedCalcPanelHeight = len.Value;
-                    _subscribedSettings.CalcPanelHeight = len.Value;
+                    _savedCalcPanelHeight = rowHeight.Value;
+                    _subscribedSettings.CalcPanelHeight = rowHeight.Value;
                 }
             };
             _volumeChartRowHeightChanged ??= (_, _) =>
             {
                 if (_subscribedSettings?.ShowVolumeChart != true) return;
-                GridLength len = VolumeChartRow.Height;
-                if (len.IsAbsolute && len.Value > 1.0)
+                GridLength rowHeight = VolumeChartRow.Height;
+                if (rowHeight.IsAbsolute && rowHeight.Value > 1.0)
                 {
-                    _savedVolumeChartHeight = len.Value;
-                    _subscribedSettings.VolumeChartHeight = len.Value;
+                    _savedVolumeChartHeight = rowHeight.Value;
+                    _subscribedSettings.VolumeChartHeight = rowHeight.Value;
                 }
             };
 
@@ -312,13 +312,13 @@ namespace caltaVan.UI.MicrostructureFeed
             // the most recent disable→enable cycle captured.
             if (_lastChartRowOn == true)
             {
-                GridLength l = IntentionChartRow.Height;
-                if (l.IsAbsolute && l.Value > 1.0)
+                GridLength rowHeight = IntentionChartRow.Height;
+                if (rowHeight.IsAbsolute && rowHeight.Value > 1.0)
                 {
-                    _savedIntentionChartHeight = l.Value;
+                    _savedIntentionChartHeight = rowHeight.Value;
                     if (_subscribedSettings is not null)
                     {
-                        _subscribedSettings.IntentionChartHeight = l.Value;
+                        _subscribedSettings.IntentionChartHeight = rowHeight.Value;
                     }
                 }
             }
@@ -354,13 +354,13 @@ namespace caltaVan.UI.MicrostructureFeed
             // the most recent disable→enable cycle captured.
             if (_lastVolumeRowOn == true)
             {
-                GridLength l = VolumeChartRow.Height;
-                if (l.IsAbsolute && l.Value > 1.0)
+                GridLength rowHeight = VolumeChartRow.Height;
+                if (rowHeight.IsAbsolute && rowHeight.Value > 1.0)
                 {
-                    _savedVolumeChartHeight = l.Value;
+                    _savedVolumeChartHeight = rowHeight.Value;
                     if (_subscribedSettings is not null)
                     {
-                        _subscribedSettings.VolumeChartHeight = l.Value;
+                        _subscribedSettings.VolumeChartHeight = rowHeight.Value;
                     }
                 }
             }
@@ -391,13 +391,13 @@ namespace caltaVan.UI.MicrostructureFeed
             // the most recent disable→enable cycle captured.
             if (_lastCalcPanelOn == true)
             {
-                GridLength l = CalcPanelRow.Height;
-                if (l.IsAbsolute && l.Value > 1.0)
+                GridLength rowHeight = CalcPanelRow.Height;
+                if (rowHeight.IsAbsolute && rowHeight.Value > 1.0)
                 {
-                    _savedCalcPanelHeight = l.Value;
+                    _savedCalcPanelHeight = rowHeight.Value;
                     if (_subscribedSettings is not null)
                     {
-                        _subscribedSettings.CalcPanelHeight = l.Value;
+                        _subscribedSettings.CalcPanelHeight = rowHeight.Value;
                     }
                 }
             }
