@@ -168,10 +168,10 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
         set
         {
             // Values below 1 are raised to 1; TrimItems still keeps at least ItemsBacklogCap rows.
-            var v = Math.Max(1, value);
-            if (_visibleItemsCapacity == v) return;
+            var capacity = Math.Max(1, value);
+            if (_visibleItemsCapacity == capacity) return;
 
-            _visibleItemsCapacity = v;
+            _visibleItemsCapacity = capacity;
             TrimItems();
         }
     }
@@ -591,8 +591,8 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
 
     private void RefreshTimeSalesSubscription()
     {
-        var needs = HasSymbol && !string.IsNullOrEmpty(Symbol);
-        if (!needs)
+        var needsSubscription = HasSymbol && !string.IsNullOrEmpty(Symbol);
+        if (!needsSubscription)
         {
             CancelTimeSalesReconnect();
             _timeSalesSubscription.Disposable = null;
@@ -731,13 +731,13 @@ public sealed partial class MicrostructureFeedViewModel : SymbolViewModel, IDisp
         // Push the strength-history point so the AbsorptionStrengthChart
         // can show the rise/fall profile across the session.
         // Value axis: signed strength (buy -, sell +, neutral 0).
-        var v = live.ActiveSide switch
+        var signedStrength = live.ActiveSide switch
         {
             AbsorptionSide.Buy => -live.Strength,
             AbsorptionSide.Sell => live.Strength,
             _ => 0,
         };
-        AbsorptionHistory.Append(new AbsorptionPoint(now, v, live.ActiveSide));
+        AbsorptionHistory.Append(new AbsorptionPoint(now, signedStrength, live.ActiveSide));
         AbsorptionStrengthHistory.Append(new AbsorptionStrengthPoint(now, Math.Clamp(live.Strength, 0, 100)));
 
         // Strength, side and contributors above are always published, and the history points
