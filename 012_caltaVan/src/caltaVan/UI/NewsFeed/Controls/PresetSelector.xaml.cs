@@ -64,10 +64,10 @@ public partial class PresetSelector: UserControl
     {
         // Anything other than a preset as the command parameter is ignored, leaving the current
         // preset and the popup as they are.
-        if (e.Parameter is not PresetViewModel val)
+        if (e.Parameter is not PresetViewModel preset)
             return;
 
-        CurrentPreset = val;
+        CurrentPreset = preset;
 
         // Closing the popup also unchecks CurrentButton through the two-way IsOpen binding.
         PresetsPopup.IsOpen = false;

@@ -66,8 +66,8 @@ public class StoryWebView: WebView2
 
     private static void OnStoryBodyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
-        if (d is StoryWebView {} val)
-            val.LoadStoryBodyAsync();
+        if (d is StoryWebView {} view)
+            view.LoadStoryBodyAsync();
     }
 
 
