@@ -277,7 +277,7 @@ public static class NewsFeedUtils
     {
         // Price boundary shared by both presets. Small Cap uses it as the Max and Large Cap as the
         // Min, so a price of exactly 20 is at the edge of both ranges.
-        var ml = 20;
+        var priceBoundary = 20;
         // Same entries and order as the wire feed's Channels, but kept as a separate list.
         // Changing one does not change the other. Both presets below get this same list instance.
         var channels = new List<string>
@@ -400,7 +400,7 @@ public static class NewsFeedUtils
             "WIIM"
         };
         // The two presets split on the same values: SharesFloat at 500000000 (Max for small, Min
-        // for large) and Price at ml. Apart from that, both queries match CreateDefaultQuery
+        // for large) and Price at priceBoundary. Apart from that, both queries match CreateDefaultQuery
         // except that AtLeastOneSymbol is set to true.
         Preset[] presets = [
             new()
@@ -416,7 +416,7 @@ public static class NewsFeedUtils
                     Main = new NewsFeedMainFilter { Feeds = [FeedWireId], Symbols = [] },
                     Options = new NewsFeedPagedOptionsFilter { IncludeArchived = true, IncludeBody = true },
                     Pagination = new PaginationFilter {Page = 1, Size = 25, Sort = NewsQuerySortType.Newest},
-                    Quote = new NewsFeedQuoteFilter { ChangeAbs = null, ChangePct = null, Price = new RangeFilter<decimal> { Min = null, Max = ml }, Volume = null },
+                    Quote = new NewsFeedQuoteFilter { ChangeAbs = null, ChangePct = null, Price = new RangeFilter<decimal> { Min = null, Max = priceBoundary }, Volume = null },
                     Story = new NewsFeedStoryFilter { Channels = channels, SingleSymbolOnly = false, TextSearch = string.Empty, AtLeastOneSymbol = true }
                 }
             },
@@ -430,7 +430,7 @@ public static class NewsFeedUtils
                     Main = new NewsFeedMainFilter { Feeds = [FeedWireId], Symbols = [] },
                     Options = new NewsFeedPagedOptionsFilter { IncludeArchived = true, IncludeBody = true },
                     Pagination = new PaginationFilter {Page = 1, Size = 25, Sort = NewsQuerySortType.Newest},
-                    Quote = new NewsFeedQuoteFilter { ChangeAbs = null, ChangePct = null, Price = new RangeFilter<decimal> { Min = ml, Max = null }, Volume = null },
+                    Quote = new NewsFeedQuoteFilter { ChangeAbs = null, ChangePct = null, Price = new RangeFilter<decimal> { Min = priceBoundary, Max = null }, Volume = null },
                     Story = new NewsFeedStoryFilter { Channels = channels, SingleSymbolOnly = false, TextSearch = string.Empty, AtLeastOneSymbol = true }
                 }
             }
