@@ -862,14 +862,14 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
             return null;
 
         // Cloned so that setting paging does not change the preset's own query.
-        var query2 = CreateSubscriptionQuery(CurrentPreset.Query)?.Clone();
-        if (query2 == null)
+        var pagedQuery = CreateSubscriptionQuery(CurrentPreset.Query)?.Clone();
+        if (pagedQuery == null)
             return null;
 
-        query2.Pagination ??= new PaginationFilter { Size = PageSize, Sort = NewsQuerySortType.Desc };
-        query2.Pagination.Size = PageSize;
-        query2.Pagination.Page = (int)(ItemsCount / PageSize + 1);
-        return query2;
+        pagedQuery.Pagination ??= new PaginationFilter { Size = PageSize, Sort = NewsQuerySortType.Desc };
+        pagedQuery.Pagination.Size = PageSize;
+        pagedQuery.Pagination.Page = (int)(ItemsCount / PageSize + 1);
+        return pagedQuery;
     }
 
     private NewsFeedPagedQuery? CreateSubscriptionQuery(NewsFeedPagedQuery? query)
@@ -1049,12 +1049,12 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
         // The "Filters: " prefix is always first, so a count of 1 means no filter gave any text,
         // and "None" is added.
         var items = new List<FormattedText>([TextFilters]);
-        foreach (var items2 in texts)
+        foreach (var filterText in texts)
         {
             if (items.Count > 1)
                 items.Add(TextSeparator);
 
-            items.AddRange(items2);
+            items.AddRange(filterText);
         }
 
         if (items.Count == 1)
