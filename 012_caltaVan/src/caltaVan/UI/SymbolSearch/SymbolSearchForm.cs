@@ -105,12 +105,12 @@ namespace caltaVan.UI.SymbolSearch
                     {
                         uldsSearchResult.Rows.Add();
                         index = index + 1;
-                        DataRow rw = dtSearchResult.NewRow();
-                        rw["ID"] = index;
-                        rw["Symbol"] = symbol[i].Ticker;
-                        rw["Company"] = symbol[i].Name;
-                        rw["Exchange"] = symbol[i].Exchange;
-                        dtSearchResult.Rows.Add(rw);
+                        DataRow row = dtSearchResult.NewRow();
+                        row["ID"] = index;
+                        row["Symbol"] = symbol[i].Ticker;
+                        row["Company"] = symbol[i].Name;
+                        row["Exchange"] = symbol[i].Exchange;
+                        dtSearchResult.Rows.Add(row);
                     }
                 }
             }
@@ -153,8 +153,8 @@ namespace caltaVan.UI.SymbolSearch
             {
                 // A stored value that is not a string throws here and is logged, and the load
                 // reports false. A missing (null) value leaves the box empty.
-                object obj = settings.PreferencesSettings.Get(SettingsUtilityTools.SymbolSearchPreferencesEnum.SearchString.ToString());
-                txtDescription.Text = (string)obj;
+                object searchString = settings.PreferencesSettings.Get(SettingsUtilityTools.SymbolSearchPreferencesEnum.SearchString.ToString());
+                txtDescription.Text = (string)searchString;
             }
             catch (Exception ex)
             {
