@@ -302,9 +302,9 @@ namespace caltaVan.UI.Ticket
       if (result.OrderType != FixOrderType.Undefined)
       {
         // Allow the hotkey to only set the price
-        var tmpOrderTypes = AllowedOrderTypes.Where(o => o == result.OrderType);
+        var matchingOrderTypes = AllowedOrderTypes.Where(o => o == result.OrderType);
 
-        if (!tmpOrderTypes.IsNullOrEmpty())
+        if (!matchingOrderTypes.IsNullOrEmpty())
         {
           OrderType = result.OrderType;
           UpdatePrice(OrderType, result);
