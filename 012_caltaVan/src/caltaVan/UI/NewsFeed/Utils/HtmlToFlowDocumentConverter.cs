@@ -772,10 +772,10 @@ public static class HtmlToFlowDocumentConverter
 
             // Names that match no Colors property give null here and the span keeps its inherited
             // foreground.
-            var c = typeof(Colors).GetProperty(colorStr, System.Reflection.BindingFlags.IgnoreCase | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)?.GetValue(null);
-            if (c is Color wpfc)
+            var namedColor = typeof(Colors).GetProperty(colorStr, System.Reflection.BindingFlags.IgnoreCase | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static)?.GetValue(null);
+            if (namedColor is Color color)
             {
-                return new SolidColorBrush(wpfc);
+                return new SolidColorBrush(color);
             }
         }
         catch
