@@ -38,7 +38,7 @@ public class SkiaImageHandler : IImage
             if (!ReferenceEquals(fitted, decoded)) 
                 decoded.Dispose();
 
-            var translucent = fitted.WithOpacity(128); 
+            var translucent = fitted.WithOpacity(LogoAlpha); 
             if (!ReferenceEquals(translucent, fitted))
                 fitted.Dispose();
 
