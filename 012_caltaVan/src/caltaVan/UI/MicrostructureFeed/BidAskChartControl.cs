@@ -1952,7 +1952,7 @@ namespace caltaVan.UI.MicrostructureFeed
             if (displayMode == ChartEventDisplay.None) return;
             bool useIcons = displayMode == ChartEventDisplay.Icons;
             double iconSize = EventIconSize;
-            double dotRadius = useIcons ? 12.0 : 7.0;
+            double dotRadius = useIcons ? EventHitRadius : 7.0;
             foreach (var e in events)
             {
                 if (e.Price <= 0) continue;
