@@ -793,7 +793,7 @@ namespace caltaVan.UI.MarketDepth
             canvas.DrawLine(verticalX, plotTopH, verticalX, sBaselineY, _crosshairPaint);
             canvas.DrawLine(sPlotLeft, horizontalY, plotRightH, horizontalY, _crosshairPaint);
 
-            using var font = new SKFont(AxisTypeface, 10f);
+            using var font = new SKFont(AxisTypeface, HoverFontSize);
             using var fontTitle = new SKFont(AxisTypeface, PopupTitleFontSize);
             using var fontSmall = new SKFont(AxisTypeface, 10f);
 
