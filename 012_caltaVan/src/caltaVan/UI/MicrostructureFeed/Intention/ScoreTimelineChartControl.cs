@@ -924,10 +924,10 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 				(cx-8.0-labelWidth,_plotTop+2.0),
 				(cx+8.0,plotBottom-labelHeight-2.0),
 				(cx-8.0-labelWidth,plotBottom-labelHeight-2.0),
-				(cx+8.0,pointer.Y+12.0),
-				(cx+8.0,pointer.Y-labelHeight-12.0),
-				(cx-8.0-labelWidth,pointer.Y+12.0),
-				(cx-8.0-labelWidth,pointer.Y-labelHeight-12.0),
+				(cx+8.0,pointer.Y+CrosshairLabelCursorClearance),
+				(cx+8.0,pointer.Y-labelHeight-CrosshairLabelCursorClearance),
+				(cx-8.0-labelWidth,pointer.Y+CrosshairLabelCursorClearance),
+				(cx-8.0-labelWidth,pointer.Y-labelHeight-CrosshairLabelCursorClearance),
 				(_plotLeft+2.0,_plotTop+2.0),
 				(plotRight-labelWidth-2.0,_plotTop+2.0)
 			};
@@ -994,7 +994,7 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 	/// </summary>
 	private static bool LabelHitsCursorBox(Rect label,Point cursor)
 	{
-		Rect rect=new Rect(cursor.X-12.0,cursor.Y-12.0,24.0,24.0);
+		Rect rect=new Rect(cursor.X-CrosshairLabelCursorClearance,cursor.Y-CrosshairLabelCursorClearance,24.0,24.0);
 		return label.IntersectsWith(rect);
 	}
 	protected override void OnMouseMove(MouseEventArgs e)
