@@ -853,11 +853,11 @@ namespace caltaVan.UI.MicrostructureFeed.Volume
 			string yMaxHalfLabel = FormatVolume(yMax / 2);
 			double halfPlot = plotHeight / 2.0;
 
-			DrawAxisLabel(canvas, "+" + yMaxLabel, plotRight + 4, plotTop + 1, AxisTextColor, 11, false);
-			DrawAxisLabel(canvas, "+" + yMaxHalfLabel, plotRight + 4, midY - halfPlot * 0.5 - 5.5, AxisTextColor, 11, false);
-			DrawAxisLabel(canvas, "0", plotRight + 4, midY - 5.5, AxisTextColor, 11, false);
-			DrawAxisLabel(canvas, "-" + yMaxHalfLabel, plotRight + 4, midY + halfPlot * 0.5 - 5.5, AxisTextColor, 11, false);
-			DrawAxisLabel(canvas, "-" + yMaxLabel, plotRight + 4, plotBottom - 11 - 2, AxisTextColor, 11, false);
+			DrawAxisLabel(canvas, "+" + yMaxLabel, plotRight + 4, plotTop + 1, AxisTextColor, AxisFontSize, false);
+			DrawAxisLabel(canvas, "+" + yMaxHalfLabel, plotRight + 4, midY - halfPlot * 0.5 - 5.5, AxisTextColor, AxisFontSize, false);
+			DrawAxisLabel(canvas, "0", plotRight + 4, midY - 5.5, AxisTextColor, AxisFontSize, false);
+			DrawAxisLabel(canvas, "-" + yMaxHalfLabel, plotRight + 4, midY + halfPlot * 0.5 - 5.5, AxisTextColor, AxisFontSize, false);
+			DrawAxisLabel(canvas, "-" + yMaxLabel, plotRight + 4, plotBottom - AxisFontSize - 2, AxisTextColor, AxisFontSize, false);
 
 			// Remember the pixel edge of this rebuild for the data-tick gate.
 			if (ManualXEnd == null && effectivePlotWidth > 2)
