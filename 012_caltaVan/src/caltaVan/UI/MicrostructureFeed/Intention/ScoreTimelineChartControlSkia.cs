@@ -480,7 +480,7 @@ public sealed partial class ScoreTimelineChartControlSkia : SkiaCanvasElement
 
         // Guards the division in the y mapping. _yHalfRange is held to 5..100 by wheel and reset
         // code, so the fallback only covers a zero or negative value.
-        double scale = _yHalfRange > 0 ? _yHalfRange : 100;
+        double scale = _yHalfRange > 0 ? _yHalfRange : DefaultYHalfRange;
 
         // Draw layers from back to front.
         BuildAndDrawSeries(rc, _absorptionPath, visibleAbsorption, a => a.Time, a => a.Value, scale, mid, half, _absorptionLinePaint, signedClip: false);
@@ -706,7 +706,7 @@ public sealed partial class ScoreTimelineChartControlSkia : SkiaCanvasElement
     private void RenderOverlay(SKCanvas canvas)
     {
         if (!_hasPlot) return;
-        double scale = _yHalfRange > 0 ? _yHalfRange : 100;
+        double scale = _yHalfRange > 0 ? _yHalfRange : DefaultYHalfRange;
 
         double plotRight = _plotLeft + _plotWidth;
         double plotBottom = _plotTop + _plotHeight;
@@ -1042,16 +1042,14 @@ public sealed partial class ScoreTimelineChartControlSkia : SkiaCanvasElement
         if (pos.X > widthDip - PlotRightPad) // Y Axis
         {
             double newYRange = _yHalfRange * factor;
-            // These literals repeat MinYHalfRange and MaxYHalfRange, so changing those constants
-            // does not change the wheel limits.
-            if (newYRange < 5) newYRange = 5;
-            if (newYRange > 100) newYRange = 100;
+            if (newYRange < MinYHalfRange) newYRange = MinYHalfRange;
+            if (newYRange > MaxYHalfRange) newYRange = MaxYHalfRange;
             // Round to the nearest integer so the Y labels (which are integer-formatted via
             // `ToString("0")`) stay aligned with the visible bounds.
             newYRange = Math.Round(newYRange);
             // After rounding the range can never drop below 5 again. This second check keeps the
             // lower bound if rounding rules change.
-            if (newYRange < 5) newYRange = 5;
+            if (newYRange < MinYHalfRange) newYRange = MinYHalfRange;
             // At a limit the step is a no-op. The event is still marked handled so an enclosing
             // scroller does not scroll.
             if (Math.Abs(newYRange - _yHalfRange) < 1e-9)
