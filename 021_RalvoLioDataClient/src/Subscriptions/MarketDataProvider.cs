@@ -729,11 +729,11 @@ namespace RalvoLio.DataClient.Subscriptions
             {
                 foreach (var (symbol, level1Data) in data)
                 {
-                    var timeRemaining = lastKnownUtcNow - level1Data.LastAccessed;
+                    var sinceLastAccess = lastKnownUtcNow - level1Data.LastAccessed;
                     // An entry is picked up only if it was read within the last SubscribeDelay
                     // seconds. With the default 1.5, data last accessed 1.2 s ago is subscribed,
                     // while data last accessed 2 s ago waits until something touches it again.
-                    if ((!level1Data.Subscribed || resubscribe) && timeRemaining.TotalSeconds < SubscribeDelay)
+                    if ((!level1Data.Subscribed || resubscribe) && sinceLastAccess.TotalSeconds < SubscribeDelay)
                     {
                         level1Data.Subscribed = true;
                         // Setting LastAccessed to now starts the unsubscribe countdown from this
@@ -752,13 +752,13 @@ namespace RalvoLio.DataClient.Subscriptions
                                 DoNotThrottleTradesOnSymbol(symbol, true); // after successful subscription
                             }
                         }
-                        var logMessage = $"Subscribed Level1 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                        var logMessage = $"Subscribed Level1 {symbol} Elapsed {sinceLastAccess.TotalSeconds}";
                         Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                     }
 
                     if (UseV3Subscriptions)
                     {
-                        if (level1Data.Subscribed && timeRemaining.TotalSeconds >= UnsubscribeDelay)
+                        if (level1Data.Subscribed && sinceLastAccess.TotalSeconds >= UnsubscribeDelay)
                         {
                             // A symbol with a live refcount is never dropped by the idle timer.
                             // Only entries that nothing holds open are unsubscribed once
@@ -769,7 +769,7 @@ namespace RalvoLio.DataClient.Subscriptions
                                 // doRefcount false goes straight to the client with force set, so
                                 // this call reaches the server even when UseV3Subscriptions is on.
                                 UnsubscribeSymbolLevel1(symbol, false);
-                                var logMessage = $"--Unsubscribed Level1 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                                var logMessage = $"--Unsubscribed Level1 {symbol} Elapsed {sinceLastAccess.TotalSeconds}";
                                 Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                             }
                         }
@@ -794,8 +794,8 @@ namespace RalvoLio.DataClient.Subscriptions
             {
                 foreach (var (symbol, level2Data) in data)
                 {
-                    var timeRemaining = lastKnownUtcNow - level2Data.LastAccessed;
-                    if ((!level2Data.Subscribed || resubscribe) && timeRemaining.TotalSeconds < SubscribeDelay)
+                    var sinceLastAccess = lastKnownUtcNow - level2Data.LastAccessed;
+                    if ((!level2Data.Subscribed || resubscribe) && sinceLastAccess.TotalSeconds < SubscribeDelay)
                     {
                         level2Data.Subscribed = true;
                         level2Data.LastAccessed = lastKnownUtcNow;
@@ -806,19 +806,19 @@ namespace RalvoLio.DataClient.Subscriptions
                         {
                             SubscribeSymbolLevel2(symbol, false);
                         }
-                        var logMessage = $"Subscribed Level2 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                        var logMessage = $"Subscribed Level2 {symbol} Elapsed {sinceLastAccess.TotalSeconds}";
                         Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                     }
 
                     if (UseV3Subscriptions)
                     {
-                        if (level2Data.Subscribed && timeRemaining.TotalSeconds >= UnsubscribeDelay)
+                        if (level2Data.Subscribed && sinceLastAccess.TotalSeconds >= UnsubscribeDelay)
                         {
                             if (!subscriptions.ContainsKey(symbol.ToUpper()) || subscriptions[symbol.ToUpper()] == 0)
                             {
                                 level2Data.Subscribed = false;
                                 UnsubscribeSymbolLevel2(symbol, false);
-                                var logMessage = $"--Unsubscribed Level2 {symbol} Elapsed {timeRemaining.TotalSeconds}";
+                                var logMessage = $"--Unsubscribed Level2 {symbol} Elapsed {sinceLastAccess.TotalSeconds}";
                                 Logging.Log(nameof(MarketDataProvider), nameof(ManageSubscriptions), logMessage);
                             }
                         }

@@ -421,14 +421,14 @@ namespace caltaVan.UI.HotKeysForm.Entities
                     {
                         liquidateConfirmText = " with Confirm Prompt";
                     }
-                    string liquidateTarget;
+                    string liquidateText;
                     if (HotKeyAction == HotKeyAction.LiquidateAll)
                     {
                         // If no security type is stored, value 1 of LiquidateSecurityType is used.
-                        liquidateTarget = ((LiquidateSecurityType)GetInt(HotkeyValueName.LiquidateSecurityType).GetValueOrDefault(1)).GetDescription();
+                        liquidateText = ((LiquidateSecurityType)GetInt(HotkeyValueName.LiquidateSecurityType).GetValueOrDefault(1)).GetDescription();
                     }
-                    else liquidateTarget = "Liquidate Active Symbol";
-                    actionString = $"to {liquidateTarget} by {liquidatePercent}% using {liquidateRoute}{liquidateConfirmText}";
+                    else liquidateText = "Liquidate Active Symbol";
+                    actionString = $"to {liquidateText} by {liquidatePercent}% using {liquidateRoute}{liquidateConfirmText}";
                     break;
                 case HotKeyAction.SetupOrSendOrder:
                     actionString += (GetString(HotkeyValueName.AutoSendOrder) == "1") ? "AutoSend " : "Setup ";

@@ -803,13 +803,13 @@ public sealed class ScoreTimelineChartControl : FrameworkElement
 		}
 		if (strAtT.HasValue)
 		{
-			AbsorptionStrengthPoint strength=strAtT.Value;
-			string strengthText="str "+strength.Strength.ToString("0",CultureInfo.InvariantCulture);
+			AbsorptionStrengthPoint strengthPoint=strAtT.Value;
+			string strengthText="str "+strengthPoint.Strength.ToString("0",CultureInfo.InvariantCulture);
 			double fontSize=(strengthIsHeadline ? 11.0 : 10.0);
 			strengthRow=new LabelRow(strengthText,fontSize,AbsorptionStrengthBrush,strengthIsHeadline);
 			if (strengthIsHeadline)
 			{
-				string timeText=strength.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
+				string timeText=strengthPoint.Time.ToString("HH:mm:ss",CultureInfo.InvariantCulture);
 				timeRow=new LabelRow(timeText,10.0,AxisTextBrush,false);
 			}
 		}

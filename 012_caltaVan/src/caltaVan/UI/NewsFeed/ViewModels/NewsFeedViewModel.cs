@@ -1049,12 +1049,12 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
         // The "Filters: " prefix is always first, so a count of 1 means no filter gave any text,
         // and "None" is added.
         var items = new List<FormattedText>([TextFilters]);
-        foreach (var filterText in texts)
+        foreach (var filterTextParts in texts)
         {
             if (items.Count > 1)
                 items.Add(TextSeparator);
 
-            items.AddRange(filterText);
+            items.AddRange(filterTextParts);
         }
 
         if (items.Count == 1)
