@@ -35,9 +35,7 @@ public static class DockFloatNavigator
             var layoutItem = DockLayoutManager.GetLayoutItem(current);
             if (layoutItem != null)
                 return layoutItem;
-            current = current is Visual or System.Windows.Media.Media3D.Visual3D
-                ? VisualTreeHelper.GetParent(current) ?? LogicalTreeHelper.GetParent(current)
-                : LogicalTreeHelper.GetParent(current);
+            current = FloatZoomOverlay.GetTreeParent(current);
         }
         return null;
     }

@@ -34,9 +34,7 @@ internal static class FloatGroupZoomInput
         {
             if (node is ZoomViewer)
                 return true;
-            node = node is Visual or System.Windows.Media.Media3D.Visual3D
-                ? VisualTreeHelper.GetParent(node) ?? LogicalTreeHelper.GetParent(node)
-                : LogicalTreeHelper.GetParent(node);
+            node = FloatZoomOverlay.GetTreeParent(node);
         }
 
         return false;

@@ -223,7 +223,7 @@ internal sealed class FloatZoomOverlay
         return false;
     }
 
-    private static DependencyObject? GetTreeParent(DependencyObject node)
+    internal static DependencyObject? GetTreeParent(DependencyObject node)
     {
         // Non-visual elements such as content elements have only a logical parent.
         if (node is System.Windows.Media.Visual or System.Windows.Media.Media3D.Visual3D)
