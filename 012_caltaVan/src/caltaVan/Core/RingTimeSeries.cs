@@ -294,14 +294,5 @@ namespace caltaVan.Core
             n |= n >> 1; n |= n >> 2; n |= n >> 4; n |= n >> 8; n |= n >> 16;
             return n + 1;
         }
-
-        private static int PrevPow2(int n)
-        {
-            if (n <= 1) return 1;
-            // Smear the highest set bit down through the low bits, then drop to the nearest
-            // power-of-2 BELOW the input (e.g. 300 -> 256, 512 -> 512).
-            n |= n >> 1; n |= n >> 2; n |= n >> 4; n |= n >> 8; n |= n >> 16;
-            return (n + 1) >> 1;
-        }
     }
 }
