@@ -763,7 +763,7 @@ namespace RalvoLio.DataClient.Subscriptions
                             // A symbol with a live refcount is never dropped by the idle timer.
                             // Only entries that nothing holds open are unsubscribed once
                             // UnsubscribeDelay passes.
-                            if (!subscriptions.ContainsKey(symbol.ToUpper()) || subscriptions[symbol.ToUpper()] == 0)
+                            if (!subscriptions.TryGetValue(symbol.ToUpper(), out var refCount) || refCount == 0)
                             {
                                 level1Data.Subscribed = false;
                                 // doRefcount false goes straight to the client with force set, so
@@ -814,7 +814,7 @@ namespace RalvoLio.DataClient.Subscriptions
                     {
                         if (level2Data.Subscribed && sinceLastAccess.TotalSeconds >= UnsubscribeDelay)
                         {
-                            if (!subscriptions.ContainsKey(symbol.ToUpper()) || subscriptions[symbol.ToUpper()] == 0)
+                            if (!subscriptions.TryGetValue(symbol.ToUpper(), out var refCount) || refCount == 0)
                             {
                                 level2Data.Subscribed = false;
                                 UnsubscribeSymbolLevel2(symbol, false);
