@@ -138,13 +138,6 @@ public class PositionDataServiceTests
             Leg(0, "IBM", SecurityType.STK, 200m, FixPositionSide.Long), Leg(1, "IBM   261218C00055000", SecurityType.OPT, -2m, FixPositionSide.Short),
         });
 
-        Level1Data Quoted(string symbol, double bid, double ask)
-        {
-            var l1 = new Level1Data(symbol, (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
-            l1.ProcessQuote(new BidAsk(new TimeSpan(11, 0, 0), bid, 1, 0, ask, 1, 0), out _, out _);
-            l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 1), (bid + ask) / 2, 100, 1, bid, 1000));
-            return l1;
-        }
         quotes["IBM"].OnNext(Quoted("IBM", 50.00, 50.10));
         quotes["IBM   261218C00055000"].OnNext(Quoted("IBM   261218C00055000", 1.90, 2.00));
         var paired = Assert.Single(positions.NormalizedPositions.Items);
@@ -154,6 +147,16 @@ public class PositionDataServiceTests
         // beside their market value of 200 x 50.05 less 2 x 100 x 1.95.
         Assert.Equal((2m, 9_620m, 9_600m), (paired.Shares, paired.MarketValue, paired.Exposure));
     }
+
+    // A quote of the symbol with a trade at its mid.
+    private static Level1Data Quoted(string symbol, double bid, double ask)
+    {
+        var l1 = new Level1Data(symbol, (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
+        l1.ProcessQuote(new BidAsk(new TimeSpan(11, 0, 0), bid, 1, 0, ask, 1, 0), out _, out _);
+        l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 1), (bid + ask) / 2, 100, 1, bid, 1000));
+        return l1;
+    }
+
     [Fact]
     public async Task A_risk_reversal_in_the_paired_positions_gets_its_exposure_and_market_value()
     {
@@ -183,13 +186,6 @@ public class PositionDataServiceTests
                 Leg(0, "IBM   261218C00110000", FixPutCall.Call, 2m, FixPositionSide.Long), Leg(1, "IBM   261218P00090000", FixPutCall.Put, -2m, FixPositionSide.Short),
             });
 
-        Level1Data Quoted(string symbol, double bid, double ask)
-        {
-            var l1 = new Level1Data(symbol, (_, _) => { }, new ExchangeProvider(), new DateTimeProvider());
-            l1.ProcessQuote(new BidAsk(new TimeSpan(11, 0, 0), bid, 1, 0, ask, 1, 0), out _, out _);
-            l1.ProcessTrade(new Trade(new TimeSpan(11, 0, 1), (bid + ask) / 2, 100, 1, bid, 1000));
-            return l1;
-        }
         quotes["IBM   261218C00110000"].OnNext(Quoted("IBM   261218C00110000", 1.90, 2.00));
         quotes["IBM   261218P00090000"].OnNext(Quoted("IBM   261218P00090000", 2.90, 3.00));
         var paired = Assert.Single(positions.NormalizedPositions.Items);
