@@ -74,6 +74,7 @@ public class AlarmTests
             popups.Shown.Select(s => (s.Alarm.Symbol, s.Result.TriggerPrice, s.Result.AlarmType)));
         Assert.True(low.Triggered);
         Assert.Equal(100m, low.TriggeredPrice);
+        Assert.Equal((AlarmRowState.TriggeredLow, AlarmRowState.TriggeredHigh), (new AlarmDataRow(low).State, new AlarmDataRow(high).State));
 
         var folder = new TempUserFiles();
         using (var service = new AlarmPersistenceService(manager, folder, new ImmediateUi()))

@@ -138,10 +138,10 @@ namespace caltaVan.UI.Alarms
         {
             get
             {
-                // A triggered alarm reports which side fired whatever its Active flag: Below and
-                // AtOrBelow count as low, every other condition as high.
+                // A triggered alarm reports which side fired whatever its Active flag: Less,
+                // LessOrEqual, Below and AtOrBelow count as low, every other condition as high.
                 if (Alarm.Triggered)
-                    return Alarm.Condition == AlarmCondition.AtOrBelow || Alarm.Condition == AlarmCondition.Below
+                    return Alarm.Condition is AlarmCondition.Less or AlarmCondition.LessOrEqual or AlarmCondition.Below or AlarmCondition.AtOrBelow
                         ? AlarmRowState.TriggeredLow
                         : AlarmRowState.TriggeredHigh;
 
