@@ -141,6 +141,18 @@ public class TicketAreaTests
         Assert.Null(vm.Margins.LongPrice);
         await vm.LoadCommand.ExecuteAsync(null);
         Assert.Equal(("ACC1", "TSLA"), asked[^1]);
+
+        // Nor is a failure that comes after another symbol was given.
+        symbols.OnNext("AAPL");
+        var failing = new TaskCompletionSource<Optional<MarginRequirements>>();
+        pending = failing.Task;
+        loading = vm.LoadCommand.ExecuteAsync(null);
+        pending = null;
+        symbols.OnNext("MSFT");
+        failing.SetException(new TimeoutException());
+        await loading;
+        await vm.LoadCommand.ExecuteAsync(null);
+        Assert.Equal(("ACC1", "MSFT"), asked[^1]);
     }
 
     // WPF does not load here, so the tickets' markup is read as XML.

@@ -91,8 +91,8 @@ public partial class MarginRequirementViewModel : ObservableObject, IDisposable
             {
                 Optional<RalvoLio.Models.Accounts.MarginRequirements> value = await _dataService.GetMarginRequirementsPlatformView(_portfolioAccountProvider.CurrentAccount?.Account, symbol);
 
-                // A symbol given meanwhile wins: this answer is not its figures, and its own load
-                // is not held back by a cooldown.
+                // A symbol given meanwhile wins: this answer (or failure) is not its figures, and
+                // its own load is not held back by a cooldown.
                 if (symbol != Symbol)
                     return;
 
@@ -104,7 +104,9 @@ public partial class MarginRequirementViewModel : ObservableObject, IDisposable
             }
             catch (Exception e)
             {
-                e.LogException($"Failed GetMarginRequirementsPlatformView: {Symbol}");
+                e.LogException($"Failed GetMarginRequirementsPlatformView: {symbol}");
+                if (symbol != Symbol)
+                    return;
                 Margins = new RalvoLio.Models.Accounts.MarginRequirements();
             }
 
