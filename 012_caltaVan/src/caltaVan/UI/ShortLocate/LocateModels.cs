@@ -22,10 +22,10 @@ namespace caltaVan.UI.ShortLocate
             // LvsShares starts equal to the requested shares, so FilledShares starts at 0. For
             // example, with Shares 500 and LvsShares 200 the column shows "300/500".
             LvsShares = shortLocate.locateShares;
+            Account = accountName;
             Status = status;
             Time = LocateManager.ValidateLocateDateTime(shortLocate);
             ShortListId = shortLocate.shortListID;
-            Account = accountName;
             AccountId = shortLocate.accountID;
             RequestId = shortLocate.requestID;
         }
