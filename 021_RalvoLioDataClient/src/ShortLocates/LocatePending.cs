@@ -106,12 +106,12 @@ namespace RalvoLio.DataClient.ShortLocates
             Price = shortLocate.LocatePrice;
             Shares = shortLocate.LocateShares;
             LvsShares = shortLocate.LocateShares;
-            // LvsShares is assigned before Status, so the view type computed in the Status setter
-            // sees the request's sign.
+            Account = accountName;
+            // LvsShares and Account are assigned before Status, so the view type computed in the
+            // Status setter sees the request's sign and account.
             Status = status;
             Time = LocateManager.ValidateLocateDateTime(shortLocate);
             ShortListId = shortLocate.ShortListID;
-            Account = accountName;
             AccountId = shortLocate.AccountID;
             RequestId = shortLocate.RequestID;
         }
