@@ -40,6 +40,9 @@ public class DataClientRestTests
         Assert.True(news.IsSuccessful);
         Assert.Equal((7L, "Chips rally", "NVDA"), (news.Result.Single().Id, news.Result.Single().Title, news.Result.Single().Symbols.Single()));
 
+        await client.GetNews(1, 25, publisherId: "12");                 // a publisher asked for filters the headlines
+        Assert.Contains("PublisherId=12", server.Requests.Take().PathAndQuery);
+
         var failed = await client.SubscribeSignalRData("NVDA", "chips");
         var post = server.Requests.Take();
         Assert.Equal(("POST", "/api/news/subscriptions/add?symbol=NVDA&keyword=chips"), (post.Method, post.PathAndQuery));

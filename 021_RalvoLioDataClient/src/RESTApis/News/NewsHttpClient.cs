@@ -22,18 +22,16 @@ public class NewsHttpClient : INewsApi
         _securityTokenProvider = securityTokenProvider;
     }
 
-    /// <summary>
-    /// publisherId is not placed in the query, so it has no effect on the request.
-    /// </summary>
     public async Task<IResponse<List<RalvoLio.Models.News.News>>> GetNews(int page, int numOfResults,
         string? publisherId = null, string? symbol = null, string? channel = null, bool withBody = false)
     {
         var restOptions = new RestOptions(BaseUrl);
-        // The channel argument is sent under the name "Keyword"; null symbol or channel values are
-        // passed to the helper as they are.
-        List<(string Key, object? Value)> queryParameters = new(5)
+        // The channel argument is sent under the name "Keyword"; null publisher, symbol or channel
+        // values are passed to the helper as they are.
+        List<(string Key, object? Value)> queryParameters = new(6)
         {
             ("Page", page),
+            ("PublisherId", publisherId),
             ("Symbol", symbol),
             ("Keyword", channel),
             ("NumOfResults", numOfResults),
