@@ -157,6 +157,38 @@ public class NewsFeedPresetTests
         return window;
     }
 
+    private sealed class FailingOnceNewsfeed : global::RalvoLio.DataClient.Newsfeed.INewsfeedApi
+    {
+        public int Calls;
+        public IObservable<bool> NewsfeedConnectionState => System.Reactive.Linq.Observable.Never<bool>();
+        public DynamicData.IObservableCache<global::RalvoLio.Models.News.NewsFeed.NewsFeedStory, long> Stories(int index) => null!;
+        public IObservable<long> ObserveTotalCount(int index) => System.Reactive.Linq.Observable.Never<long>();
+        public Task Subscribe(global::RalvoLio.Models.News.NewsFeed.NewsFeedPagedQuery query, int index, int attempts) =>
+            ++Calls == 1 ? Task.FromException(new HttpRequestException("network down")) : Task.Delay(100);
+        public Task UnSubscribe(int index) => Task.CompletedTask;
+        public Task LoadHistoricalStories(global::RalvoLio.Models.News.NewsFeed.NewsFeedPagedQuery query, int index) => Task.CompletedTask;
+    }
+
+    // A query subscribe that fails (a network error) does not stop the window's later queries: the
+    // next one is subscribed and its spinner goes off. (The 800 ms cooldown's call is made directly.)
+    [Fact]
+    public async Task AQueryIsSubscribedAfterOneThatFailed()
+    {
+        var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
+        var window = Window(provider, new PresetManager(provider), null);
+        var api = new FailingOnceNewsfeed();
+        const System.Reflection.BindingFlags Private = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        typeof(NewsFeedViewModel).GetField("<NewsfeedApi>k__BackingField", Private)!.SetValue(window, api);
+        typeof(NewsFeedViewModel).GetField("_taskQuery", Private)!.SetValue(window, Task.CompletedTask);
+        var subscribe = typeof(NewsFeedViewModel).GetMethod("SubscribeToNewsFeed", Private)!;
+
+        subscribe.Invoke(window, [NewsFeedUtils.CreateDefaultQuery()]);
+        subscribe.Invoke(window, [NewsFeedUtils.CreateDefaultQuery()]);
+        await ((Task)typeof(NewsFeedViewModel).GetField("_taskQuery", Private)!.GetValue(window)!).ContinueWith(_ => { });
+
+        Assert.Equal((2, false), (api.Calls, window.IsLoadingResults));
+    }
+
     // The window's unsaved custom preset (here a built-in one with a symbol focused) is kept with the
     // window as it was left, not as the built-in it was copied from. (The restore, ApplyFromNode,
     // touches WPF's Dispatcher; its FromPreset of the saved custom preset is driven here.)

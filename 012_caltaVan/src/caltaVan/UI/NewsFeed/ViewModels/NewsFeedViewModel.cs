@@ -916,7 +916,8 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
         Task? thisTask = null;
         thisTask = Task.Run(async () =>
         {
-            await prevTask;
+            // A failed earlier subscribe must not stop this one, so its error is not rethrown here.
+            await prevTask.ConfigureAwait(ConfigureAwaitOptions.SuppressThrowing);
             if (_isDisposing)
             {
                 return;
