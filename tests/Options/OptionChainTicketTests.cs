@@ -17,6 +17,7 @@ using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
+using RalvoLio.Models.Login;
 
 using static DalmeTix.Tests.Protocol.QuotesProtocolTests;
 
@@ -141,6 +142,34 @@ public class OptionChainTicketTests
         Assert.Equal(("QCHN", "Buy", "Spread", "$1.27 (estimate)"), (rows["Root Symbol:"], rows["Buy/Sell:"], rows["Strategy:"], rows["Fees/Commissions:"]));
         Assert.Equal($"Buy  1 QCHN  {expiry} $100.00  Call{Environment.NewLine}Sell  1 QCHN  {expiry} $105.00  Call", rows["Order Description:"]);
         Assert.Equal("$201.27 Debit", rows["Estimated Cost of Trade:"]);
+    }
+
+    // With the commission estimator turned off, the fees are the account service's estimate for the
+    // order confirmed: its symbol and quantity.
+    [Fact]
+    public async Task The_confirmation_without_the_commission_estimator_shows_the_fees_estimated_for_its_order()
+    {
+        using var server = new LocalHttpServer((request, _) => request.Url!.Query.Contains("symbol=QCHN") && request.Url.Query.Contains("quantity=3")
+            ? (200, """{"Commission":1.25,"Fees":0.02}""") : (404, "{}"));
+        ConnectTestSettings.Set("AccountsUrl", server.Url);
+        ConnectTestSettings.Set("FeatureFlagsUrl", server.Url);
+        ConnectTestSettings.Set("Confirmation.UseCommissionEstimator", "false");
+        try
+        {
+            var services = ConnectTestSettings.DataClientServices();
+            services.GetRequiredService<ISecurityTokenProvider>().SecurityToken = new DalmeTixToken(AuthenticationTests.Jwt("trader.one"), "enc", null);
+            using var order = new OrderParametersViewModel(NullService.Of<IOrderPlacementService>(), NullService.Of<IPortfolioAccountProvider>()) { Root = "QCHN" };
+            var request = new EquityOrderPlacementRequestBuilder().WithInstrument("QCHN").WithQuantity(3m).Build() with { SecurityType = SecurityType.MultilegSpread };
+
+            using var confirmation = new OptionChainOrderConfirmationViewModel(request, order);
+            await confirmation.LoadAsync();
+
+            Assert.Equal("$1.27 (estimate)", confirmation.Fields.Single(f => f.Label == "Fees/Commissions:").Value);
+        }
+        finally
+        {
+            ConnectTestSettings.Set("Confirmation.UseCommissionEstimator", "true");
+        }
     }
 
     [Fact]

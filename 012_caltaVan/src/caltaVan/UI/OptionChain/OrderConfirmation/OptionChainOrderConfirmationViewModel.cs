@@ -112,9 +112,14 @@ public sealed partial class OptionChainOrderConfirmationViewModel : ObservableOb
             }
             else
             {
-                // This branch sends an empty order with zero values, so the estimate it returns
-                // does not describe the order being confirmed.
-                var estimatedFees = await FeesEstimatorService.EstimateFees(_securityTokenProvider.SecurityToken, new RalvoLio.Models.Accounts.Order(), 0d, 0d).ConfigureAwait(true);
+                // The legacy estimate is asked for the order being confirmed, priced at its limit
+                // price as the new estimator's request is.
+                var order = new RalvoLio.Models.Accounts.Order
+                {
+                    Account = _portfolioManager.CurrentAccount?.Account, Symbol = (string)Order.Instrument, Side = Order.Side, Quantity = (decimal)Order.Quantity,
+                    PriceLMT = (decimal)Order.LimitPrice, Type = Order.OrderType, Route = (string)Order.Route, SecurityType = Order.SecurityType
+                };
+                var estimatedFees = await FeesEstimatorService.EstimateFees(_securityTokenProvider.SecurityToken, order, 0d, 0d).ConfigureAwait(true);
                 _estimatedFees = estimatedFees.ToCommissionAndFeesResponseFacade();
             }
         }
