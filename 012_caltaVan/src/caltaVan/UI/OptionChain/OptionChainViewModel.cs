@@ -542,8 +542,13 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
                 _pendingPositionContext = null;
 
             Logging.LogException(ex, "Exception loading OptionChain");
-            Montage.ShowReady("Failed to load option chain.");
-            ClearOwnedChain();
+
+            // A stale load leaves the chain and status to the newer load that replaced it.
+            if (version == _loadVersion)
+            {
+                Montage.ShowReady("Failed to load option chain.");
+                ClearOwnedChain();
+            }
         }
         finally
         {
