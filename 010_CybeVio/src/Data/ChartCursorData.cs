@@ -191,6 +191,15 @@ namespace CybeVio.Data
             if (!this._model.MouseWithinBoundsCrossHair)
                 return this.Show = false;
 
+            if (this._model.Context is { } context)
+            {
+                // A stored slot index can outlive a context that has since shrunk, which would
+                // index past its end.
+                if (DrawingContextIndex is { } index)
+                    if (context.ItemsCount <= index)
+                        return Show = false;
+            }
+
             // always show when left mouse is down
             if (this._model.IsLeftMouseDown)
                 return true;
@@ -200,15 +209,6 @@ namespace CybeVio.Data
 
             if (!this._model.Profile.AllAttributes.ShowCursorCross.Value)
                 return this.Show = false;
-
-            if (this._model.Context is { } context)
-            {
-                // A stored slot index can outlive a context that has since shrunk, which would
-                // index past its end.
-                if (DrawingContextIndex is { } index)
-                    if (context.ItemsCount <= index)
-                        return Show = false;
-            }
 
             return true;
         }
