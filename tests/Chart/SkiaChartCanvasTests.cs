@@ -1,3 +1,4 @@
+using CybeVio;
 using CybeVio.ChartControl;
 using CybeVio.ChartControl.ChartRenderer;
 using CybeVio.Skia;
@@ -42,5 +43,17 @@ public class SkiaChartCanvasTests
                 if (bitmap.GetPixel(x, y).Red < 128)
                     inked++;
         Assert.True(inked > 10);
+    }
+
+    // A font the cache handed out stays usable after UpdateFonts replaces its entry (with the same
+    // definition here) and the replaced entry is collected.
+    [Fact]
+    public void A_handed_out_font_stays_usable_after_UpdateFonts_replaces_its_entry()
+    {
+        var font = SkiaCache.Default.GetFont(FontItemType.SymbolText);
+        SkiaCache.UpdateFonts(new SkiaCache.FontItem(FontItemType.SymbolText, FontManager.Default.ChartDefaultFont, 48, ChartFontStyle.Bold | ChartFontStyle.Italic));
+        GC.Collect();
+        GC.WaitForPendingFinalizers();
+        Assert.NotEqual(IntPtr.Zero, font.Handle);
     }
 }

@@ -78,7 +78,10 @@ public class SkiaCache
     {
         foreach (FontItem chartFont in chartFonts)
         {
-            // Replaces the entry for the same type; the old FontItem is not disposed here.
+            // Replaces the entry for the same type; the old FontItem is not disposed here, nor when
+            // it is collected, as a renderer may still use the font it handed out.
+            if (Fonts.TryGetValue(chartFont.FontItemType, out var replaced))
+                GC.SuppressFinalize(replaced);
             Fonts[chartFont.FontItemType] = chartFont;
 
             var index = ChartFonts.FindIndex(x => x.FontItemType == chartFont.FontItemType);
