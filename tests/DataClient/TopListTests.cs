@@ -1,6 +1,7 @@
 using System.Net;
 using System.Net.Sockets;
 using caltaVan.Components.TopList;
+using caltaVan.Converters;
 using caltaVan.Core.Settings;
 using DalmeTix.Tests.caltaVanConnect;
 using Microsoft.Extensions.DependencyInjection;
@@ -87,6 +88,27 @@ public class TopListTests
         {
             manager.StandardQuotes?.Disconnect();
             listener.Stop();
+        }
+    }
+
+    // The grid shows its filter with humanized numbers (TopListView's display text) and the view
+    // model expands what comes back; the view itself is WPF, so the two converter calls it makes are
+    // driven here.
+    [Fact]
+    public void A_humanized_filter_reads_back_on_a_comma_decimal_culture()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            var shown = NumberHumanizerConverter.HumanizeNumericLiteralsInFilter("[Volume] > 1500000L");
+
+            Assert.Equal("[Volume] > '1.5M'", shown);
+            Assert.Equal("[Volume] > 1500000L", NumberHumanizerConverter.ExpandHumanizedLiteralsInFilter(shown));
+        }
+        finally
+        {
+            System.Globalization.CultureInfo.CurrentCulture = culture;
         }
     }
 }

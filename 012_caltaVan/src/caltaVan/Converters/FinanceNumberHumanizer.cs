@@ -17,16 +17,17 @@ public static class NumberHumanizerConverter
 
     /// <summary>
     /// Only positive values are shortened, so negatives print plainly in the format; 1_500_000
-    /// with "0.#" gives "1.5M", 2.5 with "0.##" gives "2.5". The formats use the current culture.
+    /// with "0.#" gives "1.5M", 2.5 with "0.##" gives "2.5". The formats use the current culture
+    /// unless a provider is given.
     /// </summary>
-    public static string ToFinanceHuman(decimal value, string format = "0.#") =>
+    public static string ToFinanceHuman(decimal value, string format = "0.#", IFormatProvider? provider = null) =>
         value >= 1_000_000m
             ? value >= 1_000_000_000m
-                ? (value / 1_000_000_000m).ToString(format) + "B"
-                : (value / 1_000_000m).ToString(format) + "M"
+                ? (value / 1_000_000_000m).ToString(format, provider) + "B"
+                : (value / 1_000_000m).ToString(format, provider) + "M"
             : value >= 1_000m
-                ? (value / 1_000m).ToString(format) + "K"
-                : value.ToString(format);
+                ? (value / 1_000m).ToString(format, provider) + "K"
+                : value.ToString(format, provider);
 
     /// <summary>
     /// Accepts a number followed by a unit in any case, for example "2.5 M" gives 2500000. A bare
@@ -86,9 +87,9 @@ public static class NumberHumanizerConverter
     }
 
     /// <summary>
-    /// This reverses the expansion for display. Quoted digits run first, then bare literals; the
-    /// lookarounds on the second pattern skip digits next to quotes, letters or dots, so numbers
-    /// already quoted are not handled twice.
+    /// This reverses the expansion for display, in the invariant culture the expansion reads.
+    /// Quoted digits run first, then bare literals; the lookarounds on the second pattern skip
+    /// digits next to quotes, letters or dots, so numbers already quoted are not handled twice.
     /// </summary>
     public static string HumanizeNumericLiteralsInFilter(string filter)
     {
@@ -106,7 +107,7 @@ public static class NumberHumanizerConverter
                 return match.Value;
             }
 
-            return "'" + ToFinanceHuman(value) + "'";
+            return "'" + ToFinanceHuman(value, provider: CultureInfo.InvariantCulture) + "'";
         });
 
         // 160L, 20000000L, can_sell == 200000000
@@ -118,7 +119,7 @@ public static class NumberHumanizerConverter
                 return match.Value;
             }
 
-            return "'" + ToFinanceHuman(value) + "'";
+            return "'" + ToFinanceHuman(value, provider: CultureInfo.InvariantCulture) + "'";
         });
     }
 
