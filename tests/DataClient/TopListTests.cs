@@ -95,6 +95,15 @@ public class TopListTests
     // model expands what comes back; the view itself is WPF, so the two converter calls it makes are
     // driven here.
     [Fact]
+    public void A_humanized_filter_reads_back_as_the_numbers_it_was_given()
+    {
+        var shown = NumberHumanizerConverter.HumanizeNumericLiteralsInFilter("[Volume] >= 1234L And [Volume] < 999999L");
+
+        Assert.Equal("[Volume] >= '1.234K' And [Volume] < '999.999K'", shown);
+        Assert.Equal("[Volume] >= 1234L And [Volume] < 999999L", NumberHumanizerConverter.ExpandHumanizedLiteralsInFilter(shown));
+    }
+
+    [Fact]
     public void A_humanized_filter_reads_back_on_a_comma_decimal_culture()
     {
         var culture = System.Globalization.CultureInfo.CurrentCulture;

@@ -87,7 +87,8 @@ public static class NumberHumanizerConverter
     }
 
     /// <summary>
-    /// This reverses the expansion for display, in the invariant culture the expansion reads.
+    /// This reverses the expansion for display, in the invariant culture the expansion reads and
+    /// with every digit kept, so 1234 shows as '1.234K' and expands back to 1234.
     /// Quoted digits run first, then bare literals; the lookarounds on the second pattern skip
     /// digits next to quotes, letters or dots, so numbers already quoted are not handled twice.
     /// </summary>
@@ -107,7 +108,7 @@ public static class NumberHumanizerConverter
                 return match.Value;
             }
 
-            return "'" + ToFinanceHuman(value, provider: CultureInfo.InvariantCulture) + "'";
+            return "'" + ToFinanceHuman(value, "0.#########", CultureInfo.InvariantCulture) + "'";
         });
 
         // 160L, 20000000L, can_sell == 200000000
@@ -119,7 +120,7 @@ public static class NumberHumanizerConverter
                 return match.Value;
             }
 
-            return "'" + ToFinanceHuman(value, provider: CultureInfo.InvariantCulture) + "'";
+            return "'" + ToFinanceHuman(value, "0.#########", CultureInfo.InvariantCulture) + "'";
         });
     }
 
