@@ -182,9 +182,10 @@ namespace caltaVan.Controls {
             }
 
             Recompute();
-            // The shared popup also receives the new list, so an open popup shows the replaced
-            // collection. Later in-place changes run only Recompute and do not refresh it.
-            GetSharedPopup()?.RefreshSymbols(Symbols);
+            // The shared popup also receives the new list, so an open popup this control owns shows
+            // the replaced collection. Later in-place changes run only Recompute and do not
+            // refresh it.
+            GetSharedPopup()?.RefreshSymbols(this, Symbols);
         }
 
         private void OnSelectSymbolCommandChanged() {

@@ -153,9 +153,9 @@ internal sealed class SymbolListPresenterMorePopup
             _popupScrollViewer.ScrollToVerticalOffset(0);
     }
 
-    public void RefreshSymbols(ICollection<string>? symbols)
+    public void RefreshSymbols(SymbolListPresenter? owner, ICollection<string>? symbols)
     {
-        if (_owner is null || !_popup.IsOpen)
+        if (_owner is null || !ReferenceEquals(_owner, owner) || !_popup.IsOpen)
             return;
 
         _itemsControl.DataContext = _owner;
@@ -216,7 +216,7 @@ internal sealed class SymbolListPresenterMorePopup
     {
         // The collection may change off the UI thread, so the refresh is marshalled through the
         // owner's dispatcher and re-reads the owner's current symbols.
-        _owner?.Dispatcher.BeginInvoke(new Action(() => RefreshSymbols(_owner?.Symbols)));
+        _owner?.Dispatcher.BeginInvoke(new Action(() => RefreshSymbols(_owner, _owner?.Symbols)));
     }
 
     private void OnPopupContentMouseEnter(object? sender, MouseEventArgs e)
