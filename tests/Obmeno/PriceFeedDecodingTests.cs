@@ -1,4 +1,5 @@
 using System.Collections;
+using Google.FlatBuffers;
 using lib.exception;
 using obmeno.hkex.prsplus;
 using obmeno.hkmex.emapi;
@@ -35,6 +36,18 @@ public class PriceFeedDecodingTests
         var feed = parsed.toPriceFeedData();
         Assert.Equal(25000.5m, feed.bid);
         Assert.Equal(1500m, feed.bid_vol);
+    }
+
+    [Fact]
+    public void QuoteWrittenAsFlatBufferReadsBackItsFields()
+    {
+        var quote = new PriceQuoteData();
+        quote.setValue(PQField.bid, "25000.5");
+
+        // Field i sits in table slot i, whose vtable entry is at 4 + 2 * i.
+        var bb = new ByteBuffer(quote.toFlatBufferBytes());
+        var table = new Table(bb.GetInt(0), bb);
+        Assert.Equal("25000.5", table.__string(table.bb_pos + table.__offset(4 + 2 * (int)PQField.bid)));
     }
 
     [Fact]

@@ -823,9 +823,9 @@ namespace obmeno.pricefeed
 
         public Offset<PriceQuoteData_FBS> toFlatBufferOffset(FlatBufferBuilder builder)
         {
-            // The table slot count is fixed at 85 and must cover the PQField count.
-            builder.StartTable(85);
-
+            // The builder allows no nested objects, so every string and vector is created first
+            // and the table is opened only to add their offsets.
+            int[] valueOffsets = new int[(int)PQField.TotalCount];
             for (var i = 0; i < (int)PQField.TotalCount; i++)
             {
                 // The attribute is read from i + 1 while the value comes from i, so the list and
@@ -850,7 +850,14 @@ namespace obmeno.pricefeed
                         valueOffset = builder.CreateString((string)valueObj).Value;
                     }
                 }
-                builder.AddOffset(i, valueOffset, 0);
+                valueOffsets[i] = valueOffset;
+            }
+
+            // The table slot count is fixed at 85 and must cover the PQField count.
+            builder.StartTable(85);
+            for (var i = 0; i < (int)PQField.TotalCount; i++)
+            {
+                builder.AddOffset(i, valueOffsets[i], 0);
             }
             return new Offset<PriceQuoteData_FBS>(builder.EndTable());
         }
@@ -860,14 +867,22 @@ namespace obmeno.pricefeed
         {
             // The vector length uses the field array size, not a_list.Count. A list shorter than
             // that throws, and a longer one is truncated.
+            // The item tables are built before the vector is opened, since the builder allows no
+            // nested objects.
+            int[] itemOffsets = new int[this.data.Length];
+            for (int i = 0; i < this.data.Length; i++)
+            {
+                PriceQuoteData item = (PriceQuoteData)a_list[i];
+                itemOffsets[i] = item.toFlatBufferOffset(builder).Value;
+            }
+
             builder.StartVector(4, this.data.Length, 4);
 
             // FlatBuffers vectors are built back to front, so items are added in reverse to keep
             // their order.
             for (int i = this.data.Length - 1; i >= 0; i--)
             {
-                PriceQuoteData item = (PriceQuoteData)a_list[i];
-                builder.AddOffset(item.toFlatBufferOffset(builder).Value);
+                builder.AddOffset(itemOffsets[i]);
             }
 
             return builder.EndVector().Value;
