@@ -51,6 +51,24 @@ public class PriceFeedDecodingTests
     }
 
     [Fact]
+    public void QuoteWithPriceLevelsWrittenAsFlatBufferKeepsEachLevel()
+    {
+        var level = new PriceQuoteData();
+        level.setValue(PQField.PD_item_price, "24998.5");
+        var quote = new PriceQuoteData();
+        quote.setValue(PQField.ask_vol, "1500");
+        quote.setValueList(PQFieldList.PD_bid, new ArrayList { level });
+
+        var bb = new ByteBuffer(quote.toFlatBufferBytes());
+        var table = new Table(bb.GetInt(0), bb);
+        Assert.Equal("1500", table.__string(table.bb_pos + table.__offset(4 + 2 * (int)PQField.ask_vol)));
+        int levels = table.__offset(4 + 2 * (int)PQFieldList.PD_bid);
+        Assert.Equal(1, table.__vector_len(levels));
+        var first = new Table(table.__indirect(table.__vector(levels)), bb);
+        Assert.Equal("24998.5", first.__string(first.bb_pos + first.__offset(4 + 2 * (int)PQField.PD_item_price)));
+    }
+
+    [Fact]
     public void OptionSeriesAndBrokenFramesAreHandled()
     {
         var stats = PRSPlusMessage.create(frame("SS", "HSI  0070324 250000",

@@ -828,9 +828,7 @@ namespace obmeno.pricefeed
             int[] valueOffsets = new int[(int)PQField.TotalCount];
             for (var i = 0; i < (int)PQField.TotalCount; i++)
             {
-                // The attribute is read from i + 1 while the value comes from i, so the list and
-                // string decision is shifted by one field.
-                PQFieldAttribute attribute = PQMapping.getAttribute(i + 1); // skip command field
+                PQFieldAttribute attribute = PQMapping.getAttribute(i);
                 object valueObj = getObject(i);
                 int valueOffset = 0;
                 if (valueObj == null)
@@ -865,22 +863,20 @@ namespace obmeno.pricefeed
 
         private int getFlatBufferListOffset(FlatBufferBuilder builder, PQFieldList a_field, IList a_list, bool a_include_long_vol)
         {
-            // The vector length uses the field array size, not a_list.Count. A list shorter than
-            // that throws, and a longer one is truncated.
             // The item tables are built before the vector is opened, since the builder allows no
             // nested objects.
-            int[] itemOffsets = new int[this.data.Length];
-            for (int i = 0; i < this.data.Length; i++)
+            int[] itemOffsets = new int[a_list.Count];
+            for (int i = 0; i < a_list.Count; i++)
             {
                 PriceQuoteData item = (PriceQuoteData)a_list[i];
                 itemOffsets[i] = item.toFlatBufferOffset(builder).Value;
             }
 
-            builder.StartVector(4, this.data.Length, 4);
+            builder.StartVector(4, a_list.Count, 4);
 
             // FlatBuffers vectors are built back to front, so items are added in reverse to keep
             // their order.
-            for (int i = this.data.Length - 1; i >= 0; i--)
+            for (int i = a_list.Count - 1; i >= 0; i--)
             {
                 builder.AddOffset(itemOffsets[i]);
             }
