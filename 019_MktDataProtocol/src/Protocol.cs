@@ -62,6 +62,7 @@ namespace MktDataProtocol
         public override int VirtualReadData(byte[] buffer, int offset)
         {
             offset += base.VirtualReadData(buffer, offset);
+            offset += BaseUtils.IOReady.ReadMember(buffer, offset, out reserved);
             offset += BaseUtils.IOReady.ReadMember(buffer, offset, out riskAccountID);
             // The status string always takes its full fixed width in the buffer, however long the
             // text is.
@@ -99,6 +100,7 @@ namespace MktDataProtocol
         public override int VirtualWriteData(byte[] buffer, int offset)
         {
             offset += base.VirtualWriteData(buffer, offset);
+            offset += BaseUtils.IOReady.WriteMember(buffer, offset, reserved);
             offset += BaseUtils.IOReady.WriteMember(buffer, offset, riskAccountID);
             offset += status.VirtualWriteData(buffer, offset);
             offset += BaseUtils.IOReady.WriteMember(buffer, offset, unrealized);

@@ -43,5 +43,23 @@ public class ProtocolRecordTests
         Assert.Equal('Y', received.TriggerAutoDone);
         Assert.Equal(7.75, received.DayRealized);
     }
-}
 
+    [Fact]
+    public void Old_risk_account_record_keeps_the_reserved_int_after_its_header()
+    {
+        var sent = new RiskAccountOld { reserved = 5, riskAccountID = 42UL, dayRealized = 7.75 };
+        int size = IOReady.SizeOf(typeof(RiskAccountOld));
+        var bytes = new byte[size];
+        sent.VirtualWriteData(bytes, 0);
+
+        // As declared: header, the reserved int, then the account id; the last field ends the record.
+        Assert.Equal(42UL, BitConverter.ToUInt64(bytes, IOReady.SizeOf(typeof(Header)) + 4));
+        Assert.Equal(7.75, BitConverter.ToDouble(bytes, size - 8));
+
+        var received = new RiskAccountOld();
+        received.VirtualReadData(bytes, 0);
+        Assert.Equal(5, received.reserved);
+        Assert.Equal(42UL, received.riskAccountID);
+        Assert.Equal(7.75, received.dayRealized);
+    }
+}
