@@ -371,14 +371,16 @@ namespace MktDataProtocol
                 nextMsgLen = (ushort)(BitConverter.ToUInt16(compressedBuffer.Buffer, compressedBuffer.Position) + 2);
                 if (nextMsgLen > compressedBuffer.Length)
                 {
-                    // A truncated frame longer than 300 bytes is treated as a corrupt length.
-                    // Position and Count are restored to their values on entry. A shorter
-                    // truncated frame leaves the rest of the data in place.
+                    // A truncated frame longer than 300 bytes is treated as a corrupt length and
+                    // reported as an error, so the connection is abandoned. Position and Count are
+                    // restored to their values on entry. A shorter truncated frame leaves the
+                    // rest of the data in place.
                     if (nextMsgLen > 300)
                     {
                         Logging.Log("Data", "Parsing", $"Message with wrong Data len = {nextMsgLen} and previous message processed is {LastMessageProcessed}");
                         compressedBuffer.Position = origPos;
                         compressedBuffer.Count = origCount;
+                        status = ProtocolParsingStatus.ERROR_PRIMARY;
                         return false;
                     }
                     return true; // not enough data to check full message

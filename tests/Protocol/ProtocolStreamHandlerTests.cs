@@ -98,4 +98,23 @@ public class ProtocolStreamHandlerTests
         Assert.Equal(ProtocolParsingStatus.ERROR_PRIMARY, status);
         Assert.Empty(recorder.Seen);
     }
+
+    [Fact]
+    public async Task A_compressed_batch_with_a_corrupt_frame_length_abandons_the_connection()
+    {
+        // The batch's one frame claims 1000 bytes but holds only a quote.
+        byte[] inner = Frame(new Quote { symc = 3 });
+        BitConverter.TryWriteBytes(inner.AsSpan(0), (ushort)1000);
+        byte[] batch = Snappier.Snappy.CompressToArray(inner);
+        var compress = new Compress();
+        compress.SetPayload(batch, 0, batch.Length, TimingEnum.BEGIN_END);
+        byte[] frame = Frame(compress);
+
+        var handler = new ProtocolStreamHandler(64, 64, 64, new Recorder(), ProtocolParserType.CLIENT);
+        var status = ProtocolParsingStatus.NONE;
+        var read = Task.Run(() => handler.ProcessIncomingData(frame, 0, frame.Length, out status));
+
+        Assert.False(await read.WaitAsync(TimeSpan.FromSeconds(10)));
+        Assert.Equal(ProtocolParsingStatus.ERROR_PRIMARY, status);
+    }
 }
