@@ -301,8 +301,9 @@ public class SkiaChartCanvas : IChartCanvas
         // The badge is drawn 2 px right of the rectangle and 2 px taller on each side, and it
         // always uses corner radius 4, not the radius parameter.
         Canvas.Canvas.DrawRoundRect(rect.X + 2, rect.Y - 2, rect.Width, rect.Height + 4, 4, 4, brush);
-        // The computed foreground SKColor is passed as a ChartColor built from its hash code, so
-        // ColorMap will look that value up as a profile colour key.
+        // The computed foreground SKColor is passed as a ChartColor built from its hash code, which
+        // is its ARGB value; ColorMap resolves a value outside the profile's named colours as that
+        // colour itself.
         DrawAxisBadgeText(text, (ChartColor)fgColor.GetHashCode(), ChartRectangleF.FromLTRB(rect.Left + 4, rect.Top - 2, rect.Right, rect.Bottom));
     }
 
