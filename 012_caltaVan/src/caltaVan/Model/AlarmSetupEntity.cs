@@ -72,6 +72,9 @@ namespace caltaVan.Model
         public decimal? DayLow { get => _dayLow; private set => SetProperty(ref _dayLow, value); }
         public DateTime? TriggeredTime { get => _triggeredTime; private set => SetProperty(ref _triggeredTime, value); }
 
+        /// <summary>Less, LessOrEqual, Below and AtOrBelow watch the low side.</summary>
+        public bool IsLowSide => Condition is AlarmCondition.Less or AlarmCondition.LessOrEqual or AlarmCondition.Below or AlarmCondition.AtOrBelow;
+
         /// <summary>
         /// Takes a quote; returns the result when this quote fires the alarm, else null. An alarm
         /// already triggered does not fire again until it is armed anew.
@@ -97,8 +100,7 @@ namespace caltaVan.Model
             TriggeredPrice = last;
             TriggeredTime = DateTime.Now;
             Triggered = true;
-            bool low = Condition is AlarmCondition.Less or AlarmCondition.LessOrEqual or AlarmCondition.Below or AlarmCondition.AtOrBelow;
-            return new AlarmResult(last, low ? AlarmTriggerType.Low : AlarmTriggerType.High);
+            return new AlarmResult(last, IsLowSide ? AlarmTriggerType.Low : AlarmTriggerType.High);
         }
     }
 }

@@ -141,7 +141,7 @@ namespace caltaVan.UI.Alarms
                 // A triggered alarm reports which side fired whatever its Active flag: Less,
                 // LessOrEqual, Below and AtOrBelow count as low, every other condition as high.
                 if (Alarm.Triggered)
-                    return Alarm.Condition is AlarmCondition.Less or AlarmCondition.LessOrEqual or AlarmCondition.Below or AlarmCondition.AtOrBelow
+                    return Alarm.IsLowSide
                         ? AlarmRowState.TriggeredLow
                         : AlarmRowState.TriggeredHigh;
 
