@@ -67,6 +67,22 @@ public class PositionDataServiceTests
     }
 
     [Fact]
+    public async Task A_quote_sums_the_value_in_and_out_of_all_the_symbols_positions_into_its_aggregate()
+    {
+        var quote = new Subject<ILevel1DataEx>();
+        using var positions = new PositionDataService(new AccountApiDataService(), Fake<IMarketDataProvider>.Of((_, _) => quote), Fake<IMultiLegDefinitionProvider>.Of((_, _) => null), new SchedulerProvider());
+        positions.InitializePositions(new IPosition[] { Flat(1, "IBM", 1000m, 100m, FixPositionSide.Long), Flat(2, "IBM", 500m, 106m, FixPositionSide.Long) }, Array.Empty<IPositionNormalized>());
+        foreach (var position in positions.FlatPositions.Items)
+            (position.ValueIn, position.ValueOut) = (position.Shares * position.PriceAvg, position.Shares);
+
+        quote.OnNext(Quote("IBM", 110));
+        await PortfolioAccountTotalsTests.Until(() => positions.FlatAggregatedPositions.Lookup("IBM").Value.GainLoss != 0m);
+
+        var ibm = positions.FlatAggregatedPositions.Lookup("IBM").Value;
+        Assert.Equal((153_000m, 1500m), (ibm.ValueIn, ibm.ValueOut));
+    }
+
+    [Fact]
     public async Task A_position_whose_symbol_changes_is_replaced_in_the_flat_and_aggregated_views_and_quoted_under_its_new_symbol()
     {
         var quotes = new Dictionary<string, Subject<ILevel1DataEx>> { ["IBM"] = new(), ["IBMX"] = new() };

@@ -468,6 +468,8 @@ public partial class PositionDataService : IPositionDataService, IDisposable
                     p.Shares += positionsToUpdate[i].Shares;
                     p.SharesOut += positionsToUpdate[i].SharesOut;
                     p.SharesIn += positionsToUpdate[i].SharesIn;
+                    p.ValueIn += positionsToUpdate[i].ValueIn;
+                    p.ValueOut += positionsToUpdate[i].ValueOut;
 
                     totalPx += positionsToUpdate[i].PriceAvg * positionsToUpdate[i].Shares;
                     totalShares += positionsToUpdate[i].Shares;
