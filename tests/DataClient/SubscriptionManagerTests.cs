@@ -148,4 +148,12 @@ public class SubscriptionManagerTests
             listener.Stop();
         }
     }
+
+    [Fact]
+    public void A_symbol_with_a_character_outside_the_symbol_characters_is_not_valid()
+    {
+        using var services = DalmeTix.Tests.caltaVanConnect.ConnectTestSettings.DataClientServices();
+        var manager = services.GetRequiredService<SubscriptionManager>();
+        Assert.Equal((true, false), (manager.IsSymbolValid("BRK.B"), manager.IsSymbolValid("A#")));
+    }
 }

@@ -74,7 +74,7 @@ using Logging = BaseUtils.Logging;
 
 public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager, IProtocolEvents, IConnectionStateProvider
 {
-    public const string ValidSymbolRegex = @"[a-zA-Z0-9.$^\-\s]";
+    public const string ValidSymbolRegex = @"^[a-zA-Z0-9.$^\-\s]+$";
     public static readonly TimeSpan CONNECTION_GREEN = TimeSpan.FromSeconds(2);
     public static readonly TimeSpan CONNECTION_AMBER = TimeSpan.FromSeconds(5);
     public event EventHandler? ConnectedEvent;
@@ -2343,9 +2343,9 @@ public class SubscriptionManager : BaseSubscriptionManager, ISubscriptionManager
     {
         if (string.IsNullOrEmpty(symbol)) return false;
 
-        // This is an unanchored match, so the symbol is accepted when any one character is a
-        // letter, digit, '.', '$', '^', '-' or whitespace. For example, "A#" passes. An input that
-        // is only whitespace fails, because Trim leaves it empty.
+        // The symbol is accepted when every character is a letter, digit, '.', '$', '^', '-' or
+        // whitespace. For example, "A#" fails. An input that is only whitespace fails, because
+        // Trim leaves it empty.
         return Regex.IsMatch(symbol.Trim(), ValidSymbolRegex);
     }
 
