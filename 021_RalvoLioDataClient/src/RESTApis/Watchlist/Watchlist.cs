@@ -137,18 +137,19 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
         }
 
         /// <summary>
-        /// This sends Create's route and arguments, but without the base URL.
+        /// As AddSymbol: only accountId goes into the route, the watchlist and symbol details travel
+        /// in the request body.
         /// </summary>
-        public static string RemoveSymbol(this SubscriptionManager instance, string accountId, string watchlistName)
+        public static string RemoveSymbol(this SubscriptionManager instance, string accountId, AddOrRemoveSymbol removeSymbolFromWatchlist)
         {
             var queryParameters = new List<(string, string)> { 
-                ("accountId", accountId.ToString()),
-                ("watchlistName", watchlistName)
+                ("accountId", accountId),
             };
             var response = ApiRequestHelper.SendApiRequest(
-                "create/account/{accountId}/name/{watchlistName}",
-                Method.POST,
+                baseUrl + "removeSymbol/account/{accountId}",
+                Method.PUT,
                 queryParameters,
+                body: removeSymbolFromWatchlist,
                 bearerToken: "Bearer " + instance.Jwt);
 
             var dataResult = "An Error Occured";
