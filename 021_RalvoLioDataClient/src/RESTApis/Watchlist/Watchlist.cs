@@ -39,8 +39,8 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
         }
 
         /// <summary>
-        /// Returns the service's JSON string reply. Any non-null response is deserialized whatever
-        /// its status. With no response, the fixed error text is returned.
+        /// Returns the service's JSON string reply. A successful response is deserialized. With no
+        /// response or a failed one, the fixed error text is returned.
         /// </summary>
         public static string Create(this SubscriptionManager instance, string accountId, string watchlistName)
         {
@@ -58,7 +58,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
             // Callers cannot tell this fallback text from a reply string, except by comparing the
             // text itself.
             var dataResult = "An Error Occured";
-            if (response != null)
+            if (response != null && response.IsSuccessful)
             {
                 dataResult = JsonConvert.DeserializeObject<string>(response.Content);
             }
@@ -82,7 +82,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 bearerToken: "Bearer " + instance.Jwt);
 
             var dataResult = "An Error Occured";
-            if (response != null)
+            if (response != null && response.IsSuccessful)
             {
                 dataResult = JsonConvert.DeserializeObject<string>(response.Content);
             }
@@ -90,7 +90,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
         }
 
         /// <summary>
-        /// The reply is handled as in Create: the body is deserialized whatever the status code.
+        /// The reply is handled as in Create: the body is deserialized only on success.
         /// </summary>
         public static string Delete(this SubscriptionManager instance, string accountId, string watchlistId)
         {
@@ -105,7 +105,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 bearerToken: "Bearer " + instance.Jwt);
 
             var dataResult = "An Error Occured";
-            if (response != null)
+            if (response != null && response.IsSuccessful)
             {
                 dataResult = JsonConvert.DeserializeObject<string>(response.Content);
             }
@@ -129,7 +129,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 bearerToken: "Bearer " + instance.Jwt);
 
             var dataResult = "An Error Occured";
-            if (response != null)
+            if (response != null && response.IsSuccessful)
             {
                 dataResult = JsonConvert.DeserializeObject<string>(response.Content);
             }
@@ -153,7 +153,7 @@ namespace RalvoLio.DataClient.RESTApis.Watchlist
                 bearerToken: "Bearer " + instance.Jwt);
 
             var dataResult = "An Error Occured";
-            if (response != null)
+            if (response != null && response.IsSuccessful)
             {
                 dataResult = JsonConvert.DeserializeObject<string>(response.Content);
             }
