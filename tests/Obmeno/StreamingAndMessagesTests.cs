@@ -1,4 +1,5 @@
 using lib.util;
+using obmeno.exception;
 using obmeno.streaming;
 
 namespace DalmeTix.Tests.Obmeno;
@@ -28,5 +29,14 @@ public class StreamingAndMessagesTests
         Assert.Equal(12345u, Library.convertByteArrayToUInt(raw, 0, 4));
         Assert.Equal(-2, Library.convertByteArrayToInt(raw, 4, 4));
         Assert.Equal(0xFFFEu, Library.convertByteArrayToUInt(raw, 4, 2));
+    }
+
+    // A trading-limit warning whose alerts outnumber its pending limits: the other names belong to
+    // the pending limits only, so an alert past them is still listed.
+    [Fact]
+    public void TradingLimitWarningListsMoreAlertsThanPendingLimits()
+    {
+        var warning = new CreditCheckerWarningException(["A"], [1m], ["over"], ["A", "B"], ["", "near"], ["<names><eng>Alpha</eng></names>"]);
+        Assert.Null(Record.Exception(() => warning.getLocalizedExceptionMessage("eng")));
     }
 }

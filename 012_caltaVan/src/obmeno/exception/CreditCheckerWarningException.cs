@@ -24,8 +24,7 @@ namespace obmeno.exception
         public String[] remarks;
 
         /// <summary>
-        /// Indexed both by the limit_codes position and by the alert_limit_codes position. It must
-        /// therefore be at least as long as the longer of the two arrays.
+        /// The pending limits' other names, at their limit_codes position.
         /// </summary>
         public String[] limit_other_names;
 
@@ -147,9 +146,9 @@ namespace obmeno.exception
                 // put other limits except pending limits 
                 if (!isLimitPending)
                 {
-                    // Names the limit using the alert's index i in limit_other_names, not its
-                    // position among the pending limits.
-                    String name = new Names(limit_other_names[i]).getName(a_language, Library.msg(a_language, "TradingLimit." + alert_limit_codes[i]));
+                    // limit_other_names holds only the pending limits' names, so the alert takes
+                    // its default name.
+                    String name = Library.msg(a_language, "TradingLimit." + alert_limit_codes[i]);
                     otherLimitMsg.Append(name).Append(" > ").Append(alert_remarks[i]).Append(Environment.NewLine);
                 }
             } 
