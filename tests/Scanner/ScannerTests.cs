@@ -98,6 +98,11 @@ public class ScannerTests
         Assert.Equal(["C", "A", "B"], collection.Select(r => r.Symbol));
         collection.ApplyRows([new("B"), new("D")]);
         Assert.Equal(["B", "D"], collection.Select(r => r.Symbol));
+        // A shorter refresh tells bound views of each row it drops.
+        var removed = 0;
+        collection.CollectionChanged += (_, e) => removed += e.Action == System.Collections.Specialized.NotifyCollectionChangedAction.Remove ? 1 : 0;
+        collection.ApplyRows([new("B")]);
+        Assert.Equal(1, removed);
 
         var list = new ScannerResultsBindingList();
         list.ApplyRows([new ScannerItemDto { Symbol = "A" }, new ScannerItemDto { Symbol = "B" }, new ScannerItemDto { Symbol = "C" }]);

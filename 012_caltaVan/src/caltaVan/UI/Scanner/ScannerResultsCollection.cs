@@ -52,7 +52,7 @@ public class ScannerResultsCollection : ObservableCollection<ScannerResponseElem
         for (var i = Count - 1; i >= index; i--) {
 			var element = this[i];
 			_elementBySymbol.Remove(element.Symbol);
-			Items.RemoveAt(i);
+			RemoveAt(i);
 		}
 	}
 
