@@ -194,11 +194,6 @@ namespace caltaVan.UI.HotKeyControls
                     this.SetNewMode();
                 else
                     this.SetNewEditMode();
-
-                // SetNewMode above forces New mode, so a NewEdit state is applied again when the
-                // mode ended up as New.
-                if (this.DataEntryMode == HotkeyDataEntryMode.New)
-                    this.SetNewEditMode();
             }
         }
 
