@@ -1,3 +1,4 @@
+using caltaVan.Core.Columns;
 using caltaVan.Core.Utils;
 
 namespace DalmeTix.Tests.caltaVan;
@@ -32,5 +33,18 @@ public class NumberRoundingTests
 
         Assert.Equal(next, provider.CalculateNext(value, 5));
         Assert.Equal(prev, provider.CalculatePrev(value, 5));
+    }
+
+    // A column's number format taken apart for the format palette and built again (twice, as each
+    // edit re-reads the column) shows the same percent: a standard "P" scales the value by 100, the
+    // escaped "\%" of the percent columns does not.
+    [Theory]
+    [InlineData("P2", "1,250.00%")]
+    [InlineData(@"#,##0.00\%;-#,##0.00\%", "12.50%")]
+    public void APercentFormatRebuiltShowsTheSamePercent(string format, string shown)
+    {
+        var rebuilt = ColumnNumericFormat.Build(ColumnNumericFormat.Parse(format));
+        Assert.Equal(shown, 12.5m.ToString(rebuilt, System.Globalization.CultureInfo.InvariantCulture));
+        Assert.Equal(rebuilt, ColumnNumericFormat.Build(ColumnNumericFormat.Parse(rebuilt)));
     }
 }

@@ -122,12 +122,13 @@ public static class ColumnNumericFormat
         if (std.Success)
         {
             var type = char.ToUpperInvariant(std.Groups["type"].Value[0]);
-            return new ColumnNumericFormatSpec(decimals, ColumnNumericStyle.Standard, ColumnZeroDisplay.Number, "", type == 'P');
+            return new ColumnNumericFormatSpec(decimals, ColumnNumericStyle.Standard, ColumnZeroDisplay.Number, "", type == 'P', type == 'P');
         }
 
         // A '%' anywhere in the string, including the escaped "\%" that Build writes, marks the
-        // format as percent.
+        // format as percent; an unescaped one also scales the value by 100.
         var isPercent = format.Contains('%');
+        var isScaledPercent = format.Replace(@"\%", "").Contains('%');
         var sections = format.Split(';');
         var positive = sections[0].TrimStart();
 
@@ -162,7 +163,7 @@ public static class ColumnNumericFormat
             }
         }
 
-        return new ColumnNumericFormatSpec(decimals, style, zeroDisplay, customZeroText, isPercent);
+        return new ColumnNumericFormatSpec(decimals, style, zeroDisplay, customZeroText, isPercent, isScaledPercent);
     }
 
     /// <summary>Builds a two-section format string, with a third section for the zero display when needed.</summary>
@@ -172,7 +173,7 @@ public static class ColumnNumericFormat
         var decimals = Math.Clamp(spec.DecimalDigits, MinDecimalDigits, MaxDecimalDigits);
         var number = decimals == 0 ? "#,##0" : "#,##0." + new string('0', decimals);
         if (spec.IsPercent)
-            number += @"\%";
+            number += spec.IsScaledPercent ? "%" : @"\%";
 
         var positive = spec.Style == ColumnNumericStyle.Change ? "+" + number : number;
         var negative = spec.Style == ColumnNumericStyle.Money ? "(" + number + ")" : "-" + number;

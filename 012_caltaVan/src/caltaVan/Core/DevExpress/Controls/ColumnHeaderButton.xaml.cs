@@ -37,6 +37,7 @@ namespace caltaVan.Core.DevExpress.Controls
         private bool _suppressApply;
 
         private bool _isPercent;
+        private bool _isScaledPercent;
         private ColumnDecimalPreset _decimalPreset = ColumnDecimalPreset.Two;
         /// <summary>
         /// Custom digits text used when the preset is Custom; it is parsed and clamped to 0..6
@@ -375,6 +376,7 @@ namespace caltaVan.Core.DevExpress.Controls
             {
                 var spec = ColumnNumericFormat.Parse(column.Format);
                 _isPercent = spec.IsPercent;
+                _isScaledPercent = spec.IsScaledPercent;
                 // Digit counts 0 to 3 map straight onto presets, which relies on those enum values
                 // equalling their digit count; any other count selects Custom.
                 DecimalPreset = spec.DecimalDigits is >= 0 and <= 3
@@ -407,7 +409,7 @@ namespace caltaVan.Core.DevExpress.Controls
             if (!TryGetDecimalDigits(out var decimalDigits))
                 return;
 
-            var spec = new ColumnNumericFormatSpec(decimalDigits, NumericStyle, ZeroDisplay, CustomZeroText, _isPercent);
+            var spec = new ColumnNumericFormatSpec(decimalDigits, NumericStyle, ZeroDisplay, CustomZeroText, _isPercent, _isScaledPercent);
             var format = ColumnNumericFormat.Build(spec);
 
             // Column.Format is assigned only on an ordinal difference, so repeated edits do not
@@ -450,7 +452,7 @@ namespace caltaVan.Core.DevExpress.Controls
             // Without an explicit spec the current fields are used; unparsable custom digits leave
             // the previous preview strings in place.
             spec ??= TryGetDecimalDigits(out var digits)
-                ? new ColumnNumericFormatSpec(digits, NumericStyle, ZeroDisplay, CustomZeroText, _isPercent)
+                ? new ColumnNumericFormatSpec(digits, NumericStyle, ZeroDisplay, CustomZeroText, _isPercent, _isScaledPercent)
                 : null;
             if (spec == null)
                 return;
