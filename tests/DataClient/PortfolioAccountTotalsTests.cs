@@ -5,10 +5,12 @@ using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient;
 using RalvoLio.DataClient.DataServices.Accounts;
 using RalvoLio.DataClient.Infrastructure;
+using RalvoLio.DataClient.Orders;
 using RalvoLio.DataClient.OrderService;
 using RalvoLio.DataClient.Portfolio;
 using RalvoLio.DataClient.PositionService;
 using RalvoLio.DataClient.Subscriptions;
+using PortfolioAccount = RalvoLio.DataClient.Types.PortfolioAccount;
 using RalvoLio.FixAPI.Enums;
 using RalvoLio.Models.Accounts;
 using Position = RalvoLio.Models.Accounts.Position;
@@ -94,5 +96,36 @@ public class PortfolioAccountTotalsTests
         api.Dispatch(new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "IBM", TradedSymbol = "IBM", Quantity = 500m, Status = FixOrderStatus.Canceled });
         Assert.True(await account.AwaitOrderCancellation("U1", TimeSpan.FromSeconds(5)));
         Assert.Equal(300m, account.SharesTraded);
+    }
+
+    // An account of its own over the given order service and order placement, the position service left out.
+    private static PortfolioAccount LoneAccount(IOrderDataService orders, IOrderPlacementService placement)
+    {
+        var manager = new PortfolioManager();
+        ServicesProvider.Services = new ServiceCollection()
+            .AddSingleton<ISchedulerProvider>(new SchedulerProvider())
+            .AddSingleton(Fake<IPositionDataService>.Of((_, _) => null))
+            .AddSingleton(orders)
+            .AddSingleton(placement)
+            .AddSingleton(Fake<IClientOrderIdProvider>.Of((_, _) => new ClientOrderId("C1")))
+            .AddSingleton(new DataQualityOpenPositionService(manager))
+            .BuildServiceProvider();
+        return new PortfolioAccount(manager, new Account { AccountNumber = "ACC1" });
+    }
+
+    // A Liquidate All whose cancel request throws still lets the next one run.
+    [Fact]
+    public async Task A_liquidation_whose_cancel_throws_does_not_block_the_next_one()
+    {
+        var api = new AccountApiDataService();
+        using var orders = new OrderDataService(api, new SchedulerProvider(), null!, new PortfolioManager());
+        var cancels = 0;
+        var account = LoneAccount(orders, Fake<IOrderPlacementService>.Of((_, _) => { cancels++; throw new InvalidOperationException("not connected"); }));
+        api.Dispatch(new Order { Account = "ACC1", UserOrdId = "U1", Symbol = "IBM", TradedSymbol = "IBM", SecurityType = SecurityType.STK, Quantity = 100m, LvsQty = 100m, Status = FixOrderStatus.New });
+        await Until(() => orders.AllOpenOrders("IBM").Count == 1);
+
+        await Assert.ThrowsAsync<InvalidOperationException>(() => account.CancelAllOpenOrdersAndSellPositionsAtMarketValue("SMART", 100, "IBM"));
+        await Assert.ThrowsAsync<InvalidOperationException>(() => account.CancelAllOpenOrdersAndSellPositionsAtMarketValue("SMART", 100, "IBM"));
+        Assert.Equal(2, cancels);
     }
 }

@@ -1201,22 +1201,28 @@ namespace RalvoLio.DataClient.Types
                 _cancelAndLiquidateInProgress = true;
             }
 
-            // Orders are cancelled and the method waits up to ORDER_CANCELATION_WAIT_DELAY
-            // milliseconds for them to go. Positions are sent to market only if no open orders
-            // remain, which keeps an order left open from filling against the closing order.
-            await CancelOpenOrders(OrderSelectionType.All, symbol).ConfigureAwait(false);
-
-            using var timeoutCts = new CancellationTokenSource(TimeSpan.FromMilliseconds(ORDER_CANCELATION_WAIT_DELAY));
-            var success = await WaitForOrdersCanceled(OrderSelectionType.All, symbol, timeoutCts.Token).ConfigureAwait(false);
-            if (success)
+            try
             {
-                await SellAllPositionsAtMarketValue(route, percent, symbol, liquidateAllSecurityType).ConfigureAwait(false);
-            }
+                // Orders are cancelled and the method waits up to ORDER_CANCELATION_WAIT_DELAY
+                // milliseconds for them to go. Positions are sent to market only if no open orders
+                // remain, which keeps an order left open from filling against the closing order.
+                await CancelOpenOrders(OrderSelectionType.All, symbol).ConfigureAwait(false);
 
-            // The in-progress flag is cleared without the lock; a plain bool write is enough to
-            // release it.
-            _cancelAndLiquidateInProgress = false;
-            return success;
+                using var timeoutCts = new CancellationTokenSource(TimeSpan.FromMilliseconds(ORDER_CANCELATION_WAIT_DELAY));
+                var success = await WaitForOrdersCanceled(OrderSelectionType.All, symbol, timeoutCts.Token).ConfigureAwait(false);
+                if (success)
+                {
+                    await SellAllPositionsAtMarketValue(route, percent, symbol, liquidateAllSecurityType).ConfigureAwait(false);
+                }
+
+                return success;
+            }
+            finally
+            {
+                // The in-progress flag is cleared without the lock, also when a step throws; a
+                // plain bool write is enough to release it.
+                _cancelAndLiquidateInProgress = false;
+            }
         }
 
         public async Task SellAllPositionsAtMarketValue(string route, int percent, string symbol, LiquidateSecurityType securityType)
