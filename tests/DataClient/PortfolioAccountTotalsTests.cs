@@ -128,4 +128,17 @@ public class PortfolioAccountTotalsTests
         await Assert.ThrowsAsync<InvalidOperationException>(() => account.CancelAllOpenOrdersAndSellPositionsAtMarketValue("SMART", 100, "IBM"));
         Assert.Equal(2, cancels);
     }
+
+    // Clearing the positions (a Remove of null, sent as a reset) reaches each symbol's stream.
+    [Fact]
+    public void Clearing_the_positions_resets_each_symbols_position_streams()
+    {
+        var account = LoneAccount(Fake<IOrderDataService>.Of((_, _) => null), Fake<IOrderPlacementService>.Of((_, _) => null));
+        var seen = new List<string>();
+        foreach (var stream in new[] { account.GetAggregatedNormalizedPositionForSymbol("IBM"), account.GetOpenNormalizedPositionForSymbol("IBM"), account.GetClosedPositionForSymbol("IBM") })
+            stream.Subscribe(c => seen.Add(c.ChangeType.ToString()), e => seen.Add(e.GetType().Name));
+
+        account.ClearPositionsData();
+        Assert.Equal(new[] { "Reset", "Reset", "Reset" }, seen);
+    }
 }

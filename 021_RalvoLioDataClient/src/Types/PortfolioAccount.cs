@@ -535,7 +535,7 @@ namespace RalvoLio.DataClient.Types
             return Observable.Create<RxItemChange<IPortfolioPosition>>(observer =>
             {
                 IObservable<RxItemChange<IPortfolioPosition>> positionStream = AggregatedNormalizedPositionsObservable
-                    .Where(i => i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
+                    .Where(i => i.ChangeType == ItemChangeType.Reset && i.Item == null || i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
 
                 List<RxItemChange<IPortfolioPosition>>? existingPosition;
 
@@ -577,7 +577,7 @@ namespace RalvoLio.DataClient.Types
             return Observable.Create<RxItemChange<IPortfolioPosition>>(observer =>
             {
                 IObservable<RxItemChange<IPortfolioPosition>> positionStream = OpenNormalizedPositionsObservable
-                    .Where(i => i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
+                    .Where(i => i.ChangeType == ItemChangeType.Reset && i.Item == null || i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
 
                 var existingPosition = _openNormalizedPositionsBySymbol.TryGetValue(symbol, out List<IPortfolioPosition>? positions)
                     ? positions.Select(p => new RxItemChange<IPortfolioPosition>(ItemChangeType.Add, p))
@@ -595,7 +595,7 @@ namespace RalvoLio.DataClient.Types
                 // Closed positions have no replay of current state; only changes after subscribing
                 // are delivered.
                 IDisposable subscription = ClosedPositionsObservable
-                    .Where(i => i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase))
+                    .Where(i => i.ChangeType == ItemChangeType.Reset && i.Item == null || i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase))
                     .Subscribe(observer);
 
                 return new CompositeDisposable(subscription);
