@@ -8,6 +8,7 @@ using DalmeTix.Tests.caltaVanConnect;
 using DalmeTix.Tests.RalvoLio;
 using Microsoft.Extensions.DependencyInjection;
 using RalvoLio.DataClient.Portfolio;
+using RalvoLio.DataClient.Portfolio.Interfaces;
 using RalvoLio.DataClient.SignalR;
 using RalvoLio.DataClient.Subscriptions;
 using RalvoLio.FixAPI.Enums;
@@ -90,5 +91,19 @@ public class OrderHistoryTests
         // A symbol from the link group (OnSymbolChanged) scopes the grid to it, in any case.
         window.Symbol = "msft";
         await Until(() => history.Rows.SingleOrDefault()?.Symbol == "MSFT");
+    }
+
+    // A multi-leg order copied from another takes the spread's own report as the first does.
+    [Fact]
+    public void A_copied_multi_leg_order_takes_its_spreads_report()
+    {
+        global::RalvoLio.Models.Accounts.Order Report(FixOrderStatus status) => new()
+        {
+            Account = "ACC1", UserOrdId = "S1", Symbol = "SPRD", MlegID = 9, LegIndex = -1, Quantity = 1m, LvsQty = 1m, Status = status,
+        };
+        var copy = new PortfolioOrder((IPortfolioOrder)new PortfolioOrder(Report(FixOrderStatus.New)));
+
+        copy.UpdateFromOrder(Report(FixOrderStatus.Filled));
+        Assert.Equal(FixOrderStatus.Filled, copy.OrderStatus);
     }
 }

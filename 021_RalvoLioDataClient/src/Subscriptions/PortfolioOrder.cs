@@ -46,11 +46,15 @@ public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
     }
 
     /// <summary>
-    /// This overload creates no aggregator, so GetAggregatedLeg would fail on such an instance.
+    /// The copied order's figures are taken as they are; a multi-leg one gets its aggregator too.
     /// </summary>
     public PortfolioOrder(IPortfolioOrder order) : base(order)
     {
         Legs = new List<IPortfolioOrderLeg>();
+        if (MlegId != 0)
+        {
+            _portfolioOrderLegsAggregator = new PortfolioOrderLegsAggregator(false);
+        }
     }
 
     public override void UpdateFromOrder(IBaseOrder order)
