@@ -68,7 +68,10 @@ public class PortfolioOrder : PortfolioOrderLeg, IPortfolioOrder
             // rather than from the order fields.
             if (MlegId != 0 && LegIndex == -1)
             {
-                UpdateFromLegs();
+                lock (_legsLock)
+                {
+                    UpdateFromLegs();
+                }
                 PriceAvg = order.PriceAvg;
             }
             else
