@@ -535,7 +535,7 @@ namespace RalvoLio.DataClient.Types
             return Observable.Create<RxItemChange<IPortfolioPosition>>(observer =>
             {
                 IObservable<RxItemChange<IPortfolioPosition>> positionStream = AggregatedNormalizedPositionsObservable
-                    .Where(i => i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
+                    .Where(i => i.ChangeType == ItemChangeType.Reset && i.Item == null || i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
 
                 List<RxItemChange<IPortfolioPosition>>? existingPosition;
 
@@ -577,7 +577,7 @@ namespace RalvoLio.DataClient.Types
             return Observable.Create<RxItemChange<IPortfolioPosition>>(observer =>
             {
                 IObservable<RxItemChange<IPortfolioPosition>> positionStream = OpenNormalizedPositionsObservable
-                    .Where(i => i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
+                    .Where(i => i.ChangeType == ItemChangeType.Reset && i.Item == null || i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase));
 
                 var existingPosition = _openNormalizedPositionsBySymbol.TryGetValue(symbol, out List<IPortfolioPosition>? positions)
                     ? positions.Select(p => new RxItemChange<IPortfolioPosition>(ItemChangeType.Add, p))
@@ -595,7 +595,7 @@ namespace RalvoLio.DataClient.Types
                 // Closed positions have no replay of current state; only changes after subscribing
                 // are delivered.
                 IDisposable subscription = ClosedPositionsObservable
-                    .Where(i => i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase))
+                    .Where(i => i.ChangeType == ItemChangeType.Reset && i.Item == null || i.Item.TradedSym.Equals(symbol, StringComparison.OrdinalIgnoreCase))
                     .Subscribe(observer);
 
                 return new CompositeDisposable(subscription);
@@ -1201,22 +1201,28 @@ namespace RalvoLio.DataClient.Types
                 _cancelAndLiquidateInProgress = true;
             }
 
-            // Orders are cancelled and the method waits up to ORDER_CANCELATION_WAIT_DELAY
-            // milliseconds for them to go. Positions are sent to market only if no open orders
-            // remain, which keeps an order left open from filling against the closing order.
-            await CancelOpenOrders(OrderSelectionType.All, symbol).ConfigureAwait(false);
-
-            using var timeoutCts = new CancellationTokenSource(TimeSpan.FromMilliseconds(ORDER_CANCELATION_WAIT_DELAY));
-            var success = await WaitForOrdersCanceled(OrderSelectionType.All, symbol, timeoutCts.Token).ConfigureAwait(false);
-            if (success)
+            try
             {
-                await SellAllPositionsAtMarketValue(route, percent, symbol, liquidateAllSecurityType).ConfigureAwait(false);
-            }
+                // Orders are cancelled and the method waits up to ORDER_CANCELATION_WAIT_DELAY
+                // milliseconds for them to go. Positions are sent to market only if no open orders
+                // remain, which keeps an order left open from filling against the closing order.
+                await CancelOpenOrders(OrderSelectionType.All, symbol).ConfigureAwait(false);
 
-            // The in-progress flag is cleared without the lock; a plain bool write is enough to
-            // release it.
-            _cancelAndLiquidateInProgress = false;
-            return success;
+                using var timeoutCts = new CancellationTokenSource(TimeSpan.FromMilliseconds(ORDER_CANCELATION_WAIT_DELAY));
+                var success = await WaitForOrdersCanceled(OrderSelectionType.All, symbol, timeoutCts.Token).ConfigureAwait(false);
+                if (success)
+                {
+                    await SellAllPositionsAtMarketValue(route, percent, symbol, liquidateAllSecurityType).ConfigureAwait(false);
+                }
+
+                return success;
+            }
+            finally
+            {
+                // The in-progress flag is cleared without the lock, also when a step throws; a
+                // plain bool write is enough to release it.
+                _cancelAndLiquidateInProgress = false;
+            }
         }
 
         public async Task SellAllPositionsAtMarketValue(string route, int percent, string symbol, LiquidateSecurityType securityType)
