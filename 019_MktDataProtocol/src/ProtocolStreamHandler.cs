@@ -239,9 +239,9 @@ namespace MktDataProtocol
                 // compacted.
                 if (bytesRead > 0)
                 {
-                    // Parsing stops while the unread bytes are no more than a header. Those bytes
+                    // Parsing stops while the unread bytes are fewer than a header. Those bytes
                     // stay in the buffer for the next read.
-                    while (StreamBuffer.Count - StreamBuffer.Position > SizeOfHeader)                         // we should at least have a header
+                    while (StreamBuffer.Count - StreamBuffer.Position >= SizeOfHeader)                         // we should at least have a header
                     {
                         int len = Parse(StreamBuffer.Buffer, StreamBuffer.Position, StreamBuffer.Count - StreamBuffer.Position, out status);
 

@@ -60,6 +60,18 @@ public class ProtocolStreamHandlerTests
     }
 
     [Fact]
+    public void A_header_only_frame_that_ends_a_read_is_handed_on_with_it()
+    {
+        byte[] stream = Frame(new Quote { symc = 7 }).Concat(Frame(new End())).ToArray();
+
+        var recorder = new Recorder();
+        var handler = new ProtocolStreamHandler(64, 64, 64, recorder, ProtocolParserType.CLIENT);
+
+        Assert.True(handler.ProcessIncomingData(stream, 0, stream.Length, out _));
+        Assert.Equal(MessageType.NONE.ToString(), Assert.Single(recorder.Seen.Skip(1)));
+    }
+
+    [Fact]
     public void A_compressed_batch_sent_in_two_chunks_is_expanded_into_its_messages()
     {
         var quote = new Quote { symc = 3, bid = 100_000, ask = 100_100 };
