@@ -560,7 +560,7 @@ namespace MktDataProtocol
                 MessageType.OPEN_POSITIONS => AccountInfo,
                 MessageType.LOGGED_OUT => AccountInfo, // Security Gateway -> RiskServer
                 MessageType.USER_ROUTE_ADD => RouteFeatures,
-                MessageType.NYX_REQUEST => (headerLen > MktDataProtocol.ReqOptionChain._IOSize - 2) ? ShortIndicatorEx : ShortIndicator,
+                MessageType.NYX_REQUEST => (headerLen > MktDataProtocol.ShortIndicator._IOSize - 2) ? ShortIndicatorEx : ShortIndicator,
                 MessageType.OPRA_OPTION_CHAIN_EX => (headerLen > MktDataProtocol.ReqOptionChain._IOSize - 2) ? ReqOptionChainEx : ReqOptionChain,
                 MessageType.OPRA_OPTION_CHAIN_EX_NO_ORDERING => (headerLen > MktDataProtocol.ReqOptionChain._IOSize - 2) ? ReqOptionChainEx : ReqOptionChain,
                 MessageType.TOP_LIST_REQ => ReqTopList,
