@@ -239,9 +239,9 @@ namespace MktDataProtocol
                 // compacted.
                 if (bytesRead > 0)
                 {
-                    // Parsing stops while the unread bytes are no more than a header. Those bytes
+                    // Parsing stops while the unread bytes are fewer than a header. Those bytes
                     // stay in the buffer for the next read.
-                    while (StreamBuffer.Count - StreamBuffer.Position > SizeOfHeader)                         // we should at least have a header
+                    while (StreamBuffer.Count - StreamBuffer.Position >= SizeOfHeader)                         // we should at least have a header
                     {
                         int len = Parse(StreamBuffer.Buffer, StreamBuffer.Position, StreamBuffer.Count - StreamBuffer.Position, out status);
 
@@ -560,7 +560,7 @@ namespace MktDataProtocol
                 MessageType.OPEN_POSITIONS => AccountInfo,
                 MessageType.LOGGED_OUT => AccountInfo, // Security Gateway -> RiskServer
                 MessageType.USER_ROUTE_ADD => RouteFeatures,
-                MessageType.NYX_REQUEST => (headerLen > MktDataProtocol.ReqOptionChain._IOSize - 2) ? ShortIndicatorEx : ShortIndicator,
+                MessageType.NYX_REQUEST => (headerLen > MktDataProtocol.ShortIndicator._IOSize - 2) ? ShortIndicatorEx : ShortIndicator,
                 MessageType.OPRA_OPTION_CHAIN_EX => (headerLen > MktDataProtocol.ReqOptionChain._IOSize - 2) ? ReqOptionChainEx : ReqOptionChain,
                 MessageType.OPRA_OPTION_CHAIN_EX_NO_ORDERING => (headerLen > MktDataProtocol.ReqOptionChain._IOSize - 2) ? ReqOptionChainEx : ReqOptionChain,
                 MessageType.TOP_LIST_REQ => ReqTopList,
