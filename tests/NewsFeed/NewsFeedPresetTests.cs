@@ -234,6 +234,22 @@ public class NewsFeedPresetTests
         Assert.Equal(("Chips", "NVDA", true), (window.CurrentPreset.Name, string.Join(",", window.CurrentPreset.Query.Main.Symbols), window.CurrentPreset.IsDirty));
     }
 
+    // A preset file that is not a preset's JSON is not imported, and the window keeps its preset.
+    [Fact]
+    public async Task AMalformedPresetFileIsNotImported()
+    {
+        var file = Path.Combine(new TempUserFiles().AppUserFilesLocation.FullName, "Chip.json");
+        File.WriteAllText(file, "{ \"Name\": ");
+        var provider = new PresetProvider(new TempUserFiles(), new NewtonSoftJsonSerializer());
+        var window = Window(provider, new PresetManager(provider), file);
+        var presets = provider.Presets.Count;
+
+        await window.ImportPresetCommand.ExecuteAsync(null);
+
+        Assert.Null(window.CurrentPreset);
+        Assert.Equal(presets, provider.Presets.Count);
+    }
+
     // A search text typed into the window's box is an edit of the preset, which Save writes to
     // the user's preset file.
     [Fact]

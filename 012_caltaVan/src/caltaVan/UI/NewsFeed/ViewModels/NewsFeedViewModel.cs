@@ -295,8 +295,18 @@ public partial class NewsFeedViewModel : SymbolViewModel, IComponentSettingsSnap
         if (string.IsNullOrEmpty(path))
             return;
 
-        var json = await File.ReadAllTextAsync(path).ConfigureAwait(true);
-        var preset = JsonSerializer.FromJson<MyPreset>(json);
+        MyPreset? preset;
+        try
+        {
+            var json = await File.ReadAllTextAsync(path).ConfigureAwait(true);
+            preset = JsonSerializer.FromJson<MyPreset>(json);
+        }
+        catch (Exception exc)
+        {
+            BaseUtils.Logging.LogException(exc);
+            return;
+        }
+
         if (preset == null)
         {
             Debugger.Break();
