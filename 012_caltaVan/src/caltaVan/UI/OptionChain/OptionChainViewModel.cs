@@ -651,8 +651,9 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
     
 
     /// <summary>
-    /// The profit analysis window is closed before the order it shows is disposed. Event
-    /// unsubscriptions run last, through _disposables.
+    /// The profit analysis window is closed before the order it shows is disposed. A load still
+    /// running is cancelled and made stale, so it leaves the disposed montage and ticket alone.
+    /// Event unsubscriptions run last, through _disposables.
     /// </summary>
     public void Dispose()
     {
@@ -660,7 +661,9 @@ public sealed class OptionChainViewModel : SymbolViewModel, IZoomViewerViewModel
         if (_strikeSlidersForm is { IsDisposed: false } sliders)
             sliders.Close();
         
+        _loadCts?.Cancel();
         _loadCts?.Dispose();
+        Interlocked.Increment(ref _loadVersion);
         ClearOwnedChain();
         Montage.Dispose();
         OrderTicket.Dispose();
