@@ -39,6 +39,22 @@ public class PriceFeedDecodingTests
     }
 
     [Fact]
+    public void OrderActionsSurviveTheRawFormat()
+    {
+        var action = new PriceQuoteData();
+        action.setValue(PQField.OD_item_bs, "B");
+        action.setValue(PQField.OD_item_order_id, "7001");
+        action.setValue(PQField.OD_item_broker, "0012");
+        var quote = new PriceQuoteData { exchange_code = "HKEX", product_code = "700" };
+        quote.setValueList(PQFieldList.OD_action, new ArrayList { action });
+
+        var parsed = (PriceQuoteData)PriceQuoteData.toPriceQuoteData(quote.toRawString()).getValueList(PQFieldList.OD_action)[0];
+        Assert.Equal("B", parsed.getValue(PQField.OD_item_bs));
+        Assert.Equal("7001", parsed.getValue(PQField.OD_item_order_id));
+        Assert.Equal("0012", parsed.getValue(PQField.OD_item_broker));
+    }
+
+    [Fact]
     public void QuoteWrittenAsFlatBufferReadsBackItsFields()
     {
         var quote = new PriceQuoteData();

@@ -447,8 +447,6 @@ namespace obmeno.pricefeed
                                 // sub-fields.
                                 PriceQuoteData item = new PriceQuoteData();
 
-                                // OD_action items are written by writeRawString but have no case
-                                // here, so they parse as empty items.
                                 switch (a_list_field)
                                 {
                                     case PQFieldList.PD_bid:
@@ -473,6 +471,20 @@ namespace obmeno.pricefeed
                                             item.setValue(PQField.OD_item_vol, item_fields[i_item++]);
                                         if (i_item < item_fields.Length)
                                             item.setValue(PQField.OD_item_spread_order, item_fields[i_item++]);
+                                        break;
+                                    case PQFieldList.OD_action:
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_bs, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_action_code, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_order_id, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_price, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_vol, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_broker, item_fields[i_item++]);
                                         break;
                                     case PQFieldList.TT:
                                         if (i_item < item_fields.Length)
