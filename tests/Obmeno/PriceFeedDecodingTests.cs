@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Text;
 using Google.FlatBuffers;
 using lib.exception;
 using obmeno.hkex.prsplus;
@@ -52,6 +53,18 @@ public class PriceFeedDecodingTests
         Assert.Equal("B", parsed.getValue(PQField.OD_item_bs));
         Assert.Equal("7001", parsed.getValue(PQField.OD_item_order_id));
         Assert.Equal("0012", parsed.getValue(PQField.OD_item_broker));
+    }
+
+    [Fact]
+    public void TrackedChangeIsWrittenToTheCallersBuffer()
+    {
+        var quote = new PriceQuoteData { exchange_code = "HKEX", product_code = "700" };
+        quote.startTrackChange();
+        quote.setValue(PQField.bid, "25000.5");
+
+        var buffer = new PriceQuoteDataByteBufferStorage(256, 1).getFreeBuffer();
+        quote.getTrackedChange(ref buffer);
+        Assert.Equal("HKEX\t700\tQUOTE\t" + (int)PQField.bid + "=25000.5\t", buffer.getString(Encoding.UTF8));
     }
 
     [Fact]

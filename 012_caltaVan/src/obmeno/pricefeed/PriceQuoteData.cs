@@ -138,11 +138,11 @@ namespace obmeno.pricefeed
         /// second call without new changes writes the header alone. startTrackChange must have been
         /// called first, or changedDataFields is null and this throws.
         /// </summary>
-        public virtual void getTrackedChange(ByteBufferInfo a_buffer)
+        public virtual void getTrackedChange(ref ByteBufferInfo a_buffer)
         {
             a_buffer.reset();
 
-            writeByteBufferHeader(a_buffer);
+            writeByteBufferHeader(ref a_buffer);
 
             for (int i = 0; i < (int)PQField.TotalCount; i++)
             {
@@ -150,9 +150,9 @@ namespace obmeno.pricefeed
                 {
                     // List fields are written with long volume included, unlike toRawString().
                     if (PQMapping.getAttribute(i).isListOfField)
-                        writeByteBuffer(a_buffer, (PQFieldList)i, (IList)this.getObject(i), true);
+                        writeByteBuffer(ref a_buffer, (PQFieldList)i, (IList)this.getObject(i), true);
                     else
-                        writeByteBuffer(a_buffer, (PQField)i, Library.toString(this.getObject(i)));
+                        writeByteBuffer(ref a_buffer, (PQField)i, Library.toString(this.getObject(i)));
                     changedDataFields.Set(i, false);
                 }
             }
@@ -662,7 +662,7 @@ namespace obmeno.pricefeed
             a_str.Append(this.command).Append(FieldDelimiter);
         }
 
-        protected void writeByteBufferHeader(ByteBufferInfo a_buffer)
+        protected void writeByteBufferHeader(ref ByteBufferInfo a_buffer)
         {
             a_buffer.appendASCIIString(this.exchange_code);
             a_buffer.appendASCIIChar(FieldDelimiter);
@@ -681,7 +681,7 @@ namespace obmeno.pricefeed
             }
         }
 
-        protected void writeByteBuffer(ByteBufferInfo a_buffer, PQField a_field, string a_value)
+        protected void writeByteBuffer(ref ByteBufferInfo a_buffer, PQField a_field, string a_value)
         {
             if (a_value != null)
             {
@@ -747,7 +747,7 @@ namespace obmeno.pricefeed
             }
         }
 
-        protected void writeByteBuffer(ByteBufferInfo a_buffer, PQFieldList a_field, IList a_list, bool a_include_long_vol)
+        protected void writeByteBuffer(ref ByteBufferInfo a_buffer, PQFieldList a_field, IList a_list, bool a_include_long_vol)
         {
             if (a_list != null)
             {
