@@ -65,6 +65,12 @@ public class PriceFeedDecodingTests
         var buffer = new PriceQuoteDataByteBufferStorage(256, 1).getFreeBuffer();
         quote.getTrackedChange(ref buffer);
         Assert.Equal("HKEX\t700\tQUOTE\t" + (int)PQField.bid + "=25000.5\t", buffer.getString(Encoding.UTF8));
+
+        var action = new PriceQuoteData();
+        action.setValue(PQField.OD_item_order_id, "7001");
+        quote.setValueList(PQFieldList.OD_action, new ArrayList { action });
+        quote.getTrackedChange(ref buffer);
+        Assert.Equal("HKEX\t700\tQUOTE\t" + (int)PQFieldList.OD_action + "=,,7001,,,\t", buffer.getString(Encoding.UTF8));
     }
 
     [Fact]

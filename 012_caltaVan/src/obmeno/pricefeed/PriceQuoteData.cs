@@ -784,6 +784,19 @@ namespace obmeno.pricefeed
                             a_buffer.appendASCIIChar(ItemFieldDelimiter);
                             a_buffer.appendASCIIString(item.getValue(PQField.OD_item_spread_order));
                             break;
+                        case PQFieldList.OD_action:
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_bs));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_action_code));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_order_id));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_price));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_vol));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_broker));
+                            break;
                         case PQFieldList.TT:
                             a_buffer.appendASCIIString(item.getValue(PQField.TT_time));
                             a_buffer.appendASCIIChar(ItemFieldDelimiter);
