@@ -74,6 +74,13 @@ public class PriceFeedDecodingTests
     }
 
     [Fact]
+    public void HeaderOnlyMessageGivesItsCommand()
+    {
+        var raw = new PriceQuoteData { exchange_code = "HKEX", product_code = "700", command = "CLEAR" }.toRawBytes();
+        Assert.Equal("CLEAR", PriceQuoteData.getCommand(raw));
+    }
+
+    [Fact]
     public void QuoteWrittenAsFlatBufferReadsBackItsFields()
     {
         var quote = new PriceQuoteData();

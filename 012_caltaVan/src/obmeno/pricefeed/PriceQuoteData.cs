@@ -323,11 +323,10 @@ namespace obmeno.pricefeed
         private static string[] getWords(byte[] a_data, int a_data_offset, int a_word_count)
         {
             string[] words = new string[a_word_count];
-            int scan_length = Math.Min(60, a_data.Length);
+            int scan_length = Math.Min(60, a_data.Length - a_data_offset);
             int word_start = a_data_offset;
 
-            // The "- 1" means the last scanned byte is never tested as a delimiter.
-            for (int i = a_data_offset; i < a_data_offset + scan_length - 1 && a_word_count > 0; i++)
+            for (int i = a_data_offset; i < a_data_offset + scan_length && a_word_count > 0; i++)
             {
                 if (a_data[i] == (byte)FieldDelimiter)
                 {
