@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Text;
 using Google.FlatBuffers;
 using lib.exception;
 using obmeno.hkex.prsplus;
@@ -36,6 +37,47 @@ public class PriceFeedDecodingTests
         var feed = parsed.toPriceFeedData();
         Assert.Equal(25000.5m, feed.bid);
         Assert.Equal(1500m, feed.bid_vol);
+    }
+
+    [Fact]
+    public void OrderActionsSurviveTheRawFormat()
+    {
+        var action = new PriceQuoteData();
+        action.setValue(PQField.OD_item_bs, "B");
+        action.setValue(PQField.OD_item_order_id, "7001");
+        action.setValue(PQField.OD_item_broker, "0012");
+        var quote = new PriceQuoteData { exchange_code = "HKEX", product_code = "700" };
+        quote.setValueList(PQFieldList.OD_action, new ArrayList { action });
+
+        var parsed = (PriceQuoteData)PriceQuoteData.toPriceQuoteData(quote.toRawString()).getValueList(PQFieldList.OD_action)[0];
+        Assert.Equal("B", parsed.getValue(PQField.OD_item_bs));
+        Assert.Equal("7001", parsed.getValue(PQField.OD_item_order_id));
+        Assert.Equal("0012", parsed.getValue(PQField.OD_item_broker));
+    }
+
+    [Fact]
+    public void TrackedChangeIsWrittenToTheCallersBuffer()
+    {
+        var quote = new PriceQuoteData { exchange_code = "HKEX", product_code = "700" };
+        quote.startTrackChange();
+        quote.setValue(PQField.bid, "25000.5");
+
+        var buffer = new PriceQuoteDataByteBufferStorage(256, 1).getFreeBuffer();
+        quote.getTrackedChange(ref buffer);
+        Assert.Equal("HKEX\t700\tQUOTE\t" + (int)PQField.bid + "=25000.5\t", buffer.getString(Encoding.UTF8));
+
+        var action = new PriceQuoteData();
+        action.setValue(PQField.OD_item_order_id, "7001");
+        quote.setValueList(PQFieldList.OD_action, new ArrayList { action });
+        quote.getTrackedChange(ref buffer);
+        Assert.Equal("HKEX\t700\tQUOTE\t" + (int)PQFieldList.OD_action + "=,,7001,,,\t", buffer.getString(Encoding.UTF8));
+    }
+
+    [Fact]
+    public void HeaderOnlyMessageGivesItsCommand()
+    {
+        var raw = new PriceQuoteData { exchange_code = "HKEX", product_code = "700", command = "CLEAR" }.toRawBytes();
+        Assert.Equal("CLEAR", PriceQuoteData.getCommand(raw));
     }
 
     [Fact]

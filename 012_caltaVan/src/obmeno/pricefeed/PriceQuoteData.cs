@@ -138,11 +138,11 @@ namespace obmeno.pricefeed
         /// second call without new changes writes the header alone. startTrackChange must have been
         /// called first, or changedDataFields is null and this throws.
         /// </summary>
-        public virtual void getTrackedChange(ByteBufferInfo a_buffer)
+        public virtual void getTrackedChange(ref ByteBufferInfo a_buffer)
         {
             a_buffer.reset();
 
-            writeByteBufferHeader(a_buffer);
+            writeByteBufferHeader(ref a_buffer);
 
             for (int i = 0; i < (int)PQField.TotalCount; i++)
             {
@@ -150,9 +150,9 @@ namespace obmeno.pricefeed
                 {
                     // List fields are written with long volume included, unlike toRawString().
                     if (PQMapping.getAttribute(i).isListOfField)
-                        writeByteBuffer(a_buffer, (PQFieldList)i, (IList)this.getObject(i), true);
+                        writeByteBuffer(ref a_buffer, (PQFieldList)i, (IList)this.getObject(i), true);
                     else
-                        writeByteBuffer(a_buffer, (PQField)i, Library.toString(this.getObject(i)));
+                        writeByteBuffer(ref a_buffer, (PQField)i, Library.toString(this.getObject(i)));
                     changedDataFields.Set(i, false);
                 }
             }
@@ -323,11 +323,10 @@ namespace obmeno.pricefeed
         private static string[] getWords(byte[] a_data, int a_data_offset, int a_word_count)
         {
             string[] words = new string[a_word_count];
-            int scan_length = Math.Min(60, a_data.Length);
+            int scan_length = Math.Min(60, a_data.Length - a_data_offset);
             int word_start = a_data_offset;
 
-            // The "- 1" means the last scanned byte is never tested as a delimiter.
-            for (int i = a_data_offset; i < a_data_offset + scan_length - 1 && a_word_count > 0; i++)
+            for (int i = a_data_offset; i < a_data_offset + scan_length && a_word_count > 0; i++)
             {
                 if (a_data[i] == (byte)FieldDelimiter)
                 {
@@ -447,8 +446,6 @@ namespace obmeno.pricefeed
                                 // sub-fields.
                                 PriceQuoteData item = new PriceQuoteData();
 
-                                // OD_action items are written by writeRawString but have no case
-                                // here, so they parse as empty items.
                                 switch (a_list_field)
                                 {
                                     case PQFieldList.PD_bid:
@@ -473,6 +470,20 @@ namespace obmeno.pricefeed
                                             item.setValue(PQField.OD_item_vol, item_fields[i_item++]);
                                         if (i_item < item_fields.Length)
                                             item.setValue(PQField.OD_item_spread_order, item_fields[i_item++]);
+                                        break;
+                                    case PQFieldList.OD_action:
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_bs, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_action_code, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_order_id, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_price, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_vol, item_fields[i_item++]);
+                                        if (i_item < item_fields.Length)
+                                            item.setValue(PQField.OD_item_broker, item_fields[i_item++]);
                                         break;
                                     case PQFieldList.TT:
                                         if (i_item < item_fields.Length)
@@ -650,7 +661,7 @@ namespace obmeno.pricefeed
             a_str.Append(this.command).Append(FieldDelimiter);
         }
 
-        protected void writeByteBufferHeader(ByteBufferInfo a_buffer)
+        protected void writeByteBufferHeader(ref ByteBufferInfo a_buffer)
         {
             a_buffer.appendASCIIString(this.exchange_code);
             a_buffer.appendASCIIChar(FieldDelimiter);
@@ -669,7 +680,7 @@ namespace obmeno.pricefeed
             }
         }
 
-        protected void writeByteBuffer(ByteBufferInfo a_buffer, PQField a_field, string a_value)
+        protected void writeByteBuffer(ref ByteBufferInfo a_buffer, PQField a_field, string a_value)
         {
             if (a_value != null)
             {
@@ -735,7 +746,7 @@ namespace obmeno.pricefeed
             }
         }
 
-        protected void writeByteBuffer(ByteBufferInfo a_buffer, PQFieldList a_field, IList a_list, bool a_include_long_vol)
+        protected void writeByteBuffer(ref ByteBufferInfo a_buffer, PQFieldList a_field, IList a_list, bool a_include_long_vol)
         {
             if (a_list != null)
             {
@@ -771,6 +782,19 @@ namespace obmeno.pricefeed
                             a_buffer.appendASCIIString(item.getValue(PQField.OD_item_vol));
                             a_buffer.appendASCIIChar(ItemFieldDelimiter);
                             a_buffer.appendASCIIString(item.getValue(PQField.OD_item_spread_order));
+                            break;
+                        case PQFieldList.OD_action:
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_bs));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_action_code));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_order_id));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_price));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_vol));
+                            a_buffer.appendASCIIChar(ItemFieldDelimiter);
+                            a_buffer.appendASCIIString(item.getValue(PQField.OD_item_broker));
                             break;
                         case PQFieldList.TT:
                             a_buffer.appendASCIIString(item.getValue(PQField.TT_time));
